@@ -1,0 +1,16 @@
+using Miraren;
+
+namespace Miraren.AdorableGarden.Template
+{
+	public class CookieCrackerEasterCookieRegular1CTileSet : CookieCrackerCookieTileSet
+	{
+		/// <summary>
+		/// Single cell at the origin with no hp override, crack sprites or masks.
+		/// </summary>
+		public CookieCrackerEasterCookieRegular1CTileSet() : base(new UnityEngine.Vector2Int[] {
+			new UnityEngine.Vector2Int(0, 0),
+		}, new SkyAssetSprite[] { new SkyAssetSprite(AssetLoadType.Bundle,
+										"festival/easter/textures.hd", "CookieCracker_Cookies", "Cookie_Regular_1C"
+		)}) { }
+	}
+}

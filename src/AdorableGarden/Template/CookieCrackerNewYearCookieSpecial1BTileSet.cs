@@ -1,0 +1,23 @@
+namespace Miraren.AdorableGarden.Template
+{
+	/// <summary>
+	/// Same single tile and score of 3 as Special1A. Only the sprite name differs.
+	/// </summary>
+	public class CookieCrackerNewYearCookieSpecial1BTileSet : CookieCrackerCookieTileSet
+	{
+		public CookieCrackerNewYearCookieSpecial1BTileSet() : base(
+			tiles: new[]
+			{
+				new UnityEngine.Vector2Int(0,0)
+			},
+			skyAssetSprites: new[]
+			{
+				new Miraren.SkyAssetSprite(Miraren.AssetLoadType.Bundle, new[]
+				{
+					"festival/newyear/textures.hd", "CookieCracker_Cookies", "Cookie_Special_1B"
+				}),
+			},
+			scores: new []{ 3 })
+		{ }
+	}
+}

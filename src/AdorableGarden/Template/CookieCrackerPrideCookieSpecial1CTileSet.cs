@@ -1,0 +1,23 @@
+namespace Miraren.AdorableGarden.Template
+{
+	/// <summary>
+	/// Same single tile and score of 3 as Special1A. Only the sprite name differs.
+	/// </summary>
+	public class CookieCrackerPrideCookieSpecial1CTileSet : CookieCrackerCookieTileSet
+	{
+		public CookieCrackerPrideCookieSpecial1CTileSet() : base(
+			tiles: new[]
+			{
+				new UnityEngine.Vector2Int(0,0)
+			},
+			skyAssetSprites: new[]
+			{
+				new Miraren.SkyAssetSprite(Miraren.AssetLoadType.Bundle, new[]
+				{
+					"festival/pride/textures.hd", "CookieCracker_Cookies", "Cookie_Special_1C"
+				}),
+			},
+			scores: new []{ 3 })
+		{ }
+	}
+}

@@ -1,0 +1,22 @@
+namespace Miraren.AdorableGarden.Template
+{
+	/// <summary>
+	/// Same tile and bundle as Regular1A. Only the sprite name at the end of the path differs.
+	/// </summary>
+	public class CookieCrackerSchoolCookieRegular1BTileSet : CookieCrackerCookieTileSet
+	{
+		public CookieCrackerSchoolCookieRegular1BTileSet() : base(
+			tiles: new[]
+			{
+				new UnityEngine.Vector2Int(0,0)
+			},
+			skyAssetSprites: new[]
+			{
+				new Miraren.SkyAssetSprite(Miraren.AssetLoadType.Bundle, new[]
+				{
+					"festival/school/textures.hd", "CookieCracker_Cookies", "Cookie_Regular_1B"
+				}),
+			})
+		{ }
+	}
+}

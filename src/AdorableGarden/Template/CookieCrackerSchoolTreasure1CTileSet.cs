@@ -1,0 +1,16 @@
+namespace Miraren.AdorableGarden.Template
+{
+	/// <summary>
+	/// Same cell and 20-point cost as 1A. Only the prefab name changes.
+	/// </summary>
+	public class CookieCrackerSchoolTreasure1CTileSet : CookieCrackerTreasureTileSet
+	{
+		public CookieCrackerSchoolTreasure1CTileSet() : base(
+				requiredPoints: 20,
+				tiles: new UnityEngine.Vector2Int[] { new UnityEngine.Vector2Int(0, 0) }, 
+				skyAssetPrefab: new Miraren.SkyAssetPrefab(Miraren.AssetLoadType.Bundle, new string[]
+				{
+					"festival/school/prefabs", "TreasureView_School_1C"
+				})) {}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Miraren.TravellersCafe.EventsData
+{
+    /// <summary>
+    /// Empty class; it has no members.
+    /// </summary>
+    public class EventHandler
+    {
+
+    }
+}

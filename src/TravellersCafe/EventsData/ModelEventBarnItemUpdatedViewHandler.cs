@@ -1,0 +1,104 @@
+using System.Collections;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Template;
+using Miraren.TravellersCafe.View;
+
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.EventsData
+{
+    /// <summary>
+    /// Animates items flying to the barn, but only when the barn total went up.
+    /// </summary>
+    public class ModelEventBarnItemUpdatedViewHandler : ModelEventViewHandler
+    {
+        protected override IEnumerator PlayInternal(CoreGameView coreGameView, CoreGame coreGame, EventData myEventData)
+        {
+            var myEventData2 = myEventData as ModelEventBarnItemUpdatedData;
+
+            if (myEventData2 == null || myEventData2.newBarnTotalCount <= myEventData2.oldBarnTotalCount)
+            {
+                yield break;
+            }
+
+            // Barn item count increased
+            string customViewKey = "SanctuaryBarnItemSender";
+            // The sender is created once and stored under this key; later events reuse it.
+            SanctuaryBarnItemSender barnItemSender = coreGameView.GetCustomObject<SanctuaryBarnItemSender>(customViewKey);
+
+            if (barnItemSender == null)
+            {
+                barnItemSender =
+                    new SkyAssetPrefab(AssetLoadType.Resource, "sanctuary/ui/barn/prefabs",
+                            "SanctuaryBarnItemSender").Instantiate<SanctuaryBarnItemSender>();
+                barnItemSender.transform.SetParent(coreGameView.resourcesUiParent, false);
+                coreGameView.AddCustomObject(customViewKey, barnItemSender.gameObject);
+            }
+
+            // Play Animation
+            bool useFromPos = false;
+            // The start point comes from the explicit world position if there is one, otherwise
+            // from the average of the source objects' positions.
+            Vector2 fromPos = new Vector3();
+            if (myEventData2.useFromWorldPos)
+            {
+                useFromPos = true;
+                fromPos = myEventData2.fromWorldPos;
+            }
+            else if (myEventData2.from != null)
+            {
+                useFromPos = true;
+                int count = 0;
+                foreach (var ro in myEventData2.from)
+                {
+                    if (ro != null)
+                    {
+                        CafeObjectView roWorldView =
+                            coreGameView.GetCafeObjectViewByInstanceId<CafeObjectView>(ro.GetInstanceId());
+
+                        fromPos += (Vector2)roWorldView.transform.position;
+                        count++;
+                    }
+                }
+
+                // If every source is null, the start point stays at the zero vector.
+                if (count > 0)
+                {
+                    fromPos /= count;
+                }
+            }
+
+            if (useFromPos)
+            {
+                var isDone = false;
+                SanctuaryBarnItemSenderController.SendItem(coreGame, coreGameView, barnItemSender,
+                    myEventData2.barnItemId, myEventData2.oldBarnTotalCount, myEventData2.newBarnTotalCount,
+                    fromPos,
+                    () => GetBarnItemReceiver(coreGame, coreGameView),
+                    myEventData2.createdStamp, () =>
+                    {
+                        isDone = true;
+                    });
+                while (!isDone)
+                {
+                    yield return null;
+                }
+            }
+        }
+
+        SanctuaryBarnItemReceiver GetBarnItemReceiver(CoreGame game, CoreGameView gameView)
+        {
+            var customViewKey = CoreGameSettings.GetSettings().sanctuaryBarnDecorSlotId;
+            var decorSlot = gameView.GetDecorSlotView(customViewKey);
+            var barnItemReceiver = decorSlot?.GetDecorViewComp<DecorViewCompSanctuaryBarnItemReceiver>();
+
+            // Returns null when the barn slot, its receiver component or its icon does not exist.
+            if (barnItemReceiver?.iconInstance == null)
+            {
+                return null;
+            }
+
+            return barnItemReceiver.iconInstance.GetComponent<SanctuaryBarnItemReceiver>();
+        }
+    }
+}

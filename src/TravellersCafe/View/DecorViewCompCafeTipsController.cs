@@ -1,0 +1,45 @@
+using UnityEngine;
+using Miraren.TravellersCafe.Template;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using Miraren.Numeric;
+
+namespace Miraren.TravellersCafe.View
+{
+    public class DecorViewCompCafeTipsController : DecorViewCompController
+    {
+        public override void OnInitialize(CoreGame game, CoreGameView gameView, DecorView decorView, DecorViewComp comp)
+        {
+            base.OnInitialize(game, gameView, decorView, comp);
+            HandleTipsUpdated(gameView, game, decorView, comp as DecorViewCompCafeTips, game.GetTipsCache((decorView.TemplateObject as DecorSlot).templateId));
+        }
+
+        public void HandleTipsUpdated(CoreGameView gameView, CoreGame game, DecorView decorView, DecorViewCompCafeTips comp, LootData.Chest tips)
+        {
+            if (tips == null || tips.dropCount.RoundToInt() <= 0)
+            {
+                if (comp.tipsButton != null)
+                {
+                    comp.tipsButton.onClick -= comp.OnViewEventDecorClicked;
+                    Object.Destroy(comp.tipsButton.gameObject);
+                    comp.tipsButton = null;
+                }
+
+                decorView.SetIsCanClick(false);
+
+                return;
+            }
+
+            Room room = game.GetRoomByDecorSlot((decorView.TemplateObject as DecorSlot).templateId);
+            RoomView roomView = gameView.GetRoomViewByRoomId(room.templateId);
+
+            // instantiate a new one only if it's current instance is null (not active)
+            comp.tipsButton = ViewUtil.InstantiateUI<TipsButton>(gameView, comp.tipsButton, comp.tipsButtonPrefab, roomView, comp.locTipsButton);
+            SkyNum tipsCollectMultiplier = game.CountPerkValue(SpecType.CafeTipsCollectMultiplier);
+            comp.tipsButton.Initialize(game, gameView, decorView, tips, tipsCollectMultiplier);
+            comp.tipsButton.onClick -= comp.OnViewEventDecorClicked;
+            comp.tipsButton.onClick += comp.OnViewEventDecorClicked;
+            decorView?.SetIsCanClick(true);
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using Coffee.UIParticleExtensions;
+using DataAssets;
+using I2.Loc;
+using LootData;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.UI;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI.MetaUI;
+using Miraren.TravellersCafe.View;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View.LiveEvent.Spooky
+{
+	/// <summary>
+	/// Opens the spooky minigame reward dialog; accept means watch an ad, reject means take the
+	/// reward without one.
+	/// </summary>
+	public static class SpookyGameOverlayController
+	{
+		public static SpecialGuestWatchAdsDialog OpenCollectRewardsDialog(CoreGame game, CoreGameView gameView, Chest reward,
+			Action watchAdsCallback, Action noAdsCallback)
+		{
+			SpecialGuestWatchAdsDialog dialog = SpecialGuestViewUtil.InstantiateWatchAdsDialog(game, gameView,
+				new SkyAssetPrefab(AssetLoadType.ResourceLoad, "liveevent/staticstore/spooky/prefabs", "SpookyGameCollectRewardsDialog"));
+
+			dialog.GetComponent<UIChest>().Initialize(game, gameView, reward);
+
+			dialog.descText.SetText(ScriptLocalization.LiveEvent_Spooky_MiniGame.RewardDesc);
+			// Callbacks are assigned before Open so a choice made straight away still reaches the
+			// caller.
+			dialog.AcceptedCallback = watchAdsCallback;
+			dialog.RejectedCallback = noAdsCallback;
+
+			dialog.Open();
+
+			// The dialog is returned so the caller can keep or close it.
+			return dialog;
+		}
+	}
+}

@@ -1,0 +1,26 @@
+using Miraren.TravellersCafe.Audio;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Core.BattlePop;
+using Miraren.TravellersCafe.Core.Spec;
+using Miraren.TravellersCafe.DB;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Interface;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Services;
+using Miraren.UI.MetaUI;
+using Miraren.Util;
+using static EventsAnalytics;
+
+namespace Miraren.TravellersCafe.View
+{
+    public static class StaffManageViewController
+    {
+        /// <summary>
+        /// Equipping a skin closes the whole manage view rather than refreshing it.
+        /// </summary>
+        public static void OnModelEventSkinEquipped(CoreGame game, StaffManageView manageView, ModelEventSkinEquippedData eventData)
+        {
+            manageView.Close();
+        }
+    }
+}
