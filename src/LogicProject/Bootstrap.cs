@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using GameLibrary.PropertiesFileParser;
-using UnityEngine.UI;
 using Miraren;
 using Object = System.Object;
 
