@@ -1,0 +1,16 @@
+// Stand-in for the Unity engine (UnityEngine): Ray, an origin and a unit direction.
+
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        public Vector3 origin;
+        public Vector3 direction;
+
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            this.origin = origin;
+            this.direction = direction.normalized;
+        }
+    }
+}
