@@ -1,18 +1,32 @@
 using HotfixLoader;
+using Miraren.View;
 using UnityEngine;
 
 namespace Miraren
 {
     /// <summary>
-    /// The scene's root component: on start it loads the logic layer, then hands itself to MetaManagerExt.
+    /// The scene's root component: it creates the sub-managers (as its own components) and the view root,
+    /// and on start loads the logic layer, then hands itself to MetaManagerExt.
     /// </summary>
     public class MetaManager : MonoBehaviour
     {
         public static MetaManager instance { get; private set; }
 
+        public static MetaView MetaView { get { return instance != null ? instance.view : null; } }
+
+        public MetaView view { get; private set; }
+
+        public T GetSubManager<T>()
+        {
+            return GetComponent<T>();
+        }
+
         void Awake()
         {
             instance = this;
+            GameObject viewObject = new GameObject("MetaView");
+            viewObject.transform.SetParent(transform, false);
+            view = viewObject.AddComponent<MetaView>();
         }
 
         void Start()
