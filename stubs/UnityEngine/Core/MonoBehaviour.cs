@@ -15,6 +15,7 @@ namespace UnityEngine
         {
             base.ResetForClone();
             m_coroutines = new List<Coroutine>();
+            Events.UnityEventBase.ResetEvents(this);
         }
 
         internal object SendLifecycleMessage(string message, params object[] args)
