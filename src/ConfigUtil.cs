@@ -13,7 +13,7 @@ using UnityEngine;
 
 namespace Miraren
 {
-    public static class ConfigUtil
+    public static partial class ConfigUtil
     {
         #region PlayerPrefs
         const string MAX_PROMOTE_ENERGY = "MaxPromEn";

@@ -16,6 +16,10 @@ namespace Miraren
 
         public MetaView view { get; private set; }
 
+        public static bool isRestarting;
+
+        public SkySceneManager skySceneManager { get; private set; }
+
         public T GetSubManager<T>()
         {
             return GetComponent<T>();
@@ -27,6 +31,9 @@ namespace Miraren
             GameObject viewObject = new GameObject("MetaView");
             viewObject.transform.SetParent(transform, false);
             view = viewObject.AddComponent<MetaView>();
+            skySceneManager = gameObject.AddComponent<SkySceneManager>();
+            gameObject.AddComponent<Account.PlayerDataSubManager>();
+            gameObject.AddComponent<Ads.SkyOfferwallSubManager>();
         }
 
         void Start()

@@ -9,9 +9,17 @@ namespace AdjustSdk
         Production
     }
 
+    public enum AdjustLogLevel
+    {
+        Verbose,
+        Info,
+        Suppress
+    }
+
     public class AdjustConfig
     {
         public string AppToken;
+        public AdjustLogLevel? LogLevel;
         public AdjustEnvironment Environment;
         public bool AllowSuppressLogLevel;
         public string FbAppId { get; set; }

@@ -1,0 +1,17 @@
+namespace Miraren
+{
+    /// <summary>
+    /// How an ad view ended. The code names results in three styles; the names of one result share its value.
+    /// </summary>
+    public enum AdViewState
+    {
+        WatchAdsSuccess,
+        SUCCESS = WatchAdsSuccess,
+        WatchAdsFailed,
+        FAILED = WatchAdsFailed,
+        ERROR,
+        ALREADY_SHOWING,
+        Uninitialized,
+        Skipped
+    }
+}

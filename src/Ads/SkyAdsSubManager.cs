@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Miraren.Ads
+{
+    /// <summary>
+    /// Shows ads through its workers (AppLovin MAX, ironSource, cross-promo), ticks them each frame and counts
+    /// the ad calls in flight.
+    /// </summary>
+    public class SkyAdsSubManager : MonoBehaviour
+    {
+        const string API_SHOWING_ADS = "ShowingAds";
+
+        readonly List<SkyAdsSubWorker> subWorkers = new List<SkyAdsSubWorker>();
+        readonly Dictionary<string, int> apiCalls = new Dictionary<string, int>();
+
+        /// <summary>
+        /// Set when the player owns the no-ads perk.
+        /// </summary>
+        public bool hasNoAdsPerk;
+        public Action onNetworkAdShowed;
+
+        void Awake()
+        {
+            subWorkers.Add(new SkyAdsApplovinSubWorker());
+            subWorkers.Add(new SkyAdsIronSourceSubWorker());
+            subWorkers.Add(new SkyAdsCrossPromoSubWorker());
+        }
+
+        void Update()
+        {
+            foreach (SkyAdsSubWorker worker in subWorkers)
+            {
+                worker.OnUpdate();
+            }
+        }
+
+        public void ShowAd(string adViewContext, Action<AdViewState> doneCallback)
+        {
+            StartCoroutine(SkyAdsSubManagerExt.ShowAd(this, adViewContext, doneCallback));
+        }
+
+        public bool IsCanSkipAds()
+        {
+            return hasNoAdsPerk;
+        }
+
+        public int NumApiCalls(string api)
+        {
+            return apiCalls.TryGetValue(api, out int count) ? count : 0;
+        }
+
+        public bool HasOngoingApi()
+        {
+            foreach (int count in apiCalls.Values)
+            {
+                if (count > 0)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public void OnStartWatchAds()
+        {
+            apiCalls[API_SHOWING_ADS] = NumApiCalls(API_SHOWING_ADS) + 1;
+        }
+
+        public void OnEndWatchAds()
+        {
+            apiCalls[API_SHOWING_ADS] = NumApiCalls(API_SHOWING_ADS) - 1;
+        }
+
+        public List<SkyAdsSubWorker> GetSubWorkers()
+        {
+            return subWorkers;
+        }
+
+        public SkyAdsSubWorker GetSubWorkerByType(Type type)
+        {
+            return subWorkers.Find(worker => worker.GetType() == type);
+        }
+
+        public bool IsAnyNonCrossPromoReady()
+        {
+            return subWorkers.Exists(worker => !(worker is SkyAdsCrossPromoSubWorker) && worker.IsAdReady());
+        }
+    }
+}

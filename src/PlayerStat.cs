@@ -1,0 +1,26 @@
+namespace Miraren
+{
+    /// <summary>
+    /// Keys of the garden's player stats.
+    /// </summary>
+    public enum PlayerStat
+    {
+        AdWatches,
+        LifetimeCombinedRev,
+        LifetimeRVRev,
+        LifetimeIAPRev,
+        LifetimeFirstDayRev,
+        FirstRVEcpm,
+        MainChapter,
+        SubChapter
+    }
+
+    /// <summary>
+    /// Keys of the cafe's player counters; the LTV ones are in thousandths of a USD.
+    /// </summary>
+    public enum PlayStats
+    {
+        LTV_PULL_USD,
+        LTV_AD_USD
+    }
+}

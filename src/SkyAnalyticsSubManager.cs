@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using System.Linq;
+using Miraren.Account;
+using Miraren.Analytics;
+
+namespace Miraren
+{
+    /// <summary>
+    /// The garden's analytics: once the player's data is loaded it starts its providers (Adjust,
+    /// GameAnalytics), then passes them each frame, pause and resume, and keeps the player's revenue stats.
+    /// </summary>
+    public class SkyAnalyticsSubManager : MetaSubManager
+    {
+        public List<SkyMMPProvider> mmps = new List<SkyMMPProvider> { new SkyAdjustMMPProvider(), new SkyGameAnalyticsMMPProvider() };
+        public float lastPauseAt;
+
+        static IEnumerable<T> GetProviders<T>() where T : SkyMMPProvider
+        {
+            SkyAnalyticsSubManager instance = MetaManager.instance?.GetSubManager<SkyAnalyticsSubManager>();
+            return instance == null ? Enumerable.Empty<T>() : instance.mmps.OfType<T>();
+        }
+
+        public static void LogNetRevChanged(SkyAnalyticsRevChangedData revChangedData)
+        {
+            foreach (SkyAdjustMMPProvider mmp in GetProviders<SkyAdjustMMPProvider>())
+            {
+                mmp.LogNetRevChanged(revChangedData);
+            }
+        }
+
+        public static void LogAdStatThresholdReached(int adCount, float aveECPM)
+        {
+            foreach (SkyAdjustMMPProvider mmp in GetProviders<SkyAdjustMMPProvider>())
+            {
+                mmp.LogAdStatThresholdReached(adCount, aveECPM);
+            }
+        }
+
+        public static void LogCustomEvent(string customEventName, params KeyValuePair<string, object>[] customParams)
+        {
+            foreach (SkyAdjustMMPProvider mmp in GetProviders<SkyAdjustMMPProvider>())
+            {
+                mmp.LogCustomEvent(customEventName, customParams);
+            }
+        }
+
+        protected override bool IsReadyToInit()
+        {
+            return MetaManager.instance.GetSubManager<PlayerDataSubManager>()?.IsInit() == true;
+        }
+
+        protected override void OnInit()
+        {
+            foreach (SkyMMPProvider mmp in mmps)
+            {
+                mmp.MMPInit();
+            }
+        }
+
+        protected override void OnUpdate() => SkyAnalyticsSubManagerExt.OnUpdate(this, MetaManager.instance, MetaManager.instance.GetSubManager<PlayerDataSubManager>().GetDbPlayer());
+
+        void OnApplicationPause(bool isPaused)
+        {
+            if (isPaused)
+            {
+                SkyAnalyticsSubManagerExt.OnApplicationPause(this);
+            }
+            else
+            {
+                SkyAnalyticsSubManagerExt.OnApplicationResume(this);
+            }
+        }
+
+        public void LogPurchase(string productId, decimal price, string currencyCode, string transactionId, string receipt, double usdValue) => SkyAnalyticsSubManagerExt.LogPurchase(this, productId, price, currencyCode, transactionId, receipt, usdValue);
+
+        public void LogAdImpression(SkyAnalyticsAdImpression impression) => SkyAnalyticsSubManagerExt.LogAdImpression(this, impression);
+    }
+}

@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Miraren
+{
+    /// <summary>
+    /// Scene loading state: the loading screen is up while any key passed to LoadingStart has not ended.
+    /// </summary>
+    public class SkySceneManager : MonoBehaviour
+    {
+        readonly HashSet<string> loadingKeys = new HashSet<string>();
+
+        public bool isLoading
+        {
+            get { return loadingKeys.Count > 0; }
+        }
+
+        public void LoadingStart(string key)
+        {
+            loadingKeys.Add(key);
+        }
+
+        public void LoadingEnd(string key)
+        {
+            loadingKeys.Remove(key);
+        }
+    }
+}

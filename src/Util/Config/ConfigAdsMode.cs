@@ -1,0 +1,7 @@
+namespace Miraren.Util.Config
+{
+    public enum ConfigAdsMode
+    {
+        Full
+    }
+}
