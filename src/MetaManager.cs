@@ -27,6 +27,9 @@ namespace Miraren
             GameObject viewObject = new GameObject("MetaView");
             viewObject.transform.SetParent(transform, false);
             view = viewObject.AddComponent<MetaView>();
+            gameObject.AddComponent<Networking.Downloader.SkyFileDownloaderSubManager>();
+            gameObject.AddComponent<AssetBundle.SkyAssetBundleDownloadSubManager>();
+            gameObject.AddComponent<AssetBundle.SkyAssetBundle>();
         }
 
         void Start()

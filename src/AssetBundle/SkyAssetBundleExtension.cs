@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Miraren.Networking.Downloader;
-using Miraren.Pool;
 using Miraren.Util;
 using UnityEngine;
 

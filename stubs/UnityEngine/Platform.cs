@@ -23,6 +23,8 @@ namespace UnityEngine
 
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 
+        public static string persistentDataPath { get { return Path.Combine(AppContext.BaseDirectory, "PersistentData"); } }
+
         public static void OpenURL(string url)
         {
             Debug.Log("Application.OpenURL: " + url);
@@ -156,6 +158,12 @@ namespace UnityEngine
 
     public sealed class AssetBundle : Object
     {
+        /// <summary>Any file loads as a bundle named after it; a missing file gives null.</summary>
+        public static AssetBundle LoadFromFile(string path)
+        {
+            return File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null;
+        }
+
         public void Unload(bool unloadAllLoadedObjects)
         {
             DestroyImmediate(this);
