@@ -34,6 +34,9 @@ namespace Miraren
             skySceneManager = gameObject.AddComponent<SkySceneManager>();
             gameObject.AddComponent<Account.PlayerDataSubManager>();
             gameObject.AddComponent<Ads.SkyOfferwallSubManager>();
+            gameObject.AddComponent<Networking.Downloader.SkyFileDownloaderSubManager>();
+            gameObject.AddComponent<AssetBundle.SkyAssetBundleDownloadSubManager>();
+            gameObject.AddComponent<AssetBundle.SkyAssetBundle>();
         }
 
         void Start()
