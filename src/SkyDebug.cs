@@ -19,4 +19,9 @@ public static class SkyDebug
     {
         Debug.LogError(message);
     }
+
+    public static void LogError(string tag, string message)
+    {
+        Debug.LogError(tag + " " + message);
+    }
 }

@@ -26,6 +26,10 @@ namespace Player
                 return 2;
             }
             new GameObject("MetaManager").AddComponent<MetaManager>();
+            if (game == "cafe")
+            {
+                new GameObject("CoreGameScene").AddComponent<Miraren.TravellersCafe.Core.CoreGameScene>();
+            }
             for (int frame = 0; frames < 0 || frame < frames; frame++)
             {
                 EngineLoop.RunFrame(FrameSeconds);

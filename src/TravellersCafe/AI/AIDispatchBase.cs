@@ -14,7 +14,7 @@ namespace Miraren.TravellersCafe.AI
     /// </summary>
     public abstract class AIDispatchBase : AIDispatch
     {
-        public AIDispatchBase(string dispatcherId, AIDispatch next)
+        public AIDispatchBase(string dispatcherId, AIDispatch next = null)
             : base(dispatcherId, next)
         {
         }

@@ -1,6 +1,5 @@
 namespace Miraren.TravellersCafe.AI
 {
-	using Miraren.AI;
 	using Miraren.TravellersCafe.Core;
 	using Miraren.TravellersCafe.Model;
 	using Miraren.TravellersCafe.View;

@@ -1,4 +1,3 @@
-using Miraren.Singletons;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 

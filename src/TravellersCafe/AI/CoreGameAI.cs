@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.TravellersCafe.View;
+
+namespace Miraren.TravellersCafe.AI
+{
+    /// <summary>
+    /// The cafe's AI controller: it owns an AIUnit per unit it drives, runs their actions every frame and the
+    /// routing tree (aiCoreGame) ten times a second, and brings new guests in.
+    /// </summary>
+    public class CoreGameAI
+    {
+        public const float TICK_10FPS = 0.1f;
+
+        public Dictionary<long, AIUnit> unitInstanceToAiUnit = new Dictionary<long, AIUnit>();
+        public AIDispatch aiCoreGame;
+        public AIActionManager actionManager;
+        public GameLogicContext context { get; private set; }
+
+        float next10FPSAt;
+
+        public CoreGameAI(CoreGame game, CoreGameView view, AIActionManager actionManager)
+        {
+            context = new GameLogicContext(game, view, this);
+            this.actionManager = actionManager;
+        }
+
+        public AIUnit GetAIUnit(long unitInstanceId)
+        {
+            unitInstanceToAiUnit.TryGetValue(unitInstanceId, out AIUnit aiUnit);
+            return aiUnit;
+        }
+
+        /// <summary>
+        /// Makes a guest of the template (a random guest template for null), lets it enter the room (the cafe for
+        /// null) at placementId (the cafe entrance for null) and hands it to the routing tree; dispatcherId, if
+        /// given, is where the tree sends it. Returns the new unit's instance id.
+        /// </summary>
+        public long CreateNewGuest(string unitTemplateId = null, string dispatcherId = null, string roomId = null, string placementId = null)
+        {
+            CoreGame game = context.game;
+            if (unitTemplateId == null)
+            {
+                List<UnitData> guests = UnitData.GetAllUnitDatas().FindAll(data => data.isGuest);
+                unitTemplateId = guests[game.Random.Range(0, guests.Count)].templateId;
+            }
+            Unit unit = game.CreateUnit(unitTemplateId);
+            unit.defaultAIDispatcherId = dispatcherId;
+            Room room = game.GetRoomByTemplateId(roomId ?? CoreGameSettings.GetSettings().cafeRoomId);
+            room.UnitEnterRoom(unit, placementId ?? CoreGameSettings.GetSettings().cafeEntrancePlacementId);
+            AIUnit aiUnit = new AIUnit(unit);
+            unitInstanceToAiUnit.Add(unit.instanceId, aiUnit);
+            aiCoreGame.AcceptUnit(context, aiUnit);
+            return unit.instanceId;
+        }
+
+        /// <summary>
+        /// Drops the AI units whose unit left the game, runs every unit's current action, and ticks the routing
+        /// tree each 0.1 s of game time.
+        /// </summary>
+        public void OnUpdate(float deltaTime)
+        {
+            List<long> gone = null;
+            foreach (var pair in unitInstanceToAiUnit)
+            {
+                if (context.game.GetUnitByInstanceId(pair.Key) == null)
+                {
+                    (gone ??= new List<long>()).Add(pair.Key);
+                }
+            }
+            gone?.ForEach(id => unitInstanceToAiUnit.Remove(id));
+            foreach (AIUnit aiUnit in new List<AIUnit>(unitInstanceToAiUnit.Values))
+            {
+                aiUnit.OnUpdate(context, actionManager, deltaTime);
+            }
+            next10FPSAt -= deltaTime;
+            if (next10FPSAt <= 0)
+            {
+                next10FPSAt += TICK_10FPS;
+                aiCoreGame?.OnUpdate10FPS(context, TICK_10FPS);
+            }
+        }
+    }
+}

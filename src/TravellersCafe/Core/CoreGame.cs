@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+
+namespace Miraren.TravellersCafe.Core
+{
+    /// <summary>
+    /// The cafe game's model: its rooms, decor slots and units, and the model events it raises when they change.
+    /// </summary>
+    public class CoreGame
+    {
+        public Action<ModelEventUnitEnteredData> ModelEventUnitEntered;
+        public Action<ModelEventUnitExitedData> ModelEventUnitExited;
+        public Action<ModelEventUnitMovedData> ModelEventUnitMoved;
+        public Action<ModelEventUnitStateChangedData> ModelEventUnitStateChanged;
+        public Action<ModelEventDecorSlotChildUpdatedData> ModelEventDecorSlotChildUpdated;
+        public Action<ModelEventDecorSlotStateChangedData> ModelEventDecorSlotStateChanged;
+
+        public global::RandomUtil.Generator Random { get; private set; }
+        public string CurRoomId { get; private set; }
+        /// <summary>
+        /// Seconds spent in the current room.
+        /// </summary>
+        public float atCurRoomSec;
+
+        List<Room> rooms = new List<Room>();
+        Dictionary<string, DecorSlot> decorSlots = new Dictionary<string, DecorSlot>();
+        Dictionary<long, Unit> units = new Dictionary<long, Unit>();
+        long nextUnitInstanceId = 1;
+
+        /// <summary>
+        /// Makes a room for every room template and a slot for every decor slot template; the cafe is shown first.
+        /// </summary>
+        public CoreGame(int seed)
+        {
+            Random = new global::RandomUtil.Generator(seed);
+            foreach (RoomData roomData in RoomData.GetAll())
+            {
+                rooms.Add(new Room(this, roomData));
+            }
+            foreach (DecorSlotData slotData in DecorSlotData.GetAll())
+            {
+                decorSlots[slotData.templateId] = new DecorSlot(this, slotData);
+            }
+            CurRoomId = CoreGameSettings.GetSettings().cafeRoomId;
+        }
+
+        public List<Room> GetRooms()
+        {
+            return rooms;
+        }
+
+        public void SetCurRoomId(string roomId)
+        {
+            if (CurRoomId != roomId)
+            {
+                CurRoomId = roomId;
+                atCurRoomSec = 0;
+            }
+        }
+
+        public DecorSlot GetDecorSlot(string decorSlotId)
+        {
+            if (decorSlotId == null)
+            {
+                return null;
+            }
+            decorSlots.TryGetValue(decorSlotId, out DecorSlot slot);
+            return slot;
+        }
+
+        public DecorSlot GetDecorSlotByChildUnitId(long unitInstanceId)
+        {
+            foreach (DecorSlot slot in decorSlots.Values)
+            {
+                if (slot.childUnit != null && slot.childUnit.instanceId == unitInstanceId)
+                {
+                    return slot;
+                }
+            }
+            return null;
+        }
+
+        public Room GetRoomByTemplateId(string roomTemplateId)
+        {
+            return rooms.Find(room => room.templateId == roomTemplateId);
+        }
+
+        public Room GetRoomByUnit(Unit unit)
+        {
+            return unit == null ? null : rooms.Find(room => room.units.Contains(unit));
+        }
+
+        public Room GetRoomByDecorSlot(string decorSlotId)
+        {
+            return rooms.Find(room => room.decorSlotTemplateIds.Contains(decorSlotId));
+        }
+
+        /// <summary>
+        /// A room counts as unlocked once one of its slots has a decor the player built.
+        /// </summary>
+        public bool IsRoomUnlocked(string roomTemplateId)
+        {
+            Room room = GetRoomByTemplateId(roomTemplateId);
+            if (room == null)
+            {
+                return false;
+            }
+            foreach (string slotId in room.decorSlotTemplateIds)
+            {
+                DecorSlot slot = GetDecorSlot(slotId);
+                if (slot != null && slot.CountNumPlayerDecorsUnlocked() > 0)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public bool IsDecorUnlocked(string decorId)
+        {
+            DecorData decor = DecorData.GetDecorById(decorId);
+            DecorSlot slot = decor == null ? null : GetDecorSlot(decor.decorSlotId);
+            return slot != null && slot.unlockedDecorIds.Contains(decorId);
+        }
+
+        public Unit GetUnitByInstanceId(long instanceId)
+        {
+            units.TryGetValue(instanceId, out Unit unit);
+            return unit;
+        }
+
+        public Unit GetUnitByTemplateId(string templateId)
+        {
+            foreach (Unit unit in units.Values)
+            {
+                if (unit.templateId == templateId)
+                {
+                    return unit;
+                }
+            }
+            return null;
+        }
+
+        public List<Unit> GetAllUnits()
+        {
+            return new List<Unit>(units.Values);
+        }
+
+        /// <summary>
+        /// Makes a unit of the template; it is in no room until it enters one.
+        /// </summary>
+        public Unit CreateUnit(string templateId)
+        {
+            UnitData unitData = UnitData.GetUnitById(templateId);
+            if (unitData == null)
+            {
+                throw new InvalidOperationException("[CoreGame].CreateUnit no unit data: " + templateId);
+            }
+            Unit unit = new Unit(this, nextUnitInstanceId++, unitData);
+            units.Add(unit.instanceId, unit);
+            return unit;
+        }
+
+        /// <summary>
+        /// The unit leaves its room and the game, and stops using any decor slot.
+        /// </summary>
+        public void RemoveUnit(Unit unit)
+        {
+            GetDecorSlotByChildUnitId(unit.instanceId)?.SetChildUnit(null);
+            GetRoomByUnit(unit)?.UnitExitRoom(unit.instanceId);
+            units.Remove(unit.instanceId);
+        }
+    }
+}

@@ -1,0 +1,22 @@
+namespace Miraren.TravellersCafe.Core
+{
+    /// <summary>
+    /// The cafe's fixed settings: the ids of its rooms and key decor slots.
+    /// </summary>
+    public class CoreGameSettings
+    {
+        static CoreGameSettings settings = new CoreGameSettings();
+
+        public string cafeRoomId = "CafeRoomData";
+        public string bakeryRoomId = "BakeryRoomData";
+        public string campRoomId = "CampRoomData";
+        public string sanctuaryRoomId = "SanctuaryRoomData";
+        public string cafeEntranceDecorSlotId = "CafeEntranceDecorSlotData";
+        public string cafeEntrancePlacementId = "CafeEntrance_1";
+
+        public static CoreGameSettings GetSettings()
+        {
+            return settings;
+        }
+    }
+}

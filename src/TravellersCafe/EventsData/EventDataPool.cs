@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using Miraren.TravellersCafe.Model;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.EventsData
+{
+    /// <summary>
+    /// Makes event data, reusing data that no handler uses any more (one free list per data type).
+    /// </summary>
+    public class EventDataPool
+    {
+        public static readonly EventDataPool instance = new EventDataPool();
+
+        Dictionary<Type, Stack<EventData>> free = new Dictionary<Type, Stack<EventData>>();
+
+        T Get<T>() where T : EventData, new()
+        {
+            if (free.TryGetValue(typeof(T), out Stack<EventData> stack) && stack.Count > 0)
+            {
+                return (T)stack.Pop();
+            }
+            return new T();
+        }
+
+        public void Release(EventData eventData)
+        {
+            if (!free.TryGetValue(eventData.GetType(), out Stack<EventData> stack))
+            {
+                stack = new Stack<EventData>();
+                free.Add(eventData.GetType(), stack);
+            }
+            if (!stack.Contains(eventData))
+            {
+                stack.Push(eventData);
+            }
+        }
+
+        public ModelEventUnitEnteredData GetModelEventUnitEnteredData(Unit unit, Room room, string placementId)
+        {
+            var data = Get<ModelEventUnitEnteredData>();
+            data.unit = unit;
+            data.room = room;
+            data.placementId = placementId;
+            return data;
+        }
+
+        public ModelEventUnitExitedData GetModelEventUnitExitedData(Unit unit, Room room)
+        {
+            var data = Get<ModelEventUnitExitedData>();
+            data.unit = unit;
+            data.room = room;
+            return data;
+        }
+
+        public ModelEventUnitMovedData GetModelEventUnitMovedData(Unit unit, Vector2 from, Vector2 to)
+        {
+            var data = Get<ModelEventUnitMovedData>();
+            data.unit = unit;
+            data.from = from;
+            data.to = to;
+            return data;
+        }
+
+        public ModelEventUnitStateChangedData GetModelEventUnitStateChangedData(Unit unit, UnitState unitStateOld, UnitState unitStateNew)
+        {
+            var data = Get<ModelEventUnitStateChangedData>();
+            data.unit = unit;
+            data.unitStateOld = unitStateOld;
+            data.unitStateNew = unitStateNew;
+            return data;
+        }
+
+        public ModelEventDecorSlotChildUpdatedData GetModelEventDecorSlotChildUpdatedData(DecorSlot decorSlot, Unit childUnit)
+        {
+            var data = Get<ModelEventDecorSlotChildUpdatedData>();
+            data.decorSlot = decorSlot;
+            data.childUnit = childUnit;
+            return data;
+        }
+
+        public ModelEventDecorSlotStateChangedData GetModelEventDecorSlotStateChangedData(string decorSlotId, DecorSlotState decorStateOld, DecorSlotState decorStateNew)
+        {
+            var data = Get<ModelEventDecorSlotStateChangedData>();
+            data.decorSlotId = decorSlotId;
+            data.decorStateOld = decorStateOld;
+            data.decorStateNew = decorStateNew;
+            return data;
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Template;
+
+namespace Miraren.TravellersCafe.Model
+{
+    /// <summary>
+    /// One room of the cafe (cafe, bakery, camp, sanctuary) and the units in it.
+    /// </summary>
+    public class Room
+    {
+        public string templateId;
+        public List<string> decorSlotTemplateIds = new List<string>();
+        public List<Unit> units = new List<Unit>();
+
+        CoreGame game;
+
+        public Room(CoreGame game, RoomData roomData)
+        {
+            this.game = game;
+            templateId = roomData.templateId;
+            decorSlotTemplateIds.AddRange(roomData.decorSlotTemplateIds);
+        }
+
+        /// <summary>
+        /// placementId names the point the unit appears at (a door when it comes from another room), or null.
+        /// </summary>
+        public void UnitEnterRoom(Unit unit, string placementId = null)
+        {
+            if (units.Contains(unit))
+            {
+                return;
+            }
+            units.Add(unit);
+            unit.roomTemplateId = templateId;
+            if (placementId != null)
+            {
+                unit.pos = RoomData.GetRoomByTemplateId(templateId).GetPlacementPosById(placementId);
+            }
+            game.ModelEventUnitEntered?.Invoke(EventDataPool.instance.GetModelEventUnitEnteredData(unit, this, placementId));
+        }
+
+        public void UnitExitRoom(long unitInstanceId)
+        {
+            Unit unit = units.Find(u => u.instanceId == unitInstanceId);
+            if (unit == null)
+            {
+                return;
+            }
+            units.Remove(unit);
+            game.ModelEventUnitExited?.Invoke(EventDataPool.instance.GetModelEventUnitExitedData(unit, this));
+        }
+    }
+}

@@ -1,0 +1,76 @@
+using Miraren.TravellersCafe.Core;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.Template
+{
+    /// <summary>
+    /// The cafe's layout as the AI code names it: camp, cafe, bakery and sanctuary side by side, the cafe entrance
+    /// with its queue, and six tables with a seat and a pickup point each (each slot offers one decor); plus the guests.
+    /// </summary>
+    public static class CafeStartTemplates
+    {
+        const float ROOM_WIDTH = 20f;
+        const float ROOM_HEIGHT = 12f;
+
+        public static void Register()
+        {
+            var settings = CoreGameSettings.GetSettings();
+            RoomData camp = AddRoom(settings.campRoomId, 0);
+            RoomData cafe = AddRoom(settings.cafeRoomId, 1);
+            RoomData bakery = AddRoom(settings.bakeryRoomId, 2);
+            RoomData sanctuary = AddRoom(settings.sanctuaryRoomId, 3);
+            Connect(camp, cafe, new Vector2(19f, 2f), new Vector2(1f, 2f));
+            Connect(cafe, bakery, new Vector2(19f, 2f), new Vector2(1f, 2f));
+            Connect(bakery, sanctuary, new Vector2(19f, 4f), new Vector2(1f, 4f));
+
+            cafe.placements.Add(new PlacementData("CafeEntrance_1", PlacementType.Normal, new Vector2(10f, 0.5f)));
+            cafe.placements.Add(new PlacementData("CafeEntrance_2", PlacementType.Normal, new Vector2(12f, 0.5f)));
+            DecorSlotData entrance = AddSlot(cafe, settings.cafeEntranceDecorSlotId, "CafeEntranceDecor");
+            for (int i = 0; i < 4; i++)
+            {
+                entrance.placements.Add(new PlacementData("CafeEntranceQueue" + i, PlacementType.Queue, new Vector2(10f, 2f + i)));
+            }
+            for (int i = 0; i < 6; i++)
+            {
+                DecorSlotData table = AddSlot(cafe, "CafeTable" + (i + 1) + "DecorSlotData", "CafeTable" + (i + 1) + "Decor");
+                Vector2 tablePos = new Vector2(3f + 3f * (i % 3), 6f + 3f * (i / 3));
+                table.placements.Add(new PlacementData("CafeTableSeat" + i, PlacementType.Normal, tablePos));
+                table.placements.Add(new PlacementData("CafeTablePickup" + i, PlacementType.Service, tablePos + new Vector2(1f, 0f)));
+            }
+            foreach (string guestId in new[] { "Rabbit01GuestUnitData", "Beaver01GuestUnitData", "Lion01GuestUnitData", "SoloRabbitGuestUnitData" })
+            {
+                UnitData.Add(new UnitData(guestId, 2f, true));
+            }
+        }
+
+        static RoomData AddRoom(string roomId, int index)
+        {
+            RoomData room = new RoomData(roomId, new Vector2(index * ROOM_WIDTH, 0f), new Vector2(ROOM_WIDTH, ROOM_HEIGHT));
+            RoomData.Add(room);
+            return room;
+        }
+
+        static void Connect(RoomData left, RoomData right, Vector2 leftDoorPos, Vector2 rightDoorPos)
+        {
+            string leftDoor = left.templateId + "To" + right.templateId;
+            string rightDoor = right.templateId + "To" + left.templateId;
+            left.placements.Add(new PlacementData(leftDoor, PlacementType.Normal, leftDoorPos));
+            right.placements.Add(new PlacementData(rightDoor, PlacementType.Normal, rightDoorPos));
+            left.sideRooms.Add(new RoomData.SideRoom(right.templateId, leftDoor, RoomData.RoomDir.RIGHT));
+            right.sideRooms.Add(new RoomData.SideRoom(left.templateId, rightDoor, RoomData.RoomDir.LEFT));
+        }
+
+        /// <summary>
+        /// A slot with one decor the player has built from the start.
+        /// </summary>
+        static DecorSlotData AddSlot(RoomData room, string slotId, string decorId)
+        {
+            DecorSlotData slot = new DecorSlotData(slotId, room.templateId);
+            slot.decorTemplateIds.Add(decorId);
+            DecorSlotData.Add(slot);
+            room.decorSlotTemplateIds.Add(slotId);
+            DecorData.Add(new DecorData(decorId, slotId, true));
+            return slot;
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+
+namespace Miraren.TravellersCafe.Template
+{
+    /// <summary>
+    /// A decor's template. isForPlayer is false for the placeholder a slot shows before the player builds one.
+    /// </summary>
+    public class DecorData
+    {
+        static Dictionary<string, DecorData> templateIdToDecor = new Dictionary<string, DecorData>();
+
+        public string templateId;
+        public string decorSlotId;
+        public bool isForPlayer;
+
+        public DecorData(string templateId, string decorSlotId, bool isForPlayer)
+        {
+            this.templateId = templateId;
+            this.decorSlotId = decorSlotId;
+            this.isForPlayer = isForPlayer;
+        }
+
+        public static void Add(DecorData decor)
+        {
+            templateIdToDecor[decor.templateId] = decor;
+        }
+
+        public static DecorData GetDecorById(string templateId)
+        {
+            if (templateId == null)
+            {
+                return null;
+            }
+            templateIdToDecor.TryGetValue(templateId, out DecorData decor);
+            return decor;
+        }
+    }
+}

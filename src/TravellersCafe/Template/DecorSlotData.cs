@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+
+namespace Miraren.TravellersCafe.Template
+{
+    /// <summary>
+    /// A decor slot's template: its room, the decors that can be built in it and its placement points.
+    /// </summary>
+    public class DecorSlotData
+    {
+        static Dictionary<string, DecorSlotData> templateIdToSlot = new Dictionary<string, DecorSlotData>();
+
+        public string templateId;
+        public string roomTemplateId;
+        public List<string> decorTemplateIds = new List<string>();
+        public List<PlacementData> placements = new List<PlacementData>();
+
+        public DecorSlotData(string templateId, string roomTemplateId)
+        {
+            this.templateId = templateId;
+            this.roomTemplateId = roomTemplateId;
+        }
+
+        public static void Add(DecorSlotData slot)
+        {
+            templateIdToSlot[slot.templateId] = slot;
+        }
+
+        public static DecorSlotData GetDecorSlotByTemplateId(string templateId)
+        {
+            if (templateId == null)
+            {
+                return null;
+            }
+            templateIdToSlot.TryGetValue(templateId, out DecorSlotData slot);
+            return slot;
+        }
+
+        public static IEnumerable<DecorSlotData> GetAll()
+        {
+            return templateIdToSlot.Values;
+        }
+
+        /// <summary>
+        /// Clears result and fills it with this slot's placement ids of the type, in order.
+        /// </summary>
+        public void GetPlacementIdsByType(PlacementType placementType, List<string> result)
+        {
+            result.Clear();
+            foreach (PlacementData placement in placements)
+            {
+                if (placement.placementType == placementType)
+                {
+                    result.Add(placement.placementId);
+                }
+            }
+        }
+    }
+}

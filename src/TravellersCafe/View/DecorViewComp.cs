@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// A part of a decor slot's view; its controller (type name + "Controller") drives it.
+    /// </summary>
+    public class DecorViewComp : MonoBehaviour
+    {
+        public string decorSlotId;
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// Shows one unit where the model puts it, facing the way it walks, with its view components (icons, effects).
+    /// </summary>
+    public class UnitView : CafeObjectView
+    {
+        public Unit unit { get; private set; }
+        public List<UnitViewComp> comps = new List<UnitViewComp>();
+        /// <summary>
+        /// True when the unit faces left.
+        /// </summary>
+        public bool isFacingLeft;
+        RoomView roomView;
+
+        public void Init(RoomView roomView, Unit unit)
+        {
+            this.roomView = roomView;
+            this.unit = unit;
+            instanceId = unit.GetInstanceId();
+            transform.position = roomView.RoomToWorldPosition(unit.pos);
+        }
+
+        /// <summary>
+        /// Moves to a room position, turning towards where it goes.
+        /// </summary>
+        public void MoveTo(Vector2 roomPos)
+        {
+            Vector2 worldPos = roomView.RoomToWorldPosition(roomPos);
+            if (Mathf.Abs(worldPos.x - transform.position.x) > 0.0001f)
+            {
+                isFacingLeft = worldPos.x < transform.position.x;
+            }
+            transform.position = worldPos;
+        }
+
+        /// <summary>
+        /// Turns to face the placement (away from it with isOpposite).
+        /// </summary>
+        public void HandleStopAtPlacement(CoreGameView gameView, PlacementPoint placement, bool isOpposite)
+        {
+            if (placement == null)
+            {
+                return;
+            }
+            bool left = placement.GetPositionInWorldSpace().x < transform.position.x;
+            isFacingLeft = isOpposite ? !left : left;
+        }
+
+        public UnitViewComp CreateOrGetUnitViewComp(CoreGame game, CoreGameView gameView, Type compType)
+        {
+            UnitViewComp comp = comps.Find(c => c.GetType() == compType);
+            if (comp == null)
+            {
+                comp = (UnitViewComp)gameObject.AddComponent(compType);
+                comp.Unit = unit;
+                comps.Add(comp);
+                UnitViewCompManager.OnInitialize(game, gameView, this, comp);
+            }
+            return comp;
+        }
+    }
+}

@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace LogicProject.Tests
+{
+    public class CafeCoreTests
+    {
+        static CoreGameScene StartCafe()
+        {
+            EngineLoop.Reset();
+            return new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+        }
+
+        static AIUnit AddGuest(CoreGameScene scene, string roomId)
+        {
+            Unit unit = scene.game.CreateUnit("Rabbit01GuestUnitData");
+            scene.game.GetRoomByTemplateId(roomId).UnitEnterRoom(unit);
+            AIUnit aiUnit = new AIUnit(unit);
+            scene.ai.unitInstanceToAiUnit.Add(unit.instanceId, aiUnit);
+            return aiUnit;
+        }
+
+        [Fact]
+        public void TC_01_EmptySequenceDoneOnFirstTickAndRoomPathThroughAdjacentRoom()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            AIActionSequence sequence = new AIActionSequence(new List<AIAction>());
+            AddGuest(scene, settings.cafeRoomId).AddAiAction(sequence);
+
+            EngineLoop.RunFrame(1f / 30f);
+
+            Assert.Equal(AIActionStatus.Done, sequence.status);
+            Assert.Equal(new List<string> { settings.campRoomId, settings.cafeRoomId },
+                AIDispatchBase.FindShortestRoomPathReverse(null, settings.cafeRoomId, settings.campRoomId));
+            Assert.Equal(new List<string> { settings.campRoomId, settings.cafeRoomId, settings.bakeryRoomId, settings.sanctuaryRoomId },
+                AIDispatchBase.FindShortestRoomPathReverse(null, settings.sanctuaryRoomId, settings.campRoomId));
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void SequenceRunsOneChildPerTickAndSwitchRoomEntersAtTheDoor()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            AIUnit aiUnit = AddGuest(scene, settings.cafeRoomId);
+            AIActionSequence sequence = new AIActionSequence(new List<AIAction>
+            {
+                new AIActionWait(0.05f),
+                new AIActionSwitchToRoom(settings.cafeRoomId, settings.campRoomId),
+            });
+            aiUnit.AddAiAction(sequence);
+
+            EngineLoop.RunFrame(1f / 30f);
+            Assert.Equal(settings.cafeRoomId, scene.game.GetRoomByUnit(aiUnit.unit).templateId);
+            EngineLoop.RunFrame(1f / 30f);
+            EngineLoop.RunFrame(1f / 30f);
+
+            Assert.Equal(settings.campRoomId, scene.game.GetRoomByUnit(aiUnit.unit).templateId);
+            Assert.Empty(scene.game.GetRoomByTemplateId(settings.cafeRoomId).units);
+            Assert.Equal(scene.view.GetPlacementPointById("CampRoomDataToCafeRoomData").GetPositionInRoomSpace(), aiUnit.unit.pos);
+            Assert.NotEqual(AIActionStatus.Done, sequence.status);
+            EngineLoop.RunFrame(1f / 30f);
+            Assert.Equal(AIActionStatus.Done, sequence.status);
+            EngineLoop.Reset();
+        }
+    }
+}
