@@ -26,6 +26,7 @@ namespace Player
                 return 2;
             }
             new GameObject("MetaManager").AddComponent<MetaManager>();
+            if (game == "garden") new GameObject("GardenGameManager").AddComponent<Miraren.AdorableGarden.Core.GardenGameManager>();
             for (int frame = 0; frames < 0 || frame < frames; frame++)
             {
                 EngineLoop.RunFrame(FrameSeconds);

@@ -1,7 +1,6 @@
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.View;
-using Miraren.Standard;
 using Miraren.Util;
 
 namespace Miraren.AdorableGarden.Buff

@@ -2,7 +2,6 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.Numeric;
-using Miraren.Standard;
 using Miraren.Util;
 
 namespace Miraren.AdorableGarden.Buff

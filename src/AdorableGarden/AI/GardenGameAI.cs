@@ -1,0 +1,13 @@
+namespace Miraren.AdorableGarden.AI
+{
+    /// <summary>
+    /// The garden's AI controller.
+    /// </summary>
+    public class GardenGameAI : BaseGameAI
+    {
+        public void OnUpdate(GardenLogicContext context, float deltaTime)
+        {
+            buffManager.OnUpdate(context, deltaTime);
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.View;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.Core
+{
+    /// <summary>
+    /// The garden scene's root: creates the garden's model, view and AI controller, and ticks the
+    /// AI every frame.
+    /// </summary>
+    public class GardenGameManager : MonoBehaviour
+    {
+        public GardenLogicContext context { get; private set; }
+
+        void Awake()
+        {
+            GameObject viewObject = new GameObject("GardenGameView");
+            viewObject.transform.SetParent(transform, false);
+            context = new GardenLogicContext(new GardenGame(), viewObject.AddComponent<GardenGameView>(), new GardenGameAI());
+            SkyDebug.Log("[GardenGameManager].Awake garden created");
+        }
+
+        void Update()
+        {
+            context.Ai.OnUpdate(context, Time.deltaTime);
+        }
+    }
+}

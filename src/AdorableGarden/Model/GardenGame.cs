@@ -1,0 +1,9 @@
+namespace Miraren.AdorableGarden.Model
+{
+    /// <summary>
+    /// The garden's model: its floors, crops, units and economy.
+    /// </summary>
+    public class GardenGame : CoreGame
+    {
+    }
+}

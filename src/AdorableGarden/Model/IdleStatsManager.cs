@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using Miraren.Numeric;
+
+namespace Miraren.AdorableGarden.Model
+{
+    /// <summary>
+    /// The game's idle stats (income, speeds, caps) by IdleStatsType.
+    /// </summary>
+    public class IdleStatsManager
+    {
+        public Dictionary<IdleStatsType, IdleStat> stats = new Dictionary<IdleStatsType, IdleStat>();
+
+        public IdleStat GetOrAdd(IdleStatsType type)
+        {
+            IdleStat stat;
+            if (!stats.TryGetValue(type, out stat))
+            {
+                stat = new IdleStat();
+                stats.Add(type, stat);
+            }
+            return stat;
+        }
+
+        public void Multiply(IdleStatsType type, IdleNum mul)
+        {
+            GetOrAdd(type).mul *= mul;
+        }
+    }
+}

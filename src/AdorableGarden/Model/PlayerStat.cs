@@ -1,0 +1,7 @@
+namespace Miraren.AdorableGarden.Model
+{
+    public enum PlayerStat
+    {
+        TotalSecPlayed,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// Root view of a game scene with rooms (garden or house).
+    /// </summary>
+    public class CoreGameView : BaseGameView
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// Root view of the garden scene.
+    /// </summary>
+    public class GardenGameView : CoreGameView
+    {
+    }
+}

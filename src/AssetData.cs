@@ -1,0 +1,23 @@
+namespace Miraren
+{
+    /// <summary>
+    /// Names an asset inside a bundle. The build has no bundles, so a load gives a blank
+    /// placeholder object named after the asset.
+    /// </summary>
+    public class AssetData
+    {
+        public string bundleName;
+        public string assetName;
+
+        public AssetData(string bundleName, string assetName)
+        {
+            this.bundleName = bundleName;
+            this.assetName = assetName;
+        }
+
+        public T Load<T>() where T : UnityEngine.Object, new()
+        {
+            return new T { name = assetName };
+        }
+    }
+}

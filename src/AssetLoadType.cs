@@ -1,0 +1,14 @@
+namespace Miraren
+{
+    /// <summary>
+    /// Where an asset is loaded from.
+    /// </summary>
+    public enum AssetLoadType
+    {
+        AssetBundle,
+        ASSETBUNDLE,
+        Bundle,
+        ADDRESSABLE,
+        live,
+    }
+}
