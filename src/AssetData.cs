@@ -15,9 +15,11 @@ namespace Miraren
             this.assetName = assetName;
         }
 
-        public T Load<T>() where T : UnityEngine.Object, new()
+        public T Load<T>() where T : UnityEngine.Object
         {
-            return new T { name = assetName };
+            T asset = (T)System.Activator.CreateInstance(typeof(T), true);
+            asset.name = assetName;
+            return asset;
         }
     }
 }
