@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Buff;
 using Miraren.AdorableGarden.Core;

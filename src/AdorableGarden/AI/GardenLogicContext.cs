@@ -1,8 +1,7 @@
-using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.View;
 
-namespace Miraren.AdorableGarden
+namespace Miraren.AdorableGarden.AI
 {
     /// <summary>
     /// Context of the garden: its GardenGame, GardenGameView and GardenGameAI.
