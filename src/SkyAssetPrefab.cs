@@ -1,19 +1,19 @@
 namespace Miraren
 {
     /// <summary>
-    /// Names a prefab by its load type, bundle path and prefab name.
+    /// A prefab named by how it loads, its asset bundle and asset name.
     /// </summary>
     public class SkyAssetPrefab
     {
         public AssetLoadType loadType;
-        public string bundleName;
-        public string prefabName;
+        public string prefabBundleName;
+        public string prefabAssetName;
 
-        public SkyAssetPrefab(AssetLoadType loadType, string bundleName, string prefabName)
+        public SkyAssetPrefab(AssetLoadType loadType, string prefabBundleName, string prefabAssetName)
         {
             this.loadType = loadType;
-            this.bundleName = bundleName;
-            this.prefabName = prefabName;
+            this.prefabBundleName = prefabBundleName;
+            this.prefabAssetName = prefabAssetName;
         }
 
         public SkyAssetPrefab(AssetLoadType loadType, string[] bundleAndName) : this(loadType, bundleAndName[0], bundleAndName[1])
