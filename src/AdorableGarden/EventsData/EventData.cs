@@ -1,8 +1,8 @@
 namespace Miraren.AdorableGarden.EventsData
 {
     /// <summary>
-    /// Base of the model and view event data. A handler raises the use count while it runs, so
-    /// pooled data is not handed out again while in use.
+    /// Base of the model and view event data. A handler raises the use count while it runs; when
+    /// it drops back to zero the data returns to EventDataPool for reuse.
     /// </summary>
     public abstract class EventData
     {
@@ -16,6 +16,10 @@ namespace Miraren.AdorableGarden.EventsData
         public void DecUseCount()
         {
             useCount--;
+            if (useCount == 0)
+            {
+                EventDataPool.instance.Release(this);
+            }
         }
     }
 }

@@ -5,7 +5,6 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.View;
 using Miraren.UI;
 using UnityEngine;
-using Miraren.SkyAssetFramework;
 using Miraren.View;
 
 namespace Miraren.AdorableGarden.EventsData

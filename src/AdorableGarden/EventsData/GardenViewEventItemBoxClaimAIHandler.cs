@@ -1,15 +1,11 @@
 using UnityEngine;
 using Miraren.AdorableGarden.Model;
 using Miraren.UI;
-using Miraren.AdorableGarden.Viewmodel;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.Customization;
 using Miraren.AdorableGarden;
-using Miraren.Utils;
 using Miraren;
-using Miraren.Debug;
 using UnityEngine.UI;
 using Miraren.View;
 using Miraren.Analytics;

@@ -1,7 +1,6 @@
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Template;
-using Miraren.Common;
 using Miraren.AdorableGarden.Model;
 
 namespace Miraren.AdorableGarden.EventsData

@@ -4,7 +4,6 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.View;
-using Miraren.SkyAssetFramework;
 using Miraren.UI;
 using Miraren.View;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using I2.Loc;
 using Miraren;
-using Miraren.AdorableGarden.Data;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.Localize;

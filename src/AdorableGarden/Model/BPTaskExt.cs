@@ -1,5 +1,4 @@
 using Miraren.Localize;
-using Miraren.Skyquests.Tasks;
 using Miraren.Util.Config;
 
 namespace Miraren.AdorableGarden.Model

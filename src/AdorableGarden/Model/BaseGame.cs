@@ -1,12 +1,44 @@
+using System;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
+using Miraren.Numeric;
+
 namespace Miraren.AdorableGarden.Model
 {
     /// <summary>
-    /// The player's state shared by every game scene (garden, house, yard, avatar): stats, perks
-    /// and idle stats.
+    /// The player's state shared by every game scene (garden, house, yard, avatar): stats, meta
+    /// resources and perks, idle stats.
     /// </summary>
     public class BaseGame
     {
         public PlayerStatsManager playerStatsManager = new PlayerStatsManager();
         public IdleStatsManager idleStatsManager = new IdleStatsManager();
+        public ResourceManager metaResourceManager = new ResourceManager();
+        public PerksManager metaPerksManager = new PerksManager();
+
+        public Action<ModelEventResourceUpdatedData> ModelEventResourceUpdated;
+        public Action<ModelEventPerkStatusChangedData> ModelEventPerkStatusChanged;
+
+        /// <summary>
+        /// The manager holding a resource kind, or null for a kind that is not a held resource.
+        /// </summary>
+        public virtual ResourceManager GetResourceManager(SpecType specType)
+        {
+            if (specType > SpecType.META_CURRENCY_FIRST && specType < SpecType.META_CURRENCY_LAST)
+            {
+                return metaResourceManager;
+            }
+            return null;
+        }
+
+        public IdleNum GetResourceCount(SpecType specType)
+        {
+            return GetResourceManager(specType)?.Get(specType) ?? IdleNum.zero;
+        }
+
+        public void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData)
+        {
+            ModelEventResourceUpdated?.Invoke(eventData);
+        }
     }
 }

@@ -1,24 +1,12 @@
 using System;
 using System.Collections.Generic;
-using Miraren.Festival;
-using Miraren.KebunMekar.Festivals;
 using UnityEngine;
-using Miraren.KebunMekar.Template;
 using Miraren.AdorableGarden.Template;
-using Miraren.Dna;
-using Miraren.Engine.Resources;
 using Miraren.Numeric;
-using Miraren.AdorableGarden.Skin;
 using Miraren.AdorableGarden;
 using Miraren.Ads;
-using Miraren.Account;
-using Miraren.Pets;
-using Miraren.Stars;
-using Miraren.AdorableGarden.Manager;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.EventsData;
-using Miraren.AdorableGarden.Configs;
-using Miraren.Vouchers;
 
 namespace Miraren.AdorableGarden.Model
 {

@@ -1,9 +1,72 @@
+using System;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
+using Miraren.Analytics;
+using Miraren.Numeric;
+using UnityEngine;
+
 namespace Miraren.AdorableGarden.Model
 {
     /// <summary>
-    /// A game scene with rooms, crops and units (garden or house).
+    /// A game scene with a room, crops, tables and units (garden or house).
     /// </summary>
     public class CoreGame : BaseGame
     {
+        public Room room = new Room();
+        public int gardenLvl;
+        public CropManager cropManager = new CropManager();
+        public TableManager tableManager = new TableManager();
+        public UnitsManager unitsManager = new UnitsManager();
+        public ResourceManager gardenResourceManager = new ResourceManager();
+        public PerksManager gardenPerksManager = new PerksManager();
+
+        public Action<ModelEventCropUnlockedData> ModelEventCropUnlocked;
+        public Action<ModelEventCropSlotUnlockedData> ModelEventCropSlotUnlocked;
+        public Action<ModelEventCropLevelUpData> ModelEventCropLevelUp;
+        public Action<ModelEventTableUnlockedData> ModelEventTableUnlocked;
+        public Action<ModelEventStaffUnlockedData> ModelEventStaffUnlocked;
+        public Action<CropSlot> ModelEventCropSlotStateChanged;
+
+        public virtual bool IsHaveEnough(LootChest chest) => CoreGameExt.IsHaveEnough(this, chest);
+        public virtual void ConsumeCost(LootChest chest, AnalyticsSource src = AnalyticsSource.NONE, string secondaryContext = null) => CoreGameExt.ConsumeCost(this, chest, src, secondaryContext);
+        public virtual void GrantLoot(LootChest chest, AnalyticsSource src = AnalyticsSource.NONE, string secondaryContext = null) => CoreGameExt.GrantLoot(this, chest, src, secondaryContext);
+        public bool IsCropUnlocked(string cropTemplateId) => CoreGameExt.IsCropUnlocked(this, cropTemplateId);
+        public LootChest GetCropUnlockCost(string cropTemplateId) => CoreGameExt.GetCropUnlockCost(this, cropTemplateId);
+        public LootChest GetCropLvlUpCost(string cropTemplateId) => CoreGameExt.GetCropLvlUpCost(this, cropTemplateId);
+        public void UnlockCrop(string cropTemplateId, PlacementSettings placementSettings) => CoreGameExt.UnlockCrop(this, cropTemplateId, placementSettings);
+        public void CropLevelUp(string cropTemplateId) => CoreGameExt.CropLevelUp(this, cropTemplateId);
+        public void UnlockTableSet(int tableSetIndex, DecorStatus newStatus) => CoreGameExt.UnlockTableSet(this, tableSetIndex, newStatus);
+
+        /// <summary>
+        /// Adds delta (negative to spend) to a garden, meta or merge resource. The balance never
+        /// goes below zero and is rounded below 1000; the event carries the requested delta.
+        /// </summary>
+        public void ModifyResourceCount(SpecType specType, IdleNum delta, AnalyticsSource src = AnalyticsSource.NONE, string secondaryContext = null)
+        {
+            ResourceManager resourceManager = GetResourceManager(specType);
+            if (resourceManager == null)
+            {
+                throw new UnityException("[CoreGame].ModifyResourceCount Unsupported type: " + specType);
+            }
+            IdleNum prevValue = resourceManager.Get(specType);
+            IdleNum newValue = prevValue + delta;
+            resourceManager.resources[specType] = (newValue <= IdleNum.zero ? IdleNum.zero : newValue).RoundBelow1K();
+            OnModelEventResourceUpdated(EventDataPool.instance.GetModelEventResourceUpdatedData(specType, prevValue,
+                resourceManager.Get(specType), delta, null, src, secondaryContext));
+        }
+
+        public override ResourceManager GetResourceManager(SpecType specType)
+        {
+            if (specType > SpecType.GARDEN_CURRENCY_FIRST && specType < SpecType.GARDEN_CURRENCY_LAST)
+            {
+                return gardenResourceManager;
+            }
+            return base.GetResourceManager(specType);
+        }
+
+        public void OnModelEventCropSlotStateChanged(CropSlot cropSlot)
+        {
+            ModelEventCropSlotStateChanged?.Invoke(cropSlot);
+        }
     }
 }

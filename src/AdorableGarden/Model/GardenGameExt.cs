@@ -4,7 +4,6 @@ using System.Linq;
 using Miraren;
 using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.EventsData;
-using Miraren.AdorableGarden.Store;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.AI;
@@ -14,7 +13,6 @@ using Miraren.Util;
 using Miraren.Util.Config;
 using Miraren.Numeric;
 using Miraren.Analytics;
-using Miraren.Services;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.Model {

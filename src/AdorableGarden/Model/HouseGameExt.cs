@@ -1,25 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Miraren.AI;
 using Miraren.Analytics;
-using Miraren.AdorableGarden.Act;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Analytics;
 using Miraren.AdorableGarden.EventsData;
-using Miraren.AuxData;
-using Miraren.AdorableGarden.FSM.Unit;
 using Miraren.AdorableGarden.Loot;
-using Miraren.AdorableGarden.Register;
-using Miraren.AdorableGarden.SaveGame;
 using Miraren.AdorableGarden.Template;
-using Miraren.AdorableGarden.Util;
 using Miraren.Numeric;
-using Miraren.Template;
 using Miraren.Util;
 using Miraren.Util.Config;
 using Miraren.SkyStore;
-using Miraren.Util.Effect;
 using Miraren.View;
 using UnityEngine;
 

@@ -10,6 +10,9 @@ namespace Miraren.AdorableGarden.Model
         public IdleNum baseValue = IdleNum.zero;
         public IdleNum mul = IdleNum.one;
 
-        public IdleNum value { get { return baseValue * mul; } }
+        public IdleNum GetValue()
+        {
+            return baseValue * mul;
+        }
     }
 }

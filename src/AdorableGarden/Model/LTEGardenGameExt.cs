@@ -1,10 +1,7 @@
 using Miraren;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.AdorableGarden.Util;
-using Miraren.AI;
 using Miraren.Numeric;
-using Miraren.Pooling;
 using Miraren.Util;
 using UnityEngine;
 

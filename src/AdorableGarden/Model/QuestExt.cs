@@ -1,9 +1,6 @@
 using I2.Loc;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Template;
-using Miraren.Skyquests.Core;
-using Miraren.Skyquests.Quests;
-using Miraren.Skyquests.Tasks;
 using Miraren.Localize;
 using Miraren.Util.Config;
 using UnityEngine;

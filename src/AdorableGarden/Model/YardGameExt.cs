@@ -4,7 +4,6 @@ using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Template;
 using Miraren.Numeric;
-using Miraren.Pooling;
 using Miraren.Util;
 using UnityEngine;
 

@@ -7,7 +7,6 @@ using Miraren.AdorableGarden.View;
 using Miraren.Localize;
 using Miraren.UI;
 
-using ST = Miraren.AdorableGarden.Slide.SlideType;
 
 namespace Miraren.AdorableGarden.Template
 {

@@ -9,7 +9,6 @@ using Miraren.Localize;
 using Miraren.UI;
 using Miraren.View;
 
-using ST = Miraren.AdorableGarden.Slide.SlideType;
 
 namespace Miraren.AdorableGarden.Template
 {

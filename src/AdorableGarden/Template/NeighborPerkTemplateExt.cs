@@ -1,10 +1,8 @@
 using I2.Loc;
 using Miraren.AdorableGarden.Loot;
-using Miraren.Debugging.Lumberjack;
 using Miraren.Localize;
 using Miraren.Numeric;
 using Miraren.UI;
-using Miraren.UI.Component;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.Template

@@ -1,7 +1,6 @@
 using Miraren.Localize;
 using I2.Loc;
 using Miraren.AdorableGarden.Loot;
-using Miraren.AdorableGarden.Ui;
 
 
 namespace Miraren.AdorableGarden.Template

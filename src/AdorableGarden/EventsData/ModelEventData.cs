@@ -1,0 +1,58 @@
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.Analytics;
+using Miraren.Numeric;
+
+namespace Miraren.AdorableGarden.EventsData
+{
+    public class ModelEventResourceUpdatedData : EventData
+    {
+        public SpecType specType;
+        public IdleNum prevValue;
+        public IdleNum newValue;
+        public IdleNum delta;
+        public object[] fromObjs;
+        public AnalyticsSource src;
+        public string secondaryContext;
+    }
+
+    public class ModelEventPerkStatusChangedData : EventData
+    {
+        public string perkId;
+        public PerkStatus oldStatus;
+        public PerkStatus newStatus;
+    }
+
+    public class ModelEventCropUnlockedData : EventData
+    {
+        public Room room;
+        public string cropTemplateId;
+        public PlacementSettings placementSettings;
+    }
+
+    public class ModelEventCropSlotUnlockedData : EventData
+    {
+        public Room room;
+        public string cropTemplateId;
+        public int slotIndex;
+    }
+
+    public class ModelEventCropLevelUpData : EventData
+    {
+        public string cropTemplateId;
+        public int oldLvl;
+        public int newLvl;
+    }
+
+    public class ModelEventTableUnlockedData : EventData
+    {
+        public int tableIndex;
+        public DecorStatus oldStatus;
+        public DecorStatus newStatus;
+    }
+
+    public class ModelEventStaffUnlockedData : EventData
+    {
+        public string newStaffUnitTemplateId;
+    }
+}

@@ -1,0 +1,11 @@
+namespace Miraren.AdorableGarden.Loot
+{
+    /// <summary>
+    /// Which variant of a loot icon to show.
+    /// </summary>
+    public enum ChestIconType
+    {
+        Normal,
+        Highlight,
+    }
+}

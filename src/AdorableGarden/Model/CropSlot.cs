@@ -1,0 +1,16 @@
+using System;
+
+namespace Miraren.AdorableGarden.Model
+{
+    /// <summary>
+    /// One planting slot of a crop set.
+    /// </summary>
+    public class CropSlot
+    {
+        public string cropTemplateId;
+        public int slotIndex;
+        public DecorStatus status;
+
+        public event Action<CropSlot> ModelEventCropSlotStateChanged;
+    }
+}

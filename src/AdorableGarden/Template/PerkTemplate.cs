@@ -1,0 +1,31 @@
+using Miraren.AdorableGarden.Loot;
+
+namespace Miraren.AdorableGarden.Template
+{
+    /// <summary>
+    /// Definition of a perk and the bonus it gives.
+    /// </summary>
+    public class PerkTemplate : TemplateBase<PerkTemplate>
+    {
+        public LootChest bonus;
+
+        public static PerkTemplate GetTemplateById(string templateId)
+        {
+            return Find(templateId);
+        }
+    }
+
+    /// <summary>
+    /// A perk kept across gardens (held by the meta perks manager).
+    /// </summary>
+    public class SharedPerkTemplate : PerkTemplate
+    {
+    }
+
+    /// <summary>
+    /// A perk given by a neighbour, held by the meta perks manager.
+    /// </summary>
+    public class NeighborPerkTemplate : PerkTemplate
+    {
+    }
+}

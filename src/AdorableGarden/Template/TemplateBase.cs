@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.Template
+{
+    /// <summary>
+    /// Base of the garden's templates: each is registered under its templateId, so the lookups by
+    /// id find it.
+    /// </summary>
+    public abstract class TemplateBase<T> where T : TemplateBase<T>
+    {
+        private static readonly Dictionary<string, T> templatesById = new Dictionary<string, T>();
+
+        public string templateId;
+
+        public static void Register(T template)
+        {
+            templatesById[template.templateId] = template;
+        }
+
+        protected static T Find(string templateId)
+        {
+            T template;
+            return templateId != null && templatesById.TryGetValue(templateId, out template) ? template : null;
+        }
+    }
+}
