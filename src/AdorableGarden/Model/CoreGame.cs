@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.Model
     /// <summary>
     /// A game scene with a room, crops, tables and units (garden or house).
     /// </summary>
-    public class CoreGame : BaseGame
+    public partial class CoreGame : BaseGame
     {
         public Room room = new Room();
         public int gardenLvl;
@@ -26,16 +26,6 @@ namespace Miraren.AdorableGarden.Model
         public Action<ModelEventTableUnlockedData> ModelEventTableUnlocked;
         public Action<ModelEventStaffUnlockedData> ModelEventStaffUnlocked;
         public Action<CropSlot> ModelEventCropSlotStateChanged;
-
-        public virtual bool IsHaveEnough(LootChest chest) => CoreGameExt.IsHaveEnough(this, chest);
-        public virtual void ConsumeCost(LootChest chest, AnalyticsSource src = AnalyticsSource.NONE, string secondaryContext = null) => CoreGameExt.ConsumeCost(this, chest, src, secondaryContext);
-        public virtual void GrantLoot(LootChest chest, AnalyticsSource src = AnalyticsSource.NONE, string secondaryContext = null) => CoreGameExt.GrantLoot(this, chest, src, secondaryContext);
-        public bool IsCropUnlocked(string cropTemplateId) => CoreGameExt.IsCropUnlocked(this, cropTemplateId);
-        public LootChest GetCropUnlockCost(string cropTemplateId) => CoreGameExt.GetCropUnlockCost(this, cropTemplateId);
-        public LootChest GetCropLvlUpCost(string cropTemplateId) => CoreGameExt.GetCropLvlUpCost(this, cropTemplateId);
-        public void UnlockCrop(string cropTemplateId, PlacementSettings placementSettings) => CoreGameExt.UnlockCrop(this, cropTemplateId, placementSettings);
-        public void CropLevelUp(string cropTemplateId) => CoreGameExt.CropLevelUp(this, cropTemplateId);
-        public void UnlockTableSet(int tableSetIndex, DecorStatus newStatus) => CoreGameExt.UnlockTableSet(this, tableSetIndex, newStatus);
 
         /// <summary>
         /// Adds delta (negative to spend) to a garden, meta or merge resource. The balance never
