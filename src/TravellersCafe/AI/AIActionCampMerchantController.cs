@@ -1,4 +1,3 @@
-using MyBox;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.View;

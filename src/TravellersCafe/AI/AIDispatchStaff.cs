@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Miraren.CafeAI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;

@@ -1,11 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
-using Miraren.FatController;
 using Miraren.Loot;
-using Miraren.Skyfall.Loot;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.FatController;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;

@@ -1,4 +1,3 @@
-using Miraren.Buff;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Model;

@@ -14,13 +14,16 @@ namespace Miraren.TravellersCafe.AI
     public class CoreGameAI
     {
         public const float TICK_10FPS = 0.1f;
+        public const float TICK_4FPS = 0.25f;
 
         public Dictionary<long, AIUnit> unitInstanceToAiUnit = new Dictionary<long, AIUnit>();
         public AIDispatch aiCoreGame;
         public AIActionManager actionManager;
+        public List<CoreGameAISubController> subControllers = new List<CoreGameAISubController>();
         public GameLogicContext context { get; private set; }
 
         float next10FPSAt;
+        float next4FPSAt;
 
         public CoreGameAI(CoreGame game, CoreGameView view, AIActionManager actionManager)
         {
@@ -82,6 +85,27 @@ namespace Miraren.TravellersCafe.AI
                 next10FPSAt += TICK_10FPS;
                 aiCoreGame?.OnUpdate10FPS(context, TICK_10FPS);
             }
+            foreach (CoreGameAISubController subController in subControllers)
+            {
+                subController.OnUpdate(deltaTime);
+            }
+            next4FPSAt -= deltaTime;
+            if (next4FPSAt <= 0)
+            {
+                next4FPSAt += TICK_4FPS;
+                subControllers.ForEach(subController => subController.OnUpdateFourFPS());
+            }
+        }
+
+        public void AddSubController(CoreGameAISubController subController)
+        {
+            subController.context = context;
+            subControllers.Add(subController);
+        }
+
+        public T GetSubController<T>() where T : CoreGameAISubController
+        {
+            return subControllers.Find(subController => subController is T) as T;
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using Miraren.ConfigServer;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;

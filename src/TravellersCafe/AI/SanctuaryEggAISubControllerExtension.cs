@@ -7,7 +7,6 @@ using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Store;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using FixMath.NET;
 using I2.Loc;
 using Miraren.Ads;
-using Miraren.BattlePop.Localize;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Buff;

@@ -2,9 +2,7 @@ using I2.Loc;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Serialize;
 using Miraren.TravellersCafe.Template;
-using Miraren.WorldShader;
 
 namespace Miraren.TravellersCafe.Buff
 {

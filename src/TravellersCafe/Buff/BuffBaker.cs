@@ -5,9 +5,7 @@ using Miraren.Numeric;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Serialize;
 using Miraren.TravellersCafe.Template;
-using Miraren.WorldShader;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.Buff

@@ -5,10 +5,8 @@ using Miraren.Numeric;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Serialize;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
-using Miraren.WorldShader;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.Buff

@@ -1,11 +1,9 @@
-using Miraren.BattlePop.Localize;
 
 namespace Miraren.TravellersCafe.Buff
 {
     using UnityEngine;
     using AI;
     using Model;
-    using AI.Action;
     using Template;
 
     /// <summary>

@@ -1,7 +1,3 @@
-using Miraren.AI;
-using Miraren.BattlePop.Audio;
-using Miraren.BattlePop.Localize;
-using Miraren.Core.Template;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Model;

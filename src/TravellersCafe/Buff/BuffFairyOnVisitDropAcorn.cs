@@ -1,5 +1,4 @@
 using FixMath.NET;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Model;
 using Miraren.Util;

@@ -1,4 +1,3 @@
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.Model;
 using Miraren.Util;
 using System.Collections.Generic;

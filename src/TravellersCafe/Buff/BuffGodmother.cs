@@ -1,4 +1,3 @@
-using Miraren.BattlePop.Localize;
 
 namespace Miraren.TravellersCafe.Buff
 {

@@ -1,6 +1,5 @@
 using System;
 using Miraren.Ads;
-using Miraren.BattlePop.Localize;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;

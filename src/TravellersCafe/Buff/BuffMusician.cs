@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Miraren.BattlePop.Localize;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Model;

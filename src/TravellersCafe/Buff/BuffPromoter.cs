@@ -1,17 +1,11 @@
 using System;
 using I2.Loc;
-using RSG;
-using Miraren.BattlePop.EventsData;
-using Miraren.BattlePop.GameStateManagement;
-using Miraren.BattlePop.Localize;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.AI;
-using Miraren.TravellersCafe.AI.Interaction;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
-using Miraren.TravellersCafe.Util;
 using Miraren.TravellersCafe.View;
 using Miraren.UI.MetaUI;
 using UnityEngine;

@@ -2,15 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using I2.Loc;
-using RSG;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.AI;
-using Miraren.TravellersCafe.AI.Interaction;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using UnityEngine;
-using Miraren.BattlePop.GameStateManagement;
-using Miraren.TravellersCafe.AI.Animation.MoveAnimChild;
 using Miraren.TravellersCafe.Core;
 
 namespace Miraren.TravellersCafe.Buff

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Miraren.BattlePop.Localize;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.AI;
-using Miraren.TravellersCafe.LogicData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using UnityEngine;

@@ -5,7 +5,6 @@ using Miraren.TravellersCafe.Template;
 
 namespace Miraren.TravellersCafe.Buff
 {
-    using AI.Action;
     using UnityEngine;
 
     /// <summary>

@@ -4,9 +4,7 @@ using Miraren.Numeric;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Serialize;
 using Miraren.TravellersCafe.Template;
-using Miraren.WorldShader;
 
 namespace Miraren.TravellersCafe.Buff
 {

@@ -1,12 +1,8 @@
 using System.Collections;
 using I2.Loc;
-using RSG;
-using Miraren.BattlePop.Localize;
-using Miraren.BattlePop.Model;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.View;
 using UnityEngine;
-using Miraren.BattlePop.GameStateManagement;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.UI.MetaUI;

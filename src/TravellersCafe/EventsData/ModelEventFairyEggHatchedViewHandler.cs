@@ -7,7 +7,6 @@ using Miraren.TravellersCafe.View;
 using Miraren.UI.MetaUI;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 namespace Miraren.TravellersCafe.EventsData
 {

@@ -1,7 +1,6 @@
 namespace Miraren.TravellersCafe.EventsData
 {
     using System.Collections;
-    using Miraren.BattlePop.Localize;
     using Miraren.TravellersCafe.AI;
     using Miraren.TravellersCafe.Model;
     using Miraren.TravellersCafe.Template;

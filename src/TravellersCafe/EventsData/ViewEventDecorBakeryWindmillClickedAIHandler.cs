@@ -1,5 +1,4 @@
 using Miraren.Ads;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
@@ -9,7 +8,6 @@ using Miraren.UI.MetaUI;
 using I2.Loc;
 using Miraren.Numeric;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 
 namespace Miraren.TravellersCafe.EventsData

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using I2.Loc;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;

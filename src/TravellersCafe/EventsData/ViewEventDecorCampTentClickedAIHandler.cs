@@ -1,5 +1,4 @@
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Rule;
 using Miraren.TravellersCafe.Template;
 
 namespace Miraren.TravellersCafe.EventsData

@@ -1,6 +1,5 @@
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Rule;
 using Miraren.TravellersCafe.View;
 using Miraren.UI.MetaUI;
 namespace Miraren.TravellersCafe.EventsData

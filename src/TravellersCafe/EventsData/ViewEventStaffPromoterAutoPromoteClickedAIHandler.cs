@@ -1,12 +1,9 @@
 using DG.Tweening;
 using I2.Loc;
-using LootData;
 using Miraren;
 using Miraren.Ads;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.MapEntries;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;

@@ -1,8 +1,6 @@
 using I2.Loc;
-using Miraren.BattlePop.Localize;
-using Miraren.BattlePop.Ownables;
 using Miraren.TravellersCafe.View.Tutorial;
-using Miraren.TravellersCafe.View.UnitSpeechBubble;
+using static Miraren.TravellersCafe.View.UnitSpeechBubble;
 
 namespace Miraren.TravellersCafe.Template
 {

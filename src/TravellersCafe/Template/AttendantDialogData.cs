@@ -1,7 +1,6 @@
 namespace Miraren.TravellersCafe.Template
 {
     using I2.Loc;
-    using Miraren.BattlePop.Localize;
     using Miraren.TravellersCafe.View;
     using Miraren.TravellersCafe.View.Tutorial;
 

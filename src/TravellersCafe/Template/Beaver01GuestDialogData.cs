@@ -1,10 +1,5 @@
-using Miraren.BattlePop.Localize;
-using Miraren.CommonAssets.TravelersCafe;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
-using Miraren.TravellersCafe.Net.Proxy;
-using Miraren.Utility;
-using Miraren.Utility.Coroutine;
 using UnityEngine;
 using DG.Tweening;
 using I2.Loc;

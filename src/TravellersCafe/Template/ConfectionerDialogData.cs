@@ -1,5 +1,4 @@
 using I2.Loc;
-using Miraren.BattlePop.Localize;
 
 namespace Miraren.TravellersCafe.Template
 {

@@ -40,7 +40,7 @@ namespace Miraren.TravellersCafe.Template
         /// </summary>
         static Dictionary<string, DialogData> staffIdToDialogData = new Dictionary<string, DialogData>();
 
-        public DialogData(DialogSequence[] dialogSequences)
+        public DialogData(params DialogSequence[] dialogSequences)
         {
             this.dialogSequences = dialogSequences;
         }

@@ -1,10 +1,7 @@
 using I2.Loc;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
-using Miraren.TravellersCafe.View.World;
-using Miraren.TravellersCafe.View.World.Area.Tutotial;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.Template

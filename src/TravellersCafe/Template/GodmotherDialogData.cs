@@ -1,6 +1,5 @@
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.View.Tutorial;
-using Miraren.TravellersCafe.View.UnitSpeechBubble;
+using static Miraren.TravellersCafe.View.UnitSpeechBubble;
 
 namespace Miraren.TravellersCafe.Template
 {

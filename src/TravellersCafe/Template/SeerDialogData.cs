@@ -1,7 +1,6 @@
 using UnityEngine;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
-using Miraren.BattlePop.Localize;
 
 namespace Miraren.TravellersCafe.Template 
 {

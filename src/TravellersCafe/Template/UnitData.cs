@@ -13,6 +13,7 @@ namespace Miraren.TravellersCafe.Template
         public float movespeed;
         public string buffId;
         public bool isGuest;
+        public int guestIndex;
 
         public UnitData(string templateId, float movespeed, bool isGuest, string buffId = null)
         {

@@ -1,5 +1,4 @@
 using I2.Loc;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
 
