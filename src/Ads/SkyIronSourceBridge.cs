@@ -8,7 +8,6 @@ namespace Miraren.Ads
         public enum SkyIronSourceInitState
         {
             NONE,
-            INITIALIZING,
             INITIALIZED
         }
 
