@@ -1,6 +1,10 @@
+using System;
 using Miraren;
+using Miraren.Account;
 using Miraren.Ads;
 using Miraren.Analytics;
+using UnityEngine;
+using UnityEngine.StandIn;
 using Xunit;
 
 namespace LogicProject.Tests
@@ -44,6 +48,25 @@ namespace LogicProject.Tests
             Assert.Equal("Quest12", AnalyticsEventIdUtil.Normalize("Quest12_Y3"));
             Assert.Equal("Fest", AnalyticsEventIdUtil.Normalize("Fest_H1_Y2", true));
             Assert.Equal("", AnalyticsEventIdUtil.Normalize(null));
+        }
+
+        [Fact]
+        public void FirebaseStartsOnlyOnceTermsAreAccepted()
+        {
+            EngineLoop.Reset();
+            SkyFirebaseAnalyticsSubManager.isFirebaseAnalyticsInit = false;
+            MetaManager meta = new GameObject("MetaManager").AddComponent<MetaManager>();
+            EngineLoop.RunFrame(1f / 30f);
+            SkyFirebaseAnalyticsSubManager firebase = meta.GetSubManager<SkyFirebaseAnalyticsSubManager>();
+            Assert.False(firebase.IsInit());
+            PlayerDataSubManager players = meta.GetSubManager<PlayerDataSubManager>();
+            players.SetAccount(new dbPlayer { pid = "p1", hash = 7, playerData = new PlayerData { tosAcceptAt = DateTimeOffset.UtcNow } });
+            EngineLoop.RunFrame(1f / 30f);
+            Assert.True(firebase.IsInit() && SkyFirebaseAnalyticsSubManager.isFirebaseAnalyticsInit);
+            Assert.Equal("7", SkyFirebaseAnalyticsSubManager.userId);
+            firebase.SkyLogFirebaseEvent("login");
+            Assert.Single(firebase.sentEvents);
+            EngineLoop.Reset();
         }
     }
 }
