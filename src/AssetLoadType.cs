@@ -10,5 +10,6 @@ namespace Miraren
         Bundle,
         ADDRESSABLE,
         live,
+        SubAsset,
     }
 }

@@ -34,6 +34,7 @@ namespace Miraren
             skySceneManager = gameObject.AddComponent<SkySceneManager>();
             gameObject.AddComponent<Account.PlayerDataSubManager>();
             gameObject.AddComponent<Ads.SkyOfferwallSubManager>();
+            gameObject.AddComponent<SkyAnalyticsSubManager>();
             gameObject.AddComponent<Analytics.SkyFirebaseAnalyticsSubManager>();
             gameObject.AddComponent<Networking.Downloader.SkyFileDownloaderSubManager>();
             gameObject.AddComponent<AssetBundle.SkyAssetBundleDownloadSubManager>();

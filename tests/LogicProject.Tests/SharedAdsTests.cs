@@ -1,17 +1,95 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using AdjustSdk;
 using Miraren;
 using Miraren.Account;
 using Miraren.Ads;
 using Miraren.Analytics;
+using Miraren.Consent;
+using Miraren.Util.Config;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
 namespace LogicProject.Tests
 {
-    /// <summary>Jobs of the shared ads, analytics and config part whose files are in the build.</summary>
-    public class SharedAdsTests
+    /// <summary>Jobs of the shared ads, analytics and config part.</summary>
+    public class SharedAdsTests : IDisposable
     {
+        internal readonly StringWriter log = new StringWriter();
+        readonly TextWriter original = Console.Out;
+
+        public SharedAdsTests()
+        {
+            Console.SetOut(log);
+            EngineLoop.Reset();
+            ClientConfig.config = new ClientConfig();
+            SkyConsentManager.isPlayerAgeMinor = false;
+            SkyAdjustMMPProvider.isInitialized = false;
+            SkyFirebaseAnalyticsSubManager.isFirebaseAnalyticsInit = false;
+            Adjust.IsEnabled = true;
+            Adjust.TrackedEvents.Clear();
+            Adjust.TrackedAdRevenues.Clear();
+            IronSource.Agent.NoFill = false;
+            UnityEngine.Random.InitState(1);
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(original);
+            EngineLoop.Reset();
+        }
+
+        internal static void Frame() => EngineLoop.RunFrame(1f / 30f);
+
+        /// <summary>The start: the root object with MetaManager, run until the sub-managers have started.</summary>
+        internal static MetaManager Start(int frames = 3)
+        {
+            MetaManager meta = new GameObject("MetaManager").AddComponent<MetaManager>();
+            for (int i = 0; i < frames; i++)
+            {
+                Frame();
+            }
+            return meta;
+        }
+
+        internal static void Player(MetaManager meta, string pid, uint hash, DateTimeOffset createdAt)
+        {
+            meta.GetSubManager<PlayerDataSubManager>().SetAccount(new dbPlayer { pid = pid, hash = hash, createdAt = createdAt, playerData = new PlayerData { tosAcceptAt = createdAt } });
+        }
+
+        internal static PlayerStatsManager Stats(MetaManager meta) => meta.GetSubManager<PlayerDataSubManager>().GetDbPlayer().playerData.metaSave.playerStatsManager;
+
+        internal static SkyAdjustMMPProvider Adjuster(MetaManager meta) => meta.GetSubManager<SkyAnalyticsSubManager>().mmps.OfType<SkyAdjustMMPProvider>().First();
+
+        internal static string[] Sent(SkyAdjustEvent evt) => Adjust.TrackedEvents.Where(e => e.EventToken == SkyAdjustEventTokens.GetToken(evt)).Select(e => e.CallbackParameters.GetValueOrDefault("SDK_Revenue")).ToArray();
+
+        [Fact]
+        public void SH_02_PicksRVOnlyAtTwiceTheInterECPM()
+        {
+            Start();
+            SkyAdsApplovinSubWorker worker = new SkyAdsApplovinSubWorker();
+            worker.OnUpdate();
+            worker.OnUpdate();
+            SkyAppLovinAd ri = worker.skyAppLovinAds[0], rv = worker.skyAppLovinAds[1];
+            Assert.True(ri.IsAdReady() && rv.IsAdReady());
+            ri.loadedEcpm = 5;
+            rv.loadedEcpm = 10;
+            worker.ShowAd("Shop", s => { });
+            Assert.False(rv.IsAdReady());
+            worker.OnUpdate();
+            worker.OnUpdate();
+            rv.loadedEcpm = 9.99;
+            worker.ShowAd("Shop", s => { });
+            Assert.False(ri.IsAdReady());
+            Assert.True(rv.IsAdReady());
+
+            worker.skyApplovinBanner.screenDensity = 2.625f;
+            Assert.Equal(131.25f, worker.GetEdgeInsets().bottom);
+        }
+
         [Fact]
         public void SH_04_IronSourceResultArrivesFramesLater()
         {
@@ -36,6 +114,130 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void SH_05_LifetimeRevenueStats()
+        {
+            MetaManager meta = Start();
+            SkyAnalyticsSubManager analytics = meta.GetSubManager<SkyAnalyticsSubManager>();
+            analytics.LogPurchase("gems", 4.99m, "USD", "T1", "", 4.99);
+            Assert.Equal(3.493, Stats(meta).GetPlayerStat<double>(PlayerStat.LifetimeIAPRev), 6);
+            analytics.LogAdImpression(new SkyAnalyticsAdImpression { revenue = 0.002, adType = "INTER", platform = "AppLovin" });
+            Assert.Equal(0.002, Stats(meta).GetPlayerStat<double>(PlayerStat.LifetimeRVRev), 6);
+            Assert.Equal(4f, Stats(meta).adStats.GetAveECPM(), 3);
+            analytics.LogAdImpression(new SkyAnalyticsAdImpression { revenue = 0.001, adType = "Banner", platform = "AppLovin" });
+            Assert.Equal(0.001, Stats(meta).GetPlayerStat<double>(PlayerStat.LifetimeCombinedRev), 6);
+            Assert.Equal(0.002, Stats(meta).GetPlayerStat<double>(PlayerStat.LifetimeRVRev), 6);
+        }
+
+        class FailingProvider : SkyMMPProvider
+        {
+            public override void MMPInit() => throw new InvalidOperationException("init");
+            public override void OnUpdate() => throw new InvalidOperationException("update");
+            public override void LogAdImpression(SkyAnalyticsAdImpression impression) => throw new InvalidOperationException("impression");
+        }
+
+        class CountingProvider : SkyMMPProvider
+        {
+            public int updates;
+            public override void MMPInit() => updates = 0;
+            public override void OnUpdate() => updates++;
+            public override void LogAdImpression(SkyAnalyticsAdImpression impression) => updates = 0;
+        }
+
+        [Fact]
+        public void SH_06_ProvidersTickAndResume()
+        {
+            MetaManager meta = Start();
+            SkyAnalyticsSubManager analytics = meta.GetSubManager<SkyAnalyticsSubManager>();
+            CountingProvider second = new CountingProvider { isPaused = true };
+            analytics.mmps = new List<SkyMMPProvider> { new FailingProvider { isEnabled = false, isPaused = true }, second };
+            Frame();
+            Assert.Contains("OnUpdate Failed on", log.ToString());
+            Assert.Equal(1, second.updates);
+            EngineLoop.Send("OnApplicationPause", true);
+            EngineLoop.Send("OnApplicationPause", false);
+            Assert.False(second.isPaused);
+            Assert.True(analytics.mmps[0].isPaused);
+        }
+
+        [Fact]
+        public void SH_07_AdjustStartsWithCohortAndConsent()
+        {
+            MetaManager meta = Start();
+            SkyAdjustMMPProvider adjust = Adjuster(meta);
+            SkyAdjustMMPProvider.isInitialized = false;
+            adjust.appId = "000000";
+            adjust.MMPInit();
+            Assert.False(SkyAdjustMMPProvider.isInitialized);
+            Player(meta, "p1", 5, new DateTimeOffset(2024, 1, 1, 0, 0, 0, TimeSpan.Zero));
+            adjust.appId = "tok";
+            adjust.MMPInit();
+            Assert.Equal("p1_House", Adjust.Config.ExternalDeviceId);
+            SkyConsentManager.isPlayerAgeMinor = true;
+            adjust.OnCCPAOptOutChanged(false);
+            Assert.False(Adjust.IsEnabled);
+        }
+
+        [Fact]
+        public void FirebaseStartsOnlyOnceTermsAreAccepted()
+        {
+            MetaManager meta = Start(1);
+            SkyFirebaseAnalyticsSubManager firebase = meta.GetSubManager<SkyFirebaseAnalyticsSubManager>();
+            Assert.False(firebase.IsInit());
+            Player(meta, "p1", 7, DateTimeOffset.UtcNow);
+            Frame();
+            Assert.True(firebase.IsInit() && SkyFirebaseAnalyticsSubManager.isFirebaseAnalyticsInit);
+            Assert.Equal("7", SkyFirebaseAnalyticsSubManager.userId);
+            firebase.SkyLogFirebaseEvent("login");
+            Assert.Single(firebase.sentEvents);
+        }
+
+        [Fact]
+        public void SH_08_ImpressionRevenueToAdjustOnce()
+        {
+            MetaManager meta = Start();
+            SkyAnalyticsAdImpression impression = new SkyAnalyticsAdImpression { revenue = 0.00123, guid = "g1", adViewContext = "Shop_Daily", platform = "AppLovin", adType = "REWARDED" };
+            Adjuster(meta).LogImpression(impression);
+            Adjuster(meta).LogImpression(impression);
+            AdjustAdRevenue revenue = Assert.Single(Adjust.TrackedAdRevenues);
+            Assert.Equal("Shop", revenue.CallbackParameters["AdViewContext"]);
+            Assert.Equal("Daily", revenue.CallbackParameters["OptContext"]);
+            Assert.Single(Sent(SkyAdjustEvent.AdView_All));
+        }
+
+        [Fact]
+        public void SH_09_AdjustRevenueMilestones()
+        {
+            Start();
+            SkyAnalyticsSubManager.LogNetRevChanged(new SkyAnalyticsRevChangedData(2.5, 7.2, 0, 0, 0, 0, 0));
+            Assert.Equal(new[] { "2", "3", "4", "5", "6" }, Sent(SkyAdjustEvent.RevThresholdRv001));
+            Assert.Equal(new[] { "0", "3" }, Sent(SkyAdjustEvent.RevThresholdRv003));
+            Assert.Equal(new[] { "0" }, Sent(SkyAdjustEvent.RevThresholdRv006));
+        }
+
+        [Fact]
+        public void SH_10_AdjustPurchaseEvents()
+        {
+            MetaManager meta = Start();
+            Adjuster(meta).LogPurchase("USD", 9.99m, "gems", "T1", "", 10);
+            Adjuster(meta).LogPurchase("USD", 9.99m, "gems", "T1", "", 10);
+            AdjustEvent netRev = Assert.Single(Adjust.TrackedEvents, e => e.EventToken == SkyAdjustEventTokens.GetToken(SkyAdjustEvent.NetRevPurchase));
+            Assert.Equal(6.993, netRev.Revenue.Value, 6);
+            Assert.Equal(2, Sent(SkyAdjustEvent.SdkPurchaseNoRev).Length);
+            Assert.Equal(6, Sent(SkyAdjustEvent.SdkAeoPurchaseEst).Length);
+            Assert.Equal(6, Sent(SkyAdjustEvent.SdkAeoPurchaseEst2x).Length);
+        }
+
+        [Fact]
+        public void SH_11_AdjustPrestigeBigOnNewChapter()
+        {
+            MetaManager meta = Start();
+            Adjuster(meta).LogGardenPrestige(1, 3, 2, 0);
+            Assert.Single(Sent(SkyAdjustEvent.PrestigeBig));
+            Assert.Single(Sent(SkyAdjustEvent.PrestigeAny));
+            Assert.Empty(Sent(SkyAdjustEvent.PrestigeSmall));
+        }
+
+        [Fact]
         public void SH_12_AdjustTokens()
         {
             Assert.Equal("<ADJUST_TOKEN_QUEST_COMPLETED>", SkyAdjustEventTokens.GetToken(SkyAdjustEvent.QuestCompleted));
@@ -51,22 +253,42 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void FirebaseStartsOnlyOnceTermsAreAccepted()
+        public void SH_14_OutfitBoxGetEvent()
         {
-            EngineLoop.Reset();
-            SkyFirebaseAnalyticsSubManager.isFirebaseAnalyticsInit = false;
-            MetaManager meta = new GameObject("MetaManager").AddComponent<MetaManager>();
-            EngineLoop.RunFrame(1f / 30f);
-            SkyFirebaseAnalyticsSubManager firebase = meta.GetSubManager<SkyFirebaseAnalyticsSubManager>();
-            Assert.False(firebase.IsInit());
-            PlayerDataSubManager players = meta.GetSubManager<PlayerDataSubManager>();
-            players.SetAccount(new dbPlayer { pid = "p1", hash = 7, playerData = new PlayerData { tosAcceptAt = DateTimeOffset.UtcNow } });
-            EngineLoop.RunFrame(1f / 30f);
-            Assert.True(firebase.IsInit() && SkyFirebaseAnalyticsSubManager.isFirebaseAnalyticsInit);
-            Assert.Equal("7", SkyFirebaseAnalyticsSubManager.userId);
-            firebase.SkyLogFirebaseEvent("login");
-            Assert.Single(firebase.sentEvents);
-            EngineLoop.Reset();
+            Start();
+            OutfitBoxAnalytics.LogGet("GearLootboxTemplate", "Shop");
+            OutfitBoxAnalytics.LogGet("BigOutfitLootboxTemplate", null);
+            AdjustEvent e = Assert.Single(Adjust.TrackedEvents, ev => ev.EventToken == SkyAdjustEventTokens.GetToken(SkyAdjustEvent.CustomEvent));
+            Assert.Equal("OutfitBoxGet", e.CallbackParameters["event_name"]);
+            Assert.Equal("big", e.CallbackParameters["boxSize"]);
+            Assert.Equal("", e.CallbackParameters["context"]);
+        }
+
+        [Fact]
+        public void SH_22_CohortFromCreationWindow()
+        {
+            MetaManager meta = Start();
+            Player(meta, "p", 5, new DateTimeOffset(2025, 6, 1, 0, 0, 0, TimeSpan.Zero));
+            Assert.Equal(ConfigUtilExt.ABModes.AdMon3ForcedInter, ConfigUtilExt.GetCurABTestMode());
+            Player(meta, "p", 5, new DateTimeOffset(2024, 1, 1, 0, 0, 0, TimeSpan.Zero));
+            Assert.Equal(ConfigUtilExt.ABModes.House, ConfigUtilExt.GetCurABTestMode());
+            ClientConfig.config.abTestOverride = 1006;
+            Assert.Equal(ConfigUtilExt.ABModes.October2026Control, ConfigUtilExt.GetCurABTestMode());
+            ClientConfig.config.abTestOverride = 999;
+            Assert.Throws<UnityException>(() => ConfigUtilExt.GetCurABTestMode());
+        }
+
+        [Fact]
+        public void SH_23_ExperimentFlags()
+        {
+            MetaManager meta = Start();
+            ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.AdMon2RvX2HasSkipItPass;
+            Assert.Equal(9, ConfigUtilExt.GetAdMon2ExperimentValues());
+            ClientConfig.config.abTestOverride = 0;
+            Player(meta, "p", 0, new DateTimeOffset(2025, 10, 1, 12, 0, 0, TimeSpan.Zero));
+            Assert.True(ConfigUtilExt.IsAdMon3ForcedInter());
+            Player(meta, "p", 0, new DateTimeOffset(2025, 8, 25, 0, 0, 0, TimeSpan.Zero));
+            Assert.False(ConfigUtilExt.IsAdMon3ForcedInter());
         }
     }
 }
