@@ -37,6 +37,7 @@ namespace Miraren
             gameObject.AddComponent<Networking.Downloader.SkyFileDownloaderSubManager>();
             gameObject.AddComponent<AssetBundle.SkyAssetBundleDownloadSubManager>();
             gameObject.AddComponent<AssetBundle.SkyAssetBundle>();
+            new GameObject("AudioSubView", typeof(Audio.AudioSubView)).transform.SetParent(viewObject.transform, false);
         }
 
         void Start()

@@ -4,11 +4,13 @@ using System.Security.Cryptography;
 using System.Text;
 using Miraren;
 using Miraren.AssetBundle;
+using Miraren.Audio;
 using Miraren.Networking.Downloader;
 using Miraren.SkyStore;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using MasterAudio = DarkTonic.MasterAudio.MasterAudio;
 
 namespace LogicProject.Tests
 {
@@ -101,6 +103,129 @@ namespace LogicProject.Tests
                 Assert.Equal(3, downloads.backgroundDownloadQueue.Count);
                 Assert.Single(downloads.completedDownloads);
                 Assert.Equal(SkyFileDownloadStatus.DOWNLOADED, downloads.GetAssetBundleDownloadState("sh16_c"));
+            });
+        }
+
+        class CorelessController : AudioController
+        {
+        }
+
+        static AudioSubView StartAudio()
+        {
+            MasterAudio.PlayedSounds.Clear();
+            MasterAudio.MutedBuses.Clear();
+            Start<MetaManager>();
+            RunFrames(1);
+            return MetaManager.MetaView.GetSubView<AudioSubView>();
+        }
+
+        [Fact]
+        public void SH_17_AudioSubViewCreatesControllersAndSwitchesListener()
+        {
+            string output = StartTests.Run(() =>
+            {
+                AudioSubView audio = StartAudio();
+                Assert.IsType<MusicController>(audio.Controllers[0]);
+                Assert.IsType<SfxController>(audio.Controllers[1]);
+                Assert.All(audio.Controllers, c => Assert.True(c.IsInitialized));
+
+                AudioListener listener = new GameObject("Camera").AddComponent<AudioListener>();
+                audio.RegisterAudioListener(listener);
+                Assert.False(audio.defaultAudioListener.enabled);
+                Assert.Same(listener, MasterAudio.Listener);
+                audio.UnregisterAudioListener(listener);
+                Assert.True(audio.defaultAudioListener.enabled);
+
+                new CorelessController().Initialize();
+            });
+            Assert.Contains("Miraren.Audio.CorelessControllerCore must be defined in the logic project", output);
+        }
+
+        [Fact]
+        public void SH_18_PlayOrStopSoundEffects()
+        {
+            string output = StartTests.Run(() =>
+            {
+                SfxController sfx = StartAudio().GetController<SfxController>();
+                AudioUtil.PlaySound("SFX_Click");
+                Assert.Equal(("SFX_Click", 1f, (float?)null), Assert.Single(MasterAudio.PlayedSounds));
+                sfx.PlaySound("SFX_Rain", 0.5f);
+                Assert.Equal(1f, MasterAudio.GroupVolumes["SFX_Rain"]);
+                sfx.PlaySound("");
+                Assert.Single(MasterAudio.PlayedSounds);
+                AudioUtil.StopSound("SFX_Click");
+                Assert.DoesNotContain("SFX_Click", MasterAudio.PlayingGroups);
+            });
+            Assert.Contains("Warning: [SfxControllerCore].OnPlaySound: Null soundGroupName", output);
+        }
+
+        [Fact]
+        public void SH_19_SaveMusicAndSfxMuteSettings()
+        {
+            StartTests.Run(() =>
+            {
+                PlayerPrefs.DeleteAll();
+                PlayerPrefs.SetInt("AudioSfxUnmute", 0);
+                AudioSubView audio = StartAudio();
+                MusicController music = audio.GetController<MusicController>();
+                Assert.Contains("SFX", MasterAudio.MutedBuses);
+                Assert.True(music.GetIsUnmute());
+
+                music.SetIsUnmute(false, true);
+                Assert.Contains("Ambience", MasterAudio.MutedBuses);
+                Assert.Equal(0, PlayerPrefs.GetInt("AudioMusicUnmute", 1));
+                audio.GetController<SfxController>().SetIsUnmute(true, false);
+                Assert.DoesNotContain("SFX", MasterAudio.MutedBuses);
+                Assert.False(audio.GetController<SfxController>().GetIsUnmute());
+                PlayerPrefs.DeleteAll();
+            });
+        }
+
+        [Fact]
+        public void SH_20_RotateMusicTracksByLoopCount()
+        {
+            StartTests.Run(() =>
+            {
+                MasterAudio.MusicPlaylists.Clear();
+                MasterAudio.MusicPlaylists.Add(new MasterAudio.Playlist { playlistName = "Music" });
+                foreach (string song in new[] { "Music_01", "Music_01_Intro", "Music_02" })
+                {
+                    MasterAudio.MusicPlaylists[0].MusicSettings.Add(new DarkTonic.MasterAudio.MusicSetting { songName = song, isLoop = song != "Music_01_Intro" });
+                }
+                DarkTonic.MasterAudio.PlaylistController playlist = new GameObject("PlaylistCtrl_Music").AddComponent<DarkTonic.MasterAudio.PlaylistController>();
+                playlist.startPlaylistName = "Music";
+                MusicController music = StartAudio().GetController<MusicController>();
+                Assert.Equal(1, music.loopTimes["Music_01"]);
+                Assert.Empty(playlist.ClipsQueued);
+
+                for (int i = 0; i < 3; i++)
+                {
+                    music.ReceiveEvent("PlaylistSongLooped_Music");
+                }
+                Assert.Equal(4, music.loopTimes["Music_01"]);
+                Assert.NotEmpty(playlist.ClipsQueued);
+                Assert.All(playlist.ClipsQueued, clip => Assert.Equal("Music_02", clip.songName));
+                MasterAudio.MusicPlaylists.Clear();
+            });
+        }
+
+        [Fact]
+        public void SH_21_VoiceBlipEveryFourthLetter()
+        {
+            StartTests.Run(() =>
+            {
+                MasterAudio.PlayedSounds.Clear();
+                new VoiceConfig(0f, 1f, 0f, 600f).Reset();
+                foreach (string letter in new[] { "a", " ", "a", "!", "a", "a" })
+                {
+                    VocalisePlayerExt.OnCharacterPrinted(letter);
+                }
+                (string group, float volume, float? pitch) = Assert.Single(MasterAudio.PlayedSounds);
+                Assert.Equal(("VoiceBlips", 1f), (group, volume));
+                Assert.Equal(1.156f, pitch.Value, 3);
+                GameObject variation = GameObject.Find("VoiceBlips");
+                Assert.Equal(600f, variation.GetComponent<AudioHighPassFilter>().cutoffFrequency);
+                Assert.Null(variation.GetComponent<AudioLowPassFilter>());
             });
         }
     }
