@@ -12,6 +12,20 @@ namespace Miraren
 
         public SkyAssetPrefab(string prefabBundleName, string prefabAssetName)
         {
+namespace Miraren
+{
+    /// <summary>
+    /// A prefab named by how it loads, its asset bundle and asset name.
+    /// </summary>
+    public class SkyAssetPrefab
+    {
+        public AssetLoadType loadType;
+        public string prefabBundleName;
+        public string prefabAssetName;
+
+        public SkyAssetPrefab(AssetLoadType loadType, string prefabBundleName, string prefabAssetName)
+        {
+            this.loadType = loadType;
             this.prefabBundleName = prefabBundleName;
             this.prefabAssetName = prefabAssetName;
         }
@@ -23,6 +37,8 @@ namespace Miraren
         public T Instantiate<T>() where T : Component
         {
             return new GameObject(prefabAssetName).AddComponent<T>();
+        public SkyAssetPrefab(AssetLoadType loadType, string[] bundleAndName) : this(loadType, bundleAndName[0], bundleAndName[1])
+        {
         }
     }
 }

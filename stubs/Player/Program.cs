@@ -30,6 +30,10 @@ namespace Player
             {
                 new GameObject("CoreGameScene").AddComponent<Miraren.TravellersCafe.Core.CoreGameScene>();
             }
+            else
+            {
+                new GameObject("GardenGameManager").AddComponent<Miraren.AdorableGarden.Core.GardenGameManager>();
+            }
             for (int frame = 0; frames < 0 || frame < frames; frame++)
             {
                 EngineLoop.RunFrame(FrameSeconds);
