@@ -3,18 +3,6 @@ using UnityEngine;
 namespace Miraren
 {
     /// <summary>
-    /// A prefab named by its asset bundle and asset name.
-    /// </summary>
-    public class SkyAssetPrefab
-    {
-        public string prefabBundleName;
-        public string prefabAssetName;
-
-        public SkyAssetPrefab(string prefabBundleName, string prefabAssetName)
-        {
-namespace Miraren
-{
-    /// <summary>
     /// A prefab named by how it loads, its asset bundle and asset name.
     /// </summary>
     public class SkyAssetPrefab
@@ -30,6 +18,10 @@ namespace Miraren
             this.prefabAssetName = prefabAssetName;
         }
 
+        public SkyAssetPrefab(AssetLoadType loadType, string[] bundleAndName) : this(loadType, bundleAndName[0], bundleAndName[1])
+        {
+        }
+
         /// <summary>
         /// The art is not part of the logic layer, so the instance is a blank object named after the asset,
         /// carrying the component T.
@@ -37,8 +29,6 @@ namespace Miraren
         public T Instantiate<T>() where T : Component
         {
             return new GameObject(prefabAssetName).AddComponent<T>();
-        public SkyAssetPrefab(AssetLoadType loadType, string[] bundleAndName) : this(loadType, bundleAndName[0], bundleAndName[1])
-        {
         }
     }
 }
