@@ -1,0 +1,23 @@
+namespace Miraren
+{
+    /// <summary>
+    /// A prefab named by how it loads, its asset bundle and asset name.
+    /// </summary>
+    public class SkyAssetPrefab
+    {
+        public AssetLoadType loadType;
+        public string prefabBundleName;
+        public string prefabAssetName;
+
+        public SkyAssetPrefab(AssetLoadType loadType, string prefabBundleName, string prefabAssetName)
+        {
+            this.loadType = loadType;
+            this.prefabBundleName = prefabBundleName;
+            this.prefabAssetName = prefabAssetName;
+        }
+
+        public SkyAssetPrefab(AssetLoadType loadType, string[] bundleAndName) : this(loadType, bundleAndName[0], bundleAndName[1])
+        {
+        }
+    }
+}
