@@ -26,7 +26,14 @@ namespace Player
                 return 2;
             }
             new GameObject("MetaManager").AddComponent<MetaManager>();
-            if (game == "garden") new GameObject("GardenGameManager").AddComponent<Miraren.AdorableGarden.Core.GardenGameManager>();
+            if (game == "cafe")
+            {
+                new GameObject("CoreGameScene").AddComponent<Miraren.TravellersCafe.Core.CoreGameScene>();
+            }
+            else
+            {
+                new GameObject("GardenGameManager").AddComponent<Miraren.AdorableGarden.Core.GardenGameManager>();
+            }
             for (int frame = 0; frames < 0 || frame < frames; frame++)
             {
                 EngineLoop.RunFrame(FrameSeconds);
