@@ -1,7 +1,0 @@
-namespace Miraren.AdorableGarden.Model
-{
-    public enum PlayerStat
-    {
-        TotalSecPlayed,
-    }
-}
