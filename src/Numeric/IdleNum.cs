@@ -73,6 +73,14 @@ namespace Miraren.Numeric
             return scale <= 1.0 ? this : new IdleNum(Math.Truncate(value / scale) * scale);
         }
 
+        /// <summary>
+        /// The value as a plain number, for maths outside idle quantities.
+        /// </summary>
+        public SkyNum Standard()
+        {
+            return new SkyNum(value);
+        }
+
         public int CompareTo(IdleNum other) => value.CompareTo(other.value);
         public override bool Equals(object obj) => obj is IdleNum other && other.value == value;
         public override int GetHashCode() => value.GetHashCode();

@@ -1,4 +1,4 @@
-namespace Miraren
+namespace Miraren.TravellersCafe
 {
     /// <summary>
     /// Kind of a loot entry, perk or resource (currencies, items, unlocks, perk values); NULL/None mean no kind.

@@ -1,4 +1,4 @@
-namespace Miraren.AdorableGarden
+namespace Miraren.AdorableGarden.Loot
 {
     /// <summary>
     /// Kind of a loot entry, cost, resource or perk. Families sit between range markers
