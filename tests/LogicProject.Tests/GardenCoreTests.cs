@@ -3,6 +3,8 @@ using System.Linq;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Buff;
 using Miraren.AdorableGarden.Core;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -29,6 +31,7 @@ namespace LogicProject.Tests
 
         static GardenLogicContext StartGarden()
         {
+            new GameObject("MetaManager").AddComponent<global::Miraren.MetaManager>();
             GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
             EngineLoop.RunFrame(1f / 30f);
             return manager.context;
@@ -76,6 +79,37 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(1f / 30f);
                 Assert.Empty(manager.buffs);
                 Assert.Equal(1.0, (double)food.mul);
+            });
+        }
+
+        [Fact]
+        public void AG_17_CostCurveAndNullCostIsAffordable()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                Assert.True(context.Game.IsHaveEnough(null));
+                Assert.Equal(1.0, (double)DifficultyCostCurve.GetMul(0));
+                Assert.Equal(System.Math.Pow(1.12, 30) * System.Math.Pow(1.06, 10), (double)DifficultyCostCurve.GetOutfitGroupMult(40), 9);
+            });
+        }
+
+        [Fact]
+        public void CostsAreCheckedBeforeAnythingIsSpentAndGrantsReportTheirDelta()
+        {
+            StartTests.Run(() =>
+            {
+                GardenGame game = StartGarden().Game;
+                List<ModelEventResourceUpdatedData> updates = new List<ModelEventResourceUpdatedData>();
+                game.ModelEventResourceUpdated += data => updates.Add(data);
+
+                game.GrantLoot(LootChest.ChestGold(30));
+                Assert.Throws<UnityException>(() => game.ConsumeCost(LootChest.ChestGold(50)));
+                Assert.Equal(30.0, (double)game.GetResourceCount(SpecType.Coin));
+                game.ConsumeCost(LootChest.ChestGold(30));
+
+                Assert.Equal(0.0, (double)game.GetResourceCount(SpecType.Coin));
+                Assert.Equal(new[] { 30.0, -30.0 }, updates.Select(u => (double)u.delta));
             });
         }
     }
