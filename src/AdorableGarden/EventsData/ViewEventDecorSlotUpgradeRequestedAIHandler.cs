@@ -1,5 +1,4 @@
 using Miraren.AdorableGarden.AI;
-using Miraren.Localize;
 
 namespace Miraren.AdorableGarden.EventsData
 {

@@ -47,6 +47,7 @@ namespace Miraren.AdorableGarden.Loot
         public static LootChest ChestLootBoxKeySmall(IdleNum count) => new LootChest(SpecType.Key_SmallGearLootbox, count);
         public static LootChest ChestLootboxKeyOutfitSmall(IdleNum count) => new LootChest(SpecType.Key_SmallOutfitLootbox, count);
         public static LootChest ChestLootboxKeyOutfitLarge(IdleNum count) => new LootChest(SpecType.Key_BigOutfitLootbox, count);
+        public static LootChest ChestPerkCoinHarvestMul(float mul) => new LootChest(SpecType.PERK_HIVE_MUL, mul);
         public static LootChest ChestTotalCropLevel(int totalLvl) => new LootChest { specType = SpecType.CROP_LEVEL_TOTAL, dropLvl = totalLvl };
         public static LootChest ChestQuestCompleted(int count) => new LootChest { specType = SpecType.PRESTIGE_QUEST_COMPLETED, dropLvl = count };
 

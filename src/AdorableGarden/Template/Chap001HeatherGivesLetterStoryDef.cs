@@ -5,7 +5,6 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Slide;
 using Miraren.AdorableGarden.View;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.View;
 

@@ -9,7 +9,6 @@ using Miraren.AdorableGarden.Loot;
 using UnityEngine;
 using UnityEngine.UI;
 using Miraren.UI;
-using Miraren.Localize;
 
 namespace Miraren.AdorableGarden.Template
 {

@@ -1,7 +1,6 @@
 using Miraren.Numeric;
 using System.Linq;
 using I2.Loc;
-using Miraren.Localize;
 using Miraren.AdorableGarden.Loot;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using I2.Loc;
-using Miraren.Localize;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.Template

@@ -1,0 +1,38 @@
+using System;
+
+namespace Miraren.AdorableGarden.Template
+{
+    /// <summary>
+    /// A merge-board item: its series and its place in the series' order.
+    /// </summary>
+    public class MBItemTemplate : TemplateBase<MBItemTemplate>
+    {
+        public string mbSeriesId;
+        public int orderValue;
+
+        public static MBItemTemplate GetById(string templateId)
+        {
+            return Find(templateId);
+        }
+
+        public int GetSellValue() => MBItemTemplateExt.GetSellValue(this);
+    }
+
+    /// <summary>
+    /// A series of merge-board items, from the first to the final merge.
+    /// </summary>
+    public class MBItemSeriesTemplate : TemplateBase<MBItemSeriesTemplate>
+    {
+        public string[] mbItemIds = new string[0];
+
+        public static MBItemSeriesTemplate GetById(string templateId)
+        {
+            return Find(templateId);
+        }
+
+        public int GetItemIndex(string mbItemId)
+        {
+            return Array.IndexOf(mbItemIds, mbItemId);
+        }
+    }
+}
