@@ -17,7 +17,9 @@ namespace Miraren.AdorableGarden.Core
         {
             GameObject viewObject = new GameObject("GardenGameView");
             viewObject.transform.SetParent(transform, false);
-            context = new GardenLogicContext(new GardenGame(), viewObject.AddComponent<GardenGameView>(), new GardenGameAI());
+            GardenGame game = new GardenGame();
+            game.idleStatsManager.Init();
+            context = new GardenLogicContext(game, viewObject.AddComponent<GardenGameView>(), new GardenGameAI());
             SkyDebug.Log("[GardenGameManager].Awake garden created");
         }
 

@@ -21,6 +21,8 @@ namespace Miraren.AdorableGarden.Model
             return stat;
         }
 
+        public void Init() => IdleStatsManagerExt.Init(this);
+
         public void Multiply(IdleStatsType type, IdleNum mul)
         {
             GetOrAdd(type).mul *= mul;
