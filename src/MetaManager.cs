@@ -34,9 +34,12 @@ namespace Miraren
             skySceneManager = gameObject.AddComponent<SkySceneManager>();
             gameObject.AddComponent<Account.PlayerDataSubManager>();
             gameObject.AddComponent<Ads.SkyOfferwallSubManager>();
+            gameObject.AddComponent<SkyAnalyticsSubManager>();
+            gameObject.AddComponent<Analytics.SkyFirebaseAnalyticsSubManager>();
             gameObject.AddComponent<Networking.Downloader.SkyFileDownloaderSubManager>();
             gameObject.AddComponent<AssetBundle.SkyAssetBundleDownloadSubManager>();
             gameObject.AddComponent<AssetBundle.SkyAssetBundle>();
+            new GameObject("AudioSubView", typeof(Audio.AudioSubView)).transform.SetParent(viewObject.transform, false);
         }
 
         void Start()
