@@ -69,5 +69,28 @@ namespace LogicProject.Tests
             Assert.Equal(AIActionStatus.Done, sequence.status);
             EngineLoop.Reset();
         }
+
+        [Fact]
+        public void MoveToAnotherRoomWalksThroughTheDoorsAndArrives()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            AIUnit aiUnit = AddGuest(scene, settings.cafeRoomId);
+            aiUnit.unit.UpdatePos(new Vector2(10f, 3f));
+            scene.view.GetRoomViewByRoomId(settings.cafeRoomId).CreateUnitView(scene.game, scene.view, aiUnit.unit, null);
+            Vector2 from = scene.view.GetRoomViewByRoomId(settings.cafeRoomId).RoomToWorldPosition(aiUnit.unit.pos);
+            Vector2 to = scene.view.GetRoomViewByRoomId(settings.campRoomId).RoomToWorldPosition(new Vector2(5f, 3f));
+            aiUnit.AddAiAction(new AIDispatchIdle("idle").GenerateMoveActions(from, to, aiUnit.unit.GetMoveSpeed(), scene.view));
+
+            for (int i = 0; i < 30 * 20 && !aiUnit.IsActionsCompleted(); i++)
+            {
+                EngineLoop.RunFrame(1f / 30f);
+            }
+
+            Assert.True(aiUnit.IsActionsCompleted());
+            Assert.Equal(settings.campRoomId, scene.game.GetRoomByUnit(aiUnit.unit).templateId);
+            Assert.True((aiUnit.unit.pos - new Vector2(5f, 3f)).magnitude < 0.1f, aiUnit.unit.pos.ToString());
+            EngineLoop.Reset();
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Miraren.TravellersCafe.Model;
+using Pathfinding.Util;
 
 namespace Miraren.TravellersCafe.AI
 {
@@ -9,6 +10,10 @@ namespace Miraren.TravellersCafe.AI
     public class AIUnit
     {
         public Unit unit;
+        /// <summary>
+        /// Walks the unit along the path of its current move.
+        /// </summary>
+        public PathInterpolator pathfindingInterpolator = new PathInterpolator();
 
         List<AIAction> actions = new List<AIAction>();
         List<string> dispatchersDone = new List<string>();

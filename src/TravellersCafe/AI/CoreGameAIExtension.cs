@@ -2,26 +2,20 @@ using System.Collections.Generic;
 
 using Miraren.AssetBundle;
 using Miraren.BattlePop.GameStateManagement;
-using Miraren.BattlePop.Inputs;
 using Miraren.Numeric;
 using Miraren.Loot;
-using Miraren.Skyfall.Loot;
-using Miraren.Singleton;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
-using Miraren.TravellersCafe.UI;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
-using Miraren.Tween;
 using Miraren.UI;
 using Miraren.UI.MetaUI;
 using Miraren.Util;
 
 using Pathfinding;
-using Pathfinding.RVO;
 
 using System;
 

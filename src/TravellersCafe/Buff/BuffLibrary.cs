@@ -1,4 +1,3 @@
-using Miraren.BattlePop.Localize;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Template;

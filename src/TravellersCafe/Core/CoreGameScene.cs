@@ -2,6 +2,7 @@ using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
+using Pathfinding;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.Core
@@ -24,6 +25,7 @@ namespace Miraren.TravellersCafe.Core
             {
                 game.GetDecorSlot(slotData.templateId).UnlockDecor(slotData.decorTemplateIds[0]);
             }
+            AddWalkGrid();
             view = new GameObject("CoreGameView").AddComponent<CoreGameView>();
             view.transform.SetParent(transform, false);
             RoomsSubView roomsSubView = new GameObject("RoomsSubView").AddComponent<RoomsSubView>();
@@ -36,6 +38,26 @@ namespace Miraren.TravellersCafe.Core
             }
             ai = new CoreGameAI(game, view, new AIActionManagerCore());
             SkyDebug.Log("[CoreGameScene].Awake cafe ready with " + game.GetRooms().Count + " rooms");
+        }
+
+        /// <summary>
+        /// A walkable grid of 1-unit cells over all the rooms, for the units' paths.
+        /// </summary>
+        void AddWalkGrid()
+        {
+            Vector2 min = new Vector2(float.MaxValue, float.MaxValue);
+            Vector2 max = new Vector2(float.MinValue, float.MinValue);
+            foreach (RoomData room in RoomData.GetAll())
+            {
+                Vector2 end = room.worldOrigin + room.size;
+                min = new Vector2(Mathf.Min(min.x, room.worldOrigin.x), Mathf.Min(min.y, room.worldOrigin.y));
+                max = new Vector2(Mathf.Max(max.x, end.x), Mathf.Max(max.y, end.y));
+            }
+            AstarPath astar = gameObject.AddComponent<AstarPath>();
+            GridGraph grid = (GridGraph)astar.data.AddGraph(typeof(GridGraph));
+            grid.center = (min + max) * 0.5f;
+            grid.SetDimensions(Mathf.CeilToInt(max.x - min.x), Mathf.CeilToInt(max.y - min.y), 1f);
+            grid.Scan();
         }
 
         void Update()

@@ -3,8 +3,6 @@ using UnityEngine;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.View;
 using System.Collections;
-using Miraren.TravellersCafe.Huds.Shared;
-using Miraren.TravellersCafe.View.Landing;
 using Miraren.TravellersCafe.Template;
 
 namespace Miraren.TravellersCafe.EventsData

@@ -4,12 +4,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using Miraren.TravellersCafe.Model;
 using Miraren;
-using Miraren.TravellersCafe.Rule;
 using Miraren.Analytics;
 using Miraren.TravellersCafe.Template;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Utility;
 using Miraren.UI.MetaUI;
 
 namespace Miraren.TravellersCafe.EventsData

@@ -12,4 +12,9 @@ namespace Miraren.TravellersCafe.EventsData
         public Unit unit;
         public int givenAnswerIndex;
     }
+
+    public class ViewEventDecorClickedData : EventData
+    {
+        public DecorSlot decorSlot;
+    }
 }

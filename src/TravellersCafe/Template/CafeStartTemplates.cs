@@ -46,6 +46,8 @@ namespace Miraren.TravellersCafe.Template
         static RoomData AddRoom(string roomId, int index)
         {
             RoomData room = new RoomData(roomId, new Vector2(index * ROOM_WIDTH, 0f), new Vector2(ROOM_WIDTH, ROOM_HEIGHT));
+            room.wanderCenter = new Vector2(ROOM_WIDTH * 0.5f, 4f);
+            room.wanderSize = new Vector2(ROOM_WIDTH - 4f, 3f);
             RoomData.Add(room);
             return room;
         }

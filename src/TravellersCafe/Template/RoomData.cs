@@ -51,6 +51,11 @@ namespace Miraren.TravellersCafe.Template
         /// World size of the room, from its origin.
         /// </summary>
         public Vector2 size;
+        /// <summary>
+        /// Where guests wander and where special drops land: centre and size, in room space.
+        /// </summary>
+        public Vector2 wanderCenter;
+        public Vector2 wanderSize;
         public List<SideRoom> sideRooms = new List<SideRoom>();
         public List<string> decorSlotTemplateIds = new List<string>();
         public List<PlacementData> placements = new List<PlacementData>();

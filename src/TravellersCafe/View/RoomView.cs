@@ -13,6 +13,8 @@ namespace Miraren.TravellersCafe.View
     public class RoomView : MonoBehaviour
     {
         public Room Room { get; private set; }
+        public Collider2D[] wanderArea;
+        public Collider2D[] specialDropsArea;
         RoomData roomData;
         Dictionary<string, PlacementPoint> placementPoints = new Dictionary<string, PlacementPoint>();
         Dictionary<string, CafeObjectView> objectViews = new Dictionary<string, CafeObjectView>();
@@ -22,6 +24,8 @@ namespace Miraren.TravellersCafe.View
             Room = room;
             roomData = RoomData.GetRoomByTemplateId(room.templateId);
             transform.position = roomData.worldOrigin;
+            wanderArea = new Collider2D[] { AddArea("WanderArea", "AIWander") };
+            specialDropsArea = new Collider2D[] { AddArea("SpecialDropsArea", "SpecialDrops") };
             foreach (PlacementData placement in roomData.placements)
             {
                 AddPlacementPoint(placement);
@@ -37,6 +41,17 @@ namespace Miraren.TravellersCafe.View
                 decorView.instanceId = slotId;
                 objectViews[slotId] = decorView;
             }
+        }
+
+        Collider2D AddArea(string name, string layerName)
+        {
+            GameObject area = new GameObject(name);
+            area.layer = LayerMask.NameToLayer(layerName);
+            area.transform.SetParent(transform, false);
+            area.transform.position = RoomToWorldPosition(roomData.wanderCenter);
+            BoxCollider2D box = area.AddComponent<BoxCollider2D>();
+            box.size = roomData.wanderSize;
+            return box;
         }
 
         void AddPlacementPoint(PlacementData placement)

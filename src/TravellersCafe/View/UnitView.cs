@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
+using Pathfinding;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -13,6 +14,7 @@ namespace Miraren.TravellersCafe.View
     {
         public Unit unit { get; private set; }
         public List<UnitViewComp> comps = new List<UnitViewComp>();
+        public UnitSprite UnitSprite { get; private set; }
         /// <summary>
         /// True when the unit faces left.
         /// </summary>
@@ -24,6 +26,10 @@ namespace Miraren.TravellersCafe.View
             this.roomView = roomView;
             this.unit = unit;
             instanceId = unit.GetInstanceId();
+            gameObject.AddComponent<Seeker>();
+            UnitSprite = new GameObject("UnitSprite").AddComponent<UnitSprite>();
+            UnitSprite.transform.SetParent(transform, false);
+            UnitSprite.spriteRenderer = UnitSprite.gameObject.AddComponent<SpriteRenderer>();
             transform.position = roomView.RoomToWorldPosition(unit.pos);
         }
 

@@ -1,5 +1,3 @@
-using Miraren.BattlePop.Localize;
-using Miraren.EventSystems;
 using Miraren.Loot;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;

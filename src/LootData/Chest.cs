@@ -1,0 +1,39 @@
+using Miraren;
+using Miraren.Numeric;
+
+namespace LootData
+{
+    /// <summary>
+    /// An amount of one kind of loot or cost: specType says what kind, dropType which one of that kind (a decor,
+    /// a skin ... id; null for plain resources), dropCount how many.
+    /// </summary>
+    public class Chest
+    {
+        public SpecType specType;
+        public string dropType;
+        public SkyNum dropCount;
+
+        public Chest()
+        {
+        }
+
+        public Chest(SpecType specType, SkyNum dropCount, string dropType = null)
+        {
+            this.specType = specType;
+            this.dropCount = dropCount;
+            this.dropType = dropType;
+        }
+
+        public Chest(Chest other)
+        {
+            specType = other.specType;
+            dropType = other.dropType;
+            dropCount = other.dropCount;
+        }
+
+        public override string ToString()
+        {
+            return dropType == null ? specType + " x" + dropCount : specType + ":" + dropType + " x" + dropCount;
+        }
+    }
+}
