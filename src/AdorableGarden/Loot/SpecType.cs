@@ -125,6 +125,9 @@ namespace Miraren.AdorableGarden.Loot
         PRESTIGE_CHAP_SUBCHAP,
         MonetizationIAP,
         WatchAd,
+        HOUSE_COIN,
+        GOODIE_POINT,
+        WATERING_LEVEL_CAP,
 
         PRE_GARDEN_RESOURCES = Resource_Start,
         GARDEN_CURRENCY_FIRST = Resource_Start,
@@ -133,6 +136,8 @@ namespace Miraren.AdorableGarden.Loot
         META_CURRENCY_LAST = POST_META_RESOURCES,
         Resource_End = POST_META_RESOURCES,
         CASH_CURRENCY = Gem,
+        CASH = Gem,
+        GEM = Gem,
         AdSkipTix = SkipAdTix,
         BATTLEPASS_POINT = BattlePassPt,
         MergeStamina = Merge_Gas,
