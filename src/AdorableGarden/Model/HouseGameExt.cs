@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Miraren.Analytics;
 using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.Analytics;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Template;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using I2.Loc;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Loot;
-using Miraren.AdorableGarden.Slide;
 using Miraren.AdorableGarden.View;
 using Miraren.UI;
 using Miraren.View;

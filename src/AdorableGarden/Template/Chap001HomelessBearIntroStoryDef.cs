@@ -1,6 +1,5 @@
 using System.Collections;
 using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.Analytics;
 using Miraren.Analytics;
 using Miraren.AdorableGarden.View;
 using Miraren.AdorableGarden.Model;

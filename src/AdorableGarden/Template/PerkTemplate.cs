@@ -27,5 +27,11 @@ namespace Miraren.AdorableGarden.Template
     /// </summary>
     public class NeighborPerkTemplate : PerkTemplate
     {
+        /// <summary>
+        /// The bonus at each level; the last entry is the max level.
+        /// </summary>
+        public LootChest[] bonusByLvl = new LootChest[0];
+
+        public LootChest GetCostToLvl(int lvl) => NeighborPerkTemplateExt.GetCostToLvl(this, lvl);
     }
 }
