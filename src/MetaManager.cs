@@ -40,8 +40,19 @@ namespace Miraren
             new GameObject("AudioSubView", typeof(Audio.AudioSubView)).transform.SetParent(viewObject.transform, false);
         }
 
+        /// <summary>
+        /// Restarts the game from nothing: this root goes with everything on and under it, and a new root starts.
+        /// </summary>
+        public void ForceReloadGame()
+        {
+            isRestarting = true;
+            Destroy(gameObject);
+            new GameObject(name).AddComponent<MetaManager>();
+        }
+
         void Start()
         {
+            isRestarting = false;
             LogicProjectLoader.Load();
             MetaManagerExt.OnHotfixLoaderInitialized(this);
         }

@@ -19,12 +19,26 @@ namespace Miraren.AssetBundle
         public static bool isResourceUnloadRequested;
         public static float secTillNextUnload;
 
+        public static bool isHD;
+        public static bool isSimulatorMode;
+
         public static string BundleRootPath { get { return Application.persistentDataPath + "/AssetBundles/"; } }
+
+        public static string BundleRootPathStream { get { return Application.streamingAssetsPath + "/AssetBundles/"; } }
 
         /// <summary>
         /// The content server's bundle folder.
         /// </summary>
         public static string BackendURLFixed = Application.persistentDataPath + "/Server/AssetBundles/";
+
+        public static bool IsHD() => isHD;
+
+        /// <summary>
+        /// Assets come straight from the project instead of bundles (in the editor).
+        /// </summary>
+        public static bool IsSimulatorMode() => isSimulatorMode;
+
+        public static string BackendURLDownload() => BackendURLFixed;
 
         public Dictionary<string, LoadedAssetBundle> m_bundleCache = new Dictionary<string, LoadedAssetBundle>();
 

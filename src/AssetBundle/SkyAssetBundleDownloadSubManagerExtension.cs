@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
 using I2.Loc;
-using Miraren.BattlePop;
-using Miraren.BattlePop.Localize;
 using Miraren.BundleVersion;
 using Miraren.Networking;
 using Miraren.Networking.Downloader;
-using Miraren.Pool;
-using Miraren.PrefabExtension;
 using Miraren.TravellersCafe.Model;
 using Miraren.UI.MetaUI;
 using Miraren.Util;

@@ -4,6 +4,8 @@ using System.Security.Cryptography;
 using System.Text;
 using Miraren;
 using Miraren.AssetBundle;
+using Miraren.BundleVersion;
+using Miraren.UI.MetaUI;
 using Miraren.Audio;
 using Miraren.Networking.Downloader;
 using Miraren.SkyStore;
@@ -226,6 +228,76 @@ namespace LogicProject.Tests
                 GameObject variation = GameObject.Find("VoiceBlips");
                 Assert.Equal(600f, variation.GetComponent<AudioHighPassFilter>().cutoffFrequency);
                 Assert.Null(variation.GetComponent<AudioLowPassFilter>());
+            });
+        }
+
+        static string Md5(string text)
+        {
+            return Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(text))).ToLowerInvariant();
+        }
+
+        /// <summary>
+        /// Puts bundles (name, required, stars needed; content = name) and their manifest in the server's folder.
+        /// </summary>
+        static void ServeBundles(params (string bundle, bool isRequired, int starsReq)[] bundles)
+        {
+            Directory.CreateDirectory(SkyAssetBundle.BackendURLFixed);
+            foreach ((string bundle, bool isRequired, int starsReq) in bundles)
+            {
+                File.WriteAllText(SkyAssetBundle.BackendURLFixed + bundle, bundle);
+            }
+            File.WriteAllText(SkyAssetBundle.BackendURLFixed + "manifest.json", Newtonsoft.Json.JsonConvert.SerializeObject(new SkyAssetBundleManifest
+            {
+                bundles = Array.ConvertAll(bundles, b => new DownloadQueueEntry { bundle = b.bundle, checksum = b.bundle == "sh15_bad" ? null : Md5(b.bundle), isRequired = b.isRequired, starsReq = b.starsReq })
+            }));
+        }
+
+        [Fact]
+        public void SH_15_DownloadBundlesInTheBackground()
+        {
+            StartTests.Run(() =>
+            {
+                PlayerPrefs.DeleteAll();
+                ServeBundles(("sh15_req", true, 0), ("sh15_bg", false, 0), ("sh15_gated", false, 10), ("sh15_a", false, 20));
+                SkyAssetBundleDownloadSubManager downloads = Start<SkyAssetBundleDownloadSubManager>();
+                SkyFileDownloaderSubManager.instance.CheckAndDownloadFile(SkyAssetBundle.BackendURLFixed + "sh15_req", SkyAssetBundle.BundleRootPath + "sh15_req", null, Md5("sh15_req"), null);
+                BundleVersionSubManager.lastCheckResult = new BundleVersionCheckResult { state = BundleVersionCheckResult.State.NeedForceUpdate };
+                RunFrames(1);
+                Assert.Empty(downloads.completedDownloads);
+                BundleVersionSubManager.lastCheckResult = null;
+
+                RunFrames(1);
+                Assert.Equal("sh15_req", Assert.Single(downloads.completedDownloads).bundle);
+                Assert.Equal("sh15_bg", downloads.curDownloadEntry.bundle);
+                downloads.PrioritizeDownloadBundle("SH15_A", 5);
+                Assert.Equal(("sh15_a", -1), (downloads.backgroundDownloadQueue[0].bundle, downloads.backgroundDownloadQueue[0].starsReq));
+
+                RunFrames(4);
+                Assert.Equal(new[] { "sh15_req", "sh15_bg", "sh15_a" }, downloads.completedDownloads.ConvertAll(e => e.bundle));
+                Assert.Equal("sh15_gated", Assert.Single(downloads.backgroundDownloadQueue).bundle);
+                Assert.True(File.Exists(SkyAssetBundle.BundleRootPath + "sh15_a"));
+                File.Delete(SkyAssetBundle.BackendURLFixed + "manifest.json");
+            });
+        }
+
+        [Fact]
+        public void BundleMissingFromManifestChecksumsOffersOnlyAReload()
+        {
+            StartTests.Run(() =>
+            {
+                PopupMessageManager.instance.openMessages.Clear();
+                ServeBundles(("sh15_bad", true, 0));
+                MetaManager first = Start<MetaManager>();
+                RunFrames(1);
+                PopupMessageData popup = Assert.Single(PopupMessageManager.instance.openMessages);
+                Assert.Equal("Error/AssetUpdateError", popup.message);
+                File.Delete(SkyAssetBundle.BackendURLFixed + "manifest.json");
+
+                PopupMessageManager.instance.Accept(popup);
+                Assert.True(MetaManager.isRestarting);
+                RunFrames(1);
+                Assert.NotSame(first, MetaManager.instance);
+                Assert.True(first == null);
             });
         }
     }

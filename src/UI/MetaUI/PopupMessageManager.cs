@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+
+namespace Miraren.UI.MetaUI
+{
+    public static class UIDialogGeneric
+    {
+        public enum Mode
+        {
+            Type_1
+        }
+    }
+
+    /// <summary>
+    /// A message dialog waiting for the player: its texts and what each answer runs.
+    /// </summary>
+    public class PopupMessageData
+    {
+        public StringParamLoc title;
+        public StringParamLoc message;
+        public StringParamLoc acceptText;
+        public StringParamLoc rejectText;
+        public PopupMessageManager.DialogCallback acceptedCallback;
+        public PopupMessageManager.DialogCallback rejectedCallback;
+        public PopupMessageManager.DialogCallback closedCallbackCancel;
+        public PopupMessageManager.RejectOnCloseType rejectOnCloseType;
+        public UIDialogGeneric.Mode mode;
+    }
+
+    /// <summary>
+    /// Shows message dialogs, newest on top, and runs the callbacks of the answer the player gives.
+    /// </summary>
+    public class PopupMessageManager
+    {
+        public delegate void DialogCallback();
+
+        /// <summary>
+        /// What closing the dialog without a button counts as: its own callback, or a reject.
+        /// </summary>
+        public enum RejectOnCloseType
+        {
+            UseCallback,
+            RejectedEval
+        }
+
+        public static PopupMessageManager instance { get; } = new PopupMessageManager();
+
+        public readonly List<PopupMessageData> openMessages = new List<PopupMessageData>();
+
+        public void PopupMessage(StringParamLoc title, StringParamLoc message, StringParamLoc acceptText,
+            StringParamLoc subMessage = null, bool isShowReject = false, StringParamLoc rejectText = null, object cost = null,
+            DialogCallback acceptedCallback = null, DialogCallback rejectedCallback = null, DialogCallback closedCallbackCancel = null,
+            bool isQueued = false, bool isCloseOnAnswer = true, RejectOnCloseType rejectOnCloseType = RejectOnCloseType.UseCallback,
+            bool isCritical = false, object icon = null, object data = null, UIDialogGeneric.Mode mode = UIDialogGeneric.Mode.Type_1)
+        {
+            PopupMessageData popup = new PopupMessageData
+            {
+                title = title, message = message, acceptText = acceptText, rejectText = isShowReject ? rejectText : null,
+                acceptedCallback = acceptedCallback, rejectedCallback = rejectedCallback, closedCallbackCancel = closedCallbackCancel,
+                rejectOnCloseType = rejectOnCloseType, mode = mode
+            };
+            openMessages.Add(popup);
+            SkyDebug.Log($"[PopupMessageManager].PopupMessage {(string)title}: {(string)message}");
+        }
+
+        public void Accept(PopupMessageData popup)
+        {
+            Close(popup, popup.acceptedCallback);
+        }
+
+        public void Reject(PopupMessageData popup)
+        {
+            Close(popup, popup.rejectedCallback);
+        }
+
+        /// <summary>
+        /// Closed without a button: counts as a reject under RejectedEval.
+        /// </summary>
+        public void Dismiss(PopupMessageData popup)
+        {
+            Close(popup, popup.rejectOnCloseType == RejectOnCloseType.RejectedEval ? popup.rejectedCallback : null);
+        }
+
+        void Close(PopupMessageData popup, DialogCallback answer)
+        {
+            if (openMessages.Remove(popup))
+            {
+                answer?.Invoke();
+                popup.closedCallbackCancel?.Invoke();
+            }
+        }
+    }
+}
