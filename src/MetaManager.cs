@@ -40,6 +40,7 @@ namespace Miraren
             gameObject.AddComponent<AssetBundle.SkyAssetBundleDownloadSubManager>();
             gameObject.AddComponent<AssetBundle.SkyAssetBundle>();
             new GameObject("AudioSubView", typeof(Audio.AudioSubView)).transform.SetParent(viewObject.transform, false);
+            new GameObject("OverlaySubView", typeof(OverlaySubView), typeof(UI.OverlayTapToClose)).transform.SetParent(viewObject.transform, false);
         }
 
         /// <summary>

@@ -9,6 +9,7 @@ using Miraren.UI.MetaUI;
 using Miraren.Audio;
 using Miraren.Networking.Downloader;
 using Miraren.SkyStore;
+using Miraren.UI;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -298,6 +299,38 @@ namespace LogicProject.Tests
                 RunFrames(1);
                 Assert.NotSame(first, MetaManager.instance);
                 Assert.True(first == null);
+            });
+        }
+
+        [Fact]
+        public void SH_42_TapDimmedBackgroundClosesFrontOverlay()
+        {
+            StartTests.Run(() =>
+            {
+                ClientConfig.config.abTestOverride = 1010;
+                Start<MetaManager>();
+                RunFrames(1);
+                UIOverlay back = new GameObject("Back").AddComponent<UIOverlay>();
+                UIOverlay front = new GameObject("Front").AddComponent<UIOverlay>();
+                back.Open();
+                front.Open();
+                UnityEngine.UI.Button catcher = MetaManager.MetaView.GetSubView<OverlayTapToClose>().tapCatcher.GetComponent<UnityEngine.UI.Button>();
+
+                RunFrames(9);
+                catcher.onClick.Invoke();
+                Assert.True(front.IsOpen);
+                RunFrames(12);
+                catcher.onClick.Invoke();
+                Assert.False(front.IsOpen);
+                catcher.onClick.Invoke();
+                Assert.True(back.IsOpen);
+
+                ClientConfig.config.abTestOverride = 1006;
+                EngineLoop.Reset();
+                Start<MetaManager>();
+                new GameObject("Other").AddComponent<UIOverlay>().Open();
+                Assert.Null(MetaManager.MetaView.GetSubView<OverlayTapToClose>().tapCatcher);
+                ClientConfig.config.abTestOverride = 0;
             });
         }
     }

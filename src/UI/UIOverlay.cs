@@ -1,0 +1,28 @@
+using Miraren.View;
+using UnityEngine;
+
+namespace Miraren.UI
+{
+    /// <summary>
+    /// A full-screen panel shown over the game, opened and closed through the OverlaySubView's stack.
+    /// </summary>
+    public class UIOverlay : MonoBehaviour
+    {
+        public bool IsOpen { get; internal set; }
+
+        public void Open()
+        {
+            MetaManager.MetaView.GetSubView<OverlaySubView>().Open(this);
+        }
+
+        public void Close()
+        {
+            MetaManager.MetaView.GetSubView<OverlaySubView>().Close(this);
+        }
+
+        public void OnCloseButtonClick()
+        {
+            Close();
+        }
+    }
+}

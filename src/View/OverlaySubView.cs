@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.View
+{
+    /// <summary>
+    /// The stack of open overlays, the most recently opened in front.
+    /// </summary>
+    public class OverlaySubView : MonoBehaviour
+    {
+        readonly List<UIOverlay> openedOverlays = new List<UIOverlay>();
+
+        /// <summary>
+        /// Shows the overlay in front of the others (moving it there if it is already open).
+        /// </summary>
+        public void Open(UIOverlay overlay)
+        {
+            openedOverlays.Remove(overlay);
+            openedOverlays.Add(overlay);
+            overlay.IsOpen = true;
+            overlay.gameObject.SetActive(true);
+            GetComponent<OverlayTapToClose>()?.OnOverlayOpened(overlay);
+        }
+
+        public void Close(UIOverlay overlay)
+        {
+            if (openedOverlays.Remove(overlay))
+            {
+                overlay.IsOpen = false;
+                overlay.gameObject.SetActive(false);
+            }
+        }
+
+        public bool IsFrontOverlay(UIOverlay overlay)
+        {
+            return openedOverlays.Count > 0 && openedOverlays[openedOverlays.Count - 1] == overlay;
+        }
+    }
+}
