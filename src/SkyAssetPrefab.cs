@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace Miraren
 {
     /// <summary>
@@ -18,6 +20,15 @@ namespace Miraren
 
         public SkyAssetPrefab(AssetLoadType loadType, string[] bundleAndName) : this(loadType, bundleAndName[0], bundleAndName[1])
         {
+        }
+
+        /// <summary>
+        /// The art is not part of the logic layer, so the instance is a blank object named after the asset,
+        /// carrying the component T.
+        /// </summary>
+        public T Instantiate<T>() where T : Component
+        {
+            return new GameObject(prefabAssetName).AddComponent<T>();
         }
     }
 }
