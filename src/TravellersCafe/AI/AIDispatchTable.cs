@@ -1,5 +1,6 @@
 using System;
 using Miraren.Numeric;
+using LootData;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;

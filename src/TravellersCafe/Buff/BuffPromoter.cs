@@ -1,5 +1,6 @@
 using System;
 using I2.Loc;
+using Miraren.BattlePop.GameStateManagement;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;

@@ -6,6 +6,7 @@ using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using UnityEngine;
+using Miraren.BattlePop.GameStateManagement;
 using Miraren.TravellersCafe.Core;
 
 namespace Miraren.TravellersCafe.Buff

@@ -3,6 +3,7 @@ using I2.Loc;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.View;
 using UnityEngine;
+using Miraren.BattlePop.GameStateManagement;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.UI.MetaUI;

@@ -1,5 +1,6 @@
 using DG.Tweening;
 using I2.Loc;
+using LootData;
 using Miraren;
 using Miraren.Ads;
 using Miraren.TravellersCafe.AI;

@@ -6,6 +6,7 @@ using Miraren.Audio;
 using Miraren.Util;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
+using Miraren.UI.Util;
 
 namespace Miraren.TravellersCafe.View
 {

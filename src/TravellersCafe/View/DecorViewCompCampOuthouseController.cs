@@ -1,3 +1,4 @@
+using Miraren.Singletons;
 using System;
 using UnityEngine;
 

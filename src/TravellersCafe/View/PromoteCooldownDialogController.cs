@@ -1,4 +1,8 @@
+using Miraren.BattlePop;
+using Miraren.BattlePop.Localize;
+using Miraren.PuzzleRoyale.UI;
 using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.AI.Command;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI;
@@ -7,6 +11,7 @@ using Miraren.Util;
 using UnityEngine;
 using I2.Loc;
 using Miraren.Ads;
+using Miraren.TravellersCafe.AI.Callback;
 using Miraren.TravellersCafe.EventsData;
 
 namespace Miraren.TravellersCafe.View

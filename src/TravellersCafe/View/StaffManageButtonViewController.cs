@@ -1,4 +1,5 @@
 using UnityEngine;
+using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI;

@@ -1,0 +1,6 @@
+namespace Miraren.TravellersCafe.Template
+{
+    public class CafeRecipeData
+    {
+    }
+}
