@@ -1,4 +1,4 @@
-using Miraren;
+using Miraren.TravellersCafe;
 using Miraren.Numeric;
 
 namespace LootData
