@@ -21,6 +21,7 @@ namespace Miraren.TravellersCafe.AI
         public GameLogicContext context { get; private set; }
 
         float next10FPSAt;
+        int numGuestsInQueue;
 
         public CoreGameAI(CoreGame game, CoreGameView view, AIActionManager actionManager)
         {
@@ -58,8 +59,36 @@ namespace Miraren.TravellersCafe.AI
         }
 
         /// <summary>
+        /// Asks for one more guest: it comes in as soon as the routing tree has room for it.
+        /// </summary>
+        public void QueueGuest()
+        {
+            numGuestsInQueue++;
+        }
+
+        /// <summary>
+        /// Guests asked for that have not come in yet.
+        /// </summary>
+        public int GetNumGuestsInQueue()
+        {
+            return numGuestsInQueue;
+        }
+
+        /// <summary>
+        /// Lets one queued guest in when the routing tree is not full.
+        /// </summary>
+        void LetQueuedGuestIn()
+        {
+            if (numGuestsInQueue > 0 && aiCoreGame != null && !aiCoreGame.IsMaxCapacity(context))
+            {
+                numGuestsInQueue--;
+                CreateNewGuest();
+            }
+        }
+
+        /// <summary>
         /// Drops the AI units whose unit left the game, runs every unit's current action, and ticks the routing
-        /// tree each 0.1 s of game time.
+        /// tree each 0.1 s of game time, letting a queued guest in first.
         /// </summary>
         public void OnUpdate(float deltaTime)
         {
@@ -80,6 +109,7 @@ namespace Miraren.TravellersCafe.AI
             if (next10FPSAt <= 0)
             {
                 next10FPSAt += TICK_10FPS;
+                LetQueuedGuestIn();
                 aiCoreGame?.OnUpdate10FPS(context, TICK_10FPS);
             }
         }

@@ -150,6 +150,22 @@ namespace Miraren.TravellersCafe.Core
         }
 
         /// <summary>
+        /// Units whose template brings a buff (staff, special guests, fairies ...).
+        /// </summary>
+        public List<Unit> GetAllUnitsWithBuff()
+        {
+            List<Unit> result = new List<Unit>();
+            foreach (Unit unit in units.Values)
+            {
+                if (!string.IsNullOrEmpty(unit.buffId))
+                {
+                    result.Add(unit);
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
         /// Makes a unit of the template; it is in no room until it enters one.
         /// </summary>
         public Unit CreateUnit(string templateId)
