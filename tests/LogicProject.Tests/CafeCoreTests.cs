@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -90,6 +91,31 @@ namespace LogicProject.Tests
             Assert.True(aiUnit.IsActionsCompleted());
             Assert.Equal(settings.campRoomId, scene.game.GetRoomByUnit(aiUnit.unit).templateId);
             Assert.True((aiUnit.unit.pos - new Vector2(5f, 3f)).magnitude < 0.1f, aiUnit.unit.pos.ToString());
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void QueuedGuestsComeInOneATickAtTheEntrance()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            AIDispatchIdle root = new AIDispatchIdle("root");
+            scene.ai.aiCoreGame = root;
+            scene.ai.QueueGuest();
+            scene.ai.QueueGuest();
+
+            EngineLoop.RunFrame(1f / 30f);
+
+            Assert.Equal(1, scene.ai.GetNumGuestsInQueue());
+            Unit guest = scene.game.GetUnitByInstanceId(Assert.Single(root.unitIds));
+            Assert.Equal(settings.cafeRoomId, scene.game.GetRoomByUnit(guest).templateId);
+            Assert.Equal(RoomData.GetRoomByTemplateId(settings.cafeRoomId).GetPlacementPosById(settings.cafeEntrancePlacementId), guest.pos);
+            for (int i = 0; i < 4; i++)
+            {
+                EngineLoop.RunFrame(1f / 30f);
+            }
+            Assert.Equal(0, scene.ai.GetNumGuestsInQueue());
+            Assert.Equal(2, root.unitIds.Count);
             EngineLoop.Reset();
         }
     }
