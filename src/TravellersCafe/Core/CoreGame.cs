@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Miraren.Numeric;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
@@ -117,6 +118,19 @@ namespace Miraren.TravellersCafe.Core
                 }
             }
             return false;
+        }
+
+        /// <summary>
+        /// The perks of that kind that all the built decors give together (stars, tips per minute ...).
+        /// </summary>
+        public SkyNum CountPerkValue(SpecType specType)
+        {
+            SkyNum total = SkyNum.Zero;
+            foreach (DecorSlot slot in decorSlots.Values)
+            {
+                total += slot.CountPerkValue(specType);
+            }
+            return total;
         }
 
         public bool IsDecorUnlocked(string decorId)

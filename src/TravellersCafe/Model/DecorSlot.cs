@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using LootData;
+using Miraren.Numeric;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Template;
@@ -83,6 +85,30 @@ namespace Miraren.TravellersCafe.Model
                 }
             }
             return count;
+        }
+
+        /// <summary>
+        /// The perks of that kind that the decors built here give together.
+        /// </summary>
+        public SkyNum CountPerkValue(SpecType specType)
+        {
+            SkyNum total = SkyNum.Zero;
+            foreach (string decorId in unlockedDecorIds)
+            {
+                DecorData decor = DecorData.GetDecorById(decorId);
+                if (decor == null)
+                {
+                    continue;
+                }
+                foreach (Chest perk in decor.perks)
+                {
+                    if (perk.specType == specType)
+                    {
+                        total += perk.dropCount;
+                    }
+                }
+            }
+            return total;
         }
 
         public void SetChildUnit(Unit unit)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using LootData;
 
 namespace Miraren.TravellersCafe.Template
 {
@@ -12,6 +13,10 @@ namespace Miraren.TravellersCafe.Template
         public string templateId;
         public string decorSlotId;
         public bool isForPlayer;
+        /// <summary>
+        /// What having this decor built gives (stars, tips per minute, drops ...), one entry a kind.
+        /// </summary>
+        public List<Chest> perks = new List<Chest>();
 
         public DecorData(string templateId, string decorSlotId, bool isForPlayer)
         {

@@ -13,6 +13,11 @@ namespace Miraren.TravellersCafe.Template
         public string roomTemplateId;
         public List<string> decorTemplateIds = new List<string>();
         public List<PlacementData> placements = new List<PlacementData>();
+        /// <summary>
+        /// How long a guest uses the slot's facility: a time between these, in seconds.
+        /// </summary>
+        public float useSecMin;
+        public float useSecMax;
 
         public DecorSlotData(string templateId, string roomTemplateId)
         {
@@ -38,6 +43,14 @@ namespace Miraren.TravellersCafe.Template
         public static IEnumerable<DecorSlotData> GetAll()
         {
             return templateIdToSlot.Values;
+        }
+
+        /// <summary>
+        /// The slot's first placement of the type, or null.
+        /// </summary>
+        public string GetPlacementIdByType(PlacementType placementType)
+        {
+            return placements.Find(placement => placement.placementType == placementType)?.placementId;
         }
 
         /// <summary>
