@@ -1,5 +1,4 @@
 using System;
-using TalnoLix.TemplateCustomData;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;

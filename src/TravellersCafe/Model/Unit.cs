@@ -21,7 +21,7 @@ namespace Miraren.TravellersCafe.Model
         /// A dispatcher id the AI sends the unit to on its next acceptance instead of choosing one.
         /// </summary>
         public string defaultAIDispatcherId;
-        public float movespeed;
+        public UnitStat movespeed;
         public string buffId;
         public int guestIndex;
         public SkyNum cookSecMul = SkyNum.One;
@@ -33,7 +33,7 @@ namespace Miraren.TravellersCafe.Model
             this.game = game;
             this.instanceId = instanceId;
             templateId = unitData.templateId;
-            movespeed = unitData.movespeed;
+            movespeed = new UnitStat(unitData.movespeed);
             buffId = unitData.buffId;
         }
 
@@ -49,7 +49,7 @@ namespace Miraren.TravellersCafe.Model
 
         public float GetMoveSpeed()
         {
-            return movespeed;
+            return movespeed.Value;
         }
 
         public void UpdatePos(Vector2 newPos)

@@ -1,9 +1,10 @@
-namespace Miraren.TravellersCafe.Core
+namespace Miraren
 {
     /// <summary>
-    /// The cafe's fixed settings: the ids of its rooms and key decor slots.
+    /// The cafe's fixed settings (the ids of its rooms and key decor slots); in Miraren, where the cafe and the
+    /// shared files all see it.
     /// </summary>
-    public class CoreGameSettings
+    public partial class CoreGameSettings
     {
         static CoreGameSettings settings = new CoreGameSettings();
 
