@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Miraren;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
