@@ -1,4 +1,4 @@
-using Miraren;
+using Miraren.TravellersCafe;
 using Miraren.Numeric;
 using Miraren.TravellersCafe;
 

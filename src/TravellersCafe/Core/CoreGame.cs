@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Miraren.Numeric;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
@@ -119,6 +120,19 @@ namespace Miraren.TravellersCafe.Core
             return false;
         }
 
+        /// <summary>
+        /// The perks of that kind that all the built decors give together (stars, tips per minute ...).
+        /// </summary>
+        public SkyNum CountPerkValue(SpecType specType)
+        {
+            SkyNum total = SkyNum.Zero;
+            foreach (DecorSlot slot in decorSlots.Values)
+            {
+                total += slot.CountPerkValue(specType);
+            }
+            return total;
+        }
+
         public bool IsDecorUnlocked(string decorId)
         {
             DecorData decor = DecorData.GetDecorById(decorId);
@@ -147,6 +161,22 @@ namespace Miraren.TravellersCafe.Core
         public List<Unit> GetAllUnits()
         {
             return new List<Unit>(units.Values);
+        }
+
+        /// <summary>
+        /// Units whose template brings a buff (staff, special guests, fairies ...).
+        /// </summary>
+        public List<Unit> GetAllUnitsWithBuff()
+        {
+            List<Unit> result = new List<Unit>();
+            foreach (Unit unit in units.Values)
+            {
+                if (!string.IsNullOrEmpty(unit.buffId))
+                {
+                    result.Add(unit);
+                }
+            }
+            return result;
         }
 
         /// <summary>
