@@ -7,6 +7,7 @@ using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using UnityEngine;
+using Chest = LootData.Chest;
 using FullSerializer;
 using Miraren.TravellersCafe.AI;
 using static Miraren.TravellersCafe.AI.CafeRecipePickerAI;

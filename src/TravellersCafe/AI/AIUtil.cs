@@ -9,6 +9,7 @@ using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.Util;
 using UnityEngine;
+using Chest = LootData.Chest;
 
 namespace Miraren.TravellersCafe.AI
 {

@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe.Core
     /// <summary>
     /// The cafe game's model: its rooms, decor slots and units, and the model events it raises when they change.
     /// </summary>
-    public class CoreGame
+    public partial class CoreGame
     {
         public Action<ModelEventUnitEnteredData> ModelEventUnitEntered;
         public Action<ModelEventUnitExitedData> ModelEventUnitExited;

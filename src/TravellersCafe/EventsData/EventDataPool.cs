@@ -8,7 +8,7 @@ namespace Miraren.TravellersCafe.EventsData
     /// <summary>
     /// Makes event data, reusing data that no handler uses any more (one free list per data type).
     /// </summary>
-    public class EventDataPool
+    public partial class EventDataPool
     {
         public static readonly EventDataPool instance = new EventDataPool();
 

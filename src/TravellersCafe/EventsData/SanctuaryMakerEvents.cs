@@ -2,6 +2,7 @@ namespace Miraren.TravellersCafe.EventsData
 {
     using System.Collections;
     using Miraren.TravellersCafe.AI;
+    using Miraren.TravellersCafe.Core;
     using Miraren.TravellersCafe.Model;
     using Miraren.TravellersCafe.Template;
     using Miraren.TravellersCafe.View;

@@ -1,7 +1,7 @@
 using I2.Loc;
 using Miraren.Loot;
 using Miraren.TravellersCafe.View.Tutorial;
-using Miraren.TravellersCafe.View.UnitSpeechBubble;
+using static Miraren.TravellersCafe.View.UnitSpeechBubble;
 using Miraren.UI.MetaUI;
 using System.Collections;
 using System.Collections.Generic;

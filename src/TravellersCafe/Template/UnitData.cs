@@ -42,5 +42,17 @@ namespace Miraren.TravellersCafe.Template
         {
             return new List<UnitData>(templateIdToUnit.Values);
         }
+
+        public static UnitData GetByGuestIndex(int guestIndex)
+        {
+            foreach (UnitData unit in templateIdToUnit.Values)
+            {
+                if (unit.isGuest && unit.guestIndex == guestIndex)
+                {
+                    return unit;
+                }
+            }
+            return null;
+        }
     }
 }

@@ -1,0 +1,16 @@
+using Miraren.TravellersCafe.Model;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.EventsData
+{
+    public class ModelEventBarnItemUpdatedData : EventData
+    {
+        public string barnItemId;
+        public int oldBarnTotalCount;
+        public int newBarnTotalCount;
+        public TemplateObject[] from;
+        public bool useFromWorldPos;
+        public Vector2 fromWorldPos;
+        public long createdStamp;
+    }
+}

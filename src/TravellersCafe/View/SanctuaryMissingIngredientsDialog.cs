@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    public class SanctuaryMissingIngredientsDialog : MonoBehaviour
+    {
+    }
+}
