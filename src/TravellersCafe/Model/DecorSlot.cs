@@ -111,6 +111,11 @@ namespace Miraren.TravellersCafe.Model
             return total;
         }
 
+        public bool IsHasPlayerDecorUnlocked()
+        {
+            return CountNumPlayerDecorsUnlocked() > 0;
+        }
+
         public void SetChildUnit(Unit unit)
         {
             if (childUnit == unit)
