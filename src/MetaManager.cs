@@ -39,6 +39,8 @@ namespace Miraren
             gameObject.AddComponent<Networking.Downloader.SkyFileDownloaderSubManager>();
             gameObject.AddComponent<AssetBundle.SkyAssetBundleDownloadSubManager>();
             gameObject.AddComponent<AssetBundle.SkyAssetBundle>();
+            gameObject.AddComponent<BundleVersion.BundleVersionSubManager>();
+            gameObject.AddComponent<MetaPopup.MetaPopupRateUsBase>();
             new GameObject("AudioSubView", typeof(Audio.AudioSubView)).transform.SetParent(viewObject.transform, false);
             new GameObject("OverlaySubView", typeof(OverlaySubView), typeof(UI.OverlayTapToClose)).transform.SetParent(viewObject.transform, false);
         }

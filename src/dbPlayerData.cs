@@ -18,5 +18,11 @@ namespace Miraren
         public DateTimeOffset? tosAcceptAt;
         public PlayerStatsManager playerStatsManager;
         public SettingsManager settingsManager;
+        public bool isBasicTutorialDone;
+
+        public bool IsBasicTutorialDone()
+        {
+            return isBasicTutorialDone;
+        }
     }
 }

@@ -31,6 +31,7 @@ namespace Miraren.AssetBundle
     /// </summary>
     public class SkyAssetBundleManifest
     {
+        public string version;
         public DownloadQueueEntry[] bundles = new DownloadQueueEntry[0];
 
         public string GetAssetBundleCheckSumsCompressed(string bundleFileName)

@@ -1,3 +1,6 @@
+using Miraren.AssetBundle;
+using UnityEngine;
+
 namespace Miraren.BundleVersion
 {
     /// <summary>
@@ -14,16 +17,34 @@ namespace Miraren.BundleVersion
         public State state;
     }
 
-    public static class BundleVersionSubManager
+    /// <summary>
+    /// The versions of the app build and of its content bundles.
+    /// </summary>
+    public class BundleVersionSubManager : MonoBehaviour
     {
         /// <summary>
         /// The answer of the last version check; null until one has been answered.
         /// </summary>
         public static BundleVersionCheckResult lastCheckResult;
 
+        public static bool isChinaBuild;
+
         public static BundleVersionCheckResult.State? GetBundleVersionCheckState()
         {
             return lastCheckResult?.state;
+        }
+
+        public static bool IsChinaBuild()
+        {
+            return isChinaBuild;
+        }
+
+        /// <summary>
+        /// The content bundles' version, from the manifest; empty until it is read.
+        /// </summary>
+        public string GetBundleVersion()
+        {
+            return GetComponent<SkyAssetBundleDownloadSubManager>()?.manifest?.version ?? "";
         }
     }
 }

@@ -1,7 +1,5 @@
 using System.Collections;
 using I2.Loc;
-using Miraren.BattlePop.Localize;
-using Miraren.Pool;
 using Miraren.TravellersCafe.Model;
 using Miraren.UI;
 using Miraren.UI.MetaUI;

@@ -5,7 +5,9 @@ using System.Text;
 using Miraren;
 using Miraren.AssetBundle;
 using Miraren.BundleVersion;
+using Miraren.MetaPopup;
 using Miraren.UI.MetaUI;
+using Miraren.Account;
 using Miraren.Audio;
 using Miraren.Networking.Downloader;
 using Miraren.SkyStore;
@@ -332,6 +334,39 @@ namespace LogicProject.Tests
                 Assert.Null(MetaManager.MetaView.GetSubView<OverlayTapToClose>().tapCatcher);
                 ClientConfig.config.abTestOverride = 0;
             });
+        }
+
+        [Fact]
+        public void SH_46_AskThePlayerToRateTheGame()
+        {
+            string output = StartTests.Run(() =>
+            {
+                PlayerPrefs.DeleteAll();
+                MetaPopupRateUsBase rateUs = Start<MetaPopupRateUsBase>();
+                RunFrames(1);
+                dbPlayerData player = MetaManager.instance.GetSubManager<PlayerDataSubManager>().GetDbPlayerData();
+                player.playerDataManager.isBasicTutorialDone = true;
+                MetaPopupRateUsBaseExt.OnPerformTargetAction(99);
+                Assert.False(rateUs.IsReady(player));
+                MetaPopupRateUsBaseExt.OnPerformTargetAction(1);
+                Assert.True(rateUs.IsReady(player));
+
+                RunFrames(1);
+                UIOverlayDialog overlay = MetaManager.MetaView.GetSubView<UIOverlayDialog>();
+                Assert.True(overlay.IsOpen);
+                overlay.dialog.OnRejectButtonClick();
+                RunFrames(1);
+                Assert.Null(rateUs.executingCoroutine);
+                Assert.Equal(200, rateUs.GetTargetActions());
+
+                ABTestManager.instance.GetData().rateLinkAndroid = "market://details?id=rate.test";
+                MetaPopupRateUsBaseExt.OnPerformTargetAction(200);
+                RunFrames(1);
+                overlay.dialog.OnAcceptButtonClick();
+                Assert.True(MetaPopupRateUsBaseExt.GetIsRated());
+                PlayerPrefs.DeleteAll();
+            });
+            Assert.Contains("Application.OpenURL: market://details?id=rate.test", output);
         }
     }
 }

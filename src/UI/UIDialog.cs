@@ -1,0 +1,62 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace Miraren.UI
+{
+    /// <summary>
+    /// A dialog's answer buttons: each fires its event with the dialog.
+    /// </summary>
+    public class UIDialog : MonoBehaviour
+    {
+        public UnityEvent<UIDialog> onDialogAccepted = new UnityEvent<UIDialog>();
+        public UnityEvent<UIDialog> onDialogRejected = new UnityEvent<UIDialog>();
+
+        public void OnAcceptButtonClick()
+        {
+            onDialogAccepted.Invoke(this);
+        }
+
+        public void OnRejectButtonClick()
+        {
+            onDialogRejected.Invoke(this);
+        }
+    }
+
+    /// <summary>
+    /// An overlay holding a dialog; it closes once the dialog is answered.
+    /// </summary>
+    public class UIOverlayDialog : UIOverlay
+    {
+        public UIDialog dialog;
+
+        void Awake()
+        {
+            dialog = GetComponent<UIDialog>() ?? gameObject.AddComponent<UIDialog>();
+            dialog.onDialogAccepted.AddListener(_ => Close());
+            dialog.onDialogRejected.AddListener(_ => Close());
+        }
+    }
+
+    /// <summary>
+    /// Creates overlays from their prefabs and opens them on the OverlaySubView's stack.
+    /// </summary>
+    public class UIOverlayController : MonoBehaviourSingleton<UIOverlayController>
+    {
+        /// <summary>
+        /// Opens the overlay of this prefab, making it first unless one is already there.
+        /// </summary>
+        public T CreateOrOpenOverlay<T>(SkyAssetPrefab prefab) where T : UIOverlay
+        {
+            string overlayName = prefab?.prefabAssetName ?? typeof(T).Name;
+            Transform overlayRoot = MetaManager.MetaView.GetSubView<View.OverlaySubView>().transform;
+            T overlay = overlayRoot.Find(overlayName)?.GetComponent<T>();
+            if (overlay == null)
+            {
+                overlay = new GameObject(overlayName).AddComponent<T>();
+                overlay.transform.SetParent(overlayRoot, false);
+            }
+            overlay.Open();
+            return overlay;
+        }
+    }
+}
