@@ -1,6 +1,5 @@
 using System.Collections;
 using Miraren.AdorableGarden.View;
-using Miraren.Localize;
 using UnityEngine;
 
 namespace Miraren.UI

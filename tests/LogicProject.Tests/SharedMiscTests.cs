@@ -368,5 +368,29 @@ namespace LogicProject.Tests
             });
             Assert.Contains("Application.OpenURL: market://details?id=rate.test", output);
         }
+
+        [Fact]
+        public void SH_43_SpeechDialogMessageSequence()
+        {
+            StartTests.Run(() =>
+            {
+                Start<MetaManager>();
+                UISpeechDialog dialog = new GameObject("Speech").AddComponent<UISpeechDialog>();
+                dialog.Show(new StringParamLoc[] { new StringParamLoc("Hello {0}", "Bee"), "Bye" });
+                Assert.Equal("Hello Bee", dialog.dialogText.text);
+                Assert.True(dialog.IsDisplayed && dialog.widget.IsDisplayed);
+
+                dialog.MoveToNext();
+                RunFrames(1);
+                Assert.Equal("Bye", dialog.dialogText.text);
+                dialog.SetIsInteractable(false);
+                Assert.Equal(ButtonState.DISABLED, dialog.nextButton.buttonState);
+
+                dialog.MoveToNext();
+                RunFrames(2);
+                Assert.False(dialog.IsDisplayed || dialog.widget.IsDisplayed);
+                Assert.Null(dialog.DisplayCoroutine);
+            });
+        }
     }
 }

@@ -1,0 +1,67 @@
+using System;
+using System.Collections;
+using TMPro;
+using UnityEngine;
+
+namespace Miraren.UI
+{
+    /// <summary>
+    /// A speech bubble that shows a queue of messages one after another, with an icon on one side.
+    /// </summary>
+    public class UISpeechDialog : MonoBehaviour
+    {
+        public enum Position
+        {
+            Left,
+            Right
+        }
+
+        public Animator anim;
+        public UIWidget widget;
+        public TMP_Text dialogText;
+        public UIAnchor anchorIcon;
+        public CanvasGroup canvasGroup;
+        public GameObject readyToNextIcon;
+        public UIButton nextButton;
+
+        public Coroutine DisplayCoroutine { get; set; }
+        public bool IsDisplayed { get; set; }
+        public StringParamLoc[] MessageQueue { get; set; }
+        public int CurMessageIndex { get; set; }
+
+        /// <summary>
+        /// Makes the parts its prefab would hold and does not.
+        /// </summary>
+        void Awake()
+        {
+            anim = anim != null ? anim : gameObject.AddComponent<Animator>();
+            canvasGroup = canvasGroup != null ? canvasGroup : gameObject.AddComponent<CanvasGroup>();
+            widget = widget != null ? widget : Part<UIWidget>("Widget");
+            dialogText = dialogText != null ? dialogText : Part<TextMeshProUGUI>("Text");
+            anchorIcon = anchorIcon != null ? anchorIcon : Part<UIAnchor>("AnchorIcon");
+            nextButton = nextButton != null ? nextButton : Part<UIButton>("NextButton");
+            readyToNextIcon = readyToNextIcon != null ? readyToNextIcon : Part<Transform>("ReadyToNextIcon").gameObject;
+        }
+
+        T Part<T>(string partName) where T : Component
+        {
+            GameObject part = new GameObject(partName);
+            part.transform.SetParent(transform, false);
+            return part.GetComponent<T>() ?? part.AddComponent<T>();
+        }
+
+        public void Show(StringParamLoc[] messages) => UISpeechDialogExt.Show(this, messages);
+
+        public void Hide() => UISpeechDialogExt.Hide(this);
+
+        public void MoveToNext() => UISpeechDialogExt.MoveToNext(this);
+
+        public void SetIcon(Action<UIAnchor> setIconAction) => UISpeechDialogExt.SetIcon(this, setIconAction);
+
+        public void SetIconPosition(Position iconPosition) => UISpeechDialogExt.SetIconPosition(this, iconPosition);
+
+        public void SetIsInteractable(bool isInteractable) => UISpeechDialogExt.SetIsInteractable(this, isInteractable);
+
+        public IEnumerator WaitUntilHidden() => UISpeechDialogExt.WaitUntilHidden(this);
+    }
+}
