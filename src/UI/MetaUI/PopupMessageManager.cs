@@ -22,7 +22,6 @@ namespace Miraren.UI.MetaUI
         public PopupMessageManager.DialogCallback acceptedCallback;
         public PopupMessageManager.DialogCallback rejectedCallback;
         public PopupMessageManager.DialogCallback closedCallbackCancel;
-        public PopupMessageManager.RejectOnCloseType rejectOnCloseType;
         public UIDialogGeneric.Mode mode;
     }
 
@@ -56,7 +55,7 @@ namespace Miraren.UI.MetaUI
             {
                 title = title, message = message, acceptText = acceptText, rejectText = isShowReject ? rejectText : null,
                 acceptedCallback = acceptedCallback, rejectedCallback = rejectedCallback, closedCallbackCancel = closedCallbackCancel,
-                rejectOnCloseType = rejectOnCloseType, mode = mode
+                mode = mode
             };
             openMessages.Add(popup);
             SkyDebug.Log($"[PopupMessageManager].PopupMessage {(string)title}: {(string)message}");
@@ -70,14 +69,6 @@ namespace Miraren.UI.MetaUI
         public void Reject(PopupMessageData popup)
         {
             Close(popup, popup.rejectedCallback);
-        }
-
-        /// <summary>
-        /// Closed without a button: counts as a reject under RejectedEval.
-        /// </summary>
-        public void Dismiss(PopupMessageData popup)
-        {
-            Close(popup, popup.rejectOnCloseType == RejectOnCloseType.RejectedEval ? popup.rejectedCallback : null);
         }
 
         void Close(PopupMessageData popup, DialogCallback answer)
