@@ -3,15 +3,15 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using Miraren;
+using Miraren.Account;
 using Miraren.AssetBundle;
+using Miraren.Audio;
 using Miraren.BundleVersion;
 using Miraren.MetaPopup;
-using Miraren.UI.MetaUI;
-using Miraren.Account;
-using Miraren.Audio;
 using Miraren.Networking.Downloader;
 using Miraren.SkyStore;
 using Miraren.UI;
+using Miraren.UI.MetaUI;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -23,7 +23,7 @@ namespace LogicProject.Tests
     {
         static SkySpecialOfferSetBase Set(string id, params string[] offerIds)
         {
-            return new SkySpecialOfferSetBase { id = id, offers = System.Array.ConvertAll(offerIds, o => new SkySpecialOffer { id = o }) };
+            return new SkySpecialOfferSetBase { id = id, offers = Array.ConvertAll(offerIds, o => new SkySpecialOffer { id = o }) };
         }
 
         [Fact]
@@ -95,10 +95,9 @@ namespace LogicProject.Tests
                 string url = SkyAssetBundle.BackendURLFixed + "sh16_c";
                 Directory.CreateDirectory(SkyAssetBundle.BackendURLFixed);
                 File.WriteAllText(url, "c");
-                string md5 = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("c"))).ToLowerInvariant();
                 for (int attempt = 1; attempt <= 4; attempt++)
                 {
-                    SkyFileDownloaderSubManager.instance.CheckAndDownloadFile(url, SkyAssetBundle.BundleRootPath + "sh16_c", null, md5, null);
+                    SkyFileDownloaderSubManager.instance.CheckAndDownloadFile(url, SkyAssetBundle.BundleRootPath + "sh16_c", null, Md5("c"), null);
                     Assert.Equal(SkyFileDownloadStatus.DOWNLOADED, downloads.GetAssetBundleDownloadState("sh16_c"));
                     downloads.completedDownloads.Add(new DownloadQueueEntry { bundle = "sh16_c" });
                     File.Delete(SkyAssetBundle.BundleRootPath + "sh16_c");
