@@ -1,6 +1,5 @@
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Util;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.AI{

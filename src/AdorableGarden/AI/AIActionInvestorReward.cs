@@ -1,6 +1,5 @@
 using Miraren.AdorableGarden.Model;
 using Miraren.Analytics;
-using Miraren.AdorableGarden.Util;
 using Miraren.Numeric;
 using UnityEngine;
 

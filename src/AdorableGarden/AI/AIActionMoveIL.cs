@@ -1,5 +1,4 @@
 using UnityEngine;
-using Miraren.Util.Fsm;
 using System.Collections.Generic;
 using System;
 using Pathfinding.Util;

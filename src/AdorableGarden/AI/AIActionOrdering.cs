@@ -1,5 +1,4 @@
 using UnityEngine;
-using Miraren.Util.Fsm;
 using Pathfinding.Util;
 using Pathfinding;
 

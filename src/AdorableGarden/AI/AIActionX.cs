@@ -1,17 +1,14 @@
 using UnityEngine;
-using Miraren.Util.Fsm;
 
 using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Model.Stats;
 using Miraren.AdorableGarden.View;
 using Miraren.AdorableGarden.AI;
 using Miraren.Analytics;
 using Miraren.Util;
 
 using Miraren.View;
-using Miraren.Localize;
 
 
 namespace Miraren.AdorableGarden.AI

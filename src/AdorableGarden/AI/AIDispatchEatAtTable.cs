@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Miraren.AdorableGarden.Config;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Persist;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using UnityEngine;

@@ -3,7 +3,6 @@ using Miraren.AdorableGarden.View;
 using Miraren.AdorableGarden.Template;
 using System.Linq;
 using UnityEngine;
-using Miraren.AdorableGarden.Services;
 
 namespace Miraren.AdorableGarden.AI
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Numeric;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Pathfinding;
-using Miraren.AdorableGarden.Config;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Miraren.AdorableGarden.Config;
 using Miraren.AdorableGarden.Model;
 using UnityEngine;
 

@@ -9,10 +9,7 @@ using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 
 using Miraren.Analytics;
-using Miraren.DataModel;
 using Miraren.Numeric;
-using Miraren.SceneManagement;
-using Miraren.Sound;
 using Miraren.Util;
 using Miraren.View;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-using Miraren.AdorableGarden.DoodadQuest;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.View;
 using Miraren.View;

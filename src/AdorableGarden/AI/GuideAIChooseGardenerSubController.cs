@@ -1,10 +1,8 @@
 using System.Collections;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.AdorableGarden.Util;
 using Miraren.AdorableGarden.View;
 using Miraren.Analytics;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.Util.Config;
 using Miraren.View;

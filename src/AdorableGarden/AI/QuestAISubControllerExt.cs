@@ -7,7 +7,6 @@ using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.AdorableGarden.Util;
 using Miraren.Numeric;
 using Miraren.Util;
 using Miraren.Util.Config;

@@ -8,7 +8,6 @@ using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.View;
-using Miraren.Localize;
 using Miraren.Util;
 using Miraren.Util.Config;
 using Miraren.Numeric;

@@ -1,7 +1,6 @@
 using I2.Loc;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using Miraren.Util.Config;
 using UnityEngine;
 

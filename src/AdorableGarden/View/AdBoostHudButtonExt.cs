@@ -3,7 +3,6 @@ using Miraren.AdorableGarden.Buff;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.Localize;
 using Miraren.Numeric;
 using System;
 

@@ -3,7 +3,6 @@ using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.View;
-using Miraren.Localize;
 using Miraren.UI;
 
 namespace Miraren.AdorableGarden.View

@@ -1,7 +1,5 @@
 using System;
 using I2.Loc;
-using Miraren.AutoCreate;
-using Miraren.Localize;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View

@@ -8,7 +8,6 @@ using Miraren.Audio;
 using Miraren.Numeric;
 using Miraren.Util;
 using Miraren.Util.Config;
-using Miraren.Util.ExeEvent;
 using Miraren.View;
 using Miraren.UI;
 using UnityEngine;

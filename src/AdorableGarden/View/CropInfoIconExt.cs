@@ -1,7 +1,5 @@
 using System.Runtime.CompilerServices;
 using Miraren.AdorableGarden.Model;
-using Miraren.Extension;
-using UA = UnityEngine.Assertions.Assert;
 
 namespace Miraren.AdorableGarden.View
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Miraren;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Util;
 using Miraren.CrossPromo;
 using UnityEngine;
 using UnityEngine.UI;

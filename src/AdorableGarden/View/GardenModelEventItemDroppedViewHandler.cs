@@ -2,8 +2,6 @@ using DG.Tweening;
 using Miraren;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.NormalizedSpace;
-using Miraren.AdorableGarden.Tiles;
 using Miraren.AdorableGarden.View;
 using System.Collections;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.NormalizedSpace;
 using Miraren.AdorableGarden.View;
 using System.Collections;
 

@@ -1,4 +1,3 @@
-using Miraren.Localize;
 using Miraren.Numeric;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;

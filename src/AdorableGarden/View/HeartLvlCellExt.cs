@@ -2,7 +2,6 @@ using echo17.EnhancedUI.EnhancedGrid;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.Util;
 

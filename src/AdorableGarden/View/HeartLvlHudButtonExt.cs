@@ -5,7 +5,6 @@ using Miraren.AdorableGarden.Template;
 using I2.Loc;
 using Miraren.UI;
 using Miraren.View;
-using Miraren.AdorableGarden.Localize;
 
 namespace Miraren.AdorableGarden.View
 {

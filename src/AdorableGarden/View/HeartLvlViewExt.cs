@@ -8,7 +8,6 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Audio;
 using Miraren.View;
-using Miraren.Localize;
 using Miraren.Numeric;
 using Miraren.UI;
 using Miraren.Util;

@@ -1,5 +1,4 @@
 using I2.Loc;
-using Miraren.Localize;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Loot;

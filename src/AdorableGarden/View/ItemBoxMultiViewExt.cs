@@ -1,5 +1,3 @@
-using Miraren.ObjectPooling;
-using UnityEngine.Serialization;
 using UnityEngine.Rendering;
 using System.Collections.Generic;
 using UnityEngine;
@@ -7,11 +5,9 @@ using System.Collections;
 using DG.Tweening;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
-using Miraren.ResourcesManagement;
 using Miraren.UI;
 using Miraren.Audio;
 using Miraren.Util;
-using Miraren.Variables;
 
 namespace Miraren.AdorableGarden.View
 {

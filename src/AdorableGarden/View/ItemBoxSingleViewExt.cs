@@ -1,7 +1,6 @@
 using UnityEngine;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
-using Miraren.ResourcesManagement;
 using Miraren.UI;
 
 namespace Miraren.AdorableGarden.View

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using echo17.EnhancedUI.EnhancedScrollerDemos.PullToRefreshDemo;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;

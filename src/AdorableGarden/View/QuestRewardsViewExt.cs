@@ -4,7 +4,6 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using I2.Loc;
-using RedBlueGames.TextTyper;
 using Miraren.View;
 
 namespace Miraren.AdorableGarden.View

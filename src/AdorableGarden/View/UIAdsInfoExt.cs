@@ -6,7 +6,6 @@ using Miraren.Numeric;
 using Miraren.UI;
 using I2.Loc;
 using UnityEngine;
-using Miraren.Localize;
 
 
 namespace Miraren.AdorableGarden.View

@@ -4,11 +4,9 @@ using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using Miraren.Numeric;
 using Miraren.UI;
 using UnityEngine;
-using UnityEngine.UI.Extensions;
 
 namespace Miraren.AdorableGarden.View {
 	/// <summary>

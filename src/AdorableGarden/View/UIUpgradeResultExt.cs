@@ -5,7 +5,6 @@ using I2.Loc;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using Miraren.Numeric;
 using Miraren.Util.Config;
 
