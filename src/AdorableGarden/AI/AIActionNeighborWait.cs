@@ -1,5 +1,4 @@
 using UnityEngine;
-using Miraren.Util.Fsm;
 
 using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.Template;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Miraren.Util.Fsm;
 using Pathfinding.Util;
 using Pathfinding;
 
@@ -11,7 +10,6 @@ using Miraren.AdorableGarden.AI;
 using Miraren.Util;
 using Miraren.Analytics;
 using Miraren.View;
-using Miraren.Localize;
 
 namespace Miraren.AdorableGarden.AI
 {

@@ -9,8 +9,6 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.Analytics;
-using Miraren.DataModel;
-using Miraren.SceneManagement;
 using Miraren.Util;
 using Miraren.View;
 

@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.VisitorItem;
 using Miraren.AdorableGarden.View;
 using Miraren.UI;
 using Miraren.Util;

@@ -3,7 +3,6 @@ using DG.Tweening;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.View;
 using Miraren.Analytics;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.View;
 using UnityEngine;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Miraren.AdorableGarden.Util;
-using Miraren.SceneManagement;
 using Object = UnityEngine.Object;
 
 namespace Miraren.AdorableGarden.AI

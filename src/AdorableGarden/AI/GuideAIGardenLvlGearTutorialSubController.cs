@@ -7,7 +7,6 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.Analytics;
-using Miraren.Localize;
 using Miraren.Numeric;
 using Miraren.UI;
 using Miraren.View;

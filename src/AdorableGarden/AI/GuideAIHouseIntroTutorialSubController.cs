@@ -1,13 +1,11 @@
 using System.Collections;
 using System.Linq;
-using Miraren.AdorableGarden.Analytics;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.Analytics;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.Util;
 using Miraren.View;

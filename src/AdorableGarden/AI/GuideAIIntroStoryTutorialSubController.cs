@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.View;
 using Miraren.Analytics;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.Util.Config;
 using Miraren.View;

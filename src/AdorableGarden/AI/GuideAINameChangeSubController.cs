@@ -3,11 +3,9 @@ using UnityEngine;
 using Miraren.View;
 using Miraren.UI;
 using Miraren.AdorableGarden.View;
-using Miraren.Localize;
 using I2.Loc;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.Model;
-using Miraren.Util.State;
 using Miraren.Util.Config;
 
 namespace Miraren.AdorableGarden.AI

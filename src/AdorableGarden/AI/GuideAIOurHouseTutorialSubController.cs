@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Linq;
-using SeganX;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.View;

@@ -1,7 +1,6 @@
 using Miraren.Analytics;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.View;
-using Miraren.Localize;
 using Miraren.Util.Config;
 using Miraren.View;
 

@@ -4,7 +4,6 @@ using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.Account;
 using Miraren.Analytics;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.Util;
 using Miraren.View;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Miraren.AdorableGarden.Loot;
-using Miraren.Localize;
 using Miraren.AdorableGarden.Model;
 using Miraren.Numeric;
 using Miraren.SkyStore;

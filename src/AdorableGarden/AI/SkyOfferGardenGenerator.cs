@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using Miraren.Numeric;
 using Miraren.SkyStore;
 using UnityEngine;

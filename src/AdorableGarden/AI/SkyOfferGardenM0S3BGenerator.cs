@@ -1,7 +1,6 @@
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Template;
 using Miraren;
-using Miraren.Localize;
 using Miraren.SkyStore;
 using UnityEngine;
 

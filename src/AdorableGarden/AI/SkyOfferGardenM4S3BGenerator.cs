@@ -1,7 +1,6 @@
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Template;
 using Miraren.SkyStore;
-using Miraren.Localize;
 namespace Miraren.AdorableGarden.AI
 {
     /// <summary>

@@ -3,7 +3,6 @@ using Miraren;
 using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.Localize;
 using Miraren.SkyStore;
 
 namespace Miraren.AdorableGarden.AI;

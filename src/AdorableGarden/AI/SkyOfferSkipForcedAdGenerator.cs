@@ -4,7 +4,6 @@ using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using Miraren.SkyStore;
 using Miraren.Util.Config;
 

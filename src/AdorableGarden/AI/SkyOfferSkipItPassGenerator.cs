@@ -6,7 +6,6 @@ using Miraren.SkyStore;
 using Miraren.Numeric;
 using I2.Loc;
 using UnityEngine;
-using Miraren.Localize;
 using Miraren.Util.Config;
 
 namespace Miraren.AdorableGarden.AI

@@ -6,7 +6,6 @@ using Miraren.AdorableGarden.Loot;
 using Miraren.SkyStore;
 using Miraren.Numeric;
 using UnityEngine;
-using Miraren.Localize;
 
 namespace Miraren.AdorableGarden.AI
 {

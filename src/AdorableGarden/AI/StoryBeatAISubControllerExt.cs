@@ -7,7 +7,6 @@ using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.Analytics;
 using Miraren.Util.Config;
-using Miraren.SceneManagement;
 using Miraren.View;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using Miraren.AdorableGarden.AI;
-using Miraren.SceneManagement;
 using Miraren.Analytics;
 
 namespace Miraren.AdorableGarden.EventsData

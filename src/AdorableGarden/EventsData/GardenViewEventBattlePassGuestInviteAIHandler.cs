@@ -1,7 +1,6 @@
 using I2.Loc;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using Miraren.View;
 
 namespace Miraren.AdorableGarden.EventsData

@@ -3,7 +3,6 @@ using I2.Loc;
 using Miraren;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
-using Miraren.Localize;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.Loot

@@ -4,7 +4,6 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.View;
 using Miraren.AdorableGarden.AI;
 using Miraren.Numeric;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.Util.Config;
 

@@ -1,4 +1,3 @@
-using Miraren.Localize;
 using Miraren.Util.Config;
 
 namespace Miraren.AdorableGarden.Model

@@ -4,7 +4,6 @@ using I2.Loc;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.View;
-using Miraren.Localize;
 using Miraren.UI;
 
 

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using I2.Loc;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Loot;
-using Miraren.AdorableGarden.Slide;
 using Miraren.AdorableGarden.View;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.View;
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.Analytics;
 using Miraren.AdorableGarden.View;
 using Miraren.AdorableGarden.Model;
 using Miraren.View;
@@ -8,7 +7,6 @@ using Miraren.AdorableGarden.Loot;
 using UnityEngine;
 using UnityEngine.UI;
 using Miraren.UI;
-using Miraren.Localize;
 
 namespace Miraren.AdorableGarden.Template
 {

@@ -1,6 +1,5 @@
 using System.Collections;
 using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.Analytics;
 using Miraren.Analytics;
 using Miraren.AdorableGarden.View;
 using Miraren.AdorableGarden.Model;
@@ -9,7 +8,6 @@ using Miraren.AdorableGarden.Loot;
 using UnityEngine;
 using UnityEngine.UI;
 using Miraren.UI;
-using Miraren.Localize;
 
 namespace Miraren.AdorableGarden.Template
 {

@@ -1,7 +1,6 @@
 using System.Collections;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.View;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.View;
 

@@ -3,7 +3,6 @@ using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.View;
 using Miraren.Analytics;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.View;
 

@@ -4,7 +4,6 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.View;
 using Miraren.Analytics;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.View;
 

@@ -1,6 +1,5 @@
 using I2.Loc;
 using Miraren.AdorableGarden.Loot;
-using Miraren.Localize;
 using Miraren.Numeric;
 using Miraren.UI;
 using UnityEngine;

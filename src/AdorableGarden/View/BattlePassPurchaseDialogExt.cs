@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Miraren.AdorableGarden.View;
 using Miraren.UI;
-using Miraren.Localize;
 
 namespace Miraren.AdorableGarden.View {
   /// <summary>

@@ -5,7 +5,6 @@ using Miraren.UI;
 using I2.Loc;
 using echo17.EnhancedUI.EnhancedGrid;
 using echo17.EnhancedUI.Helpers;
-using Miraren.Template;
 using Miraren.AdorableGarden.Loot;
 using System.Linq;
 

@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using Miraren.UI;
 using I2.Loc;
 using echo17.EnhancedUI.EnhancedGrid;
-using Miraren.Template;
-using Miraren.Localize;
 
 namespace Miraren.AdorableGarden.View {
   public static class BattlePassTaskCellViewExt {

@@ -3,7 +3,6 @@ using I2.Loc;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using Miraren.View;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using I2.Loc;
 using Miraren.Account;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.View;
 using UnityEngine;

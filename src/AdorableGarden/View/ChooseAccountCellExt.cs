@@ -1,4 +1,3 @@
-using Miraren.Localize;
 using Miraren.Numeric;
 using I2.Loc;
 using Miraren.AdorableGarden.Loot;

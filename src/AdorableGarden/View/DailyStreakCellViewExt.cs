@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Model;
-using Miraren.Extension;
 using UnityEngine;
 using UnityEngine.UI;
 

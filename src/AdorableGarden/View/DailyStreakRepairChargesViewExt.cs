@@ -1,6 +1,4 @@
 using Miraren.AdorableGarden.Model;
-using Miraren.Extension;
-using Miraren.Localize;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View

@@ -5,7 +5,6 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.Localize;
 using Miraren.View;
 
 namespace Miraren.AdorableGarden.View

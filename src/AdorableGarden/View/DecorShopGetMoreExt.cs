@@ -2,8 +2,6 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.Analytics;
-using Miraren.Localize;
-using Miraren.Localize.RuntimeConvert;
 using Miraren.UI;
 using Miraren.View;
 

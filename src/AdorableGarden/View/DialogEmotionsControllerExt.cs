@@ -1,6 +1,5 @@
 using Miraren.AdorableGarden.Model;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 namespace Miraren.AdorableGarden.View
 {

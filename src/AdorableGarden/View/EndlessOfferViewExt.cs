@@ -1,7 +1,6 @@
 using I2.Loc;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
-using Miraren.AdorableGarden.Localize;
 using Miraren.UI;
 using Miraren.Util;
 using Miraren.View;

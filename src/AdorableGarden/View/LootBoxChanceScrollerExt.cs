@@ -7,7 +7,6 @@ using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Util;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.View;
 using UnityEngine;

@@ -3,7 +3,6 @@ using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Numeric;
-using Miraren.Localize;
 
 namespace Miraren.AdorableGarden.View
 {

@@ -6,7 +6,6 @@ using Miraren.Numeric;
 using Miraren.UI;
 using Miraren.Util;
 using Miraren.Util.Config;
-using Miraren.Localize;
 
 namespace Miraren.AdorableGarden.View
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Model;
-using Miraren.Localize;
 using Miraren.Util;
 using Miraren.UI;
 using UnityEngine;

@@ -1,8 +1,6 @@
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.View;
 using Miraren.Util;
-using Miraren.Util.UI;
-using Miraren.WaveFormation;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View

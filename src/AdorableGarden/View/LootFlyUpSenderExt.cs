@@ -7,8 +7,6 @@ using Miraren.AdorableGarden.View;
 using Miraren.Numeric;
 using Miraren.UI;
 using Miraren.Util;
-using Miraren.Util.UI;
-using Miraren.WaveFormation;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -1,16 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
-using Miraren.AdorableGarden.GameCamera;
-using Miraren.AdorableGarden.Lib.Extensions;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.View;
-using Miraren.Assault;
 using Miraren.Numeric;
 using Miraren.UI;
 using Miraren.Util;
-using Miraren.Util.UI;
-using Miraren.WaveFormation;
 using UnityEngine;
 using Camera = UnityEngine.Camera;
 

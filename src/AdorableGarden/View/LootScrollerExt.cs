@@ -4,7 +4,6 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.UnityExtensions;
 using Miraren.Util;
 using Miraren.Util.Config;
 using Miraren.UI;

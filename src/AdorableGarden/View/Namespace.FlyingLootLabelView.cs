@@ -1,6 +1,5 @@
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.Localize;
 using Miraren.Util;
 using I2.Loc;
 using UnityEngine;

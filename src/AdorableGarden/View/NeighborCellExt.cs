@@ -2,7 +2,6 @@ using I2.Loc;
 using Miraren;
 using Miraren.View;
 using Miraren.AdorableGarden.Model;
-using Miraren.Localize;
 using Miraren.AdorableGarden.Loot;
 using Miraren.Numeric;
 using Miraren.Util;

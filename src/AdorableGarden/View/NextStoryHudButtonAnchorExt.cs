@@ -1,6 +1,5 @@
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Script;
 using Miraren.AdorableGarden.Template;
 
 namespace Miraren.AdorableGarden.View

@@ -4,7 +4,6 @@ using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Audio;
-using Miraren.SkyAI;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View

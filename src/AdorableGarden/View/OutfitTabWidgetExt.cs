@@ -3,7 +3,6 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using Miraren.Util;
-using Miraren.Localize;
 using echo17.EnhancedUI.EnhancedGrid;
 using UnityEngine;
 

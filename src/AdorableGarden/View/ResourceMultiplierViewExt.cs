@@ -1,4 +1,3 @@
-using Miraren.Localize;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Loot;
 using I2.Loc;

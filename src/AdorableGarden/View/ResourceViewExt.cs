@@ -1,6 +1,4 @@
 using I2.Loc;
-using Miraren.Localize;
-using Miraren.StringUtil;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Template;

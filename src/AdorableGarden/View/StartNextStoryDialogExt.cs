@@ -5,8 +5,6 @@ using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Audio;
-using Miraren.Localize;
-using Miraren.Model;
 using Miraren.View;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.Controller;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.SkyStore;

@@ -2,8 +2,6 @@ using Miraren.Util;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Loot;
-using Miraren.AdorableGarden.Utilities;
-using Miraren.Localize;
 using Miraren.SkyStore;
 using Miraren.UI;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using Miraren.AdorableGarden;
-using Miraren.AdorableGarden.Controller;
 using Miraren.AdorableGarden.Model;
 
 namespace Miraren.AdorableGarden.View {

@@ -1,5 +1,4 @@
 using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.Controller;
 using Miraren.AdorableGarden.Model;
 using UnityEngine;
 

@@ -4,8 +4,6 @@ using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util.Config;
 using I2.Loc;
-using Miraren.View.Extension;
-using Miraren.Localize;
 using Miraren.View;
 using Miraren.Util;
 using Miraren.AdorableGarden.Loot;

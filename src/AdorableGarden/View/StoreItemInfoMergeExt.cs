@@ -1,6 +1,5 @@
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.Localize;
 
 namespace Miraren.AdorableGarden.View {
     public static class StoreItemInfoMergeExt {

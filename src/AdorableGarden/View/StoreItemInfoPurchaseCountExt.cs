@@ -1,8 +1,6 @@
 using I2.Loc;
 using Miraren.AdorableGarden;
-using Miraren.AdorableGarden.Controller;
 using Miraren.AdorableGarden.Model;
-using Miraren.Localize;
 using Miraren.SkyStore;
 using Miraren.UI;
 using UnityEngine;

@@ -2,8 +2,6 @@ using I2.Loc;
 using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Utilities;
-using Miraren.Localize;
 using System;
 using UnityEngine;
 

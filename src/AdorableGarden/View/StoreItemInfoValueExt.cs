@@ -1,6 +1,5 @@
 using I2.Loc;
 using Miraren.AdorableGarden.Model;
-using Miraren.Localize;
 
 namespace Miraren.AdorableGarden.View {
     public static class StoreItemInfoValueExt {

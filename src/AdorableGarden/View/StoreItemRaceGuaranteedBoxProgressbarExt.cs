@@ -3,7 +3,6 @@
 using System.Collections;
 using I2.Loc;
 using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.Common;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;

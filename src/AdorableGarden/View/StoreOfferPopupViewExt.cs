@@ -1,7 +1,6 @@
 using I2.Loc;
 using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.Model;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.View;
 using UnityEngine;

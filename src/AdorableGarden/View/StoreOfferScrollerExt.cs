@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Utilities;
 using Miraren.SkyStore;
 using Miraren.UI;
 using echo17.EnhancedUI.EnhancedGrid;

@@ -1,10 +1,7 @@
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Loot;
-using Miraren.AdorableGarden.Player;
 using Miraren.UI;
 using Miraren.Util.Config;
-using Miraren.Localize;
-using Miraren.View.Extension;
 using System;
 using echo17.EnhancedUI.Helpers;
 using echo17.EnhancedUI.EnhancedGrid;

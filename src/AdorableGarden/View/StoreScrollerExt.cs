@@ -4,8 +4,6 @@ using Miraren.AdorableGarden.Loot;
 using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util.Config;
-using Miraren.Localize;
-using Miraren.View.Extension;
 using Miraren.Util;
 using Miraren.AdorableGarden.AI;
 using echo17.EnhancedUI.EnhancedGrid;

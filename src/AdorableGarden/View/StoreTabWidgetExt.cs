@@ -3,8 +3,6 @@ using Miraren.AdorableGarden.Template;
 using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util.Config;
-using Miraren.Localize;
-using Miraren.View.Extension;
 using I2.Loc;
 using echo17.EnhancedUI.Helpers;
 using Miraren.Util;

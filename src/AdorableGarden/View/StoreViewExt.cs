@@ -1,7 +1,6 @@
 using Miraren.AdorableGarden.Model;
 using Miraren.Util.Config;
 using Miraren.UI;
-using Miraren.View.Extension;
 using Miraren.SkyStore;
 using Miraren.Util;
 

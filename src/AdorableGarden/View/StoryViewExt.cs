@@ -2,7 +2,6 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Audio;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.Util;
 using Miraren.View;

@@ -1,11 +1,9 @@
 using Miraren.AdorableGarden.Model;
-using Miraren.EventSystems;
 using Miraren.UI;
 using Miraren.View;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Miraren.Localize;
 using Miraren.Util;
 using UnityEngine;
 using UnityEngine.EventSystems;

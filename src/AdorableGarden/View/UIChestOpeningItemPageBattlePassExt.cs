@@ -3,7 +3,6 @@ using UnityEngine.Events;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using Miraren.Util;
 using Miraren.UI;
 

@@ -1,7 +1,6 @@
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using Miraren.Util;
 
 namespace Miraren.AdorableGarden.View

@@ -14,11 +14,9 @@ using Miraren.UI;
 using Miraren.Util;
 using Miraren.View;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 namespace Miraren.AdorableGarden.View
 {

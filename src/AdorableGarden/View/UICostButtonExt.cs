@@ -1,8 +1,6 @@
 using System;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.InjectionModel;
-using Miraren.Localize;
 using Miraren.Numeric;
 using Miraren.SkyStore;
 using Miraren.UI;

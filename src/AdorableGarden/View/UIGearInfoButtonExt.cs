@@ -1,11 +1,9 @@
 using Miraren;
 using Miraren.View;
 using Miraren.AdorableGarden.Template;
-using Miraren.GameEconomy;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.UI;
-using Miraren.Localize;
 
 namespace Miraren.AdorableGarden.View
 {

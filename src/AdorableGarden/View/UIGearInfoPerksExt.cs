@@ -1,7 +1,6 @@
 using Miraren;
 using Miraren.View;
 using TMPro;
-using Miraren.Localize;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.Loot;
 using Miraren.Util;

@@ -2,7 +2,6 @@ using I2.Loc;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.Util;
 using Miraren.View;

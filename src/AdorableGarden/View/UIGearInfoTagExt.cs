@@ -1,6 +1,5 @@
 using System;
 using Miraren;
-using Miraren.Localize;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.Loot;

@@ -1,5 +1,4 @@
 using System.Collections;
-using Miraren.Localize;
 using Miraren.Util;
 using Miraren.AdorableGarden.Model;
 using TMPro;

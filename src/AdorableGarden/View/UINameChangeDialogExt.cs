@@ -2,7 +2,6 @@ using System.Text.RegularExpressions;
 using I2.Loc;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.View;
 

@@ -2,7 +2,6 @@ using DG.Tweening;
 using I2.Loc;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View

@@ -1,6 +1,5 @@
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Loot;
-using Miraren.Localize;
 using Miraren.Numeric;
 using Miraren.Util;
 using UnityEngine;

@@ -3,7 +3,6 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using UnityEngine;
-using Miraren.Localize;
 
 namespace Miraren.AdorableGarden.View
 {

@@ -1,5 +1,4 @@
 using Miraren.Audio;
-using Miraren.Localize;
 using Miraren.UI;
 using System.Collections;
 

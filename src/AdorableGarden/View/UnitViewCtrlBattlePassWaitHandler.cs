@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.View.HoverIcon;
 
 namespace Miraren.AdorableGarden.View
 {

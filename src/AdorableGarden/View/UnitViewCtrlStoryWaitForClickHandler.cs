@@ -4,7 +4,6 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.AI;
 using Miraren.UI;
-using Miraren.Localize;
 using I2.Loc;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.EventsData;
