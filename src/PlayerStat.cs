@@ -12,7 +12,9 @@ namespace Miraren
         LifetimeFirstDayRev,
         FirstRVEcpm,
         MainChapter,
-        SubChapter
+        SubChapter,
+        NumGardenClicks,
+        NumGardensDestroyedByShark,
     }
 
     /// <summary>

@@ -85,5 +85,6 @@ namespace Miraren.Numeric
         public override bool Equals(object obj) => obj is IdleNum other && other.value == value;
         public override int GetHashCode() => value.GetHashCode();
         public override string ToString() => value.ToString();
+        public string ToValuesString() => value.ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
 }

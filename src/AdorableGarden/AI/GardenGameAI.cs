@@ -3,11 +3,12 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// The garden's AI controller.
     /// </summary>
-    public class GardenGameAI : BaseGameAI
+    public partial class GardenGameAI : BaseGameAI
     {
         public void OnUpdate(GardenLogicContext context, float deltaTime)
         {
             buffManager.OnUpdate(context, deltaTime);
+            OnUpdateAISubControllers(context, deltaTime);
         }
     }
 }

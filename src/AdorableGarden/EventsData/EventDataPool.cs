@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.EventsData
     /// <summary>
     /// Hands out event data filled for one event, reusing data that its handlers have released.
     /// </summary>
-    public class EventDataPool
+    public partial class EventDataPool
     {
         public static readonly EventDataPool instance = new EventDataPool();
 

@@ -40,5 +40,7 @@ namespace Miraren.AdorableGarden.Model
         {
             ModelEventResourceUpdated?.Invoke(eventData);
         }
+
+        public DailyStreakManager dailyStreakManager = new DailyStreakManager();
     }
 }

@@ -1,3 +1,6 @@
+using System;
+using Miraren.AdorableGarden.EventsData;
+
 namespace Miraren.AdorableGarden.Model
 {
     /// <summary>
@@ -5,5 +8,6 @@ namespace Miraren.AdorableGarden.Model
     /// </summary>
     public class GardenGame : CoreGame
     {
+        public Action<ModelEventDailyStreakChangedData> ModelEventDailyStreakChanged;
     }
 }

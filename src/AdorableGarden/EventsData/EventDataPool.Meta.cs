@@ -1,0 +1,17 @@
+namespace Miraren.AdorableGarden.EventsData
+{
+    public partial class EventDataPool
+    {
+        public ModelEventDailyStreakChangedData GetModelEventDailyStreakChangedData(int oldStreakDay, int newStreakDay,
+            int oldGoldProfitPct, int newGoldProfitPct, int brokenFromStreakDay)
+        {
+            ModelEventDailyStreakChangedData data = Get<ModelEventDailyStreakChangedData>();
+            data.oldStreakDay = oldStreakDay;
+            data.newStreakDay = newStreakDay;
+            data.oldGoldProfitPct = oldGoldProfitPct;
+            data.newGoldProfitPct = newGoldProfitPct;
+            data.brokenFromStreakDay = brokenFromStreakDay;
+            return data;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Miraren.AdorableGarden.EventsData
+{
+    public class ModelEventDailyStreakChangedData : EventData
+    {
+        public int oldStreakDay;
+        public int newStreakDay;
+        public int oldGoldProfitPct;
+        public int newGoldProfitPct;
+        public int brokenFromStreakDay;
+    }
+}
