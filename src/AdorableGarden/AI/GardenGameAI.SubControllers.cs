@@ -6,7 +6,6 @@ namespace Miraren.AdorableGarden.AI
     {
         public List<GardenAISubController> aiSubControllers = new List<GardenAISubController>
         {
-            new DailyStreakGardenAISubController(),
         };
 
         private bool isSubControllersStarted;
