@@ -56,7 +56,7 @@ namespace LogicProject.Tests
                 buffs = manager.buffs;
             });
 
-            Assert.Equal(new[] { 5, 3, 3, 3, 1 }, buffs.Select(b => b.priority));
+            Assert.Equal(new[] { 5, 3, 3, 3, 1 }, buffs.OfType<PriorityBuff>().Select(b => b.priority));
             Assert.Same(added, buffs[3]);
             Assert.True(added.wasListedOnActivate);
             Assert.Contains("[BuffManager].Add failed to find buff of type: BuffNoSuchType", output);
@@ -72,12 +72,12 @@ namespace LogicProject.Tests
                 BuffManager manager = context.Ai.buffManager;
                 manager.Add(context, "BuffPermaX2");
                 manager.Add(context, "BuffPermaX2");
-                Assert.Single(manager.buffs);
+                Assert.Single(manager.buffs.OfType<BuffPermaX2>());
                 Assert.Equal(2.0, (double)food.mul);
 
-                manager.buffs[0].MarkToDelete();
+                manager.buffs.OfType<BuffPermaX2>().First().MarkToDelete();
                 EngineLoop.RunFrame(1f / 30f);
-                Assert.Empty(manager.buffs);
+                Assert.Empty(manager.buffs.OfType<BuffPermaX2>());
                 Assert.Equal(1.0, (double)food.mul);
             });
         }

@@ -6,6 +6,7 @@ namespace Miraren.AdorableGarden.AI
     {
         public List<GardenAISubController> aiSubControllers = new List<GardenAISubController>
         {
+            new DailyStreakGardenAISubController(),
         };
 
         private bool isSubControllersStarted;

@@ -27,5 +27,11 @@ namespace Miraren.AdorableGarden.Core
         {
             context.Ai.OnUpdate(context, Time.deltaTime);
         }
+
+        void OnApplicationPause(bool isPaused)
+        {
+            if (!isPaused)
+                context.Ai.OnApplicationResume(context);
+        }
     }
 }

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.Core;
+using Miraren.AdorableGarden.Model;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace LogicProject.Tests
+{
+    public class GardenMetaTests
+    {
+        const long Day = 86400;
+
+        static GardenLogicContext StartGarden()
+        {
+            new GameObject("MetaManager").AddComponent<global::Miraren.MetaManager>();
+            GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
+            EngineLoop.RunFrame(1f / 30f);
+            return manager.context;
+        }
+
+        [Fact]
+        public void AG_30_ChargeEveryThirdStreakDayAndRepairResumesPastTheBreak()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                DailyStreakGardenAISubController streak = context.Ai.GetAISubController<DailyStreakGardenAISubController>();
+                DailyStreakManager manager = context.Game.dailyStreakManager;
+                long today = DailyStreakGardenAISubControllerExt.GetTodayDayStart();
+                Assert.Equal(1, manager.curStreakDay);
+
+                List<int> charges = new List<int>();
+                foreach (int run in new[] { 2, 3, 5 })
+                {
+                    manager.curStreakDay = run;
+                    manager.daysWithoutBreak = run;
+                    manager.repairCharges = 0;
+                    manager.lastOpenDayStart = today - Day;
+                    streak.ResolveDayRollOver(context);
+                    charges.Add(manager.repairCharges);
+                }
+                Assert.Equal(new[] { 1, 0, 1 }, charges);
+
+                manager.curStreakDay = 7;
+                manager.lastOpenDayStart = today - 3 * Day;
+                streak.ResolveDayRollOver(context);
+                Assert.Equal(7, DailyStreakGardenAISubControllerExt.GetBrokenFromStreakDay(manager));
+                Assert.True(streak.RepairWithCharge(context));
+                Assert.Equal(8, manager.curStreakDay);
+                Assert.Equal(today, manager.lastOpenDayStart);
+                Assert.Equal(0, manager.repairCharges);
+            });
+        }
+    }
+}
