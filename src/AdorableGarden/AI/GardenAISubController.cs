@@ -4,9 +4,14 @@ namespace Miraren.AdorableGarden.AI
     /// One garden feature's AI: GardenGameAI makes one of each, keeps them in aiSubControllers and
     /// ticks them. The hooks do nothing unless a feature forwards them to its Ext.
     /// </summary>
-    public abstract class GardenAISubController
+    public abstract class GardenAISubController : AISubController
     {
-        public GardenLogicContext context;
+        public new GardenLogicContext context { get { return (GardenLogicContext)base.context; } }
+
+        public override void FirstUpdate() => OnFirstUpdate(context);
+        public override void OnUpdate(float deltaTime) => OnUpdate(context, deltaTime);
+        public override void OnUpdateFourFPS(float deltaTime) => OnUpdateFourFPS(context, deltaTime);
+        public override void OnApplicationResume() => OnApplicationResume(context);
 
         public virtual void OnFirstUpdate(GardenLogicContext context)
         {
@@ -22,14 +27,6 @@ namespace Miraren.AdorableGarden.AI
 
         public virtual void OnApplicationResume(GardenLogicContext context)
         {
-        }
-
-        /// <summary>
-        /// True when this feature took the confirmed product.
-        /// </summary>
-        public virtual bool HandleIAPPurchase(string productId)
-        {
-            return false;
         }
     }
 }

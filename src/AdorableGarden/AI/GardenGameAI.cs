@@ -5,10 +5,15 @@ namespace Miraren.AdorableGarden.AI
     /// </summary>
     public partial class GardenGameAI : BaseGameAI
     {
+        public void Initialize(GardenLogicContext context)
+        {
+            AddGardenAISubControllers(context);
+        }
+
         public void OnUpdate(GardenLogicContext context, float deltaTime)
         {
             buffManager.OnUpdate(context, deltaTime);
-            OnUpdateAISubControllers(context, deltaTime);
+            OnUpdateAISubControllers(deltaTime);
         }
     }
 }
