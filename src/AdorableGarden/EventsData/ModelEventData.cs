@@ -2,6 +2,7 @@ using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.Analytics;
 using Miraren.Numeric;
+using UnityEngine;
 
 namespace Miraren.AdorableGarden.EventsData
 {
@@ -54,5 +55,31 @@ namespace Miraren.AdorableGarden.EventsData
     public class ModelEventStaffUnlockedData : EventData
     {
         public string newStaffUnitTemplateId;
+    }
+
+    public class ModelEventUnitMovedData : EventData
+    {
+        public Unit unit;
+        public Vector2 to;
+    }
+
+    public class ModelEventUnitFaceDirectionData : EventData
+    {
+        public Unit unit;
+        public bool isLeft;
+    }
+
+    public class ModelEventUnitStateChangedData : EventData
+    {
+        public Unit unit;
+        public UnitState unitStateOld;
+        public UnitState unitStateNew;
+    }
+
+    public class ModelEventUnitMoveStateChangedData : EventData
+    {
+        public Unit unit;
+        public MoveState moveStateOld;
+        public MoveState moveStateNew;
     }
 }

@@ -1,17 +1,71 @@
 namespace Miraren.AdorableGarden.Template
 {
     /// <summary>
-    /// Definition of a kind of unit; subclasses are the unit families.
+    /// Definition of a kind of unit; subclasses are the unit families, which pick its dispatcher.
     /// </summary>
     public class UnitTemplate : TemplateBase<UnitTemplate>
     {
+        public bool isCanFly;
+
         public static UnitTemplate GetUnitById(string templateId)
         {
             return Find(templateId);
         }
+
+        /// <summary>
+        /// A flying unit goes straight to its goal instead of along a searched path.
+        /// </summary>
+        public bool IsCanUnitFly()
+        {
+            return isCanFly;
+        }
     }
 
-    public class BearGuestUnitTemplate : UnitTemplate
+    public class GuestUnitTemplate : UnitTemplate
+    {
+    }
+
+    public class BearGuestUnitTemplate : GuestUnitTemplate
+    {
+    }
+
+    public class StaffUnitTemplate : UnitTemplate
+    {
+    }
+
+    public class LegendaryStaffUnitTemplate : StaffUnitTemplate
+    {
+    }
+
+    public class AvatarUnitTemplate : UnitTemplate
+    {
+    }
+
+    public class PetUnitTemplate : UnitTemplate
+    {
+    }
+
+    public class InvestorUnitTemplate : UnitTemplate
+    {
+    }
+
+    public class FestUnitTemplate : UnitTemplate
+    {
+    }
+
+    public class PetTrainerUnitTemplate : UnitTemplate
+    {
+    }
+
+    public class BoostUnitTemplate : UnitTemplate
+    {
+    }
+
+    public class DailyDecorShopGuestUnitTemplate : UnitTemplate
+    {
+    }
+
+    public class StoryUnitTemplate : UnitTemplate
     {
     }
 }
