@@ -82,4 +82,11 @@ namespace Miraren.AdorableGarden.EventsData
         public MoveState moveStateOld;
         public MoveState moveStateNew;
     }
+
+    public class ModelEventUnitEnteredData : EventData
+    {
+        public Unit unit;
+        public PlacementSettings placementSettings;
+        public int updateFrame;
+    }
 }
