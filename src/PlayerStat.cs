@@ -12,7 +12,8 @@ namespace Miraren
         LifetimeFirstDayRev,
         FirstRVEcpm,
         MainChapter,
-        SubChapter
+        SubChapter,
+        HeartLvl
     }
 
     /// <summary>

@@ -20,6 +20,7 @@ namespace Miraren.AdorableGarden.Core
             GardenGame game = new GardenGame();
             game.idleStatsManager.Init();
             context = new GardenLogicContext(game, viewObject.AddComponent<GardenGameView>(), new GardenGameAI());
+            context.Ai.CreateAISubControllers(context);
             SkyDebug.Log("[GardenGameManager].Awake garden created");
         }
 

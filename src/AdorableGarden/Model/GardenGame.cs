@@ -5,5 +5,9 @@ namespace Miraren.AdorableGarden.Model
     /// </summary>
     public class GardenGame : CoreGame
     {
+        public void SetHeartLvl(int heartLvl)
+        {
+            playerStatsManager.SetPlayerStat(PlayerStat.HeartLvl, heartLvl);
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Miraren.AdorableGarden.Loot;
+using UnityEngine;
 
 namespace Miraren.AdorableGarden.Template
 {
@@ -24,6 +25,14 @@ namespace Miraren.AdorableGarden.Template
         {
             InitPerkCache(heartLvl);
             return heartLvl >= 0 ? runtimePerksCache[heartLvl] : null;
+        }
+
+        /// <summary>
+        /// Hearts that raise heartLvl by one: 50 more for each level (50 at level 0).
+        /// </summary>
+        public int GetHeartsToNextLvl(int heartLvl)
+        {
+            return 50 * (Mathf.Max(heartLvl, 0) + 1);
         }
     }
 }

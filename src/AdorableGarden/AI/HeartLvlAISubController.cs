@@ -1,0 +1,12 @@
+using Miraren.AdorableGarden.Loot;
+
+namespace Miraren.AdorableGarden.AI
+{
+    /// <summary>
+    /// Heart level-ups paid in hearts.
+    /// </summary>
+    public class HeartLvlAISubController : AISubController
+    {
+        public LootChest[] ConsumeCostAndLvlUp() => HeartLvlAISubControllerExt.ConsumeCostAndLvlUp(this, (GardenLogicContext)context);
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace Miraren.AdorableGarden.AI
+{
+    /// <summary>
+    /// The garden's current quest and its claim.
+    /// </summary>
+    public class QuestAISubController : AISubController
+    {
+        public override void Initialize() => QuestAISubControllerExt.Initialize(this, context);
+        public override void FirstUpdate() => QuestAISubControllerExt.FirstUpdate(this, context);
+        public override void OnUpdateFourFPS(float deltaTime) => QuestAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
+        public void ClaimQuest(int choiceIndex, Action<bool> doneCallback) => QuestAISubControllerExt.ClaimQuest(this, context, choiceIndex, doneCallback);
+    }
+}
