@@ -13,7 +13,9 @@ namespace Miraren
         FirstRVEcpm,
         MainChapter,
         SubChapter,
-        HeartLvl
+        HeartLvl,
+        NumGardenClicks,
+        NumGardensDestroyedByShark,
     }
 
     /// <summary>

@@ -15,6 +15,7 @@ namespace LogicProject.Tests
     {
         static GardenLogicContext StartGarden()
         {
+            new GameObject("MetaManager").AddComponent<MetaManager>();
             GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
             EngineLoop.RunFrame(1f / 30f);
             return manager.context;

@@ -3,9 +3,9 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// Crop unlocks and level-ups paid in gold.
     /// </summary>
-    public class CropAISubController : AISubController
+    public class CropAISubController : GardenAISubController
     {
-        public void ConsumeCostAndUnlockCrop(string cropTemplateId) => CropAISubControllerExt.ConsumeCostAndUnlockCrop(this, (GameLogicContext)context, cropTemplateId);
-        public void ConsumeCostToLvlUpCrop(string cropTemplateId) => CropAISubControllerExt.ConsumeCostToLvlUpCrop(this, (GameLogicContext)context, cropTemplateId);
+        public void ConsumeCostAndUnlockCrop(string cropTemplateId) => CropAISubControllerExt.ConsumeCostAndUnlockCrop(this, context, cropTemplateId);
+        public void ConsumeCostToLvlUpCrop(string cropTemplateId) => CropAISubControllerExt.ConsumeCostToLvlUpCrop(this, context, cropTemplateId);
     }
 }

@@ -5,7 +5,7 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// Forced full-screen ad timing.
     /// </summary>
-    public class ForcedInterstitialGardenAISubController : AISubController
+    public class ForcedInterstitialGardenAISubController : GardenAISubController
     {
         public float secTillForcedInterstitial = float.MaxValue;
         /// <summary>
@@ -14,10 +14,10 @@ namespace Miraren.AdorableGarden.AI
         public float activeSecLeft = -1f;
         public float finalCountdown = float.MaxValue;
 
-        public override void FirstUpdate() => ForcedInterstitialGardenAISubControllerExt.OnFirstUpdate(this, (GardenLogicContext)context);
-        public override void OnUpdate(float deltaTime) => ForcedInterstitialGardenAISubControllerExt.OnUpdate(this, (GardenLogicContext)context, deltaTime);
-        public override void OnUpdateFourFPS(float deltaTime) => ForcedInterstitialGardenAISubControllerExt.OnUpdateFourFPS(this, (GardenLogicContext)context, deltaTime);
-        public void OnAdView(ModelEventAdViewSuccess modelEvent) => ForcedInterstitialGardenAISubControllerExt.OnAdView(this, (GardenLogicContext)context, modelEvent);
-        public void OnModelEventPurchased(ModelEventSkyStorePurchasedData purchaseEvent) => ForcedInterstitialGardenAISubControllerExt.OnModelEventPurchased(this, (GardenLogicContext)context, purchaseEvent);
+        public override void OnFirstUpdate(GardenLogicContext context) => ForcedInterstitialGardenAISubControllerExt.OnFirstUpdate(this, context);
+        public override void OnUpdate(GardenLogicContext context, float deltaTime) => ForcedInterstitialGardenAISubControllerExt.OnUpdate(this, context, deltaTime);
+        public override void OnUpdateFourFPS(GardenLogicContext context, float deltaTime) => ForcedInterstitialGardenAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
+        public void OnAdView(ModelEventAdViewSuccess modelEvent) => ForcedInterstitialGardenAISubControllerExt.OnAdView(this, context, modelEvent);
+        public void OnModelEventPurchased(ModelEventSkyStorePurchasedData purchaseEvent) => ForcedInterstitialGardenAISubControllerExt.OnModelEventPurchased(this, context, purchaseEvent);
     }
 }

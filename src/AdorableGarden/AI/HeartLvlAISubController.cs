@@ -5,8 +5,8 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// Heart level-ups paid in hearts.
     /// </summary>
-    public class HeartLvlAISubController : AISubController
+    public class HeartLvlAISubController : GardenAISubController
     {
-        public LootChest[] ConsumeCostAndLvlUp() => HeartLvlAISubControllerExt.ConsumeCostAndLvlUp(this, (GardenLogicContext)context);
+        public LootChest[] ConsumeCostAndLvlUp() => HeartLvlAISubControllerExt.ConsumeCostAndLvlUp(this, context);
     }
 }

@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// Lounge visitors: the investor and the move- and harvest-speed boost guests.
     /// </summary>
-    public class InvestorGardenAISubController : AISubController
+    public class InvestorGardenAISubController : GardenAISubController
     {
         public float secTillInvestor;
         public long investorInstanceId = -1L;
@@ -19,8 +19,8 @@ namespace Miraren.AdorableGarden.AI
         public int mvSpdNoUseCount;
         public int harvestSpdNoUseCount;
 
-        public override void Initialize() => InvestorGardenAISubControllerExt.Initialize(this, context);
-        public override void OnUpdateFourFPS(float deltaTime) => InvestorGardenAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
+        public override void OnFirstUpdate(GardenLogicContext context) => InvestorGardenAISubControllerExt.Initialize(this, context);
+        public override void OnUpdateFourFPS(GardenLogicContext context, float deltaTime) => InvestorGardenAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
         public LootChest GetOrGenInvestorReward() => InvestorGardenAISubControllerExt.GetOrGenInvestorReward(this, context);
         public void ClaimInvestorReward(int claimState, Action<string, LootChest> doneCallback) => InvestorGardenAISubControllerExt.ClaimInvestorReward(this, context, claimState, doneCallback);
         public void OnInvestorClaimDialogOpen(LogicContext context) => InvestorGardenAISubControllerExt.OnInvestorClaimDialogOpen(this, context);

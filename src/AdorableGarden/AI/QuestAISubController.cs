@@ -5,11 +5,14 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// The garden's current quest and its claim.
     /// </summary>
-    public class QuestAISubController : AISubController
+    public class QuestAISubController : GardenAISubController
     {
-        public override void Initialize() => QuestAISubControllerExt.Initialize(this, context);
-        public override void FirstUpdate() => QuestAISubControllerExt.FirstUpdate(this, context);
-        public override void OnUpdateFourFPS(float deltaTime) => QuestAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
+        public override void OnFirstUpdate(GardenLogicContext context)
+        {
+            QuestAISubControllerExt.Initialize(this, context);
+            QuestAISubControllerExt.FirstUpdate(this, context);
+        }
+        public override void OnUpdateFourFPS(GardenLogicContext context, float deltaTime) => QuestAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
         public void ClaimQuest(int choiceIndex, Action<bool> doneCallback) => QuestAISubControllerExt.ClaimQuest(this, context, choiceIndex, doneCallback);
     }
 }

@@ -3,8 +3,8 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// Table unlocks.
     /// </summary>
-    public class TableAISubController : AISubController
+    public class TableAISubController : GardenAISubController
     {
-        public void ConsumeCostAndUnlockTable(int tableSetIndex) => TableAISubControllerExt.ConsumeCostAndUnlockTable(this, (GameLogicContext)context, tableSetIndex);
+        public void ConsumeCostAndUnlockTable(int tableSetIndex) => TableAISubControllerExt.ConsumeCostAndUnlockTable(this, context, tableSetIndex);
     }
 }

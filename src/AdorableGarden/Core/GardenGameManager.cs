@@ -20,13 +20,18 @@ namespace Miraren.AdorableGarden.Core
             GardenGame game = new GardenGame();
             game.idleStatsManager.Init();
             context = new GardenLogicContext(game, viewObject.AddComponent<GardenGameView>(), new GardenGameAI());
-            context.Ai.CreateAISubControllers(context);
             SkyDebug.Log("[GardenGameManager].Awake garden created");
         }
 
         void Update()
         {
             context.Ai.OnUpdate(context, Time.deltaTime);
+        }
+
+        void OnApplicationPause(bool isPaused)
+        {
+            if (!isPaused)
+                context.Ai.OnApplicationResume(context);
         }
     }
 }

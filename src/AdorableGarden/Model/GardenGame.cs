@@ -1,3 +1,6 @@
+using System;
+using Miraren.AdorableGarden.EventsData;
+
 namespace Miraren.AdorableGarden.Model
 {
     /// <summary>
@@ -9,5 +12,6 @@ namespace Miraren.AdorableGarden.Model
         {
             playerStatsManager.SetPlayerStat(PlayerStat.HeartLvl, heartLvl);
         }
+        public Action<ModelEventDailyStreakChangedData> ModelEventDailyStreakChanged;
     }
 }
