@@ -1,5 +1,8 @@
 using System;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Template;
+using Miraren.Numeric;
 
 namespace Miraren.AdorableGarden.Model
 {
@@ -11,6 +14,27 @@ namespace Miraren.AdorableGarden.Model
         public void SetHeartLvl(int heartLvl)
         {
             playerStatsManager.SetPlayerStat(PlayerStat.HeartLvl, heartLvl);
+        }
+
+        public IdleNum GetHeartLvlPerkValue(SpecType specType) => GetHeartLvlPerkValue(playerStatsManager, specType);
+
+        /// <summary>
+        /// The value of the newest heart-level perk of specType at or below the heart level (each
+        /// perk's values grow with its drops); 1, a multiplier that changes nothing, when none is
+        /// unlocked.
+        /// </summary>
+        public static IdleNum GetHeartLvlPerkValue(PlayerStatsManager playerStatsManager, SpecType specType)
+        {
+            HeartLvlTemplate template = HeartLvlTemplate.GetHeartLvlTemplate();
+            for (int heartLvl = playerStatsManager.GetPlayerStat(PlayerStat.HeartLvl, 0); heartLvl > 0; heartLvl--)
+            {
+                LootChest perk = template.GetPerkAtLvl(heartLvl);
+                if (perk.specType == specType)
+                {
+                    return perk.dropCount;
+                }
+            }
+            return IdleNum.one;
         }
         public Action<ModelEventDailyStreakChangedData> ModelEventDailyStreakChanged;
     }
