@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace Miraren.AdorableGarden.AI
 {
     public partial class GardenGameAI
@@ -24,35 +22,11 @@ namespace Miraren.AdorableGarden.AI
         }
 
         /// <summary>
-        /// The first call runs every OnFirstUpdate; then OnUpdate every frame and OnUpdateFourFPS
-        /// every 0.25 s.
+        /// Makes one of each garden sub-controller and registers it with the context.
         /// </summary>
-        private void OnUpdateAISubControllers(GardenLogicContext context, float deltaTime)
+        private void AddGardenAISubControllers(GardenLogicContext context)
         {
-            if (!isSubControllersStarted)
-            {
-                isSubControllersStarted = true;
-                foreach (GardenAISubController subController in aiSubControllers)
-                {
-                    subController.context = context;
-                    subController.OnFirstUpdate(context);
-                }
-            }
-            foreach (GardenAISubController subController in aiSubControllers)
-                subController.OnUpdate(context, deltaTime);
-
-            secTillFourFPS -= deltaTime;
-            if (secTillFourFPS > 0)
-                return;
-            secTillFourFPS += 0.25f;
-            foreach (GardenAISubController subController in aiSubControllers)
-                subController.OnUpdateFourFPS(context, 0.25f);
-        }
-
-        public void OnApplicationResume(GardenLogicContext context)
-        {
-            foreach (GardenAISubController subController in aiSubControllers)
-                subController.OnApplicationResume(context);
+            AddAISubController(context, new DailyStreakGardenAISubController());
         }
     }
 }
