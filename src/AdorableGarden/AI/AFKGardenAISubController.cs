@@ -11,16 +11,8 @@ namespace Miraren.AdorableGarden.AI
     {
         public IdleNum cachedAfkGold = IdleNum.zero;
         public long cachedAfkSec = -1;
-        /// <summary>
-        /// True once the first update has run; a resume before it pays nothing.
-        /// </summary>
-        public bool isFirstUpdate;
 
-        public override void OnFirstUpdate(GardenLogicContext context)
-        {
-            isFirstUpdate = true;
-            AFKGardenAISubControllerExt.FirstUpdate(this, context);
-        }
+        public override void OnFirstUpdate(GardenLogicContext context) => AFKGardenAISubControllerExt.FirstUpdate(this, context);
         public override void OnUpdateFourFPS(GardenLogicContext context, float deltaTime) => AFKGardenAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
         public override void OnApplicationResume(GardenLogicContext context) => AFKGardenAISubControllerExt.OnApplicationResume(this, context);
         public void ClaimAFKGold(int claimState, Action<string, LootChest> doneCallback) => AFKGardenAISubControllerExt.ClaimAFKGold(this, context, claimState, doneCallback);

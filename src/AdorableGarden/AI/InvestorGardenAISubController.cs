@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.AI
         public int mvSpdNoUseCount;
         public int harvestSpdNoUseCount;
 
-        public override void OnFirstUpdate(GardenLogicContext context) => InvestorGardenAISubControllerExt.Initialize(this, context);
+        public override void Initialize() => InvestorGardenAISubControllerExt.Initialize(this, context);
         public override void OnUpdateFourFPS(GardenLogicContext context, float deltaTime) => InvestorGardenAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
         public LootChest GetOrGenInvestorReward() => InvestorGardenAISubControllerExt.GetOrGenInvestorReward(this, context);
         public void ClaimInvestorReward(int claimState, Action<string, LootChest> doneCallback) => InvestorGardenAISubControllerExt.ClaimInvestorReward(this, context, claimState, doneCallback);
