@@ -8,6 +8,7 @@ namespace Miraren.AdorableGarden.AI
         private void AddGardenAISubControllers(GardenLogicContext context)
         {
             AddAISubController(context, new DailyStreakGardenAISubController());
+            AddAISubController(context, new HeartLvlAISubController());
         }
     }
 }
