@@ -31,6 +31,14 @@ namespace Miraren.AdorableGarden.Model
             return null;
         }
 
+        /// <summary>
+        /// The unit with that instance id, or null; a scene without units has none.
+        /// </summary>
+        public virtual Unit GetUnit(long instanceId)
+        {
+            return null;
+        }
+
         public IdleNum GetResourceCount(SpecType specType)
         {
             return GetResourceManager(specType)?.Get(specType) ?? IdleNum.zero;

@@ -54,6 +54,11 @@ namespace Miraren.AdorableGarden.Model
             return base.GetResourceManager(specType);
         }
 
+        public override Unit GetUnit(long instanceId)
+        {
+            return unitsManager.Get(instanceId);
+        }
+
         public void OnModelEventCropSlotStateChanged(CropSlot cropSlot)
         {
             ModelEventCropSlotStateChanged?.Invoke(cropSlot);

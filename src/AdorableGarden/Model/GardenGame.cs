@@ -37,5 +37,56 @@ namespace Miraren.AdorableGarden.Model
             return IdleNum.one;
         }
         public Action<ModelEventDailyStreakChangedData> ModelEventDailyStreakChanged;
+    
+        public string gardenTemplateId;
+        public FloorManager floorManager = new FloorManager();
+        public RandomUtil.Generator rng = new RandomUtil.Generator(Environment.TickCount);
+        /// <summary>
+        /// Every unit change on any floor (entered, moved, state changed...).
+        /// </summary>
+        public Action<EventData> ModelEventUnit;
+
+        /// <summary>
+        /// Adds a floor for each floor of the garden template: the lounge open at level 0, crop
+        /// floors locked.
+        /// </summary>
+        public void InitFloors(GardenTemplate gardenTemplate)
+        {
+            gardenTemplateId = gardenTemplate.templateId;
+            for (int i = 0; i < gardenTemplate.GetNumFloors(); i++)
+            {
+                Floor floor = new Floor(gardenTemplate.GetFloorByIndex(i).defId) { lvl = i == 0 ? 0 : -1 };
+                floor.ModelEvent = eventData => ModelEventUnit?.Invoke(eventData);
+                floorManager.floors.Add(floor.floorId, floor);
+            }
+        }
+
+        public override Unit GetUnit(long instanceId)
+        {
+            foreach (Floor floor in floorManager.floors.Values)
+            {
+                Unit unit = floor.unitsManager.Get(instanceId);
+                if (unit != null)
+                {
+                    return unit;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The id of the floor the unit is on, or null.
+        /// </summary>
+        public string GetFloorIdByUnitId(long instanceId)
+        {
+            foreach (Floor floor in floorManager.floors.Values)
+            {
+                if (floor.unitsManager.Get(instanceId) != null)
+                {
+                    return floor.floorId;
+                }
+            }
+            return null;
+        }
     }
 }
