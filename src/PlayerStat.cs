@@ -12,7 +12,10 @@ namespace Miraren
         LifetimeFirstDayRev,
         FirstRVEcpm,
         MainChapter,
-        SubChapter
+        SubChapter,
+        HeartLvl,
+        NumGardenClicks,
+        NumGardensDestroyedByShark,
     }
 
     /// <summary>
