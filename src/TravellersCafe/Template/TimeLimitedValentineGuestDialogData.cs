@@ -1,6 +1,4 @@
 using I2.Loc;
-using Miraren.BattlePop.Localize;
-using Miraren.BattlePop.Ownables;
 using Miraren.Loot;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.TravellersCafe.View.UnitSpeechBubble;
