@@ -1,8 +1,6 @@
 using Miraren;
-using Miraren.Ad;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.AI;
-using Miraren.TravellersCafe.Event;
 using Miraren.TravellersCafe.Model;
 using UnityEngine;
 

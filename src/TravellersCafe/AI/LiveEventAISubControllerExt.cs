@@ -1,11 +1,5 @@
 using I2.Loc;
-using Logic;
 using Miraren.BundleVersion;
-using Miraren.ConfigServer;
-using Miraren.GeneralStore;
-using Miraren.Misc;
-using Miraren.PuzzleRoyale.SpecialOffers;
-using Miraren.PuzzleRoyale.Store;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;

@@ -1,19 +1,14 @@
 using System.Collections;
 using System.Collections.Generic;
 using I2.Loc;
-using Miraren.BattlePop.Clients;
-using Miraren.BattlePop.Localize;
 using Miraren.Numeric;
-using Miraren.PuzzleRoyale.SpecialOffers;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Purchasing;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.UI;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace Miraren.TravellersCafe.AI
 {

@@ -4,17 +4,12 @@ using System.Collections.Generic;
 using FixMath.NET;
 using I2.Loc;
 using Miraren;
-using Miraren.BattlePop.Localize;
 using Miraren.Numeric;
-using Miraren.PuzzleRoyale.SpecialOffers;
-using Miraren.Pyxeltools;
-using Miraren.Signals;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.UI.MetaUI;
-using Miraren.UI.PyxelTools;
 using Miraren.Util;
 using Chest = LootData.Chest;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Miraren.BattlePop.Localize;
 using Miraren.Numeric;
-using Miraren.PuzzleRoyale.SpecialOffers;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.View;
 

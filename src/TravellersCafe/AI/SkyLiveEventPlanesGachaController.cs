@@ -1,5 +1,3 @@
-using Miraren.BattlePop.Localize;
-using Miraren.PuzzleRoyale.SpecialOffers;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;

@@ -1,17 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using Miraren.AppSettings;
-using Miraren.BattlePop.Localize;
 using Miraren.Numeric;
-using Miraren.PuzzleRoyale.Session;
-using Miraren.PuzzleRoyale.SpecialOffers;
-using Miraren.PuzzleRoyale.Store;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
-using Miraren.UI.Comps;
 using Miraren.UI.MetaUI;
 using UnityEngine;
 using Chest = LootData.Chest;

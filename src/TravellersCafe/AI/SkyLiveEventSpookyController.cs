@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Miraren.Ads;
 using Miraren.Numeric;
-using Miraren.PuzzleRoyale.SpecialOffers;
-using Miraren.PuzzleRoyale.Store;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;

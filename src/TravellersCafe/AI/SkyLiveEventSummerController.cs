@@ -1,8 +1,5 @@
 using Miraren.Ads;
-using Miraren.BattlePop.Localize;
 using Miraren.Numeric;
-using Miraren.PuzzleRoyale.SpecialOffers;
-using Miraren.PuzzleRoyale.Store;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;

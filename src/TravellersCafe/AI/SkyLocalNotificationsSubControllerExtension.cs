@@ -1,15 +1,10 @@
-using AI;
-using AISubControllerExtension;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Miraren.BattlePop.Localize;
 using UnityEngine;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
-using SpecES3;
-using SpecESMessageKit;
 
 namespace Miraren.TravellersCafe.AI
 {

@@ -1,6 +1,5 @@
 using System;
 using Miraren.Numeric;
-using Miraren.PuzzleRoyale.SpecialOffers;
 using Miraren.TravellersCafe.Core;
 using System.Collections.Generic;
 using Miraren.TravellersCafe.Template;

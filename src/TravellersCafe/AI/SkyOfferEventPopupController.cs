@@ -1,5 +1,3 @@
-using Miraren.PuzzleRoyale.SpecialOffers;
-using Miraren.PuzzleRoyale.Store;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
 

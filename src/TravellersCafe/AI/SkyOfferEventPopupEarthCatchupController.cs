@@ -1,24 +1,7 @@
 using System;
-using Miraren.PuzzleRoyale.EventToken;
-using Miraren.BattlePop.Localize;
-using Miraren.BattlePop.Setting;
 using Miraren.Numeric;
-using Miraren.PuzzleRoyale.Ad;
-using Miraren.PuzzleRoyale.Cafe;
-using Miraren.PuzzleRoyale.Cafe.Achievement;
-using Miraren.PuzzleRoyale.IAP;
-using Miraren.PuzzleRoyale.LiveEvent;
-using Miraren.PuzzleRoyale.Model;
-using Miraren.PuzzleRoyale.Model.ContentAccess;
-using Miraren.PuzzleRoyale.Ruin;
-using Miraren.PuzzleRoyale.Store;
-using Miraren.PuzzleRoyale.SystemNotification;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Model.Guest;
 using Miraren.TravellersCafe.Template;
-using Miraren.PuzzleRoyale.SpecialOffers;
-using Miraren.TravellersCafe.Unit;
-using Miraren.BattlePop.Pooling;
 using Newtonsoft.Json;
 using UnityEngine;
 

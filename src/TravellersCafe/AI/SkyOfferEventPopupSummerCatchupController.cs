@@ -1,15 +1,7 @@
 using I2.Loc;
 using Miraren.BattlePop;
-using Miraren.BattlePop.Event;
-using Miraren.BattlePop.Localize;
 using Miraren.Numeric;
-using Miraren.PuzzleRoyale.Store;
-using Miraren.PuzzleRoyale.SpecialOffers;
-using Miraren.PuzzleRoyale.SpecialOffers.Users;
-using Miraren.SignalLayers;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Map.Prop;
-using Miraren.TravellersCafe.Scene.Crane;
 using Miraren.TravellersCafe.Template;
 using LootData;
 using System;

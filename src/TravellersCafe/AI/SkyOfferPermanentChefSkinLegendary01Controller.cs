@@ -1,7 +1,5 @@
 using System;
 using Miraren.Numeric;
-using Miraren.PuzzleRoyale.SpecialOffers;
-using Miraren.PuzzleRoyale.Store;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
 using UnityEngine;

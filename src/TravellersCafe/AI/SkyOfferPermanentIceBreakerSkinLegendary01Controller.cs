@@ -2,11 +2,8 @@ using System;
 
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
-using Miraren.BattlePop.Localize;
 using Miraren;
 using Miraren.Numeric;
-using Miraren.PuzzleRoyale.Store;
-using Miraren.PuzzleRoyale.SpecialOffers;
 using I2.Loc;
 using LootData;
 

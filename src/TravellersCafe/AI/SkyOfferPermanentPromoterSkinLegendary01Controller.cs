@@ -1,6 +1,4 @@
 using System;
-using Miraren.PuzzleRoyale.SpecialOffers;
-using Miraren.PuzzleRoyale.Store;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
 using UnityEngine;

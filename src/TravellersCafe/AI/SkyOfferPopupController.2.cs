@@ -1,4 +1,3 @@
-using Miraren.PuzzleRoyale.SpecialOffers;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
 

@@ -1,6 +1,3 @@
-using Miraren.BattlePop.Localize;
-using Miraren.PuzzleRoyale.SpecialOffers;
-using Miraren.PuzzleRoyale.Store;
 using Miraren.TravellersCafe.Template;
 using UnityEngine;
 

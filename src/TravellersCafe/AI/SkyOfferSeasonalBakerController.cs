@@ -1,6 +1,4 @@
 using Miraren.Numeric;
-using Miraren.PuzzleRoyale.SpecialOffers;
-using Miraren.PuzzleRoyale.Store;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
 

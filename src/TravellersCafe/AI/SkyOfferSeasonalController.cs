@@ -1,6 +1,4 @@
 using System;
-using Miraren.PuzzleRoyale.SpecialOffers;
-using Miraren.PuzzleRoyale.Store;
 using Miraren.TravellersCafe.Core;
 
 namespace Miraren.TravellersCafe.AI

@@ -1,11 +1,5 @@
 using Miraren.BattlePop;
-using Miraren.BattlePop.Event;
-using Miraren.BattlePop.Localize;
 using Miraren.Numeric;
-using Miraren.PuzzleRoyale.Store;
-using Miraren.PuzzleRoyale.SpecialOffers;
-using Miraren.PuzzleRoyale.SpecialOffers.Users;
-using Miraren.SignalLayers;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
 using LootData;

@@ -1,7 +1,4 @@
 using System;
-using Miraren.BattlePop.Localize;
-using Miraren.PuzzleRoyale.SpecialOffers;
-using Miraren.PuzzleRoyale.Store;
 using Miraren.Numeric;
 using Miraren.TravellersCafe;
 using Miraren.TravellersCafe.Core;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using I2.Loc;
 using Miraren.Analytics;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;

@@ -1,4 +1,3 @@
-using Miraren.BattlePop.Localize;
 using Miraren.Account;
 using I2.Loc;
 using System.Collections;

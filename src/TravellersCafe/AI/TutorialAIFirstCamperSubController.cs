@@ -1,4 +1,3 @@
-using Miraren.BattlePop.Localize;
 using I2.Loc;
 using System.Collections;
 using Miraren;

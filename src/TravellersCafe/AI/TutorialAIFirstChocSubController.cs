@@ -1,6 +1,5 @@
 using I2.Loc;
 using Miraren.Analytics;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Miraren.Analytics;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;

@@ -1,16 +1,12 @@
 using System.Collections;
-using Miraren.BattlePop.Localize;
 using Miraren.Util;
 using Miraren.Analytics;
 using Miraren.UI.MetaUI;
-using Miraren.TravellersCafe.AI.Util;
-using Miraren.TravellersCafe.Input.Gestures;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
 using UnityEngine;
-using SkyUnity.Ext;
 
 namespace Miraren.TravellersCafe.AI {
     /// <summary>

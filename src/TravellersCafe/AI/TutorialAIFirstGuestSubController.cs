@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using FixMath.NET;
 using Miraren.Analytics;
-using Miraren.BattlePop.Localize;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
@@ -11,9 +10,7 @@ using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI.MetaUI;
-using Miraren.UI.TownUI;
 using Miraren.Util;
-using Miraren.View.MetaUI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.AI

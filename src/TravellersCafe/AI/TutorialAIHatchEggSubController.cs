@@ -7,13 +7,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using Miraren.BattlePop;
 using Miraren.Util;
-using Miraren.Data;
 using Miraren.UI.MetaUI;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
-using Miraren.BattlePop.Localize;
 using Miraren.Analytics;
 using I2.Loc;
 

@@ -1,15 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
 using Miraren.Analytics;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Model.Time;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI.MetaUI;
-using Miraren.View.MetaUI;
 
 namespace Miraren.TravellersCafe.AI
 {

@@ -6,7 +6,6 @@ using DG.Tweening;
 using FixMath.NET;
 
 using Miraren.Analytics;
-using Miraren.BattlePop.Localize;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
@@ -15,9 +14,7 @@ using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI.MetaUI;
-using Miraren.UI.TownUI;
 using Miraren.Util;
-using Miraren.View.MetaUI;
 using UnityEngine;
 using UnityEngine.UI;
 

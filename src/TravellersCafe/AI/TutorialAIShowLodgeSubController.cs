@@ -5,7 +5,6 @@ using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
 using System.Collections.Generic;
 using Miraren.Analytics;
-using Miraren.BattlePop.Localize;
 using Miraren.UI.MetaUI;
 using I2.Loc;
 

@@ -1,37 +1,25 @@
 using System.Collections;
 using Miraren.Analytics;
 using Miraren.Audio;
-using Miraren.BattlePop.Localize;
 using Miraren.Numeric;
-using Miraren.Skybi;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
-using Miraren.TravellersCafe.UI;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI.MetaUI;
-using Miraren.UserData;
 using Miraren.Util;
 using FixMath.NET;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
-using Lean.Touch;
 using TMPro;
 using I2.Loc;
 using RedBlueGames.Tools.TextTyper;
 using Miraren.BattlePop.GameStateManagement;
-using Miraren.BattlePop.NotificationPopups;
-using Miraren.Common.Assets;
 using Miraren.TravellersCafe.AI;
-using Miraren.TravellersCafe.Chat;
-using Miraren.TravellersCafe.Util;
-using Miraren.Utilitys;
 using DG.Tweening;
-using Miraren.BattlePop.Networking;
-using UnityEngine.Assertions;
 
 namespace Miraren.TravellersCafe.AI {
     /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections;
-using Miraren.PuzzleRoyale.SpecialOffers;
 using Miraren.UI.MetaUI;
 
 namespace Miraren.TravellersCafe.AI

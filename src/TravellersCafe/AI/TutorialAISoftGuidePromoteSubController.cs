@@ -1,6 +1,4 @@
 using System.Collections;
-using Miraren.BattlePop.Localize;
-using Miraren.EventSystems;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;

@@ -1,12 +1,8 @@
 using System.Collections;
-using BattlePop;
 using I2.Loc;
 using Miraren.Analytics;
-using Miraren.BattlePop.Analytics;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
-using Miraren.TravellersCafe.View.Meta;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI.MetaUI;
 using Miraren.Util;

@@ -4,7 +4,6 @@ using Miraren.TravellersCafe.View;
 using Miraren.UI.MetaUI;
 using I2.Loc;
 using Miraren.TravellersCafe.View.Tutorial;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.Template;
 using Miraren.Util;
 using Miraren.Analytics;

@@ -1,4 +1,3 @@
-using Miraren.BattlePop.Localize;
 using System.Collections;
 using Miraren;
 using Miraren.TravellersCafe.AI;

@@ -2,11 +2,8 @@ using System.Collections;
 
 using I2.Loc;
 
-using Miraren.AI;
 using Miraren.Analytics;
 using Miraren.BattlePop;
-using Miraren.BattlePop.Localize;
-using Miraren.EventSystems;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Miraren;
-using UnityEngine.Assertions;
 using DarkTonic.MasterAudio;
 
 namespace Miraren.TravellersCafe.Audio

@@ -1,4 +1,3 @@
-using MyBox;
 using Miraren;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Model;

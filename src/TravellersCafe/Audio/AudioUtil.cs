@@ -1,5 +1,4 @@
 using Miraren.BattlePop;
-using Miraren.BattlePop.Audio;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;

@@ -4,7 +4,6 @@ using Miraren;
 using Miraren.TravellersCafe.Model;
 
 using DarkTonic.MasterAudio;
-using UnityEngine.Assertions;
 using System.Collections.Generic;
 namespace Miraren.TravellersCafe.Audio
 {

@@ -5,7 +5,6 @@ using FixMath.NET;
 using I2.Loc;
 using RandomUtil;
 using Miraren.Ads;
-using Miraren.BattlePop.Localize;
 using Miraren.Loot;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.AI;

@@ -1,10 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using Miraren.Ads;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Model.Tapper;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.LiveEvent.GachaPlanes;

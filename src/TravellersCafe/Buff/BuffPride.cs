@@ -11,7 +11,6 @@ using Miraren.Util;
 using Miraren.Ads;
 using Miraren.UI.MetaUI;
 using I2.Loc;
-using Miraren.BattlePop.Localize;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;

@@ -1,10 +1,6 @@
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.AI;
-using Miraren.TravellersCafe.Database;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Model.Tapper;
 using Miraren.TravellersCafe.Template;
-using Miraren.TravellersCafe.UI;
 using Miraren.TravellersCafe.View;
 using Miraren.Util;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Miraren.Numeric;
-using Miraren.PuzzleRoyale.SpecialOffers;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.EventsData;

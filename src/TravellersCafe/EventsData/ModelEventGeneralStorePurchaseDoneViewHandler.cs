@@ -1,6 +1,4 @@
 using I2.Loc;
-using Miraren.BattlePop.Localize;
-using Miraren.GeneralStore;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.View;
 using Miraren.UI;

@@ -1,17 +1,13 @@
 using UnityEngine;
-using UnityEngine.Networking;
 
-using Gs.JsonPartialSerializer;
 
 using Miraren;
-using Miraren.BattlePop.Sdk;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.UI.MetaUI;
-using Miraren.Navigation;
 using Miraren.UI;
 
 using I2.Loc;

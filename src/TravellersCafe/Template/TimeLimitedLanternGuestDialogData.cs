@@ -1,5 +1,4 @@
 using System.Collections;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI.MetaUI;

@@ -1,9 +1,6 @@
 using I2.Loc;
-using Miraren.BattlePop.Localize;
-using Miraren.BattlePop.Ownables;
 using Miraren.Loot;
 using Miraren.TravellersCafe.View.Tutorial;
-using Miraren.TravellersCafe.View.UnitSpeechBubble;
 using Miraren.UI.MetaUI;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,14 +1,8 @@
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Logic.Local;
-using Miraren.TravellersCafe.Logic.Request;
-using Miraren.TravellersCafe.Logic.Response;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Model.Audio;
-using Miraren.TravellersCafe.Service;
 using Miraren.TravellersCafe.Template;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace Miraren.TravellersCafe.View
 {

@@ -1,5 +1,3 @@
-using RedBlueGames.AnimeBuilder;
-using Miraren.BattlePop.Localize;
 using I2.Loc;
 using PopupMessageManager = Miraren.PopupMessageManager;
 using MonoBehaviourSingleton = global::MonoBehaviourSingleton<Miraren.PopupMessageManager>;

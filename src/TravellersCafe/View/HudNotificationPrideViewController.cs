@@ -4,12 +4,10 @@ using TMPro;
 
 using Miraren;
 using Miraren.UI.MetaUI;
-using Miraren.AI.Animation;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Template;
-using Miraren.PuzzleRoyale.SpecialOffers;
 
 
 namespace Miraren.TravellersCafe.View

@@ -1,5 +1,3 @@
-using Miraren.BattlePop.Core;
-using Miraren.PuzzleRoyale.SpecialOffers;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Template;

@@ -7,12 +7,10 @@ using Debug = SkyDebug;
 using Miraren.UI;
 using Miraren.UI.MetaUI;
 using Miraren.Analytics;
-using Miraren.AI.Animation;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Template;
-using Miraren.PuzzleRoyale.SpecialOffers;
 
 namespace Miraren.TravellersCafe.View
 {

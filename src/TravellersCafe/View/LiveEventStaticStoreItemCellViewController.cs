@@ -1,5 +1,3 @@
-using Miraren.BattlePop.Localize;
-using Miraren.PuzzleRoyale.SpecialOffers;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Template;

@@ -1,7 +1,4 @@
 using I2.Loc;
-using Miraren.BattlePop.Core;
-using Miraren.BattlePop.Localize;
-using Miraren.PuzzleRoyale.SpecialOffers;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Template;

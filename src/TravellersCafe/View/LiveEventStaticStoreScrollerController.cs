@@ -1,26 +1,12 @@
 #pragma warning disable 0162
 using System.Dynamic;
-using UnityEngine.Scripting;
 using System.Linq.Expressions;
 using Miraren;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
-using Miraren.TravellersCafe.UI;
-using Miraren.TravellersCafe.ViewData;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.Audio;
-using Miraren.RestoTale;
-using Miraren.RestoTale.Mechanic;
-using Miraren.RestoTale.Model;
-using Miraren.RestoTale.Template;
-using Miraren.RestoTale.UI;
-using Miraren.RestoTale.ViewData;
-using Miraren.RestoTale.View;
-using Miraren.RestoTale.Audio;
-using Miraren.PuzzleRoyale.UI;
-using Miraren.PuzzleRoyale.ViewData;
-using Miraren.PuzzleRoyale.SpecialOffers;
 using Entry = Miraren.DataEntry;
 using Table = Miraren.DataTable;
 

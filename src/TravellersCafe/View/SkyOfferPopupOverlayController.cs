@@ -1,8 +1,5 @@
-using Miraren.PuzzleRoyale.Core;
-using Miraren.PuzzleRoyale.SpecialOffers;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.CustomEvents;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.UI.MetaUI;
 

@@ -1,7 +1,5 @@
 using Miraren.Numeric;
-using Miraren.PuzzleRoyale.SpecialOffers;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.CustomEvents;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI;

@@ -1,7 +1,5 @@
 using Miraren.Ads;
-using Miraren.PuzzleRoyale.SpecialOffers;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.CustomEvents;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
 

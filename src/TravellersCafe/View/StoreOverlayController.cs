@@ -1,9 +1,4 @@
-using Cysharp.Threading.Tasks;
 using I2.Loc;
-using Miraren.BattlePop.Localize;
-using Miraren.LevelGenerator.Factory;
-using Miraren.PuzzleRoyale.SpecialOffers;
-using Miraren.Skyline;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
@@ -11,8 +6,6 @@ using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using Miraren.UI.MetaUI;
 using Miraren.Util;
-using Skyline;
-using Skyline.Core;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,12 +1,10 @@
 using EnhancedUI;
 using EnhancedUI.EnhancedScroller;
-using Miraren.PuzzleRoyale.SpecialOffers;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using System;
 using System.Collections.Generic;
-using Unity.Linq;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

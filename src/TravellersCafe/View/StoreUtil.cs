@@ -1,10 +1,7 @@
 using System;
 using I2.Loc;
-using Miraren.BattlePop.Localize;
 using Miraren.Loot;
 using Miraren.Numeric;
-using Miraren.PuzzleRoyale.SpecialOffers;
-using Miraren.Resource.Util;
 using Miraren.TravellersCafe.Core;
 using Miraren.UI;
 using Miraren.UI.MetaUI;

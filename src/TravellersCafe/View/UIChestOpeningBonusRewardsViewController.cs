@@ -2,25 +2,14 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Dynamic;
-using UnityEngine.Scripting;
 using System.Linq.Expressions;
 using Miraren;
 using Miraren.UI;
 using Miraren.UI.MetaUI;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.UI;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
-using Miraren.RestoTale;
-using Miraren.RestoTale.Model;
-using Miraren.RestoTale.Template;
-using Miraren.RestoTale.UI;
-using Miraren.RestoTale.ViewData;
-using Miraren.RestoTale.View;
-using Miraren.PuzzleRoyale.UI;
-using Miraren.PuzzleRoyale.ViewData;
-using Miraren.PuzzleRoyale.SpecialOffers;
 using Entry = Miraren.DataEntry;
 using Table = Miraren.DataTable;
 

@@ -1,5 +1,3 @@
-using Miraren.BattlePop.Localize;
-using RedBlueGames.AnimeBuilder;
 using I2.Loc;
 using UIOverlayController = Miraren.UI.MetaUI.UIOverlayController;
 

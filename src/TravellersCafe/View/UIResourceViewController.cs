@@ -2,14 +2,11 @@ using System;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.Template;
-using UnityEngine.Assertions;
 using Miraren.UI.MetaUI;
 using DG.Tweening;
 using Miraren.TravellersCafe.Model;
 using R = Miraren.BattlePop.Localize.R;
-using Miraren.BattlePop.Localize;
 using TMPro;
-using Miraren.TravellersCafe.Model.ResourceGainController;
 
 namespace Miraren.TravellersCafe.View {
 /// <summary>

@@ -1,4 +1,3 @@
-using DataAssets;
 using Miraren.UI.MetaUI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.View;

@@ -4,15 +4,10 @@ using System.Collections.Generic;
 using Miraren.UI.MetaUI;
 using Miraren.UI;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Core.WorldObject;
 using Miraren.TravellersCafe.View;
-using Miraren.UI.ModularDialog;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using Miraren.TravellersCafe.InputSystem;
 using Miraren.TravellersCafe.Template;
-using Miraren.Cue;
-using Miraren.EventSystems;
 
 namespace Miraren.TravellersCafe.View.Tutorial
 {

@@ -1,6 +1,5 @@
 namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
 {
-    using Miraren.BattlePop.Localize;
     using Miraren.TravellersCafe.Core;
     using Miraren.TravellersCafe.Model;
     using Miraren.TravellersCafe.View;

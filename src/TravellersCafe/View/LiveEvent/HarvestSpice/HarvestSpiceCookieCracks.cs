@@ -1,6 +1,5 @@
 using Miraren.TravellersCafe.View;
 using UnityEngine;
-using DataAssets;
 
 namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice
 {

@@ -5,7 +5,6 @@ using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using UnityEngine;
-using UnityEngine.Assertions;
 using Vector2 = UnityEngine.Vector2;
 
 namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice {

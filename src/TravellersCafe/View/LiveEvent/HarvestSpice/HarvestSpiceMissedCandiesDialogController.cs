@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Miraren;
 using Miraren.Ads;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.UI.MetaUI;

@@ -1,8 +1,6 @@
-using DataAssets;
 using UnityEngine;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.LiveEvent.GachaPlanes;
-using Miraren.UGUI.Localize;
 
 namespace Miraren.TravellersCafe.View.LiveEvent.Spooky
 {

@@ -1,11 +1,8 @@
 using System;
-using Coffee.UIParticleExtensions;
-using DataAssets;
 using I2.Loc;
 using LootData;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.UI;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
 using Miraren.TravellersCafe.View;

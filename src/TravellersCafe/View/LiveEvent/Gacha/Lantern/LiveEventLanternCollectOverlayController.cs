@@ -1,6 +1,5 @@
 namespace Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern
 {
-    using Miraren.BattlePop.Localize;
     using Miraren.TravellersCafe.Core;
     using Miraren.TravellersCafe.View;
 
