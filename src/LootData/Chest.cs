@@ -1,4 +1,4 @@
-using Miraren.TravellersCafe;
+using Miraren;
 using Miraren.Numeric;
 using Miraren.TravellersCafe;
 
