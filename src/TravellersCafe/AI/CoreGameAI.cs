@@ -21,11 +21,37 @@ namespace Miraren.TravellersCafe.AI
         public GameLogicContext context { get; private set; }
 
         float next10FPSAt;
+        List<object> subControllers = new List<object>();
+        float nextFourFPSAt;
 
         public CoreGameAI(CoreGame game, CoreGameView view, AIActionManager actionManager)
         {
             context = new GameLogicContext(game, view, this);
             this.actionManager = actionManager;
+            subControllers.Add(new AdsAISubController(context));
+        }
+
+        public T GetSubController<T>() where T : class
+        {
+            foreach (object subController in subControllers)
+            {
+                if (subController is T found)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The app went to the background (true) or came back (false).
+        /// </summary>
+        public void OnApplicationPause(bool isPaused)
+        {
+            foreach (object subController in subControllers)
+            {
+                (subController as AISubController)?.OnApplicationPause(isPaused);
+            }
         }
 
         public AIUnit GetAIUnit(long unitInstanceId)
@@ -75,6 +101,19 @@ namespace Miraren.TravellersCafe.AI
             foreach (AIUnit aiUnit in new List<AIUnit>(unitInstanceToAiUnit.Values))
             {
                 aiUnit.OnUpdate(context, actionManager, deltaTime);
+            }
+            foreach (object subController in subControllers)
+            {
+                (subController as AISubController)?.OnUpdate(deltaTime);
+            }
+            nextFourFPSAt -= deltaTime;
+            if (nextFourFPSAt <= 0)
+            {
+                nextFourFPSAt += 0.25f;
+                foreach (object subController in subControllers)
+                {
+                    (subController as AISubController)?.OnUpdateFourFPS();
+                }
             }
             next10FPSAt -= deltaTime;
             if (next10FPSAt <= 0)

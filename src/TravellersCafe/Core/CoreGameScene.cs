@@ -64,5 +64,10 @@ namespace Miraren.TravellersCafe.Core
         {
             ai.OnUpdate(Time.deltaTime);
         }
+
+        void OnApplicationPause(bool isPaused)
+        {
+            ai.OnApplicationPause(isPaused);
+        }
     }
 }
