@@ -14,44 +14,21 @@ namespace Miraren.TravellersCafe.AI
     public class CoreGameAI
     {
         public const float TICK_10FPS = 0.1f;
+        public const float TICK_4FPS = 0.25f;
 
         public Dictionary<long, AIUnit> unitInstanceToAiUnit = new Dictionary<long, AIUnit>();
         public AIDispatch aiCoreGame;
         public AIActionManager actionManager;
+        public List<CoreGameAISubController> subControllers = new List<CoreGameAISubController>();
         public GameLogicContext context { get; private set; }
 
         float next10FPSAt;
-        List<object> subControllers = new List<object>();
-        float nextFourFPSAt;
+        float next4FPSAt;
 
         public CoreGameAI(CoreGame game, CoreGameView view, AIActionManager actionManager)
         {
             context = new GameLogicContext(game, view, this);
             this.actionManager = actionManager;
-            subControllers.Add(new AdsAISubController(context));
-        }
-
-        public T GetSubController<T>() where T : class
-        {
-            foreach (object subController in subControllers)
-            {
-                if (subController is T found)
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
-
-        /// <summary>
-        /// The app went to the background (true) or came back (false).
-        /// </summary>
-        public void OnApplicationPause(bool isPaused)
-        {
-            foreach (object subController in subControllers)
-            {
-                (subController as AISubController)?.OnApplicationPause(isPaused);
-            }
         }
 
         public AIUnit GetAIUnit(long unitInstanceId)
@@ -102,25 +79,38 @@ namespace Miraren.TravellersCafe.AI
             {
                 aiUnit.OnUpdate(context, actionManager, deltaTime);
             }
-            foreach (object subController in subControllers)
-            {
-                (subController as AISubController)?.OnUpdate(deltaTime);
-            }
-            nextFourFPSAt -= deltaTime;
-            if (nextFourFPSAt <= 0)
-            {
-                nextFourFPSAt += 0.25f;
-                foreach (object subController in subControllers)
-                {
-                    (subController as AISubController)?.OnUpdateFourFPS();
-                }
-            }
             next10FPSAt -= deltaTime;
             if (next10FPSAt <= 0)
             {
                 next10FPSAt += TICK_10FPS;
                 aiCoreGame?.OnUpdate10FPS(context, TICK_10FPS);
             }
+            foreach (CoreGameAISubController subController in subControllers)
+            {
+                subController.OnUpdate(deltaTime);
+            }
+            next4FPSAt -= deltaTime;
+            if (next4FPSAt <= 0)
+            {
+                next4FPSAt += TICK_4FPS;
+                subControllers.ForEach(subController => subController.OnUpdateFourFPS());
+            }
+        }
+
+        public void AddSubController(CoreGameAISubController subController)
+        {
+            subController.context = context;
+            subControllers.Add(subController);
+        }
+
+        public void OnApplicationPause(bool isPaused)
+        {
+            subControllers.ForEach(subController => subController.OnApplicationPause(isPaused));
+        }
+
+        public T GetSubController<T>() where T : CoreGameAISubController
+        {
+            return subControllers.Find(subController => subController is T) as T;
         }
     }
 }

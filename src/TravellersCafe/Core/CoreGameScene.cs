@@ -37,6 +37,7 @@ namespace Miraren.TravellersCafe.Core
                 roomView.Init(game, room);
             }
             ai = new CoreGameAI(game, view, new AIActionManagerCore());
+            ai.AddSubController(new AdsAISubController());
             SkyDebug.Log("[CoreGameScene].Awake cafe ready with " + game.GetRooms().Count + " rooms");
         }
 
