@@ -133,6 +133,11 @@ namespace Miraren.TravellersCafe.AI
             subControllers.Add(subController);
         }
 
+        public void OnApplicationPause(bool isPaused)
+        {
+            subControllers.ForEach(subController => subController.OnApplicationPause(isPaused));
+        }
+
         public T GetSubController<T>() where T : CoreGameAISubController
         {
             return subControllers.Find(subController => subController is T) as T;

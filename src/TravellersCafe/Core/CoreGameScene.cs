@@ -37,6 +37,7 @@ namespace Miraren.TravellersCafe.Core
                 roomView.Init(game, room);
             }
             ai = new CoreGameAI(game, view, new AIActionManagerCore());
+            ai.AddSubController(new AdsAISubController());
             SkyDebug.Log("[CoreGameScene].Awake cafe ready with " + game.GetRooms().Count + " rooms");
         }
 
@@ -63,6 +64,11 @@ namespace Miraren.TravellersCafe.Core
         void Update()
         {
             ai.OnUpdate(Time.deltaTime);
+        }
+
+        void OnApplicationPause(bool isPaused)
+        {
+            ai.OnApplicationPause(isPaused);
         }
     }
 }
