@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using LootData;
-using Miraren.CafeAI;
-using Miraren.CafeAI.Environment;
-using Miraren.CafeAI.Walk;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;

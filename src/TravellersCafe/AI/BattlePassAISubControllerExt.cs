@@ -1,26 +1,15 @@
 using System;
 using System.Collections.Generic;
-using ES3Types;
-using JetBrains.Annotations;
 using LootData;
 using Miraren;
-using Miraren.BundleVersion;
-using Miraren.GeneralStore;
 using Miraren.Loot;
-using Miraren.PuzzleRoyale.Store;
-using Miraren.Runtime.Modules.SkyAssetPrefab;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Helper;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
-using Miraren.TravellersCafe.View.UI.MetaUI;
-using Miraren.TravellersCafe.View.UI.MetaUI.Overlay.BattlePass;
 using Miraren.UI.MetaUI;
 using UnityEngine;
-using UnityEngine.Assertions;
-using UnityEngine.Profiling;
 using UnityEngine.UI;
 
 namespace Miraren.TravellersCafe.AI

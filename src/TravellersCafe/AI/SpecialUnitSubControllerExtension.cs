@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Com.Valrovo.Simulator;
 using System.Linq;
-using Service;
-using Miraren.Com.Valrovo.Simulator;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.Model;
 using Chest = LootData.Chest;

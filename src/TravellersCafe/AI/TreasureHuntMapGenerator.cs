@@ -6,7 +6,6 @@ using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using TriangleNet.Geometry;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 namespace Miraren.TravellersCafe.AI
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Miraren.Ads;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.View;

@@ -4,12 +4,9 @@ using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.View;
 using FixMath.NET;
-using CaptainCallback.Clar;
 
 using Miraren.TravellersCafe.Template;
-using ClaroDB.CsvData;
 
-using TravellersCafe.Extensions;
 
 using UnityEngine;
 

@@ -5,8 +5,6 @@ using System.Linq;
 using UnityEngine; 
 
 using Miraren.Ads;
-using Miraren.BattlePop.Core;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template; 

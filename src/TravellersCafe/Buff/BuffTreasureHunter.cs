@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using I2.Loc;
-using RSG;
-using Miraren.BattlePop.Localize;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.AI;
-using Miraren.TravellersCafe.AI.Internal;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;

@@ -3,8 +3,6 @@ using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
-using Miraren.TravellersCafe.View.Landing;
-using UnityEngine.SceneManagement;
 
 namespace Miraren.TravellersCafe.EventsData
 {

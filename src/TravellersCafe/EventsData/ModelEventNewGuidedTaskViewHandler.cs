@@ -2,7 +2,6 @@ using System.Collections;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
-using Miraren.TravellersCafe.View.Landing;
 using Miraren.TravellersCafe.View.Tutorial;
 
 namespace Miraren.TravellersCafe.EventsData

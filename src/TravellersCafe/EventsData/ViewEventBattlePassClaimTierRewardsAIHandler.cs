@@ -1,6 +1,5 @@
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.InstantiationHelpers;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;

@@ -1,7 +1,6 @@
 using System;
 
 
-using Gs.JsonPartialSerializer;
 
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Model;

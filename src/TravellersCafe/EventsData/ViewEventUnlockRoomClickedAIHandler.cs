@@ -1,10 +1,6 @@
 using I2.Loc;
 
-using Gs.JsonPartialSerializer;
 
-using Miraren.Localization;
-using Miraren.BattlePop.Sdk;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;

@@ -1,7 +1,5 @@
 using System.Collections;
 using I2.Loc;
-using Miraren.BattlePop.Localize;
-using Miraren.SkyNetwork.Result;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;

@@ -1,4 +1,3 @@
-using Miraren.SkyNetwork.Result;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.View;
 using Miraren.UI.MetaUI;

@@ -1,6 +1,5 @@
 namespace Miraren.TravellersCafe.Model
 {
-    using Miraren.BattlePop.Localize;
     using Miraren.Util;
     using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
 using System.Collections.Generic;

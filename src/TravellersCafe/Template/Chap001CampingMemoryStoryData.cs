@@ -1,9 +1,5 @@
 using System.Collections;
-using Miraren.BattlePop.Localize;
-using Miraren.EventSystems;
-using Miraren.SoloPuzzle.View;
 using Miraren.TravellersCafe.Template;
-using Miraren.TravellersCafe.UI;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI;

@@ -1,6 +1,4 @@
 using System.Collections;
-using Miraren.BattlePop.Localize;
-using Miraren.SoloPuzzle.View;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;

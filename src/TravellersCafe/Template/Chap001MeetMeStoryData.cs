@@ -1,5 +1,4 @@
 using System.Collections;
-using Miraren.SoloPuzzle.View;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;

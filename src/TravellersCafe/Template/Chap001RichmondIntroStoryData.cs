@@ -1,14 +1,10 @@
 using System.Collections;
 using DarkTonic.MasterAudio;
 using DG.Tweening;
-using Miraren.BattlePop.Localize;
-using Miraren.EventSystems;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
-using Miraren.TravellersCafe.View.TutorialHand;
 using Miraren.UI;
-using Miraren.UI.EventSystems;
 using Miraren.UI.MetaUI;
 
 namespace Miraren.TravellersCafe.Template

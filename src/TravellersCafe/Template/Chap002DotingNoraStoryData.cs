@@ -4,7 +4,6 @@ using UnityEngine;
 
 using I2.Loc;
 
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.Util;

@@ -1,15 +1,12 @@
 using System.Collections;
 using I2.Loc;
 using Miraren.Audio;
-using Miraren.EventSystems;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI;
 using Miraren.UI.MetaUI;
-using Miraren.UI.MetaUI.Popups;
-using Miraren.UI.UnitCards;
 using Miraren.Util;
 using UnityEngine;
 

@@ -1,13 +1,10 @@
 using System.Collections;
 using I2.Loc;
-using Miraren.BattlePop;
-using Miraren.Combat;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI;
-using Miraren.UI.BattleUI;
 using Miraren.UI.MetaUI;
 using Miraren.Util;
 using UnityEngine;

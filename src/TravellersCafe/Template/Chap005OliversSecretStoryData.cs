@@ -1,8 +1,6 @@
 using System.Collections;
-using BP.Localize;
 using DG.Tweening;
 using LootData;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
@@ -10,7 +8,6 @@ using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI.MetaUI;
 using Miraren.Util;
 using UnityEngine;
-using VInspector;
 using static Miraren.TravellersCafe.View.UnitSpeechBubble;
 
 namespace Miraren.TravellersCafe.Template

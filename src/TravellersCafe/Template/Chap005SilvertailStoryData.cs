@@ -1,12 +1,9 @@
-using BP.Localize;
 using DG.Tweening;
 using I2.Loc;
 using LootData;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
-using Miraren.TravellersCafe.View.CafeView;
 using Miraren.TravellersCafe.View.Tutorial;
 using System.Collections;
 using UnityEngine;

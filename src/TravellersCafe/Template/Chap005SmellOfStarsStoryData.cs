@@ -1,13 +1,9 @@
 using System.Collections;
 using I2.Loc;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.AI;
-using Miraren.TravellersCafe.Game;
 using Miraren.TravellersCafe.View;
-using Miraren.TravellersCafe.View.Room;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI.MetaUI;
-using Miraren.UI.UIEvent;
 using Miraren.Util;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using I2.Loc;
 using Miraren.TravellersCafe.AI;
-using Miraren.TravellersCafe.Game;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.TravellersCafe.View;
 using Miraren.UI.MetaUI;

@@ -1,19 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
-using BattlePop.Miraren.Common;
-using Miraren.BattlePop.Data;
-using Miraren.BattlePop.Library;
-using Miraren.Core;
-using Miraren.BattlePop.Localize;
-using Miraren.LogicProject;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.View;
-using Miraren.TravellersCafe.View.SpecialView;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.Util;
 using Miraren.UI.MetaUI;
 using UnityEngine;
-using Miraren.BattlePop.Mechanics;
 
 namespace Miraren.TravellersCafe.Template
 {

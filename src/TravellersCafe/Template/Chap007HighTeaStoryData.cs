@@ -1,7 +1,4 @@
 using System.Collections;
-using Miraren.BattlePop.Library;
-using Miraren.BattlePop.Localize;
-using Miraren.LogicProject;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;

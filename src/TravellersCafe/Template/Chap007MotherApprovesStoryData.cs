@@ -1,12 +1,8 @@
 using System.Collections;
-using Miraren.BattlePop.Library;
-using Miraren.BattlePop.Localize;
-using Miraren.LogicProject;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.Util;
-using Miraren.Util.Loc;
 
 namespace Miraren.TravellersCafe.Template
 {

@@ -1,7 +1,3 @@
-using Miraren.BattlePop.Localize;
-using Miraren.BattlePop.Net;
-using Miraren.Configs;
-using Miraren.TravellersCafe.Net;
 using Miraren.TravellersCafe.View.Tutorial;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Miraren.BattlePop.Localize;
 using LootData;
 
 namespace Miraren.TravellersCafe.Template

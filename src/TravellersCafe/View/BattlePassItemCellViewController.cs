@@ -1,9 +1,7 @@
-using RedBlueGames.AnimeBuilder;
 using BattlePassSeasonData = Miraren.TravellersCafe.Template.BattlePassSeasonData;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
-using Miraren.TravellersCafe.UI.BattlePass;
 using Miraren.UI;
 using UnityEngine;
 

@@ -4,7 +4,6 @@ using Miraren.TravellersCafe.Template;
 using System;
 using UnityEngine;
 using Miraren.UI.MetaUI;
-using Miraren.BattlePop.Localize;
 
 namespace Miraren.TravellersCafe.View
 {

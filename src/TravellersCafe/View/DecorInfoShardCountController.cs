@@ -1,12 +1,9 @@
-using Miraren.AudioManagement;
-using Miraren.Tweens;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
 using DG.Tweening;
-using Miraren.UI.UnityUICustomExtension;
 using UnityEngine.UI;
 
 namespace Miraren.TravellersCafe.View

@@ -7,7 +7,6 @@ using Miraren.TravellersCafe.AI;
 using Miraren.UI;
 using Miraren.UI.MetaUI;
 using EnhancedUI.EnhancedScroller;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe;
 using UnityEngine;
 

@@ -1,14 +1,9 @@
 using System.Collections;
-using Miraren.AudioManagement;
-using Miraren.Tweens;
-using Miraren.StringParamLoc;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Core;
 using DG.Tweening;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
-using Miraren.UI.UnityUICustomExtension;
-using Miraren.BattlePop.Localize;
 
 namespace Miraren.TravellersCafe.View
 {

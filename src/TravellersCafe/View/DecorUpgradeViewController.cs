@@ -1,15 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
-using Miraren.AudioManagement;
-using Miraren.StringParamLoc;
-using Miraren.Tweens;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
-using Miraren.Tutorial;
 using Miraren.UI.MetaUI;
-using Miraren.UI.UnityUICustomExtension;
 using DG.Tweening;
 
 namespace Miraren.TravellersCafe.View

@@ -1,4 +1,3 @@
-using Miraren.Singletons;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

@@ -1,7 +1,5 @@
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Data;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Model.Audio;
 using Miraren.TravellersCafe.Template;
 using UnityEngine;
 

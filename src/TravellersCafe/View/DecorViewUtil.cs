@@ -2,7 +2,6 @@ using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
-using Miraren.UI.UnityUICustomExtension;
 
 namespace Miraren.TravellersCafe.View
 {

@@ -1,5 +1,3 @@
-using Miraren.AudioManagement;
-using Miraren.Tweens;
 using Miraren.TravellersCafe.Core;
 using DG.Tweening;
 using Miraren.TravellersCafe.Model;

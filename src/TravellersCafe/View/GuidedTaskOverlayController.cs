@@ -1,13 +1,9 @@
 using System.Collections;
-using Miraren.AudioManagement;
-using Miraren.Tweens;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using DG.Tweening;
-using Miraren.StringParamLoc.Text;
 using Miraren.TravellersCafe.Model;
 using Miraren.UI.MetaUI;
-using Miraren.UI.UnityUICustomExtension;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

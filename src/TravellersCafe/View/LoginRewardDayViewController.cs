@@ -2,17 +2,12 @@ using I2.Loc;
 using DG.Tweening;
 using UnityEngine;
 using Miraren.TravellersCafe.Core;
-using Miraren.Extend;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
-using UnityEngine.Assertions;
 using Miraren.TravellersCafe.EventsData;
-using UnityAsyncAwaitUtil;
 using Miraren.TravellersCafe.Model;
-using Miraren.BattlePop.Localize;
 using Miraren.Util;
-using Cinemachine;
 using Miraren.UI;
 using R = Miraren.BattlePop.Localize.R;
 

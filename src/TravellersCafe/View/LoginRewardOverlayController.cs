@@ -4,23 +4,16 @@ using I2.Loc;
 using DG.Tweening;
 using UnityEngine;
 using Miraren.TravellersCafe.Core;
-using Miraren.Extend;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.Template;
 using System;
 using Miraren.UI.MetaUI;
-using UnityEngine.Assertions;
 using Miraren.TravellersCafe.EventsData;
-using UnityAsyncAwaitUtil;
 using Miraren.TravellersCafe.Model;
-using Miraren.BattlePop.Localize;
 using R = Miraren.BattlePop.Localize.R;
 using Miraren.Util;
-using Cinemachine;
 using Miraren.UI;
 using TMPro;
-using Spine;
-using Miraren.TravellersCafe.Model.ResourceGainController;
 
 namespace Miraren.TravellersCafe.View {
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using EnhancedUI.EnhancedScroller;
 using I2.Loc;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;

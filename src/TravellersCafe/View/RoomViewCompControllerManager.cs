@@ -1,5 +1,4 @@
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.CustomEvents;
 
 namespace Miraren.TravellersCafe.View
 {

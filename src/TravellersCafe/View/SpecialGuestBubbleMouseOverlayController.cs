@@ -2,10 +2,7 @@ using DG.Tweening;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Core.BattlePop;
-using Miraren.TravellersCafe.Core.Spec;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Unity.Util;
 using Miraren.UI;
 using Miraren.UI.MetaUI;
 using Miraren.Util;
@@ -13,7 +10,6 @@ using System.Collections;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 
 namespace Miraren.TravellersCafe.View

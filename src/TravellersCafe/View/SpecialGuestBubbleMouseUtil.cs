@@ -1,14 +1,7 @@
-using Miraren.SkyRendering;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Core.BattlePop;
-using Miraren.TravellersCafe.Core.Spec;
-using Miraren.TravellersCafe.Interface;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Model.GameActions;
-using Miraren.TravellersCafe.Unity.Util;
 using Miraren.UI;
 using Miraren.UI.MetaUI;
-using Miraren.UI.View;
 using Miraren.Util;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,17 +1,8 @@
-using Miraren.BattlePop.Constants;
-using Miraren.BattlePop.Localize;
-using Miraren.SkyRendering;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Core.BattlePop;
-using Miraren.TravellersCafe.Core.Spec;
-using Miraren.TravellersCafe.DB;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Interface;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Services;
-using Miraren.TravellersCafe.Unity.Util;
 using Miraren.UI;
 using Miraren.UI.MetaUI;
 using Miraren.Util;

@@ -1,14 +1,8 @@
 using Miraren.Ads;
-using Miraren.SkyRendering;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Core.BattlePop;
-using Miraren.TravellersCafe.Core.Spec;
-using Miraren.TravellersCafe.Interface;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Unity.Util;
 using Miraren.UI;
 using Miraren.UI.MetaUI;
-using Miraren.UI.View;
 using Miraren.Util;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using RedBlueGames.AnimeBuilder;
 using Miraren.Loot;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.Core;

@@ -1,4 +1,3 @@
-using RedBlueGames.AnimeBuilder;
 using Miraren.Loot;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
