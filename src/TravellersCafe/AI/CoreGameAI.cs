@@ -21,11 +21,25 @@ namespace Miraren.TravellersCafe.AI
         public GameLogicContext context { get; private set; }
 
         float next10FPSAt;
+        List<object> subControllers = new List<object>();
 
         public CoreGameAI(CoreGame game, CoreGameView view, AIActionManager actionManager)
         {
             context = new GameLogicContext(game, view, this);
             this.actionManager = actionManager;
+            subControllers.Add(new TreasureHuntSubController(context));
+        }
+
+        public T GetSubController<T>() where T : class
+        {
+            foreach (object subController in subControllers)
+            {
+                if (subController is T found)
+                {
+                    return found;
+                }
+            }
+            return null;
         }
 
         public AIUnit GetAIUnit(long unitInstanceId)

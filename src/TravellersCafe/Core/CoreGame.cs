@@ -17,6 +17,7 @@ namespace Miraren.TravellersCafe.Core
         public Action<ModelEventUnitStateChangedData> ModelEventUnitStateChanged;
         public Action<ModelEventDecorSlotChildUpdatedData> ModelEventDecorSlotChildUpdated;
         public Action<ModelEventDecorSlotStateChangedData> ModelEventDecorSlotStateChanged;
+        public Action<ModelEventTreasureHuntMapUpdatedData> ModelEventTreasureHuntMapUpdated;
 
         public global::RandomUtil.Generator Random { get; private set; }
         public string CurRoomId { get; private set; }
@@ -24,6 +25,7 @@ namespace Miraren.TravellersCafe.Core
         /// Seconds spent in the current room.
         /// </summary>
         public float atCurRoomSec;
+        public TreasureHuntManager treasureHuntManager = new TreasureHuntManager();
 
         List<Room> rooms = new List<Room>();
         Dictionary<string, DecorSlot> decorSlots = new Dictionary<string, DecorSlot>();

@@ -87,5 +87,12 @@ namespace Miraren.TravellersCafe.EventsData
             data.decorStateNew = decorStateNew;
             return data;
         }
+
+        public ModelEventTreasureHuntMapUpdatedData GetModelEventTreasureHuntMapUpdatedData(TreasureHuntMap map)
+        {
+            var data = Get<ModelEventTreasureHuntMapUpdatedData>();
+            data.map = map;
+            return data;
+        }
     }
 }

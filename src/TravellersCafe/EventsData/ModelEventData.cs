@@ -42,4 +42,9 @@ namespace Miraren.TravellersCafe.EventsData
         public DecorSlotState decorStateOld;
         public DecorSlotState decorStateNew;
     }
+
+    public class ModelEventTreasureHuntMapUpdatedData : EventData
+    {
+        public TreasureHuntMap map;
+    }
 }

@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+
+namespace Miraren
+{
+    public static class ArrayUtil
+    {
+        /// <summary>
+        /// Shuffles the array in place (Fisher-Yates) with the given generator and returns it.
+        /// </summary>
+        public static T[] Shuffle<T>(T[] array, RandomUtil.Generator random)
+        {
+            for (int i = array.Length - 1; i > 0; i--)
+            {
+                int j = random.Range(0, i + 1);
+                T swap = array[i];
+                array[i] = array[j];
+                array[j] = swap;
+            }
+            return array;
+        }
+
+        /// <summary>
+        /// Shuffles the list in place (Fisher-Yates) with the given generator and returns it.
+        /// </summary>
+        public static List<T> ShuffleList<T>(List<T> list, RandomUtil.Generator random)
+        {
+            for (int i = list.Count - 1; i > 0; i--)
+            {
+                int j = random.Range(0, i + 1);
+                T swap = list[i];
+                list[i] = list[j];
+                list[j] = swap;
+            }
+            return list;
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace LogicProject.Tests
+{
+    public class CafeProgressionTests
+    {
+        static CoreGameScene StartCafe()
+        {
+            EngineLoop.Reset();
+            return new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+        }
+
+        [Fact]
+        public void TreasureHuntMapSpotsDoNotOverlapAndTheLastRolledTypeFallsBackToItsBaseWeight()
+        {
+            CoreGameScene scene = StartCafe();
+            TreasureHuntMap updated = null;
+            scene.game.ModelEventTreasureHuntMapUpdated += data => updated = data.map;
+
+            scene.ai.GetSubController<TreasureHuntSubController>().GenerateTreasureHuntMap();
+
+            TreasureHuntManager manager = scene.game.treasureHuntManager;
+            TreasureHuntMap map = manager.treasureHuntMap;
+            Assert.Same(map, updated);
+            Assert.InRange(map.digSpots.Count, 4, 5);
+            Assert.InRange(map.decors.Count, 2, 4);
+            Assert.NotNull(TreasureHuntMapData.GetMapDataById(map.templateId));
+            for (int i = 0; i < map.digSpots.Count; i++)
+            {
+                Assert.Equal(i, map.digSpots[i].instanceId);
+                foreach (TreasureHuntDecor decor in map.decors)
+                {
+                    Assert.False(map.digSpots[i].IsIntersecting(decor));
+                }
+            }
+            global::Miraren.SpecType last = map.digSpots[map.digSpots.Count - 1].specType;
+            Assert.Equal(TreasureHuntSettings.GetSettings().GetDigBaseWeight(last), manager.GetWeight(last).weight);
+            EngineLoop.Reset();
+        }
+    }
+}
