@@ -8,5 +8,10 @@ namespace Miraren
         {
             return (long)Math.Floor(value);
         }
+
+        public static bool NearlyEquals(float a, float b, float epsilon = 0.0001f)
+        {
+            return Math.Abs(a - b) <= epsilon;
+        }
     }
 }

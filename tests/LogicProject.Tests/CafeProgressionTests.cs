@@ -2,6 +2,7 @@ using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
+using Miraren.TravellersCafe.View;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -41,6 +42,28 @@ namespace LogicProject.Tests
             }
             global::Miraren.SpecType last = map.digSpots[map.digSpots.Count - 1].specType;
             Assert.Equal(TreasureHuntSettings.GetSettings().GetDigBaseWeight(last), manager.GetWeight(last).weight);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void RoomCameraGlidesToTheNewRoomAndStopsThere()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            RoomsSubView rooms = scene.view.GetSubView<RoomsSubView>();
+            RoomCameraScroller scroller = rooms.roomScroller;
+            Assert.Equal(rooms.GetRoomPositionInWorldSpace(settings.cafeRoomId), (Vector2)scroller.roomCamera.transform.position);
+
+            scroller.SetRoom(scene.view, settings.campRoomId, false);
+            for (int i = 0; i < 120 && scroller.isScrolling; i++)
+            {
+                EngineLoop.RunFrame(1f / 30f);
+            }
+
+            Assert.False(scroller.isScrolling);
+            Assert.Equal(rooms.GetRoomPositionInWorldSpace(settings.campRoomId), (Vector2)scroller.roomCamera.transform.position);
+            scroller.SetRoom(scene.view, "NoSuchRoomData", true);
+            Assert.Equal(rooms.GetRoomPositionInWorldSpace(settings.campRoomId), (Vector2)scroller.roomCamera.transform.position);
             EngineLoop.Reset();
         }
     }

@@ -34,6 +34,11 @@ namespace Miraren.TravellersCafe.Core
                 roomView.transform.SetParent(roomsSubView.transform, false);
                 roomView.Init(game, room);
             }
+            RoomCameraScroller roomScroller = new GameObject("RoomCameraScroller").AddComponent<RoomCameraScroller>();
+            roomScroller.transform.SetParent(view.transform, false);
+            roomScroller.roomCamera = roomScroller.gameObject.AddComponent<Camera>();
+            roomsSubView.roomScroller = roomScroller;
+            roomScroller.Initialize(game, view);
             ai = new CoreGameAI(game, view, new AIActionManagerCore());
             SkyDebug.Log("[CoreGameScene].Awake cafe ready with " + game.GetRooms().Count + " rooms");
         }

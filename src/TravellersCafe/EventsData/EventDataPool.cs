@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.EventsData
@@ -92,6 +93,13 @@ namespace Miraren.TravellersCafe.EventsData
         {
             var data = Get<ModelEventTreasureHuntMapUpdatedData>();
             data.map = map;
+            return data;
+        }
+
+        public ViewEventRoomScrollData GetViewEventRoomScrollData(RoomData.RoomDir dir)
+        {
+            var data = Get<ViewEventRoomScrollData>();
+            data.dir = dir;
             return data;
         }
     }

@@ -42,9 +42,4 @@ namespace Miraren.TravellersCafe.EventsData
         public DecorSlotState decorStateOld;
         public DecorSlotState decorStateNew;
     }
-
-    public class ModelEventTreasureHuntMapUpdatedData : EventData
-    {
-        public TreasureHuntMap map;
-    }
 }

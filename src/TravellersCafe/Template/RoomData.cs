@@ -52,6 +52,10 @@ namespace Miraren.TravellersCafe.Template
         /// </summary>
         public Vector2 size;
         public List<SideRoom> sideRooms = new List<SideRoom>();
+        /// <summary>
+        /// Neighbours the camera scrolls to that have no door from this room.
+        /// </summary>
+        public SideRoom[] sideRoomsToScroll;
         public List<string> decorSlotTemplateIds = new List<string>();
         public List<PlacementData> placements = new List<PlacementData>();
 
@@ -116,6 +120,28 @@ namespace Miraren.TravellersCafe.Template
                 throw new System.InvalidOperationException("[RoomData].GetPlacementPosById no placement " + placementId + " in " + templateId);
             }
             return placement.pos;
+        }
+
+        /// <summary>
+        /// The neighbour in that direction, a door neighbour first; null if there is none.
+        /// </summary>
+        public string GetRoomTemplateIdByScrollDirection(RoomDir dir)
+        {
+            foreach (SideRoom sideRoom in sideRooms)
+            {
+                if (sideRoom.roomDir == dir)
+                {
+                    return sideRoom.roomTemplateId;
+                }
+            }
+            foreach (SideRoom sideRoom in sideRoomsToScroll ?? new SideRoom[0])
+            {
+                if (sideRoom.roomDir == dir)
+                {
+                    return sideRoom.roomTemplateId;
+                }
+            }
+            return null;
         }
     }
 }

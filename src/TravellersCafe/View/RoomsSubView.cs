@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -9,6 +10,8 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class RoomsSubView : MonoBehaviour
     {
+        public RoomCameraScroller roomScroller;
+
         public RoomView[] GetAllRoomViews()
         {
             return GetComponentsInChildren<RoomView>();
@@ -44,6 +47,15 @@ namespace Miraren.TravellersCafe.View
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// Where the camera looks to show the room: the middle of its world area.
+        /// </summary>
+        public Vector2 GetRoomPositionInWorldSpace(string roomTemplateId)
+        {
+            RoomData roomData = RoomData.GetRoomByTemplateId(roomTemplateId);
+            return roomData.worldOrigin + roomData.size * 0.5f;
         }
     }
 }
