@@ -40,7 +40,7 @@ namespace LogicProject.Tests
                     Assert.False(map.digSpots[i].IsIntersecting(decor));
                 }
             }
-            global::Miraren.SpecType last = map.digSpots[map.digSpots.Count - 1].specType;
+            var last = map.digSpots[map.digSpots.Count - 1].specType;
             Assert.Equal(TreasureHuntSettings.GetSettings().GetDigBaseWeight(last), manager.GetWeight(last).weight);
             EngineLoop.Reset();
         }

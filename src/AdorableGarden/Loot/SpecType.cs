@@ -1,4 +1,4 @@
-namespace Miraren.AdorableGarden
+namespace Miraren.AdorableGarden.Loot
 {
     /// <summary>
     /// Kind of a loot entry, cost, resource or perk. Families sit between range markers
@@ -77,6 +77,18 @@ namespace Miraren.AdorableGarden
         TableUnlockPreset,
         RoomStaffUnique,
         POST_PERKS_AI,
+        PERK_MIN,
+        PERK_HIVE_MUL,
+        PERK_MISTLETOE_MUL,
+        PERK_LIGHT_REV_MUL,
+        PERK_OBJECT_PRICE_COIN,
+        PERK_SPOOLED_INCOME_MUL,
+        PERK_MONSTER_REV_MUL,
+        PERK_ADD_MIN_LIGHT_COLOR,
+        PERK_CST_HARVEST_MUL_ADD,
+        PERK_WATER_REV_MUL,
+        PERK_PACHI_PETAL_MUL,
+        PERK_MAX,
         Perk_End,
 
         Equipment_Gear,
@@ -113,6 +125,9 @@ namespace Miraren.AdorableGarden
         PRESTIGE_CHAP_SUBCHAP,
         MonetizationIAP,
         WatchAd,
+        HOUSE_COIN,
+        GOODIE_POINT,
+        WATERING_LEVEL_CAP,
 
         PRE_GARDEN_RESOURCES = Resource_Start,
         GARDEN_CURRENCY_FIRST = Resource_Start,
@@ -121,6 +136,8 @@ namespace Miraren.AdorableGarden
         META_CURRENCY_LAST = POST_META_RESOURCES,
         Resource_End = POST_META_RESOURCES,
         CASH_CURRENCY = Gem,
+        CASH = Gem,
+        GEM = Gem,
         AdSkipTix = SkipAdTix,
         BATTLEPASS_POINT = BattlePassPt,
         MergeStamina = Merge_Gas,
