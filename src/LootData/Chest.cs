@@ -1,5 +1,6 @@
 using Miraren;
 using Miraren.Numeric;
+using Miraren.TravellersCafe;
 
 namespace LootData
 {
