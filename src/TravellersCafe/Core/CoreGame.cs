@@ -26,6 +26,9 @@ namespace Miraren.TravellersCafe.Core
         /// </summary>
         public float atCurRoomSec;
         public TreasureHuntManager treasureHuntManager = new TreasureHuntManager();
+        public QuestManager questManager = new QuestManager();
+        public StoryManager storyManager = new StoryManager();
+        public BattlePassManager battlePassManager = new BattlePassManager();
 
         List<Room> rooms = new List<Room>();
         Dictionary<string, DecorSlot> decorSlots = new Dictionary<string, DecorSlot>();

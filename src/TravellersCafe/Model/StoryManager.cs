@@ -1,0 +1,13 @@
+namespace Miraren.TravellersCafe.Model
+{
+    /// <summary>
+    /// The player's story progress: the next chapter and the guest (unit instance id, -1 for none) or decor slot it waits at.
+    /// </summary>
+    public class StoryManager
+    {
+        public string nextStoryId;
+        public long targetUnitId = -1;
+        public string targetDecorSlotId;
+        public long lastTargetUnitId = -1;
+    }
+}
