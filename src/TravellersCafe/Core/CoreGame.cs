@@ -34,6 +34,8 @@ namespace Miraren.TravellersCafe.Core
         Dictionary<string, DecorSlot> decorSlots = new Dictionary<string, DecorSlot>();
         Dictionary<long, Unit> units = new Dictionary<long, Unit>();
         long nextUnitInstanceId = 1;
+        Dictionary<string, LoginReward> loginRewards = new Dictionary<string, LoginReward>();
+        List<string> claimedDecorSetIds = new List<string>();
 
         /// <summary>
         /// Makes a room for every room template and a slot for every decor slot template; the cafe is shown first.
@@ -177,6 +179,25 @@ namespace Miraren.TravellersCafe.Core
             GetDecorSlotByChildUnitId(unit.instanceId)?.SetChildUnit(null);
             GetRoomByUnit(unit)?.UnitExitRoom(unit.instanceId);
             units.Remove(unit.instanceId);
+        }
+
+        /// <summary>
+        /// The player's progress on that login reward calendar; with isCreate, a new one (nothing claimed) when
+        /// there is none yet, else null.
+        /// </summary>
+        public LoginReward GetLoginReward(string loginRewardId, bool isCreate = false)
+        {
+            if (!loginRewards.TryGetValue(loginRewardId, out LoginReward loginReward) && isCreate)
+            {
+                loginReward = new LoginReward { templateId = loginRewardId };
+                loginRewards.Add(loginRewardId, loginReward);
+            }
+            return loginReward;
+        }
+
+        public bool IsDecorSetClaimed(string decorSetId)
+        {
+            return claimedDecorSetIds.Contains(decorSetId);
         }
     }
 }

@@ -54,5 +54,33 @@ namespace Miraren.TravellersCafe.Template
                 }
             }
         }
+
+        /// <summary>
+        /// Each decor's set name, read from its id: the slot's own name and the "DecorData" (or "Decor") ending
+        /// taken off, so "BakeryOvenEarthDecorData" in "BakeryOvenDecorSlotData" is "Earth".
+        /// </summary>
+        public string[] GetDecorTemplateIdSetPrefixes()
+        {
+            string slotName = templateId.EndsWith("DecorSlotData") ? templateId.Substring(0, templateId.Length - "DecorSlotData".Length) : templateId;
+            var prefixes = new string[decorTemplateIds.Count];
+            for (int i = 0; i < prefixes.Length; i++)
+            {
+                string prefix = decorTemplateIds[i];
+                if (prefix.StartsWith(slotName))
+                {
+                    prefix = prefix.Substring(slotName.Length);
+                }
+                foreach (string ending in new[] { "DecorData", "Decor" })
+                {
+                    if (prefix.EndsWith(ending))
+                    {
+                        prefix = prefix.Substring(0, prefix.Length - ending.Length);
+                        break;
+                    }
+                }
+                prefixes[i] = prefix;
+            }
+            return prefixes;
+        }
     }
 }

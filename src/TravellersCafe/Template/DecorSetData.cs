@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using Miraren.TravellersCafe.Model;
+
+namespace Miraren.TravellersCafe.Template
+{
+    /// <summary>
+    /// A room's decor set: every decor of the room whose set prefix is decorPrefix, and the reward for completing
+    /// it. A room's sets are completed in the order they were added.
+    /// </summary>
+    public class DecorSetData
+    {
+        static List<DecorSetData> decorSets = new List<DecorSetData>();
+
+        public string templateId;
+        public string roomId;
+        public string decorPrefix;
+        public string name;
+        public LootData.Chest reward;
+
+        public DecorSetData(string templateId, string roomId, string decorPrefix, LootData.Chest reward)
+        {
+            this.templateId = templateId;
+            this.roomId = roomId;
+            this.decorPrefix = decorPrefix;
+            this.reward = reward;
+            name = templateId;
+        }
+
+        public static void Add(DecorSetData decorSet)
+        {
+            decorSets.RemoveAll(set => set.templateId == decorSet.templateId);
+            decorSets.Add(decorSet);
+        }
+
+        public static DecorSetData GetDecorSetDataById(string templateId)
+        {
+            return decorSets.Find(set => set.templateId == templateId);
+        }
+
+        /// <summary>
+        /// The room's sets in order, or null if it has none.
+        /// </summary>
+        public static List<DecorSetData> GetDecorSetDataByRoom(string roomId)
+        {
+            List<DecorSetData> roomSets = decorSets.FindAll(set => set.roomId == roomId);
+            return roomSets.Count > 0 ? roomSets : null;
+        }
+
+        /// <summary>
+        /// The set's decors, slot by slot through the room.
+        /// </summary>
+        public DecorSetItem[] GetDecorSetItems()
+        {
+            var items = new List<DecorSetItem>();
+            RoomData room = RoomData.GetRoomByTemplateId(roomId);
+            foreach (string decorSlotId in room?.decorSlotTemplateIds ?? new List<string>())
+            {
+                DecorSlotData decorSlot = DecorSlotData.GetDecorSlotByTemplateId(decorSlotId);
+                string[] prefixes = decorSlot.GetDecorTemplateIdSetPrefixes();
+                for (int i = 0; i < prefixes.Length; i++)
+                {
+                    if (prefixes[i] == decorPrefix)
+                    {
+                        items.Add(new DecorSetItem(decorSlotId, decorSlot.decorTemplateIds[i]));
+                    }
+                }
+            }
+            return items.ToArray();
+        }
+    }
+}
