@@ -23,13 +23,14 @@ namespace Miraren.TravellersCafe.AI
         public GameLogicContext context { get; private set; }
 
         float next10FPSAt;
-        float next4FPSAt;
         int numGuestsInQueue;
+        float next4FPSAt;
 
         public CoreGameAI(CoreGame game, CoreGameView view, AIActionManager actionManager)
         {
             context = new GameLogicContext(game, view, this);
             this.actionManager = actionManager;
+            AddSubController(new TreasureHuntSubController());
         }
 
         public AIUnit GetAIUnit(long unitInstanceId)
@@ -131,6 +132,11 @@ namespace Miraren.TravellersCafe.AI
         {
             subController.context = context;
             subControllers.Add(subController);
+        }
+
+        public void OnApplicationPause(bool isPaused)
+        {
+            subControllers.ForEach(subController => subController.OnApplicationPause(isPaused));
         }
 
         public T GetSubController<T>() where T : CoreGameAISubController

@@ -15,5 +15,12 @@ namespace Miraren.TravellersCafe.AI
         public virtual void OnUpdateFourFPS()
         {
         }
+
+        /// <summary>
+        /// The app went to the background (true) or came back (false).
+        /// </summary>
+        public virtual void OnApplicationPause(bool isPaused)
+        {
+        }
     }
 }
