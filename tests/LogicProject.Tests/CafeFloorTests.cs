@@ -1,10 +1,51 @@
+using Miraren;
+using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
+using UnityEngine;
+using UnityEngine.StandIn;
 using Xunit;
 
 namespace LogicProject.Tests
 {
     public class CafeFloorTests
     {
+        static CoreGameScene StartCafe()
+        {
+            EngineLoop.Reset();
+            return new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+        }
+
+        static AIUnit AddGuest(CoreGameScene scene)
+        {
+            Unit unit = scene.game.CreateUnit("Rabbit01GuestUnitData");
+            scene.game.GetRoomByTemplateId(CoreGameSettings.GetSettings().cafeRoomId).UnitEnterRoom(unit);
+            AIUnit aiUnit = new AIUnit(unit);
+            scene.ai.unitInstanceToAiUnit.Add(unit.instanceId, aiUnit);
+            return aiUnit;
+        }
+
+        [Fact]
+        public void TC_03_CookServesGuestOnSecondTick()
+        {
+            CoreGameScene scene = StartCafe();
+            AIUnit guest = AddGuest(scene);
+            AIActionCook cook = new AIActionCook(0.2f, "PancakeRecipeData");
+            guest.AddAiAction(cook);
+            int served = 0;
+            scene.game.ModelEventGuestServed += data => served++;
+
+            EngineLoop.RunFrame(0.5f);
+            Assert.Equal(0, served);
+            Assert.IsType<UnitStateCafeCooking>(guest.unit.unitState);
+
+            EngineLoop.RunFrame(0.5f);
+            Assert.Equal(1, served);
+            Assert.Equal(AIActionStatus.Done, cook.status);
+            Assert.Null(guest.unit.unitState);
+        }
+
         [Fact]
         public void TC_06_GuestDialogDataFoundByGuestId()
         {
