@@ -94,6 +94,26 @@ namespace Miraren.TravellersCafe.Core
             return unit == null ? null : rooms.Find(room => room.units.Contains(unit));
         }
 
+        public Room GetRoomByUnitInstanceId(long unitInstanceId)
+        {
+            return GetRoomByUnit(GetUnitByInstanceId(unitInstanceId));
+        }
+
+        /// <summary>
+        /// Where the placement is in its room's space; throws for a placement no room has.
+        /// </summary>
+        public UnityEngine.Vector2 GetPlacementPosInRoomSpaceById(string placementId)
+        {
+            foreach (RoomData roomData in RoomData.GetAll())
+            {
+                if (roomData.GetPlacementById(placementId) != null)
+                {
+                    return roomData.GetPlacementPosById(placementId);
+                }
+            }
+            throw new InvalidOperationException("[CoreGame].GetPlacementPosInRoomSpaceById no placement " + placementId);
+        }
+
         public Room GetRoomByDecorSlot(string decorSlotId)
         {
             return rooms.Find(room => room.decorSlotTemplateIds.Contains(decorSlotId));

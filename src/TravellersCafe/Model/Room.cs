@@ -23,6 +23,11 @@ namespace Miraren.TravellersCafe.Model
             decorSlotTemplateIds.AddRange(roomData.decorSlotTemplateIds);
         }
 
+        public List<Unit> GetAllUnits()
+        {
+            return units;
+        }
+
         /// <summary>
         /// placementId names the point the unit appears at (a door when it comes from another room), or null.
         /// </summary>

@@ -6,9 +6,8 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A named point of a room view (door, seat, queue spot ...).
     /// </summary>
-    public class PlacementPoint : MonoBehaviour
+    public class PlacementPoint : Placement
     {
-        public string placementId;
         public PlacementType placementType;
         public RoomView roomView;
         Vector2 roomPos;
