@@ -18,6 +18,7 @@ namespace Miraren.TravellersCafe.Core
         public Action<ModelEventUnitStateChangedData> ModelEventUnitStateChanged;
         public Action<ModelEventDecorSlotChildUpdatedData> ModelEventDecorSlotChildUpdated;
         public Action<ModelEventDecorSlotStateChangedData> ModelEventDecorSlotStateChanged;
+        public Action<ModelEventCurRoomUpdatedData> ModelEventCurRoomUpdated;
         public Action<ModelEventTreasureHuntMapUpdatedData> ModelEventTreasureHuntMapUpdated;
 
         public global::RandomUtil.Generator Random { get; private set; }
@@ -64,8 +65,10 @@ namespace Miraren.TravellersCafe.Core
         {
             if (CurRoomId != roomId)
             {
+                string oldRoomId = CurRoomId;
                 CurRoomId = roomId;
                 atCurRoomSec = 0;
+                ModelEventCurRoomUpdated?.Invoke(EventDataPool.instance.GetModelEventCurRoomUpdatedData(oldRoomId, roomId));
             }
         }
 

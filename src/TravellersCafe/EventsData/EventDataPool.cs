@@ -102,5 +102,13 @@ namespace Miraren.TravellersCafe.EventsData
             data.dir = dir;
             return data;
         }
+
+        public ModelEventCurRoomUpdatedData GetModelEventCurRoomUpdatedData(string oldRoomId, string newRoomId)
+        {
+            var data = Get<ModelEventCurRoomUpdatedData>();
+            data.oldRoomId = oldRoomId;
+            data.newRoomId = newRoomId;
+            return data;
+        }
     }
 }

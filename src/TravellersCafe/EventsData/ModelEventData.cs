@@ -42,4 +42,10 @@ namespace Miraren.TravellersCafe.EventsData
         public DecorSlotState decorStateOld;
         public DecorSlotState decorStateNew;
     }
+
+    public class ModelEventCurRoomUpdatedData : EventData
+    {
+        public string oldRoomId;
+        public string newRoomId;
+    }
 }
