@@ -14,7 +14,7 @@ namespace Miraren.TravellersCafe.AI
 		{
 		}
 
-		public AIDispatchWithChildren(string dispatcherId, AIDispatch nextDispatcher, AIDispatch[] children = null) : base(
+		public AIDispatchWithChildren(string dispatcherId, AIDispatch nextDispatcher = null, AIDispatch[] children = null) : base(
 			dispatcherId, nextDispatcher)
 		{
 			aiDispatcherChildren = children;

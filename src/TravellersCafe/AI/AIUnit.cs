@@ -78,7 +78,7 @@ namespace Miraren.TravellersCafe.AI
         /// <summary>
         /// How many times the unit finished any of the dispatchers.
         /// </summary>
-        public int CountDispatcherOrderComplete(string[] dispatcherIds)
+        public int CountDispatcherOrderComplete(params string[] dispatcherIds)
         {
             int count = 0;
             foreach (string id in dispatchersDone)

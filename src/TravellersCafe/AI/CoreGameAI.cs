@@ -11,7 +11,7 @@ namespace Miraren.TravellersCafe.AI
     /// The cafe's AI controller: it owns an AIUnit per unit it drives, runs their actions every frame and the
     /// routing tree (aiCoreGame) ten times a second, and brings new guests in.
     /// </summary>
-    public class CoreGameAI
+    public partial class CoreGameAI
     {
         public const float TICK_10FPS = 0.1f;
         public const float TICK_4FPS = 0.25f;
@@ -115,6 +115,7 @@ namespace Miraren.TravellersCafe.AI
                 next10FPSAt += TICK_10FPS;
                 LetQueuedGuestIn();
                 aiCoreGame?.OnUpdate10FPS(context, TICK_10FPS);
+                aiStaff.OnUpdate10FPS(context, TICK_10FPS);
             }
             foreach (CoreGameAISubController subController in subControllers)
             {

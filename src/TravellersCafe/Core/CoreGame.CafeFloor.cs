@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Miraren.Numeric;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
@@ -60,6 +61,36 @@ namespace Miraren.TravellersCafe.Core
             staff.xp = extraHearts;
             staff.lvl = newLvl;
             ModelEventStaffGainedXP?.Invoke(new ModelEventStaffGainedXPData { staffTemplateId = staffId, oldLvl = oldLvl, newLvl = newLvl });
+        }
+
+        /// <summary>
+        /// What the staff gives of specType (of dropType too, when given) at its level, with the bonus of the
+        /// skin it wears; nothing when it is not hired.
+        /// </summary>
+        public SkyNum CountStaffBonus(string staffId, SpecType specType, string dropType)
+        {
+            Staff staff = staffManager.Get(staffId);
+            StaffUnitData staffData = UnitData.GetUnitById(staffId) as StaffUnitData;
+            SkyNum total = SkyNum.Zero;
+            if (staff == null || staffData == null)
+            {
+                return total;
+            }
+            var bonuses = new List<LootData.Chest>(staffData.GetBonusAtLvl(staff.lvl));
+            Skin skin = skinsManager.GetSkin(staff.skinId);
+            LootData.Chest skinBonus = skin == null ? null : SkinData.GetSkinDataById(skin.skinId)?.GetBonus(skin.lvl);
+            if (skinBonus != null)
+            {
+                bonuses.Add(skinBonus);
+            }
+            foreach (LootData.Chest bonus in bonuses)
+            {
+                if (bonus.specType == specType && (dropType == null || bonus.dropType == dropType))
+                {
+                    total += bonus.dropCount;
+                }
+            }
+            return total;
         }
 
         public bool IsGuestUnlocked(string guestTemplateId)
