@@ -22,6 +22,12 @@ namespace Miraren.TravellersCafe.AI
         public void InstantGemCraft(string decorSlotId, int craftSlotIndex) => SanctuaryAISubControllerExtension.InstantGemCraft(this, context, decorSlotId, craftSlotIndex);
         public bool IsCanWatchAdToSpeedUpCrafting(string decorSlotId, int craftSlotIndex) => SanctuaryAISubControllerExtension.IsCanWatchAdToSpeedUpCrafting(this, context, decorSlotId, craftSlotIndex);
         public void WatchAdSpeedUpCrafting(string decorSlotId, int craftSlotIndex) => SanctuaryAISubControllerExtension.WatchAdSpeedUpCrafting(this, context, decorSlotId, craftSlotIndex);
+        public bool IsCanClaimItemCached() => SanctuaryAISubControllerExtension.IsCanClaimItemCached(context.game);
+        public bool IsHaveMissingIngredient(LootData.Chest[] costs) => SanctuaryAISubControllerExtension.IsHaveMissingIngredient(context.game, costs);
+        public MissingItemResult GetMissingIngredientsAndRefillCost(LootData.Chest[] costs, string decorSlotId) => SanctuaryAISubControllerExtension.GetMissingIngredientsAndRefillCost(context.game, costs, decorSlotId);
+        public void FillMissingIngredients(LootData.Chest[] costs, string decorSlotId) => SanctuaryAISubControllerExtension.FillMissingIngredients(context.game, costs, decorSlotId);
+        public int GetSanctuaryAdsSpeedUpCount() => SanctuaryAISubControllerExtension.GetSanctuaryAdsSpeedUpCount(context.game);
+        public void OnSanctuaryWatchAdToSpeedUp() => SanctuaryAISubControllerExtension.OnSanctuaryWatchAdToSpeedUp(context.game);
         public CraftSlot[] GetCraftSlotsByDecorSlotId(string decorSlotId) => SanctuaryAISubControllerExtension.GetCraftSlotsByDecorSlotId(this, context, decorSlotId);
         public CraftSlot[] GetCandyMakerCraftSlots() => SanctuaryAISubControllerExtension.GetCandyMakerCraftSlots(this, context);
         public CraftSlot[] GetChocMakerCraftSlots() => SanctuaryAISubControllerExtension.GetChocMakerCraftSlots(this, context);

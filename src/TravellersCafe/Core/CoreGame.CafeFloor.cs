@@ -67,7 +67,7 @@ namespace Miraren.TravellersCafe.Core
         /// What the staff gives of specType (of dropType too, when given) at its level, with the bonus of the
         /// skin it wears; nothing when it is not hired.
         /// </summary>
-        public SkyNum CountStaffBonus(string staffId, SpecType specType, string dropType)
+        public SkyNum CountStaffBonus(string staffId, SpecType specType, string dropType = null)
         {
             Staff staff = staffManager.Get(staffId);
             StaffUnitData staffData = UnitData.GetUnitById(staffId) as StaffUnitData;

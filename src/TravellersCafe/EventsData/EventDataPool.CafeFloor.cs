@@ -104,7 +104,7 @@ namespace Miraren.TravellersCafe.EventsData
             return data;
         }
 
-        public ViewEventSanctuaryMakerClaimItemRequestedData GetViewEventSanctuaryMakerClaimItemRequestedData(string decorSlotId, int craftSlotIndex, Vector2? flyUpWorldPosition, bool isVerifyBarnFull)
+        public ViewEventSanctuaryMakerClaimItemRequestedData GetViewEventSanctuaryMakerClaimItemRequestedData(string decorSlotId, int craftSlotIndex, Vector2? flyUpWorldPosition, bool isVerifyBarnFull = true)
         {
             var data = Get<ViewEventSanctuaryMakerClaimItemRequestedData>();
             data.decorSlotId = decorSlotId;

@@ -49,6 +49,16 @@ namespace Miraren.TravellersCafe.Model
             }
         }
 
+        public void ResetReadyToUnlockGuests()
+        {
+            readyToUnlockGuests.Clear();
+        }
+
+        public void AddReadyToUnlockGuest(int guestIndex)
+        {
+            readyToUnlockGuests.Add(guestIndex);
+        }
+
         public long GetLimitedTimeGuestEndTime(string guestTemplateId)
         {
             if (availableLiveEventLimitedTimeGuests.TryGetValue(guestTemplateId, out long endAt) || availableLimitedTimeGuests.TryGetValue(guestTemplateId, out endAt))

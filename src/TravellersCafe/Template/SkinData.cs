@@ -24,6 +24,7 @@ namespace Miraren.TravellersCafe.Template
         public string staffTemplateId;
         public Rarity rarity;
         public bool isCanLevel;
+        public SkyAssetSprite[] fullSprites;
         public List<LootData.Chest> customBonuses = new List<LootData.Chest>();
 
         public SkinData(string templateId, string staffTemplateId, Rarity rarity)

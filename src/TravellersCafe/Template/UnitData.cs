@@ -14,6 +14,7 @@ namespace Miraren.TravellersCafe.Template
         public string buffId;
         public bool isGuest;
         public int guestIndex;
+        public SkyAssetSprite[] fullSprites;
 
         public UnitData(string templateId, float movespeed, bool isGuest, string buffId = null)
         {
