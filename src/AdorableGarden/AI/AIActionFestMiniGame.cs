@@ -1,6 +1,5 @@
 using Pathfinding;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Services;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.Analytics;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Scene.Metropoly;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.Numeric;

@@ -1,4 +1,3 @@
-using Miraren.AdorableGarden.Config;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.View;
 using UnityEngine;
