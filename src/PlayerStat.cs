@@ -16,6 +16,13 @@ namespace Miraren
         HeartLvl,
         NumGardenClicks,
         NumGardensDestroyedByShark,
+        ActivePlayTimeSecInMemory,
+        FirstRVeCPM,
+        TotalRewardedAdViews,
+        AttemptBoostViaAd,
+        MayDay2025_FoundItemsCount,
+        MayDay2025_InventoryItemsCount,
+        ZenLevel,
     }
 
     /// <summary>

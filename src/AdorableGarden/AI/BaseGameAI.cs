@@ -12,6 +12,19 @@ namespace Miraren.AdorableGarden.AI
 
         public BuffManager buffManager = new BuffManager();
         public List<AISubController> aiSubControllers = new List<AISubController>();
+        /// <summary>
+        /// The root dispatcher: every unit of the scene enters the AI through it.
+        /// </summary>
+        public AIDispatch aiDispatchCore;
+        /// <summary>
+        /// Frames ticked so far; model events carry it so views can order them.
+        /// </summary>
+        public int updateFrames;
+
+        public AIDispatch GetAiDispatchCore()
+        {
+            return aiDispatchCore;
+        }
 
         public T GetAISubController<T>() where T : AISubController
         {

@@ -89,4 +89,9 @@ namespace Miraren.AdorableGarden.EventsData
         public PlacementSettings placementSettings;
         public int updateFrame;
     }
+
+    public class ModelEventUnitExitedData : EventData
+    {
+        public Unit unit;
+    }
 }

@@ -15,6 +15,7 @@ namespace Miraren.AdorableGarden.Model
         public IdleStatsManager idleStatsManager = new IdleStatsManager();
         public ResourceManager metaResourceManager = new ResourceManager();
         public PerksManager metaPerksManager = new PerksManager();
+        public RandomUtil.Generator rng = new RandomUtil.Generator(Environment.TickCount);
 
         public Action<ModelEventResourceUpdatedData> ModelEventResourceUpdated;
         public Action<ModelEventPerkStatusChangedData> ModelEventPerkStatusChanged;
@@ -37,6 +38,27 @@ namespace Miraren.AdorableGarden.Model
         public virtual Unit GetUnit(long instanceId)
         {
             return null;
+        }
+
+        /// <summary>
+        /// The instance id of a unit of that template, or -1; a scene without units has none.
+        /// </summary>
+        public virtual long GetUnitIdByTemplateId(string templateId)
+        {
+            return -1L;
+        }
+
+        public virtual UnitsManager GetUnitsManager()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// A unit's walking speed in world units a second: its base speed stat.
+        /// </summary>
+        public virtual float GetMoveSpeed(Unit unit)
+        {
+            return (float)(double)unit.movespeed.GetValue();
         }
 
         public IdleNum GetResourceCount(SpecType specType)

@@ -59,6 +59,16 @@ namespace Miraren.AdorableGarden.Model
             return unitsManager.Get(instanceId);
         }
 
+        public override long GetUnitIdByTemplateId(string templateId)
+        {
+            return unitsManager.GetByTemplateId(templateId);
+        }
+
+        public override UnitsManager GetUnitsManager()
+        {
+            return unitsManager;
+        }
+
         public void OnModelEventCropSlotStateChanged(CropSlot cropSlot)
         {
             ModelEventCropSlotStateChanged?.Invoke(cropSlot);

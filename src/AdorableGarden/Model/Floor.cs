@@ -29,6 +29,17 @@ namespace Miraren.AdorableGarden.Model
             unit.ModelEvent = ModelEvent;
             ModelEvent?.Invoke(new ModelEventUnitEnteredData { unit = unit, placementSettings = placementSettings, updateFrame = updateFrame });
         }
+
+        /// <summary>
+        /// Takes a unit off this floor and reports that it left.
+        /// </summary>
+        public void UnitExitFloor(Unit unit)
+        {
+            if (unitsManager.Remove(unit.instanceId))
+            {
+                ModelEvent?.Invoke(new ModelEventUnitExitedData { unit = unit });
+            }
+        }
     }
 
     /// <summary>

@@ -40,7 +40,6 @@ namespace Miraren.AdorableGarden.Model
     
         public string gardenTemplateId;
         public FloorManager floorManager = new FloorManager();
-        public RandomUtil.Generator rng = new RandomUtil.Generator(Environment.TickCount);
         /// <summary>
         /// Every unit change on any floor (entered, moved, state changed...).
         /// </summary>
@@ -72,6 +71,19 @@ namespace Miraren.AdorableGarden.Model
                 }
             }
             return null;
+        }
+
+        public override long GetUnitIdByTemplateId(string templateId)
+        {
+            foreach (Floor floor in floorManager.floors.Values)
+            {
+                long instanceId = floor.unitsManager.GetByTemplateId(templateId);
+                if (instanceId >= 0)
+                {
+                    return instanceId;
+                }
+            }
+            return -1L;
         }
 
         /// <summary>

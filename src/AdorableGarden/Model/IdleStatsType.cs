@@ -9,5 +9,8 @@ namespace Miraren.AdorableGarden.Model
         MAX_COIN_COLLECT_TIME,
         MAX_WOOD_COLLECT_TIME,
         MAX_EXP_COLLECT_TIME,
+        HarvestSpd,
+        TipAmountMax,
+        UIC,
     }
 }

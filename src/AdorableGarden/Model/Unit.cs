@@ -20,6 +20,7 @@ namespace Miraren.AdorableGarden.Model
         public bool isFaceRight;
         public bool isPlayerOwned;
         public IdleStat movespeed = new IdleStat { baseValue = IdleNum.one };
+        public IdleStat harvestspd = new IdleStat { baseValue = IdleNum.one };
         public Pet pet;
         public UnitState unitState { get; private set; }
         public MoveState moveState { get; private set; }
@@ -42,6 +43,14 @@ namespace Miraren.AdorableGarden.Model
             }
             pos = to;
             ModelEvent?.Invoke(new ModelEventUnitMovedData { unit = this, to = to });
+        }
+
+        /// <summary>
+        /// How fast this unit harvests, as a multiplier of the crop's harvest speed.
+        /// </summary>
+        public float GetUnitHarvestSpd()
+        {
+            return (float)(double)harvestspd.GetValue();
         }
 
         public void SetOrientation(bool isFaceRight)

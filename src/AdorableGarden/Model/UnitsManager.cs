@@ -44,11 +44,11 @@ namespace Miraren.AdorableGarden.Model
         }
 
         /// <summary>
-        /// The instance id of the first unit of that template, or 0 when there is none.
+        /// The instance id of the first unit of that template, or -1 when there is none.
         /// </summary>
         public long GetByTemplateId(string templateId)
         {
-            return units.Values.FirstOrDefault(unit => unit.templateId == templateId)?.instanceId ?? 0L;
+            return units.Values.FirstOrDefault(unit => unit.templateId == templateId)?.instanceId ?? -1L;
         }
 
         public int GetNumUnits()

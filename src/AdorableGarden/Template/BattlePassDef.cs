@@ -10,6 +10,9 @@ namespace Miraren.AdorableGarden.Template
     {
         public BattlePassRewardTier[] _rewardTiers;
         public BattlePassRewardTier[] _cachedRewardTiers;
+        public long startAt;
+        public long endAt;
+        public string eliteGuestUnitTemplateId;
 
         public static BattlePassDef GetById(string templateId)
         {
@@ -17,6 +20,23 @@ namespace Miraren.AdorableGarden.Template
         }
 
         public void InitRewardTiers() => BattlePassDefExt.InitRewardTiers(this);
+
+        /// <summary>
+        /// Active from startAt to endAt, both inclusive (Unix seconds).
+        /// </summary>
+        public bool IsActive()
+        {
+            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            return startAt <= now && now <= endAt;
+        }
+
+        /// <summary>
+        /// The legendary gardener that elite pass owners can invite.
+        /// </summary>
+        public string GetBattlePassEliteGuest()
+        {
+            return eliteGuestUnitTemplateId;
+        }
     }
 
     /// <summary>

@@ -69,6 +69,14 @@ namespace Miraren.AdorableGarden.Template
         {
             return "PlacementStaff" + staffIndex;
         }
+
+        /// <summary>
+        /// The id of the item box the floor's coins drop into.
+        /// </summary>
+        public string GetItemBoxId()
+        {
+            return defId + "ItemBox";
+        }
     }
 
     public class LoungeFloorDef : FloorDef
@@ -107,6 +115,16 @@ namespace Miraren.AdorableGarden.Template
         {
             return "PlacementAvatar" + avatarIndex;
         }
+
+        public static string GetMamaBearCoinSourcePlacementId()
+        {
+            return "PlacementMamaBearCoinSource";
+        }
+
+        public static string GetOverflowCoinPlacementId()
+        {
+            return "PlacementOverflowCoin";
+        }
     }
 
     public class CropFloorDef : FloorDef
@@ -119,6 +137,11 @@ namespace Miraren.AdorableGarden.Template
         public static string GetCropTipPlacementId()
         {
             return "PlacementCropTip";
+        }
+
+        public static string GetCropTipSourcePlacementId()
+        {
+            return "PlacementCropTipSource";
         }
     }
 }

@@ -31,6 +31,22 @@ namespace Miraren.AdorableGarden.Template
 
     public class StaffUnitTemplate : UnitTemplate
     {
+        public StaffCategory category;
+    }
+
+    /// <summary>
+    /// The trade of a gardener; gear and outfit bonuses name the category they apply to.
+    /// </summary>
+    public enum StaffCategory
+    {
+        None,
+        Worker,
+        Chef,
+        Fun,
+        Kind,
+        Musician,
+        Painter,
+        Wise,
     }
 
     public class LegendaryStaffUnitTemplate : StaffUnitTemplate

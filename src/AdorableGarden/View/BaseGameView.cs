@@ -7,6 +7,15 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class BaseGameView : MonoBehaviour
     {
+        /// <summary>
+        /// The name of the scene's A* graph that units path on.
+        /// </summary>
+        public string astarPathGraphName;
+        /// <summary>
+        /// Parent of the scene's world objects; its scale is the scene's scale.
+        /// </summary>
+        public Transform worldParent;
+
         public T GetSubView<T>()
         {
             return GetComponentInChildren<T>();
