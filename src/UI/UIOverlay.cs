@@ -24,5 +24,21 @@ namespace Miraren.UI
         {
             Close();
         }
+
+        /// <summary>
+        /// Closes the overlay; OnClose runs as it leaves the stack.
+        /// </summary>
+        public void RequestClose()
+        {
+            Close();
+        }
+
+        public virtual void OnOpen()
+        {
+        }
+
+        public virtual void OnClose()
+        {
+        }
     }
 }

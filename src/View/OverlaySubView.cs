@@ -12,6 +12,17 @@ namespace Miraren.View
         readonly List<UIOverlay> openedOverlays = new List<UIOverlay>();
 
         /// <summary>
+        /// Makes the prefab's overlay under this sub-view, hidden until opened.
+        /// </summary>
+        public T Create<T>(SkyAssetPrefab prefab) where T : Component
+        {
+            T overlay = prefab.Instantiate<T>();
+            overlay.transform.SetParent(transform, false);
+            overlay.gameObject.SetActive(false);
+            return overlay;
+        }
+
+        /// <summary>
         /// Shows the overlay in front of the others (moving it there if it is already open).
         /// </summary>
         public void Open(UIOverlay overlay)
@@ -20,6 +31,7 @@ namespace Miraren.View
             openedOverlays.Add(overlay);
             overlay.IsOpen = true;
             overlay.gameObject.SetActive(true);
+            overlay.OnOpen();
             GetComponent<OverlayTapToClose>()?.OnOverlayOpened(overlay);
         }
 
@@ -29,6 +41,7 @@ namespace Miraren.View
             {
                 overlay.IsOpen = false;
                 overlay.gameObject.SetActive(false);
+                overlay.OnClose();
             }
         }
 
