@@ -22,13 +22,13 @@ namespace Miraren.AdorableGarden.View
         }
 
         /// <summary>
-        /// Sent as the claim state: 0 dismissed, 1 by ad, 2 by gems.
+        /// Sent as the claim state: dismissed, by ad or by gems.
         /// </summary>
         public enum BoostState
         {
-            None,
-            Claim,
-            PremiumClaim,
+            None = -1,
+            Claim = 1,
+            PremiumClaim = 2,
         }
 
         public UICostButton adClaimButton;
