@@ -30,4 +30,8 @@ namespace Miraren.SkyStore
             return offers == null ? null : System.Array.Find(offers, offer => offer?.id == offerId);
         }
     }
+
+    public class SkySpecialOfferSet : SkySpecialOfferSetBase
+    {
+    }
 }

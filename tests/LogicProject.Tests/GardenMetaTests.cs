@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
 using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.View;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -53,5 +54,23 @@ namespace LogicProject.Tests
                 Assert.Equal(0, manager.repairCharges);
             });
         }
-    }
+    
+        [Fact]
+        public void AG_43_PlayShowsOnlyTheTaggedEmotion()
+        {
+            DialogEmotionsController controller = new GameObject("Emotions").AddComponent<DialogEmotionsController>();
+            foreach (DialogEmotions emotion in new[] { DialogEmotions.Happy, DialogEmotions.Sad, DialogEmotions.Happy })
+            {
+                DialogEmotionTag tag = new GameObject(emotion.ToString()).AddComponent<DialogEmotionTag>();
+                tag.emotion = emotion;
+                tag.transform.SetParent(controller.transform, false);
+                controller.emotions.Add(tag);
+            }
+
+            controller.Play(DialogEmotions.Happy);
+            Assert.Equal(new[] { true, false, true }, controller.emotions.ConvertAll(e => e.gameObject.activeSelf));
+            controller.Play(DialogEmotions.Cry);
+            Assert.All(controller.emotions, e => Assert.False(e.gameObject.activeSelf));
+        }
+}
 }

@@ -3,18 +3,18 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// The daily streak's AI: resolves day roll-overs and repairs (DailyStreakGardenAISubControllerExt).
     /// </summary>
-    public class DailyStreakGardenAISubController : GardenAISubController
+    public class DailyStreakGardenAISubController : AISubController
     {
         public bool isInit;
         public long nextDayBoundaryUtcSec;
         public bool isAdvancePopupPending;
         public bool isBreakPopupShownThisSession;
 
-        public override void OnFirstUpdate(GardenLogicContext context) => DailyStreakGardenAISubControllerExt.OnFirstUpdate(this, context);
+        public override void FirstUpdate() => DailyStreakGardenAISubControllerExt.OnFirstUpdate(this, context);
 
-        public override void OnUpdateFourFPS(GardenLogicContext context, float deltaTime) => DailyStreakGardenAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
+        public override void OnUpdateFourFPS(float deltaTime) => DailyStreakGardenAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
 
-        public override void OnApplicationResume(GardenLogicContext context) => DailyStreakGardenAISubControllerExt.OnApplicationResume(this, context);
+        public override void OnApplicationResume() => DailyStreakGardenAISubControllerExt.OnApplicationResume(this, context);
 
         public bool ResolveDayRollOver(GardenLogicContext context) => DailyStreakGardenAISubControllerExt.ResolveDayRollOver(this, context);
 

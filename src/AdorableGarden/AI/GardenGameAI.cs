@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.AI
         public void OnUpdate(GardenLogicContext context, float deltaTime)
         {
             buffManager.OnUpdate(context, deltaTime);
-            OnUpdateAISubControllers(context, deltaTime);
+            OnUpdateAISubControllers(deltaTime);
         }
     }
 }

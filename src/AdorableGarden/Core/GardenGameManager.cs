@@ -20,6 +20,7 @@ namespace Miraren.AdorableGarden.Core
             GardenGame game = new GardenGame();
             game.idleStatsManager.Init();
             context = new GardenLogicContext(game, viewObject.AddComponent<GardenGameView>(), new GardenGameAI());
+            context.Ai.AddMetaAISubControllers(context);
             SkyDebug.Log("[GardenGameManager].Awake garden created");
         }
 
@@ -31,7 +32,7 @@ namespace Miraren.AdorableGarden.Core
         void OnApplicationPause(bool isPaused)
         {
             if (!isPaused)
-                context.Ai.OnApplicationResume(context);
+                context.Ai.OnApplicationResume();
         }
     }
 }

@@ -1,0 +1,15 @@
+namespace Miraren.AdorableGarden.AI
+{
+    /// <summary>
+    /// The decor-shop guest in the garden (DailyDecorShopGardenAISubControllerExt).
+    /// </summary>
+    public class DailyDecorShopGardenAISubController : AISubController
+    {
+        public long liveGuestInstanceId;
+        public float spawnRetryWaitSec;
+
+        public override void Initialize() => DailyDecorShopGardenAISubControllerExt.Initialize(this, context);
+
+        public override void OnUpdateFourFPS(float deltaTime) => DailyDecorShopGardenAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
+    }
+}

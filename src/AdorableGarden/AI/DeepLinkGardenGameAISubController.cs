@@ -1,0 +1,12 @@
+using System.Collections;
+
+namespace Miraren.AdorableGarden.AI
+{
+    /// <summary>
+    /// Runs the pending deep link (DeepLinkGardenGameAISubControllerExt).
+    /// </summary>
+    public class DeepLinkGardenGameAISubController : AISubController
+    {
+        public IEnumerator ProcessDeepLink(GardenLogicContext gContext, string deepLink) => DeepLinkGardenGameAISubControllerExt.ProcessDeepLink(this, gContext, deepLink);
+    }
+}

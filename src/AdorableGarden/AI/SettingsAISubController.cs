@@ -1,0 +1,10 @@
+namespace Miraren.AdorableGarden.AI
+{
+    /// <summary>
+    /// Player settings: name change (SettingsGardenAISubControllerExt).
+    /// </summary>
+    public class SettingsAISubController : AISubController
+    {
+        public void NameChange(string newName, System.Action<string> callback) => SettingsGardenAISubControllerExt.NameChange(this, (GardenLogicContext)context, newName, callback);
+    }
+}

@@ -1,0 +1,28 @@
+namespace Miraren.AdorableGarden.AI
+{
+    /// <summary>
+    /// The store: offer generation, purchases, IAP and popup offers (SkyStoreGardenAISubControllerExt).
+    /// </summary>
+    public class SkyStoreGardenAISubController : AISubController
+    {
+        public bool isInit;
+
+        public void OnFirstUpdateInit() => SkyStoreGardenAISubControllerExt.OnFirstUpdateInit(this, context);
+
+        public void UpdatePopupOffer() => SkyStoreGardenAISubControllerExt.UpdatePopupOffer(this, context);
+
+        public override void OnUpdateFourFPS(float deltaTime) => SkyStoreGardenAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
+
+        public override void OnUpdate(float deltaTime) => SkyStoreGardenAISubControllerExt.OnUpdate(this, context, deltaTime);
+
+        public void ForceGenerateStore() => SkyStoreGardenAISubControllerExt.ForceGenerateStore(this, context);
+
+        public void Purchase(string skyOfferId) => SkyStoreGardenAISubControllerExt.Purchase(this, context, skyOfferId);
+
+        public override bool HandleIAPPurchase(string productId) => SkyStoreGardenAISubControllerExt.HandleIAPPurchase(this, context, productId);
+
+        public void RejectLastChanceOffer(string skyOfferId) => SkyStoreGardenAISubControllerExt.RejectLastChanceOffer(this, context, skyOfferId);
+
+        public void OnPopupOfferShown(string offerId, bool isAuto) => SkyStoreGardenAISubControllerExt.OnPopupOfferShown(this, context, offerId, isAuto);
+    }
+}

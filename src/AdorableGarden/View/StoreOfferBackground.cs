@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// An offer's art behind its store cell.
+    /// </summary>
+    public class StoreOfferBackground : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using Miraren.SkyStore;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// The popup that sells one store offer.
+    /// </summary>
+    public class StoreOfferPopupView : MonoBehaviour
+    {
+        public SkySpecialOffer Offer;
+    }
+}
