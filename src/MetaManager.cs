@@ -33,6 +33,7 @@ namespace Miraren
             view = viewObject.AddComponent<MetaView>();
             skySceneManager = gameObject.AddComponent<SkySceneManager>();
             gameObject.AddComponent<Account.PlayerDataSubManager>();
+            gameObject.AddComponent<Account.PlayerAuxSubManager>();
             gameObject.AddComponent<Ads.SkyOfferwallSubManager>();
             gameObject.AddComponent<SkyAnalyticsSubManager>();
             gameObject.AddComponent<Analytics.SkyFirebaseAnalyticsSubManager>();
