@@ -13,6 +13,7 @@ namespace Miraren
         FirstRVEcpm,
         MainChapter,
         SubChapter,
+        HeartLvl,
         NumGardenClicks,
         NumGardensDestroyedByShark,
     }

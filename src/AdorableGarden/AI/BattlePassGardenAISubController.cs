@@ -5,9 +5,9 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// The battle pass AI: tasks, tiers, premium purchase and the elite guest (BattlePassGardenAISubControllerExt).
     /// </summary>
-    public class BattlePassGardenAISubController : AISubController
+    public class BattlePassGardenAISubController : GardenAISubController
     {
-        public override void OnUpdateFourFPS(float deltaTime) => BattlePassGardenAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
+        public override void OnUpdateFourFPS(GardenLogicContext context, float deltaTime) => BattlePassGardenAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
 
         public void Purchase(bool isElite) => BattlePassGardenAISubControllerExt.Purchase(this, context, isElite);
 
@@ -17,7 +17,7 @@ namespace Miraren.AdorableGarden.AI
 
         public void ClaimTierRewards(int tierIndex, bool isPremium) => BattlePassGardenAISubControllerExt.ClaimTierRewards(this, context, tierIndex, isPremium);
 
-        public void CompleteTask(BPTaskType taskType) => BattlePassGardenAISubControllerExt.CompleteTask(this, (GardenLogicContext)context, taskType);
+        public void CompleteTask(BPTaskType taskType) => BattlePassGardenAISubControllerExt.CompleteTask(this, context, taskType);
 
         public void OnModelEventPlayerStatUpdated(EventsData.ModelEventPlayerStatUpdatedData eventData) => BattlePassGardenAISubControllerExt.OnModelEventPlayerStatUpdated(this, context, eventData);
 

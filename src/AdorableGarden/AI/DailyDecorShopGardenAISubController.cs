@@ -3,13 +3,13 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// The decor-shop guest in the garden (DailyDecorShopGardenAISubControllerExt).
     /// </summary>
-    public class DailyDecorShopGardenAISubController : AISubController
+    public class DailyDecorShopGardenAISubController : GardenAISubController
     {
         public long liveGuestInstanceId;
         public float spawnRetryWaitSec;
 
         public override void Initialize() => DailyDecorShopGardenAISubControllerExt.Initialize(this, context);
 
-        public override void OnUpdateFourFPS(float deltaTime) => DailyDecorShopGardenAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
+        public override void OnUpdateFourFPS(GardenLogicContext context, float deltaTime) => DailyDecorShopGardenAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
     }
 }

@@ -3,9 +3,9 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// The decor series offer, sold step by step (DecorSeriesOfferGardenAISubControllerExt).
     /// </summary>
-    public class DecorSeriesOfferGardenAISubController : AISubController
+    public class DecorSeriesOfferGardenAISubController : GardenAISubController
     {
-        public override void OnUpdateFourFPS(float deltaTime) => DecorSeriesOfferGardenAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
+        public override void OnUpdateFourFPS(GardenLogicContext context, float deltaTime) => DecorSeriesOfferGardenAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
 
         public void Purchase(int step) => DecorSeriesOfferGardenAISubControllerExt.Purchase(this, context, step);
 

@@ -3,12 +3,12 @@ namespace Miraren.AdorableGarden.AI
     public partial class GardenGameAI
     {
         /// <summary>
-        /// Makes the garden's meta sub-controllers (streak, store, offers, gear...), once, when the
-        /// garden starts.
+        /// Makes one of each garden sub-controller and registers it with the context.
         /// </summary>
-        public void AddMetaAISubControllers(GardenLogicContext context)
+        private void AddGardenAISubControllers(GardenLogicContext context)
         {
             AddAISubController(context, new DailyStreakGardenAISubController());
+            AddAISubController(context, new HeartLvlAISubController());
         }
     }
 }

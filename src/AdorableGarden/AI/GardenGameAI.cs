@@ -5,6 +5,11 @@ namespace Miraren.AdorableGarden.AI
     /// </summary>
     public partial class GardenGameAI : BaseGameAI
     {
+        public void Initialize(GardenLogicContext context)
+        {
+            AddGardenAISubControllers(context);
+        }
+
         public void OnUpdate(GardenLogicContext context, float deltaTime)
         {
             buffManager.OnUpdate(context, deltaTime);

@@ -6,12 +6,12 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// Gear levelling and blueprint crafting (GearGardenAISubControllerExt).
     /// </summary>
-    public class GearGardenAISubController : AISubController
+    public class GearGardenAISubController : GardenAISubController
     {
-        public void LvlUpGear(long targetGid, List<long> feederGids) => GearGardenAISubControllerExt.LvlUpGear(this, (GardenLogicContext)context, targetGid, feederGids);
+        public void LvlUpGear(long targetGid, List<long> feederGids) => GearGardenAISubControllerExt.LvlUpGear(this, context, targetGid, feederGids);
 
-        public Gear CraftBlueprint(long blueprintGid, List<long> feederGids) => GearGardenAISubControllerExt.CraftBlueprint(this, (GardenLogicContext)context, blueprintGid, feederGids);
+        public Gear CraftBlueprint(long blueprintGid, List<long> feederGids) => GearGardenAISubControllerExt.CraftBlueprint(this, context, blueprintGid, feederGids);
 
-        public long[] FindFeedersForBlueprint(long blueprintGid) => GearGardenAISubControllerExt.FindFeedersForBlueprint(this, (GardenLogicContext)context, blueprintGid);
+        public long[] FindFeedersForBlueprint(long blueprintGid) => GearGardenAISubControllerExt.FindFeedersForBlueprint(this, context, blueprintGid);
     }
 }

@@ -6,7 +6,7 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// Opens loot boxes with keys (LootboxGardenAISubControllerExt).
     /// </summary>
-    public class LootboxGardenAISubController : AISubController
+    public class LootboxGardenAISubController : GardenAISubController
     {
         public List<LootChest> ConsumeCostToOpenLootbox(List<LootChest> keys) => LootboxGardenAISubControllerExt.ConsumeCostToOpenLootbox(this, context, keys);
 

@@ -3,8 +3,8 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// Outfit levelling from shards (OutfitGardenAISubControllerExt).
     /// </summary>
-    public class OutfitGardenAISubController : AISubController
+    public class OutfitGardenAISubController : GardenAISubController
     {
-        public void LvlUpOutfit(string outfitTemplateId) => OutfitGardenAISubControllerExt.LvlUpOutfit(this, (GardenLogicContext)context, outfitTemplateId);
+        public void LvlUpOutfit(string outfitTemplateId) => OutfitGardenAISubControllerExt.LvlUpOutfit(this, context, outfitTemplateId);
     }
 }

@@ -3,8 +3,8 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// Player settings: name change (SettingsGardenAISubControllerExt).
     /// </summary>
-    public class SettingsAISubController : AISubController
+    public class SettingsAISubController : GardenAISubController
     {
-        public void NameChange(string newName, System.Action<string> callback) => SettingsGardenAISubControllerExt.NameChange(this, (GardenLogicContext)context, newName, callback);
+        public void NameChange(string newName, System.Action<string> callback) => SettingsGardenAISubControllerExt.NameChange(this, context, newName, callback);
     }
 }

@@ -3,7 +3,7 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// The store: offer generation, purchases, IAP and popup offers (SkyStoreGardenAISubControllerExt).
     /// </summary>
-    public class SkyStoreGardenAISubController : AISubController
+    public class SkyStoreGardenAISubController : GardenAISubController
     {
         public bool isInit;
 
@@ -11,9 +11,9 @@ namespace Miraren.AdorableGarden.AI
 
         public void UpdatePopupOffer() => SkyStoreGardenAISubControllerExt.UpdatePopupOffer(this, context);
 
-        public override void OnUpdateFourFPS(float deltaTime) => SkyStoreGardenAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
+        public override void OnUpdateFourFPS(GardenLogicContext context, float deltaTime) => SkyStoreGardenAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
 
-        public override void OnUpdate(float deltaTime) => SkyStoreGardenAISubControllerExt.OnUpdate(this, context, deltaTime);
+        public override void OnUpdate(GardenLogicContext context, float deltaTime) => SkyStoreGardenAISubControllerExt.OnUpdate(this, context, deltaTime);
 
         public void ForceGenerateStore() => SkyStoreGardenAISubControllerExt.ForceGenerateStore(this, context);
 

@@ -6,13 +6,13 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// Chapter stories: unlock by progress, story units and scripted scenes (StoryBeatAISubControllerExt).
     /// </summary>
-    public class StoryBeatAISubController : AISubController
+    public class StoryBeatAISubController : GardenAISubController
     {
         public Coroutine storyCoroutine;
 
-        public override void OnUpdate(float deltaTime) => StoryBeatAISubControllerExt.OnUpdate((GardenLogicContext)context, this, deltaTime);
+        public override void OnUpdate(GardenLogicContext context, float deltaTime) => StoryBeatAISubControllerExt.OnUpdate(context, this, deltaTime);
 
-        public override void OnUpdateFourFPS(float deltaTime) => StoryBeatAISubControllerExt.OnUpdateFourFPS((GardenLogicContext)context, this);
+        public override void OnUpdateFourFPS(GardenLogicContext context, float deltaTime) => StoryBeatAISubControllerExt.OnUpdateFourFPS(context, this);
 
         public void OnWaitForStoryDialogOpen(GardenLogicContext context, string storyId) => StoryBeatAISubControllerExt.OnWaitForStoryDialogOpen(context, this, storyId);
 
