@@ -172,10 +172,10 @@ namespace Miraren.AdorableGarden.Template
 		private SkyAssetSprite[] crackSprites;
 		private AssetData[] crackMasks;
 
-		public CookieCrackerCookieTileSet(Vector2Int[] pos, SkyAssetSprite[] spriteAssets, int[] hpOverwrite = null, SkyAssetSprite[] crackSprites = null, AssetData[] crackMasks = null) : base(pos)
+		public CookieCrackerCookieTileSet(Vector2Int[] tiles, SkyAssetSprite[] skyAssetSprites, int[] scores = null, SkyAssetSprite[] crackSprites = null, AssetData[] crackMasks = null) : base(tiles)
 		{
-			this.spriteAssets = spriteAssets;
-			this.hpOverwrite = hpOverwrite;
+			this.spriteAssets = skyAssetSprites;
+			this.hpOverwrite = scores;
 			this.crackSprites = crackSprites;
 			this.crackMasks = crackMasks;
 		}
@@ -227,10 +227,10 @@ namespace Miraren.AdorableGarden.Template
 		public SkyAssetPrefab prefabAsset;
 		public int value;
 
-		public CookieCrackerTreasureTileSet(int value, Vector2Int[] pos, SkyAssetPrefab prefabAsset) : base(pos)
+		public CookieCrackerTreasureTileSet(int requiredPoints, Vector2Int[] tiles, SkyAssetPrefab skyAssetPrefab) : base(tiles)
 		{
-			this.prefabAsset = prefabAsset;
-			this.value = value;
+			this.prefabAsset = skyAssetPrefab;
+			this.value = requiredPoints;
 		}
 	}
 }
