@@ -5,7 +5,7 @@ namespace Miraren
         /// <summary>
         /// Shuffles the array in place (Fisher-Yates) with the given generator and returns it.
         /// </summary>
-        public static T[] Shuffle<T>(T[] array, RandomUtil.Generator random)
+        public static T[] Shuffle<T>(this T[] array, RandomUtil.Generator random)
         {
             for (int i = array.Length - 1; i > 0; i--)
             {

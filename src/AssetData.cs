@@ -9,13 +9,16 @@ namespace Miraren
         public string bundleName;
         public string assetName;
 
-        public AssetData(string bundleName, string assetName)
+        public AssetData(string bundleName, string assetName, string atlasName = null)
         {
             this.bundleName = bundleName;
             this.assetName = assetName;
         }
 
-        public T Load<T>() where T : UnityEngine.Object
+        /// <summary>
+        /// persistant asks to keep the asset loaded; with no bundles every load is a fresh placeholder anyway.
+        /// </summary>
+        public T Load<T>(bool persistant = true) where T : UnityEngine.Object
         {
             T asset = (T)System.Activator.CreateInstance(typeof(T), true);
             asset.name = assetName;

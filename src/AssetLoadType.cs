@@ -11,5 +11,9 @@ namespace Miraren
         ADDRESSABLE,
         live,
         SubAsset,
+        LiveEvent,
+        Resource,
+        Addressables,
+        TEXTURE2D,
     }
 }

@@ -1,3 +1,5 @@
+using System;
+
 namespace Miraren
 {
     /// <summary>
@@ -5,12 +7,22 @@ namespace Miraren
     /// </summary>
     public class SkyAssetSprite
     {
-        public AssetLoadType loadType;
+        /// <summary>
+        /// The sprite-only spelling of the load types; each stands for the Miraren.AssetLoadType of the same name.
+        /// </summary>
+        public enum AssetLoadType
+        {
+            LiveEvent,
+            Addressables,
+            TEXTURE2D,
+        }
+
+        public Miraren.AssetLoadType loadType;
         public string bundleName;
         public string atlasName;
         public string spriteName;
 
-        public SkyAssetSprite(AssetLoadType loadType, string bundleName, string atlasName, string spriteName)
+        public SkyAssetSprite(Miraren.AssetLoadType loadType, string bundleName, string atlasName, string spriteName)
         {
             this.loadType = loadType;
             this.bundleName = bundleName;
@@ -18,7 +30,14 @@ namespace Miraren
             this.spriteName = spriteName;
         }
 
-        public SkyAssetSprite(AssetLoadType loadType, string[] names) : this(loadType, names[0], names[1], names[2])
+        /// <summary>
+        /// names: bundle, atlas and sprite, or bundle and sprite for a sprite that is no atlas part.
+        /// </summary>
+        public SkyAssetSprite(Miraren.AssetLoadType loadType, string[] names) : this(loadType, names[0], names.Length > 2 ? names[1] : null, names[names.Length - 1])
+        {
+        }
+
+        public SkyAssetSprite(AssetLoadType loadType, params string[] names) : this(Enum.Parse<Miraren.AssetLoadType>(loadType.ToString()), names)
         {
         }
     }

@@ -762,25 +762,6 @@ namespace Miraren.TravellersCafe.Template {
 
     #region Candies
 
-    /// <summary>
-    /// Represent the type of a candy board.
-    /// </summary>
-    public class HarvestSpiceCandyTileSet: HarvestSpiceTileSet {
-        public ISkyAsset prefabAsset;
-
-        public int points;
-
-        /// <summary>
-        /// The points value is stored as given and is separate from the bucket index used by
-        /// GetNextCandyTileSetBySize. For example, this winter set of three fields gives 30 points,
-        /// but it is not in any bucket.
-        /// </summary>
-        public HarvestSpiceCandyTileSet(int points, Vector2Int[] pos, ISkyAsset prefabAsset) : base(pos) {
-            this.prefabAsset = prefabAsset;
-            this.points = points;
-        }
-    }
-
     #region Point Sets by Sizes
 
     #region 1-field Points
