@@ -1,8 +1,5 @@
 using System.Collections;
 using I2.Loc;
-using RSG;
-using Miraren.BattlePop.Localize;
-using Miraren.BattlePop.Model;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.View;
 using UnityEngine;

@@ -13,6 +13,11 @@ namespace Miraren.TravellersCafe.Template
         public string roomTemplateId;
         public List<string> decorTemplateIds = new List<string>();
         public List<PlacementData> placements = new List<PlacementData>();
+        /// <summary>
+        /// How long a guest uses the slot's facility: a time between these, in seconds.
+        /// </summary>
+        public float useSecMin;
+        public float useSecMax;
 
         public DecorSlotData(string templateId, string roomTemplateId)
         {
@@ -41,6 +46,14 @@ namespace Miraren.TravellersCafe.Template
         }
 
         /// <summary>
+        /// The slot's first placement of the type, or null.
+        /// </summary>
+        public string GetPlacementIdByType(PlacementType placementType)
+        {
+            return placements.Find(placement => placement.placementType == placementType)?.placementId;
+        }
+
+        /// <summary>
         /// Clears result and fills it with this slot's placement ids of the type, in order.
         /// </summary>
         public void GetPlacementIdsByType(PlacementType placementType, List<string> result)
@@ -53,6 +66,34 @@ namespace Miraren.TravellersCafe.Template
                     result.Add(placement.placementId);
                 }
             }
+        }
+
+        /// <summary>
+        /// Each decor's set name, read from its id: the slot's own name and the "DecorData" (or "Decor") ending
+        /// taken off, so "BakeryOvenEarthDecorData" in "BakeryOvenDecorSlotData" is "Earth".
+        /// </summary>
+        public string[] GetDecorTemplateIdSetPrefixes()
+        {
+            string slotName = templateId.EndsWith("DecorSlotData") ? templateId.Substring(0, templateId.Length - "DecorSlotData".Length) : templateId;
+            var prefixes = new string[decorTemplateIds.Count];
+            for (int i = 0; i < prefixes.Length; i++)
+            {
+                string prefix = decorTemplateIds[i];
+                if (prefix.StartsWith(slotName))
+                {
+                    prefix = prefix.Substring(slotName.Length);
+                }
+                foreach (string ending in new[] { "DecorData", "Decor" })
+                {
+                    if (prefix.EndsWith(ending))
+                    {
+                        prefix = prefix.Substring(0, prefix.Length - ending.Length);
+                        break;
+                    }
+                }
+                prefixes[i] = prefix;
+            }
+            return prefixes;
         }
     }
 }

@@ -1,0 +1,14 @@
+namespace Miraren.AdorableGarden.AI
+{
+    public partial class GardenGameAI
+    {
+        /// <summary>
+        /// Makes one of each garden sub-controller and registers it with the context.
+        /// </summary>
+        private void AddGardenAISubControllers(GardenLogicContext context)
+        {
+            AddAISubController(context, new DailyStreakGardenAISubController());
+            AddAISubController(context, new HeartLvlAISubController());
+        }
+    }
+}
