@@ -26,6 +26,11 @@ namespace Miraren
         /// The art is not part of the logic layer, so the instance is a blank object named after the asset,
         /// carrying the component T.
         /// </summary>
+        public GameObject Instantiate()
+        {
+            return new GameObject(prefabAssetName);
+        }
+
         public T Instantiate<T>() where T : Component
         {
             return new GameObject(prefabAssetName).AddComponent<T>();

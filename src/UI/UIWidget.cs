@@ -41,5 +41,17 @@ namespace Miraren.UI
             IsDisplayed = false;
             gameObject.SetActive(false);
         }
+
+        public void SetDisplay(bool isDisplay)
+        {
+            if (isDisplay)
+            {
+                Display();
+            }
+            else
+            {
+                Hide();
+            }
+        }
     }
 }

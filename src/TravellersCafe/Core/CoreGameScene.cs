@@ -2,6 +2,7 @@ using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
+using Miraren.TravellersCafe.View.Tutorial;
 using Pathfinding;
 using UnityEngine;
 
@@ -28,6 +29,9 @@ namespace Miraren.TravellersCafe.Core
             AddWalkGrid();
             view = new GameObject("CoreGameView").AddComponent<CoreGameView>();
             view.transform.SetParent(transform, false);
+            view.uiParent = new GameObject("UI").AddComponent<Canvas>().transform;
+            view.uiParent.SetParent(view.transform, false);
+            new GameObject("TutorialSubView").AddComponent<TutorialSubView>().transform.SetParent(view.uiParent, false);
             RoomsSubView roomsSubView = new GameObject("RoomsSubView").AddComponent<RoomsSubView>();
             roomsSubView.transform.SetParent(view.transform, false);
             foreach (Room room in game.GetRooms())

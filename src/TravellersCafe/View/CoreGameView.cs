@@ -7,6 +7,11 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class CoreGameView : MonoBehaviour
     {
+        /// <summary>
+        /// Where the game's UI (HUD, tutorial layer ...) sits.
+        /// </summary>
+        public Transform uiParent;
+
         public T GetSubView<T>()
         {
             return GetComponentInChildren<T>();

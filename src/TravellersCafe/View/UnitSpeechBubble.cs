@@ -1,11 +1,11 @@
-using UnityEngine;
+using Miraren.UI.MetaUI;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
     /// The speech bubble a unit talks in; Position is where it sits against the speaker.
     /// </summary>
-    public partial class UnitSpeechBubble : MonoBehaviour
+    public partial class UnitSpeechBubble : SpeechBubble
     {
         public enum Position
         {

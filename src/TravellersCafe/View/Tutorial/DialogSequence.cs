@@ -1,3 +1,5 @@
+using Miraren.UI.MetaUI;
+
 namespace Miraren.TravellersCafe.View.Tutorial
 {
     /// <summary>
@@ -22,7 +24,7 @@ namespace Miraren.TravellersCafe.View.Tutorial
         public string unitTemplateId;
         public SkyAssetSprite overrideSprite;
         public UnitSpeechBubble.Position position;
-        public StringParamLoc[] messages;
+        public FloatMessage.Message[] messages;
 
         public static DialogMessage Create(string unitTemplateId, UnitSpeechBubble.Position speechBubblePosition, params StringParamLoc[] stringLocs)
         {
@@ -31,7 +33,7 @@ namespace Miraren.TravellersCafe.View.Tutorial
 
         public static DialogMessage Create(string unitTemplateId, SkyAssetSprite overrideSprite, UnitSpeechBubble.Position speechBubblePosition, params StringParamLoc[] stringLocs)
         {
-            return new DialogMessage { unitTemplateId = unitTemplateId, overrideSprite = overrideSprite, position = speechBubblePosition, messages = stringLocs };
+            return new DialogMessage { unitTemplateId = unitTemplateId, overrideSprite = overrideSprite, position = speechBubblePosition, messages = FloatMessage.ToMessages(-1f, stringLocs) };
         }
     }
 }

@@ -1,0 +1,55 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Miraren.UI
+{
+    /// <summary>
+    /// The input module; in selective mode (a tutorial step) only objects with a SelectiveInputTarget take input.
+    /// </summary>
+    public class SelectiveInputModule : MonoBehaviour
+    {
+        static SelectiveInputModule s_current;
+
+        public static SelectiveInputModule current => s_current != null ? s_current : s_current = new GameObject("SelectiveInputModule").AddComponent<SelectiveInputModule>();
+
+        public bool isSelectiveMode;
+    }
+
+    /// <summary>
+    /// Lets its object take input in selective mode and reports the object's click.
+    /// </summary>
+    public class SelectiveInputTarget : MonoBehaviour
+    {
+        Action onClick;
+
+        public void SetOnClick(Action onClick)
+        {
+            this.onClick = onClick;
+        }
+
+        void Awake()
+        {
+            GetComponent<Button>()?.onClick.AddListener(OnClick);
+        }
+
+        void OnDestroy()
+        {
+            GetComponent<Button>()?.onClick.RemoveListener(OnClick);
+        }
+
+        void OnClick()
+        {
+            onClick?.Invoke();
+        }
+    }
+
+    /// <summary>
+    /// An object that reacts to a press held for its hold time (negative: never) instead of a tap.
+    /// </summary>
+    public interface IHoldable
+    {
+        float GetHoldTime();
+        void SetHoldTime(float holdTime);
+    }
+}
