@@ -1,0 +1,34 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.UI;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// A quest's rewards, claimed free or by ad once the quest is done.
+    /// </summary>
+    public class QuestRewardsView : UIOverlay
+    {
+        public UIChestInfo[] rewardInfos;
+        public UIButton buttonFree;
+        public UIButton buttonAds;
+        public UIAdsInfo adsInfo;
+        public Quest Quest;
+        GardenGame game;
+        GardenGameView gameView;
+
+        public void Initialize(GardenGame game, GardenGameView gameView, Quest quest)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            Quest = quest;
+            QuestRewardsViewExt.Initialize(game, gameView, this);
+        }
+
+        public void OnFreeButtonClick() => QuestRewardsViewExt.OnFreeButtonClick(game, gameView, this);
+        public void OnAdsButtonClick() => QuestRewardsViewExt.OnAdsButtonClick(game, gameView, this);
+        public void OnPrestigeButtonClick() => QuestRewardsViewExt.OnPrestigeButtonClick(game, gameView, this);
+        public void OnModelEventQuestCompleted(ModelEventQuestCompletedData eventData) => QuestRewardsViewExt.OnModelEventQuestCompleted(game, gameView, this, eventData);
+        public void OnModelEventQuestProgressUpdated(ModelEventQuestProgressUpdatedData eventData) => QuestRewardsViewExt.OnModelEventQuestProgressUpdated(game, gameView, this, eventData);
+    }
+}
