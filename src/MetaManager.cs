@@ -33,12 +33,15 @@ namespace Miraren
             view = viewObject.AddComponent<MetaView>();
             skySceneManager = gameObject.AddComponent<SkySceneManager>();
             gameObject.AddComponent<Account.PlayerDataSubManager>();
+            gameObject.AddComponent<Account.PlayerAuxSubManager>();
             gameObject.AddComponent<Ads.SkyOfferwallSubManager>();
             gameObject.AddComponent<SkyAnalyticsSubManager>();
             gameObject.AddComponent<Analytics.SkyFirebaseAnalyticsSubManager>();
             gameObject.AddComponent<Networking.Downloader.SkyFileDownloaderSubManager>();
             gameObject.AddComponent<AssetBundle.SkyAssetBundleDownloadSubManager>();
             gameObject.AddComponent<AssetBundle.SkyAssetBundle>();
+            gameObject.AddComponent<BundleVersion.BundleVersionSubManager>();
+            gameObject.AddComponent<MetaPopup.MetaPopupRateUsBase>();
             new GameObject("AudioSubView", typeof(Audio.AudioSubView)).transform.SetParent(viewObject.transform, false);
             new GameObject("OverlaySubView", typeof(OverlaySubView), typeof(UI.OverlayTapToClose)).transform.SetParent(viewObject.transform, false);
         }

@@ -3,13 +3,15 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using Miraren;
+using Miraren.Account;
 using Miraren.AssetBundle;
-using Miraren.BundleVersion;
-using Miraren.UI.MetaUI;
 using Miraren.Audio;
+using Miraren.BundleVersion;
+using Miraren.MetaPopup;
 using Miraren.Networking.Downloader;
 using Miraren.SkyStore;
 using Miraren.UI;
+using Miraren.UI.MetaUI;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -21,7 +23,7 @@ namespace LogicProject.Tests
     {
         static SkySpecialOfferSetBase Set(string id, params string[] offerIds)
         {
-            return new SkySpecialOfferSetBase { id = id, offers = System.Array.ConvertAll(offerIds, o => new SkySpecialOffer { id = o }) };
+            return new SkySpecialOfferSetBase { id = id, offers = Array.ConvertAll(offerIds, o => new SkySpecialOffer { id = o }) };
         }
 
         [Fact]
@@ -93,10 +95,9 @@ namespace LogicProject.Tests
                 string url = SkyAssetBundle.BackendURLFixed + "sh16_c";
                 Directory.CreateDirectory(SkyAssetBundle.BackendURLFixed);
                 File.WriteAllText(url, "c");
-                string md5 = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("c"))).ToLowerInvariant();
                 for (int attempt = 1; attempt <= 4; attempt++)
                 {
-                    SkyFileDownloaderSubManager.instance.CheckAndDownloadFile(url, SkyAssetBundle.BundleRootPath + "sh16_c", null, md5, null);
+                    SkyFileDownloaderSubManager.instance.CheckAndDownloadFile(url, SkyAssetBundle.BundleRootPath + "sh16_c", null, Md5("c"), null);
                     Assert.Equal(SkyFileDownloadStatus.DOWNLOADED, downloads.GetAssetBundleDownloadState("sh16_c"));
                     downloads.completedDownloads.Add(new DownloadQueueEntry { bundle = "sh16_c" });
                     File.Delete(SkyAssetBundle.BundleRootPath + "sh16_c");
@@ -331,6 +332,63 @@ namespace LogicProject.Tests
                 new GameObject("Other").AddComponent<UIOverlay>().Open();
                 Assert.Null(MetaManager.MetaView.GetSubView<OverlayTapToClose>().tapCatcher);
                 ClientConfig.config.abTestOverride = 0;
+            });
+        }
+
+        [Fact]
+        public void SH_46_AskThePlayerToRateTheGame()
+        {
+            string output = StartTests.Run(() =>
+            {
+                PlayerPrefs.DeleteAll();
+                MetaPopupRateUsBase rateUs = Start<MetaPopupRateUsBase>();
+                RunFrames(1);
+                dbPlayerData player = MetaManager.instance.GetSubManager<PlayerDataSubManager>().GetDbPlayerData();
+                player.playerDataManager.isBasicTutorialDone = true;
+                MetaPopupRateUsBaseExt.OnPerformTargetAction(99);
+                Assert.False(rateUs.IsReady(player));
+                MetaPopupRateUsBaseExt.OnPerformTargetAction(1);
+                Assert.True(rateUs.IsReady(player));
+
+                RunFrames(1);
+                UIOverlayDialog overlay = MetaManager.MetaView.GetSubView<UIOverlayDialog>();
+                Assert.True(overlay.IsOpen);
+                overlay.dialog.OnRejectButtonClick();
+                RunFrames(1);
+                Assert.Null(rateUs.executingCoroutine);
+                Assert.Equal(200, rateUs.GetTargetActions());
+
+                ABTestManager.instance.GetData().rateLinkAndroid = "market://details?id=rate.test";
+                MetaPopupRateUsBaseExt.OnPerformTargetAction(200);
+                RunFrames(1);
+                overlay.dialog.OnAcceptButtonClick();
+                Assert.True(MetaPopupRateUsBaseExt.GetIsRated());
+                PlayerPrefs.DeleteAll();
+            });
+            Assert.Contains("Application.OpenURL: market://details?id=rate.test", output);
+        }
+
+        [Fact]
+        public void SH_43_SpeechDialogMessageSequence()
+        {
+            StartTests.Run(() =>
+            {
+                Start<MetaManager>();
+                UISpeechDialog dialog = new GameObject("Speech").AddComponent<UISpeechDialog>();
+                dialog.Show(new StringParamLoc[] { new StringParamLoc("Hello {0}", "Bee"), "Bye" });
+                Assert.Equal("Hello Bee", dialog.dialogText.text);
+                Assert.True(dialog.IsDisplayed && dialog.widget.IsDisplayed);
+
+                dialog.MoveToNext();
+                RunFrames(1);
+                Assert.Equal("Bye", dialog.dialogText.text);
+                dialog.SetIsInteractable(false);
+                Assert.Equal(ButtonState.DISABLED, dialog.nextButton.buttonState);
+
+                dialog.MoveToNext();
+                RunFrames(2);
+                Assert.False(dialog.IsDisplayed || dialog.widget.IsDisplayed);
+                Assert.Null(dialog.DisplayCoroutine);
             });
         }
     }

@@ -14,18 +14,23 @@ namespace Miraren.TravellersCafe.AI
     public class CoreGameAI
     {
         public const float TICK_10FPS = 0.1f;
+        public const float TICK_4FPS = 0.25f;
 
         public Dictionary<long, AIUnit> unitInstanceToAiUnit = new Dictionary<long, AIUnit>();
         public AIDispatch aiCoreGame;
         public AIActionManager actionManager;
+        public List<CoreGameAISubController> subControllers = new List<CoreGameAISubController>();
         public GameLogicContext context { get; private set; }
 
         float next10FPSAt;
+        int numGuestsInQueue;
+        float next4FPSAt;
 
         public CoreGameAI(CoreGame game, CoreGameView view, AIActionManager actionManager)
         {
             context = new GameLogicContext(game, view, this);
             this.actionManager = actionManager;
+            AddSubController(new TreasureHuntSubController());
         }
 
         public AIUnit GetAIUnit(long unitInstanceId)
@@ -58,8 +63,36 @@ namespace Miraren.TravellersCafe.AI
         }
 
         /// <summary>
+        /// Asks for one more guest: it comes in as soon as the routing tree has room for it.
+        /// </summary>
+        public void QueueGuest()
+        {
+            numGuestsInQueue++;
+        }
+
+        /// <summary>
+        /// Guests asked for that have not come in yet.
+        /// </summary>
+        public int GetNumGuestsInQueue()
+        {
+            return numGuestsInQueue;
+        }
+
+        /// <summary>
+        /// Lets one queued guest in when the routing tree is not full.
+        /// </summary>
+        void LetQueuedGuestIn()
+        {
+            if (numGuestsInQueue > 0 && aiCoreGame != null && !aiCoreGame.IsMaxCapacity(context))
+            {
+                numGuestsInQueue--;
+                CreateNewGuest();
+            }
+        }
+
+        /// <summary>
         /// Drops the AI units whose unit left the game, runs every unit's current action, and ticks the routing
-        /// tree each 0.1 s of game time.
+        /// tree each 0.1 s of game time, letting a queued guest in first.
         /// </summary>
         public void OnUpdate(float deltaTime)
         {
@@ -80,8 +113,35 @@ namespace Miraren.TravellersCafe.AI
             if (next10FPSAt <= 0)
             {
                 next10FPSAt += TICK_10FPS;
+                LetQueuedGuestIn();
                 aiCoreGame?.OnUpdate10FPS(context, TICK_10FPS);
             }
+            foreach (CoreGameAISubController subController in subControllers)
+            {
+                subController.OnUpdate(deltaTime);
+            }
+            next4FPSAt -= deltaTime;
+            if (next4FPSAt <= 0)
+            {
+                next4FPSAt += TICK_4FPS;
+                subControllers.ForEach(subController => subController.OnUpdateFourFPS());
+            }
+        }
+
+        public void AddSubController(CoreGameAISubController subController)
+        {
+            subController.context = context;
+            subControllers.Add(subController);
+        }
+
+        public void OnApplicationPause(bool isPaused)
+        {
+            subControllers.ForEach(subController => subController.OnApplicationPause(isPaused));
+        }
+
+        public T GetSubController<T>() where T : CoreGameAISubController
+        {
+            return subControllers.Find(subController => subController is T) as T;
         }
     }
 }

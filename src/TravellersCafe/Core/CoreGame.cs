@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Miraren.Numeric;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
@@ -17,6 +18,7 @@ namespace Miraren.TravellersCafe.Core
         public Action<ModelEventUnitStateChangedData> ModelEventUnitStateChanged;
         public Action<ModelEventDecorSlotChildUpdatedData> ModelEventDecorSlotChildUpdated;
         public Action<ModelEventDecorSlotStateChangedData> ModelEventDecorSlotStateChanged;
+        public Action<ModelEventTreasureHuntMapUpdatedData> ModelEventTreasureHuntMapUpdated;
 
         public global::RandomUtil.Generator Random { get; private set; }
         public string CurRoomId { get; private set; }
@@ -24,11 +26,17 @@ namespace Miraren.TravellersCafe.Core
         /// Seconds spent in the current room.
         /// </summary>
         public float atCurRoomSec;
+        public TreasureHuntManager treasureHuntManager = new TreasureHuntManager();
+        public QuestManager questManager = new QuestManager();
+        public StoryManager storyManager = new StoryManager();
+        public BattlePassManager battlePassManager = new BattlePassManager();
 
         List<Room> rooms = new List<Room>();
         Dictionary<string, DecorSlot> decorSlots = new Dictionary<string, DecorSlot>();
         Dictionary<long, Unit> units = new Dictionary<long, Unit>();
         long nextUnitInstanceId = 1;
+        Dictionary<string, LoginReward> loginRewards = new Dictionary<string, LoginReward>();
+        List<string> claimedDecorSetIds = new List<string>();
 
         /// <summary>
         /// Makes a room for every room template and a slot for every decor slot template; the cafe is shown first.
@@ -119,6 +127,19 @@ namespace Miraren.TravellersCafe.Core
             return false;
         }
 
+        /// <summary>
+        /// The perks of that kind that all the built decors give together (stars, tips per minute ...).
+        /// </summary>
+        public SkyNum CountPerkValue(SpecType specType)
+        {
+            SkyNum total = SkyNum.Zero;
+            foreach (DecorSlot slot in decorSlots.Values)
+            {
+                total += slot.CountPerkValue(specType);
+            }
+            return total;
+        }
+
         public bool IsDecorUnlocked(string decorId)
         {
             DecorData decor = DecorData.GetDecorById(decorId);
@@ -150,6 +171,22 @@ namespace Miraren.TravellersCafe.Core
         }
 
         /// <summary>
+        /// Units whose template brings a buff (staff, special guests, fairies ...).
+        /// </summary>
+        public List<Unit> GetAllUnitsWithBuff()
+        {
+            List<Unit> result = new List<Unit>();
+            foreach (Unit unit in units.Values)
+            {
+                if (!string.IsNullOrEmpty(unit.buffId))
+                {
+                    result.Add(unit);
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
         /// Makes a unit of the template; it is in no room until it enters one.
         /// </summary>
         public Unit CreateUnit(string templateId)
@@ -172,6 +209,25 @@ namespace Miraren.TravellersCafe.Core
             GetDecorSlotByChildUnitId(unit.instanceId)?.SetChildUnit(null);
             GetRoomByUnit(unit)?.UnitExitRoom(unit.instanceId);
             units.Remove(unit.instanceId);
+        }
+
+        /// <summary>
+        /// The player's progress on that login reward calendar; with isCreate, a new one (nothing claimed) when
+        /// there is none yet, else null.
+        /// </summary>
+        public LoginReward GetLoginReward(string loginRewardId, bool isCreate = false)
+        {
+            if (!loginRewards.TryGetValue(loginRewardId, out LoginReward loginReward) && isCreate)
+            {
+                loginReward = new LoginReward { templateId = loginRewardId };
+                loginRewards.Add(loginRewardId, loginReward);
+            }
+            return loginReward;
+        }
+
+        public bool IsDecorSetClaimed(string decorSetId)
+        {
+            return claimedDecorSetIds.Contains(decorSetId);
         }
     }
 }

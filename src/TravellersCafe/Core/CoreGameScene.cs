@@ -36,7 +36,13 @@ namespace Miraren.TravellersCafe.Core
                 roomView.transform.SetParent(roomsSubView.transform, false);
                 roomView.Init(game, room);
             }
+            RoomCameraScroller roomScroller = new GameObject("RoomCameraScroller").AddComponent<RoomCameraScroller>();
+            roomScroller.transform.SetParent(view.transform, false);
+            roomScroller.roomCamera = roomScroller.gameObject.AddComponent<Camera>();
+            roomsSubView.roomScroller = roomScroller;
+            roomScroller.Initialize(game, view);
             ai = new CoreGameAI(game, view, new AIActionManagerCore());
+            ai.AddSubController(new AdsAISubController());
             SkyDebug.Log("[CoreGameScene].Awake cafe ready with " + game.GetRooms().Count + " rooms");
         }
 
@@ -63,6 +69,11 @@ namespace Miraren.TravellersCafe.Core
         void Update()
         {
             ai.OnUpdate(Time.deltaTime);
+        }
+
+        void OnApplicationPause(bool isPaused)
+        {
+            ai.OnApplicationPause(isPaused);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.EventsData
@@ -85,6 +86,20 @@ namespace Miraren.TravellersCafe.EventsData
             data.decorSlotId = decorSlotId;
             data.decorStateOld = decorStateOld;
             data.decorStateNew = decorStateNew;
+            return data;
+        }
+
+        public ModelEventTreasureHuntMapUpdatedData GetModelEventTreasureHuntMapUpdatedData(TreasureHuntMap map)
+        {
+            var data = Get<ModelEventTreasureHuntMapUpdatedData>();
+            data.map = map;
+            return data;
+        }
+
+        public ViewEventRoomScrollData GetViewEventRoomScrollData(RoomData.RoomDir dir)
+        {
+            var data = Get<ViewEventRoomScrollData>();
+            data.dir = dir;
             return data;
         }
     }
