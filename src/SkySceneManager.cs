@@ -8,7 +8,14 @@ namespace Miraren
     /// </summary>
     public class SkySceneManager : MonoBehaviour
     {
+        public static SkySceneManager instance { get; private set; }
+
         readonly HashSet<string> loadingKeys = new HashSet<string>();
+
+        void Awake()
+        {
+            instance = this;
+        }
 
         public bool isLoading
         {

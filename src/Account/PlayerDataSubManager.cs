@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using UnityEngine;
 
 namespace Miraren.Account
 {
@@ -8,6 +11,8 @@ namespace Miraren.Account
     /// </summary>
     public class PlayerDataSubManager : MetaSubManager
     {
+        const string KEY_DB_PLAYER = "dbPlayer";
+
         dbPlayer player;
         dbPlayerData playerData;
 
@@ -53,5 +58,50 @@ namespace Miraren.Account
             });
             SkyDebug.Log("[PlayerDataSubManager].OnInit New account: " + pid);
         }
-    }
+    
+        readonly Dictionary<string, int> saveLocks = new Dictionary<string, int>();
+
+        /// <summary>
+        /// Holds saving off until every key taken is released (DecSaveLock with the same key).
+        /// </summary>
+        public void IncSaveLock(string key)
+        {
+            saveLocks.TryGetValue(key, out int count);
+            saveLocks[key] = count + 1;
+        }
+
+        public void DecSaveLock(string key)
+        {
+            if (!saveLocks.TryGetValue(key, out int count))
+            {
+                SkyDebug.LogWarning("[PlayerDataSubManager].DecSaveLock no lock held for " + key);
+                return;
+            }
+            if (count <= 1)
+                saveLocks.Remove(key);
+            else
+                saveLocks[key] = count - 1;
+        }
+
+        /// <summary>
+        /// Saves the account now unless a save lock is held.
+        /// </summary>
+        public void ForceUpdateCheck(bool saveImmediately, bool forceIfNoChanges)
+        {
+            if (saveLocks.Count > 0)
+            {
+                SkyDebug.Log("[PlayerDataSubManager].ForceUpdateCheck save locked by " + string.Join(",", saveLocks.Keys));
+                return;
+            }
+            LocalSaveDbPlayerData();
+        }
+
+        /// <summary>
+        /// Writes the account to the device (PlayerPrefs, as JSON).
+        /// </summary>
+        public void LocalSaveDbPlayerData()
+        {
+            PlayerPrefs.SetString(KEY_DB_PLAYER, JsonConvert.SerializeObject(player));
+        }
+}
 }
