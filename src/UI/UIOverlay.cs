@@ -20,6 +20,20 @@ namespace Miraren.UI
             MetaManager.MetaView.GetSubView<OverlaySubView>().Close(this);
         }
 
+        /// <summary>
+        /// Closes the overlay unless it asks to stay open (IsCanClose), e.g. to confirm first.
+        /// </summary>
+        public void RequestClose()
+        {
+            if (IsCanClose())
+                Close();
+        }
+
+        public virtual bool IsCanClose()
+        {
+            return true;
+        }
+
         public void OnCloseButtonClick()
         {
             Close();

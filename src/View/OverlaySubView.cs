@@ -12,6 +12,17 @@ namespace Miraren.View
         readonly List<UIOverlay> openedOverlays = new List<UIOverlay>();
 
         /// <summary>
+        /// Makes the overlay from its prefab under this view, closed until Open.
+        /// </summary>
+        public T Create<T>(SkyAssetPrefab prefab) where T : UIOverlay
+        {
+            T overlay = prefab.Instantiate<T>();
+            overlay.transform.SetParent(transform, false);
+            overlay.gameObject.SetActive(false);
+            return overlay;
+        }
+
+        /// <summary>
         /// Shows the overlay in front of the others (moving it there if it is already open).
         /// </summary>
         public void Open(UIOverlay overlay)

@@ -2,7 +2,10 @@ using System.Collections.Generic;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
 using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.View;
+using Miraren.UI;
+using TMPro;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -71,6 +74,37 @@ namespace LogicProject.Tests
             Assert.Equal(new[] { true, false, true }, controller.emotions.ConvertAll(e => e.gameObject.activeSelf));
             controller.Play(DialogEmotions.Cry);
             Assert.All(controller.emotions, e => Assert.False(e.gameObject.activeSelf));
+        }
+
+        [Fact]
+        public void AG_32_NameChangeSendsTheCleanedNameAndRefusesShortOnes()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                context.Game.auxNameManager.name = "Rose";
+                context.Game.auxNameManager.nameChangeCredits = 1;
+                UINameChangeDialog dialog = new GameObject("UINameChangeDialog").AddComponent<UINameChangeDialog>();
+                dialog.inputField = dialog.gameObject.AddComponent<TMP_InputField>();
+                dialog.creditsText = new GameObject("Credits").AddComponent<TextMeshProUGUI>();
+                dialog.warningText = new GameObject("Warning").AddComponent<TextMeshProUGUI>();
+                dialog.confirmButton = new GameObject("Confirm").AddComponent<UIButton>();
+                List<string> sent = new List<string>();
+                context.View.ViewEventNameChangeRequested += data => sent.Add(data.newName);
+                dialog.Initialize(context.Game, context.View);
+
+                dialog.inputField.text = "a b";
+                dialog.OnInputChanged(dialog.inputField.text);
+                Assert.Equal(ButtonState.Disabled, dialog.confirmButton.buttonState);
+                Assert.True(dialog.warningText.gameObject.activeSelf);
+                dialog.OnConfirmButtonClick();
+
+                dialog.inputField.text = "  Rose   Bud ";
+                dialog.OnInputChanged(dialog.inputField.text);
+                Assert.Equal(ButtonState.Normal, dialog.confirmButton.buttonState);
+                dialog.OnConfirmButtonClick();
+                Assert.Equal(new[] { "Rose Bud" }, sent);
+            });
         }
 }
 }

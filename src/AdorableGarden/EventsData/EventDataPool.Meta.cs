@@ -13,5 +13,19 @@ namespace Miraren.AdorableGarden.EventsData
             data.brokenFromStreakDay = brokenFromStreakDay;
             return data;
         }
+
+        public ModelEventNameChangedData GetModelEventNameChangedData(string newName)
+        {
+            ModelEventNameChangedData data = Get<ModelEventNameChangedData>();
+            data.newName = newName;
+            return data;
+        }
+
+        public ViewEventNameChangeRequestedData GetViewEventNameChangeRequestedData(string newName)
+        {
+            ViewEventNameChangeRequestedData data = Get<ViewEventNameChangeRequestedData>();
+            data.newName = newName;
+            return data;
+        }
     }
 }

@@ -8,4 +8,14 @@ namespace Miraren.AdorableGarden.EventsData
         public int newGoldProfitPct;
         public int brokenFromStreakDay;
     }
+
+    public class ModelEventNameChangedData : EventData
+    {
+        public string newName;
+    }
+
+    public class ViewEventNameChangeRequestedData : EventData
+    {
+        public string newName;
+    }
 }

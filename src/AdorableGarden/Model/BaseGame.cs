@@ -50,5 +50,6 @@ namespace Miraren.AdorableGarden.Model
         }
 
         public DailyStreakManager dailyStreakManager = new DailyStreakManager();
+        public NameManager auxNameManager = new NameManager();
     }
 }

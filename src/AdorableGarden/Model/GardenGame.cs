@@ -88,5 +88,7 @@ namespace Miraren.AdorableGarden.Model
             }
             return null;
         }
+
+        public Action<ModelEventNameChangedData> ModelEventNameChanged;
     }
 }

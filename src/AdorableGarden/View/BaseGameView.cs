@@ -11,5 +11,7 @@ namespace Miraren.AdorableGarden.View
         {
             return GetComponentInChildren<T>();
         }
+
+        public System.Action<EventsData.ViewEventNameChangeRequestedData> ViewEventNameChangeRequested;
     }
 }

@@ -1,0 +1,37 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// The dialog where the player types a new display name (UINameChangeDialogExt).
+    /// </summary>
+    public class UINameChangeDialog : UIOverlay
+    {
+        public TMP_InputField inputField;
+        public TMP_Text creditsText;
+        public TMP_Text warningText;
+        public UIButton confirmButton;
+        public Color hasCreditColor = Color.white;
+        public Color noCreditColor = Color.red;
+
+        BaseGame game;
+        BaseGameView gameView;
+
+        public void Initialize(BaseGame game, BaseGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UINameChangeDialogExt.Initialize(game, gameView, this);
+        }
+
+        public void OnInputChanged(string input) => UINameChangeDialogExt.OnInputChanged(game, gameView, this, input);
+
+        public void OnConfirmButtonClick() => UINameChangeDialogExt.OnConfirmButtonClick(game, gameView, this);
+
+        public void OnModelEventNameChanged(ModelEventNameChangedData eventData) => UINameChangeDialogExt.OnModelEventNameChanged(game, gameView, this, eventData);
+    }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Miraren.UI
+{
+    /// <summary>
+    /// A button with a state: only a Disabled button stops taking taps (its Button is made not
+    /// interactable).
+    /// </summary>
+    public class UIButton : MonoBehaviour
+    {
+        ButtonState state;
+
+        public ButtonState buttonState
+        {
+            get { return state; }
+            set
+            {
+                state = value;
+                Button button = GetComponent<Button>();
+                if (button != null)
+                    button.interactable = value != ButtonState.Disabled;
+            }
+        }
+    }
+}
