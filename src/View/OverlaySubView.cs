@@ -15,6 +15,9 @@ namespace Miraren.View
         /// Makes the overlay from its prefab under this view, closed until Open.
         /// </summary>
         public T Create<T>(SkyAssetPrefab prefab) where T : UIOverlay
+        /// Makes the prefab's overlay under this sub-view, hidden until opened.
+        /// </summary>
+        public T Create<T>(SkyAssetPrefab prefab) where T : Component
         {
             T overlay = prefab.Instantiate<T>();
             overlay.transform.SetParent(transform, false);
@@ -31,6 +34,7 @@ namespace Miraren.View
             openedOverlays.Add(overlay);
             overlay.IsOpen = true;
             overlay.gameObject.SetActive(true);
+            overlay.OnOpen();
             GetComponent<OverlayTapToClose>()?.OnOverlayOpened(overlay);
         }
 
@@ -40,6 +44,7 @@ namespace Miraren.View
             {
                 overlay.IsOpen = false;
                 overlay.gameObject.SetActive(false);
+                overlay.OnClose();
             }
         }
 
