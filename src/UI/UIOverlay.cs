@@ -20,15 +20,21 @@ namespace Miraren.UI
             MetaManager.MetaView.GetSubView<OverlaySubView>().Close(this);
         }
 
-        public void OnCloseButtonClick()
-        {
-            Close();
-        }
-
         /// <summary>
-        /// Closes the overlay; OnClose runs as it leaves the stack.
+        /// Closes the overlay unless it asks to stay open (IsCanClose), e.g. to confirm first.
         /// </summary>
         public void RequestClose()
+        {
+            if (IsCanClose())
+                Close();
+        }
+
+        public virtual bool IsCanClose()
+        {
+            return true;
+        }
+
+        public void OnCloseButtonClick()
         {
             Close();
         }

@@ -100,5 +100,7 @@ namespace Miraren.AdorableGarden.Model
             }
             return null;
         }
+
+        public Action<ModelEventNameChangedData> ModelEventNameChanged;
     }
 }
