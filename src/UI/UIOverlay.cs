@@ -20,9 +20,31 @@ namespace Miraren.UI
             MetaManager.MetaView.GetSubView<OverlaySubView>().Close(this);
         }
 
+        /// <summary>
+        /// Closes the overlay unless it asks to stay open (IsCanClose), e.g. to confirm first.
+        /// </summary>
+        public void RequestClose()
+        {
+            if (IsCanClose())
+                Close();
+        }
+
+        public virtual bool IsCanClose()
+        {
+            return true;
+        }
+
         public void OnCloseButtonClick()
         {
             Close();
+        }
+
+        public virtual void OnOpen()
+        {
+        }
+
+        public virtual void OnClose()
+        {
         }
     }
 }

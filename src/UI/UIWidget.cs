@@ -2,20 +2,6 @@ using UnityEngine;
 
 namespace Miraren.UI
 {
-    public enum ButtonState
-    {
-        NORMAL,
-        DISABLED
-    }
-
-    /// <summary>
-    /// A button whose look and input follow its state.
-    /// </summary>
-    public class UIButton : MonoBehaviour
-    {
-        public ButtonState buttonState;
-    }
-
     /// <summary>
     /// A point in the UI where other objects are placed.
     /// </summary>
@@ -40,6 +26,18 @@ namespace Miraren.UI
         {
             IsDisplayed = false;
             gameObject.SetActive(false);
+        }
+
+        public void SetDisplay(bool isDisplay)
+        {
+            if (isDisplay)
+            {
+                Display();
+            }
+            else
+            {
+                Hide();
+            }
         }
     }
 }
