@@ -71,5 +71,54 @@ namespace Miraren.TravellersCafe.View
             }
             return comp;
         }
+
+        Coroutine fadeRoutine;
+
+        /// <summary>
+        /// Fades the unit's sprite to alpha over sec seconds (at once when sec is 0).
+        /// </summary>
+        public void Fade(float alpha, float sec = 0f)
+        {
+            if (fadeRoutine != null)
+            {
+                StopCoroutine(fadeRoutine);
+                fadeRoutine = null;
+            }
+            if (sec <= 0f)
+            {
+                SetAlpha(alpha);
+                return;
+            }
+            fadeRoutine = StartCoroutine(FadeRoutine(alpha, sec));
+        }
+
+        public bool IsFadeDone()
+        {
+            return fadeRoutine == null;
+        }
+
+        public float GetAlpha()
+        {
+            return UnitSprite.spriteRenderer.color.a;
+        }
+
+        System.Collections.IEnumerator FadeRoutine(float alpha, float sec)
+        {
+            float from = GetAlpha();
+            for (float t = 0f; t < sec; t += Time.deltaTime)
+            {
+                SetAlpha(Mathf.Lerp(from, alpha, t / sec));
+                yield return null;
+            }
+            SetAlpha(alpha);
+            fadeRoutine = null;
+        }
+
+        void SetAlpha(float alpha)
+        {
+            Color color = UnitSprite.spriteRenderer.color;
+            color.a = alpha;
+            UnitSprite.spriteRenderer.color = color;
+        }
     }
 }
