@@ -5,7 +5,6 @@ using UnityEngine;
 using Miraren.UI;
 using Miraren.TravellersCafe.Template;
 
-using Miraren.Algorithm;
 using DG.Tweening;
 
 namespace Miraren.TravellersCafe.View

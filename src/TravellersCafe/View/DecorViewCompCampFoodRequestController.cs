@@ -6,7 +6,6 @@ using Miraren.Audio;
 using Miraren.Util;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
-using Miraren.UI.Util;
 
 namespace Miraren.TravellersCafe.View
 {

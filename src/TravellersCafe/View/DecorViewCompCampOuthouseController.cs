@@ -1,4 +1,3 @@
-using Miraren.Singletons;
 using System;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Miraren.Singletons;
 using System;
 
 namespace Miraren.TravellersCafe.View

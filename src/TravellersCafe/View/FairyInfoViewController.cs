@@ -1,5 +1,4 @@
 using I2.Loc;
-using Miraren.BattlePop.Localize;
 using Miraren.Loot;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;

@@ -1,6 +1,5 @@
 namespace Miraren.TravellersCafe.View {
     using Miraren.BattlePop;
-    using Miraren.BattlePop.Localize;
     using Miraren.TravellersCafe.Model;
     using Miraren.TravellersCafe.Template;
     using Miraren.UI;

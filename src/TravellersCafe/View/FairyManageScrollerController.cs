@@ -5,7 +5,6 @@ using Miraren.TravellersCafe.Template;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.U2D;
 
 namespace Miraren.TravellersCafe.View
 {

@@ -1,14 +1,7 @@
 using I2.Loc;
-using Miraren.BattlePop.Localize;
-using Miraren.TravellersCafe.Data;
-using Miraren.TravellersCafe.Editor.Network;
-using Miraren.TravellersCafe.Logic.Request;
-using Miraren.TravellersCafe.Logic.Response;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Service;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
-using Miraren.TravellersCafe.ViewModel;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

@@ -1,14 +1,9 @@
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.UI.MetaUI;
-using Miraren.Tweens;
 using DG.Tweening;
 using I2.Loc;
-using Miraren.Iap;
-using Miraren.Reward;
-using Miraren.Social;
 
 namespace Miraren.TravellersCafe.View
 {

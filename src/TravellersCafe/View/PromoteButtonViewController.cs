@@ -1,16 +1,11 @@
 using System;
 using System.Collections;
 using I2.Loc;
-using Miraren.BattlePop.Localize;
 using Miraren.UI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Profile;
-using Miraren.TravellersCafe.Settings;
 using Miraren.TravellersCafe.Template;
-using Miraren.UI.Animation;
-using Miraren.UI.Logic;
 using Miraren.Util;
 using TMPro;
 using UnityEngine;

@@ -1,8 +1,5 @@
 using Miraren.BattlePop;
-using Miraren.BattlePop.Localize;
-using Miraren.PuzzleRoyale.UI;
 using Miraren.TravellersCafe.AI;
-using Miraren.TravellersCafe.AI.Command;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI;
@@ -11,7 +8,6 @@ using Miraren.Util;
 using UnityEngine;
 using I2.Loc;
 using Miraren.Ads;
-using Miraren.TravellersCafe.AI.Callback;
 using Miraren.TravellersCafe.EventsData;
 
 namespace Miraren.TravellersCafe.View

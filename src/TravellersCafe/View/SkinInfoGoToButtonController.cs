@@ -4,8 +4,6 @@ using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.Model;
 using Miraren.UI.MetaUI;
 using System.Collections;
-using UnityEngine.Assertions;
-using Spine.Unity.Examples;
 using Miraren.TravellersCafe.View;
 using R = Miraren.BattlePop.Localize.R;
 using Miraren.TravellersCafe.View.Tutorial;

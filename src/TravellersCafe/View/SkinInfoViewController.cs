@@ -1,6 +1,4 @@
 using I2.Loc;
-using Miraren.BattlePop.Localize;
-using Miraren.GameAsset;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;

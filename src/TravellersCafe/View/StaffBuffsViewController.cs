@@ -1,7 +1,5 @@
-using BattlePop.UI.Tooltip;
 using I2.Loc;
 using LootData;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;

@@ -2,8 +2,6 @@ using System.Collections;
 using DG.Tweening;
 using I2.Loc;
 using LootData;
-using Miraren.BattlePop.Localize;
-using Miraren.GameAsset;
 using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;

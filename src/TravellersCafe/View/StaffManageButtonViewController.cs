@@ -1,5 +1,4 @@
 using UnityEngine;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI;

@@ -1,19 +1,13 @@
 using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Core.BattlePop;
-using Miraren.TravellersCafe.Core.Spec;
-using Miraren.TravellersCafe.DB;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Interface;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Model.Staff;
-using Miraren.TravellersCafe.Services;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
 using Miraren.Util;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Assertions;
 using static RoomInfo;
 using StaffManager = Miraren.TravellersCafe.Core.StaffManager;
 

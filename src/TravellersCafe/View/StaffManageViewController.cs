@@ -1,12 +1,7 @@
 using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Core.BattlePop;
-using Miraren.TravellersCafe.Core.Spec;
-using Miraren.TravellersCafe.DB;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Interface;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Services;
 using Miraren.UI.MetaUI;
 using Miraren.Util;
 using static EventsAnalytics;

@@ -1,11 +1,6 @@
 using I2.Loc;
 using Miraren.Ads;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Data;
-using Miraren.TravellersCafe.Logic.Request;
-using Miraren.TravellersCafe.Logic.Response;
-using Miraren.TravellersCafe.Service;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using System.Linq;

@@ -1,15 +1,11 @@
 using Miraren.Numeric;
 using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Interface;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Model.Spec;
 using Miraren.TravellersCafe.Template;
-using Miraren.TravellersCafe.Unity.Util;
 using Miraren.UI.MetaUI;
 using Miraren.Util;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 
 namespace Miraren.TravellersCafe.View
