@@ -11,6 +11,7 @@ namespace Miraren.TravellersCafe.Template
 
         public string templateId;
         public string name;
+        public LootData.Chest sellPrice;
 
         public ItemData(string templateId)
         {
@@ -53,15 +54,14 @@ namespace Miraren.TravellersCafe.Template
     }
 
     /// <summary>
-    /// An item kept in the sanctuary barn; it sells for sellPrice each.
+    /// An item kept in the sanctuary barn, sold for sellPrice each.
     /// </summary>
     public class BarnItemData : ItemData
     {
-        public LootData.Chest sellPrice;
-        public long starsReq;
+        public int starsReq;
         public SkyAssetPrefab iconPrefab;
 
-        public BarnItemData(string templateId, LootData.Chest sellPrice, long starsReq) : base(templateId)
+        public BarnItemData(string templateId, LootData.Chest sellPrice, int starsReq) : base(templateId)
         {
             this.sellPrice = sellPrice;
             this.starsReq = starsReq;
@@ -77,7 +77,7 @@ namespace Miraren.TravellersCafe.Template
         public LootData.Chest[] cost;
         public string decorIdReq;
 
-        public CraftItemData(string templateId, LootData.Chest sellPrice, long starsReq, int craftSec, LootData.Chest[] cost, string decorIdReq = null) : base(templateId, sellPrice, starsReq)
+        public CraftItemData(string templateId, LootData.Chest sellPrice, int starsReq, int craftSec, LootData.Chest[] cost, string decorIdReq = null) : base(templateId, sellPrice, starsReq)
         {
             this.craftSec = craftSec;
             this.cost = cost;
@@ -90,7 +90,7 @@ namespace Miraren.TravellersCafe.Template
     /// </summary>
     public class CandyItemData : CraftItemData
     {
-        public CandyItemData(string templateId, LootData.Chest sellPrice, long starsReq, int craftSec, LootData.Chest[] cost, string decorIdReq = null) : base(templateId, sellPrice, starsReq, craftSec, cost, decorIdReq)
+        public CandyItemData(string templateId, LootData.Chest sellPrice, int starsReq, int craftSec, LootData.Chest[] cost, string decorIdReq = null) : base(templateId, sellPrice, starsReq, craftSec, cost, decorIdReq)
         {
         }
     }
@@ -100,7 +100,7 @@ namespace Miraren.TravellersCafe.Template
     /// </summary>
     public class ChocItemData : CraftItemData
     {
-        public ChocItemData(string templateId, LootData.Chest sellPrice, long starsReq, int craftSec, LootData.Chest[] cost, string decorIdReq = null) : base(templateId, sellPrice, starsReq, craftSec, cost, decorIdReq)
+        public ChocItemData(string templateId, LootData.Chest sellPrice, int starsReq, int craftSec, LootData.Chest[] cost, string decorIdReq = null) : base(templateId, sellPrice, starsReq, craftSec, cost, decorIdReq)
         {
         }
     }
@@ -113,7 +113,7 @@ namespace Miraren.TravellersCafe.Template
         public int growSec;
         public LootData.Chest plantCost;
 
-        public GrowItemData(string templateId, LootData.Chest sellPrice, long starsReq, int growSec, LootData.Chest plantCost) : base(templateId, sellPrice, starsReq)
+        public GrowItemData(string templateId, LootData.Chest sellPrice, int starsReq, int growSec, LootData.Chest plantCost) : base(templateId, sellPrice, starsReq)
         {
             this.growSec = growSec;
             this.plantCost = plantCost;
