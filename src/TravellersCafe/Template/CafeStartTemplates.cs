@@ -41,6 +41,7 @@ namespace Miraren.TravellersCafe.Template
             {
                 UnitData.Add(new UnitData(guestId, 2f, true));
             }
+            CafeFloorStartTemplates.Register();
         }
 
         static RoomData AddRoom(string roomId, int index)
@@ -65,7 +66,7 @@ namespace Miraren.TravellersCafe.Template
         /// <summary>
         /// A slot with one decor the player has built from the start.
         /// </summary>
-        static DecorSlotData AddSlot(RoomData room, string slotId, string decorId)
+        internal static DecorSlotData AddSlot(RoomData room, string slotId, string decorId)
         {
             DecorSlotData slot = new DecorSlotData(slotId, room.templateId);
             slot.decorTemplateIds.Add(decorId);
