@@ -12,6 +12,7 @@ namespace Miraren.AdorableGarden.AI
 
         public void OnUpdate(GardenLogicContext context, float deltaTime)
         {
+            updateFrames++;
             buffManager.OnUpdate(context, deltaTime);
             OnUpdateAISubControllers(deltaTime);
         }

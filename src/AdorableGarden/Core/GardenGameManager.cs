@@ -1,5 +1,6 @@
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using UnityEngine;
 
@@ -17,11 +18,13 @@ namespace Miraren.AdorableGarden.Core
         {
             GameObject viewObject = new GameObject("GardenGameView");
             viewObject.transform.SetParent(transform, false);
+            GardenStartTemplates.Register();
             GardenGame game = new GardenGame();
             game.idleStatsManager.Init();
+            game.InitFloors(GardenTemplate.GetGardenTemplateById(GardenStartTemplates.GARDEN_TEMPLATE_ID));
             context = new GardenLogicContext(game, viewObject.AddComponent<GardenGameView>(), new GardenGameAI());
             context.Ai.Initialize(context);
-            SkyDebug.Log("[GardenGameManager].Awake garden created");
+            SkyDebug.Log("[GardenGameManager].Awake garden created: " + game.gardenTemplateId + " with " + game.floorManager.floors.Count + " floors");
         }
 
         void Update()
