@@ -30,5 +30,13 @@ namespace Miraren
         {
             return new GameObject(prefabAssetName).AddComponent<T>();
         }
+
+        /// <summary>
+        /// A blank object named after the asset.
+        /// </summary>
+        public GameObject Instantiate()
+        {
+            return new GameObject(prefabAssetName);
+        }
     }
 }

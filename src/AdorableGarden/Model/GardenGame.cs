@@ -40,6 +40,11 @@ namespace Miraren.AdorableGarden.Model
     
         public string gardenTemplateId;
         public FloorManager floorManager = new FloorManager();
+        public QuestManager questManager = new QuestManager();
+        /// <summary>
+        /// The garden chapter's quests in order; questManager.questsCompleted indexes the next one.
+        /// </summary>
+        public Quest[] cachedQuests;
         /// <summary>
         /// Every unit change on any floor (entered, moved, state changed...).
         /// </summary>
