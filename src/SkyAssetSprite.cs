@@ -18,6 +18,13 @@ namespace Miraren
             this.spriteName = spriteName;
         }
 
+        /// <summary>
+        /// A sprite that is its own texture: the atlas is named after the sprite.
+        /// </summary>
+        public SkyAssetSprite(AssetLoadType loadType, string bundleName, string spriteName) : this(loadType, bundleName, spriteName, spriteName)
+        {
+        }
+
         public SkyAssetSprite(AssetLoadType loadType, string[] names) : this(loadType, names[0], names[1], names[2])
         {
         }

@@ -155,6 +155,8 @@ namespace Miraren.AdorableGarden.Loot
         META_CURRENCY_FIRST = PRE_META_RESOURCES,
         META_CURRENCY_LAST = POST_META_RESOURCES,
         Resource_End = POST_META_RESOURCES,
+        Gold = Coin,
+        GOLD = Coin,
         CASH_CURRENCY = Gem,
         CASH = Gem,
         GEM = Gem,
