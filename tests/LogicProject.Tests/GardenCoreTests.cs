@@ -112,5 +112,46 @@ namespace LogicProject.Tests
                 Assert.Equal(new[] { 30.0, -30.0 }, updates.Select(u => (double)u.delta));
             });
         }
+
+        [Fact]
+        public void StartOpensTheLoungeAndUnitsAreFoundOnAnyFloor()
+        {
+            StartTests.Run(() =>
+            {
+                GardenGame game = StartGarden().Game;
+                Assert.Equal(new[] { 0, -1, -1 }, game.floorManager.floors.Values.Select(f => f.lvl));
+                List<EventData> events = new List<EventData>();
+                game.ModelEventUnit += events.Add;
+                Floor cropFloor = game.floorManager.GetFloor("Tomato001CropTemplate");
+                Unit gardener = cropFloor.unitsManager.Create("Gardener002StaffUnitTemplate");
+                cropFloor.UnitEnterFloor(1, gardener, new PlacementSettings(false, new Vector3(2f, 3f, 0f), Vector3.one, 0));
+                gardener.MoveTo(new Vector2(4f, 3f));
+
+                Assert.Same(gardener, game.GetUnit(gardener.instanceId));
+                Assert.Equal("Tomato001CropTemplate", game.GetFloorIdByUnitId(gardener.instanceId));
+                Assert.Equal(gardener.instanceId, game.GetUnitIdByTemplateId("Gardener002StaffUnitTemplate"));
+                Assert.Equal(-1L, game.GetUnitIdByTemplateId("Investor001UnitTemplate"));
+                Assert.True(gardener.isFaceRight);
+                cropFloor.UnitExitFloor(gardener);
+                Assert.Null(game.GetUnit(gardener.instanceId));
+                Assert.Equal(new[] { "ModelEventUnitEnteredData", "ModelEventUnitFaceDirectionData", "ModelEventUnitMovedData", "ModelEventUnitExitedData" },
+                    events.Select(e => e.GetType().Name));
+            });
+        }
+
+        [Fact]
+        public void UnitRunsOnlyItsNewestUnfinishedAction()
+        {
+            Unit unit = new Unit(1, "Gardener001StaffUnitTemplate");
+            AIAction first = new AIAction(1);
+            AIAction newest = new AIAction(2);
+            unit.ai.aiActions.Add(first);
+            unit.ai.aiActions.Add(newest);
+            unit.ai.OnUpdate(null, 0.1f, unit);
+
+            Assert.False(first.isCompleted);
+            Assert.True(newest.isCompleted);
+            Assert.Same(newest, unit.ai.GetAIActionOfType("AIAction"));
+        }
     }
 }
