@@ -15,6 +15,7 @@ namespace Miraren.AdorableGarden.Model
         public IdleStatsManager idleStatsManager = new IdleStatsManager();
         public ResourceManager metaResourceManager = new ResourceManager();
         public PerksManager metaPerksManager = new PerksManager();
+        public AvatarManager avatarManager = new AvatarManager();
         public StoryManager storyManager = new StoryManager();
         public LiveEventManager liveEventManager = new LiveEventManager();
         public RandomUtil.Generator rng = new RandomUtil.Generator(Environment.TickCount);
