@@ -64,5 +64,24 @@ namespace Miraren.AdorableGarden.AI
             useConnectorDispatch.AcceptUnit(context, unit);
             return true;
         }
+
+        /// <summary>
+        /// A unit that can fly skips walking and connectors: it takes off, flies the found path
+        /// to its goal on toFloorIndex and lands there. False, with nothing queued, for a unit
+        /// that walks.
+        /// </summary>
+        protected bool AssignToFly(LogicContext context, AIActionFindPath aiActionPath, Unit unit, int toFloorIndex)
+        {
+            if (aiActionPath == null || !Template.UnitTemplate.GetUnitById(unit.templateId).IsCanUnitFly())
+            {
+                return false;
+            }
+            GardenGame game = ((GardenLogicContext)context).Game;
+            int fromFloorIndex = Template.GardenTemplate.GetGardenTemplateById(game.gardenTemplateId).GetFloorIndex(game.GetFloorIdByUnitId(unit.instanceId));
+            unit.ai.aiActions.Add(AIActionFactory.CreateAIActionStartFlying(fromFloorIndex, toFloorIndex));
+            unit.ai.aiActions.Add(AIActionFactory.CreateAIActionMove(aiActionPath.roomFrom, aiActionPath.roomTo, aiActionPath.path));
+            unit.ai.aiActions.Add(AIActionFactory.CreateAIActionStopFlying(fromFloorIndex, toFloorIndex));
+            return true;
+        }
     }
 }

@@ -46,4 +46,17 @@ namespace Miraren.AdorableGarden.View
             return null;
         }
     }
+
+    /// <summary>
+    /// A scene's room, made from its room template.
+    /// </summary>
+    public class RoomView : BaseRoomView
+    {
+        public string TemplateId;
+
+        public void Initialize(Model.CoreGame game, BaseGameView gameView, string templateId)
+        {
+            TemplateId = templateId;
+        }
+    }
 }

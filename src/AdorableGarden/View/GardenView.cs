@@ -5,9 +5,8 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// The garden's room: the lounge floor with the crop floors stacked above it.
     /// </summary>
-    public class GardenView : BaseRoomView
+    public class GardenView : RoomView
     {
-        public string TemplateId;
         public FloorView LoungeFloorView;
         public List<FloorView> CropFloorViews = new List<FloorView>();
 

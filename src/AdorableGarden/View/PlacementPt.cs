@@ -53,6 +53,20 @@ namespace Miraren.AdorableGarden.View
     }
 
     /// <summary>
+    /// A placement that is an area of the given size centred on this point.
+    /// </summary>
+    public class PlacementRect : PlacementPt
+    {
+        public Vector2 size;
+
+        public Vector2 GetRandomPosInRoomPos()
+        {
+            Vector2 offset = new Vector2((Random.value - 0.5f) * size.x, (Random.value - 0.5f) * size.y);
+            return (Vector2)GetPositionInRoomSpace() + offset;
+        }
+    }
+
+    /// <summary>
     /// One crop slot, with the line gardeners harvest from.
     /// </summary>
     public class PlacementCrop : PlacementPt

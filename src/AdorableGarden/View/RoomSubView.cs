@@ -9,9 +9,9 @@ namespace Miraren.AdorableGarden.View
     {
         public Transform roomParent;
 
-        public virtual BaseRoomView GetRoomView()
+        public RoomView GetRoomView()
         {
-            return roomParent.GetComponentInChildren<BaseRoomView>();
+            return roomParent.GetComponentInChildren<RoomView>();
         }
     }
 
@@ -22,7 +22,7 @@ namespace Miraren.AdorableGarden.View
     {
         public GardenView GardenView;
 
-        public override BaseRoomView GetRoomView()
+        public new GardenView GetRoomView()
         {
             return GardenView;
         }
