@@ -11,5 +11,10 @@ namespace Miraren
         ADDRESSABLE,
         live,
         SubAsset,
+        LiveEvent,
+        Resource,
+        Addressables,
+        TEXTURE2D,
+        Bundled,
     }
 }

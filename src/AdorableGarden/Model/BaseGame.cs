@@ -75,5 +75,6 @@ namespace Miraren.AdorableGarden.Model
         }
 
         public DailyStreakManager dailyStreakManager = new DailyStreakManager();
+        public NameManager auxNameManager = new NameManager();
     }
 }

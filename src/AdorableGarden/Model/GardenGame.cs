@@ -105,5 +105,7 @@ namespace Miraren.AdorableGarden.Model
             }
             return null;
         }
+
+        public Action<ModelEventNameChangedData> ModelEventNameChanged;
     }
 }

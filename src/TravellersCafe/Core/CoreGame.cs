@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe.Core
     /// <summary>
     /// The cafe game's model: its rooms, decor slots and units, and the model events it raises when they change.
     /// </summary>
-    public class CoreGame
+    public partial class CoreGame
     {
         public Action<ModelEventUnitEnteredData> ModelEventUnitEntered;
         public Action<ModelEventUnitExitedData> ModelEventUnitExited;
@@ -18,6 +18,7 @@ namespace Miraren.TravellersCafe.Core
         public Action<ModelEventUnitStateChangedData> ModelEventUnitStateChanged;
         public Action<ModelEventDecorSlotChildUpdatedData> ModelEventDecorSlotChildUpdated;
         public Action<ModelEventDecorSlotStateChangedData> ModelEventDecorSlotStateChanged;
+        public Action<ModelEventCurRoomUpdatedData> ModelEventCurRoomUpdated;
         public Action<ModelEventTreasureHuntMapUpdatedData> ModelEventTreasureHuntMapUpdated;
 
         public global::RandomUtil.Generator Random { get; private set; }
@@ -64,8 +65,10 @@ namespace Miraren.TravellersCafe.Core
         {
             if (CurRoomId != roomId)
             {
+                string oldRoomId = CurRoomId;
                 CurRoomId = roomId;
                 atCurRoomSec = 0;
+                ModelEventCurRoomUpdated?.Invoke(EventDataPool.instance.GetModelEventCurRoomUpdatedData(oldRoomId, roomId));
             }
         }
 
@@ -99,6 +102,26 @@ namespace Miraren.TravellersCafe.Core
         public Room GetRoomByUnit(Unit unit)
         {
             return unit == null ? null : rooms.Find(room => room.units.Contains(unit));
+        }
+
+        public Room GetRoomByUnitInstanceId(long unitInstanceId)
+        {
+            return GetRoomByUnit(GetUnitByInstanceId(unitInstanceId));
+        }
+
+        /// <summary>
+        /// Where the placement is in its room's space; throws for a placement no room has.
+        /// </summary>
+        public UnityEngine.Vector2 GetPlacementPosInRoomSpaceById(string placementId)
+        {
+            foreach (RoomData roomData in RoomData.GetAll())
+            {
+                if (roomData.GetPlacementById(placementId) != null)
+                {
+                    return roomData.GetPlacementPosById(placementId);
+                }
+            }
+            throw new InvalidOperationException("[CoreGame].GetPlacementPosInRoomSpaceById no placement " + placementId);
         }
 
         public Room GetRoomByDecorSlot(string decorSlotId)

@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.EventsData
     /// <summary>
     /// Makes event data, reusing data that no handler uses any more (one free list per data type).
     /// </summary>
-    public class EventDataPool
+    public partial class EventDataPool
     {
         public static readonly EventDataPool instance = new EventDataPool();
 
@@ -100,6 +100,14 @@ namespace Miraren.TravellersCafe.EventsData
         {
             var data = Get<ViewEventRoomScrollData>();
             data.dir = dir;
+            return data;
+        }
+
+        public ModelEventCurRoomUpdatedData GetModelEventCurRoomUpdatedData(string oldRoomId, string newRoomId)
+        {
+            var data = Get<ModelEventCurRoomUpdatedData>();
+            data.oldRoomId = oldRoomId;
+            data.newRoomId = newRoomId;
             return data;
         }
     }
