@@ -44,5 +44,22 @@ namespace LogicProject.Tests
                 Assert.Equal(0.0, (double)game.GetResourceCount(SpecType.Heart));
             });
         }
+
+        [Fact]
+        public void HeartLvlPerkValueIsTheNewestPerkOfItsTypeAndOneWithoutIt()
+        {
+            StartTests.Run(() =>
+            {
+                GardenGame game = StartGarden().Game;
+                Assert.Equal(1.0, (double)game.GetHeartLvlPerkValue(SpecType.PERK_HIVE_MUL));
+
+                game.SetHeartLvl(3);
+                HeartLvlTemplate template = HeartLvlTemplate.GetHeartLvlTemplate();
+                Assert.Equal((double)template.GetPerkAtLvl(3).dropCount, (double)game.GetHeartLvlPerkValue(SpecType.PERK_HIVE_MUL));
+                Assert.NotEqual((double)template.GetPerkAtLvl(1).dropCount, (double)template.GetPerkAtLvl(3).dropCount);
+                Assert.Equal((double)template.GetPerkAtLvl(2).dropCount, (double)game.GetHeartLvlPerkValue(template.GetPerkAtLvl(2).specType));
+                Assert.Equal(1.0, (double)game.GetHeartLvlPerkValue(SpecType.HoneyIncrease));
+            });
+        }
     }
 }
