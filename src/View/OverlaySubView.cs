@@ -23,6 +23,16 @@ namespace Miraren.View
         }
 
         /// <summary>
+        /// A hidden copy of an overlay prefab the caller holds.
+        /// </summary>
+        public T Create<T>(T prefab) where T : Component
+        {
+            T overlay = Instantiate(prefab, transform);
+            overlay.gameObject.SetActive(false);
+            return overlay;
+        }
+
+        /// <summary>
         /// Shows the overlay in front of the others (moving it there if it is already open).
         /// </summary>
         public void Open(UIOverlay overlay)
