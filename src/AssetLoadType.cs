@@ -12,5 +12,9 @@ namespace Miraren
         live,
         SubAsset,
         Bundled,
+        LiveEvent,
+        Resource,
+        Addressables,
+        TEXTURE2D,
     }
 }

@@ -21,7 +21,8 @@ namespace Miraren.UI
         }
 
         /// <summary>
-        /// Closes the overlay unless it asks to stay open (IsCanClose), e.g. to confirm first.
+        /// Closes the overlay unless it asks to stay open (IsCanClose), e.g. to confirm first;
+        /// OnClose runs as it leaves the stack.
         /// </summary>
         public void RequestClose()
         {
@@ -35,14 +36,6 @@ namespace Miraren.UI
         }
 
         public void OnCloseButtonClick()
-        {
-            Close();
-        }
-
-        /// <summary>
-        /// Closes the overlay; OnClose runs as it leaves the stack.
-        /// </summary>
-        public void RequestClose()
         {
             Close();
         }

@@ -2,10 +2,30 @@ using UnityEngine;
 
 namespace Miraren.UI
 {
+    /// <summary>
+    /// NORMAL (usable), DISABLED (greyed, no taps) or ConditionNotMet (greyed, a tap tells why);
+    /// the other names are the same states.
+    /// </summary>
     public enum ButtonState
     {
         NORMAL,
-        DISABLED
+        DISABLED,
+        ConditionNotMet,
+        Normal = NORMAL,
+        Active = NORMAL,
+        ACTIVE = NORMAL,
+        Enabled = NORMAL,
+        ENABLED = NORMAL,
+        Enable = NORMAL,
+        Default = NORMAL,
+        DEFAULT = NORMAL,
+        INTERACTABLE = NORMAL,
+        Disabled = DISABLED,
+        DISABLE = DISABLED,
+        DEACTIVE = DISABLED,
+        Inactive = DISABLED,
+        INACTIVE = DISABLED,
+        Grey = DISABLED,
     }
 
     /// <summary>
@@ -40,6 +60,18 @@ namespace Miraren.UI
         {
             IsDisplayed = false;
             gameObject.SetActive(false);
+        }
+
+        public void SetDisplay(bool isDisplay)
+        {
+            if (isDisplay)
+            {
+                Display();
+            }
+            else
+            {
+                Hide();
+            }
         }
     }
 }

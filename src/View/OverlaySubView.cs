@@ -12,9 +12,6 @@ namespace Miraren.View
         readonly List<UIOverlay> openedOverlays = new List<UIOverlay>();
 
         /// <summary>
-        /// Makes the overlay from its prefab under this view, closed until Open.
-        /// </summary>
-        public T Create<T>(SkyAssetPrefab prefab) where T : UIOverlay
         /// Makes the prefab's overlay under this sub-view, hidden until opened.
         /// </summary>
         public T Create<T>(SkyAssetPrefab prefab) where T : Component
