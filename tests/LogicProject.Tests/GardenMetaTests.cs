@@ -5,7 +5,6 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.View;
 using Miraren.UI;
-using TMPro;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -84,14 +83,11 @@ namespace LogicProject.Tests
                 GardenLogicContext context = StartGarden();
                 context.Game.auxNameManager.name = "Rose";
                 context.Game.auxNameManager.nameChangeCredits = 1;
-                UINameChangeDialog dialog = new GameObject("UINameChangeDialog").AddComponent<UINameChangeDialog>();
-                dialog.inputField = dialog.gameObject.AddComponent<TMP_InputField>();
-                dialog.creditsText = new GameObject("Credits").AddComponent<TextMeshProUGUI>();
-                dialog.warningText = new GameObject("Warning").AddComponent<TextMeshProUGUI>();
-                dialog.confirmButton = new GameObject("Confirm").AddComponent<UIButton>();
                 List<string> sent = new List<string>();
                 context.View.ViewEventNameChangeRequested += data => sent.Add(data.newName);
-                dialog.Initialize(context.Game, context.View);
+                UINameChangeDialog dialog = UINameChangeDialogExt.OpenNameChangeDialog(context.Game, context.View);
+                Assert.True(dialog.IsOpen);
+                Assert.Equal("Rose", dialog.inputField.text);
 
                 dialog.inputField.text = "a b";
                 dialog.OnInputChanged(dialog.inputField.text);

@@ -21,6 +21,24 @@ namespace Miraren.AdorableGarden.View
         BaseGame game;
         BaseGameView gameView;
 
+        /// <summary>
+        /// Makes the parts its prefab would hold and does not.
+        /// </summary>
+        void Awake()
+        {
+            inputField = inputField != null ? inputField : Part<TMP_InputField>("InputField");
+            creditsText = creditsText != null ? creditsText : Part<TextMeshProUGUI>("CreditsText");
+            warningText = warningText != null ? warningText : Part<TextMeshProUGUI>("WarningText");
+            confirmButton = confirmButton != null ? confirmButton : Part<UIButton>("ConfirmButton");
+        }
+
+        T Part<T>(string partName) where T : Component
+        {
+            GameObject part = new GameObject(partName);
+            part.transform.SetParent(transform, false);
+            return part.AddComponent<T>();
+        }
+
         public void Initialize(BaseGame game, BaseGameView gameView)
         {
             this.game = game;
