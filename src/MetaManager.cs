@@ -44,6 +44,7 @@ namespace Miraren
             gameObject.AddComponent<MetaPopup.MetaPopupRateUsBase>();
             new GameObject("AudioSubView", typeof(Audio.AudioSubView)).transform.SetParent(viewObject.transform, false);
             new GameObject("OverlaySubView", typeof(OverlaySubView), typeof(UI.OverlayTapToClose)).transform.SetParent(viewObject.transform, false);
+            new GameObject("PopupDialogSubView", typeof(PopupDialogSubView)).transform.SetParent(viewObject.transform, false);
         }
 
         /// <summary>

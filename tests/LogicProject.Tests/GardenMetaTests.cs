@@ -1,10 +1,12 @@
 using System.Collections.Generic;
+using Miraren;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.View;
 using Miraren.UI;
+using Miraren.View;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -100,6 +102,35 @@ namespace LogicProject.Tests
                 Assert.Equal(ButtonState.Normal, dialog.confirmButton.buttonState);
                 dialog.OnConfirmButtonClick();
                 Assert.Equal(new[] { "Rose Bud" }, sent);
+            });
+        }
+
+        [Fact]
+        public void AG_32_ChangedCCPAValueAsksToQuit()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                OverlaySubView overlays = global::Miraren.MetaManager.MetaView.GetSubView<OverlaySubView>();
+                List<bool> sent = new List<bool>();
+                context.View.ViewEventCCPAOptOutChanged += data => sent.Add(data.isOptOut);
+                UILegalView legal = overlays.Create<UILegalView>(new SkyAssetPrefab(AssetLoadType.Bundled, "bundled/meta/settings/prefabs", "UILegalView"));
+                legal.Initialize(context.Game, context.View);
+
+                legal.OnCcpaButtonClick();
+                CCPADialog dialog = overlays.GetComponentInChildren<CCPADialog>();
+                dialog.optInOutToggle.isOn = true;
+                dialog.OnConfirmButtonClick();
+                Assert.False(dialog.IsOpen);
+                UIOverlayDialog quitPopup = overlays.GetComponentInChildren<UIOverlayDialog>();
+                Assert.True(quitPopup != null && overlays.IsFrontOverlay(quitPopup));
+
+                context.Game.settingsManager.isCCPAOptOut = true;
+                quitPopup.Close();
+                legal.OnCcpaButtonClick();
+                overlays.GetComponentInChildren<CCPADialog>().OnConfirmButtonClick();
+                Assert.Null(overlays.GetComponentInChildren<UIOverlayDialog>());
+                Assert.Equal(new[] { true, true }, sent);
             });
         }
 }

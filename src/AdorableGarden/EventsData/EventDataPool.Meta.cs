@@ -27,5 +27,12 @@ namespace Miraren.AdorableGarden.EventsData
             data.newName = newName;
             return data;
         }
+    
+        public ViewEventCCPAOptOutChangedData GetViewEventCCPAOptOutChangedData(bool isOptOut)
+        {
+            ViewEventCCPAOptOutChangedData data = Get<ViewEventCCPAOptOutChangedData>();
+            data.isOptOut = isOptOut;
+            return data;
+        }
     }
 }

@@ -18,4 +18,9 @@ namespace Miraren.AdorableGarden.EventsData
     {
         public string newName;
     }
+
+    public class ViewEventCCPAOptOutChangedData : EventData
+    {
+        public bool isOptOut;
+    }
 }

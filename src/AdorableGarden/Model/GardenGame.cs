@@ -37,7 +37,6 @@ namespace Miraren.AdorableGarden.Model
             return IdleNum.one;
         }
         public Action<ModelEventDailyStreakChangedData> ModelEventDailyStreakChanged;
-    
         public string gardenTemplateId;
         public FloorManager floorManager = new FloorManager();
         /// <summary>
@@ -102,5 +101,6 @@ namespace Miraren.AdorableGarden.Model
         }
 
         public Action<ModelEventNameChangedData> ModelEventNameChanged;
+        public SettingsManager settingsManager = new SettingsManager();
     }
 }

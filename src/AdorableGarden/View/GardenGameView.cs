@@ -5,5 +5,6 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class GardenGameView : CoreGameView
     {
+        public System.Action<EventsData.ViewEventCCPAOptOutChangedData> ViewEventCCPAOptOutChanged;
     }
 }

@@ -1,0 +1,31 @@
+using System;
+using TMPro;
+using UnityEngine;
+
+namespace Miraren.UI
+{
+    /// <summary>
+    /// An on/off switch with a label; onValueChanged hears changes made with notification.
+    /// </summary>
+    public class UIToggle : MonoBehaviour
+    {
+        public TMP_Text text;
+        public Action<bool> onValueChanged;
+
+        bool m_isOn;
+
+        public bool isOn
+        {
+            get { return m_isOn; }
+            set { Set(value, true); }
+        }
+
+        public void Set(bool isOn, bool isNotify)
+        {
+            bool isChanged = m_isOn != isOn;
+            m_isOn = isOn;
+            if (isChanged && isNotify)
+                onValueChanged?.Invoke(isOn);
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.View
+{
+    /// <summary>
+    /// Shows a popup dialog (title, message, OK and optional cancel) over everything else.
+    /// </summary>
+    public class PopupDialogSubView : MonoBehaviour
+    {
+        /// <summary>
+        /// Opens the dialog; a tap on OK runs onOk, on cancel (or close) runs onCancel, and either
+        /// closes it. The texts are what the dialog's prefab art shows.
+        /// </summary>
+        public UIOverlayDialog ShowPopupDialog(StringParamLoc title, StringParamLoc message, StringParamLoc okText,
+            StringParamLoc warningText = null, bool isShowCancel = false, StringParamLoc cancelText = null,
+            Action onOk = null, Action onCancel = null, bool isCritical = false)
+        {
+            SkyDebug.Log("[PopupDialogSubView].ShowPopupDialog " + (string)title);
+            OverlaySubView overlaySubView = MetaManager.MetaView.GetSubView<OverlaySubView>();
+            UIOverlayDialog overlay = overlaySubView.Create<UIOverlayDialog>(new SkyAssetPrefab(AssetLoadType.Bundled, "meta/popup/prefabs", "UIPopupDialog"));
+            overlay.dialog.onDialogAccepted.AddListener(_ => onOk?.Invoke());
+            overlay.dialog.onDialogRejected.AddListener(_ => onCancel?.Invoke());
+            overlaySubView.Open(overlay);
+            return overlay;
+        }
+    }
+}
