@@ -11,10 +11,10 @@ namespace Miraren
         ADDRESSABLE,
         live,
         SubAsset,
-        Bundled,
         LiveEvent,
         Resource,
         Addressables,
         TEXTURE2D,
+        Bundled,
     }
 }

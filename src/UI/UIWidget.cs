@@ -3,40 +3,6 @@ using UnityEngine;
 namespace Miraren.UI
 {
     /// <summary>
-    /// NORMAL (usable), DISABLED (greyed, no taps) or ConditionNotMet (greyed, a tap tells why);
-    /// the other names are the same states.
-    /// </summary>
-    public enum ButtonState
-    {
-        NORMAL,
-        DISABLED,
-        ConditionNotMet,
-        Normal = NORMAL,
-        Active = NORMAL,
-        ACTIVE = NORMAL,
-        Enabled = NORMAL,
-        ENABLED = NORMAL,
-        Enable = NORMAL,
-        Default = NORMAL,
-        DEFAULT = NORMAL,
-        INTERACTABLE = NORMAL,
-        Disabled = DISABLED,
-        DISABLE = DISABLED,
-        DEACTIVE = DISABLED,
-        Inactive = DISABLED,
-        INACTIVE = DISABLED,
-        Grey = DISABLED,
-    }
-
-    /// <summary>
-    /// A button whose look and input follow its state.
-    /// </summary>
-    public class UIButton : MonoBehaviour
-    {
-        public ButtonState buttonState;
-    }
-
-    /// <summary>
     /// A point in the UI where other objects are placed.
     /// </summary>
     public class UIAnchor : MonoBehaviour
