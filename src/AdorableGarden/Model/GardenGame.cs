@@ -37,7 +37,6 @@ namespace Miraren.AdorableGarden.Model
             return IdleNum.one;
         }
         public Action<ModelEventDailyStreakChangedData> ModelEventDailyStreakChanged;
-    
         public string gardenTemplateId;
         public FloorManager floorManager = new FloorManager();
         public QuestManager questManager = new QuestManager();
@@ -107,5 +106,6 @@ namespace Miraren.AdorableGarden.Model
         }
 
         public Action<ModelEventNameChangedData> ModelEventNameChanged;
+        public SettingsManager settingsManager = new SettingsManager();
     }
 }
