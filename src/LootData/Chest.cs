@@ -32,6 +32,14 @@ namespace LootData
             dropCount = other.dropCount;
         }
 
+        public static Chest ChestAcorn(long count) => new Chest(SpecType.ACORNS, count);
+
+        public static Chest ChestIngredientFlour(long count) => new Chest(SpecType.FLOUR, count);
+
+        public static Chest ChestGems(long count) => new Chest(SpecType.GEMS, count);
+
+        public static Chest ChestSpade(long count) => new Chest(SpecType.SPADE, count);
+
         public override string ToString()
         {
             return dropType == null ? specType + " x" + dropCount : specType + ":" + dropType + " x" + dropCount;

@@ -16,7 +16,6 @@ namespace Miraren.TravellersCafe
         ACORN_TIX_B,
         ACORN_TIX_C,
         AD_PURCHASE,
-        Acorn,
         AcornCurrency,
         AcornPerBake,
         AcornTipsPercent,
@@ -125,7 +124,6 @@ namespace Miraren.TravellersCafe
         GOODIE_POINT,
         GROW_ITEM,
         GameRating,
-        Gem,
         Gold,
         GoldTipCapacity,
         GrowItem,
@@ -142,7 +140,6 @@ namespace Miraren.TravellersCafe
         ITEM,
         Iap,
         IdleResourceBonus,
-        IngredientFlour,
         IngredientsFromUseOnsen,
         IsbIngredient_Flour,
         ItemSkin,
@@ -281,7 +278,6 @@ namespace Miraren.TravellersCafe
         SkinId,
         Skin_Shard,
         Skin_Unlock,
-        Spade,
         SpadePerDig,
         SpecTypeAllocateAdLimit,
         SpecTypeBuyCoins,
@@ -379,5 +375,10 @@ namespace Miraren.TravellersCafe
         worker_fun_bonus,
         worker_kind_bonus,
         worker_wise_bonus,
+        // Other names the cafe's code uses for the same resources.
+        Acorn = ACORNS,
+        Gem = GEMS,
+        IngredientFlour = FLOUR,
+        Spade = SPADE,
     }
 }

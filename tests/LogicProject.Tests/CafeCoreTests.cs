@@ -96,7 +96,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void QueuedGuestsComeInOneATickAtTheEntrance()
+        public void QueuedGuestsComeInOneATickBesideTheEntrance()
         {
             CoreGameScene scene = StartCafe();
             CoreGameSettings settings = CoreGameSettings.GetSettings();
@@ -110,13 +110,15 @@ namespace LogicProject.Tests
             Assert.Equal(1, scene.ai.GetNumGuestsInQueue());
             Unit guest = scene.game.GetUnitByInstanceId(Assert.Single(root.unitIds));
             Assert.Equal(settings.cafeRoomId, scene.game.GetRoomByUnit(guest).templateId);
-            Assert.Equal(RoomData.GetRoomByTemplateId(settings.cafeRoomId).GetPlacementPosById(settings.cafeEntrancePlacementId), guest.pos);
+            Vector2 entrance = RoomData.GetRoomByTemplateId(settings.cafeRoomId).GetPlacementPosById(settings.cafeEntrancePlacementId);
+            Assert.Equal(new Vector2(0f, entrance.y), guest.pos);
+            Assert.Equal(entrance, scene.game.GetUnitByInstanceId(scene.ai.CreateNewGuest(state_close: true)).pos);
             for (int i = 0; i < 4; i++)
             {
                 EngineLoop.RunFrame(1f / 30f);
             }
             Assert.Equal(0, scene.ai.GetNumGuestsInQueue());
-            Assert.Equal(2, root.unitIds.Count);
+            Assert.Equal(3, root.unitIds.Count);
             EngineLoop.Reset();
         }
     }

@@ -42,9 +42,10 @@ namespace Miraren.TravellersCafe.AI
         /// <summary>
         /// Makes a guest of the template (a random guest template for null), lets it enter the room (the cafe for
         /// null) at placementId (the cafe entrance for null) and hands it to the routing tree; dispatcherId, if
-        /// given, is where the tree sends it. Returns the new unit's instance id.
+        /// given, is where the tree sends it. A guest that is not state_close starts at the room's side edge
+        /// nearest that placement and walks in. Returns the new unit's instance id.
         /// </summary>
-        public long CreateNewGuest(string unitTemplateId = null, string dispatcherId = null, string roomId = null, string placementId = null)
+        public long CreateNewGuest(string unitTemplateId = null, string dispatcherId = null, string roomId = null, string placementId = null, bool state_close = false)
         {
             CoreGame game = context.game;
             if (unitTemplateId == null)
@@ -56,6 +57,11 @@ namespace Miraren.TravellersCafe.AI
             unit.defaultAIDispatcherId = dispatcherId;
             Room room = game.GetRoomByTemplateId(roomId ?? CoreGameSettings.GetSettings().cafeRoomId);
             room.UnitEnterRoom(unit, placementId ?? CoreGameSettings.GetSettings().cafeEntrancePlacementId);
+            if (!state_close)
+            {
+                float width = RoomData.GetRoomByTemplateId(room.templateId).size.x;
+                unit.UpdatePos(new UnityEngine.Vector2(UnityEngine.Mathf.RoundToInt(unit.pos.x / width) * width, unit.pos.y));
+            }
             AIUnit aiUnit = new AIUnit(unit);
             unitInstanceToAiUnit.Add(unit.instanceId, aiUnit);
             aiCoreGame.AcceptUnit(context, aiUnit);

@@ -12,9 +12,8 @@ namespace Miraren.TravellersCafe.Model
     /// A place in a room where a decor (table, tent, oven ...) is built; it keeps the decor built there, the unit
     /// using it, its busy state and a small key/value store for the features that use it.
     /// </summary>
-    public class DecorSlot
+    public class DecorSlot : TemplateObject
     {
-        public string templateId;
         public string curDecorId;
         public List<string> unlockedDecorIds = new List<string>();
         public DateTimeOffset lastActivateAt;
@@ -38,6 +37,14 @@ namespace Miraren.TravellersCafe.Model
         public DecorSlotData GetDecorSlotData()
         {
             return DecorSlotData.GetDecorSlotByTemplateId(templateId);
+        }
+
+        /// <summary>
+        /// Where the slot stands in its room: its first placement point.
+        /// </summary>
+        public override UnityEngine.Vector2 GetPos(CoreGame game)
+        {
+            return GetDecorSlotData().placements[0].pos;
         }
 
         public T GetDataStoreValue<T>(string key, T defaultValue)

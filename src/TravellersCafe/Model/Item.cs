@@ -1,4 +1,5 @@
 using LootData;
+using Miraren.TravellersCafe.Core;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.Model
@@ -6,10 +7,9 @@ namespace Miraren.TravellersCafe.Model
     /// <summary>
     /// Something lying in a room for the player to pick up (coins, tokens ...): what it gives and where it is.
     /// </summary>
-    public class Item
+    public class Item : TemplateObject
     {
         public long instanceId;
-        public string templateId;
         public string roomTemplateId;
         public Vector2 pos;
         public Chest reward;
@@ -18,6 +18,11 @@ namespace Miraren.TravellersCafe.Model
         /// </summary>
         public string groupId;
         public ItemProperty prop;
+
+        public override Vector2 GetPos(CoreGame game)
+        {
+            return pos;
+        }
 
         /// <summary>
         /// What kind of drop an item is (flags): a bonus, one that skips the ad on pickup, a pile ...

@@ -10,10 +10,9 @@ namespace Miraren.TravellersCafe.Model
     /// A guest, staff member, pet or fairy in the cafe: where it stands in its room and what it is doing.
     /// Position and state changes are told to the game as model events.
     /// </summary>
-    public class Unit
+    public class Unit : TemplateObject
     {
         public long instanceId;
-        public string templateId;
         public string roomTemplateId;
         public Vector2 pos;
         public UnitState unitState { get; private set; }
@@ -42,7 +41,7 @@ namespace Miraren.TravellersCafe.Model
             return instanceId.ToString();
         }
 
-        public Vector2 GetPos()
+        public override Vector2 GetPos(CoreGame game)
         {
             return pos;
         }
