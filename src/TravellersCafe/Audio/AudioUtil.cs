@@ -4,8 +4,6 @@ using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using UnityEngine;
 
-using UnityAudio = UnityEngine.Audio;
-
 namespace Miraren.TravellersCafe.Audio
 {
 	public static class AudioUtil

@@ -1,4 +1,5 @@
 using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
@@ -21,6 +22,7 @@ namespace Miraren.TravellersCafe.Core
         void Awake()
         {
             CafeStartTemplates.Register();
+            MetaManager.instance?.gameObject.AddComponent<AudioSubManager>();
             game = new CoreGame(Random.Range(0, int.MaxValue));
             foreach (DecorSlotData slotData in DecorSlotData.GetAll())
             {
