@@ -23,7 +23,6 @@ namespace Miraren.TravellersCafe.AI
         public GameLogicContext context { get; private set; }
 
         float next10FPSAt;
-        List<object> subControllers = new List<object>();
         int numGuestsInQueue;
         float next4FPSAt;
 
@@ -31,19 +30,6 @@ namespace Miraren.TravellersCafe.AI
         {
             context = new GameLogicContext(game, view, this);
             this.actionManager = actionManager;
-            subControllers.Add(new TreasureHuntSubController(context));
-        }
-
-        public T GetSubController<T>() where T : class
-        {
-            foreach (object subController in subControllers)
-            {
-                if (subController is T found)
-                {
-                    return found;
-                }
-            }
-            return null;
         }
 
         public AIUnit GetAIUnit(long unitInstanceId)

@@ -5,15 +5,8 @@ namespace Miraren.TravellersCafe.AI
     /// <summary>
     /// The AI's part of the treasure hunt: it makes the player's maps.
     /// </summary>
-    public class TreasureHuntSubController
+    public class TreasureHuntSubController : CoreGameAISubController
     {
-        GameLogicContext context;
-
-        public TreasureHuntSubController(GameLogicContext context)
-        {
-            this.context = context;
-        }
-
         /// <summary>
         /// Replaces the current map with a newly generated one and tells the view.
         /// </summary>

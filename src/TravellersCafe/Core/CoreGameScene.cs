@@ -43,6 +43,7 @@ namespace Miraren.TravellersCafe.Core
             roomScroller.Initialize(game, view);
             ai = new CoreGameAI(game, view, new AIActionManagerCore());
             ai.AddSubController(new AdsAISubController());
+            ai.AddSubController(new TreasureHuntSubController());
             SkyDebug.Log("[CoreGameScene].Awake cafe ready with " + game.GetRooms().Count + " rooms");
         }
 
