@@ -29,6 +29,10 @@ namespace Miraren.TravellersCafe.Model
         public int instanceId;
         public SpecType specType;
         public bool isClaimed;
+        /// <summary>
+        /// The loot rolled for the spot once it is dug or revealed; null before.
+        /// </summary>
+        public TreasureHuntDigResult digResult;
 
         public override float GetRadius()
         {
@@ -62,5 +66,18 @@ namespace Miraren.TravellersCafe.Model
         public List<TreasureHuntDigSpot> digSpots;
         public List<TreasureHuntDecor> decors;
         public List<int> digIndexes;
+
+        public int GetDugCount()
+        {
+            return digIndexes.Count;
+        }
+
+        /// <summary>
+        /// The list position of the spot, or -1.
+        /// </summary>
+        public int GetDigSpotIndex(int digSpotInstanceId)
+        {
+            return digSpots.FindIndex(digSpot => digSpot.instanceId == digSpotInstanceId);
+        }
     }
 }

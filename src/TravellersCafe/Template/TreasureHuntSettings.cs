@@ -21,6 +21,11 @@ namespace Miraren.TravellersCafe.Template
 
         static TreasureHuntSettings settings = new TreasureHuntSettings();
 
+        /// <summary>
+        /// Digs a map allows before its other spots are revealed.
+        /// </summary>
+        public int maxDigCountPerMap = 3;
+
         public DigBaseWeight[] digBaseWeights =
         {
             new DigBaseWeight(SpecType.Coin, 1),
