@@ -19,6 +19,11 @@ namespace Miraren.TravellersCafe.Core
         public Action<ModelEventDecorSlotChildUpdatedData> ModelEventDecorSlotChildUpdated;
         public Action<ModelEventDecorSlotStateChangedData> ModelEventDecorSlotStateChanged;
         public Action<ModelEventTreasureHuntMapUpdatedData> ModelEventTreasureHuntMapUpdated;
+        public Action<ModelEventNewGuidedTaskData> ModelEventNewGuidedTask;
+        public Action<ModelEventGuidedTaskProgressData> ModelEventGuidedTaskProgress;
+        public Action<ModelEventLoginRewardClaimedData> ModelEventLoginRewardClaimed;
+        public Action<ModelEventQuestCompletedData> ModelEventQuestCompleted;
+        public Action<ModelEventBattlePassPointsUpdatedData> ModelEventBattlePassPointsUpdated;
 
         public global::RandomUtil.Generator Random { get; private set; }
         public string CurRoomId { get; private set; }
@@ -248,6 +253,45 @@ namespace Miraren.TravellersCafe.Core
         public bool IsDecorSetClaimed(string decorSetId)
         {
             return claimedDecorSetIds.Contains(decorSetId);
+        }
+
+        /// <summary>
+        /// Makes the task (null for none) the current guided task.
+        /// </summary>
+        public void SetGuidedTask(GuidedTask guidedTask)
+        {
+            questManager.guidedTask = guidedTask;
+            ModelEventNewGuidedTask?.Invoke(EventDataPool.instance.GetModelEventNewGuidedTaskData(guidedTask));
+        }
+
+        /// <summary>
+        /// Sets the current guided task's progress; a change is told to the view.
+        /// </summary>
+        public void UpdateGuidedTaskProgress(int progress)
+        {
+            GuidedTask guidedTask = questManager.guidedTask;
+            if (guidedTask == null || guidedTask.progress == progress)
+            {
+                return;
+            }
+            int oldProgress = guidedTask.progress;
+            guidedTask.progress = progress;
+            ModelEventGuidedTaskProgress?.Invoke(EventDataPool.instance.GetModelEventGuidedTaskProgressData(guidedTask, oldProgress, progress));
+        }
+
+        public void OnModelEventLoginRewardClaimed(ModelEventLoginRewardClaimedData eventData)
+        {
+            ModelEventLoginRewardClaimed?.Invoke(eventData);
+        }
+
+        /// <summary>
+        /// Adds delta battle-pass points and tells the view; fromContext names the source.
+        /// </summary>
+        public void ModifyBattlePassPoints(int delta, string fromContext)
+        {
+            int oldValue = battlePassManager.battlePassPoints;
+            battlePassManager.battlePassPoints += delta;
+            ModelEventBattlePassPointsUpdated?.Invoke(EventDataPool.instance.GetModelEventBattlePassPointsUpdatedData(oldValue, battlePassManager.battlePassPoints));
         }
     }
 }

@@ -102,5 +102,45 @@ namespace Miraren.TravellersCafe.EventsData
             data.dir = dir;
             return data;
         }
+
+        public ModelEventNewGuidedTaskData GetModelEventNewGuidedTaskData(GuidedTask guidedTask)
+        {
+            var data = Get<ModelEventNewGuidedTaskData>();
+            data.guidedTask = guidedTask;
+            return data;
+        }
+
+        public ModelEventGuidedTaskProgressData GetModelEventGuidedTaskProgressData(GuidedTask guidedTask, int oldProgress, int newProgress)
+        {
+            var data = Get<ModelEventGuidedTaskProgressData>();
+            data.guidedTask = guidedTask;
+            data.oldProgress = oldProgress;
+            data.newProgress = newProgress;
+            return data;
+        }
+
+        public ModelEventLoginRewardClaimedData GetModelEventLoginRewardClaimedData(string loginRewardId, int claimIndex, LootData.Chest reward)
+        {
+            var data = Get<ModelEventLoginRewardClaimedData>();
+            data.loginRewardId = loginRewardId;
+            data.claimIndex = claimIndex;
+            data.reward = reward;
+            return data;
+        }
+
+        public ModelEventQuestCompletedData GetModelEventQuestCompletedData(Quest quest)
+        {
+            var data = Get<ModelEventQuestCompletedData>();
+            data.quest = quest;
+            return data;
+        }
+
+        public ModelEventBattlePassPointsUpdatedData GetModelEventBattlePassPointsUpdatedData(int oldValue, int newValue)
+        {
+            var data = Get<ModelEventBattlePassPointsUpdatedData>();
+            data.oldValue = oldValue;
+            data.newValue = newValue;
+            return data;
+        }
     }
 }

@@ -12,4 +12,34 @@ namespace Miraren.TravellersCafe.EventsData
     {
         public RoomData.RoomDir dir;
     }
+
+    public class ModelEventNewGuidedTaskData : EventData
+    {
+        public GuidedTask guidedTask;
+    }
+
+    public class ModelEventGuidedTaskProgressData : EventData
+    {
+        public GuidedTask guidedTask;
+        public int oldProgress;
+        public int newProgress;
+    }
+
+    public class ModelEventLoginRewardClaimedData : EventData
+    {
+        public string loginRewardId;
+        public int claimIndex;
+        public LootData.Chest reward;
+    }
+
+    public class ModelEventQuestCompletedData : EventData
+    {
+        public Quest quest;
+    }
+
+    public class ModelEventBattlePassPointsUpdatedData : EventData
+    {
+        public int oldValue;
+        public int newValue;
+    }
 }
