@@ -19,12 +19,6 @@ namespace Miraren.TravellersCafe.Core
         public Action<ModelEventDecorSlotChildUpdatedData> ModelEventDecorSlotChildUpdated;
         public Action<ModelEventDecorSlotStateChangedData> ModelEventDecorSlotStateChanged;
         public Action<ModelEventCurRoomUpdatedData> ModelEventCurRoomUpdated;
-        public Action<ModelEventTreasureHuntMapUpdatedData> ModelEventTreasureHuntMapUpdated;
-        public Action<ModelEventNewGuidedTaskData> ModelEventNewGuidedTask;
-        public Action<ModelEventGuidedTaskProgressData> ModelEventGuidedTaskProgress;
-        public Action<ModelEventLoginRewardClaimedData> ModelEventLoginRewardClaimed;
-        public Action<ModelEventQuestCompletedData> ModelEventQuestCompleted;
-        public Action<ModelEventBattlePassPointsUpdatedData> ModelEventBattlePassPointsUpdated;
 
         public global::RandomUtil.Generator Random { get; private set; }
         public string CurRoomId { get; private set; }
@@ -32,17 +26,11 @@ namespace Miraren.TravellersCafe.Core
         /// Seconds spent in the current room.
         /// </summary>
         public float atCurRoomSec;
-        public TreasureHuntManager treasureHuntManager = new TreasureHuntManager();
-        public QuestManager questManager = new QuestManager();
-        public StoryManager storyManager = new StoryManager();
-        public BattlePassManager battlePassManager = new BattlePassManager();
 
         List<Room> rooms = new List<Room>();
         Dictionary<string, DecorSlot> decorSlots = new Dictionary<string, DecorSlot>();
         Dictionary<long, Unit> units = new Dictionary<long, Unit>();
         long nextUnitInstanceId = 1;
-        Dictionary<string, LoginReward> loginRewards = new Dictionary<string, LoginReward>();
-        List<string> claimedDecorSetIds = new List<string>();
 
         /// <summary>
         /// Makes a room for every room template and a slot for every decor slot template; the cafe is shown first.
@@ -237,64 +225,6 @@ namespace Miraren.TravellersCafe.Core
             GetDecorSlotByChildUnitId(unit.instanceId)?.SetChildUnit(null);
             GetRoomByUnit(unit)?.UnitExitRoom(unit.instanceId);
             units.Remove(unit.instanceId);
-        }
-
-        /// <summary>
-        /// The player's progress on that login reward calendar; with isCreate, a new one (nothing claimed) when
-        /// there is none yet, else null.
-        /// </summary>
-        public LoginReward GetLoginReward(string loginRewardId, bool isCreate = false)
-        {
-            if (!loginRewards.TryGetValue(loginRewardId, out LoginReward loginReward) && isCreate)
-            {
-                loginReward = new LoginReward { templateId = loginRewardId };
-                loginRewards.Add(loginRewardId, loginReward);
-            }
-            return loginReward;
-        }
-
-        public bool IsDecorSetClaimed(string decorSetId)
-        {
-            return claimedDecorSetIds.Contains(decorSetId);
-        }
-
-        /// <summary>
-        /// Makes the task (null for none) the current guided task.
-        /// </summary>
-        public void SetGuidedTask(GuidedTask guidedTask)
-        {
-            questManager.guidedTask = guidedTask;
-            ModelEventNewGuidedTask?.Invoke(EventDataPool.instance.GetModelEventNewGuidedTaskData(guidedTask));
-        }
-
-        /// <summary>
-        /// Sets the current guided task's progress; a change is told to the view.
-        /// </summary>
-        public void UpdateGuidedTaskProgress(int progress)
-        {
-            GuidedTask guidedTask = questManager.guidedTask;
-            if (guidedTask == null || guidedTask.progress == progress)
-            {
-                return;
-            }
-            int oldProgress = guidedTask.progress;
-            guidedTask.progress = progress;
-            ModelEventGuidedTaskProgress?.Invoke(EventDataPool.instance.GetModelEventGuidedTaskProgressData(guidedTask, oldProgress, progress));
-        }
-
-        public void OnModelEventLoginRewardClaimed(ModelEventLoginRewardClaimedData eventData)
-        {
-            ModelEventLoginRewardClaimed?.Invoke(eventData);
-        }
-
-        /// <summary>
-        /// Adds delta battle-pass points and tells the view; fromContext names the source.
-        /// </summary>
-        public void ModifyBattlePassPoints(int delta, string fromContext)
-        {
-            int oldValue = battlePassManager.battlePassPoints;
-            battlePassManager.battlePassPoints += delta;
-            ModelEventBattlePassPointsUpdated?.Invoke(EventDataPool.instance.GetModelEventBattlePassPointsUpdatedData(oldValue, battlePassManager.battlePassPoints));
         }
     }
 }

@@ -108,6 +108,9 @@ namespace Miraren.TravellersCafe.EventsData
             var data = Get<ModelEventCurRoomUpdatedData>();
             data.oldRoomId = oldRoomId;
             data.newRoomId = newRoomId;
+            return data;
+        }
+
         public ModelEventNewGuidedTaskData GetModelEventNewGuidedTaskData(GuidedTask guidedTask)
         {
             var data = Get<ModelEventNewGuidedTaskData>();
