@@ -1,6 +1,7 @@
 using Miraren;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
@@ -65,6 +66,27 @@ namespace LogicProject.Tests
             Assert.Equal(rooms.GetRoomPositionInWorldSpace(settings.campRoomId), (Vector2)scroller.roomCamera.transform.position);
             scroller.SetRoom(scene.view, "NoSuchRoomData", true);
             Assert.Equal(rooms.GetRoomPositionInWorldSpace(settings.campRoomId), (Vector2)scroller.roomCamera.transform.position);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void BreadPlacedQuestsCountEachAddedBreadUpToTheirTarget()
+        {
+            CoreGameScene scene = StartCafe();
+            Quest breadQuest = new Quest { questType = QuestType.BreadPlaced, target = 2 };
+            Quest bakeQuest = new Quest { questType = QuestType.BakeBread, target = 1 };
+            scene.game.AddQuest(breadQuest);
+            scene.game.AddQuest(bakeQuest);
+            var handler = new ModelEventBreadAddedAIHandler();
+            scene.game.ModelEventBreadAdded += data => handler.Execute(scene.ai.context, data);
+
+            for (int i = 0; i < 3; i++)
+            {
+                scene.game.AddBread(new Bread { breadId = "Bread" + i });
+            }
+
+            Assert.Equal(2, breadQuest.count);
+            Assert.Equal(0, bakeQuest.count);
             EngineLoop.Reset();
         }
     }

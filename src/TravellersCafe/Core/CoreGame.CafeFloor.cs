@@ -105,6 +105,7 @@ namespace Miraren.TravellersCafe.Core
         public void AddBread(Bread bread)
         {
             breads.Add(bread);
+            ModelEventBreadAdded?.Invoke(EventDataPool.instance.GetModelEventBreadAddedData(bread));
         }
 
         /// <summary>
@@ -117,6 +118,7 @@ namespace Miraren.TravellersCafe.Core
                 throw new UnityException("[CoreGame].ConsumeBread bread mismatch at " + index + ": " + breadId);
             }
             breads.RemoveAt(index);
+            ModelEventBreadConsumed?.Invoke(EventDataPool.instance.GetModelEventBreadConsumedData(breadId));
         }
 
     }

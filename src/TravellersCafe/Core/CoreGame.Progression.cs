@@ -17,6 +17,11 @@ namespace Miraren.TravellersCafe.Core
         public Action<ModelEventLoginRewardClaimedData> ModelEventLoginRewardClaimed;
         public Action<ModelEventQuestCompletedData> ModelEventQuestCompleted;
         public Action<ModelEventBattlePassPointsUpdatedData> ModelEventBattlePassPointsUpdated;
+        public Action<ModelEventNewQuestData> ModelEventNewQuest;
+        public Action<ModelEventQuestProgressedData> ModelEventQuestProgressed;
+        public Action<ModelEventSpecialUnitUsedData> ModelEventSpecialUnitUsed;
+        public Action<ModelEventBreadAddedData> ModelEventBreadAdded;
+        public Action<ModelEventBreadConsumedData> ModelEventBreadConsumed;
 
         public TreasureHuntManager treasureHuntManager = new TreasureHuntManager();
         public QuestManager questManager = new QuestManager();
@@ -81,6 +86,40 @@ namespace Miraren.TravellersCafe.Core
             int oldValue = battlePassManager.battlePassPoints;
             battlePassManager.battlePassPoints += delta;
             ModelEventBattlePassPointsUpdated?.Invoke(EventDataPool.instance.GetModelEventBattlePassPointsUpdatedData(oldValue, battlePassManager.battlePassPoints));
+        }
+
+        public void ClearQuests()
+        {
+            questManager.quests.Clear();
+        }
+
+        public void AddQuest(Quest quest)
+        {
+            questManager.quests.Add(quest);
+            ModelEventNewQuest?.Invoke(EventDataPool.instance.GetModelEventNewQuestData(quest));
+        }
+
+        /// <summary>
+        /// Counts delta more towards every unfinished quest of the type (up to its target).
+        /// </summary>
+        public void ProgressQuest(QuestType questType, int delta)
+        {
+            foreach (Quest quest in questManager.quests)
+            {
+                if (quest.questType == questType && quest.count < quest.target)
+                {
+                    quest.count = Math.Min(quest.count + delta, quest.target);
+                    ModelEventQuestProgressed?.Invoke(EventDataPool.instance.GetModelEventQuestProgressedData(quest));
+                }
+            }
+        }
+
+        /// <summary>
+        /// The special guest's visit was used (its game played or its offer taken).
+        /// </summary>
+        public void UsedSpecialUnit(Unit unit)
+        {
+            ModelEventSpecialUnitUsed?.Invoke(EventDataPool.instance.GetModelEventSpecialUnitUsedData(unit));
         }
     }
 }

@@ -150,5 +150,40 @@ namespace Miraren.TravellersCafe.EventsData
             data.newValue = newValue;
             return data;
         }
+
+        public ModelEventNewQuestData GetModelEventNewQuestData(Quest quest)
+        {
+            var data = Get<ModelEventNewQuestData>();
+            data.quest = quest;
+            return data;
+        }
+
+        public ModelEventQuestProgressedData GetModelEventQuestProgressedData(Quest quest)
+        {
+            var data = Get<ModelEventQuestProgressedData>();
+            data.quest = quest;
+            return data;
+        }
+
+        public ModelEventSpecialUnitUsedData GetModelEventSpecialUnitUsedData(Unit unit)
+        {
+            var data = Get<ModelEventSpecialUnitUsedData>();
+            data.unit = unit;
+            return data;
+        }
+
+        public ModelEventBreadAddedData GetModelEventBreadAddedData(Bread bread)
+        {
+            var data = Get<ModelEventBreadAddedData>();
+            data.bread = bread;
+            return data;
+        }
+
+        public ModelEventBreadConsumedData GetModelEventBreadConsumedData(string breadId)
+        {
+            var data = Get<ModelEventBreadConsumedData>();
+            data.breadId = breadId;
+            return data;
+        }
     }
 }

@@ -42,4 +42,29 @@ namespace Miraren.TravellersCafe.EventsData
         public int oldValue;
         public int newValue;
     }
+
+    public class ModelEventNewQuestData : EventData
+    {
+        public Quest quest;
+    }
+
+    public class ModelEventQuestProgressedData : EventData
+    {
+        public Quest quest;
+    }
+
+    public class ModelEventSpecialUnitUsedData : EventData
+    {
+        public Unit unit;
+    }
+
+    public class ModelEventBreadAddedData : EventData
+    {
+        public Bread bread;
+    }
+
+    public class ModelEventBreadConsumedData : EventData
+    {
+        public string breadId;
+    }
 }
