@@ -1,5 +1,5 @@
-using Miraren.TravellersCafe.View; using Miraren; using Miraren.Account; using Miraren.Audio; using Miraren.Commerce; using Miraren.Loot; using Miraren.TravellersCafe.AI; using Miraren.TravellersCafe.Core; using Miraren.TravellersCafe.EventsData; using Miraren.TravellersCafe.FX; using Miraren.TravellersCafe.IAP; using Miraren.TravellersCafe.Model; using Miraren.TravellersCafe.Template; using Miraren.UI; using Miraren.UI.MetaUI; using Assets.Miraren.Scripts.Commerce; using Miraren; using Miraren.Ads; using Miraren.Ads.Implementation; using Miraren.Ads.View; using Miraren.Audio; using Miraren.Commerce; using Miraren.TravellersCafe.Core; using Miraren.TravellersCafe.EventsData; using Miraren.TravellersCafe.Template; using Miraren.UI; using Miraren.UI.MetaUI;using System;
-using Miraren.TravellersCafe.UI.BattlePass;using System;
+using Miraren.TravellersCafe.View; using Miraren; using Miraren.Account; using Miraren.Audio; using Miraren.Loot; using Miraren.TravellersCafe.AI; using Miraren.TravellersCafe.Core; using Miraren.TravellersCafe.EventsData; using Miraren.TravellersCafe.Model; using Miraren.TravellersCafe.Template; using Miraren.UI; using Miraren.UI.MetaUI; using Miraren; using Miraren.Ads; using Miraren.Audio; using Miraren.TravellersCafe.Core; using Miraren.TravellersCafe.EventsData; using Miraren.TravellersCafe.Template; using Miraren.UI; using Miraren.UI.MetaUI;using System;
+using System;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>

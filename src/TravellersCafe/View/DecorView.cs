@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using Miraren.TravellersCafe.Core;
+using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
@@ -8,5 +10,12 @@ namespace Miraren.TravellersCafe.View
     public class DecorView : CafeObjectView
     {
         public List<DecorViewComp> comps = new List<DecorViewComp>();
+
+        /// <summary>
+        /// The part of the decor that takes taps (its 2D colliders).
+        /// </summary>
+        public MonoBehaviour selectableObj;
+
+        public bool IsIntersecting(CoreGame game, CoreGameView gameView, Vector2 worldPos) => DecorViewController.IsIntersecting(game, gameView, this, worldPos);
     }
 }
