@@ -37,15 +37,15 @@ namespace Miraren.TravellersCafe.Template
                 startAt = new DateTimeOffset(2024, 1, 1, 0, 0, 0, TimeSpan.Zero).ToUnixTimeSeconds(),
                 endAt = new DateTimeOffset(2036, 1, 1, 0, 0, 0, TimeSpan.Zero).ToUnixTimeSeconds(),
                 rewardTiers = new RewardTier[numTiers],
-                tierUnlockCost = new LootData.Chest(SpecType.Gem, 20),
+                tierUnlockCost = new LootData.Chest(SpecType.GEMS, 20),
             };
             for (int i = 0; i < numTiers; i++)
             {
                 season.rewardTiers[i] = new RewardTier
                 {
                     req = (i + 1) * 100,
-                    freeItem = new LootData.Chest(SpecType.Coin, 100 * (i + 1)),
-                    premItem = new LootData.Chest(SpecType.Gem, 5 + i / 5 * 5),
+                    freeItem = new LootData.Chest(SpecType.ACORNS, 100 * (i + 1)),
+                    premItem = new LootData.Chest(SpecType.GEMS, 5 + i / 5 * 5),
                 };
             }
             return season;

@@ -17,13 +17,13 @@ namespace Miraren.TravellersCafe.Template
         {
             new LoginRewardData("WeeklyLoginRewardData", new[]
             {
-                new LootData.Chest(SpecType.Coin, 500),
-                new LootData.Chest(SpecType.Gem, 5),
-                new LootData.Chest(SpecType.IngredientFlour, 250),
-                new LootData.Chest(SpecType.Coin, 1500),
-                new LootData.Chest(SpecType.Gem, 10),
-                new LootData.Chest(SpecType.IngredientFlour, 750),
-                new LootData.Chest(SpecType.Gem, 25),
+                new LootData.Chest(SpecType.ACORNS, 500),
+                new LootData.Chest(SpecType.GEMS, 5),
+                new LootData.Chest(SpecType.FLOUR, 250),
+                new LootData.Chest(SpecType.ACORNS, 1500),
+                new LootData.Chest(SpecType.GEMS, 10),
+                new LootData.Chest(SpecType.FLOUR, 750),
+                new LootData.Chest(SpecType.GEMS, 25),
             }),
         };
 
