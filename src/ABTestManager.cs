@@ -9,6 +9,10 @@ namespace Miraren
         public string rateLinkAndroid;
         public string rateLinkiOS;
         public string rateLinkiOSChina;
+        /// <summary>
+        /// Seconds between typed characters in cutscenes.
+        /// </summary>
+        public float textPrintDelay = 0.02f;
     }
 
     public class ABTestManager : MonoBehaviourSingleton<ABTestManager>

@@ -58,5 +58,17 @@ namespace Miraren.UI
             overlay.Open();
             return overlay;
         }
+
+        /// <summary>
+        /// Makes a closed overlay of this prefab under convertTransform (the overlay layer for null); the caller opens
+        /// it. pushPop and addingVariant are how the real prefab is stacked and dressed, which a blank one ignores.
+        /// </summary>
+        public T CreateOverlay<T>(SkyAssetPrefab prefab, Transform convertTransform = null, bool pushPop = false, string addingVariant = null) where T : UIOverlay
+        {
+            T overlay = new GameObject(prefab?.prefabAssetName ?? typeof(T).Name).AddComponent<T>();
+            overlay.gameObject.SetActive(false);
+            overlay.transform.SetParent(convertTransform ?? MetaManager.MetaView.GetSubView<View.OverlaySubView>().transform, false);
+            return overlay;
+        }
     }
 }

@@ -10,9 +10,19 @@ namespace Miraren.UI
     {
         public bool IsOpen { get; internal set; }
 
+        public bool isOpen => IsOpen;
+
         public void Open()
         {
             MetaManager.MetaView.GetSubView<OverlaySubView>().Open(this);
+            OnOpened();
+        }
+
+        /// <summary>
+        /// Called each time the overlay opens.
+        /// </summary>
+        protected virtual void OnOpened()
+        {
         }
 
         public void Close()

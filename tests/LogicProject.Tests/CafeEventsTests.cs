@@ -1,4 +1,7 @@
 using I2.Loc;
+using Miraren;
+using Miraren.TravellersCafe.View.Tutorial;
+using Miraren.UI;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.View;
 using RedBlueGames.Tools.TextTyper;
@@ -49,6 +52,36 @@ namespace LogicProject.Tests
             Assert.True(view.textTyper.IsTyping);
             view.OnSkipOrNext();
             Assert.True(CutsceneViewController.IsDone(view));
+            EngineLoop.Reset();
+        }
+    
+        [Fact]
+        public void TC_77_OpenOverlayLocksInputThenForceHidesAfterTwoSeconds()
+        {
+            EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            bool done = false;
+            MetaManager.instance.StartCoroutine(CutsceneViewUtil.OpenOverlay(new SkyAssetPrefab(AssetLoadType.Resource, "cutscenes", "Intro"), doneCallback: () => done = true));
+            UIOverlay overlay = null;
+            for (float t = 0; t < 1f; t += 0.1f)
+            {
+                EngineLoop.RunFrame(0.1f);
+                overlay ??= MetaManager.MetaView.GetComponentInChildren<UIOverlay>();
+            }
+            Assert.True(overlay.isOpen);
+            Assert.True(TutorialSubViewController.IsInputLocked());
+            for (float t = 0; t < 1.5f; t += 0.1f)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.False(TutorialSubViewController.IsInputLocked());
+            Assert.True(overlay.isOpen);
+            for (float t = 0; t < 2.5f && !done; t += 0.1f)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.True(done);
+            Assert.False(overlay.isOpen);
             EngineLoop.Reset();
         }
     }
