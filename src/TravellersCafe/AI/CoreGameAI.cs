@@ -20,6 +20,7 @@ namespace Miraren.TravellersCafe.AI
         public AIDispatch aiCoreGame;
         public AIActionManager actionManager;
         public List<CoreGameAISubController> subControllers = new List<CoreGameAISubController>();
+        public TutorialAI tutorialAI = new TutorialAI();
         public GameLogicContext context { get; private set; }
 
         float next10FPSAt;

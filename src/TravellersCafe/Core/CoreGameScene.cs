@@ -47,6 +47,7 @@ namespace Miraren.TravellersCafe.Core
             roomScroller.Initialize(game, view);
             ai = new CoreGameAI(game, view, new AIActionManagerCore());
             ai.AddSubController(new AdsAISubController());
+            ai.AddSubController(ai.tutorialAI);
             SkyDebug.Log("[CoreGameScene].Awake cafe ready with " + game.GetRooms().Count + " rooms");
         }
 
