@@ -25,9 +25,9 @@ namespace Miraren.UI.MetaUI
             return new Message(text, duration);
         }
 
-        public static Message[] ToMessages(float duration, params StringParamLoc[] texts)
+        public static Message[] ToMessages(float dismissTime, params StringParamLoc[] texts)
         {
-            return System.Array.ConvertAll(texts, text => new Message(text, duration));
+            return System.Array.ConvertAll(texts, text => new Message(text, dismissTime));
         }
     }
 
