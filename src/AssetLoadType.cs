@@ -15,5 +15,6 @@ namespace Miraren
         Resource,
         Addressables,
         TEXTURE2D,
+        Bundled,
     }
 }
