@@ -15,6 +15,7 @@ namespace Miraren
         Resource,
         Addressables,
         TEXTURE2D,
+        ResourceLoad,
         Bundled,
     }
 }

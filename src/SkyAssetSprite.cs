@@ -15,6 +15,7 @@ namespace Miraren
             LiveEvent,
             Addressables,
             TEXTURE2D,
+            ResourceLoad,
         }
 
         public Miraren.AssetLoadType loadType;

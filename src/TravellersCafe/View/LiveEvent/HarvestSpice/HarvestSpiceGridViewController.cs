@@ -56,7 +56,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice {
             if (hp >= maxHp) {
                 gridView.crackRndr.gameObject.SetActive(false);
                 gridView.crackSoftMask.enabled = false;
-                HarvestSpiceViewUtil.ReleaseCrackSprite(gridView.CrackMaskAsset);
+                HarvestSpiceCookieCracks.Instance.ReleaseCrackSprite(gridView.CrackMaskAsset);
             } else if (hp > 0) {
                 if (gridView.CrackMaskAsset != null) {
                     gridView.crackRndr.gameObject.SetActive(true);
@@ -102,7 +102,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice {
             // Tile sets without their own crack sprites fall back to the shared random set in
             // HarvestSpiceViewUtil.
             if (crackSprite == null) {
-                HarvestSpiceViewUtil.GetRandomCrackSprite(out crackSprite, out crackMaskAsset, out crackMask);
+                HarvestSpiceCookieCracks.Instance.GetRandomCrackSprite(out crackSprite, out crackMaskAsset, out crackMask);
             }
             gridView.crackRndr.SetAndUpdateSprite(crackSprite);
             gridView.CrackMaskAsset = crackMaskAsset;
