@@ -3,6 +3,7 @@ using Miraren;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI;
 using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.View;
 using RedBlueGames.Tools.TextTyper;
 using UnityEngine;
@@ -83,6 +84,48 @@ namespace LogicProject.Tests
             Assert.True(done);
             Assert.False(overlay.isOpen);
             EngineLoop.Reset();
+        }
+    
+        [Fact]
+        public void TutorialTapWaitsForTheTargetsClickWithTheHandShownThenCleansUp()
+        {
+            EngineLoop.Reset();
+            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
+            UnityEngine.UI.Button button = new GameObject("Target").AddComponent<UnityEngine.UI.Button>();
+            bool done = false;
+            scene.StartCoroutine(Run());
+            System.Collections.IEnumerator Run()
+            {
+                yield return TutorialSubViewController.TapWithHand(scene.view, tutorialView, () => button);
+                done = true;
+            }
+            EngineLoop.RunFrame(0.1f);
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(tutorialView.tapPointer.pointer.IsTapping);
+            Assert.False(done);
+
+            button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(done);
+            Assert.False(tutorialView.tapPointer.pointer.IsTapping);
+            Assert.Null(button.GetComponent<SelectiveInputTarget>());
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TutorialLocksCountPerTypeAndAnUnheldReleaseIsIgnored()
+        {
+            TutorialAI tutorialAI = new TutorialAI();
+            tutorialAI.IncTutorialLock("StoryBeat");
+            tutorialAI.IncTutorialLock("StoryBeat");
+            tutorialAI.DecTutorialLock("StaffLevelUpDialog");
+            tutorialAI.DecTutorialLock("StoryBeat");
+            Assert.True(tutorialAI.IsHaveTutorialLockByType("StoryBeat"));
+            Assert.Equal(1, tutorialAI.NumTutorialLocks());
+            tutorialAI.DecTutorialLock("StoryBeat");
+            Assert.False(tutorialAI.IsHaveTutorialLock());
         }
     }
 }
