@@ -15,14 +15,6 @@ namespace Miraren.UI
         public void Open()
         {
             MetaManager.MetaView.GetSubView<OverlaySubView>().Open(this);
-            OnOpened();
-        }
-
-        /// <summary>
-        /// Called each time the overlay opens.
-        /// </summary>
-        protected virtual void OnOpened()
-        {
         }
 
         public void Close()

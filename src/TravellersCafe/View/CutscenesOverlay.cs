@@ -13,7 +13,7 @@ namespace Miraren.TravellersCafe.View
 
         public int CurCutsceneIndex { get; set; } = -1;
 
-        protected override void OnOpened() => CutscenesOverlayController.OnOpened(this);
+        public override void OnOpen() => CutscenesOverlayController.OnOpened(this);
 
         void OnDestroy() => CutscenesOverlayController.OnUnload(this);
 
