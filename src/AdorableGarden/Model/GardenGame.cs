@@ -37,9 +37,13 @@ namespace Miraren.AdorableGarden.Model
             return IdleNum.one;
         }
         public Action<ModelEventDailyStreakChangedData> ModelEventDailyStreakChanged;
-    
         public string gardenTemplateId;
         public FloorManager floorManager = new FloorManager();
+        public QuestManager questManager = new QuestManager();
+        /// <summary>
+        /// The garden chapter's quests in order; questManager.questsCompleted indexes the next one.
+        /// </summary>
+        public Quest[] cachedQuests;
         /// <summary>
         /// Every unit change on any floor (entered, moved, state changed...).
         /// </summary>
@@ -102,5 +106,6 @@ namespace Miraren.AdorableGarden.Model
         }
 
         public Action<ModelEventNameChangedData> ModelEventNameChanged;
+        public SettingsManager settingsManager = new SettingsManager();
     }
 }
