@@ -15,6 +15,7 @@ namespace Miraren
             LiveEvent,
             Addressables,
             TEXTURE2D,
+            ResourceLoad,
         }
 
         public Miraren.AssetLoadType loadType;
@@ -28,6 +29,13 @@ namespace Miraren
             this.bundleName = bundleName;
             this.atlasName = atlasName;
             this.spriteName = spriteName;
+        }
+
+        /// <summary>
+        /// A sprite that is no atlas part.
+        /// </summary>
+        public SkyAssetSprite(Miraren.AssetLoadType loadType, string bundleName, string spriteName) : this(loadType, bundleName, null, spriteName)
+        {
         }
 
         /// <summary>

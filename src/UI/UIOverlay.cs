@@ -10,6 +10,8 @@ namespace Miraren.UI
     {
         public bool IsOpen { get; internal set; }
 
+        public bool isOpen => IsOpen;
+
         public void Open()
         {
             MetaManager.MetaView.GetSubView<OverlaySubView>().Open(this);
@@ -21,7 +23,8 @@ namespace Miraren.UI
         }
 
         /// <summary>
-        /// Closes the overlay unless it asks to stay open (IsCanClose), e.g. to confirm first.
+        /// Closes the overlay unless it asks to stay open (IsCanClose), e.g. to confirm first;
+        /// OnClose runs as it leaves the stack.
         /// </summary>
         public void RequestClose()
         {
