@@ -110,5 +110,20 @@ namespace Miraren.TravellersCafe.EventsData
             data.newRoomId = newRoomId;
             return data;
         }
+
+        public ModelEventResourceUpdatedData GetModelEventResourceUpdatedData(SpecType specType, long oldValue, long newValue, TemplateObject[] from, Vector2? fromWorldPos, bool isCustomLootGainView, string fromContext)
+        {
+            var data = Get<ModelEventResourceUpdatedData>();
+            data.specType = specType;
+            data.oldValue = oldValue;
+            data.newValue = newValue;
+            data.from = from;
+            data.useFromWorldPos = fromWorldPos.HasValue;
+            data.fromWorldPos = fromWorldPos ?? Vector2.zero;
+            data.isCustomLootGainView = isCustomLootGainView;
+            data.fromContext = fromContext;
+            data.createdAt = ServerTimeSubManager.serverTimeUtc.ToUnixTimeMilliseconds();
+            return data;
+        }
     }
 }

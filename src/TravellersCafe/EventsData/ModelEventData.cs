@@ -48,4 +48,17 @@ namespace Miraren.TravellersCafe.EventsData
         public string oldRoomId;
         public string newRoomId;
     }
+
+    public class ModelEventResourceUpdatedData : EventData
+    {
+        public SpecType specType;
+        public long oldValue;
+        public long newValue;
+        public TemplateObject[] from;
+        public bool useFromWorldPos;
+        public Vector2 fromWorldPos;
+        public bool isCustomLootGainView;
+        public string fromContext;
+        public long createdAt;
+    }
 }

@@ -29,7 +29,7 @@ namespace Miraren.TravellersCafe.Model
             templateId = decorSlotData.templateId;
         }
 
-        public string GetInstanceId()
+        public override string GetInstanceId()
         {
             return templateId;
         }

@@ -19,6 +19,11 @@ namespace Miraren.TravellersCafe.Model
         public string groupId;
         public ItemProperty prop;
 
+        public override string GetInstanceId()
+        {
+            return instanceId.ToString();
+        }
+
         public override Vector2 GetPos(CoreGame game)
         {
             return pos;

@@ -11,6 +11,8 @@ namespace Miraren.TravellersCafe.Model
     {
         public string templateId;
 
+        public abstract string GetInstanceId();
+
         public abstract Vector2 GetPos(CoreGame game);
     }
 }

@@ -36,7 +36,7 @@ namespace Miraren.TravellersCafe.Model
             buffId = unitData.buffId;
         }
 
-        public string GetInstanceId()
+        public override string GetInstanceId()
         {
             return instanceId.ToString();
         }

@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.Core
+{
+    public partial class CoreGame
+    {
+        public Action<ModelEventResourceUpdatedData> ModelEventResourceUpdated;
+
+        public ResourceManager resourceManager = new ResourceManager();
+
+        public long GetResourceCount(SpecType specType)
+        {
+            return resourceManager.GetResourceCount(specType);
+        }
+
+        public IEnumerable<SpecType> GetResourceTypeOwned()
+        {
+            return resourceManager.resources.Keys;
+        }
+
+        /// <summary>
+        /// Adds delta of the resource (takes it when negative) and tells the views, which fly it up from the
+        /// objects it came from or from fromWorldPos.
+        /// </summary>
+        public void ModifyResourceCount(SpecType specType, long delta, TemplateObject[] from = null, Vector2? fromWorldPos = null, bool isCustomLootGainView = false, string fromContext = null)
+        {
+            long oldValue = GetResourceCount(specType);
+            resourceManager.SetResourceCount(specType, oldValue + delta);
+            ModelEventResourceUpdated?.Invoke(EventDataPool.instance.GetModelEventResourceUpdatedData(specType, oldValue, oldValue + delta, from, fromWorldPos, isCustomLootGainView, fromContext));
+        }
+    }
+}
