@@ -27,6 +27,7 @@ namespace Miraren.TravellersCafe.Core
         /// Seconds spent in the current room.
         /// </summary>
         public float atCurRoomSec;
+        public Dictionary<string, SkyNum> partialPerkCache = new Dictionary<string, SkyNum>();
         public TreasureHuntManager treasureHuntManager = new TreasureHuntManager();
         public QuestManager questManager = new QuestManager();
         public StoryManager storyManager = new StoryManager();
@@ -151,14 +152,20 @@ namespace Miraren.TravellersCafe.Core
         }
 
         /// <summary>
-        /// The perks of that kind that all the built decors give together (stars, tips per minute ...).
+        /// The perks of that kind that all the built decors give together (stars, tips per minute ...); with a
+        /// dropType, only those for it. Totals are kept in partialPerkCache until what gives perks changes.
         /// </summary>
-        public SkyNum CountPerkValue(SpecType specType)
+        public SkyNum CountPerkValue(SpecType specType, string dropType = null)
         {
-            SkyNum total = SkyNum.Zero;
-            foreach (DecorSlot slot in decorSlots.Values)
+            string key = specType + ":" + dropType;
+            if (!partialPerkCache.TryGetValue(key, out SkyNum total))
             {
-                total += slot.CountPerkValue(specType);
+                total = SkyNum.Zero;
+                foreach (DecorSlot slot in decorSlots.Values)
+                {
+                    total += slot.CountPerkValue(specType, dropType);
+                }
+                partialPerkCache.Add(key, total);
             }
             return total;
         }

@@ -73,6 +73,7 @@ namespace Miraren.TravellersCafe.Model
             if (!unlockedDecorIds.Contains(decorId))
             {
                 unlockedDecorIds.Add(decorId);
+                game.partialPerkCache.Clear();
             }
             curDecorId = decorId;
         }
@@ -97,7 +98,11 @@ namespace Miraren.TravellersCafe.Model
         /// <summary>
         /// The perks of that kind that the decors built here give together.
         /// </summary>
-        public SkyNum CountPerkValue(SpecType specType)
+        /// <summary>
+        /// The perks of that kind the built decors here give; with a dropType, only those for it (a recipe, a
+        /// token ...).
+        /// </summary>
+        public SkyNum CountPerkValue(SpecType specType, string dropType = null)
         {
             SkyNum total = SkyNum.Zero;
             foreach (string decorId in unlockedDecorIds)
@@ -109,7 +114,7 @@ namespace Miraren.TravellersCafe.Model
                 }
                 foreach (Chest perk in decor.perks)
                 {
-                    if (perk.specType == specType)
+                    if (perk.specType == specType && (dropType == null || perk.dropType == dropType))
                     {
                         total += perk.dropCount;
                     }
