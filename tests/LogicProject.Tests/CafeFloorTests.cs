@@ -57,8 +57,33 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_18_StaffDialogDataFoundByStaffIdAndLevel()
+        public void TC_17_HiredStaffWalksToItsPost()
         {
+            CoreGameScene scene = StartCafe();
+            Staff chef = scene.game.UnlockStaff("ChefStaffUnitData");
+            Assert.Same(chef, scene.game.UnlockStaff("ChefStaffUnitData"));
+            long unitId = scene.ai.CreateNewStaff(CoreGameSettings.GetSettings().cafeRoomId, chef.staffId, "CafeEntrance_2");
+            AIUnit staffUnit = scene.ai.GetAIUnit(unitId);
+            scene.view.GetRoomViewByRoomId(CoreGameSettings.GetSettings().cafeRoomId).CreateUnitView(scene.game, scene.view, staffUnit.unit, null);
+            for (int i = 0; i < 300 && !scene.ai.aiStaff.IsInitComplete(staffUnit); i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.True(scene.ai.aiStaff.IsInitComplete(staffUnit));
+        }
+
+        [Fact]
+        public void TC_18_HeartsAreXpAndStaffDialogsFoundByStaffId()
+        {
+            CoreGameScene scene = StartCafe();
+            Staff chef = scene.game.UnlockStaff("ChefStaffUnitData");
+            // One bread heart is one xp; level 1 needs 5 for level 2, so 7 hearts give level 2 with 2 xp.
+            scene.game.GiveStaffXP(chef.staffId, 3);
+            Assert.Equal(1, chef.lvl);
+            Assert.Equal(3, chef.xp);
+            scene.game.GiveStaffXP(chef.staffId, 4);
+            Assert.Equal(2, chef.lvl);
+            Assert.Equal(2, chef.xp);
             Assert.IsType<GardenerDialogData>(DialogData.GetDialogDataByStaffId("GardenerStaffUnitData"));
             Assert.Null(DialogData.GetDialogDataByStaffId("NoSuchStaffUnitData"));
             // The chef has scenes at levels 1 and 2 and none at 3, so the next one after level 2 is later.

@@ -35,6 +35,27 @@ namespace Miraren.TravellersCafe.Core
         List<string> unlockedRecipeIds = new List<string>();
 
         /// <summary>
+        /// Hires staffId at level 1 and tells the AI, which walks it to its post (with its unlock scene when the
+        /// player hired it). A hire the player pays for takes the staff's unlock cost. Hiring twice does nothing.
+        /// </summary>
+        public Staff UnlockStaff(string staffId, bool isTriggeredByPlayer = false, bool isConsumeCost = false)
+        {
+            if (staffManager.Get(staffId) != null)
+            {
+                return staffManager.Get(staffId);
+            }
+            StaffUnitData staffData = UnitData.GetUnitById(staffId) as StaffUnitData;
+            if (isConsumeCost && staffData?.unlockCost != null)
+            {
+                ModifyResourceCount(staffData.unlockCost.specType, -staffData.unlockCost.dropCount.RoundToLong());
+            }
+            Staff staff = staffManager.Add(staffId);
+            var data = new ModelEventStaffUnlockedData { staff = staff, isTriggeredByPlayer = isTriggeredByPlayer };
+            ModelEventStaffUnlocked?.Invoke(data);
+            return staff;
+        }
+
+        /// <summary>
         /// Works out the level that xp plus addHearts reaches from lvl (each level needs the settings' xp to
         /// the next level, and the level stops at the max); extraHearts are the hearts left towards the next one.
         /// </summary>
