@@ -1,8 +1,11 @@
 using Miraren;
+using Miraren.Numeric;
+using Miraren.TravellersCafe;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
+using Miraren.TravellersCafe.View;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -54,6 +57,40 @@ namespace LogicProject.Tests
             Assert.NotEmpty(shark.GetUnlockDialogSequence().dialogSequence);
             Assert.Null(GuestDialogData.GetDataByGuestId("NoSuchGuestUnitData"));
             Assert.Null(GuestDialogData.GetDataByGuestId(null));
+        }
+
+        [Fact]
+        public void TC_07_BathPaysWholeFlourAndKeepsTheRest()
+        {
+            CoreGameScene scene = StartCafe();
+            string campId = CoreGameSettings.GetSettings().campRoomId;
+            DecorSlot bath = scene.game.GetDecorSlot("CampBathDecorSlotData");
+            bath.SetDataStoreValue("AIDispatchPassiveUseFlour", new SkyNum(2.7));
+            var use = new AIDispatchPassiveUse("BathUse", null, bath.templateId, true, typeof(UnitStateUsingBath), typeof(UnitViewCompCampBath));
+            Unit unit = scene.game.CreateUnit("Rabbit01GuestUnitData");
+            scene.game.GetRoomByTemplateId(campId).UnitEnterRoom(unit, "CampBathPay");
+            AIUnit guest = new AIUnit(unit);
+            scene.ai.unitInstanceToAiUnit.Add(unit.instanceId, guest);
+            scene.view.GetRoomViewByRoomId(campId).CreateUnitView(scene.game, scene.view, unit, null);
+            // The slot is looked up on the first tick; until then the bath counts as full.
+            Assert.True(use.IsMaxCapacity(scene.ai.context));
+            use.OnUpdate10FPS(scene.ai.context, 0.1f);
+            Assert.False(use.IsMaxCapacity(scene.ai.context));
+            use.AcceptUnit(scene.ai.context, guest);
+            Assert.True(use.IsMaxCapacity(scene.ai.context));
+
+            int payIndex = -1;
+            for (int i = 0; i < 600 && payIndex < 0; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+                use.OnUpdate10FPS(scene.ai.context, 0.1f);
+                payIndex = guest.GetAIActionIndexByType<AIActionPay>();
+            }
+
+            var pay = (AIActionPay)guest.GetAIActionByIndex(payIndex);
+            Assert.Equal(SpecType.FLOUR, pay.rewards[0].specType);
+            Assert.Equal(2, pay.rewards[0].dropCount.RoundToInt());
+            Assert.Equal(0.7, bath.GetDataStoreValue("AIDispatchPassiveUseFlour", SkyNum.Zero).ToDouble(), 3);
         }
 
         [Fact]

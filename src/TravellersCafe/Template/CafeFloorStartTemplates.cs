@@ -4,7 +4,8 @@ namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
     /// What the cafe floor, staff and sanctuary start with: the guests (each with its own guest book index),
-    /// three dishes (fast, average, slow), the promoter and chef, three breads, the sanctuary's decor slots
+    /// three dishes (fast, average, slow), the promoter and chef, three breads, the camp's bath and outhouse, the
+    /// sanctuary's decor slots
     /// (pots, makers, hatcheries, barn, fence) and one seed, sweet, chocolate, fairy and egg.
     /// </summary>
     public static class CafeFloorStartTemplates
@@ -26,6 +27,17 @@ namespace Miraren.TravellersCafe.Template
             BreadData.Add(new BreadData("LoafBreadData", 5));
             BreadData.Add(new BreadData("CakeBreadData", 20));
 
+            RoomData camp = RoomData.GetRoomByTemplateId(settings.campRoomId);
+            foreach (string use in new[] { "CampBath", "CampOuthouse" })
+            {
+                DecorSlotData slot = CafeStartTemplates.AddSlot(camp, use + "DecorSlotData", use + "Decor");
+                float x = use == "CampBath" ? 4f : 8f;
+                slot.placements.Add(new PlacementData(use + "Idle", PlacementType.Idle, new UnityEngine.Vector2(x, 6f)));
+                slot.placements.Add(new PlacementData(use + "Service", PlacementType.Service, new UnityEngine.Vector2(x, 7f)));
+                slot.placements.Add(new PlacementData(use + "Pay", PlacementType.Pay, new UnityEngine.Vector2(x + 1f, 6f)));
+                slot.useSecMin = 10;
+                slot.useSecMax = 26;
+            }
             RoomData sanctuary = RoomData.GetRoomByTemplateId(settings.sanctuaryRoomId);
             foreach (string slotId in new[] { settings.sanctuaryPot1DecorSlotId, settings.sanctuaryPot2DecorSlotId, settings.sanctuaryPot3DecorSlotId, settings.sanctuaryPot4DecorSlotId, settings.sanctuaryMaker1DecorSlotId, settings.sanctuaryMaker2DecorSlotId, settings.sanctuaryHatchery1DecorSlotId, settings.sanctuaryHatchery2DecorSlotId, settings.sanctuaryBarnDecorSlotId, settings.sanctuaryFenceDecorSlotId })
             {
