@@ -2,7 +2,9 @@ using I2.Loc;
 using Miraren;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI;
+using DarkTonic.MasterAudio;
 using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.View;
 using RedBlueGames.Tools.TextTyper;
@@ -126,6 +128,44 @@ namespace LogicProject.Tests
             Assert.Equal(1, tutorialAI.NumTutorialLocks());
             tutorialAI.DecTutorialLock("StoryBeat");
             Assert.False(tutorialAI.IsHaveTutorialLock());
+        }
+    
+        [Fact]
+        public void TC_68_Music02MovesOnByCoinFlipAtLoopTwoAndAlwaysAtLoopThree()
+        {
+            EngineLoop.Reset();
+            MasterAudio.MusicPlaylists.Clear();
+            MasterAudio.MusicPlaylists.Add(new MasterAudio.Playlist
+            {
+                playlistName = "Music",
+                MusicSettings = new System.Collections.Generic.List<MusicSetting>
+                {
+                    new MusicSetting { songName = "Music_02", isLoop = true },
+                    new MusicSetting { songName = "Music_01_Intro" },
+                    new MusicSetting { songName = "Music_01", isLoop = true },
+                },
+            });
+            PlaylistController playlist = new GameObject("PlaylistCtrl_Music").AddComponent<PlaylistController>();
+            playlist.startPlaylistName = "Music";
+            EngineLoop.RunFrame(0.1f);
+            UnityEngine.Random.InitState(7);
+            int movedOnAtTwo = 0;
+            for (int i = 0; i < 40; i++)
+            {
+                MusicController music = new MusicController();
+                music.Initialize();
+                int queued = playlist.ClipsQueued.Count;
+                music.ReceiveEvent("PlaylistSongLooped_Music");
+                movedOnAtTwo += playlist.ClipsQueued.Count - queued;
+                queued = playlist.ClipsQueued.Count;
+                music.ReceiveEvent("PlaylistSongLooped_Music");
+                Assert.Equal(3, music.loopTimes["Music_02"]);
+                Assert.Equal(queued + 1, playlist.ClipsQueued.Count);
+                Assert.Equal("Music_01_Intro", playlist.ClipsQueued[playlist.ClipsQueued.Count - 1].songName);
+            }
+            Assert.InRange(movedOnAtTwo, 10, 30);
+            MasterAudio.MusicPlaylists.Clear();
+            EngineLoop.Reset();
         }
     }
 }
