@@ -1,8 +1,8 @@
 namespace Miraren
 {
     /// <summary>
-    /// Names an asset inside a bundle. The build has no bundles, so a load gives a blank
-    /// placeholder object named after the asset.
+    /// Names an asset inside a bundle (and atlas, which plays no part here). The build has no bundles, so a
+    /// load gives a blank placeholder object named after the asset.
     /// </summary>
     public class AssetData
     {

@@ -1,6 +1,7 @@
 using System.Collections;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Miraren.UI.MetaUI
 {
@@ -59,10 +60,15 @@ namespace Miraren.UI.MetaUI
             this.isInterruptable = isInterruptable;
         }
 
+        void Awake()
+        {
+            GetComponent<Button>()?.onClick.AddListener(OnTap);
+        }
+
         /// <summary>
-        /// A tap on the bubble: the next message, or hidden after the last.
+        /// A tap on the bubble (its button): the next message, or hidden after the last.
         /// </summary>
-        public void OnTap()
+        void OnTap()
         {
             if (isDisplayed && isInterruptable)
             {
