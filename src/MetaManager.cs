@@ -35,6 +35,7 @@ namespace Miraren
             gameObject.AddComponent<Account.PlayerDataSubManager>();
             gameObject.AddComponent<Ads.SkyOfferwallSubManager>();
             gameObject.AddComponent<SkyAnalyticsSubManager>();
+            gameObject.AddComponent<SkyAnalytics>();
             gameObject.AddComponent<Analytics.SkyFirebaseAnalyticsSubManager>();
             gameObject.AddComponent<Networking.Downloader.SkyFileDownloaderSubManager>();
             gameObject.AddComponent<AssetBundle.SkyAssetBundleDownloadSubManager>();

@@ -36,5 +36,10 @@ namespace LootData
         {
             return dropType == null ? specType + " x" + dropCount : specType + ":" + dropType + " x" + dropCount;
         }
+
+        public static Chest ChestAcorn(SkyNum count)
+        {
+            return new Chest(SpecType.Acorn, count);
+        }
     }
 }

@@ -249,5 +249,15 @@ namespace Miraren.TravellersCafe.Core
         {
             return claimedDecorSetIds.Contains(decorSetId);
         }
+
+        public SkyNum CountPerkValue(SpecType specType, string dropType)
+        {
+            SkyNum total = SkyNum.Zero;
+            foreach (DecorSlot slot in decorSlots.Values)
+            {
+                total += slot.CountPerkValue(specType, dropType);
+            }
+            return total;
+        }
     }
 }

@@ -127,5 +127,24 @@ namespace Miraren.TravellersCafe.Model
             decorSlotState = newState;
             game.ModelEventDecorSlotStateChanged?.Invoke(EventDataPool.instance.GetModelEventDecorSlotStateChangedData(templateId, oldState, newState));
         }
+
+        /// <summary>
+        /// The sum of the built decors' perks of the type that name dropType (a room, a recipe origin ...).
+        /// </summary>
+        public SkyNum CountPerkValue(SpecType specType, string dropType)
+        {
+            SkyNum total = SkyNum.Zero;
+            foreach (string decorId in unlockedDecorIds)
+            {
+                foreach (Chest perk in DecorData.GetDecorById(decorId)?.perks ?? new List<Chest>())
+                {
+                    if (perk.specType == specType && perk.dropType == dropType)
+                    {
+                        total += perk.dropCount;
+                    }
+                }
+            }
+            return total;
+        }
     }
 }

@@ -39,5 +39,10 @@ namespace Miraren.TravellersCafe.Template
             templateIdToDecor.TryGetValue(templateId, out DecorData decor);
             return decor;
         }
+
+        /// <summary>
+        /// What building this decor costs.
+        /// </summary>
+        public Chest[] costs = new Chest[0];
     }
 }

@@ -67,5 +67,18 @@ namespace Miraren.TravellersCafe.Template
             }
             return items.ToArray();
         }
+
+        /// <summary>
+        /// The set's number among all sets.
+        /// </summary>
+        public int index;
+
+        /// <summary>
+        /// The set that holds the decor, or null.
+        /// </summary>
+        public static DecorSetData GetDecorSetByDecorId(string decorId)
+        {
+            return decorSets.Find(set => System.Array.Exists(set.GetDecorSetItems(), item => item.decorId == decorId));
+        }
     }
 }

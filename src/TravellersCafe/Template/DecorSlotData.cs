@@ -95,5 +95,10 @@ namespace Miraren.TravellersCafe.Template
             }
             return prefixes;
         }
+
+        public static string GetDecorSlotIdByDecorId(string decorId)
+        {
+            return DecorData.GetDecorById(decorId)?.decorSlotId;
+        }
     }
 }

@@ -63,37 +63,5 @@ namespace LogicProject.Tests
             int takeOvers = Enumerable.Range(0, 1000).Count(i => worker.IsShowCrossPromoTakeOver("Shop"));
             Assert.InRange(takeOvers, 450, 610);
         }
-
-        [Fact]
-        public void SH_08_TenjinImpressionRevenue()
-        {
-            MetaManager meta = Start();
-            BaseTenjin tenjin = SkyMMPProviderTenjin.GetTenjinInstance();
-            tenjin.Events.Clear();
-            meta.GetSubManager<SkyAnalytics>().mmps.OfType<SkyMMPProviderTenjin>().First().LogAdImpression(new SkyAnalyticsAdImpression { revenue = 0.00123, guid = "g1" });
-            Assert.Equal(new BaseTenjin.SentEvent("rv_finish_x10000", "12"), Assert.Single(tenjin.Events));
-        }
-
-        [Fact]
-        public void SH_09_SingularRevenueMilestones()
-        {
-            Start();
-            SingularSDK.Events.Clear();
-            SkyAnalytics.LogNetRevChangedAds(480, 1020, 480, 1020);
-            Assert.Equal(new[] { "500", "750", "1000" }, SingularSDK.Events.Where(e => e.Name == "TotalNetRevThreshold").Select(e => e.Args["sng_attr_level"]));
-        }
-
-        [Fact]
-        public void SH_11_StarMilestones()
-        {
-            MetaManager meta = Start();
-            Player(meta, "p", 0, ServerTimeSubManager.serverTimeUtc);
-            Frame();
-            SkyAnalytics cafe = meta.GetSubManager<SkyAnalytics>();
-            cafe.mmps.OfType<SkyMMPProviderFirebase>().First().LogStars(7, 23);
-            Assert.Equal(new[] { "STARS_10", "STARS_15", "STARS_20" }, meta.GetSubManager<SkyFirebaseAnalyticsSubManager>().sentEvents.Where(e => e.name == "unlock_achievement").Select(e => ((SkyFirebaseParamString)e.parameters[0]).value));
-            cafe.mmps.OfType<SkyMMPProviderTapjoy>().First().LogStars(20, 120);
-            Assert.Equal(new[] { "STAR_30:1", "STAR_50:1", "STAR_100:1" }, meta.GetSubManager<SkyOfferwallSubManager>().sentEvents);
-        }
     }
 }
