@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 
+using Miraren.TravellersCafe;
 using UnityEngine;
 
 namespace Miraren.Loot

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.Template;
 
 namespace Miraren.Loot

@@ -1,8 +1,8 @@
 using I2.Loc;
+using Miraren.TravellersCafe;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.Core;
-using Miraren.BattlePop.Localize;
-using Miraren.Util.TextUtil;
+using static Miraren.Util.TextUtil;
 
 namespace Miraren.Loot
 {

@@ -1,8 +1,5 @@
-using Miraren.Five;
 using Miraren.Loot;
-using Miraren.Skyfall;
 using Pathfinding;
-using Pathfinding.RVO;
 using UnityEngine;
 using Miraren.TravellersCafe.Model;
 

@@ -2,11 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.AI.PathFinding;
-using Miraren.AdorableGarden.Controller;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Promotion;
-using Miraren.AdorableGarden.TurnManagement;
 using UnityEngine;
 using Miraren.AdorableGarden.Template;
 

@@ -4,7 +4,6 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using Miraren.Numeric;
 using UnityEngine;
 using Avatar = Miraren.AdorableGarden.Model.Avatar;

@@ -1,4 +1,3 @@
-using Miraren.Localize;
 using Miraren.Numeric;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;

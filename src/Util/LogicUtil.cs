@@ -1,3 +1,4 @@
+using Miraren.TravellersCafe;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;

@@ -1,6 +1,7 @@
 using RandomUtil;
 using Miraren.Loot;
 using Miraren.Numeric;
+using Miraren.TravellersCafe;
 using Miraren.TravellersCafe.Model;
 using Miraren.Util;
 using System;
@@ -9,7 +10,7 @@ using System.Linq;
 
 namespace Miraren.Util
 {
-    public static class LootUtil
+    public static partial class LootUtil
     {
         public static List<LootData.Chest> GetChestsFromItems(IEnumerable<Item> items)
         {

@@ -3,13 +3,12 @@ using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
-using Miraren.Localize;
 using Miraren.Analytics;
 using Miraren.Numeric;
 
 namespace Miraren.Util
 {
-    public static class LootUtil
+    public static partial class LootUtil
     {
         /// <summary>
         /// BoxKey entries are opened one box at a time. Every other entry is granted directly, and

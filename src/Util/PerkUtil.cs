@@ -1,6 +1,5 @@
 using UnityEngine;
 using I2.Loc;
-using Miraren.Localize;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.Model;

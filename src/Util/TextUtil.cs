@@ -1,8 +1,6 @@
 using Miraren.Account;
 using Miraren.UI;
 using Miraren.Util;
-using Miraren.BattlePop.TextUtils;
-using UnityEngine.Animations;
 
 namespace Miraren.Util
 {

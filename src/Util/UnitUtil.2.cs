@@ -1,5 +1,4 @@
 using Miraren;
-using Miraren.BattlePop.Localize;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
@@ -11,7 +10,7 @@ namespace Miraren.Util
     /// Holds string template ids and sprite references for guests, special guests, staff and
     /// fairies. The ids must match the unit data template ids exactly.
     /// </summary>
-    public static class UnitUtil
+    public static partial class UnitUtil
     {
         /// <summary>
         /// Sprite sheet asset path plus key, loaded as a keyed sprite sheet.

@@ -1,7 +1,6 @@
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using Miraren.Numeric;
 
 namespace Miraren.Util
@@ -9,7 +8,7 @@ namespace Miraren.Util
     /// <summary>
     /// Holds unit template ids and totals staff bonuses read from StaffUnitTemplate.staffBonuses.
     /// </summary>
-    public static class UnitUtil
+    public static partial class UnitUtil
     {
 
         public const string UNIT_ID_MAMABEAR = "MamaBear001GuestUnitTemplate";

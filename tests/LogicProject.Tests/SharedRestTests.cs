@@ -2,14 +2,25 @@ using System;
 using System.Linq;
 using LootData;
 using Miraren;
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
 using Miraren.Ads;
 using Miraren.Analytics;
+using Miraren.Numeric;
 using Miraren.TravellersCafe;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
+using Miraren.Util;
+using RandomUtil;
 using UnityEngine;
 using Xunit;
 using static LogicProject.Tests.SharedAdsTests;
+using Chest = LootData.Chest;
+using GardenSpecType = Miraren.AdorableGarden.Loot.SpecType;
+using SpecType = Miraren.TravellersCafe.SpecType;
+using CoreGame = Miraren.TravellersCafe.Core.CoreGame;
+using Unit = Miraren.AdorableGarden.Model.Unit;
 
 namespace LogicProject.Tests
 {
@@ -70,6 +81,43 @@ namespace LogicProject.Tests
             Chest[] costs = ConfigUtil.GetModifiedDecorCosts(game, costDecor);
             Assert.Equal(850, (long)costs[0].dropCount);
             Assert.Same(costDecor.costs[1], costs[1]);
+        }
+
+        [Fact]
+        public void SH_28_DynamicLootTableRollsAroundTheTargetValue()
+        {
+            DynamicLootTable table = new DynamicLootTable(2.5, new[] { "a", "b", "c", "d" }, new SkyNum[] { 1, 2, 3, 4 });
+            Generator rng = new Generator(7);
+            string[] rolls = Enumerable.Range(0, 10000).Select(i => table.Roll(rng).id).ToArray();
+            Assert.All(new[] { "a", "b", "c", "d" }, id => Assert.InRange(rolls.Count(r => r == id), 2300, 2700));
+            Assert.InRange(rolls.Average(r => r[0] - 'a' + 1), 2.45, 2.55);
+        }
+
+        [Fact]
+        public void SH_36_AvatarIndexAndStaffBonuses()
+        {
+            Assert.Equal(3, UnitUtil.GetAvatarIndexFromTemplateId("AvatarNeighborPartnerUnitTemplate"));
+            Assert.Equal(-1, UnitUtil.GetAvatarIndexFromTemplateId("Investor001UnitTemplate"));
+            UnitTemplate.Register(new StaffUnitTemplate
+            {
+                templateId = "SH36StaffUnitTemplate",
+                staffBonuses = new[]
+                {
+                    new LootChest(GardenSpecType.PerksUnitHarvestSpd, 0.1), new LootChest(GardenSpecType.PerksUnitHarvestSpd, 0.2),
+                    new LootChest(GardenSpecType.PerksUnitProfitMul, 2), new LootChest(GardenSpecType.PerksUnitProfitMul, 2.5),
+                },
+            });
+            Unit unit = new Unit(1, "SH36StaffUnitTemplate");
+            Assert.Equal(1.3f, UnitUtil.GetUnitHarvestSpd(unit), 4);
+            Assert.Equal(2.5f, UnitUtil.GetUnitProfitMul(unit));
+            Assert.Equal(1f, UnitUtil.GetUnitBaseMoveSpeed(unit));
+            Assert.Throws<UnityException>(() => UnitUtil.GetUnitBonusTipChance(unit, GardenSpecType.PerksUnitProfitMul));
+        }
+
+        [Fact]
+        public void SH_41_TemplateIdConstants()
+        {
+            Assert.Equal("CrateItemTemplate", ItemUtil.ITEM_ID_CRATE);
         }
     }
 }

@@ -109,6 +109,12 @@ namespace Miraren.AdorableGarden.Loot
         PERK_WATER_REV_MUL,
         PERK_PACHI_PETAL_MUL,
         PERK_MAX,
+        PerksUnitHarvestSpd,
+        PerksUnitMoveSpd,
+        PerksUnitProfitMul,
+        PerksUnitBonusTipCoinMultiplier,
+        PerksUnitBonusTipMoodMultiplier,
+        PerksGlobeProfitMulAdditive,
         Perk_End,
 
         Equipment_Gear,

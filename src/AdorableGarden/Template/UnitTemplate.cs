@@ -32,6 +32,10 @@ namespace Miraren.AdorableGarden.Template
     public class StaffUnitTemplate : UnitTemplate
     {
         public StaffCategory category;
+        /// <summary>
+        /// What the gardener adds (harvest and move speed, profit, tip chances), one entry a kind.
+        /// </summary>
+        public Loot.LootChest[] staffBonuses;
     }
 
     /// <summary>

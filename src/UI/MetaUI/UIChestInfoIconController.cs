@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Miraren.Loot;
+using Miraren.TravellersCafe;
 using UnityEngine;
 
 namespace Miraren.UI.MetaUI

@@ -4,7 +4,6 @@ using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
-using Miraren.UI.Page;
 using UnityEngine;
 
 namespace Miraren.UI.MetaUI

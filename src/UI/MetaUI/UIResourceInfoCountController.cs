@@ -1,12 +1,9 @@
 using System;
 using I2.Loc;
-using Miraren.BattlePop.Localize;
 using Miraren.BundleVersion;
 using Miraren.Loot;
-using Miraren.PuzzleRoyale.Store;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
-using Miraren.UI.Page;
 using Miraren.Util;
 using UnityEngine;
 
