@@ -11,5 +11,6 @@ namespace Miraren
         ADDRESSABLE,
         live,
         SubAsset,
+        SpriteSheetWithKey,
     }
 }

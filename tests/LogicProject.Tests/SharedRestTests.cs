@@ -17,9 +17,9 @@ using UnityEngine;
 using Xunit;
 using static LogicProject.Tests.SharedAdsTests;
 using Chest = LootData.Chest;
+using CoreGame = Miraren.TravellersCafe.Core.CoreGame;
 using GardenSpecType = Miraren.AdorableGarden.Loot.SpecType;
 using SpecType = Miraren.TravellersCafe.SpecType;
-using CoreGame = Miraren.TravellersCafe.Core.CoreGame;
 using Unit = Miraren.AdorableGarden.Model.Unit;
 
 namespace LogicProject.Tests
@@ -112,6 +112,9 @@ namespace LogicProject.Tests
             Assert.Equal(2.5f, UnitUtil.GetUnitProfitMul(unit));
             Assert.Equal(1f, UnitUtil.GetUnitBaseMoveSpeed(unit));
             Assert.Throws<UnityException>(() => UnitUtil.GetUnitBonusTipChance(unit, GardenSpecType.PerksUnitProfitMul));
+            Assert.Equal("LimitedTimeGuest/SailorRheaTip", UnitUtil.GetUnitBattlePassDialogTip(UnitUtil.LIMITED_TIME_GUEST_ID_SAILOR_RHEA));
+            Assert.Null(UnitUtil.GetUnitBattlePassDialogTip(UnitUtil.GUEST_ID_CAMPING_RABBIT));
+            Assert.Equal("Cutscene_Chef_Angry", UnitUtil.STAFF_SPRITE_CHEF_ANGRY.spriteName);
         }
 
         [Fact]
