@@ -11,6 +11,11 @@ namespace Miraren
         ADDRESSABLE,
         live,
         SubAsset,
+        LiveEvent,
+        Resource,
+        Addressables,
+        TEXTURE2D,
+        Bundled,
         SpriteSheetWithKey,
     }
 }

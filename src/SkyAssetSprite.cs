@@ -1,3 +1,5 @@
+using System;
+
 namespace Miraren
 {
     /// <summary>
@@ -6,11 +8,14 @@ namespace Miraren
     public class SkyAssetSprite
     {
         /// <summary>
-        /// The cafe names the load types through SkyAssetSprite: SkyAssetSprite.AssetLoadType.X is Miraren.AssetLoadType.X.
+        /// The sprite-only spelling of the load types; each stands for the Miraren.AssetLoadType of the same name.
         /// </summary>
-        public static class AssetLoadType
+        public enum AssetLoadType
         {
-            public const Miraren.AssetLoadType SpriteSheetWithKey = Miraren.AssetLoadType.SpriteSheetWithKey;
+            LiveEvent,
+            Addressables,
+            TEXTURE2D,
+            SpriteSheetWithKey,
         }
 
         public Miraren.AssetLoadType loadType;
@@ -27,9 +32,13 @@ namespace Miraren
         }
 
         /// <summary>
-        /// names: the bundle path, then the atlas and the sprite, or only the sprite's key (a sprite sheet read by key).
+        /// names: bundle, atlas and sprite, or bundle and sprite for a sprite that is no atlas part.
         /// </summary>
         public SkyAssetSprite(Miraren.AssetLoadType loadType, string[] names) : this(loadType, names[0], names.Length > 2 ? names[1] : null, names[names.Length - 1])
+        {
+        }
+
+        public SkyAssetSprite(AssetLoadType loadType, params string[] names) : this(Enum.Parse<Miraren.AssetLoadType>(loadType.ToString()), names)
         {
         }
     }

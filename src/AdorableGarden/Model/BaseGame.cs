@@ -72,5 +72,6 @@ namespace Miraren.AdorableGarden.Model
         }
 
         public DailyStreakManager dailyStreakManager = new DailyStreakManager();
+        public NameManager auxNameManager = new NameManager();
     }
 }
