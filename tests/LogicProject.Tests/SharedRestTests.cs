@@ -7,6 +7,7 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Ads;
 using Miraren.Analytics;
+using Miraren.Loot;
 using Miraren.Numeric;
 using Miraren.TravellersCafe;
 using Miraren.TravellersCafe.Core;
@@ -84,6 +85,14 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void SH_25_DropTypeTerms()
+        {
+            Assert.Equal("RecipeOrigin/Asia", (string)DropTypeExt.DropTypeToString("Asia"));
+            Assert.Equal("RecipeTaste/SweetAndSour", (string)DropTypeExt.DropTypeToString("SweetAndSour"));
+            Assert.Equal("Cake_Chocolate", (string)DropTypeExt.DropTypeToString("Cake_Chocolate"));
+        }
+
+        [Fact]
         public void SH_28_DynamicLootTableRollsAroundTheTargetValue()
         {
             DynamicLootTable table = new DynamicLootTable(2.5, new[] { "a", "b", "c", "d" }, new SkyNum[] { 1, 2, 3, 4 });
@@ -121,6 +130,7 @@ namespace LogicProject.Tests
         public void SH_41_TemplateIdConstants()
         {
             Assert.Equal("CrateItemTemplate", ItemUtil.ITEM_ID_CRATE);
+            Assert.Equal("CafeTruckDecorSlotData", DecorUtil.DECOR_SLOT_CAFE_TRUCK_ID);
         }
     }
 }

@@ -83,6 +83,12 @@ namespace Miraren.TravellersCafe.Template
         Meat,
         Fish,
         Dairy,
+        BeefAndMutton,
+        GrainsAndNoodles,
+        Pork,
+        Poultry,
+        Seafood,
+        Vegan,
     }
 
     public enum Origin
@@ -90,6 +96,9 @@ namespace Miraren.TravellersCafe.Template
         None,
         Local,
         Foreign,
+        America,
+        Asia,
+        Europe,
     }
 
     public enum Taste
@@ -99,5 +108,9 @@ namespace Miraren.TravellersCafe.Template
         Salty,
         Sour,
         Spicy,
+        Heavy,
+        Refreshing,
+        Savory,
+        SweetAndSour,
     }
 }
