@@ -11,6 +11,7 @@ using Miraren.Loot;
 using Miraren.Numeric;
 using Miraren.TravellersCafe;
 using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.Util;
 using RandomUtil;
@@ -100,6 +101,21 @@ namespace LogicProject.Tests
             string[] rolls = Enumerable.Range(0, 10000).Select(i => table.Roll(rng).id).ToArray();
             Assert.All(new[] { "a", "b", "c", "d" }, id => Assert.InRange(rolls.Count(r => r == id), 2300, 2700));
             Assert.InRange(rolls.Average(r => r[0] - 'a' + 1), 2.45, 2.55);
+        }
+
+        [Fact]
+        public void SH_29_FixedSetDealsEachSpecialOncePerCycle()
+        {
+            CoreGame game = new GameObject("CoreGameScene").AddComponent<CoreGameScene>().game;
+            DecorSlot slot = game.GetDecorSlot(CoreGameSettings.GetSettings().cafeEntranceDecorSlotId);
+            FixedSetLootTable table = new FixedSetLootTable("SH29", FixedSetLootTable.GetRepeatedChar('a', 10), new[] { 'X', 'Y', 'Z' }, 1);
+            Generator rng = new Generator(3);
+            string cycle = new string(Enumerable.Range(0, 13).Select(i => table.GetNextType(slot, rng)).ToArray());
+            Assert.Equal("XYZaaaaaaaaaa", string.Concat(cycle.OrderBy(c => c)));
+            Assert.Equal(13, slot.GetDataStoreValue("FSLT.SH29.USE_INDEX", 0));
+            table.GetNextType(slot, rng);
+            Assert.Equal(1, slot.GetDataStoreValue("FSLT.SH29.USE_INDEX", 0));
+            Assert.Throws<DivideByZeroException>(() => new FixedSetLootTable("SH29b", new[] { 'a' }, new char[0], 1).GetNextType(slot, rng));
         }
 
         [Fact]
