@@ -119,6 +119,30 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void SH_30_RollMultiMergesByType()
+        {
+            LootTable table = new LootTable(new LootSpec(Chest.ChestAcorn(10), 1), new LootSpec(new Chest(SpecType.Gem, 2), 1), new LootSpec(new Chest(SpecType.Flour, 3), 1));
+            Generator rng = new Generator(5);
+            Chest capped = Assert.Single(LootUtil.RollMulti(rng, table, 5, 1));
+            Assert.Equal(5 * (long)table.specs.Find(spec => spec.chest.specType == capped.specType).chest.dropCount, (long)capped.dropCount);
+            Assert.Equal(10, (long)table.specs[0].chest.dropCount);
+            var all = LootUtil.RollMulti(rng, table, 60);
+            Assert.Equal(3, all.Select(chest => chest.specType).Distinct().Count());
+            Assert.Equal(3, all.Count);
+        }
+
+        [Fact]
+        public void SH_31_ItemGroupAndFirstChestOfType()
+        {
+            Item[] items = { new Item { groupId = "shop-daily-3", reward = Chest.ChestAcorn(5) }, new Item { groupId = "other-1" } };
+            Assert.Equal("shop-daily", LootUtil.GetGroupId(items));
+            Assert.Equal(new[] { items[0].reward }, LootUtil.GetChestsFromItems(items));
+            Chest gem = new Chest(SpecType.Gem, 2);
+            Assert.Same(gem, LootUtil.GetFirstChestOfType(new[] { null, Chest.ChestAcorn(1), gem }, SpecType.Gem));
+            Assert.Null(LootUtil.GetFirstChestOfType(null, SpecType.Gem));
+        }
+
+        [Fact]
         public void SH_36_AvatarIndexAndStaffBonuses()
         {
             Assert.Equal(3, UnitUtil.GetAvatarIndexFromTemplateId("AvatarNeighborPartnerUnitTemplate"));
