@@ -32,9 +32,9 @@ namespace Miraren
         }
 
         /// <summary>
-        /// A sprite that is its own texture: the atlas is named after the sprite.
+        /// A sprite that is no atlas part.
         /// </summary>
-        public SkyAssetSprite(Miraren.AssetLoadType loadType, string bundleName, string spriteName) : this(loadType, bundleName, spriteName, spriteName)
+        public SkyAssetSprite(Miraren.AssetLoadType loadType, string bundleName, string spriteName) : this(loadType, bundleName, null, spriteName)
         {
         }
 
