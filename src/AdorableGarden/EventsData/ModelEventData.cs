@@ -94,4 +94,18 @@ namespace Miraren.AdorableGarden.EventsData
     {
         public Unit unit;
     }
+
+    public class ModelEventPlayerStatUpdatedData : EventData
+    {
+        public PlayerStat playerStat;
+        public double oldValue;
+        public double newValue;
+    }
+
+    public class ModelEventBattlePassPointsUpdatedData : EventData
+    {
+        public int oldValue;
+        public int newValue;
+        public string src;
+    }
 }

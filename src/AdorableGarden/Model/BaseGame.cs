@@ -22,6 +22,7 @@ namespace Miraren.AdorableGarden.Model
 
         public Action<ModelEventResourceUpdatedData> ModelEventResourceUpdated;
         public Action<ModelEventPerkStatusChangedData> ModelEventPerkStatusChanged;
+        public Action<ModelEventPlayerStatUpdatedData> ModelEventPlayerStatUpdated;
 
         /// <summary>
         /// The manager holding a resource kind, or null for a kind that is not a held resource.
@@ -67,6 +68,21 @@ namespace Miraren.AdorableGarden.Model
         public IdleNum GetResourceCount(SpecType specType)
         {
             return GetResourceManager(specType)?.Get(specType) ?? IdleNum.zero;
+        }
+
+        /// <summary>
+        /// Sets a player stat and reports the change (numeric stats only).
+        /// </summary>
+        public void SetPlayerStat<T>(PlayerStat stat, T value)
+        {
+            double oldValue = playerStatsManager.GetPlayerStat(stat, 0.0);
+            playerStatsManager.SetPlayerStat(stat, value);
+            ModelEventPlayerStatUpdated?.Invoke(new ModelEventPlayerStatUpdatedData { playerStat = stat, oldValue = oldValue, newValue = Convert.ToDouble(value) });
+        }
+
+        public void ModifyPlayerStatInt(PlayerStat stat, int delta)
+        {
+            SetPlayerStat(stat, playerStatsManager.GetPlayerStat(stat, 0) + delta);
         }
 
         public void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData)

@@ -40,6 +40,8 @@ namespace Miraren.AdorableGarden.Model
         public string gardenTemplateId;
         public FloorManager floorManager = new FloorManager();
         public QuestManager questManager = new QuestManager();
+        public BattlePassManager battlePassManager = new BattlePassManager();
+        public Action<ModelEventBattlePassPointsUpdatedData> ModelEventBattlePassPointsUpdated;
         /// <summary>
         /// The garden chapter's quests in order; questManager.questsCompleted indexes the next one.
         /// </summary>
@@ -88,6 +90,17 @@ namespace Miraren.AdorableGarden.Model
                 }
             }
             return -1L;
+        }
+
+        /// <summary>
+        /// Adds (or with a negative delta takes) battle-pass points and reports the new total;
+        /// src names what earned them.
+        /// </summary>
+        public void BattlePassModifyPoints(int delta, string src)
+        {
+            int oldValue = battlePassManager.points;
+            battlePassManager.points += delta;
+            ModelEventBattlePassPointsUpdated?.Invoke(new ModelEventBattlePassPointsUpdatedData { oldValue = oldValue, newValue = battlePassManager.points, src = src });
         }
 
         /// <summary>
