@@ -17,6 +17,7 @@ namespace Miraren.AdorableGarden.Model
         public CropManager cropManager = new CropManager();
         public TableManager tableManager = new TableManager();
         public UnitsManager unitsManager = new UnitsManager();
+        public ItemsManager itemsManager = new ItemsManager();
         public ResourceManager gardenResourceManager = new ResourceManager();
         public PerksManager gardenPerksManager = new PerksManager();
 

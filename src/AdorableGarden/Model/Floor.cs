@@ -12,6 +12,8 @@ namespace Miraren.AdorableGarden.Model
         public string floorId;
         public int lvl = -1;
         public UnitsManager unitsManager = new UnitsManager();
+        public ItemsManager itemsManager = new ItemsManager();
+        public ItemBoxManager itemBoxManager = new ItemBoxManager();
         public System.Action<EventData> ModelEvent;
 
         public Floor(string floorId)
