@@ -21,6 +21,7 @@ using static LogicProject.Tests.SharedAdsTests;
 using Chest = LootData.Chest;
 using CoreGame = Miraren.TravellersCafe.Core.CoreGame;
 using GardenSpecType = Miraren.AdorableGarden.Loot.SpecType;
+using Item = Miraren.TravellersCafe.Model.Item;
 using SpecType = Miraren.TravellersCafe.SpecType;
 using Unit = Miraren.AdorableGarden.Model.Unit;
 
