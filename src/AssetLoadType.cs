@@ -17,5 +17,6 @@ namespace Miraren
         TEXTURE2D,
         ResourceLoad,
         Bundled,
+        SpriteSheetWithKey,
     }
 }

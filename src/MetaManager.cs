@@ -36,6 +36,7 @@ namespace Miraren
             gameObject.AddComponent<Account.PlayerAuxSubManager>();
             gameObject.AddComponent<Ads.SkyOfferwallSubManager>();
             gameObject.AddComponent<SkyAnalyticsSubManager>();
+            gameObject.AddComponent<SkyAnalytics>();
             gameObject.AddComponent<Analytics.SkyFirebaseAnalyticsSubManager>();
             gameObject.AddComponent<Networking.Downloader.SkyFileDownloaderSubManager>();
             gameObject.AddComponent<AssetBundle.SkyAssetBundleDownloadSubManager>();

@@ -226,5 +226,15 @@ namespace Miraren.TravellersCafe.Core
             GetRoomByUnit(unit)?.UnitExitRoom(unit.instanceId);
             units.Remove(unit.instanceId);
         }
+
+        public SkyNum CountPerkValue(SpecType specType, string dropType)
+        {
+            SkyNum total = SkyNum.Zero;
+            foreach (DecorSlot slot in decorSlots.Values)
+            {
+                total += slot.CountPerkValue(specType, dropType);
+            }
+            return total;
+        }
     }
 }

@@ -12,7 +12,7 @@ namespace Miraren.TravellersCafe.Model
     /// A place in a room where a decor (table, tent, oven ...) is built; it keeps the decor built there, the unit
     /// using it, its busy state and a small key/value store for the features that use it.
     /// </summary>
-    public class DecorSlot : TemplateObject
+    public class DecorSlot : TemplateObject, Util.IDataStore
     {
         public string curDecorId;
         public List<string> unlockedDecorIds = new List<string>();
@@ -138,6 +138,25 @@ namespace Miraren.TravellersCafe.Model
             DecorSlotState oldState = decorSlotState;
             decorSlotState = newState;
             game.ModelEventDecorSlotStateChanged?.Invoke(EventDataPool.instance.GetModelEventDecorSlotStateChangedData(templateId, oldState, newState));
+        }
+
+        /// <summary>
+        /// The sum of the built decors' perks of the type that name dropType (a room, a recipe origin ...).
+        /// </summary>
+        public SkyNum CountPerkValue(SpecType specType, string dropType)
+        {
+            SkyNum total = SkyNum.Zero;
+            foreach (string decorId in unlockedDecorIds)
+            {
+                foreach (Chest perk in DecorData.GetDecorById(decorId)?.perks ?? new List<Chest>())
+                {
+                    if (perk.specType == specType && perk.dropType == dropType)
+                    {
+                        total += perk.dropCount;
+                    }
+                }
+            }
+            return total;
         }
     }
 }
