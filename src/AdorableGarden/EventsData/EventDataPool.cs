@@ -46,6 +46,22 @@ namespace Miraren.AdorableGarden.EventsData
             return data;
         }
 
+        public ModelEventItemDroppedData GetModelEventItemDroppedData(string floorId, PlacementSettings placementSettings, long itemInstanceId)
+        {
+            ModelEventItemDroppedData data = Get<ModelEventItemDroppedData>();
+            data.floorId = floorId;
+            data.placementSettings = placementSettings;
+            data.itemInstanceId = itemInstanceId;
+            return data;
+        }
+
+        public ModelEventStaffCountChangedData GetModelEventStaffCountChangedData(string floorId)
+        {
+            ModelEventStaffCountChangedData data = Get<ModelEventStaffCountChangedData>();
+            data.floorId = floorId;
+            return data;
+        }
+
         public ModelEventPerkStatusChangedData GetModelEventPerkStatusChangedData(string perkId, PerkStatus oldStatus, PerkStatus newStatus)
         {
             ModelEventPerkStatusChangedData data = Get<ModelEventPerkStatusChangedData>();

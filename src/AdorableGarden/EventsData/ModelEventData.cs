@@ -108,4 +108,16 @@ namespace Miraren.AdorableGarden.EventsData
         public int newValue;
         public string src;
     }
+
+    public class ModelEventItemDroppedData : EventData
+    {
+        public string floorId;
+        public PlacementSettings placementSettings;
+        public long itemInstanceId;
+    }
+
+    public class ModelEventStaffCountChangedData : EventData
+    {
+        public string floorId;
+    }
 }

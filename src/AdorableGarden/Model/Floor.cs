@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.EventsData;
 
 namespace Miraren.AdorableGarden.Model
@@ -15,6 +17,18 @@ namespace Miraren.AdorableGarden.Model
         public ItemsManager itemsManager = new ItemsManager();
         public ItemBoxManager itemBoxManager = new ItemBoxManager();
         public System.Action<EventData> ModelEvent;
+        /// <summary>
+        /// The floor's gardener, how many of it work here, and the gardeners offered to choose from.
+        /// </summary>
+        public string staffId;
+        public int staffCount;
+        public LootChoice[] staffChoice;
+        /// <summary>
+        /// The bought perk indexes of each perk kind (keyed by SpecType name).
+        /// </summary>
+        public Dictionary<string, List<int>> perksUnlocked;
+        public System.Action<ModelEventStaffCountChangedData> ModelEventStaffCountChanged;
+        public System.Action<ModelEventItemDroppedData> ModelEventItemDropped;
 
         public Floor(string floorId)
         {
@@ -30,6 +44,35 @@ namespace Miraren.AdorableGarden.Model
             unit.isFaceRight = placementSettings.isFaceRight;
             unit.ModelEvent = ModelEvent;
             ModelEvent?.Invoke(new ModelEventUnitEnteredData { unit = unit, placementSettings = placementSettings, updateFrame = updateFrame });
+        }
+
+        public bool IsPerkUnlockedManual(string perkType, int perkIndex)
+        {
+            List<int> indexes;
+            return perksUnlocked != null && perksUnlocked.TryGetValue(perkType, out indexes) && indexes.Contains(perkIndex);
+        }
+
+        public void SetPerkUnlockedManual(string perkType, int perkIndex)
+        {
+            perksUnlocked = perksUnlocked ?? new Dictionary<string, List<int>>();
+            List<int> indexes;
+            if (!perksUnlocked.TryGetValue(perkType, out indexes))
+            {
+                perksUnlocked.Add(perkType, indexes = new List<int>());
+            }
+            if (!indexes.Contains(perkIndex))
+            {
+                indexes.Add(perkIndex);
+            }
+        }
+
+        /// <summary>
+        /// The highest bought index of a perk kind, or -1 when none is bought.
+        /// </summary>
+        public int GetPerkHighestUnlockedLvl(string perkType)
+        {
+            List<int> indexes;
+            return perksUnlocked != null && perksUnlocked.TryGetValue(perkType, out indexes) && indexes.Count > 0 ? indexes.Max() : -1;
         }
 
         /// <summary>
