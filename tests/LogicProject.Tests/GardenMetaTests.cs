@@ -87,7 +87,11 @@ namespace LogicProject.Tests
                 context.Game.auxNameManager.nameChangeCredits = 1;
                 List<string> sent = new List<string>();
                 context.View.ViewEventNameChangeRequested += data => sent.Add(data.newName);
-                UINameChangeDialog dialog = UINameChangeDialogExt.OpenNameChangeDialog(context.Game, context.View);
+                UINameChangeView nameRow = new GameObject("UINameChangeView").AddComponent<UINameChangeView>();
+                nameRow.Initialize(context.Game, context.View);
+                Assert.Equal("Rose", nameRow.nameText.text);
+                nameRow.OnEditButtonClick();
+                UINameChangeDialog dialog = global::Miraren.MetaManager.MetaView.GetSubView<OverlaySubView>().GetComponentInChildren<UINameChangeDialog>();
                 Assert.True(dialog.IsOpen);
                 Assert.Equal("Rose", dialog.inputField.text);
 
