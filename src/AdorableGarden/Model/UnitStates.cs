@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Miraren.AdorableGarden.Loot;
-using Miraren.AdorableGarden.Template;
 using Miraren.Numeric;
 
 namespace Miraren.AdorableGarden.Model
