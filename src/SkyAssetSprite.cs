@@ -16,6 +16,7 @@ namespace Miraren
             Addressables,
             TEXTURE2D,
             ResourceLoad,
+            SpriteSheetWithKey,
         }
 
         public Miraren.AssetLoadType loadType;

@@ -31,7 +31,6 @@ namespace Miraren.TravellersCafe.AI
         {
             context = new GameLogicContext(game, view, this);
             this.actionManager = actionManager;
-            AddSubController(new TreasureHuntSubController());
         }
 
         public AIUnit GetAIUnit(long unitInstanceId)
