@@ -7,8 +7,6 @@ using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.Audio;
-using Entry = Miraren.DataEntry;
-using Table = Miraren.DataTable;
 
 namespace Miraren.TravellersCafe.View
 {

@@ -10,8 +10,6 @@ using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
-using Entry = Miraren.DataEntry;
-using Table = Miraren.DataTable;
 
 namespace Miraren.TravellersCafe.View
 {

@@ -5,7 +5,6 @@ using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
 using DG.Tweening;
 using Miraren.TravellersCafe.Model;
-using R = Miraren.BattlePop.Localize.R;
 using TMPro;
 
 namespace Miraren.TravellersCafe.View {
