@@ -3,7 +3,6 @@ using System.Linq;
 using Miraren;
 using Miraren.Account;
 using Miraren.Ads;
-using Miraren.Analytics;
 using Miraren.CrossPromo;
 using Miraren.Util.Config;
 using Xunit;
@@ -12,9 +11,8 @@ using static LogicProject.Tests.SharedAdsTests;
 namespace LogicProject.Tests
 {
     /// <summary>
-    /// Jobs of the shared ads and analytics part whose files are still in NotBuilt.props: the ads sub-manager
-    /// (cross-promo needs the garden AI) and the cafe providers (CoreGameSettings). MetaManager.Awake then also
-    /// adds SkyAdsSubManager and SkyAnalytics.
+    /// Jobs of the shared ads part whose files are still in NotBuilt.props: the ads sub-manager (its cross-promo
+    /// worker needs the garden investor AI and the garden save). MetaManager.Awake then also adds SkyAdsSubManager.
     /// </summary>
     public class SharedAdsCoreTests : IDisposable
     {
