@@ -55,6 +55,16 @@ namespace Miraren.View
             }
         }
 
+        /// <summary>
+        /// Shows a view above everything under this sub-view, outside the overlay stack (a cross-promo ad, a cutscene
+        /// skip button): tap-to-close and the front overlay leave it alone.
+        /// </summary>
+        public void OpenCritical(Component view)
+        {
+            view.transform.SetAsLastSibling();
+            view.gameObject.SetActive(true);
+        }
+
         public bool IsFrontOverlay(UIOverlay overlay)
         {
             return openedOverlays.Count > 0 && openedOverlays[openedOverlays.Count - 1] == overlay;

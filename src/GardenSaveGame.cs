@@ -1,0 +1,17 @@
+using Miraren.AdorableGarden.Model;
+
+namespace Miraren
+{
+    public partial class PlayerData
+    {
+        public GardenSaveGame gardenSave = new GardenSaveGame();
+    }
+
+    /// <summary>
+    /// The garden part of the save: the quest progress (the cross-promo ads wait for a quest count).
+    /// </summary>
+    public class GardenSaveGame
+    {
+        public QuestManager questManager = new QuestManager();
+    }
+}
