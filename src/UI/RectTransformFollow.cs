@@ -19,7 +19,7 @@ namespace Miraren.UI
         Vector2? worldSize;
         bool isPlaced;
 
-        public void SetTarget(Transform target, Transform parent)
+        public void SetTarget(Transform target, Transform parent = null)
         {
             this.target = target;
             if (parent != null)

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Miraren.UI
@@ -14,6 +15,7 @@ namespace Miraren.UI
         public static SelectiveInputModule current => s_current != null ? s_current : s_current = new GameObject("SelectiveInputModule").AddComponent<SelectiveInputModule>();
 
         public bool isSelectiveMode;
+        public bool isProcessDrag;
     }
 
     /// <summary>
@@ -22,10 +24,32 @@ namespace Miraren.UI
     public class SelectiveInputTarget : MonoBehaviour
     {
         Action onClick;
+        Action<PointerEventData> onBeginDrag;
+        Action<PointerEventData> onEndDrag;
 
         public void SetOnClick(Action onClick)
         {
             this.onClick = onClick;
+        }
+
+        public void SetOnBeginDragCallback(Action<PointerEventData> onBeginDrag)
+        {
+            this.onBeginDrag = onBeginDrag;
+        }
+
+        public void SetOnEndDragCallback(Action<PointerEventData> onEndDrag)
+        {
+            this.onEndDrag = onEndDrag;
+        }
+
+        public void OnBeginDrag(PointerEventData eventData)
+        {
+            onBeginDrag?.Invoke(eventData);
+        }
+
+        public void OnEndDrag(PointerEventData eventData)
+        {
+            onEndDrag?.Invoke(eventData);
         }
 
         void Awake()

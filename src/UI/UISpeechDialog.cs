@@ -63,5 +63,13 @@ namespace Miraren.UI
         public void SetIsInteractable(bool isInteractable) => UISpeechDialogExt.SetIsInteractable(this, isInteractable);
 
         public IEnumerator WaitUntilHidden() => UISpeechDialogExt.WaitUntilHidden(this);
+
+        /// <summary>
+        /// Removes the dialog; the next one shown is made anew.
+        /// </summary>
+        public void Unload()
+        {
+            Destroy(gameObject);
+        }
     }
 }

@@ -7,6 +7,21 @@ namespace Miraren.UI
     /// </summary>
     public class UIAnchor : MonoBehaviour
     {
+        /// <summary>
+        /// The T on this anchor's first child, or a new child holding a T.
+        /// </summary>
+        public T AddOrGetChild<T>() where T : Component
+        {
+            if (transform.childCount > 0)
+            {
+                T found = transform.GetChild(0).GetComponent<T>();
+                if (found != null)
+                    return found;
+            }
+            GameObject child = new GameObject(typeof(T).Name);
+            child.transform.SetParent(transform, false);
+            return child.AddComponent<T>();
+        }
     }
 
     /// <summary>
