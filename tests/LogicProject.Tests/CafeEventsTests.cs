@@ -1,5 +1,9 @@
 using I2.Loc;
+using Miraren;
+using Miraren.TravellersCafe.View.Tutorial;
+using Miraren.UI;
 using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.View;
 using RedBlueGames.Tools.TextTyper;
 using UnityEngine;
@@ -50,6 +54,78 @@ namespace LogicProject.Tests
             view.OnSkipOrNext();
             Assert.True(CutsceneViewController.IsDone(view));
             EngineLoop.Reset();
+        }
+    
+        [Fact]
+        public void TC_77_OpenOverlayLocksInputThenForceHidesAfterTwoSeconds()
+        {
+            EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            bool done = false;
+            MetaManager.instance.StartCoroutine(CutsceneViewUtil.OpenOverlay(new SkyAssetPrefab(AssetLoadType.Resource, "cutscenes", "Intro"), doneCallback: () => done = true));
+            UIOverlay overlay = null;
+            for (float t = 0; t < 1f; t += 0.1f)
+            {
+                EngineLoop.RunFrame(0.1f);
+                overlay ??= MetaManager.MetaView.GetComponentInChildren<UIOverlay>();
+            }
+            Assert.True(overlay.isOpen);
+            Assert.True(TutorialSubViewController.IsInputLocked());
+            for (float t = 0; t < 1.5f; t += 0.1f)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.False(TutorialSubViewController.IsInputLocked());
+            Assert.True(overlay.isOpen);
+            for (float t = 0; t < 2.5f && !done; t += 0.1f)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.True(done);
+            Assert.False(overlay.isOpen);
+            EngineLoop.Reset();
+        }
+    
+        [Fact]
+        public void TutorialTapWaitsForTheTargetsClickWithTheHandShownThenCleansUp()
+        {
+            EngineLoop.Reset();
+            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
+            UnityEngine.UI.Button button = new GameObject("Target").AddComponent<UnityEngine.UI.Button>();
+            bool done = false;
+            scene.StartCoroutine(Run());
+            System.Collections.IEnumerator Run()
+            {
+                yield return TutorialSubViewController.TapWithHand(scene.view, tutorialView, () => button);
+                done = true;
+            }
+            EngineLoop.RunFrame(0.1f);
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(tutorialView.tapPointer.pointer.IsTapping);
+            Assert.False(done);
+
+            button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(done);
+            Assert.False(tutorialView.tapPointer.pointer.IsTapping);
+            Assert.Null(button.GetComponent<SelectiveInputTarget>());
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TutorialLocksCountPerTypeAndAnUnheldReleaseIsIgnored()
+        {
+            TutorialAI tutorialAI = new TutorialAI();
+            tutorialAI.IncTutorialLock("StoryBeat");
+            tutorialAI.IncTutorialLock("StoryBeat");
+            tutorialAI.DecTutorialLock("StaffLevelUpDialog");
+            tutorialAI.DecTutorialLock("StoryBeat");
+            Assert.True(tutorialAI.IsHaveTutorialLockByType("StoryBeat"));
+            Assert.Equal(1, tutorialAI.NumTutorialLocks());
+            tutorialAI.DecTutorialLock("StoryBeat");
+            Assert.False(tutorialAI.IsHaveTutorialLock());
         }
     }
 }

@@ -20,6 +20,7 @@ namespace Miraren.TravellersCafe.AI
         public AIDispatch aiCoreGame;
         public AIActionManager actionManager;
         public List<CoreGameAISubController> subControllers = new List<CoreGameAISubController>();
+        public TutorialAI tutorialAI = new TutorialAI();
         public GameLogicContext context { get; private set; }
 
         float next10FPSAt;
@@ -30,7 +31,6 @@ namespace Miraren.TravellersCafe.AI
         {
             context = new GameLogicContext(game, view, this);
             this.actionManager = actionManager;
-            AddSubController(new TreasureHuntSubController());
         }
 
         public AIUnit GetAIUnit(long unitInstanceId)

@@ -49,6 +49,8 @@ namespace Miraren.TravellersCafe.Core
             roomScroller.Initialize(game, view);
             ai = new CoreGameAI(game, view, new AIActionManagerCore());
             ai.AddSubController(new AdsAISubController());
+            ai.AddSubController(new TreasureHuntSubController());
+            ai.AddSubController(ai.tutorialAI);
             SkyDebug.Log("[CoreGameScene].Awake cafe ready with " + game.GetRooms().Count + " rooms");
         }
 
