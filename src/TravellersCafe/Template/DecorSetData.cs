@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.Template
     /// </summary>
     public class DecorSetData
     {
-        static List<DecorSetData> decorSets = new List<DecorSetData>();
+        static List<DecorSetData> decorSets = CreateDecorSets();
 
         public string templateId;
         public string roomId;
@@ -26,10 +26,25 @@ namespace Miraren.TravellersCafe.Template
             name = templateId;
         }
 
-        public static void Add(DecorSetData decorSet)
+        /// <summary>
+        /// The sets the set dialogs name, in order per room: "CafeFarmDecorSetTemplateData" is the cafe's decors
+        /// of prefix "Farm"; each pays 20 gems.
+        /// </summary>
+        static List<DecorSetData> CreateDecorSets()
         {
-            decorSets.RemoveAll(set => set.templateId == decorSet.templateId);
-            decorSets.Add(decorSet);
+            var settings = CoreGameSettings.GetSettings();
+            var sets = new List<DecorSetData>();
+            void AddRoomSets(string roomPrefix, string roomId, params string[] decorPrefixes)
+            {
+                foreach (string decorPrefix in decorPrefixes)
+                {
+                    sets.Add(new DecorSetData(roomPrefix + decorPrefix + "DecorSetTemplateData", roomId, decorPrefix, new LootData.Chest(SpecType.GEMS, 20)));
+                }
+            }
+            AddRoomSets("Cafe", settings.cafeRoomId, "Starter", "Farm", "Mopad", "Diner");
+            AddRoomSets("Bakery", settings.bakeryRoomId, "Hay", "Cat", "Diner", "Mushroom");
+            AddRoomSets("Camp", settings.campRoomId, "Starter", "Cat", "Penguin");
+            return sets;
         }
 
         public static DecorSetData GetDecorSetDataById(string templateId)
