@@ -21,7 +21,8 @@ namespace Miraren.UI
         }
 
         /// <summary>
-        /// Closes the overlay unless it asks to stay open (IsCanClose), e.g. to confirm first.
+        /// Closes the overlay unless it asks to stay open (IsCanClose), e.g. to confirm first;
+        /// OnClose runs as it leaves the stack.
         /// </summary>
         public void RequestClose()
         {
