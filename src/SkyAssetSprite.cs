@@ -15,6 +15,8 @@ namespace Miraren
             LiveEvent,
             Addressables,
             TEXTURE2D,
+            ResourceLoad,
+            SpriteSheetWithKey,
         }
 
         public Miraren.AssetLoadType loadType;

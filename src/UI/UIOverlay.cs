@@ -10,6 +10,8 @@ namespace Miraren.UI
     {
         public bool IsOpen { get; internal set; }
 
+        public bool isOpen => IsOpen;
+
         public void Open()
         {
             MetaManager.MetaView.GetSubView<OverlaySubView>().Open(this);
