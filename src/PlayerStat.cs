@@ -31,6 +31,8 @@ namespace Miraren
     public enum PlayStats
     {
         LTV_PULL_USD,
-        LTV_AD_USD
+        LTV_AD_USD,
+        NumQuestGenerated,
+        NumQuestCompleted,
     }
 }

@@ -28,5 +28,10 @@ namespace Miraren
                 return new DateTimeOffset(la.Date, laTimeZone.GetUtcOffset(la.Date));
             }
         }
+
+        public static DateTimeOffset serverTimeNow
+        {
+            get { return serverTimeUtc; }
+        }
     }
 }

@@ -40,6 +40,8 @@ namespace LootData
 
         public static Chest ChestSpade(long count) => new Chest(SpecType.SPADE, count);
 
+        public static Chest ChestBattlePassPoints(long count) => new Chest(SpecType.BATTLE_PASS_POINT, count);
+
         public override string ToString()
         {
             return dropType == null ? specType + " x" + dropCount : specType + ":" + dropType + " x" + dropCount;

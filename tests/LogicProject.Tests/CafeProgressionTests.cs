@@ -1,3 +1,4 @@
+using Miraren.TravellersCafe;
 using Miraren;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
@@ -87,6 +88,35 @@ namespace LogicProject.Tests
 
             Assert.Equal(2, breadQuest.count);
             Assert.Equal(0, bakeQuest.count);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_34_DailyQuestsOpenWithAClaimQuestAndShareTwelveQuestPoints()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.Star, ConfigUtil.GetBattlePassUnlockStars()));
+            scene.game.SetTutorialComplete(settings.lastBasicTutorialId);
+
+            EngineLoop.RunFrame(0.3f);
+
+            var quests = scene.game.questManager.quests;
+            Assert.Equal(QuestType.BcpClaim, quests[0].questType);
+            Assert.Equal(1, quests[0].count);
+            Assert.Equal(1, quests[0].target);
+            Assert.Equal(SpecType.BATTLE_PASS_POINT, quests[0].rewards[0].specType);
+            Assert.Equal(30, quests[0].rewards[0].dropCount.RoundToInt());
+            int questPoints = 0;
+            for (int i = 1; i < quests.Count; i++)
+            {
+                LootData.Chest passPoints = quests[i].rewards[quests[i].rewards.Length - 1];
+                Assert.Equal(SpecType.BATTLE_PASS_POINT, passPoints.specType);
+                Assert.InRange(passPoints.dropCount.RoundToInt(), 10, 40);
+                questPoints += passPoints.dropCount.RoundToInt() / 10;
+            }
+            Assert.Equal(12, questPoints);
+            Assert.Equal(quests.Count, scene.game.playerStatsManager.GetStats(PlayStats.NumQuestGenerated));
             EngineLoop.Reset();
         }
     }

@@ -22,11 +22,13 @@ namespace Miraren.TravellersCafe.Core
         public Action<ModelEventSpecialUnitUsedData> ModelEventSpecialUnitUsed;
         public Action<ModelEventBreadAddedData> ModelEventBreadAdded;
         public Action<ModelEventBreadConsumedData> ModelEventBreadConsumed;
+        public Action<ModelEventPlayStatsUpdatedData> ModelEventPlayStatsUpdated;
 
         public TreasureHuntManager treasureHuntManager = new TreasureHuntManager();
         public QuestManager questManager = new QuestManager();
         public StoryManager storyManager = new StoryManager();
         public BattlePassManager battlePassManager = new BattlePassManager();
+        public PlayerStatsManager playerStatsManager = new PlayerStatsManager();
         Dictionary<string, LoginReward> loginRewards = new Dictionary<string, LoginReward>();
         List<string> claimedDecorSetIds = new List<string>();
 
@@ -120,6 +122,20 @@ namespace Miraren.TravellersCafe.Core
         public void UsedSpecialUnit(Unit unit)
         {
             ModelEventSpecialUnitUsed?.Invoke(EventDataPool.instance.GetModelEventSpecialUnitUsedData(unit));
+        }
+
+        public void ModifyPlayStats(PlayStats playStats, long delta, string fromContext = null)
+        {
+            playerStatsManager.ModifyStats(playStats, delta);
+            ModelEventPlayStatsUpdated?.Invoke(EventDataPool.instance.GetModelEventPlayStatsUpdatedData(playStats, delta));
+        }
+
+        /// <summary>
+        /// The battle pass opens at the configured star count (the rule of BattlePassAISubControllerExt).
+        /// </summary>
+        public bool IsBattlePassUnlocked()
+        {
+            return ConfigUtil.GetBattlePassUnlockStars() <= CountPerkValue(SpecType.Star).RoundToLong();
         }
     }
 }

@@ -50,6 +50,7 @@ namespace Miraren.TravellersCafe.Core
             ai = new CoreGameAI(game, view, new AIActionManagerCore());
             ai.AddSubController(new AdsAISubController());
             ai.AddSubController(new TreasureHuntSubController());
+            ai.AddSubController(new QuestSubController());
             ai.AddSubController(ai.tutorialAI);
             SkyDebug.Log("[CoreGameScene].Awake cafe ready with " + game.GetRooms().Count + " rooms");
         }

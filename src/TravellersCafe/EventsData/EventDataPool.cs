@@ -185,5 +185,13 @@ namespace Miraren.TravellersCafe.EventsData
             data.breadId = breadId;
             return data;
         }
+
+        public ModelEventPlayStatsUpdatedData GetModelEventPlayStatsUpdatedData(PlayStats playStats, long delta)
+        {
+            var data = Get<ModelEventPlayStatsUpdatedData>();
+            data.playStats = playStats;
+            data.delta = delta;
+            return data;
+        }
     }
 }

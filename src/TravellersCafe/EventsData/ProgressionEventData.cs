@@ -67,4 +67,10 @@ namespace Miraren.TravellersCafe.EventsData
     {
         public string breadId;
     }
+
+    public class ModelEventPlayStatsUpdatedData : EventData
+    {
+        public PlayStats playStats;
+        public long delta;
+    }
 }

@@ -1,0 +1,7 @@
+namespace Miraren
+{
+    public partial class CoreGameSettings
+    {
+        public string campLodgeDecorSlotId = "CampLodgeDecorSlotData";
+    }
+}
