@@ -34,5 +34,12 @@ namespace Miraren
         LTV_AD_USD,
         NumQuestGenerated,
         NumQuestCompleted,
+        CraftsUnitCount,
+        RoomExpanded,
+        BoughtUnitCount,
+        RoadmapLevelClaimed,
+        FairyLevelUp,
+        FairyUpgraded,
+        FairyUnlocked,
     }
 }
