@@ -1,8 +1,12 @@
 using System.Collections.Generic;
+using Miraren;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
 using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.View;
+using Miraren.UI;
+using Miraren.View;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -71,6 +75,67 @@ namespace LogicProject.Tests
             Assert.Equal(new[] { true, false, true }, controller.emotions.ConvertAll(e => e.gameObject.activeSelf));
             controller.Play(DialogEmotions.Cry);
             Assert.All(controller.emotions, e => Assert.False(e.gameObject.activeSelf));
+        }
+
+        [Fact]
+        public void AG_32_NameChangeSendsTheCleanedNameAndRefusesShortOnes()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                context.Game.auxNameManager.name = "Rose";
+                context.Game.auxNameManager.nameChangeCredits = 1;
+                List<string> sent = new List<string>();
+                context.View.ViewEventNameChangeRequested += data => sent.Add(data.newName);
+                UINameChangeView nameRow = new GameObject("UINameChangeView").AddComponent<UINameChangeView>();
+                nameRow.Initialize(context.Game, context.View);
+                Assert.Equal("Rose", nameRow.nameText.text);
+                nameRow.OnEditButtonClick();
+                UINameChangeDialog dialog = global::Miraren.MetaManager.MetaView.GetSubView<OverlaySubView>().GetComponentInChildren<UINameChangeDialog>();
+                Assert.True(dialog.IsOpen);
+                Assert.Equal("Rose", dialog.inputField.text);
+
+                dialog.inputField.text = "a b";
+                dialog.OnInputChanged(dialog.inputField.text);
+                Assert.Equal(ButtonState.Disabled, dialog.confirmButton.buttonState);
+                Assert.True(dialog.warningText.gameObject.activeSelf);
+                dialog.OnConfirmButtonClick();
+
+                dialog.inputField.text = "  Rose   Bud ";
+                dialog.OnInputChanged(dialog.inputField.text);
+                Assert.Equal(ButtonState.Normal, dialog.confirmButton.buttonState);
+                dialog.OnConfirmButtonClick();
+                Assert.Equal(new[] { "Rose Bud" }, sent);
+            });
+        }
+
+        [Fact]
+        public void AG_32_ChangedCCPAValueAsksToQuit()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                OverlaySubView overlays = global::Miraren.MetaManager.MetaView.GetSubView<OverlaySubView>();
+                List<bool> sent = new List<bool>();
+                context.View.ViewEventCCPAOptOutChanged += data => sent.Add(data.isOptOut);
+                UILegalView legal = overlays.Create<UILegalView>(new SkyAssetPrefab(AssetLoadType.Bundled, "bundled/meta/settings/prefabs", "UILegalView"));
+                legal.Initialize(context.Game, context.View);
+
+                legal.OnCcpaButtonClick();
+                CCPADialog dialog = overlays.GetComponentInChildren<CCPADialog>();
+                dialog.optInOutToggle.isOn = true;
+                dialog.OnConfirmButtonClick();
+                Assert.False(dialog.IsOpen);
+                UIOverlayDialog quitPopup = overlays.GetComponentInChildren<UIOverlayDialog>();
+                Assert.True(quitPopup != null && overlays.IsFrontOverlay(quitPopup));
+
+                context.Game.settingsManager.isCCPAOptOut = true;
+                quitPopup.Close();
+                legal.OnCcpaButtonClick();
+                overlays.GetComponentInChildren<CCPADialog>().OnConfirmButtonClick();
+                Assert.Null(overlays.GetComponentInChildren<UIOverlayDialog>());
+                Assert.Equal(new[] { true, true }, sent);
+            });
         }
 }
 }

@@ -13,5 +13,26 @@ namespace Miraren.AdorableGarden.EventsData
             data.brokenFromStreakDay = brokenFromStreakDay;
             return data;
         }
+
+        public ModelEventNameChangedData GetModelEventNameChangedData(string newName)
+        {
+            ModelEventNameChangedData data = Get<ModelEventNameChangedData>();
+            data.newName = newName;
+            return data;
+        }
+
+        public ViewEventNameChangeRequestedData GetViewEventNameChangeRequestedData(string newName)
+        {
+            ViewEventNameChangeRequestedData data = Get<ViewEventNameChangeRequestedData>();
+            data.newName = newName;
+            return data;
+        }
+    
+        public ViewEventCCPAOptOutChangedData GetViewEventCCPAOptOutChangedData(bool isOptOut)
+        {
+            ViewEventCCPAOptOutChangedData data = Get<ViewEventCCPAOptOutChangedData>();
+            data.isOptOut = isOptOut;
+            return data;
+        }
     }
 }

@@ -8,4 +8,19 @@ namespace Miraren.AdorableGarden.EventsData
         public int newGoldProfitPct;
         public int brokenFromStreakDay;
     }
+
+    public class ModelEventNameChangedData : EventData
+    {
+        public string newName;
+    }
+
+    public class ViewEventNameChangeRequestedData : EventData
+    {
+        public string newName;
+    }
+
+    public class ViewEventCCPAOptOutChangedData : EventData
+    {
+        public bool isOptOut;
+    }
 }

@@ -15,10 +15,14 @@ namespace Miraren.AdorableGarden.Model
         public IdleStatsManager idleStatsManager = new IdleStatsManager();
         public ResourceManager metaResourceManager = new ResourceManager();
         public PerksManager metaPerksManager = new PerksManager();
+        public AvatarManager avatarManager = new AvatarManager();
+        public StoryManager storyManager = new StoryManager();
+        public LiveEventManager liveEventManager = new LiveEventManager();
         public RandomUtil.Generator rng = new RandomUtil.Generator(Environment.TickCount);
 
         public Action<ModelEventResourceUpdatedData> ModelEventResourceUpdated;
         public Action<ModelEventPerkStatusChangedData> ModelEventPerkStatusChanged;
+        public Action<ModelEventPlayerStatUpdatedData> ModelEventPlayerStatUpdated;
 
         /// <summary>
         /// The manager holding a resource kind, or null for a kind that is not a held resource.
@@ -66,11 +70,27 @@ namespace Miraren.AdorableGarden.Model
             return GetResourceManager(specType)?.Get(specType) ?? IdleNum.zero;
         }
 
+        /// <summary>
+        /// Sets a player stat and reports the change (numeric stats only).
+        /// </summary>
+        public void SetPlayerStat<T>(PlayerStat stat, T value)
+        {
+            double oldValue = playerStatsManager.GetPlayerStat(stat, 0.0);
+            playerStatsManager.SetPlayerStat(stat, value);
+            ModelEventPlayerStatUpdated?.Invoke(new ModelEventPlayerStatUpdatedData { playerStat = stat, oldValue = oldValue, newValue = Convert.ToDouble(value) });
+        }
+
+        public void ModifyPlayerStatInt(PlayerStat stat, int delta)
+        {
+            SetPlayerStat(stat, playerStatsManager.GetPlayerStat(stat, 0) + delta);
+        }
+
         public void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData)
         {
             ModelEventResourceUpdated?.Invoke(eventData);
         }
 
         public DailyStreakManager dailyStreakManager = new DailyStreakManager();
+        public NameManager auxNameManager = new NameManager();
     }
 }

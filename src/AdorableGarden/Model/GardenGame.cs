@@ -37,10 +37,11 @@ namespace Miraren.AdorableGarden.Model
             return IdleNum.one;
         }
         public Action<ModelEventDailyStreakChangedData> ModelEventDailyStreakChanged;
-    
         public string gardenTemplateId;
         public FloorManager floorManager = new FloorManager();
         public QuestManager questManager = new QuestManager();
+        public BattlePassManager battlePassManager = new BattlePassManager();
+        public Action<ModelEventBattlePassPointsUpdatedData> ModelEventBattlePassPointsUpdated;
         /// <summary>
         /// The garden chapter's quests in order; questManager.questsCompleted indexes the next one.
         /// </summary>
@@ -92,6 +93,17 @@ namespace Miraren.AdorableGarden.Model
         }
 
         /// <summary>
+        /// Adds (or with a negative delta takes) battle-pass points and reports the new total;
+        /// src names what earned them.
+        /// </summary>
+        public void BattlePassModifyPoints(int delta, string src)
+        {
+            int oldValue = battlePassManager.points;
+            battlePassManager.points += delta;
+            ModelEventBattlePassPointsUpdated?.Invoke(new ModelEventBattlePassPointsUpdatedData { oldValue = oldValue, newValue = battlePassManager.points, src = src });
+        }
+
+        /// <summary>
         /// The id of the floor the unit is on, or null.
         /// </summary>
         public string GetFloorIdByUnitId(long instanceId)
@@ -105,5 +117,8 @@ namespace Miraren.AdorableGarden.Model
             }
             return null;
         }
+
+        public Action<ModelEventNameChangedData> ModelEventNameChanged;
+        public SettingsManager settingsManager = new SettingsManager();
     }
 }

@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe.Core
     /// <summary>
     /// The cafe game's model: its rooms, decor slots and units, and the model events it raises when they change.
     /// </summary>
-    public class CoreGame
+    public partial class CoreGame
     {
         public Action<ModelEventUnitEnteredData> ModelEventUnitEntered;
         public Action<ModelEventUnitExitedData> ModelEventUnitExited;
@@ -18,7 +18,7 @@ namespace Miraren.TravellersCafe.Core
         public Action<ModelEventUnitStateChangedData> ModelEventUnitStateChanged;
         public Action<ModelEventDecorSlotChildUpdatedData> ModelEventDecorSlotChildUpdated;
         public Action<ModelEventDecorSlotStateChangedData> ModelEventDecorSlotStateChanged;
-        public Action<ModelEventTreasureHuntMapUpdatedData> ModelEventTreasureHuntMapUpdated;
+        public Action<ModelEventCurRoomUpdatedData> ModelEventCurRoomUpdated;
 
         public global::RandomUtil.Generator Random { get; private set; }
         public string CurRoomId { get; private set; }
@@ -26,17 +26,11 @@ namespace Miraren.TravellersCafe.Core
         /// Seconds spent in the current room.
         /// </summary>
         public float atCurRoomSec;
-        public TreasureHuntManager treasureHuntManager = new TreasureHuntManager();
-        public QuestManager questManager = new QuestManager();
-        public StoryManager storyManager = new StoryManager();
-        public BattlePassManager battlePassManager = new BattlePassManager();
 
         List<Room> rooms = new List<Room>();
         Dictionary<string, DecorSlot> decorSlots = new Dictionary<string, DecorSlot>();
         Dictionary<long, Unit> units = new Dictionary<long, Unit>();
         long nextUnitInstanceId = 1;
-        Dictionary<string, LoginReward> loginRewards = new Dictionary<string, LoginReward>();
-        List<string> claimedDecorSetIds = new List<string>();
 
         /// <summary>
         /// Makes a room for every room template and a slot for every decor slot template; the cafe is shown first.
@@ -64,8 +58,10 @@ namespace Miraren.TravellersCafe.Core
         {
             if (CurRoomId != roomId)
             {
+                string oldRoomId = CurRoomId;
                 CurRoomId = roomId;
                 atCurRoomSec = 0;
+                ModelEventCurRoomUpdated?.Invoke(EventDataPool.instance.GetModelEventCurRoomUpdatedData(oldRoomId, roomId));
             }
         }
 
@@ -99,6 +95,26 @@ namespace Miraren.TravellersCafe.Core
         public Room GetRoomByUnit(Unit unit)
         {
             return unit == null ? null : rooms.Find(room => room.units.Contains(unit));
+        }
+
+        public Room GetRoomByUnitInstanceId(long unitInstanceId)
+        {
+            return GetRoomByUnit(GetUnitByInstanceId(unitInstanceId));
+        }
+
+        /// <summary>
+        /// Where the placement is in its room's space; throws for a placement no room has.
+        /// </summary>
+        public UnityEngine.Vector2 GetPlacementPosInRoomSpaceById(string placementId)
+        {
+            foreach (RoomData roomData in RoomData.GetAll())
+            {
+                if (roomData.GetPlacementById(placementId) != null)
+                {
+                    return roomData.GetPlacementPosById(placementId);
+                }
+            }
+            throw new InvalidOperationException("[CoreGame].GetPlacementPosInRoomSpaceById no placement " + placementId);
         }
 
         public Room GetRoomByDecorSlot(string decorSlotId)
@@ -209,25 +225,6 @@ namespace Miraren.TravellersCafe.Core
             GetDecorSlotByChildUnitId(unit.instanceId)?.SetChildUnit(null);
             GetRoomByUnit(unit)?.UnitExitRoom(unit.instanceId);
             units.Remove(unit.instanceId);
-        }
-
-        /// <summary>
-        /// The player's progress on that login reward calendar; with isCreate, a new one (nothing claimed) when
-        /// there is none yet, else null.
-        /// </summary>
-        public LoginReward GetLoginReward(string loginRewardId, bool isCreate = false)
-        {
-            if (!loginRewards.TryGetValue(loginRewardId, out LoginReward loginReward) && isCreate)
-            {
-                loginReward = new LoginReward { templateId = loginRewardId };
-                loginRewards.Add(loginRewardId, loginReward);
-            }
-            return loginReward;
-        }
-
-        public bool IsDecorSetClaimed(string decorSetId)
-        {
-            return claimedDecorSetIds.Contains(decorSetId);
         }
     }
 }

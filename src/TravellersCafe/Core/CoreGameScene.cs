@@ -1,7 +1,9 @@
 using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
+using Miraren.TravellersCafe.View.Tutorial;
 using Pathfinding;
 using UnityEngine;
 
@@ -20,6 +22,7 @@ namespace Miraren.TravellersCafe.Core
         void Awake()
         {
             CafeStartTemplates.Register();
+            MetaManager.instance?.gameObject.AddComponent<AudioSubManager>();
             game = new CoreGame(Random.Range(0, int.MaxValue));
             foreach (DecorSlotData slotData in DecorSlotData.GetAll())
             {
@@ -28,6 +31,9 @@ namespace Miraren.TravellersCafe.Core
             AddWalkGrid();
             view = new GameObject("CoreGameView").AddComponent<CoreGameView>();
             view.transform.SetParent(transform, false);
+            view.uiParent = new GameObject("UI").AddComponent<Canvas>().transform;
+            view.uiParent.SetParent(view.transform, false);
+            new GameObject("TutorialSubView").AddComponent<TutorialSubView>().transform.SetParent(view.uiParent, false);
             RoomsSubView roomsSubView = new GameObject("RoomsSubView").AddComponent<RoomsSubView>();
             roomsSubView.transform.SetParent(view.transform, false);
             foreach (Room room in game.GetRooms())
@@ -43,6 +49,7 @@ namespace Miraren.TravellersCafe.Core
             roomScroller.Initialize(game, view);
             ai = new CoreGameAI(game, view, new AIActionManagerCore());
             ai.AddSubController(new AdsAISubController());
+            ai.AddSubController(new TreasureHuntSubController());
             SkyDebug.Log("[CoreGameScene].Awake cafe ready with " + game.GetRooms().Count + " rooms");
         }
 

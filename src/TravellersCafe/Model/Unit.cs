@@ -10,10 +10,9 @@ namespace Miraren.TravellersCafe.Model
     /// A guest, staff member, pet or fairy in the cafe: where it stands in its room and what it is doing.
     /// Position and state changes are told to the game as model events.
     /// </summary>
-    public class Unit
+    public class Unit : TemplateObject
     {
         public long instanceId;
-        public string templateId;
         public string roomTemplateId;
         public Vector2 pos;
         public UnitState unitState { get; private set; }
@@ -21,7 +20,7 @@ namespace Miraren.TravellersCafe.Model
         /// A dispatcher id the AI sends the unit to on its next acceptance instead of choosing one.
         /// </summary>
         public string defaultAIDispatcherId;
-        public float movespeed;
+        public UnitStat movespeed;
         public string buffId;
         public int guestIndex;
         public SkyNum cookSecMul = SkyNum.One;
@@ -33,7 +32,7 @@ namespace Miraren.TravellersCafe.Model
             this.game = game;
             this.instanceId = instanceId;
             templateId = unitData.templateId;
-            movespeed = unitData.movespeed;
+            movespeed = new UnitStat(unitData.movespeed);
             buffId = unitData.buffId;
         }
 
@@ -42,14 +41,14 @@ namespace Miraren.TravellersCafe.Model
             return instanceId.ToString();
         }
 
-        public Vector2 GetPos()
+        public override Vector2 GetPos(CoreGame game)
         {
             return pos;
         }
 
         public float GetMoveSpeed()
         {
-            return movespeed;
+            return movespeed.Value;
         }
 
         public void UpdatePos(Vector2 newPos)

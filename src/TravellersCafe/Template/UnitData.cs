@@ -14,6 +14,7 @@ namespace Miraren.TravellersCafe.Template
         public string buffId;
         public bool isGuest;
         public int guestIndex;
+        public SkyAssetSprite[] fullSprites;
 
         public UnitData(string templateId, float movespeed, bool isGuest, string buffId = null)
         {
@@ -41,6 +42,18 @@ namespace Miraren.TravellersCafe.Template
         public static List<UnitData> GetAllUnitDatas()
         {
             return new List<UnitData>(templateIdToUnit.Values);
+        }
+
+        public static UnitData GetByGuestIndex(int guestIndex)
+        {
+            foreach (UnitData unit in templateIdToUnit.Values)
+            {
+                if (unit.isGuest && unit.guestIndex == guestIndex)
+                {
+                    return unit;
+                }
+            }
+            return null;
         }
     }
 }
