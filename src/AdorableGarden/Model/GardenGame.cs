@@ -19,6 +19,14 @@ namespace Miraren.AdorableGarden.Model
         public IdleNum GetHeartLvlPerkValue(SpecType specType) => GetHeartLvlPerkValue(playerStatsManager, specType);
 
         /// <summary>
+        /// True for a floor of this garden that has been opened (its level is 0 or more).
+        /// </summary>
+        public bool IsFloorUnlocked(string floorId)
+        {
+            return floorManager.floors.TryGetValue(floorId, out Floor floor) && floor.lvl >= 0;
+        }
+
+        /// <summary>
         /// The value of the newest heart-level perk of specType at or below the heart level (each
         /// perk's values grow with its drops); 1, a multiplier that changes nothing, when none is
         /// unlocked.
