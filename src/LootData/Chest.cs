@@ -13,6 +13,10 @@ namespace LootData
         public SpecType specType;
         public string dropType;
         public SkyNum dropCount;
+        /// <summary>
+        /// The level or bonus of what is given (a bread's bonus hearts ...).
+        /// </summary>
+        public int dropLvl;
 
         public Chest()
         {
@@ -30,6 +34,7 @@ namespace LootData
             specType = other.specType;
             dropType = other.dropType;
             dropCount = other.dropCount;
+            dropLvl = other.dropLvl;
         }
 
         public static Chest ChestAcorn(long count) => new Chest(SpecType.ACORNS, count);

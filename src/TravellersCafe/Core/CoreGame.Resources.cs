@@ -9,8 +9,26 @@ namespace Miraren.TravellersCafe.Core
     public partial class CoreGame
     {
         public Action<ModelEventResourceUpdatedData> ModelEventResourceUpdated;
+        public Action<ModelEventDecorSlotTipsUpdatedData> ModelEventDecorSlotTipsUpdated;
 
         public ResourceManager resourceManager = new ResourceManager();
+
+        Dictionary<string, LootData.Chest> tipsCache = new Dictionary<string, LootData.Chest>();
+
+        /// <summary>
+        /// The tips waiting to be claimed at the decor slot (the truck, the windmill ...); null before any.
+        /// </summary>
+        public LootData.Chest GetTipsCache(string decorSlotId)
+        {
+            tipsCache.TryGetValue(decorSlotId, out LootData.Chest tips);
+            return tips;
+        }
+
+        public void SetTipsCache(string decorSlotId, LootData.Chest tips)
+        {
+            tipsCache[decorSlotId] = tips;
+            ModelEventDecorSlotTipsUpdated?.Invoke(new ModelEventDecorSlotTipsUpdatedData { decorSlot = GetDecorSlot(decorSlotId), tips = tips });
+        }
 
         public long GetResourceCount(SpecType specType)
         {

@@ -34,7 +34,7 @@ namespace Miraren.TravellersCafe.Core
         public BattlePassManager battlePassManager = new BattlePassManager();
 
         List<Room> rooms = new List<Room>();
-        Dictionary<string, DecorSlot> decorSlots = new Dictionary<string, DecorSlot>();
+        public DecorSlotsManager decorSlotsManager = new DecorSlotsManager();
         Dictionary<long, Unit> units = new Dictionary<long, Unit>();
         long nextUnitInstanceId = 1;
         Dictionary<string, LoginReward> loginRewards = new Dictionary<string, LoginReward>();
@@ -52,7 +52,7 @@ namespace Miraren.TravellersCafe.Core
             }
             foreach (DecorSlotData slotData in DecorSlotData.GetAll())
             {
-                decorSlots[slotData.templateId] = new DecorSlot(this, slotData);
+                decorSlotsManager.decorSlots[slotData.templateId] = new DecorSlot(this, slotData);
             }
             CurRoomId = CoreGameSettings.GetSettings().cafeRoomId;
         }
@@ -75,17 +75,12 @@ namespace Miraren.TravellersCafe.Core
 
         public DecorSlot GetDecorSlot(string decorSlotId)
         {
-            if (decorSlotId == null)
-            {
-                return null;
-            }
-            decorSlots.TryGetValue(decorSlotId, out DecorSlot slot);
-            return slot;
+            return decorSlotsManager.GetDecorSlotById(decorSlotId);
         }
 
         public DecorSlot GetDecorSlotByChildUnitId(long unitInstanceId)
         {
-            foreach (DecorSlot slot in decorSlots.Values)
+            foreach (DecorSlot slot in decorSlotsManager.decorSlots.Values)
             {
                 if (slot.childUnit != null && slot.childUnit.instanceId == unitInstanceId)
                 {
@@ -161,7 +156,7 @@ namespace Miraren.TravellersCafe.Core
             if (!partialPerkCache.TryGetValue(key, out SkyNum total))
             {
                 total = SkyNum.Zero;
-                foreach (DecorSlot slot in decorSlots.Values)
+                foreach (DecorSlot slot in decorSlotsManager.decorSlots.Values)
                 {
                     total += slot.CountPerkValue(specType, dropType);
                 }

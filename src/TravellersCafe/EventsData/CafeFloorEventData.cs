@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.EventsData
     public class ModelEventDecorSlotTipsUpdatedData : EventData
     {
         public DecorSlot decorSlot;
-        public long tips;
+        public LootData.Chest tips;
     }
 
     public class ModelEventFairyEggHatchedData : EventData

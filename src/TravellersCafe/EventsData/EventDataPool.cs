@@ -125,5 +125,14 @@ namespace Miraren.TravellersCafe.EventsData
             data.createdAt = ServerTimeSubManager.serverTimeUtc.ToUnixTimeMilliseconds();
             return data;
         }
+
+        public ModelEventDecorShardUpdatedData GetModelEventDecorShardUpdatedData(string decorId, int oldValue, int newValue)
+        {
+            var data = Get<ModelEventDecorShardUpdatedData>();
+            data.decorId = decorId;
+            data.oldValue = oldValue;
+            data.newValue = newValue;
+            return data;
+        }
     }
 }

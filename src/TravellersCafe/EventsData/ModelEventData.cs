@@ -61,4 +61,11 @@ namespace Miraren.TravellersCafe.EventsData
         public string fromContext;
         public long createdAt;
     }
+
+    public class ModelEventDecorShardUpdatedData : EventData
+    {
+        public string decorId;
+        public int oldValue;
+        public int newValue;
+    }
 }

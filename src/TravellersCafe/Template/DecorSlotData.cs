@@ -40,6 +40,21 @@ namespace Miraren.TravellersCafe.Template
             return slot;
         }
 
+        /// <summary>
+        /// The slot the decor is built in; null for a decor no slot offers.
+        /// </summary>
+        public static string GetDecorSlotIdByDecorId(string decorId)
+        {
+            foreach (DecorSlotData slot in GetAll())
+            {
+                if (slot.decorTemplateIds.Contains(decorId))
+                {
+                    return slot.templateId;
+                }
+            }
+            return null;
+        }
+
         public static IEnumerable<DecorSlotData> GetAll()
         {
             return templateIdToSlot.Values;
