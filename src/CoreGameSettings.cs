@@ -14,6 +14,28 @@ namespace Miraren
         public string sanctuaryRoomId = "SanctuaryRoomData";
         public string cafeEntranceDecorSlotId = "CafeEntranceDecorSlotData";
         public string cafeEntrancePlacementId = "CafeEntrance_1";
+        /// <summary>
+        /// Acorns a recipe earns per second of its cook time, before the recipe perks.
+        /// </summary>
+        public float recipeAcornPerSec = 1f;
+
+        /// <summary>
+        /// Shards a fairy of each rarity needs: [0] to unlock it, [lvl] from level lvl to the next.
+        /// </summary>
+        public int[] fairyShardsToNextLvlCommon => GetFairyShardsTable(TravellersCafe.Template.FairyUnitData.Rarity.Common);
+        public int[] fairyShardsToNextLvlRare => GetFairyShardsTable(TravellersCafe.Template.FairyUnitData.Rarity.Rare);
+        public int[] fairyShardsToNextLvlEpic => GetFairyShardsTable(TravellersCafe.Template.FairyUnitData.Rarity.Epic);
+
+        int[] GetFairyShardsTable(TravellersCafe.Template.FairyUnitData.Rarity rarity)
+        {
+            int[] table = new int[GetFairyMaxLvl()];
+            table[0] = GetFairyShardsToUnlock(rarity);
+            for (int lvl = 1; lvl < table.Length; lvl++)
+            {
+                table[lvl] = GetFairyShardsToNextLevel(rarity, lvl);
+            }
+            return table;
+        }
 
         public static CoreGameSettings GetSettings()
         {

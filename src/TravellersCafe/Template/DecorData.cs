@@ -17,6 +17,11 @@ namespace Miraren.TravellersCafe.Template
         /// What having this decor built gives (stars, tips per minute, drops ...), one entry a kind.
         /// </summary>
         public List<Chest> perks = new List<Chest>();
+        /// <summary>
+        /// What building it costs before discounts, and what the player must have reached first (null: none).
+        /// </summary>
+        public Chest[] costs;
+        public Chest[] requirements;
 
         public DecorData(string templateId, string decorSlotId, bool isForPlayer)
         {
