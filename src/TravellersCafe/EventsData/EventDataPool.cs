@@ -208,5 +208,15 @@ namespace Miraren.TravellersCafe.EventsData
             data.delta = delta;
             return data;
         }
-    }
+    
+
+        public ModelEventDecorShardUpdatedData GetModelEventDecorShardUpdatedData(string decorId, int oldValue, int newValue)
+        {
+            var data = Get<ModelEventDecorShardUpdatedData>();
+            data.decorId = decorId;
+            data.oldValue = oldValue;
+            data.newValue = newValue;
+            return data;
+        }
+}
 }
