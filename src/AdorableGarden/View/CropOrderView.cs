@@ -1,0 +1,18 @@
+using Miraren.AdorableGarden.Model;
+using TMPro;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// The crop a table guest ordered and how many.
+    /// </summary>
+    public class CropOrderView : MonoBehaviour
+    {
+        public SkyAssetSpriteRenderer iconRenderer;
+        public TMP_Text countText;
+
+        public void Initialize(CropOrder cropOrder) => CropOrderViewExt.Initialize(this, cropOrder);
+        public void SetCount(int count) => CropOrderViewExt.SetCount(this, count);
+    }
+}
