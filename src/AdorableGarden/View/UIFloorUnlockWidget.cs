@@ -1,0 +1,31 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.UI;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// A locked floor's unlock offer: its crop and gold cost; it hides once the floor opens.
+    /// </summary>
+    public class UIFloorUnlockWidget : UIWidget
+    {
+        public CropInfo cropInfo;
+        public UIChestInfo uiCost;
+        public UIButton unlockButton;
+        public string FloorId;
+        GardenGame game;
+        GardenGameView gameView;
+
+        public void Initialize(GardenGame game, GardenGameView gameView, string floorId)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            FloorId = floorId;
+            UIFloorUnlockWidgetExt.Initialize(game, gameView, this, floorId);
+        }
+
+        public void OnUnlockButtonClick() => UIFloorUnlockWidgetExt.OnUnlockButtonClick(game, gameView, this, FloorId);
+        public void OnModelEventFloorLvlUp(ModelEventFloorLvlUpData eventData) => UIFloorUnlockWidgetExt.OnModelEventFloorLvlUp(game, gameView, this, eventData);
+        public void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData) => UIFloorUnlockWidgetExt.OnModelEventResourceUpdated(game, gameView, this, eventData);
+    }
+}
