@@ -19,6 +19,14 @@ namespace Miraren.AdorableGarden.Model
         public IdleNum GetHeartLvlPerkValue(SpecType specType) => GetHeartLvlPerkValue(playerStatsManager, specType);
 
         /// <summary>
+        /// True for a floor of this garden that has been opened (its level is 0 or more).
+        /// </summary>
+        public bool IsFloorUnlocked(string floorId)
+        {
+            return floorManager.floors.TryGetValue(floorId, out Floor floor) && floor.lvl >= 0;
+        }
+
+        /// <summary>
         /// The value of the newest heart-level perk of specType at or below the heart level (each
         /// perk's values grow with its drops); 1, a multiplier that changes nothing, when none is
         /// unlocked.
@@ -40,6 +48,8 @@ namespace Miraren.AdorableGarden.Model
         public string gardenTemplateId;
         public FloorManager floorManager = new FloorManager();
         public QuestManager questManager = new QuestManager();
+        public BattlePassManager battlePassManager = new BattlePassManager();
+        public Action<ModelEventBattlePassPointsUpdatedData> ModelEventBattlePassPointsUpdated;
         /// <summary>
         /// The garden chapter's quests in order; questManager.questsCompleted indexes the next one.
         /// </summary>
@@ -88,6 +98,17 @@ namespace Miraren.AdorableGarden.Model
                 }
             }
             return -1L;
+        }
+
+        /// <summary>
+        /// Adds (or with a negative delta takes) battle-pass points and reports the new total;
+        /// src names what earned them.
+        /// </summary>
+        public void BattlePassModifyPoints(int delta, string src)
+        {
+            int oldValue = battlePassManager.points;
+            battlePassManager.points += delta;
+            ModelEventBattlePassPointsUpdated?.Invoke(new ModelEventBattlePassPointsUpdatedData { oldValue = oldValue, newValue = battlePassManager.points, src = src });
         }
 
         /// <summary>

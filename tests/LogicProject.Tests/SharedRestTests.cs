@@ -1,0 +1,177 @@
+using System;
+using System.Linq;
+using LootData;
+using Miraren;
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.Ads;
+using Miraren.Analytics;
+using Miraren.Loot;
+using Miraren.Numeric;
+using Miraren.TravellersCafe;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.Util;
+using RandomUtil;
+using UnityEngine;
+using Xunit;
+using static LogicProject.Tests.SharedAdsTests;
+using Chest = LootData.Chest;
+using CoreGame = Miraren.TravellersCafe.Core.CoreGame;
+using GardenSpecType = Miraren.AdorableGarden.Loot.SpecType;
+using Item = Miraren.TravellersCafe.Model.Item;
+using SpecType = Miraren.TravellersCafe.SpecType;
+using Unit = Miraren.AdorableGarden.Model.Unit;
+
+namespace LogicProject.Tests
+{
+    /// <summary>
+    /// Jobs of the shared part that waited for the game cores: the cafe analytics providers, the ads sub-manager,
+    /// loot, util, config, the meta UI widgets and the notifications.
+    /// </summary>
+    public class SharedRestTests : IDisposable
+    {
+        readonly SharedAdsTests fixture = new SharedAdsTests();
+
+        public void Dispose() => fixture.Dispose();
+
+        [Fact]
+        public void SH_08_TenjinImpressionRevenue()
+        {
+            MetaManager meta = Start();
+            BaseTenjin tenjin = SkyMMPProviderTenjin.GetTenjinInstance();
+            tenjin.Events.Clear();
+            meta.GetSubManager<SkyAnalytics>().mmps.OfType<SkyMMPProviderTenjin>().First().LogAdImpression(new SkyAnalyticsAdImpression { revenue = 0.00123, guid = "g1" });
+            Assert.Equal(new BaseTenjin.SentEvent("rv_finish_x10000", "12"), Assert.Single(tenjin.Events));
+        }
+
+        [Fact]
+        public void SH_09_SingularRevenueMilestones()
+        {
+            Start();
+            SingularSDK.Events.Clear();
+            SkyAnalytics.LogNetRevChangedAds(480, 1020, 480, 1020);
+            Assert.Equal(new[] { "500", "750", "1000" }, SingularSDK.Events.Where(e => e.Name == "TotalNetRevThreshold").Select(e => e.Args["sng_attr_level"]));
+        }
+
+        [Fact]
+        public void SH_11_StarMilestones()
+        {
+            MetaManager meta = Start();
+            SharedAdsTests.Player(meta, "p", 0, ServerTimeSubManager.serverTimeUtc);
+            Frame();
+            SkyAnalytics cafe = meta.GetSubManager<SkyAnalytics>();
+            cafe.mmps.OfType<SkyMMPProviderFirebase>().First().LogStars(7, 23);
+            Assert.Equal(new[] { "STARS_10", "STARS_15", "STARS_20" }, meta.GetSubManager<SkyFirebaseAnalyticsSubManager>().sentEvents.Where(e => e.name == "unlock_achievement").Select(e => ((SkyFirebaseParamString)e.parameters[0]).value));
+            cafe.mmps.OfType<SkyMMPProviderTapjoy>().First().LogStars(20, 120);
+            Assert.Equal(new[] { "STAR_30:1", "STAR_50:1", "STAR_100:1" }, meta.GetSubManager<SkyOfferwallSubManager>().sentEvents);
+        }
+
+        [Fact]
+        public void SH_24_DecorAcornCostsScaledAndFloored()
+        {
+            CoreGame game = new GameObject("CoreGameScene").AddComponent<CoreGameScene>().game;
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            DecorData perkDecor = new DecorData("SH24PerkDecor", settings.cafeEntranceDecorSlotId, true);
+            perkDecor.perks.Add(new Chest(SpecType.Cus_IncomeMulDecorCost, -0.13, settings.cafeRoomId));
+            DecorData costDecor = new DecorData("SH24CostDecor", settings.cafeEntranceDecorSlotId, true) { costs = new[] { Chest.ChestAcorn(1000), new Chest(SpecType.Gem, 5) } };
+            DecorData.Add(perkDecor);
+            DecorData.Add(costDecor);
+            Assert.Same(costDecor.costs, ConfigUtil.GetModifiedDecorCosts(game, costDecor));
+            game.GetDecorSlot(settings.cafeEntranceDecorSlotId).UnlockDecor(perkDecor.templateId);
+            Chest[] costs = ConfigUtil.GetModifiedDecorCosts(game, costDecor);
+            Assert.Equal(850, (long)costs[0].dropCount);
+            Assert.Same(costDecor.costs[1], costs[1]);
+        }
+
+        [Fact]
+        public void SH_25_DropTypeTerms()
+        {
+            Assert.Equal("RecipeOrigin/Asia", (string)DropTypeExt.DropTypeToString("Asia"));
+            Assert.Equal("RecipeTaste/SweetAndSour", (string)DropTypeExt.DropTypeToString("SweetAndSour"));
+            Assert.Equal("Cake_Chocolate", (string)DropTypeExt.DropTypeToString("Cake_Chocolate"));
+        }
+
+        [Fact]
+        public void SH_28_DynamicLootTableRollsAroundTheTargetValue()
+        {
+            DynamicLootTable table = new DynamicLootTable(2.5, new[] { "a", "b", "c", "d" }, new SkyNum[] { 1, 2, 3, 4 });
+            Generator rng = new Generator(7);
+            string[] rolls = Enumerable.Range(0, 10000).Select(i => table.Roll(rng).id).ToArray();
+            Assert.All(new[] { "a", "b", "c", "d" }, id => Assert.InRange(rolls.Count(r => r == id), 2300, 2700));
+            Assert.InRange(rolls.Average(r => r[0] - 'a' + 1), 2.45, 2.55);
+        }
+
+        [Fact]
+        public void SH_29_FixedSetDealsEachSpecialOncePerCycle()
+        {
+            CoreGame game = new GameObject("CoreGameScene").AddComponent<CoreGameScene>().game;
+            DecorSlot slot = game.GetDecorSlot(CoreGameSettings.GetSettings().cafeEntranceDecorSlotId);
+            FixedSetLootTable table = new FixedSetLootTable("SH29", FixedSetLootTable.GetRepeatedChar('a', 10), new[] { 'X', 'Y', 'Z' }, 1);
+            Generator rng = new Generator(3);
+            string cycle = new string(Enumerable.Range(0, 13).Select(i => table.GetNextType(slot, rng)).ToArray());
+            Assert.Equal("XYZaaaaaaaaaa", string.Concat(cycle.OrderBy(c => c)));
+            Assert.Equal(13, slot.GetDataStoreValue("FSLT.SH29.USE_INDEX", 0));
+            table.GetNextType(slot, rng);
+            Assert.Equal(1, slot.GetDataStoreValue("FSLT.SH29.USE_INDEX", 0));
+            Assert.Throws<DivideByZeroException>(() => new FixedSetLootTable("SH29b", new[] { 'a' }, new char[0], 1).GetNextType(slot, rng));
+        }
+
+        [Fact]
+        public void SH_30_RollMultiMergesByType()
+        {
+            LootTable table = new LootTable(new LootSpec(Chest.ChestAcorn(10), 1), new LootSpec(new Chest(SpecType.Gem, 2), 1), new LootSpec(new Chest(SpecType.Flour, 3), 1));
+            Generator rng = new Generator(5);
+            Chest capped = Assert.Single(LootUtil.RollMulti(rng, table, 5, 1));
+            Assert.Equal(5 * (long)table.specs.Find(spec => spec.chest.specType == capped.specType).chest.dropCount, (long)capped.dropCount);
+            Assert.Equal(10, (long)table.specs[0].chest.dropCount);
+            var all = LootUtil.RollMulti(rng, table, 60);
+            Assert.Equal(3, all.Select(chest => chest.specType).Distinct().Count());
+            Assert.Equal(3, all.Count);
+        }
+
+        [Fact]
+        public void SH_31_ItemGroupAndFirstChestOfType()
+        {
+            Item[] items = { new Item { groupId = "shop-daily-3", reward = Chest.ChestAcorn(5) }, new Item { groupId = "other-1" } };
+            Assert.Equal("shop-daily", LootUtil.GetGroupId(items));
+            Assert.Equal(new[] { items[0].reward }, LootUtil.GetChestsFromItems(items));
+            Chest gem = new Chest(SpecType.Gem, 2);
+            Assert.Same(gem, LootUtil.GetFirstChestOfType(new[] { null, Chest.ChestAcorn(1), gem }, SpecType.Gem));
+            Assert.Null(LootUtil.GetFirstChestOfType(null, SpecType.Gem));
+        }
+
+        [Fact]
+        public void SH_36_AvatarIndexAndStaffBonuses()
+        {
+            Assert.Equal(3, UnitUtil.GetAvatarIndexFromTemplateId("AvatarNeighborPartnerUnitTemplate"));
+            Assert.Equal(-1, UnitUtil.GetAvatarIndexFromTemplateId("Investor001UnitTemplate"));
+            UnitTemplate.Register(new StaffUnitTemplate
+            {
+                templateId = "SH36StaffUnitTemplate",
+                staffBonuses = new[]
+                {
+                    new LootChest(GardenSpecType.PerksUnitHarvestSpd, 0.1), new LootChest(GardenSpecType.PerksUnitHarvestSpd, 0.2),
+                    new LootChest(GardenSpecType.PerksUnitProfitMul, 2), new LootChest(GardenSpecType.PerksUnitProfitMul, 2.5),
+                },
+            });
+            Unit unit = new Unit(1, "SH36StaffUnitTemplate");
+            Assert.Equal(1.3f, UnitUtil.GetUnitHarvestSpd(unit), 4);
+            Assert.Equal(2.5f, UnitUtil.GetUnitProfitMul(unit));
+            Assert.Equal(1f, UnitUtil.GetUnitBaseMoveSpeed(unit));
+            Assert.Throws<UnityException>(() => UnitUtil.GetUnitBonusTipChance(unit, GardenSpecType.PerksUnitProfitMul));
+            Assert.Equal("LimitedTimeGuest/SailorRheaTip", UnitUtil.GetUnitBattlePassDialogTip(UnitUtil.LIMITED_TIME_GUEST_ID_SAILOR_RHEA));
+            Assert.Null(UnitUtil.GetUnitBattlePassDialogTip(UnitUtil.GUEST_ID_CAMPING_RABBIT));
+            Assert.Equal("Cutscene_Chef_Angry", UnitUtil.STAFF_SPRITE_CHEF_ANGRY.spriteName);
+        }
+
+        [Fact]
+        public void SH_41_TemplateIdConstants()
+        {
+            Assert.Equal("CrateItemTemplate", ItemUtil.ITEM_ID_CRATE);
+            Assert.Equal("CafeTruckDecorSlotData", DecorUtil.DECOR_SLOT_CAFE_TRUCK_ID);
+        }
+    }
+}
