@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Miraren;
+using Miraren.TravellersCafe;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
@@ -119,6 +120,30 @@ namespace LogicProject.Tests
             }
             Assert.Equal(0, scene.ai.GetNumGuestsInQueue());
             Assert.Equal(3, root.unitIds.Count);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void PerkTotalsByDropTypeFollowNewlyBuiltDecorsAndResourcesCount()
+        {
+            CoreGameScene scene = StartCafe();
+            DecorSlot slot = scene.game.GetDecorSlot("CafeTable1DecorSlotData");
+            DecorData.Add(new DecorData("TestDiscountDecor", slot.templateId, true)
+            {
+                perks = { new LootData.Chest(SpecType.Cus_IncomeMulDecorCost, -0.1, "CafeRoomData") },
+            });
+            Assert.Equal(0.0, (double)scene.game.CountPerkValue(SpecType.Cus_IncomeMulDecorCost, "CafeRoomData"));
+
+            slot.UnlockDecor("TestDiscountDecor");
+
+            Assert.Equal(-0.1, (double)scene.game.CountPerkValue(SpecType.Cus_IncomeMulDecorCost, "CafeRoomData"), 6);
+            Assert.Equal(0.0, (double)scene.game.CountPerkValue(SpecType.Cus_IncomeMulDecorCost, "BakeryRoomData"));
+            long seen = -1;
+            scene.game.ModelEventResourceUpdated += data => seen = data.newValue;
+            scene.game.ModifyResourceCount(SpecType.Acorn, 5);
+            scene.game.ModifyResourceCount(SpecType.ACORNS, -5);
+            Assert.Equal(0, seen);
+            Assert.Empty(scene.game.GetResourceTypeOwned());
             EngineLoop.Reset();
         }
     }
