@@ -15,6 +15,8 @@ namespace Miraren
         Resource,
         Addressables,
         TEXTURE2D,
+        ResourceLoad,
         Bundled,
+        SpriteSheetWithKey,
     }
 }

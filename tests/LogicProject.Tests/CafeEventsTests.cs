@@ -1,5 +1,11 @@
 using I2.Loc;
+using Miraren;
+using Miraren.TravellersCafe.View.Tutorial;
+using Miraren.UI;
+using DarkTonic.MasterAudio;
 using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Audio;
+using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.View;
 using RedBlueGames.Tools.TextTyper;
 using UnityEngine;
@@ -49,6 +55,116 @@ namespace LogicProject.Tests
             Assert.True(view.textTyper.IsTyping);
             view.OnSkipOrNext();
             Assert.True(CutsceneViewController.IsDone(view));
+            EngineLoop.Reset();
+        }
+    
+        [Fact]
+        public void TC_77_OpenOverlayLocksInputThenForceHidesAfterTwoSeconds()
+        {
+            EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            bool done = false;
+            MetaManager.instance.StartCoroutine(CutsceneViewUtil.OpenOverlay(new SkyAssetPrefab(AssetLoadType.Resource, "cutscenes", "Intro"), doneCallback: () => done = true));
+            UIOverlay overlay = null;
+            for (float t = 0; t < 1f; t += 0.1f)
+            {
+                EngineLoop.RunFrame(0.1f);
+                overlay ??= MetaManager.MetaView.GetComponentInChildren<UIOverlay>();
+            }
+            Assert.True(overlay.isOpen);
+            Assert.True(TutorialSubViewController.IsInputLocked());
+            for (float t = 0; t < 1.5f; t += 0.1f)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.False(TutorialSubViewController.IsInputLocked());
+            Assert.True(overlay.isOpen);
+            for (float t = 0; t < 2.5f && !done; t += 0.1f)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.True(done);
+            Assert.False(overlay.isOpen);
+            EngineLoop.Reset();
+        }
+    
+        [Fact]
+        public void TutorialTapWaitsForTheTargetsClickWithTheHandShownThenCleansUp()
+        {
+            EngineLoop.Reset();
+            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
+            UnityEngine.UI.Button button = new GameObject("Target").AddComponent<UnityEngine.UI.Button>();
+            bool done = false;
+            scene.StartCoroutine(Run());
+            System.Collections.IEnumerator Run()
+            {
+                yield return TutorialSubViewController.TapWithHand(scene.view, tutorialView, () => button);
+                done = true;
+            }
+            EngineLoop.RunFrame(0.1f);
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(tutorialView.tapPointer.pointer.IsTapping);
+            Assert.False(done);
+
+            button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(done);
+            Assert.False(tutorialView.tapPointer.pointer.IsTapping);
+            Assert.Null(button.GetComponent<SelectiveInputTarget>());
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TutorialLocksCountPerTypeAndAnUnheldReleaseIsIgnored()
+        {
+            TutorialAI tutorialAI = new TutorialAI();
+            tutorialAI.IncTutorialLock("StoryBeat");
+            tutorialAI.IncTutorialLock("StoryBeat");
+            tutorialAI.DecTutorialLock("StaffLevelUpDialog");
+            tutorialAI.DecTutorialLock("StoryBeat");
+            Assert.True(tutorialAI.IsHaveTutorialLockByType("StoryBeat"));
+            Assert.Equal(1, tutorialAI.NumTutorialLocks());
+            tutorialAI.DecTutorialLock("StoryBeat");
+            Assert.False(tutorialAI.IsHaveTutorialLock());
+        }
+    
+        [Fact]
+        public void TC_68_Music02MovesOnByCoinFlipAtLoopTwoAndAlwaysAtLoopThree()
+        {
+            EngineLoop.Reset();
+            MasterAudio.MusicPlaylists.Clear();
+            MasterAudio.MusicPlaylists.Add(new MasterAudio.Playlist
+            {
+                playlistName = "Music",
+                MusicSettings = new System.Collections.Generic.List<MusicSetting>
+                {
+                    new MusicSetting { songName = "Music_02", isLoop = true },
+                    new MusicSetting { songName = "Music_01_Intro" },
+                    new MusicSetting { songName = "Music_01", isLoop = true },
+                },
+            });
+            PlaylistController playlist = new GameObject("PlaylistCtrl_Music").AddComponent<PlaylistController>();
+            playlist.startPlaylistName = "Music";
+            EngineLoop.RunFrame(0.1f);
+            UnityEngine.Random.InitState(7);
+            int movedOnAtTwo = 0;
+            for (int i = 0; i < 40; i++)
+            {
+                MusicController music = new MusicController();
+                music.Initialize();
+                int queued = playlist.ClipsQueued.Count;
+                music.ReceiveEvent("PlaylistSongLooped_Music");
+                movedOnAtTwo += playlist.ClipsQueued.Count - queued;
+                queued = playlist.ClipsQueued.Count;
+                music.ReceiveEvent("PlaylistSongLooped_Music");
+                Assert.Equal(3, music.loopTimes["Music_02"]);
+                Assert.Equal(queued + 1, playlist.ClipsQueued.Count);
+                Assert.Equal("Music_01_Intro", playlist.ClipsQueued[playlist.ClipsQueued.Count - 1].songName);
+            }
+            Assert.InRange(movedOnAtTwo, 10, 30);
+            MasterAudio.MusicPlaylists.Clear();
             EngineLoop.Reset();
         }
     }

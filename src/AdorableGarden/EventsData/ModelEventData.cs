@@ -94,4 +94,30 @@ namespace Miraren.AdorableGarden.EventsData
     {
         public Unit unit;
     }
+
+    public class ModelEventPlayerStatUpdatedData : EventData
+    {
+        public PlayerStat playerStat;
+        public double oldValue;
+        public double newValue;
+    }
+
+    public class ModelEventBattlePassPointsUpdatedData : EventData
+    {
+        public int oldValue;
+        public int newValue;
+        public string src;
+    }
+
+    public class ModelEventItemDroppedData : EventData
+    {
+        public string floorId;
+        public PlacementSettings placementSettings;
+        public long itemInstanceId;
+    }
+
+    public class ModelEventStaffCountChangedData : EventData
+    {
+        public string floorId;
+    }
 }

@@ -49,6 +49,9 @@ namespace Miraren.TravellersCafe.Core
             roomScroller.Initialize(game, view);
             ai = new CoreGameAI(game, view, new AIActionManagerCore());
             ai.AddSubController(new AdsAISubController());
+            ai.AddSubController(new TreasureHuntSubController());
+            ai.AddSubController(new QuestSubController());
+            ai.AddSubController(ai.tutorialAI);
             SkyDebug.Log("[CoreGameScene].Awake cafe ready with " + game.GetRooms().Count + " rooms");
         }
 

@@ -40,21 +40,6 @@ namespace Miraren.TravellersCafe.Template
             return slot;
         }
 
-        /// <summary>
-        /// The slot the decor is built in; null for a decor no slot offers.
-        /// </summary>
-        public static string GetDecorSlotIdByDecorId(string decorId)
-        {
-            foreach (DecorSlotData slot in GetAll())
-            {
-                if (slot.decorTemplateIds.Contains(decorId))
-                {
-                    return slot.templateId;
-                }
-            }
-            return null;
-        }
-
         public static IEnumerable<DecorSlotData> GetAll()
         {
             return templateIdToSlot.Values;
@@ -109,6 +94,11 @@ namespace Miraren.TravellersCafe.Template
                 prefixes[i] = prefix;
             }
             return prefixes;
+        }
+
+        public static string GetDecorSlotIdByDecorId(string decorId)
+        {
+            return DecorData.GetDecorById(decorId)?.decorSlotId;
         }
     }
 }
