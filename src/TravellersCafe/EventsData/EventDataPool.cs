@@ -111,21 +111,6 @@ namespace Miraren.TravellersCafe.EventsData
             return data;
         }
 
-        public ModelEventResourceUpdatedData GetModelEventResourceUpdatedData(SpecType specType, long oldValue, long newValue, TemplateObject[] from, Vector2? fromWorldPos, bool isCustomLootGainView, string fromContext)
-        {
-            var data = Get<ModelEventResourceUpdatedData>();
-            data.specType = specType;
-            data.oldValue = oldValue;
-            data.newValue = newValue;
-            data.from = from;
-            data.useFromWorldPos = fromWorldPos.HasValue;
-            data.fromWorldPos = fromWorldPos ?? Vector2.zero;
-            data.isCustomLootGainView = isCustomLootGainView;
-            data.fromContext = fromContext;
-            data.createdAt = ServerTimeSubManager.serverTimeUtc.ToUnixTimeMilliseconds();
-            return data;
-        }
-
         public ModelEventNewGuidedTaskData GetModelEventNewGuidedTaskData(GuidedTask guidedTask)
         {
             var data = Get<ModelEventNewGuidedTaskData>();
@@ -215,6 +200,21 @@ namespace Miraren.TravellersCafe.EventsData
             var data = Get<ModelEventPlayStatsUpdatedData>();
             data.playStats = playStats;
             data.delta = delta;
+            return data;
+        }
+
+        public ModelEventResourceUpdatedData GetModelEventResourceUpdatedData(SpecType specType, long oldValue, long newValue, TemplateObject[] from, Vector2? fromWorldPos, bool isCustomLootGainView, string fromContext)
+        {
+            var data = Get<ModelEventResourceUpdatedData>();
+            data.specType = specType;
+            data.oldValue = oldValue;
+            data.newValue = newValue;
+            data.from = from;
+            data.useFromWorldPos = fromWorldPos.HasValue;
+            data.fromWorldPos = fromWorldPos ?? Vector2.zero;
+            data.isCustomLootGainView = isCustomLootGainView;
+            data.fromContext = fromContext;
+            data.createdAt = ServerTimeSubManager.serverTimeUtc.ToUnixTimeMilliseconds();
             return data;
         }
     }
