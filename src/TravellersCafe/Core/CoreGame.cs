@@ -228,9 +228,5 @@ namespace Miraren.TravellersCafe.Core
             GetRoomByUnit(unit)?.UnitExitRoom(unit.instanceId);
             units.Remove(unit.instanceId);
         }
-
-
-    
-
-}
+    }
 }

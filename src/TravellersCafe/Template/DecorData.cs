@@ -18,9 +18,8 @@ namespace Miraren.TravellersCafe.Template
         /// </summary>
         public List<Chest> perks = new List<Chest>();
         /// <summary>
-        /// What building it costs before discounts, and what the player must have reached first (null: none).
+        /// What the player must have reached before building it (null: nothing).
         /// </summary>
-        public Chest[] costs;
         public Chest[] requirements;
 
         public DecorData(string templateId, string decorSlotId, bool isForPlayer)
@@ -45,5 +44,9 @@ namespace Miraren.TravellersCafe.Template
             return decor;
         }
 
+        /// <summary>
+        /// What building this decor costs.
+        /// </summary>
+        public Chest[] costs = new Chest[0];
     }
 }
