@@ -13,5 +13,31 @@ namespace Miraren
         {
             return Math.Abs(a - b) <= epsilon;
         }
+
+        /// <summary>
+        /// The y of the polyline through points (sorted by x) at x; flat past the first and last point.
+        /// </summary>
+        public static float GetInterpolationValue(this UnityEngine.Vector2[] points, float x)
+        {
+            if (x <= points[0].x)
+            {
+                return points[0].y;
+            }
+            for (int i = 1; i < points.Length; i++)
+            {
+                if (x <= points[i].x)
+                {
+                    UnityEngine.Vector2 a = points[i - 1];
+                    UnityEngine.Vector2 b = points[i];
+                    return b.x == a.x ? b.y : a.y + (b.y - a.y) * (x - a.x) / (b.x - a.x);
+                }
+            }
+            return points[points.Length - 1].y;
+        }
+
+        public static float GetInterpolationValue(UnityEngine.Vector2 p0, UnityEngine.Vector2 p1, UnityEngine.Vector2 p2, UnityEngine.Vector2 p3, float x)
+        {
+            return GetInterpolationValue(new[] { p0, p1, p2, p3 }, x);
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
@@ -15,9 +16,14 @@ namespace Miraren.TravellersCafe.Model
         public List<Unit> units = new List<Unit>();
 
         CoreGame game;
+        /// <summary>
+        /// The game the room belongs to.
+        /// </summary>
+        public Func<CoreGame> GetCoreGame;
 
         public Room(CoreGame game, RoomData roomData)
         {
+            GetCoreGame = () => game;
             this.game = game;
             templateId = roomData.templateId;
             decorSlotTemplateIds.AddRange(roomData.decorSlotTemplateIds);
