@@ -30,8 +30,7 @@ namespace Miraren.TravellersCafe.Core
 
         List<Room> rooms = new List<Room>();
         public DecorSlotsManager decorSlotsManager = new DecorSlotsManager();
-        Dictionary<long, Unit> units = new Dictionary<long, Unit>();
-        long nextUnitInstanceId = 1;
+        public UnitsManager unitsManager;
 
         /// <summary>
         /// Makes a room for every room template and a slot for every decor slot template; the cafe is shown first.
@@ -39,6 +38,7 @@ namespace Miraren.TravellersCafe.Core
         public CoreGame(int seed)
         {
             Random = new global::RandomUtil.Generator(seed);
+            unitsManager = new UnitsManager(this);
             foreach (RoomData roomData in RoomData.GetAll())
             {
                 rooms.Add(new Room(this, roomData));
@@ -167,25 +167,18 @@ namespace Miraren.TravellersCafe.Core
 
         public Unit GetUnitByInstanceId(long instanceId)
         {
-            units.TryGetValue(instanceId, out Unit unit);
+            unitsManager.units.TryGetValue(instanceId, out Unit unit);
             return unit;
         }
 
         public Unit GetUnitByTemplateId(string templateId)
         {
-            foreach (Unit unit in units.Values)
-            {
-                if (unit.templateId == templateId)
-                {
-                    return unit;
-                }
-            }
-            return null;
+            return unitsManager.GetUnitByTemplateId(templateId);
         }
 
         public List<Unit> GetAllUnits()
         {
-            return new List<Unit>(units.Values);
+            return new List<Unit>(unitsManager.units.Values);
         }
 
         /// <summary>
@@ -194,7 +187,7 @@ namespace Miraren.TravellersCafe.Core
         public List<Unit> GetAllUnitsWithBuff()
         {
             List<Unit> result = new List<Unit>();
-            foreach (Unit unit in units.Values)
+            foreach (Unit unit in unitsManager.units.Values)
             {
                 if (!string.IsNullOrEmpty(unit.buffId))
                 {
@@ -204,19 +197,9 @@ namespace Miraren.TravellersCafe.Core
             return result;
         }
 
-        /// <summary>
-        /// Makes a unit of the template; it is in no room until it enters one.
-        /// </summary>
         public Unit CreateUnit(string templateId)
         {
-            UnitData unitData = UnitData.GetUnitById(templateId);
-            if (unitData == null)
-            {
-                throw new InvalidOperationException("[CoreGame].CreateUnit no unit data: " + templateId);
-            }
-            Unit unit = new Unit(this, nextUnitInstanceId++, unitData);
-            units.Add(unit.instanceId, unit);
-            return unit;
+            return unitsManager.Create(templateId);
         }
 
         /// <summary>
@@ -226,7 +209,7 @@ namespace Miraren.TravellersCafe.Core
         {
             GetDecorSlotByChildUnitId(unit.instanceId)?.SetChildUnit(null);
             GetRoomByUnit(unit)?.UnitExitRoom(unit.instanceId);
-            units.Remove(unit.instanceId);
+            unitsManager.units.Remove(unit.instanceId);
         }
     }
 }
