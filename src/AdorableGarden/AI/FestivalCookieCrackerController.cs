@@ -2,7 +2,6 @@ using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
-using Miraren.Localize;
 using Miraren.SkyStore;
 using I2.Loc;
 using UnityEngine;

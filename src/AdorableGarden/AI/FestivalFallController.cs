@@ -5,7 +5,6 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.SkyStore;
-using Miraren.Localize;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.AI

@@ -1,13 +1,10 @@
 using System.Linq;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Root;
 using Miraren.AdorableGarden.Template;
-using Miraren.SocketIOAPI;
 using Miraren.UI;
 using Miraren.Util;
 using Miraren.Util.Config;
-using Miraren.Util.Localize;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.AI {

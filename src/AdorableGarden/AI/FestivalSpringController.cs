@@ -1,10 +1,8 @@
-using CI.QuickSave;
 using I2.Loc;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
-using Miraren.Localize;
 using Miraren.SkyStore;
 using System;
 using UnityEngine;

@@ -1,7 +1,6 @@
 namespace Miraren.AdorableGarden.AI {
     using System;
     using I2.Loc;
-    using Miraren.Localize;
     using Miraren.AdorableGarden.Loot;
     using Miraren.AdorableGarden.Model;
     using Miraren.AdorableGarden.Template;

@@ -1,4 +1,3 @@
-using Miraren.AdorableGarden.Root;
 
 namespace Miraren.AdorableGarden.AI {
   public static class LiveEventHouseAISubControllerExt {

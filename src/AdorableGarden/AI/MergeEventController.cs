@@ -4,7 +4,6 @@ using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
-using Miraren.Localize;
 using UnityEngine;
 using Miraren.SkyStore;
 using Miraren.Numeric;

@@ -3,7 +3,6 @@ using Miraren.Util;
 using System;
 using Miraren;
 using UnityEngine;
-using Miraren.Localize;
 using I2.Loc;
 using Miraren.AdorableGarden.View;
 using Miraren.AdorableGarden.Loot;

@@ -7,9 +7,7 @@ using AnalyticsSource = Miraren.Analytics.AnalyticsSource;
 using SkyStore = Miraren.SkyStore;
 using UIUtil = Miraren.UI.UIExtensions;
 using Miraren.UI;
-using Miraren.AssetPool;
 using Miraren.Analytics;
-using Miraren.AudioSubSystem;
 using Miraren.Ads;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
@@ -17,8 +15,6 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.Numeric;
-using Miraren.MinigameFramework;
-using Miraren.AdorableGarden.Minigames.Apple;
 
 namespace Miraren.AdorableGarden.AI
 {

@@ -12,12 +12,10 @@ using Miraren.Numeric;
 using Miraren.Util;
 using Miraren.Util.Config;
 using Miraren.View;
-using MirarenUI;
 using Miraren.UI;
 using UnityEngine;
 
 using Miraren.Account;
-using Miraren.Enum;
 
 namespace Miraren.AdorableGarden.AI
 {

@@ -4,25 +4,13 @@ using System.Linq;
 
 using I2.Loc;
 
-using Miraren.AdorableGarden.Artist;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.AdorableGarden.Util;
-using Miraren.AdorableGarden.View.Page;
-using Miraren.Error;
-using Miraren.Localize;
-using Miraren.Logger;
 using Miraren.Numeric;
-using Miraren.SkyFramework;
-using Miraren.SkyGoogleApi;
-using Miraren.SkyMath;
 using Miraren.SkyStore;
-using Miraren.SkyTool;
-using Miraren.SkyTool.Common;
 using Miraren.Util;
 using Miraren.Util.Config;
-using Miraren.Util.Notification;
 
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,9 +1,6 @@
 using System;
 using I2.Loc;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
-using Miraren.Logger;
-using Miraren.SkyFramework;
 using Miraren.SkyStore;
 
 namespace Miraren.AdorableGarden.AI {

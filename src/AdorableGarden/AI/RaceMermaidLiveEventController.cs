@@ -1,8 +1,5 @@
 using I2.Loc;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
-using Miraren.Logger;
-using Miraren.SkyFramework;
 using Miraren.SkyStore;
 
 namespace Miraren.AdorableGarden.AI {
