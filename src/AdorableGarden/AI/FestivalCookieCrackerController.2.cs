@@ -8,7 +8,6 @@ using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
-using Miraren.Localize;
 using Miraren.Numeric;
 using Miraren.UI;
 using Miraren.View;

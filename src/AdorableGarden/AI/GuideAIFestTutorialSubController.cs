@@ -2,8 +2,6 @@ using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
-using Miraren.Localize;
-using Controller;
 using Miraren.UI;
 using System.Collections;
 using Miraren.View;

@@ -1,23 +1,15 @@
 using Miraren.Analytics;
-using Miraren.AdorableGarden.Data;
 using Miraren.AdorableGarden.EventsData;
-using Miraren.AdorableGarden.Framework;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Model.CallbackManagement.CallbackType;
-using Miraren.AdorableGarden.Task;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
-using Miraren.Loc;
-using Miraren.Sound;
 using Miraren.UI;
 using Miraren.Util.Config;
 using System.Linq;
 using I2.Loc;
 using System.Collections;
 using Miraren.View;
-using Miraren.Localize;
 using UnityEngine;
-using UnityEngine.UI.Extensions;
 
 namespace Miraren.AdorableGarden.AI
 {

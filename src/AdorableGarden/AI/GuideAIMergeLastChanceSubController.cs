@@ -1,7 +1,5 @@
 using Miraren.AdorableGarden.EventsData;
-using Miraren.AdorableGarden.Framework;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Task;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.Analytics;

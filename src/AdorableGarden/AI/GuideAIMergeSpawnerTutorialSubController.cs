@@ -1,7 +1,6 @@
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.Util;
 using System.Collections;

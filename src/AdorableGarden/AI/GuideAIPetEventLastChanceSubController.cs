@@ -7,7 +7,6 @@ namespace Miraren.AdorableGarden.AI
     using Miraren.AdorableGarden.Loot;
     using Miraren.AdorableGarden.Template;
     using Miraren.AdorableGarden.View;
-    using Miraren.Localize;
     using Miraren.Numeric;
     using Miraren.UI;
     using Miraren.Util.Config;

@@ -7,10 +7,8 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.Account;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.Util.Config;
-using Controller;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.AI {

@@ -1,7 +1,6 @@
 using Miraren;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 
 
 namespace Miraren.AdorableGarden.AI

@@ -17,6 +17,11 @@ namespace Miraren.AdorableGarden.Template
             templatesById[template.templateId] = template;
         }
 
+        /// <summary>
+        /// Every registered template, for lookups by something other than the id.
+        /// </summary>
+        protected static IEnumerable<T> All { get { return templatesById.Values; } }
+
         protected static T Find(string templateId)
         {
             T template;

@@ -1,0 +1,16 @@
+namespace Miraren.AdorableGarden.Template
+{
+    /// <summary>
+    /// A dated race live event, its theme and the race perks it grants.
+    /// </summary>
+    public class LiveEventDef : LiveEventDefBase<LiveEventDef>
+    {
+        public LiveEventType eventType;
+        public RacePerkDef[] racePerkDefs;
+
+        public int GetRacePerkCount()
+        {
+            return racePerkDefs == null ? 0 : racePerkDefs.Length;
+        }
+    }
+}
