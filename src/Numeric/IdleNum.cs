@@ -50,6 +50,14 @@ namespace Miraren.Numeric
         /// Rounds to a whole number, and under 1000 to a multiple of 25 (at least 25 for a
         /// positive value).
         /// </summary>
+        /// <summary>
+        /// The nearest whole number, halves away from zero.
+        /// </summary>
+        public int RoundToInt()
+        {
+            return (int)Math.Round(value, MidpointRounding.AwayFromZero);
+        }
+
         public IdleNum RoundToIntAnd25Below1K()
         {
             if (value > 0.0 && value < 1000.0)

@@ -36,6 +36,8 @@ namespace Miraren.AdorableGarden.Loot
         BattlePassPt,
         RacePt,
         PetStar,
+        PetFood,
+        RESOURCE_PET_EVENT_CRATE_CHARGE,
 
         Festival_Resource_Start,
         Festival_Resource_End,

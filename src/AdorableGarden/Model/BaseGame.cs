@@ -18,6 +18,8 @@ namespace Miraren.AdorableGarden.Model
         public AvatarManager avatarManager = new AvatarManager();
         public StoryManager storyManager = new StoryManager();
         public LiveEventManager liveEventManager = new LiveEventManager();
+        public FestivalManager festivalManager = new FestivalManager();
+        public PetEventManager petEventManager = new PetEventManager();
         public RandomUtil.Generator rng = new RandomUtil.Generator(Environment.TickCount);
 
         public Action<ModelEventResourceUpdatedData> ModelEventResourceUpdated;

@@ -1,0 +1,21 @@
+namespace Miraren.AdorableGarden.EventsData
+{
+    public partial class EventDataPool
+    {
+        public ModelEventPetXpUpdatedData GetModelEventPetXpUpdatedData(int oldValue, int newValue)
+        {
+            ModelEventPetXpUpdatedData data = Get<ModelEventPetXpUpdatedData>();
+            data.oldValue = oldValue;
+            data.newValue = newValue;
+            return data;
+        }
+
+        public ModelEventPetLvlUpdatedData GetModelEventPetLvlUpdatedData(int oldValue, int newValue)
+        {
+            ModelEventPetLvlUpdatedData data = Get<ModelEventPetLvlUpdatedData>();
+            data.oldValue = oldValue;
+            data.newValue = newValue;
+            return data;
+        }
+    }
+}

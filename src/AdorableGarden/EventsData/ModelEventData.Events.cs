@@ -1,0 +1,14 @@
+namespace Miraren.AdorableGarden.EventsData
+{
+    public class ModelEventPetXpUpdatedData : EventData
+    {
+        public int oldValue;
+        public int newValue;
+    }
+
+    public class ModelEventPetLvlUpdatedData : EventData
+    {
+        public int oldValue;
+        public int newValue;
+    }
+}
