@@ -23,6 +23,7 @@ namespace Miraren
         MayDay2025_FoundItemsCount,
         MayDay2025_InventoryItemsCount,
         ZenLevel,
+        HEART_LVL = HeartLvl,
     }
 
     /// <summary>

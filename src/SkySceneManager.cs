@@ -31,5 +31,21 @@ namespace Miraren
         {
             loadingKeys.Remove(key);
         }
+
+        public SkyScene curSkyScene { get; private set; }
+
+        /// <summary>
+        /// Switches to a scene; the same scene again only switches when isReload.
+        /// </summary>
+        public void SetSkyScene(SkyScene skyScene, bool isReload = false)
+        {
+            if (skyScene != curSkyScene || isReload)
+            {
+                curSkyScene = skyScene;
+                SkySceneChanged?.Invoke(skyScene);
+            }
+        }
+
+        public System.Action<SkyScene> SkySceneChanged;
     }
 }

@@ -48,4 +48,11 @@ namespace Miraren
     {
         public bool isCCPAOptOut;
     }
+
+    /// <summary>
+    /// The yard's saved state, read when the yard model is set up.
+    /// </summary>
+    public class YardSaveGame
+    {
+    }
 }

@@ -20,6 +20,7 @@ using Xunit;
 using static LogicProject.Tests.SharedAdsTests;
 using Chest = LootData.Chest;
 using CoreGame = Miraren.TravellersCafe.Core.CoreGame;
+using DecorSlot = Miraren.TravellersCafe.Model.DecorSlot;
 using GardenSpecType = Miraren.AdorableGarden.Loot.SpecType;
 using Item = Miraren.TravellersCafe.Model.Item;
 using SpecType = Miraren.TravellersCafe.SpecType;

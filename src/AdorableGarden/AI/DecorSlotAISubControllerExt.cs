@@ -1,4 +1,3 @@
-using Miraren.AdorableGarden.Ads;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;

@@ -1,4 +1,3 @@
-using Miraren.SceneManagement;
 using System.Collections;
 using UnityEngine;
 

@@ -154,6 +154,10 @@ namespace Miraren.AdorableGarden.Loot
         HOUSE_COIN,
         GOODIE_POINT,
         WATERING_LEVEL_CAP,
+        YardDecor,
+        DecorSlotUnlock,
+        DecorSlotUpgrade,
+        AdRefresh,
 
         PRE_GARDEN_RESOURCES = Resource_Start,
         GARDEN_CURRENCY_FIRST = Resource_Start,
@@ -176,5 +180,14 @@ namespace Miraren.AdorableGarden.Loot
         PERK_LAST = Perk_End,
         OUTFIT_SHARD = SkinShard,
         MERGE_ITEM = MergeItem,
+        NONE = None,
+        HEART = Heart,
+        DECOR = YardDecor,
+        RES_GENERAL_BEGIN = PRE_META_RESOURCES,
+        RES_GENERAL_END = POST_META_RESOURCES,
+        LootSpecType_DecorUnlock = DecorSlotUnlock,
+        LootSpecType_DecorUpgrade = DecorSlotUpgrade,
+        SpecType_GardenHeart = Heart,
+        SpecType_AdRefresh = AdRefresh,
     }
 }

@@ -6,9 +6,19 @@ namespace Miraren.AdorableGarden.Model
     public enum HouseCategory
     {
         None,
+        Request,
+        Ours,
+        Challenge,
+        Event,
+        Festival,
+        Merge,
+        DecorShop,
         Decor,
         Home,
         PetShop,
         HairDresser,
+        Our = Ours,
+        Temporary,
+        Test,
     }
 }

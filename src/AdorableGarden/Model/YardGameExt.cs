@@ -49,7 +49,7 @@ namespace Miraren.AdorableGarden.Model
 
     public static float GetMoveSpeed ( YardGame game, Unit unit )
     {
-      return unit.movespeed.GetValue() * UnitUtil.GetUnitBaseMoveSpeed( unit );
+      return (float)(double)unit.movespeed.GetValue() * UnitUtil.GetUnitBaseMoveSpeed( unit );
     }
 
     public static bool IsReadyToHeartLvlUp ( YardGame game )

@@ -6,11 +6,9 @@ namespace Miraren.AdorableGarden.Template
     /// Base of the garden's templates: each is registered under its templateId, so the lookups by
     /// id find it.
     /// </summary>
-    public abstract class TemplateBase<T> where T : TemplateBase<T>
+    public abstract class TemplateBase<T> : TemplateObject where T : TemplateBase<T>
     {
         private static readonly Dictionary<string, T> templatesById = new Dictionary<string, T>();
-
-        public string templateId;
 
         public static void Register(T template)
         {

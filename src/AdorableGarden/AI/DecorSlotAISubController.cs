@@ -1,0 +1,17 @@
+using System;
+using Miraren.AdorableGarden.Loot;
+
+namespace Miraren.AdorableGarden.AI
+{
+    /// <summary>
+    /// Sells yard decor slot unlocks and upgrades and hands out each tier's reward pick.
+    /// </summary>
+    public class DecorSlotAISubController : YardAISubController
+    {
+        public override void FirstUpdate() => this.FirstUpdate(context);
+        public LootChoice[] GetOrGenNextDecorUnlocks() => this.GetOrGenNextDecorUnlocks(context);
+        public string PurchaseDecor(LootChoice primaryChoice) => this.PurchaseDecor(context, primaryChoice);
+        public LootChoice[] GetSecondaryChoices(string decorSlotId) => this.GetSecondaryChoices(context, decorSlotId);
+        public void ChooseDecor(string decorSlotId, LootChoice secondaryChoice, int costIndex, Action<string, LootChest[]> doneCallback) => this.ChooseDecor(context, decorSlotId, secondaryChoice, costIndex, doneCallback);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// Root view of the house scene.
+    /// </summary>
+    public class HouseGameView : CoreGameView
+    {
+    }
+}

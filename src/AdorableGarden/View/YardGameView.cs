@@ -1,0 +1,9 @@
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// Root view of the yard.
+    /// </summary>
+    public class YardGameView : CoreGameView
+    {
+    }
+}
