@@ -111,6 +111,21 @@ namespace Miraren.TravellersCafe.EventsData
             return data;
         }
 
+        public ModelEventResourceUpdatedData GetModelEventResourceUpdatedData(SpecType specType, long oldValue, long newValue, TemplateObject[] from, Vector2? fromWorldPos, bool isCustomLootGainView, string fromContext)
+        {
+            var data = Get<ModelEventResourceUpdatedData>();
+            data.specType = specType;
+            data.oldValue = oldValue;
+            data.newValue = newValue;
+            data.from = from;
+            data.useFromWorldPos = fromWorldPos.HasValue;
+            data.fromWorldPos = fromWorldPos ?? Vector2.zero;
+            data.isCustomLootGainView = isCustomLootGainView;
+            data.fromContext = fromContext;
+            data.createdAt = ServerTimeSubManager.serverTimeUtc.ToUnixTimeMilliseconds();
+            return data;
+        }
+
         public ModelEventNewGuidedTaskData GetModelEventNewGuidedTaskData(GuidedTask guidedTask)
         {
             var data = Get<ModelEventNewGuidedTaskData>();
@@ -146,15 +161,6 @@ namespace Miraren.TravellersCafe.EventsData
         public ModelEventBattlePassPointsUpdatedData GetModelEventBattlePassPointsUpdatedData(int oldValue, int newValue)
         {
             var data = Get<ModelEventBattlePassPointsUpdatedData>();
-            data.oldValue = oldValue;
-            data.newValue = newValue;
-            return data;
-        }
-
-        public ModelEventDecorShardUpdatedData GetModelEventDecorShardUpdatedData(string decorId, int oldValue, int newValue)
-        {
-            var data = Get<ModelEventDecorShardUpdatedData>();
-            data.decorId = decorId;
             data.oldValue = oldValue;
             data.newValue = newValue;
             return data;
@@ -202,20 +208,15 @@ namespace Miraren.TravellersCafe.EventsData
             data.delta = delta;
             return data;
         }
+    
 
-        public ModelEventResourceUpdatedData GetModelEventResourceUpdatedData(SpecType specType, long oldValue, long newValue, TemplateObject[] from, Vector2? fromWorldPos, bool isCustomLootGainView, string fromContext)
+        public ModelEventDecorShardUpdatedData GetModelEventDecorShardUpdatedData(string decorId, int oldValue, int newValue)
         {
-            var data = Get<ModelEventResourceUpdatedData>();
-            data.specType = specType;
+            var data = Get<ModelEventDecorShardUpdatedData>();
+            data.decorId = decorId;
             data.oldValue = oldValue;
             data.newValue = newValue;
-            data.from = from;
-            data.useFromWorldPos = fromWorldPos.HasValue;
-            data.fromWorldPos = fromWorldPos ?? Vector2.zero;
-            data.isCustomLootGainView = isCustomLootGainView;
-            data.fromContext = fromContext;
-            data.createdAt = ServerTimeSubManager.serverTimeUtc.ToUnixTimeMilliseconds();
             return data;
         }
-    }
+}
 }

@@ -144,5 +144,6 @@ namespace Miraren.TravellersCafe.Model
             decorSlotState = newState;
             game.ModelEventDecorSlotStateChanged?.Invoke(EventDataPool.instance.GetModelEventDecorSlotStateChangedData(templateId, oldState, newState));
         }
+
     }
 }
