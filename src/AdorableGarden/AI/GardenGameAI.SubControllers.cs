@@ -9,6 +9,8 @@ namespace Miraren.AdorableGarden.AI
         {
             AddAISubController(context, new DailyStreakGardenAISubController());
             AddAISubController(context, new HeartLvlAISubController());
+            AddAISubController(context, new CropAISubController());
+            AddAISubController(context, new TableAISubController());
         }
     }
 }

@@ -40,6 +40,11 @@ namespace Miraren.AdorableGarden.Loot
         public static LootChest ChestHoney(IdleNum count) => new LootChest(SpecType.Honey, count);
         public static LootChest ChestGems(IdleNum count) => new LootChest(SpecType.Gem, count);
         public static LootChest ChestHeart(IdleNum count) => new LootChest(SpecType.Heart, count);
+        /// <summary>
+        /// Opens a crop's slot: dropType is the crop, dropLvl the slot index.
+        /// </summary>
+        public static LootChest ChestUnlockCropSlot(string cropTemplateId, int slotIndex) => new LootChest(SpecType.CROP_SLOT, IdleNum.one, cropTemplateId) { dropLvl = slotIndex };
+        public static LootChest ChestUnlockTable(int tableSetIndex) => new LootChest(SpecType.TABLE_SET, IdleNum.one) { dropLvl = tableSetIndex };
         public static LootChest ChestSkipAdTix(IdleNum count) => new LootChest(SpecType.SkipAdTix, count);
         public static LootChest ChestWatchAd(IdleNum count) => new LootChest(SpecType.WatchAd, count);
         public static LootChest ChestRacePoints(IdleNum count) => new LootChest(SpecType.RacePt, count);

@@ -18,6 +18,10 @@ namespace Miraren.AdorableGarden.Template
         public TableSetDef[] tableSetDefs = new TableSetDef[0];
         public int cropMaxSlots;
         public int cropMaxLvl;
+        /// <summary>
+        /// The crop slots open at each crop level (index = level).
+        /// </summary>
+        public int[] cropNumSlotsByLvl = new int[0];
 
         public static RoomTemplate GetRoomTemplateById(string templateId)
         {
@@ -43,6 +47,18 @@ namespace Miraren.AdorableGarden.Template
         public int GetCropMaxLvl()
         {
             return cropMaxLvl;
+        }
+
+        /// <summary>
+        /// Slots open at a crop level, at most cropMaxSlots; levels past the table keep its last entry.
+        /// </summary>
+        public int GetCropNumSlotsByLvl(int lvl)
+        {
+            if (cropNumSlotsByLvl.Length == 0)
+            {
+                return 0;
+            }
+            return Mathf.Min(cropNumSlotsByLvl[Mathf.Clamp(lvl, 0, cropNumSlotsByLvl.Length - 1)], cropMaxSlots);
         }
 
         /// <summary>
@@ -75,6 +91,7 @@ namespace Miraren.AdorableGarden.Template
     public class CropSetDef
     {
         public string templateId;
+        public string cropSetPlacementId;
         public IdleNum costCoeff;
         public IdleNum costPowBase;
     }
@@ -88,5 +105,11 @@ namespace Miraren.AdorableGarden.Template
     public class TableSetDef
     {
         public LootChest unlockCost;
+        public string tableSetPlacementId;
+    }
+
+    public static class RoomTemplateIdExt
+    {
+        public static RoomTemplate GetRoomTemplateById(this string templateId) => RoomTemplate.GetRoomTemplateById(templateId);
     }
 }
