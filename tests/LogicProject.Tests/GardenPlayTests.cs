@@ -1,9 +1,12 @@
+using System.Collections.Generic;
+using System.Linq;
 using Miraren;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
+using Miraren.AdorableGarden.View;
 using Miraren.Numeric;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -59,6 +62,50 @@ namespace LogicProject.Tests
                 Assert.NotEqual((double)template.GetPerkAtLvl(1).dropCount, (double)template.GetPerkAtLvl(3).dropCount);
                 Assert.Equal((double)template.GetPerkAtLvl(2).dropCount, (double)game.GetHeartLvlPerkValue(template.GetPerkAtLvl(2).specType));
                 Assert.Equal(1.0, (double)game.GetHeartLvlPerkValue(SpecType.HoneyIncrease));
+            });
+        }
+    
+        [Fact]
+        public void AG_08_CropLevelUpDropsACrateForEachNewSlotAndPricesByLevel()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                RoomTemplate.Register(new RoomTemplate
+                {
+                    templateId = "PlayRoom", cropMaxSlots = 4, cropMaxLvl = 5, cropNumSlotsByLvl = new[] { 0, 2, 4, 4 },
+                    cropSetDefs = new[] { new CropSetDef { templateId = "CropA", cropSetPlacementId = "CropSetA", costCoeff = new IdleNum(100), costPowBase = new IdleNum(1.5) } }
+                });
+                context.game.room.templateId = "PlayRoom";
+                RoomSubView roomSubView = new GameObject("RoomSubView").AddComponent<RoomSubView>();
+                roomSubView.transform.SetParent(context.view.transform, false);
+                roomSubView.roomParent = roomSubView.transform;
+                RoomView roomView = new GameObject("RoomView").AddComponent<RoomView>();
+                roomView.transform.SetParent(roomSubView.transform, false);
+                PlacementCropSet cropSetPt = new GameObject("CropSetA").AddComponent<PlacementCropSet>();
+                cropSetPt.placementId = "CropSetA";
+                cropSetPt.transform.SetParent(roomView.transform, false);
+                cropSetPt.crops = Enumerable.Range(0, 4).Select(i =>
+                {
+                    PlacementCrop crop = new GameObject("Crop" + i).AddComponent<PlacementCrop>();
+                    crop.transform.SetParent(cropSetPt.transform, false);
+                    return crop;
+                }).ToArray();
+                List<long> crateSlots = new List<long>();
+                context.game.room.ModelEventItemDropped += data => crateSlots.Add(context.game.itemsManager.Get(data.itemInstanceId).chest.dropLvl);
+                CropAISubController crops = context.Ai.GetAISubController<CropAISubController>();
+                context.game.GrantLoot(LootChest.ChestGold(new IdleNum(1000000)));
+
+                crops.ConsumeCostAndUnlockCrop("CropA");
+                crops.ConsumeCostToLvlUpCrop("CropA");
+                Assert.Equal(new long[] { 0, 2, 3 }, crateSlots);
+                Assert.All(context.game.itemsManager.items.Values, item => Assert.Equal(SpecType.CROP_SLOT, item.chest.specType));
+
+                crops.ConsumeCostToLvlUpCrop("CropA");
+                Assert.Equal(3, context.game.cropManager.GetCropSetById("CropA").lvl);
+                Assert.Equal(3, crateSlots.Count);
+                double expected = 100 * 1.5 * 1.5 * (double)CoreGameExt.GetCostDifficultyMul(context.game);
+                Assert.Equal(expected, (double)context.game.GetCropLvlUpCost("CropA").dropCount, 0);
             });
         }
     }
