@@ -17,5 +17,14 @@ namespace Miraren.AdorableGarden.EventsData
             data.newValue = newValue;
             return data;
         }
+
+        public ModelEventLTECardCountChangedData GetModelEventLTECardCountChangedData(string staffTemplateId, int oldCount, int newCount)
+        {
+            ModelEventLTECardCountChangedData data = Get<ModelEventLTECardCountChangedData>();
+            data.staffTemplateId = staffTemplateId;
+            data.oldCount = oldCount;
+            data.newCount = newCount;
+            return data;
+        }
     }
 }

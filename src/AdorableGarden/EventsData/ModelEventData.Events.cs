@@ -11,4 +11,11 @@ namespace Miraren.AdorableGarden.EventsData
         public int oldValue;
         public int newValue;
     }
+
+    public class ModelEventLTECardCountChangedData : EventData
+    {
+        public string staffTemplateId;
+        public int oldCount;
+        public int newCount;
+    }
 }

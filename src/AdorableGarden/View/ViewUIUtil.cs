@@ -1,12 +1,10 @@
 using I2.Loc;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using Miraren.Util;
 using Miraren.View;
 using Miraren.UI;
 using UnityEngine;
-using UnityEngine.UI.Extensions;
 
 namespace Miraren.AdorableGarden.View
 {
