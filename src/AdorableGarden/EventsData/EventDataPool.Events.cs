@@ -26,5 +26,26 @@ namespace Miraren.AdorableGarden.EventsData
             data.newCount = newCount;
             return data;
         }
+
+        public ModelEventLiveEventIdChangedData GetModelEventLiveEventIdChangedData(string oldEventId, string newEventId)
+        {
+            ModelEventLiveEventIdChangedData data = Get<ModelEventLiveEventIdChangedData>();
+            data.oldEventId = oldEventId;
+            data.newEventId = newEventId;
+            return data;
+        }
+
+        public ModelEventAuxRaceUpdatedData GetModelEventAuxRaceUpdatedData()
+        {
+            return Get<ModelEventAuxRaceUpdatedData>();
+        }
+
+        public ModelEventFeaturedLootBoxOpenedGuaranteedProgressData GetModelEventFeaturedLootBoxOpenedGuaranteedProgressData(int prevProgress, int curProgress)
+        {
+            ModelEventFeaturedLootBoxOpenedGuaranteedProgressData data = Get<ModelEventFeaturedLootBoxOpenedGuaranteedProgressData>();
+            data.prevProgress = prevProgress;
+            data.curProgress = curProgress;
+            return data;
+        }
     }
 }

@@ -18,4 +18,20 @@ namespace Miraren.AdorableGarden.EventsData
         public int oldCount;
         public int newCount;
     }
+
+    public class ModelEventLiveEventIdChangedData : EventData
+    {
+        public string oldEventId;
+        public string newEventId;
+    }
+
+    public class ModelEventAuxRaceUpdatedData : EventData
+    {
+    }
+
+    public class ModelEventFeaturedLootBoxOpenedGuaranteedProgressData : EventData
+    {
+        public int prevProgress;
+        public int curProgress;
+    }
 }

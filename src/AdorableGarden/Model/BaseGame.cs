@@ -26,6 +26,9 @@ namespace Miraren.AdorableGarden.Model
         public Action<ModelEventResourceUpdatedData> ModelEventResourceUpdated;
         public Action<ModelEventPerkStatusChangedData> ModelEventPerkStatusChanged;
         public Action<ModelEventPlayerStatUpdatedData> ModelEventPlayerStatUpdated;
+        public Action<ModelEventLiveEventIdChangedData> ModelEventLiveEventIdChanged;
+        public Action<ModelEventAuxRaceUpdatedData> ModelEventAuxRaceUpdated;
+        public Action<ModelEventFeaturedLootBoxOpenedGuaranteedProgressData> ModelEventFeaturedLootBoxOpenedGuaranteedProgress;
 
         /// <summary>
         /// The manager holding a resource kind, or null for a kind that is not a held resource.
@@ -95,5 +98,21 @@ namespace Miraren.AdorableGarden.Model
 
         public DailyStreakManager dailyStreakManager = new DailyStreakManager();
         public NameManager auxNameManager = new NameManager();
+
+        /// <summary>
+        /// Notes race points earned, to be sent to the leaderboard server.
+        /// </summary>
+        public void AddNewRaceEntry(int pts, int mainChap, int subChap, int floorIndex, int floorLvl)
+        {
+            liveEventManager.AddNewRaceEntry(pts, mainChap, subChap, floorIndex, floorLvl);
+        }
+
+        /// <summary>
+        /// Drops the race point entries the server has counted.
+        /// </summary>
+        public void RemoveJournalEntries(ulong[] uids)
+        {
+            liveEventManager.RemoveJournalEntries(uids);
+        }
     }
 }

@@ -7,6 +7,10 @@ namespace Miraren.AdorableGarden.Template
     {
         public LiveEventType eventType;
         public RacePerkDef[] racePerkDefs;
+        /// <summary>
+        /// The RaceRewardDef paying this race's ranks.
+        /// </summary>
+        public string rewardType;
 
         public int GetRacePerkCount()
         {
