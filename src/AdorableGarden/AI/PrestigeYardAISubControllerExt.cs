@@ -5,7 +5,6 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.View;
 using Miraren.Analytics;
 using Miraren.Audio;
-using Miraren.SceneManagement;
 using Miraren.UI;
 using Miraren.View;
 using System.Collections;

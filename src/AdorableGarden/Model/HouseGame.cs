@@ -1,9 +1,30 @@
 namespace Miraren.AdorableGarden.Model
 {
     /// <summary>
-    /// The house scene's model: houses, their rooms and decor, and the decor inventory.
+    /// The house scene's model: the houses, their decor and units, and the decor inventory.
     /// </summary>
     public class HouseGame : CoreGame
     {
+        public HouseManager houseManager = new HouseManager();
+
+        /// <summary>
+        /// Marks a decor template seen (off the unseen badge) or unseen.
+        /// </summary>
+        public void SetHouseDecorSeen(string houseDecorTemplateId, bool isSeen)
+        {
+            if (isSeen)
+            {
+                houseManager.unseenHouseDecorIds.Remove(houseDecorTemplateId);
+            }
+            else
+            {
+                houseManager.unseenHouseDecorIds.Add(houseDecorTemplateId);
+            }
+        }
+
+        public bool IsHaveUnseenDecors()
+        {
+            return houseManager.unseenHouseDecorIds.Count > 0;
+        }
     }
 }

@@ -1,0 +1,22 @@
+namespace Miraren.AdorableGarden.Model
+{
+    /// <summary>
+    /// Where a house decor goes: the room's surfaces (wallpaper, flooring) or items on them.
+    /// </summary>
+    public enum HouseDecorType
+    {
+        None,
+        Default,
+        Wall,
+        Wallpaper = Wall,
+        Floor,
+        Flooring = Floor,
+        WallItem,
+        FloorItem,
+        Carpet,
+        Cushion,
+        Tatami,
+        Accessory,
+        Accesories = Accessory,
+    }
+}
