@@ -24,6 +24,10 @@ namespace Miraren
         MayDay2025_InventoryItemsCount,
         ZenLevel,
         HEART_LVL = HeartLvl,
+        DecorOwned,
+        HeartCollected,
+        MainStoryProgress,
+        YardPrestigeCount,
     }
 
     /// <summary>

@@ -158,6 +158,9 @@ namespace Miraren.AdorableGarden.Loot
         DecorSlotUnlock,
         DecorSlotUpgrade,
         AdRefresh,
+        GatedContent,
+        RealMoney,
+        Voucher,
 
         PRE_GARDEN_RESOURCES = Resource_Start,
         GARDEN_CURRENCY_FIRST = Resource_Start,
@@ -189,5 +192,17 @@ namespace Miraren.AdorableGarden.Loot
         LootSpecType_DecorUpgrade = DecorSlotUpgrade,
         SpecType_GardenHeart = Heart,
         SpecType_AdRefresh = AdRefresh,
+        Decor = HouseDecor,
+        InMetaResource = PRE_META_RESOURCES,
+        InEventResource = POST_META_RESOURCES,
+        InFestivalEventResource = Festival_Resource_Start,
+        InFestivalEventResource2 = Festival_Resource_End,
+        InMergeResource = Merge_Resource_Start,
+        InMergeEventResource = Merge_Resource_End,
+        MergeEnergy = Merge_Gas,
+        MergeItemCreate = MergeItem,
+        CURRENCY_COIN = Coin,
+        CURRENCY_GEM = Gem,
+        CURRENCY_VIDEOAD = WatchAd,
     }
 }

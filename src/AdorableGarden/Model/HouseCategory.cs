@@ -17,8 +17,8 @@ namespace Miraren.AdorableGarden.Model
         Home,
         PetShop,
         HairDresser,
-        Our = Ours,
         Temporary,
         Test,
+        Our = Ours,
     }
 }

@@ -1,3 +1,6 @@
+using System;
+using Miraren.AdorableGarden.EventsData;
+
 namespace Miraren.AdorableGarden.Model
 {
     /// <summary>
@@ -6,6 +9,16 @@ namespace Miraren.AdorableGarden.Model
     public class HouseGame : CoreGame
     {
         public HouseManager houseManager = new HouseManager();
+
+        public Action<ModelEventHouseDecorInstanceCreatedData> ModelEventHouseDecorInstanceCreated;
+        public Action<ModelEventHouseDecorInstanceMovedData> ModelEventHouseDecorInstanceMoved;
+        public Action<ModelEventHouseDecorInstanceRemovedData> ModelEventHouseDecorInstanceRemoved;
+        public Action<ModelEventHouseDecorPreviewCreatedData> ModelEventHouseDecorPreviewCreated;
+        public Action<ModelEventHouseDecorPreviewRemovedData> ModelEventHouseDecorPreviewRemoved;
+        public Action<ModelEventHouseDecorSortingChangedData> ModelEventHouseDecorSortingChanged;
+        public Action<ModelEventHouseDecorOwnedCountChangedData> ModelEventHouseDecorOwnedCountChanged;
+        public Action<ModelEventHouseDecorUsedCountChangedData> ModelEventHouseDecorUsedCountChanged;
+        public Action<ModelEventHousePetUsedCountChangedData> ModelEventHousePetUsedCountChanged;
 
         /// <summary>
         /// Marks a decor template seen (off the unseen badge) or unseen.
