@@ -26,9 +26,10 @@ namespace Miraren.TravellersCafe.Core
         /// Seconds spent in the current room.
         /// </summary>
         public float atCurRoomSec;
+        public Dictionary<string, SkyNum> partialPerkCache = new Dictionary<string, SkyNum>();
 
         List<Room> rooms = new List<Room>();
-        Dictionary<string, DecorSlot> decorSlots = new Dictionary<string, DecorSlot>();
+        public DecorSlotsManager decorSlotsManager = new DecorSlotsManager();
         Dictionary<long, Unit> units = new Dictionary<long, Unit>();
         long nextUnitInstanceId = 1;
 
@@ -44,7 +45,7 @@ namespace Miraren.TravellersCafe.Core
             }
             foreach (DecorSlotData slotData in DecorSlotData.GetAll())
             {
-                decorSlots[slotData.templateId] = new DecorSlot(this, slotData);
+                decorSlotsManager.decorSlots[slotData.templateId] = new DecorSlot(this, slotData);
             }
             CurRoomId = CoreGameSettings.GetSettings().cafeRoomId;
         }
@@ -67,17 +68,12 @@ namespace Miraren.TravellersCafe.Core
 
         public DecorSlot GetDecorSlot(string decorSlotId)
         {
-            if (decorSlotId == null)
-            {
-                return null;
-            }
-            decorSlots.TryGetValue(decorSlotId, out DecorSlot slot);
-            return slot;
+            return decorSlotsManager.GetDecorSlotById(decorSlotId);
         }
 
         public DecorSlot GetDecorSlotByChildUnitId(long unitInstanceId)
         {
-            foreach (DecorSlot slot in decorSlots.Values)
+            foreach (DecorSlot slot in decorSlotsManager.decorSlots.Values)
             {
                 if (slot.childUnit != null && slot.childUnit.instanceId == unitInstanceId)
                 {
@@ -144,14 +140,20 @@ namespace Miraren.TravellersCafe.Core
         }
 
         /// <summary>
-        /// The perks of that kind that all the built decors give together (stars, tips per minute ...).
+        /// The perks of that kind that all the built decors give together (stars, tips per minute ...); with a
+        /// dropType, only those for it. Totals are kept in partialPerkCache until what gives perks changes.
         /// </summary>
-        public SkyNum CountPerkValue(SpecType specType)
+        public SkyNum CountPerkValue(SpecType specType, string dropType = null)
         {
-            SkyNum total = SkyNum.Zero;
-            foreach (DecorSlot slot in decorSlots.Values)
+            string key = specType + ":" + dropType;
+            if (!partialPerkCache.TryGetValue(key, out SkyNum total))
             {
-                total += slot.CountPerkValue(specType);
+                total = SkyNum.Zero;
+                foreach (DecorSlot slot in decorSlotsManager.decorSlots.Values)
+                {
+                    total += slot.CountPerkValue(specType, dropType);
+                }
+                partialPerkCache.Add(key, total);
             }
             return total;
         }
@@ -227,14 +229,8 @@ namespace Miraren.TravellersCafe.Core
             units.Remove(unit.instanceId);
         }
 
-        public SkyNum CountPerkValue(SpecType specType, string dropType)
-        {
-            SkyNum total = SkyNum.Zero;
-            foreach (DecorSlot slot in decorSlots.Values)
-            {
-                total += slot.CountPerkValue(specType, dropType);
-            }
-            return total;
-        }
-    }
+
+    
+
+}
 }
