@@ -48,4 +48,24 @@ namespace Miraren.TravellersCafe.EventsData
         public string oldRoomId;
         public string newRoomId;
     }
+
+    public class ModelEventResourceUpdatedData : EventData
+    {
+        public SpecType specType;
+        public long oldValue;
+        public long newValue;
+        public TemplateObject[] from;
+        public bool useFromWorldPos;
+        public Vector2 fromWorldPos;
+        public bool isCustomLootGainView;
+        public string fromContext;
+        public long createdAt;
+    }
+
+    public class ModelEventDecorShardUpdatedData : EventData
+    {
+        public string decorId;
+        public int oldValue;
+        public int newValue;
+    }
 }
