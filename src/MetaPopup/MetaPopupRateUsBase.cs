@@ -16,6 +16,8 @@ namespace Miraren.MetaPopup
 
         public int GetTargetActions() => MetaPopupRateUsBaseExt.GetTargetActions(this);
 
+        public static void OnPerformTargetAction(int actionValue) => MetaPopupRateUsBaseExt.OnPerformTargetAction(actionValue);
+
         public void Execute(Action doneCallback)
         {
             executingCoroutine = StartCoroutine(ExecuteRoutine(doneCallback));
