@@ -42,6 +42,8 @@ namespace Miraren.TravellersCafe.View
         public SpriteRenderer[] flipImages;
         public GameLogicContext Context { get; set; }
         public TreasureHuntMapView mapView;
+
+        public void Initialize(GameLogicContext context, TreasureHuntMapView mapView, TreasureHuntDecor decor) => TreasureHuntDecorViewController.Initialize(context, mapView, this, decor);
     }
 
     /// <summary>
@@ -50,6 +52,10 @@ namespace Miraren.TravellersCafe.View
     public class TreasureHuntDigStatusView : MonoBehaviour
     {
         public Animator anim;
+
+        public void Initialize(TreasureHuntMapView mapView, bool isDug) => TreasureHuntDigStatusViewController.Initialize(mapView, this, isDug);
+
+        public bool GetIsDug() => TreasureHuntDigStatusViewController.GetIsDug(this);
     }
 
     /// <summary>
