@@ -1,8 +1,11 @@
 using Miraren;
+using Miraren.Numeric;
+using Miraren.TravellersCafe;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
+using Miraren.TravellersCafe.View;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -57,8 +60,67 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_18_StaffDialogDataFoundByStaffIdAndLevel()
+        public void TC_07_BathPaysWholeFlourAndKeepsTheRest()
         {
+            CoreGameScene scene = StartCafe();
+            string campId = CoreGameSettings.GetSettings().campRoomId;
+            DecorSlot bath = scene.game.GetDecorSlot("CampBathDecorSlotData");
+            bath.SetDataStoreValue("AIDispatchPassiveUseFlour", new SkyNum(2.7));
+            var use = new AIDispatchPassiveUse("BathUse", null, bath.templateId, true, typeof(UnitStateUsingBath), typeof(UnitViewCompCampBath));
+            Unit unit = scene.game.CreateUnit("Rabbit01GuestUnitData");
+            scene.game.GetRoomByTemplateId(campId).UnitEnterRoom(unit, "CampBathPay");
+            AIUnit guest = new AIUnit(unit);
+            scene.ai.unitInstanceToAiUnit.Add(unit.instanceId, guest);
+            scene.view.GetRoomViewByRoomId(campId).CreateUnitView(scene.game, scene.view, unit, null);
+            // The slot is looked up on the first tick; until then the bath counts as full.
+            Assert.True(use.IsMaxCapacity(scene.ai.context));
+            use.OnUpdate10FPS(scene.ai.context, 0.1f);
+            Assert.False(use.IsMaxCapacity(scene.ai.context));
+            use.AcceptUnit(scene.ai.context, guest);
+            Assert.True(use.IsMaxCapacity(scene.ai.context));
+
+            int payIndex = -1;
+            for (int i = 0; i < 600 && payIndex < 0; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+                use.OnUpdate10FPS(scene.ai.context, 0.1f);
+                payIndex = guest.GetAIActionIndexByType<AIActionPay>();
+            }
+
+            var pay = (AIActionPay)guest.GetAIActionByIndex(payIndex);
+            Assert.Equal(SpecType.FLOUR, pay.rewards[0].specType);
+            Assert.Equal(2, pay.rewards[0].dropCount.RoundToInt());
+            Assert.Equal(0.7, bath.GetDataStoreValue("AIDispatchPassiveUseFlour", SkyNum.Zero).ToDouble(), 3);
+        }
+
+        [Fact]
+        public void TC_17_HiredStaffWalksToItsPost()
+        {
+            CoreGameScene scene = StartCafe();
+            Staff chef = scene.game.UnlockStaff("ChefStaffUnitData");
+            Assert.Same(chef, scene.game.UnlockStaff("ChefStaffUnitData"));
+            long unitId = scene.ai.CreateNewStaff(CoreGameSettings.GetSettings().cafeRoomId, chef.staffId, "CafeEntrance_2");
+            AIUnit staffUnit = scene.ai.GetAIUnit(unitId);
+            scene.view.GetRoomViewByRoomId(CoreGameSettings.GetSettings().cafeRoomId).CreateUnitView(scene.game, scene.view, staffUnit.unit, null);
+            for (int i = 0; i < 300 && !scene.ai.aiStaff.IsInitComplete(staffUnit); i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.True(scene.ai.aiStaff.IsInitComplete(staffUnit));
+        }
+
+        [Fact]
+        public void TC_18_HeartsAreXpAndStaffDialogsFoundByStaffId()
+        {
+            CoreGameScene scene = StartCafe();
+            Staff chef = scene.game.UnlockStaff("ChefStaffUnitData");
+            // One bread heart is one xp; level 1 needs 5 for level 2, so 7 hearts give level 2 with 2 xp.
+            scene.game.GiveStaffXP(chef.staffId, 3);
+            Assert.Equal(1, chef.lvl);
+            Assert.Equal(3, chef.xp);
+            scene.game.GiveStaffXP(chef.staffId, 4);
+            Assert.Equal(2, chef.lvl);
+            Assert.Equal(2, chef.xp);
             Assert.IsType<GardenerDialogData>(DialogData.GetDialogDataByStaffId("GardenerStaffUnitData"));
             Assert.Null(DialogData.GetDialogDataByStaffId("NoSuchStaffUnitData"));
             // The chef has scenes at levels 1 and 2 and none at 3, so the next one after level 2 is later.

@@ -40,6 +40,14 @@ namespace Miraren.TravellersCafe.Template
             return slot;
         }
 
+        /// <summary>
+        /// The slot the decor is built in; null for a decor no slot offers.
+        /// </summary>
+        public static string GetDecorSlotIdByDecorId(string decorId)
+        {
+            return DecorData.GetDecorById(decorId)?.decorSlotId;
+        }
+
         public static IEnumerable<DecorSlotData> GetAll()
         {
             return templateIdToSlot.Values;
@@ -96,9 +104,5 @@ namespace Miraren.TravellersCafe.Template
             return prefixes;
         }
 
-        public static string GetDecorSlotIdByDecorId(string decorId)
-        {
-            return DecorData.GetDecorById(decorId)?.decorSlotId;
-        }
     }
 }
