@@ -119,5 +119,22 @@ namespace LogicProject.Tests
             Assert.Equal(quests.Count, scene.game.playerStatsManager.GetStats(PlayStats.NumQuestGenerated));
             EngineLoop.Reset();
         }
+
+        [Fact]
+        public void BattlePassTierIsTheLastOneThePointsReachAndAnEndedSeasonCountsNothing()
+        {
+            BattlePassSeasonData season = BattlePassSeasonData.GetActive();
+            Assert.Equal(-1, season.GetRewardIndexByPoints(season.rewardTiers[0].req - 1));
+            Assert.Equal(0, season.GetRewardIndexByPoints(season.rewardTiers[0].req));
+            Assert.Equal(3, season.GetRewardIndexByPoints(season.rewardTiers[4].req - 80));
+            Assert.Equal(season.rewardTiers.Length - 1, season.GetRewardIndexByPoints(int.MaxValue));
+
+            var manager = new BattlePassManager { battlePassId = season.id, battlePassPoints = 420, freeClaimed = 2 };
+            Assert.Equal(420, manager.GetBattlePassPoints());
+            manager.battlePassId = "EndedSeasonData";
+            Assert.Equal(0, manager.GetBattlePassPoints());
+            Assert.Equal(-1, manager.GetFreeClaimed());
+            Assert.Equal(420, manager.GetBattlePassPoints(false));
+        }
     }
 }
