@@ -23,6 +23,11 @@ namespace Miraren
         MayDay2025_FoundItemsCount,
         MayDay2025_InventoryItemsCount,
         ZenLevel,
+        HEART_LVL = HeartLvl,
+        DecorOwned,
+        HeartCollected,
+        MainStoryProgress,
+        YardPrestigeCount,
     }
 
     /// <summary>

@@ -151,15 +151,6 @@ namespace Miraren.TravellersCafe.EventsData
             return data;
         }
 
-        public ModelEventDecorShardUpdatedData GetModelEventDecorShardUpdatedData(string decorId, int oldValue, int newValue)
-        {
-            var data = Get<ModelEventDecorShardUpdatedData>();
-            data.decorId = decorId;
-            data.oldValue = oldValue;
-            data.newValue = newValue;
-            return data;
-        }
-
         public ModelEventNewQuestData GetModelEventNewQuestData(Quest quest)
         {
             var data = Get<ModelEventNewQuestData>();
@@ -215,6 +206,15 @@ namespace Miraren.TravellersCafe.EventsData
             data.isCustomLootGainView = isCustomLootGainView;
             data.fromContext = fromContext;
             data.createdAt = ServerTimeSubManager.serverTimeUtc.ToUnixTimeMilliseconds();
+            return data;
+        }
+
+        public ModelEventDecorShardUpdatedData GetModelEventDecorShardUpdatedData(string decorId, int oldValue, int newValue)
+        {
+            var data = Get<ModelEventDecorShardUpdatedData>();
+            data.decorId = decorId;
+            data.oldValue = oldValue;
+            data.newValue = newValue;
             return data;
         }
     }
