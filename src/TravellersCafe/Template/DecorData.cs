@@ -45,5 +45,9 @@ namespace Miraren.TravellersCafe.Template
             return decor;
         }
 
+        /// <summary>
+        /// What building this decor costs.
+        /// </summary>
+        public Chest[] costs = new Chest[0];
     }
 }
