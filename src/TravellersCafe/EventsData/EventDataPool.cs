@@ -146,6 +146,7 @@ namespace Miraren.TravellersCafe.EventsData
         public ModelEventBattlePassPointsUpdatedData GetModelEventBattlePassPointsUpdatedData(int oldValue, int newValue)
         {
             var data = Get<ModelEventBattlePassPointsUpdatedData>();
+<<<<<<< HEAD
             data.oldValue = oldValue;
             data.newValue = newValue;
             return data;
@@ -155,6 +156,8 @@ namespace Miraren.TravellersCafe.EventsData
         {
             var data = Get<ModelEventDecorShardUpdatedData>();
             data.decorId = decorId;
+=======
+>>>>>>> cafe-progress
             data.oldValue = oldValue;
             data.newValue = newValue;
             return data;
@@ -217,5 +220,17 @@ namespace Miraren.TravellersCafe.EventsData
             data.createdAt = ServerTimeSubManager.serverTimeUtc.ToUnixTimeMilliseconds();
             return data;
         }
+<<<<<<< HEAD
+=======
+
+        public ModelEventDecorShardUpdatedData GetModelEventDecorShardUpdatedData(string decorId, int oldValue, int newValue)
+        {
+            var data = Get<ModelEventDecorShardUpdatedData>();
+            data.decorId = decorId;
+            data.oldValue = oldValue;
+            data.newValue = newValue;
+            return data;
+        }
+>>>>>>> cafe-progress
     }
 }
