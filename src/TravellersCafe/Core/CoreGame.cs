@@ -209,11 +209,7 @@ namespace Miraren.TravellersCafe.Core
         {
             GetDecorSlotByChildUnitId(unit.instanceId)?.SetChildUnit(null);
             GetRoomByUnit(unit)?.UnitExitRoom(unit.instanceId);
-<<<<<<< HEAD
             unitsManager.units.Remove(unit.instanceId);
-=======
-            units.Remove(unit.instanceId);
->>>>>>> cafe-progress
         }
     }
 }

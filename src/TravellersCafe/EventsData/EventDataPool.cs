@@ -146,7 +146,6 @@ namespace Miraren.TravellersCafe.EventsData
         public ModelEventBattlePassPointsUpdatedData GetModelEventBattlePassPointsUpdatedData(int oldValue, int newValue)
         {
             var data = Get<ModelEventBattlePassPointsUpdatedData>();
-<<<<<<< HEAD
             data.oldValue = oldValue;
             data.newValue = newValue;
             return data;
@@ -156,8 +155,6 @@ namespace Miraren.TravellersCafe.EventsData
         {
             var data = Get<ModelEventDecorShardUpdatedData>();
             data.decorId = decorId;
-=======
->>>>>>> cafe-progress
             data.oldValue = oldValue;
             data.newValue = newValue;
             return data;
@@ -220,17 +217,5 @@ namespace Miraren.TravellersCafe.EventsData
             data.createdAt = ServerTimeSubManager.serverTimeUtc.ToUnixTimeMilliseconds();
             return data;
         }
-<<<<<<< HEAD
-=======
-
-        public ModelEventDecorShardUpdatedData GetModelEventDecorShardUpdatedData(string decorId, int oldValue, int newValue)
-        {
-            var data = Get<ModelEventDecorShardUpdatedData>();
-            data.decorId = decorId;
-            data.oldValue = oldValue;
-            data.newValue = newValue;
-            return data;
-        }
->>>>>>> cafe-progress
     }
 }

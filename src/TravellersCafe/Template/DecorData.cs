@@ -45,9 +45,5 @@ namespace Miraren.TravellersCafe.Template
             return decor;
         }
 
-        /// <summary>
-        /// What building this decor costs.
-        /// </summary>
-        public Chest[] costs = new Chest[0];
     }
 }
