@@ -1,0 +1,3 @@
+// The cafe files name the overlay classes through Miraren.UI.MetaUI; they live in Miraren.UI.
+global using UIOverlay = Miraren.UI.UIOverlay;
+global using UIOverlayController = Miraren.UI.UIOverlayController;
