@@ -103,6 +103,5 @@ namespace Miraren.TravellersCafe.Template
             }
             return prefixes;
         }
-
     }
 }
