@@ -29,22 +29,4 @@ namespace Miraren
         MainStoryProgress,
         YardPrestigeCount,
     }
-
-    /// <summary>
-    /// Keys of the cafe's player counters; the LTV ones are in thousandths of a USD.
-    /// </summary>
-    public enum PlayStats
-    {
-        LTV_PULL_USD,
-        LTV_AD_USD,
-        NumQuestGenerated,
-        NumQuestCompleted,
-        CraftsUnitCount,
-        RoomExpanded,
-        BoughtUnitCount,
-        RoadmapLevelClaimed,
-        FairyLevelUp,
-        FairyUpgraded,
-        FairyUnlocked,
-    }
 }

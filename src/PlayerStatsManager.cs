@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Miraren.TravellersCafe.Model;
 
 namespace Miraren
 {

@@ -29,6 +29,7 @@ namespace Miraren.TravellersCafe.Core
         public StoryManager storyManager = new StoryManager();
         public BattlePassManager battlePassManager = new BattlePassManager();
         public PlayerStatsManager playerStatsManager = new PlayerStatsManager();
+        public GeneralStoreManager generalStoreManager = new GeneralStoreManager();
         Dictionary<string, LoginReward> loginRewards = new Dictionary<string, LoginReward>();
         List<string> claimedDecorSetIds = new List<string>();
 

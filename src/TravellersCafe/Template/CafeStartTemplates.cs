@@ -1,3 +1,4 @@
+using System.Linq;
 using Miraren.TravellersCafe.Core;
 using UnityEngine;
 
@@ -59,8 +60,8 @@ namespace Miraren.TravellersCafe.Template
             string rightDoor = right.templateId + "To" + left.templateId;
             left.placements.Add(new PlacementData(leftDoor, PlacementType.Normal, leftDoorPos));
             right.placements.Add(new PlacementData(rightDoor, PlacementType.Normal, rightDoorPos));
-            left.sideRooms.Add(new RoomData.SideRoom(right.templateId, leftDoor, RoomData.RoomDir.RIGHT));
-            right.sideRooms.Add(new RoomData.SideRoom(left.templateId, rightDoor, RoomData.RoomDir.LEFT));
+            left.sideRooms = left.sideRooms.Append(new RoomData.SideRoom(right.templateId, leftDoor, RoomData.RoomDir.RIGHT)).ToArray();
+            right.sideRooms = right.sideRooms.Append(new RoomData.SideRoom(left.templateId, rightDoor, RoomData.RoomDir.LEFT)).ToArray();
         }
 
         /// <summary>
@@ -69,7 +70,7 @@ namespace Miraren.TravellersCafe.Template
         internal static DecorSlotData AddSlot(RoomData room, string slotId, string decorId)
         {
             DecorSlotData slot = new DecorSlotData(slotId, room.templateId);
-            slot.decorTemplateIds.Add(decorId);
+            slot.decorTemplateIds = new[] { decorId };
             DecorSlotData.Add(slot);
             room.decorSlotTemplateIds.Add(slotId);
             DecorData.Add(new DecorData(decorId, slotId, true));

@@ -11,7 +11,7 @@ namespace Miraren.TravellersCafe.Template
 
         public string templateId;
         public string roomTemplateId;
-        public List<string> decorTemplateIds = new List<string>();
+        public string[] decorTemplateIds = new string[0];
         public List<PlacementData> placements = new List<PlacementData>();
         /// <summary>
         /// How long a guest uses the slot's facility: a time between these, in seconds.
@@ -83,7 +83,7 @@ namespace Miraren.TravellersCafe.Template
         public string[] GetDecorTemplateIdSetPrefixes()
         {
             string slotName = templateId.EndsWith("DecorSlotData") ? templateId.Substring(0, templateId.Length - "DecorSlotData".Length) : templateId;
-            var prefixes = new string[decorTemplateIds.Count];
+            var prefixes = new string[decorTemplateIds.Length];
             for (int i = 0; i < prefixes.Length; i++)
             {
                 string prefix = decorTemplateIds[i];

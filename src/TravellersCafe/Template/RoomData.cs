@@ -56,7 +56,7 @@ namespace Miraren.TravellersCafe.Template
         /// </summary>
         public Vector2 wanderCenter;
         public Vector2 wanderSize;
-        public List<SideRoom> sideRooms = new List<SideRoom>();
+        public SideRoom[] sideRooms = new SideRoom[0];
         /// <summary>
         /// Neighbours the camera scrolls to that have no door from this room.
         /// </summary>

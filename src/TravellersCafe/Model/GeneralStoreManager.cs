@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.TravellersCafe.Model
+{
+    /// <summary>
+    /// The store's state: the offer sets on sale, each offer's purchase count in its cooldown window and the
+    /// store product ids paid for but not yet granted.
+    /// </summary>
+    public class GeneralStoreManager
+    {
+        /// <summary>
+        /// One offer's purchases in the current window and when that window ends (unix seconds).
+        /// </summary>
+        public class PurchaseCD
+        {
+            public int count;
+            public long cdUntil;
+        }
+
+        public Dictionary<string, PurchaseCD> purchaseCD = new Dictionary<string, PurchaseCD>();
+        public List<string> confirmedProductIds = new List<string>();
+        public List<SkySpecialOfferSetBase> seasonalOffers;
+        public List<SkySpecialOfferSetBase> permanentOffers;
+        public SkySpecialOfferSetBase popupOffer;
+
+        PurchaseCD GetRunning(string offerId)
+        {
+            purchaseCD.TryGetValue(offerId, out PurchaseCD cd);
+            return cd != null && ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds() < cd.cdUntil ? cd : null;
+        }
+
+        /// <summary>
+        /// Purchases of the offer in its running window; 0 once the window has ended.
+        /// </summary>
+        public int GetPurchaseCount(string offerId, long cdSec)
+        {
+            return GetRunning(offerId)?.count ?? 0;
+        }
+
+        /// <summary>
+        /// When the offer's running window ends; now when none runs.
+        /// </summary>
+        public DateTimeOffset GetCD(string offerId, long cdSec)
+        {
+            PurchaseCD cd = GetRunning(offerId);
+            return cd == null ? ServerTimeSubManager.serverTimeUtc : DateTimeOffset.FromUnixTimeSeconds(cd.cdUntil);
+        }
+    }
+}
