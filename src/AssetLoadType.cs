@@ -18,5 +18,11 @@ namespace Miraren
         ResourceLoad,
         Bundled,
         SpriteSheetWithKey,
+        Resources,
+        GAME,
+        Addressable,
+        PROJECT,
+        CustomPath,
+        CoreGameRelativeLoad,
     }
 }

@@ -41,11 +41,27 @@ namespace LootData
 
         public static Chest ChestIngredientFlour(long count) => new Chest(SpecType.FLOUR, count);
 
-        public static Chest ChestGems(long count) => new Chest(SpecType.GEMS, count);
+        public static Chest ChestGems(long gemAmount) => new Chest(SpecType.GEMS, gemAmount);
 
         public static Chest ChestSpade(long count) => new Chest(SpecType.SPADE, count);
 
         public static Chest ChestBattlePassPoints(long count) => new Chest(SpecType.BATTLE_PASS_POINT, count);
+
+        public static Chest ChestStars(long starAmount) => new Chest(SpecType.STARS, starAmount);
+
+        public static Chest ChestNail(long count) => new Chest(SpecType.NAIL, count);
+
+        public static Chest ChestAdSkipTix(long count) => new Chest(SpecType.SKIP_AD_TICKET, count);
+
+        /// <summary>
+        /// The decor unlocked (a requirement: the decor is built).
+        /// </summary>
+        public static Chest ChestDecor(string decorId) => new Chest(SpecType.UNLOCK_DECOR, 1, decorId);
+
+        /// <summary>
+        /// The room unlocked (a requirement: the room is open).
+        /// </summary>
+        public static Chest ChestRoom(string roomId) => new Chest(SpecType.UNLOCK_ROOM, 1, roomId);
 
         public override string ToString()
         {

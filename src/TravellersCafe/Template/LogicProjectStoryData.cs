@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.Template
     /// Base for story chapters that are set up entirely in code. A subclass passes its data to this
     /// constructor and does nothing else.
     /// </summary>
-    public abstract class LogicProjectStoryData : StoryData
+    public abstract partial class LogicProjectStoryData : StoryData
     {
         /// <summary>
         /// previewReq is optional and stays null when it is not passed. Both ids are strings that
