@@ -26,11 +26,11 @@ namespace Miraren.TravellersCafe.Core
         /// Seconds spent in the current room.
         /// </summary>
         public float atCurRoomSec;
+        public Dictionary<string, SkyNum> partialPerkCache = new Dictionary<string, SkyNum>();
 
         List<Room> rooms = new List<Room>();
-        Dictionary<string, DecorSlot> decorSlots = new Dictionary<string, DecorSlot>();
-        Dictionary<long, Unit> units = new Dictionary<long, Unit>();
-        long nextUnitInstanceId = 1;
+        public DecorSlotsManager decorSlotsManager = new DecorSlotsManager();
+        public UnitsManager unitsManager;
 
         /// <summary>
         /// Makes a room for every room template and a slot for every decor slot template; the cafe is shown first.
@@ -38,13 +38,14 @@ namespace Miraren.TravellersCafe.Core
         public CoreGame(int seed)
         {
             Random = new global::RandomUtil.Generator(seed);
+            unitsManager = new UnitsManager(this);
             foreach (RoomData roomData in RoomData.GetAll())
             {
                 rooms.Add(new Room(this, roomData));
             }
             foreach (DecorSlotData slotData in DecorSlotData.GetAll())
             {
-                decorSlots[slotData.templateId] = new DecorSlot(this, slotData);
+                decorSlotsManager.decorSlots[slotData.templateId] = new DecorSlot(this, slotData);
             }
             CurRoomId = CoreGameSettings.GetSettings().cafeRoomId;
         }
@@ -67,17 +68,12 @@ namespace Miraren.TravellersCafe.Core
 
         public DecorSlot GetDecorSlot(string decorSlotId)
         {
-            if (decorSlotId == null)
-            {
-                return null;
-            }
-            decorSlots.TryGetValue(decorSlotId, out DecorSlot slot);
-            return slot;
+            return decorSlotsManager.GetDecorSlotById(decorSlotId);
         }
 
         public DecorSlot GetDecorSlotByChildUnitId(long unitInstanceId)
         {
-            foreach (DecorSlot slot in decorSlots.Values)
+            foreach (DecorSlot slot in decorSlotsManager.decorSlots.Values)
             {
                 if (slot.childUnit != null && slot.childUnit.instanceId == unitInstanceId)
                 {
@@ -144,14 +140,20 @@ namespace Miraren.TravellersCafe.Core
         }
 
         /// <summary>
-        /// The perks of that kind that all the built decors give together (stars, tips per minute ...).
+        /// The perks of that kind that all the built decors give together (stars, tips per minute ...); with a
+        /// dropType, only those for it. Totals are kept in partialPerkCache until what gives perks changes.
         /// </summary>
-        public SkyNum CountPerkValue(SpecType specType)
+        public SkyNum CountPerkValue(SpecType specType, string dropType = null)
         {
-            SkyNum total = SkyNum.Zero;
-            foreach (DecorSlot slot in decorSlots.Values)
+            string key = specType + ":" + dropType;
+            if (!partialPerkCache.TryGetValue(key, out SkyNum total))
             {
-                total += slot.CountPerkValue(specType);
+                total = SkyNum.Zero;
+                foreach (DecorSlot slot in decorSlotsManager.decorSlots.Values)
+                {
+                    total += slot.CountPerkValue(specType, dropType);
+                }
+                partialPerkCache.Add(key, total);
             }
             return total;
         }
@@ -165,25 +167,18 @@ namespace Miraren.TravellersCafe.Core
 
         public Unit GetUnitByInstanceId(long instanceId)
         {
-            units.TryGetValue(instanceId, out Unit unit);
+            unitsManager.units.TryGetValue(instanceId, out Unit unit);
             return unit;
         }
 
         public Unit GetUnitByTemplateId(string templateId)
         {
-            foreach (Unit unit in units.Values)
-            {
-                if (unit.templateId == templateId)
-                {
-                    return unit;
-                }
-            }
-            return null;
+            return unitsManager.GetUnitByTemplateId(templateId);
         }
 
         public List<Unit> GetAllUnits()
         {
-            return new List<Unit>(units.Values);
+            return new List<Unit>(unitsManager.units.Values);
         }
 
         /// <summary>
@@ -192,7 +187,7 @@ namespace Miraren.TravellersCafe.Core
         public List<Unit> GetAllUnitsWithBuff()
         {
             List<Unit> result = new List<Unit>();
-            foreach (Unit unit in units.Values)
+            foreach (Unit unit in unitsManager.units.Values)
             {
                 if (!string.IsNullOrEmpty(unit.buffId))
                 {
@@ -202,19 +197,9 @@ namespace Miraren.TravellersCafe.Core
             return result;
         }
 
-        /// <summary>
-        /// Makes a unit of the template; it is in no room until it enters one.
-        /// </summary>
         public Unit CreateUnit(string templateId)
         {
-            UnitData unitData = UnitData.GetUnitById(templateId);
-            if (unitData == null)
-            {
-                throw new InvalidOperationException("[CoreGame].CreateUnit no unit data: " + templateId);
-            }
-            Unit unit = new Unit(this, nextUnitInstanceId++, unitData);
-            units.Add(unit.instanceId, unit);
-            return unit;
+            return unitsManager.Create(templateId);
         }
 
         /// <summary>
@@ -224,17 +209,7 @@ namespace Miraren.TravellersCafe.Core
         {
             GetDecorSlotByChildUnitId(unit.instanceId)?.SetChildUnit(null);
             GetRoomByUnit(unit)?.UnitExitRoom(unit.instanceId);
-            units.Remove(unit.instanceId);
-        }
-
-        public SkyNum CountPerkValue(SpecType specType, string dropType)
-        {
-            SkyNum total = SkyNum.Zero;
-            foreach (DecorSlot slot in decorSlots.Values)
-            {
-                total += slot.CountPerkValue(specType, dropType);
-            }
-            return total;
+            unitsManager.units.Remove(unit.instanceId);
         }
     }
 }
