@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Miraren.AdorableGarden.EventsData;
 
 namespace Miraren.AdorableGarden.Model
@@ -9,6 +10,15 @@ namespace Miraren.AdorableGarden.Model
     public class HouseGame : CoreGame
     {
         public HouseManager houseManager = new HouseManager();
+        /// <summary>
+        /// The player's challenge events as the server sent them, oldest first.
+        /// </summary>
+        public ChallengeHouseManager[] auxChallengeHouseManagers;
+
+        /// <summary>
+        /// The newest challenge event's state.
+        /// </summary>
+        public ChallengeHouseManager auxChallengeHouseManager { get { return auxChallengeHouseManagers?.LastOrDefault(); } }
 
         public Action<ModelEventHouseDecorInstanceCreatedData> ModelEventHouseDecorInstanceCreated;
         public Action<ModelEventHouseDecorInstanceMovedData> ModelEventHouseDecorInstanceMoved;
