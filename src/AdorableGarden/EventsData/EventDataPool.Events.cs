@@ -1,3 +1,6 @@
+using Miraren.AdorableGarden.Model;
+using UnityEngine;
+
 namespace Miraren.AdorableGarden.EventsData
 {
     public partial class EventDataPool
@@ -46,6 +49,50 @@ namespace Miraren.AdorableGarden.EventsData
             data.prevProgress = prevProgress;
             data.curProgress = curProgress;
             return data;
+        }
+
+        public ViewEventBoxClickedData GetViewEventBoxClickedData(Vector2Int coord)
+        {
+            ViewEventBoxClickedData data = Get<ViewEventBoxClickedData>();
+            data.Coord = coord;
+            return data;
+        }
+
+        public ViewEventAdsWatchedData GetViewEventAdsWatchedData()
+        {
+            return Get<ViewEventAdsWatchedData>();
+        }
+
+        public ViewEventExitBtnClickedData GetViewEventExitBtnClickedData()
+        {
+            return Get<ViewEventExitBtnClickedData>();
+        }
+
+        public ViewEventLineRevealedData GetViewEventLineRevealedData(Vector2Int pickedCoord)
+        {
+            ViewEventLineRevealedData data = Get<ViewEventLineRevealedData>();
+            data.PickedCoord = pickedCoord;
+            return data;
+        }
+
+        public ModelEventLineRevealedData GetModelEventLineRevealedData(Vector2Int pickedCoord, PetTowerGridLineData lineData)
+        {
+            ModelEventLineRevealedData data = Get<ModelEventLineRevealedData>();
+            data.PickedCoord = pickedCoord;
+            data.LineData = lineData;
+            return data;
+        }
+
+        public ModelEventCurrentLineUpdatedData GetModelEventCurrentLineUpdatedData(int lineId)
+        {
+            ModelEventCurrentLineUpdatedData data = Get<ModelEventCurrentLineUpdatedData>();
+            data.LineId = lineId;
+            return data;
+        }
+
+        public ControllerEventRequestTowerCloseData GetControllerEventRequestTowerCloseData()
+        {
+            return Get<ControllerEventRequestTowerCloseData>();
         }
     }
 }

@@ -1,3 +1,6 @@
+using Miraren.AdorableGarden.Model;
+using UnityEngine;
+
 namespace Miraren.AdorableGarden.EventsData
 {
     public class ModelEventPetXpUpdatedData : EventData
@@ -33,5 +36,38 @@ namespace Miraren.AdorableGarden.EventsData
     {
         public int prevProgress;
         public int curProgress;
+    }
+
+    public class ViewEventBoxClickedData : EventData
+    {
+        public Vector2Int Coord;
+    }
+
+    public class ViewEventAdsWatchedData : EventData
+    {
+    }
+
+    public class ViewEventExitBtnClickedData : EventData
+    {
+    }
+
+    public class ViewEventLineRevealedData : EventData
+    {
+        public Vector2Int PickedCoord;
+    }
+
+    public class ModelEventLineRevealedData : EventData
+    {
+        public Vector2Int PickedCoord;
+        public PetTowerGridLineData LineData;
+    }
+
+    public class ModelEventCurrentLineUpdatedData : EventData
+    {
+        public int LineId;
+    }
+
+    public class ControllerEventRequestTowerCloseData : EventData
+    {
     }
 }
