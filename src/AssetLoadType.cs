@@ -18,5 +18,17 @@ namespace Miraren
         ResourceLoad,
         Bundled,
         SpriteSheetWithKey,
+        ADDRESSABLE_ASSET,
+        AUTO,
+        AddressableKey,
+        BUNDLE,
+        Festival,
+        LoadAsset,
+        Prefab,
+        RESOURCE,
+        Resources,
+        ResourcesLocal,
+        Sky,
+        addressable,
     }
 }

@@ -49,6 +49,10 @@ namespace Miraren.AdorableGarden.Loot
         public static LootChest ChestWatchAd(IdleNum count) => new LootChest(SpecType.WatchAd, count);
         public static LootChest ChestRacePoints(IdleNum count) => new LootChest(SpecType.RacePt, count);
         public static LootChest ChestMergeEnergy(IdleNum count) => new LootChest(SpecType.MERGE_ENERGY, count);
+        public static LootChest ChestFest(SpecType festivalCurrency, IdleNum count) => new LootChest(festivalCurrency, count);
+        public static LootChest ChestFestValentine(IdleNum count) => new LootChest(SpecType.FestivalCurrencyValentine, count);
+        public static LootChest ChestPetFood(IdleNum count) => new LootChest(SpecType.PetFood, count);
+        public static LootChest ChestMergeItem(string mbItemTemplateId) => new LootChest(SpecType.MergeItem, IdleNum.one, mbItemTemplateId);
         public static LootChest ChestLootBoxKeySmall(IdleNum count) => new LootChest(SpecType.Key_SmallGearLootbox, count);
         public static LootChest ChestLootboxKeyOutfitSmall(IdleNum count) => new LootChest(SpecType.Key_SmallOutfitLootbox, count);
         public static LootChest ChestLootboxKeyOutfitLarge(IdleNum count) => new LootChest(SpecType.Key_BigOutfitLootbox, count);
