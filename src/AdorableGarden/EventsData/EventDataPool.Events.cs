@@ -94,5 +94,26 @@ namespace Miraren.AdorableGarden.EventsData
         {
             return Get<ControllerEventRequestTowerCloseData>();
         }
+
+        public ModelEventFestBearStateChangedData GetModelEventFestBearStateChangedData(bool isReadyToClaim)
+        {
+            ModelEventFestBearStateChangedData data = Get<ModelEventFestBearStateChangedData>();
+            data.isReadyToClaim = isReadyToClaim;
+            return data;
+        }
+
+        public ModelEventPetEventBearStateChangedData GetModelEventPetEventBearStateChangedData(bool isReadyToClaim)
+        {
+            ModelEventPetEventBearStateChangedData data = Get<ModelEventPetEventBearStateChangedData>();
+            data.isReadyToClaim = isReadyToClaim;
+            return data;
+        }
+
+        public ModelEventPetChoiceChangedData GetModelEventPetChoiceChangedData(Loot.SpecType choiceType)
+        {
+            ModelEventPetChoiceChangedData data = Get<ModelEventPetChoiceChangedData>();
+            data.choiceType = choiceType;
+            return data;
+        }
     }
 }

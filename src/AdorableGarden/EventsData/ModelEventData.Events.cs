@@ -70,4 +70,19 @@ namespace Miraren.AdorableGarden.EventsData
     public class ControllerEventRequestTowerCloseData : EventData
     {
     }
+
+    public class ModelEventFestBearStateChangedData : EventData
+    {
+        public bool isReadyToClaim;
+    }
+
+    public class ModelEventPetEventBearStateChangedData : EventData
+    {
+        public bool isReadyToClaim;
+    }
+
+    public class ModelEventPetChoiceChangedData : EventData
+    {
+        public Loot.SpecType choiceType;
+    }
 }

@@ -29,6 +29,9 @@ namespace Miraren.AdorableGarden.Model
         public Action<ModelEventLiveEventIdChangedData> ModelEventLiveEventIdChanged;
         public Action<ModelEventAuxRaceUpdatedData> ModelEventAuxRaceUpdated;
         public Action<ModelEventFeaturedLootBoxOpenedGuaranteedProgressData> ModelEventFeaturedLootBoxOpenedGuaranteedProgress;
+        public Action<ModelEventFestBearStateChangedData> ModelEventFestBearStateChanged;
+        public Action<ModelEventPetEventBearStateChangedData> ModelEventPetEventBearStateChanged;
+        public Action<ModelEventPetChoiceChangedData> ModelEventPetChoiceChanged;
 
         /// <summary>
         /// The manager holding a resource kind, or null for a kind that is not a held resource.
