@@ -1,4 +1,5 @@
 using Miraren.AdorableGarden.Model;
+using Miraren.Numeric;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.EventsData
@@ -113,6 +114,23 @@ namespace Miraren.AdorableGarden.EventsData
         {
             ModelEventPetChoiceChangedData data = Get<ModelEventPetChoiceChangedData>();
             data.choiceType = choiceType;
+            return data;
+        }
+
+        public ModelEventFestivalChangedData GetModelEventFestivalChangedData(string oldId, string newId)
+        {
+            ModelEventFestivalChangedData data = Get<ModelEventFestivalChangedData>();
+            data.oldId = oldId;
+            data.newId = newId;
+            return data;
+        }
+
+        public ModelFestivalAFKResourceChangedData GetModelFestivalAFKResourceChangedData(Loot.SpecType specType, IdleNum oldValue, IdleNum newValue)
+        {
+            ModelFestivalAFKResourceChangedData data = Get<ModelFestivalAFKResourceChangedData>();
+            data.specType = specType;
+            data.oldValue = oldValue;
+            data.newValue = newValue;
             return data;
         }
     }

@@ -1,4 +1,5 @@
 using Miraren.AdorableGarden.Model;
+using Miraren.Numeric;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.EventsData
@@ -84,5 +85,18 @@ namespace Miraren.AdorableGarden.EventsData
     public class ModelEventPetChoiceChangedData : EventData
     {
         public Loot.SpecType choiceType;
+    }
+
+    public class ModelEventFestivalChangedData : EventData
+    {
+        public string oldId;
+        public string newId;
+    }
+
+    public class ModelFestivalAFKResourceChangedData : EventData
+    {
+        public Loot.SpecType specType;
+        public IdleNum oldValue;
+        public IdleNum newValue;
     }
 }

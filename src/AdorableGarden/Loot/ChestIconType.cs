@@ -7,5 +7,8 @@ namespace Miraren.AdorableGarden.Loot
     {
         Normal,
         Highlight,
+        OnFlat,
+        Reward,
+        Spread,
     }
 }

@@ -32,6 +32,8 @@ namespace Miraren.AdorableGarden.Model
         public Action<ModelEventFestBearStateChangedData> ModelEventFestBearStateChanged;
         public Action<ModelEventPetEventBearStateChangedData> ModelEventPetEventBearStateChanged;
         public Action<ModelEventPetChoiceChangedData> ModelEventPetChoiceChanged;
+        public Action<ModelEventFestivalChangedData> ModelEventFestivalChanged;
+        public Action<ModelFestivalAFKResourceChangedData> ModelFestivalAFKResourceChanged;
 
         /// <summary>
         /// The manager holding a resource kind, or null for a kind that is not a held resource.
