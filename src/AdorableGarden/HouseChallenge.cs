@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 
@@ -57,6 +58,10 @@ namespace Miraren.AdorableGarden
         public long submitStart;
         public long submitEnd;
         public long voteEnd;
+        /// <summary>
+        /// The required tag: dropType names the tag, dropCount how many tagged decor.
+        /// </summary>
+        public LootChest[] hDecorReq;
 
         public static string GetChallengeHouseId(string houseTemplateId, int tagIndex)
         {
