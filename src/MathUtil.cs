@@ -21,5 +21,10 @@ namespace Miraren
         {
             return Math.Abs(a - b) <= epsilon;
         }
+
+        public static long Max(long a, long b)
+        {
+            return Math.Max(a, b);
+        }
     }
 }
