@@ -144,6 +144,5 @@ namespace Miraren.TravellersCafe.Model
             decorSlotState = newState;
             game.ModelEventDecorSlotStateChanged?.Invoke(EventDataPool.instance.GetModelEventDecorSlotStateChangedData(templateId, oldState, newState));
         }
-
     }
 }
