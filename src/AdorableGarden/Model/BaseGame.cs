@@ -20,11 +20,15 @@ namespace Miraren.AdorableGarden.Model
         public LiveEventManager liveEventManager = new LiveEventManager();
         public FestivalManager festivalManager = new FestivalManager();
         public PetEventManager petEventManager = new PetEventManager();
+        public AuxRaceManager auxRaceManager = new AuxRaceManager();
         public RandomUtil.Generator rng = new RandomUtil.Generator(Environment.TickCount);
 
         public Action<ModelEventResourceUpdatedData> ModelEventResourceUpdated;
         public Action<ModelEventPerkStatusChangedData> ModelEventPerkStatusChanged;
         public Action<ModelEventPlayerStatUpdatedData> ModelEventPlayerStatUpdated;
+        public Action<ModelEventLiveEventIdChangedData> ModelEventLiveEventIdChanged;
+        public Action<ModelEventAuxRaceUpdatedData> ModelEventAuxRaceUpdated;
+        public Action<ModelEventFeaturedLootBoxOpenedGuaranteedProgressData> ModelEventFeaturedLootBoxOpenedGuaranteedProgress;
 
         /// <summary>
         /// The manager holding a resource kind, or null for a kind that is not a held resource.
@@ -94,5 +98,21 @@ namespace Miraren.AdorableGarden.Model
 
         public DailyStreakManager dailyStreakManager = new DailyStreakManager();
         public NameManager auxNameManager = new NameManager();
+
+        /// <summary>
+        /// Notes race points earned, to be sent to the leaderboard server.
+        /// </summary>
+        public void AddNewRaceEntry(int pts, int mainChap, int subChap, int floorIndex, int floorLvl)
+        {
+            liveEventManager.AddNewRaceEntry(pts, mainChap, subChap, floorIndex, floorLvl);
+        }
+
+        /// <summary>
+        /// Drops the race point entries the server has counted.
+        /// </summary>
+        public void RemoveJournalEntries(ulong[] uids)
+        {
+            liveEventManager.RemoveJournalEntries(uids);
+        }
     }
 }
