@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using LootData;
+using UnityEngine;
 
 namespace Miraren.TravellersCafe
 {
@@ -21,6 +22,22 @@ namespace Miraren.TravellersCafe
     }
 
     /// <summary>
+    /// Whether the player has seen an offer set yet (NONE: not decided). The callers use several names for
+    /// the two states.
+    /// </summary>
+    public enum SkySpecialOfferNewState
+    {
+        NONE,
+        NEW,
+        VIEWED,
+        New = NEW,
+        IsNew = NEW,
+        IsUnseen = NEW,
+        NotNew = VIEWED,
+        IsSeen = VIEWED,
+    }
+
+    /// <summary>
     /// One thing for sale: what it costs (an IAP product, gems ...), what it gives, and how often it was and may be bought.
     /// </summary>
     public class SkySpecialOffer
@@ -29,7 +46,23 @@ namespace Miraren.TravellersCafe
         public StringParamLoc name;
         public StringParamLoc desc;
         public Chest cost;
+        /// <summary>
+        /// A second way to pay (null: none).
+        /// </summary>
+        public Chest altCost;
         public Chest[] buy;
+        /// <summary>
+        /// Given instead of buy when the offer is taken for an ad (null: no ad option).
+        /// </summary>
+        public Chest[] buyWithAds;
+        /// <summary>
+        /// Seconds the offer waits between purchases, and until when (unix seconds) it waits now.
+        /// </summary>
+        public long cdSec;
+        public long cdUntil;
+        public SkyAssetSprite offerIconSprite;
+        public Color bgColor = Color.white;
+        public Color textColor = new Color(0f, 0f, 0f);
         public int boughtCount;
         public int maxPurchaseCount;
         public SkyAssetPrefab offerPrefab;
@@ -66,12 +99,80 @@ namespace Miraren.TravellersCafe
         public DateTimeOffset start;
         public DateTimeOffset end;
         public SkySpecialOfferRow[] offerRows;
+        public SkySpecialOfferNewState isNewState;
+
+        public void SetIsNewState(SkySpecialOfferNewState state)
+        {
+            isNewState = state;
+        }
+
+        public bool IsExpired()
+        {
+            return end > start && ServerTimeSubManager.serverTimeUtc >= end;
+        }
+
+        IEnumerable<SkySpecialOffer> Offers()
+        {
+            foreach (SkySpecialOfferRow row in offerRows)
+            {
+                foreach (SkySpecialOffer offer in row.offers)
+                {
+                    yield return offer;
+                }
+            }
+        }
+
+        /// <summary>
+        /// True while some offer is unlimited (cap 0 or less) or bought fewer times than its cap.
+        /// </summary>
+        public bool IsHasPurchasableOffer()
+        {
+            foreach (SkySpecialOffer offer in Offers())
+            {
+                if (offer.maxPurchaseCount <= 0 || offer.boughtCount < offer.maxPurchaseCount)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public SkySpecialOffer FindOfferById(string offerId)
+        {
+            foreach (SkySpecialOffer offer in Offers())
+            {
+                if (offer.id == offerId)
+                {
+                    return offer;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The first offer that gives loot of the kind (and, with isCanPurchaseOnly, can still be bought), or null.
+        /// </summary>
+        public SkySpecialOffer FindOfferBySpecType(SpecType specType, bool isCanPurchaseOnly)
+        {
+            foreach (SkySpecialOffer offer in Offers())
+            {
+                if (isCanPurchaseOnly && offer.maxPurchaseCount > 0 && offer.boughtCount >= offer.maxPurchaseCount)
+                {
+                    continue;
+                }
+                if (offer.buy != null && Array.Exists(offer.buy, chest => chest?.specType == specType))
+                {
+                    return offer;
+                }
+            }
+            return null;
+        }
     }
 
     public class SkySpecialOfferSet : SkySpecialOfferSetBase
     {
         /// <summary>
-        /// Up to three rows (null rows are left out); sortOrder orders sets within a shelf.
+        /// Up to three rows (null rows are left out).
         /// </summary>
         public SkySpecialOfferSet(string id, StringParamLoc name, DateTimeOffset start, DateTimeOffset end, SkySpecialOfferRow row, SkySpecialOfferRow row2 = null, SkySpecialOfferRow row3 = null, int sortOrder = 0)
         {
