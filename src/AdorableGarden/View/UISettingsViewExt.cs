@@ -3,6 +3,7 @@ using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Audio;
+using Miraren.BundleVersion;
 using Miraren.UI;
 using Miraren.View;
 using UnityEngine;

@@ -1,0 +1,49 @@
+using Miraren.AdorableGarden.Model;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// The settings panel: player id, audio and vibration toggles, version and links (UISettingsViewExt).
+    /// </summary>
+    public class UISettingsView : UIOverlay
+    {
+        public GameObject playerIdPanel;
+        public TMP_Text playerIdText;
+        public Toggle toggleMusic;
+        public Toggle toggleSfx;
+        public Toggle toggleVibrate;
+        public TMP_Text versionText;
+
+        GardenGame game;
+        GardenGameView gameView;
+
+        public static void GUIUtilityCopyClipboard(string text) => GUIUtility.systemCopyBuffer = text;
+
+        public void Initialize(GardenGame game, GardenGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UISettingsViewExt.Initialize(game, gameView, this);
+        }
+
+        public void OnPlayerIdButtonClick() => UISettingsViewExt.OnPlayerIdButtonClick(game, gameView, this);
+
+        public void OnToggleMusicValueChanged(bool isOn) => UISettingsViewExt.OnToggleMusicValueChanged(game, gameView, this, isOn);
+
+        public void OnToggleSfxValueChanged(bool isOn) => UISettingsViewExt.OnToggleSfxValueChanged(game, gameView, this, isOn);
+
+        public void OnToggleVibrationChanged(bool isOn) => UISettingsViewExt.OnToggleVibrationChanged(game, gameView, this, isOn);
+
+        public void OnRedditButtonClick() => UISettingsViewExt.OnRedditButtonClick(game, gameView, this);
+
+        public void OnLanguageButtonClick() => UISettingsViewExt.OnLanguageButtonClick(game, gameView, this);
+
+        public void OnSupportButtonClick() => UISettingsViewExt.OnSupportButtonClick(game, gameView, this);
+
+        public void OnLegalButtonClick() => UISettingsViewExt.OnLegalButtonClick(game, gameView, this);
+    }
+}
