@@ -4,6 +4,7 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.UI;
 using Miraren.View;
@@ -137,5 +138,29 @@ namespace LogicProject.Tests
                 Assert.Equal(new[] { true, true }, sent);
             });
         }
-}
+
+        [Fact]
+        public void AG_24_RareOutfitLevelsFromShardsUpToLevel19()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                OutfitTemplate.Register(new OutfitTemplate { templateId = "outfit_rare", rarity = GearRarity.RARE });
+                OutfitGardenAISubController outfits = context.Ai.GetAISubController<OutfitGardenAISubController>();
+                OutfitManager manager = context.Game.outfitManager;
+                manager.lvls["outfit_rare"] = 3;
+                manager.shardCounts["outfit_rare"] = 60;
+
+                outfits.LvlUpOutfit("outfit_rare");
+                Assert.Equal(4, manager.GetLvl("outfit_rare"));
+                Assert.Equal(60 - (3 + 2) * 12, manager.GetShardCount("outfit_rare"));
+                Assert.Throws<UnityException>(() => outfits.LvlUpOutfit("outfit_rare"));
+
+                manager.lvls["outfit_rare"] = 19;
+                manager.shardCounts["outfit_rare"] = 1000;
+                Assert.Throws<UnityException>(() => outfits.LvlUpOutfit("outfit_rare"));
+                Assert.Equal(1000, manager.GetShardCount("outfit_rare"));
+            });
+        }
+    }
 }

@@ -11,6 +11,7 @@ namespace Miraren.AdorableGarden.AI
             AddAISubController(context, new HeartLvlAISubController());
             AddAISubController(context, new CropAISubController());
             AddAISubController(context, new TableAISubController());
+            AddAISubController(context, new OutfitGardenAISubController());
         }
     }
 }

@@ -48,6 +48,10 @@ namespace Miraren.AdorableGarden.Loot
         public static LootChest ChestSkipAdTix(IdleNum count) => new LootChest(SpecType.SkipAdTix, count);
         public static LootChest ChestWatchAd(IdleNum count) => new LootChest(SpecType.WatchAd, count);
         public static LootChest ChestRacePoints(IdleNum count) => new LootChest(SpecType.RacePt, count);
+        /// <summary>
+        /// An outfit profit bonus, added to the other outfit bonuses.
+        /// </summary>
+        public static LootChest ChestOutfitAllCoinMulAdditive(IdleNum mul) => new LootChest(SpecType.OutfitProfitMul, mul);
         public static LootChest ChestMergeEnergy(IdleNum count) => new LootChest(SpecType.MERGE_ENERGY, count);
         public static LootChest ChestLootBoxKeySmall(IdleNum count) => new LootChest(SpecType.Key_SmallGearLootbox, count);
         public static LootChest ChestLootboxKeyOutfitSmall(IdleNum count) => new LootChest(SpecType.Key_SmallOutfitLootbox, count);

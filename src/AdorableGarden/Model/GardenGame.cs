@@ -128,5 +128,22 @@ namespace Miraren.AdorableGarden.Model
 
         public Action<ModelEventNameChangedData> ModelEventNameChanged;
         public SettingsManager settingsManager = new SettingsManager();
+        public OutfitManager outfitManager = new OutfitManager();
+
+        /// <summary>
+        /// Adds (or with a negative delta spends) an outfit's shards; the count never drops below 0.
+        /// </summary>
+        public void ModifyOutfitShardCount(string outfitTemplateId, int delta)
+        {
+            outfitManager.shardCounts[outfitTemplateId] = Math.Max(0, outfitManager.GetShardCount(outfitTemplateId) + delta);
+        }
+
+        /// <summary>
+        /// Raises an outfit's level by lvls without touching its shards.
+        /// </summary>
+        public void OutfitLvlUpOnly(string outfitTemplateId, int lvls)
+        {
+            outfitManager.lvls[outfitTemplateId] = outfitManager.GetLvl(outfitTemplateId) + lvls;
+        }
     }
 }
