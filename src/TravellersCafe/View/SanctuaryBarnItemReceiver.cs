@@ -1,8 +1,0 @@
-using UnityEngine;
-
-namespace Miraren.TravellersCafe.View
-{
-    public class SanctuaryBarnItemReceiver : MonoBehaviour
-    {
-    }
-}
