@@ -162,5 +162,34 @@ namespace LogicProject.Tests
                 Assert.Equal(1000, manager.GetShardCount("outfit_rare"));
             });
         }
+    
+        [Fact]
+        public void AG_23_EmptyFeedersAddNoXpAndABadFeederThrowsBeforeAnyChange()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GearTemplate.Register(new GearTemplate { templateId = "gear_common", rarity = GearRarity.COMMON });
+                GearGardenAISubController gearAi = context.Ai.GetAISubController<GearGardenAISubController>();
+                GardenGame game = context.Game;
+                Gear target = game.CreateNewGear("gear_common");
+                Gear feeder = game.CreateNewGear("gear_common");
+                Gear worn = game.CreateNewGear("gear_common");
+                game.avatarManager.partner.gBodyGid = worn.gid;
+
+                gearAi.LvlUpGear(target.gid, new List<long>());
+                Assert.Equal(0, target.lvl);
+                Assert.Equal(0.0, (double)target.xp);
+
+                Assert.Throws<UnityException>(() => gearAi.LvlUpGear(target.gid, new List<long> { feeder.gid, worn.gid }));
+                Assert.Throws<UnityException>(() => gearAi.LvlUpGear(target.gid, new List<long> { feeder.gid, 999 }));
+                Assert.NotNull(game.gearManager.GetGear(feeder.gid));
+                Assert.Equal(0, target.lvl);
+
+                gearAi.LvlUpGear(target.gid, new List<long> { feeder.gid });
+                Assert.Null(game.gearManager.GetGear(feeder.gid));
+                Assert.Equal(new[] { 0, 80 }, new[] { target.lvl, (int)(double)target.xp });
+            });
+        }
     }
 }

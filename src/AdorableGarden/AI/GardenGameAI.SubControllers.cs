@@ -12,6 +12,7 @@ namespace Miraren.AdorableGarden.AI
             AddAISubController(context, new CropAISubController());
             AddAISubController(context, new TableAISubController());
             AddAISubController(context, new OutfitGardenAISubController());
+            AddAISubController(context, new GearGardenAISubController());
         }
     }
 }

@@ -14,6 +14,14 @@ namespace Miraren.AdorableGarden.EventsData
             return data;
         }
 
+        public ModelEventBlueprintCraftedData GetModelEventBlueprintCraftedData(long blueprintGid, long gearGid)
+        {
+            ModelEventBlueprintCraftedData data = Get<ModelEventBlueprintCraftedData>();
+            data.blueprintGid = blueprintGid;
+            data.gearGid = gearGid;
+            return data;
+        }
+
         public ModelEventNameChangedData GetModelEventNameChangedData(string newName)
         {
             ModelEventNameChangedData data = Get<ModelEventNameChangedData>();

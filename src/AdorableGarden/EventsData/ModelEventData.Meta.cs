@@ -23,4 +23,10 @@ namespace Miraren.AdorableGarden.EventsData
     {
         public bool isOptOut;
     }
+
+    public class ModelEventBlueprintCraftedData : EventData
+    {
+        public long blueprintGid;
+        public long gearGid;
+    }
 }

@@ -52,6 +52,7 @@ namespace Miraren.AdorableGarden.Loot
         /// An outfit profit bonus, added to the other outfit bonuses.
         /// </summary>
         public static LootChest ChestOutfitAllCoinMulAdditive(IdleNum mul) => new LootChest(SpecType.OutfitProfitMul, mul);
+        public static LootChest ChestGearCoinMulAdditive(IdleNum mul) => new LootChest(SpecType.OutfitProfitMul, mul);
         public static LootChest ChestMergeEnergy(IdleNum count) => new LootChest(SpecType.MERGE_ENERGY, count);
         public static LootChest ChestLootBoxKeySmall(IdleNum count) => new LootChest(SpecType.Key_SmallGearLootbox, count);
         public static LootChest ChestLootboxKeyOutfitSmall(IdleNum count) => new LootChest(SpecType.Key_SmallOutfitLootbox, count);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Template;
@@ -129,6 +130,48 @@ namespace Miraren.AdorableGarden.Model
         public Action<ModelEventNameChangedData> ModelEventNameChanged;
         public SettingsManager settingsManager = new SettingsManager();
         public OutfitManager outfitManager = new OutfitManager();
+        public GearManager gearManager = new GearManager();
+        public Action<ModelEventBlueprintCraftedData> ModelEventBlueprintCrafted;
+
+        /// <summary>
+        /// Whether either avatar has the gear on.
+        /// </summary>
+        public bool IsGearEquipped(long gid)
+        {
+            foreach (Avatar avatar in new[] { avatarManager.you, avatarManager.partner })
+            {
+                if (avatar.gHeadId == gid || avatar.gBodyGid == gid || avatar.gTransportGid == gid)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public Gear CreateNewGear(string templateId)
+        {
+            Gear gear = new Gear { gid = gearManager.nextGid++, templateId = templateId };
+            gearManager.equipments.Add(gear.gid, gear);
+            return gear;
+        }
+
+        /// <summary>
+        /// Raises the gear by lvlUps levels and sets the xp it holds toward the next one.
+        /// </summary>
+        public void LevelUpGear(long gid, int lvlUps, IdleNum xp)
+        {
+            Gear gear = gearManager.GetGear(gid);
+            gear.lvl += lvlUps;
+            gear.xp = xp;
+        }
+
+        public void RemoveEquipementByIds(List<long> gids)
+        {
+            foreach (long gid in gids)
+            {
+                gearManager.equipments.Remove(gid);
+            }
+        }
 
         /// <summary>
         /// Adds (or with a negative delta spends) an outfit's shards; the count never drops below 0.
