@@ -26,7 +26,6 @@ namespace Miraren
         {
             return Math.Max(a, b);
         }
-    
 
         /// <summary>
         /// The y of the polyline through points (sorted by x) at x; flat past the first and last point.
@@ -53,5 +52,5 @@ namespace Miraren
         {
             return GetInterpolationValue(new[] { p0, p1, p2, p3 }, x);
         }
-}
+    }
 }
