@@ -22,6 +22,11 @@ namespace Miraren
             return Math.Abs(a - b) <= epsilon;
         }
 
+        public static long Max(long a, long b)
+        {
+            return Math.Max(a, b);
+        }
+
         /// <summary>
         /// The y of the polyline through points (sorted by x) at x; flat past the first and last point.
         /// </summary>

@@ -4,6 +4,7 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.UI;
 using Miraren.View;
@@ -137,5 +138,58 @@ namespace LogicProject.Tests
                 Assert.Equal(new[] { true, true }, sent);
             });
         }
-}
+
+        [Fact]
+        public void AG_24_RareOutfitLevelsFromShardsUpToLevel19()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                OutfitTemplate.Register(new OutfitTemplate { templateId = "outfit_rare", rarity = GearRarity.RARE });
+                OutfitGardenAISubController outfits = context.Ai.GetAISubController<OutfitGardenAISubController>();
+                OutfitManager manager = context.Game.outfitManager;
+                manager.lvls["outfit_rare"] = 3;
+                manager.shardCounts["outfit_rare"] = 60;
+
+                outfits.LvlUpOutfit("outfit_rare");
+                Assert.Equal(4, manager.GetLvl("outfit_rare"));
+                Assert.Equal(60 - (3 + 2) * 12, manager.GetShardCount("outfit_rare"));
+                Assert.Throws<UnityException>(() => outfits.LvlUpOutfit("outfit_rare"));
+
+                manager.lvls["outfit_rare"] = 19;
+                manager.shardCounts["outfit_rare"] = 1000;
+                Assert.Throws<UnityException>(() => outfits.LvlUpOutfit("outfit_rare"));
+                Assert.Equal(1000, manager.GetShardCount("outfit_rare"));
+            });
+        }
+    
+        [Fact]
+        public void AG_23_EmptyFeedersAddNoXpAndABadFeederThrowsBeforeAnyChange()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GearTemplate.Register(new GearTemplate { templateId = "gear_common", rarity = GearRarity.COMMON });
+                GearGardenAISubController gearAi = context.Ai.GetAISubController<GearGardenAISubController>();
+                GardenGame game = context.Game;
+                Gear target = game.CreateNewGear("gear_common");
+                Gear feeder = game.CreateNewGear("gear_common");
+                Gear worn = game.CreateNewGear("gear_common");
+                game.avatarManager.partner.gBodyGid = worn.gid;
+
+                gearAi.LvlUpGear(target.gid, new List<long>());
+                Assert.Equal(0, target.lvl);
+                Assert.Equal(0.0, (double)target.xp);
+
+                Assert.Throws<UnityException>(() => gearAi.LvlUpGear(target.gid, new List<long> { feeder.gid, worn.gid }));
+                Assert.Throws<UnityException>(() => gearAi.LvlUpGear(target.gid, new List<long> { feeder.gid, 999 }));
+                Assert.NotNull(game.gearManager.GetGear(feeder.gid));
+                Assert.Equal(0, target.lvl);
+
+                gearAi.LvlUpGear(target.gid, new List<long> { feeder.gid });
+                Assert.Null(game.gearManager.GetGear(feeder.gid));
+                Assert.Equal(new[] { 0, 80 }, new[] { target.lvl, (int)(double)target.xp });
+            });
+        }
+    }
 }

@@ -11,6 +11,8 @@ namespace Miraren.AdorableGarden.AI
             AddAISubController(context, new HeartLvlAISubController());
             AddAISubController(context, new CropAISubController());
             AddAISubController(context, new TableAISubController());
+            AddAISubController(context, new OutfitGardenAISubController());
+            AddAISubController(context, new GearGardenAISubController());
         }
     }
 }
