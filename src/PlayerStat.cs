@@ -46,5 +46,6 @@ namespace Miraren
         FairyLevelUp,
         FairyUpgraded,
         FairyUnlocked,
+        TOTAL_BREADS_BAKED,
     }
 }

@@ -16,6 +16,7 @@ using Miraren.UI.MetaUI;
 using Miraren.Util;
 
 using Pathfinding;
+using Chest = LootData.Chest;
 
 using System;
 

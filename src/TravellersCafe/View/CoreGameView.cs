@@ -1,3 +1,5 @@
+using System;
+using Miraren.TravellersCafe.EventsData;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -11,6 +13,8 @@ namespace Miraren.TravellersCafe.View
         /// Where the game's UI (HUD, tutorial layer ...) sits.
         /// </summary>
         public Transform uiParent;
+
+        public Action<ViewEventStaffPromoterAutoPromoteClickedData> ViewEventStaffPromoterAutoPromoteClicked;
 
         public T GetSubView<T>()
         {
