@@ -22,6 +22,12 @@ namespace Miraren
             return Math.Abs(a - b) <= epsilon;
         }
 
+        public static long Max(long a, long b)
+        {
+            return Math.Max(a, b);
+        }
+    
+
         /// <summary>
         /// The y of the polyline through points (sorted by x) at x; flat past the first and last point.
         /// </summary>
@@ -47,5 +53,5 @@ namespace Miraren
         {
             return GetInterpolationValue(new[] { p0, p1, p2, p3 }, x);
         }
-    }
+}
 }
