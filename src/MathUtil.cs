@@ -26,7 +26,6 @@ namespace Miraren
         {
             return Math.Max(a, b);
         }
-    
 
         /// <summary>
         /// The y of the polyline through points (sorted by x) at x; flat past the first and last point.
