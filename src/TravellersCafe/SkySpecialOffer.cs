@@ -70,6 +70,13 @@ namespace Miraren.TravellersCafe
         /// How much more the offer gives than its price (shown as "x12").
         /// </summary>
         public float value;
+
+        public SkySpecialOffer Clone()
+        {
+            var copy = (SkySpecialOffer)MemberwiseClone();
+            copy.buy = (Chest[])buy?.Clone();
+            return copy;
+        }
     }
 
     /// <summary>
@@ -135,6 +142,16 @@ namespace Miraren.TravellersCafe
                 }
             }
             return false;
+        }
+
+        /// <summary>
+        /// A copy whose offers (and their buy lists) can be changed without changing this set.
+        /// </summary>
+        public SkySpecialOfferSetBase Clone()
+        {
+            var clone = (SkySpecialOfferSetBase)MemberwiseClone();
+            clone.offerRows = Array.ConvertAll(offerRows, row => new SkySpecialOfferRow(Array.ConvertAll(row.offers, offer => offer.Clone())));
+            return clone;
         }
 
         public SkySpecialOffer FindOfferById(string offerId)

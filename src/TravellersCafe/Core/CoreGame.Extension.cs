@@ -47,6 +47,10 @@ namespace Miraren.TravellersCafe.Core
         public long GetLoginRewardSecTillNextClaim(string loginRewardId) => CoreGameExtension.GetLoginRewardSecTillNextClaim(this, loginRewardId);
         public void SetClaimLoginReward(string loginRewardId, int claimIndex) => CoreGameExtension.SetClaimLoginReward(this, loginRewardId, claimIndex);
         public bool IsHaveEnough(LootData.Chest item) => CoreGameExtension.IsHaveEnough(this, item);
+        /// <summary>
+        /// True when every chest is had (none: nothing is needed).
+        /// </summary>
+        public bool IsHaveEnough(LootData.Chest[] items) => items == null || Array.TrueForAll(items, IsHaveEnough);
         public bool IsCanUnlockSkin(string skinId) => CoreGameExtension.IsCanUnlockSkin(this, skinId);
         public bool IsCanUpgradeSkin(string skinId) => CoreGameExtension.IsCanUpgradeSkin(this, skinId);
         public void UnlockSkin(string skinId, string fromContext) => CoreGameExtension.UnlockSkin(this, skinId, fromContext);

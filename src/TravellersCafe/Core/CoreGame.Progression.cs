@@ -23,6 +23,7 @@ namespace Miraren.TravellersCafe.Core
         public Action<ModelEventBreadAddedData> ModelEventBreadAdded;
         public Action<ModelEventBreadConsumedData> ModelEventBreadConsumed;
         public Action<ModelEventPlayStatsUpdatedData> ModelEventPlayStatsUpdated;
+        public Action<ModelEventDecorUnlockedData> ModelEventDecorUnlocked;
 
         public TreasureHuntManager treasureHuntManager = new TreasureHuntManager();
         public QuestManager questManager = new QuestManager();

@@ -186,6 +186,22 @@ namespace Miraren.TravellersCafe.EventsData
             return data;
         }
 
+        public ModelEventDecorUnlockedData GetModelEventDecorUnlockedData(DecorSlot decorSlot, string unlockedDecorId)
+        {
+            var data = Get<ModelEventDecorUnlockedData>();
+            data.decorSlot = decorSlot;
+            data.unlockedDecorId = unlockedDecorId;
+            return data;
+        }
+
+        public ModelEventLiveEventUpdatedData GetModelEventLiveEventUpdatedData(LiveEventSeasonData oldData, LiveEventSeasonData newData)
+        {
+            var data = Get<ModelEventLiveEventUpdatedData>();
+            data.oldData = oldData;
+            data.newData = newData;
+            return data;
+        }
+
         public ModelEventPlayStatsUpdatedData GetModelEventPlayStatsUpdatedData(PlayStats playStats, long delta)
         {
             var data = Get<ModelEventPlayStatsUpdatedData>();

@@ -73,4 +73,19 @@ namespace Miraren.TravellersCafe.EventsData
         public PlayStats playStats;
         public long delta;
     }
+
+    /// <summary>
+    /// The live event season changed or was replaced: the old and new season (either may be null).
+    /// </summary>
+    public class ModelEventLiveEventUpdatedData : EventData
+    {
+        public LiveEventSeasonData oldData;
+        public LiveEventSeasonData newData;
+    }
+
+    public class ModelEventDecorUnlockedData : EventData
+    {
+        public DecorSlot decorSlot;
+        public string unlockedDecorId;
+    }
 }
