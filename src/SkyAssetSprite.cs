@@ -40,6 +40,13 @@ namespace Miraren
         }
 
         /// <summary>
+        /// A sprite in an asset bundle.
+        /// </summary>
+        public SkyAssetSprite(string bundleName, string spriteName) : this(Miraren.AssetLoadType.AssetBundle, bundleName, null, spriteName)
+        {
+        }
+
+        /// <summary>
         /// names: bundle, atlas and sprite, or bundle and sprite for a sprite that is no atlas part.
         /// </summary>
         public SkyAssetSprite(Miraren.AssetLoadType loadType, string[] names) : this(loadType, names[0], names.Length > 2 ? names[1] : null, names[names.Length - 1])

@@ -42,9 +42,9 @@ namespace Miraren.TravellersCafe.Model
         /// <summary>
         /// The count of the event's own token; other tokens are not held.
         /// </summary>
-        public SkyNum GetTokenCount(SpecType specType)
+        public long GetTokenCount(SpecType specType)
         {
-            return specType == eventTokenType ? tokenCount : SkyNum.Zero;
+            return specType == eventTokenType ? tokenCount.RoundToLong() : 0;
         }
 
         public SkyNum GetConsumableCount(SpecType specType)
