@@ -7,8 +7,10 @@ namespace Miraren
     {
         WatchAdsSuccess,
         SUCCESS = WatchAdsSuccess,
+        Successful = WatchAdsSuccess,
         WatchAdsFailed,
         FAILED = WatchAdsFailed,
+        Failed = WatchAdsFailed,
         ERROR,
         ALREADY_SHOWING,
         Uninitialized,

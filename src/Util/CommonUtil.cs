@@ -11,5 +11,12 @@ namespace Miraren.Util
         {
             SkyDebug.LogError($"{tag} {e.GetType().Name}: {e.Message}\n{e.StackTrace}");
         }
+
+        /// <summary>
+        /// A callback for a choice that needs no reaction (a dialog's cancel button).
+        /// </summary>
+        public static void EmptyCallback()
+        {
+        }
     }
 }

@@ -106,7 +106,7 @@ namespace Miraren.AdorableGarden.AI
 			for (int i = 0; i < 2; ++i)
 			{
 				Avatar avatar = context.game.avatarManager.GetByIndex(i);
-				int avatarPetId = avatar.GetPet();
+				string avatarPetId = avatar.GetPet();
 				if (avatarPetId == petUnit.templateId)
 				{
 					avatarIndex = i;

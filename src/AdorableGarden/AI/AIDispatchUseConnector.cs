@@ -72,7 +72,7 @@ namespace Miraren.AdorableGarden.AI
                     if (unit.ai.aiActions[unit.ai.aiActions.Count - 1] is AIActionFindPath)
                     {
                         AIActionFindPath actionFindPath = unit.ai.aiActions[unit.ai.aiActions.Count - 1] as AIActionFindPath;
-                        List<GraphNode> path = actionFindPath.path;
+                        List<GraphNode> path = actionFindPath.path.path;
 
                         // assume 1 floor 
                         if(unit.ai.aiActions.Count == 1)

@@ -20,6 +20,10 @@ namespace Miraren.AdorableGarden.AI
         /// Frames ticked so far; model events carry it so views can order them.
         /// </summary>
         public int updateFrames;
+        /// <summary>
+        /// Shows a rewarded ad for the given context and reports how it ended; each game AI sets it.
+        /// </summary>
+        public System.Action<string, System.Action<AdViewState>> WatchAd;
 
         public AIDispatch GetAiDispatchCore()
         {

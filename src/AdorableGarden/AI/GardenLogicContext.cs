@@ -6,7 +6,7 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// Context of the garden: its GardenGame, GardenGameView and GardenGameAI.
     /// </summary>
-    public class GardenLogicContext : GameLogicContext
+    public partial class GardenLogicContext : GameLogicContext
     {
         public GardenGame Game { get { return (GardenGame)base.game; } }
         public GardenGameView View { get { return (GardenGameView)base.view; } }

@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.Model
     /// <summary>
     /// The garden's model: its floors, crops, units and economy.
     /// </summary>
-    public class GardenGame : CoreGame
+    public partial class GardenGame : CoreGame
     {
         public void SetHeartLvl(int heartLvl)
         {
