@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Miraren;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using UnityEngine;
@@ -33,6 +34,29 @@ namespace LogicProject.Tests
             copy.Lines[0].Boxes[0].State = PetTowerGridItemData.States.PICKED;
             Assert.True(copy.Lines[0].IsRevealed);
             Assert.False(run.Lines[0].IsRevealed);
+        }
+
+        [Fact]
+        public void FestivalDefActiveIsTheOneRunningNow()
+        {
+            long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            FestivalDef.Register(new FestivalDef { templateId = "FestOld", startAt = now - 900, endAt = now - 100 });
+            FestivalDef.Register(new FestivalDef { templateId = "FestNow", startAt = now - 100, endAt = now + 900, eventType = FestivalType.Easter });
+            Assert.Equal("FestNow", FestivalDef.GetActive().id);
+            Assert.False(FestivalDef.GetById("FestOld").IsActive());
+        }
+
+        [Fact]
+        public void RaceLeaderboardPredictsPlayerScoreAndReorders()
+        {
+            AuxRaceManager race = new AuxRaceManager
+            {
+                leaderboardEntries = new[] { new dbLeaderboardEntry<Avatar> { pid = "rival", score = 50 }, new dbLeaderboardEntry<Avatar> { pid = "me", score = 40 } }
+            };
+            race.ClientPredictLeaderboardScores("me", 15);
+            Assert.Equal("me", race.leaderboardEntries[0].pid);
+            Assert.Equal(55, race.GetLeaderboardEntry("me").aiScore);
+            Assert.Equal(50, race.GetLeaderboardEntry("rival").aiScore);
         }
     }
 }
