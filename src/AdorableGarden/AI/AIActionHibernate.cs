@@ -1,5 +1,6 @@
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
+using Miraren.Numeric;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.AI{

@@ -151,7 +151,7 @@ namespace Miraren.AdorableGarden.AI
                     ABPath path = ABPath.FakePath(waypoints, null);
 
                     unit.ai.aiActions.Add(AIActionFactory.CreateAIActionMove(unit.pos, endPos, path));
-                    unit.ai.aiActions.Add(AIActionFactory.CreateAIActionStopFlying());
+                    unit.ai.aiActions.Add(AIActionFactory.CreateAIActionStopFlying(-1, -1));
                     unit.ai.aiActions.Add(AIActionFactory.CreateAIActionDecorShopGuestWait());
                     continue;
                 }

@@ -1,3 +1,5 @@
+using Miraren.AdorableGarden.Model;
+
 namespace Miraren.AdorableGarden.AI
 {
     /// <summary>
@@ -11,5 +13,16 @@ namespace Miraren.AdorableGarden.AI
         public override void Initialize() => DailyDecorShopGardenAISubControllerExt.Initialize(this, context);
 
         public override void OnUpdateFourFPS(GardenLogicContext context, float deltaTime) => DailyDecorShopGardenAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
+
+        /// <summary>
+        /// The live guest left the normal way: forget it, so the next visit can spawn.
+        /// </summary>
+        public void OnGuestLeaving(Unit unit)
+        {
+            if (unit.instanceId == liveGuestInstanceId)
+            {
+                liveGuestInstanceId = 0;
+            }
+        }
     }
 }

@@ -6,7 +6,6 @@ using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.Analytics;
 using Miraren.Audio;
-using Miraren.SceneManagement;
 using Miraren.UI;
 using Miraren.Util.Config;
 using Miraren.View;
