@@ -40,14 +40,6 @@ namespace Miraren.TravellersCafe.Template
             return slot;
         }
 
-        /// <summary>
-        /// The slot the decor is built in; null for a decor no slot offers.
-        /// </summary>
-        public static string GetDecorSlotIdByDecorId(string decorId)
-        {
-            return DecorData.GetDecorById(decorId)?.decorSlotId;
-        }
-
         public static IEnumerable<DecorSlotData> GetAll()
         {
             return templateIdToSlot.Values;
@@ -104,5 +96,9 @@ namespace Miraren.TravellersCafe.Template
             return prefixes;
         }
 
+        public static string GetDecorSlotIdByDecorId(string decorId)
+        {
+            return DecorData.GetDecorById(decorId)?.decorSlotId;
+        }
     }
 }
