@@ -191,5 +191,23 @@ namespace LogicProject.Tests
                 Assert.Equal(new[] { 0, 80 }, new[] { target.lvl, (int)(double)target.xp });
             });
         }
+    
+        [Fact]
+        public void GearFeedSpendsXpAcrossSeveralLevels()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GearTemplate.Register(new GearTemplate { templateId = "gear_common", rarity = GearRarity.COMMON });
+                GearTemplate.Register(new GearTemplate { templateId = "gear_rare", rarity = GearRarity.RARE });
+                Gear target = context.Game.CreateNewGear("gear_common");
+                Gear feeder = context.Game.CreateNewGear("gear_rare");
+                feeder.lvl = 2;
+
+                context.Ai.GetAISubController<GearGardenAISubController>().LvlUpGear(target.gid, new List<long> { feeder.gid });
+                Assert.Equal(3, target.lvl);
+                Assert.Equal(429.0 - 100 - 120 - 140, (double)target.xp, 6);
+            });
+        }
     }
 }
