@@ -45,7 +45,9 @@ namespace Miraren.AdorableGarden.Model
         public void SetNewQuest(Quest newQuest) => GardenGameExt.SetNewQuest(this, newQuest);
         public void UpdateQuestProgress(IdleNum newProgress) => GardenGameExt.UpdateQuestProgress(this, newProgress);
         public long GetNextDailyStoreResetAt() => GardenGameExt.GetNextDailyStoreResetAt(this);
-        public IdleNum GetOutfitStats(SpecType specType, string dropType, int dropLvl) => GardenGameExt.GetOutfitStats(this, specType, dropType, dropLvl);
+        public IdleNum GetOutfitStats(SpecType specType, string dropType, int dropLvl = 0) => GardenGameExt.GetOutfitStats(this, specType, dropType, dropLvl);
+        public IdleNum GetRaceInstantHarvestChance(UnitTemplate unitTemplate) => AI.RaceGardenAISubControllerExt.GetRaceInstantHarvestChance(this, unitTemplate);
+        public IdleNum GetRacePerfectTipChance(UnitTemplate unitTemplate) => AI.RaceGardenAISubControllerExt.GetRacePerfectTipChance(this, unitTemplate);
         public long BattlePassGetSecTillTaskRefresh() => GardenGameExt.BattlePassGetSecTillTaskRefresh(this);
     }
 }
