@@ -78,6 +78,11 @@ namespace Miraren.TravellersCafe.Model
             curDecorId = decorId;
         }
 
+        public bool IsUnlocked(string decorId)
+        {
+            return unlockedDecorIds.Contains(decorId);
+        }
+
         /// <summary>
         /// Decors built here that are the player's (not the placeholder ones).
         /// </summary>

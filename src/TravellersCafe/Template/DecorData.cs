@@ -45,5 +45,28 @@ namespace Miraren.TravellersCafe.Template
             return decor;
         }
 
+        /// <summary>
+        /// What building the decor costs the player now (the room's discount applied).
+        /// </summary>
+        public Chest[] GetCosts(Core.CoreGame game)
+        {
+            return ConfigUtil.GetModifiedDecorCosts(game, this);
+        }
+
+        /// <summary>
+        /// The stars the decor's unlock requirements ask for; 0 when none does.
+        /// </summary>
+        public long GetDecorUnlockStarsRequired()
+        {
+            long stars = 0;
+            foreach (Chest requirement in requirements ?? new Chest[0])
+            {
+                if (requirement.specType == SpecType.Stars)
+                {
+                    stars += requirement.dropCount.RoundToLong();
+                }
+            }
+            return stars;
+        }
     }
 }

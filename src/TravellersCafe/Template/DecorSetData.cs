@@ -95,5 +95,18 @@ namespace Miraren.TravellersCafe.Template
         {
             return decorSets.Find(set => System.Array.Exists(set.GetDecorSetItems(), item => item.decorId == decorId));
         }
+
+        /// <summary>
+        /// The stars the set's most demanding decor needs to unlock, i.e. when the whole set can be built.
+        /// </summary>
+        public Numeric.SkyNum GetLastDecorStarRequired()
+        {
+            long stars = 0;
+            foreach (DecorSetItem item in GetDecorSetItems())
+            {
+                stars = System.Math.Max(stars, DecorData.GetDecorById(item.decorId)?.GetDecorUnlockStarsRequired() ?? 0);
+            }
+            return stars;
+        }
     }
 }

@@ -18,6 +18,10 @@ namespace Miraren.TravellersCafe.Template
         /// </summary>
         public float useSecMin;
         public float useSecMax;
+        /// <summary>
+        /// Whether the player can build the slot's other decors (upgrade it).
+        /// </summary>
+        public bool isUpgradeable;
 
         public DecorSlotData(string templateId, string roomTemplateId)
         {

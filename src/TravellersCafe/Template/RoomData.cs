@@ -63,6 +63,10 @@ namespace Miraren.TravellersCafe.Template
         public SideRoom[] sideRoomsToScroll;
         public List<string> decorSlotTemplateIds = new List<string>();
         public List<PlacementData> placements = new List<PlacementData>();
+        /// <summary>
+        /// What unlocking the room asks for; null for a room open from the start.
+        /// </summary>
+        public LootData.Chest unlockRequirement;
 
         public RoomData(string templateId, Vector2 worldOrigin, Vector2 size)
         {
