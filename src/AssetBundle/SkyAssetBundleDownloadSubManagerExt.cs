@@ -5,7 +5,6 @@ using Miraren.Analytics;
 using Miraren.Networking.Downloader;
 using Miraren.Util;
 using Miraren.View;
-using UnityEngine.SceneManagement;
 
 namespace Miraren.AssetBundle
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using I2.Loc;
-using DanielLochner.Assets.SimpleScrollSnap;
 using Miraren;
 using Miraren.Audio;
 using Miraren.Util;

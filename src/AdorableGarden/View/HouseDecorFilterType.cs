@@ -1,6 +1,5 @@
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using UnityEngine.Assertions;
 
 namespace Miraren.AdorableGarden.View;
 

@@ -5,7 +5,6 @@ using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.Model;
 using Miraren.Util;
-using Waj.Generated.UIPlugin;
 using Miraren.UI;
 using Miraren;
 using static UnityUnitAudio;

@@ -4,7 +4,6 @@ using Miraren.AdorableGarden.EventsData;
 using System.Collections.Generic;
 using System;
 using UnityEngine.Rendering;
-using UnityEngine.UI.Extensions;
 using UnityEngine.EventSystems;
 using System.Linq;
 using Miraren.AdorableGarden.Template;

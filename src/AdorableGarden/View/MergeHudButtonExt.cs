@@ -1,6 +1,5 @@
 using DG.Tweening;
 using I2.Loc;
-using I2.Loc.CustomInspector;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.AI.MergeEventControllers;
 using Miraren.AdorableGarden.Template;

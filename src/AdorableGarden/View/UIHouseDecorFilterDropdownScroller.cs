@@ -1,4 +1,3 @@
-using Ilumisoft.VisualStateMachine;
 using I2.Loc;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;

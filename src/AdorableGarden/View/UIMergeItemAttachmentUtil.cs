@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Miraren.AdorableGarden.Logic;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using UnityEngine.Assertions;
 
 namespace Miraren.AdorableGarden.View
 {
