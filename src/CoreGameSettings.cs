@@ -18,6 +18,10 @@ namespace Miraren
         /// Acorns a recipe earns per second of its cook time, before the recipe perks.
         /// </summary>
         public float recipeAcornPerSec = 1f;
+        /// <summary>
+        /// The scripted guided tasks, offered in this order before any generated one.
+        /// </summary>
+        public TravellersCafe.Model.GuidedTask[] guidedTasks = new TravellersCafe.Model.GuidedTask[0];
 
         /// <summary>
         /// Shards a fairy of each rarity needs: [0] to unlock it, [lvl] from level lvl to the next.
