@@ -52,5 +52,5 @@ namespace Miraren
         {
             return GetInterpolationValue(new[] { p0, p1, p2, p3 }, x);
         }
-}
+    }
 }

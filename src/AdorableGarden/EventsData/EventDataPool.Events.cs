@@ -1,4 +1,5 @@
 using Miraren.AdorableGarden.Model;
+using Miraren.Numeric;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.EventsData
@@ -93,6 +94,44 @@ namespace Miraren.AdorableGarden.EventsData
         public ControllerEventRequestTowerCloseData GetControllerEventRequestTowerCloseData()
         {
             return Get<ControllerEventRequestTowerCloseData>();
+        }
+
+        public ModelEventFestBearStateChangedData GetModelEventFestBearStateChangedData(bool isReadyToClaim)
+        {
+            ModelEventFestBearStateChangedData data = Get<ModelEventFestBearStateChangedData>();
+            data.isReadyToClaim = isReadyToClaim;
+            return data;
+        }
+
+        public ModelEventPetEventBearStateChangedData GetModelEventPetEventBearStateChangedData(bool isReadyToClaim)
+        {
+            ModelEventPetEventBearStateChangedData data = Get<ModelEventPetEventBearStateChangedData>();
+            data.isReadyToClaim = isReadyToClaim;
+            return data;
+        }
+
+        public ModelEventPetChoiceChangedData GetModelEventPetChoiceChangedData(Loot.SpecType choiceType)
+        {
+            ModelEventPetChoiceChangedData data = Get<ModelEventPetChoiceChangedData>();
+            data.choiceType = choiceType;
+            return data;
+        }
+
+        public ModelEventFestivalChangedData GetModelEventFestivalChangedData(string oldId, string newId)
+        {
+            ModelEventFestivalChangedData data = Get<ModelEventFestivalChangedData>();
+            data.oldId = oldId;
+            data.newId = newId;
+            return data;
+        }
+
+        public ModelFestivalAFKResourceChangedData GetModelFestivalAFKResourceChangedData(Loot.SpecType specType, IdleNum oldValue, IdleNum newValue)
+        {
+            ModelFestivalAFKResourceChangedData data = Get<ModelFestivalAFKResourceChangedData>();
+            data.specType = specType;
+            data.oldValue = oldValue;
+            data.newValue = newValue;
+            return data;
         }
     }
 }

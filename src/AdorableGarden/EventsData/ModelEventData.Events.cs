@@ -1,4 +1,5 @@
 using Miraren.AdorableGarden.Model;
+using Miraren.Numeric;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.EventsData
@@ -69,5 +70,33 @@ namespace Miraren.AdorableGarden.EventsData
 
     public class ControllerEventRequestTowerCloseData : EventData
     {
+    }
+
+    public class ModelEventFestBearStateChangedData : EventData
+    {
+        public bool isReadyToClaim;
+    }
+
+    public class ModelEventPetEventBearStateChangedData : EventData
+    {
+        public bool isReadyToClaim;
+    }
+
+    public class ModelEventPetChoiceChangedData : EventData
+    {
+        public Loot.SpecType choiceType;
+    }
+
+    public class ModelEventFestivalChangedData : EventData
+    {
+        public string oldId;
+        public string newId;
+    }
+
+    public class ModelFestivalAFKResourceChangedData : EventData
+    {
+        public Loot.SpecType specType;
+        public IdleNum oldValue;
+        public IdleNum newValue;
     }
 }
