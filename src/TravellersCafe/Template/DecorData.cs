@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LootData;
-using Miraren.TravellersCafe.Core;
 
 namespace Miraren.TravellersCafe.Template
 {
@@ -23,14 +22,6 @@ namespace Miraren.TravellersCafe.Template
         /// </summary>
         public Chest[] costs;
         public Chest[] requirements;
-
-        /// <summary>
-        /// What building it costs this player (no discount applies to decor yet).
-        /// </summary>
-        public Chest[] GetCosts(CoreGame game)
-        {
-            return costs;
-        }
 
         public DecorData(string templateId, string decorSlotId, bool isForPlayer)
         {
