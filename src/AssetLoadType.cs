@@ -35,5 +35,6 @@ namespace Miraren
         PROJECT,
         CustomPath,
         CoreGameRelativeLoad,
+        ASSET_BUNDLES,
     }
 }

@@ -92,6 +92,27 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AStoryPauseLockHoldsTheGuestsUntilReleased()
+        {
+            CoreGameScene scene = StartCafe();
+            Unit unit = scene.game.CreateUnit("Rabbit01GuestUnitData");
+            scene.game.GetRoomByTemplateId(CoreGameSettings.GetSettings().cafeRoomId).UnitEnterRoom(unit);
+            AIUnit guest = new AIUnit(unit);
+            scene.ai.unitInstanceToAiUnit.Add(unit.instanceId, guest);
+            AIActionCook cook = new AIActionCook(0.2f, "PancakeRecipeData");
+            guest.AddAiAction(cook);
+            scene.ai.IncPauseLock("StoryBeat");
+            EngineLoop.RunFrame(0.5f);
+            EngineLoop.RunFrame(0.5f);
+            Assert.NotEqual(AIActionStatus.Done, cook.status);
+            scene.ai.DecPauseLock("StoryBeat");
+            EngineLoop.RunFrame(0.5f);
+            EngineLoop.RunFrame(0.5f);
+            Assert.Equal(AIActionStatus.Done, cook.status);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
         public void TC_34_DailyQuestsOpenWithAClaimQuestAndShareTwelveQuestPoints()
         {
             CoreGameScene scene = StartCafe();

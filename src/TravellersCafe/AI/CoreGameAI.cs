@@ -24,6 +24,7 @@ namespace Miraren.TravellersCafe.AI
         public GameLogicContext context { get; private set; }
 
         float next10FPSAt;
+        readonly List<string> pauseLocks = new List<string>();
         int numGuestsInQueue;
         float next4FPSAt;
 
@@ -98,7 +99,8 @@ namespace Miraren.TravellersCafe.AI
 
         /// <summary>
         /// Drops the AI units whose unit left the game, runs every unit's current action, and ticks the routing
-        /// tree each 0.1 s of game time, letting a queued guest in first.
+        /// tree each 0.1 s of game time, letting a queued guest in first; while a pause lock is held (a story or
+        /// tutorial scene plays) units and the tree wait and only the sub-controllers run.
         /// </summary>
         public void OnUpdate(float deltaTime)
         {
@@ -111,17 +113,20 @@ namespace Miraren.TravellersCafe.AI
                 }
             }
             gone?.ForEach(id => unitInstanceToAiUnit.Remove(id));
-            foreach (AIUnit aiUnit in new List<AIUnit>(unitInstanceToAiUnit.Values))
+            if (pauseLocks.Count == 0)
             {
-                aiUnit.OnUpdate(context, actionManager, deltaTime);
-            }
-            next10FPSAt -= deltaTime;
-            if (next10FPSAt <= 0)
-            {
-                next10FPSAt += TICK_10FPS;
-                LetQueuedGuestIn();
-                aiCoreGame?.OnUpdate10FPS(context, TICK_10FPS);
-                aiStaff.OnUpdate10FPS(context, TICK_10FPS);
+                foreach (AIUnit aiUnit in new List<AIUnit>(unitInstanceToAiUnit.Values))
+                {
+                    aiUnit.OnUpdate(context, actionManager, deltaTime);
+                }
+                next10FPSAt -= deltaTime;
+                if (next10FPSAt <= 0)
+                {
+                    next10FPSAt += TICK_10FPS;
+                    LetQueuedGuestIn();
+                    aiCoreGame?.OnUpdate10FPS(context, TICK_10FPS);
+                    aiStaff.OnUpdate10FPS(context, TICK_10FPS);
+                }
             }
             foreach (CoreGameAISubController subController in subControllers)
             {
@@ -133,6 +138,19 @@ namespace Miraren.TravellersCafe.AI
                 next4FPSAt += TICK_4FPS;
                 subControllers.ForEach(subController => subController.OnUpdateFourFPS());
             }
+        }
+
+        /// <summary>
+        /// Pauses the units and the routing tree until the same id is released.
+        /// </summary>
+        public void IncPauseLock(string lockId)
+        {
+            pauseLocks.Add(lockId);
+        }
+
+        public void DecPauseLock(string lockId)
+        {
+            pauseLocks.Remove(lockId);
         }
 
         public void AddSubController(CoreGameAISubController subController)

@@ -126,6 +126,18 @@ namespace Miraren.TravellersCafe.Core
             ModelEventSpecialUnitUsed?.Invoke(EventDataPool.instance.GetModelEventSpecialUnitUsedData(unit));
         }
 
+        public void SetLastCompletedStoryChapter(int mainChapter, int subChapter)
+        {
+            storyManager.lastCompletedMainChapter = mainChapter;
+            storyManager.lastCompletedSubChapter = subChapter;
+        }
+
+        public void GetLastCompletedStoryChapter(out int mainChapter, out int subChapter)
+        {
+            mainChapter = storyManager.lastCompletedMainChapter;
+            subChapter = storyManager.lastCompletedSubChapter;
+        }
+
         public void ModifyPlayStats(PlayStats playStats, long delta, string fromContext = null)
         {
             playerStatsManager.ModifyStats(playStats, delta);
