@@ -7,7 +7,7 @@ namespace Miraren.TravellersCafe.Template
     /// A story chapter: where it waits (a special guest or a decor slot), what it needs to start and to preview,
     /// what it pays, and the scene it plays. mainChapter and subChapter come from its place in its chapter.
     /// </summary>
-    public abstract class StoryData
+    public abstract partial class StoryData
     {
         public string templateId;
         public StringParamLoc title;
