@@ -27,6 +27,19 @@ namespace Miraren
             return Math.Max(a, b);
         }
 
+        public static long Clamp(long value, long min, long max)
+        {
+            return Math.Max(min, Math.Min(max, value));
+        }
+
+        /// <summary>
+        /// Rounds to the nearest whole number, halves away from zero.
+        /// </summary>
+        public static long RoundToLong(double value)
+        {
+            return (long)Math.Round(value, MidpointRounding.AwayFromZero);
+        }
+
         /// <summary>
         /// The y of the polyline through points (sorted by x) at x; flat past the first and last point.
         /// </summary>

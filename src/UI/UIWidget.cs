@@ -7,6 +7,38 @@ namespace Miraren.UI
     /// </summary>
     public class UIAnchor : MonoBehaviour
     {
+        public SkyAssetPrefab prefab { get; private set; }
+
+        public bool hasChild => transform.childCount > 0;
+
+        public Transform child => hasChild ? transform.GetChild(0) : null;
+
+        /// <summary>
+        /// The prefab the anchor's child is made from.
+        /// </summary>
+        public void SetPrefab(SkyAssetPrefab prefab)
+        {
+            this.prefab = prefab;
+        }
+
+        public T GetChild<T>() where T : Component
+        {
+            return hasChild ? child.GetComponent<T>() : null;
+        }
+
+        /// <summary>
+        /// Takes the child off the anchor at once and destroys it.
+        /// </summary>
+        public void RemoveChild()
+        {
+            if (hasChild)
+            {
+                Transform removed = child;
+                removed.SetParent(null, false);
+                Destroy(removed.gameObject);
+            }
+        }
+
         /// <summary>
         /// The T on this anchor's first child, or a new child holding a T.
         /// </summary>

@@ -17,6 +17,7 @@ namespace Miraren.TravellersCafe.Core
         public Action<ModelEventUnitMovedData> ModelEventUnitMoved;
         public Action<ModelEventUnitStateChangedData> ModelEventUnitStateChanged;
         public Action<ModelEventDecorSlotChildUpdatedData> ModelEventDecorSlotChildUpdated;
+        public Action<ModelEventDecorUnlockedData> ModelEventDecorUnlocked;
         public Action<ModelEventDecorSlotStateChangedData> ModelEventDecorSlotStateChanged;
         public Action<ModelEventCurRoomUpdatedData> ModelEventCurRoomUpdated;
 

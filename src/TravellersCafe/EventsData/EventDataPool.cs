@@ -217,5 +217,13 @@ namespace Miraren.TravellersCafe.EventsData
             data.newValue = newValue;
             return data;
         }
+
+        public ModelEventDecorUnlockedData GetModelEventDecorUnlockedData(DecorSlot decorSlot, string unlockedDecorId)
+        {
+            var data = Get<ModelEventDecorUnlockedData>();
+            data.decorSlot = decorSlot;
+            data.unlockedDecorId = unlockedDecorId;
+            return data;
+        }
     }
 }

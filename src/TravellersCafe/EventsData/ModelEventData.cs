@@ -68,4 +68,10 @@ namespace Miraren.TravellersCafe.EventsData
         public int oldValue;
         public int newValue;
     }
+
+    public class ModelEventDecorUnlockedData : EventData
+    {
+        public DecorSlot decorSlot;
+        public string unlockedDecorId;
+    }
 }

@@ -62,5 +62,15 @@ namespace Miraren.TravellersCafe.Model
             units.Remove(unit);
             game.ModelEventUnitExited?.Invoke(EventDataPool.instance.GetModelEventUnitExitedData(unit, this));
         }
+
+        /// <summary>
+        /// Builds the decor in the room's slot and tells the listeners.
+        /// </summary>
+        public void UnlockDecor(string decorSlotId, string decorId)
+        {
+            DecorSlot decorSlot = game.GetDecorSlot(decorSlotId);
+            decorSlot.UnlockDecor(decorId);
+            game.ModelEventDecorUnlocked?.Invoke(EventDataPool.instance.GetModelEventDecorUnlockedData(decorSlot, decorId));
+        }
     }
 }
