@@ -70,5 +70,14 @@ namespace Miraren.UI
             overlay.transform.SetParent(convertTransform ?? MetaManager.MetaView.GetSubView<View.OverlaySubView>().transform, false);
             return overlay;
         }
+
+        /// <summary>
+        /// The open overlay in front of the others; null when none is open or there is no meta view.
+        /// </summary>
+        public UIOverlay GetFrontOverlay()
+        {
+            View.OverlaySubView overlays = MetaManager.MetaView?.GetSubView<View.OverlaySubView>();
+            return overlays != null ? overlays.GetFrontOverlay() : null;
+        }
     }
 }

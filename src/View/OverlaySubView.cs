@@ -69,5 +69,13 @@ namespace Miraren.View
         {
             return openedOverlays.Count > 0 && openedOverlays[openedOverlays.Count - 1] == overlay;
         }
+
+        /// <summary>
+        /// The open overlay in front of the others; null when none is open.
+        /// </summary>
+        public UIOverlay GetFrontOverlay()
+        {
+            return openedOverlays.Count > 0 ? openedOverlays[openedOverlays.Count - 1] : null;
+        }
     }
 }
