@@ -47,6 +47,21 @@ namespace Miraren.TravellersCafe.Core
         public long GetLoginRewardSecTillNextClaim(string loginRewardId) => CoreGameExtension.GetLoginRewardSecTillNextClaim(this, loginRewardId);
         public void SetClaimLoginReward(string loginRewardId, int claimIndex) => CoreGameExtension.SetClaimLoginReward(this, loginRewardId, claimIndex);
         public bool IsHaveEnough(LootData.Chest item) => CoreGameExtension.IsHaveEnough(this, item);
+
+        /// <summary>
+        /// Whether the player has enough of every item (true for null).
+        /// </summary>
+        public bool IsHaveEnough(IEnumerable<LootData.Chest> items)
+        {
+            foreach (LootData.Chest item in items ?? new LootData.Chest[0])
+            {
+                if (!IsHaveEnough(item))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
         public bool IsCanUnlockSkin(string skinId) => CoreGameExtension.IsCanUnlockSkin(this, skinId);
         public bool IsCanUpgradeSkin(string skinId) => CoreGameExtension.IsCanUpgradeSkin(this, skinId);
         public void UnlockSkin(string skinId, string fromContext) => CoreGameExtension.UnlockSkin(this, skinId, fromContext);
