@@ -64,7 +64,7 @@ namespace Miraren.TravellersCafe.Model
         }
 
         /// <summary>
-        /// Builds the decor in the room's slot and tells the listeners.
+        /// Builds the decor in the room's slot and tells the game.
         /// </summary>
         public void UnlockDecor(string decorSlotId, string decorId)
         {
