@@ -70,5 +70,27 @@ namespace Miraren.UI
             overlay.transform.SetParent(convertTransform ?? MetaManager.MetaView.GetSubView<View.OverlaySubView>().transform, false);
             return overlay;
         }
+
+        View.OverlaySubView OverlaySubView => MetaManager.MetaView.GetSubView<View.OverlaySubView>();
+
+        public UIOverlay GetFrontOverlay()
+        {
+            return OverlaySubView.GetFrontOverlay();
+        }
+
+        public T GetOpenedOverlay<T>() where T : UIOverlay
+        {
+            return OverlaySubView.GetOpenedOverlay<T>();
+        }
+
+        public UIOverlay[] GetAllOpenedOverlays()
+        {
+            return OverlaySubView.GetAllOpenedOverlays();
+        }
+
+        public void ClearOverlays()
+        {
+            OverlaySubView.CloseAllOverlays(false);
+        }
     }
 }

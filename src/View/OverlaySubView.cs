@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using Miraren.UI;
 using UnityEngine;
@@ -68,6 +69,49 @@ namespace Miraren.View
         public bool IsFrontOverlay(UIOverlay overlay)
         {
             return openedOverlays.Count > 0 && openedOverlays[openedOverlays.Count - 1] == overlay;
+        }
+
+        public UIOverlay GetFrontOverlay()
+        {
+            return openedOverlays.Count > 0 ? openedOverlays[openedOverlays.Count - 1] : null;
+        }
+
+        /// <summary>
+        /// The front-most open overlay of this type, or null.
+        /// </summary>
+        public T GetOpenedOverlay<T>() where T : UIOverlay
+        {
+            for (int i = openedOverlays.Count - 1; i >= 0; i--)
+            {
+                if (openedOverlays[i] is T overlay)
+                    return overlay;
+            }
+            return null;
+        }
+
+        public int GetOpenedOverlayCount()
+        {
+            return openedOverlays.Count;
+        }
+
+        public UIOverlay[] GetAllOpenedOverlays()
+        {
+            return openedOverlays.ToArray();
+        }
+
+        /// <summary>
+        /// Closes every open overlay, the front one first; animated is how the real panels leave, which blank ones ignore.
+        /// </summary>
+        public void CloseAllOverlays(bool animated = true)
+        {
+            while (openedOverlays.Count > 0)
+                Close(openedOverlays[openedOverlays.Count - 1]);
+        }
+
+        public IEnumerator WaitForAllOverlayClosed()
+        {
+            while (openedOverlays.Count > 0)
+                yield return null;
         }
     }
 }
