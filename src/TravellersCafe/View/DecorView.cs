@@ -16,6 +16,8 @@ namespace Miraren.TravellersCafe.View
         /// </summary>
         public MonoBehaviour selectableObj;
 
+        public string DecorSlotId => instanceId;
+
         public bool IsIntersecting(CoreGame game, CoreGameView gameView, Vector2 worldPos) => DecorViewController.IsIntersecting(game, gameView, this, worldPos);
     }
 }
