@@ -30,5 +30,10 @@ namespace Miraren
         ResourcesLocal,
         Sky,
         addressable,
+        GAME,
+        Addressable,
+        PROJECT,
+        CustomPath,
+        CoreGameRelativeLoad,
     }
 }
