@@ -7,20 +7,83 @@ namespace Miraren.UI
     /// </summary>
     public class UIAnchor : MonoBehaviour
     {
+        public SkyAssetPrefab prefab;
+
         /// <summary>
-        /// The T on this anchor's first child, or a new child holding a T.
+        /// The object placed on this anchor, or null.
+        /// </summary>
+        public Transform child { get; private set; }
+
+        public bool hasChild => child != null;
+
+        /// <summary>
+        /// The T on this anchor's child, or a new child holding a T.
         /// </summary>
         public T AddOrGetChild<T>() where T : Component
         {
-            if (transform.childCount > 0)
-            {
-                T found = transform.GetChild(0).GetComponent<T>();
-                if (found != null)
-                    return found;
-            }
-            GameObject child = new GameObject(typeof(T).Name);
-            child.transform.SetParent(transform, false);
-            return child.AddComponent<T>();
+            T found = GetChild<T>();
+            if (found != null)
+                return found;
+            found = new GameObject(typeof(T).Name).AddComponent<T>();
+            AddChild(found.transform);
+            return found;
+        }
+
+        public T GetChild<T>() where T : Component
+        {
+            return child != null ? child.GetComponent<T>() : null;
+        }
+
+        /// <summary>
+        /// Places an instance of the prefab here unless a child is already placed.
+        /// </summary>
+        public Transform AddChild()
+        {
+            if (child == null && prefab != null)
+                AddChild(prefab.Instantiate().transform);
+            return child;
+        }
+
+        /// <summary>
+        /// Places this object here in place of the current child.
+        /// </summary>
+        public void AddChild(Transform newChild)
+        {
+            if (child != newChild)
+                RemoveChild();
+            child = newChild;
+            child.SetParent(transform, false);
+        }
+
+        public void RemoveChild()
+        {
+            if (child != null)
+                Destroy(child.gameObject);
+            child = null;
+        }
+
+        public void AddOrRemoveChild(bool add)
+        {
+            if (add)
+                AddChild();
+            else
+                RemoveChild();
+        }
+
+        /// <summary>
+        /// A new prefab replaces the child made from the old one.
+        /// </summary>
+        public void SetPrefab(SkyAssetPrefab newPrefab)
+        {
+            if (newPrefab != prefab)
+                RemoveChild();
+            prefab = newPrefab;
+        }
+
+        public void Unload()
+        {
+            RemoveChild();
+            prefab = null;
         }
     }
 

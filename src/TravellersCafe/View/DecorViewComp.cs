@@ -8,5 +8,7 @@ namespace Miraren.TravellersCafe.View
     public class DecorViewComp : MonoBehaviour
     {
         public string decorSlotId;
+
+        public DecorView DecorView => GetComponentInParent<DecorView>();
     }
 }

@@ -59,6 +59,26 @@ namespace Miraren.TravellersCafe.View
             isFacingLeft = isOpposite ? !left : left;
         }
 
+        public T GetUnitViewComp<T>() where T : UnitViewComp
+        {
+            return comps.Find(c => c is T) as T;
+        }
+
+        bool isCanClick;
+
+        /// <summary>
+        /// Whether a tap on the unit counts (a unit waiting for a tap turns it on).
+        /// </summary>
+        public void SetIsCanClick(bool canClick)
+        {
+            isCanClick = canClick;
+        }
+
+        public bool GetIsCanClick()
+        {
+            return isCanClick;
+        }
+
         public UnitViewComp CreateOrGetUnitViewComp(CoreGame game, CoreGameView gameView, Type compType)
         {
             UnitViewComp comp = comps.Find(c => c.GetType() == compType);

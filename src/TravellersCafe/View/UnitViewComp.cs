@@ -9,5 +9,7 @@ namespace Miraren.TravellersCafe.View
     public class UnitViewComp : MonoBehaviour
     {
         public Unit Unit { get; set; }
+
+        public UnitView UnitView => GetComponent<UnitView>();
     }
 }
