@@ -71,11 +71,14 @@ namespace Miraren.UI
             return overlay;
         }
 
-        View.OverlaySubView OverlaySubView => MetaManager.MetaView.GetSubView<View.OverlaySubView>();
+        View.OverlaySubView OverlaySubView => MetaManager.MetaView?.GetSubView<View.OverlaySubView>();
 
+        /// <summary>
+        /// The open overlay in front of the others; null when none is open or there is no meta view.
+        /// </summary>
         public UIOverlay GetFrontOverlay()
         {
-            return OverlaySubView.GetFrontOverlay();
+            return OverlaySubView != null ? OverlaySubView.GetFrontOverlay() : null;
         }
 
         public T GetOpenedOverlay<T>() where T : UIOverlay

@@ -7,14 +7,73 @@ namespace Miraren.UI
     /// </summary>
     public class UIAnchor : MonoBehaviour
     {
-        public SkyAssetPrefab prefab;
+        public SkyAssetPrefab prefab { get; private set; }
+
+        public bool hasChild => transform.childCount > 0;
+
+        public Transform child => hasChild ? transform.GetChild(0) : null;
 
         /// <summary>
-        /// The object placed on this anchor, or null.
+        /// The prefab the anchor's child is made from; a new prefab replaces the child made from the old one.
         /// </summary>
-        public Transform child { get; private set; }
+        public void SetPrefab(SkyAssetPrefab prefab)
+        {
+            if (prefab != this.prefab)
+                RemoveChild();
+            this.prefab = prefab;
+        }
 
-        public bool hasChild => child != null;
+        public T GetChild<T>() where T : Component
+        {
+            return hasChild ? child.GetComponent<T>() : null;
+        }
+
+        /// <summary>
+        /// Places an instance of the prefab here unless a child is already placed.
+        /// </summary>
+        public Transform AddChild()
+        {
+            if (!hasChild && prefab != null)
+                AddChild(prefab.Instantiate().transform);
+            return child;
+        }
+
+        /// <summary>
+        /// Places this object here in place of the current child.
+        /// </summary>
+        public void AddChild(Transform newChild)
+        {
+            if (child != newChild)
+                RemoveChild();
+            newChild.SetParent(transform, false);
+        }
+
+        /// <summary>
+        /// Takes the child off the anchor at once and destroys it.
+        /// </summary>
+        public void RemoveChild()
+        {
+            if (hasChild)
+            {
+                Transform removed = child;
+                removed.SetParent(null, false);
+                Destroy(removed.gameObject);
+            }
+        }
+
+        public void AddOrRemoveChild(bool add)
+        {
+            if (add)
+                AddChild();
+            else
+                RemoveChild();
+        }
+
+        public void Unload()
+        {
+            RemoveChild();
+            prefab = null;
+        }
 
         /// <summary>
         /// The T on this anchor's child, or a new child holding a T.
@@ -27,63 +86,6 @@ namespace Miraren.UI
             found = new GameObject(typeof(T).Name).AddComponent<T>();
             AddChild(found.transform);
             return found;
-        }
-
-        public T GetChild<T>() where T : Component
-        {
-            return child != null ? child.GetComponent<T>() : null;
-        }
-
-        /// <summary>
-        /// Places an instance of the prefab here unless a child is already placed.
-        /// </summary>
-        public Transform AddChild()
-        {
-            if (child == null && prefab != null)
-                AddChild(prefab.Instantiate().transform);
-            return child;
-        }
-
-        /// <summary>
-        /// Places this object here in place of the current child.
-        /// </summary>
-        public void AddChild(Transform newChild)
-        {
-            if (child != newChild)
-                RemoveChild();
-            child = newChild;
-            child.SetParent(transform, false);
-        }
-
-        public void RemoveChild()
-        {
-            if (child != null)
-                Destroy(child.gameObject);
-            child = null;
-        }
-
-        public void AddOrRemoveChild(bool add)
-        {
-            if (add)
-                AddChild();
-            else
-                RemoveChild();
-        }
-
-        /// <summary>
-        /// A new prefab replaces the child made from the old one.
-        /// </summary>
-        public void SetPrefab(SkyAssetPrefab newPrefab)
-        {
-            if (newPrefab != prefab)
-                RemoveChild();
-            prefab = newPrefab;
-        }
-
-        public void Unload()
-        {
-            RemoveChild();
-            prefab = null;
         }
     }
 
