@@ -23,6 +23,7 @@ namespace Miraren.TravellersCafe.Core
         public Action<ModelEventBreadAddedData> ModelEventBreadAdded;
         public Action<ModelEventBreadConsumedData> ModelEventBreadConsumed;
         public Action<ModelEventPlayStatsUpdatedData> ModelEventPlayStatsUpdated;
+        public Action<ModelEventDecorUnlockedData> ModelEventDecorUnlocked;
 
         public TreasureHuntManager treasureHuntManager = new TreasureHuntManager();
         public QuestManager questManager = new QuestManager();
@@ -123,6 +124,18 @@ namespace Miraren.TravellersCafe.Core
         public void UsedSpecialUnit(Unit unit)
         {
             ModelEventSpecialUnitUsed?.Invoke(EventDataPool.instance.GetModelEventSpecialUnitUsedData(unit));
+        }
+
+        public void SetLastCompletedStoryChapter(int mainChapter, int subChapter)
+        {
+            storyManager.lastCompletedMainChapter = mainChapter;
+            storyManager.lastCompletedSubChapter = subChapter;
+        }
+
+        public void GetLastCompletedStoryChapter(out int mainChapter, out int subChapter)
+        {
+            mainChapter = storyManager.lastCompletedMainChapter;
+            subChapter = storyManager.lastCompletedSubChapter;
         }
 
         public void ModifyPlayStats(PlayStats playStats, long delta, string fromContext = null)

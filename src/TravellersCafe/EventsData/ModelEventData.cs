@@ -68,10 +68,4 @@ namespace Miraren.TravellersCafe.EventsData
         public int oldValue;
         public int newValue;
     }
-
-    public class ModelEventDecorUnlockedData : EventData
-    {
-        public DecorSlot decorSlot;
-        public string unlockedDecorId;
-    }
 }
