@@ -71,13 +71,29 @@ namespace Miraren.UI
             return overlay;
         }
 
+        View.OverlaySubView OverlaySubView => MetaManager.MetaView?.GetSubView<View.OverlaySubView>();
+
         /// <summary>
         /// The open overlay in front of the others; null when none is open or there is no meta view.
         /// </summary>
         public UIOverlay GetFrontOverlay()
         {
-            View.OverlaySubView overlays = MetaManager.MetaView?.GetSubView<View.OverlaySubView>();
-            return overlays != null ? overlays.GetFrontOverlay() : null;
+            return OverlaySubView != null ? OverlaySubView.GetFrontOverlay() : null;
+        }
+
+        public T GetOpenedOverlay<T>() where T : UIOverlay
+        {
+            return OverlaySubView.GetOpenedOverlay<T>();
+        }
+
+        public UIOverlay[] GetAllOpenedOverlays()
+        {
+            return OverlaySubView.GetAllOpenedOverlays();
+        }
+
+        public void ClearOverlays()
+        {
+            OverlaySubView.CloseAllOverlays(false);
         }
     }
 }

@@ -14,16 +14,38 @@ namespace Miraren.UI
         public Transform child => hasChild ? transform.GetChild(0) : null;
 
         /// <summary>
-        /// The prefab the anchor's child is made from.
+        /// The prefab the anchor's child is made from; a new prefab replaces the child made from the old one.
         /// </summary>
         public void SetPrefab(SkyAssetPrefab prefab)
         {
+            if (prefab != this.prefab)
+                RemoveChild();
             this.prefab = prefab;
         }
 
         public T GetChild<T>() where T : Component
         {
             return hasChild ? child.GetComponent<T>() : null;
+        }
+
+        /// <summary>
+        /// Places an instance of the prefab here unless a child is already placed.
+        /// </summary>
+        public Transform AddChild()
+        {
+            if (!hasChild && prefab != null)
+                AddChild(prefab.Instantiate().transform);
+            return child;
+        }
+
+        /// <summary>
+        /// Places this object here in place of the current child.
+        /// </summary>
+        public void AddChild(Transform newChild)
+        {
+            if (child != newChild)
+                RemoveChild();
+            newChild.SetParent(transform, false);
         }
 
         /// <summary>
@@ -39,20 +61,31 @@ namespace Miraren.UI
             }
         }
 
+        public void AddOrRemoveChild(bool add)
+        {
+            if (add)
+                AddChild();
+            else
+                RemoveChild();
+        }
+
+        public void Unload()
+        {
+            RemoveChild();
+            prefab = null;
+        }
+
         /// <summary>
-        /// The T on this anchor's first child, or a new child holding a T.
+        /// The T on this anchor's child, or a new child holding a T.
         /// </summary>
         public T AddOrGetChild<T>() where T : Component
         {
-            if (transform.childCount > 0)
-            {
-                T found = transform.GetChild(0).GetComponent<T>();
-                if (found != null)
-                    return found;
-            }
-            GameObject child = new GameObject(typeof(T).Name);
-            child.transform.SetParent(transform, false);
-            return child.AddComponent<T>();
+            T found = GetChild<T>();
+            if (found != null)
+                return found;
+            found = new GameObject(typeof(T).Name).AddComponent<T>();
+            AddChild(found.transform);
+            return found;
         }
     }
 
