@@ -9,6 +9,7 @@ namespace Miraren.AdorableGarden.Model
     public class Perk
     {
         public string templateId;
+        public string perkId => templateId;
         public PerkStatus status;
         public int lvl;
         public Dictionary<string, object> customVars;

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using Miraren.AdorableGarden.Loot;
+using Miraren.Numeric;
 
 namespace Miraren.AdorableGarden.Template
 {
@@ -8,6 +11,20 @@ namespace Miraren.AdorableGarden.Template
     /// </summary>
     public class GardenTemplate : TemplateBase<GardenTemplate>
     {
+        /// <summary>
+        /// The highest level a floor of the garden reaches; the value is that level.
+        /// </summary>
+        public enum GardenMaxLvlType
+        {
+            LVL_25 = 25,
+            LVL_50 = 50,
+            LVL_75 = 75,
+            LVL_100 = 100,
+            LVL_150 = 150,
+            LVL_250 = 250
+        }
+
+        public GardenMaxLvlType gardenMaxLvlType = GardenMaxLvlType.LVL_25;
         public LoungeFloorDef loungeFloorDef;
         public CropFloorDef[] cropFloorDefs = new CropFloorDef[0];
 
@@ -56,6 +73,22 @@ namespace Miraren.AdorableGarden.Template
             int index = GetFloorIndex(floorId);
             return index < 0 ? null : GetFloorByIndex(index);
         }
+
+        /// <summary>
+        /// The floor whose item box has the id, or null.
+        /// </summary>
+        public FloorDef GetFloorDefByItemBoxId(string itemBoxId)
+        {
+            for (int i = 0; i < GetNumFloors(); i++)
+            {
+                FloorDef floorDef = GetFloorByIndex(i);
+                if (floorDef.itemBoxDef != null && floorDef.itemBoxDef.itemBoxId == itemBoxId)
+                {
+                    return floorDef;
+                }
+            }
+            return null;
+        }
     }
 
     /// <summary>
@@ -64,6 +97,41 @@ namespace Miraren.AdorableGarden.Template
     public abstract class FloorDef
     {
         public string defId;
+        public ItemBoxDef itemBoxDef;
+
+        /// <summary>
+        /// Every perk the floor offers, by kind; null when it offers none.
+        /// </summary>
+        public abstract PerkDef[] GetAllPerkDefs();
+
+        /// <summary>
+        /// The floor's perks of one kind, in upgrade order (a perk's index is its level).
+        /// </summary>
+        public PerkDef[] GetPerkDefBySpecType(SpecType specType)
+        {
+            List<PerkDef> perkDefs = new List<PerkDef>();
+            foreach (PerkDef perkDef in GetAllPerkDefs() ?? new PerkDef[0])
+            {
+                if (perkDef.perk.specType == specType)
+                {
+                    perkDefs.Add(perkDef);
+                }
+            }
+            return perkDefs.ToArray();
+        }
+
+        protected static PerkDef[] Concat(params PerkDef[][] perkDefs)
+        {
+            List<PerkDef> all = new List<PerkDef>();
+            foreach (PerkDef[] defs in perkDefs)
+            {
+                if (defs != null)
+                {
+                    all.AddRange(defs);
+                }
+            }
+            return all.Count > 0 ? all.ToArray() : null;
+        }
 
         public string GetStaffPlacementId(int staffIndex)
         {
@@ -81,6 +149,11 @@ namespace Miraren.AdorableGarden.Template
 
     public class LoungeFloorDef : FloorDef
     {
+        public PerkDef[] perkDefsMvSpd = new PerkDef[0];
+        public PerkDef[] perkDefMaxCoins = new PerkDef[0];
+
+        public override PerkDef[] GetAllPerkDefs() => Concat(perkDefsMvSpd, perkDefMaxCoins);
+
         public LoungeFloorDef()
         {
             defId = nameof(LoungeFloorDef);
@@ -129,6 +202,19 @@ namespace Miraren.AdorableGarden.Template
 
     public class CropFloorDef : FloorDef
     {
+        /// <summary>
+        /// A harvest at level n is worth valueCoeff x valuePowBase^n (valuePowBaseAlt under the easier-stage config).
+        /// </summary>
+        public IdleNum valueCoeff = IdleNum.one;
+        public IdleNum valuePowBase = IdleNum.one;
+        public IdleNum valuePowBaseAlt = IdleNum.one;
+        public float baseHarvestSec = 1f;
+        public PerkDef[] perkDefsHarvestSpd = new PerkDef[0];
+        public PerkDef[] perkDefsValue = new PerkDef[0];
+        public PerkDef[] perkDefsStaff = new PerkDef[0];
+
+        public override PerkDef[] GetAllPerkDefs() => Concat(perkDefsHarvestSpd, perkDefsValue, perkDefsStaff);
+
         public static string GetCropPlacementId()
         {
             return "PlacementCrop";

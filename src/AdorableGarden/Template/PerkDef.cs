@@ -8,6 +8,11 @@ namespace Miraren.AdorableGarden.Template
     public class PerkDef
     {
         public LootChest perk;
+        /// <summary>
+        /// The price of this level and the localization term of its name.
+        /// </summary>
+        public LootChest cost;
+        public string term;
 
         public StringParamLoc GetName() => PerkDefExt.GetName(this);
         public StringParamLoc GetDescription() => PerkDefExt.GetDescription(this);

@@ -38,6 +38,7 @@ namespace Miraren.AdorableGarden.Template
         public string itemBoxId;
         public SpecType specType;
         public SkyAssetPrefab itemPrefab;
+        public int startCapacity;
     }
 
     /// <summary>
