@@ -9,5 +9,13 @@ namespace Miraren.Util
         {
             return (T[])System.Enum.GetValues(typeof(T));
         }
+
+        /// <summary>
+        /// The enum value with the given name (case-sensitive); throws for an unknown name.
+        /// </summary>
+        public static T ParseEnum<T>(string name) where T : struct, System.Enum
+        {
+            return (T)System.Enum.Parse(typeof(T), name);
+        }
     }
 }

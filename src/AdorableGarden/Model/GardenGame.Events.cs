@@ -1,13 +1,19 @@
 using System;
+using System.Collections.Generic;
 using Miraren.AdorableGarden.EventsData;
 
 namespace Miraren.AdorableGarden.Model
 {
     /// <summary>
-    /// The garden's model events for floors, item boxes and quests.
+    /// The garden's model events for floors, item boxes and quests, and the cached perk upgrade list.
     /// </summary>
     public partial class GardenGame
     {
+        /// <summary>
+        /// All manual perk upgrades on offer, cheapest first, and the first 35 of them; null until listed.
+        /// </summary>
+        public List<AutoUpgradeOption> perkUpgradeOptionsAvailable;
+        public List<AutoUpgradeOption> perkUpgradeOptionsShort;
         public Action<ModelEventFloorLvlUpData> ModelEventFloorLvlUp;
         public Action<ModelEventFloorPerkLvlUpData> ModelEventFloorPerkLvlUp;
         public Action<ModelEventFloorStaffChoicesChangedData> ModelEventFloorStaffChoicesChanged;

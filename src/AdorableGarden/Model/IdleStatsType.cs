@@ -12,5 +12,6 @@ namespace Miraren.AdorableGarden.Model
         HarvestSpd,
         TipAmountMax,
         UIC,
+        RACE_TOKEN_MOVE_SPEED_ALIGNED_MUL,
     }
 }
