@@ -98,6 +98,22 @@ namespace Miraren.AdorableGarden.Template
     {
         public string defId;
         public ItemBoxDef itemBoxDef;
+        /// <summary>
+        /// Unlocking costs unlockCost x the difficulty multiplier; the level-n upgrade costs costCoeff x costPowBase^n before it.
+        /// </summary>
+        public IdleNum unlockCost = IdleNum.zero;
+        public IdleNum costCoeff = IdleNum.one;
+        public IdleNum costPowBase = IdleNum.one;
+
+        public IdleNum GetUnlockCost(IdleNum difficultyCostMul)
+        {
+            return (unlockCost * difficultyCostMul).RoundBelow1K();
+        }
+
+        public IdleNum GetBaseCostAtLvl(int lvl)
+        {
+            return costCoeff * Miraren.Util.IdleNumUtil.Pow(costPowBase, lvl);
+        }
 
         /// <summary>
         /// Every perk the floor offers, by kind; null when it offers none.
