@@ -32,6 +32,7 @@ namespace Miraren
         HEART_LVL = HeartLvl,
         MAIN_CHAP = MainChapter,
         ChapterNum = MainChapter,
+        ChapterIndex = MainChapter,
         CurrentChapter = MainChapter,
         SUB_CHAP = SubChapter,
         SubchapterNum = SubChapter,

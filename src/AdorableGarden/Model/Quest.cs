@@ -12,7 +12,7 @@ namespace Miraren.AdorableGarden.Model
         public IdleNum tgtProgress;
         public IdleNum curProgress = IdleNum.zero;
         public LootChoice rewardChoice;
-        public long startAt;
+        public double startAt;
 
         protected Quest(IdleNum tgtProgress)
         {
