@@ -12,6 +12,7 @@ namespace Miraren.AdorableGarden.Loot
         Resource_Start,
         Coin,
         Honey,
+        RawHoney,
         POST_GARDEN_RESOURCES,
         PRE_META_RESOURCES,
         Gem,
@@ -223,6 +224,7 @@ namespace Miraren.AdorableGarden.Loot
         MergeItemCreate = MergeItem,
         CURRENCY_COIN = Coin,
         CURRENCY_GEM = Gem,
+        MAIN_PLAYER_GEMS = Gem,
         CURRENCY_VIDEOAD = WatchAd,
     }
 }

@@ -14,6 +14,7 @@ namespace Miraren.AdorableGarden.Model
         /// </summary>
         public List<AutoUpgradeOption> perkUpgradeOptionsAvailable;
         public List<AutoUpgradeOption> perkUpgradeOptionsShort;
+        public PersistVarsManager persistVarsManager = new PersistVarsManager();
         public Action<ModelEventFloorLvlUpData> ModelEventFloorLvlUp;
         public Action<ModelEventFloorPerkLvlUpData> ModelEventFloorPerkLvlUp;
         public Action<ModelEventFloorStaffChoicesChangedData> ModelEventFloorStaffChoicesChanged;
