@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
 
 namespace Miraren.AdorableGarden.Model
 {
     /// <summary>
-    /// The garden's model events for floors, item boxes and quests, and the cached perk upgrade list.
+    /// The garden's model events for floors, item boxes and quests, the cached perk upgrade list, the kept
+    /// named values and the rewards of the coming prestige.
     /// </summary>
     public partial class GardenGame
     {
@@ -15,6 +17,7 @@ namespace Miraren.AdorableGarden.Model
         public List<AutoUpgradeOption> perkUpgradeOptionsAvailable;
         public List<AutoUpgradeOption> perkUpgradeOptionsShort;
         public PersistVarsManager persistVarsManager = new PersistVarsManager();
+        private LootChest[] prestigeRewardCache;
         public Action<ModelEventFloorLvlUpData> ModelEventFloorLvlUp;
         public Action<ModelEventFloorPerkLvlUpData> ModelEventFloorPerkLvlUp;
         public Action<ModelEventFloorStaffChoicesChangedData> ModelEventFloorStaffChoicesChanged;
@@ -24,5 +27,15 @@ namespace Miraren.AdorableGarden.Model
         public Action<ModelEventItemBoxMultiDropData> ModelEventItemBoxMultiDrop;
         public Action<ModelEventQuestNewData> ModelEventQuestNew;
         public Action<ModelEventQuestProgressUpdatedData> ModelEventQuestProgressUpdated;
+
+        public void SetPrestigeRewardCache(LootChest[] rewards)
+        {
+            prestigeRewardCache = rewards;
+        }
+
+        public LootChest[] GetPrestigeRewardCache()
+        {
+            return prestigeRewardCache;
+        }
     }
 }
