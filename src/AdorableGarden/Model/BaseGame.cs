@@ -19,6 +19,7 @@ namespace Miraren.AdorableGarden.Model
         public StoryManager storyManager = new StoryManager();
         public LiveEventManager liveEventManager = new LiveEventManager();
         public FestivalManager festivalManager = new FestivalManager();
+        public MergeEventManager mergeEventManager = new MergeEventManager();
         public PetEventManager petEventManager = new PetEventManager();
         public AuxRaceManager auxRaceManager = new AuxRaceManager();
         public RandomUtil.Generator rng = new RandomUtil.Generator(Environment.TickCount);
