@@ -14,6 +14,7 @@ namespace Miraren.AdorableGarden.Model
         public MergeOrders orders = new MergeOrders();
         public MergeBubbles bubbles = new MergeBubbles();
         public MergeStatsTracker statsTracker = new MergeStatsTracker();
+        public MergeContextAdViewData contextAdViewData = new MergeContextAdViewData();
         public uint itemUUID;
         public long updatedAt;
         public int energy;
@@ -29,6 +30,7 @@ namespace Miraren.AdorableGarden.Model
             orders = new MergeOrders();
             bubbles = new MergeBubbles();
             statsTracker = new MergeStatsTracker();
+            contextAdViewData = new MergeContextAdViewData();
             itemUUID = 0;
             energy = 0;
             queuedItems.Clear();
@@ -159,5 +161,15 @@ namespace Miraren.AdorableGarden.Model
         {
             stats[key] = GetStat(key) + delta;
         }
+    }
+
+    /// <summary>
+    /// The board's watch-an-ad charges and when the last one was used (Unix seconds; 0 before
+    /// the first use).
+    /// </summary>
+    public class MergeContextAdViewData
+    {
+        public int charges;
+        public long lastChargeUsedAt;
     }
 }

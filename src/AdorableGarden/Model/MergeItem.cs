@@ -17,6 +17,8 @@ namespace Miraren.AdorableGarden.Model
     {
         public int charges;
         public long cdUntil;
+        public string loots;
+        public int lootIndex;
     }
 
     /// <summary>

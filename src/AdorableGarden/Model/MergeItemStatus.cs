@@ -32,5 +32,10 @@ namespace Miraren.AdorableGarden.Model
         {
             return status == MergeItemStatus.Default || status == MergeItemStatus.Packed;
         }
+
+        public static bool IsMergable(this MergeItemStatus status)
+        {
+            return status < MergeItemStatus.Jammed;
+        }
     }
 }

@@ -9,6 +9,8 @@ namespace Miraren.AdorableGarden.Template
     {
         public string mbSeriesId;
         public int orderValue;
+        public int bubbleCost;
+        public bool isCanDel;
 
         public static MBItemTemplate GetById(string templateId)
         {
@@ -33,6 +35,11 @@ namespace Miraren.AdorableGarden.Template
         public int GetItemIndex(string mbItemId)
         {
             return Array.IndexOf(mbItemIds, mbItemId);
+        }
+
+        public bool IsFinalItem(string mbItemId)
+        {
+            return mbItemIds.Length > 0 && mbItemIds[mbItemIds.Length - 1] == mbItemId;
         }
     }
 }
