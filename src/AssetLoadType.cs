@@ -35,5 +35,6 @@ namespace Miraren
         PROJECT,
         CustomPath,
         CoreGameRelativeLoad,
+        BUNDLED_RESOURCE,
     }
 }

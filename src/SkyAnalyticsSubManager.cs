@@ -44,6 +44,21 @@ namespace Miraren
             }
         }
 
+        /// <summary>
+        /// Reports a garden prestige (renovate or move) to Adjust and GameAnalytics.
+        /// </summary>
+        public static void LogGardenPrestige(int oldChapter, int oldSubChapter, int newChapter, int newSubChapter)
+        {
+            foreach (SkyAdjustMMPProvider mmp in GetProviders<SkyAdjustMMPProvider>())
+            {
+                mmp.LogGardenPrestige(oldChapter, oldSubChapter, newChapter, newSubChapter);
+            }
+            foreach (SkyGameAnalyticsMMPProvider mmp in GetProviders<SkyGameAnalyticsMMPProvider>())
+            {
+                mmp.LogGardenPrestige(oldChapter, oldSubChapter, newChapter, newSubChapter);
+            }
+        }
+
         protected override bool IsReadyToInit()
         {
             return MetaManager.instance.GetSubManager<PlayerDataSubManager>()?.IsInit() == true;

@@ -9,5 +9,6 @@ namespace Miraren.AdorableGarden.Template
         RARE,
         EPIC,
         LEGENDARY,
+        DEPRECATED,
     }
 }
