@@ -76,5 +76,12 @@ namespace Miraren.AdorableGarden.EventsData
             data.newProgress = newProgress;
             return data;
         }
+
+        public ModelEventRaceJournalUpdatedData GetModelEventRaceJournalUpdatedData(string eventId)
+        {
+            ModelEventRaceJournalUpdatedData data = Get<ModelEventRaceJournalUpdatedData>();
+            data.eventId = eventId;
+            return data;
+        }
     }
 }

@@ -59,4 +59,9 @@ namespace Miraren.AdorableGarden.EventsData
         public IdleNum oldProgress;
         public IdleNum newProgress;
     }
+
+    public class ModelEventRaceJournalUpdatedData : EventData
+    {
+        public string eventId;
+    }
 }

@@ -27,6 +27,7 @@ namespace Miraren.AdorableGarden.Model
         public Action<ModelEventItemBoxMultiDropData> ModelEventItemBoxMultiDrop;
         public Action<ModelEventQuestNewData> ModelEventQuestNew;
         public Action<ModelEventQuestProgressUpdatedData> ModelEventQuestProgressUpdated;
+        public Action<ModelEventRaceJournalUpdatedData> ModelEventRaceJournalUpdated;
 
         public void SetPrestigeRewardCache(LootChest[] rewards)
         {
