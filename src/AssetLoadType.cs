@@ -36,5 +36,6 @@ namespace Miraren
         CustomPath,
         CoreGameRelativeLoad,
         ASSET_BUNDLES,
+        BUNDLED_RESOURCE,
     }
 }
