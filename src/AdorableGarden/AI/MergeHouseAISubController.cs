@@ -1,3 +1,5 @@
+using Miraren.AdorableGarden.Model;
+
 namespace Miraren.AdorableGarden.AI
 {
     /// <summary>
@@ -16,5 +18,7 @@ namespace Miraren.AdorableGarden.AI
         public void CompleteOrderAndGenerateOrders(uint orderId) => MergeHouseAISubControllerExt.CompleteOrderAndGenerateOrders(context, this, orderId);
 
         public void CompleteOrder(uint orderId) => MergeHouseAISubControllerExt.CompleteOrder(context, this, orderId);
+
+        public MergeItem CreateNewItemOnly(string itemId, MergeItemStatus status) => MergeHouseAISubControllerExt.CreateNewItemOnly(context.Game, itemId, status);
     }
 }

@@ -34,6 +34,18 @@ namespace Miraren.AdorableGarden.Model
         public Action<ModelEventPetEventBearStateChangedData> ModelEventPetEventBearStateChanged;
         public Action<ModelEventPetChoiceChangedData> ModelEventPetChoiceChanged;
         public Action<ModelEventFestivalChangedData> ModelEventFestivalChanged;
+        public Action<ModelEventMergeCreateItemData> ModelEventMergeCreateItem;
+        public Action<ModelEventMergeSpawnItemData> ModelEventMergeSpawnItem;
+        public Action<ModelEventMergeDeleteItemData> ModelEventMergeDeleteItem;
+        public Action<ModelEventMergeMoveItemData> ModelEventMergeMoveItem;
+        public Action<ModelEventMergeItemStatusChangedData> ModelEventMergeItemStatusChanged;
+        public Action<ModelEventMergeGenCdRefreshedData> ModelEventMergeGenCdRefreshed;
+        public Action<ModelEventMergeBoardLootGainData> ModelEventMergeBoardLootGain;
+        public Action<ModelEventMergeOrderCompleteData> ModelEventMergeOrderComplete;
+        public Action<ModelEventMergeOrderDetailChangedData> ModelEventMergeOrderDetailChanged;
+        public Action<ModelEventMergeOrderSortingChangedData> ModelEventMergeOrderSortingChanged;
+        public Action<ModelEventMergeOrdersUpdatedData> ModelEventMergeOrdersUpdated;
+        public Action<ModelEventMergeEventIdChangedData> ModelEventMergeEventIdChanged;
         public Action<ModelFestivalAFKResourceChangedData> ModelFestivalAFKResourceChanged;
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.Model
     /// <summary>
     /// The house scene's model: the houses, their decor and units, and the decor inventory.
     /// </summary>
-    public class HouseGame : CoreGame
+    public partial class HouseGame : CoreGame
     {
         public HouseManager houseManager = new HouseManager();
         /// <summary>

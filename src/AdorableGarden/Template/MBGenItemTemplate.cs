@@ -11,6 +11,7 @@ namespace Miraren.AdorableGarden.Template
     {
         public int charges;
         public int cdSec;
+        public int spawnItemsInSet;
         public bool isCostEnergy;
         public bool isConsumed;
         public string spawnFillerItemId;
@@ -24,6 +25,21 @@ namespace Miraren.AdorableGarden.Template
     {
         public string itemTemplateId;
         public Vec2Int[] dropChances;
+
+        /// <summary>
+        /// The mean drop count, weighing each count x by its y.
+        /// </summary>
+        public float GetExpectedValue()
+        {
+            int weights = 0;
+            float sum = 0f;
+            foreach (Vec2Int chance in dropChances)
+            {
+                weights += chance.y;
+                sum += chance.x * chance.y;
+            }
+            return weights > 0 ? sum / weights : 0f;
+        }
     }
 
     /// <summary>
