@@ -691,7 +691,7 @@ namespace Miraren.AdorableGarden.AI
                 // produced. For example, expected 0.4 and ordered 0.2 gives -0.5, so the series is
                 // under-ordered and gets priority 20 from the curve.
                 var boostScale = (actualWeight - expectedWeight) / expectedWeight;
-                var priority = MathUtil.GetInterpolationValue(CURIOSITY_CURVE, boostScale);
+                var seriesPriority = MathUtil.GetInterpolationValue(CURIOSITY_CURVE, boostScale);
 
                 if (expectedWeight > 0)
                 {
@@ -699,7 +699,7 @@ namespace Miraren.AdorableGarden.AI
                     {
                         // A series that is produced but has never been ordered gets 2000, ten
                         // times the curve maximum, so it almost always wins the draw.
-                        priority = maxPriority * 10;
+                        seriesPriority = maxPriority * 10;
                     }
                 }
 
@@ -711,15 +711,15 @@ namespace Miraren.AdorableGarden.AI
 
                 // Null means no item in the series has an orderValue in (0, tgtValue].
                 // FirstOrDefault stops at the first such id, so this only tests that one exists. A
-                // zero priority keeps the series out of the weighted draw.
+                // zero seriesPriority keeps the series out of the weighted draw.
                 if (highestMBItemInCurSeries == null)
                 {
-                    priority = 0;
+                    seriesPriority = 0;
                 }
 
-                seriesArray.Add(new KeyValuePair<string, float>(kv.Key, priority));
+                seriesArray.Add(new KeyValuePair<string, float>(kv.Key, seriesPriority));
 
-                summedPriorities += priority;
+                summedPriorities += seriesPriority;
             }
 
             // Weighted draw: subtract each priority in turn and take the series where the running

@@ -58,6 +58,9 @@ namespace Miraren.AdorableGarden.Loot
         public static LootChest ChestFestValentine(IdleNum count) => new LootChest(SpecType.FestivalCurrencyValentine, count);
         public static LootChest ChestPetFood(IdleNum count) => new LootChest(SpecType.PetFood, count);
         public static LootChest ChestMergeItem(string mbItemTemplateId) => new LootChest(SpecType.MergeItem, IdleNum.one, mbItemTemplateId);
+        public static LootChest ChestLootbox(string lootboxTemplateId, int count = 1) => new LootChest(SpecType.LootBox, new IdleNum(count), lootboxTemplateId);
+        public static LootChest ChestVoucher(IdleNum count) => new LootChest(SpecType.Voucher, count);
+        public static LootChest ChestIAPProduct(string idIos, string idAndroid) => new LootChest(SpecType.MonetizationIAP, IdleNum.one) { prop1 = idIos, prop2 = idAndroid };
         public static LootChest ChestLootBoxKeySmall(IdleNum count) => new LootChest(SpecType.Key_SmallGearLootbox, count);
         public static LootChest ChestLootboxKeyOutfitSmall(IdleNum count) => new LootChest(SpecType.Key_SmallOutfitLootbox, count);
         public static LootChest ChestLootboxKeyOutfitLarge(IdleNum count) => new LootChest(SpecType.Key_BigOutfitLootbox, count);
