@@ -664,7 +664,7 @@ namespace Miraren.AdorableGarden.AI
 		}
 
 		protected string MBITEM_ENERGY_0 = "MBLootItemEnergy_00Template";
-		protected string MBITEM_GEMS_0 = "MBLootItemGems_00Template";
+		protected const string MBITEM_GEMS_0 = "MBLootItemGems_00Template";
 		public virtual SkySpecialOfferSetBase[] GenerateEnergyOffers(BaseGame game)
 		{
 			var gemsOfferId = "MergeEnergyGems";

@@ -10,5 +10,10 @@ namespace Miraren.AdorableGarden.Loot
         OnFlat,
         Reward,
         Spread,
+        XSmall,
+        Small,
+        Large,
+        ChestIconType_XSmall = XSmall,
+        ChestIconType_Small = Small,
     }
 }
