@@ -4,6 +4,7 @@ using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
+using Miraren.UI;
 using Pathfinding;
 using UnityEngine;
 
@@ -34,6 +35,7 @@ namespace Miraren.TravellersCafe.Core
             view.uiParent = new GameObject("UI").AddComponent<Canvas>().transform;
             view.uiParent.SetParent(view.transform, false);
             new GameObject("TutorialSubView").AddComponent<TutorialSubView>().transform.SetParent(view.uiParent, false);
+            AddHeadsUpDisplay();
             RoomsSubView roomsSubView = new GameObject("RoomsSubView").AddComponent<RoomsSubView>();
             roomsSubView.transform.SetParent(view.transform, false);
             foreach (Room room in game.GetRooms())
@@ -53,6 +55,28 @@ namespace Miraren.TravellersCafe.Core
             ai.AddSubController(new QuestSubController());
             ai.AddSubController(ai.tutorialAI);
             SkyDebug.Log("[CoreGameScene].Awake cafe ready with " + game.GetRooms().Count + " rooms");
+        }
+
+        /// <summary>
+        /// The HUD under the UI, with its notice anchors and the parent of its hidden loot receivers.
+        /// </summary>
+        void AddHeadsUpDisplay()
+        {
+            HeadsUpDisplaySubView hud = new GameObject("HeadsUpDisplaySubView").AddComponent<HeadsUpDisplaySubView>();
+            hud.transform.SetParent(view.uiParent, false);
+            hud.gameObject.AddComponent<Animator>();
+            hud.anchorOfferPopupNotify = AddChild<UIAnchor>(hud.transform, "AnchorOfferPopupNotify");
+            hud.anchorLiveEventNotify = AddChild<UIAnchor>(hud.transform, "AnchorLiveEventNotify");
+            hud.anchorBuffNotify = AddChild<UIAnchor>(hud.transform, "AnchorBuffNotify");
+            hud.anchorNotification = AddChild<UIAnchor>(hud.transform, "AnchorNotification");
+            hud.hiddenResourcesParent = AddChild<Transform>(hud.transform, "HiddenResources");
+        }
+
+        static T AddChild<T>(Transform parent, string name) where T : Component
+        {
+            GameObject child = new GameObject(name);
+            child.transform.SetParent(parent, false);
+            return child.GetComponent<T>() ?? child.AddComponent<T>();
         }
 
         /// <summary>

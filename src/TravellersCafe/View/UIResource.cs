@@ -1,0 +1,28 @@
+using TMPro;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// A resource's icon and count as shown on a counter.
+    /// </summary>
+    public class UIResource : MonoBehaviour
+    {
+        public SpecType specType;
+        public TMP_Text countText;
+
+        public long count { get; private set; }
+
+        public void SetResource(SpecType specType)
+        {
+            this.specType = specType;
+        }
+
+        public UIResource SetCount(long count)
+        {
+            this.count = count;
+            countText?.SetText(count.ToString());
+            return this;
+        }
+    }
+}
