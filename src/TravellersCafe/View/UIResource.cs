@@ -24,5 +24,14 @@ namespace Miraren.TravellersCafe.View
             countText?.SetText(count.ToString());
             return this;
         }
+
+        /// <summary>
+        /// Clears the shown count, so a pooled counter does not show its last number when reused.
+        /// </summary>
+        public void Unload()
+        {
+            count = 0;
+            countText?.SetText(string.Empty);
+        }
     }
 }

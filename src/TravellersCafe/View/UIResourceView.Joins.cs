@@ -27,8 +27,11 @@ namespace Miraren.TravellersCafe.View
 
         public void OnLootReceiveEnd(long? endCount) => UIResourceViewController.OnLootReceiveEnd(this, endCount);
 
-        public UIResource UpdateResource(long resourceCount, DateTimeOffset eventTime) =>
-            UIResourceViewController.UpdateResource(game, GameView, this, resourceCount, eventTime);
+        /// <summary>
+        /// createdAt: the event's creation time in Unix milliseconds.
+        /// </summary>
+        public UIResource UpdateResource(long resourceCount, long createdAt) =>
+            UIResourceViewController.UpdateResource(game, GameView, this, resourceCount, DateTimeOffset.FromUnixTimeMilliseconds(createdAt));
 
         public StoreOverlay OnStoreOpenButtonClick() => UIResourceViewController.OnStoreOpenButtonClick(game, GameView, this);
     }
