@@ -1,5 +1,4 @@
 using Miraren.AdorableGarden.Template;
-using Miraren.AdorableGarden.View.HoverIcon;
 using Miraren.AdorableGarden.Model;
 
 namespace Miraren.AdorableGarden.View
