@@ -12,7 +12,10 @@ namespace Miraren.AdorableGarden.View
     {
         public Unit Unit { get; private set; }
         public UnitView UnitView { get; private set; }
-        public event Action ViewEventUnitClicked;
+        /// <summary>
+        /// Raised by the handler when the ctrl's own icon button is clicked.
+        /// </summary>
+        public Action ViewEventUnitClicked;
 
         public void Initialize(BaseGame game, BaseGameView gameView, UnitView unitView, Unit unit)
         {
@@ -24,11 +27,6 @@ namespace Miraren.AdorableGarden.View
         public void OnInitialize(BaseGame game, BaseGameView gameView, UnitView unitView) => UnitViewCtrlExt.OnInitialize(game, gameView, unitView, this);
         public void OnUnload(BaseGame game, BaseGameView gameView, UnitView unitView) => UnitViewCtrlExt.OnUnload(game, gameView, unitView, this);
         public void OnUpdateFourFPS(BaseGame game, BaseGameView gameView, UnitView unitView, float deltaTime) => UnitViewCtrlExt.OnUpdateFourFPS(game, gameView, unitView, this, deltaTime);
-
-        public void OnUnitClicked(BaseGame game, BaseGameView gameView, UnitView unitView)
-        {
-            UnitViewCtrlExt.OnUnitClicked(game, gameView, unitView, this);
-            ViewEventUnitClicked?.Invoke();
-        }
+        public void OnUnitClicked(BaseGame game, BaseGameView gameView, UnitView unitView) => UnitViewCtrlExt.OnUnitClicked(game, gameView, unitView, this);
     }
 }
