@@ -20,6 +20,16 @@ namespace Miraren
 
         public SkySceneManager skySceneManager { get; private set; }
 
+        /// <summary>
+        /// Why the please-wait screen is up; it shows while any reason remains.
+        /// </summary>
+        public readonly System.Collections.Generic.HashSet<string> pleaseWaitReasons = new System.Collections.Generic.HashSet<string>();
+
+        public void HidePleaseWaitCanvas(string reason)
+        {
+            pleaseWaitReasons.Remove(reason);
+        }
+
         public T GetSubManager<T>()
         {
             return GetComponent<T>();

@@ -39,6 +39,18 @@ namespace Miraren.UI
             return obj.GetComponent<T>() ?? obj.AddComponent<T>();
         }
 
+        public List<T> GetActiveObjects<T>() where T : Component
+        {
+            List<T> result = new List<T>();
+            foreach (GameObject obj in used)
+            {
+                T component = obj != null && obj.activeSelf ? obj.GetComponent<T>() : null;
+                if (component != null)
+                    result.Add(component);
+            }
+            return result;
+        }
+
         public void ReleaseAll()
         {
             foreach (GameObject obj in used)

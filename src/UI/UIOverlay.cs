@@ -10,7 +10,15 @@ namespace Miraren.UI
     {
         public bool IsOpen { get; internal set; }
 
+        public enum OpenState
+        {
+            Closed,
+            Open
+        }
+
         public bool isOpen => IsOpen;
+
+        public OpenState openState => IsOpen ? OpenState.Open : OpenState.Closed;
 
         public void Open()
         {

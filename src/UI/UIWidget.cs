@@ -108,6 +108,14 @@ namespace Miraren.UI
             gameObject.SetActive(false);
         }
 
+        /// <summary>
+        /// Hides without the hide animation.
+        /// </summary>
+        public void HideInstant()
+        {
+            Hide();
+        }
+
         public void SetDisplay(bool isDisplay)
         {
             if (isDisplay)

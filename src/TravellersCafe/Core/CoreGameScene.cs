@@ -34,6 +34,7 @@ namespace Miraren.TravellersCafe.Core
             view.uiParent = new GameObject("UI").AddComponent<Canvas>().transform;
             view.uiParent.SetParent(view.transform, false);
             new GameObject("TutorialSubView").AddComponent<TutorialSubView>().transform.SetParent(view.uiParent, false);
+            new GameObject("LootGainSubView").AddComponent<LootGainSubView>().transform.SetParent(view.uiParent, false);
             RoomsSubView roomsSubView = new GameObject("RoomsSubView").AddComponent<RoomsSubView>();
             roomsSubView.transform.SetParent(view.transform, false);
             foreach (Room room in game.GetRooms())
