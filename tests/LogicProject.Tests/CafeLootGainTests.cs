@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Miraren;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.View;
 using UnityEngine;
@@ -30,6 +31,31 @@ namespace LogicProject.Tests
             int done = 0;
             scene.view.GetSubView<LootGainSubView>().PlayLootGain(scene.game, scene.view, null, null, default, true, default, () => done++);
             EngineLoop.RunFrame(0.1f);
+            Assert.Equal(1, done);
+        }
+
+        [Fact]
+        public void ChestListOverlayClosesOnTapThenCallsDone()
+        {
+            EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            var chests = new List<LootData.Chest> { LootData.Chest.ChestGems(5), LootData.Chest.ChestGems(3) };
+            int done = 0;
+            scene.view.GetSubView<LootGainSubView>().PlayLootGain(scene.game, scene.view, chests, null,
+                new LootGainSubView.LootGainOverlayOptions { showItemListOnly = true }, false, default, () => done++);
+            EngineLoop.RunFrame(0.1f);
+            UIChestOpeningView overlay = MetaManager.MetaView.GetSubView<UIChestOpeningView>();
+            Assert.True(overlay.isOpen);
+            Assert.Equal(2, overlay.listPool.GetActiveObjects<UIChest>().Count);
+            Assert.Equal(0, done);
+
+            Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+            EngineLoop.RunFrame(0.1f);
+            Input.touches = new Touch[0];
+            EngineLoop.RunFrame(0.1f);
+            EngineLoop.RunFrame(0.1f);
+            Assert.False(overlay.isOpen);
             Assert.Equal(1, done);
         }
 
