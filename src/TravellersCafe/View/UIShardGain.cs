@@ -20,16 +20,12 @@ namespace Miraren.TravellersCafe.View
 
         public CardGainAnim cardGainAnim = new CardGainAnim();
 
-        public string DropType { get; private set; }
-        public long StartCount { get; private set; }
         public long EndCount { get; private set; }
         public long CurCount { get; private set; }
         public bool IsDone { get; private set; } = true;
 
         public void Initialize(CoreGame game, CoreGameView gameView, string dropType, long gainCount, long startCount)
         {
-            DropType = dropType;
-            StartCount = startCount;
             CurCount = startCount;
             EndCount = startCount + gainCount;
         }
