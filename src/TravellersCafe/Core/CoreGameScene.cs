@@ -35,6 +35,7 @@ namespace Miraren.TravellersCafe.Core
             view.uiParent = new GameObject("UI").AddComponent<Canvas>().transform;
             view.uiParent.SetParent(view.transform, false);
             new GameObject("TutorialSubView").AddComponent<TutorialSubView>().transform.SetParent(view.uiParent, false);
+            new GameObject("LootGainSubView").AddComponent<LootGainSubView>().transform.SetParent(view.uiParent, false);
             AddHeadsUpDisplay();
             RoomsSubView roomsSubView = new GameObject("RoomsSubView").AddComponent<RoomsSubView>();
             roomsSubView.transform.SetParent(view.transform, false);

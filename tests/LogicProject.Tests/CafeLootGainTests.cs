@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using Miraren;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.View;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace LogicProject.Tests
+{
+    public class CafeLootGainTests
+    {
+        static CoreGameScene StartCafe()
+        {
+            EngineLoop.Reset();
+            return new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+        }
+
+        [Fact]
+        public void TC_63_FlyUpSupportFalseForNullChestsTrueForEmpty()
+        {
+            LootGainSubView lootGain = StartCafe().view.GetSubView<LootGainSubView>();
+            Assert.False(lootGain.IsSupportFlyUpLootGainByChests(null));
+            Assert.True(lootGain.IsSupportFlyUpLootGainByChests(new List<LootData.Chest>()));
+        }
+
+        [Fact]
+        public void LootGainWithNullChestsStillCallsDoneOnce()
+        {
+            CoreGameScene scene = StartCafe();
+            int done = 0;
+            scene.view.GetSubView<LootGainSubView>().PlayLootGain(scene.game, scene.view, null, null, default, true, default, () => done++);
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal(1, done);
+        }
+
+        [Fact]
+        public void ChestListOverlayClosesOnTapThenCallsDone()
+        {
+            EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            var chests = new List<LootData.Chest> { LootData.Chest.ChestGems(5), LootData.Chest.ChestGems(3) };
+            int done = 0;
+            scene.view.GetSubView<LootGainSubView>().PlayLootGain(scene.game, scene.view, chests, null,
+                new LootGainSubView.LootGainOverlayOptions { showItemListOnly = true }, false, default, () => done++);
+            EngineLoop.RunFrame(0.1f);
+            UIChestOpeningView overlay = MetaManager.MetaView.GetSubView<UIChestOpeningView>();
+            Assert.True(overlay.isOpen);
+            Assert.Equal(2, overlay.listPool.GetActiveObjects<UIChest>().Count);
+            Assert.Equal(0, done);
+
+            Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+            EngineLoop.RunFrame(0.1f);
+            Input.touches = new Touch[0];
+            EngineLoop.RunFrame(0.1f);
+            EngineLoop.RunFrame(0.1f);
+            Assert.False(overlay.isOpen);
+            Assert.Equal(1, done);
+        }
+
+        [Fact]
+        public void NewestReceiverOfASpecTypeWins()
+        {
+            LootGainSubView lootGain = StartCafe().view.GetSubView<LootGainSubView>();
+            LootGainReceiver older = new GameObject("Older").AddComponent<LootGainReceiver>();
+            LootGainReceiver newer = new GameObject("Newer").AddComponent<LootGainReceiver>();
+            lootGain.RegisterLootGainReceiver(older);
+            lootGain.RegisterLootGainReceiver(newer);
+            lootGain.RegisterLootGainReceiver(older);
+            Assert.Same(newer, lootGain.GetLootGainReceiverBySpecType(newer.specType));
+            lootGain.UnregisterLootGainReceiver(newer);
+            Assert.Same(older, lootGain.GetLootGainReceiverBySpecType(older.specType));
+        }
+    }
+}
