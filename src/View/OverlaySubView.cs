@@ -92,6 +92,14 @@ namespace Miraren.View
             return null;
         }
 
+        /// <summary>
+        /// Whether any open overlay carries a component of this type.
+        /// </summary>
+        public bool IsHaveOverlayWithComponent<T>() where T : Component
+        {
+            return openedOverlays.Exists(overlay => overlay.GetComponent<T>() != null);
+        }
+
         public int GetOpenedOverlayCount()
         {
             return openedOverlays.Count;

@@ -22,7 +22,14 @@ namespace Miraren.AdorableGarden.Core
             GardenGame game = new GardenGame();
             game.idleStatsManager.Init();
             game.InitFloors(GardenTemplate.GetGardenTemplateById(GardenStartTemplates.GARDEN_TEMPLATE_ID));
-            context = new GardenLogicContext(game, viewObject.AddComponent<GardenGameView>(), new GardenGameAI());
+            GardenGameView gameView = viewObject.AddComponent<GardenGameView>();
+            GameObject hudObject = new GameObject("HeadsUpDisplaySubView");
+            hudObject.transform.SetParent(viewObject.transform, false);
+            hudObject.AddComponent<HeadsUpDisplaySubView>();
+            GameObject toHouseObject = new GameObject("ToHouseHudButton");
+            toHouseObject.transform.SetParent(hudObject.transform, false);
+            toHouseObject.AddComponent<ToHouseHudButton>();
+            context = new GardenLogicContext(game, gameView, new GardenGameAI());
             context.Ai.Initialize(context);
             SkyDebug.Log("[GardenGameManager].Awake garden created: " + game.gardenTemplateId + " with " + game.floorManager.floors.Count + " floors");
         }

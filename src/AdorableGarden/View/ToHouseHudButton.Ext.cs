@@ -1,0 +1,35 @@
+using Miraren.AdorableGarden.Model;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// Joins ToHouseHudButtonExt to the button: its alerts refresh four times a second.
+    /// </summary>
+    public partial class ToHouseHudButton
+    {
+        GardenGame game;
+        GardenGameView gameView;
+        float fourFPSTimer;
+
+        public void Initialize(GardenGame game, GardenGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+        }
+
+        void Update()
+        {
+            if (game == null)
+                return;
+            fourFPSTimer -= Time.deltaTime;
+            if (fourFPSTimer <= 0f)
+            {
+                fourFPSTimer = 0.25f;
+                ToHouseHudButtonExt.OnUpdateFourFPS(game, gameView, this);
+            }
+        }
+
+        public void OnButtonClick() => ToHouseHudButtonExt.OnButtonClick(game, gameView, this);
+    }
+}
