@@ -2,7 +2,6 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Numeric;
 using Miraren.Util;
-using Miraren.SkyCrmApiSchema;
 using System;
 using UnityEngine;
 

@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.Numeric;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// The garden's fly-up layer under the MetaView: loot flies from the screen to the receivers registered per spec type;
+    /// LootGainSubViewExt holds its logic.
+    /// </summary>
+    public class LootGainSubView : MonoBehaviour
+    {
+        public LootFlyUpSender flyUpSender;
+        public Canvas flyingLootLabelCanvas;
+        public UIObjectPool flyingLootLabelPool;
+        public UIObjectPool vfxLootReceivePool;
+        public Dictionary<SpecType, List<LootFlyUpReceiver>> FlyUpReceivers = new Dictionary<SpecType, List<LootFlyUpReceiver>>();
+
+        void Awake()
+        {
+            this.OnInitialize();
+        }
+
+        public void FlyUpLoot(BaseGame game, BaseGameView gameView, LootChest chest, Vector2 fromScreenPos,
+            LootFlyUpReceiver receiver = null, Transform parent = null, bool isAttachToGameView = true)
+        {
+            this.FlyUpLootByChest(game, gameView, chest, fromScreenPos, receiver, parent, isAttachToGameView);
+        }
+
+        public void FlyUpLoot(BaseGame game, BaseGameView gameView, SpecType specType, IdleNum dropCount, Vector2 fromScreenPos,
+            LootFlyUpReceiver receiver = null, Transform parent = null, bool isAttachToGameView = true)
+        {
+            this.FlyUpLootBySpecType(game, gameView, specType, dropCount, fromScreenPos, receiver, parent, isAttachToGameView);
+        }
+    }
+}
