@@ -116,6 +116,7 @@ namespace Miraren.AdorableGarden.Model
 
         public DailyStreakManager dailyStreakManager = new DailyStreakManager();
         public NameManager auxNameManager = new NameManager();
+        public GuideManager guideManager = new GuideManager();
 
         /// <summary>
         /// Notes race points earned, to be sent to the leaderboard server.
