@@ -59,6 +59,33 @@ namespace Miraren
             }
         }
 
+        /// <summary>
+        /// Reports a finished tutorial (guide) to Adjust and GameAnalytics.
+        /// </summary>
+        public static void LogTutorialCompleted(string tutorialId)
+        {
+            foreach (SkyAdjustMMPProvider mmp in GetProviders<SkyAdjustMMPProvider>())
+            {
+                mmp.LogTutorialComplete(tutorialId);
+            }
+            foreach (SkyGameAnalyticsMMPProvider mmp in GetProviders<SkyGameAnalyticsMMPProvider>())
+            {
+                mmp.LogTutorialComplete(tutorialId);
+            }
+        }
+
+        public static void LogTutorialStep(string tutorialId, int step, string stepName)
+        {
+            foreach (SkyAdjustMMPProvider mmp in GetProviders<SkyAdjustMMPProvider>())
+            {
+                mmp.LogTutorialCompleteStep(tutorialId, step, stepName);
+            }
+            foreach (SkyGameAnalyticsMMPProvider mmp in GetProviders<SkyGameAnalyticsMMPProvider>())
+            {
+                mmp.LogTutorialCompleteStep(tutorialId, step, stepName);
+            }
+        }
+
         protected override bool IsReadyToInit()
         {
             return MetaManager.instance.GetSubManager<PlayerDataSubManager>()?.IsInit() == true;
