@@ -8,7 +8,6 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.Account;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.Util.Config;
 using Miraren.View;
