@@ -54,6 +54,11 @@ namespace LootData
         public static Chest ChestAdSkipTix(long count) => new Chest(SpecType.SKIP_AD_TICKET, count);
 
         /// <summary>
+        /// One rewarded ad as a cost; dropType names where it is watched.
+        /// </summary>
+        public static Chest ChestWatchAd(Miraren.Ads.SkyAdsCategory category) => new Chest(SpecType.AD_PURCHASE, 1, category.ToString());
+
+        /// <summary>
         /// The decor unlocked (a requirement: the decor is built).
         /// </summary>
         public static Chest ChestDecor(string decorId) => new Chest(SpecType.UNLOCK_DECOR, 1, decorId);
