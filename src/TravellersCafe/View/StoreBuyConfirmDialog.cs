@@ -1,0 +1,29 @@
+using System;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// Asks the player to confirm buying an offer; the parts a prefab lacks are left null. Accepting
+    /// hands over to AcceptCallback, which closes the dialog when the purchase may go ahead.
+    /// </summary>
+    public class StoreBuyConfirmDialog : UIOverlay
+    {
+        public UIAnchor anchorOffer;
+        public UIChest buyCost;
+        public UIChest buyAltCost;
+        public GameObject buyAltCostPanel;
+        public TMP_Text itemText;
+        public UIObjectPool offerItemInfoPool;
+        public UIObjectPool offerItemNameCountPool;
+
+        public Action AcceptCallback { get; set; }
+
+        public void OnAcceptButtonClick()
+        {
+            AcceptCallback?.Invoke();
+        }
+    }
+}

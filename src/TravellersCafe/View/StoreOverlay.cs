@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.UI;
+using Miraren.View;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The general store: one tab per offer type, each page a StoreScroller, with an alert anchor per tab.
+    /// </summary>
+    public class StoreOverlay : UIOverlay
+    {
+        const float FOUR_FPS_INTERVAL = 0.25f;
+
+        public UITabWidget tabWidget;
+        public UIAnchor[] anchorPageAlerts;
+
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+        public int CurTabIndex { get; set; } = -1;
+        /// <summary>
+        /// A refresh is owed for when the overlay is in front again.
+        /// </summary>
+        public bool IsDirty { get; set; }
+        public List<string> SeenOfferSets { get; set; }
+
+        public bool isInFocus => IsOpen && MetaManager.MetaView.GetSubView<OverlaySubView>().IsFrontOverlay(this);
+
+        bool wasInFocus;
+        float fourFpsDelta;
+
+        public void Initialize(CoreGame game, CoreGameView gameView, SkySpecialOfferType pageType)
+        {
+            Game = game;
+            GameView = gameView;
+            tabWidget.onTabChanged -= OnTabChanged;
+            tabWidget.onTabChanged += OnTabChanged;
+            StoreOverlayController.OnInitialize(game, gameView, this, pageType);
+        }
+
+        void Update()
+        {
+            if (Game == null)
+            {
+                return;
+            }
+            bool inFocus = isInFocus;
+            if (inFocus && !wasInFocus)
+            {
+                OnFocus();
+            }
+            wasInFocus = inFocus;
+
+            fourFpsDelta += Time.deltaTime;
+            if (fourFpsDelta >= FOUR_FPS_INTERVAL)
+            {
+                OnUpdateFourFPS(fourFpsDelta);
+                fourFpsDelta = 0f;
+            }
+        }
+
+        void OnDestroy()
+        {
+            if (Game != null)
+            {
+                StoreOverlayController.OnUnload(Game, GameView, this);
+            }
+        }
+
+        public override void OnClose() => StoreOverlayController.OnClose(Game, GameView, this);
+
+        public void OnFocus() => StoreOverlayController.OnFocus(Game, GameView, this);
+
+        public void OnUpdateFourFPS(float deltaTime) => StoreOverlayController.OnUpdateFourFPS(Game, GameView, this, deltaTime);
+
+        public void SetTab(SkySpecialOfferType pageType) => StoreOverlayController.SetTab(Game, GameView, this, pageType);
+
+        public void OnTabChanged(int pageIndex) => StoreOverlayController.OnTabChanged(Game, GameView, this, pageIndex);
+
+        public void OnGeneralStoreSubManagerInitialized() => StoreOverlayController.OnGeneralStoreSubManagerInitialized(Game, GameView, this);
+
+        public void OnOfferSelected(string offerId) => StoreOverlayController.OnOfferSelected(Game, GameView, this, offerId);
+
+        public void OnModelEventGeneralStorePurchaseDone(ModelEventGeneralStorePurchaseDoneData eventData) =>
+            StoreOverlayController.OnModelEventGeneralStorePurchaseDone(Game, GameView, this, eventData);
+
+        public void OnModelEventPermanentOffersUpdated(ModelEventPermanentOffersUpdatedData eventData) =>
+            StoreOverlayController.OnModelEventPermanentOffersUpdated(Game, GameView, this, eventData);
+    }
+}
