@@ -23,6 +23,10 @@ namespace Miraren.TravellersCafe.Model
         public List<SkySpecialOfferSetBase> seasonalOffers;
         public List<SkySpecialOfferSetBase> permanentOffers;
         public SkySpecialOfferSetBase popupOffer;
+        /// <summary>
+        /// Ids of the popup offers already presented.
+        /// </summary>
+        public List<string> popupOffersGenerated = new List<string>();
 
         PurchaseCD GetRunning(string offerId)
         {
@@ -45,6 +49,31 @@ namespace Miraren.TravellersCafe.Model
         {
             PurchaseCD cd = GetRunning(offerId);
             return cd == null ? ServerTimeSubManager.serverTimeUtc : DateTimeOffset.FromUnixTimeSeconds(cd.cdUntil);
+        }
+
+        /// <summary>
+        /// Counts purchases in the running window, or starts a window of cdSec seconds from now.
+        /// </summary>
+        public void AddPurchaseCount(string offerId, int count, long cdSec)
+        {
+            PurchaseCD cd = GetRunning(offerId);
+            if (cd == null)
+            {
+                cd = new PurchaseCD { cdUntil = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds() + cdSec };
+                purchaseCD[offerId] = cd;
+            }
+            cd.count += count;
+        }
+
+        /// <summary>
+        /// Moves the end of the offer's window to until.
+        /// </summary>
+        public void OverwritePurchaseCountCD(string offerId, DateTimeOffset until)
+        {
+            if (purchaseCD.TryGetValue(offerId, out PurchaseCD cd))
+            {
+                cd.cdUntil = until.ToUnixTimeSeconds();
+            }
         }
     }
 }

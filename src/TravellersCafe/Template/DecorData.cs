@@ -17,6 +17,7 @@ namespace Miraren.TravellersCafe.Template
         /// What having this decor built gives (stars, tips per minute, drops ...), one entry a kind.
         /// </summary>
         public List<Chest> perks = new List<Chest>();
+        public List<Chest> bonus => perks;
         /// <summary>
         /// What building it costs before discounts, and what the player must have reached first (null: none).
         /// </summary>
