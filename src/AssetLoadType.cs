@@ -37,5 +37,9 @@ namespace Miraren
         CoreGameRelativeLoad,
         ASSET_BUNDLES,
         BUNDLED_RESOURCE,
+        Asset,
+        ADDRESSABLE_URL,
+        STATIC_STORE,
+        Miraren,
     }
 }

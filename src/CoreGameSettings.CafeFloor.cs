@@ -38,7 +38,7 @@ namespace Miraren
         public int secSpeedUpPerGem = 50;
         public int secSpeedUpPerAd = 1800;
         public int[] sanctuaryCraftSlotUnlockCosts = { 0, 10, 20, 40, 80 };
-        public float acornTipsMulOnAds = 2.5f;
+        public Numeric.SkyNum acornTipsMulOnAds = 2.5;
         public float flourTipsMulOnAds = 2.5f;
 
         public int fairyMaxLvl = 20;

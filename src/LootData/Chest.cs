@@ -72,5 +72,29 @@ namespace LootData
         {
             return new Chest(SpecType.Acorn, count);
         }
+
+        public static Chest ChestAcornTixA(long count) => new Chest(SpecType.ACORN_TIX_A, count);
+
+        public static Chest ChestAcornTixB(long count) => new Chest(SpecType.ACORN_TIX_B, count);
+
+        public static Chest ChestAcornTixC(long count) => new Chest(SpecType.ACORN_TIX_C, count);
+
+        public static Chest ChestPlank(long count) => new Chest(SpecType.PLANK, count);
+
+        public static Chest ChestBrick(long count) => new Chest(SpecType.BRICK, count);
+
+        public static Chest ChestEventTokenHarvest(SkyNum count) => new Chest(SpecType.LIVE_EVENT_TOKEN_HARVEST, count);
+
+        public static Chest ChestEventTokenSpooky(SkyNum count) => new Chest(SpecType.TokenEventSpooky, count);
+
+        /// <summary>
+        /// A pet unlocked for good.
+        /// </summary>
+        public static Chest ChestPet(string petId) => new Chest(SpecType.UNLOCK_PET, 1, petId);
+
+        /// <summary>
+        /// A time-limited pet: dropCount is its unix expiry time.
+        /// </summary>
+        public static Chest ChestPetTimeLimited(string petId, long unlockUntil) => new Chest(SpecType.UNLOCK_PET, unlockUntil, petId);
     }
 }

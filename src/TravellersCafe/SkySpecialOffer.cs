@@ -191,13 +191,13 @@ namespace Miraren.TravellersCafe
         /// <summary>
         /// Up to three rows (null rows are left out).
         /// </summary>
-        public SkySpecialOfferSet(string id, StringParamLoc name, DateTimeOffset start, DateTimeOffset end, SkySpecialOfferRow row, SkySpecialOfferRow row2 = null, SkySpecialOfferRow row3 = null, int sortOrder = 0)
+        public SkySpecialOfferSet(string id, StringParamLoc name, DateTimeOffset startAt, DateTimeOffset endAt, SkySpecialOfferRow rowData1, SkySpecialOfferRow rowData2 = null, SkySpecialOfferRow rowData3 = null, int priority = 0)
         {
             this.id = id;
             this.name = name;
-            this.start = start;
-            this.end = end;
-            offerRows = Array.FindAll(new[] { row, row2, row3 }, r => r != null);
+            start = startAt;
+            end = endAt;
+            offerRows = Array.FindAll(new[] { rowData1, rowData2, rowData3 }, r => r != null);
         }
     }
 }

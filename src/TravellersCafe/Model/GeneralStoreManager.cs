@@ -27,6 +27,8 @@ namespace Miraren.TravellersCafe.Model
         /// Ids of the popup offers already presented.
         /// </summary>
         public List<string> popupOffersGenerated = new List<string>();
+        public List<string> seenPermanentOffers = new List<string>();
+        public List<string> seenSeasonalOffers = new List<string>();
 
         PurchaseCD GetRunning(string offerId)
         {

@@ -11,6 +11,7 @@ namespace Miraren.TravellersCafe.Template
         static Dictionary<string, DecorData> templateIdToDecor = new Dictionary<string, DecorData>();
 
         public string templateId;
+        public string name;
         public string decorSlotId;
         public bool isForPlayer;
         /// <summary>
@@ -27,6 +28,7 @@ namespace Miraren.TravellersCafe.Template
         public DecorData(string templateId, string decorSlotId, bool isForPlayer)
         {
             this.templateId = templateId;
+            name = templateId;
             this.decorSlotId = decorSlotId;
             this.isForPlayer = isForPlayer;
         }

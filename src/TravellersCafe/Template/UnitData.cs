@@ -10,6 +10,7 @@ namespace Miraren.TravellersCafe.Template
         static Dictionary<string, UnitData> templateIdToUnit = new Dictionary<string, UnitData>();
 
         public string templateId;
+        public string name;
         public float movespeed;
         public string buffId;
         public bool isGuest;
@@ -19,6 +20,7 @@ namespace Miraren.TravellersCafe.Template
         public UnitData(string templateId, float movespeed, bool isGuest, string buffId = null)
         {
             this.templateId = templateId;
+            name = templateId;
             this.movespeed = movespeed;
             this.isGuest = isGuest;
             this.buffId = buffId;
