@@ -17,6 +17,12 @@ namespace LootData
         /// The level or bonus of what is given (a bread's bonus hearts ...).
         /// </summary>
         public int dropLvl;
+        /// <summary>
+        /// An IAP cost's product ids: iOS, Android, iOS China.
+        /// </summary>
+        public string prop1;
+        public string prop2;
+        public string prop3;
 
         public Chest()
         {
@@ -35,6 +41,9 @@ namespace LootData
             dropType = other.dropType;
             dropCount = other.dropCount;
             dropLvl = other.dropLvl;
+            prop1 = other.prop1;
+            prop2 = other.prop2;
+            prop3 = other.prop3;
         }
 
         public static Chest ChestAcorn(long count) => new Chest(SpecType.ACORNS, count);
@@ -62,6 +71,35 @@ namespace LootData
         /// The room unlocked (a requirement: the room is open).
         /// </summary>
         public static Chest ChestRoom(string roomId) => new Chest(SpecType.UNLOCK_ROOM, 1, roomId);
+
+        public static Chest ChestIAPProduct(string idIos, string idAndroid, string idIosChina) => new Chest(SpecType.IAP, 1) { prop1 = idIos, prop2 = idAndroid, prop3 = idIosChina };
+
+        public static Chest ChestSkin(string skinId) => new Chest(SpecType.SkinId, 1, skinId);
+
+        public static Chest ChestSkinShard(string skinId, int count) => new Chest(SpecType.Skin_Shard, count, skinId);
+
+        public static Chest ChestDecorShard(string decorId, int count) => new Chest(SpecType.DECOR_SHARD, count, decorId);
+
+        public static Chest ChestEventConsumableHarvestSuperFork(SkyNum count) => new Chest(SpecType.LIVE_EVENT_CONSUMABLE_SUPERFORK_HARVEST, count);
+
+        /// <summary>
+        /// Each event's token, of the type its live-event controller's GetEventTokenType gives.
+        /// </summary>
+        public static Chest ChestEventTokenEarth(SkyNum count) => new Chest(SpecType.LIVE_EVENT_TOKEN_EARTH, count);
+
+        public static Chest ChestEventTokenEaster(SkyNum count) => new Chest(SpecType.TokenEaster, count);
+
+        public static Chest ChestEventTokenLantern(SkyNum count) => new Chest(SpecType.LiveEventTokenLantern, count);
+
+        public static Chest ChestEventTokenPlanes(SkyNum count) => new Chest(SpecType.COMMODITY_EVENT_TOKEN_6, count);
+
+        public static Chest ChestEventTokenPride(SkyNum count) => new Chest(SpecType.BP3, count);
+
+        public static Chest ChestEventTokenSummer(SkyNum count) => new Chest(SpecType.EventToken600, count);
+
+        public static Chest ChestEventTokenValentine(SkyNum count) => new Chest(SpecType.EventTokenValentine, count);
+
+        public static Chest ChestEventTokenWinter(SkyNum count) => new Chest(SpecType.PROGRESS_EVENT_DECOY_WINTER_TOKEN, count);
 
         public override string ToString()
         {

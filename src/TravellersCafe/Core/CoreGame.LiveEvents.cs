@@ -8,6 +8,7 @@ namespace Miraren.TravellersCafe.Core
     public partial class CoreGame
     {
         public Action<ModelEventLiveEventUpdatedData> ModelEventLiveEventUpdated;
+        public Action<ModelEventLiveEventPurchasedData> ModelEventLiveEventPurchased;
 
         public LiveEventManager liveEventManager = new LiveEventManager();
 

@@ -15,6 +15,7 @@ namespace Miraren.TravellersCafe.View
         public Transform uiParent;
 
         public Action<ViewEventStaffPromoterAutoPromoteClickedData> ViewEventStaffPromoterAutoPromoteClicked;
+        public Action<ViewEventLiveEventNotificationClickedData> ViewEventLiveEventNotificaitonClicked;
 
         public T GetSubView<T>()
         {
