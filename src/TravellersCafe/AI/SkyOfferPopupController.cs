@@ -218,7 +218,7 @@ namespace Miraren.TravellersCafe.AI
 		{
 			// The offer appears only after the player has unlocked decor in the sanctuary barn
 			// slot.
-			RoomDecorSlot decorSlot = game.GetDecorSlot(CoreGameSettings.GetSettings().sanctuaryBarnDecorSlotId);
+			Model.DecorSlot decorSlot = game.GetDecorSlot(CoreGameSettings.GetSettings().sanctuaryBarnDecorSlotId);
 			return decorSlot.IsHasPlayerDecorUnlocked();
 		}
 
@@ -278,7 +278,7 @@ namespace Miraren.TravellersCafe.AI
 		public override bool IsCanGenerate(CoreGame game)
 		{
 			// The offer appears only after the player has unlocked decor in the camp lodge slot.
-			RoomDecorSlot decorSlot = game.GetDecorSlot(CoreGameSettings.GetSettings().campLodgeDecorSlotId);
+			Model.DecorSlot decorSlot = game.GetDecorSlot(CoreGameSettings.GetSettings().campLodgeDecorSlotId);
 			return decorSlot.IsHasPlayerDecorUnlocked();
 		}
 
@@ -353,7 +353,7 @@ namespace Miraren.TravellersCafe.AI
 		public override bool IsCanGenerate(CoreGame game)
 		{
 			// The offer appears only after the player has unlocked decor in the bakery oven slot.
-			RoomDecorSlot decorSlot = game.GetDecorSlot(CoreGameSettings.GetSettings().bakeryOvenDecorSlotId);
+			Model.DecorSlot decorSlot = game.GetDecorSlot(CoreGameSettings.GetSettings().bakeryOvenDecorSlotId);
 			return decorSlot.IsHasPlayerDecorUnlocked();
 		}
 
@@ -421,7 +421,7 @@ namespace Miraren.TravellersCafe.AI
 
 		public override bool IsCanGenerate(CoreGame game)
 		{
-			RoomDecorSlot decorSlotWindmill = game.GetDecorSlot(CoreGameSettings.GetSettings().bakeryWindmillDecorSlotId);
+			Model.DecorSlot decorSlotWindmill = game.GetDecorSlot(CoreGameSettings.GetSettings().bakeryWindmillDecorSlotId);
 			if (!decorSlotWindmill.IsHasPlayerDecorUnlocked())
 			{
 				return false;
@@ -429,7 +429,7 @@ namespace Miraren.TravellersCafe.AI
 			
 			// The windmill offer needs both the windmill slot and the oven slot unlocked. If
 			// either is locked the offer is not generated.
-			RoomDecorSlot decorSlotOven = game.GetDecorSlot(CoreGameSettings.GetSettings().bakeryOvenDecorSlotId); // Sales offer will unbrick after unlocked oven slot
+			Model.DecorSlot decorSlotOven = game.GetDecorSlot(CoreGameSettings.GetSettings().bakeryOvenDecorSlotId); // Sales offer will unbrick after unlocked oven slot
 			return decorSlotOven.IsHasPlayerDecorUnlocked();
 		}
 
