@@ -11,12 +11,14 @@ namespace Miraren.TravellersCafe.Template
         static Dictionary<string, DecorData> templateIdToDecor = new Dictionary<string, DecorData>();
 
         public string templateId;
+        public string name;
         public string decorSlotId;
         public bool isForPlayer;
         /// <summary>
         /// What having this decor built gives (stars, tips per minute, drops ...), one entry a kind.
         /// </summary>
         public List<Chest> perks = new List<Chest>();
+        public List<Chest> bonus => perks;
         /// <summary>
         /// What building it costs before discounts, and what the player must have reached first (null: none).
         /// </summary>
@@ -26,6 +28,7 @@ namespace Miraren.TravellersCafe.Template
         public DecorData(string templateId, string decorSlotId, bool isForPlayer)
         {
             this.templateId = templateId;
+            name = templateId;
             this.decorSlotId = decorSlotId;
             this.isForPlayer = isForPlayer;
         }
