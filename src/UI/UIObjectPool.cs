@@ -26,6 +26,7 @@ namespace Miraren.UI
             {
                 obj = prefab != null ? Instantiate(prefab, transform) : new GameObject(name + "Item");
                 obj.transform.SetParent(transform, false);
+                obj.AddComponent<GameObjectPoolChild>().pool = this;
             }
             obj.transform.SetAsLastSibling();
             obj.SetActive(true);
@@ -37,6 +38,25 @@ namespace Miraren.UI
         {
             GameObject obj = Get();
             return obj.GetComponent<T>() ?? obj.AddComponent<T>();
+        }
+
+        public IEnumerable<T> GetActiveObjects<T>() where T : Component
+        {
+            foreach (GameObject obj in used)
+            {
+                yield return obj.GetComponent<T>();
+            }
+        }
+
+        /// <summary>
+        /// Frees one copy taken from this pool; other objects are left alone.
+        /// </summary>
+        public void Release(Component obj)
+        {
+            if (obj == null || !used.Remove(obj.gameObject)) return;
+            obj.gameObject.SetActive(false);
+            obj.transform.SetParent(transform, false);
+            free.Add(obj.gameObject);
         }
 
         public void ReleaseAll()

@@ -12,6 +12,7 @@ namespace Miraren.UI
         public bool hasChild => transform.childCount > 0;
 
         public Transform child => hasChild ? transform.GetChild(0) : null;
+        public bool IsHaveChild => hasChild;
 
         /// <summary>
         /// The prefab the anchor's child is made from; a new prefab replaces the child made from the old one.
@@ -76,10 +77,11 @@ namespace Miraren.UI
         }
 
         /// <summary>
-        /// The T on this anchor's child, or a new child holding a T.
+        /// The T on this anchor's child (a copy of the prefab when none is placed), or a new child holding a T.
         /// </summary>
         public T AddOrGetChild<T>() where T : Component
         {
+            AddChild();
             T found = GetChild<T>();
             if (found != null)
                 return found;

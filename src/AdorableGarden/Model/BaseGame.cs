@@ -20,6 +20,7 @@ namespace Miraren.AdorableGarden.Model
         public LiveEventManager liveEventManager = new LiveEventManager();
         public FestivalManager festivalManager = new FestivalManager();
         public MergeEventManager mergeEventManager = new MergeEventManager();
+        public PetManager petManager = new PetManager();
         public PetEventManager petEventManager = new PetEventManager();
         public AuxRaceManager auxRaceManager = new AuxRaceManager();
         public RandomUtil.Generator rng = new RandomUtil.Generator(Environment.TickCount);

@@ -6,6 +6,14 @@ namespace Miraren.AdorableGarden.Template
     public class UnitTemplate : TemplateBase<UnitTemplate>
     {
         public bool isCanFly;
+        public SkyAssetPrefab spritePrefab;
+        /// <summary>
+        /// A view of the unit's own; without one the view comes from a pool of the units sub-view.
+        /// </summary>
+        public SkyAssetPrefab viewPrefab;
+
+        public SkyAssetPrefab GetSpritePrefab() => spritePrefab;
+        public SkyAssetPrefab GetViewPrefab() => viewPrefab;
 
         public static UnitTemplate GetUnitById(string templateId)
         {
@@ -63,6 +71,16 @@ namespace Miraren.AdorableGarden.Template
 
     public class PetUnitTemplate : UnitTemplate
     {
+        /// <summary>
+        /// One sprite a tier; a pet's tier picks its sprite, and null (no pet or tier out of range) leaves the default.
+        /// </summary>
+        public SkyAssetPrefab[] spritePrefabs;
+
+        public SkyAssetPrefab GetSpritePrefab(Model.Pet pet)
+        {
+            if (pet == null || spritePrefabs == null || pet.tier < 0 || pet.tier >= spritePrefabs.Length) return null;
+            return spritePrefabs[pet.tier];
+        }
     }
 
     public class InvestorUnitTemplate : UnitTemplate
@@ -87,5 +105,6 @@ namespace Miraren.AdorableGarden.Template
 
     public class StoryUnitTemplate : UnitTemplate
     {
+        public SkyAssetPrefab transportPrefab;
     }
 }

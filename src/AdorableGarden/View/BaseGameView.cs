@@ -16,6 +16,18 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         public Transform worldParent;
 
+        /// <summary>
+        /// Limits a unit's path search to the scene's graph; every graph when the name finds none.
+        /// </summary>
+        public Pathfinding.GraphMask AstarGraphMask
+        {
+            get
+            {
+                var graph = Util.PathfindingUtil.GetGraphByName(astarPathGraphName);
+                return graph == null ? -1 : 1 << (int)graph.graphIndex;
+            }
+        }
+
         public T GetSubView<T>()
         {
             return GetComponentInChildren<T>();
