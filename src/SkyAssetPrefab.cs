@@ -22,6 +22,8 @@ namespace Miraren
         {
         }
 
+        public bool IsSet() => !string.IsNullOrEmpty(prefabBundleName) && !string.IsNullOrEmpty(prefabAssetName);
+
         /// <summary>
         /// The art is not part of the logic layer, so the instance is a blank object named after the asset,
         /// carrying the component T.

@@ -11,6 +11,11 @@ namespace Miraren.UI
     {
         ButtonState state;
 
+        /// <summary>
+        /// The taps of the Button on this object.
+        /// </summary>
+        public Button.ButtonClickedEvent onClick => GetComponent<Button>().onClick;
+
         public ButtonState buttonState
         {
             get { return state; }

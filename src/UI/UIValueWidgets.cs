@@ -100,6 +100,9 @@ namespace Miraren.UI
             return maxValues[index] > 0f ? Mathf.Clamp01(values[index] / maxValues[index]) : 0f;
         }
 
+        public void UpdateValue(float value) => UpdateValue(0, value);
+        public void UpdateMaxValue(float maxValue) => UpdateMaxValue(0, maxValue);
+
         public void UpdateValue(int index, float value, bool instant = false)
         {
             Grow(index);

@@ -15,6 +15,10 @@ namespace Miraren.AdorableGarden.View
         /// Parent of the scene's world objects; its scale is the scene's scale.
         /// </summary>
         public Transform worldParent;
+        /// <summary>
+        /// Parent of the UI that follows world objects, such as icons over units.
+        /// </summary>
+        public Transform uiParent;
 
         /// <summary>
         /// Limits a unit's path search to the scene's graph; every graph when the name finds none.
