@@ -38,5 +38,6 @@ namespace Miraren.AdorableGarden.View
         }
 
         public System.Action<EventsData.ViewEventNameChangeRequestedData> ViewEventNameChangeRequested;
+        public System.Action<EventsData.ViewEventGameViewStateChangeRequestedData> ViewEventGameViewStateChangeRequested;
     }
 }

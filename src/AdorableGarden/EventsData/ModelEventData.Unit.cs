@@ -9,8 +9,21 @@ namespace Miraren.AdorableGarden.EventsData
         public string newSkinId;
     }
 
+    public class ViewEventGameViewStateChangeRequestedData : EventData
+    {
+        public View.GameViewState state;
+    }
+
     public partial class EventDataPool
     {
+        public ViewEventGameViewStateChangeRequestedData GetViewEventGameViewStateChangeRequestedData(View.GameViewState state)
+        {
+            ViewEventGameViewStateChangeRequestedData data = Get<ViewEventGameViewStateChangeRequestedData>();
+            data.state = state;
+            return data;
+        }
+
+
         public ModelEventSkinChangedData GetModelEventSkinChangedData(string unitId, string newSkinId)
         {
             ModelEventSkinChangedData data = Get<ModelEventSkinChangedData>();
