@@ -15,6 +15,22 @@ namespace Miraren.AdorableGarden.View
         /// Parent of the scene's world objects; its scale is the scene's scale.
         /// </summary>
         public Transform worldParent;
+        /// <summary>
+        /// Parent of the UI that follows world objects, such as icons over units.
+        /// </summary>
+        public Transform uiParent;
+
+        /// <summary>
+        /// Limits a unit's path search to the scene's graph; every graph when the name finds none.
+        /// </summary>
+        public Pathfinding.GraphMask AstarGraphMask
+        {
+            get
+            {
+                var graph = Util.PathfindingUtil.GetGraphByName(astarPathGraphName);
+                return graph == null ? -1 : 1 << (int)graph.graphIndex;
+            }
+        }
 
         public T GetSubView<T>()
         {
@@ -22,5 +38,6 @@ namespace Miraren.AdorableGarden.View
         }
 
         public System.Action<EventsData.ViewEventNameChangeRequestedData> ViewEventNameChangeRequested;
+        public System.Action<EventsData.ViewEventGameViewStateChangeRequestedData> ViewEventGameViewStateChangeRequested;
     }
 }
