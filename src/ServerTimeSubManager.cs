@@ -8,6 +8,8 @@ namespace Miraren
     /// </summary>
     public class ServerTimeSubManager
     {
+        public const long MS_IN_A_DAY = 24L * 60 * 60 * 1000;
+
         static readonly TimeZoneInfo laTimeZone = TimeZoneInfo.FindSystemTimeZoneById("America/Los_Angeles");
 
         public static TimeSpan serverOffset;

@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe.Model
     /// The player's state in the current live event: which event and season, its token and consumable counts,
     /// how often each offer was bought, and values the event's controllers and buffs store by key.
     /// </summary>
-    public class LiveEventManager
+    public class LiveEventManager : Miraren.Util.IDataStore
     {
         public string liveEventId;
         public LiveEventSeasonData liveEventSeasonData;
