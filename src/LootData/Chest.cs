@@ -83,6 +83,11 @@ namespace LootData
         public static Chest ChestEventConsumableHarvestSuperFork(SkyNum count) => new Chest(SpecType.LIVE_EVENT_CONSUMABLE_SUPERFORK_HARVEST, count);
 
         /// <summary>
+        /// Pulls of the gacha of the event with this id.
+        /// </summary>
+        public static Chest ChestEventGacha(string eventId, int count) => new Chest(SpecType.RANDOM_DROP, count, eventId);
+
+        /// <summary>
         /// Each event's token, of the type its live-event controller's GetEventTokenType gives.
         /// </summary>
         public static Chest ChestEventTokenEarth(SkyNum count) => new Chest(SpecType.LIVE_EVENT_TOKEN_EARTH, count);

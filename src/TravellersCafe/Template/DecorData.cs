@@ -54,6 +54,22 @@ namespace Miraren.TravellersCafe.Template
         }
 
         /// <summary>
+        /// The decor shards its cost asks for now; 0 when it is not bought with shards.
+        /// </summary>
+        public int GetDecorShardCost(Core.CoreGame game)
+        {
+            int shards = 0;
+            foreach (Chest cost in GetCosts(game) ?? new Chest[0])
+            {
+                if (cost.specType == SpecType.DECOR_SHARD)
+                {
+                    shards += cost.dropCount.RoundToInt();
+                }
+            }
+            return shards;
+        }
+
+        /// <summary>
         /// The stars the decor's unlock requirements ask for; 0 when none does.
         /// </summary>
         public long GetDecorUnlockStarsRequired()

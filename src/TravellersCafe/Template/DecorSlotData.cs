@@ -11,6 +11,10 @@ namespace Miraren.TravellersCafe.Template
 
         public string templateId;
         public string roomTemplateId;
+        /// <summary>
+        /// The slot's display name (a store entry for one of its decors shows it).
+        /// </summary>
+        public string name;
         public string[] decorTemplateIds = new string[0];
         public List<PlacementData> placements = new List<PlacementData>();
         /// <summary>
