@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using LootData;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Template;
+using UnityEngine;
 
 namespace Miraren.TravellersCafe.Model
 {
@@ -71,6 +73,18 @@ namespace Miraren.TravellersCafe.Model
             DecorSlot decorSlot = game.GetDecorSlot(decorSlotId);
             decorSlot.UnlockDecor(decorId);
             game.ModelEventDecorUnlocked?.Invoke(EventDataPool.instance.GetModelEventDecorUnlockedData(decorSlot, decorId));
+        }
+
+        /// <summary>
+        /// Drops an item of the template at pos in this room, giving reward when picked up; payer is the unit that
+        /// dropped it (null for none), which the item does not keep.
+        /// </summary>
+        public Item CreateItem(ItemData itemData, Unit payer, Vector2 pos, Chest reward, string groupId = null, Item.ItemProperty prop = Item.ItemProperty.None)
+        {
+            return game.itemsManager.Add(new Item
+            {
+                templateId = itemData.templateId, roomTemplateId = templateId, pos = pos, reward = reward, groupId = groupId, prop = prop
+            });
         }
     }
 }

@@ -1,0 +1,19 @@
+using Miraren.TravellersCafe.Model;
+
+namespace Miraren.TravellersCafe.Core
+{
+    public partial class CoreGame
+    {
+        public ItemsManager itemsManager = new ItemsManager();
+
+        public void RemoveItem(Item item)
+        {
+            itemsManager.items.Remove(item.instanceId);
+        }
+
+        public Room GetRoomByItem(Item item)
+        {
+            return item == null ? null : GetRoomByTemplateId(item.roomTemplateId);
+        }
+    }
+}
