@@ -199,5 +199,9 @@ namespace Miraren.TravellersCafe
             end = endAt;
             offerRows = Array.FindAll(new[] { rowData1, rowData2, rowData3 }, r => r != null);
         }
+
+        public SkySpecialOfferSet(string offerId, StringParamLoc name, DateTimeOffset startAt, DateTimeOffset endAt, SkySpecialOfferRow rowData1) : this(offerId, name, startAt, endAt, rowData1, null)
+        {
+        }
     }
 }

@@ -23,6 +23,21 @@ namespace Miraren.TravellersCafe.View
             public bool useOneIconOnly;
             public bool hideText;
             public string overrideText;
+
+            /// <summary>
+            /// Icons fly from worldStartPos with suffix (e.g. "+5") as their text; showTotal false hides the text. The
+            /// cafe flies spec-type icons only, so useToken (an event-token icon) changes nothing.
+            /// </summary>
+            public FlyupOptions(Vector2? worldStartPos = null, bool flyupUseOneIconOnly = false, bool useToken = false, string suffix = null, bool showTotal = true)
+            {
+                startWorldPos = worldStartPos;
+                endWorldPos = null;
+                receiver = null;
+                playAudio = false;
+                useOneIconOnly = flyupUseOneIconOnly;
+                hideText = !showTotal;
+                overrideText = suffix;
+            }
         }
 
         public struct LootGainOverlayOptions
