@@ -1,0 +1,16 @@
+using TMPro;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// One slot of the collected-treasure row: the candy, its value and the festival currency.
+    /// </summary>
+    public class CookieCrackerCollectedTreasureView : MonoBehaviour
+    {
+        public SkyAssetSpriteRenderer candyRndr;
+        public TMP_Text valueText;
+        public UIResource uiResource;
+        public Animator anim;
+    }
+}
