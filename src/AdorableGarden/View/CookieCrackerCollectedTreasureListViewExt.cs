@@ -9,13 +9,8 @@ using Miraren.Numeric;
 using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
-using Miraren.AdorableGarden.Log;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Net;
-using Miraren.AdorableGarden.Rendering;
 using Miraren.AdorableGarden.Template;
-using Miraren.AdorableGarden.Util;
-using Miraren.AdorableGarden.Audio;
 using Miraren.AdorableGarden.AI;
 
 namespace Miraren.AdorableGarden.View

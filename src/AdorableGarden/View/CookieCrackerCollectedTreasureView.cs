@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.View
     {
         public SkyAssetSpriteRenderer candyRndr;
         public TMP_Text valueText;
-        public UIResource uiResource;
+        public UIResourceInfo uiResource;
         public Animator anim;
     }
 }

@@ -3,15 +3,11 @@ using System.Collections;
 using I2.Loc;
 using TMPro;
 using Miraren.Audio;
-using Miraren.Localize;
-using Miraren.Message;
 using Miraren.UI;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Move;
 using Miraren.AdorableGarden.Template;
-using Miraren.AdorableGarden.Template.Bundle;
 using UnityEngine.UI;
 
 namespace Miraren.AdorableGarden.View

@@ -3,14 +3,11 @@ using System;
 using System.Collections;
 using Miraren.UI;
 using System.Collections.Generic;
-using Miraren.AdorableGarden.Move;
 using Miraren.Audio;
 using I2.Loc;
-using Miraren.AdorableGarden.Consequence;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.Model;
-using Miraren.Message;
 using Miraren.Util;
 
 namespace Miraren.AdorableGarden.View

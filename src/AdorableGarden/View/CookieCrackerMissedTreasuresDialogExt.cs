@@ -1,8 +1,6 @@
 using UnityEngine;
-using Miraren.Localize;
 using I2.Loc;
 using System.Collections.Generic;
-using Miraren.Message;
 using Miraren.Audio;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.AI;
