@@ -1,5 +1,6 @@
 using System;
 using Miraren.AdorableGarden.Loot;
+using UnityEngine;
 
 namespace Miraren.SkyStore
 {
@@ -12,6 +13,16 @@ namespace Miraren.SkyStore
         Lootbox
     }
 
+    /// <summary>
+    /// How an offer is paid for.
+    /// </summary>
+    public enum PurchaseType
+    {
+        AdmobIap = 2,
+        Gems = 3,
+        WatchAds = 6
+    }
+
     public class SkySpecialOffer
     {
         public string id;
@@ -21,6 +32,8 @@ namespace Miraren.SkyStore
         public LootChest[] buy;
         public int maxPurchaseCount;
         public int boughtCount;
+        public SkyAssetSprite icon;
+        public Color bgColor;
 
         /// <summary>
         /// An offer of the items in buy for cost, sold at most maxPurchaseCount times. The description
@@ -29,6 +42,14 @@ namespace Miraren.SkyStore
         public static SkySpecialOffer Create_v1(string id, StringParamLoc name, StringParamLoc desc, float valueMul, int maxPurchaseCount, LootChest cost, LootChest[] buy)
         {
             return new SkySpecialOffer { id = id, name = name, maxPurchaseCount = maxPurchaseCount, cost = cost, buy = buy };
+        }
+
+        /// <summary>
+        /// A daily offer of one chest for cost, shown with its icon on a bgColor card.
+        /// </summary>
+        public static SkySpecialOffer Create_v1(string id, float valueMul, int maxPurchaseCount, LootChest cost, SkyAssetSprite icon, Color bgColor, LootChest buy)
+        {
+            return new SkySpecialOffer { id = id, maxPurchaseCount = maxPurchaseCount, cost = cost, icon = icon, bgColor = bgColor, buy = new[] { buy } };
         }
     }
 

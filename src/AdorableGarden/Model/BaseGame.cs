@@ -23,6 +23,7 @@ namespace Miraren.AdorableGarden.Model
         public PetManager petManager = new PetManager();
         public PetEventManager petEventManager = new PetEventManager();
         public AuxRaceManager auxRaceManager = new AuxRaceManager();
+        public StoreManager storeManager = new StoreManager();
         public RandomUtil.Generator rng = new RandomUtil.Generator(Environment.TickCount);
 
         public Action<ModelEventResourceUpdatedData> ModelEventResourceUpdated;

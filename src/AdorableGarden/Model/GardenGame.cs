@@ -12,6 +12,20 @@ namespace Miraren.AdorableGarden.Model
     /// </summary>
     public partial class GardenGame : CoreGame
     {
+        /// <summary>
+        /// When the daily purchase counts next reset (unix seconds): a day after the last reset,
+        /// or at the next start of day in LA once today's reset has run.
+        /// </summary>
+        public long GetNextDailyPurchaseResetAt()
+        {
+            long resetAt = storeManager.lastDailyPurchaseResetAt;
+            if (ServerTimeSubManager.serverTimeNow.ToUnixTimeSeconds() - resetAt < Util.IdleGameUtil.SECONDS_PER_DAY)
+            {
+                return ServerTimeSubManager.startOfDayInLA.ToUnixTimeSeconds() + Util.IdleGameUtil.SECONDS_PER_DAY;
+            }
+            return resetAt + Util.IdleGameUtil.SECONDS_PER_DAY;
+        }
+
         public void SetHeartLvl(int heartLvl)
         {
             playerStatsManager.SetPlayerStat(PlayerStat.HeartLvl, heartLvl);
