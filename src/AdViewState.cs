@@ -8,12 +8,22 @@ namespace Miraren
         WatchAdsSuccess,
         SUCCESS = WatchAdsSuccess,
         Successful = WatchAdsSuccess,
+        Success = WatchAdsSuccess,
+        Complete = WatchAdsSuccess,
+        Completed = WatchAdsSuccess,
+        COMPLETED = WatchAdsSuccess,
+        Finish = WatchAdsSuccess,
+        Finished = WatchAdsSuccess,
+        Rewarded = WatchAdsSuccess,
+        SdkRewarded = WatchAdsSuccess,
+        ShowSucceeded = WatchAdsSuccess,
         WatchAdsFailed,
         FAILED = WatchAdsFailed,
         Failed = WatchAdsFailed,
         ERROR,
         ALREADY_SHOWING,
         Uninitialized,
-        Skipped
+        Skipped,
+        DISPLAYED
     }
 }

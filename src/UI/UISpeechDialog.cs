@@ -13,7 +13,17 @@ namespace Miraren.UI
         public enum Position
         {
             Left,
-            Right
+            Right,
+            TOP,
+            BOTTOM,
+            LEFT = Left,
+            UpperLeft = Left,
+            BOTTOM_LEFT = Left,
+            left = Left,
+            RIGHT = Right,
+            right = Right,
+            TOP_RIGHT = Right,
+            UnderRight = Right
         }
 
         public Animator anim;

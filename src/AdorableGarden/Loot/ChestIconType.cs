@@ -13,6 +13,12 @@ namespace Miraren.AdorableGarden.Loot
         XSmall,
         Small,
         Large,
+        Icon,
+        Chest,
+        Sack,
+        PticleEffect,
+        XSmall_Resource,
+        DEFAULT = Normal,
         ChestIconType_XSmall = XSmall,
         ChestIconType_Small = Small,
     }

@@ -57,7 +57,12 @@ namespace Miraren.AdorableGarden.Model
         TRANSPORT,
         ACC,
         VFX,
+        HAT,
+        BODY,
         Transport = TRANSPORT,
         Accessory = ACC,
+        hat = HAT,
+        outfit = BODY,
+        clothes = BODY,
     }
 }

@@ -10,5 +10,16 @@ namespace Miraren.AdorableGarden.Template
         EPIC,
         LEGENDARY,
         DEPRECATED,
+        MYTHIC,
+        FEATURED,
+        NONE,
+        Common = COMMON,
+        Normal = COMMON,
+        Rare = RARE,
+        Epic = EPIC,
+        Legendary = LEGENDARY,
+        Mythic = MYTHIC,
+        Featured = FEATURED,
+        None = NONE,
     }
 }

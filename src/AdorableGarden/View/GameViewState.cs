@@ -12,5 +12,7 @@ namespace Miraren.AdorableGarden.View
         Room,
         YardView,
         EditMode,
+        HOUSE = House,
+        house = House,
     }
 }
