@@ -18,6 +18,8 @@ namespace Miraren
 
         public static bool isRestarting;
 
+        public string deepLink;
+
         public SkySceneManager skySceneManager { get; private set; }
 
         /// <summary>

@@ -131,6 +131,7 @@ namespace Miraren.AdorableGarden.Model
         public SettingsManager settingsManager = new SettingsManager();
         public OutfitManager outfitManager = new OutfitManager();
         public GearManager gearManager = new GearManager();
+        public AutoUpgradeOption cachedAutoUpgradeOption;
         public Action<ModelEventBlueprintCraftedData> ModelEventBlueprintCrafted;
 
         /// <summary>

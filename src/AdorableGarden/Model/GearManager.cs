@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Miraren.AdorableGarden.Template;
 
 namespace Miraren.AdorableGarden.Model
 {
@@ -28,6 +29,24 @@ namespace Miraren.AdorableGarden.Model
             foreach (Equipment equipment in equipments.Values)
             {
                 if (equipment is Gear && equipment.templateId == templateId)
+                {
+                    gids.Add(equipment.gid);
+                }
+            }
+            return gids;
+        }
+
+        public int CountEquipment() => equipments.Count;
+
+        /// <summary>
+        /// The gids of every gear (not blueprint) worn in the slot.
+        /// </summary>
+        public List<long> GetGidsBySlot(GearSlot slot)
+        {
+            List<long> gids = new List<long>();
+            foreach (Equipment equipment in equipments.Values)
+            {
+                if (equipment is Gear && GearTemplate.GetById(equipment.templateId)?.slot == slot)
                 {
                     gids.Add(equipment.gid);
                 }
