@@ -11,6 +11,8 @@ namespace Miraren.AdorableGarden.View
         /// The name of the scene's A* graph that units path on.
         /// </summary>
         public string astarPathGraphName;
+
+        public bool IsViewDisplayed { get; set; }
         /// <summary>
         /// Parent of the scene's world objects; its scale is the scene's scale.
         /// </summary>

@@ -5,5 +5,6 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class HouseGameView : CoreGameView
     {
+        public Model.HouseCategory CurHouseCategory { get; set; }
     }
 }
