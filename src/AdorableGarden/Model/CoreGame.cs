@@ -20,6 +20,7 @@ namespace Miraren.AdorableGarden.Model
         public ItemsManager itemsManager = new ItemsManager();
         public ResourceManager gardenResourceManager = new ResourceManager();
         public PerksManager gardenPerksManager = new PerksManager();
+        public LootboxManager lootboxManager = new LootboxManager();
 
         public Action<ModelEventCropUnlockedData> ModelEventCropUnlocked;
         public Action<ModelEventCropSlotUnlockedData> ModelEventCropSlotUnlocked;
