@@ -148,16 +148,14 @@ namespace LogicProject.Tests
                 OutfitTemplate.Register(new OutfitTemplate { templateId = "outfit_rare", rarity = GearRarity.RARE });
                 OutfitGardenAISubController outfits = context.Ai.GetAISubController<OutfitGardenAISubController>();
                 OutfitManager manager = context.Game.outfitManager;
-                manager.lvls["outfit_rare"] = 3;
-                manager.shardCounts["outfit_rare"] = 60;
+                manager.outfits["outfit_rare"] = new Outfit { templateId = "outfit_rare", lvl = 3, shards = 60 };
 
                 outfits.LvlUpOutfit("outfit_rare");
                 Assert.Equal(4, manager.GetLvl("outfit_rare"));
                 Assert.Equal(60 - (3 + 2) * 12, manager.GetShardCount("outfit_rare"));
                 Assert.Throws<UnityException>(() => outfits.LvlUpOutfit("outfit_rare"));
 
-                manager.lvls["outfit_rare"] = 19;
-                manager.shardCounts["outfit_rare"] = 1000;
+                manager.outfits["outfit_rare"] = new Outfit { templateId = "outfit_rare", lvl = 19, shards = 1000 };
                 Assert.Throws<UnityException>(() => outfits.LvlUpOutfit("outfit_rare"));
                 Assert.Equal(1000, manager.GetShardCount("outfit_rare"));
             });

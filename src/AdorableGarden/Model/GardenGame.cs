@@ -193,7 +193,8 @@ namespace Miraren.AdorableGarden.Model
         /// </summary>
         public void ModifyOutfitShardCount(string outfitTemplateId, int delta)
         {
-            outfitManager.shardCounts[outfitTemplateId] = Math.Max(0, outfitManager.GetShardCount(outfitTemplateId) + delta);
+            Outfit outfit = outfitManager.GetOrAdd(outfitTemplateId);
+            outfit.shards = Math.Max(0, outfit.shards + delta);
         }
 
         /// <summary>
@@ -201,7 +202,7 @@ namespace Miraren.AdorableGarden.Model
         /// </summary>
         public void OutfitLvlUpOnly(string outfitTemplateId, int lvls)
         {
-            outfitManager.lvls[outfitTemplateId] = outfitManager.GetLvl(outfitTemplateId) + lvls;
+            outfitManager.GetOrAdd(outfitTemplateId).lvl += lvls;
         }
     }
 }

@@ -3,21 +3,39 @@ using System.Collections.Generic;
 namespace Miraren.AdorableGarden.Model
 {
     /// <summary>
-    /// The player's outfits: shards held and level per outfit template (-1 while not unlocked).
+    /// The player's outfits by template id: shards held and level (-1 while not unlocked).
     /// </summary>
     public class OutfitManager
     {
-        public Dictionary<string, int> shardCounts = new Dictionary<string, int>();
-        public Dictionary<string, int> lvls = new Dictionary<string, int>();
+        public Dictionary<string, Outfit> outfits = new Dictionary<string, Outfit>();
+
+        public Outfit Get(string outfitTemplateId)
+        {
+            return outfitTemplateId != null && outfits.TryGetValue(outfitTemplateId, out Outfit outfit) ? outfit : null;
+        }
+
+        /// <summary>
+        /// The outfit of this template, added (not unlocked, no shards) if the player has none yet.
+        /// </summary>
+        public Outfit GetOrAdd(string outfitTemplateId)
+        {
+            Outfit outfit = Get(outfitTemplateId);
+            if (outfit == null)
+            {
+                outfit = new Outfit { templateId = outfitTemplateId };
+                outfits[outfitTemplateId] = outfit;
+            }
+            return outfit;
+        }
 
         public int GetShardCount(string outfitTemplateId)
         {
-            return shardCounts.TryGetValue(outfitTemplateId, out int count) ? count : 0;
+            return Get(outfitTemplateId)?.shards ?? 0;
         }
 
         public int GetLvl(string outfitTemplateId)
         {
-            return lvls.TryGetValue(outfitTemplateId, out int lvl) ? lvl : -1;
+            return Get(outfitTemplateId)?.lvl ?? -1;
         }
     }
 }
