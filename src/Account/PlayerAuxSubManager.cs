@@ -10,9 +10,19 @@ namespace Miraren.Account
     public class PlayerAuxSubManager : MetaSubManager
     {
         int numOngoingApiCalls;
+        DbPlayerAux dbPlayerAux;
 
         protected override void OnInit()
         {
+            dbPlayerAux = new DbPlayerAux();
+        }
+
+        /// <summary>
+        /// Null until initialised.
+        /// </summary>
+        public DbPlayerAux GetDbPlayerAux()
+        {
+            return dbPlayerAux;
         }
 
         public bool HasOngoingApi()

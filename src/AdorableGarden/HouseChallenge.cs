@@ -126,4 +126,16 @@ namespace Miraren.AdorableGarden
             return challengeHouseId != null && houses.TryGetValue(challengeHouseId, out challengeHouse) ? challengeHouse : null;
         }
     }
+
+    /// <summary>
+    /// One house offered in a vote: whose it is, the challenge it entered and its rating so far.
+    /// </summary>
+    public class ChallengeHouseVoteOption
+    {
+        public string eventId;
+        public string challengeHouseId;
+        public string pid;
+        public House house;
+        public float normalizedRating;
+    }
 }
