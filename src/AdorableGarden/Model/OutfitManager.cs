@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Miraren.AdorableGarden.Template;
 
 namespace Miraren.AdorableGarden.Model
 {
@@ -36,6 +37,21 @@ namespace Miraren.AdorableGarden.Model
         public int GetLvl(string outfitTemplateId)
         {
             return Get(outfitTemplateId)?.lvl ?? -1;
+        }
+
+        public bool IsOutfitUnlocked(string outfitTemplateId)
+        {
+            return GetLvl(outfitTemplateId) >= 0;
+        }
+
+        /// <summary>
+        /// Whether the shards held pay for the next level (from -1 that unlocks the outfit).
+        /// </summary>
+        public bool IsCanLevelUp(string outfitTemplateId)
+        {
+            OutfitTemplate outfitTemplate = OutfitTemplate.GetById(outfitTemplateId);
+            int lvl = GetLvl(outfitTemplateId);
+            return outfitTemplate != null && !outfitTemplate.IsAtMaxLvl(lvl) && GetShardCount(outfitTemplateId) >= outfitTemplate.GetShardsToNextLvl(lvl);
         }
     }
 }
