@@ -21,6 +21,7 @@ namespace Miraren.AdorableGarden.Model
         public ResourceManager gardenResourceManager = new ResourceManager();
         public PerksManager gardenPerksManager = new PerksManager();
         public LootboxManager lootboxManager = new LootboxManager();
+        public MailboxManager mailboxManager = new MailboxManager();
 
         public Action<ModelEventCropUnlockedData> ModelEventCropUnlocked;
         public Action<ModelEventCropSlotUnlockedData> ModelEventCropSlotUnlocked;
