@@ -21,7 +21,8 @@ namespace Miraren.AdorableGarden.Model
 
         public void CopyFrom(MailboxManager other)
         {
-            mails = new List<Mail>(other.mails);
+            mails.Clear();
+            mails.AddRange(other.mails);
         }
     }
 }
