@@ -1,8 +1,6 @@
-using UI;
 using RedBlueGames.Tools.TextTyper;
 using System.Collections;
 using UnityEngine;
-using Miraren.AdorableGarden.Required;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.Model;
 using Miraren.Account;
@@ -13,7 +11,6 @@ using Miraren.AdorableGarden.EventsData;
 using System.Linq;
 using System;
 using Miraren.AdorableGarden.View;
-using Miraren.Localize;
 using I2.Loc;
 using Miraren.UI;
 using Miraren.Util.Config;

@@ -1,0 +1,10 @@
+namespace Miraren.AdorableGarden
+{
+    /// <summary>
+    /// The server's reply to a vote start: the houses offered for voting.
+    /// </summary>
+    public class HouseVoteInfo
+    {
+        public ChallengeHouseVoteOption[] options;
+    }
+}
