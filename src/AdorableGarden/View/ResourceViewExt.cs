@@ -38,6 +38,7 @@ namespace Miraren.AdorableGarden.View
 
         public static void SetSpecType(BaseGame game, BaseGameView gameView, ResourceView resourceView, SpecType specType)
         {
+            resourceView.specType = specType;
             OnInitialize(game, gameView, resourceView);
         }
 

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// Shows one of several sprites on the SpriteRenderer beside it; selectedIndex picks which.
+    /// </summary>
+    public class SpriteSelector : MonoBehaviour
+    {
+        public Sprite[] sprites;
+        int index;
+
+        public int selectedIndex
+        {
+            get => index;
+            set
+            {
+                index = value;
+                GetComponent<SpriteRenderer>().sprite = sprites[value];
+            }
+        }
+    }
+}
