@@ -37,6 +37,10 @@ namespace Miraren.UI
         }
     }
 
+}
+
+namespace Miraren.UI.MetaUI
+{
     /// <summary>
     /// Creates overlays from their prefabs and opens them on the OverlaySubView's stack.
     /// </summary>

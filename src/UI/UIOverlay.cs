@@ -3,6 +3,11 @@ using UnityEngine;
 
 namespace Miraren.UI
 {
+
+}
+
+namespace Miraren.UI.MetaUI
+{
     /// <summary>
     /// A full-screen panel shown over the game, opened and closed through the OverlaySubView's stack.
     /// </summary>

@@ -2,6 +2,51 @@ using UnityEngine;
 
 namespace Miraren.UI
 {
+
+
+    /// <summary>
+    /// A piece of UI that is displayed and hidden as a whole.
+    /// </summary>
+    public class UIWidget : MonoBehaviour
+    {
+        public bool IsDisplayed { get; private set; }
+
+        public void Display()
+        {
+            IsDisplayed = true;
+            gameObject.SetActive(true);
+        }
+
+        public void Hide()
+        {
+            IsDisplayed = false;
+            gameObject.SetActive(false);
+        }
+
+        /// <summary>
+        /// Hides without the hide animation.
+        /// </summary>
+        public void HideInstant()
+        {
+            Hide();
+        }
+
+        public void SetDisplay(bool isDisplay)
+        {
+            if (isDisplay)
+            {
+                Display();
+            }
+            else
+            {
+                Hide();
+            }
+        }
+    }
+}
+
+namespace Miraren.UI.MetaUI
+{
     /// <summary>
     /// A point in the UI where other objects are placed.
     /// </summary>
@@ -88,46 +133,6 @@ namespace Miraren.UI
             found = new GameObject(typeof(T).Name).AddComponent<T>();
             AddChild(found.transform);
             return found;
-        }
-    }
-
-    /// <summary>
-    /// A piece of UI that is displayed and hidden as a whole.
-    /// </summary>
-    public class UIWidget : MonoBehaviour
-    {
-        public bool IsDisplayed { get; private set; }
-
-        public void Display()
-        {
-            IsDisplayed = true;
-            gameObject.SetActive(true);
-        }
-
-        public void Hide()
-        {
-            IsDisplayed = false;
-            gameObject.SetActive(false);
-        }
-
-        /// <summary>
-        /// Hides without the hide animation.
-        /// </summary>
-        public void HideInstant()
-        {
-            Hide();
-        }
-
-        public void SetDisplay(bool isDisplay)
-        {
-            if (isDisplay)
-            {
-                Display();
-            }
-            else
-            {
-                Hide();
-            }
         }
     }
 }

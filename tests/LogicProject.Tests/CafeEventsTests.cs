@@ -2,6 +2,7 @@ using I2.Loc;
 using Miraren;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI;
+using Miraren.UI.MetaUI;
 using DarkTonic.MasterAudio;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Audio;

@@ -1,4 +1,4 @@
-// The cafe files name the overlay and anchor classes through Miraren.UI.MetaUI; they live in Miraren.UI.
-global using UIOverlay = Miraren.UI.UIOverlay;
-global using UIOverlayController = Miraren.UI.UIOverlayController;
-global using UIAnchor = Miraren.UI.UIAnchor;
+// The overlay and anchor classes live in Miraren.UI.MetaUI; files of other namespaces name them by their simple name.
+global using UIOverlay = Miraren.UI.MetaUI.UIOverlay;
+global using UIOverlayController = Miraren.UI.MetaUI.UIOverlayController;
+global using UIAnchor = Miraren.UI.MetaUI.UIAnchor;
