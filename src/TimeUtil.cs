@@ -2,7 +2,7 @@ using System;
 
 namespace Miraren
 {
-    public static class TimeUtil
+    public partial class TimeUtil
     {
         public static DateTimeOffset GetServerTimeNow()
         {

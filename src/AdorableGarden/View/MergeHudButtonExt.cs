@@ -12,7 +12,6 @@ using Miraren.Util.Config;
 using System;
 using System.Runtime.CompilerServices;
 using TMPro;
-using UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

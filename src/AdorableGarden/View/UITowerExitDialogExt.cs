@@ -2,7 +2,6 @@ using Miraren.AdorableGarden.Client;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using System.Collections.Generic;
-using UI;
 using UnityEngine;
 
 

@@ -1,7 +1,6 @@
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.AdorableGarden.UI;
 using Miraren.View;
 using UnityEngine;
 

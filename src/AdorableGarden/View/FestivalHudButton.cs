@@ -1,0 +1,37 @@
+using Miraren;
+using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.SkyStore;
+using Miraren.Util.Config;
+using System;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// FestivalHudButtonExt holds its logic.
+    /// </summary>
+    public class FestivalHudButton : MonoBehaviour
+    {
+        BaseGame game;
+        BaseGameView gameView;
+
+        public void Initialize(BaseGame game, BaseGameView gameView, string festivalId)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            FestivalHudButtonExt.Initialize(game, gameView, this, festivalId);
+        }
+
+        public void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData) => FestivalHudButtonExt.OnModelEventResourceUpdated(game, gameView, this, eventData);
+        public void OnModelEventFestivalChanged(ModelEventFestivalChangedData eventData) => FestivalHudButtonExt.OnModelEventFestivalChanged(game, gameView, this, eventData);
+        public void OnModelEventSkyStorePurchased(ModelEventSkyStorePurchasedData eventData) => FestivalHudButtonExt.OnModelEventSkyStorePurchased(game, gameView, this, eventData);
+        public void OnUpdateFourFPS() => FestivalHudButtonExt.OnUpdateFourFPS(game, gameView, this);
+        public void OnModelEventSkyStoreUpdated(ModelEventSkyStoreUpdatedData eventData) => FestivalHudButtonExt.OnModelEventSkyStoreUpdated(game, gameView, this, eventData);
+        public void UpdateAlerts() => FestivalHudButtonExt.UpdateAlerts(game, gameView, this);
+        public void OnButtonClick() => FestivalHudButtonExt.OnButtonClick(game, gameView, this);
+    }
+}

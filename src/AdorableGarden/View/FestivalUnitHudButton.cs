@@ -1,0 +1,30 @@
+using DG.Tweening;
+using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// FestivalUnitHudButtonExt holds its logic.
+    /// </summary>
+    public class FestivalUnitHudButton : MonoBehaviour
+    {
+        GardenGame game;
+        GardenGameView gameView;
+
+        public void OnInitialize(GardenGame game, GardenGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            FestivalUnitHudButtonExt.OnInitialize(game, gameView, this);
+        }
+
+        public void OnUpdateFourFPS() => FestivalUnitHudButtonExt.OnUpdateFourFPS(game, gameView, this);
+        public void OnButtonClick() => FestivalUnitHudButtonExt.OnButtonClick(game, gameView, this);
+        public void OnModelEventUnitEntered(ModelEventUnitEnteredData eventData) => FestivalUnitHudButtonExt.OnModelEventUnitEntered(game, gameView, this, eventData);
+        public void OnModelEventUnitExited(ModelEventUnitExitedData eventData) => FestivalUnitHudButtonExt.OnModelEventUnitExited(game, gameView, this, eventData);
+    }
+}

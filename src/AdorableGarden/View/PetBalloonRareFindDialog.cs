@@ -1,0 +1,34 @@
+using I2.Loc;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.Localize;
+using Miraren.Numeric;
+using Miraren.UI;
+using Miraren.Util;
+using System;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// PetBalloonRareFindDialogExt holds its logic.
+    /// </summary>
+    public class PetBalloonRareFindDialog : UIOverlay
+    {
+        GardenGame game;
+        GardenGameView gameView;
+
+        public void Initialize(GardenGame game, GardenGameView gameView, IdleNum lootAmount, Action skipBtnCallback, int gemsPrice, int gemsMultiplier, Action gemsBtnCallback, bool isAdBtnAvaliable, int adsMultiplier, Action adsBtnCallback)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            PetBalloonRareFindDialogExt.Initialize(game, gameView, this, lootAmount, skipBtnCallback, gemsPrice, gemsMultiplier, gemsBtnCallback, isAdBtnAvaliable, adsMultiplier, adsBtnCallback);
+        }
+
+        public void OnGemsBtnClick() => PetBalloonRareFindDialogExt.OnGemsBtnClick(game, gameView, this);
+        public void OnAdsBtnClick() => PetBalloonRareFindDialogExt.OnAdsBtnClick(game, gameView, this);
+        public void OnCloseBtnClick() => PetBalloonRareFindDialogExt.OnCloseBtnClick(game, gameView, this);
+        public void OnUnload() => PetBalloonRareFindDialogExt.OnUnload(game, gameView, this);
+    }
+}

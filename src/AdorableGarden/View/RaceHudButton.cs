@@ -1,0 +1,34 @@
+using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.Common;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using Miraren.Util.Config;
+using Miraren.View;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// RaceHudButtonExt holds its logic.
+    /// </summary>
+    public class RaceHudButton : MonoBehaviour
+    {
+        BaseGame game;
+        BaseGameView gameView;
+
+        public void OnInitialize(BaseGame game, BaseGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            RaceHudButtonExt.OnInitialize(game, gameView, this);
+        }
+
+        public void OnUpdateFourFPS() => RaceHudButtonExt.OnUpdateFourFPS(game, gameView, this);
+        public void OnButtonClick() => RaceHudButtonExt.OnButtonClick(game, gameView, this);
+        public void OnModelEventAuxRaceUpdated(ModelEventAuxRaceUpdatedData eventData) => RaceHudButtonExt.OnModelEventAuxRaceUpdated(game, gameView, this, eventData);
+        public void OnModelEventRaceJournalUpdated(ModelEventRaceJournalUpdatedData eventData) => RaceHudButtonExt.OnModelEventRaceJournalUpdated(game, gameView, this, eventData);
+        public void OnOverlayOpen(UIOverlay overlay) => RaceHudButtonExt.OnOverlayOpen(game, gameView, this, overlay);
+    }
+}

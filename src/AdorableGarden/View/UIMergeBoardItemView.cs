@@ -1,0 +1,34 @@
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIMergeBoardItemViewExt holds its logic.
+    /// </summary>
+    public class UIMergeBoardItemView : MonoBehaviour
+    {
+        public void Initialize(UIMergeBoardView boardView, MergeItem mergeItem, MergeSpawnContext spawnContext) => UIMergeBoardItemViewExt.Initialize(boardView, this, mergeItem, spawnContext);
+        public void RequestDestroy(string context) => UIMergeBoardItemViewExt.RequestDestroy(this, context);
+        public void UnloadAttachments() => UIMergeBoardItemViewExt.UnloadAttachments(this);
+        public void Unload(UIMergeBoardView boardView) => UIMergeBoardItemViewExt.Unload(boardView, this);
+        public void RefreshCDTimer(MergeItem mergeItem) => UIMergeBoardItemViewExt.RefreshCDTimer(this, mergeItem);
+        public void SetIsCompleteOrder(bool isCompleteOrder) => UIMergeBoardItemViewExt.SetIsCompleteOrder(this, isCompleteOrder);
+        public IEnumerator FlyTo(Vector3 fromScreenPos, System.Func<Vector2> toScreenPosFunc, System.Action doneCallback = null) => UIMergeBoardItemViewExt.FlyTo(this, fromScreenPos, toScreenPosFunc, doneCallback);
+        public UIMergeBoardItemView InitializeDummyView(string itemTemplateId) => UIMergeBoardItemViewExt.InitializeDummyView(this, itemTemplateId);
+        public void OnButtonPress() => UIMergeBoardItemViewExt.OnButtonPress(this);
+        public void OnButtonRelease() => UIMergeBoardItemViewExt.OnButtonRelease(this);
+        public void OnBeginDrag(PointerEventData eventData) => UIMergeBoardItemViewExt.OnBeginDrag(this, eventData);
+        public void OnDrag(PointerEventData eventData) => UIMergeBoardItemViewExt.OnDrag(this, eventData);
+        public void OnEndDrag(PointerEventData eventData) => UIMergeBoardItemViewExt.OnEndDrag(this, eventData);
+        public void ForceEndDrag() => UIMergeBoardItemViewExt.ForceEndDrag(this);
+        public void OnPickUp() => UIMergeBoardItemViewExt.OnPickUp(this);
+        public void OnPlacedDown() => UIMergeBoardItemViewExt.OnPlacedDown(this);
+        public void OnStatusChanged(MergeItemStatus oldStatus, MergeItemStatus newStatus) => UIMergeBoardItemViewExt.OnStatusChanged(this, oldStatus, newStatus);
+    }
+}

@@ -1,0 +1,35 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using Miraren.View;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIMergeEnergyBuyDialogExt holds its logic.
+    /// </summary>
+    public class UIMergeEnergyBuyDialog : UIOverlay
+    {
+        HouseGame game;
+        HouseGameView gameView;
+
+        public void Initialize(HouseGame game, HouseGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIMergeEnergyBuyDialogExt.Initialize(game, gameView, this);
+        }
+
+        public void OnUnload() => UIMergeEnergyBuyDialogExt.OnUnload(game, gameView, this);
+        public void OnClose() => UIMergeEnergyBuyDialogExt.OnClose(game, gameView, this);
+        public void OnClaimButtonClick() => UIMergeEnergyBuyDialogExt.OnClaimButtonClick(game, gameView, this);
+        public void OnPremiumClaimButtonClick() => UIMergeEnergyBuyDialogExt.OnPremiumClaimButtonClick(game, gameView, this);
+        public void OnModelEventMergeEventIdChanged(ModelEventMergeEventIdChangedData eventData) => UIMergeEnergyBuyDialogExt.OnModelEventMergeEventIdChanged(game, gameView, this, eventData);
+        public void OnModelEventMergeEnergyChanged(ModelEventMergeEnergyChangedData eventData) => UIMergeEnergyBuyDialogExt.OnModelEventMergeEnergyChanged(game, gameView, this, eventData);
+        public void OnModelEventSkyStoreUpdated(ModelEventSkyStoreUpdatedData eventData) => UIMergeEnergyBuyDialogExt.OnModelEventSkyStoreUpdated(game, gameView, this, eventData);
+        public void OnModelEventSkyStorePurchased(ModelEventSkyStorePurchasedData eventData) => UIMergeEnergyBuyDialogExt.OnModelEventSkyStorePurchased(game, gameView, this, eventData);
+    }
+}

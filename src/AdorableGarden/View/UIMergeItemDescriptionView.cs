@@ -1,0 +1,33 @@
+using I2.Loc;
+using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.Localize;
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIMergeItemDescriptionViewExt holds its logic.
+    /// </summary>
+    public class UIMergeItemDescriptionView : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+
+        public void Initialize(HouseGame game, HouseGameView gameView, MergeBoard board)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIMergeItemDescriptionViewExt.Initialize(game, gameView, this, board);
+        }
+
+        public void OnUpdateFourFPS() => UIMergeItemDescriptionViewExt.OnUpdateFourFPS(game, gameView, this);
+        public void UpdateDescription(MergeItem item) => UIMergeItemDescriptionViewExt.UpdateDescription(game, gameView, this, item);
+        public void OnItemSelect(uint itemUint, MergeBoard board) => UIMergeItemDescriptionViewExt.OnItemSelect(game, gameView, this, itemUint, board);
+        public void Unload(MergeBoard board) => UIMergeItemDescriptionViewExt.Unload(game, gameView, this, board);
+    }
+}

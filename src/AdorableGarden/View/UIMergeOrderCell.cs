@@ -1,0 +1,41 @@
+using DG.Tweening;
+using I2.Loc;
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.Audio;
+using Miraren.Localize;
+using Miraren.Presets;
+using Miraren.UI;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIMergeOrderCellExt holds its logic.
+    /// </summary>
+    public class UIMergeOrderCell : EnhancedScrollerCellView
+    {
+        HouseGame game;
+        HouseGameView gameView;
+
+        public void Initialize(HouseGame game, HouseGameView gameView, uint orderId, Transform unitParent)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIMergeOrderCellExt.Initialize(game, gameView, this, orderId, unitParent);
+        }
+
+        public void Unload() => UIMergeOrderCellExt.Unload(this);
+        public void OnButtonClick() => UIMergeOrderCellExt.OnButtonClick(this);
+        public void SetDisplay(bool isDisplay) => UIMergeOrderCellExt.SetDisplay(this, isDisplay);
+        public void RefreshCompletionStatus(MergeOrder order) => UIMergeOrderCellExt.RefreshCompletionStatus(game, gameView, this, order);
+        public Transform GetOrderItemTransform(string itemTemplateId) => UIMergeOrderCellExt.GetOrderItemTransform(this, itemTemplateId);
+        public IEnumerator OnOrderCreated(bool isInstant) => UIMergeOrderCellExt.OnOrderCreated(this, isInstant);
+        public IEnumerator OnOrderRemoved(bool isInstant) => UIMergeOrderCellExt.OnOrderRemoved(this, isInstant);
+        public void OnOrderComplete(LootChest[] rewards) => UIMergeOrderCellExt.OnOrderComplete(this, rewards);
+    }
+}

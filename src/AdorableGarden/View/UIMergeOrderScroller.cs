@@ -1,0 +1,46 @@
+using DG.Tweening;
+using I2.Loc;
+using Miraren.AdorableGarden.AI.MergeEventControllers;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.Collections;
+using Miraren.Localize;
+using Miraren.Presets;
+using Miraren.ProgramDesign.AI;
+using Miraren.UI;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIMergeOrderScrollerExt holds its logic.
+    /// </summary>
+    public class UIMergeOrderScroller : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+
+        public void Initialize(HouseGame game, HouseGameView gameView, string eventId)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIMergeOrderScrollerExt.Initialize(game, gameView, this, eventId);
+        }
+
+        public void Unload() => UIMergeOrderScrollerExt.Unload(game, gameView, this);
+        public void Start() => UIMergeOrderScrollerExt.Start(game, gameView, this);
+        public UIMergeOrderCell GetOrderCell(uint orderId) => UIMergeOrderScrollerExt.GetOrderCell(this, orderId);
+        public void OnModelEventMergeOrdersUpdated(ModelEventMergeOrdersUpdatedData eventData) => UIMergeOrderScrollerExt.OnModelEventMergeOrdersUpdated(game, gameView, this, eventData);
+        public void OnModelEventMergeOrderComplete(ModelEventMergeOrderCompleteData eventData) => UIMergeOrderScrollerExt.OnModelEventMergeOrderComplete(game, gameView, this, eventData);
+        public void OnModelEventMergeCreateItem(ModelEventMergeCreateItemData eventData) => UIMergeOrderScrollerExt.OnModelEventMergeCreateItem(game, gameView, this, eventData);
+        public void OnModelEventMergeDeleteItem(ModelEventMergeDeleteItemData eventData) => UIMergeOrderScrollerExt.OnModelEventMergeDeleteItem(game, gameView, this, eventData);
+        public void OnModelEventMergeSpawnItem(ModelEventMergeSpawnItemData eventData) => UIMergeOrderScrollerExt.OnModelEventMergeSpawnItem(game, gameView, this, eventData);
+        public void OnModelEventMergeItemStatusChanged(ModelEventMergeItemStatusChangedData eventData) => UIMergeOrderScrollerExt.OnModelEventMergeItemStatusChanged(game, gameView, this, eventData);
+        public void OnModelEventMergeOrderDetailChanged(ModelEventMergeOrderDetailChangedData eventData) => UIMergeOrderScrollerExt.OnModelEventMergeOrderDetailChanged(game, gameView, this, eventData);
+        public void OnModelEventMergeOrderSortingChanged(ModelEventMergeOrderSortingChangedData eventData) => UIMergeOrderScrollerExt.OnModelEventMergeOrderSortingChanged(game, gameView, this, eventData);
+    }
+}

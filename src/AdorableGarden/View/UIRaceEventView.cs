@@ -1,0 +1,58 @@
+using Miraren;
+using Miraren.AdorableGarden;
+using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.Audio;
+using Miraren.AdorableGarden.Controller;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.EventsData.Contexts;
+using Miraren.AdorableGarden.EventsData.Flags;
+using Miraren.AdorableGarden.Log;
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Net;
+using Miraren.AdorableGarden.Query;
+using Miraren.AdorableGarden.Rendering;
+using Miraren.AdorableGarden.Settings;
+using Miraren.AdorableGarden.Template;
+using Miraren.AdorableGarden.Util;
+using Miraren.Audio;
+using Miraren.ServerClock.ClientModule;
+using Miraren.SkyStore;
+using Miraren.UI;
+using Miraren.Util;
+using System;
+using UnityEngine;
+using echo17.EnhancedUI.EnhancedGrid;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIRaceEventViewExt holds its logic.
+    /// </summary>
+    public class UIRaceEventView : UIOverlay
+    {
+        BaseGame game;
+        BaseGameView gameView;
+
+        public void Initialize(BaseGame game, BaseGameView gameView, string eventId, dbLeaderboardEntry<Avatar>[] leaderboardEntries)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIRaceEventViewExt.Initialize(game, gameView, this, eventId, leaderboardEntries);
+        }
+
+        public void OnOpen(BaseGame game, BaseGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIRaceEventViewExt.OnOpen(game, gameView, this);
+        }
+
+        public void OnUpdateFourFPS() => UIRaceEventViewExt.OnUpdateFourFPS(game, gameView, this);
+        public void OnCustomizeButtonClick() => UIRaceEventViewExt.OnCustomizeButtonClick(game, gameView, this);
+        public void OnStoreButtonClick() => UIRaceEventViewExt.OnStoreButtonClick(game, gameView, this);
+        public void OnModelEventOutfitEquipped(ModelEventOutfitEquippedData eventData) => UIRaceEventViewExt.OnModelEventOutfitEquipped(game, gameView, this, eventData);
+        public void OnModelEventAuxRaceUpdated(ModelEventAuxRaceUpdatedData eventData) => UIRaceEventViewExt.OnModelEventAuxRaceUpdated(game, gameView, this, eventData);
+        public void OnModelEventRaceJournalUpdated(ModelEventRaceJournalUpdatedData eventData) => UIRaceEventViewExt.OnModelEventRaceJournalUpdated(game, gameView, this, eventData);
+    }
+}

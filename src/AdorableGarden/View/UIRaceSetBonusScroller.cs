@@ -1,0 +1,45 @@
+using Miraren;
+using Miraren.AdorableGarden;
+using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.Audio;
+using Miraren.AdorableGarden.Controller;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.EventsData.Contexts;
+using Miraren.AdorableGarden.EventsData.Flags;
+using Miraren.AdorableGarden.Log;
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Net;
+using Miraren.AdorableGarden.Query;
+using Miraren.AdorableGarden.Rendering;
+using Miraren.AdorableGarden.Settings;
+using Miraren.AdorableGarden.Template;
+using Miraren.AdorableGarden.Util;
+using Miraren.Audio;
+using Miraren.ServerClock.ClientModule;
+using Miraren.SkyStore;
+using Miraren.UI;
+using Miraren.Util;
+using System.Collections.Generic;
+using UnityEngine;
+using echo17.EnhancedUI.EnhancedGrid;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIRaceSetBonusScrollerExt holds its logic.
+    /// </summary>
+    public class UIRaceSetBonusScroller : MonoBehaviour
+    {
+        BaseGame game;
+        BaseGameView gameView;
+
+        public void PreInitialize() => UIRaceSetBonusScrollerExt.PreInitialize(game, gameView, this);
+        public void InitializeData() => UIRaceSetBonusScrollerExt.InitializeData(game, gameView, this);
+        public void Refresh() => UIRaceSetBonusScrollerExt.Refresh(game, gameView, this);
+        public void OnPostInitialize() => UIRaceSetBonusScrollerExt.OnPostInitialize(game, gameView, this);
+        public EnhancedGridCell GetCellPrefab(int dataIndex) => UIRaceSetBonusScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
+        public int GetCellCount(EnhancedGrid grid) => UIRaceSetBonusScrollerExt.GetCellCount(game, gameView, this, grid);
+        public void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => UIRaceSetBonusScrollerExt.UpdateCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
+    }
+}

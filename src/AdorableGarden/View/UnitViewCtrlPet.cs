@@ -1,0 +1,17 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UnitViewCtrlPetHandler holds its logic.
+    /// </summary>
+    public class UnitViewCtrlPet : UnitViewCtrl
+    {
+        BaseGame game;
+        BaseGameView gameView;
+
+        public void OnModelEventOwnedPetUpdated(ModelEventOwnedPetUpdatedData eventData) => UnitViewCtrlPetHandler.OnModelEventOwnedPetUpdated(game, gameView, this, eventData);
+    }
+}
