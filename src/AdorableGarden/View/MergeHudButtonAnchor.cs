@@ -1,10 +1,8 @@
 using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.AI.MergeEventControllers;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
-using Miraren.ProgramDesign.AI;
 using Miraren.UI;
 using UnityEngine;
 

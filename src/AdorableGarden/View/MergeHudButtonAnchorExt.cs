@@ -1,9 +1,7 @@
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.ProgramDesign.AI;
 using Miraren.UI;
 using UnityEngine;
-using Miraren.AdorableGarden.AI.MergeEventControllers;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.View;

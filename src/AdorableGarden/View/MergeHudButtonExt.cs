@@ -1,12 +1,7 @@
 using DG.Tweening;
 using I2.Loc;
 using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.AI.MergeEventControllers;
 using Miraren.AdorableGarden.Template;
-using Miraren.GameHelpers;
-using Miraren.Localize;
-using Miraren.Presets;
-using Miraren.ProgramDesign.AI;
 using Miraren.UI;
 using Miraren.Util.Config;
 using System;

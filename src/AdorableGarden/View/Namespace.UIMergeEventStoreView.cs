@@ -1,7 +1,6 @@
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util;

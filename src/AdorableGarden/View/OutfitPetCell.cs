@@ -1,5 +1,6 @@
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
+using EnhancedUI.EnhancedScroller;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View

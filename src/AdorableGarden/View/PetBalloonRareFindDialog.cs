@@ -2,7 +2,6 @@ using I2.Loc;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.Localize;
 using Miraren.Numeric;
 using Miraren.UI;
 using Miraren.Util;

@@ -1,6 +1,5 @@
 using I2.Loc;
 using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.Common;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;

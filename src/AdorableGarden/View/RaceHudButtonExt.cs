@@ -1,5 +1,4 @@
 using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.Common;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;

@@ -2,6 +2,7 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Model;
 using Miraren.SkyStore;
 using Miraren.UI;
+using EnhancedUI.EnhancedScroller;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View

@@ -4,7 +4,6 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.View;

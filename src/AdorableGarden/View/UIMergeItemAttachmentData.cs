@@ -4,7 +4,6 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Util;
-using Miraren.Util.Extensions;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Miraren.AdorableGarden.Logic;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 

@@ -4,7 +4,6 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using Miraren.Util;
-using Miraren.Util.Extensions;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,6 +17,15 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIMergeItemAttachmentView : MonoBehaviour
     {
+        public enum Tweens
+        {
+            None,
+            Heartbeat,
+            SizeDownSizeUp,
+            Shake,
+            SizeUpFade,
+        }
+
         HouseGame game;
         HouseGameView gameView;
 

@@ -7,7 +7,6 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using Miraren.Util;
-using Miraren.Util.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 

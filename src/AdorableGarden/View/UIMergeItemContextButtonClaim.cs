@@ -3,8 +3,6 @@ using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
-using Miraren.Model;
 using Miraren.Util;
 using UnityEngine;
 

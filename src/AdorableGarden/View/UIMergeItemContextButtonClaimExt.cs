@@ -3,9 +3,7 @@ using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Model;
 using Miraren.Util;
-using Miraren.Localize;
 
 namespace Miraren.AdorableGarden.View
 {

@@ -2,7 +2,6 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Model;
 
 namespace Miraren.AdorableGarden.View
 {

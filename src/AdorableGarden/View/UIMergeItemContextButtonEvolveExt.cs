@@ -3,7 +3,6 @@ using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Model;
 using Miraren.Util;
 
 namespace Miraren.AdorableGarden.View

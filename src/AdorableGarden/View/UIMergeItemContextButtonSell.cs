@@ -2,8 +2,6 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
-using Miraren.Model;
 using Miraren.Util;
 using UnityEngine;
 

@@ -2,9 +2,7 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Model;
 using Miraren.Util;
-using Miraren.Localize;
 
 namespace Miraren.AdorableGarden.View
 {

@@ -3,7 +3,6 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;

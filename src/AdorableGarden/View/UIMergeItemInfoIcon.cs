@@ -1,3 +1,4 @@
+using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using UnityEngine;
 

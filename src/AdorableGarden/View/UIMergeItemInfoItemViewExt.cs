@@ -1,6 +1,5 @@
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View

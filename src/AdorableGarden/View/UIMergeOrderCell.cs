@@ -4,12 +4,11 @@ using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Audio;
-using Miraren.Localize;
-using Miraren.Presets;
 using Miraren.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using EnhancedUI.EnhancedScroller;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View

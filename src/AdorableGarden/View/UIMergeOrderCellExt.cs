@@ -3,8 +3,6 @@ using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Miraren.Localize;
-using Miraren.Presets;
 using I2.Loc;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;

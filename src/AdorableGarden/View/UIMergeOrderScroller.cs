@@ -1,13 +1,8 @@
 using DG.Tweening;
 using I2.Loc;
-using Miraren.AdorableGarden.AI.MergeEventControllers;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.Collections;
-using Miraren.Localize;
-using Miraren.Presets;
-using Miraren.ProgramDesign.AI;
 using Miraren.UI;
 using System;
 using System.Collections;

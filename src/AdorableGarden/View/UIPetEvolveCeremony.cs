@@ -4,8 +4,6 @@ using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
-using Miraren.UI.Layout;
 using Miraren.View;
 using UnityEngine;
 

@@ -1,12 +1,7 @@
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
-using Miraren.AdorableGarden.FTUE;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Resource;
-using Miraren.AdorableGarden.ScriptableObject;
-using Miraren.AdorableGarden.Settings;
 using Miraren.AdorableGarden.Template;
-using Miraren.Net;
 using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.View;

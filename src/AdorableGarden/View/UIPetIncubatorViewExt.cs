@@ -9,21 +9,14 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Analytics;
 using Miraren.Audio;
-using Miraren.GameServices.Log;
-using Miraren.Localize;
 using Miraren.Numeric;
-using Miraren.SkyInput;
 using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util;
 using TMPro;
 using UnityEngine;
 using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.Net;
-using Miraren.ClientEvent;
-using Miraren.MainApp;
 using Miraren.View;
-using Miraren.Audio.Sequencer;
 
 namespace Miraren.AdorableGarden.View
 {

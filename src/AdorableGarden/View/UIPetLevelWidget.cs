@@ -1,9 +1,7 @@
 using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.Client;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View

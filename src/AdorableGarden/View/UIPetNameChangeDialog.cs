@@ -1,9 +1,7 @@
 using I2.Loc;
-using Miraren.AdorableGarden.Client;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.View;
 using System;

@@ -1,9 +1,7 @@
 using System;
-using Miraren.AdorableGarden.Client;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Localize;
 using Miraren.UI;
 using I2.Loc;
 using TMPro;

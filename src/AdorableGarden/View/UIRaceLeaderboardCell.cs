@@ -1,25 +1,15 @@
 using Miraren;
 using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.Audio;
-using Miraren.AdorableGarden.Controller;
 using Miraren.AdorableGarden.EventsData;
-using Miraren.AdorableGarden.EventsData.Contexts;
-using Miraren.AdorableGarden.EventsData.Flags;
-using Miraren.AdorableGarden.Log;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Net;
-using Miraren.AdorableGarden.Query;
-using Miraren.AdorableGarden.Rendering;
-using Miraren.AdorableGarden.Settings;
 using Miraren.AdorableGarden.Template;
-using Miraren.AdorableGarden.Util;
 using Miraren.Audio;
-using Miraren.ServerClock.ClientModule;
 using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util;
+using EnhancedUI.EnhancedScroller;
 using UnityEngine;
 using echo17.EnhancedUI.EnhancedGrid;
 

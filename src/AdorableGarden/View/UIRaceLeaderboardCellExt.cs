@@ -2,26 +2,15 @@ using UnityEngine;
 using echo17.EnhancedUI.EnhancedGrid;
 using Miraren;
 using Miraren.Util;
-using Miraren.ServerClock.ClientModule;
 using Miraren.Audio;
 using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.Audio;
-using Miraren.AdorableGarden.Controller;
 using Miraren.AdorableGarden.EventsData;
-using Miraren.AdorableGarden.EventsData.Contexts;
-using Miraren.AdorableGarden.EventsData.Flags;
 using Miraren.AdorableGarden.Loot;
-using Miraren.AdorableGarden.Log;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Net;
-using Miraren.AdorableGarden.Query;
-using Miraren.AdorableGarden.Rendering;
-using Miraren.AdorableGarden.Settings;
 using Miraren.AdorableGarden.Template;
-using Miraren.AdorableGarden.Util;
 
 namespace Miraren.AdorableGarden.View
 {

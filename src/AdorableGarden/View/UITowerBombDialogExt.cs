@@ -1,4 +1,3 @@
-using Miraren.AdorableGarden.Client;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 

@@ -1,6 +1,5 @@
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.Localize;
 using Miraren.Numeric;
 using Miraren.UI;
 using Miraren.View;

@@ -6,7 +6,6 @@ using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Audio;
-using Miraren.Localize;
 using Miraren.UI;
 using Miraren.View;
 using UnityEngine;

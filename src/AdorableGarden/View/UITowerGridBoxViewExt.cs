@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.EventsData;
-using Miraren.AdorableGarden.Client;
 using Miraren.AdorableGarden.Loot;
 
 namespace Miraren.AdorableGarden.View

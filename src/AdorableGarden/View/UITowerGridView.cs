@@ -1,7 +1,6 @@
 using DG.Tweening;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
-using Miraren.Localize;
 using Miraren.UI;
 using UnityEngine;
 using echo17.EnhancedUI.EnhancedGrid;

@@ -4,7 +4,6 @@ using Miraren.AdorableGarden.Model;
 using echo17.EnhancedUI.EnhancedGrid;
 using Miraren.UI;
 using DG.Tweening;
-using Miraren.Localize;
 
 namespace Miraren.AdorableGarden.View
 {
