@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 
@@ -5,10 +6,14 @@ namespace Miraren.AdorableGarden.EventsData
 {
     public class ModelEventEquippedPetChangedData : EventData
     {
+        public int avatarIndex;
+        public string newPetId;
+        public string oldPetId;
     }
 
     public class ModelEventFloorChoosenGardenerData : EventData
     {
+        public string floorId;
     }
 
     public class ModelEventMergeEnergyChangedData : EventData
@@ -21,10 +26,12 @@ namespace Miraren.AdorableGarden.EventsData
 
     public class ModelEventPetAdoptedData : EventData
     {
+        public string templateId;
     }
 
     public class ModelEventPetEventBearDropCurrencyData : EventData
     {
+        public int dropCount;
     }
 
     public class ModelEventPetEventIdChangedData : EventData
@@ -33,22 +40,29 @@ namespace Miraren.AdorableGarden.EventsData
 
     public class ModelEventPetEvolvedData : EventData
     {
+        public string[] evoChoices;
     }
 
     public class ModelEventPetLootChoiceRerolledData : EventData
     {
+        public string petTemplateId;
     }
 
     public class ModelEventPetLvlRewardClaimedData : EventData
     {
+        public int level;
+        public LootChest reward;
     }
 
     public class ModelEventPetNameChangedData : EventData
     {
+        public string templateId;
     }
 
     public class ModelEventSkyStorePurchasedData : EventData
     {
+        public List<LootResult> lootResults;
+        public string offerId;
     }
 
     public class ModelEventSkyStoreUpdatedData : EventData

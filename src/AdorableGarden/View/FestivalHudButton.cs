@@ -1,3 +1,4 @@
+using DG.Tweening;
 using Miraren;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
@@ -5,10 +6,17 @@ using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.SkyStore;
+using Miraren.UI;
 using Miraren.Util.Config;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
 using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -16,6 +24,13 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class FestivalHudButton : MonoBehaviour
     {
+        public string FestivalId { get; set; }
+        public Animator alertAnim;
+        public UIAnchor anchorAlert;
+        public UIAnchor anchorIcon;
+        public UIAnchor anchorNew;
+        public TMP_Text timerText;
+
         BaseGame game;
         BaseGameView gameView;
 

@@ -1,11 +1,20 @@
+using DG.Tweening;
 using Miraren;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.SkyStore;
+using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
 using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -13,6 +22,11 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class FestivalHudButtons : MonoBehaviour
     {
+        public FestivalHudButton FestivalButton { get; set; }
+        public Dictionary<string, StoreOfferHudButton> OfferToButton { get; set; }
+        public UIAnchor anchorButton;
+        public UIObjectPool offerButtonPool;
+
         BaseGame game;
         BaseGameView gameView;
 

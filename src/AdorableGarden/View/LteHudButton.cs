@@ -1,11 +1,20 @@
+using DG.Tweening;
 using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.SkyStore;
+using Miraren.UI;
 using Miraren.Util;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
 using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -13,6 +22,10 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class LteHudButton : MonoBehaviour
     {
+        public string LiveEventId { get; set; }
+        public UIAnchor anchorIcon;
+        public TMP_Text timerText;
+
         BaseGame game;
         BaseGameView gameView;
 

@@ -3,18 +3,23 @@ using I2.Loc;
 using Miraren;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
+using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util.Config;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
 using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -22,6 +27,13 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class MergeHudButton : MonoBehaviour
     {
+        public string MergeEventId { get; set; }
+        public Animator alertAnim;
+        public UIAnchor anchorAlert;
+        public UIAnchor anchorIcon;
+        public UIAnchor anchorNew;
+        public TMP_Text timerText;
+
         GardenGame game;
         GardenGameView gameView;
 

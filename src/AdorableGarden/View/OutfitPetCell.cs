@@ -1,8 +1,19 @@
+using DG.Tweening;
+using EnhancedUI.EnhancedScroller;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using EnhancedUI.EnhancedScroller;
+using Miraren.SkyStore;
+using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -10,6 +21,11 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class OutfitPetCell : EnhancedScrollerCellView
     {
+        public string TemplateId { get; set; }
+        public UIUnitInfo equippedAvatarIcon;
+        public GameObject equippedPanel;
+        public UIPetInfo petInfo;
+
         BaseGame game;
         BaseGameView gameView;
 

@@ -1,13 +1,21 @@
+using DG.Tweening;
 using I2.Loc;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.Numeric;
+using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
 using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -15,6 +23,16 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class PetBalloonRareFindDialog : UIOverlay
     {
+        public Action AdsBtnCallback { get; set; }
+        public TMP_Text AdsBtnLabel;
+        public UICostButton AdsButton;
+        public UIAnchor AnchorResourceList;
+        public Action CloseBtnCallback { get; set; }
+        public TMP_Text CurrentAmountLabel;
+        public Action GemsBtnCallback { get; set; }
+        public TMP_Text GemsBtnLabel;
+        public UICostButton GemsButton;
+
         GardenGame game;
         GardenGameView gameView;
 

@@ -1,3 +1,4 @@
+using DG.Tweening;
 using I2.Loc;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
@@ -9,8 +10,15 @@ using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util.Config;
 using Miraren.View;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -18,6 +26,14 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class PetHudButton : MonoBehaviour
     {
+        public DynamicTooltip Tooltip { get; set; }
+        public RectTransform TooltipPosition;
+        public UIAnchor anchorAlert;
+        public UIAnchor anchorLock;
+        public UIAnchor anchorNew;
+        public Button button;
+        public GameObject iconTimer;
+
         GardenGame game;
         GardenGameView gameView;
 

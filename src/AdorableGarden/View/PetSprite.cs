@@ -1,8 +1,19 @@
+using DG.Tweening;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
+using Miraren.SkyStore;
+using Miraren.UI;
 using Miraren.Util;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -10,6 +21,10 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class PetSprite : MonoBehaviour
     {
+        public bool IsShowUnlockedOutfitsOnly { get; set; }
+        public Pet Pet { get; private set; }
+        public OutfitPart[] outfitParts;
+
         BaseGame game;
         BaseGameView gameView;
 

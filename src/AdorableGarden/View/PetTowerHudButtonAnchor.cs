@@ -13,8 +13,21 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class PetTowerHudButtonAnchor : MonoBehaviour
     {
+        public PetTowerHudButton hudButton;
         GardenGame game;
         GardenGameView gameView;
+
+        public void OnInitialize(GardenGame game, GardenGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            CheckAndUpdateButtonDisplay();
+        }
+
+        public void CheckAndUpdateButtonDisplay()
+        {
+            hudButton.gameObject.SetActive(IsDisplayButton());
+        }
 
         public bool IsDisplayButton() => PetTowerHudButtonAnchorExt.IsDisplayButton(game, gameView, this);
         public void OnModelEventUnitEntered(ModelEventUnitEnteredData eventData) => PetTowerHudButtonAnchorExt.OnModelEventUnitEntered(game, gameView, this, eventData);

@@ -1,12 +1,22 @@
+using DG.Tweening;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
+using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util.Config;
 using Miraren.View;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -14,6 +24,12 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class RaceHudButton : MonoBehaviour
     {
+        public UIAnchor anchorAlert;
+        public UIAnchor anchorIcon;
+        public UIAnchor anchorNew;
+        public Button button;
+        public TMP_Text timerText;
+
         BaseGame game;
         BaseGameView gameView;
 

@@ -1,7 +1,17 @@
+using DG.Tweening;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
+using Miraren.SkyStore;
+using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
 using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -9,6 +19,9 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class ResourceViewMergeEnergy : MonoBehaviour
     {
+        public GameObject timerPanel;
+        public TMP_Text timerText;
+
         HouseGame game;
         HouseGameView gameView;
 

@@ -1,7 +1,18 @@
+using DG.Tweening;
 using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
+using Miraren.SkyStore;
+using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -9,6 +20,8 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class StoreItemInfoFestival : MonoBehaviour
     {
+        public UIUnitInfo specialUnitInfo;
+
         BaseGame game;
         BaseGameView gameView;
 

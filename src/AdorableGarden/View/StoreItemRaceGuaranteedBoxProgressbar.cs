@@ -1,14 +1,24 @@
+using DG.Tweening;
 using I2.Loc;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
+using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.View;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
 using System.Collections;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -16,6 +26,12 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class StoreItemRaceGuaranteedBoxProgressbar : MonoBehaviour
     {
+        public Button ClaimKeysButton;
+        public GameObject KeyRewardsPanel;
+        public UIFillBarMulti KeysBar;
+        public TMP_Text KeysCountText;
+        public Coroutine ShowingProgress { get; set; }
+
         BaseGame game;
         BaseGameView gameView;
 

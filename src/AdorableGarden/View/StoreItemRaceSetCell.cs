@@ -1,10 +1,19 @@
+using DG.Tweening;
+using EnhancedUI.EnhancedScroller;
 using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.SkyStore;
 using Miraren.UI;
-using EnhancedUI.EnhancedScroller;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -12,6 +21,14 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class StoreItemRaceSetCell : EnhancedScrollerCellView
     {
+        public SkyAssetSpriteRenderer CharacterL;
+        public SkyAssetSpriteRenderer CharacterR;
+        public UIChestInfo ChestInfoList;
+        public TMP_Text HeaderLabel;
+        public SkyAssetSpriteRenderer[] OpenBoxSpritesList;
+        public StoreItemRaceGuaranteedBoxProgressbar ProgressbarView;
+        public Action<string> onPurchaseRequested;
+
         BaseGame game;
         BaseGameView gameView;
 

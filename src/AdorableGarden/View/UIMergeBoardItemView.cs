@@ -1,11 +1,19 @@
+using DG.Tweening;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
+using Miraren.SkyStore;
+using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -13,6 +21,30 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIMergeBoardItemView : MonoBehaviour
     {
+        public UIMergeBoardView BoardView { get; set; }
+        public Coroutine CdCoroutine;
+        public bool IsCompleteOrder { get; set; }
+        public bool IsDragging { get; set; }
+        public UnityEngine.Object[] ItemAttachments { get; set; }
+        public uint ItemUUID { get; set; }
+        public UIAnchor anchorIconOverride;
+        public Animator anim;
+        public Button button;
+        public CanvasGroup canvasGroup;
+        public GameObject[] completePanels;
+        public Transform hintLookAt;
+        public Transform iconParent;
+        public SkyAssetSpriteRenderer iconRndr;
+        public Action<uint> onAttachmentsChanged;
+        public Action<PointerEventData> onBeginDrag;
+        public Action<PointerEventData> onDrag;
+        public Action<PointerEventData> onEndDrag;
+        public Action onPress;
+        public Action onRelease;
+        public Transform selectParent;
+        public Transform statusParent;
+        public Transform vfxParent;
+
         public void Initialize(UIMergeBoardView boardView, MergeItem mergeItem, MergeSpawnContext spawnContext) => UIMergeBoardItemViewExt.Initialize(boardView, this, mergeItem, spawnContext);
         public void RequestDestroy(string context) => UIMergeBoardItemViewExt.RequestDestroy(this, context);
         public void UnloadAttachments() => UIMergeBoardItemViewExt.UnloadAttachments(this);

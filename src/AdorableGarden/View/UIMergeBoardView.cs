@@ -1,3 +1,4 @@
+using DG.Tweening;
 using I2.Loc;
 using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.AI;
@@ -6,14 +7,20 @@ using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Audio;
+using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util;
 using Miraren.View;
 using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
 using System.Collections;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
-
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -21,6 +28,28 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIMergeBoardView : MonoBehaviour
     {
+        public MergeBoard Board { get; set; }
+        public Bounds Bounds { get; set; }
+        public Vector2 GridSize { get; set; }
+        public (uint, uint) HintItems { get; set; }
+        public bool IsFirstTimeSelect { get; set; }
+        public bool IsHaveDragged { get; set; }
+        public bool IsOrderChanged { get; set; }
+        public Dictionary<uint, UIMergeBoardItemView> ItemViews { get; set; }
+        public float LastInteractTime { get; set; }
+        public Generator Random { get; set; }
+        public uint SelectedItem { get; set; }
+        public Transform boardParent;
+        public Transform dragParent;
+        public UIObjectPool itemViewPool;
+        public Action<UIMergeBoardItemView, PointerEventData> onItemBeginDrag;
+        public Action<UIMergeBoardItemView, PointerEventData> onItemDrag;
+        public Action<UIMergeBoardItemView, PointerEventData> onItemEndDrag;
+        public Action<UIMergeBoardItemView> onItemPress;
+        public Action<UIMergeBoardItemView> onItemRelease;
+        public Action<uint> onItemSelect;
+        public GameObject selectBox;
+
         HouseGame game;
         HouseGameView gameView;
 

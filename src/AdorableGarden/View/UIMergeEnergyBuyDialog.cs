@@ -1,11 +1,20 @@
+using DG.Tweening;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
+using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.View;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -13,6 +22,12 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIMergeEnergyBuyDialog : UIOverlay
     {
+        public SkySpecialOffer AdsOffer { get; set; }
+        public SkySpecialOffer GemOffer { get; set; }
+        public UICostButton adClaimButton;
+        public UICostButton gemClaimButton;
+        public UIUnitInfo unitInfo;
+
         HouseGame game;
         HouseGameView gameView;
 

@@ -1,8 +1,18 @@
+using DG.Tweening;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
+using Miraren.SkyStore;
+using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
 using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -10,6 +20,11 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIMergeEventStoreButton : MonoBehaviour
     {
+        public long EndAt { get; set; }
+        public UIAnchor anchorAlert;
+        public Action onClick;
+        public TMP_Text timerText;
+
         HouseGame game;
         HouseGameView gameView;
 

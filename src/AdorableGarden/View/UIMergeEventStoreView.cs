@@ -1,3 +1,4 @@
+using DG.Tweening;
 using I2.Loc;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
@@ -8,10 +9,15 @@ using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util;
 using Miraren.View;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
 using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
-
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -19,6 +25,18 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIMergeEventStoreView : UIOverlay
     {
+        public string EventId { get; set; }
+        public HouseView HouseView { get; set; }
+        public bool IsLastChance { get; set; }
+        public UIAnchor anchorHouseRender;
+        public UIAnchor anchorHouseView;
+        public UIAnchor anchorResourceList;
+        public UIHouseRequestDecorSelectView decorSelectView;
+        public Camera houseCamera;
+        public UIObjectPool offerMultiItemPool;
+        public UIObjectPool offerSingleItemPool;
+        public UITimer uiTimer;
+
         HouseGame game;
         HouseGameView gameView;
 

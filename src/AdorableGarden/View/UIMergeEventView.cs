@@ -1,3 +1,4 @@
+using DG.Tweening;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
@@ -6,10 +7,16 @@ using Miraren.AdorableGarden.Template;
 using Miraren.Analytics;
 using Miraren.SkyStore;
 using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -17,6 +24,22 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIMergeEventView : UIOverlay
     {
+        public string EventId { get; set; }
+        public bool IsInitialized { get; set; }
+        public UIMergeEventStoreButton StoreButton { get; set; }
+        public UIAnchor anchorGardenAlert;
+        public UIAnchor anchorResourceList;
+        public UIAnchor anchorScreenTransition;
+        public UIAnchor anchorStoreButton;
+        public UIMergeBoardView boardView;
+        public Camera eventCamera;
+        public CanvasGroup eventCanvasGroup;
+        public UIMergeItemDescriptionView itemDescriptionView;
+        public UIObjectPool offerButtonPool;
+        public UIMergeOrderScroller orderScroller;
+        public UIMergeItemQueueButton queueButton;
+        public MergeHudButton storeButton;
+
         HouseGame game;
         HouseGameView gameView;
 

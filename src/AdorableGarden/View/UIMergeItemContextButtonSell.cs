@@ -1,28 +1,33 @@
+using DG.Tweening;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
+using Miraren.SkyStore;
+using Miraren.UI;
 using Miraren.Util;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
     /// UIMergeItemContextButtonSellExt holds its logic.
     /// </summary>
-    public class UIMergeItemContextButtonSell : MonoBehaviour
+    public class UIMergeItemContextButtonSell : UIMergeItemContextButton
     {
-        HouseGame game;
-        HouseGameView gameView;
+        public TMP_Text lootAmountText;
+        public UIChestInfo lootInfoList;
 
-        public void OnInitialize(HouseGame game, HouseGameView gameView, MergeItem item, MergeBoard board)
-        {
-            this.game = game;
-            this.gameView = gameView;
-            UIMergeItemContextButtonSellExt.OnInitialize(game, gameView, this, item, board);
-        }
-
-        public void OnClick(MergeItem item, MergeBoard board) => UIMergeItemContextButtonSellExt.OnClick(game, gameView, this, item, board);
-        public void OnUnload(MergeItem item, MergeBoard board) => UIMergeItemContextButtonSellExt.OnUnload(game, gameView, this, item, board);
+        protected override void OnInitialize() => UIMergeItemContextButtonSellExt.OnInitialize(game, gameView, this, Item, Board);
+        protected override void OnClick(HouseGame game, HouseGameView gameView) => UIMergeItemContextButtonSellExt.OnClick(game, gameView, this, Item, Board);
+        protected override void OnUnload(HouseGame game, HouseGameView gameView) => UIMergeItemContextButtonSellExt.OnUnload(game, gameView, this, Item, Board);
     }
 }

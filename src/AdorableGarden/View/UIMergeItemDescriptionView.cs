@@ -1,12 +1,21 @@
+using DG.Tweening;
 using I2.Loc;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
+using Miraren.SkyStore;
+using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
 using System.Collections.Generic;
 using System.Text;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -14,6 +23,16 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIMergeItemDescriptionView : MonoBehaviour
     {
+        public MergeBoard Board { get; private set; }
+        public HouseGame Game => game;
+        public HouseGameView GameView => gameView;
+        public UIMergeItemContextButton[] contextButtons;
+        public TMP_Text desciptionText;
+        public GameObject itemInfoGroup;
+        public UIMergeItemInfo itemInfoList;
+        public GameObject itemVisualGroup;
+        public TMP_Text titleText;
+
         HouseGame game;
         HouseGameView gameView;
 

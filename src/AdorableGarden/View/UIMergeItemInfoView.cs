@@ -1,13 +1,20 @@
+using DG.Tweening;
 using I2.Loc;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
+using Miraren.SkyStore;
 using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
 using System;
 using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -15,6 +22,15 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIMergeItemInfoView : MonoBehaviour
     {
+        public MergeItem Item { get; set; }
+        public UIMergeItemInfoItemView bigItemView;
+        public TMP_Text bottomText;
+        public UIMergeItemInfo itemInfoList;
+        public UIObjectPool itemsBottom;
+        public UIObjectPool itemsNextLvl;
+        public UIObjectPool itemsSeries;
+        public GameObject nextLvlGroup;
+
         HouseGame game;
         HouseGameView gameView;
 

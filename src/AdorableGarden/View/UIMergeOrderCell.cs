@@ -1,16 +1,22 @@
 using DG.Tweening;
+using EnhancedUI.EnhancedScroller;
 using I2.Loc;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Audio;
+using Miraren.SkyStore;
 using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using EnhancedUI.EnhancedScroller;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -18,6 +24,17 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIMergeOrderCell : EnhancedScrollerCellView
     {
+        public int ItemStatusFlag { get; set; }
+        public string OrderId { get; set; }
+        public UnitSprite UnitSprite { get; set; }
+        public UIAnchor UnitSpriteAnchor;
+        public Button button;
+        public UIObjectPool itemPool;
+        public Transform locUnit;
+        public Action<string> onClick;
+        public GameObjectPoolChild poolChild;
+        public UIObjectPool rewardPool;
+
         HouseGame game;
         HouseGameView gameView;
 

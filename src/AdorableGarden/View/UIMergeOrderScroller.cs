@@ -3,12 +3,18 @@ using I2.Loc;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
+using Miraren.SkyStore;
 using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -16,6 +22,12 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIMergeOrderScroller : MonoBehaviour
     {
+        public Dictionary<string, UIMergeOrderCell> OrderCells { get; set; }
+        public ListQueue<object> OrderQueue { get; set; }
+        public Coroutine OrderQueueProcess { get; set; }
+        public UIObjectPool orderPool;
+        public Transform unitParent;
+
         HouseGame game;
         HouseGameView gameView;
 

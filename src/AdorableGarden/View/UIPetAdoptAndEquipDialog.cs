@@ -1,14 +1,23 @@
+using DG.Tweening;
 using I2.Loc;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Numeric;
+using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
 using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -16,6 +25,21 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIPetAdoptAndEquipDialog : UIOverlay
     {
+        public GameObject adoptPanel;
+        public GameObject adoptedPanel;
+        public UIUnitInfo avatarInfo0;
+        public UIUnitInfo avatarInfo1;
+        public GameObject chooseAvatarPanel;
+        public GameObject equipPanel;
+        public Action onAdoptRequested;
+        public Action<int> onEquipRequested;
+        public Animator petAnim;
+        public UIPetInfo petInfo;
+        public UIPetInfo petInfo0;
+        public UIPetInfo petInfo1;
+        public TextTyper textTyper;
+        public GameObject vfxAdopted;
+
         GardenGame game;
         GardenGameView gameView;
 

@@ -1,12 +1,22 @@
+using DG.Tweening;
 using I2.Loc;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
+using Miraren.SkyStore;
+using Miraren.UI;
 using Miraren.View;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -14,6 +24,31 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIPetEvolveCeremony : UIOverlay
     {
+        /// <summary>
+        /// One evolution choice: its reward icon, cost, selection highlight and confirm button.
+        /// </summary>
+        [Serializable]
+        public class Option
+        {
+            public SkyAssetSpriteRenderer icon;
+            public UICostButton uiCost;
+            public GameObject selectedPanel;
+            public UICostButton confirmButton;
+        }
+
+        public Pet DisplayPet { get; set; }
+        public Action<int> OnOptionSelected;
+        public Action OnSkipHatSelected;
+        public int SelectedOption { get; set; } = -1;
+        public Animator anim;
+        public Button closeButton;
+        public UIPetInfo petInfo;
+        public UICostButton rerollButton;
+        public Button skipHatButton;
+        public TMP_Text tierNameNewText;
+        public TMP_Text tierNameOldText;
+        public Option[] uiOptions;
+
         GardenGame game;
         GardenGameView gameView;
 

@@ -1,12 +1,21 @@
+using DG.Tweening;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.View;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -14,6 +23,16 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIPetGrandmaView : MonoBehaviour
     {
+        public Button button;
+        public GameObject embroidery;
+        public GameObject grandma;
+        public Animator grandmaAnim;
+        public Action onButtonClick;
+        public GameObject uiAll;
+        public GameObject uiCollectPanel;
+        public GameObject uiLockedPanel;
+        public GameObject worldAll;
+
         GardenGame game;
         GardenGameView gameView;
 

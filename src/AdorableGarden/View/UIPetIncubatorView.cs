@@ -12,12 +12,16 @@ using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util;
 using Miraren.View;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -25,6 +29,53 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIPetIncubatorView : UIOverlay
     {
+        public Coroutine FeedCoroutine;
+        public Coroutine FoodStackWaitCoroutine;
+        public bool IsFeedStarted { get; set; }
+        public bool IsLastChance { get; set; }
+        public Button adoptButton;
+        public UIAnchor anchorAdoptLock;
+        public UIAnchor anchorFeedAlert;
+        public RectTransform cratesInfoPosition;
+        public TMP_Text cratesValueText;
+        public UIPetLevelWidget curEvolveWidget;
+        public UIFillBarMulti curLevelBar;
+        public UIPetInfo curPetInfo;
+        public TMP_Text curXpText;
+        public GameObject dailyPanel;
+        public UIFillBarMulti evolutionBar;
+        public TMP_Text evolveAndLevelText;
+        public float evolveBarEndOverride;
+        public float evolveBarStartOverride;
+        public Button feedButton;
+        public int feedCounter { get; set; }
+        public TMP_Text foodCountText;
+        public UIObjectPool foodFlyUpPool;
+        public Transform foodFlyUpSrc;
+        public Transform foodFlyUpTarget;
+        public ItemStackView foodStackView;
+        public UIPetGrandmaView grandmaView;
+        public SkyAssetPrefab heartsVFX;
+        public Coroutine holdFeedTooltip { get; set; }
+        public UIObjectPool hudOffersPool;
+        public GameObject lastChancePanel;
+        public UIObjectPool levelWidgetPool;
+        public Button nameEditButton;
+        public TMP_Text nameText;
+        public GameObject nextAdoptPanel;
+        public GameObject nextEvoRewardPanel;
+        public SkyAssetSpriteRenderer nextEvoRewardRndr;
+        public UIPetLevelWidget nextEvolveWidget;
+        public UIPetInfo nextPetInfo;
+        public GameObject nextPetUnknownPanel;
+        public StoreItemCell[] offerCells;
+        public UIPetInfo petInfo;
+        public PetPropView propView;
+        public GameObject timerPanel;
+        public TMP_Text timerText;
+        public TMP_Text trainerTitleText;
+        public TMP_Text trainerValueText;
+
         GardenGame game;
         GardenGameView gameView;
 

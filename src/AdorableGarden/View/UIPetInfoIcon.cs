@@ -1,8 +1,19 @@
+using DG.Tweening;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
+using Miraren.SkyStore;
+using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.Rendering;
-
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -10,6 +21,26 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIPetInfoIcon : MonoBehaviour
     {
+        /// <summary>
+        /// How the pet is drawn: DEFAULT animates it, ADOPT and STATIC show it still.
+        /// </summary>
+        public enum Pose
+        {
+            DEFAULT,
+            ADOPT,
+            STATIC,
+        }
+
+        public Pet Pet => GetComponentInParent<UIPetInfo>()?.Pet;
+        public string TemplateId => Pet?.templateId;
+        public UIAnchor anchorIcon;
+        public UIAnchor anchorSprite;
+        public SkyAssetSpriteRenderer iconRndr;
+        public Pose pose;
+        public SkyAssetSpriteRenderer rndrAcc;
+        public SkyAssetSpriteRenderer rndrBody;
+        public SkyAssetSpriteRenderer rndrVfx;
+
         BaseGame game;
         BaseGameView gameView;
 

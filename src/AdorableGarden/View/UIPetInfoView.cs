@@ -1,7 +1,18 @@
+using DG.Tweening;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
+using Miraren.SkyStore;
+using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -9,6 +20,21 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIPetInfoView : UIOverlay
     {
+        public Pet Pet { get; set; }
+        public bool ShowTemplateInfoOnly { get; set; }
+        public string TemplateId { get; set; }
+        public UIUnitInfo avatarIconPartner;
+        public UIUnitInfo avatarIconRemove;
+        public UIUnitInfo avatarIconYou;
+        public GameObject buttonsPanel;
+        public Button equipPartnerButton;
+        public Button equipYouButton;
+        public Button nameEditButton;
+        public TMP_Text nameText;
+        public UIPetInfo petInfo;
+        public PetPropView propView;
+        public Button unequipButton;
+
         GardenGame game;
         GardenGameView gameView;
 

@@ -1,9 +1,19 @@
+using DG.Tweening;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
+using Miraren.SkyStore;
+using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -11,6 +21,12 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIPetLevelWidget : MonoBehaviour
     {
+        public int Level { get; set; }
+        public TMP_Text evolutionText;
+        public TMP_Text levelText;
+        public GameObject rewardComplete;
+        public UIChestInfo rewardInfo;
+
         GardenGame game;
         GardenGameView gameView;
 

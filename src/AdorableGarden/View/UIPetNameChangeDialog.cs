@@ -1,17 +1,22 @@
+using DG.Tweening;
 using I2.Loc;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
+using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.View;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
 using System;
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using echo17.EnhancedUI.EnhancedGrid;
-
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -19,6 +24,12 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIPetNameChangeDialog : UIOverlay
     {
+        public Action<string> OnNameChangeRequested;
+        public Pet Pet { get; private set; }
+        public Button confirmButton;
+        public TMP_InputField inputField;
+        public TMP_Text warningText;
+
         GardenGame game;
         GardenGameView gameView;
 

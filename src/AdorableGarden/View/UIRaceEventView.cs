@@ -1,3 +1,4 @@
+using DG.Tweening;
 using Miraren;
 using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.AI;
@@ -9,10 +10,15 @@ using Miraren.Audio;
 using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
 using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using echo17.EnhancedUI.EnhancedGrid;
-
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -20,6 +26,18 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIRaceEventView : UIOverlay
     {
+        public string EventId { get; set; }
+        public UIUnitInfo avatarInfo1;
+        public UIUnitInfo avatarInfo2;
+        public UIRaceSetBonusScroller bonusScroller;
+        public UIChestInfo featuredBoxInfo;
+        public UIObjectPool featuredOutfitsPool;
+        public UIRaceLeaderboardScroller leaderboardScroller;
+        public UIRaceLeaderboardCell selfLeaderboardCell;
+        public GameObject timerPanel;
+        public TMP_Text timerText;
+        public TMP_Text titleText;
+
         BaseGame game;
         BaseGameView gameView;
 

@@ -1,3 +1,5 @@
+using DG.Tweening;
+using EnhancedUI.EnhancedScroller;
 using Miraren;
 using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.AI;
@@ -9,10 +11,15 @@ using Miraren.Audio;
 using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util;
-using EnhancedUI.EnhancedScroller;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using echo17.EnhancedUI.EnhancedGrid;
-
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -20,6 +27,14 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIRaceLeaderboardCell : EnhancedScrollerCellView
     {
+        public int DataIndex { get; set; }
+        public TMP_Text nameText;
+        public SpriteSelector rankSpriteSelector;
+        public TMP_Text rankText;
+        public UIObjectPool rewardPool;
+        public TMP_Text scoreText;
+        public UIUnitInfo unitInfo;
+
         BaseGame game;
         BaseGameView gameView;
 

@@ -1,3 +1,4 @@
+using DG.Tweening;
 using Miraren;
 using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.AI;
@@ -9,12 +10,17 @@ using Miraren.Audio;
 using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using echo17.EnhancedUI.EnhancedGrid;
 using echo17.EnhancedUI.Helpers;
-
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -22,6 +28,13 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIRaceLeaderboardScroller : MonoBehaviour
     {
+        public List<dbLeaderboardEntry<Avatar>> Entries { get; set; }
+        public string EventId { get; set; }
+        public SkyAssetPrefab cellPrefab;
+        public SkyAssetPrefab cellSelfPrefab;
+        public EnhancedGrid enhancedGrid;
+        public GameObject notEmptyPanel;
+
         BaseGame game;
         BaseGameView gameView;
 

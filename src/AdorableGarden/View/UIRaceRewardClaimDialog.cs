@@ -1,3 +1,4 @@
+using DG.Tweening;
 using Miraren;
 using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.AI;
@@ -9,11 +10,16 @@ using Miraren.Audio;
 using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using echo17.EnhancedUI.EnhancedGrid;
-
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -21,6 +27,12 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIRaceRewardClaimDialog : UIOverlay
     {
+        public SpriteSelector rankBg;
+        public TMP_Text rankText;
+        public SkyAssetSpriteRenderer rendererUnit1;
+        public SkyAssetSpriteRenderer rendererUnit2;
+        public UIObjectPool rewardsPool;
+
         BaseGame game;
         BaseGameView gameView;
 

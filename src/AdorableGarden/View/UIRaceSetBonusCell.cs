@@ -1,3 +1,5 @@
+using DG.Tweening;
+using EnhancedUI.EnhancedScroller;
 using Miraren;
 using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.AI;
@@ -9,10 +11,15 @@ using Miraren.Audio;
 using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util;
-using EnhancedUI.EnhancedScroller;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using echo17.EnhancedUI.EnhancedGrid;
-
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -20,6 +27,16 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIRaceSetBonusCell : EnhancedScrollerCellView
     {
+        public Color activeColor;
+        public GameObject activePanel;
+        public Color activeTextColor;
+        public Image bgImage;
+        public TMP_Text descText;
+        public Color inactiveColor;
+        public Color inactiveTextColor;
+        public Image lockIcon;
+        public Image unlockIcon;
+
         BaseGame game;
         BaseGameView gameView;
 

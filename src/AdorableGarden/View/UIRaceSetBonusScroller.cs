@@ -1,3 +1,4 @@
+using DG.Tweening;
 using Miraren;
 using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.AI;
@@ -9,10 +10,15 @@ using Miraren.Audio;
 using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
 using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using echo17.EnhancedUI.EnhancedGrid;
-
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -20,6 +26,10 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIRaceSetBonusScroller : MonoBehaviour
     {
+        public List<object> CellDatas { get; set; }
+        public string EventId { get; set; }
+        public SkyAssetPrefab cellPrefab;
+
         BaseGame game;
         BaseGameView gameView;
 

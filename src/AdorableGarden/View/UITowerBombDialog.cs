@@ -1,7 +1,17 @@
+using DG.Tweening;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
+using Miraren.SkyStore;
+using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -9,6 +19,14 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UITowerBombDialog : UIOverlay
     {
+        public Func<bool> AdsBtnCallback { get; set; }
+        public UICostButton AdsButton;
+        public UIAnchor AnchorResourceList;
+        public Func<bool> CloseBtnCallback { get; set; }
+        public UIObjectPool DiscoveredRewardsPool;
+        public UICostButton GemsButton;
+        public Func<bool> GemsDefuseBtnCallback { get; set; }
+
         GardenGame game;
         GardenGameView gameView;
 

@@ -1,8 +1,17 @@
+using DG.Tweening;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
+using Miraren.SkyStore;
+using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
 using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -10,6 +19,15 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UITowerExitDialog : UIOverlay
     {
+        public UIAnchor AnchorResourceList;
+        public GameObject DiscoveredRewardsGroup;
+        public UIObjectPool DiscoveredRewardsPool;
+        public Action<bool> OnClaimConfirmationResult;
+        public UIObjectPool PossibleRewardsPool;
+        public GameObject PotentialRewardsGroup;
+        public UITowerItemView ZeroRewardView;
+        public GameObject ZeroRewardsGroup;
+
         GardenGame game;
         GardenGameView gameView;
 

@@ -1,15 +1,26 @@
+using DG.Tweening;
 using I2.Loc;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Audio;
+using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.View;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 using echo17.EnhancedUI.Helpers;
-
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -17,19 +28,33 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UITowerGameView : UIOverlay
     {
-        GardenGame game;
-        UITowerGameView gameView;
+        public int CurrentLine { get; set; }
+        public List<int> FancyLineIds { get; set; } = new List<int>();
+        public EventMediator Mediator { get; set; }
+        public Transform PetPlacement;
+        public UITowerRewardsWidget RewardsWidget;
+        public Vector2Int Size { get; set; }
+        public UITowerGridView UITowerGridView;
+        public SkyAssetPrefab WinVFX;
+        public UIAnchor anchorScreenTransition;
+        public Camera eventCamera;
+        public CanvasGroup eventCanvasGroup;
 
-        public void Initialize(GardenGame game, UITowerGameView gameView, EventMediator mediator, Vector2Int towerSize)
+        GardenGame game;
+        GardenGameView gameView;
+
+        public void Initialize(GardenGame game, GardenGameView gameView, EventMediator mediator, Vector2Int towerSize)
         {
             this.game = game;
             this.gameView = gameView;
-            UITowerGameViewExt.Initialize(game, gameView, gameView, mediator, towerSize);
+            UITowerGameViewExt.Initialize(game, gameView, this, mediator, towerSize);
         }
 
-        public void OnModelLineRevealedEvent(ModelEventLineRevealedData eventData) => UITowerGameViewExt.OnModelLineRevealedEvent(game, gameView, gameView, eventData);
-        public IEnumerator AddLoot(PetTowerGridItemData pickedItemData) => UITowerGameViewExt.AddLoot(game, gameView, gameView, pickedItemData);
-        public void OnControllerRequestCloseEvent() => UITowerGameViewExt.OnControllerRequestCloseEvent(game, gameView, gameView);
-        public void OnModelCurrentLineUpdatedEvent(EventsData.ModelEventCurrentLineUpdatedData data) => UITowerGameViewExt.OnModelCurrentLineUpdatedEvent(game, gameView, gameView, data);
+        public void OnModelLineRevealedEvent(ModelEventLineRevealedData eventData) => UITowerGameViewExt.OnModelLineRevealedEvent(game, gameView, this, eventData);
+        public IEnumerator AddLoot(PetTowerGridItemData pickedItemData) => UITowerGameViewExt.AddLoot(game, gameView, this, pickedItemData);
+        public void OnControllerRequestCloseEvent() => UITowerGameViewExt.OnControllerRequestCloseEvent(game, gameView, this);
+        public void OnModelCurrentLineUpdatedEvent(EventsData.ModelEventCurrentLineUpdatedData data) => UITowerGameViewExt.OnModelCurrentLineUpdatedEvent(game, gameView, this, data);
+
+        public void PlayHighlight(UITowerGridLineView lineView) => lineView.PlayHighlight(this);
     }
 }

@@ -1,9 +1,19 @@
+using DG.Tweening;
+using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
+using Miraren.SkyStore;
+using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
-
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -11,19 +21,31 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UITowerGridBoxView : MonoBehaviour
     {
-        BaseGame game;
-        UITowerGameView gameView;
+        public Vector2Int Coord { get; private set; }
+        public PetTowerGridItemData Data { get; private set; }
+        public bool IsFancy { get; set; }
+        public bool IsRevealed { get; set; }
+        public bool IsVisible { get; set; }
+        public GameObject LootGroup;
+        public UITowerItemView LootInfo;
+        public EventMediator Mediator { get; set; }
+        public UITowerGridBoxWorldView MyWorldView { get; set; }
+        public SkyAssetPrefab MyWorldViewPrefab;
+        public Button button;
 
-        public void Initialize(BaseGame game, UITowerGameView gameView, EventsData.EventMediator mediator, Vector2Int coord, bool isFancy, bool isRevealed)
+        BaseGame game;
+        BaseGameView gameView;
+
+        public void Initialize(BaseGame game, BaseGameView gameView, UITowerGameView towerView, EventsData.EventMediator mediator, Vector2Int coord, bool isFancy, bool isRevealed)
         {
             this.game = game;
             this.gameView = gameView;
-            UITowerGridBoxViewExt.Initialize(game, gameView, gameView, this, mediator, coord, isFancy, isRevealed);
+            UITowerGridBoxViewExt.Initialize(game, gameView, towerView, this, mediator, coord, isFancy, isRevealed);
         }
 
-        public void InitializeLoot(PetTowerGridItemData data) => UITowerGridBoxViewExt.InitializeLoot(game, gameView, gameView, this, data);
-        public void Refresh() => UITowerGridBoxViewExt.Refresh(game, gameView, gameView, this);
-        public void OnButtonClick() => UITowerGridBoxViewExt.OnButtonClick(game, gameView, gameView, this);
-        public void SetVisible(bool isVisible) => UITowerGridBoxViewExt.SetVisible(game, gameView, gameView, this, isVisible);
+        public void InitializeLoot(UITowerGameView towerView, PetTowerGridItemData data) => UITowerGridBoxViewExt.InitializeLoot(game, gameView, towerView, this, data);
+        public void Refresh(UITowerGameView towerView) => UITowerGridBoxViewExt.Refresh(game, gameView, towerView, this);
+        public void OnButtonClick(UITowerGameView towerView) => UITowerGridBoxViewExt.OnButtonClick(game, gameView, towerView, this);
+        public void SetVisible(UITowerGameView towerView, bool isVisible) => UITowerGridBoxViewExt.SetVisible(game, gameView, towerView, this, isVisible);
     }
 }

@@ -1,8 +1,19 @@
+using DG.Tweening;
+using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
+using Miraren.SkyStore;
+using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
 using System.Collections;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -10,17 +21,29 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UITowerGridLineView : MonoBehaviour
     {
-        BaseGame game;
-        UITowerGameView gameView;
+        public List<UITowerGridBoxView> Boxes { get; } = new List<UITowerGridBoxView>();
+        public Coroutine BoxesHighlight { get; set; }
+        public UIObjectPool BoxesPool;
+        public GameObject DimLayer;
+        public UITowerItemView DimOverlayLoot;
+        public bool IsFancy { get; private set; }
+        public int LineId { get; private set; }
+        public EventMediator Mediator { get; set; }
 
-        public void Initialize(BaseGame game, UITowerGameView gameView, EventsData.EventMediator mediator, int boxesAmount)
+        BaseGame game;
+        BaseGameView gameView;
+        UITowerGameView towerView;
+
+        public void Initialize(BaseGame game, BaseGameView gameView, UITowerGameView towerView, EventsData.EventMediator mediator, int boxesAmount)
         {
             this.game = game;
             this.gameView = gameView;
-            UITowerGridLineViewExt.Initialize(game, gameView, gameView, this, mediator, boxesAmount);
+            this.towerView = towerView;
+            UITowerGridLineViewExt.Initialize(game, gameView, towerView, this, mediator, boxesAmount);
         }
 
-        public void Refresh(int boxesAmount) => UITowerGridLineViewExt.Refresh(game, gameView, gameView, this, boxesAmount);
-        public void PlayHighlight() => UITowerGridLineViewExt.PlayHighlight(gameView, this);
+        public void Refresh(UITowerGameView towerView, int boxesAmount) => UITowerGridLineViewExt.Refresh(game, gameView, towerView, this, boxesAmount);
+        public void PlayHighlight() => UITowerGridLineViewExt.PlayHighlight(towerView, this);
+        public void PlayHighlight(UITowerGameView towerView) => UITowerGridLineViewExt.PlayHighlight(towerView, this);
     }
 }

@@ -1,10 +1,20 @@
 using DG.Tweening;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
+using Miraren.SkyStore;
 using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using echo17.EnhancedUI.EnhancedGrid;
-
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -12,6 +22,29 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UITowerGridView : MonoBehaviour
     {
+        public SkyAssetPrefab CellPrefab;
+        public TMP_Text CurrentLineText;
+        public Dictionary<int, UITowerGridLineView> Lines { get; } = new Dictionary<int, UITowerGridLineView>();
+        public EventMediator Mediator { get; set; }
+        public Vector2Int TowerSize => TowerView != null ? TowerView.Size : Vector2Int.zero;
+        public UITowerGameView TowerView { get; private set; }
+
+        public RectTransform CurrentLineBorder;
+
+        /// <summary>
+        /// Slides the current-line border onto target over duration seconds.
+        /// </summary>
+        public IEnumerator MoveCurrentLineBorderTo(Transform target, float duration)
+        {
+            Vector3 start = CurrentLineBorder.position;
+            for (float t = 0f; t < duration; t += Time.deltaTime)
+            {
+                CurrentLineBorder.position = Vector3.Lerp(start, target.position, t / duration);
+                yield return null;
+            }
+            CurrentLineBorder.position = target.position;
+        }
+
         BaseGame game;
         BaseGameView gameView;
 

@@ -1,7 +1,17 @@
+using DG.Tweening;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
+using Miraren.SkyStore;
+using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -9,6 +19,13 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UITowerItemView : MonoBehaviour
     {
+        public GameObject BombGroup;
+        public UIChestInfoIcon ChestIcon;
+        public FollowObject FollowObject;
+        public GameObject LootGroup;
+        public UIChestInfo LootInfo;
+        public GameObject RedCrossGroup;
+
         BaseGame game;
         BaseGameView gameView;
 

@@ -1,11 +1,22 @@
+using DG.Tweening;
+using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
+using Miraren.SkyStore;
+using Miraren.UI;
 using Miraren.Util;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using TMPro;
 using UnityEngine;
-
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
@@ -13,6 +24,14 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UITowerRewardsWidget : MonoBehaviour
     {
+        public GameObject ClaimButton;
+        public Button GiveUpButton;
+        public UIObjectPool LootItemsPool;
+        public List<LootChest> LootList { get; } = new List<LootChest>();
+        public Dictionary<SpecType, UITowerItemView> LootViews { get; } = new Dictionary<SpecType, UITowerItemView>();
+        public EventMediator Mediator { get; set; }
+        public UITowerGameView TowerView { get; private set; }
+
         BaseGame game;
         BaseGameView gameView;
 
