@@ -83,5 +83,61 @@ namespace Miraren.AdorableGarden.EventsData
             data.eventId = eventId;
             return data;
         }
+
+        public ModelEventAdViewSuccess GetModelEventAdViewSuccess(string adViewContext)
+        {
+            ModelEventAdViewSuccess data = Get<ModelEventAdViewSuccess>();
+            data.adViewContext = adViewContext;
+            return data;
+        }
+
+        public ModelEventAfkRewardsClaimedData GetModelEventAfkRewardsClaimedData(LootChest reward)
+        {
+            ModelEventAfkRewardsClaimedData data = Get<ModelEventAfkRewardsClaimedData>();
+            data.reward = reward;
+            return data;
+        }
+
+        public ModelEventCachedAutoUpgradeOptionChangedData GetModelEventCachedAutoUpgradeOptionChangedData(AutoUpgradeOption option)
+        {
+            ModelEventCachedAutoUpgradeOptionChangedData data = Get<ModelEventCachedAutoUpgradeOptionChangedData>();
+            data.option = option;
+            return data;
+        }
+
+        public ModelEventHeartLvlUpData GetModelEventHeartLvlUpData(int oldLvl, int newLvl)
+        {
+            ModelEventHeartLvlUpData data = Get<ModelEventHeartLvlUpData>();
+            data.oldLvl = oldLvl;
+            data.newLvl = newLvl;
+            return data;
+        }
+
+        public ModelEventIdleStatChangedData GetModelEventIdleStatChangedData(IdleStatsType type)
+        {
+            ModelEventIdleStatChangedData data = Get<ModelEventIdleStatChangedData>();
+            data.type = type;
+            return data;
+        }
+
+        public ModelEventQuestCompletedData GetModelEventQuestCompletedData(LootChest reward)
+        {
+            ModelEventQuestCompletedData data = Get<ModelEventQuestCompletedData>();
+            data.reward = reward;
+            return data;
+        }
+
+        public ModelEventNumQuestCompletedUpdatedData GetModelEventNumQuestCompletedUpdatedData(int oldNum, int newNum)
+        {
+            ModelEventNumQuestCompletedUpdatedData data = Get<ModelEventNumQuestCompletedUpdatedData>();
+            data.oldNum = oldNum;
+            data.newNum = newNum;
+            return data;
+        }
+
+        public ViewEventGardenPrestigeRequestedData GetViewEventPrestigeRequestedData()
+        {
+            return Get<ViewEventGardenPrestigeRequestedData>();
+        }
     }
 }

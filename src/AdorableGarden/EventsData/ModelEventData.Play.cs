@@ -64,4 +64,48 @@ namespace Miraren.AdorableGarden.EventsData
     {
         public string eventId;
     }
+
+    /// <summary>
+    /// A rewarded ad was watched to the end; adViewContext names what it was shown for.
+    /// </summary>
+    public class ModelEventAdViewSuccess : EventData
+    {
+        public string adViewContext;
+    }
+
+    public class ModelEventAfkRewardsClaimedData : EventData
+    {
+        public LootChest reward;
+    }
+
+    public class ModelEventCachedAutoUpgradeOptionChangedData : EventData
+    {
+        public AutoUpgradeOption option;
+    }
+
+    public class ModelEventHeartLvlUpData : EventData
+    {
+        public int oldLvl;
+        public int newLvl;
+    }
+
+    public class ModelEventIdleStatChangedData : EventData
+    {
+        public IdleStatsType type;
+    }
+
+    public class ModelEventQuestCompletedData : EventData
+    {
+        public LootChest reward;
+    }
+
+    public class ModelEventNumQuestCompletedUpdatedData : EventData
+    {
+        public int oldNum;
+        public int newNum;
+    }
+
+    public class ViewEventGardenPrestigeRequestedData : EventData
+    {
+    }
 }

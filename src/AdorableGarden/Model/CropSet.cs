@@ -6,7 +6,7 @@ namespace Miraren.AdorableGarden.Model
     /// A crop the room grows: its level (0 while locked), slots and value and harvest speed
     /// multipliers.
     /// </summary>
-    public class CropSet
+    public partial class CropSet
     {
         public string cropTemplateId;
         public int lvl;

@@ -5,7 +5,7 @@ namespace Miraren.AdorableGarden.Model
     /// <summary>
     /// One planting slot of a crop set.
     /// </summary>
-    public class CropSlot
+    public partial class CropSlot
     {
         public string cropTemplateId;
         public int slotIndex;

@@ -28,6 +28,8 @@ namespace Miraren.AdorableGarden.Model
         public Action<ModelEventQuestNewData> ModelEventQuestNew;
         public Action<ModelEventQuestProgressUpdatedData> ModelEventQuestProgressUpdated;
         public Action<ModelEventRaceJournalUpdatedData> ModelEventRaceJournalUpdated;
+        public Action<ModelEventAdViewSuccess> ModelEventAdViewSuccess;
+        public Action<ModelEventAfkRewardsClaimedData> ModelEventAfkRewardsClaimed;
 
         public void SetPrestigeRewardCache(LootChest[] rewards)
         {

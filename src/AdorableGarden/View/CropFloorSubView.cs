@@ -1,0 +1,52 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// A crop floor: its lock and unlock-cost display, level button, crops and level-up effects;
+    /// a click opens the floor's unlock or level-up UI.
+    /// </summary>
+    public class CropFloorSubView : FloorSubView
+    {
+        public SpriteMask topFloorMask;
+        public UIAnchor anchorFloorLocked;
+        public SkyAssetPrefab levelViewPrefab;
+        public Transform locLevelView;
+        public UIResourceInfo UnlockCostView;
+        public UIFloorLevelButton LevelButton;
+        public CropSetView CropSetView;
+        public float LastLevelUpVfxTime = float.MinValue;
+        GardenGame game;
+        GardenGameView gameView;
+
+        public void Initialize(GardenGame game, GardenGameView gameView, FloorView floorView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            FloorView = floorView;
+            game.ModelEventResourceUpdated -= OnModelEventResourceUpdated;
+            game.ModelEventResourceUpdated += OnModelEventResourceUpdated;
+            game.ModelEventFloorLvlUp -= OnModelEventFloorLvlUp;
+            game.ModelEventFloorLvlUp += OnModelEventFloorLvlUp;
+            CropFloorSubViewExt.Initialize(game, gameView, this);
+        }
+
+        void OnDestroy()
+        {
+            if (game != null)
+            {
+                game.ModelEventResourceUpdated -= OnModelEventResourceUpdated;
+                game.ModelEventFloorLvlUp -= OnModelEventFloorLvlUp;
+            }
+        }
+
+        public void InitializeFlyConnectors() => CropFloorSubViewExt.InitializeFlyConnectors(game, gameView, this);
+        public void InitializeMask() => CropFloorSubViewExt.InitializeMask(game, gameView, this);
+        public void OnFloorClick() => CropFloorSubViewExt.OnFloorClick(game, gameView, this);
+        public void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData) => CropFloorSubViewExt.OnModelEventResourceUpdated(game, gameView, this, eventData);
+        public void OnModelEventFloorLvlUp(ModelEventFloorLvlUpData eventData) => CropFloorSubViewExt.OnModelEventFloorLvlUp(game, gameView, this, eventData);
+    }
+}
