@@ -1,0 +1,30 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// DecorSeriesCardView; DecorSeriesCardViewExt holds its logic.
+    /// </summary>
+    public partial class DecorSeriesCardView : MonoBehaviour
+    {
+        GardenGame game;
+        GardenGameView gameView;
+
+        public void Initialize(GardenGame game, GardenGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+        }
+
+        public void Bind(int index, List<LootChest> rewards, LootChest cost) => DecorSeriesCardViewExt.Bind(game, gameView, this, index, rewards, cost);
+        public void SetState(DecorSeriesCardState state) => DecorSeriesCardViewExt.SetState(this, state);
+    }
+}

@@ -1,0 +1,32 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// DecorSeriesView; DecorSeriesViewExt holds its logic.
+    /// </summary>
+    public partial class DecorSeriesView : MonoBehaviour
+    {
+        GardenGame game;
+        GardenGameView gameView;
+        public void Initialize(GardenGame game, GardenGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            DecorSeriesViewExt.Initialize(game, gameView, this);
+        }
+
+        public void OnUnload() => DecorSeriesViewExt.OnUnload(game, gameView, this);
+        public void OnUpdateFourFPS() => DecorSeriesViewExt.OnUpdateFourFPS(game, gameView, this);
+        public void OnModelEventDecorSeriesChanged(ModelEventDecorSeriesChangedData eventData) => DecorSeriesViewExt.OnModelEventDecorSeriesChanged(game, gameView, this, eventData);
+        public void OnModelEventDecorSeriesPurchased(ModelEventDecorSeriesPurchasedData eventData) => DecorSeriesViewExt.OnModelEventDecorSeriesPurchased(game, gameView, this, eventData);
+    }
+}

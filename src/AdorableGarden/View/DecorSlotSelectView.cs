@@ -1,0 +1,30 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// DecorSlotSelectView; DecorSlotSelectViewExt holds its logic.
+    /// </summary>
+    public partial class DecorSlotSelectView : MonoBehaviour
+    {
+        YardGame game;
+        YardGameView gameView;
+        public void Initialize(YardGame game, YardGameView gameView, string decorSlotId, LootChoice[] secondaryChoices)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            DecorSlotSelectViewExt.Initialize(game, gameView, this, decorSlotId, secondaryChoices);
+        }
+
+        public void OnOpen() => DecorSlotSelectViewExt.OnOpen(game, gameView, this);
+        public void OnClose() => DecorSlotSelectViewExt.OnClose(game, gameView, this);
+    }
+}

@@ -1,0 +1,34 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// HouseDecorContainer; HouseDecorContainerExt holds its logic.
+    /// </summary>
+    public partial class HouseDecorContainer : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+        public void Initialize(HouseGame game, HouseGameView gameView, HouseView houseView, string decorTemplateId, long instanceId, bool isFlipped)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            HouseDecorContainerExt.Initialize(game, gameView, houseView, this, decorTemplateId, instanceId, isFlipped);
+        }
+
+        public HouseDecorType GetDecorType() => HouseDecorContainerExt.GetDecorType(this);
+        public int GetSortingLayerID() => HouseDecorContainerExt.GetSortingLayerID(this);
+        public int GetSortingOrder() => HouseDecorContainerExt.GetSortingOrder(this);
+        public void SetSorting(HouseView houseView, SkySortLayerType sortLayer, int sortOrder) => HouseDecorContainerExt.SetSorting(houseView, this, sortLayer, sortOrder);
+        public void SetFlip(HouseView houseView, bool isFlipped) => HouseDecorContainerExt.SetFlip(houseView, this, isFlipped);
+        public void ResetFlipAndScale(HouseView houseView) => HouseDecorContainerExt.ResetFlipAndScale(houseView, this);
+    }
+}

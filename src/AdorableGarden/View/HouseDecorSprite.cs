@@ -1,0 +1,28 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// HouseDecorSprite; HouseDecorSpriteExt holds its logic.
+    /// </summary>
+    public partial class HouseDecorSprite : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+        public void Initialize(HouseGame game, HouseGameView gameView, HouseView houseView, string decorId, long instanceId)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            HouseDecorSpriteExt.Initialize(game, gameView, houseView, this, decorId, instanceId);
+        }
+
+    }
+}

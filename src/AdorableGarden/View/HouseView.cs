@@ -1,0 +1,60 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// HouseView; HouseViewExt holds its logic.
+    /// </summary>
+    public partial class HouseView : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+        public void OnInitialize(HouseGame game, HouseGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            HouseViewExt.OnInitialize(game, gameView, this);
+        }
+
+        public void SortItemsBulkInit() => HouseViewExt.SortItemsBulkInit(this);
+        public void OnUnload() => HouseViewExt.OnUnload(game, gameView, this);
+        public HouseDecorContainer GetDecorSprite(long instanceId) => HouseViewExt.GetDecorSprite(game, gameView, this, instanceId);
+        public HouseDecorContainer GetFirstDecorContainerByType(HouseDecorType decorType) => HouseViewExt.GetFirstDecorContainerByType(game, gameView, this, decorType);
+        public void OnViewDisplayChanged(bool isDisplay) => HouseViewExt.OnViewDisplayChanged(game, gameView, this, isDisplay);
+        public void OnViewEventHouseDisplayCategoryChanged(ViewEventHouseDisplayCategoryChangedData eventData) => HouseViewExt.OnViewEventHouseDisplayCategoryChanged(game, gameView, this, eventData);
+        public void OnModelEventHouseDecorInstanceCreated(ModelEventHouseDecorInstanceCreatedData eventData) => HouseViewExt.OnModelEventHouseDecorInstanceCreated(game, gameView, this, eventData);
+        public void OnModelEventHouseDecorInstanceMoved(ModelEventHouseDecorInstanceMovedData eventData) => HouseViewExt.OnModelEventHouseDecorInstanceMoved(game, gameView, this, eventData);
+        public void OnModelEventHouseUnitFlipped(ModelEventHouseUnitFlippedData eventData) => HouseViewExt.OnModelEventHouseUnitFlipped(game, gameView, this, eventData);
+        public void OnModelEventHouseDecorFlipped(ModelEventHouseDecorFlippedData eventData) => HouseViewExt.OnModelEventHouseDecorFlipped(game, gameView, this, eventData);
+        public void OnModelEventHouseDecorInstanceRemoved(ModelEventHouseDecorInstanceRemovedData eventData) => HouseViewExt.OnModelEventHouseDecorInstanceRemoved(game, gameView, this, eventData);
+        public void OnModelEventHouseDecorSortingChanged(ModelEventHouseDecorSortingChangedData eventData) => HouseViewExt.OnModelEventHouseDecorSortingChanged(game, gameView, this, eventData);
+        public void OnModelEventHouseDecorPreviewCreated(ModelEventHouseDecorPreviewCreatedData eventData) => HouseViewExt.OnModelEventHouseDecorPreviewCreated(game, gameView, this, eventData);
+        public void OnModelEventHouseDecorPreviewRemoved(ModelEventHouseDecorPreviewRemovedData eventData) => HouseViewExt.OnModelEventHouseDecorPreviewRemoved(game, gameView, this, eventData);
+        public void OnHouseDecorEditStart(UIHouseView uiView, long instanceId) => HouseViewExt.OnHouseDecorEditStart(game, gameView, this, uiView, instanceId);
+        public void OnHouseDecorEditEnd() => HouseViewExt.OnHouseDecorEditEnd(game, gameView, this);
+        public Transform GetDefaultObjectParent(Transform itemTrans) => HouseViewExt.GetDefaultObjectParent(this, itemTrans);
+        public IHouseObjectView GetHouseObjectView(long instanceId) => HouseViewExt.GetHouseObjectView(this, instanceId);
+        public void RemoveDecor(long instanceId) => HouseViewExt.RemoveDecor(game, gameView, this, instanceId);
+        public void OnHouseModelEventUnitEntered(HouseModelEventUnitEnteredData eventData) => HouseViewExt.OnHouseModelEventUnitEntered(game, gameView, this, eventData);
+        public void OnHouseModelEventUnitExited(HouseModelEventUnitExitedData eventData) => HouseViewExt.OnHouseModelEventUnitExited(game, gameView, this, eventData);
+        public void AddUnitView(UnitView unitView) => HouseViewExt.AddUnitView(game, gameView, this, unitView);
+        public void AddPreviewUnitSprite(UnitSprite unitSprite, bool isFaceRight) => HouseViewExt.AddPreviewUnitSprite(this, unitSprite, isFaceRight);
+        public UnitView GetUnitView(long instanceId) => HouseViewExt.GetUnitView(game, gameView, this, instanceId);
+        public void RemoveUnitView(UnitView unitView, long houseUnitInstanceId) => HouseViewExt.RemoveUnitView(game, gameView, this, unitView, houseUnitInstanceId);
+        public void PlaceItemAtDefaultParent(Transform itemTrans, Vector2 worldPos) => HouseViewExt.PlaceItemAtDefaultParent(this, itemTrans, worldPos);
+        public void SortItems(HouseDecorContainer ignoreSprite = null, long onlyResolveInstanceId = 0L) => HouseViewExt.SortItems(this, ignoreSprite, onlyResolveInstanceId);
+        public void RaycastAndFindSurfaceParent(Transform toCastObj, Vector3 worldPos, HouseDecorContainer ignoreSprite = null) => HouseViewExt.RaycastAndFindSurfaceParent(this, toCastObj, worldPos, ignoreSprite);
+        public void SetSurfaceParent(long childId, long parentId) => HouseViewExt.SetSurfaceParent(this, childId, parentId);
+        public long GetSurfaceParent(long childId) => HouseViewExt.GetSurfaceParent(this, childId);
+        public void ClearAllSurfaceRelationsFor(long instanceId) => HouseViewExt.ClearAllSurfaceRelationsFor(this, instanceId);
+        public long GetSurfaceChainRoot(long instanceId) => HouseViewExt.GetSurfaceChainRoot(this, instanceId);
+    }
+}

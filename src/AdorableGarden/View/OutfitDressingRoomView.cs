@@ -1,0 +1,31 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// OutfitDressingRoomView; OutfitDressingRoomViewExt holds its logic.
+    /// </summary>
+    public partial class OutfitDressingRoomView : MonoBehaviour
+    {
+        BaseGame game;
+        BaseGameView gameView;
+        public void Initialize(BaseGame game, BaseGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            OutfitDressingRoomViewExt.Initialize(game, gameView, this);
+        }
+
+        public void OnOutfitSlotUpdated(GearSlot slot) => OutfitDressingRoomViewExt.OnOutfitSlotUpdated(game, gameView, this, slot);
+        public void OnModelEventEquippedPetChanged(ModelEventEquippedPetChangedData eventData) => OutfitDressingRoomViewExt.OnModelEventEquippedPetChanged(game, gameView, this, eventData);
+        public void OnModelEventOwnedPetUpdated(ModelEventOwnedPetUpdatedData eventData) => OutfitDressingRoomViewExt.OnModelEventOwnedPetUpdated(game, gameView, this, eventData);
+    }
+}

@@ -1,0 +1,29 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// PropView; PropViewExt holds its logic.
+    /// </summary>
+    public partial class PropView : MonoBehaviour
+    {
+        GardenGame game;
+        GardenGameView gameView;
+        public void Initialize(GardenGame game, GardenGameView gameView, bool isDisplay)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            PropViewExt.Initialize(game, gameView, this, isDisplay);
+        }
+
+        public void UpgradeProp() => PropViewExt.UpgradeProp(game, gameView, this);
+    }
+}

@@ -1,0 +1,30 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// StoreHouseDecorCell; StoreHouseDecorCellExt holds its logic.
+    /// </summary>
+    public partial class StoreHouseDecorCell : MonoBehaviour
+    {
+        BaseGame game;
+        BaseGameView gameView;
+        public void Initialize(BaseGame game, BaseGameView gameView, string houseTemplateId, string decorTemplateId)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            StoreHouseDecorCellExt.Initialize(game, gameView, this, houseTemplateId, decorTemplateId);
+        }
+
+        public void Refresh() => StoreHouseDecorCellExt.Refresh(game, gameView, this);
+        public void UpdateAlert() => StoreHouseDecorCellExt.UpdateAlert(game, gameView, this);
+    }
+}

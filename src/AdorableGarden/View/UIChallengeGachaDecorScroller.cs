@@ -1,0 +1,33 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIChallengeGachaDecorScroller; UIChallengeGachaDecorScrollerExt holds its logic.
+    /// </summary>
+    public partial class UIChallengeGachaDecorScroller : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+        public void OnInitialize(HouseGame game, HouseGameView gameView, bool isDelayLoad)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIChallengeGachaDecorScrollerExt.OnInitialize(game, gameView, this, isDelayLoad);
+        }
+
+        public void InitializeData() => UIChallengeGachaDecorScrollerExt.InitializeData(game, gameView, this);
+        public void OnPostInitialize() => UIChallengeGachaDecorScrollerExt.OnPostInitialize(game, gameView, this);
+        public EnhancedGridCell GetCellPrefab(int dataIndex) => UIChallengeGachaDecorScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
+        public int GetCellCount(EnhancedGrid grid) => UIChallengeGachaDecorScrollerExt.GetCellCount(game, gameView, this, grid);
+        public void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => UIChallengeGachaDecorScrollerExt.UpdateCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
+    }
+}

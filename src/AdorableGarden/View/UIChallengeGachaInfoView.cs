@@ -1,0 +1,28 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIChallengeGachaInfoView; UIChallengeGachaInfoViewExt holds its logic.
+    /// </summary>
+    public partial class UIChallengeGachaInfoView : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+        public void Initialize(HouseGame game, HouseGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIChallengeGachaInfoViewExt.Initialize(game, gameView, this);
+        }
+
+    }
+}

@@ -1,0 +1,32 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIChallengeInfoGacha; UIChallengeInfoGachaExt holds its logic.
+    /// </summary>
+    public partial class UIChallengeInfoGacha : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+        public void OnInitialize(HouseGame game, HouseGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIChallengeInfoGachaExt.OnInitialize(game, gameView, this);
+        }
+
+        public void OnUpdateFourFPS() => UIChallengeInfoGachaExt.OnUpdateFourFPS(game, gameView, this);
+        public void OnInfoButtonClick() => UIChallengeInfoGachaExt.OnInfoButtonClick(game, gameView, this);
+        public void OnOpenButtonClick() => UIChallengeInfoGachaExt.OnOpenButtonClick(game, gameView, this);
+        public void OnModelEventChallengeGachaItemsUpdated(ModelEventChallengeGachaItemsUpdatedData eventData) => UIChallengeInfoGachaExt.OnModelEventChallengeGachaItemsUpdated(game, gameView, this, eventData);
+    }
+}

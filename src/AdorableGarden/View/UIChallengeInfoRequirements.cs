@@ -1,0 +1,29 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIChallengeInfoRequirements; UIChallengeInfoRequirementsExt holds its logic.
+    /// </summary>
+    public partial class UIChallengeInfoRequirements : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+        public void OnInitialize(HouseGame game, HouseGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIChallengeInfoRequirementsExt.OnInitialize(game, gameView, this);
+        }
+
+        public void OnRefresh() => UIChallengeInfoRequirementsExt.OnRefresh(game, gameView, this);
+    }
+}

@@ -1,0 +1,31 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIChallengeVoteHouseWidget; UIChallengeVoteHouseWidgetExt holds its logic.
+    /// </summary>
+    public partial class UIChallengeVoteHouseWidget : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+        public void Initialize(HouseGame game, HouseGameView gameView, ChallengeHouseVoteOption voteOption, int optionIndex)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIChallengeVoteHouseWidgetExt.Initialize(game, gameView, this, voteOption, optionIndex);
+        }
+
+        public void PlayRevealAnimation(bool isVoted) => UIChallengeVoteHouseWidgetExt.PlayRevealAnimation(game, gameView, this, isVoted);
+        public void OnRevealAnimationDone() => UIChallengeVoteHouseWidgetExt.OnRevealAnimationDone(this);
+        public bool IsRevealAnimationDone() => UIChallengeVoteHouseWidgetExt.IsRevealAnimationDone(this);
+    }
+}

@@ -1,0 +1,30 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIChallengeVoteStartWidget; UIChallengeVoteStartWidgetExt holds its logic.
+    /// </summary>
+    public partial class UIChallengeVoteStartWidget : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+        public void Initialize(HouseGame game, HouseGameView gameView, HouseChallengeEventDef eventDef, HouseChallengeDef def)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIChallengeVoteStartWidgetExt.Initialize(game, gameView, this, eventDef, def);
+        }
+
+        public void OnUpdateFourFPS() => UIChallengeVoteStartWidgetExt.OnUpdateFourFPS(game, gameView, this);
+        public void OnVoteButtonClick() => UIChallengeVoteStartWidgetExt.OnVoteButtonClick(game, gameView, this);
+    }
+}

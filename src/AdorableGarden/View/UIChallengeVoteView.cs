@@ -1,0 +1,34 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIChallengeVoteView; UIChallengeVoteViewExt holds its logic.
+    /// </summary>
+    public partial class UIChallengeVoteView : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+        public void Initialize(HouseGame game, HouseGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIChallengeVoteViewExt.Initialize(game, gameView, this);
+        }
+
+        public void SetVoteOptions(ChallengeHouseVoteOption[] voteOptions) => UIChallengeVoteViewExt.SetVoteOptions(game, gameView, this, voteOptions);
+        public void OnUnload() => UIChallengeVoteViewExt.OnUnload(game, gameView, this);
+        public void OnScreenButtonPress() => UIChallengeVoteViewExt.OnScreenButtonPress(game, gameView, this);
+        public void OnHouseButton1Click() => UIChallengeVoteViewExt.OnHouseButton1Click(game, gameView, this);
+        public void OnHouseButton2Click() => UIChallengeVoteViewExt.OnHouseButton2Click(game, gameView, this);
+        public void OnModelEventAuxChallengeVoteSubmitted(ModelEventAuxChallengeVoteSubmittedData eventData) => UIChallengeVoteViewExt.OnModelEventAuxChallengeVoteSubmitted(game, gameView, this, eventData);
+    }
+}

@@ -1,0 +1,28 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIChestOpeningItemPageHouseDecor; UIChestOpeningItemPageHouseDecorExt holds its logic.
+    /// </summary>
+    public partial class UIChestOpeningItemPageHouseDecor : MonoBehaviour
+    {
+        BaseGame game;
+        BaseGameView gameView;
+        public void OnInitialize(BaseGame game, BaseGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIChestOpeningItemPageHouseDecorExt.OnInitialize(game, gameView, this);
+        }
+
+    }
+}

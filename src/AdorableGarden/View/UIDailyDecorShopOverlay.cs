@@ -1,0 +1,32 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIDailyDecorShopOverlay; UIDailyDecorShopOverlayExt holds its logic.
+    /// </summary>
+    public partial class UIDailyDecorShopOverlay : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+        public void Initialize(HouseGame game, HouseGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIDailyDecorShopOverlayExt.Initialize(game, gameView, this);
+        }
+
+        public void OnOpen() => UIDailyDecorShopOverlayExt.OnOpen(game, gameView, this);
+        public void OnUpdateFourFPS() => UIDailyDecorShopOverlayExt.OnUpdateFourFPS(game, gameView, this);
+        public void OnCloseButtonClick() => UIDailyDecorShopOverlayExt.OnCloseButtonClick(game, gameView, this);
+        public void OnUnload() => UIDailyDecorShopOverlayExt.OnUnload(game, gameView, this);
+    }
+}

@@ -1,0 +1,40 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIHouseChallengeView; UIHouseChallengeViewExt holds its logic.
+    /// </summary>
+    public partial class UIHouseChallengeView : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+        public void OnInitialize(HouseGame game, HouseGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIHouseChallengeViewExt.OnInitialize(game, gameView, this);
+        }
+
+        public void OnUnload() => UIHouseChallengeViewExt.OnUnload(game, gameView, this);
+        public void OnUpdateFourFPS() => UIHouseChallengeViewExt.OnUpdateFourFPS(game, gameView, this);
+        public void OnViewEventHouseDisplayCategoryChanged(ViewEventHouseDisplayCategoryChangedData eventData) => UIHouseChallengeViewExt.OnViewEventHouseDisplayCategoryChanged(game, gameView, this, eventData);
+        public void OnModelEventHouseDecorInstanceCreated(ModelEventHouseDecorInstanceCreatedData eventData) => UIHouseChallengeViewExt.OnModelEventHouseDecorInstanceCreated(game, gameView, this, eventData);
+        public void OnHouseModelEventUnitEntered(HouseModelEventUnitEnteredData eventData) => UIHouseChallengeViewExt.OnHouseModelEventUnitEntered(game, gameView, this, eventData);
+        public void OnHouseModelEventUnitExited(HouseModelEventUnitExitedData eventData) => UIHouseChallengeViewExt.OnHouseModelEventUnitExited(game, gameView, this, eventData);
+        public void OnModelEventHouseDecorUsedCountChanged(ModelEventHouseDecorUsedCountChangedData eventData) => UIHouseChallengeViewExt.OnModelEventHouseDecorUsedCountChanged(game, gameView, this, eventData);
+        public void OnModelEventHouseItemFlipped(HouseType houseType, long decorInstanceId) => UIHouseChallengeViewExt.OnModelEventHouseItemFlipped(game, gameView, this, houseType, decorInstanceId);
+        public void OnModelEventAuxChallengeHouseUpdated(ModelEventAuxChallengeHouseUpdatedData eventData) => UIHouseChallengeViewExt.OnModelEventAuxChallengeHouseUpdated(game, gameView, this, eventData);
+        public void OnHouseDecorEditStart(long instanceId) => UIHouseChallengeViewExt.OnHouseDecorEditStart(game, gameView, this, instanceId);
+        public void OnHouseDecorEditEnd() => UIHouseChallengeViewExt.OnHouseDecorEditEnd(game, gameView, this);
+        public void OnDisplayChanged(bool isDisplay) => UIHouseChallengeViewExt.OnDisplayChanged(game, gameView, this, isDisplay);
+    }
+}

@@ -1,0 +1,31 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIHouseDecorBuyWidget; UIHouseDecorBuyWidgetExt holds its logic.
+    /// </summary>
+    public partial class UIHouseDecorBuyWidget : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+        public void Initialize(HouseGame game, HouseGameView gameView, string decorId)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIHouseDecorBuyWidgetExt.Initialize(game, gameView, this, decorId);
+        }
+
+        public void Refresh() => UIHouseDecorBuyWidgetExt.Refresh(game, gameView, this);
+        public void OnBuyButtonClick() => UIHouseDecorBuyWidgetExt.OnBuyButtonClick(game, gameView, this);
+        public void OnCloseButtonClick() => UIHouseDecorBuyWidgetExt.OnCloseButtonClick(game, gameView, this);
+    }
+}

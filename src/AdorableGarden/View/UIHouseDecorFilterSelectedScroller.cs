@@ -1,0 +1,32 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIHouseDecorFilterSelectedScroller; UIHouseDecorFilterSelectedScrollerExt holds its logic.
+    /// </summary>
+    public partial class UIHouseDecorFilterSelectedScroller : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+        public void OnInitialize(HouseGame game, HouseGameView gameView, bool isDelayLoad, bool isKeepPosition = true)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIHouseDecorFilterSelectedScrollerExt.OnInitialize(game, gameView, this, isDelayLoad, isKeepPosition);
+        }
+
+        public void InitializeData() => UIHouseDecorFilterSelectedScrollerExt.InitializeData(game, gameView, this);
+        public EnhancedGridCell GetCellPrefab(int dataIndex) => UIHouseDecorFilterSelectedScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
+        public int GetCellCount(EnhancedGrid grid) => UIHouseDecorFilterSelectedScrollerExt.GetCellCount(game, gameView, this, grid);
+        public void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => UIHouseDecorFilterSelectedScrollerExt.UpdateCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
+    }
+}

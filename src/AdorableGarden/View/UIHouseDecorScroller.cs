@@ -1,0 +1,41 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIHouseDecorScroller; UIHouseDecorScrollerExt holds its logic.
+    /// </summary>
+    public partial class UIHouseDecorScroller : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+        public void PreInitialize(HouseCategory houseCategory) => UIHouseDecorScrollerExt.PreInitialize(game, gameView, this, houseCategory);
+        public void OnInitialize(HouseGame game, HouseGameView gameView, bool isDelayLoad)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIHouseDecorScrollerExt.OnInitialize(game, gameView, this, isDelayLoad);
+        }
+
+        public void InitializeData() => UIHouseDecorScrollerExt.InitializeData(game, gameView, this);
+        public void OnPostInitialize() => UIHouseDecorScrollerExt.OnPostInitialize(game, gameView, this);
+        public void Refresh() => UIHouseDecorScrollerExt.Refresh(game, gameView, this);
+        public void RefreshAlerts() => UIHouseDecorScrollerExt.RefreshAlerts(game, gameView, this);
+        public void RefreshAlert(string decorTemplateId) => UIHouseDecorScrollerExt.RefreshAlert(game, gameView, this, decorTemplateId);
+        public void OnDisplay() => UIHouseDecorScrollerExt.OnDisplay(game, gameView, this);
+        public void OnHide() => UIHouseDecorScrollerExt.OnHide(game, gameView, this);
+        public void OnGridScrolled(Vector2 scrollPosition, Vector2 normalizedScrollPosition) => UIHouseDecorScrollerExt.OnGridScrolled(game, gameView, this, scrollPosition, normalizedScrollPosition);
+        public UIHouseDecorCell ScrollToAndGetDecorCell(string decorTemplateId) => UIHouseDecorScrollerExt.ScrollToAndGetDecorCell(this, decorTemplateId);
+        public EnhancedGridCell GetCellPrefab(int dataIndex) => UIHouseDecorScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
+        public int GetCellCount(EnhancedGrid grid) => UIHouseDecorScrollerExt.GetCellCount(game, gameView, this, grid);
+        public void UpdateChildCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => UIHouseDecorScrollerExt.UpdateChildCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
+    }
+}

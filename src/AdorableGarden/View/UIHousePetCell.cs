@@ -1,0 +1,29 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIHousePetCell; UIHousePetCellExt holds its logic.
+    /// </summary>
+    public partial class UIHousePetCell : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+        public void Initialize(HouseGame game, HouseGameView gameView, HouseCategory houseCategory, string templateId)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIHousePetCellExt.Initialize(game, gameView, this, houseCategory, templateId);
+        }
+
+        public void Refresh() => UIHousePetCellExt.Refresh(game, gameView, this);
+    }
+}

@@ -1,0 +1,34 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIHouseRequestDecorSelectView; UIHouseRequestDecorSelectViewExt holds its logic.
+    /// </summary>
+    public partial class UIHouseRequestDecorSelectView : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+        public void OnInitialize(HouseGame game, HouseGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIHouseRequestDecorSelectViewExt.OnInitialize(game, gameView, this);
+        }
+
+        public UIHouseDecorBuyWidget OpenBuyWidget(string decorId) => UIHouseRequestDecorSelectViewExt.OpenBuyWidget(game, gameView, this, decorId);
+        public void OnHouseDecorEditEnd() => UIHouseRequestDecorSelectViewExt.OnHouseDecorEditEnd(game, gameView, this);
+        public void OnCompleteButtonClick() => UIHouseRequestDecorSelectViewExt.OnCompleteButtonClick(game, gameView, this);
+        public void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData) => UIHouseRequestDecorSelectViewExt.OnModelEventResourceUpdated(game, gameView, this, eventData);
+        public void OnModelEventHouseDecorInstanceCreated(ModelEventHouseDecorInstanceCreatedData eventData) => UIHouseRequestDecorSelectViewExt.OnModelEventHouseDecorInstanceCreated(game, gameView, this, eventData);
+        public void OnModelEventHouseWatchAdUnlockCountChanged(ModelEventHouseWatchAdUnlockCountChangedData eventData) => UIHouseRequestDecorSelectViewExt.OnModelEventHouseWatchAdUnlockCountChanged(game, gameView, this, eventData);
+    }
+}

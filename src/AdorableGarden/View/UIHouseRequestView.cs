@@ -1,0 +1,33 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIHouseRequestView; UIHouseRequestViewExt holds its logic.
+    /// </summary>
+    public partial class UIHouseRequestView : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+        public void OnInitialize(HouseGame game, HouseGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIHouseRequestViewExt.OnInitialize(game, gameView, this);
+        }
+
+        public void OnViewDisplayChanged(bool isDisplay) => UIHouseRequestViewExt.OnViewDisplayChanged(game, gameView, this, isDisplay);
+        public void OnDisplayChanged(bool isDisplay) => UIHouseRequestViewExt.OnDisplayChanged(game, gameView, this, isDisplay);
+        public void OnHouseDecorEditEnd() => UIHouseRequestViewExt.OnHouseDecorEditEnd(game, gameView, this);
+        public void OnModelEventHouseChanged(ModelEventHouseChangedData eventData) => UIHouseRequestViewExt.OnModelEventHouseChanged(game, gameView, this, eventData);
+        public void OnModelEventHouseOptionsChanged(ModelEventHouseOptionsChangedData eventData) => UIHouseRequestViewExt.OnModelEventHouseOptionsChanged(game, gameView, this, eventData);
+    }
+}

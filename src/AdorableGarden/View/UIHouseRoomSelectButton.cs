@@ -1,0 +1,29 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIHouseRoomSelectButton; UIHouseRoomSelectButtonExt holds its logic.
+    /// </summary>
+    public partial class UIHouseRoomSelectButton : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+        public void Initialize(HouseGame game, HouseGameView gameView, HouseType houseType, bool isSelected)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIHouseRoomSelectButtonExt.Initialize(game, gameView, this, houseType, isSelected);
+        }
+
+        public void OnButtonClick() => UIHouseRoomSelectButtonExt.OnButtonClick(this);
+    }
+}

@@ -1,0 +1,32 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIHouseRoomSelectView; UIHouseRoomSelectViewExt holds its logic.
+    /// </summary>
+    public partial class UIHouseRoomSelectView : MonoBehaviour
+    {
+        HouseGame game;
+        HouseGameView gameView;
+        public void Initialize(HouseGame game, HouseGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIHouseRoomSelectViewExt.Initialize(game, gameView, this);
+        }
+
+        public void OnDropdownButtonClick() => UIHouseRoomSelectViewExt.OnDropdownButtonClick(game, gameView, this);
+        public void OnOutsidePressDown() => UIHouseRoomSelectViewExt.OnOutsidePressDown(game, gameView, this);
+        public void OnRoomSelected(int houseIndex) => UIHouseRoomSelectViewExt.OnRoomSelected(this, houseIndex);
+        public UIHouseRoomSelectButton GetRoomSelectButton(int houseIndex) => UIHouseRoomSelectViewExt.GetRoomSelectButton(this, houseIndex);
+    }
+}

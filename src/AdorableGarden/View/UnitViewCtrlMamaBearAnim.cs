@@ -1,0 +1,21 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UnitViewCtrlMamaBearAnim
+    /// </summary>
+    public partial class UnitViewCtrlMamaBearAnim : UnitViewCtrl
+    {
+
+
+    }
+}

@@ -1,0 +1,31 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// YardPrestigeHudButton; YardPrestigeHudButtonExt holds its logic.
+    /// </summary>
+    public partial class YardPrestigeHudButton : MonoBehaviour
+    {
+        YardGame game;
+        YardGameView gameView;
+        public void OnInitialize(YardGame game, YardGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            YardPrestigeHudButtonExt.OnInitialize(game, gameView, this);
+        }
+
+        public void OnButtonClick() => YardPrestigeHudButtonExt.OnButtonClick(game, gameView, this);
+        public void OnModelEventDecorSlotUpgraded(ModelEventDecorSlotUpgradedData eventData) => YardPrestigeHudButtonExt.OnModelEventDecorSlotUpgraded(game, gameView, this, eventData);
+        public void OnModelEventDecorUpdated(ModelEventDecorUpdatedData eventData) => YardPrestigeHudButtonExt.OnModelEventDecorUpdated(game, gameView, this, eventData);
+    }
+}

@@ -1,0 +1,29 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// YardPrestigeView; YardPrestigeViewExt holds its logic.
+    /// </summary>
+    public partial class YardPrestigeView : MonoBehaviour
+    {
+        YardGame game;
+        YardGameView gameView;
+        public void Initialize(YardGame game, YardGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            YardPrestigeViewExt.Initialize(game, gameView, this);
+        }
+
+        public void OnPrestigeButtonClick() => YardPrestigeViewExt.OnPrestigeButtonClick(game, gameView, this);
+    }
+}

@@ -1,0 +1,30 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// YardSubView; YardSubViewExt holds its logic.
+    /// </summary>
+    public partial class YardSubView : MonoBehaviour
+    {
+        YardGame game;
+        YardGameView gameView;
+        public void OnInitialize(BaseGame game, BaseGameView gameView)
+        {
+            this.game = game as YardGame;
+            this.gameView = gameView as YardGameView;
+            YardSubViewExt.OnInitialize(game, gameView, this);
+        }
+
+        public void OnPostInitialize() => YardSubViewExt.OnPostInitialize(game, gameView, this);
+        public void OnModelEventDecorUpgradeChoiceChanged(ModelEventDecorUpgradeChoiceChangedData eventData) => YardSubViewExt.OnModelEventDecorUpgradeChoiceChanged(game, gameView, this, eventData);
+    }
+}
