@@ -5,8 +5,8 @@ using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
-using Spec = LootData.SpecType;
-using ReplaceResource = System.Collections.Generic.KeyValuePair<LootData.SpecType, System.Collections.Generic.IEnumerable<LootData.SpecType>>;
+using Spec = Miraren.TravellersCafe.SpecType;
+using ReplaceResource = System.Collections.Generic.KeyValuePair<Miraren.TravellersCafe.SpecType, System.Collections.Generic.IEnumerable<Miraren.TravellersCafe.SpecType>>;
 
 namespace Miraren.TravellersCafe.EventsData
 {

@@ -1,4 +1,5 @@
 using System.Collections;
+using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;

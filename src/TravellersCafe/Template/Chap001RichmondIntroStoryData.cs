@@ -1,6 +1,8 @@
 using System.Collections;
 using DarkTonic.MasterAudio;
 using DG.Tweening;
+using Miraren.BattlePop.Localize;
+using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;

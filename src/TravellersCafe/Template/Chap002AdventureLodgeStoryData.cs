@@ -1,4 +1,6 @@
 using System.Collections;
+using Miraren.BattlePop.Localize;
+using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
