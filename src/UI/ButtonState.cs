@@ -24,5 +24,7 @@ namespace Miraren.UI
         Inactive = Disabled,
         INACTIVE = Disabled,
         Grey = Disabled,
+        Locked = Disabled,
+        Pending = Disabled,
     }
 }

@@ -7,7 +7,7 @@ namespace Miraren.UI
     /// A button with a state: only a Disabled button stops taking taps (its Button is made not
     /// interactable).
     /// </summary>
-    public class UIButton : MonoBehaviour
+    public partial class UIButton : MonoBehaviour
     {
         ButtonState state;
 

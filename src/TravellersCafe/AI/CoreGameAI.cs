@@ -17,7 +17,7 @@ namespace Miraren.TravellersCafe.AI
         public const float TICK_4FPS = 0.25f;
 
         public Dictionary<long, AIUnit> unitInstanceToAiUnit = new Dictionary<long, AIUnit>();
-        public AIDispatch aiCoreGame;
+        public AIDispatchCoreGame aiCoreGame;
         public AIActionManager actionManager;
         public List<CoreGameAISubController> subControllers = new List<CoreGameAISubController>();
         public TutorialAI tutorialAI = new TutorialAI();
@@ -99,8 +99,9 @@ namespace Miraren.TravellersCafe.AI
 
         /// <summary>
         /// Drops the AI units whose unit left the game, runs every unit's current action, and ticks the routing
-        /// tree each 0.1 s of game time, letting a queued guest in first; while a pause lock is held (a story or
-        /// tutorial scene plays) units and the tree wait and only the sub-controllers run.
+        /// tree each 0.1 s of game time, letting a queued guest in first; the unit buffs tick with the units. While a
+        /// pause lock is held (a story or tutorial scene plays) units, buffs and the tree wait and only the
+        /// sub-controllers run.
         /// </summary>
         public void OnUpdate(float deltaTime)
         {
@@ -119,6 +120,7 @@ namespace Miraren.TravellersCafe.AI
                 {
                     aiUnit.OnUpdate(context, actionManager, deltaTime);
                 }
+                Buff.SpecialUnitsBuffManager.OnBuffUpdate(context, deltaTime);
                 next10FPSAt -= deltaTime;
                 if (next10FPSAt <= 0)
                 {

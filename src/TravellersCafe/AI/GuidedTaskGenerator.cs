@@ -220,7 +220,7 @@ namespace Miraren.TravellersCafe.AI
                     continue;
                 }
 
-                if (!game_.IsRecipeUnlockRequirementsMet(recipe.templateId, ref reason))
+                if (!game_.IsRecipeUnlockRequirementsMet(recipe.templateId, out reason))
                 {
                     continue;
                 }

@@ -51,6 +51,7 @@ namespace Miraren.TravellersCafe.Core
             roomsSubView.roomScroller = roomScroller;
             roomScroller.Initialize(game, view);
             ai = new CoreGameAI(game, view, new AIActionManagerCore());
+            ai.aiCoreGame = new AIDispatchCoreGame();
             ai.AddSubController(new AdsAISubController());
             ai.AddSubController(new TreasureHuntSubController());
             ai.AddSubController(new QuestSubController());
