@@ -1,4 +1,5 @@
 using I2.Loc;
+using Miraren.Numeric;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;

@@ -60,7 +60,7 @@ namespace Miraren.TravellersCafe.Buff
                 return;
             }
 
-            if (loot.specType != LootData.SpecType.DropRandomItem)
+            if (loot.specType != SpecType.DropRandomItem)
             {
                 return;
             }
