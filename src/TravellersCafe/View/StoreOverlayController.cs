@@ -253,7 +253,7 @@ namespace Miraren.TravellersCafe.View
         /// <summary>
         /// True when any non-null chest has the given specType; false for a null or empty array.
         /// </summary>
-        private static bool IsHaveChest(global::LootData.Chest[] chests, global::SpecType specType)
+        private static bool IsHaveChest(global::LootData.Chest[] chests, SpecType specType)
         {
             if (chests != null)
             {

@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A reward's icon and count in a list (chest-opening summary, bonus panel, store cells).
     /// </summary>
-    public class UIChest : MonoBehaviour
+    public partial class UIChest : MonoBehaviour
     {
         public LootData.Chest Chest { get; private set; }
 
