@@ -18,7 +18,9 @@ namespace Miraren.TravellersCafe.View
         public UIButton battlePassPurchaseButton;
         public float pointUpdateSmoothTime = 0.3f;
 
-        [HideInInspector]
+        /// <summary>
+        /// The SmoothDamp velocity of the shown points.
+        /// </summary>
         public float CurPointUpdateSpeed;
 
         public CoreGame Game { get; private set; }

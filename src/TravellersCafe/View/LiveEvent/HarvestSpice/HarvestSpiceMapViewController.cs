@@ -40,7 +40,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice {
         // Model Handler
         public static void RefreshDigCount(CoreGame game, HarvestSpiceMapView mapView, HarvestSpiceMap map, bool isShowSuperFork = true) {
             // dig count
-            if (mapView.digCountText.value != map.numDigsLeft) {
+            if (mapView.digCountText.Value != map.numDigsLeft) {
                 mapView.digCountText.SetValue(map.numDigsLeft);
                 mapView.digCountAnim.Play();
             }
