@@ -1,0 +1,25 @@
+using Miraren.TravellersCafe.Core;
+using Miraren.UI;
+
+namespace Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern
+{
+    /// <summary>
+    /// A collected lantern: its reward count, and accepting a multiplied reward for a cost or declining.
+    /// </summary>
+    public class LiveEventLanternCollectOverlay : UIOverlay
+    {
+        public UIChest uiCost;
+        public UITextInt collectedCountText;
+        public UIAnchor anchorLantern;
+        public UIButton acceptButton;
+
+        public CoreGame Game { get; set; }
+        public CoreGameView GameView { get; set; }
+        public LootData.Chest Cost { get; set; }
+        public System.Action AcceptedCallback { get; set; }
+        public System.Action RejectedCallback { get; set; }
+
+        public void OnAcceptButtonClick() => LiveEventLanternCollectOverlayController.OnAcceptButtonClick(Game, GameView, this);
+        public void OnRejectButtonClick() => LiveEventLanternCollectOverlayController.OnRejectButtonClick(Game, GameView, this);
+    }
+}
