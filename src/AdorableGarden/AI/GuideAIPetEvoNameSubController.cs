@@ -28,7 +28,7 @@ namespace Miraren.AdorableGarden.AI
             // ExecuteGuide reads petEvoChoices[0], so an empty or null array must never trigger.
             if(gardenContext.Game.petEventManager.petEvoChoices == null || gardenContext.Game.petEventManager.petEvoChoices.Length == 0)
                 return false; // Always have a choice!
-            Miraren.UI.UIOverlay fotOverlay = MetaManager.instance.view.GetSubView<Miraren.View.OverlaySubView>().GetFrontOverlay();
+            Miraren.UI.MetaUI.UIOverlay fotOverlay = MetaManager.instance.view.GetSubView<Miraren.View.OverlaySubView>().GetFrontOverlay();
             // Fires only while the pet incubator is the front overlay.
             if (!(fotOverlay is UIPetIncubatorView)) return false;
             UIPetIncubatorView petIncubatorView = fotOverlay as UIPetIncubatorView;
