@@ -40,7 +40,7 @@ namespace Miraren.UI
     /// <summary>
     /// Shows a whole number, or several as "a/b" (SetMultiValue).
     /// </summary>
-    public class UITextInt : MonoBehaviour
+    public partial class UITextInt : MonoBehaviour
     {
         public TMP_Text text;
         public string separator = "/";

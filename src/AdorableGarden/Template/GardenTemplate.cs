@@ -94,7 +94,7 @@ namespace Miraren.AdorableGarden.Template
     /// <summary>
     /// A floor of a garden. A crop floor's id is the id of the crop it grows.
     /// </summary>
-    public abstract class FloorDef
+    public abstract partial class FloorDef
     {
         public string defId;
         public ItemBoxDef itemBoxDef;
@@ -216,7 +216,7 @@ namespace Miraren.AdorableGarden.Template
         }
     }
 
-    public class CropFloorDef : FloorDef
+    public partial class CropFloorDef : FloorDef
     {
         /// <summary>
         /// A harvest at level n is worth valueCoeff x valuePowBase^n (valuePowBaseAlt under the easier-stage config).

@@ -5,7 +5,7 @@ namespace Miraren.AdorableGarden.Template
     /// <summary>
     /// A perk a room or floor offers: the bonus it gives (perk).
     /// </summary>
-    public class PerkDef
+    public partial class PerkDef
     {
         public LootChest perk;
         /// <summary>

@@ -43,7 +43,7 @@ namespace Miraren.AdorableGarden.View
         }
 
         public void OnButtonClick() => UICostButtonExt.OnButtonClick(game, gameView, this);
-        public void Refresh() => UICostButtonExt.Refresh(game, gameView, this);
+        public void Refresh(BaseGame game, BaseGameView gameView) => UICostButtonExt.Refresh(game, gameView, this);
         public TMP_Text GetButtonText() => UICostButtonExt.GetButtonText(game, gameView, this);
         public TMP_Text GetCostText() => UICostButtonExt.GetCostText(game, gameView, this);
     }
