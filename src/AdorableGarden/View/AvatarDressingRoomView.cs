@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,11 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class AvatarDressingRoomView : MonoBehaviour
     {
+        public AvatarGearSlotView[] avatarGearViews;
+        public AvatarSprite AvatarSpriteYou { get; set; }
+        public AvatarSprite AvatarSpritePartner { get; set; }
+        public UIAnchor anchorAvatarRender;
+        public RenderTexture avatarRenderTex;
         GardenGame game;
         GardenGameView gameView;
         public void Initialize(GardenGame game, GardenGameView gameView)

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,9 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class DecorSeriesHudButton : MonoBehaviour
     {
+        public Animator alertAnim;
+        public UIAnchor anchorAlert;
+        public TMP_Text timerText;
         GardenGame game;
         GardenGameView gameView;
         public void OnInitialize(GardenGame game, GardenGameView gameView)

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,10 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class DecorSeriesView : MonoBehaviour
     {
+        public DecorSeriesCardView[] slots;
+        public TMP_Text timerText;
+        public TMP_Text titleText;
+        public bool IsOpen { get; set; }
         GardenGame game;
         GardenGameView gameView;
         public void Initialize(GardenGame game, GardenGameView gameView)

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,11 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class DecorSlotView : MonoBehaviour
     {
+        public UIAnchor anchorDecorSprite;
+        public string DecorSlotId { get; set; }
+        public HouseDecorSprite DecorSprite { get; set; }
+        public string DisplayDecorId { get; set; }
+        public bool IsPreviewing { get; set; }
         YardGame game;
         YardGameView gameView;
         public void Initialize(YardGame game, YardGameView gameView, string decorSlotId, PlacementSettings placementSettings)

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,7 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class HouseCameraControl : MonoBehaviour
     {
+        public List<CameraData> cameras = new List<CameraData>();
         HouseGameView gameView;
         public void Initialize(HouseGameView gameView)
         {

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,12 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class HouseCompleteCeremony : MonoBehaviour
     {
+        public Animator dialogAnim;
+        public UIHouseRender houseRender;
+        public TMP_Text msgText;
+        public UIObjectPool rewardPool;
+        public UIUnitInfo unitInfo;
+        public bool IsOpen { get; set; }
         HouseGameView gameView;
         public void Initialize(Model.HouseGame game, HouseGameView gameView, Model.House house, string msg, List<LootChest> rewards)
         {

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,23 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class HouseDecorContainer : MonoBehaviour
     {
+        public Vector2 WorldSize { get; set; }
+        public Animator anim;
+        public HouseDecorSprite decorView;
+        public long instanceId;
+        public bool isFlipped;
+        public bool isIgnoreParentSurfaceSizeCheck;
+        public bool isMainSpriteInvisible;
+        public SortingGroup sortingGroup;
+        public Image spriteRndr;
+        public Collider2D surfaceColl;
+        public string DecorId { get; set; }
+        public UnityEvent<PointerEventData> EventBeginDrag = new UnityEvent<PointerEventData>();
+        public UnityEvent<PointerEventData> EventDrag = new UnityEvent<PointerEventData>();
+        public UnityEvent<PointerEventData> EventEndDrag = new UnityEvent<PointerEventData>();
+        public UnityEvent EventPressed = new UnityEvent();
+        public HouseView HouseView { get; set; }
+        public long InstanceId { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView, HouseView houseView, string decorTemplateId, long instanceId, bool isFlipped)

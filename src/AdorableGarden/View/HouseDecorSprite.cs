@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,12 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class HouseDecorSprite : MonoBehaviour
     {
+        public bool isFlipped;
+        public bool isMainSpriteInvisible;
+        public SortingGroup sortingGroup;
+        public SpriteRenderer spriteRndr;
+        public string DecorId { get; set; }
+        public HouseDecor HouseDecor { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView, HouseView houseView, string decorId, long instanceId)

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,27 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class HouseView : MonoBehaviour
     {
+        public List<DecorPlacement> decorPlacements = new List<DecorPlacement>();
+        public UIHouseView houseUIView;
+        public HouseDragCatcher DragCatcher { get; set; }
+        public Vector2 EditingObjOffsetFromPointer { get; set; }
+        public Dictionary<long, IHouseObjectView> HouseObjects { get; set; } = new Dictionary<long, IHouseObjectView>();
+        public Dictionary<long, int> OwnYRankByInstance { get; } = new Dictionary<long, int>();
+        public List<SortableItem> SortBuffer { get; } = new List<SortableItem>();
+        public Dictionary<int, List<SortableItem>> SortLayerBuckets { get; } = new Dictionary<int, List<SortableItem>>();
+        public RaycastHit2D[] SortRaycastHits { get; } = new RaycastHit2D[64];
+        public Dictionary<long, long> SurfaceParentByInstance { get; } = new Dictionary<long, long>();
+        public Dictionary<long, List<long>> SurfaceChildrenByInstance { get; } = new Dictionary<long, List<long>>();
+        public float onObjectClicked;
+        public Transform unitParent;
+        public UIObjectPool vfxDecorCreatePool;
+        public Camera Camera { get; set; }
+        public Collider2D DragBoundsColl { get; set; }
+        public GameObject EditingObj { get; set; }
+        public HouseType HouseType { get; set; }
+        public bool IsEditingObjMoved { get; set; }
+        public List<Transform> Items { get; set; } = new List<Transform>();
+        public float ScreenSizeScale { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void OnInitialize(HouseGame game, HouseGameView gameView)

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,13 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class StoreHouseDecorCell : MonoBehaviour
     {
+        public UIHouseDecorInfo decorInfo;
+        public UIAnchor anchorAlert;
+        public UIAnchor anchorAnimated;
+        public DecorSlotCostButton costButton;
+        public float onClick;
+        public string HouseTemplateId { get; set; }
+        public string TemplateId { get; set; }
         BaseGame game;
         BaseGameView gameView;
         public void Initialize(BaseGame game, BaseGameView gameView, string houseTemplateId, string decorTemplateId)

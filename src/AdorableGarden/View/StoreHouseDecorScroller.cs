@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,15 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class StoreHouseDecorScroller : MonoBehaviour
     {
+        public EnhancedGridCell decorCellWithCostPrefab;
+        public EnhancedGridCell headerPrefab;
+        public Action<string> onDecorClick;
+        public GameObject noDecorPanel;
+        public CanvasGroup scrollerCanvasGroup;
+        public List<string> DecorIds { get; set; }
+        public HouseDecorType DecorType { get; set; }
+        public string HouseTemplateId { get; set; }
+        public List<string> OwnedDecorIds { get; set; }
         BaseGame game;
         BaseGameView gameView;
         public void PreInitialize(string houseTemplateId) => StoreHouseDecorScrollerExt.PreInitialize(game, gameView, this, houseTemplateId);

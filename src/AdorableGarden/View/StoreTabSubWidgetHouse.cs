@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,12 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class StoreTabSubWidgetHouse : MonoBehaviour
     {
+        public UITabWidget decorTabWidget;
+        public HashSet<HouseDecorType> DirtyTypes { get; } = new HashSet<HouseDecorType>();
+        public GameObject decorCatalogRoot;
+        public ResourceView resourceView;
+        public UIObjectPool voucherCellPool;
+        public StoreBuyConfirmDialog BuyConfirmDialog { get; set; }
         BaseGame game;
         BaseGameView gameView;
         public void OnInitialize(BaseGame game, BaseGameView gameView, bool isDelayLoad)

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,20 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIChallengeDecorScroller : MonoBehaviour
     {
+        public EnhancedGridCell decorCellPrefab;
+        public EnhancedGridCell decorCellWithCostPrefab;
+        public EnhancedGridCell emptyPrefab;
+        public EnhancedGridCell gachaPrefab;
+        public EnhancedGridCell headerPrefab;
+        public EnhancedGridCell petCellPrefab;
+        public Action<string> onBuyDecorClick;
+        public Action<string> onDecorClick;
+        public Action<string> onPetClick;
+        public EnhancedGrid enhancedGrid;
+        public List<object> CellDatas { get; set; }
+        public HouseChallengeDef ChallengeDef { get; set; }
+        public UIHouseDecorFilterView FilterView { get; set; }
+        public HouseType HouseType { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void PreInitialize(HouseCategory houseCategory) => UIChallengeDecorScrollerExt.PreInitialize(game, gameView, this, houseCategory);

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,24 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIChallengeDesignView : MonoBehaviour
     {
+        public UIChallengeInfo challengeInfo;
+        public UIWidget scrollerWidget;
+        public UIHouseRender submitRender;
+        public LootChest CatalogDecorReward { get; set; }
+        public UIAnchor anchorDecorBuyWidget;
+        public UIAnchor anchorDecorEditRect;
+        public UIAnchor anchorDecorEditWidget;
+        public UIAnchor anchorResourceList;
+        public Action onCloseRequested;
+        public UIChallengeDecorScroller scroller;
+        public GameObject submitPanel;
+        public UIHouseDecorBuyWidget BuyWidget { get; set; }
+        public HouseChallengeDef ChallengeDef { get; set; }
+        public UIHouseDecorEditRect EditRect { get; set; }
+        public UIHouseDecorEditWidget EditWidget { get; set; }
+        public HouseCategory HouseCategory { get; set; }
+        public HouseView HouseView { get; set; }
+        public bool IsDecorDirty { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void OnInitialize(HouseGame game, HouseGameView gameView)

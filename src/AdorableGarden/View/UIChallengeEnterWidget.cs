@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,13 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIChallengeEnterWidget : MonoBehaviour
     {
+        public UIChallengeInfo challengeInfo;
+        public Action<string> onButtonClick;
+        public Button enterButton;
+        public GameObject enterPanel;
+        public TMP_Text ratingText;
+        public GameObject votePanel;
+        public HouseChallengeDef ChallengeDef { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView, HouseChallengeEventDef eventDef, HouseChallengeDef def)

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,17 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIChallengeEventView : MonoBehaviour
     {
+        public Action<string> onChallengeEnter;
+        public Action<string> onChallengeVoteStart;
+        public UIChallengeInfoGacha GachaWidget { get; set; }
+        public UIAnchor anchorEmpty;
+        public UIAnchor anchorEnterWidget;
+        public UIAnchor anchorGachaWidget;
+        public UIAnchor anchorLoading;
+        public UIAnchor anchorVoteStartWidget;
+        public CanvasGroup canvasGroup;
+        public UIChallengeEnterWidget EnterWidget { get; set; }
+        public UIChallengeVoteStartWidget VoteStartWidget { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView, HouseChallengeEventDef eventDef, HouseChallengeDef challengeDef)

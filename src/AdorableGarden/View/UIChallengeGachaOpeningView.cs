@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,12 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIChallengeGachaOpeningView : MonoBehaviour
     {
+        public Button buyButton;
+        public TMP_Text endTimerText;
+        public Button rerollButton;
+        public GameObject rerollTimerPanel;
+        public TMP_Text rerollTimerText;
+        public UIObjectPool vfxPool;
         BaseGame game;
         BaseGameView gameView;
         public void Initialize(BaseGame game, BaseGameView gameView, IEnumerable<LootChest> chests, string lootboxTemplateId, bool showItemListOnly)

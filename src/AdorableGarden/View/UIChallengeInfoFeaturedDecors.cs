@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -13,8 +19,14 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIChallengeInfoFeaturedDecors; UIChallengeInfoFeaturedDecorsExt holds its logic.
     /// </summary>
-    public partial class UIChallengeInfoFeaturedDecors : MonoBehaviour
+    public partial class UIChallengeInfoFeaturedDecors : MonoBehaviour, IUIChallengeInfoPart
     {
+        public HouseChallengeDef ChallengeDef { get; set; }
+        public UIHouseDecorInfo floorInfo;
+        public UIHouseDecorInfo singleDecorInfo;
+        public UIHouseDecorInfo wallInfo;
+        public UIObjectPool multiDecorPool;
+        public GameObject singleDecorPanel;
         HouseGame game;
         HouseGameView gameView;
         public void OnInitialize(HouseGame game, HouseGameView gameView)

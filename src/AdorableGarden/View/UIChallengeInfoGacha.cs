@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -13,8 +19,16 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIChallengeInfoGacha; UIChallengeInfoGachaExt holds its logic.
     /// </summary>
-    public partial class UIChallengeInfoGacha : MonoBehaviour
+    public partial class UIChallengeInfoGacha : MonoBehaviour, IUIChallengeInfoPart
     {
+        public StoreItemInfoLootbox lootboxInfo;
+        public UIHouseDecorInfoTag tagInfo;
+        public TMP_Text availableText;
+        public TMP_Text itemCountText;
+        public Button openButton;
+        public GameObject timerPanel;
+        public TMP_Text timerText;
+        public HouseChallengeDef ChallengeDef { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void OnInitialize(HouseGame game, HouseGameView gameView)

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -13,8 +19,17 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIChallengeInfoRating; UIChallengeInfoRatingExt holds its logic.
     /// </summary>
-    public partial class UIChallengeInfoRating : MonoBehaviour
+    public partial class UIChallengeInfoRating : MonoBehaviour, IUIChallengeInfoPart
     {
+        public Action<int> onAnimStarCompleted;
+        public float NormalizedRating { get; set; }
+        public float animDuration;
+        public TMP_Text ratingText;
+        public UIObjectPool starRatingPool;
+        public HouseChallengeDef ChallengeDef { get; set; }
+        public int DisplayRating { get; set; }
+        public bool IsPlayingAnim { get; set; }
+        public bool IsSkipAnim { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void OnInitialize(HouseGame game, HouseGameView gameView)

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -13,8 +19,14 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIChallengeInfoRewards; UIChallengeInfoRewardsExt holds its logic.
     /// </summary>
-    public partial class UIChallengeInfoRewards : MonoBehaviour
+    public partial class UIChallengeInfoRewards : MonoBehaviour, IUIChallengeInfoPart
     {
+        public UIChestInfo completeReward;
+        public List<UIChestInfo> FiveStarRewards { get; set; }
+        public List<UIChestInfo> FourStarRewards { get; set; }
+        public float RatingNormalized { get; set; }
+        public UIObjectPool starRewardPool;
+        public HouseChallengeDef ChallengeDef { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void OnInitialize(HouseGame game, HouseGameView gameView)

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -13,8 +19,13 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIChallengeInfoTimer; UIChallengeInfoTimerExt holds its logic.
     /// </summary>
-    public partial class UIChallengeInfoTimer : MonoBehaviour
+    public partial class UIChallengeInfoTimer : MonoBehaviour, IUIChallengeInfoPart
     {
+        public GameObject submitTimerPanel;
+        public TMP_Text submitTimerText;
+        public GameObject voteTimerPanel;
+        public TMP_Text voteTimerText;
+        public HouseChallengeDef ChallengeDef { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void OnInitialize(HouseGame game, HouseGameView gameView)

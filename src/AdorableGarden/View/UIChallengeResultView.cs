@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,19 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIChallengeResultView : MonoBehaviour
     {
+        public UIChallengeInfo challengeInfo;
+        public float DisplayRating { get; set; }
+        public UIHouseRender houseRender;
+        public TMP_Text ratingText;
+        public GameObject rewardPanel;
+        public UIChallengeInfoRewards rewards;
+        public Button screenButton;
+        public UIObjectPool starRatingPool;
+        public UIObjectPool vfxPool;
+        public bool IsCanStartRatingAnim { get; set; }
+        public bool IsOpen { get; set; }
+        public bool IsPlayingAnim { get; set; }
+        public bool IsSkipAnim { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView, ChallengeHouseResult result)

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,12 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIChallengeVoteStartWidget : MonoBehaviour
     {
+        public Action<string> onButtonClick;
+        public UIChestInfo uiReward;
+        public GameObject rewardPanel;
+        public GameObject timerPanel;
+        public TMP_Text timerText;
+        public GameObject votePanel;
         HouseGame game;
         HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView, HouseChallengeEventDef eventDef, HouseChallengeDef def)

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,19 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIChallengeVoteView : MonoBehaviour
     {
+        public UIChallengeInfo challengeInfo;
+        public UIChallengeVoteHouseWidget houseWidget1;
+        public UIChallengeVoteHouseWidget houseWidget2;
+        public UIChestInfo voteReward;
+        public ChallengeHouseVoteOption[] VoteOptions { get; set; }
+        public GameObject loadingPanel;
+        public Button screenButton;
+        public UIObjectPool voteCountPool;
+        public TMP_Text voteCountText;
+        public GameObject votingPanel;
+        public int CurVoteIndex { get; set; }
+        public bool IsSkipAnim { get; set; }
+        public System.Collections.Generic.List<string> VotedPids { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView)

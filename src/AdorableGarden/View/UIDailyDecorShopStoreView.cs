@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,26 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIDailyDecorShopStoreView : MonoBehaviour
     {
+        public UIAnchor buyWidgetAnchor;
+        public UISpeechDialog guestSpeechBubble;
+        public Coroutine guestSpeechRoutine;
+        public UIUnitInfo guestUnitInfo;
+        public UIHouseDecorSlotWidget slotWidget;
+        public Coroutine stageTransitionRoutine;
+        public HashSet<string> usedSpeechKeys = new HashSet<string>();
+        public UIHouseDecorBuyWidget buyWidget;
+        public GameObject guestPanel;
+        public CanvasGroup guestSpeechCanvasGroup;
+        public float guestSpeechHideAt;
+        public TMP_Text guestSpeechText;
+        public int lastRefreshSecondsShown;
+        public int openerIndex;
+        public string previewDecorId;
+        public float refreshTimer;
+        public TMP_Text titleText;
+        public HouseView HouseView { get; set; }
+        public bool IsGridInitialized { get; set; }
+        public bool IsGuestPanelInitialized { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView)

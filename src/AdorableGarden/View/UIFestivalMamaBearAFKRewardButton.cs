@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,13 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIFestivalMamaBearAFKRewardButton : MonoBehaviour
     {
+        public Graphic[] colorChangeGraphics;
+        public Color highValueColor;
+        public Color lowValueColor;
+        public UIProgressBar progressBar;
+        public UIResourceInfo resourceInfo;
+        public Button button;
+        public GameObject fullPanel;
         BaseGame game;
         BaseGameView gameView;
         public void Initialize(BaseGame game, BaseGameView gameView, long unitInstanceId)

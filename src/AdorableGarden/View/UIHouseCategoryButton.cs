@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,15 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseCategoryButton : MonoBehaviour
     {
+        public UIAnchor anchorAlert;
+        public UIAnchor anchorNew;
+        public Button button;
+        public HouseCategory category;
+        public GameObject lockPanel;
+        public GameObject[] notSelectedPanels;
+        public float onClick;
+        public GameObject[] selectedPanels;
+        public Text text;
 
         public void SetIsLocked(bool isLocked) => UIHouseCategoryButtonExt.SetIsLocked(this, isLocked);
         public void SetIsSelected(bool isSelected) => UIHouseCategoryButtonExt.SetIsSelected(this, isSelected);

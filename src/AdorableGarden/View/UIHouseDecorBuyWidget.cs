@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,16 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseDecorBuyWidget : MonoBehaviour
     {
+        public UIHouseDecorInfo decorInfo;
+        public UIChestInfo rewardInfo;
+        public Button buyButton;
+        public DecorSlotCostButton costButton;
+        public float onBuyRequested;
+        public float onCloseRequested;
+        public TMP_Text ownedCountText;
+        public UIWidget widget;
+        public string DecorId { get; set; }
+        public bool IsInitialized { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView, string decorId)

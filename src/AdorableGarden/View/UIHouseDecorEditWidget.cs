@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,20 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseDecorEditWidget : MonoBehaviour
     {
+        public UIHouseDecorInfo decorInfo;
+        public Action<long> onDone;
+        public Action<long> onFlipRequested;
+        public Action<Vector2> onMoveRequested;
+        public Action<long> onRemoveRequested;
+        public UIPetInfo petInfo;
+        public GameObject moveButtons;
+        public Action onRemoveAllRequested;
+        public TMP_Text ownedCountText;
+        public Button removeAllButton;
+        public Button removeButton;
+        public UIUnitInfo unitInfo;
+        public HouseType HouseType { get; set; }
+        public bool IsInitialized { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView, HouseType houseType, long instanceId)

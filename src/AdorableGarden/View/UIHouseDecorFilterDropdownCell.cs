@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,12 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseDecorFilterDropdownCell : MonoBehaviour
     {
+        public Action<HouseDecorFilterNode> onSelected;
+        public TMP_Text filterText;
+        public GameObject notSelectedBg;
+        public float onClick;
+        public GameObject selectedBg;
+        public int DataIndex { get; set; }
 
         public void Initialize(object filter) => UIHouseDecorFilterDropdownCellExt.Initialize(this, filter);
         public void SetIsSelected(bool isSelected) => UIHouseDecorFilterDropdownCellExt.SetIsSelected(this, isSelected);

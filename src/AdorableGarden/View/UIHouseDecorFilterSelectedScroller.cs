@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,12 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseDecorFilterSelectedScroller : MonoBehaviour
     {
+        public EnhancedGridCell addFilterPrefab;
+        public EnhancedGridCell addFilterSmallPrefab;
+        public EnhancedGridCell selectedFilterPrefab;
+        public Action<HouseDecorFilterNode> onRemoveFilterClick;
+        public List<HouseDecorFilterNode> Filters { get; set; }
+        public Action onAddFilterClick;
         HouseGame game;
         HouseGameView gameView;
         public void OnInitialize(HouseGame game, HouseGameView gameView, bool isDelayLoad, bool isKeepPosition = true)

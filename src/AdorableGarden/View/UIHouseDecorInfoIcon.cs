@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,8 +21,17 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseDecorInfoIcon : MonoBehaviour
     {
+        public float floorMaxSize;
+        public float itemMaxSize;
+        public float wallMaxSize;
+        public UISpritePivot spritePivot;
+        public bool showTypeOnlyOnWallOrFloor;
+        public SkyAssetSpriteRenderer spriteRndr;
+        public SkyAssetSpriteRenderer thumbnailRndr;
+        public GameObject typeIconPanel;
+        public SkyAssetSpriteRenderer typeIconRndr;
         BaseGameView gameView;
-        public void OnInitialize(AdorableGarden.Model.BaseGame game, BaseGameView gameView, string decorTemplateId)
+        public void OnInitialize(BaseGame game, BaseGameView gameView, string decorTemplateId)
         {
             this.gameView = gameView;
             UIHouseDecorInfoIconExt.OnInitialize(game, gameView, this, decorTemplateId);

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,13 +21,16 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseDecorInfoTag : MonoBehaviour
     {
+        public UIObjectPool tagPool;
+        BaseGame game;
         BaseGameView gameView;
-        public void OnInitialize(AdorableGarden.Model.BaseGame game, BaseGameView gameView)
+        public void OnInitialize(BaseGame game, BaseGameView gameView)
         {
+            this.game = game;
             this.gameView = gameView;
             UIHouseDecorInfoTagExt.OnInitialize(game, gameView, this);
         }
 
-        public void SetTags(AdorableGarden.Model.BaseGame game, HouseDecorTags tags) => UIHouseDecorInfoTagExt.SetTags(game, gameView, this, tags);
+        public void SetTags(HouseDecorTags tags) => UIHouseDecorInfoTagExt.SetTags(game, gameView, this, tags);
     }
 }

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,21 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseDecorScroller : MonoBehaviour
     {
+        public EnhancedGridCell decorCellPrefab;
+        public EnhancedGridCell decorCellWithCostPrefab;
+        public EnhancedGridCell getMorePrefab;
+        public EnhancedGridCell headerPrefab;
+        public Action<string> onDecorClick;
+        public List<string> DecorShopHeaderTerms { get; } = new List<string>();
+        public EnhancedGrid enhancedGrid;
+        public GameObject noDecorPanel;
+        public CanvasGroup scrollerCanvasGroup;
+        public List<string> BonusDecorIds { get; set; }
+        public List<string> DecorIds { get; set; }
+        public List<string> DecorShopRowIds { get; set; }
+        public HouseDecorType DecorType { get; set; }
+        public HouseCategory HouseCategory { get; set; }
+        public List<string> SeenDecorIds { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void PreInitialize(HouseCategory houseCategory) => UIHouseDecorScrollerExt.PreInitialize(game, gameView, this, houseCategory);

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,17 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseOursDecorScroller : MonoBehaviour
     {
+        public EnhancedGridCell decorCellPrefab;
+        public EnhancedGridCell emptyPrefab;
+        public EnhancedGridCell getMorePrefab;
+        public EnhancedGridCell petCellPrefab;
+        public Action<string> onDecorClick;
+        public Action<string> onPetClick;
+        public EnhancedGrid enhancedGrid;
+        public List<object> CellDatas { get; set; }
+        public UIHouseDecorFilterView FilterView { get; set; }
+        public HouseType HouseType { get; set; }
+        public List<string> SeenDecorIds { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void PreInitialize(HouseCategory houseCategory) => UIHouseOursDecorScrollerExt.PreInitialize(game, gameView, this, houseCategory);

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,12 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHousePetCell : MonoBehaviour
     {
+        public UIPetInfo petInfo;
+        public float onClick;
+        public GameObject usedPanel;
+        public int DataIndex { get; set; }
+        public HouseCategory HouseCategory { get; set; }
+        public string TemplateId { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView, HouseCategory houseCategory, string templateId)

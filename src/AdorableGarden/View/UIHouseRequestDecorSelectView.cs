@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,13 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseRequestDecorSelectView : MonoBehaviour
     {
+        public UIHouseDecorSlotWidget slotWidget;
+        public Button completeButton;
+        public GameObject descPanel;
+        public TMP_Text descText;
+        public Action onEditEndRequested;
+        public UIHouseDecorBuyWidget BuyWidget { get; set; }
+        public HouseCategory HouseCategory { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void OnInitialize(HouseGame game, HouseGameView gameView)

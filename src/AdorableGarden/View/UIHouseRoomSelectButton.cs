@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,13 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseRoomSelectButton : MonoBehaviour
     {
+        public bool isHouse;
+        public GameObject lockedBg;
+        public GameObject notSelectedBg;
+        public float onSelected;
+        public TMP_Text roomText;
+        public GameObject selectedBg;
+        public HouseType HouseType { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView, HouseType houseType, bool isSelected)

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,13 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseRoomSelectView : MonoBehaviour
     {
+        public Action<int> onRoomSelected;
+        public UIHover uiHover;
+        public UIWidget RoomSelectWidget { get; set; }
+        public HouseType SelectedHouse { get; set; }
+        public TMP_Text houseNameText;
+        public TMP_Text roomNameText;
+        public UIHouseSelectWidget HouseSelectWidget { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView)

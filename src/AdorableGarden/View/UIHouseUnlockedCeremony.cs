@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,11 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseUnlockedCeremony : MonoBehaviour
     {
+        public UIUnitInfo unitInfo0;
+        public UIUnitInfo unitInfo1;
+        public Animator anim;
+        public UIObjectPool unlockedNamePool;
+        public bool IsOpen { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView, System.Collections.Generic.IEnumerable<HouseType> unlockedTypes)

@@ -15,7 +15,7 @@ namespace Miraren.AdorableGarden.View
     /// Shows one unit in a room: its sprite, sorting, facing and position, and reports clicks and
     /// drags on the sprite. Its ctrls add the per-state visuals.
     /// </summary>
-    public class UnitView : MonoBehaviour
+    public partial class UnitView : MonoBehaviour
     {
         public Seeker seeker;
         public UIAnchor anchorUnitSprite;

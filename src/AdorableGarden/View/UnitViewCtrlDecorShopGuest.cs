@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,9 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UnitViewCtrlDecorShopGuest : UnitViewCtrl
     {
+        public GameObject iconInstance;
+        public GameObject VfxInstance { get; set; }
+        public bool IsSimpleVfxActive { get; set; }
 
 
     }

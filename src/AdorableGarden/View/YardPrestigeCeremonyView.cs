@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,6 +21,11 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class YardPrestigeCeremonyView : MonoBehaviour
     {
+        public List<UIChestInfo> RewardViews { get; set; }
+        public UIObjectPool rewardsPool;
+        public SpriteRenderer thumbnailRndr;
+        public TMP_Text yardNameText;
+        public bool IsOpen { get; set; }
         YardGame game;
         YardGameView gameView;
         public void Initialize(YardGame game, YardGameView gameView, LootChest[] rewards)

@@ -1,8 +1,7 @@
-using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using UnityEngine;
 
-namespace Miraren.AdorableGarden
+namespace Miraren.AdorableGarden.EventsData
 {
     /// <summary>
     /// ModelEventAuxChallengeHouseUpdatedData

@@ -1,0 +1,20 @@
+using UnityEngine.Rendering;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// An object placed in a house (a decor container or a unit): HouseView sorts it and turns its
+    /// input on and off while another object is edited.
+    /// </summary>
+    public interface IHouseObjectView
+    {
+        SortingGroup GetSortingGroup();
+
+        /// <summary>
+        /// The sorting that decides which object a click reaches first; it follows the drawn order.
+        /// </summary>
+        void SetRaycastSorting(int sortingLayerId, int sortingOrder);
+
+        void SetIsInteractable(bool isInteractable);
+    }
+}

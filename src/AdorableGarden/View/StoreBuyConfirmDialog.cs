@@ -1,0 +1,23 @@
+using System;
+using Miraren.UI;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// The garden store's buy confirmation: what is bought (offerItemInfoPool), its cost button,
+    /// and what runs on accept.
+    /// </summary>
+    public class StoreBuyConfirmDialog : UIOverlay
+    {
+        public UICostButton buyButton;
+        public UIObjectPool offerItemInfoPool;
+
+        public string BuyId { get; set; }
+        public Action AcceptCallback { get; set; }
+
+        public void OnAcceptButtonClick()
+        {
+            AcceptCallback?.Invoke();
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System.Linq;
+using UnityEngine.Rendering;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// A unit placed in a house: HouseView sorts it with the decor and blocks its clicks while
+    /// something else is edited.
+    /// </summary>
+    public partial class UnitView : IHouseObjectView
+    {
+        public int RaycastSortingLayerId { get; private set; }
+        public int RaycastSortingOrder { get; private set; }
+
+        public SortingGroup GetSortingGroup()
+        {
+            return sortingGroups.FirstOrDefault(group => group != null);
+        }
+
+        public void SetRaycastSorting(int sortingLayerId, int sortingOrder)
+        {
+            RaycastSortingLayerId = sortingLayerId;
+            RaycastSortingOrder = sortingOrder;
+        }
+
+        public void SetIsInteractable(bool isInteractable)
+        {
+            IsCanClick = isInteractable;
+        }
+    }
+}
