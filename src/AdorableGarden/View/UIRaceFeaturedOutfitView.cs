@@ -1,0 +1,34 @@
+using Miraren;
+using Miraren.AdorableGarden;
+using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.Audio;
+using Miraren.SkyStore;
+using Miraren.UI;
+using Miraren.Util;
+using UnityEngine;
+using echo17.EnhancedUI.EnhancedGrid;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIRaceFeaturedOutfitViewExt holds its logic.
+    /// </summary>
+    public class UIRaceFeaturedOutfitView : MonoBehaviour
+    {
+        BaseGame game;
+        BaseGameView gameView;
+
+        public void Initialize(BaseGame game, BaseGameView gameView, string outfitId)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIRaceFeaturedOutfitViewExt.Initialize(game, gameView, this, outfitId);
+        }
+
+        public void Refresh() => UIRaceFeaturedOutfitViewExt.Refresh(game, gameView, this);
+    }
+}
