@@ -27,14 +27,16 @@ namespace Miraren.AdorableGarden.View
         public UIObjectPool rewardPool;
         public UIUnitInfo unitInfo;
         public bool IsOpen { get; set; }
+        HouseGame game;
         HouseGameView gameView;
-        public void Initialize(Model.HouseGame game, HouseGameView gameView, Model.House house, string msg, List<LootChest> rewards)
+        public void Initialize(HouseGame game, HouseGameView gameView, Model.House house, string msg, List<LootChest> rewards)
         {
+            this.game = game;
             this.gameView = gameView;
             HouseCompleteCeremonyExt.Initialize(game, gameView, this, house, msg, rewards);
         }
 
-        public void OnClaimButtonClick(Model.HouseGame game) => HouseCompleteCeremonyExt.OnClaimButtonClick(game, gameView, this);
+        public void OnClaimButtonClick() => HouseCompleteCeremonyExt.OnClaimButtonClick(game, gameView, this);
         public UIChestInfo GetRewardView(int index) => HouseCompleteCeremonyExt.GetRewardView(this, index);
     }
 }

@@ -24,14 +24,16 @@ namespace Miraren.AdorableGarden.View
         public Animator dialogAnim;
         public UIUnitInfo unitInfo;
         public Action OnConfirm { get; set; }
+        HouseGame game;
         HouseGameView gameView;
-        public void Initialize(Model.HouseGame game, HouseGameView gameView, System.Action onConfirm)
+        public void Initialize(HouseGame game, HouseGameView gameView, System.Action onConfirm)
         {
+            this.game = game;
             this.gameView = gameView;
             HouseCompleteConfirmDialogExt.Initialize(game, gameView, this, onConfirm);
         }
 
-        public void OnConfirmButtonClick(Model.HouseGame game) => HouseCompleteConfirmDialogExt.OnConfirmButtonClick(game, gameView, this);
-        public void OnCancelButtonClick(Model.HouseGame game) => HouseCompleteConfirmDialogExt.OnCancelButtonClick(game, gameView, this);
+        public void OnConfirmButtonClick() => HouseCompleteConfirmDialogExt.OnConfirmButtonClick(game, gameView, this);
+        public void OnCancelButtonClick() => HouseCompleteConfirmDialogExt.OnCancelButtonClick(game, gameView, this);
     }
 }

@@ -22,7 +22,7 @@ namespace Miraren.AdorableGarden.View
     public partial class HouseSwitchHudButton : MonoBehaviour
     {
         public List<HouseSwitchData> uiData = new List<HouseSwitchData>();
-        public List<Button> houseButtons;
+        public UIHouseCategoryButton[] houseButtons;
         HouseGame game;
         HouseGameView gameView;
         public void OnInitialize(HouseGame game, HouseGameView gameView)

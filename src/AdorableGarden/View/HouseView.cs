@@ -32,7 +32,7 @@ namespace Miraren.AdorableGarden.View
         public RaycastHit2D[] SortRaycastHits { get; } = new RaycastHit2D[64];
         public Dictionary<long, long> SurfaceParentByInstance { get; } = new Dictionary<long, long>();
         public Dictionary<long, List<long>> SurfaceChildrenByInstance { get; } = new Dictionary<long, List<long>>();
-        public float onObjectClicked;
+        public Action<long> onObjectClicked;
         public Transform unitParent;
         public UIObjectPool vfxDecorCreatePool;
         public Camera Camera { get; set; }

@@ -25,7 +25,7 @@ namespace Miraren.AdorableGarden.View
         public UIAnchor anchorAlert;
         public UIAnchor anchorAnimated;
         public DecorSlotCostButton costButton;
-        public float onClick;
+        public Action<string> onClick;
         public string HouseTemplateId { get; set; }
         public string TemplateId { get; set; }
         BaseGame game;

@@ -24,7 +24,7 @@ namespace Miraren.AdorableGarden.View
         public Camera houseCamera;
         public UIAnchor anchorHouseView;
         public UIAnchor anchorResourceList;
-        public float onDestroy;
+        public Action onDestroy;
         public UIDailyDecorShopStoreView storeView;
         HouseGame game;
         HouseGameView gameView;

@@ -27,9 +27,19 @@ namespace Miraren.AdorableGarden.View
         public HouseCategory category;
         public GameObject lockPanel;
         public GameObject[] notSelectedPanels;
-        public float onClick;
+        public Action onClick;
         public GameObject[] selectedPanels;
         public Text text;
+
+        /// <summary>
+        /// The button's click: tells the HUD which category was picked.
+        /// </summary>
+        public void OnButtonClick() => onClick?.Invoke();
+
+        public void Unload()
+        {
+            onClick = null;
+        }
 
         public void SetIsLocked(bool isLocked) => UIHouseCategoryButtonExt.SetIsLocked(this, isLocked);
         public void SetIsSelected(bool isSelected) => UIHouseCategoryButtonExt.SetIsSelected(this, isSelected);

@@ -25,8 +25,8 @@ namespace Miraren.AdorableGarden.View
         public UIChestInfo rewardInfo;
         public Button buyButton;
         public DecorSlotCostButton costButton;
-        public float onBuyRequested;
-        public float onCloseRequested;
+        public Action<string> onBuyRequested;
+        public Action onCloseRequested;
         public TMP_Text ownedCountText;
         public UIWidget widget;
         public string DecorId { get; set; }

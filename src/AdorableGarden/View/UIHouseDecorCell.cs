@@ -27,7 +27,7 @@ namespace Miraren.AdorableGarden.View
         public Button button;
         public DecorSlotCostButton costButton;
         public GameObject icon;
-        public float onClick;
+        public Action<string> onClick;
         public TMP_Text ownedCountText;
         public GameObject ownedPanel;
         public int DataIndex { get; set; }

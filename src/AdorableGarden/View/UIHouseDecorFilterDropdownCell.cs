@@ -24,7 +24,7 @@ namespace Miraren.AdorableGarden.View
         public Action<HouseDecorFilterNode> onSelected;
         public TMP_Text filterText;
         public GameObject notSelectedBg;
-        public float onClick;
+        public Action onClick;
         public GameObject selectedBg;
         public int DataIndex { get; set; }
 

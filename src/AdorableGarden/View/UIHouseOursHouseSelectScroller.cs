@@ -22,21 +22,23 @@ namespace Miraren.AdorableGarden.View
     public partial class UIHouseOursHouseSelectScroller : MonoBehaviour
     {
         public EnhancedGridCell cellPrefab;
-        public float onHouseSelected;
+        public Action<int> onHouseSelected;
+        HouseGame game;
         HouseGameView gameView;
 
-        public void Initialize(HouseGameView gameView)
+        public void Initialize(HouseGame game, HouseGameView gameView)
         {
+            this.game = game;
             this.gameView = gameView;
         }
 
-        public void PreInitialize(Model.HouseGame game) => UIHouseOursHouseSelectScrollerExt.PreInitialize(game, gameView, this);
-        public void InitializeData(Model.HouseGame game) => UIHouseOursHouseSelectScrollerExt.InitializeData(game, gameView, this);
-        public void Refresh(Model.HouseGame game) => UIHouseOursHouseSelectScrollerExt.Refresh(game, gameView, this);
-        public void OnPostInitialize(Model.HouseGame game) => UIHouseOursHouseSelectScrollerExt.OnPostInitialize(game, gameView, this);
-        public void OnHouseSelectedChanged(Model.HouseGame game, int selectedHouseIndex) => UIHouseOursHouseSelectScrollerExt.OnHouseSelectedChanged(game, gameView, this, selectedHouseIndex);
-        public Miraren.UI.EnhancedGridCell GetCellPrefab(Model.HouseGame game, int dataIndex) => UIHouseOursHouseSelectScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
-        public int GetCellCount(Model.HouseGame game, EnhancedGrid grid) => UIHouseOursHouseSelectScrollerExt.GetCellCount(game, gameView, this, grid);
-        public void UpdateCell(Model.HouseGame game, EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => UIHouseOursHouseSelectScrollerExt.UpdateCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
+        public void PreInitialize() => UIHouseOursHouseSelectScrollerExt.PreInitialize(game, gameView, this);
+        public void InitializeData() => UIHouseOursHouseSelectScrollerExt.InitializeData(game, gameView, this);
+        public void Refresh() => UIHouseOursHouseSelectScrollerExt.Refresh(game, gameView, this);
+        public void OnPostInitialize() => UIHouseOursHouseSelectScrollerExt.OnPostInitialize(game, gameView, this);
+        public void OnHouseSelectedChanged(int selectedHouseIndex) => UIHouseOursHouseSelectScrollerExt.OnHouseSelectedChanged(game, gameView, this, selectedHouseIndex);
+        public Miraren.UI.EnhancedGridCell GetCellPrefab(int dataIndex) => UIHouseOursHouseSelectScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
+        public int GetCellCount(EnhancedGrid grid) => UIHouseOursHouseSelectScrollerExt.GetCellCount(game, gameView, this, grid);
+        public void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => UIHouseOursHouseSelectScrollerExt.UpdateCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
     }
 }

@@ -22,7 +22,7 @@ namespace Miraren.AdorableGarden.View
     public partial class UIHousePetCell : MonoBehaviour
     {
         public UIPetInfo petInfo;
-        public float onClick;
+        public Action<string> onClick;
         public GameObject usedPanel;
         public int DataIndex { get; set; }
         public HouseCategory HouseCategory { get; set; }

@@ -24,7 +24,7 @@ namespace Miraren.AdorableGarden.View
         public bool isHouse;
         public GameObject lockedBg;
         public GameObject notSelectedBg;
-        public float onSelected;
+        public Action<int> onSelected;
         public TMP_Text roomText;
         public GameObject selectedBg;
         public HouseType HouseType { get; set; }

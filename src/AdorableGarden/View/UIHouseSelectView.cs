@@ -24,17 +24,19 @@ namespace Miraren.AdorableGarden.View
         public Action<string> onHouseSelected;
         public UIHouseSelectWidget[] selectWidgets;
         public Animator anim;
+        HouseGame game;
         HouseGameView gameView;
-        public void OnInitialize(Model.HouseGame game, HouseGameView gameView)
+        public void OnInitialize(HouseGame game, HouseGameView gameView)
         {
+            this.game = game;
             this.gameView = gameView;
             UIHouseSelectViewExt.OnInitialize(game, gameView, this);
         }
 
-        public void OnUnload(Model.HouseGame game) => UIHouseSelectViewExt.OnUnload(game, gameView, this);
+        public void OnUnload() => UIHouseSelectViewExt.OnUnload(game, gameView, this);
         public void CloseView(int selectedIndex) => UIHouseSelectViewExt.CloseView(this, selectedIndex);
         public IEnumerator WaitForViewCloseDone() => UIHouseSelectViewExt.WaitForViewCloseDone(this);
-        public void OnViewDisplayChanged(Model.HouseGame game, bool isDisplay) => UIHouseSelectViewExt.OnViewDisplayChanged(game, gameView, this, isDisplay);
-        public void OnViewEventHouseDisplayCategoryChanged(Model.HouseGame game, ViewEventHouseDisplayCategoryChangedData eventData) => UIHouseSelectViewExt.OnViewEventHouseDisplayCategoryChanged(game, gameView, this, eventData);
+        public void OnViewDisplayChanged(bool isDisplay) => UIHouseSelectViewExt.OnViewDisplayChanged(game, gameView, this, isDisplay);
+        public void OnViewEventHouseDisplayCategoryChanged(ViewEventHouseDisplayCategoryChangedData eventData) => UIHouseSelectViewExt.OnViewEventHouseDisplayCategoryChanged(game, gameView, this, eventData);
     }
 }

@@ -23,17 +23,19 @@ namespace Miraren.AdorableGarden.View
     {
         public TMP_Text descText;
         public SpriteRenderer houseRndr;
-        public float onHouseSelected;
+        public Action<string> onHouseSelected;
         public UIHouseRoomSelectButton selectButton;
         public GameObject unitIcon;
+        HouseGame game;
         HouseGameView gameView;
-        public void Initialize(Model.HouseGame game, HouseGameView gameView, string houseTemplateId)
+        public void Initialize(HouseGame game, HouseGameView gameView, string houseTemplateId)
         {
+            this.game = game;
             this.gameView = gameView;
             UIHouseSelectWidgetExt.Initialize(game, gameView, this, houseTemplateId);
         }
 
-        public void OnSelectButtonClick(Model.HouseGame game) => UIHouseSelectWidgetExt.OnSelectButtonClick(game, gameView, this);
+        public void OnSelectButtonClick() => UIHouseSelectWidgetExt.OnSelectButtonClick(game, gameView, this);
         public void OnOpen() => UIHouseSelectWidgetExt.OnOpen(this);
         public void OnClose() => UIHouseSelectWidgetExt.OnClose(this);
     }

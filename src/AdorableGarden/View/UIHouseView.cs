@@ -21,9 +21,9 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseView : MonoBehaviour
     {
-        public float onEditEndRequested;
-        public float onEditStartRequested;
-        public float onHouseIndexChangeRequested;
+        public Action onEditEndRequested;
+        public Action<long> onEditStartRequested;
+        public Action<int> onHouseIndexChangeRequested;
         public HouseCategory HouseCategory { get; set; }
         HouseGame game;
         HouseGameView gameView;
