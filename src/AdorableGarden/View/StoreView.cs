@@ -1,0 +1,33 @@
+using Miraren.AdorableGarden.Model;
+using Miraren.SkyStore;
+using Miraren.UI;
+using Miraren.Util.Config;
+using Miraren.Util;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// StoreView; StoreViewExt holds its logic.
+    /// </summary>
+    public class StoreView : UIOverlay
+    {
+        BaseGame game;
+        BaseGameView gameView;
+
+        public void Initialize(BaseGame game, BaseGameView gameView, string offerId)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            StoreViewExt.Initialize(game, gameView, this, offerId);
+        }
+
+        public override void OnOpen() => StoreViewExt.OnOpen(game, gameView, this);
+
+        public override void OnClose() => StoreViewExt.OnClose(game, gameView, this);
+
+        public void OnModelEventSkyStoreUpdated(Miraren.AdorableGarden.EventsData.ModelEventSkyStoreUpdatedData eventData) => StoreViewExt.OnModelEventSkyStoreUpdated(game, gameView, this, eventData);
+
+        public void OnModelEventSkyStorePurchased(Miraren.AdorableGarden.EventsData.ModelEventSkyStorePurchasedData eventData) => StoreViewExt.OnModelEventSkyStorePurchased(game, gameView, this, eventData);
+    }
+}
