@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.Template
     /// Definition of a gear piece: slot, rarity and, for a blueprint, the recipe of feeder gear
     /// templates; levels, xp and effects come from GearTemplateExt.
     /// </summary>
-    public class GearTemplate : TemplateBase<GearTemplate>
+    public partial class GearTemplate : TemplateBase<GearTemplate>
     {
         public GearSlot slot;
         public GearRarity rarity;

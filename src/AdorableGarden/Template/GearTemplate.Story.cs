@@ -1,0 +1,7 @@
+namespace Miraren.AdorableGarden.Template
+{
+    public partial class GearTemplate
+    {
+        public GearTags tags;
+    }
+}
