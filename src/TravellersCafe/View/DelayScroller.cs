@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// A scroller whose lines fill their cells one by one with a fade (DelayLineCellViewUtil); the
     /// delays apply while IsDelayLoad is set.
     /// </summary>
-    public abstract class DelayScroller : MonoBehaviour, IEnhancedScrollerDelegate
+    public abstract partial class DelayScroller : MonoBehaviour, IEnhancedScrollerDelegate
     {
         public EnhancedScroller scroller;
         public DelayLineCellView lineViewPrefab;

@@ -1,9 +1,10 @@
 using I2.Loc;
+using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
-using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {

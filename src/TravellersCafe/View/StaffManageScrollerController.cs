@@ -2,13 +2,11 @@ using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Model.Staff;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
 using Miraren.Util;
 using System.Collections.Generic;
 using UnityEngine;
-using static RoomInfo;
 using StaffManager = Miraren.TravellersCafe.Core.StaffManager;
 
 namespace Miraren.TravellersCafe.View
@@ -27,8 +25,8 @@ namespace Miraren.TravellersCafe.View
 
             DelayScrollerUtil.OnInitialize(
                 (DelayScroller)manageScroller,
-                updateSelected: false,
-                disableMultiSelect: true);
+                false,
+                true);
         }
 
         private static void InitializeData(CoreGame game, StaffManageScroller manageScroller)

@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using System.Collections;
+using System;
+using I2.Loc;
+using Miraren.Ads;
+using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Audio;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class BakeryBakeBreadView : UIOverlay
+    {
+        public GameLogicContext Context { get; private set; }
+
+        public void OnInitialize(GameLogicContext context)
+        {
+            Context = context;
+            BakeryBakeBreadViewController.OnInitialize(context, this);
+        }
+
+        public void OnFocus() => BakeryBakeBreadViewController.OnFocus(Context, this);
+        public void OnAnimEvent(string animEvent) => BakeryBakeBreadViewController.OnAnimEvent(Context, this, animEvent);
+        public void UpdateStorageCount(int breadCount) => BakeryBakeBreadViewController.UpdateStorageCount(Context, this, breadCount);
+        public IEnumerator BakeBread() => BakeryBakeBreadViewController.BakeBread(Context, this);
+        public void OnAdsButtonClick() => BakeryBakeBreadViewController.OnAdsButtonClick(Context, this);
+        public void OnBakeButtonClick() => BakeryBakeBreadViewController.OnBakeButtonClick(Context, this);
+        public void OnTapButtonClick() => BakeryBakeBreadViewController.OnTapButtonClick(Context, this);
+        public void OnStorageButtonClick() => BakeryBakeBreadViewController.OnStorageButtonClick(Context, this);
+        public void OnCollectBreadButtonClick() => BakeryBakeBreadViewController.OnCollectBreadButtonClick(Context, this);
+        public void OnCloseButtonClick() => BakeryBakeBreadViewController.OnCloseButtonClick(Context, this);
+    }
+}

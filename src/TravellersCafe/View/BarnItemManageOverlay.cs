@@ -1,0 +1,29 @@
+using I2.Loc;
+using Miraren.Numeric;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class BarnItemManageOverlay : UIOverlay
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView)
+        {
+            Game = game;
+            GameView = gameView;
+            BarnItemManageOverlayController.OnInitialize(game, gameView, this);
+        }
+
+        public void OnBarnItemSelected(int barnItemIndex, string barnItemId, RectTransform rect) => BarnItemManageOverlayController.OnBarnItemSelected(Game, GameView, this, barnItemIndex, barnItemId, rect);
+        public void OnModelEventBarnItemUpdated(ModelEventBarnItemUpdatedData eventData) => BarnItemManageOverlayController.OnModelEventBarnItemUpdated(Game, GameView, this, eventData);
+    }
+}

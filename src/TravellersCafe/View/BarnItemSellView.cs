@@ -1,0 +1,29 @@
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class BarnItemSellView : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView, string barnItemId, RectTransform targetTrans)
+        {
+            Game = game;
+            GameView = gameView;
+            BarnItemSellViewController.OnInitialize(game, gameView, this, barnItemId, targetTrans);
+        }
+
+        public void OnMinusButtonClick() => BarnItemSellViewController.OnMinusButtonClick(Game, GameView, this);
+        public void OnPlusButtonClick() => BarnItemSellViewController.OnPlusButtonClick(Game, GameView, this);
+        public void OnSellButtonClick() => BarnItemSellViewController.OnSellButtonClick(Game, GameView, this);
+    }
+}

@@ -1,0 +1,24 @@
+using I2.Loc;
+using Miraren.TravellersCafe.Core;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class CCPADialog : UIOverlay
+    {
+        public CoreGameView GameView { get; private set; }
+
+        public void Initialize(CoreGameView gameView)
+        {
+            GameView = gameView;
+            CCPADialogController.Initialize(gameView, this);
+        }
+
+        public void OnToggleValueChanged(bool isOn) => CCPADialogController.OnToggleValueChanged(GameView, this, isOn);
+        public void OnConfirmButtonClick() => CCPADialogController.OnConfirmButtonClick(GameView, this);
+    }
+}

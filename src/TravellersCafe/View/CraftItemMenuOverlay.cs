@@ -1,0 +1,27 @@
+using Miraren.TravellersCafe.Core;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class CraftItemMenuOverlay : UIOverlay
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView, string decorSlotId, string selectedItemId, bool isAnimated)
+        {
+            Game = game;
+            GameView = gameView;
+            CraftItemMenuOverlayController.OnInitialize(game, gameView, this, decorSlotId, selectedItemId, isAnimated);
+        }
+
+        public void OnBarnItemClicked(string craftItemId, bool isAnimated) => CraftItemMenuOverlayController.OnBarnItemClicked(Game, GameView, this, craftItemId, isAnimated);
+        public void OnCraftButtonClick() => CraftItemMenuOverlayController.OnCraftButtonClick(Game, GameView, this);
+        public void OnModelEventDecorSlotStateChanged(global::Miraren.TravellersCafe.EventsData.ModelEventDecorSlotStateChangedData eventData) => CraftItemMenuOverlayController.OnModelEventDecorSlotStateChanged(Game, GameView, this, eventData);
+        public void OnModelEventBarnItemUpdated(global::Miraren.TravellersCafe.EventsData.ModelEventBarnItemUpdatedData eventData) => CraftItemMenuOverlayController.OnModelEventBarnItemUpdated(Game, GameView, this, eventData);
+    }
+}

@@ -1,0 +1,27 @@
+using DG.Tweening;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI.MetaUI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class DecorInfoGoToButton : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, string decorTemplateId)
+        {
+            Game = game;
+            DecorInfoGoToButtonController.OnInitialize(game, this, decorTemplateId);
+        }
+
+        public void OnButtonClick() => DecorInfoGoToButtonController.OnButtonClick(Game, GameView, this);
+    }
+}

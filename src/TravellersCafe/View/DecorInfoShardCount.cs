@@ -1,0 +1,27 @@
+using DG.Tweening;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI.MetaUI;
+using UnityEngine.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class DecorInfoShardCount : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+
+        public void OnInitialize(CoreGame game, string decorTemplateId)
+        {
+            Game = game;
+            DecorInfoShardCountController.OnInitialize(game, this, decorTemplateId);
+        }
+
+        public void SetShardCount(int shardCount, bool instant) => DecorInfoShardCountController.SetShardCount(Game, this, shardCount, instant);
+    }
+}

@@ -1,0 +1,31 @@
+using System.Collections;
+using DG.Tweening;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class DecorSetButtonView : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView)
+        {
+            Game = game;
+            GameView = gameView;
+            DecorSetButtonViewController.OnInitialize(game, gameView, this);
+        }
+
+        public void OnRefresh() => DecorSetButtonViewController.OnRefresh(Game, GameView, this);
+        public void OnButtonClick() => DecorSetButtonViewController.OnButtonClick(Game, GameView, this);
+        public void OnModelEventCurRoomUpdated(ModelEventCurRoomUpdatedData eventData) => DecorSetButtonViewController.OnModelEventCurRoomUpdated(Game, GameView, this, eventData);
+        public void OnModelEventDecorSetClaimed(ModelEventDecorSetClaimedData eventData) => DecorSetButtonViewController.OnModelEventDecorSetClaimed(Game, GameView, this, eventData);
+    }
+}

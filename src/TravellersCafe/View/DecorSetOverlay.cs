@@ -1,0 +1,25 @@
+using Miraren.TravellersCafe.Core;
+using Miraren.UI;
+using UnityEngine.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class DecorSetOverlay : UIOverlay
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView, string selectedRoomId, string selectedDecorSetId)
+        {
+            Game = game;
+            GameView = gameView;
+            DecorSetOverlayController.OnInitialize(game, gameView, this, selectedRoomId, selectedDecorSetId);
+        }
+
+        public void OnTabChanged(int tabIndex, bool isOn) => DecorSetOverlayController.OnTabChanged(Game, GameView, this, tabIndex, isOn);
+    }
+}

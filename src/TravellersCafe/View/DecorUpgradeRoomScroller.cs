@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using EnhancedUI.EnhancedScroller;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// One room's upgradeable decor slots, several a line; a selected slot is passed on through onDecorSlotSelected.
+    /// </summary>
+    public class DecorUpgradeRoomScroller : DelayScroller
+    {
+        public Action<string> onDecorSlotSelected;
+
+        public CoreGame Game { get; private set; }
+        public Room Room { get; private set; }
+        public List<string> SlotTemplateIds { get; } = new List<string>();
+
+        /// <summary>
+        /// Lists the room's slots, then (re)loads the lines.
+        /// </summary>
+        public void Initialize(CoreGame game, Room room, bool isResetScrollerPosition, bool isDelayLoadScroller)
+        {
+            Game = game;
+            Room = room;
+            DecorUpgradeRoomScrollerController.OnInitialize(game, this, room, isResetScrollerPosition, isDelayLoadScroller);
+            DelayScrollerUtil.OnInitialize(this, isResetScrollerPosition, isDelayLoadScroller);
+        }
+
+        public bool IsLoaded() => DecorUpgradeRoomScrollerController.IsLoaded(Game, this);
+
+        public override int GetTotalDataCount() => DecorUpgradeRoomScrollerController.GetTotalDataCount(Game, this);
+
+        public override int GetInitialScrollToDataIndex() => DecorUpgradeRoomScrollerController.GetInitialScrollToDataIndex(Game, this);
+
+        public override void InitializeCellView(DelayLineCellView lineView, GameObject cellViewObj, int dataCellIndex) => DecorUpgradeRoomScrollerController.InitializeCellView(Game, this, lineView, cellViewObj, dataCellIndex);
+
+        public override int GetNumberOfCells(EnhancedScroller scroller) => GetLineCount();
+
+        public override float GetCellViewSize(EnhancedScroller scroller, int dataIndex) => GetLineViewSize();
+
+        public override EnhancedScrollerCellView GetCellView(EnhancedScroller scroller, int dataIndex, int cellIndex) => DelayScrollerUtil.GetCellView(this, dataIndex);
+
+        public DecorUpgradeCellView ScrollTo(string decorSlotId) => DecorUpgradeRoomScrollerController.ScrollTo(Game, this, decorSlotId);
+    }
+}

@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using System.Collections;
+using DG.Tweening;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class DecorUpgradeView : UIOverlay
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView, string selectedRoomId, string recommendedDecorSlotId, string recommendedDecorId)
+        {
+            Game = game;
+            GameView = gameView;
+            DecorUpgradeViewController.OnInitialize(game, gameView, this, selectedRoomId, recommendedDecorSlotId, recommendedDecorId);
+        }
+
+        public void OnUpdateFourFPS() => DecorUpgradeViewController.OnUpdateFourFPS(Game, GameView, this);
+        public void OnTabChanged(int tabIndex, bool isOn, bool isDelayLoad) => DecorUpgradeViewController.OnTabChanged(Game, GameView, this, tabIndex, isOn, isDelayLoad);
+        public DecorUpgradeCellView ScrollTo(string decorSlotId) => DecorUpgradeViewController.ScrollTo(Game, GameView, this, decorSlotId);
+        public DecorPurchaseView OpenDecorPurchaseView(string decorSlotId, string selectedDecorId) => DecorUpgradeViewController.OpenDecorPurchaseView(Game, GameView, this, decorSlotId, selectedDecorId);
+    }
+}

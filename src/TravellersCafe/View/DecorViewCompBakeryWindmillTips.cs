@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The bakery windmill's tips.
+    /// </summary>
+    public class DecorViewCompBakeryWindmillTips : DecorViewComp
+    {
+    }
+}

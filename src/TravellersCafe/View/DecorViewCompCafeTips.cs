@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The cafe's tip jar on a decor slot.
+    /// </summary>
+    public class DecorViewCompCafeTips : DecorViewComp
+    {
+    }
+}

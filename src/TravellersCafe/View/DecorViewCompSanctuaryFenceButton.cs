@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The sanctuary fence's icon button.
+    /// </summary>
+    public class DecorViewCompSanctuaryFenceButton : DecorViewCompUIIcon
+    {
+    }
+}

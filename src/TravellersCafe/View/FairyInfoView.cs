@@ -1,0 +1,34 @@
+using I2.Loc;
+using Miraren.Loot;
+using Miraren.TravellersCafe.Buff;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI;
+using Miraren.Util;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class FairyInfoView : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView, string fairyId)
+        {
+            Game = game;
+            GameView = gameView;
+            FairyInfoViewController.OnInitialize(game, gameView, this, fairyId);
+        }
+
+        public void OnUpgradeButtonClick(string fairyId) => FairyInfoViewController.OnUpgradeButtonClick(Game, GameView, this, fairyId);
+        public void OnModelEventFairyShardUpdated(ModelEventFairyShardUpdatedData eventData) => FairyInfoViewController.OnModelEventFairyShardUpdated(Game, GameView, this, eventData);
+        public void OnModelEventFairyUnlocked(ModelEventFairyUnlockedData eventData) => FairyInfoViewController.OnModelEventFairyUnlocked(Game, GameView, this, eventData);
+        public void OnModelEventFairyUpgraded(ModelEventFairyUpgradedData eventData) => FairyInfoViewController.OnModelEventFairyUpgraded(Game, GameView, this, eventData);
+    }
+}

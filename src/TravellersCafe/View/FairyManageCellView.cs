@@ -1,0 +1,25 @@
+using EnhancedUI.EnhancedScroller;
+using Miraren.TravellersCafe.Core;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class FairyManageCellView : EnhancedScrollerCellView
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView, string fairyId)
+        {
+            Game = game;
+            GameView = gameView;
+            FairyManageCellViewController.OnInitialize(game, gameView, this, fairyId);
+        }
+
+        public void Refresh(string fairyId) => FairyManageCellViewController.Refresh(Game, GameView, this, fairyId);
+        public void OnButtonClick(string fairyId) => FairyManageCellViewController.OnButtonClick(Game, GameView, this, fairyId);
+    }
+}

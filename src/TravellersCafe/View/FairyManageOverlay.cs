@@ -1,0 +1,28 @@
+using Miraren.TravellersCafe.Core;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class FairyManageOverlay : UIOverlay
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView)
+        {
+            Game = game;
+            GameView = gameView;
+            FairyManageOverlayController.OnInitialize(game, gameView, this);
+        }
+
+        public void OnFocus() => FairyManageOverlayController.OnFocus(Game, GameView, this);
+        public void OnFairySelected(string fairyId) => FairyManageOverlayController.OnFairySelected(Game, GameView, this, fairyId);
+        public void OnModelEventFairyUnlocked(ModelEventFairyUnlockedData eventData) => FairyManageOverlayController.OnModelEventFairyUnlocked(Game, GameView, this, eventData);
+        public void OnModelEventFairyShardUpdated(ModelEventFairyShardUpdatedData eventData) => FairyManageOverlayController.OnModelEventFairyShardUpdated(Game, GameView, this, eventData);
+        public void OnModelEventFairyUpgraded(ModelEventFairyUpgradedData eventData) => FairyManageOverlayController.OnModelEventFairyUpgraded(Game, GameView, this, eventData);
+    }
+}

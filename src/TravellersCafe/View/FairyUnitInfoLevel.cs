@@ -1,0 +1,26 @@
+using I2.Loc;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.TravellersCafe.View;
+using UnityEngine.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class FairyUnitInfoLevel : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+
+        public void OnInitialize(CoreGame game, string unitTemplateId)
+        {
+            Game = game;
+            FairyUnitInfoLevelController.OnInitialize(game, this, unitTemplateId);
+        }
+
+        public void SetShardCount(int shardCount, bool instant) => FairyUnitInfoLevelController.SetShardCount(Game, this, shardCount, instant);
+    }
+}

@@ -1,0 +1,23 @@
+using I2.Loc;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.TravellersCafe.View;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class FairyUnitInfoRarity : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+
+        public void OnInitialize(CoreGame game, string unitTemplateId)
+        {
+            Game = game;
+            FairyUnitInfoRarityController.OnInitialize(game, this, unitTemplateId);
+        }
+    }
+}

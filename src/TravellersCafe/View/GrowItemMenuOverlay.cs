@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using I2.Loc;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class GrowItemMenuOverlay : UIOverlay
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView, string decorSlotId, string selectedItemId)
+        {
+            Game = game;
+            GameView = gameView;
+            GrowItemMenuOverlayController.OnInitialize(game, gameView, this, decorSlotId, selectedItemId);
+        }
+
+        public void OnGrowItemClicked(string growItemId) => GrowItemMenuOverlayController.OnGrowItemClicked(Game, GameView, this, growItemId);
+        public void OnGrowButtonClick() => GrowItemMenuOverlayController.OnGrowButtonClick(Game, GameView, this);
+    }
+}

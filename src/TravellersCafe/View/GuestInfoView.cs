@@ -1,0 +1,31 @@
+using DG.Tweening;
+using I2.Loc;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class GuestInfoView : UIOverlay
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView, string guestId)
+        {
+            Game = game;
+            GameView = gameView;
+            GuestInfoViewController.OnInitialize(game, gameView, this, guestId);
+        }
+
+        public void OnUnload() => GuestInfoViewController.OnUnload(Game, GameView, this);
+        public void SetIsInteractable(bool isInteractable) => GuestInfoViewController.SetIsInteractable(Game, GameView, this, isInteractable);
+        public void OnShareButtonClick() => GuestInfoViewController.OnShareButtonClick(Game, GameView, this);
+    }
+}

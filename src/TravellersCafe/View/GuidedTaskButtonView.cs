@@ -1,0 +1,30 @@
+using DG.Tweening;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using Miraren.UI.MetaUI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class GuidedTaskButtonView : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView, GuidedTask guidedTask)
+        {
+            Game = game;
+            GameView = gameView;
+            GuidedTaskButtonViewController.OnInitialize(game, gameView, this, guidedTask);
+        }
+
+        public void OnUnload() => GuidedTaskButtonViewController.OnUnload(Game, GameView, this);
+        public void OnRefresh() => GuidedTaskButtonViewController.OnRefresh(Game, GameView, this);
+        public void OnButtonClick() => GuidedTaskButtonViewController.OnButtonClick(Game, GameView, this);
+        public void ShowHighlight() => GuidedTaskButtonViewController.ShowHighlight(Game, GameView, this);
+        public void ShowSmallHighlight() => GuidedTaskButtonViewController.ShowSmallHighlight(Game, GameView, this);
+    }
+}

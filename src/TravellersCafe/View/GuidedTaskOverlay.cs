@@ -1,0 +1,35 @@
+using System.Collections;
+using DG.Tweening;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class GuidedTaskOverlay : UIOverlay
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void Initialize(CoreGame game, CoreGameView gameView, GuidedTask guidedTask)
+        {
+            Game = game;
+            GameView = gameView;
+            GuidedTaskOverlayController.Initialize(game, gameView, this, guidedTask);
+        }
+
+        public void Unload() => GuidedTaskOverlayController.Unload(Game, GameView, this);
+        public void OnOpened() => GuidedTaskOverlayController.OnOpened(Game, GameView, this);
+        public void OnButtonClick() => GuidedTaskOverlayController.OnButtonClick(Game, GameView, this);
+        public void OnTaskInfoButtonClick() => GuidedTaskOverlayController.OnTaskInfoButtonClick(Game, GameView, this);
+        public IEnumerator PlayTaskCompleteAnimation(GuidedTask guidedTask) => GuidedTaskOverlayController.PlayTaskCompleteAnimation(GameView, this, guidedTask);
+        public void OnModelEventNewGuidedTask(ModelEventNewGuidedTaskData eventData) => GuidedTaskOverlayController.OnModelEventNewGuidedTask(Game, GameView, this, eventData);
+        public void OnModelEventGuidedTaskProgress(ModelEventGuidedTaskProgressData eventData) => GuidedTaskOverlayController.OnModelEventGuidedTaskProgress(Game, GameView, this, eventData);
+    }
+}

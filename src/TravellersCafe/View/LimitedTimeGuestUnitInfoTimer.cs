@@ -1,0 +1,23 @@
+using System;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Template;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class LimitedTimeGuestUnitInfoTimer : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+
+        public void OnInitialize(CoreGame game, LootData.Chest chest, string unitTemplateId)
+        {
+            Game = game;
+            LimitedTimeGuestUnitInfoTimerController.OnInitialize(game, this, chest, unitTemplateId);
+        }
+
+        public void OnUpdate(LootData.Chest chest, string unitTemplateId, float deltaTime) => LimitedTimeGuestUnitInfoTimerController.OnUpdate(Game, this, chest, unitTemplateId, deltaTime);
+    }
+}

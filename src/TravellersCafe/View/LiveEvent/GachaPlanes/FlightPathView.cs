@@ -1,0 +1,17 @@
+using System;
+using Miraren.TravellersCafe.View;
+using Miraren.TravellersCafe;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class FlightPathView : MonoBehaviour
+    {
+        public void Initialize() => FlightPathViewController.Initialize(this);
+        public Vector3 GetStartPosition() => FlightPathViewController.GetStartPosition(this);
+        public Vector3 GetEndPosition() => FlightPathViewController.GetEndPosition(this);
+    }
+}

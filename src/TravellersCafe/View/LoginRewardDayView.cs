@@ -1,0 +1,35 @@
+using DG.Tweening;
+using I2.Loc;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.TravellersCafe.View;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using Miraren.Util;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class LoginRewardDayView : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView, string loginRewardId, int rewardIndex)
+        {
+            Game = game;
+            GameView = gameView;
+            LoginRewardDayViewController.OnInitialize(game, gameView, this, loginRewardId, rewardIndex);
+        }
+
+        public void SetClaimable() => LoginRewardDayViewController.SetClaimable(Game, GameView, this);
+        public void PrepClaimedAnim() => LoginRewardDayViewController.PrepClaimedAnim(Game, GameView, this);
+        public void PlayClaimedAnim() => LoginRewardDayViewController.PlayClaimedAnim(Game, GameView, this);
+        public void OnClaimButtonClick() => LoginRewardDayViewController.OnClaimButtonClick(Game, GameView, this);
+    }
+}

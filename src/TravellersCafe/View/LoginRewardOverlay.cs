@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using System.Collections;
+using System;
+using DG.Tweening;
+using I2.Loc;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.TravellersCafe.View;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using Miraren.Util;
+using TMPro;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class LoginRewardOverlay : UIOverlay
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView)
+        {
+            Game = game;
+            GameView = gameView;
+            LoginRewardOverlayController.OnInitialize(game, gameView, this);
+        }
+
+        public void OnUpdate() => LoginRewardOverlayController.OnUpdate(Game, GameView, this);
+        public void OnUnload() => LoginRewardOverlayController.OnUnload(this);
+        public void OnAnimEvent(string eventName) => LoginRewardOverlayController.OnAnimEvent(Game, GameView, this, eventName);
+        public void OnModelEventLoginRewardClaimed(ModelEventLoginRewardClaimedData eventData) => LoginRewardOverlayController.OnModelEventLoginRewardClaimed(Game, GameView, this, eventData);
+    }
+}

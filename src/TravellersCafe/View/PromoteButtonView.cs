@@ -1,0 +1,35 @@
+using System.Collections;
+using System;
+using I2.Loc;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI;
+using Miraren.Util;
+using TMPro;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class PromoteButtonView : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGameView gameView, CoreGame game)
+        {
+            GameView = gameView;
+            Game = game;
+            PromoteButtonViewController.OnInitialize(gameView, game, this);
+        }
+
+        public void OnUpdateFourFPS() => PromoteButtonViewController.OnUpdateFourFPS(GameView, Game, this);
+        public void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData) => PromoteButtonViewController.OnModelEventResourceUpdated(GameView, Game, this, eventData);
+        public void OnModelEventPromoteStateChanged(ModelEventPromoteStateChangedData eventData) => PromoteButtonViewController.OnModelEventPromoteStateChanged(GameView, Game, this, eventData);
+        public void OnModelEventGuestQueued(ModelEventGuestQueuedData eventData) => PromoteButtonViewController.OnModelEventGuestQueued(GameView, Game, this, eventData);
+    }
+}

@@ -1,0 +1,32 @@
+using I2.Loc;
+using Miraren.Ads;
+using Miraren.BattlePop;
+using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using Miraren.Util;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class PromoteCooldownDialog : UIOverlay
+    {
+        public GameLogicContext Context { get; private set; }
+
+        public void OnInitialize(GameLogicContext context)
+        {
+            Context = context;
+            PromoteCooldownDialogController.OnInitialize(context, this);
+        }
+
+        public void OnUpdateFourFPS() => PromoteCooldownDialogController.OnUpdateFourFPS(Context, this);
+        public void OnWatchAdsButtonClick() => PromoteCooldownDialogController.OnWatchAdsButtonClick(Context, this);
+        public void OnIapButtonClick() => PromoteCooldownDialogController.OnIapButtonClick(Context, this);
+    }
+}

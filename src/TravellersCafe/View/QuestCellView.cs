@@ -1,0 +1,28 @@
+using EnhancedUI.EnhancedScroller;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using Miraren.UI.MetaUI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class QuestCellView : EnhancedScrollerCellView
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView, Quest quest)
+        {
+            Game = game;
+            GameView = gameView;
+            QuestCellViewController.OnInitialize(game, gameView, this, quest);
+        }
+
+        public void OnModelEventQuestProgressed(Quest quest) => QuestCellViewController.OnModelEventQuestProgressed(Game, GameView, this, quest);
+        public void OnModelEventQuestCompleted(Quest quest) => QuestCellViewController.OnModelEventQuestCompleted(Game, GameView, this, quest);
+        public void OnClaimButtonClick(Quest quest) => QuestCellViewController.OnClaimButtonClick(Game, GameView, this, quest);
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using EnhancedUI.EnhancedScroller;
+using I2.Loc;
+using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class QuestOverlay : UIOverlay
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView)
+        {
+            Game = game;
+            GameView = gameView;
+            QuestOverlayController.OnInitialize(game, gameView, this);
+        }
+
+        public void OnUnload() => QuestOverlayController.OnUnload(Game, GameView, this);
+        public void OnUpdateFourFPS(float deltaTime) => QuestOverlayController.OnUpdateFourFPS(Game, GameView, this, deltaTime);
+        public void OnModelEventNewQuest(ModelEventNewQuestData eventData) => QuestOverlayController.OnModelEventNewQuest(Game, GameView, this, eventData);
+        public void OnModelEventQuestProgressed(ModelEventQuestProgressedData eventData) => QuestOverlayController.OnModelEventQuestProgressed(Game, GameView, this, eventData);
+        public void OnModelEventQuestCompleted(ModelEventQuestCompletedData eventData) => QuestOverlayController.OnModelEventQuestCompleted(Game, GameView, this, eventData);
+    }
+}

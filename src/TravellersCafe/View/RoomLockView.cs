@@ -1,0 +1,30 @@
+using I2.Loc;
+using Miraren.Numeric;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class RoomLockView : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView, string roomId)
+        {
+            Game = game;
+            GameView = gameView;
+            RoomLockViewController.OnInitialize(game, gameView, this, roomId);
+        }
+
+        public void OnUpdate(RoomView roomView, float deltaTime) => RoomLockViewController.OnUpdate(Game, GameView, roomView, this, deltaTime);
+        public void OnUnlockButtonClick(string roomId) => RoomLockViewController.OnUnlockButtonClick(Game, GameView, this, roomId);
+    }
+}

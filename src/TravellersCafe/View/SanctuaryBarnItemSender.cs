@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using System.Collections;
+using System;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI.MetaUI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class SanctuaryBarnItemSender : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void SendItem(string itemId, int oldValue, int newValue, Vector2 startWorldPos, Func<SanctuaryBarnItemReceiver> receiverFunc, long timeStamp, Action doneCallback = null) => SanctuaryBarnItemSenderController.SendItem(Game, GameView, this, itemId, oldValue, newValue, startWorldPos, receiverFunc, timeStamp, doneCallback);
+    }
+}

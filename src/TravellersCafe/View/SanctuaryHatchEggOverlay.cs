@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using I2.Loc;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class SanctuaryHatchEggOverlay : UIOverlay
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView, string decorSlotId)
+        {
+            Game = game;
+            GameView = gameView;
+            SanctuaryHatchEggOverlayController.OnInitialize(game, gameView, this, decorSlotId);
+        }
+
+        public void OnHatchButtonClick(string decorSlotId) => SanctuaryHatchEggOverlayController.OnHatchButtonClick(Game, GameView, this, decorSlotId);
+        public void OnInfoButtonClick(string decorSlotId) => SanctuaryHatchEggOverlayController.OnInfoButtonClick(Game, GameView, this, decorSlotId);
+        public void OnModelEventBarnItemUpdated(string decorSlotId, ModelEventBarnItemUpdatedData eventData) => SanctuaryHatchEggOverlayController.OnModelEventBarnItemUpdated(Game, GameView, this, decorSlotId, eventData);
+        public void OnModelEventFairyEggHatched(string decorSlotId, ModelEventFairyEggHatchedData eventData) => SanctuaryHatchEggOverlayController.OnModelEventFairyEggHatched(Game, GameView, this, decorSlotId, eventData);
+    }
+}

@@ -1,0 +1,26 @@
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class SanctuaryMissingIngredientsDialog : UIOverlay
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView, MissingItemResult missingItemResult)
+        {
+            Game = game;
+            GameView = gameView;
+            SanctuaryMissingIngredientsDialogController.OnInitialize(game, gameView, this, missingItemResult);
+        }
+
+        public void OnRefillButtonClick(MissingItemResult missingItemResult) => SanctuaryMissingIngredientsDialogController.OnRefillButtonClick(Game, GameView, this, missingItemResult);
+    }
+}

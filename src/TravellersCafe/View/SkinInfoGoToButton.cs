@@ -1,0 +1,28 @@
+using System.Collections;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.TravellersCafe.View.Tutorial;
+using Miraren.TravellersCafe.View;
+using Miraren.UI.MetaUI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class SkinInfoGoToButton : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, string skinId)
+        {
+            Game = game;
+            SkinInfoGoToButtonController.OnInitialize(game, this, skinId);
+        }
+
+        public void OnButtonClick() => SkinInfoGoToButtonController.OnButtonClick(Game, GameView, this);
+    }
+}

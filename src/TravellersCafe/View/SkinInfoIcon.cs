@@ -1,0 +1,21 @@
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class SkinInfoIcon : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+
+        public void OnInitialize(CoreGame game, string skinTemplateId)
+        {
+            Game = game;
+            SkinInfoIconController.OnInitialize(game, this, skinTemplateId);
+        }
+    }
+}

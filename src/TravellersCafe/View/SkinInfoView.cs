@@ -1,0 +1,34 @@
+using I2.Loc;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class SkinInfoView : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView, string skinId)
+        {
+            Game = game;
+            GameView = gameView;
+            SkinInfoViewController.OnInitialize(game, gameView, this, skinId);
+        }
+
+        public void OnUpgradeButtonClick(string skinId) => SkinInfoViewController.OnUpgradeButtonClick(Game, GameView, this, skinId);
+        public void OnEquipButtonClick(string skinId) => SkinInfoViewController.OnEquipButtonClick(Game, GameView, this, skinId);
+        public void OnModelEventSkinShardUpdated(ModelEventSkinShardUpdatedData eventData) => SkinInfoViewController.OnModelEventSkinShardUpdated(Game, GameView, this, eventData);
+        public void OnModelEventSkinEquipped(ModelEventSkinEquippedData eventData) => SkinInfoViewController.OnModelEventSkinEquipped(Game, GameView, this, eventData);
+        public void OnModelEventSkinUnlocked(ModelEventSkinUnlockedData eventData) => SkinInfoViewController.OnModelEventSkinUnlocked(Game, GameView, this, eventData);
+        public void OnModelEventSkinUpgraded(ModelEventSkinUpgradedData eventData) => SkinInfoViewController.OnModelEventSkinUpgraded(Game, GameView, this, eventData);
+    }
+}

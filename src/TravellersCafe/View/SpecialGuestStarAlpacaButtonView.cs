@@ -1,0 +1,33 @@
+using System.Collections;
+using System;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.UI;
+using UnityEngine.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class SpecialGuestStarAlpacaButtonView : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView)
+        {
+            Game = game;
+            GameView = gameView;
+            SpecialGuestStarAlpacaButtonViewController.OnInitialize(game, gameView, this);
+        }
+
+        public void OnUpdate(float deltaTime) => SpecialGuestStarAlpacaButtonViewController.OnUpdate(Game, GameView, this, deltaTime);
+        public void OnUnload() => SpecialGuestStarAlpacaButtonViewController.OnUnload(Game, GameView, this);
+        public void OnButtonClick() => SpecialGuestStarAlpacaButtonViewController.OnButtonClick(Game, GameView, this);
+        public SpecialGuestStarAlpacaItemReceiver SetReward(LootData.Chest rewardChest, int rewardIndex) => SpecialGuestStarAlpacaButtonViewController.SetReward(Game, GameView, this, rewardChest, rewardIndex);
+        public IEnumerator WaitForLootReceiveDone() => SpecialGuestStarAlpacaButtonViewController.WaitForLootReceiveDone(this);
+    }
+}

@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using Miraren.Ads;
+using Miraren.TravellersCafe.Core;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class SpecialGuestStarAlpacaCollectBombOverlay : UIOverlay
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView, List<LootData.Chest> foundRewards)
+        {
+            Game = game;
+            GameView = gameView;
+            SpecialGuestStarAlpacaCollectBombOverlayController.OnInitialize(game, gameView, this, foundRewards);
+        }
+
+        public void OnUnload() => SpecialGuestStarAlpacaCollectBombOverlayController.OnUnload(Game, GameView, this);
+        public void OnContinueButtonClick() => SpecialGuestStarAlpacaCollectBombOverlayController.OnContinueButtonClick(Game, GameView, this);
+        public void OnQuitButtonClick() => SpecialGuestStarAlpacaCollectBombOverlayController.OnQuitButtonClick(Game, GameView, this);
+    }
+}

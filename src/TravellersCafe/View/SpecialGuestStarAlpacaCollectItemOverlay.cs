@@ -1,0 +1,27 @@
+using Miraren.TravellersCafe.Core;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class SpecialGuestStarAlpacaCollectItemOverlay : UIOverlay
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView, SpecialGuestStarAlpacaButtonView buttonView, LootData.Chest item, int itemIndex)
+        {
+            Game = game;
+            GameView = gameView;
+            SpecialGuestStarAlpacaCollectItemOverlayController.OnInitialize(game, gameView, this, buttonView, item, itemIndex);
+        }
+
+        public void OnUnload(SpecialGuestStarAlpacaButtonView buttonView, LootData.Chest item, int itemIndex) => SpecialGuestStarAlpacaCollectItemOverlayController.OnUnload(Game, GameView, this, buttonView, item, itemIndex);
+        public void AnimTriggerIsCanClose() => SpecialGuestStarAlpacaCollectItemOverlayController.AnimTriggerIsCanClose(Game, GameView, this);
+        public void OnClose(SpecialGuestStarAlpacaButtonView buttonView, LootData.Chest item, int itemIndex) => SpecialGuestStarAlpacaCollectItemOverlayController.OnClose(Game, GameView, this, buttonView, item, itemIndex);
+    }
+}

@@ -1,0 +1,24 @@
+using Miraren.TravellersCafe.Core;
+using Miraren.UI.MetaUI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class SpecialGuestStarAlpacaItemReceiver : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView, LootData.Chest chest)
+        {
+            Game = game;
+            GameView = gameView;
+            SpecialGuestStarAlpacaItemReceiverController.OnInitialize(game, gameView, this, chest);
+        }
+
+        public void OnLootSendEnd() => SpecialGuestStarAlpacaItemReceiverController.OnLootSendEnd(this);
+    }
+}

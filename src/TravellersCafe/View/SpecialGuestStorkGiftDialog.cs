@@ -1,0 +1,34 @@
+using I2.Loc;
+using Miraren.Ads;
+using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Core;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class SpecialGuestStorkGiftDialog : UIOverlay
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+        public GameLogicContext Context { get; private set; }
+
+        public void Initialize(CoreGame game, CoreGameView gameView, LootData.Chest[] loots)
+        {
+            Game = game;
+            GameView = gameView;
+            SpecialGuestStorkGiftDialogController.Initialize(game, gameView, this, loots);
+        }
+
+        public void ClaimAllStart() => SpecialGuestStorkGiftDialogController.ClaimAllStart(Game, GameView, this);
+        public void ClaimAllDone() => SpecialGuestStorkGiftDialogController.ClaimAllDone(Game, this);
+        public void OnGiftButtonClick(int buttonIndex) => SpecialGuestStorkGiftDialogController.OnGiftButtonClick(this, buttonIndex);
+        public void OnClaimAllButtonClick() => SpecialGuestStorkGiftDialogController.OnClaimAllButtonClick(this);
+        public void RevealGift(int giftIndex, LootData.Chest giftChest, bool isClaimed) => SpecialGuestStorkGiftDialogController.RevealGift(Context, this, giftIndex, giftChest, isClaimed);
+        public void SetGiftIsClaimed(int giftIndex, bool isClaimed) => SpecialGuestStorkGiftDialogController.SetGiftIsClaimed(this, giftIndex, isClaimed);
+    }
+}

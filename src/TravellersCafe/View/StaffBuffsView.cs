@@ -1,0 +1,24 @@
+using I2.Loc;
+using LootData;
+using Miraren.TravellersCafe.Buff;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class StaffBuffsView : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+
+        public void OnInitialize(CoreGame game, string staffTemplateId)
+        {
+            Game = game;
+            StaffBuffsViewController.OnInitialize(game, this, staffTemplateId);
+        }
+    }
+}

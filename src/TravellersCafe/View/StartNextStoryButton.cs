@@ -1,0 +1,27 @@
+using Miraren.Loot;
+using Miraren.Numeric;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI.MetaUI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class StartNextStoryButton : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView, CafeObjectView cafeObjectView, string storyId)
+        {
+            Game = game;
+            GameView = gameView;
+            StartNextStoryButtonController.OnInitialize(game, gameView, cafeObjectView, this, storyId);
+        }
+
+        public void OnUpdate10FPS() => StartNextStoryButtonController.OnUpdate10FPS(Game, GameView, this);
+    }
+}

@@ -1,0 +1,29 @@
+using Miraren.Loot;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using Miraren;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class StartNextStoryOverlay : UIOverlay
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnInitialize(CoreGame game, CoreGameView gameView, string storyId)
+        {
+            Game = game;
+            GameView = gameView;
+            StartNextStoryOverlayController.OnInitialize(game, gameView, this, storyId);
+        }
+
+        public void OnUnload() => StartNextStoryOverlayController.OnUnload(Game, GameView, this);
+        public void OnStartButtonClick(string storyId) => StartNextStoryOverlayController.OnStartButtonClick(Game, GameView, this, storyId);
+    }
+}

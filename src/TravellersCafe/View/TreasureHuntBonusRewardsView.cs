@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using System.Collections;
+using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.View;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class TreasureHuntBonusRewardsView : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+        public GameLogicContext Context { get; private set; }
+
+        public void Initialize(GameLogicContext context, UIChestOpeningView chestOpenView, IEnumerable<LootData.Chest> bonusRewards)
+        {
+            Context = context;
+            TreasureHuntBonusRewardsViewController.Initialize(context, chestOpenView, this, bonusRewards);
+        }
+
+        public IEnumerator StartAndWaitForAnimation(UIChestOpeningView chestOpenView) => TreasureHuntBonusRewardsViewController.StartAndWaitForAnimation(chestOpenView, this);
+        public IEnumerator PlayBonusRewardCardGain(UIChestOpeningPage chestOpenPage, TreasureHuntDigResult digResult) => TreasureHuntBonusRewardsViewController.PlayBonusRewardCardGain(Game, GameView, chestOpenPage, this, digResult);
+    }
+}

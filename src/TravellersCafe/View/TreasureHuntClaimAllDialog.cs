@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using System.Collections;
+using Miraren.Ads;
+using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.View;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class TreasureHuntClaimAllDialog : UIOverlay
+    {
+        public GameLogicContext Context { get; private set; }
+
+        public void Initialize(GameLogicContext context, TreasureHuntMap map)
+        {
+            Context = context;
+            TreasureHuntClaimAllDialogController.Initialize(context, this, map);
+        }
+
+        public void OnClaimButtonClick() => TreasureHuntClaimAllDialogController.OnClaimButtonClick(Context, this);
+        public void OnCancelButtonClick() => TreasureHuntClaimAllDialogController.OnCancelButtonClick(Context, this);
+    }
+}

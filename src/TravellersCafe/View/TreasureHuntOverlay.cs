@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.Collections;
+using DG.Tweening;
+using Miraren.Loot;
+using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Audio;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class TreasureHuntOverlay : UIOverlay
+    {
+        public GameLogicContext Context { get; private set; }
+
+        public void Initialize(GameLogicContext context)
+        {
+            Context = context;
+            TreasureHuntOverlayController.Initialize(context, this);
+        }
+
+        public void OnOpened() => TreasureHuntOverlayController.OnOpened(Context, this);
+        public void Unload() => TreasureHuntOverlayController.Unload(this);
+        public void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData) => TreasureHuntOverlayController.OnModelEventResourceUpdated(Context, this, eventData);
+        public void OnAutoDigButtonClick() => TreasureHuntOverlayController.OnAutoDigButtonClick(Context, this);
+        public void SetIsInteractable(bool isInteractable) => TreasureHuntOverlayController.SetIsInteractable(this, isInteractable);
+        public void RefreshMap(TreasureHuntMap map) => TreasureHuntOverlayController.RefreshMap(this, map);
+        public void OnDigTreasureHuntMap(TreasureHuntDigSpotView digSpotView) => TreasureHuntOverlayController.OnDigTreasureHuntMap(Context, this, digSpotView);
+    }
+}

@@ -1,0 +1,19 @@
+using I2.Loc;
+using Miraren.TravellersCafe.Core;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class UILegalView : MonoBehaviour
+    {
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void OnTermsButtonClick() => UILegalViewController.OnTermsButtonClick(Game, GameView, this);
+        public void OnPrivacyButtonClick() => UILegalViewController.OnPrivacyButtonClick(Game, GameView, this);
+        public void OnCcpaButtonClick() => UILegalViewController.OnCcpaButtonClick(Game, GameView, this);
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// A camping guest's icon.
+    /// </summary>
+    public class UnitViewCompCamping : UnitViewCompUIIcon
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The greed special guest's icon.
+    /// </summary>
+    public class UnitViewCompSpecialGuestGreed : UnitViewCompUIIcon
+    {
+    }
+}

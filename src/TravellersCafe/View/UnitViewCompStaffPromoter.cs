@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The staff promoter's icon.
+    /// </summary>
+    public class UnitViewCompStaffPromoter : UnitViewCompUIIcon
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// A unit's UI icon (a bubble over the unit); UnitViewCompUIIconController shows and hides it.
+    /// </summary>
+    public class UnitViewCompUIIcon : UnitViewComp
+    {
+    }
+}
