@@ -6,6 +6,7 @@ using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.LiveEvent.GachaPlanes;
 using Miraren.TravellersCafe.View.LiveEvent.Spooky;
+using Tutorial = Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI.MetaUI;
 using System.Collections;
 using UnityEngine;

@@ -1,0 +1,31 @@
+using Miraren.UI;
+using TMPro;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// Asks whether to play a special guest's game (for its cost, e.g. an ad): accepting or rejecting closes
+    /// it and calls the matching callback.
+    /// </summary>
+    public class SpecialGuestConfirmDialog : UIOverlay
+    {
+        public UIChest uiCost;
+        public TMP_Text flavorText;
+        public TMP_Text descText;
+
+        public System.Action AcceptedCallback { get; set; }
+        public System.Action RejectedCallback { get; set; }
+
+        public void OnAcceptButtonClick()
+        {
+            Close();
+            AcceptedCallback?.Invoke();
+        }
+
+        public void OnRejectButtonClick()
+        {
+            Close();
+            RejectedCallback?.Invoke();
+        }
+    }
+}
