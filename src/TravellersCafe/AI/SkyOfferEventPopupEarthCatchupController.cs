@@ -4,6 +4,7 @@ using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
 using Newtonsoft.Json;
 using UnityEngine;
+using LootData;
 
 namespace Miraren.TravellersCafe.AI
 {

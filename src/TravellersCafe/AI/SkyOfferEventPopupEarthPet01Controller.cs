@@ -5,6 +5,7 @@ using Miraren.TravellersCafe.Template;
 using Newtonsoft.Json;
 using UnityEngine;
 using I2.Loc;
+using LootData;
 
 namespace Miraren.TravellersCafe.AI
 {

@@ -301,7 +301,7 @@ namespace Miraren.TravellersCafe.View
         /// then a tab with offers left to buy, then Info. Returns null when no overlay could be
         /// created.
         /// </summary>
-        public static StoreOverlay OpenStore(CoreGame game, CoreGameView gameView, string selectOfferId)
+        public static StoreOverlay OpenStore(CoreGame game, CoreGameView gameView, string selectOfferId = null)
         {
             SkyAssetPrefab storeAssetPrefab = CoreGameSettings.GetSettings().storeOverlayPrefab;
             StoreOverlay storeOverlay = UIOverlayController.instance?.CreateOverlay<StoreOverlay>(storeAssetPrefab);
@@ -413,7 +413,7 @@ namespace Miraren.TravellersCafe.View
         /// Opens on the first offer for specType across all sets; with no match the store opens
         /// without a selected offer.
         /// </summary>
-        public static StoreOverlay OpenStoreBySpecType(CoreGame game, CoreGameView gameView, SpecType specType, bool isCanPurchaseOnly)
+        public static StoreOverlay OpenStoreBySpecType(CoreGame game, CoreGameView gameView, SpecType specType, bool isCanPurchaseOnly = false)
         {
             var offerSets = game.GetStoreOffers();
             if (offerSets != null)
