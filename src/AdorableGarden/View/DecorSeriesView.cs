@@ -19,12 +19,11 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// DecorSeriesView; DecorSeriesViewExt holds its logic.
     /// </summary>
-    public partial class DecorSeriesView : MonoBehaviour
+    public partial class DecorSeriesView : UIOverlay
     {
         public DecorSeriesCardView[] slots;
         public TMP_Text timerText;
         public TMP_Text titleText;
-        public bool IsOpen { get; set; }
         GardenGame game;
         GardenGameView gameView;
         public void Initialize(GardenGame game, GardenGameView gameView)

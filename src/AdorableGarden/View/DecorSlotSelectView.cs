@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// DecorSlotSelectView; DecorSlotSelectViewExt holds its logic.
     /// </summary>
-    public partial class DecorSlotSelectView : MonoBehaviour
+    public partial class DecorSlotSelectView : UIOverlay
     {
         public DecorLootChoiceView[] lootChoiceViews;
         public string DecorSlotId { get; set; }
@@ -32,7 +32,7 @@ namespace Miraren.AdorableGarden.View
             DecorSlotSelectViewExt.Initialize(game, gameView, this, decorSlotId, secondaryChoices);
         }
 
-        public void OnOpen() => DecorSlotSelectViewExt.OnOpen(game, gameView, this);
-        public void OnClose() => DecorSlotSelectViewExt.OnClose(game, gameView, this);
+        public override void OnOpen() => DecorSlotSelectViewExt.OnOpen(game, gameView, this);
+        public override void OnClose() => DecorSlotSelectViewExt.OnClose(game, gameView, this);
     }
 }

@@ -19,14 +19,13 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// HouseCompleteCeremony; HouseCompleteCeremonyExt holds its logic.
     /// </summary>
-    public partial class HouseCompleteCeremony : MonoBehaviour
+    public partial class HouseCompleteCeremony : UIOverlay
     {
         public Animator dialogAnim;
         public UIHouseRender houseRender;
         public TMP_Text msgText;
         public UIObjectPool rewardPool;
         public UIUnitInfo unitInfo;
-        public bool IsOpen { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView, Model.House house, string msg, List<LootChest> rewards)

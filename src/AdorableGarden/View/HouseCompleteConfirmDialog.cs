@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// HouseCompleteConfirmDialog; HouseCompleteConfirmDialogExt holds its logic.
     /// </summary>
-    public partial class HouseCompleteConfirmDialog : MonoBehaviour
+    public partial class HouseCompleteConfirmDialog : UIOverlay
     {
         public Animator dialogAnim;
         public UIUnitInfo unitInfo;

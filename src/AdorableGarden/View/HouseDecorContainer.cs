@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// HouseDecorContainer; HouseDecorContainerExt holds its logic.
     /// </summary>
-    public partial class HouseDecorContainer : MonoBehaviour
+    public partial class HouseDecorContainer : MonoBehaviour, IHouseObjectView
     {
         public Vector2 WorldSize { get; set; }
         public Animator anim;
@@ -29,7 +29,7 @@ namespace Miraren.AdorableGarden.View
         public bool isIgnoreParentSurfaceSizeCheck;
         public bool isMainSpriteInvisible;
         public SortingGroup sortingGroup;
-        public Image spriteRndr;
+        public SpriteRenderer spriteRndr;
         public Collider2D surfaceColl;
         public string DecorId { get; set; }
         public UnityEvent<PointerEventData> EventBeginDrag = new UnityEvent<PointerEventData>();
@@ -53,5 +53,29 @@ namespace Miraren.AdorableGarden.View
         public void SetSorting(HouseView houseView, SkySortLayerType sortLayer, int sortOrder) => HouseDecorContainerExt.SetSorting(houseView, this, sortLayer, sortOrder);
         public void SetFlip(HouseView houseView, bool isFlipped) => HouseDecorContainerExt.SetFlip(houseView, this, isFlipped);
         public void ResetFlipAndScale(HouseView houseView) => HouseDecorContainerExt.ResetFlipAndScale(houseView, this);
+
+        public int RaycastSortingLayerId { get; private set; }
+        public int RaycastSortingOrder { get; private set; }
+        public bool IsInteractable { get; private set; } = true;
+
+        public SortingGroup GetSortingGroup() => sortingGroup;
+
+        public void SetRaycastSorting(int sortingLayerId, int sortingOrder)
+        {
+            RaycastSortingLayerId = sortingLayerId;
+            RaycastSortingOrder = sortingOrder;
+        }
+
+        /// <summary>
+        /// Turns the decor's colliders, and so its clicks and drags, on or off.
+        /// </summary>
+        public void SetIsInteractable(bool isInteractable)
+        {
+            IsInteractable = isInteractable;
+            foreach (var coll in GetComponentsInChildren<Collider2D>(true))
+            {
+                coll.enabled = isInteractable;
+            }
+        }
     }
 }

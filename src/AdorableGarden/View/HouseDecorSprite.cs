@@ -36,5 +36,6 @@ namespace Miraren.AdorableGarden.View
             HouseDecorSpriteExt.Initialize(game, gameView, houseView, this, decorId, instanceId);
         }
 
+        public SortingGroup GetSortingGroup() => sortingGroup;
     }
 }

@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// HouseView; HouseViewExt holds its logic.
     /// </summary>
-    public partial class HouseView : MonoBehaviour
+    public partial class HouseView : BaseRoomView
     {
         public List<DecorPlacement> decorPlacements = new List<DecorPlacement>();
         public UIHouseView houseUIView;
@@ -38,12 +38,23 @@ namespace Miraren.AdorableGarden.View
         public Camera Camera { get; set; }
         public Collider2D DragBoundsColl { get; set; }
         public GameObject EditingObj { get; set; }
+        public string HouseTemplateId { get; set; }
         public HouseType HouseType { get; set; }
         public bool IsEditingObjMoved { get; set; }
         public List<Transform> Items { get; set; } = new List<Transform>();
         public float ScreenSizeScale { get; set; }
         HouseGame game;
         HouseGameView gameView;
+        /// <summary>
+        /// Shows the house of the type, built from its template.
+        /// </summary>
+        public void Initialize(HouseGame game, HouseGameView gameView, string houseTemplateId, HouseType houseType)
+        {
+            HouseTemplateId = houseTemplateId;
+            HouseType = houseType;
+            OnInitialize(game, gameView);
+        }
+
         public void OnInitialize(HouseGame game, HouseGameView gameView)
         {
             this.game = game;

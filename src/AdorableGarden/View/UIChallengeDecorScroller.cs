@@ -13,13 +13,14 @@ using System.Collections;
 using echo17.EnhancedUI.EnhancedGrid;
 using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
     /// UIChallengeDecorScroller; UIChallengeDecorScrollerExt holds its logic.
     /// </summary>
-    public partial class UIChallengeDecorScroller : MonoBehaviour
+    public partial class UIChallengeDecorScroller : MonoBehaviour, IEnhancedGridDelegate
     {
         public EnhancedGridCell decorCellPrefab;
         public EnhancedGridCell decorCellWithCostPrefab;
@@ -38,11 +39,36 @@ namespace Miraren.AdorableGarden.View
         HouseGame game;
         HouseGameView gameView;
         public void PreInitialize(HouseCategory houseCategory) => UIChallengeDecorScrollerExt.PreInitialize(game, gameView, this, houseCategory);
+        /// <summary>
+        /// Lists the challenge house's decor: refills the data and the grid, or with isRefreshOnly
+        /// only refreshes the cells; isRefreshScrollPosition scrolls back to the top.
+        /// </summary>
+        public void Initialize(HouseGame game, HouseGameView gameView, HouseChallengeDef challengeDef, HouseType houseType, bool isRefreshOnly, bool isRefreshScrollPosition)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            ChallengeDef = challengeDef;
+            HouseType = houseType;
+            if (isRefreshScrollPosition)
+            {
+                enhancedGrid.ScrollNormalizedPosition = new Vector2(0f, 1f);
+            }
+            if (isRefreshOnly)
+            {
+                Refresh();
+                return;
+            }
+            InitializeData();
+            OnInitialize(game, gameView, false);
+            OnPostInitialize();
+        }
+
         public void OnInitialize(HouseGame game, HouseGameView gameView, bool isDelayLoad)
         {
             this.game = game;
             this.gameView = gameView;
             UIChallengeDecorScrollerExt.OnInitialize(game, gameView, this, isDelayLoad);
+            enhancedGrid.InitializeGrid(this);
         }
 
         public void InitializeData() => UIChallengeDecorScrollerExt.InitializeData(game, gameView, this);
@@ -53,8 +79,21 @@ namespace Miraren.AdorableGarden.View
         public UIHouseDecorCell ScrollToAndGetDecorCell(string decorTemplateId) => UIChallengeDecorScrollerExt.ScrollToAndGetDecorCell(this, decorTemplateId);
         public void OnDisplayChanged(bool isDisplay) => UIChallengeDecorScrollerExt.OnDisplayChanged(this, isDisplay);
         public void OnModelEventOwnedPetUpdated(ModelEventOwnedPetUpdatedData eventData) => UIChallengeDecorScrollerExt.OnModelEventOwnedPetUpdated(game, gameView, this, eventData);
-        public EnhancedGridCell GetCellPrefab(int dataIndex) => UIChallengeDecorScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
+        public GameObject GetCellPrefab(EnhancedGrid grid, int dataIndex) => UIChallengeDecorScrollerExt.GetCellPrefab(game, gameView, this, dataIndex).gameObject;
         public int GetCellCount(EnhancedGrid grid) => UIChallengeDecorScrollerExt.GetCellCount(game, gameView, this, grid);
+        public void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => UpdateChildCell(grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
         public void UpdateChildCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => UIChallengeDecorScrollerExt.UpdateChildCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
+
+        public IEnhancedGridCell[] GetActiveCells() => enhancedGrid.GetActiveCells();
+
+        /// <summary>
+        /// The cell now showing the data index, or null when it is not on screen.
+        /// </summary>
+        public EnhancedGridCell GetActiveCellByDataIndex(int dataIndex)
+        {
+            return enhancedGrid.GetActiveCells().FirstOrDefault(cell => cell.DataIndex == dataIndex) as EnhancedGridCell;
+        }
+
+        public void SortDecorIds(HouseGame game, List<string> decorIds, bool isByCost) => HouseDecorSort.SortDecorIds(game, decorIds, isByCost);
     }
 }

@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIChallengeDesignView; UIChallengeDesignViewExt holds its logic.
     /// </summary>
-    public partial class UIChallengeDesignView : MonoBehaviour
+    public partial class UIChallengeDesignView : UIHouseView
     {
         public UIChallengeInfo challengeInfo;
         public UIWidget scrollerWidget;
@@ -36,11 +36,8 @@ namespace Miraren.AdorableGarden.View
         public HouseChallengeDef ChallengeDef { get; set; }
         public UIHouseDecorEditRect EditRect { get; set; }
         public UIHouseDecorEditWidget EditWidget { get; set; }
-        public HouseCategory HouseCategory { get; set; }
         public HouseView HouseView { get; set; }
         public bool IsDecorDirty { get; set; }
-        HouseGame game;
-        HouseGameView gameView;
         public void OnInitialize(HouseGame game, HouseGameView gameView)
         {
             this.game = game;
@@ -55,20 +52,20 @@ namespace Miraren.AdorableGarden.View
         public void OnDisplayChanged(bool isDisplay) => UIChallengeDesignViewExt.OnDisplayChanged(game, gameView, this, isDisplay);
         public void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData) => UIChallengeDesignViewExt.OnModelEventResourceUpdated(game, gameView, this, eventData);
         public void OnModelEventAuxChallengeHouseUpdated(ModelEventAuxChallengeHouseUpdatedData eventData) => UIChallengeDesignViewExt.OnModelEventAuxChallengeHouseUpdated(game, gameView, this, eventData);
-        public void OnModelEventHouseChanged(ModelEventHouseChangedData eventData) => UIChallengeDesignViewExt.OnModelEventHouseChanged(game, gameView, this, eventData);
+        public override void OnModelEventHouseChanged(ModelEventHouseChangedData eventData) => UIChallengeDesignViewExt.OnModelEventHouseChanged(game, gameView, this, eventData);
         public void OnSubmitButtonClick() => UIChallengeDesignViewExt.OnSubmitButtonClick(game, gameView, this);
         public void OnModelEventHouseDecorOwnedCountChanged(ModelEventHouseDecorOwnedCountChangedData eventData) => UIChallengeDesignViewExt.OnModelEventHouseDecorOwnedCountChanged(game, gameView, this, eventData);
         public void OnModelEventHouseDecorUsedCountChanged(ModelEventHouseDecorUsedCountChangedData eventData) => UIChallengeDesignViewExt.OnModelEventHouseDecorUsedCountChanged(game, gameView, this, eventData);
-        public void OnModelEventHouseDecorInstanceCreated(ModelEventHouseDecorInstanceCreatedData eventData) => UIChallengeDesignViewExt.OnModelEventHouseDecorInstanceCreated(game, gameView, this, eventData);
+        public override void OnModelEventHouseDecorInstanceCreated(ModelEventHouseDecorInstanceCreatedData eventData) => UIChallengeDesignViewExt.OnModelEventHouseDecorInstanceCreated(game, gameView, this, eventData);
         public void OnModelEventHouseDecorInstanceRemoved(ModelEventHouseDecorInstanceRemovedData eventData) => UIChallengeDesignViewExt.OnModelEventHouseDecorInstanceRemoved(game, gameView, this, eventData);
         public void OnModelEventHouseDecorInstanceMoved(ModelEventHouseDecorInstanceMovedData eventData) => UIChallengeDesignViewExt.OnModelEventHouseDecorInstanceMoved(game, gameView, this, eventData);
         public void OnModelEventHouseDecorPreviewCreated(ModelEventHouseDecorPreviewCreatedData eventData) => UIChallengeDesignViewExt.OnModelEventHouseDecorPreviewCreated(game, gameView, this, eventData);
         public void OnModelEventHouseDecorPreviewRemoved(ModelEventHouseDecorPreviewRemovedData eventData) => UIChallengeDesignViewExt.OnModelEventHouseDecorPreviewRemoved(game, gameView, this, eventData);
         public void OnModelEventHouseItemFlipped(HouseType houseType, long decorInstanceId) => UIChallengeDesignViewExt.OnModelEventHouseItemFlipped(game, gameView, this, houseType, decorInstanceId);
         public void OnModelEventHouseDecorCatalogUnlocked(ModelEventHouseDecorCatalogUnlockedData eventData) => UIChallengeDesignViewExt.OnModelEventHouseDecorCatalogUnlocked(game, gameView, this, eventData);
-        public void OnHouseDecorEditStart(long instanceId) => UIChallengeDesignViewExt.OnHouseDecorEditStart(game, gameView, this, instanceId);
-        public void OnHouseDecorEditEnd() => UIChallengeDesignViewExt.OnHouseDecorEditEnd(game, gameView, this);
-        public void OnHouseModelEventUnitEntered(HouseModelEventUnitEnteredData eventData) => UIChallengeDesignViewExt.OnHouseModelEventUnitEntered(game, gameView, this, eventData);
-        public void OnHouseModelEventUnitExited(HouseModelEventUnitExitedData eventData) => UIChallengeDesignViewExt.OnHouseModelEventUnitExited(game, gameView, this, eventData);
+        public override void OnHouseDecorEditStart(long instanceId) => UIChallengeDesignViewExt.OnHouseDecorEditStart(game, gameView, this, instanceId);
+        public override void OnHouseDecorEditEnd() => UIChallengeDesignViewExt.OnHouseDecorEditEnd(game, gameView, this);
+        public override void OnHouseModelEventUnitEntered(HouseModelEventUnitEnteredData eventData) => UIChallengeDesignViewExt.OnHouseModelEventUnitEntered(game, gameView, this, eventData);
+        public override void OnHouseModelEventUnitExited(HouseModelEventUnitExitedData eventData) => UIChallengeDesignViewExt.OnHouseModelEventUnitExited(game, gameView, this, eventData);
     }
 }

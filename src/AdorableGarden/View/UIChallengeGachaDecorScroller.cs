@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIChallengeGachaDecorScroller; UIChallengeGachaDecorScrollerExt holds its logic.
     /// </summary>
-    public partial class UIChallengeGachaDecorScroller : MonoBehaviour
+    public partial class UIChallengeGachaDecorScroller : MonoBehaviour, IEnhancedGridDelegate
     {
         public EnhancedGridCell cellPrefab;
         public List<object> CellDatas { get; set; }
@@ -30,11 +30,12 @@ namespace Miraren.AdorableGarden.View
             this.game = game;
             this.gameView = gameView;
             UIChallengeGachaDecorScrollerExt.OnInitialize(game, gameView, this, isDelayLoad);
+            enhancedGrid.InitializeGrid(this);
         }
 
         public void InitializeData() => UIChallengeGachaDecorScrollerExt.InitializeData(game, gameView, this);
         public void OnPostInitialize() => UIChallengeGachaDecorScrollerExt.OnPostInitialize(game, gameView, this);
-        public EnhancedGridCell GetCellPrefab(int dataIndex) => UIChallengeGachaDecorScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
+        public GameObject GetCellPrefab(EnhancedGrid grid, int dataIndex) => UIChallengeGachaDecorScrollerExt.GetCellPrefab(game, gameView, this, dataIndex).gameObject;
         public int GetCellCount(EnhancedGrid grid) => UIChallengeGachaDecorScrollerExt.GetCellCount(game, gameView, this, grid);
         public void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => UIChallengeGachaDecorScrollerExt.UpdateCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
     }

@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIChallengeGachaOpeningView; UIChallengeGachaOpeningViewExt holds its logic.
     /// </summary>
-    public partial class UIChallengeGachaOpeningView : MonoBehaviour
+    public partial class UIChallengeGachaOpeningView : UIOverlay
     {
         public Button buyButton;
         public TMP_Text endTimerText;

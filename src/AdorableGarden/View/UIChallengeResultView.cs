@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIChallengeResultView; UIChallengeResultViewExt holds its logic.
     /// </summary>
-    public partial class UIChallengeResultView : MonoBehaviour
+    public partial class UIChallengeResultView : UIOverlay
     {
         public UIChallengeInfo challengeInfo;
         public float DisplayRating { get; set; }
@@ -31,7 +31,6 @@ namespace Miraren.AdorableGarden.View
         public UIObjectPool starRatingPool;
         public UIObjectPool vfxPool;
         public bool IsCanStartRatingAnim { get; set; }
-        public bool IsOpen { get; set; }
         public bool IsPlayingAnim { get; set; }
         public bool IsSkipAnim { get; set; }
         HouseGame game;

@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIChallengeSubmitCeremony; UIChallengeSubmitCeremonyExt holds its logic.
     /// </summary>
-    public partial class UIChallengeSubmitCeremony : MonoBehaviour
+    public partial class UIChallengeSubmitCeremony : UIOverlay
     {
         public UIChallengeInfo challengeInfo;
         public Animator dialogAnim;

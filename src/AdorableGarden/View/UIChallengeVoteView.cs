@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIChallengeVoteView; UIChallengeVoteViewExt holds its logic.
     /// </summary>
-    public partial class UIChallengeVoteView : MonoBehaviour
+    public partial class UIChallengeVoteView : UIOverlay
     {
         public UIChallengeInfo challengeInfo;
         public UIChallengeVoteHouseWidget houseWidget1;

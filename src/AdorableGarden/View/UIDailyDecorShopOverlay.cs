@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIDailyDecorShopOverlay; UIDailyDecorShopOverlayExt holds its logic.
     /// </summary>
-    public partial class UIDailyDecorShopOverlay : MonoBehaviour
+    public partial class UIDailyDecorShopOverlay : UIOverlay
     {
         public Camera houseCamera;
         public UIAnchor anchorHouseView;
@@ -35,9 +35,9 @@ namespace Miraren.AdorableGarden.View
             UIDailyDecorShopOverlayExt.Initialize(game, gameView, this);
         }
 
-        public void OnOpen() => UIDailyDecorShopOverlayExt.OnOpen(game, gameView, this);
+        public override void OnOpen() => UIDailyDecorShopOverlayExt.OnOpen(game, gameView, this);
         public void OnUpdateFourFPS() => UIDailyDecorShopOverlayExt.OnUpdateFourFPS(game, gameView, this);
-        public void OnCloseButtonClick() => UIDailyDecorShopOverlayExt.OnCloseButtonClick(game, gameView, this);
+        public new void OnCloseButtonClick() => UIDailyDecorShopOverlayExt.OnCloseButtonClick(game, gameView, this);
         public void OnUnload() => UIDailyDecorShopOverlayExt.OnUnload(game, gameView, this);
     }
 }

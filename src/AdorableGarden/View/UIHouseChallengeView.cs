@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIHouseChallengeView; UIHouseChallengeViewExt holds its logic.
     /// </summary>
-    public partial class UIHouseChallengeView : MonoBehaviour
+    public partial class UIHouseChallengeView : UIHouseView
     {
         public UIAnchor anchorChallengeDesignView;
         public UIAnchor anchorChallengeEventView;
@@ -27,9 +27,6 @@ namespace Miraren.AdorableGarden.View
         public UIChallengeDesignView DesignView { get; set; }
         public PetEventDef EventDef { get; set; }
         public UIChallengeEventView EventView { get; set; }
-        public HouseCategory HouseCategory { get; set; }
-        HouseGame game;
-        HouseGameView gameView;
         public void OnInitialize(HouseGame game, HouseGameView gameView)
         {
             this.game = game;
@@ -39,15 +36,15 @@ namespace Miraren.AdorableGarden.View
 
         public void OnUnload() => UIHouseChallengeViewExt.OnUnload(game, gameView, this);
         public void OnUpdateFourFPS() => UIHouseChallengeViewExt.OnUpdateFourFPS(game, gameView, this);
-        public void OnViewEventHouseDisplayCategoryChanged(ViewEventHouseDisplayCategoryChangedData eventData) => UIHouseChallengeViewExt.OnViewEventHouseDisplayCategoryChanged(game, gameView, this, eventData);
-        public void OnModelEventHouseDecorInstanceCreated(ModelEventHouseDecorInstanceCreatedData eventData) => UIHouseChallengeViewExt.OnModelEventHouseDecorInstanceCreated(game, gameView, this, eventData);
-        public void OnHouseModelEventUnitEntered(HouseModelEventUnitEnteredData eventData) => UIHouseChallengeViewExt.OnHouseModelEventUnitEntered(game, gameView, this, eventData);
-        public void OnHouseModelEventUnitExited(HouseModelEventUnitExitedData eventData) => UIHouseChallengeViewExt.OnHouseModelEventUnitExited(game, gameView, this, eventData);
+        public override void OnViewEventHouseDisplayCategoryChanged(ViewEventHouseDisplayCategoryChangedData eventData) => UIHouseChallengeViewExt.OnViewEventHouseDisplayCategoryChanged(game, gameView, this, eventData);
+        public override void OnModelEventHouseDecorInstanceCreated(ModelEventHouseDecorInstanceCreatedData eventData) => UIHouseChallengeViewExt.OnModelEventHouseDecorInstanceCreated(game, gameView, this, eventData);
+        public override void OnHouseModelEventUnitEntered(HouseModelEventUnitEnteredData eventData) => UIHouseChallengeViewExt.OnHouseModelEventUnitEntered(game, gameView, this, eventData);
+        public override void OnHouseModelEventUnitExited(HouseModelEventUnitExitedData eventData) => UIHouseChallengeViewExt.OnHouseModelEventUnitExited(game, gameView, this, eventData);
         public void OnModelEventHouseDecorUsedCountChanged(ModelEventHouseDecorUsedCountChangedData eventData) => UIHouseChallengeViewExt.OnModelEventHouseDecorUsedCountChanged(game, gameView, this, eventData);
         public void OnModelEventHouseItemFlipped(HouseType houseType, long decorInstanceId) => UIHouseChallengeViewExt.OnModelEventHouseItemFlipped(game, gameView, this, houseType, decorInstanceId);
         public void OnModelEventAuxChallengeHouseUpdated(ModelEventAuxChallengeHouseUpdatedData eventData) => UIHouseChallengeViewExt.OnModelEventAuxChallengeHouseUpdated(game, gameView, this, eventData);
-        public void OnHouseDecorEditStart(long instanceId) => UIHouseChallengeViewExt.OnHouseDecorEditStart(game, gameView, this, instanceId);
-        public void OnHouseDecorEditEnd() => UIHouseChallengeViewExt.OnHouseDecorEditEnd(game, gameView, this);
+        public override void OnHouseDecorEditStart(long instanceId) => UIHouseChallengeViewExt.OnHouseDecorEditStart(game, gameView, this, instanceId);
+        public override void OnHouseDecorEditEnd() => UIHouseChallengeViewExt.OnHouseDecorEditEnd(game, gameView, this);
         public void OnDisplayChanged(bool isDisplay) => UIHouseChallengeViewExt.OnDisplayChanged(game, gameView, this, isDisplay);
     }
 }

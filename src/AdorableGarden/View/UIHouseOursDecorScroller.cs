@@ -13,13 +13,14 @@ using System.Collections;
 using echo17.EnhancedUI.EnhancedGrid;
 using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
     /// UIHouseOursDecorScroller; UIHouseOursDecorScrollerExt holds its logic.
     /// </summary>
-    public partial class UIHouseOursDecorScroller : MonoBehaviour
+    public partial class UIHouseOursDecorScroller : MonoBehaviour, IEnhancedGridDelegate
     {
         public EnhancedGridCell decorCellPrefab;
         public EnhancedGridCell emptyPrefab;
@@ -35,11 +36,30 @@ namespace Miraren.AdorableGarden.View
         HouseGame game;
         HouseGameView gameView;
         public void PreInitialize(HouseCategory houseCategory) => UIHouseOursDecorScrollerExt.PreInitialize(game, gameView, this, houseCategory);
+        /// <summary>
+        /// Fills the list: takes what it lists, builds the data and the grid, then runs the
+        /// Ext's initialize steps. Without isKeepPosition it scrolls back to the top.
+        /// </summary>
+        public void Initialize(HouseGame game, HouseGameView gameView, HouseType houseType, bool isDelayLoad, bool isKeepPosition)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            HouseType = houseType;
+            if (!isKeepPosition)
+            {
+                enhancedGrid.ScrollNormalizedPosition = new Vector2(0f, 1f);
+            }
+            InitializeData();
+            OnInitialize(game, gameView, isDelayLoad);
+            OnPostInitialize();
+        }
+
         public void OnInitialize(HouseGame game, HouseGameView gameView, bool isDelayLoad)
         {
             this.game = game;
             this.gameView = gameView;
             UIHouseOursDecorScrollerExt.OnInitialize(game, gameView, this, isDelayLoad);
+            enhancedGrid.InitializeGrid(this);
         }
 
         public void InitializeData() => UIHouseOursDecorScrollerExt.InitializeData(game, gameView, this);
@@ -50,9 +70,22 @@ namespace Miraren.AdorableGarden.View
         public void OnHide() => UIHouseOursDecorScrollerExt.OnHide(game, gameView, this);
         public void OnModelEventOwnedPetUpdated(ModelEventOwnedPetUpdatedData eventData) => UIHouseOursDecorScrollerExt.OnModelEventOwnedPetUpdated(game, gameView, this, eventData);
         public void OnDisplayChanged(bool isDisplay) => UIHouseOursDecorScrollerExt.OnDisplayChanged(this, isDisplay);
-        public EnhancedGridCell GetCellPrefab(int dataIndex) => UIHouseOursDecorScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
+        public GameObject GetCellPrefab(EnhancedGrid grid, int dataIndex) => UIHouseOursDecorScrollerExt.GetCellPrefab(game, gameView, this, dataIndex).gameObject;
         public int GetCellCount(EnhancedGrid grid) => UIHouseOursDecorScrollerExt.GetCellCount(game, gameView, this, grid);
+        public void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => UpdateChildCell(grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
         public void UpdateChildCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => UIHouseOursDecorScrollerExt.UpdateChildCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
         public UIHouseDecorCell ScrollToAndGetDecorCell(string decorTemplateId) => UIHouseOursDecorScrollerExt.ScrollToAndGetDecorCell(this, decorTemplateId);
+
+        public IEnhancedGridCell[] GetActiveCells() => enhancedGrid.GetActiveCells();
+
+        /// <summary>
+        /// The cell now showing the data index, or null when it is not on screen.
+        /// </summary>
+        public EnhancedGridCell GetActiveCellByDataIndex(int dataIndex)
+        {
+            return enhancedGrid.GetActiveCells().FirstOrDefault(cell => cell.DataIndex == dataIndex) as EnhancedGridCell;
+        }
+
+        public void SortDecorIds(HouseGame game, List<string> decorIds) => HouseDecorSort.SortDecorIds(game, decorIds, false);
     }
 }

@@ -25,13 +25,39 @@ namespace Miraren.AdorableGarden.View
         public Action<long> onEditStartRequested;
         public Action<int> onHouseIndexChangeRequested;
         public HouseCategory HouseCategory { get; set; }
-        HouseGame game;
-        HouseGameView gameView;
+        protected HouseGame game;
+        protected HouseGameView gameView;
 
         public void Initialize(HouseGame game, HouseGameView gameView)
         {
             this.game = game;
             this.gameView = gameView;
+        }
+
+        public void RequestEditStart(long instanceId) => onEditStartRequested?.Invoke(instanceId);
+        public void RequestEditEnd() => onEditEndRequested?.Invoke();
+        public void RequestHouseIndexChange(int houseIndex) => onHouseIndexChangeRequested?.Invoke(houseIndex);
+
+        // What the house sub view tells every house's UI view. A view that does not react to one
+        // of these leaves it as it is; each house's own view (ours, challenge, design) overrides
+        // those its Ext handles.
+        public virtual void OnViewDisplayChanged(bool isDisplay) { }
+        public virtual void OnViewEventHouseDisplayCategoryChanged(ViewEventHouseDisplayCategoryChangedData eventData) { }
+        public virtual void OnModelEventHouseDecorInstanceCreated(ModelEventHouseDecorInstanceCreatedData eventData) { }
+        public virtual void OnModelEventHouseChanged(ModelEventHouseChangedData eventData) { }
+        public virtual void OnHouseModelEventUnitEntered(HouseModelEventUnitEnteredData eventData) { }
+        public virtual void OnHouseModelEventUnitExited(HouseModelEventUnitExitedData eventData) { }
+        public virtual void OnHouseDecorEditStart(long instanceId) { }
+        public virtual void OnHouseDecorEditEnd() { }
+
+        /// <summary>
+        /// Switches to another house of the category; a view with no transition of its own
+        /// switches at once.
+        /// </summary>
+        public virtual IEnumerator OnHouseIndexChanged(int oldHouseIndex, int newHouseIndex, Action onChangeCallback)
+        {
+            onChangeCallback?.Invoke();
+            yield break;
         }
 
         public void OnDecorLayerChangeRequested(Vector2 moveDir) => UIHouseViewExt.OnDecorLayerChangeRequested(game, gameView, this, moveDir);

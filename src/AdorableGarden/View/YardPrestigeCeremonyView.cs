@@ -19,13 +19,12 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// YardPrestigeCeremonyView; YardPrestigeCeremonyViewExt holds its logic.
     /// </summary>
-    public partial class YardPrestigeCeremonyView : MonoBehaviour
+    public partial class YardPrestigeCeremonyView : UIOverlay
     {
         public List<UIChestInfo> RewardViews { get; set; }
         public UIObjectPool rewardsPool;
         public SpriteRenderer thumbnailRndr;
         public TMP_Text yardNameText;
-        public bool IsOpen { get; set; }
         YardGame game;
         YardGameView gameView;
         public void Initialize(YardGame game, YardGameView gameView, LootChest[] rewards)
