@@ -3,7 +3,6 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.View;
-using Miraren.SceneManagement;
 using Miraren.UI;
 using UnityEngine;
 

@@ -3,8 +3,6 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.Haptics;
-using Miraren.Scan;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

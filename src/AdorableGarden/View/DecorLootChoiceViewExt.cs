@@ -3,7 +3,6 @@ using Miraren.AdorableGarden.Model;
 using Miraren.UI;
 using Miraren.AdorableGarden.Template;
 using Miraren.Localize;
-using Miraren.AdorableGarden.Store;
 using UnityEngine;
 using UnityEngine.UI;
 using Miraren.Util;

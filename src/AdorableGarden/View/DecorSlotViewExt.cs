@@ -8,11 +8,9 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.EventsData;
-using Miraren.AdorableGarden.Store;
 using Miraren.Audio;
 using Miraren.UI;
 using Miraren.Util;
-using Miraren.Physics2D;
 
 namespace Miraren.AdorableGarden.View
 {

@@ -1,7 +1,6 @@
 using echo17.EnhancedUI.EnhancedGrid;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Template;
-using Miraren.AdorableGarden.View.Extensions;
 using Miraren.Analytics;
 using Miraren.UI;
 using Miraren.Util;

@@ -7,8 +7,6 @@ using Miraren.AdorableGarden.Model;
 using Miraren.Util;
 using Miraren.UI;
 using Miraren;
-using static UnityUnitAudio;
-using static Miraren.AdorableGarden.Model.DecorManager;
 
 namespace Miraren.AdorableGarden.View
 {

@@ -2,7 +2,6 @@ using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.AdorableGarden.View.Extensions;
 using Miraren.UI;
 using Miraren.Util.Config;
 using UnityEngine;

@@ -1,12 +1,8 @@
 using DG.Tweening;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
-using Miraren.AdorableGarden.FTUE;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Resource;
-using Miraren.AdorableGarden.Settings;
 using Miraren.AdorableGarden.Template;
-using Miraren.AdorableGarden.Theme;
 using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.Util;

@@ -2,7 +2,6 @@ using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.AdorableGarden.Util;
 using Miraren.Analytics;
 using Miraren.Audio;
 using Miraren.UI;

@@ -4,7 +4,6 @@ using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.Util;
 using Miraren.Localize;
-using Miraren.Library.Source.Miraren.Localize;
 
 namespace Miraren.AdorableGarden.View
 {

@@ -3,16 +3,10 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.AdorableGarden.Util;
 using Miraren.AdorableGarden.View;
-using Miraren.Game.Model;
-using Miraren.Game.Properties;
-using Miraren.Game.Resource;
-using Miraren.Game.Sound;
 using Miraren.Localize;
 using Miraren.Util;
 using Miraren.View;
-using Miraren.View.WindowExt;
 
 namespace Miraren.AdorableGarden.View {
   /// <summary>

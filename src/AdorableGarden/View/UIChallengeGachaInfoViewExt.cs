@@ -1,11 +1,7 @@
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
-using Miraren.AdorableGarden.Event;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Inventory;
-using Miraren.AdorableGarden.Save;
-using Miraren.AdorableGarden.Store;
 using Miraren.AdorableGarden.Template;
 using Miraren.Util;
 using I2.Loc;

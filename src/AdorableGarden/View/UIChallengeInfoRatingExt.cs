@@ -1,6 +1,6 @@
 using DG.Tweening;
+using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.View;
-using Miraren.Library.Source.Miraren.Localize;
 using Miraren.Util;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Miraren.AdorableGarden.ViewEvents;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;

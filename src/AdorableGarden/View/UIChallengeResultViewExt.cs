@@ -5,7 +5,6 @@ using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Audio;
-using Miraren.Haptics;
 using Miraren.UI;
 using UnityEngine;
 

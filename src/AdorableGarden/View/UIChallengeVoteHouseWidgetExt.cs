@@ -1,6 +1,6 @@
 namespace Miraren.AdorableGarden.View
 {
-    using Miraren.AdorableGarden.Model; using Miraren.AdorableGarden.Template; using Miraren.Game.Model; using Miraren.Util; using System;
+    using Miraren.AdorableGarden.Model; using Miraren.AdorableGarden.Template; using Miraren.Util; using System;
     public static class UIChallengeVoteHouseWidgetExt
     {
         public static void Initialize(HouseGame game, HouseGameView gameView, UIChallengeVoteHouseWidget widget,

@@ -1,6 +1,6 @@
 namespace Miraren.AdorableGarden.View
 {
-    using Miraren.AdorableGarden.AI; using Miraren.AdorableGarden.Model; using Miraren.AdorableGarden.Template; using Miraren.Game.Model; using System;
+    using Miraren.AdorableGarden.AI; using Miraren.AdorableGarden.Model; using Miraren.AdorableGarden.Template; using System;
     public static class UIChallengeVoteStartWidgetExt
     {
         public static void Initialize(HouseGame game, HouseGameView gameView, UIChallengeVoteStartWidget voteWidget, HouseChallengeEventDef eventDef, HouseChallengeDef def)

@@ -1,7 +1,6 @@
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Audio;
-using Miraren.Extensions;
 using Miraren.Localize;
 using Miraren.UI;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Miraren.AdorableGarden.Graphic;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Localize;

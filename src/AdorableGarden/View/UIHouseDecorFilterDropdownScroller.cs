@@ -2,7 +2,6 @@ using I2.Loc;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Localize;
-using Miraren.LottieAnimation;
 using Miraren.UI;
 using Miraren.Util;
 using echo17.EnhancedUI.EnhancedGrid;

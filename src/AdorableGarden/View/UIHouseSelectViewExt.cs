@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using AnalyticsManager = Miraren.Analytics.SkyAnalyticsSubManager;
 
 namespace Miraren.AdorableGarden.View
 {

@@ -1,6 +1,5 @@
 using echo17.EnhancedUI.EnhancedGrid;
 using Miraren.AdorableGarden.Template;
-using Miraren.AdorableGarden.View.Extensions;
 using Miraren.UI;
 
 namespace Miraren.AdorableGarden.View

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
-using Miraren.AdorableGarden.UI;
 
 namespace Miraren.AdorableGarden.View
 {

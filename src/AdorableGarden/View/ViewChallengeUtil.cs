@@ -1,5 +1,4 @@
 using Miraren.Localize;
-using Miraren.Game.Model;
 using Miraren.Util;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
