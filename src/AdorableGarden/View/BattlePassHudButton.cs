@@ -1,18 +1,22 @@
-using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Template;
-using Miraren.Util.Config;
-using Miraren.View;
+using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// BattlePassHudButton; BattlePassHudButtonExt holds its logic.
+    /// HUD button of the battle pass: the season countdown, a marker for a new season and an
+    /// alert while a tier can be claimed (BattlePassHudButtonExt).
     /// </summary>
     public class BattlePassHudButton : MonoBehaviour
     {
+        public TMP_Text timerText;
+        public UIAnchor anchorAlert;
+        public UIAnchor anchorNew;
+        public Animator alertAnim;
+        public string BattlePassId;
+
         GardenGame game;
         GardenGameView gameView;
 

@@ -1,26 +1,43 @@
-using Miraren.AdorableGarden.View;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
 using Miraren.UI;
-using System;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// BattlePassPurchaseDialog; BattlePassPurchaseDialogExt holds its logic.
+    /// The premium pass purchase dialog: the regular and elite pass buttons, the elite unit and
+    /// bonus rewards, the panels by purchase level and the season countdown
+    /// (BattlePassPurchaseDialogExt).
     /// </summary>
     public class BattlePassPurchaseDialog : UIOverlay
     {
-        Model.GardenGame game;
+        public UICostButton purchaseButton;
+        public UICostButton elitePurchaseButton;
+        public GameObject purchasedPanel;
+        public GameObject elitePurchasedPanel;
+        public GameObject[] notPurchasedPanels;
+        public GameObject[] purchasedPanels;
+        public UIUnitInfo eliteUnit;
+        public TMP_Text eliteUnitText;
+        public UIChestInfo[] eliteRewards;
+        public GameObject timerPanel;
+        public TMP_Text timerText;
+        public string BattlePassId;
+
+        GardenGame game;
         GardenGameView gameView;
 
-        public void OnUpdateFourFPS() => BattlePassPurchaseDialogExt.OnUpdateFourFPS(game, gameView, this);
-
-        public void Initialize(Model.GardenGame game, GardenGameView gameView, string battlePassId)
+        public void Initialize(GardenGame game, GardenGameView gameView, string battlePassId)
         {
             this.game = game;
             this.gameView = gameView;
+            BattlePassId = battlePassId;
             BattlePassPurchaseDialogExt.Initialize(game, gameView, this, battlePassId);
         }
+
+        public void OnUpdateFourFPS() => BattlePassPurchaseDialogExt.OnUpdateFourFPS(game, gameView, this);
 
         public void OnUnload() => BattlePassPurchaseDialogExt.OnUnload(game, gameView, this);
 
@@ -28,6 +45,6 @@ namespace Miraren.AdorableGarden.View
 
         public void OnElitePurchaseButtonClick() => BattlePassPurchaseDialogExt.OnElitePurchaseButtonClick(game, gameView, this);
 
-        public void OnModelEventSkyStorePurchased(EventsData.ModelEventSkyStorePurchasedData eventData) => BattlePassPurchaseDialogExt.OnModelEventSkyStorePurchased(game, gameView, this, eventData);
+        public void OnModelEventSkyStorePurchased(ModelEventSkyStorePurchasedData eventData) => BattlePassPurchaseDialogExt.OnModelEventSkyStorePurchased(game, gameView, this, eventData);
     }
 }

@@ -1,38 +1,37 @@
-using I2.Loc;
-using Miraren.AdorableGarden.Loot;
-using Miraren.UI;
-using System.Linq;
 using System;
-using UnityEngine.UI;
-using UnityEngine;
 using echo17.EnhancedUI.EnhancedGrid;
-using echo17.EnhancedUI.Helpers;
+using Miraren.AdorableGarden.Model;
+using Miraren.UI;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// BattlePassScroller; BattlePassScrollerExt holds its logic.
+    /// The reward tiers of a battle pass, one cell per tier; the cells' claim and unlock requests
+    /// go on through the scroller's own callbacks (BattlePassScrollerExt).
     /// </summary>
-    public class BattlePassScroller : MonoBehaviour
+    public class BattlePassScroller : GridScroller
     {
-        Model.GardenGame game;
+        public EnhancedGridCell cellViewPrefab;
+        public string BattlePassId;
+        public Action<int> onFreeRewardClaimRequested;
+        public Action<int> onPremRewardClaimRequested;
+        public Action<int> onUnlockTierRequested;
+
+        GardenGame game;
         GardenGameView gameView;
 
-        public void OnInitialize(Model.GardenGame game, GardenGameView gameView, bool isDelayLoad, bool isKeepPosition)
+        public void Initialize(GardenGame game, GardenGameView gameView, string battlePassId, bool isDelayLoad, bool isKeepPosition)
         {
             this.game = game;
             this.gameView = gameView;
+            BattlePassId = battlePassId;
             BattlePassScrollerExt.OnInitialize(game, gameView, this, isDelayLoad, isKeepPosition);
+            Build();
         }
 
-        public void OnPostInitialize() => BattlePassScrollerExt.OnPostInitialize(game, gameView, this);
+        protected override void InitializeData() => BattlePassScrollerExt.InitializeData(game, gameView, this);
 
-        public void InitializeData(Model.GardenGame game, GardenGameView gameView)
-        {
-            this.game = game;
-            this.gameView = gameView;
-            BattlePassScrollerExt.InitializeData(game, gameView, this);
-        }
+        protected override void OnPostInitialize() => BattlePassScrollerExt.OnPostInitialize(game, gameView, this);
 
         public void UpdateProgress(int curBattlePassPoint) => BattlePassScrollerExt.UpdateProgress(game, gameView, this, curBattlePassPoint);
 
@@ -42,10 +41,10 @@ namespace Miraren.AdorableGarden.View
 
         public BattlePassItemCellView GetCellView(int rewardTierIndex) => BattlePassScrollerExt.GetCellView(game, gameView, this, rewardTierIndex);
 
-        public EnhancedGridCell GetCellPrefab(int dataIndex) => BattlePassScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
+        public override EnhancedGridCell GetCellPrefab(int dataIndex) => BattlePassScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
 
-        public int GetCellCount(EnhancedGrid grid) => BattlePassScrollerExt.GetCellCount(game, gameView, this, grid);
+        public override int GetCellCount(EnhancedGrid grid) => BattlePassScrollerExt.GetCellCount(game, gameView, this, grid);
 
-        public void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => BattlePassScrollerExt.UpdateCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
+        public override void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => BattlePassScrollerExt.UpdateCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
     }
 }

@@ -1,29 +1,39 @@
-using I2.Loc;
+using Miraren.AdorableGarden.Model;
 using Miraren.UI;
-using UnityEngine.UI;
+using TMPro;
 using UnityEngine;
-using echo17.EnhancedUI.EnhancedGrid;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// BattlePassTaskCellView; BattlePassTaskCellViewExt holds its logic.
+    /// One battle pass task: its description, progress, rewards and claim state
+    /// (BattlePassTaskCellViewExt).
     /// </summary>
     public class BattlePassTaskCellView : MonoBehaviour
     {
-        Model.GardenGame game;
+        public TMP_Text descText;
+        public UIProgressBar progressBar;
+        public UIObjectPool uiRewardPool;
+        public GameObject[] completedPanels;
+        public GameObject[] notCompletedPanels;
+        public GameObject claimedPanel;
+        public GameObject notClaimedPanel;
+        public BPTask Task;
+
+        GardenGame game;
         GardenGameView gameView;
 
-        public void Initialize(Model.GardenGame game, GardenGameView gameView, Model.BPTask task)
+        public void Initialize(GardenGame game, GardenGameView gameView, BPTask task)
         {
             this.game = game;
             this.gameView = gameView;
+            Task = task;
             BattlePassTaskCellViewExt.Initialize(game, gameView, this, task);
         }
 
-        public void OnModelEventBattlePassTaskProgressed(Model.BPTask task) => BattlePassTaskCellViewExt.OnModelEventBattlePassTaskProgressed(game, gameView, this, task);
+        public void OnModelEventBattlePassTaskProgressed(BPTask task) => BattlePassTaskCellViewExt.OnModelEventBattlePassTaskProgressed(game, gameView, this, task);
 
-        public void OnModelEventBattlePassTaskCompleted(Model.BPTask task) => BattlePassTaskCellViewExt.OnModelEventBattlePassTaskCompleted(game, gameView, this, task);
+        public void OnModelEventBattlePassTaskCompleted(BPTask task) => BattlePassTaskCellViewExt.OnModelEventBattlePassTaskCompleted(game, gameView, this, task);
 
         public void OnClaimButtonClick() => BattlePassTaskCellViewExt.OnClaimButtonClick(game, gameView, this);
     }

@@ -1,25 +1,28 @@
-using I2.Loc;
-using Miraren.AdorableGarden.EventsData;
-using Miraren.AdorableGarden.Loot;
-using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.View;
-using Miraren.UI;
-using Miraren.View;
 using System.Collections.Generic;
-using System.Collections;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// BattlePassTaskWidget; BattlePassTaskWidgetExt holds its logic.
+    /// The battle pass tasks, one per anchor cell, and the refresh countdown while there are none
+    /// (BattlePassTaskWidgetExt).
     /// </summary>
     public class BattlePassTaskWidget : MonoBehaviour
     {
+        public UIAnchor[] anchorQuestCellViews;
+        public GameObject timerPanel;
+        public TMP_Text timerText;
+        public List<BPTask> Tasks;
+        public Coroutine CompleteQuestCoroutine;
+
         GardenGame game;
         GardenGameView gameView;
 
-        public void Initialize(GardenGame game, GardenGameView gameView, bool isDelayLoad)
+        public void Initialize(GardenGame game, GardenGameView gameView, bool isDelayLoad = false)
         {
             this.game = game;
             this.gameView = gameView;

@@ -9,10 +9,15 @@ using UnityEngine;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// BattlePassView; BattlePassViewExt holds its logic.
+    /// The battle pass screen: the task widget (questView) and the tier widget, to which
+    /// BattlePassViewExt routes the model's events.
     /// </summary>
     public class BattlePassView : UIOverlay
     {
+        public BattlePassTaskWidget questView;
+        public BattlePassWidget battlePassWidget;
+        public string BattlePassId;
+
         GardenGame game;
         GardenGameView gameView;
 
@@ -20,6 +25,7 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            BattlePassId = battlePassId;
             BattlePassViewExt.Initialize(game, gameView, this, battlePassId);
         }
 

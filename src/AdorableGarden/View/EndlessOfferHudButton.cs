@@ -1,19 +1,21 @@
-using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
-using Miraren.SkyStore;
-using Miraren.View;
-using Miraren;
-using System;
+using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// EndlessOfferHudButton; EndlessOfferHudButtonExt holds its logic.
+    /// HUD button of the endless offer chain: its countdown, and an alert while the next offer
+    /// can be claimed (EndlessOfferHudButtonExt).
     /// </summary>
     public class EndlessOfferHudButton : MonoBehaviour
     {
+        public TMP_Text timerText;
+        public UIAnchor anchorAlert;
+        public Animator alertAnim;
+
         GardenGame game;
         GardenGameView gameView;
 

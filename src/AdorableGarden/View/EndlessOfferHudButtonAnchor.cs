@@ -1,16 +1,17 @@
-using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
-using Miraren;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// EndlessOfferHudButtonAnchor; EndlessOfferHudButtonAnchorExt holds its logic.
+    /// Holds the endless offer HUD button and shows it while the offer runs and another offer
+    /// follows the last one bought (EndlessOfferHudButtonAnchorExt).
     /// </summary>
     public class EndlessOfferHudButtonAnchor : MonoBehaviour
     {
+        public EndlessOfferHudButton hudButton;
+
         GardenGame game;
         GardenGameView gameView;
 
@@ -18,7 +19,13 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            hudButton.OnInitialize(game, gameView);
             EndlessOfferHudButtonAnchorExt.OnInitialize(game, gameView, this);
+        }
+
+        public void CheckAndUpdateButtonDisplay()
+        {
+            hudButton.gameObject.SetActive(IsDisplayButton());
         }
 
         public bool IsDisplayButton() => EndlessOfferHudButtonAnchorExt.IsDisplayButton(game, gameView, this);

@@ -1,3 +1,4 @@
+using System;
 using Miraren.AdorableGarden.Model;
 using Miraren.SkyStore;
 using UnityEngine;
@@ -5,17 +6,23 @@ using UnityEngine;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// EndlessOfferItemView; EndlessOfferItemViewExt holds its logic.
+    /// One offer of the endless chain: its item, cost button and claimable or locked look; a
+    /// press reports the offer's index through onButtonClick (EndlessOfferItemViewExt).
     /// </summary>
     public class EndlessOfferItemView : MonoBehaviour
     {
-        GardenGame game;
-        GardenGameView gameView;
+        public UIChestInfo itemInfo;
+        public UICostButton costButton;
+        public Animator buttonAnim;
+        public SpriteSelector[] statusSpriteSelectors;
+        public GameObject lockPanel;
+        public CurveFollow curveFollow;
+        public Action<int> onButtonClick;
+        public SkyEndlessOffer Offer;
 
         public void Initialize(GardenGame game, GardenGameView gameView, SkyEndlessOffer offer)
         {
-            this.game = game;
-            this.gameView = gameView;
+            Offer = offer;
             EndlessOfferItemViewExt.Initialize(game, gameView, this, offer);
         }
 

@@ -1,25 +1,33 @@
-using I2.Loc;
-using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.EventsData;
-using Miraren.UI;
-using Miraren.Util;
-using Miraren.View;
-using System.Collections.Generic;
 using System.Collections;
-using System;
+using System.Collections.Generic;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// EndlessOfferView; EndlessOfferViewExt holds its logic.
+    /// The endless offer chain: slot 0 holds the only claimable offer, and each purchase slides
+    /// the chain one slot to the left, the item animations queued in ItemAnimQueue
+    /// (EndlessOfferViewExt).
     /// </summary>
     public class EndlessOfferView : UIOverlay
     {
-        Model.GardenGame game;
+        public SkyAssetPrefab itemViewPrefab;
+        public EndlessOfferItemPlacement[] offerPlacements;
+        public CanvasGroup canvasGroup;
+        public Animator anim;
+        public TMP_Text timerText;
+        public List<EndlessOfferItemView> ItemViews;
+        public List<IEnumerator> ItemAnimQueue;
+        public Coroutine MainCoroutine;
+
+        GardenGame game;
         GardenGameView gameView;
 
-        public void Initialize(Model.GardenGame game, GardenGameView gameView)
+        public void Initialize(GardenGame game, GardenGameView gameView)
         {
             this.game = game;
             this.gameView = gameView;

@@ -1,29 +1,24 @@
 using Miraren.AdorableGarden.EventsData;
-using Miraren.AdorableGarden.Model;
 using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// ItemBoxSingleView; ItemBoxSingleViewExt holds its logic.
+    /// An item box that shows one item at its anchor, with its vfx, whenever the box holds any
+    /// item (ItemBoxSingleViewExt).
     /// </summary>
     public class ItemBoxSingleView : ItemBoxView
     {
-        BaseGame game;
-        BaseGameView gameView;
+        public UIAnchor anchorItem;
+        public Transform vfx;
 
-        public void OnInitialize(BaseGame game, BaseGameView gameView)
-        {
-            this.game = game;
-            this.gameView = gameView;
-            ItemBoxSingleViewExt.OnInitialize(game, gameView, this);
-        }
+        public override void OnInitialize() => ItemBoxSingleViewExt.OnInitialize(game, gameView, this);
 
-        public void OnUnload() => ItemBoxSingleViewExt.OnUnload(game, gameView, this);
+        public override void OnUnload() => ItemBoxSingleViewExt.OnUnload(game, gameView, this);
 
-        public void OnClicked() => ItemBoxSingleViewExt.OnClicked(game, gameView, this);
+        public override void OnClicked() => ItemBoxSingleViewExt.OnClicked(game, gameView, this);
 
-        public void OnModelEventItemBoxUpdated(ModelEventItemBoxUpdatedData eventData) => ItemBoxSingleViewExt.OnModelEventItemBoxUpdated(game, gameView, this, eventData);
+        public override void OnModelEventItemBoxUpdated(ModelEventItemBoxUpdatedData eventData) => ItemBoxSingleViewExt.OnModelEventItemBoxUpdated(game, gameView, this, eventData);
     }
 }

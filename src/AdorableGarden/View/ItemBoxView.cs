@@ -11,7 +11,6 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public abstract class ItemBoxView : MonoBehaviour
     {
-        public Transform viewTransform;
         public SkyAssetPrefab uiItemBoxViewPrefab;
 
         protected BaseGame game;

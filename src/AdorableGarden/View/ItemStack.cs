@@ -1,14 +1,28 @@
-using DG.Tweening;
-using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// ItemStack; ItemStackExt holds its logic.
+    /// A pile of items: Children from the bottom (first) to the top (last), the child at index n
+    /// sitting at y = n * itemHeight, at most maxCount of them; weight is how often the pile is
+    /// picked for a new item (ItemStackExt).
     /// </summary>
     public class ItemStack : MonoBehaviour
     {
+        public Transform container;
+        public float weight;
+        public int maxCount;
+        public float itemHeight;
+        public float maxItemOffset;
+        /// <summary>
+        /// Seconds an item takes to drop onto the pile.
+        /// </summary>
+        public float dropSec;
+        public float ReverseWeight;
+        public LinkedList<ItemStackObject> Children = new LinkedList<ItemStackObject>();
+
+        public int Count => Children.Count;
 
         public void Unload() => ItemStackExt.Unload(this);
 

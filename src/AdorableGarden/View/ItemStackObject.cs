@@ -3,12 +3,17 @@ using UnityEngine;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// ItemStackObject; ItemStackObjectExt holds its logic.
+    /// One item of an ItemStack: its sprite and animator; a pooled one goes back to its pool when
+    /// destroyed (ItemStackObjectExt).
     /// </summary>
     public class ItemStackObject : MonoBehaviour
     {
+        public SpriteRenderer sprite;
+        public Animator animator;
+        public GameObjectPoolChild poolChild;
+        public bool IsAnimating;
 
-        public void OnEnable() => ItemStackObjectExt.OnEnable(this);
+        void OnEnable() => ItemStackObjectExt.OnEnable(this);
 
         public void PlayTrigger(string trigger) => ItemStackObjectExt.PlayTrigger(this, trigger);
 

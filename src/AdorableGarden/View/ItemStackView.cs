@@ -1,16 +1,24 @@
-using DG.Tweening;
-using Miraren.AdorableGarden.Loot;
-using Miraren.AdorableGarden.Template;
-using System.Collections;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// ItemStackView; ItemStackViewExt holds its logic.
+    /// Items spread over several weighted piles (stacks), their number following a food value;
+    /// a seeded generator picks the piles (ItemStackViewExt).
     /// </summary>
     public class ItemStackView : MonoBehaviour
     {
+        public ItemStack[] stacks;
+        public UIObjectPool itemPool;
+        /// <summary>
+        /// Seconds between the drops of items added together.
+        /// </summary>
+        public float dropGapSec;
+        public RandomUtil.Generator RandomGen;
+        public float TotalWeight;
+        public float TotalReverseWeight;
+        public int ItemCount;
 
         public void Initialize(int randomSeed, int count) => ItemStackViewExt.Initialize(this, randomSeed, count);
 

@@ -1,56 +1,41 @@
-using I2.Loc;
-using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.Loot;
-using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Template;
-using Miraren.UI;
-using Miraren.Util;
-using Miraren.View;
-using System.Collections.Generic;
-using System.Linq;
-using System;
-using UnityEngine;
 using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Model;
+using Miraren.UI;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// LootBoxChanceScroller; LootBoxChanceScrollerExt holds its logic.
+    /// The odds of a loot box: a header row per rarity with its chance, then that rarity's items (LootBoxChanceScrollerExt).
     /// </summary>
-    public class LootBoxChanceScroller : MonoBehaviour
+    public class LootBoxChanceScroller : GridScroller
     {
+        public EnhancedGridCell headerPrefab;
+        public EnhancedGridCell cellPrefab;
+        public string LootboxTemplateId;
+
         BaseGame game;
         BaseGameView gameView;
 
-        public void PreInitialize(BaseGame game, BaseGameView gameView)
+        public void Initialize(BaseGame game, BaseGameView gameView, string lootboxTemplateId, bool isDelayLoad)
         {
             this.game = game;
             this.gameView = gameView;
+            LootboxTemplateId = lootboxTemplateId;
             LootBoxChanceScrollerExt.PreInitialize(game, gameView, this);
-        }
-
-        public void OnInitialize(BaseGame game, BaseGameView gameView, bool isDelayLoad)
-        {
-            this.game = game;
-            this.gameView = gameView;
             LootBoxChanceScrollerExt.OnInitialize(game, gameView, this, isDelayLoad);
+            Build();
         }
 
-        public void InitializeData(BaseGame game, BaseGameView gameView)
-        {
-            this.game = game;
-            this.gameView = gameView;
-            LootBoxChanceScrollerExt.InitializeData(game, gameView, this);
-        }
+        protected override void InitializeData() => LootBoxChanceScrollerExt.InitializeData(game, gameView, this);
 
         public void Refresh() => LootBoxChanceScrollerExt.Refresh(game, gameView, this);
 
-        public void OnPostInitialize() => LootBoxChanceScrollerExt.OnPostInitialize(game, gameView, this);
+        protected override void OnPostInitialize() => LootBoxChanceScrollerExt.OnPostInitialize(game, gameView, this);
 
-        public EnhancedGridCell GetCellPrefab(int dataIndex) => LootBoxChanceScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
+        public override EnhancedGridCell GetCellPrefab(int dataIndex) => LootBoxChanceScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
 
-        public int GetCellCount(EnhancedGrid grid) => LootBoxChanceScrollerExt.GetCellCount(game, gameView, this, grid);
+        public override int GetCellCount(EnhancedGrid grid) => LootBoxChanceScrollerExt.GetCellCount(game, gameView, this, grid);
 
-        public void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => LootBoxChanceScrollerExt.UpdateCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
+        public override void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => LootBoxChanceScrollerExt.UpdateCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
     }
 }

@@ -1,19 +1,22 @@
 using Miraren.AdorableGarden.EventsData;
-using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.Numeric;
 using Miraren.UI;
-using Miraren.Util;
-using Miraren.View;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// LootBoxHudButton; LootBoxHudButtonExt holds its logic.
+    /// HUD button that opens the loot box select screen (viewPrefab); it shows the first key
+    /// type and the number of keys, and hides while there are none (LootBoxHudButtonExt).
     /// </summary>
     public class LootBoxHudButton : MonoBehaviour
     {
+        public UIButton button;
+        public SkyAssetSpriteRenderer iconRndr;
+        public TMP_Text countText;
+        public SkyAssetPrefab viewPrefab;
+
         GardenGame game;
         GardenGameView gameView;
 

@@ -1,25 +1,22 @@
-using I2.Loc;
-using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Template;
-using Miraren.Numeric;
-using UnityEngine;
+using Miraren.UI;
+using TMPro;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// LootBoxInfoDetailedView; LootBoxInfoDetailedViewExt holds its logic.
+    /// Detailed loot box screen: name, roll count, guarantee text, icon, and the odds and shard
+    /// count lists of the box (LootBoxInfoDetailedViewExt).
     /// </summary>
     public class LootBoxInfoDetailedView : UIOverlay
     {
-        BaseGame game;
-        BaseGameView gameView;
+        public TMP_Text nameText;
+        public TMP_Text itemCountText;
+        public TMP_Text featuredShardDescText;
+        public UIAnchor anchorIcon;
+        public LootBoxChanceScroller outfitScroller;
+        public LootBoxShardCountScroller shardCountScroller;
 
-        public void Initialize(BaseGame game, BaseGameView gameView, string lootboxTemplateId)
-        {
-            this.game = game;
-            this.gameView = gameView;
-            LootBoxInfoDetailedViewExt.Initialize(game, gameView, this, lootboxTemplateId);
-        }
+        public void Initialize(BaseGame game, BaseGameView gameView, string lootboxTemplateId) => LootBoxInfoDetailedViewExt.Initialize(game, gameView, this, lootboxTemplateId);
     }
 }

@@ -1,28 +1,24 @@
-using I2.Loc;
-using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Template;
-using Miraren.Numeric;
 using Miraren.UI;
-using Miraren.Util.Config;
-using Miraren.Util;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// LootBoxInfoView; LootBoxInfoViewExt holds its logic.
+    /// Summary of a loot box: its name, roll count, icon, one odds row per chest and the featured
+    /// outfits (LootBoxInfoViewExt).
     /// </summary>
     public class LootBoxInfoView : UIOverlay
     {
-        BaseGame game;
-        BaseGameView gameView;
+        public TMP_Text nameText;
+        public TMP_Text itemCountText;
+        public UIAnchor anchorIcon;
+        public UIObjectPool gearViewPool;
+        public UIObjectPool outfitViewPool;
+        public GameObject featuredPanel;
+        public FeaturedOutfitScroller outfitScroller;
 
-        public void Initialize(BaseGame game, BaseGameView gameView, string lootboxTemplateId)
-        {
-            this.game = game;
-            this.gameView = gameView;
-            LootBoxInfoViewExt.Initialize(game, gameView, this, lootboxTemplateId);
-        }
+        public void Initialize(BaseGame game, BaseGameView gameView, string lootboxTemplateId) => LootBoxInfoViewExt.Initialize(game, gameView, this, lootboxTemplateId);
     }
 }

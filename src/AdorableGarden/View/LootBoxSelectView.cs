@@ -1,22 +1,22 @@
 using Miraren.AdorableGarden.EventsData;
-using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Template;
-using Miraren.Numeric;
 using Miraren.UI;
-using Miraren.Util;
-using System.Collections.Generic;
-using System.Numerics;
-using UnityEngine.Events;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// LootBoxSelectView; LootBoxSelectViewExt holds its logic.
+    /// The loot box select screen: the player's keys, and buttons to open one box or all of them
+    /// (LootBoxSelectViewExt).
     /// </summary>
     public class LootBoxSelectView : UIOverlay
     {
+        public GameObject multiBoxPanel;
+        public UIObjectPool multiLooBoxPool;
+        public UIButton multiOpenButton;
+        public UIButton singleOpenButton;
+        public UIChestInfo singleLootBoxInfo;
+
         GardenGame game;
         GardenGameView gameView;
 

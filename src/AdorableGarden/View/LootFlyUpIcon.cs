@@ -1,17 +1,23 @@
-using Miraren.AdorableGarden.Loot;
-using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Template;
-using Miraren.AdorableGarden.View;
-using System.Collections;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// LootFlyUpIcon; LootFlyUpIconExt holds its logic.
+    /// One pooled loot icon flying from FromWorldPos to a target that may move (ToWorldPos),
+    /// pulled harder or softer by distance and capped at MaxSpeed; LootFlyUpIconExt starts and
+    /// steers the flight.
     /// </summary>
     public class LootFlyUpIcon : MonoBehaviour
     {
-
+        public SkyAssetSpriteRenderer rndr;
+        public UIChestInfo chestInfo;
+        public Vector2 FromWorldPos;
+        public Vector2 ToWorldPos;
+        public Vector2 CurVel;
+        public float MaxSpeed;
+        public float DistToAccelPower;
+        public float Acceleration;
+        public bool IsFlying;
+        public Coroutine FlyCoroutine;
     }
 }

@@ -1,38 +1,38 @@
-using Miraren.AdorableGarden.AI;
+using System.Collections.Generic;
+using echo17.EnhancedUI.EnhancedGrid;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Template;
 using Miraren.UI;
-using Miraren.Util.Config;
-using Miraren.Util;
-using System.Collections.Generic;
-using System;
-using UnityEngine.Events;
-using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// LootScroller; LootScrollerExt holds its logic.
+    /// The list of opened rewards, consolidated and sorted (LootScrollerExt).
     /// </summary>
-    public class LootScroller : MonoBehaviour
+    public class LootScroller : GridScroller
     {
+        public EnhancedGridCell cellPrefab;
+        public List<LootChest> Chests;
+
         GardenGame game;
         GardenGameView gameView;
 
-        public void InitializeData(GardenGame game, GardenGameView gameView)
+        public void Initialize(GardenGame game, GardenGameView gameView, List<LootChest> chests)
         {
             this.game = game;
             this.gameView = gameView;
-            LootScrollerExt.InitializeData(game, gameView, this);
+            Chests = chests;
+            Build();
         }
 
-        public void OnPostInitialize() => LootScrollerExt.OnPostInitialize(game, gameView, this);
+        protected override void InitializeData() => LootScrollerExt.InitializeData(game, gameView, this);
 
-        public EnhancedGridCell GetCellPrefab(int dataIndex) => LootScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
+        protected override void OnPostInitialize() => LootScrollerExt.OnPostInitialize(game, gameView, this);
 
-        public int GetCellCount(echo17.EnhancedUI.EnhancedGrid.EnhancedGrid grid) => LootScrollerExt.GetCellCount(game, gameView, this, grid);
+        public override EnhancedGridCell GetCellPrefab(int dataIndex) => LootScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
 
-        public void UpdateCell(echo17.EnhancedUI.EnhancedGrid.EnhancedGrid grid, echo17.EnhancedUI.EnhancedGrid.IEnhancedGridCell cell, int dataIndex, int repeatIndex, echo17.EnhancedUI.EnhancedGrid.CellLayout cellLayout, echo17.EnhancedUI.EnhancedGrid.GroupLayout groupLayout) => LootScrollerExt.UpdateCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
+        public override int GetCellCount(EnhancedGrid grid) => LootScrollerExt.GetCellCount(game, gameView, this, grid);
+
+        public override void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => LootScrollerExt.UpdateCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
     }
 }

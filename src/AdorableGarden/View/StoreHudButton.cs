@@ -1,19 +1,19 @@
-using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden;
-using Miraren.SkyStore;
-using Miraren.Util;
-using System.Collections.Generic;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// StoreHudButton; StoreHudButtonExt holds its logic.
+    /// HUD button of the store: hidden until the store unlocks, with an alert while a
+    /// cash-priced offer can still be bought (StoreHudButtonExt).
     /// </summary>
     public class StoreHudButton : MonoBehaviour
     {
+        public UIButton button;
+        public UIAnchor anchorAlert;
+
         BaseGame game;
         BaseGameView gameView;
 

@@ -1,18 +1,25 @@
+using System;
 using Miraren.AdorableGarden.EventsData;
-using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.SkyStore;
 using Miraren.UI;
-using Miraren.Util;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// StoreItemCell; StoreItemCellExt holds its logic.
+    /// One offer in a store list: its info, cost button and sold-out panel; a purchase is
+    /// reported through onPurchaseRequested with the offer id (StoreItemCellExt).
     /// </summary>
     public class StoreItemCell : EnhancedGridCell
     {
+        public StoreItemInfo itemInfo;
+        public UIButton purchaseButton;
+        public UICostButton costButton;
+        public GameObject purchasedPanel;
+        public Action<string> onPurchaseRequested;
+        public SkySpecialOffer Offer;
+
         BaseGame game;
         BaseGameView gameView;
 
@@ -20,10 +27,11 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            Offer = offer;
             StoreItemCellExt.Initialize(game, gameView, this, offer);
         }
 
-        public void Refresh() => StoreItemCellExt.Refresh(game, gameView, this);
+        public override void Refresh() => StoreItemCellExt.Refresh(game, gameView, this);
 
         public void OnPurchaseButtonClick() => StoreItemCellExt.OnPurchaseButtonClick(game, gameView, this);
 

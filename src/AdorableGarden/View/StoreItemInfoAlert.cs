@@ -1,23 +1,15 @@
-using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden;
-using UnityEngine;
+using Miraren.UI;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// StoreItemInfoAlert; StoreItemInfoAlertExt holds its logic.
+    /// Alert on an offer the player has enough to buy (StoreItemInfoAlertExt).
     /// </summary>
-    public class StoreItemInfoAlert : MonoBehaviour
+    public class StoreItemInfoAlert : StoreItemInfo
     {
-        BaseGame game;
-        BaseGameView gameView;
+        public UIAnchor anchorAlert;
 
-        public void OnInitialize(BaseGame game, BaseGameView gameView)
-        {
-            this.game = game;
-            this.gameView = gameView;
-            StoreItemInfoAlertExt.OnInitialize(game, gameView, this);
-        }
+        protected override void OnInitialize() => StoreItemInfoAlertExt.OnInitialize(game, gameView, this);
 
         public void OnUnload() => StoreItemInfoAlertExt.OnUnload(game, gameView, this);
     }

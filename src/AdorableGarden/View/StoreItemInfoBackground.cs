@@ -1,22 +1,18 @@
-using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.Model;
-using UnityEngine;
+using Miraren.UI;
+using UnityEngine.UI;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// StoreItemInfoBackground; StoreItemInfoBackgroundExt holds its logic.
+    /// The offer's own background, from its generator, sized into the layout at layoutScale
+    /// (StoreItemInfoBackgroundExt).
     /// </summary>
-    public class StoreItemInfoBackground : MonoBehaviour
+    public class StoreItemInfoBackground : StoreItemInfo
     {
-        BaseGame game;
-        BaseGameView gameView;
+        public UIAnchor anchor;
+        public LayoutElement layoutElement;
+        public float layoutScale;
 
-        public void OnInitialize(BaseGame game, BaseGameView gameView)
-        {
-            this.game = game;
-            this.gameView = gameView;
-            StoreItemInfoBackgroundExt.OnInitialize(game, gameView, this);
-        }
+        protected override void OnInitialize() => StoreItemInfoBackgroundExt.OnInitialize(game, gameView, this);
     }
 }

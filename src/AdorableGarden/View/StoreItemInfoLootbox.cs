@@ -1,32 +1,21 @@
-using I2.Loc;
-using Miraren.AdorableGarden.Loot;
-using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Template;
-using Miraren.SkyStore;
 using Miraren.UI;
-using Miraren.Util.Config;
-using Miraren.Util;
-using Miraren.View;
-using Miraren;
-using System;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// StoreItemInfoLootbox; StoreItemInfoLootboxExt holds its logic.
+    /// A loot box offer: the box name, roll count, info button and the countdown to the daily
+    /// store reset (StoreItemInfoLootboxExt).
     /// </summary>
-    public class StoreItemInfoLootbox : MonoBehaviour
+    public class StoreItemInfoLootbox : StoreItemInfo
     {
-        BaseGame game;
-        BaseGameView gameView;
+        public TMP_Text boxNameText;
+        public TMP_Text itemCountText;
+        public GameObject resetTimerPanel;
+        public UITimer resetTimer;
 
-        public void OnInitialize(BaseGame game, BaseGameView gameView)
-        {
-            this.game = game;
-            this.gameView = gameView;
-            StoreItemInfoLootboxExt.OnInitialize(game, gameView, this);
-        }
+        protected override void OnInitialize() => StoreItemInfoLootboxExt.OnInitialize(game, gameView, this);
 
         public void OnUpdateFourFPS() => StoreItemInfoLootboxExt.OnUpdateFourFPS(game, gameView, this);
 

@@ -1,25 +1,26 @@
-using I2.Loc;
-using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden;
-using Miraren.SkyStore;
-using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// StoreItemInfoPurchaseCount; StoreItemInfoPurchaseCountExt holds its logic.
+    /// How many more times the offer can be bought, or that it is sold out
+    /// (StoreItemInfoPurchaseCountExt).
     /// </summary>
-    public class StoreItemInfoPurchaseCount : MonoBehaviour
+    public class StoreItemInfoPurchaseCount : StoreItemInfo
     {
-        BaseGame game;
-        BaseGameView gameView;
+        public GameObject panel;
+        public GameObject purchasedAllPanel;
+        public TMP_Text countText;
+        /// <summary>
+        /// Shows the count as "left/limit" rather than the localized sentence.
+        /// </summary>
+        public bool numberOnly;
+        /// <summary>
+        /// Keeps the count shown on a single-purchase offer of a timed set.
+        /// </summary>
+        public bool showInfoIfHaveCD;
 
-        public void OnInitialize(BaseGame game, BaseGameView gameView)
-        {
-            this.game = game;
-            this.gameView = gameView;
-            StoreItemInfoPurchaseCountExt.OnInitialize(game, gameView, this);
-        }
+        protected override void OnInitialize() => StoreItemInfoPurchaseCountExt.OnInitialize(game, gameView, this);
     }
 }

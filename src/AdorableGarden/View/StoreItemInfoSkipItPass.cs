@@ -1,26 +1,20 @@
-using I2.Loc;
-using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden;
-using System;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// StoreItemInfoSkipItPass; StoreItemInfoSkipItPassExt holds its logic.
+    /// The skip-it pass offer: the claims left and the time to the next one
+    /// (StoreItemInfoSkipItPassExt).
     /// </summary>
-    public class StoreItemInfoSkipItPass : MonoBehaviour
+    public class StoreItemInfoSkipItPass : StoreItemInfo
     {
-        BaseGame game;
-        BaseGameView gameView;
+        public GameObject claimsLeftPanel;
+        public TMP_Text claimsLeftText;
+        public GameObject nextTimerPanel;
+        public TMP_Text nextTimer;
 
-        public void OnInitialize(BaseGame game, BaseGameView gameView)
-        {
-            this.game = game;
-            this.gameView = gameView;
-            StoreItemInfoSkipItPassExt.OnInitialize(game, gameView, this);
-        }
+        protected override void OnInitialize() => StoreItemInfoSkipItPassExt.OnInitialize(game, gameView, this);
 
         public void OnUpdateFourFPS() => StoreItemInfoSkipItPassExt.OnUpdateFourFPS(game, gameView, this);
     }

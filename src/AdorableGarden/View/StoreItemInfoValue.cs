@@ -1,22 +1,14 @@
-using I2.Loc;
-using Miraren.AdorableGarden.Model;
-using UnityEngine;
+using TMPro;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// StoreItemInfoValue; StoreItemInfoValueExt holds its logic.
+    /// The offer's discount value (StoreItemInfoValueExt).
     /// </summary>
-    public class StoreItemInfoValue : MonoBehaviour
+    public class StoreItemInfoValue : StoreItemInfo
     {
-        BaseGame game;
-        BaseGameView gameView;
+        public TMP_Text valueText;
 
-        public void OnInitialize(BaseGame game, BaseGameView gameView)
-        {
-            this.game = game;
-            this.gameView = gameView;
-            StoreItemInfoValueExt.OnInitialize(game, gameView, this);
-        }
+        protected override void OnInitialize() => StoreItemInfoValueExt.OnInitialize(game, gameView, this);
     }
 }

@@ -1,16 +1,17 @@
-using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.UI;
-using UnityEngine;
+using TMPro;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// StoreItemPriceFlyUpReciever; StoreItemPriceFlyUpRecieverExt holds its logic.
+    /// The price label of a cost button as a loot fly-up target: it shows "owned/price" of the
+    /// price's resource and keeps it current (StoreItemPriceFlyUpRecieverExt).
     /// </summary>
-    public class StoreItemPriceFlyUpReciever : MonoBehaviour
+    public class StoreItemPriceFlyUpReciever : LootFlyUpReceiver
     {
+        public TMP_Text Label;
+
         BaseGame game;
         BaseGameView gameView;
 

@@ -1,18 +1,19 @@
+using System;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Template;
 using Miraren.SkyStore;
 using Miraren.UI;
-using Miraren.Util.Config;
-using System;
-using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// StoreItemSetCell; StoreItemSetCellExt holds its logic.
+    /// A set of offers shown together, one child cell each; the children's purchase requests go
+    /// on through the set cell's onPurchaseRequested (StoreItemSetCellExt).
     /// </summary>
     public class StoreItemSetCell : EnhancedGridCell
     {
+        public StoreItemCell[] offerCells;
+        public Action<string> onPurchaseRequested;
+
         BaseGame game;
         BaseGameView gameView;
 
@@ -23,6 +24,6 @@ namespace Miraren.AdorableGarden.View
             StoreItemSetCellExt.Initialize(game, gameView, this, offerSet);
         }
 
-        public void Refresh() => StoreItemSetCellExt.Refresh(game, gameView, this);
+        public override void Refresh() => StoreItemSetCellExt.Refresh(game, gameView, this);
     }
 }

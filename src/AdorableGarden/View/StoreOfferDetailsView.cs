@@ -1,25 +1,30 @@
 using Miraren.AdorableGarden.EventsData;
-using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.View;
 using Miraren.SkyStore;
 using Miraren.UI;
-using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// StoreOfferDetailsView; StoreOfferDetailsViewExt holds its logic.
+    /// The details of one offer: its info, the items it gives and its purchase button; it closes
+    /// once that offer is bought (StoreOfferDetailsViewExt).
     /// </summary>
     public class StoreOfferDetailsView : UIOverlay
     {
+        public StoreItemInfo offerInfo;
+        public UIObjectPool itemPool;
+        public UIAnchor[] anchorItems;
+        public UICostButton purchaseButton;
+        public SkySpecialOffer Offer;
+
         BaseGame game;
         BaseGameView gameView;
 
-        public void OnInitialize(BaseGame game, BaseGameView gameView)
+        public void Initialize(BaseGame game, BaseGameView gameView, SkySpecialOffer offer)
         {
             this.game = game;
             this.gameView = gameView;
+            Offer = offer;
             StoreOfferDetailsViewExt.OnInitialize(game, gameView, this);
         }
 

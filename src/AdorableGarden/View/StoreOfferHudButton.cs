@@ -1,18 +1,22 @@
-using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.View;
 using Miraren.SkyStore;
 using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// StoreOfferHudButton; StoreOfferHudButtonExt holds its logic.
+    /// HUD button of one offer (OfferId in OfferSet): its icon and, for a limited-time set, the
+    /// time left (StoreOfferHudButtonExt).
     /// </summary>
     public class StoreOfferHudButton : MonoBehaviour
     {
+        public UIAnchor anchorIcon;
+        public TMP_Text timerText;
+        public SkySpecialOfferSetBase OfferSet;
+        public string OfferId;
+
         BaseGame game;
         BaseGameView gameView;
 
@@ -20,6 +24,8 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            OfferSet = offerSet;
+            OfferId = offerId;
             StoreOfferHudButtonExt.Initialize(game, gameView, this, offerSet, offerId);
         }
 

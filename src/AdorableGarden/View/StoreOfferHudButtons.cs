@@ -1,18 +1,20 @@
-using Miraren.AdorableGarden.AI;
+using System.Collections.Generic;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.View;
-using Miraren.SkyStore;
-using System.Collections.Generic;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// StoreOfferHudButtons; StoreOfferHudButtonsExt holds its logic.
+    /// The HUD's offer buttons, rebuilt on every store update, limited-time offers first; one
+    /// button an offer id (StoreOfferHudButtonsExt).
     /// </summary>
     public class StoreOfferHudButtons : MonoBehaviour
     {
+        public UIObjectPool buttonPool;
+        public Dictionary<string, StoreOfferHudButton> OfferToButton;
+
         BaseGame game;
         BaseGameView gameView;
 

@@ -1,40 +1,41 @@
-using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.Model;
-using Miraren.SkyStore;
-using Miraren.UI;
 using System.Collections.Generic;
-using UnityEngine;
 using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.UI;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// StoreOfferScroller; StoreOfferScrollerExt holds its logic.
+    /// The offers of one type in a two-column grid of short and long cells; OfferDatas holds the
+    /// layout of each offer, index for index with CellDatas (StoreOfferScrollerExt).
     /// </summary>
-    public class StoreOfferScroller : MonoBehaviour
+    public class StoreOfferScroller : StoreScrollerBase
     {
-        BaseGame game;
-        BaseGameView gameView;
+        public EnhancedGridCell cellPrefab;
+        public EnhancedGridCell cellWithItemsPrefab;
+        /// <summary>
+        /// A cell wider than this takes a full row.
+        /// </summary>
+        public float longCellWidthThreshold;
+        public List<object> OfferDatas = new List<object>();
 
-        public void InitializeData(BaseGame game, BaseGameView gameView)
+        protected override void InitializeData() => StoreOfferScrollerExt.InitializeData(game, gameView, this);
+
+        protected override void OnPostInitialize()
         {
-            this.game = game;
-            this.gameView = gameView;
-            StoreOfferScrollerExt.InitializeData(game, gameView, this);
+            StoreOfferScrollerExt.OnPostInitialize(game, gameView, this);
+            base.OnPostInitialize();
         }
 
-        public void OnUnload() => StoreOfferScrollerExt.OnUnload(game, gameView, this);
+        public override void OnUnload() => StoreOfferScrollerExt.OnUnload(game, gameView, this);
 
-        public void OnRefresh() => StoreOfferScrollerExt.OnRefresh(game, gameView, this);
+        public override void OnRefresh() => StoreOfferScrollerExt.OnRefresh(game, gameView, this);
 
-        public void OnPostInitialize() => StoreOfferScrollerExt.OnPostInitialize(game, gameView, this);
-
-        public EnhancedGridCell GetCellPrefab(int dataIndex) => StoreOfferScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
+        public override EnhancedGridCell GetCellPrefab(int dataIndex) => StoreOfferScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
 
         public CellProperties GetCellProperties(EnhancedGrid grid, int dataIndex) => StoreOfferScrollerExt.GetCellProperties(game, gameView, this, grid, dataIndex);
 
-        public int GetCellCount(EnhancedGrid grid) => StoreOfferScrollerExt.GetCellCount(game, gameView, this, grid);
+        public override int GetCellCount(EnhancedGrid grid) => StoreOfferScrollerExt.GetCellCount(game, gameView, this, grid);
 
-        public void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => StoreOfferScrollerExt.UpdateCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
+        public override void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => StoreOfferScrollerExt.UpdateCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
     }
 }

@@ -1,45 +1,36 @@
-using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.Loot;
-using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Template;
-using Miraren.SkyStore;
-using Miraren.UI;
-using Miraren.Util.Config;
-using Miraren.Util;
-using System.Linq;
-using System;
-using UnityEngine;
 using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.UI;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// StoreScroller; StoreScrollerExt holds its logic.
+    /// The store tab's list: a header and the offer and set rows of each category of its offer
+    /// type (StoreScrollerExt).
     /// </summary>
     public class StoreScroller : StoreScrollerBase
     {
-        BaseGame game;
-        BaseGameView gameView;
+        public EnhancedGridCell headerPrefab;
+        public EnhancedGridCell itemCellPrefab;
+        public EnhancedGridCell lootboxCellPrefab;
 
-        public void InitializeData(BaseGame game, BaseGameView gameView)
+        protected override void InitializeData() => StoreScrollerExt.InitializeData(game, gameView, this);
+
+        protected override void OnPostInitialize()
         {
-            this.game = game;
-            this.gameView = gameView;
-            StoreScrollerExt.InitializeData(game, gameView, this);
+            StoreScrollerExt.OnPostInitialize(game, gameView, this);
+            base.OnPostInitialize();
         }
 
-        public void OnPostInitialize() => StoreScrollerExt.OnPostInitialize(game, gameView, this);
+        public override void OnRefresh() => StoreScrollerExt.OnRefresh(game, gameView, this);
 
-        public void OnRefresh() => StoreScrollerExt.OnRefresh(game, gameView, this);
+        public override void OnUnload() => StoreScrollerExt.OnUnload(game, gameView, this);
 
-        public void OnUnload() => StoreScrollerExt.OnUnload(game, gameView, this);
+        public new StoreItemCell GetCellByOfferId(string offerId) => StoreScrollerExt.GetCellByOfferId(this, offerId);
 
-        public StoreItemCell GetCellByOfferId(string offerId) => StoreScrollerExt.GetCellByOfferId(this, offerId);
+        public override EnhancedGridCell GetCellPrefab(int dataIndex) => StoreScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
 
-        public EnhancedGridCell GetCellPrefab(int dataIndex) => StoreScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
+        public override int GetCellCount(EnhancedGrid grid) => StoreScrollerExt.GetCellCount(game, gameView, this, grid);
 
-        public int GetCellCount(EnhancedGrid grid) => StoreScrollerExt.GetCellCount(game, gameView, this, grid);
-
-        public void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => StoreScrollerExt.UpdateCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
+        public override void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => StoreScrollerExt.UpdateCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
     }
 }

@@ -1,25 +1,41 @@
-using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.SkyStore;
 using Miraren.UI;
-using Miraren.Util.Config;
-using Miraren;
-using System;
 using UnityEngine;
-using echo17.EnhancedUI.EnhancedGrid;
-using echo17.EnhancedUI.Helpers;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// StoreScrollerBase; StoreScrollerBaseExt holds its logic.
+    /// A store list of one offer type (OfferType); once built it scrolls to StartOfferId and
+    /// finds an offer's row, live cell and screen position (StoreScrollerBaseExt).
     /// </summary>
-    public class StoreScrollerBase : MonoBehaviour
+    public abstract class StoreScrollerBase : GridScroller
     {
-        BaseGame game;
-        BaseGameView gameView;
+        public SkySpecialOfferType OfferType;
+        public string StartOfferId;
 
-        public void OnPostInitialize() => StoreScrollerBaseExt.OnPostInitialize(game, gameView, this);
+        protected BaseGame game;
+        protected BaseGameView gameView;
+
+        public void Initialize(BaseGame game, BaseGameView gameView, SkySpecialOfferType offerType, string startOfferId, bool isDelayLoad, bool isKeepPosition)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            OfferType = offerType;
+            StartOfferId = startOfferId;
+            Build();
+        }
+
+        /// <summary>
+        /// The store's own scroll to the start offer, after the scroller's.
+        /// </summary>
+        protected override void OnPostInitialize() => StoreScrollerBaseExt.OnPostInitialize(game, gameView, this);
+
+        public abstract void OnRefresh();
+
+        public abstract void OnUnload();
+
+        public Canvas GetCanvas() => GetComponentInParent<Canvas>();
 
         public int GetDataIndexByOfferId(string offerId) => StoreScrollerBaseExt.GetDataIndexByOfferId(game, gameView, this, offerId);
 

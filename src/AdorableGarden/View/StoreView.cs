@@ -8,10 +8,18 @@ using UnityEngine;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// StoreView; StoreViewExt holds its logic.
+    /// The store screen: the resource bar, the tabs and a free-reward alert on each tab
+    /// (StoreViewExt).
     /// </summary>
     public class StoreView : UIOverlay
     {
+        public UIAnchor anchorResourceView;
+        public StoreTabWidget tabWidget;
+        /// <summary>
+        /// One alert anchor per tab, in tab order.
+        /// </summary>
+        public UIAnchor[] tabAlerts;
+
         BaseGame game;
         BaseGameView gameView;
 

@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.View
     /// The page of one reward in the chest opening: it shows the chest and counts the player's
     /// total up from StartCount; the page kinds fill in their own content in OnInitialize.
     /// </summary>
-    public class UIChestOpeningItemPage : MonoBehaviour
+    public class UIChestOpeningItemPage : UIChestOpeningPage
     {
         public SpecType[] SupportedSpecTypes { get; set; }
         public LootChest Chest { get; private set; }
@@ -29,6 +29,12 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         protected virtual void OnInitialize(BaseGame game, BaseGameView gameView)
         {
+        }
+
+        public void Unload()
+        {
+            Chest = null;
+            IsAnimPlaying = false;
         }
 
         public void SetLootStartCount(IdleNum startCount)

@@ -1,58 +1,99 @@
-using Miraren.AdorableGarden.EventsData;
+using System;
+using System.Collections.Generic;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
-using Miraren.AdorableGarden.Template;
-using Miraren.AdorableGarden;
-using Miraren.Audio;
 using Miraren.Numeric;
 using Miraren.UI;
-using Miraren.Util;
-using Miraren.View;
-using Miraren;
-using System.Collections.Generic;
-using System.Collections;
-using System.Linq;
-using System;
-using UnityEngine.EventSystems;
-using UnityEngine.Purchasing;
-using UnityEngine.UI;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// UIChestOpeningView; UIChestOpeningViewExt holds its logic.
+    /// The chest opening overlay: an optional loot box intro, one page per reward (the page kind
+    /// picked by the reward's spec type from pagePrefabs, pages cached for reuse) and the list of
+    /// all rewards (UIChestOpeningViewExt).
     /// </summary>
     public class UIChestOpeningView : UIOverlay
     {
-        BaseGame game;
-        BaseGameView gameView;
-
-        public void OnInitialize(BaseGame game, BaseGameView gameView, IEnumerable<LootChest> chests, string title, bool showItemListOnly, bool isCanOpenNextBox, SkyAssetPrefab chestPrefab)
+        /// <summary>
+        /// The page prefab for rewards of specTypes.
+        /// </summary>
+        [Serializable]
+        public class ItemPagePrefab
         {
-            this.game = game;
-            this.gameView = gameView;
+            public SpecType[] specTypes;
+            public UIChestOpeningItemPage pagePrefab;
+        }
+
+        public ItemPagePrefab[] pagePrefabs;
+        public UIAnchor anchorIntroPage;
+        public UIChestOpeningPage itemListPage;
+        public UIObjectPool listPool;
+        public Transform itemsContainer;
+        public TMP_Text itemTitleText;
+        public UIButton closeButton;
+        public GameObject tapToContinueText;
+        /// <summary>
+        /// Seconds between the rewards appearing in the list.
+        /// </summary>
+        public float itemListGapTime;
+        /// <summary>
+        /// Animation speed while the screen is held.
+        /// </summary>
+        public float pressedAnimSpeed;
+
+        public BaseGame Game { get; private set; }
+        public BaseGameView GameView { get; private set; }
+        public bool IsPlaying { get; set; }
+        public bool ShowItemListOnly { get; set; }
+        public int CurChestIndex { get; set; }
+        public UIChestOpeningPage CurPage { get; set; }
+
+        public LootChest[] chests_;
+        public LootChest[] bonusChests_;
+        public List<IdleNum> originalCounts_ = new List<IdleNum>();
+        public string title_;
+        public List<UIChestOpeningItemPage> itemPages_;
+        public List<UIChestOpeningItemPage> cacheItemPages_;
+        public UIChestOpeningPageLootbox chestPage_;
+        public Coroutine ceremonyCoroutine_;
+        public bool isInitialized_;
+        public bool isItemsInitialized_;
+        public bool isInteractable_;
+        public bool isCanOpenNextBox_;
+        public bool isLoadingScreenLoaded_;
+        /// <summary>
+        /// Frame of the last tap still to be handled; -1 for none.
+        /// </summary>
+        public int lastButtonClick_ = -1;
+
+        public void Initialize(BaseGame game, BaseGameView gameView, IEnumerable<LootChest> chests, string title, bool showItemListOnly, bool isCanOpenNextBox, SkyAssetPrefab chestPrefab)
+        {
+            Game = game;
+            GameView = gameView;
             UIChestOpeningViewExt.OnInitialize(game, gameView, this, chests, title, showItemListOnly, isCanOpenNextBox, chestPrefab);
         }
 
-        public void OnUnload() => UIChestOpeningViewExt.OnUnload(game, gameView, this);
+        public void Unload() => UIChestOpeningViewExt.OnUnload(Game, GameView, this);
 
-        public override void OnOpen() => UIChestOpeningViewExt.OnOpen(game, gameView, this);
+        public override void OnOpen() => UIChestOpeningViewExt.OnOpen(Game, GameView, this);
 
-        public void SetBonusChests(int chestIndex, IEnumerable<LootChest> bonusChests) => UIChestOpeningViewExt.SetBonusChests(game, gameView, this, chestIndex, bonusChests);
+        public void SetBonusChests(int chestIndex, IEnumerable<LootChest> bonusChests) => UIChestOpeningViewExt.SetBonusChests(Game, GameView, this, chestIndex, bonusChests);
 
-        public void SetBonusChests(IEnumerable<LootChest> bonusChests) => UIChestOpeningViewExt.SetBonusChests(game, gameView, this, bonusChests);
+        public void SetBonusChests(IEnumerable<LootChest> bonusChests) => UIChestOpeningViewExt.SetBonusChests(Game, GameView, this, bonusChests);
 
-        public void OnChestOpen() => UIChestOpeningViewExt.OnChestOpen(game, gameView, this);
+        public void OnChestOpen() => UIChestOpeningViewExt.OnChestOpen(Game, GameView, this);
 
-        public void OnPointerDown(PointerEventData eventData) => UIChestOpeningViewExt.OnPointerDown(game, gameView, this, eventData);
+        public void OnPointerDown(PointerEventData eventData) => UIChestOpeningViewExt.OnPointerDown(Game, GameView, this, eventData);
 
         public void OnAnimLootboxClose() => UIChestOpeningViewExt.OnAnimLootboxClose(this);
 
         public void OnAnimLootboxOpen() => UIChestOpeningViewExt.OnAnimLootboxOpen(this);
 
-        public void OnScreenButtonClick() => UIChestOpeningViewExt.OnScreenButtonClick(game, gameView, this);
+        public void OnScreenButtonClick() => UIChestOpeningViewExt.OnScreenButtonClick(Game, GameView, this);
 
-        public new void OnCloseButtonClick() => UIChestOpeningViewExt.OnCloseButtonClick(game, gameView, this);
+        public new void OnCloseButtonClick() => UIChestOpeningViewExt.OnCloseButtonClick(Game, GameView, this);
     }
 }

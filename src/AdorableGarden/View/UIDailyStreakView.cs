@@ -1,17 +1,42 @@
-using Miraren.AdorableGarden.AI;
-using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
-using Miraren;
-using System.Collections;
+using Miraren.UI;
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// UIDailyStreakView; UIDailyStreakViewExt holds its logic.
+    /// The daily streak screen: the streak day and its gold profit, the week of stamped days, and
+    /// the choice to continue, start over or repair a broken streak (UIDailyStreakViewExt).
     /// </summary>
     public class UIDailyStreakView : UIOverlay
     {
+        public UIAnchor anchorResourceList;
+        public GameObject advancePanel;
+        public GameObject breakPanel;
+        public Image bgImage;
+        public Image patternImage;
+        public Image goldProfitArrowImage;
+        public Image goldProfitHeaderBgImage;
+        public TMP_Text streakLabelText;
+        public TMP_Text streakDayText;
+        public GameObject streakDayStrike;
+        public TMP_Text oldGoldProfitText;
+        public TMP_Text newGoldProfitText;
+        public DailyStreakCellView[] weekCells;
+        public Transform calendarBounceTarget;
+        public ParticleSystem calendarIdleParticles;
+        public AnimSimple heroBeatAnim;
+        public UIObjectPool streakVfxPool;
+        public UIButton continueButton;
+        public UIButton startOverButton;
+        public UIButton repairButton;
+        public TMP_Text repairCostText;
+        public UIButton useChargeButton;
+        public DailyStreakRepairChargesView repairChargesView;
+
         BaseGame game;
         BaseGameView gameView;
 
@@ -32,6 +57,6 @@ namespace Miraren.AdorableGarden.View
 
         public void OnUseChargeButtonClick() => UIDailyStreakViewExt.OnUseChargeButtonClick(game, gameView, this);
 
-        public void OnModelEventDailyStreakChanged(EventsData.ModelEventDailyStreakChangedData eventData) => UIDailyStreakViewExt.OnModelEventDailyStreakChanged(game, gameView, this, eventData);
+        public void OnModelEventDailyStreakChanged(ModelEventDailyStreakChangedData eventData) => UIDailyStreakViewExt.OnModelEventDailyStreakChanged(game, gameView, this, eventData);
     }
 }

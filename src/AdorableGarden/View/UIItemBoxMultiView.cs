@@ -1,24 +1,17 @@
-using Miraren.AdorableGarden.Model;
-using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// UIItemBoxMultiView; UIItemBoxMultiViewExt holds its logic.
+    /// The label over a grid item box: shown while the box holds items, and fitted to the items'
+    /// bounds (UIItemBoxMultiViewExt).
     /// </summary>
-    public class UIItemBoxMultiView : MonoBehaviour
+    public class UIItemBoxMultiView : UIItemBoxView
     {
-        BaseGame game;
-        BaseGameView gameView;
+        public RectTransform rectTrans;
 
-        public void OnInitialize(BaseGame game, BaseGameView gameView, ItemBoxMultiView itemBoxView)
-        {
-            this.game = game;
-            this.gameView = gameView;
-            UIItemBoxMultiViewExt.OnInitialize(game, gameView, itemBoxView, this);
-        }
+        protected override void OnInitialize() => UIItemBoxMultiViewExt.OnInitialize(game, gameView, (ItemBoxMultiView)ItemBoxView, this);
 
-        public void RecalculateBounds(ItemBoxMultiView itemBoxView) => UIItemBoxMultiViewExt.RecalculateBounds(game, gameView, itemBoxView, this);
+        public void RecalculateBounds() => UIItemBoxMultiViewExt.RecalculateBounds(game, gameView, (ItemBoxMultiView)ItemBoxView, this);
     }
 }

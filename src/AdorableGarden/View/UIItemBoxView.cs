@@ -1,23 +1,34 @@
+using System;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// UIItemBoxView; UIItemBoxViewExt holds its logic.
+    /// The label over an item box: the total value of its items, and a button whose press goes
+    /// to onPress (UIItemBoxViewExt).
     /// </summary>
     public class UIItemBoxView : MonoBehaviour
     {
-        BaseGame game;
-        BaseGameView gameView;
+        public UIButton button;
+        public UIResourceInfo uiTotalValue;
+        public Action onPress;
+        public ItemBoxView ItemBoxView { get; private set; }
 
-        public void OnInitialize(BaseGame game, BaseGameView gameView, ItemBoxView itemBoxView)
+        protected BaseGame game;
+        protected BaseGameView gameView;
+
+        public void Initialize(BaseGame game, BaseGameView gameView, ItemBoxView itemBoxView)
         {
             this.game = game;
             this.gameView = gameView;
-            UIItemBoxViewExt.OnInitialize(game, gameView, itemBoxView, this);
+            ItemBoxView = itemBoxView;
+            OnInitialize();
         }
+
+        protected virtual void OnInitialize() => UIItemBoxViewExt.OnInitialize(game, gameView, ItemBoxView, this);
 
         public void OnModelEventItemBoxUpdated(ModelEventItemBoxUpdatedData eventData) => UIItemBoxViewExt.OnModelEventItemBoxUpdated(game, gameView, this, eventData);
 
