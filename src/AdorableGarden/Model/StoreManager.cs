@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.Model
     /// The player's store state: the offer catalogue, the product purchases confirmed by the store
     /// and today's purchase counts by offer id.
     /// </summary>
-    public class StoreManager
+    public partial class StoreManager
     {
         public List<string> confirmedProductIds = new List<string>();
         public SkyStoreData skyStoreData = new SkyStoreData();
