@@ -46,7 +46,7 @@ namespace Miraren.AdorableGarden.Model
     /// An avatar: its unit template, the outfits it wears (head, body, hand), the gear it has on
     /// (by gear instance id, 0 for none) and its pet.
     /// </summary>
-    public class Avatar
+    public partial class Avatar
     {
         public string templateId;
         public string oHeadId;

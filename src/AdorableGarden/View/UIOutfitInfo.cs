@@ -19,6 +19,14 @@ namespace Miraren.AdorableGarden.View
                 part.Initialize(game, gameView, outfitTemplateId, outfit, showTemplateInfoOnly);
             }
         }
+
+        /// <summary>
+        /// The part of type T below this info, or null.
+        /// </summary>
+        public T Find<T>() where T : Component
+        {
+            return GetComponentInChildren<T>(true);
+        }
     }
 
     /// <summary>
