@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,17 +21,22 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseSelectView : MonoBehaviour
     {
+        public Action<string> onHouseSelected;
+        public UIHouseSelectWidget[] selectWidgets;
+        public Animator anim;
+        HouseGame game;
         HouseGameView gameView;
-        public void OnInitialize(Model.HouseGame game, HouseGameView gameView)
+        public void OnInitialize(HouseGame game, HouseGameView gameView)
         {
+            this.game = game;
             this.gameView = gameView;
             UIHouseSelectViewExt.OnInitialize(game, gameView, this);
         }
 
-        public void OnUnload(Model.HouseGame game) => UIHouseSelectViewExt.OnUnload(game, gameView, this);
+        public void OnUnload() => UIHouseSelectViewExt.OnUnload(game, gameView, this);
         public void CloseView(int selectedIndex) => UIHouseSelectViewExt.CloseView(this, selectedIndex);
         public IEnumerator WaitForViewCloseDone() => UIHouseSelectViewExt.WaitForViewCloseDone(this);
-        public void OnViewDisplayChanged(Model.HouseGame game, bool isDisplay) => UIHouseSelectViewExt.OnViewDisplayChanged(game, gameView, this, isDisplay);
-        public void OnViewEventHouseDisplayCategoryChanged(Model.HouseGame game, ViewEventHouseDisplayCategoryChangedData eventData) => UIHouseSelectViewExt.OnViewEventHouseDisplayCategoryChanged(game, gameView, this, eventData);
+        public void OnViewDisplayChanged(bool isDisplay) => UIHouseSelectViewExt.OnViewDisplayChanged(game, gameView, this, isDisplay);
+        public void OnViewEventHouseDisplayCategoryChanged(ViewEventHouseDisplayCategoryChangedData eventData) => UIHouseSelectViewExt.OnViewEventHouseDisplayCategoryChanged(game, gameView, this, eventData);
     }
 }

@@ -4,8 +4,14 @@ using Miraren.AdorableGarden.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
 using System.Collections.Generic;
 
 namespace Miraren.AdorableGarden.View
@@ -15,14 +21,21 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseSelectWidget : MonoBehaviour
     {
+        public TMP_Text descText;
+        public SpriteRenderer houseRndr;
+        public Action<string> onHouseSelected;
+        public UIHouseRoomSelectButton selectButton;
+        public GameObject unitIcon;
+        HouseGame game;
         HouseGameView gameView;
-        public void Initialize(Model.HouseGame game, HouseGameView gameView, string houseTemplateId)
+        public void Initialize(HouseGame game, HouseGameView gameView, string houseTemplateId)
         {
+            this.game = game;
             this.gameView = gameView;
             UIHouseSelectWidgetExt.Initialize(game, gameView, this, houseTemplateId);
         }
 
-        public void OnSelectButtonClick(Model.HouseGame game) => UIHouseSelectWidgetExt.OnSelectButtonClick(game, gameView, this);
+        public void OnSelectButtonClick() => UIHouseSelectWidgetExt.OnSelectButtonClick(game, gameView, this);
         public void OnOpen() => UIHouseSelectWidgetExt.OnOpen(this);
         public void OnClose() => UIHouseSelectWidgetExt.OnClose(this);
     }
