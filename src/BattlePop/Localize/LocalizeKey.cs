@@ -1,5 +1,3 @@
-using I2.Loc;
-
 namespace Miraren.BattlePop.Localize
 {
     /// <summary>
@@ -49,27 +47,5 @@ namespace Miraren.BattlePop.Localize
         Story_Chap002_CrimsonMoon_E_RichmondMyGenerosity,
         Story_Chap002_CrimsonMoon_F_RichmondRejected,
         Story_Chap002_CrimsonMoon_G_RichmondDisappeared,
-    }
-
-    public static class LocalizeKeyExtensions
-    {
-        /// <summary>
-        /// The key's text: the first three parts of its name are the term's group, the rest its name.
-        /// </summary>
-        public static string GetText(this LocalizeKey key)
-        {
-            string name = key.ToString();
-            int split = -1;
-            for (int i = 0; i < 3 && split + 1 < name.Length; i++)
-            {
-                int next = name.IndexOf('_', split + 1);
-                if (next < 0)
-                {
-                    return LocalizationManager.GetTranslation(name);
-                }
-                split = next;
-            }
-            return LocalizationManager.GetTranslation(name.Substring(0, split) + "/" + name.Substring(split + 1));
-        }
     }
 }

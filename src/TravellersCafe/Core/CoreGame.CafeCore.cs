@@ -1,9 +1,78 @@
+using System;
+using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 
 namespace Miraren.TravellersCafe.Core
 {
     public partial class CoreGame
     {
+        public Action<ModelEventRoomUnlockedData> ModelEventRoomUnlocked;
+
+        /// <summary>
+        /// Set by the scene once model, view and AI exist and the player's cafe is loaded; until then the view
+        /// handlers show changes without their effects.
+        /// </summary>
+        public bool isInitialized;
+
+        public void ClearTipsCache(SpecType specType) => CoreGameAIExtension.ClearTipsCache(this, specType);
+
+        public void OnSeeOffer(string offerSetId) => SpecialOffersAISubControllerExtension.OnSeeOffer(this, offerSetId);
+
+        /// <summary>
+        /// The store offer with that id among all the store's offers, or null.
+        /// </summary>
+        public SkySpecialOffer GetStoreOfferById(string offerId)
+        {
+            foreach (SkySpecialOfferSetBase offerSet in GetStoreOffers())
+            {
+                foreach (var row in offerSet.offerRows)
+                {
+                    foreach (SkySpecialOffer offer in row.offers)
+                    {
+                        if (offer.id == offerId)
+                        {
+                            return offer;
+                        }
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Charges the room's unlock costs and builds the first player decor of its slots (a room is unlocked once
+        /// it has one), then tells the game the room is unlocked.
+        /// </summary>
+        public void UnlockRoom(string roomTemplateId)
+        {
+            Room room = GetRoomByTemplateId(roomTemplateId);
+            if (room == null || IsRoomUnlocked(roomTemplateId))
+            {
+                return;
+            }
+            RoomData roomData = RoomData.GetRoomByTemplateId(roomTemplateId);
+            if (roomData.unlockCosts != null)
+            {
+                foreach (LootData.Chest cost in roomData.unlockCosts)
+                {
+                    ConsumeCost(cost);
+                }
+            }
+            foreach (string slotId in room.decorSlotTemplateIds)
+            {
+                DecorSlotData slotData = DecorSlotData.GetDecorSlotByTemplateId(slotId);
+                string decorId = slotData == null ? null : Array.Find(slotData.decorTemplateIds, id => DecorData.GetDecorById(id)?.isForPlayer == true);
+                if (decorId != null)
+                {
+                    room.UnlockDecor(slotId, decorId);
+                    break;
+                }
+            }
+            ModelEventRoomUnlocked?.Invoke(EventDataPool.instance.GetModelEventRoomUnlockedData(roomTemplateId));
+        }
+
         /// <summary>
         /// Whether every unlock requirement of the recipe is met; if not, reason names the first one that is not
         /// (or the recipe that does not exist), else it is null.

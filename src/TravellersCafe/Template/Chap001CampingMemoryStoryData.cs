@@ -8,6 +8,7 @@ using Miraren.UI;
 using Miraren.UI.MetaUI;
 using Miraren.Util;
 using UnityEngine;
+using Position = Miraren.TravellersCafe.View.UnitSpeechBubble.Position;
 
 namespace Miraren.TravellersCafe.Template
 {

@@ -7,6 +7,8 @@ using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI;
 using Miraren.UI.MetaUI;
 using UnityEngine;
+using Miraren.Util;
+using Position = Miraren.TravellersCafe.View.UnitSpeechBubble.Position;
 
 namespace Miraren.TravellersCafe.Template
 {

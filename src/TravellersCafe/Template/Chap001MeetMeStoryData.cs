@@ -7,6 +7,8 @@ using Miraren.UI;
 using Miraren.UI.MetaUI;
 using BundleConstants = Miraren.BattlePop.Localize.BundleConstants;
 using LocalizeKey = Miraren.BattlePop.Localize.LocalizeKey;
+using Miraren.Util;
+using Position = Miraren.TravellersCafe.View.UnitSpeechBubble.Position;
 
 namespace Miraren.TravellersCafe.Template
 {

@@ -6,6 +6,8 @@ using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI;
 using Miraren.UI.MetaUI;
+using Miraren.Util;
+using Position = Miraren.TravellersCafe.View.UnitSpeechBubble.Position;
 
 namespace Miraren.TravellersCafe.Template
 {

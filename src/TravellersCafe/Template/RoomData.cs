@@ -7,7 +7,7 @@ namespace Miraren.TravellersCafe.Template
     /// A room's template: its place in the world, its neighbours and the doors to them, its decor slots and its
     /// own placement points.
     /// </summary>
-    public class RoomData
+    public partial class RoomData
     {
         /// <summary>
         /// The code names the same directions in several ways; each group is one value.

@@ -19,7 +19,7 @@ namespace Miraren.TravellersCafe.View.Tutorial
     /// One speaker's turn: the unit that speaks (its template id, or a sprite shown instead), where its
     /// bubble sits and the texts shown one after another in that bubble.
     /// </summary>
-    public class DialogMessage
+    public partial class DialogMessage
     {
         public string unitTemplateId;
         public SkyAssetSprite overrideSprite;

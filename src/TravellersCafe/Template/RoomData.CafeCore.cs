@@ -1,0 +1,10 @@
+namespace Miraren.TravellersCafe.Template
+{
+    public partial class RoomData
+    {
+        /// <summary>
+        /// What unlocking the room charges (besides its unlockRequirement, which it only asks for); null for none.
+        /// </summary>
+        public LootData.Chest[] unlockCosts;
+    }
+}
