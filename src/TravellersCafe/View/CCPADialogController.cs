@@ -1,7 +1,7 @@
 using I2.Loc;
-using PopupMessageManager = Miraren.PopupMessageManager;
-using MonoBehaviourSingleton = global::MonoBehaviourSingleton<Miraren.PopupMessageManager>;
-using DialogCallback = Miraren.PopupMessageManager.DialogCallback;
+using PopupMessageManager = Miraren.UI.MetaUI.PopupMessageManager;
+using MonoBehaviourSingleton = global::MonoBehaviourSingleton<Miraren.UI.MetaUI.PopupMessageManager>;
+using DialogCallback = Miraren.UI.MetaUI.PopupMessageManager.DialogCallback;
 
 namespace Miraren.TravellersCafe.View
 {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Miraren.TravellersCafe.Core;
 using Miraren.UI;
 using UnityEngine;
@@ -7,7 +8,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class CraftItemMenuOverlay : UIOverlay
+    public abstract class CraftItemMenuOverlay : UIOverlay
     {
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
@@ -18,6 +19,19 @@ namespace Miraren.TravellersCafe.View
             GameView = gameView;
             CraftItemMenuOverlayController.OnInitialize(game, gameView, this, decorSlotId, selectedItemId, isAnimated);
         }
+
+        /// <summary>
+        /// Opens the menu on a maker's slot, on the item last chosen there.
+        /// </summary>
+        public void Initialize(CoreGame game, CoreGameView gameView, string decorSlotId)
+        {
+            OnInitialize(game, gameView, decorSlotId, null, true);
+        }
+
+        /// <summary>
+        /// The items this maker crafts.
+        /// </summary>
+        public abstract List<BarnItemData> GetCraftItems(CoreGame game);
 
         public void OnBarnItemClicked(string craftItemId, bool isAnimated) => CraftItemMenuOverlayController.OnBarnItemClicked(Game, GameView, this, craftItemId, isAnimated);
         public void OnCraftButtonClick() => CraftItemMenuOverlayController.OnCraftButtonClick(Game, GameView, this);

@@ -1,4 +1,5 @@
 using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
 using Miraren.UI;
 using UnityEngine;
 

@@ -9,7 +9,6 @@ using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.Util;
 using Miraren.UI;
-using R = Miraren.BattlePop.Localize.R;
 
 namespace Miraren.TravellersCafe.View {
 /// <summary>

@@ -10,7 +10,6 @@ using System;
 using Miraren.UI.MetaUI;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
-using R = Miraren.BattlePop.Localize.R;
 using Miraren.Util;
 using Miraren.UI;
 using TMPro;

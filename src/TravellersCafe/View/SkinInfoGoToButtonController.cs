@@ -5,7 +5,6 @@ using Miraren.TravellersCafe.Model;
 using Miraren.UI.MetaUI;
 using System.Collections;
 using Miraren.TravellersCafe.View;
-using R = Miraren.BattlePop.Localize.R;
 using Miraren.TravellersCafe.View.Tutorial;
 
 namespace Miraren.TravellersCafe.View {

@@ -7,7 +7,7 @@ using Miraren.UI.MetaUI;
 using Miraren.Util;
 using System.Collections.Generic;
 using UnityEngine;
-using StaffManager = Miraren.TravellersCafe.Core.StaffManager;
+using StaffManager = Miraren.TravellersCafe.Model.StaffManager;
 
 namespace Miraren.TravellersCafe.View
 {

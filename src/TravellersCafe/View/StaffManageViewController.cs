@@ -4,7 +4,6 @@ using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.UI.MetaUI;
 using Miraren.Util;
-using static EventsAnalytics;
 
 namespace Miraren.TravellersCafe.View
 {

@@ -1,5 +1,5 @@
 using I2.Loc;
-using UIOverlayController = Miraren.UI.MetaUI.UIOverlayController;
+using UIOverlayController = Miraren.UI.UIOverlayController;
 
 namespace Miraren.TravellersCafe.View
 {
