@@ -1,6 +1,6 @@
 using I2.Loc;
 using PopupMessageManager = Miraren.UI.MetaUI.PopupMessageManager;
-using MonoBehaviourSingleton = global::MonoBehaviourSingleton<Miraren.UI.MetaUI.PopupMessageManager>;
+using MonoBehaviourSingleton = Miraren.UI.MetaUI.PopupMessageManager;
 using DialogCallback = Miraren.UI.MetaUI.PopupMessageManager.DialogCallback;
 
 namespace Miraren.TravellersCafe.View

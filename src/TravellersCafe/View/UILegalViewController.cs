@@ -1,5 +1,4 @@
 using I2.Loc;
-using UIOverlayController = Miraren.UI.UIOverlayController;
 
 namespace Miraren.TravellersCafe.View
 {
