@@ -1,0 +1,48 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
+using UnityEngine.UI;
+using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIHouseDecorCell; UIHouseDecorCellExt holds its logic.
+    /// </summary>
+    public partial class UIHouseDecorCell : MonoBehaviour
+    {
+        public UIHouseDecorInfo decorInfo;
+        public UIAnchor anchorAlert;
+        public UIAnchor anchorAnimated;
+        public Button button;
+        public DecorSlotCostButton costButton;
+        public GameObject icon;
+        public Action<string> onClick;
+        public TMP_Text ownedCountText;
+        public GameObject ownedPanel;
+        public int DataIndex { get; set; }
+        public HouseCategory HouseCategory { get; set; }
+        public string TemplateId { get; set; }
+        HouseGame game;
+        HouseGameView gameView;
+        public void Initialize(HouseGame game, HouseGameView gameView, HouseCategory houseCategory, string templateId, long instanceId)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIHouseDecorCellExt.Initialize(game, gameView, this, houseCategory, templateId, instanceId);
+        }
+
+        public void Refresh() => UIHouseDecorCellExt.Refresh(game, gameView, this);
+        public void UpdateAlert() => UIHouseDecorCellExt.UpdateAlert(game, gameView, this);
+    }
+}

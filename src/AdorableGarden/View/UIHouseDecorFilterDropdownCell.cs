@@ -1,0 +1,35 @@
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
+using UnityEngine.UI;
+using System;
+using System.Collections;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.AdorableGarden.Loot;
+using System.Collections.Generic;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIHouseDecorFilterDropdownCell; UIHouseDecorFilterDropdownCellExt holds its logic.
+    /// </summary>
+    public partial class UIHouseDecorFilterDropdownCell : MonoBehaviour
+    {
+        public Action<HouseDecorFilterNode> onSelected;
+        public TMP_Text filterText;
+        public GameObject notSelectedBg;
+        public Action onClick;
+        public GameObject selectedBg;
+        public int DataIndex { get; set; }
+
+        public void Initialize(object filter) => UIHouseDecorFilterDropdownCellExt.Initialize(this, filter);
+        public void SetIsSelected(bool isSelected) => UIHouseDecorFilterDropdownCellExt.SetIsSelected(this, isSelected);
+        public void OnButtonClick() => UIHouseDecorFilterDropdownCellExt.OnButtonClick(this);
+    }
+}
