@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The cafe menu's alert over its decor (a recipe can be unlocked or upgraded).
+    /// </summary>
+    public class DecorViewCompCafeMenuAlert : DecorViewComp
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The food cooking on a cafe table.
+    /// </summary>
+    public class DecorViewCompCafeTableCooking : DecorViewComp
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The camp lodge's alert.
+    /// </summary>
+    public class DecorViewCompCampLodgeAlert : DecorViewComp
+    {
+    }
+}

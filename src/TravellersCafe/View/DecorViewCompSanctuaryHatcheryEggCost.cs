@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The cost of hatching the sanctuary egg.
+    /// </summary>
+    public class DecorViewCompSanctuaryHatcheryEggCost : DecorViewCompUIIcon
+    {
+    }
+}

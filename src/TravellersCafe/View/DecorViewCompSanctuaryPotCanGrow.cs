@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// A sanctuary pot's icon when something can be planted.
+    /// </summary>
+    public class DecorViewCompSanctuaryPotCanGrow : DecorViewCompUIIcon
+    {
+    }
+}

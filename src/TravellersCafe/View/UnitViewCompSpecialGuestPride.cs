@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The pride special guest's icon.
+    /// </summary>
+    public class UnitViewCompSpecialGuestPride : UnitViewCompUIIcon
+    {
+    }
+}

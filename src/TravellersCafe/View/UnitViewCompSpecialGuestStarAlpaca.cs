@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The star alpaca special guest's icon.
+    /// </summary>
+    public class UnitViewCompSpecialGuestStarAlpaca : UnitViewCompUIIcon
+    {
+    }
+}

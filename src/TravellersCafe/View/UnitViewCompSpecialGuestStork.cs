@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The stork special guest's icon.
+    /// </summary>
+    public class UnitViewCompSpecialGuestStork : UnitViewCompUIIcon
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The icebreaker staff's icon.
+    /// </summary>
+    public class UnitViewCompStaffIcebreaker : UnitViewCompUIIcon
+    {
+    }
+}

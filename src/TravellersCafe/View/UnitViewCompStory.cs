@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// A unit's story icon.
+    /// </summary>
+    public class UnitViewCompStory : UnitViewCompUIIcon
+    {
+    }
+}
