@@ -67,5 +67,6 @@ namespace Miraren
         Resource_Merge,
         StreamingAssets,
         WebEncrypted,
+        BUNDLE_SPRITE,
     }
 }

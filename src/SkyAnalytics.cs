@@ -9,7 +9,7 @@ namespace Miraren
     /// The cafe's analytics: once the player's data is loaded it starts its providers (Singular, Tenjin,
     /// Firebase, Tapjoy), then passes them each frame, pause and resume, and keeps the player's LTV stats.
     /// </summary>
-    public class SkyAnalytics : MetaSubManager
+    public partial class SkyAnalytics : MetaSubManager
     {
         public List<SkyMMPProvider> mmps = new List<SkyMMPProvider> { new SkyMMPProviderSingular(), new SkyMMPProviderTenjin(), new SkyMMPProviderFirebase(), new SkyMMPProviderTapjoy() };
         public float lastPauseAt;

@@ -5,7 +5,7 @@ namespace Miraren
     /// <summary>
     /// A prefab named by how it loads, its asset bundle and asset name.
     /// </summary>
-    public class SkyAssetPrefab
+    public partial class SkyAssetPrefab
     {
         public AssetLoadType loadType;
         public string prefabBundleName;

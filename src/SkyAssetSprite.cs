@@ -17,6 +17,17 @@ namespace Miraren
             TEXTURE2D,
             ResourceLoad,
             SpriteSheetWithKey,
+            Addressable,
+            AddressableAssets,
+            AssetBundle,
+            BUNDLE_SPRITE,
+            Bundle,
+            Direct,
+            GameAsset,
+            ResourceOnly,
+            Resource_Merge,
+            Resources,
+            STATIC_STORE,
         }
 
         public Miraren.AssetLoadType loadType;

@@ -8,7 +8,7 @@ namespace Miraren.Ads
     /// Shows ads through its workers (AppLovin MAX, ironSource, cross-promo), ticks them each frame and counts
     /// the ad calls in flight.
     /// </summary>
-    public class SkyAdsSubManager : MonoBehaviour
+    public partial class SkyAdsSubManager : MonoBehaviour
     {
         const string API_SHOWING_ADS = "ShowingAds";
 

@@ -155,7 +155,7 @@ namespace Miraren.TravellersCafe.AI
     /// <summary>
     /// A special guest's visit; its buff runs it and marks it done.
     /// </summary>
-    public class AIActionSpecialUnit : AIAction
+    public partial class AIActionSpecialUnit : AIAction
     {
     }
 }

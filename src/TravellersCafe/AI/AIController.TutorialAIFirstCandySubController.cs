@@ -54,7 +54,7 @@ namespace Miraren.TravellersCafe.AI
 		public override System.Collections.IEnumerator ExecuteTutorial(GameLogicContext context)
 		{
 			const int Step1FirstCandy = 1;
-			Miraren.Analytics.SkyAnalytics.LogTutorialStep(TUTORIAL_ID, Step1FirstCandy, "start");
+			SkyAnalytics.LogTutorialStep(TUTORIAL_ID, Step1FirstCandy, "start");
 
 			TutorialSubView tutorialView = context.view.GetSubView<TutorialSubView>();
 			HeadsUpDisplaySubView hudView = context.view.GetSubView<HeadsUpDisplaySubView>();
@@ -225,7 +225,7 @@ namespace Miraren.TravellersCafe.AI
 					Text_FirstCandy.L_GodmotherChocolate)), true);
 
 			const int Step2FirstCandy = 2;
-			Miraren.Analytics.SkyAnalytics.LogTutorialStep(TUTORIAL_ID, Step2FirstCandy, "icebreaker_dialog");
+			SkyAnalytics.LogTutorialStep(TUTORIAL_ID, Step2FirstCandy, "icebreaker_dialog");
 
 			// Tap the Icebreaker Button
 			yield return TutorialSubViewController.TapWithHand(context.view, tutorialView, () => hudView.upgradeButton.button);
@@ -235,7 +235,7 @@ namespace Miraren.TravellersCafe.AI
 			}
 
 			const int Step3FirstCandy = 3;
-			Miraren.Analytics.SkyAnalytics.LogTutorialStep(TUTORIAL_ID, Step3FirstCandy, "tapped_decor_upgrade");
+			SkyAnalytics.LogTutorialStep(TUTORIAL_ID, Step3FirstCandy, "tapped_decor_upgrade");
 
 			DecorUpgradeView upgradeView = UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView;
 			yield return upgradeView.roomScroller.WaitForInitializeDone();
@@ -248,7 +248,7 @@ namespace Miraren.TravellersCafe.AI
 			}
 
 			const int Step4FirstCandy = 4;
-			Miraren.Analytics.SkyAnalytics.LogTutorialStep(TUTORIAL_ID, Step4FirstCandy, "tapped_menu_slot");
+			SkyAnalytics.LogTutorialStep(TUTORIAL_ID, Step4FirstCandy, "tapped_menu_slot");
 
 			// Pick Farm
 			DecorPurchaseView decorPurchaseView = UIOverlayController.instance.GetFrontOverlay() as DecorPurchaseView;

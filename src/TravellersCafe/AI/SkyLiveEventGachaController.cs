@@ -14,7 +14,7 @@ using Miraren.Util;
 using Chest = LootData.Chest;
 
 namespace Miraren.TravellersCafe.AI{
-    public abstract class SkyLiveEventGachaController : SkyLiveEventController
+    public abstract partial class SkyLiveEventGachaController : SkyLiveEventController
     {
         Dictionary<int, List<string>> decorIdListByTier = null;
         List<string> skinIds = null;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using LootData;
 using Miraren.Ads;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.Buff;

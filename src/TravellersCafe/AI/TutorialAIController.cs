@@ -73,7 +73,7 @@ namespace Miraren.TravellersCafe.AI
                     playerDataSubManager.IncSaveLock("Tutorial");
 
                 //log to server that this tutorial started
-                var skyAnalytics = MetaManager.instance.GetSubManager<Analytics.SkyAnalytics>();
+                var skyAnalytics = MetaManager.instance.GetSubManager<SkyAnalytics>();
                 if (targetController.IsLogAnalytics())
                     skyAnalytics.ServerLogEvent("TUTORIAL_START_" + targetController.GetTutorialId(), 1);
 

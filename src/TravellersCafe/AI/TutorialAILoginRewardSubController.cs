@@ -1,4 +1,5 @@
 using System.Collections;
+using I2.Loc;
 using System.Collections.Generic;
 using Miraren.Analytics;
 using Miraren.TravellersCafe.Core;

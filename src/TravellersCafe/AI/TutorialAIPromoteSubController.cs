@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using I2.Loc;
 using System.Collections.Generic;
 
 using DG.Tweening;

@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.AI
     /// Base for tutorial steps: triggers when the current tutorial id matches, and on completion
     /// records it and advances to the next id.
     /// </summary>
-    public abstract class TutorialAISubController
+    public abstract partial class TutorialAISubController
 	{
 		public abstract IEnumerator ExecuteTutorial(GameLogicContext context);
 		public abstract string GetTutorialId();

@@ -9,12 +9,12 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The cafe's reward presentation (fly-ups, chest opening, unlock ceremonies) and the counters icons fly to.
     /// </summary>
-    public class LootGainSubView : MonoBehaviour
+    public partial class LootGainSubView : MonoBehaviour
     {
         /// <summary>
         /// Where icons fly from and to (world space; null: the pointer and the receiver), and how they look.
         /// </summary>
-        public struct FlyupOptions
+        public partial struct FlyupOptions
         {
             public Vector2? startWorldPos;
             public Vector2? endWorldPos;
