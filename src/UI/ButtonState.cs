@@ -26,5 +26,8 @@ namespace Miraren.UI
         Grey = Disabled,
         Locked = Disabled,
         Pending = Disabled,
+        normal = Normal,
+        disabled = Disabled,
+        Loading = Disabled,
     }
 }

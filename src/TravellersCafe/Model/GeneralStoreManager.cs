@@ -7,7 +7,7 @@ namespace Miraren.TravellersCafe.Model
     /// The store's state: the offer sets on sale, each offer's purchase count in its cooldown window and the
     /// store product ids paid for but not yet granted.
     /// </summary>
-    public class GeneralStoreManager
+    public partial class GeneralStoreManager
     {
         /// <summary>
         /// One offer's purchases in the current window and when that window ends (unix seconds).

@@ -23,7 +23,7 @@ namespace Miraren.TravellersCafe.Model
     /// <summary>
     /// The guest stomps off, angry that recipeId is locked, since angryAtUnix.
     /// </summary>
-    public class UnitStateAngry : UnitState
+    public partial class UnitStateAngry : UnitState
     {
         public string recipeId;
         public long angryAtUnix;
