@@ -24,5 +24,10 @@ namespace Miraren.UI
         Inactive = Disabled,
         INACTIVE = Disabled,
         Grey = Disabled,
+        Locked = Disabled,
+        Pending = Disabled,
+        normal = Normal,
+        disabled = Disabled,
+        Loading = Disabled,
     }
 }

@@ -1,4 +1,6 @@
 using System.Collections;
+using Miraren.BattlePop.Localize;
+using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
@@ -6,6 +8,7 @@ using Miraren.UI;
 using Miraren.UI.MetaUI;
 using Miraren.Util;
 using UnityEngine;
+using Position = Miraren.TravellersCafe.View.UnitSpeechBubble.Position;
 
 namespace Miraren.TravellersCafe.Template
 {

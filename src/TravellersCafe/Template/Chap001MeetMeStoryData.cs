@@ -1,4 +1,5 @@
 using System.Collections;
+using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
@@ -6,6 +7,8 @@ using Miraren.UI;
 using Miraren.UI.MetaUI;
 using BundleConstants = Miraren.BattlePop.Localize.BundleConstants;
 using LocalizeKey = Miraren.BattlePop.Localize.LocalizeKey;
+using Miraren.Util;
+using Position = Miraren.TravellersCafe.View.UnitSpeechBubble.Position;
 
 namespace Miraren.TravellersCafe.Template
 {

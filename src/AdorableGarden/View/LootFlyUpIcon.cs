@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// One pooled loot icon flying from FromWorldPos to a target that may move (ToWorldPos),
+    /// pulled harder or softer by distance and capped at MaxSpeed; LootFlyUpIconExt starts and
+    /// steers the flight.
+    /// </summary>
+    public class LootFlyUpIcon : MonoBehaviour
+    {
+        public SkyAssetSpriteRenderer rndr;
+        public UIChestInfo chestInfo;
+        public Vector2 FromWorldPos;
+        public Vector2 ToWorldPos;
+        public Vector2 CurVel;
+        public float MaxSpeed;
+        public float DistToAccelPower;
+        public float Acceleration;
+        public bool IsFlying;
+        public Coroutine FlyCoroutine;
+    }
+}
