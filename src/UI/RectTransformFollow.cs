@@ -56,7 +56,7 @@ namespace Miraren.UI
         }
     }
 
-    public static class RectTransformExt
+    public static partial class RectTransformExt
     {
         /// <summary>
         /// The canvas the element is drawn on; with none, throws if raiseCanvasExcp, else null.

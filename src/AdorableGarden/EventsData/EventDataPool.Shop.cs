@@ -16,6 +16,11 @@ namespace Miraren.AdorableGarden.EventsData
             return data;
         }
 
+        public ModelEventSkyStoreUpdatedData GetModelEventSkyStoreUpdatedData()
+        {
+            return Get<ModelEventSkyStoreUpdatedData>();
+        }
+
         public ModelEventSkyStorePurchasedData GetModelEventSkyStorePurchasedData(string offerId, List<LootResult> lootResults)
         {
             ModelEventSkyStorePurchasedData data = Get<ModelEventSkyStorePurchasedData>();

@@ -3,7 +3,7 @@ namespace Miraren.AdorableGarden.Model
     /// <summary>
     /// A battle-pass task: what to do (taskType).
     /// </summary>
-    public class BPTask
+    public partial class BPTask
     {
         public BPTaskType taskType;
 

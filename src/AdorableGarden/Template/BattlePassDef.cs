@@ -6,7 +6,7 @@ namespace Miraren.AdorableGarden.Template
     /// A battle pass and its reward tiers; the tiers in use are cached, halved under the easier
     /// battle-pass experiment.
     /// </summary>
-    public class BattlePassDef : TemplateBase<BattlePassDef>
+    public partial class BattlePassDef : TemplateBase<BattlePassDef>
     {
         public BattlePassRewardTier[] _rewardTiers;
         public BattlePassRewardTier[] _cachedRewardTiers;

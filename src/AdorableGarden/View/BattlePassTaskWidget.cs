@@ -29,7 +29,7 @@ namespace Miraren.AdorableGarden.View
             BattlePassTaskWidgetExt.Initialize(game, gameView, this, isDelayLoad);
         }
 
-        public void OnUnload() => BattlePassTaskWidgetExt.OnUnload(game, gameView, this);
+        public void Unload() => BattlePassTaskWidgetExt.OnUnload(game, gameView, this);
 
         public void OnUpdateFourFPS() => BattlePassTaskWidgetExt.OnUpdateFourFPS(game, gameView, this);
 

@@ -49,7 +49,7 @@ namespace Miraren.AdorableGarden.View
             BattlePassWidgetExt.OnInitialize(game, gameView, this);
         }
 
-        public void OnUnload()
+        public void Unload()
         {
             pointReceiver.onLootSendStart.RemoveListener(OnLootSendStart);
             pointReceiver.onLootReceived.RemoveListener(OnLootReceived);

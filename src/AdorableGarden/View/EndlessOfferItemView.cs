@@ -26,6 +26,14 @@ namespace Miraren.AdorableGarden.View
             EndlessOfferItemViewExt.Initialize(game, gameView, this, offer);
         }
 
+        public void Unload()
+        {
+            itemInfo.Unload();
+            costButton.Unload();
+            onButtonClick = null;
+            Offer = null;
+        }
+
         public void SetIsCanClaim(bool isCanClaim) => EndlessOfferItemViewExt.SetIsCanClaim(this, isCanClaim);
 
         public void OnButtonClick() => EndlessOfferItemViewExt.OnButtonClick(this);

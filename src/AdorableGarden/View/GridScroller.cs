@@ -15,7 +15,6 @@ namespace Miraren.AdorableGarden.View
     {
         public EnhancedGrid enhancedGrid;
         public List<object> CellDatas;
-        public bool IsInitialized { get; private set; }
 
         /// <summary>
         /// Rebuilds the rows and lays the grid out again, then lets the scroller scroll
@@ -25,8 +24,15 @@ namespace Miraren.AdorableGarden.View
         {
             InitializeData();
             enhancedGrid.InitializeGrid(this);
-            IsInitialized = true;
             OnPostInitialize();
+        }
+
+        /// <summary>
+        /// Lets go of the rows; the next Initialize builds them again.
+        /// </summary>
+        public virtual void Unload()
+        {
+            CellDatas = null;
         }
 
         protected abstract void InitializeData();

@@ -35,7 +35,11 @@ namespace Miraren.AdorableGarden.View
 
         public abstract void OnUnload();
 
-        public Canvas GetCanvas() => GetComponentInParent<Canvas>();
+        public override void Unload()
+        {
+            OnUnload();
+            base.Unload();
+        }
 
         public int GetDataIndexByOfferId(string offerId) => StoreScrollerBaseExt.GetDataIndexByOfferId(game, gameView, this, offerId);
 

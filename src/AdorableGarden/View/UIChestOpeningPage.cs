@@ -14,5 +14,13 @@ namespace Miraren.AdorableGarden.View
         {
             anim.speed = speed;
         }
+
+        /// <summary>
+        /// The tap that ends a press: the animation goes back to its normal speed.
+        /// </summary>
+        public void OnScreenButtonClick()
+        {
+            anim.speed = 1f;
+        }
     }
 }
