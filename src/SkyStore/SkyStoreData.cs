@@ -3,7 +3,7 @@ namespace Miraren.SkyStore
     /// <summary>
     /// The store's offer catalogue: one array of offer sets per store section.
     /// </summary>
-    public class SkyStoreData
+    public partial class SkyStoreData
     {
         public SkySpecialOfferSetBase[] festOfferSets;
         public SkySpecialOfferSetBase[] permanentOffers;

@@ -6,7 +6,7 @@ namespace Miraren.AdorableGarden.Loot
     /// One loot entry, cost or requirement: a kind (specType), an optional id (dropType), an
     /// amount (dropCount), a level or index (dropLvl) and two free properties.
     /// </summary>
-    public class LootChest
+    public partial class LootChest
     {
         public SpecType specType;
         public string dropType;

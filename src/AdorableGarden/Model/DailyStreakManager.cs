@@ -31,7 +31,7 @@ namespace Miraren.AdorableGarden.Model
     /// The saved daily streak: its day, the last day the game was opened, the run without a break,
     /// the repair charges held and this week's day marks.
     /// </summary>
-    public class DailyStreakManager
+    public partial class DailyStreakManager
     {
         public int curStreakDay;
         public long lastOpenDayStart;

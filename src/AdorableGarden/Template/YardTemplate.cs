@@ -33,7 +33,7 @@ namespace Miraren.AdorableGarden.Template
     /// <summary>
     /// A box visitors drop a resource into.
     /// </summary>
-    public class ItemBoxDef
+    public partial class ItemBoxDef
     {
         public string itemBoxId;
         public SpecType specType;

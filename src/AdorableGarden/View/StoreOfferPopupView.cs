@@ -6,7 +6,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// The popup that sells one store offer.
     /// </summary>
-    public class StoreOfferPopupView : MonoBehaviour
+    public partial class StoreOfferPopupView : MonoBehaviour
     {
         public SkySpecialOffer Offer;
     }
