@@ -49,7 +49,7 @@ namespace Miraren.AdorableGarden.View
                     UIChestInfo chestInfo = selectView.multiLooBoxPool.Get<UIChestInfo>();
                     // The key carries this type's held count, so the info shows how many of it the
                     // player has.
-                    string key = LootChest.ChestLootBoxKey(type, (int)(double)typeCount);
+                    var key = LootChest.ChestLootBoxKey(type, (int)(double)typeCount);
                     chestInfo.Initialize(game, gameView, key);
 
                     // Prepare type to add to fire open request on single open button click

@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// A place flying loot of one spec type lands on; LootFlyUpReceiverExt holds its logic.
     /// </summary>
-    public class LootFlyUpReceiver : MonoBehaviour
+    public partial class LootFlyUpReceiver : MonoBehaviour
     {
         public SpecType specType;
         public int priority;

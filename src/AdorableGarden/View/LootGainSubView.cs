@@ -11,7 +11,7 @@ namespace Miraren.AdorableGarden.View
     /// The garden's fly-up layer under the MetaView: loot flies from the screen to the receivers registered per spec type;
     /// LootGainSubViewExt holds its logic.
     /// </summary>
-    public class LootGainSubView : MonoBehaviour
+    public partial class LootGainSubView : MonoBehaviour
     {
         public LootFlyUpSender flyUpSender;
         public Canvas flyingLootLabelCanvas;

@@ -5,7 +5,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// An offer's art behind its store cell.
     /// </summary>
-    public class StoreOfferBackground : MonoBehaviour
+    public partial class StoreOfferBackground : MonoBehaviour
     {
     }
 }

@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.View
 {
     /// <summary>
     /// The page of one store tab: its scroller lists the offers of the tab's offer type and scrolls
-    /// to the start offer once built.
+    /// to the start offer once built. A tab with a page of its own (the house tab) overrides it.
     /// </summary>
     public class StoreTabSubWidget : MonoBehaviour
     {
@@ -16,17 +16,17 @@ namespace Miraren.AdorableGarden.View
         BaseGame game;
         BaseGameView gameView;
 
-        public void Initialize(BaseGame game, BaseGameView gameView, SkySpecialOfferType offerType, string startOfferId)
+        public virtual void Initialize(BaseGame game, BaseGameView gameView, SkySpecialOfferType offerType, string startOfferId)
         {
             this.game = game;
             this.gameView = gameView;
             scroller.Initialize(game, gameView, offerType, startOfferId, true, true);
         }
 
-        public void OnModelEventSkyStoreUpdated(ModelEventSkyStoreUpdatedData eventData) => scroller.OnRefresh();
+        public virtual void OnModelEventSkyStoreUpdated(ModelEventSkyStoreUpdatedData eventData) => scroller.OnRefresh();
 
-        public void OnModelEventSkyStorePurchased(ModelEventSkyStorePurchasedData eventData) => scroller.OnRefresh();
+        public virtual void OnModelEventSkyStorePurchased(ModelEventSkyStorePurchasedData eventData) => scroller.OnRefresh();
 
-        public Vector2 GetScreenPosByOfferId(string offerId) => scroller.GetScreenPosByOfferId(offerId);
+        public virtual Vector2 GetScreenPosByOfferId(string offerId) => scroller.GetScreenPosByOfferId(offerId);
     }
 }

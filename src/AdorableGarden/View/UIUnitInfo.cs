@@ -5,7 +5,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// A unit's icon and name in a popup or cell.
     /// </summary>
-    public class UIUnitInfo : MonoBehaviour
+    public partial class UIUnitInfo : MonoBehaviour
     {
     }
 }

@@ -31,7 +31,7 @@ namespace Miraren.AdorableGarden.View
                 unitView.SetIsCanClick(true);
                 // The icon is created first because InitializeIcon returns early when there is no
                 // icon instance.
-                InstantiateIcon(game, gameView, waitCtrl, null);
+                InstantiateIcon(game, gameView, waitCtrl, (SkyAssetPrefab)null);
                 
                 InitializeIcon(waitCtrl);
                 // The effect shows only in the ready-to-click state; in cooldown any leftover

@@ -1,0 +1,7 @@
+namespace Miraren.AdorableGarden.View
+{
+    public partial class SpriteSelector
+    {
+        public void SetSpriteIndex(int index) => selectedIndex = index;
+    }
+}
