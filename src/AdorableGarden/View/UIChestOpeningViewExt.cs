@@ -28,7 +28,7 @@ namespace Miraren.AdorableGarden.View
         /// template is found, no intro page is built.
         /// </summary>
         public static UIChestOpeningView PlayChestOpening(
-            BaseGame game,
+            this BaseGame game,
             BaseGameView gameView,
             IEnumerable<LootChest> chests,
             string title = null,
