@@ -3,7 +3,7 @@ namespace Miraren
     /// <summary>
     /// Fixed unix-time spans, in seconds.
     /// </summary>
-    public static class Constants
+    public static partial class Constants
     {
         public const long UNIX_TIME_SECOND_IN_DAY = 24 * 60 * 60;
     }

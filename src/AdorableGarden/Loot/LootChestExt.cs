@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using I2.Loc;
 using Miraren;
+using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using UnityEngine;

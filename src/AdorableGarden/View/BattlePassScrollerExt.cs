@@ -6,6 +6,7 @@ using I2.Loc;
 using echo17.EnhancedUI.EnhancedGrid;
 using echo17.EnhancedUI.Helpers;
 using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Template;
 using System.Linq;
 
 namespace Miraren.AdorableGarden.View {

@@ -2,6 +2,7 @@ using System;
 using Miraren;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.SkyStore;
 using Miraren.View;
