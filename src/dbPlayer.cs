@@ -25,7 +25,7 @@ namespace Miraren
     /// <summary>
     /// The meta (out-of-garden) part of the save: stats, ads counters and settings.
     /// </summary>
-    public class MetaSaveGame
+    public partial class MetaSaveGame
     {
         public PlayerStatsManager playerStatsManager = new PlayerStatsManager();
         public AdsManager adsManager = new AdsManager();

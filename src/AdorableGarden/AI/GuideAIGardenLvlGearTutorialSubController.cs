@@ -10,8 +10,6 @@ using Miraren.Analytics;
 using Miraren.Numeric;
 using Miraren.UI;
 using Miraren.View;
-using InventoryManager = Miraren.AdorableGarden.Model.InventoryManager;
-using static Miraren.AdorableGarden.Template.LevelUpdateRewardTemplate;
 
 namespace Miraren.AdorableGarden.AI
 {

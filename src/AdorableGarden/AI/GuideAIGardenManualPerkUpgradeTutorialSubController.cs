@@ -7,7 +7,6 @@ using Miraren.Analytics;
 using Miraren.Util.Config;
 using Miraren.View;
 using System.Collections.Generic;
-using InventoryManager = Miraren.AdorableGarden.Model.InventoryManager;
 
 namespace Miraren.AdorableGarden.AI
 {

@@ -118,4 +118,35 @@ namespace Miraren.AdorableGarden.EventsData
         public string oldStoryId;
         public string newStoryId;
     }
+
+    public class ViewEventAvatarFaceChangeData : EventData
+    {
+        public int avatarIndex;
+        public string defId;
+    }
+
+    public class ViewEventAvatarSkinColorChangeData : EventData
+    {
+        public int avatarIndex;
+        public string defId;
+    }
+
+    public class ViewEventAvatarHairChangeData : EventData
+    {
+        public int avatarIndex;
+        public string defId;
+    }
+
+    public class ViewEventAvatarHairColorChangeData : EventData
+    {
+        public int avatarIndex;
+        public string defId;
+    }
+
+    /// <summary>
+    /// The player confirmed both avatars.
+    /// </summary>
+    public class ViewEventAvatarFinalizeData : EventData
+    {
+    }
 }

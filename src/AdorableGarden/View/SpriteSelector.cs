@@ -5,7 +5,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// Shows one of several sprites on the SpriteRenderer beside it; selectedIndex picks which.
     /// </summary>
-    public class SpriteSelector : MonoBehaviour
+    public partial class SpriteSelector : MonoBehaviour
     {
         public Sprite[] sprites;
         int index;
