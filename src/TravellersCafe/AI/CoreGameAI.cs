@@ -128,6 +128,7 @@ namespace Miraren.TravellersCafe.AI
                     LetQueuedGuestIn();
                     aiCoreGame?.OnUpdate10FPS(context, TICK_10FPS);
                     aiStaff.OnUpdate10FPS(context, TICK_10FPS);
+                    aiPets.OnUpdate10FPS(context, TICK_10FPS);
                 }
             }
             foreach (CoreGameAISubController subController in subControllers)

@@ -1,4 +1,7 @@
+using System;
+using System.Reflection;
 using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
@@ -32,6 +35,7 @@ namespace Miraren.TravellersCafe.Core
             AddWalkGrid();
             view = new GameObject("CoreGameView").AddComponent<CoreGameView>();
             view.transform.SetParent(transform, false);
+            view.game = game;
             view.uiParent = new GameObject("UI").AddComponent<Canvas>().transform;
             view.uiParent.SetParent(view.transform, false);
             new GameObject("TutorialSubView").AddComponent<TutorialSubView>().transform.SetParent(view.uiParent, false);
@@ -56,7 +60,49 @@ namespace Miraren.TravellersCafe.Core
             ai.AddSubController(new TreasureHuntSubController());
             ai.AddSubController(new QuestSubController());
             ai.AddSubController(ai.tutorialAI);
+            ConnectEvents();
+            game.isInitialized = true;
             SkyDebug.Log("[CoreGameScene].Awake cafe ready with " + game.GetRooms().Count + " rooms");
+        }
+
+        /// <summary>
+        /// The view's events run their AI handlers; each model event runs its AI handler and plays its view handler
+        /// (those it has).
+        /// </summary>
+        void ConnectEvents()
+        {
+            ViewEventAIHandlerManager viewEventHandlers = new ViewEventAIHandlerManagerCore();
+            view.ViewEventRaised += eventData => viewEventHandlers.Execute(ai.context, eventData);
+            view.ViewEventStaffPromoterAutoPromoteClicked += eventData => viewEventHandlers.Execute(ai.context, eventData);
+            view.ViewEventLiveEventNotificaitonClicked += eventData => viewEventHandlers.Execute(ai.context, eventData);
+            ModelEventAIHandlerManagerCore modelEventHandlers = new ModelEventAIHandlerManagerCore();
+            MethodInfo connect = typeof(CoreGameScene).GetMethod(nameof(ConnectModelEvent), BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (FieldInfo field in typeof(CoreGame).GetFields())
+            {
+                Type type = field.FieldType;
+                if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Action<>) && typeof(EventData).IsAssignableFrom(type.GetGenericArguments()[0]))
+                {
+                    connect.MakeGenericMethod(type.GetGenericArguments()[0]).Invoke(this, new object[] { field, modelEventHandlers });
+                }
+            }
+        }
+
+        void ConnectModelEvent<T>(FieldInfo field, ModelEventAIHandlerManagerCore modelEventHandlers) where T : EventData
+        {
+            bool isAIHandled = modelEventHandlers.IsHandled(typeof(T));
+            bool isViewHandled = ModelEventViewHandler.IsHandled(typeof(T));
+            Action<T> onEvent = eventData =>
+            {
+                if (isAIHandled)
+                {
+                    modelEventHandlers.Execute(ai.context, eventData);
+                }
+                if (isViewHandled)
+                {
+                    view.OnModelEvent(eventData);
+                }
+            };
+            field.SetValue(game, (Action<T>)field.GetValue(game) + onEvent);
         }
 
         /// <summary>

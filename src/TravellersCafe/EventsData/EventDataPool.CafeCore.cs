@@ -5,6 +5,14 @@ namespace Miraren.TravellersCafe.EventsData
 {
     public partial class EventDataPool
     {
+        public ViewEventDecorTipsClaimData GetViewEventDecorTipsClaimData(DecorSlot decorSlot, bool isWatchedAd)
+        {
+            var data = Get<ViewEventDecorTipsClaimData>();
+            data.decorSlot = decorSlot;
+            data.isWatchedAd = isWatchedAd;
+            return data;
+        }
+
         public ModelEventRoomUnlockedData GetModelEventRoomUnlockedData(string roomTemplateId)
         {
             var data = Get<ModelEventRoomUnlockedData>();

@@ -7,7 +7,7 @@ namespace Miraren.TravellersCafe.EventsData
     /// <summary>
     /// Sends each model event to one cached handler, chosen by the event's exact runtime type.
     /// </summary>
-    public class ModelEventAIHandlerManagerCore : ModelEventAIHandlerManager
+    public partial class ModelEventAIHandlerManagerCore : ModelEventAIHandlerManager
     {
         // core game specific handlers
         private Dictionary<Type, Type> eventTypeToHandlerType = new Dictionary<Type, Type>()

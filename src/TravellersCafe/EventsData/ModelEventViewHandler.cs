@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe.EventsData
     /// Base for all model-event view handlers; maps each event data type to one shared handler
     /// instance.
     /// </summary>
-    public abstract class ModelEventViewHandler : EventHandler
+    public abstract partial class ModelEventViewHandler : EventHandler
     {
         /// <summary>
         /// Every event data type played here needs an entry; a missing one makes the lookup below

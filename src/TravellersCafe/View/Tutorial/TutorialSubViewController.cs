@@ -42,16 +42,16 @@ namespace Miraren.TravellersCafe.View.Tutorial
 
         /// <summary>
         /// Plays each dialog of the sequence in turn, waiting for each bubble to hide before the
-        /// next. Only the first entry uses isStartInterruptable; later ones are always
+        /// next. Only the first entry uses autoSkipIfNow; later ones are always
         /// interruptable.
         /// </summary>
-        public static IEnumerator FullFigureDialog(CoreGame game, CoreGameView gameView, TutorialSubView tutorialView, DialogSequence sequence, bool isStartInterruptable = true)
+        public static IEnumerator FullFigureDialog(CoreGame game, CoreGameView gameView, TutorialSubView tutorialView, DialogSequence sequence, bool autoSkipIfNow = true)
         {
             for (int i = 0; i < sequence.dialogSequence.Length; i++)
             {
                 var curMsg = sequence.dialogSequence[i];
                 var speechBubble = ShowFullSpeechBubble(game, gameView, tutorialView, curMsg.unitTemplateId
-                                                        , curMsg.overrideSprite, curMsg.messages, curMsg.position, i == 0 ? isStartInterruptable : true);
+                                                        , curMsg.overrideSprite, curMsg.messages, curMsg.position, i == 0 ? autoSkipIfNow : true);
                 yield return speechBubble.WaitUntilHidden();
             }
         }
