@@ -53,7 +53,7 @@ namespace Miraren.TravellersCafe.Template
             SkyAssetPrefab assetPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, BundleConstants.CUTSCENE_001_PREFABS_PATH, "Chap001MeetMeNote_LetterOverlay");
             // The overlay helper runs its own fade, hold and close timing; the coroutine waits
             // until it is done.
-            yield return CutsceneViewUtil.OpenOverlay(assetPrefab, uiFadeDelay: 0.2f, waitDuration: 1.2f, closeDuration: 2.0f);
+            yield return CutsceneViewUtil.OpenOverlay(assetPrefab, 0.2f, 1.2f, 2.0f);
            
             // Clears every remaining overlay, not only the letter, before the next dialog starts.
             UIOverlayController.instance.ClearOverlays();
