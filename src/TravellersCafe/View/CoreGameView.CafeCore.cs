@@ -42,6 +42,8 @@ namespace Miraren.TravellersCafe.View
 
         public void OnViewEventStaffIAPToPromote(ViewEventStaffIAPToPromoteData eventData) => OnViewEvent(eventData);
 
+        public void OnViewEventStaffWatchAdToPromote(ViewEventStaffWatchAdToPromoteData eventData) => OnViewEvent(eventData);
+
         public void OnModelEventItemPickedUp(ModelEventItemPickedUpData eventData) => OnModelEvent(eventData);
     }
 }
