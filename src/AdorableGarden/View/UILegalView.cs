@@ -8,6 +8,8 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UILegalView : UIOverlay
     {
+        public SkyAssetPrefab ccpaDialogPrefab;
+
         GardenGame game;
         GardenGameView gameView;
 

@@ -11,6 +11,7 @@ using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
 using Miraren.UI;
+using TMPro;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine;
@@ -22,9 +23,31 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class BakeryBakeBreadView : UIOverlay
     {
+        public UIButton adsButton;
+        public UIAnchor anchorBakeAlert;
+        public UIAnchor anchorMadeBread;
+        public UIAnchor[] anchorMadeBreads;
+        public UIAnchor anchorOven;
+        public UIButton bakeButton;
+        public List<Bread> bakedBreads;
+        public UnitInfo bakerUnitInfo;
+        public UIButton collectBreadButton;
+        public TMP_Text critText;
+        public bool isBaking;
+        public Animator ovenAnim;
+        public UITextInt storageCountText;
+        public Transform storageTrans;
+        public UIButton tapButton;
+        public int tapCount;
+        public UIObjectPool tapVfxPool;
+        public int targetTapCount;
+        public UIResource uiAdsCost;
+        public UIChest uiBakeCost;
+        public UIResource uiFlourCount;
+
         public GameLogicContext Context { get; private set; }
 
-        public void OnInitialize(GameLogicContext context)
+        public void Initialize(GameLogicContext context)
         {
             Context = context;
             BakeryBakeBreadViewController.OnInitialize(context, this);

@@ -13,10 +13,17 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class BarnItemManageOverlay : UIOverlay
     {
+        public UITextInt curCountText;
+        public Color fullCountColor;
+        public BarnItemSellView itemSellView;
+        public UITextInt maxCountText;
+        public Color normalCountColor;
+        public BarnItemMenuScroller scroller;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView)
+        public void Initialize(CoreGame game, CoreGameView gameView)
         {
             Game = game;
             GameView = gameView;

@@ -1,3 +1,4 @@
+using System;
 using EnhancedUI.EnhancedScroller;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
@@ -11,10 +12,14 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class BarnItemMenuCellView : EnhancedScrollerCellView
     {
+        public UIAnchor anchorAlert;
+        public BarnItemInfo itemInfo;
+        public Action<string> onBarnItemClicked;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, string itemId, bool isUnlocked)
+        public void Initialize(CoreGame game, CoreGameView gameView, string itemId, bool isUnlocked)
         {
             Game = game;
             GameView = gameView;

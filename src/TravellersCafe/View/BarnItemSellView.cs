@@ -3,6 +3,7 @@ using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -12,6 +13,20 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class BarnItemSellView : MonoBehaviour
     {
+        public UIAnchor anchorIcon;
+        public UITextInt countText;
+        public UIButton minusButton;
+        public TMP_Text nameText;
+        public Transform panelTrans;
+        public UIWidget panelWidget;
+        public UIButton plusButton;
+        public UIChest uiSellPrice;
+
+        public BarnItemData BarnItem { get; set; }
+        public int CurSellCount { get; set; }
+        public LootData.Chest CurSellPrice { get; set; }
+        public int MaxSellCount { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -11,6 +13,20 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public abstract class CraftItemMenuOverlay : UIOverlay
     {
+        public UIButton craftButton;
+        public SkyAssetSpriteRenderer craftButtonBg;
+        public SkyAssetSprite craftButtonSprite;
+        public TMP_Text decorSlotNameText;
+        public BarnItemInfo itemInfo;
+        public Animator itemInfoAnim;
+        public SkyAssetSprite queueButtonSprite;
+        public BarnItemMenuScroller scroller;
+        public CraftItemSlotView[] slotViews;
+        public UIObjectPool unlockReqPool;
+
+        public string DecorSlotId { get; set; }
+        public string SelectedItemId { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

@@ -1,4 +1,6 @@
 using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -8,6 +10,22 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class CraftItemSlotView : MonoBehaviour
     {
+        public GameObject addSlotPanel;
+        public Animator anim;
+        public UIButton collectButton;
+        public UIProgressBar craftProgressBar;
+        public UITimer craftTimer;
+        public GameObject craftingPanel;
+        public UIButton itemButton;
+        public BarnItemInfo itemInfo;
+        public UIChest uiAddSlotCost;
+
+        public long CraftEndAt { get; set; }
+        public string CraftItemId { get; set; }
+        public CraftState CraftState { get; set; }
+        public string DecorSlotId { get; set; }
+        public int SlotIndex { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

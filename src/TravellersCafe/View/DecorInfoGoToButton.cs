@@ -4,6 +4,7 @@ using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -13,6 +14,10 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorInfoGoToButton : MonoBehaviour
     {
+        public UIButton button;
+
+        public string TemplateId { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

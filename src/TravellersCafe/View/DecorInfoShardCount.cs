@@ -4,6 +4,7 @@ using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
+using Miraren.UI;
 using UnityEngine.UI;
 using UnityEngine;
 
@@ -14,6 +15,16 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorInfoShardCount : MonoBehaviour
     {
+        public Color canLevelUpFillColor;
+        public Color cannotLevelUpFillColor;
+        public Image fillImage;
+        public bool hideOnNoOwnedShards;
+        public GameObject mainPanel;
+        public GameObject shardValuesPanel;
+        public UIProgressBar shardsBar;
+
+        public int ShardCount { get; set; }
+
         public CoreGame Game { get; private set; }
 
         public void OnInitialize(CoreGame game, string decorTemplateId)

@@ -4,6 +4,8 @@ using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
+using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -13,6 +15,13 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorSetButtonView : MonoBehaviour
     {
+        public UIAnchor anchorThumbnail;
+        public Animator anim;
+        public UIButton button;
+        public SkyAssetPrefab decorSetOverlayPrefab;
+        public UIProgressBar progressBar;
+        public TMP_Text setNameText;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

@@ -10,10 +10,18 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorSetOverlay : UIOverlay
     {
+        public UIAnchor anchorCompleteReward;
+        public UIAnchor anchorDecorSetView;
+        public GameObject[] lockIcons;
+        public UITabBar roomTabBar;
+        public string[] roomTemplateIds;
+
+        public int CurTabIndex { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, string selectedRoomId, string selectedDecorSetId)
+        public void Initialize(CoreGame game, CoreGameView gameView, string selectedRoomId, string selectedDecorSetId)
         {
             Game = game;
             GameView = gameView;

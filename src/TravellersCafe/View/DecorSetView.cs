@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -11,6 +13,12 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorSetView : MonoBehaviour
     {
+        public PlacementPoint[] placementPoints;
+        public TMP_Text setNameText;
+        public UIProgressBar setProgressBar;
+
+        public List<DecorSetItemView> DecorSetItems { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

@@ -1,7 +1,10 @@
+using System;
 using EnhancedUI.EnhancedScroller;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
+using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -11,9 +14,18 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorUpgradeCellView : EnhancedScrollerCellView
     {
+        public UIAnchor anchorThumbnail;
+        public UIButton button;
+        public GameObject canUpgradePanel;
+        public TMP_Text decorSlotNameText;
+        public GameObject emptyPanel;
+        public bool isRoomUnlocked;
+        public Action<string> onDecorSlotSelected;
+        public GameObject roomLockedPanel;
+
         public CoreGame Game { get; private set; }
 
-        public void OnInitialize(CoreGame game, string decorSlotTemplateId)
+        public void Initialize(CoreGame game, string decorSlotTemplateId)
         {
             Game = game;
             DecorUpgradeCellViewController.OnInitialize(game, this, decorSlotTemplateId);

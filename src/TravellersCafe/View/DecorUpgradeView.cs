@@ -16,10 +16,20 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorUpgradeView : UIOverlay
     {
+        public UIAnchor[] anchorUpgradeables;
+        public GameObject[] lockIcons;
+        public SkyAssetPrefab purchaseViewPrefab;
+        public GameObject recommendView;
+        public DecorUpgradeRoomScroller roomScroller;
+        public UITabWidget roomTabBar;
+        public string[] roomTemplateIds;
+
+        public int CurTabIndex { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, string selectedRoomId, string recommendedDecorSlotId, string recommendedDecorId)
+        public void Initialize(CoreGame game, CoreGameView gameView, string selectedRoomId, string recommendedDecorSlotId, string recommendedDecorId)
         {
             Game = game;
             GameView = gameView;

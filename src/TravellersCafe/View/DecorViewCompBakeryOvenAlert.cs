@@ -7,5 +7,7 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorViewCompBakeryOvenAlert : DecorViewCompUIIcon
     {
+        public GameObject iconInstance;
+        public int updateFrameCount;
     }
 }

@@ -1,3 +1,4 @@
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -7,5 +8,8 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorViewCompCafeMenuAlert : DecorViewComp
     {
+        public UIAnchor anchorAlert;
+        public bool isAlertDisplayed;
+        public int updateFrameCount;
     }
 }

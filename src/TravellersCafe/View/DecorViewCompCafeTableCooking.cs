@@ -1,3 +1,4 @@
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -7,5 +8,7 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorViewCompCafeTableCooking : DecorViewComp
     {
+        public UIAnchor anchorFood;
+        public SpriteTintFill cookingFill;
     }
 }

@@ -7,5 +7,8 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorViewCompCampLodgeAlert : DecorViewComp
     {
+        public GameObject alertInstance;
+        public Transform locAlert;
+        public int updateFrameCount;
     }
 }

@@ -1,3 +1,4 @@
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -7,5 +8,13 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorViewCompCamping : DecorViewComp
     {
+        public UIAnchor anchorCampingZzz;
+        public UIAnchor anchorWaitAtTentButton;
+        public CampingTimer campingTimer;
+        public SkyAssetPrefab campingTimerPrefab;
+        public SkyAssetPrefab campingZzzPrefab;
+        public Transform locCampingTimer;
+        public CampingWaitAtTentButton waitAtTentButton;
+        public SkyAssetPrefab waitAtTentButtonPrefab;
     }
 }

@@ -7,5 +7,8 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorViewCompChildObject : DecorViewComp
     {
+        public GameObject childInstance;
+        public SkyAssetPrefab childPrefab;
+        public Transform locChild;
     }
 }

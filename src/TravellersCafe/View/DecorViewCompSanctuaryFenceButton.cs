@@ -7,5 +7,6 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorViewCompSanctuaryFenceButton : DecorViewCompUIIcon
     {
+        public int updateFrameCount;
     }
 }

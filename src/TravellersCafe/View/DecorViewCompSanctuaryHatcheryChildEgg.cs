@@ -7,5 +7,6 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorViewCompSanctuaryHatcheryChildEgg : DecorViewCompChildObject
     {
+        public string FairyEggId { get; set; }
     }
 }

@@ -7,5 +7,9 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorViewCompSanctuaryHatcheryEggCost : DecorViewCompUIIcon
     {
+        public SkyAssetPrefab flippedIconPrefab;
+        public GameObject iconInstance;
+        public SkyAssetPrefab iconPrefab;
+        public Transform locIcon;
     }
 }

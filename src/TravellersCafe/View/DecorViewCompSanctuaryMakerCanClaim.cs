@@ -1,3 +1,4 @@
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -7,5 +8,9 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorViewCompSanctuaryMakerCanClaim : DecorViewCompUIIcon
     {
+        public UIAnchor anchorAlert;
+        public GameObject iconInstance;
+        public bool isAlertDisplayed;
+        public int updateFrameCount;
     }
 }

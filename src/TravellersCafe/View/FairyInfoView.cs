@@ -16,6 +16,16 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class FairyInfoView : MonoBehaviour
     {
+        public UIAnchor anchorUpgradeAlert;
+        public UIObjectPool bonusTextPool;
+        public FairyUnitInfo fairyInfo;
+        public UIObjectPool levelUpVfxPool;
+        public UIObjectPool reqTextPool;
+        public UIButton upgradeButton;
+        public Animator upgradeButtonAnim;
+
+        public string FairyId { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

@@ -1,5 +1,8 @@
+using System;
 using EnhancedUI.EnhancedScroller;
 using Miraren.TravellersCafe.Core;
+using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -9,10 +12,17 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class FairyManageCellView : EnhancedScrollerCellView
     {
+        public UIAnchor anchorAlert;
+        public FairyUnitInfo fairyInfo;
+        public Transform lockedPanels;
+        public Action<string> onFairySelected;
+        public TMP_Text unlockReqText;
+        public GameObject[] unlockedPanels;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, string fairyId)
+        public void Initialize(CoreGame game, CoreGameView gameView, string fairyId)
         {
             Game = game;
             GameView = gameView;

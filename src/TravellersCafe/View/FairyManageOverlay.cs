@@ -10,6 +10,12 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class FairyManageOverlay : UIOverlay
     {
+        public SkyAssetPrefab fairyInfoViewPrefab;
+        public bool isInFocus;
+        public FairyManageScroller scroller;
+
+        public FairyInfoView InfoView { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

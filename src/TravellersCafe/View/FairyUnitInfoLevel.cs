@@ -3,6 +3,7 @@ using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
+using Miraren.UI;
 using UnityEngine.UI;
 using UnityEngine;
 
@@ -13,6 +14,17 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class FairyUnitInfoLevel : MonoBehaviour
     {
+        public Animator canLevelUpAnim;
+        public Color canLevelUpFillColor;
+        public GameObject canLevelUpPanel;
+        public Image fillImage;
+        public UITextInt lvlText;
+        public GameObject maxPanel;
+        public GameObject shardValuesPanel;
+        public UIProgressBar shardsBar;
+
+        public int ShardCount { get; set; }
+
         public CoreGame Game { get; private set; }
 
         public void OnInitialize(CoreGame game, string unitTemplateId)

@@ -3,6 +3,8 @@ using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
+using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -12,6 +14,9 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class FairyUnitInfoRarity : MonoBehaviour
     {
+        public UIObjectPool rarityStarPool;
+        public TMP_Text rarityText;
+
         public CoreGame Game { get; private set; }
 
         public void OnInitialize(CoreGame game, string unitTemplateId)

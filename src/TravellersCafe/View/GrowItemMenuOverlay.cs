@@ -5,6 +5,7 @@ using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -14,10 +15,19 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class GrowItemMenuOverlay : UIOverlay
     {
+        public TMP_Text decorSlotNameText;
+        public BarnItemInfo itemInfo;
+        public Animator itemInfoAnim;
+        public BarnItemMenuScroller scroller;
+        public UIObjectPool unlockReqPool;
+
+        public string DecorSlotId { get; set; }
+        public string SelectedItemId { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, string decorSlotId, string selectedItemId)
+        public void Initialize(CoreGame game, CoreGameView gameView, string decorSlotId, string selectedItemId)
         {
             Game = game;
             GameView = gameView;

@@ -14,6 +14,12 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class GuestInfoView : UIOverlay
     {
+        public UIObjectPool bonusTextPool;
+        public UnitInfo guestInfo;
+        public UIObjectPool reqTextPool;
+        public UIButton shareButton;
+        public CanvasGroup widget;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

@@ -2,6 +2,8 @@ using DG.Tweening;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.UI.MetaUI;
+using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -11,6 +13,17 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class GuidedTaskButtonView : MonoBehaviour
     {
+        public UIAnchor anchorThumbnail;
+        public Animator anim;
+        public GameObject completePanel;
+        public SkyAssetPrefab guidedTaskOverlayPrefab;
+        public GameObject panel;
+        public UIProgressBar progressBar;
+        public GameObject taskPanel;
+        public TMP_Text taskText;
+
+        public GuidedTask GuidedTask { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

@@ -5,6 +5,7 @@ using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.UI.MetaUI;
 using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -14,6 +15,21 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class GuidedTaskOverlay : UIOverlay
     {
+        public UIAnchor anchorIcon;
+        public UIAnchor anchorReward;
+        public Animator anim;
+        public UIButton button;
+        public GameObject claimBackground;
+        public TMP_Text descText;
+        public GameObject goBackground;
+        public UIProgressBar progressBar;
+        public UITextInt progressText;
+        public GameObject rewardPanel;
+        public UIButton taskInfoButton;
+
+        public GuidedTask GuidedTask { get; set; }
+        public bool IsPlayingCompleteAnim { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

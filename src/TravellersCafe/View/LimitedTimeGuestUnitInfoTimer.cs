@@ -1,6 +1,7 @@
 using System;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -10,6 +11,13 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class LimitedTimeGuestUnitInfoTimer : MonoBehaviour
     {
+        public GameObject expiredPanel;
+        public GameObject mainPanel;
+        public GameObject timerPanel;
+        public UITimer uiTimer;
+
+        public DateTimeOffset EndTime { get; set; }
+
         public CoreGame Game { get; private set; }
 
         public void OnInitialize(CoreGame game, LootData.Chest chest, string unitTemplateId)

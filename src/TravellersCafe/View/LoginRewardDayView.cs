@@ -8,6 +8,8 @@ using Miraren.TravellersCafe.View;
 using Miraren.UI.MetaUI;
 using Miraren.UI;
 using Miraren.Util;
+using TMPro;
+using UnityEngine.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -17,10 +19,27 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class LoginRewardDayView : MonoBehaviour
     {
+        public SkyAssetSpriteRenderer bgRenderer;
+        public UIButton claimButton;
+        public SkyAssetSprite claimableBgSprite;
+        public Color claimableDayBgColor;
+        public GameObject claimablePanel;
+        public SkyAssetSprite claimedBgSprite;
+        public Color claimedDayBgColor;
+        public GameObject claimedIcon;
+        public Image dayBgImage;
+        public TMP_Text dayText;
+        public DecorInfo uiChest;
+        public SkyAssetSprite unclaimedBgSprite;
+        public Color unclaimedDayBgColor;
+
+        public string LoginRewardId { get; set; }
+        public int RewardIndex { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, string loginRewardId, int rewardIndex)
+        public void Initialize(CoreGame game, CoreGameView gameView, string loginRewardId, int rewardIndex)
         {
             Game = game;
             GameView = gameView;

@@ -21,6 +21,16 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class LoginRewardOverlay : UIOverlay
     {
+        public UIAnchor[] anchorDayViews;
+        public GameObject closeButtonPanel;
+        public Animator prequelAnim;
+        public Transform prequelFlyTrans;
+        public GameObject prequelPanel;
+        public TMP_Text prequelText;
+        public TMP_Text timerText;
+
+        public string LoginRewardId { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

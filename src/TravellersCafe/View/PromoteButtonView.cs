@@ -17,6 +17,22 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class PromoteButtonView : MonoBehaviour
     {
+        public GameObject autoPromotePanel;
+        public UITimer autoPromoteTimer;
+        public UIButton button;
+        public GameObject buttonContainer;
+        public GameObject guestBarContainer;
+        public UIProgressBar guestBarProgress;
+        public UITimer guestBarTimer;
+        public UITextInt guestCountText;
+        public UIProgressBar progressBar;
+        public UIObjectPool vfxPool;
+
+        public long PrevPromoteValue { get; set; }
+        public Coroutine ProgressBarCoroutine { get; set; }
+        public Camera RenderCam { get; set; }
+        public long TargetPromoteValue { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

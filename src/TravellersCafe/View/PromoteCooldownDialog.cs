@@ -8,6 +8,7 @@ using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
 using Miraren.UI;
 using Miraren.Util;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -17,9 +18,17 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class PromoteCooldownDialog : UIOverlay
     {
+        public TMP_Text descText;
+        public UIButton iapButton;
+        public SkyAssetSpriteRenderer portraitRndr;
+        public TMP_Text titleText;
+        public UIChest uiIapCost;
+        public UIResource uiWatchAdsCost;
+        public UIButton watchAdsButton;
+
         public GameLogicContext Context { get; private set; }
 
-        public void OnInitialize(GameLogicContext context)
+        public void Initialize(GameLogicContext context)
         {
             Context = context;
             PromoteCooldownDialogController.OnInitialize(context, this);

@@ -3,6 +3,7 @@ using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -12,6 +13,9 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class QuestButtonView : MonoBehaviour
     {
+        public UIAnchor anchorAlert;
+        public SkyAssetPrefab questOverlayPrefab;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

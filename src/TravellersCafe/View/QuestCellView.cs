@@ -2,6 +2,8 @@ using EnhancedUI.EnhancedScroller;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.UI.MetaUI;
+using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -11,6 +13,14 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class QuestCellView : EnhancedScrollerCellView
     {
+        public GameObject claimedPanel;
+        public GameObject[] completedPanels;
+        public TMP_Text descText;
+        public GameObject notClaimedPanel;
+        public GameObject[] notCompletedPanels;
+        public UIProgressBar progressBar;
+        public UIObjectPool uiRewardPool;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

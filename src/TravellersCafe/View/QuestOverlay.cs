@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using EnhancedUI.EnhancedScroller;
 using I2.Loc;
@@ -7,6 +8,7 @@ using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.UI.MetaUI;
 using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -16,6 +18,11 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class QuestOverlay : UIOverlay
     {
+        public EnhancedScroller scroller;
+        public TMP_Text timerText;
+
+        public List<Quest> Quests { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

@@ -5,6 +5,7 @@ using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
 using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -14,6 +15,14 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class RoomLockView : MonoBehaviour
     {
+        public GameObject panel;
+        public Color reqMetColor;
+        public Color reqNotMetColor;
+        public TMP_Text roomNameText;
+        public UIObjectPool uiCostPool;
+        public UIButton unlockButton;
+        public TMP_Text unlockReqText;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

@@ -7,5 +7,8 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class RoomViewCompSanctuaryScrollPos : RoomViewComp
     {
+        public string CurRoomId { get; set; }
+        public PlacementPoint RoomPlacementPoint { get; set; }
+        public RoomCameraScroller RoomScroller { get; set; }
     }
 }

@@ -1,8 +1,10 @@
+using System;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -12,10 +14,17 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SanctuaryBarnItemReceiver : MonoBehaviour
     {
+        public UIAnchor anchorIcon;
+        public UITextInt countText;
+        public Action onItemReceived;
+        public Action onItemSend;
+
+        public long LastTimeStamp { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView view)
+        public void Initialize(CoreGame game, CoreGameView view)
         {
             Game = game;
             GameView = view;

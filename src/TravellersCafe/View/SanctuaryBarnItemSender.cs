@@ -6,6 +6,7 @@ using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -15,6 +16,12 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SanctuaryBarnItemSender : MonoBehaviour
     {
+        public Transform localOffsetMax;
+        public Transform localOffsetMin;
+        public AnimationCurve spawnCurve;
+        public Vector2 spawnTimeMinMax;
+        public UIObjectPool uiItemPool;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

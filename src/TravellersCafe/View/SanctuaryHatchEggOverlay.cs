@@ -5,6 +5,7 @@ using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -14,10 +15,16 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SanctuaryHatchEggOverlay : UIOverlay
     {
+        public UIAnchor anchorEgg;
+        public UIAnchor anchorInfoView;
+        public TMP_Text decorSlotNameText;
+        public UIObjectPool hatchCostPool;
+        public TMP_Text rarityText;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, string decorSlotId)
+        public void Initialize(CoreGame game, CoreGameView gameView, string decorSlotId)
         {
             Game = game;
             GameView = gameView;

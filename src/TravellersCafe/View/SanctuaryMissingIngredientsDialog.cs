@@ -11,10 +11,13 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SanctuaryMissingIngredientsDialog : UIOverlay
     {
+        public UIObjectPool itemPool;
+        public UIChest uiRefillCost;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, MissingItemResult missingItemResult)
+        public void Initialize(CoreGame game, CoreGameView gameView, MissingItemResult missingItemResult)
         {
             Game = game;
             GameView = gameView;

@@ -14,6 +14,8 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SkinInfoGoToButton : MonoBehaviour
     {
+        public string TemplateId { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

@@ -10,6 +10,10 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SkinInfoIcon : MonoBehaviour
     {
+        public UIAnchor anchorFullImage;
+        public UIAnchor anchorFullImageAnimated;
+        public UIAnchor anchorPortrait;
+
         public CoreGame Game { get; private set; }
 
         public void OnInitialize(CoreGame game, string skinTemplateId)

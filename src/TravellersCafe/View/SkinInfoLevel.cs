@@ -1,6 +1,7 @@
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
+using Miraren.UI;
 using UnityEngine.UI;
 using UnityEngine;
 
@@ -11,6 +12,20 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SkinInfoLevel : MonoBehaviour
     {
+        public Animator canLevelUpAnim;
+        public Color canLevelUpFillColor;
+        public GameObject canLevelUpPanel;
+        public Color cannotLevelUpFillColor;
+        public Image fillImage;
+        public GameObject maxPanel;
+        public GameObject panel;
+        public GameObject shardValuesPanel;
+        public UIProgressBar shardsBar;
+        public UITextInt skinLvlText;
+
+        public int ShardCount { get; set; }
+        public string TemplateId { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

@@ -14,6 +14,14 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SkinInfoView : MonoBehaviour
     {
+        public UIAnchor anchorUpgradeAlert;
+        public UIButton equipButton;
+        public UIObjectPool levelUpVfxPool;
+        public SkinInfo skinInfo;
+        public UIButton upgradeButton;
+
+        public string SkinId { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

@@ -3,6 +3,7 @@ using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -12,6 +13,15 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SkinManageCellView : EnhancedScrollerCellView
     {
+        public UIAnchor anchorAlertSkin;
+        public UIButton button;
+        public GameObject equippedPanel;
+        public CanvasGroup lockedCanvasGroup;
+        public Transform lockedGrayscale;
+        public Transform lockedPanels;
+        public SkinInfo skinInfo;
+        public GameObject[] unlockedPanels;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections;
+using System;
 using DG.Tweening;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.Audio;
@@ -19,10 +20,30 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SpecialGuestBubbleMouseOverlay : UIOverlay
     {
+        public UIAnchor anchorReward;
+        public ObjectData[] attemptsData;
+        public UIObjectPool barFillPool;
+        public Slider barSlider;
+        public UIObjectPool bubbleVfxPool;
+        public LootGainReceiver lootReceiver;
+        public LootGainSender lootSender;
+        public Action<SkyNum> onStopButtonClick;
+        public Animator panelAnim;
+        public Transform rewardBubble;
+        public UITextInt rewardCountText;
+        public UIButton stopButton;
+        public Color[] tierColors;
+        public float[] tierSizeMult;
+
+        public float BubbleSize { get; set; }
+        public float SliderSpeedMult { get; set; }
+        public int SliderState { get; set; }
+        public SkyNum SliderValue { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, UnitStateBubbleMouseGame gameState)
+        public void Initialize(CoreGame game, CoreGameView gameView, UnitStateBubbleMouseGame gameState)
         {
             Game = game;
             GameView = gameView;

@@ -1,3 +1,4 @@
+using System;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
@@ -6,6 +7,7 @@ using Miraren.TravellersCafe.Model;
 using Miraren.UI.MetaUI;
 using Miraren.UI;
 using Miraren.Util;
+using TMPro;
 using UnityEngine.UI;
 using UnityEngine;
 
@@ -16,6 +18,29 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SpecialGuestMoonRabbitRequestDialog : UIOverlay
     {
+        public TMP_Text actionText;
+        public Animator anim;
+        public int answerIndex;
+        public GameObject buttons;
+        public UnitStateMoonRabbit.FoodRequest curFoodRequest;
+        public bool isQuitButtonClicked;
+        public bool isSelectButtonClicked;
+        public bool isShowHintButtonClicked;
+        public Action onQuitButtonClick;
+        public Action onSelectButtonClick;
+        public Action onShowHintButtonClick;
+        public TMP_Text questionText;
+        public UIButton quitButton;
+        public int requestIndex;
+        public GameObject[] rewardArrows;
+        public SpecialGuestMoonRabbitRewardView[] rewardViews;
+        public UIButton selectButton;
+        public ToggleGroup selectToggleGroup;
+        public UIObjectPool selectTogglePool;
+        public UIButton showHintButton;
+        public CanvasGroup toggleCanvasGroup;
+        public UIResource watchAdCost;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
         public GameLogicContext Context { get; private set; }

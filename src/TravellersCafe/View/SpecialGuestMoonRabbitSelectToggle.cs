@@ -1,7 +1,7 @@
 using System;
 using Miraren.UI;
-using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {

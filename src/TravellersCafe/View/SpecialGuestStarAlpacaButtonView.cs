@@ -4,6 +4,7 @@ using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.UI;
+using TMPro;
 using UnityEngine.UI;
 using UnityEngine;
 
@@ -14,10 +15,21 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SpecialGuestStarAlpacaButtonView : MonoBehaviour
     {
+        public UIButton button;
+        public SpecialGuestStarAlpacaItemReceiver[] itemReceivers;
+        public LootGainSender lootSender;
+        public UIProgressBar timerBar;
+        public Color timerColor;
+        public Color timerDangerColor;
+        public Image timerFill;
+        public TMP_Text timerText;
+
+        public bool IsReceivingLoot { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView)
+        public void Initialize(CoreGame game, CoreGameView gameView)
         {
             Game = game;
             GameView = gameView;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System;
 using Miraren.Ads;
 using Miraren.TravellersCafe.Core;
 using Miraren.UI;
@@ -11,10 +12,15 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SpecialGuestStarAlpacaCollectBombOverlay : UIOverlay
     {
+        public Action AcceptedCallback;
+        public Action RejectedCallback;
+        public SpecialGuestStarAlpacaItemPreviews itemPreviews;
+        public UIResource uiAdsCost;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, List<LootData.Chest> foundRewards)
+        public void Initialize(CoreGame game, CoreGameView gameView, List<LootData.Chest> foundRewards)
         {
             Game = game;
             GameView = gameView;

@@ -10,10 +10,13 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SpecialGuestStarAlpacaCollectItemOverlay : UIOverlay
     {
+        public UIAnchor anchorChest;
+        public UIButton closeButton;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, SpecialGuestStarAlpacaButtonView buttonView, LootData.Chest item, int itemIndex)
+        public void Initialize(CoreGame game, CoreGameView gameView, SpecialGuestStarAlpacaButtonView buttonView, LootData.Chest item, int itemIndex)
         {
             Game = game;
             GameView = gameView;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Miraren.TravellersCafe.Core;
 using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -10,10 +11,14 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SpecialGuestStarAlpacaEndGameOverlay : UIOverlay
     {
+        public UIButton closeButton;
+        public SpecialGuestStarAlpacaItemPreviews itemPreviews;
+        public TMP_Text speechText;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, List<LootData.Chest> foundRewards, int totalRewardCount)
+        public void Initialize(CoreGame game, CoreGameView gameView, List<LootData.Chest> foundRewards, int totalRewardCount)
         {
             Game = game;
             GameView = gameView;

@@ -1,5 +1,6 @@
 using Miraren.TravellersCafe.Core;
 using Miraren.UI.MetaUI;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -9,6 +10,9 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SpecialGuestStarAlpacaItemReceiver : MonoBehaviour
     {
+        public UIAnchor anchorItem;
+        public Animator anim;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

@@ -1,9 +1,12 @@
+using System.Collections.Generic;
+using System;
 using I2.Loc;
 using Miraren.Ads;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.UI.MetaUI;
 using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -13,6 +16,17 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SpecialGuestStorkGiftDialog : UIOverlay
     {
+        public Animator anim;
+        public UIAnchor[] buttonAnchors;
+        public List<SkyAssetPrefab> buttonPrefabs;
+        public bool closeOnBackgroundClick;
+        public bool isClaimAllButtonClicked;
+        public Action onClaimAllButtonClick;
+        public int selectedGiftIndex;
+        public TMP_Text speechText;
+        public GameObject watchAdButtons;
+        public UIResource watchAdCost;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
         public GameLogicContext Context { get; private set; }

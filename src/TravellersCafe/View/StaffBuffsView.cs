@@ -4,6 +4,7 @@ using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -13,6 +14,8 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class StaffBuffsView : MonoBehaviour
     {
+        public UIObjectPool buffViewPool;
+
         public CoreGame Game { get; private set; }
 
         public void OnInitialize(CoreGame game, string staffTemplateId)

@@ -10,6 +10,7 @@ using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
 using Miraren.UI;
 using Miraren.Util;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -19,6 +20,20 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class StaffInfoView : MonoBehaviour
     {
+        public DecorInfo actionCost;
+        public GameObject actionPanel;
+        public TMP_Text actionText;
+        public UIAnchor anchorAlertSkin;
+        public GameObject buffsAndReqsPanel;
+        public bool isOpen;
+        public UIObjectPool levelUpVfxPool;
+        public Transform locBreadReceive;
+        public UIObjectPool reqTextPool;
+        public Animator staffAnim;
+        public UnitInfo staffInfo;
+        public UITabWidget tabWidget;
+        public UIWidget widget;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

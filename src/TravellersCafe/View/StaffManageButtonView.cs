@@ -11,6 +11,8 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class StaffManageButtonView : MonoBehaviour
     {
+        public GameObject lockedIcon;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

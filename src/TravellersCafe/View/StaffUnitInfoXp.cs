@@ -12,6 +12,19 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class StaffUnitInfoXp : MonoBehaviour
     {
+        public UIObjectPool heartPool;
+        public Slider heartsSlider;
+        public UITextInt levelText;
+        public GameObject maxPanel;
+        public GameObject panel;
+        public Image storyHeartIcon;
+        public UITextInt storyLevelText;
+        public GameObject storyPanel;
+        public Slider storySlider;
+        public UITextInt xpValues;
+        public GameObject xpValuesPanel;
+        public Slider xpValuesSlider;
+
         public CoreGame Game { get; private set; }
 
         public void OnInitialize(CoreGame game, string unitTemplateId)

@@ -1,8 +1,10 @@
+using System;
 using Miraren.Loot;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -12,10 +14,20 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class StartNextStoryButton : MonoBehaviour
     {
+        public GameObject completedPanel;
+        public GameObject incompletePanel;
+        public Action onProgressUpdated;
+        public UITextInt progressText;
+        public GameObject requiredLockIcon;
+        public UIResource requiredResourceIcon;
+
+        public float CurProgress { get; set; }
+        public string StoryId { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, CafeObjectView cafeObjectView, string storyId)
+        public void Initialize(CoreGame game, CoreGameView gameView, CafeObjectView cafeObjectView, string storyId)
         {
             Game = game;
             GameView = gameView;

@@ -1,9 +1,11 @@
+using System;
 using Miraren.Loot;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
 using Miraren.UI;
 using Miraren;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -13,10 +15,19 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class StartNextStoryOverlay : UIOverlay
     {
+        public TMP_Text actionText;
+        public UIAnchor anchorIcon;
+        public GameObject completedIcon;
+        public GameObject inProgressPanel;
+        public Action onStartStory;
+        public UIObjectPool rewardPool;
+        public UIButton startButton;
+        public TMP_Text storyTitleText;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, string storyId)
+        public void Initialize(CoreGame game, CoreGameView gameView, string storyId)
         {
             Game = game;
             GameView = gameView;

@@ -15,6 +15,9 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class TipsButton : MonoBehaviour
     {
+        public GameObject fullPanel;
+        public UIChest uiTips;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

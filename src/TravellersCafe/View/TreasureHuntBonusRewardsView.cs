@@ -15,6 +15,10 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class TreasureHuntBonusRewardsView : MonoBehaviour
     {
+        public Animator anim;
+        public UIObjectPool cardGainPool;
+        public UIObjectPool rewardPool;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
         public GameLogicContext Context { get; private set; }

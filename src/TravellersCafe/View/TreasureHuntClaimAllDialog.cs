@@ -16,6 +16,9 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class TreasureHuntClaimAllDialog : UIOverlay
     {
+        public UIObjectPool itemChestPool;
+        public UIChest uiCost;
+
         public GameLogicContext Context { get; private set; }
 
         public void Initialize(GameLogicContext context, TreasureHuntMap map)

@@ -19,6 +19,13 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class TreasureHuntOverlay : UIOverlay
     {
+        public GameObject autoDigPanel;
+        public Animation autoDigPanelAnim;
+        public GameLogicContext context;
+        public GameObject inputBlocker;
+        public TreasureHuntMapView mapView;
+        public UITextInt uiAutoDigCost;
+
         public GameLogicContext Context { get; private set; }
 
         public void Initialize(GameLogicContext context)

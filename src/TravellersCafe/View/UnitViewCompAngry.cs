@@ -7,5 +7,7 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class UnitViewCompAngry : UnitViewComp
     {
+        public GameObject angryBubble;
+        public Transform locBubble;
     }
 }

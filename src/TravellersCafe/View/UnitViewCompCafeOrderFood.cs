@@ -7,5 +7,7 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class UnitViewCompCafeOrderFood : UnitViewComp
     {
+        public Transform locRequestBubble;
+        public GameObject orderFoodButton;
     }
 }

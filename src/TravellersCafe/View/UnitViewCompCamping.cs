@@ -7,5 +7,7 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class UnitViewCompCamping : UnitViewCompUIIcon
     {
+        public SkyAssetPrefab iconPrefab;
+        public SkyAssetPrefab iconPrefabPay;
     }
 }

@@ -7,5 +7,7 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class UnitViewCompLTGuestSailorRhea : UnitViewComp
     {
+        public GameObject transformVfxInstance;
+        public SkyAssetPrefab transformVfxPrefab;
     }
 }

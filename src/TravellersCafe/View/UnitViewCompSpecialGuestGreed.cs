@@ -7,5 +7,7 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class UnitViewCompSpecialGuestGreed : UnitViewCompUIIcon
     {
+        public SkyAssetPrefab danceSpritePrefab;
+        public GameObject iconInstance;
     }
 }

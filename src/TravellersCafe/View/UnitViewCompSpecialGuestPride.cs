@@ -7,5 +7,7 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class UnitViewCompSpecialGuestPride : UnitViewCompUIIcon
     {
+        public SkyAssetPrefab danceSpritePrefab;
+        public GameObject iconInstance;
     }
 }

@@ -7,5 +7,6 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class UnitViewCompStory : UnitViewCompUIIcon
     {
+        public GameObject iconInstance;
     }
 }

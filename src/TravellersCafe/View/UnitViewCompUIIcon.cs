@@ -7,5 +7,9 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class UnitViewCompUIIcon : UnitViewComp
     {
+        public GameObject iconInstance;
+        public SkyAssetPrefab iconPrefab;
+        public bool isIconButton;
+        public Transform locIcon;
     }
 }

@@ -1,6 +1,8 @@
+using System;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
@@ -10,9 +12,28 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
     /// </summary>
     public class FlyItemView : MonoBehaviour
     {
+        public UIButton button;
+        public CanvasGroup canvasGroup;
+        public bool flipOnOppositeDir;
+        public UIObjectPool hpBar;
+        public Transform itemTrans;
+        public Action<int> onClick;
+        public Action<int> onFlightEnd;
+
+        public int CurHp { get; set; }
+        public float CurSpeed { get; set; }
+        public float FlightPercent { get; set; }
+        public bool IsFlying { get; set; }
+        public int MaxHp { get; set; }
+        public float PauseFlightUntil { get; set; }
+        public int PlaneType { get; set; }
+        public float Scale { get; set; }
+        public float Speed { get; set; }
+        public string Uid { get; set; }
+
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGameView gameView, int uid, short planeType, float speed, short hp)
+        public void Initialize(CoreGameView gameView, int uid, short planeType, float speed, short hp)
         {
             GameView = gameView;
             FlyItemViewController.OnInitialize(gameView, this, uid, planeType, speed, hp);

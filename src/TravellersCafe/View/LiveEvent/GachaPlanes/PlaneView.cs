@@ -10,6 +10,11 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
     /// </summary>
     public class PlaneView : MonoBehaviour
     {
+        public float speedMult;
+
+        public float CurSpeed { get; set; }
+        public float Speed { get; set; }
+
         public CoreGameView GameView { get; private set; }
 
         public void OnInitialize(CoreGameView gameView, int planeUid, short planeType, float speed, short hp)

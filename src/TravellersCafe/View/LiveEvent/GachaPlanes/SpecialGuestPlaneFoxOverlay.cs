@@ -1,5 +1,9 @@
+using System.Collections.Generic;
+using System;
 using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
 using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
@@ -9,6 +13,20 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
     /// </summary>
     public class SpecialGuestPlaneFoxOverlay : UIOverlay
     {
+        public Animation finalCountDownAnim;
+        public TMP_Text finalCountDownText;
+        public Action<int> onGameDone;
+        public Animation scoreAnim;
+        public UITextInt scoreText;
+        public UITimer timer;
+
+        public float GameTimeLeft { get; set; }
+        public bool IsPaused { get; set; }
+        public int NextSpawnIndex { get; set; }
+        public Dictionary<int, FlyItemView> PlaneViews { get; set; }
+        public int Score { get; set; }
+        public UnitStatePlaneFoxGame UnitState { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

@@ -10,6 +10,12 @@ namespace Miraren.TravellersCafe.View.LiveEvent.Spooky
     /// </summary>
     public class GhostView : MonoBehaviour
     {
+        public float speedMult;
+        public GameObject vfxTrail;
+
+        public float CurSpeed { get; set; }
+        public float Speed { get; set; }
+
         public CoreGameView GameView { get; private set; }
 
         public void OnInitialize(CoreGameView gameView, int planeUid, short planeType, float speed, short hp)
