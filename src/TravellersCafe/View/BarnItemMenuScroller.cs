@@ -20,7 +20,7 @@ namespace Miraren.TravellersCafe.View
         public int InitialItemIndex { get; set; }
         public string SelectedItemId { get; set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, List<BarnItemData> barnItems, int initialItemIndex)
+        public void Initialize(CoreGame game, CoreGameView gameView, List<BarnItemData> barnItems, int initialItemIndex)
         {
             Game = game;
             GameView = gameView;

@@ -30,7 +30,7 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, string barnItemId, RectTransform targetTrans)
+        public void Initialize(CoreGame game, CoreGameView gameView, string barnItemId, RectTransform targetTrans)
         {
             Game = game;
             GameView = gameView;

@@ -21,7 +21,7 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, string decorTemplateId)
+        public void Initialize(CoreGame game, string decorTemplateId)
         {
             Game = game;
             DecorInfoGoToButtonController.OnInitialize(game, this, decorTemplateId);

@@ -27,7 +27,7 @@ namespace Miraren.TravellersCafe.View
 
         public CoreGame Game { get; private set; }
 
-        public void OnInitialize(CoreGame game, string decorTemplateId)
+        public void Initialize(CoreGame game, string decorTemplateId)
         {
             Game = game;
             DecorInfoShardCountController.OnInitialize(game, this, decorTemplateId);

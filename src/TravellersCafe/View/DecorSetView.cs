@@ -22,7 +22,7 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, string decorSetId, bool showUnlockedIocn)
+        public void Initialize(CoreGame game, CoreGameView gameView, string decorSetId, bool showUnlockedIocn)
         {
             Game = game;
             GameView = gameView;

@@ -5,7 +5,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A part of a decor slot's view; its controller (type name + "Controller") drives it.
     /// </summary>
-    public class DecorViewComp : MonoBehaviour
+    public partial class DecorViewComp : MonoBehaviour
     {
         public string decorSlotId;
 

@@ -8,6 +8,11 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorViewCompCamping : DecorViewComp
     {
+        /// <summary>
+        /// The wait-at-tent button's tap, passed on as a tap on the tent.
+        /// </summary>
+        public void ViewEventDecorClicked() => OnViewEventDecorClicked();
+
         public UIAnchor anchorCampingZzz;
         public UIAnchor anchorWaitAtTentButton;
         public CampingTimer campingTimer;

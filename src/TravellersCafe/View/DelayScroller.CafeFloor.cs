@@ -32,6 +32,11 @@ namespace Miraren.TravellersCafe.View
         }
 
         /// <summary>
+        /// Runs until every line on show has filled its cells.
+        /// </summary>
+        public System.Collections.IEnumerator WaitForInitializeDone() => DelayScrollerUtil.WaitForInitializeDone(this);
+
+        /// <summary>
         /// A line's size along the list: the line prefab's height.
         /// </summary>
         public float GetLineViewSize()

@@ -14,7 +14,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class FairyInfoView : MonoBehaviour
+    public class FairyInfoView : UIOverlay
     {
         public UIAnchor anchorUpgradeAlert;
         public UIObjectPool bonusTextPool;
@@ -29,7 +29,7 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, string fairyId)
+        public void Initialize(CoreGame game, CoreGameView gameView, string fairyId)
         {
             Game = game;
             GameView = gameView;

@@ -27,7 +27,7 @@ namespace Miraren.TravellersCafe.View
 
         public CoreGame Game { get; private set; }
 
-        public void OnInitialize(CoreGame game, string unitTemplateId)
+        public void Initialize(CoreGame game, string unitTemplateId)
         {
             Game = game;
             FairyUnitInfoLevelController.OnInitialize(game, this, unitTemplateId);

@@ -23,7 +23,7 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, string guestId)
+        public void Initialize(CoreGame game, CoreGameView gameView, string guestId)
         {
             Game = game;
             GameView = gameView;

@@ -27,7 +27,7 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, GuidedTask guidedTask)
+        public void Initialize(CoreGame game, CoreGameView gameView, GuidedTask guidedTask)
         {
             Game = game;
             GameView = gameView;

@@ -20,7 +20,7 @@ namespace Miraren.TravellersCafe.View
 
         public CoreGame Game { get; private set; }
 
-        public void OnInitialize(CoreGame game, LootData.Chest chest, string unitTemplateId)
+        public void Initialize(CoreGame game, LootData.Chest chest, string unitTemplateId)
         {
             Game = game;
             PetUnitInfoTimerController.OnInitialize(game, this, chest, unitTemplateId);

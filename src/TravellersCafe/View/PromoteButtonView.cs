@@ -36,7 +36,7 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGameView gameView, CoreGame game)
+        public void Initialize(CoreGameView gameView, CoreGame game)
         {
             GameView = gameView;
             Game = game;

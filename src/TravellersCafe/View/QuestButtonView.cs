@@ -19,7 +19,7 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView)
+        public void Initialize(CoreGame game, CoreGameView gameView)
         {
             Game = game;
             GameView = gameView;

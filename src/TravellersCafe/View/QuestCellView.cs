@@ -24,7 +24,7 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, Quest quest)
+        public void Initialize(CoreGame game, CoreGameView gameView, Quest quest)
         {
             Game = game;
             GameView = gameView;

@@ -1,6 +1,8 @@
+using System;
 using I2.Loc;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
@@ -15,6 +17,8 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class RoomLockView : MonoBehaviour
     {
+        public Action<ViewEventUnlockRoomClickedData> ViewEventUnlockRoomClicked;
+
         public GameObject panel;
         public Color reqMetColor;
         public Color reqNotMetColor;
@@ -26,7 +30,7 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, string roomId)
+        public void Initialize(CoreGame game, CoreGameView gameView, string roomId)
         {
             Game = game;
             GameView = gameView;

@@ -24,6 +24,14 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
+        /// <summary>
+        /// Where items sent to the barn fly to.
+        /// </summary>
+        public Vector2 GetTargetPos()
+        {
+            return transform.position;
+        }
+
         public void Initialize(CoreGame game, CoreGameView view)
         {
             Game = game;

@@ -19,7 +19,7 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, string skinId)
+        public void Initialize(CoreGame game, string skinId)
         {
             Game = game;
             SkinInfoGoToButtonController.OnInitialize(game, this, skinId);

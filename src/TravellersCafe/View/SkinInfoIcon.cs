@@ -16,7 +16,7 @@ namespace Miraren.TravellersCafe.View
 
         public CoreGame Game { get; private set; }
 
-        public void OnInitialize(CoreGame game, string skinTemplateId)
+        public void Initialize(CoreGame game, string skinTemplateId)
         {
             Game = game;
             SkinInfoIconController.OnInitialize(game, this, skinTemplateId);

@@ -29,7 +29,7 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, string skinTemplateId)
+        public void Initialize(CoreGame game, CoreGameView gameView, string skinTemplateId)
         {
             Game = game;
             GameView = gameView;

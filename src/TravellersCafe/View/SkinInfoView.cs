@@ -12,7 +12,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class SkinInfoView : MonoBehaviour
+    public class SkinInfoView : UIOverlay
     {
         public UIAnchor anchorUpgradeAlert;
         public UIButton equipButton;
@@ -25,7 +25,7 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, string skinId)
+        public void Initialize(CoreGame game, CoreGameView gameView, string skinId)
         {
             Game = game;
             GameView = gameView;

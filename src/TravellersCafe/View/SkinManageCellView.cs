@@ -25,7 +25,7 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, SkinData skinData)
+        public void Initialize(CoreGame game, CoreGameView gameView, SkinData skinData)
         {
             Game = game;
             GameView = gameView;

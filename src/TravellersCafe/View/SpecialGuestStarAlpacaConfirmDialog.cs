@@ -1,10 +1,21 @@
+using System;
+using Miraren.UI;
+
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// Asks whether to play the star alpaca's game, with its rules shown.
+    /// Asks whether to play the star alpaca's game, with its rules shown; the answer goes to onAccepted or
+    /// onRejected, which close the dialog.
     /// </summary>
-    public class SpecialGuestStarAlpacaConfirmDialog : SpecialGuestConfirmDialog
+    public class SpecialGuestStarAlpacaConfirmDialog : UIOverlay
     {
         public SpecialGuestStarAlpacaHowToPlayView howToPlayView;
+
+        public Action onAccepted;
+        public Action onRejected;
+
+        public void OnAcceptButtonClick() => onAccepted?.Invoke();
+
+        public void OnRejectButtonClick() => onRejected?.Invoke();
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System;
 using Miraren.TravellersCafe.Core;
 using Miraren.UI;
 using TMPro;
@@ -15,6 +16,8 @@ namespace Miraren.TravellersCafe.View
         public SpecialGuestStarAlpacaItemPreviews itemPreviews;
         public TMP_Text speechText;
 
+        readonly List<Action> onCloseOneTimeCallbacks = new List<Action>();
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
@@ -23,6 +26,24 @@ namespace Miraren.TravellersCafe.View
             Game = game;
             GameView = gameView;
             SpecialGuestStarAlpacaEndGameOverlayController.OnInitialize(game, gameView, this, foundRewards, totalRewardCount);
+        }
+
+        /// <summary>
+        /// Runs once, the next time the overlay closes.
+        /// </summary>
+        public void AppendOnCloseOneTimeCallback(Action callback)
+        {
+            onCloseOneTimeCallbacks.Add(callback);
+        }
+
+        public override void OnClose()
+        {
+            List<Action> callbacks = new List<Action>(onCloseOneTimeCallbacks);
+            onCloseOneTimeCallbacks.Clear();
+            foreach (Action callback in callbacks)
+            {
+                callback?.Invoke();
+            }
         }
 
         public void OnUnload() => SpecialGuestStarAlpacaEndGameOverlayController.OnUnload(Game, GameView, this);

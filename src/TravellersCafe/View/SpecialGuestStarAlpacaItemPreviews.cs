@@ -14,5 +14,13 @@ namespace Miraren.TravellersCafe.View
         public GameObject[] noRewardIcons = new GameObject[0];
 
         public void Initialize(CoreGame game, CoreGameView gameView, List<LootData.Chest> foundRewards) => SpecialGuestStarAlpacaUtil.InitializeItemPreviews(game, gameView, this, foundRewards);
+
+        public void Unload()
+        {
+            foreach (UIAnchor anchor in anchorRewards)
+            {
+                anchor?.Unload();
+            }
+        }
     }
 }

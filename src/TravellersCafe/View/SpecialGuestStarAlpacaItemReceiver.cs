@@ -16,11 +16,19 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, LootData.Chest chest)
+        public void Initialize(CoreGame game, CoreGameView gameView, LootData.Chest chest)
         {
             Game = game;
             GameView = gameView;
             SpecialGuestStarAlpacaItemReceiverController.OnInitialize(game, gameView, this, chest);
+        }
+
+        /// <summary>
+        /// Takes the shown item off.
+        /// </summary>
+        public void Unload()
+        {
+            anchorItem?.Unload();
         }
 
         public void OnLootSendEnd() => SpecialGuestStarAlpacaItemReceiverController.OnLootSendEnd(this);

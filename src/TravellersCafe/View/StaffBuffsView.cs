@@ -18,7 +18,7 @@ namespace Miraren.TravellersCafe.View
 
         public CoreGame Game { get; private set; }
 
-        public void OnInitialize(CoreGame game, string staffTemplateId)
+        public void Initialize(CoreGame game, string staffTemplateId)
         {
             Game = game;
             StaffBuffsViewController.OnInitialize(game, this, staffTemplateId);

@@ -1,4 +1,5 @@
 using System.Collections;
+using System;
 using DG.Tweening;
 using I2.Loc;
 using LootData;
@@ -18,14 +19,13 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class StaffInfoView : MonoBehaviour
+    public class StaffInfoView : UIOverlay
     {
         public DecorInfo actionCost;
         public GameObject actionPanel;
         public TMP_Text actionText;
         public UIAnchor anchorAlertSkin;
         public GameObject buffsAndReqsPanel;
-        public bool isOpen;
         public UIObjectPool levelUpVfxPool;
         public Transform locBreadReceive;
         public UIObjectPool reqTextPool;
@@ -33,14 +33,31 @@ namespace Miraren.TravellersCafe.View
         public UnitInfo staffInfo;
         public UITabWidget tabWidget;
         public UIWidget widget;
+        public BreadScroller breadScroller;
+        public StaffBuffsView buffsView;
+        public SkinManageScroller skinScroller;
+        public SkyAssetPrefab skinInfoViewPrefab;
+
+        public Action<ViewEventStaffFeedBreadData> ViewEventStaffFeedBread;
+
+        /// <summary>
+        /// The tabs, in the tab widget's order.
+        /// </summary>
+        public enum TabType
+        {
+            Buffs,
+            Skin
+        }
 
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
+        public string StaffId { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, string staffId)
+        public void Initialize(CoreGame game, CoreGameView gameView, string staffId)
         {
             Game = game;
             GameView = gameView;
+            StaffId = staffId;
             StaffInfoViewController.OnInitialize(game, gameView, this, staffId);
         }
 
@@ -49,6 +66,20 @@ namespace Miraren.TravellersCafe.View
         public void OnModelEventSkinUnlocked(string staffId, ModelEventSkinUnlockedData eventData) => StaffInfoViewController.OnModelEventSkinUnlocked(Game, this, staffId, eventData);
         public void OnModelEventSkinUpgraded(string staffId, ModelEventSkinUpgradedData eventData) => StaffInfoViewController.OnModelEventSkinUpgraded(Game, this, staffId, eventData);
         public void OnModelEventSkinEquipped(string staffId, ModelEventSkinEquippedData eventData) => StaffInfoViewController.OnModelEventSkinEquipped(Game, this, staffId, eventData);
+        public void SetTab(TabType tabType) => tabWidget.SetTabDisplay((int)tabType, true);
+
+        /// <summary>
+        /// A skin tapped in the skin list: shows it.
+        /// </summary>
+        public void OnSkinSelected(string skinId)
+        {
+            SkinInfoView skinInfoView = UIOverlayController.instance.CreateOverlay<SkinInfoView>(skinInfoViewPrefab);
+            skinInfoView.Initialize(Game, GameView, skinId);
+            skinInfoView.Open();
+        }
+
+        public void OnBreadSelected(int breadIndex, Bread bread, Vector2 breadWorldPos) => OnBreadSelected(StaffId, breadIndex, bread, breadWorldPos);
+
         public void OnBreadSelected(string staffId, int breadIndex, Bread bread, Vector2 breadWorldPos) => StaffInfoViewController.OnBreadSelected(Game, this, staffId, breadIndex, bread, breadWorldPos);
     }
 }

@@ -11,16 +11,27 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class StaffManageButtonView : MonoBehaviour
     {
+        public SkyAssetPrefab staffManageViewPrefab;
         public GameObject lockedIcon;
 
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView)
+        public void Initialize(CoreGame game, CoreGameView gameView)
         {
             Game = game;
             GameView = gameView;
             StaffManageButtonViewController.OnInitialize(game, gameView, this);
+        }
+
+        /// <summary>
+        /// Opens the staff list.
+        /// </summary>
+        public void OpenStaffManageView()
+        {
+            StaffManageView manageView = UIOverlayController.instance.CreateOverlay<StaffManageView>(staffManageViewPrefab);
+            manageView.Initialize(Game, GameView);
+            manageView.Open();
         }
 
         public void OnUpdateFourFPS() => StaffManageButtonViewController.OnUpdateFourFPS(GameView, Game, this);

@@ -17,7 +17,7 @@ namespace Miraren.TravellersCafe.View
         public CoreGameView GameView { get; private set; }
         public List<string> StaffIds { get; set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView)
+        public void Initialize(CoreGame game, CoreGameView gameView)
         {
             Game = game;
             GameView = gameView;

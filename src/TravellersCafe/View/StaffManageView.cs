@@ -3,6 +3,7 @@ using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.UI.MetaUI;
+using Miraren.UI;
 using Miraren.Util;
 using UnityEngine;
 
@@ -11,9 +12,22 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class StaffManageView : MonoBehaviour
+    public class StaffManageView : UIOverlay
     {
+        public StaffManageScroller scroller;
+
         public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        /// <summary>
+        /// Lists the staff.
+        /// </summary>
+        public void Initialize(CoreGame game, CoreGameView gameView)
+        {
+            Game = game;
+            GameView = gameView;
+            scroller?.Initialize(game, gameView);
+        }
 
         public void OnModelEventSkinEquipped(ModelEventSkinEquippedData eventData) => StaffManageViewController.OnModelEventSkinEquipped(Game, this, eventData);
     }

@@ -23,6 +23,14 @@ namespace Miraren.TravellersCafe.View
 
         public float CurProgress { get; set; }
         public string StoryId { get; set; }
+        /// <summary>
+        /// The requirement on show; a different one rebuilds the icons.
+        /// </summary>
+        public LootData.Chest StoryReq { get; set; }
+        /// <summary>
+        /// The decor or unit the button stands over.
+        /// </summary>
+        public CafeObjectView ParentView { get; private set; }
 
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
@@ -32,6 +40,21 @@ namespace Miraren.TravellersCafe.View
             Game = game;
             GameView = gameView;
             StartNextStoryButtonController.OnInitialize(game, gameView, cafeObjectView, this, storyId);
+        }
+
+        public void Initialize(CafeObjectView cafeObjectView)
+        {
+            ParentView = cafeObjectView;
+        }
+
+        /// <summary>
+        /// Forgets the story and the object before the icon is removed.
+        /// </summary>
+        public void Unload()
+        {
+            ParentView = null;
+            StoryId = null;
+            StoryReq = null;
         }
 
         public void OnUpdate10FPS() => StartNextStoryButtonController.OnUpdate10FPS(Game, GameView, this);

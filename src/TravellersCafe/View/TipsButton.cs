@@ -21,7 +21,7 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, LootData.Chest tips, SkyNum maxTips)
+        public void Initialize(CoreGame game, CoreGameView gameView, LootData.Chest tips, SkyNum maxTips)
         {
             Game = game;
             GameView = gameView;

@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A part of a unit's view (an icon, an effect); its controller (type name + "Controller") drives it.
     /// </summary>
-    public class UnitViewComp : MonoBehaviour
+    public partial class UnitViewComp : MonoBehaviour
     {
         public Unit Unit { get; set; }
 

@@ -12,7 +12,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
     {
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGameView gameView, int planeUid, short planeType, float speed, short hp)
+        public void Initialize(CoreGameView gameView, int planeUid, short planeType, float speed, short hp)
         {
             GameView = gameView;
             BombViewController.OnInitialize(gameView, this, planeUid, planeType, speed, hp);

@@ -30,7 +30,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, UnitStatePlaneFoxGame unitState)
+        public void Initialize(CoreGame game, CoreGameView gameView, UnitStatePlaneFoxGame unitState)
         {
             Game = game;
             GameView = gameView;

@@ -18,7 +18,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.Spooky
 
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGameView gameView, int planeUid, short planeType, float speed, short hp)
+        public void Initialize(CoreGameView gameView, int planeUid, short planeType, float speed, short hp)
         {
             GameView = gameView;
             GhostViewController.OnInitialize(gameView, this, planeUid, planeType, speed, hp);

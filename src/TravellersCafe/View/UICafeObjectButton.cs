@@ -1,0 +1,25 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// A button floating over a unit or decor (its icon); a tap fires onClick.
+    /// </summary>
+    public class UICafeObjectButton : MonoBehaviour
+    {
+        public Action onClick;
+
+        void Awake()
+        {
+            Button button = GetComponent<Button>() ?? gameObject.AddComponent<Button>();
+            button.onClick.AddListener(OnButtonClick);
+        }
+
+        public void OnButtonClick()
+        {
+            onClick?.Invoke();
+        }
+    }
+}
