@@ -8,7 +8,7 @@ namespace Miraren.UI
     /// <summary>
     /// The row of toggles that picks a tab.
     /// </summary>
-    public class UITabBar : MonoBehaviour
+    public partial class UITabBar : MonoBehaviour
     {
         public List<Toggle> tabToggles = new List<Toggle>();
 
@@ -18,7 +18,7 @@ namespace Miraren.UI
     /// <summary>
     /// Pages shown one at a time, chosen by a tab bar; currentIndex is -1 until a tab is shown.
     /// </summary>
-    public class UITabWidget : MonoBehaviour
+    public partial class UITabWidget : MonoBehaviour
     {
         public UITabBar tabBar;
         public List<MonoBehaviour> tabWidgets = new List<MonoBehaviour>();

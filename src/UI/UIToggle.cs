@@ -7,7 +7,7 @@ namespace Miraren.UI
     /// <summary>
     /// An on/off switch with a label; onValueChanged hears changes made with notification.
     /// </summary>
-    public class UIToggle : MonoBehaviour
+    public partial class UIToggle : MonoBehaviour
     {
         public TMP_Text text;
         public Action<bool> onValueChanged;

@@ -7,7 +7,7 @@ namespace Miraren.UI
     /// <summary>
     /// A piece of UI that is displayed and hidden as a whole.
     /// </summary>
-    public class UIWidget : MonoBehaviour
+    public partial class UIWidget : MonoBehaviour
     {
         public bool IsDisplayed { get; private set; }
 

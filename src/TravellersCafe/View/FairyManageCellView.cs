@@ -14,7 +14,7 @@ namespace Miraren.TravellersCafe.View
     {
         public UIAnchor anchorAlert;
         public FairyUnitInfo fairyInfo;
-        public Transform lockedPanels;
+        public GameObject[] lockedPanels;
         public Action<string> onFairySelected;
         public TMP_Text unlockReqText;
         public GameObject[] unlockedPanels;

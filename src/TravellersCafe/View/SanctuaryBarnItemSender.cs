@@ -16,8 +16,8 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SanctuaryBarnItemSender : MonoBehaviour
     {
-        public Transform localOffsetMax;
-        public Transform localOffsetMin;
+        public Vector2 localOffsetMax;
+        public Vector2 localOffsetMin;
         public AnimationCurve spawnCurve;
         public Vector2 spawnTimeMinMax;
         public UIObjectPool uiItemPool;

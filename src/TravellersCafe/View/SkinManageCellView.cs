@@ -17,8 +17,8 @@ namespace Miraren.TravellersCafe.View
         public UIButton button;
         public GameObject equippedPanel;
         public CanvasGroup lockedCanvasGroup;
-        public Transform lockedGrayscale;
-        public Transform lockedPanels;
+        public UIGrayscale lockedGrayscale;
+        public GameObject[] lockedPanels;
         public SkinInfo skinInfo;
         public GameObject[] unlockedPanels;
 

@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A resource's icon and count as shown on a counter.
     /// </summary>
-    public class UIResource : MonoBehaviour
+    public partial class UIResource : MonoBehaviour
     {
         public SpecType specType;
         public TMP_Text countText;
