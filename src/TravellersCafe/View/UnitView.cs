@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// Shows one unit where the model puts it, facing the way it walks, with its view components (icons, effects).
     /// </summary>
-    public class UnitView : CafeObjectView
+    public partial class UnitView : CafeObjectView
     {
         public Unit unit { get; private set; }
         public List<UnitViewComp> comps = new List<UnitViewComp>();
