@@ -8,7 +8,7 @@ namespace Miraren.UI
     /// <summary>
     /// The row of toggles that picks a tab.
     /// </summary>
-    public class UITabBar : MonoBehaviour
+    public partial class UITabBar : MonoBehaviour
     {
         public List<Toggle> tabToggles = new List<Toggle>();
 

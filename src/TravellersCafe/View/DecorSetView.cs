@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -11,10 +13,16 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorSetView : MonoBehaviour
     {
+        public PlacementPoint[] placementPoints;
+        public TMP_Text setNameText;
+        public UIProgressBar setProgressBar;
+
+        public List<DecorSetItemView> DecorSetItems { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, string decorSetId, bool showUnlockedIocn)
+        public void Initialize(CoreGame game, CoreGameView gameView, string decorSetId, bool showUnlockedIocn)
         {
             Game = game;
             GameView = gameView;
