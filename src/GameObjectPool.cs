@@ -6,7 +6,7 @@ namespace Miraren
     /// <summary>
     /// The pool the scenes place for world objects; it reuses copies as UIObjectPool does.
     /// </summary>
-    public class GameObjectPool : UIObjectPool
+    public partial class GameObjectPool : UIObjectPool
     {
     }
 

@@ -82,7 +82,7 @@ namespace Miraren.TravellersCafe
     /// <summary>
     /// A line of offers shown side by side; empty places (null) are left out.
     /// </summary>
-    public class SkySpecialOfferRow
+    public partial class SkySpecialOfferRow
     {
         public SkySpecialOffer[] offers;
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Miraren.Ads;
 
 namespace Miraren.TravellersCafe.AI
@@ -20,6 +21,31 @@ namespace Miraren.TravellersCafe.AI
             }
             SkyDebug.Log($"[CoreGameAI].WatchAd {adViewContext} ({category})");
             adsSubManager.ShowAd(adViewContext, state => doneCallback?.Invoke(state == AdViewState.WatchAdsSuccess));
+        }
+
+        /// <summary>
+        /// The store confirmed purchases: each sub-controller that sells products (offers, live events, battle
+        /// pass) grants those of its own; all the loot granted, in that order.
+        /// </summary>
+        public List<LootData.Chest> OnServerPurchaseComplete(bool isRestoring)
+        {
+            List<LootData.Chest> grantedLoot = new List<LootData.Chest>();
+            SpecialOffersAISubController specialOffers = GetSubController<SpecialOffersAISubController>();
+            if (specialOffers != null)
+            {
+                grantedLoot.AddRange(specialOffers.GeneralStorePurchaseComplete(isRestoring));
+            }
+            LiveEventAISubController liveEvents = GetSubController<LiveEventAISubController>();
+            if (liveEvents != null)
+            {
+                grantedLoot.AddRange(liveEvents.GeneralStorePurchaseComplete(isRestoring));
+            }
+            BattlePassAISubController battlePass = GetSubController<BattlePassAISubController>();
+            if (battlePass != null)
+            {
+                grantedLoot.AddRange(battlePass.GeneralStorePurchaseComplete(isRestoring));
+            }
+            return grantedLoot;
         }
     }
 }

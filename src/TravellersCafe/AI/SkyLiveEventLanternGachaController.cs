@@ -583,7 +583,7 @@ namespace Miraren.TravellersCafe.AI
 			game.GrantLoot(finalReward, null);
 			lootGainSubView = gameView.GetSubView<Miraren.TravellersCafe.View.LootGainSubView>();
 			lootMulString = null;
-			using (var sb = Miraren.Util.StringBuild.Get())
+			using (var sb = StringBuild.Get())
 			{
 				sb.Append("+").Append(Miraren.Util.StringUtil.ToString(finalReward.dropCount.RoundToLong()));
 				lootMulString = sb.ToString();

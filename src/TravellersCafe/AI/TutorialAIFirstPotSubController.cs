@@ -105,7 +105,7 @@ public class TutorialAIFirstPotSubController : TutorialAISubController
           "GodmotherStaffUnitData", 
           UnitSpeechBubble.Position.RIGHT,
           ScriptLocalization.Tutorial_FirstPot.F_GodmotherYourLoss,
-          ScriptLocalization.Tutorial_FirstPot.G_GodmotherSugar)), interactive : true);
+          ScriptLocalization.Tutorial_FirstPot.G_GodmotherSugar)), true);
     
     // Looked up again because the dialog above may take a long time; it returns the same pot
     // IsTrigger saw unless slot unlocks changed meanwhile.
@@ -189,7 +189,7 @@ public class TutorialAIFirstPotSubController : TutorialAISubController
           UnitSpeechBubble.Position.RIGHT,
           ScriptLocalization.Tutorial_FirstPot.H_GodmotherImpatient,
           ScriptLocalization.Tutorial_FirstPot.I_GodmotherSpeedUp)
-      ), interactive : true);
+      ), true);
 
     // One ad-skip ticket is granted so the speed-up step works whether or not an ad is available.
     context.game.GrantLoot(LootData.Chest.ChestAdSkipTix(1));
@@ -256,7 +256,7 @@ public class TutorialAIFirstPotSubController : TutorialAISubController
           "GodmotherStaffUnitData",
           UnitSpeechBubble.Position.RIGHT,
           ScriptLocalization.Tutorial_FirstPot.K_GodmotherCandy)
-      ), interactive : true);
+      ), true);
     SkyAnalytics.LogTutorialStep(TutorialAIFirstPotSubController.TUTORIAL_ID, 2, "icebreaker_dialog");
 
     // Decor upgrades
@@ -301,7 +301,7 @@ public class TutorialAIFirstPotSubController : TutorialAISubController
           "GodmotherStaffUnitData",
           UnitSpeechBubble.Position.RIGHT,
           ScriptLocalization.Tutorial_FirstPot.L_GodmotherBuild)
-      ), interactive : true);
+      ), true);
 
     // Input is released so the player can buy or close the purchase view freely; ending here and
     // again below relies on EndInputLock tolerating a second call.

@@ -11,6 +11,7 @@ using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI.MetaUI;
 using Miraren.Util;
+using Miraren.UI;
 
 using UnityEngine;
 

@@ -336,7 +336,7 @@ namespace Miraren.TravellersCafe.Buff
                 numBattle = random.Range(2, 4);
             // Disruption is the number of 's' chunks; intensity 0 always gets none.
             int disruption = 0;
-            var disruptionChance = global::Fix64Util.Range(random, FixMath.NET.Fix64.Zero, FixMath.NET.Fix64.One);
+            var disruptionChance = Fix64Util.Range(random, FixMath.NET.Fix64.Zero, FixMath.NET.Fix64.One);
             if(intensity == 1)
             {
                 if (disruptionChance <= Fix64Util.Percent(66))
@@ -463,7 +463,7 @@ namespace Miraren.TravellersCafe.Buff
             {
                 var letter = letterList[letterIdx];
                 var time = spawnSec[letterIdx];
-                var chance = global::Fix64Util.Range(random, FixMath.NET.Fix64.Zero, FixMath.NET.Fix64.One);
+                var chance = Fix64Util.Range(random, FixMath.NET.Fix64.Zero, FixMath.NET.Fix64.One);
                 int numPlanes = 0;
                 if (letter == 'b')
                 {
@@ -512,7 +512,7 @@ namespace Miraren.TravellersCafe.Buff
                             timesSinceLastSpawn[SpawnEventCategory.Plane] = 0;
                             break;
                         case SpawnEventCategory.Special:
-                            chance = global::Fix64Util.Range(random, FixMath.NET.Fix64.Zero, FixMath.NET.Fix64.One);
+                            chance = Fix64Util.Range(random, FixMath.NET.Fix64.Zero, FixMath.NET.Fix64.One);
                             if (chance <= Fix64Util.Percent(50))
                                 planeData = GeneratePlaneZepplin(random, time, rewardMul);
                             else
@@ -522,7 +522,7 @@ namespace Miraren.TravellersCafe.Buff
                             ++timesSinceLastSpawn[SpawnEventCategory.Plane]; // planes 1 inc
                             break;
                         case SpawnEventCategory.Bomb:
-                            chance = global::Fix64Util.Range(random, FixMath.NET.Fix64.Zero, FixMath.NET.Fix64.One);
+                            chance = Fix64Util.Range(random, FixMath.NET.Fix64.Zero, FixMath.NET.Fix64.One);
                             if (chance <= Fix64Util.Percent(50))
                                 planeData = GenerateBombFast(random, time, rewardMul);
                             else

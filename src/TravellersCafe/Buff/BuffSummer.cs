@@ -10,6 +10,7 @@ using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.LiveEvent.GachaPlanes;
 using Miraren.TravellersCafe.View.LiveEvent.Summer;
 using Miraren.TravellersCafe.View.Tutorial;
+using Miraren.TravellersCafe.Template;
 using Miraren.UI.MetaUI;
 using UnityEngine;
 

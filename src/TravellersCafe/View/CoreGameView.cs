@@ -7,7 +7,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The cafe's view root; its sub-views (rooms ...) are components on its children.
     /// </summary>
-    public class CoreGameView : MonoBehaviour
+    public partial class CoreGameView : MonoBehaviour
     {
         /// <summary>
         /// Where the game's UI (HUD, tutorial layer ...) sits.

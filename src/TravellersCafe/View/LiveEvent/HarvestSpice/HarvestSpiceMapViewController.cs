@@ -222,7 +222,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice {
             var prefab = tileSet.prefabAsset;
             var treasureView = Miraren.UI.UIUtil.CreateUI(prefab, mapView.treasureParent, false);
             HarvestSpiceTreasureViewController.Initialize(mapView, treasureView, map, treasure);
-            using (var b = Miraren.Util.StringBuild.Get()) {
+            using (var b = StringBuild.Get()) {
                 b.Append("[HarvestSpiceMapViewController].CreateTreasureView: Rot -- ");
                 b.Append(treasure.rot);
                 b.Append(" Pos -- ");

@@ -2,6 +2,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern
 {
     using Miraren.TravellersCafe.Core;
     using Miraren.TravellersCafe.View;
+    using Miraren.UI.MetaUI;
 
     public static class LiveEventLanternCollectOverlayController
     {

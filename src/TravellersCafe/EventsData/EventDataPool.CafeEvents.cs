@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+
+namespace Miraren.TravellersCafe.EventsData
+{
+    /// <summary>
+    /// The daily (seasonal) store shelf changed: the old and new offer sets.
+    /// </summary>
+    public class ModelEventSeasonalOffersUpdatedData : EventData
+    {
+        public List<SkySpecialOfferSetBase> oldOffers;
+        public List<SkySpecialOfferSetBase> newOffers;
+    }
+
+    public partial class EventDataPool
+    {
+        public ModelEventSeasonalOffersUpdatedData GetModelEventSeasonalOffersUpdatedData(List<SkySpecialOfferSetBase> oldOffers, List<SkySpecialOfferSetBase> newOffers)
+        {
+            var data = Get<ModelEventSeasonalOffersUpdatedData>();
+            data.oldOffers = oldOffers;
+            data.newOffers = newOffers;
+            return data;
+        }
+    }
+}
