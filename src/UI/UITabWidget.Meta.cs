@@ -7,6 +7,8 @@ namespace Miraren.UI
         /// </summary>
         public int CurTabIndex => currentIndex;
 
+        public int GetTabCount() => tabWidgets.Count;
+
         /// <summary>
         /// Lets the player pick tab index again.
         /// </summary>

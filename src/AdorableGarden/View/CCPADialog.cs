@@ -12,8 +12,6 @@ namespace Miraren.AdorableGarden.View
     {
         public UIToggle optInOutToggle;
 
-        public UIToggle optInOutToggle;
-
         GardenGame game;
         GardenGameView gameView;
 

@@ -36,8 +36,6 @@ namespace Miraren.TravellersCafe.View
 
         public void OnViewEventSanctuaryBarnSellItemRequested(ViewEventSanctuaryBarnSellItemRequestedData eventData) => ViewEventSanctuaryBarnSellItemRequested?.Invoke(eventData);
 
-        public void OnViewEventSanctuaryHatchEggRequested(ViewEventSanctuaryHatchEggRequestedData eventData) => ViewEventSanctuaryHatchEggRequested?.Invoke(eventData);
-
         public void OnViewEventSanctuaryMakerClaimItemRequested(ViewEventSanctuaryMakerClaimItemRequestedData eventData) => ViewEventSanctuaryMakerClaimItemRequested?.Invoke(eventData);
 
         public void OnViewEventSanctuaryMakerQueueItemRequested(ViewEventSanctuaryMakerQueueItemRequestedData eventData) => ViewEventSanctuaryMakerQueueItemRequested?.Invoke(eventData);
@@ -51,8 +49,6 @@ namespace Miraren.TravellersCafe.View
         public void OnViewEventSanctuaryRefillIngredientsRequested(ViewEventSanctuaryRefillIngredientsRequestedData eventData) => ViewEventSanctuaryRefillIngredientsRequested?.Invoke(eventData);
 
         public void OnViewEventSpecialGuestStorkGiftRequested(ViewEventSpecialGuestStorkGiftRequestedData eventData) => ViewEventSpecialGuestStorkGiftRequested?.Invoke(eventData);
-
-        public void OnViewEventStaffWatchAdToPromote(ViewEventStaffWatchAdToPromoteData eventData) => ViewEventStaffWatchAdToPromote?.Invoke(eventData);
 
         /// <summary>
         /// Where resource counters flying to the HUD are shown.
