@@ -7,8 +7,6 @@ using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Analytics;
-using Miraren.Localize;
-using Miraren.SceneManagement;
 using UnityEngine;
 namespace Miraren
 {

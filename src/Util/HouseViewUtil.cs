@@ -1,4 +1,5 @@
 using Miraren.Numeric;
+using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 

@@ -1,4 +1,5 @@
 using System;
+using Miraren.AdorableGarden.Model;
 
 namespace Miraren.AdorableGarden.AI
 {

@@ -1,6 +1,5 @@
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.EventsData;
-using Miraren.AdorableGarden.NormalizedSpace;
 using System;
 using System.Collections;
 using System.Collections.Generic;

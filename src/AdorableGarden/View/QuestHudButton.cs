@@ -1,5 +1,6 @@
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
+using Miraren.UI;
 using TMPro;
 using UnityEngine;
 
