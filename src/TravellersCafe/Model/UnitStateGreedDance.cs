@@ -1,0 +1,9 @@
+namespace Miraren.TravellersCafe.Model
+{
+    /// <summary>
+    /// The greed special guest dancing.
+    /// </summary>
+    public class UnitStateGreedDance : UnitState
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The bakery oven's alert icon.
+    /// </summary>
+    public class BakeryOvenAlert : MonoBehaviour
+    {
+    }
+}

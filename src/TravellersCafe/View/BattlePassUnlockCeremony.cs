@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The ceremony shown when a battle pass tier is unlocked.
+    /// </summary>
+    public class BattlePassUnlockCeremony : Miraren.UI.UIOverlay
+    {
+    }
+}

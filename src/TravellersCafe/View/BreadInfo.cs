@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// A bread's icon and level.
+    /// </summary>
+    public class BreadInfo : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The player's breads, to look at and feed to staff.
+    /// </summary>
+    public class BreadManageView : Miraren.UI.UIOverlay
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The ceremony shown when a recipe is unlocked.
+    /// </summary>
+    public class RecipeUnlockCeremony : Miraren.UI.UIOverlay
+    {
+    }
+}

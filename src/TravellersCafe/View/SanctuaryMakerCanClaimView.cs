@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// A sanctuary maker's icon when a crafted item can be claimed.
+    /// </summary>
+    public class SanctuaryMakerCanClaimView : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// A sanctuary maker's icon while it crafts: what it crafts and the time left.
+    /// </summary>
+    public class SanctuaryMakerCraftingView : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// A sanctuary pot's icon while its item grows: what grows and the time left.
+    /// </summary>
+    public class SanctuaryPotGrowingView : MonoBehaviour
+    {
+    }
+}

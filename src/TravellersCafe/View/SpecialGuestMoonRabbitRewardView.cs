@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// One of the moon rabbit's rewards, revealed for a right answer.
+    /// </summary>
+    public class SpecialGuestMoonRabbitRewardView : MonoBehaviour
+    {
+    }
+}

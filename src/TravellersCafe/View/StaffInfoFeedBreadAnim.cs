@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// A bread flying to a staff when fed.
+    /// </summary>
+    public class StaffInfoFeedBreadAnim : MonoBehaviour
+    {
+    }
+}

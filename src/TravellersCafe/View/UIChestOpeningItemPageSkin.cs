@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The chest opening page of a skin reward.
+    /// </summary>
+    public class UIChestOpeningItemPageSkin : UIChestOpeningItemPage
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// An image that can be mirrored (flipX).
+    /// </summary>
+    public class UIImage : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The resource counters shown on an overlay.
+    /// </summary>
+    public class UIOverlayResourcesSubView : UIOverlaySubView
+    {
+    }
+}
