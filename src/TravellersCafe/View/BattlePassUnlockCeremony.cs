@@ -5,7 +5,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The ceremony shown when a battle pass tier is unlocked.
     /// </summary>
-    public class BattlePassUnlockCeremony : Miraren.UI.UIOverlay
+    public class BattlePassUnlockCeremony : UIOverlay
     {
     }
 }

@@ -5,7 +5,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The player's breads, to look at and feed to staff.
     /// </summary>
-    public class BreadManageView : Miraren.UI.UIOverlay
+    public class BreadManageView : UIOverlay
     {
     }
 }

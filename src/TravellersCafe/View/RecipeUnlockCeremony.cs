@@ -5,7 +5,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The ceremony shown when a recipe is unlocked.
     /// </summary>
-    public class RecipeUnlockCeremony : Miraren.UI.UIOverlay
+    public class RecipeUnlockCeremony : UIOverlay
     {
     }
 }
