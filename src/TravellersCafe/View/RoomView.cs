@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe.View
     /// Shows one room: its placement points, a view per decor slot and a view per unit in it. Room space is world
     /// space less the room's origin.
     /// </summary>
-    public class RoomView : MonoBehaviour
+    public partial class RoomView : MonoBehaviour
     {
         public Room Room { get; private set; }
         public Collider2D[] wanderArea;
