@@ -1,7 +1,0 @@
-namespace Miraren.AdorableGarden.View
-{
-    public partial class SpriteSelector
-    {
-        public void SetSpriteIndex(int index) => selectedIndex = index;
-    }
-}
