@@ -68,5 +68,10 @@ namespace Miraren
         StreamingAssets,
         WebEncrypted,
         BUNDLE_SPRITE,
+        AtlasArray,
+        AssetBundlePrefab,
+        HotUpdateUrl,
+        Atlas,
+        HashAssetPrefabsIAP,
     }
 }

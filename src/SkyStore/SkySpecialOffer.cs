@@ -10,7 +10,12 @@ namespace Miraren.SkyStore
         Permanent,
         Paygo,
         VoucherBook,
-        Lootbox
+        Lootbox,
+        None,
+        Decoration,
+        Daily,
+        Undefined,
+        Majestic
     }
 
     /// <summary>
