@@ -27,7 +27,7 @@ namespace Miraren.TravellersCafe.Core
         {
             CafeStartTemplates.Register();
             MetaManager.instance?.gameObject.AddComponent<AudioSubManager>();
-            game = new CoreGame(Random.Range(0, int.MaxValue));
+            game = new CoreGame(UnityEngine.Random.Range(0, int.MaxValue));
             foreach (DecorSlotData slotData in DecorSlotData.GetAll())
             {
                 game.GetDecorSlot(slotData.templateId).UnlockDecor(slotData.decorTemplateIds[0]);

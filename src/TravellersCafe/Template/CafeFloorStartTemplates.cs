@@ -12,7 +12,7 @@ namespace Miraren.TravellersCafe.Template
     {
         public static void Register()
         {
-            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            Miraren.CoreGameSettings settings = CoreGameSettings.GetSettings();
             string[] guestIds = { "Rabbit01GuestUnitData", "Beaver01GuestUnitData", "Lion01GuestUnitData", "SoloRabbitGuestUnitData" };
             for (int i = 0; i < guestIds.Length; i++)
             {
