@@ -31,7 +31,7 @@ namespace LogicProject.Tests
 
         static GardenLogicContext StartGarden()
         {
-            new GameObject("MetaManager").AddComponent<global::Miraren.MetaManager>();
+            new GameObject("MetaManager").AddComponent<global::MetaManager>();
             GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
             EngineLoop.RunFrame(1f / 30f);
             return manager.context;

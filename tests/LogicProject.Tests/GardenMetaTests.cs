@@ -20,7 +20,7 @@ namespace LogicProject.Tests
 
         static GardenLogicContext StartGarden()
         {
-            new GameObject("MetaManager").AddComponent<global::Miraren.MetaManager>();
+            new GameObject("MetaManager").AddComponent<global::MetaManager>();
             GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
             EngineLoop.RunFrame(1f / 30f);
             return manager.context;
@@ -92,7 +92,7 @@ namespace LogicProject.Tests
                 nameRow.Initialize(context.Game, context.View);
                 Assert.Equal("Rose", nameRow.nameText.text);
                 nameRow.OnEditButtonClick();
-                UINameChangeDialog dialog = global::Miraren.MetaManager.MetaView.GetSubView<OverlaySubView>().GetComponentInChildren<UINameChangeDialog>();
+                UINameChangeDialog dialog = global::MetaManager.MetaView.GetSubView<OverlaySubView>().GetComponentInChildren<UINameChangeDialog>();
                 Assert.True(dialog.IsOpen);
                 Assert.Equal("Rose", dialog.inputField.text);
 
@@ -116,7 +116,7 @@ namespace LogicProject.Tests
             StartTests.Run(() =>
             {
                 GardenLogicContext context = StartGarden();
-                OverlaySubView overlays = global::Miraren.MetaManager.MetaView.GetSubView<OverlaySubView>();
+                OverlaySubView overlays = global::MetaManager.MetaView.GetSubView<OverlaySubView>();
                 List<bool> sent = new List<bool>();
                 context.View.ViewEventCCPAOptOutChanged += data => sent.Add(data.isOptOut);
                 UILegalView legal = overlays.Create<UILegalView>(new SkyAssetPrefab(AssetLoadType.Bundled, "bundled/meta/settings/prefabs", "UILegalView"));
