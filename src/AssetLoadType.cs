@@ -67,5 +67,11 @@ namespace Miraren
         Resource_Merge,
         StreamingAssets,
         WebEncrypted,
+        BUNDLE_SPRITE,
+        AtlasArray,
+        AssetBundlePrefab,
+        HotUpdateUrl,
+        Atlas,
+        HashAssetPrefabsIAP,
     }
 }

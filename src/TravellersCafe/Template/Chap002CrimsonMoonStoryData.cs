@@ -1,9 +1,13 @@
 using System.Collections;
+using Miraren.BattlePop.Localize;
+using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI;
 using Miraren.UI.MetaUI;
+using Miraren.Util;
+using Position = Miraren.TravellersCafe.View.UnitSpeechBubble.Position;
 
 namespace Miraren.TravellersCafe.Template
 {

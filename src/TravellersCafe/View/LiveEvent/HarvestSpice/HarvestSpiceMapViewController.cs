@@ -40,7 +40,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice {
         // Model Handler
         public static void RefreshDigCount(CoreGame game, HarvestSpiceMapView mapView, HarvestSpiceMap map, bool isShowSuperFork = true) {
             // dig count
-            if (mapView.digCountText.value != map.numDigsLeft) {
+            if (mapView.digCountText.Value != map.numDigsLeft) {
                 mapView.digCountText.SetValue(map.numDigsLeft);
                 mapView.digCountAnim.Play();
             }
@@ -222,7 +222,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice {
             var prefab = tileSet.prefabAsset;
             var treasureView = Miraren.UI.UIUtil.CreateUI(prefab, mapView.treasureParent, false);
             HarvestSpiceTreasureViewController.Initialize(mapView, treasureView, map, treasure);
-            using (var b = Miraren.Util.StringBuild.Get()) {
+            using (var b = StringBuild.Get()) {
                 b.Append("[HarvestSpiceMapViewController].CreateTreasureView: Rot -- ");
                 b.Append(treasure.rot);
                 b.Append(" Pos -- ");

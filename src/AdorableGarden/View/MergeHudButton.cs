@@ -1,0 +1,51 @@
+using DG.Tweening;
+using I2.Loc;
+using Miraren;
+using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.AdorableGarden.View;
+using Miraren.SkyStore;
+using Miraren.UI;
+using Miraren.Util.Config;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// MergeHudButtonExt holds its logic.
+    /// </summary>
+    public class MergeHudButton : MonoBehaviour
+    {
+        public string MergeEventId { get; set; }
+        public Animator alertAnim;
+        public UIAnchor anchorAlert;
+        public UIAnchor anchorIcon;
+        public UIAnchor anchorNew;
+        public TMP_Text timerText;
+
+        GardenGame game;
+        GardenGameView gameView;
+
+        public void OnInitialize(GardenGame game, GardenGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            MergeHudButtonExt.OnInitialize(game, gameView, this);
+        }
+
+        public void OnUpdateFourFPS() => MergeHudButtonExt.OnUpdateFourFPS(game, gameView, this);
+        public void UpdateAlerts() => MergeHudButtonExt.UpdateAlerts(game, gameView, this);
+        public void OnButtonClick() => MergeHudButtonExt.OnButtonClick(game, gameView, this);
+    }
+}

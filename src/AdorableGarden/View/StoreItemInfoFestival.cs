@@ -1,0 +1,36 @@
+using DG.Tweening;
+using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.SkyStore;
+using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// StoreItemInfoFestivalExt holds its logic.
+    /// </summary>
+    public class StoreItemInfoFestival : MonoBehaviour
+    {
+        public UIUnitInfo specialUnitInfo;
+
+        BaseGame game;
+        BaseGameView gameView;
+
+        public void OnInitialize(BaseGame game, BaseGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            StoreItemInfoFestivalExt.OnInitialize(game, gameView, this);
+        }
+
+    }
+}

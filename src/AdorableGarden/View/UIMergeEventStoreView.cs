@@ -1,0 +1,59 @@
+using DG.Tweening;
+using I2.Loc;
+using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using Miraren.SkyStore;
+using Miraren.UI;
+using Miraren.Util;
+using Miraren.View;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UIMergeEventStoreViewExt holds its logic.
+    /// </summary>
+    public class UIMergeEventStoreView : UIOverlay
+    {
+        public string EventId { get; set; }
+        public HouseView HouseView { get; set; }
+        public bool IsLastChance { get; set; }
+        public UIAnchor anchorHouseRender;
+        public UIAnchor anchorHouseView;
+        public UIAnchor anchorResourceList;
+        public UIHouseRequestDecorSelectView decorSelectView;
+        public Camera houseCamera;
+        public UIObjectPool offerMultiItemPool;
+        public UIObjectPool offerSingleItemPool;
+        public UITimer uiTimer;
+
+        HouseGame game;
+        HouseGameView gameView;
+
+        public void OnUnload() => UIMergeEventStoreViewExt.OnUnload(game, gameView, this);
+        public void OnUpdateFourFPS() => UIMergeEventStoreViewExt.OnUpdateFourFPS(game, gameView, this);
+        public void OnOpen(HouseGame game, HouseGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIMergeEventStoreViewExt.OnOpen(game, gameView, this);
+        }
+
+        public void OnClose() => UIMergeEventStoreViewExt.OnClose(game, gameView, this);
+        public void OnCloseButtonClick() => UIMergeEventStoreViewExt.OnCloseButtonClick(game, gameView, this);
+        public void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData) => UIMergeEventStoreViewExt.OnModelEventResourceUpdated(game, gameView, this, eventData);
+        public void OnModelEventMergeEventIdChanged(ModelEventMergeEventIdChangedData eventData) => UIMergeEventStoreViewExt.OnModelEventMergeEventIdChanged(game, gameView, this, eventData);
+        public void OnModelEventSkyStoreUpdated(ModelEventSkyStoreUpdatedData eventData) => UIMergeEventStoreViewExt.OnModelEventSkyStoreUpdated(game, gameView, this, eventData);
+        public void OnModelEventSkyStorePurchased(ModelEventSkyStorePurchasedData eventData) => UIMergeEventStoreViewExt.OnModelEventSkyStorePurchased(game, gameView, this, eventData);
+    }
+}

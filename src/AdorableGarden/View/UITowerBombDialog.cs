@@ -1,0 +1,45 @@
+using DG.Tweening;
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.SkyStore;
+using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UITowerBombDialogExt holds its logic.
+    /// </summary>
+    public class UITowerBombDialog : UIOverlay
+    {
+        public Func<bool> AdsBtnCallback { get; set; }
+        public UICostButton AdsButton;
+        public UIAnchor AnchorResourceList;
+        public Func<bool> CloseBtnCallback { get; set; }
+        public UIObjectPool DiscoveredRewardsPool;
+        public UICostButton GemsButton;
+        public Func<bool> GemsDefuseBtnCallback { get; set; }
+
+        GardenGame game;
+        GardenGameView gameView;
+
+        public void Initialize(GardenGame game, GardenGameView gameView, EventsData.EventMediator mediator, PetTowerData gridData, bool isAdsAvaliable, int defuseGemsCost)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UITowerBombDialogExt.Initialize(game, gameView, this, mediator, gridData, isAdsAvaliable, defuseGemsCost);
+        }
+
+        public void OnUnload() => UITowerBombDialogExt.OnUnload(game, gameView, this);
+        public void OnGiveUpButtonClick() => UITowerBombDialogExt.OnGiveUpButtonClick(game, gameView, this);
+        public void OnDefuseAdsButtonClick() => UITowerBombDialogExt.OnDefuseAdsButtonClick(game, gameView, this);
+        public void OnDefuseGemsButtonClick() => UITowerBombDialogExt.OnDefuseGemsButtonClick(game, gameView, this);
+    }
+}

@@ -1,0 +1,45 @@
+using DG.Tweening;
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.SkyStore;
+using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UITowerExitDialogExt holds its logic.
+    /// </summary>
+    public class UITowerExitDialog : UIOverlay
+    {
+        public UIAnchor AnchorResourceList;
+        public GameObject DiscoveredRewardsGroup;
+        public UIObjectPool DiscoveredRewardsPool;
+        public Action<bool> OnClaimConfirmationResult;
+        public UIObjectPool PossibleRewardsPool;
+        public GameObject PotentialRewardsGroup;
+        public UITowerItemView ZeroRewardView;
+        public GameObject ZeroRewardsGroup;
+
+        GardenGame game;
+        GardenGameView gameView;
+
+        public void Initialize(GardenGame game, GardenGameView gameView, PetTowerData gridData, List<LootChest> potentialLoot)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UITowerExitDialogExt.Initialize(game, gameView, this, gridData, potentialLoot);
+        }
+
+        public void OnUnload() => UITowerExitDialogExt.OnUnload(game, gameView, this);
+        public void OnExitButtonClick() => UITowerExitDialogExt.OnExitButtonClick(game, gameView, this);
+        public void OnContinueButtonClick() => UITowerExitDialogExt.OnContinueButtonClick(game, gameView, this);
+    }
+}

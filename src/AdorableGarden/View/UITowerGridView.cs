@@ -1,0 +1,64 @@
+using DG.Tweening;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.SkyStore;
+using Miraren.UI;
+using RandomUtil;
+using RedBlueGames.Tools.TextTyper;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using echo17.EnhancedUI.EnhancedGrid;
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// UITowerGridViewExt holds its logic.
+    /// </summary>
+    public class UITowerGridView : MonoBehaviour
+    {
+        public SkyAssetPrefab CellPrefab;
+        public TMP_Text CurrentLineText;
+        public Dictionary<int, UITowerGridLineView> Lines { get; } = new Dictionary<int, UITowerGridLineView>();
+        public EventMediator Mediator { get; set; }
+        public Vector2Int TowerSize => TowerView != null ? TowerView.Size : Vector2Int.zero;
+        public UITowerGameView TowerView { get; private set; }
+
+        public RectTransform CurrentLineBorder;
+
+        /// <summary>
+        /// Slides the current-line border onto target over duration seconds.
+        /// </summary>
+        public IEnumerator MoveCurrentLineBorderTo(Transform target, float duration)
+        {
+            Vector3 start = CurrentLineBorder.position;
+            for (float t = 0f; t < duration; t += Time.deltaTime)
+            {
+                CurrentLineBorder.position = Vector3.Lerp(start, target.position, t / duration);
+                yield return null;
+            }
+            CurrentLineBorder.position = target.position;
+        }
+
+        BaseGame game;
+        BaseGameView gameView;
+
+        public void Initialize(BaseGame game, BaseGameView gameView, EventMediator mediator, Vector2Int towerSize)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UITowerGridViewExt.Initialize(game, gameView, this, gameView, mediator, towerSize);
+        }
+
+        public void Refresh() => UITowerGridViewExt.Refresh(game, gameView, this, gameView);
+        public void OnUnload() => UITowerGridViewExt.OnUnload(game, gameView, this, gameView);
+        public EnhancedGridCell GetCellPrefab(int dataIndex) => UITowerGridViewExt.GetCellPrefab(game, gameView, this, dataIndex);
+        public int GetCellCount(EnhancedGrid grid) => UITowerGridViewExt.GetCellCount(game, gameView, this, grid);
+        public void UpdateChildCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => UITowerGridViewExt.UpdateChildCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using Miraren.Ads;
+
+namespace Miraren.TravellersCafe.AI
+{
+    public partial class CoreGameAI
+    {
+        /// <summary>
+        /// Shows a rewarded ad for the placement adViewContext (category says what it rewards) and answers
+        /// doneCallback with whether it was watched to the end.
+        /// </summary>
+        public void WatchAd(string adViewContext, SkyAdsCategory category, Action<bool> doneCallback)
+        {
+            SkyAdsSubManager adsSubManager = MetaManager.instance?.GetSubManager<SkyAdsSubManager>();
+            if (adsSubManager == null)
+            {
+                SkyDebug.LogWarning($"[CoreGameAI].WatchAd no ads sub manager for {adViewContext} ({category})");
+                doneCallback?.Invoke(false);
+                return;
+            }
+            SkyDebug.Log($"[CoreGameAI].WatchAd {adViewContext} ({category})");
+            adsSubManager.ShowAd(adViewContext, state => doneCallback?.Invoke(state == AdViewState.WatchAdsSuccess));
+        }
+
+        /// <summary>
+        /// The store confirmed purchases: each sub-controller that sells products (offers, live events, battle
+        /// pass) grants those of its own; all the loot granted, in that order.
+        /// </summary>
+        public List<LootData.Chest> OnServerPurchaseComplete(bool isRestoring)
+        {
+            List<LootData.Chest> grantedLoot = new List<LootData.Chest>();
+            SpecialOffersAISubController specialOffers = GetSubController<SpecialOffersAISubController>();
+            if (specialOffers != null)
+            {
+                grantedLoot.AddRange(specialOffers.GeneralStorePurchaseComplete(isRestoring));
+            }
+            LiveEventAISubController liveEvents = GetSubController<LiveEventAISubController>();
+            if (liveEvents != null)
+            {
+                grantedLoot.AddRange(liveEvents.GeneralStorePurchaseComplete(isRestoring));
+            }
+            BattlePassAISubController battlePass = GetSubController<BattlePassAISubController>();
+            if (battlePass != null)
+            {
+                grantedLoot.AddRange(battlePass.GeneralStorePurchaseComplete(isRestoring));
+            }
+            return grantedLoot;
+        }
+    }
+}

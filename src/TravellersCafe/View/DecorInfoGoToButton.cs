@@ -1,0 +1,32 @@
+using DG.Tweening;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class DecorInfoGoToButton : MonoBehaviour
+    {
+        public UIButton button;
+
+        public string TemplateId { get; set; }
+
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void Initialize(CoreGame game, string decorTemplateId)
+        {
+            Game = game;
+            DecorInfoGoToButtonController.OnInitialize(game, this, decorTemplateId);
+        }
+
+        public void OnButtonClick() => DecorInfoGoToButtonController.OnButtonClick(Game, GameView, this);
+    }
+}

@@ -1,0 +1,14 @@
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The food cooking on a cafe table.
+    /// </summary>
+    public class DecorViewCompCafeTableCooking : DecorViewComp
+    {
+        public UIAnchor anchorFood;
+        public SpriteTintFill cookingFill;
+    }
+}

@@ -1,0 +1,15 @@
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The cafe's tip jar on a decor slot.
+    /// </summary>
+    public class DecorViewCompCafeTips : DecorViewComp
+    {
+        public Transform locTipsButton;
+        public UIButton tipsButton;
+        public SkyAssetPrefab tipsButtonPrefab;
+    }
+}

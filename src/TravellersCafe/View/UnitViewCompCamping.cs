@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// A camping guest's icon.
+    /// </summary>
+    public class UnitViewCompCamping : UnitViewCompUIIcon
+    {
+        public SkyAssetPrefab iconPrefab;
+        public SkyAssetPrefab iconPrefabPay;
+    }
+}

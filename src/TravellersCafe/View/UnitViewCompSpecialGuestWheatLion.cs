@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The wheat lion special guest's icon.
+    /// </summary>
+    public class UnitViewCompSpecialGuestWheatLion : UnitViewCompUIIcon
+    {
+        public GameObject iconInstance;
+        public SkyAssetPrefab talkSpritePrefab;
+    }
+}
