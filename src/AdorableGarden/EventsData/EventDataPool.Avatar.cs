@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Miraren.AdorableGarden.EventsData
 {
     public partial class EventDataPool
@@ -81,6 +83,56 @@ namespace Miraren.AdorableGarden.EventsData
             data.oldStoryId = oldStoryId;
             data.newStoryId = newStoryId;
             return data;
+        }
+
+        public ViewEventGearLvlUpRequestedData GetViewEventGearLvlUpRequestedData(long targetGid, List<long> feederGids)
+        {
+            ViewEventGearLvlUpRequestedData data = Get<ViewEventGearLvlUpRequestedData>();
+            data.targetGid = targetGid;
+            data.feederGids = new List<long>(feederGids);
+            return data;
+        }
+
+        public ViewEventBlueprintCraftRequestedData GetViewEventBlueprintCraftRequestedData(long targetGid, List<long> feederGids)
+        {
+            ViewEventBlueprintCraftRequestedData data = Get<ViewEventBlueprintCraftRequestedData>();
+            data.targetGid = targetGid;
+            data.feederGids = new List<long>(feederGids);
+            return data;
+        }
+
+        public ViewEventOutfitLevelUpRequestedData GetViewEventOutfitLevelUpRequestedData(string outfitTemplateId)
+        {
+            ViewEventOutfitLevelUpRequestedData data = Get<ViewEventOutfitLevelUpRequestedData>();
+            data.outfitTemplateId = outfitTemplateId;
+            return data;
+        }
+
+        public ViewEventNeighborInviteRequestedData GetViewEventNeighborInviteRequestedData(long neighborId)
+        {
+            ViewEventNeighborInviteRequestedData data = Get<ViewEventNeighborInviteRequestedData>();
+            data.neighborId = neighborId;
+            return data;
+        }
+
+        public ViewEventNeighborRerollRequestedData GetViewEventNeighborRerollRequestedData()
+        {
+            return Get<ViewEventNeighborRerollRequestedData>();
+        }
+
+        public ViewEventNeighborExtendInviteData GetViewEventNeighborExtendInviteData()
+        {
+            return Get<ViewEventNeighborExtendInviteData>();
+        }
+
+        public ViewEventNeighborSkipExtendInviteData GetViewEventNeighborSkipExtendInviteData()
+        {
+            return Get<ViewEventNeighborSkipExtendInviteData>();
+        }
+
+        public ViewEventWaitForStoryDialogOpenData GetViewEventWaitForStoryDialogOpenData()
+        {
+            return Get<ViewEventWaitForStoryDialogOpenData>();
         }
     }
 }

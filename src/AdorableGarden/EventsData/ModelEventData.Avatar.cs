@@ -149,4 +149,42 @@ namespace Miraren.AdorableGarden.EventsData
     public class ViewEventAvatarFinalizeData : EventData
     {
     }
+
+    public class ViewEventGearLvlUpRequestedData : EventData
+    {
+        public long targetGid;
+        public List<long> feederGids;
+    }
+
+    public class ViewEventBlueprintCraftRequestedData : EventData
+    {
+        public long targetGid;
+        public List<long> feederGids;
+    }
+
+    public class ViewEventOutfitLevelUpRequestedData : EventData
+    {
+        public string outfitTemplateId;
+    }
+
+    public class ViewEventNeighborInviteRequestedData : EventData
+    {
+        public long neighborId;
+    }
+
+    public class ViewEventNeighborRerollRequestedData : EventData
+    {
+    }
+
+    public class ViewEventNeighborExtendInviteData : EventData
+    {
+    }
+
+    public class ViewEventNeighborSkipExtendInviteData : EventData
+    {
+    }
+
+    public class ViewEventWaitForStoryDialogOpenData : EventData
+    {
+    }
 }

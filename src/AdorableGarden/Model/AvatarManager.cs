@@ -76,7 +76,7 @@ namespace Miraren.AdorableGarden.Model
     /// <summary>
     /// A neighbour couple.
     /// </summary>
-    public class Neighbor
+    public partial class Neighbor
     {
         public Avatar neighbor01;
         public Avatar neighbor02;

@@ -10,5 +10,10 @@ namespace Miraren.AdorableGarden.Model
         public Action<ModelEventOutfitShardCountChangedData> ModelEventOutfitShardCountChanged;
         public Action<ModelEventGearEquippedData> ModelEventGearEquipped;
         public Action<ModelEventStoryIdUpdatedData> ModelEventStoryIdUpdated;
+
+        /// <summary>
+        /// Whether the story's unlock requirements are met (StoryBeatAISubControllerExt).
+        /// </summary>
+        public bool IsCanStartStory(string storyId) => AI.StoryBeatAISubControllerExt.IsCanStartStory(this, storyId);
     }
 }

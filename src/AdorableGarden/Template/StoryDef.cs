@@ -18,6 +18,12 @@ namespace Miraren.AdorableGarden.Template
         /// The unit template of the guest who brings the story, or null.
         /// </summary>
         public string specialGuestId;
+        /// <summary>
+        /// The chapter the story belongs to (0-based) and its 1-based place in it, set when the
+        /// chapter's stories are built.
+        /// </summary>
+        public int mainChapter;
+        public int subChapter;
 
         public abstract IEnumerator TellStory(LogicContext context);
 

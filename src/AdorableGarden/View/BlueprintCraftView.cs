@@ -38,6 +38,14 @@ namespace Miraren.AdorableGarden.View
             BlueprintCraftViewExt.Initialize(game, gameView, this, gearTemplateId, gearInstanceId, isShowButton);
         }
 
+        /// <summary>
+        /// Shows the owned blueprint gid; isShowButton shows the craft button.
+        /// </summary>
+        public void Initialize(GardenGame game, GardenGameView gameView, long gid, bool isShowButton)
+        {
+            Initialize(game, gameView, game.gearManager.GetEquipment(gid)?.templateId, gid, isShowButton);
+        }
+
         public override void OnClose()
         {
             game.ModelEventBlueprintCrafted -= OnModelEventBlueprintCrafted;

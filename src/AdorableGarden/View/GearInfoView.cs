@@ -40,6 +40,22 @@ namespace Miraren.AdorableGarden.View
             GearInfoViewExt.Initialize(game, gameView, this, gearTemplateId, gearInstanceId);
         }
 
+        /// <summary>
+        /// Shows the owned gear gid.
+        /// </summary>
+        public void Initialize(GardenGame game, GardenGameView gameView, long gid)
+        {
+            Initialize(game, gameView, game.gearManager.GetEquipment(gid)?.templateId, gid);
+        }
+
+        /// <summary>
+        /// Shows a gear template only, with no owned piece.
+        /// </summary>
+        public void Initialize(GardenGame game, GardenGameView gameView, string gearTemplateId)
+        {
+            Initialize(game, gameView, gearTemplateId, 0L);
+        }
+
         public override void OnClose()
         {
             game.ModelEventGearLvlUp -= OnModelEventGearLvlUp;

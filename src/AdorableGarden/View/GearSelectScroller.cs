@@ -28,7 +28,7 @@ namespace Miraren.AdorableGarden.View
             GearSelectScrollerExt.Initialize(game, gameView, this, enableAnimation, gearId, enableGearSelect);
         }
 
-        public void SetIsInteractable(bool isInteractable) => GearSelectScrollerExt.SetIsInteractable(game, gameView, this, isInteractable);
+        public void SetIsInteractable(bool interactable) => GearSelectScrollerExt.SetIsInteractable(game, gameView, this, interactable);
         public override void InitializeData() => GearSelectScrollerExt.InitializeData(game, gameView, this);
         public override void OnPostInitialize()
         {

@@ -32,7 +32,7 @@ namespace Miraren.AdorableGarden.View
             BaseGame game,
             BaseGameView gameView,
             string outfitId,
-            bool showTemplateInfoOnly,
+            bool showTemplateInfoOnly = false,
             Outfit outfit = null)
         {
             var viewPrefab = OutfitInfoViewPrefab ?? (OutfitInfoViewPrefab = new SkyAssetPrefab(AssetLoadType.Addressable, "outfit/ui/prefabs", "OutfitInfoView"));

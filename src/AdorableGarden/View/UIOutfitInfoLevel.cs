@@ -14,9 +14,9 @@ namespace Miraren.AdorableGarden.View
         public TMP_Text shardsCountText;
         public UIProgressBar shardsBar;
         public Graphic[] lockStatusGraphics;
-        public Color canLevelColor = Color.green;
+        public Color canLevelColor = new Color(0f, 1f, 0f, 1f);
         public Color hasShardsColor = Color.white;
-        public Color noShardsColor = Color.gray;
+        public Color noShardsColor = new Color(0.5f, 0.5f, 0.5f, 1f);
         public bool showNumberOnly;
 
         public override void OnInitialize() => UIOutfitInfoLevelExt.OnInitialize(game, gameView, this);

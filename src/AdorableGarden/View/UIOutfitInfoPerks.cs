@@ -13,8 +13,8 @@ namespace Miraren.AdorableGarden.View
         public TMP_Text primaryPerkText;
         public UIObjectPool secondaryPerkTextPool;
         public bool isShowNextLvlDelta;
-        public Color primaryDeltaColor = Color.green;
-        public Color secondDeltaColor = Color.green;
+        public Color primaryDeltaColor = new Color(0f, 1f, 0f, 1f);
+        public Color secondDeltaColor = new Color(0f, 1f, 0f, 1f);
 
         public override void OnInitialize() => UIOutfitInfoPerksExt.OnInitialize(game, gameView, this);
     }
