@@ -10,10 +10,16 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class FairyManageOverlay : UIOverlay
     {
+        public SkyAssetPrefab fairyInfoViewPrefab;
+        public bool isInFocus;
+        public FairyManageScroller scroller;
+
+        public FairyInfoView InfoView { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView)
+        public void Initialize(CoreGame game, CoreGameView gameView)
         {
             Game = game;
             GameView = gameView;

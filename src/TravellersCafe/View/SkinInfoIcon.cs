@@ -10,9 +10,13 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SkinInfoIcon : MonoBehaviour
     {
+        public UIAnchor anchorFullImage;
+        public UIAnchor anchorFullImageAnimated;
+        public UIAnchor anchorPortrait;
+
         public CoreGame Game { get; private set; }
 
-        public void OnInitialize(CoreGame game, string skinTemplateId)
+        public void Initialize(CoreGame game, string skinTemplateId)
         {
             Game = game;
             SkinInfoIconController.OnInitialize(game, this, skinTemplateId);

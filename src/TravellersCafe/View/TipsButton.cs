@@ -15,10 +15,13 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class TipsButton : MonoBehaviour
     {
+        public GameObject fullPanel;
+        public UIChest uiTips;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, LootData.Chest tips, SkyNum maxTips)
+        public void Initialize(CoreGame game, CoreGameView gameView, LootData.Chest tips, SkyNum maxTips)
         {
             Game = game;
             GameView = gameView;
