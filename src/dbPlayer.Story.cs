@@ -1,7 +1,16 @@
+using System;
 using Miraren.AdorableGarden.Model;
 
 namespace Miraren
 {
+    public partial class dbPlayer
+    {
+        /// <summary>
+        /// When the account was last saved; the account chooser lists the newest first.
+        /// </summary>
+        public DateTimeOffset updatedAt;
+    }
+
     public partial class MetaSaveGame
     {
         /// <summary>

@@ -5,7 +5,7 @@ namespace Miraren
     /// <summary>
     /// The garden's account record: ids, creation time and the saved player data.
     /// </summary>
-    public class dbPlayer
+    public partial class dbPlayer
     {
         public string pid;
         public uint hash;

@@ -81,7 +81,7 @@ namespace Miraren.AdorableGarden.AI
 		{
 			var playerHudSubView = gardenContext.View.GetSubView<HeadsUpDisplaySubView>();
 			var buttonView = playerHudSubView.GetButton<GearHudButton>();
-			var tutorialView = MetaManager.instance.view.GetSubView<Miraren.View.TutorialSubView>().TutorialView;
+			var tutorialView = MetaManager.instance.view.GetSubView<Miraren.AdorableGarden.View.TutorialSubView>().TutorialView;
 			bool isClicked = false;
 			yield return tutorialView.ShowTappingHand(gardenContext.game, gardenContext.View,
 				() => buttonView.button,

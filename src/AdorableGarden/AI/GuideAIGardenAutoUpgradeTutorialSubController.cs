@@ -43,7 +43,7 @@ namespace Miraren.AdorableGarden.AI
         {
             HeadsUpDisplaySubView hud = gardenContext.View.GetSubView<HeadsUpDisplaySubView>();
             AutoUpgradeHudButton upgradeButton = hud.GetButton<AutoUpgradeHudButton>();
-            Miraren.View.TutorialView tutorialView = MetaManager.instance.view.GetSubView<Miraren.View.TutorialSubView>().TutorialView;
+            Miraren.AdorableGarden.View.TutorialView tutorialView = MetaManager.instance.view.GetSubView<Miraren.AdorableGarden.View.TutorialSubView>().TutorialView;
             // Reset each run so a success from an earlier run can't complete this one in OnDone.
             state = -1;
             yield return tutorialView.ShowTappingHand(gardenContext.game, gardenContext.View,
@@ -79,7 +79,7 @@ namespace Miraren.AdorableGarden.AI
             if (state > 0)
             {
                 coreContext.Game.guideManager.SetGuideCompleted(GetGuideId());
-                Miraren.Analytics.SkyAnalyticsSubManager.LogTutorialCompleted(GetGuideId());
+                Miraren.SkyAnalyticsSubManager.LogTutorialCompleted(GetGuideId());
             }
         }
     }

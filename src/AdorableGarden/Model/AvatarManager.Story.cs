@@ -48,6 +48,40 @@ namespace Miraren.AdorableGarden.Model
         }
 
         /// <summary>
+        /// Whether this is one of the player's own two avatars (not a neighbour or guest).
+        /// </summary>
+        public bool IsPlayerAvatar()
+        {
+            return templateId == "AvatarYouUnitTemplate" || templateId == "AvatarPartnerUnitTemplate";
+        }
+
+        /// <summary>
+        /// The template id of the outfit worn in the slot, or null.
+        /// </summary>
+        public string GetOutfitBySlot(GearSlot slot)
+        {
+            switch (slot)
+            {
+                case GearSlot.HEAD:
+                    return oHeadId;
+                case GearSlot.BODY:
+                    return oBodyId;
+                case GearSlot.HAND:
+                    return oHandId;
+                default:
+                    return null;
+            }
+        }
+
+        /// <summary>
+        /// The outfit worn in the slot, from the player's outfits; null for none.
+        /// </summary>
+        public virtual Outfit GetOutfitInstanceBySlot(BaseGame game, GearSlot slot)
+        {
+            return (game as GardenGame)?.outfitManager.Get(GetOutfitBySlot(slot));
+        }
+
+        /// <summary>
         /// The gear worn in the slot, from the player's inventory; null for none.
         /// </summary>
         public virtual Gear GetGearBySlot(BaseGame game, GearSlot slot)

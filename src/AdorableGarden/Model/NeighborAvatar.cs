@@ -11,6 +11,7 @@ namespace Miraren.AdorableGarden.Model
     public class NeighborAvatar : Avatar
     {
         public List<Gear> gears = new List<Gear>();
+        public List<Outfit> outfits = new List<Outfit>();
         public IdleNum neighborProfitBonusAdditive = IdleNum.zero;
 
         public NeighborAvatar(string templateId) : base(templateId)
@@ -23,6 +24,16 @@ namespace Miraren.AdorableGarden.Model
         public override Gear GetGearBySlot(BaseGame game, GearSlot slot)
         {
             return gears.Find(gear => GearTemplate.GetById(gear.templateId)?.slot == slot);
+        }
+
+        /// <summary>
+        /// The outfit this neighbour wears in the slot, at the neighbour's own level; null for
+        /// none.
+        /// </summary>
+        public override Outfit GetOutfitInstanceBySlot(BaseGame game, GearSlot slot)
+        {
+            string outfitId = GetOutfitBySlot(slot);
+            return outfits.Find(outfit => outfit.templateId == outfitId);
         }
     }
 }

@@ -10,6 +10,7 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public abstract class OutfitCellBase : EnhancedGridCell
     {
+        public UIButton button;
         public string TemplateId;
         public Action<string> onClick;
         protected BaseGame game;
