@@ -13,12 +13,12 @@ namespace Miraren.AdorableGarden.View
     {
         public EnhancedGrid enhancedGrid;
         public EnhancedGridCell outfitCellPrefab;
-        public IEnumerable<string> OutfitIds;
+        public List<string> OutfitIds;
         public bool IsInitialized;
         BaseGame game;
         BaseGameView gameView;
 
-        public void Initialize(BaseGame game, BaseGameView gameView, IEnumerable<string> outfitIds)
+        public void Initialize(BaseGame game, BaseGameView gameView, List<string> outfitIds)
         {
             this.game = game;
             this.gameView = gameView;

@@ -22,7 +22,7 @@ namespace Miraren.AdorableGarden.View
         public UIAvatarIcon avatarIconPartner;
         public UIAvatarIcon avatarIconRemove;
         public UIObjectPool levelUpVfxPool;
-        public AnimationCurve levelUpScaleCurve = AnimationCurve.Linear(0f, 1f, 1f, 1f);
+        public AnimationCurve levelUpScaleCurve = new AnimationCurve(new Keyframe(0f, 1f, 0f, 0f), new Keyframe(1f, 1f, 0f, 0f));
         public float levelUpScaleTime = 0.3f;
         public string OutfitTemplateId;
         public bool ShowTemplateInfoOnly;

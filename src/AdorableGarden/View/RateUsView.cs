@@ -39,6 +39,16 @@ namespace Miraren.AdorableGarden.View
             RateUsViewExt.Initialize(game, gameView, this);
         }
 
+        /// <summary>
+        /// Opens with what the feedback and store buttons do.
+        /// </summary>
+        public void Initialize(BaseGame game, BaseGameView gameView, Action onFeedback, Action onStore)
+        {
+            OnFeedback = onFeedback;
+            OnStore = onStore;
+            Initialize(game, gameView);
+        }
+
         public void OnSkipButtonClick() => RateUsViewExt.OnSkipButtonClick(this);
         public void OnFeedbackButtonClick() => RateUsViewExt.OnFeedbackButtonClick(this);
         public void OnRateButtonClick() => RateUsViewExt.OnRateButtonClick(this);
