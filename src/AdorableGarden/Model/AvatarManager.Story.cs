@@ -47,6 +47,50 @@ namespace Miraren.AdorableGarden.Model
             }
         }
 
+        public bool IsGearEquipped(long gid)
+        {
+            return gid > 0 && (gHeadId == gid || gBodyGid == gid || gTransportGid == gid);
+        }
+
+        /// <summary>
+        /// Puts the gear gid in the slot (0 or below empties it).
+        /// </summary>
+        public void SetGearIdBySlot(GearSlot slot, long gid)
+        {
+            gid = gid > 0 ? gid : 0L;
+            switch (slot)
+            {
+                case GearSlot.HEAD:
+                    gHeadId = gid;
+                    break;
+                case GearSlot.BODY:
+                    gBodyGid = gid;
+                    break;
+                case GearSlot.TRANSPORT:
+                    gTransportGid = gid;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Wears the outfit in the slot (null empties it).
+        /// </summary>
+        public void SetOutfitBySlot(GearSlot slot, string outfitId)
+        {
+            switch (slot)
+            {
+                case GearSlot.HEAD:
+                    oHeadId = outfitId;
+                    break;
+                case GearSlot.BODY:
+                    oBodyId = outfitId;
+                    break;
+                case GearSlot.HAND:
+                    oHandId = outfitId;
+                    break;
+            }
+        }
+
         /// <summary>
         /// Whether this is one of the player's own two avatars (not a neighbour or guest).
         /// </summary>
