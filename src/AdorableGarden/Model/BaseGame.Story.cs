@@ -15,5 +15,12 @@ namespace Miraren.AdorableGarden.Model
         /// Whether the story's unlock requirements are met (StoryBeatAISubControllerExt).
         /// </summary>
         public bool IsCanStartStory(string storyId) => AI.StoryBeatAISubControllerExt.IsCanStartStory(this, storyId);
+
+        /// <summary>
+        /// The book and story indexes a chapter requirement stands for in this game's chapters.
+        /// </summary>
+        public (int, int) GetRemappedChapterReq(Loot.LootChest chapReq) => AI.StoryBeatAISubControllerExt.GetRemappedChapterReq(this, chapReq);
+
+        public Avatar GetAvatarByUnitTemplateId(string unitTemplateId) => AvatarGameExt.GetAvatarByUnitTemplateId(this, unitTemplateId);
     }
 }

@@ -11,6 +11,10 @@ namespace Miraren.AdorableGarden.Model
         public Action<ModelEventNeighborUpdatedData> ModelEventNeighborUpdated;
         public Action<ModelEventNeighborsChoiceUpdatedData> ModelEventNeighborsChoiceUpdated;
 
+        public bool IsHaveEnoughRemappedChapter(Loot.LootChest chapReq) => AI.StoryBeatAISubControllerExt.IsHaveEnoughRemappedChapter(this, chapReq);
+
+        public View.NeighborInfoView OpenNeighborInfoView(View.GardenGameView gameView, Neighbor neighbor) => View.NeighborHudButtonExt.OpenNeighborInfoView(this, gameView, neighbor);
+
         /// <summary>
         /// The index of the avatar wearing the gear (0 you, 1 partner), or -1.
         /// </summary>
