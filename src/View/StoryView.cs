@@ -18,10 +18,23 @@ namespace Miraren.View
         public UISpeechDialog SpeechDialog;
 
         public IEnumerator ShowSpeechDialog(BaseGame game, BaseGameView gameView, DialogSequence dialogSequence, bool isInteractable = true) => StoryViewExt.ShowSpeechDialog(this, game, gameView, dialogSequence, isInteractable);
+        /// <summary>
+        /// The chapter story defs' form: with destroyWhenFinished the finished dialog is let go, so
+        /// the next line is shown on a new one.
+        /// </summary>
+        public IEnumerator ShowSpeechDialog(BaseGame game, BaseGameView gameView, DialogSequence dialogSequence, bool destroyWhenFinished, bool isInteractable = true)
+        {
+            yield return StoryViewExt.ShowSpeechDialog(this, game, gameView, dialogSequence, isInteractable);
+            if (destroyWhenFinished)
+            {
+                SpeechDialog = null;
+            }
+        }
+
         public void HideSpeechDialog() => StoryViewExt.HideSpeechDialog(this);
         public UIOverlay InitializeBackground(string bundle, string prefabName) => StoryViewExt.InitializeBackground(this, bundle, prefabName);
         public IEnumerator PlayCutsceneAnimatedScreen(BaseGame game, BaseGameView gameView, string bundle, string bgName, List<StoryStateDef> animationsAndMessages, Action<int> onStepStart = null) => StoryViewExt.PlayCutsceneAnimatedScreen(this, game, gameView, bundle, bgName, animationsAndMessages, onStepStart);
-        public IEnumerator PlayCutsceneScreen(BaseGame game, BaseGameView gameView, string bundle, string bgName, float dialogDelay, DialogSequence dialog, Action<int> onStepStart = null, bool waitForHideAnimation = true) => StoryViewExt.PlayCutsceneScreen(this, game, gameView, bundle, bgName, dialogDelay, dialog, onStepStart, waitForHideAnimation);
+        public IEnumerator PlayCutsceneScreen(BaseGame game, BaseGameView gameView, string pathToPrefab, string prefabName, float dialogDelay, DialogSequence dialog, Action<int> onStepStart = null, bool waitForHideAnimation = true) => StoryViewExt.PlayCutsceneScreen(this, game, gameView, pathToPrefab, prefabName, dialogDelay, dialog, onStepStart, waitForHideAnimation);
         public IEnumerator PlayLetterScreen(BaseGame game, BaseGameView gameView, string bundle, string bgName, string messageLocKey, string signLocKey, List<StoryStateDef> animationsAndMessages, Action<int> onStepStart = null) => StoryViewExt.PlayLetterScreen(this, game, gameView, bundle, bgName, messageLocKey, signLocKey, animationsAndMessages, onStepStart);
         public StorySkipButtonOverlay CreateCutsceneSkipBtn(Action clickCallback, bool showAboveCutscenes = false) => StoryViewExt.CreateCutsceneSkipBtn(this, clickCallback, showAboveCutscenes);
         public UIOverlay CreateCutsceneDimmer() => StoryViewExt.CreateCutsceneDimmer(this);

@@ -141,8 +141,8 @@ namespace Miraren.AdorableGarden.AI
                     gardenContext.View,
                     () => gearButton.button,
                     new TutorialViewExt.Placement(new Vector2(0f, 55f), 110f),
-                    onStopCondition: () => gardenContext.View.IsViewDisplayed == false || ViewUIUtil.IsHaveOverlayOpen(),
-                    onClicked: (isSuccess) => { isClicked = isSuccess; }
+                    isInterrupt: () => gardenContext.View.IsViewDisplayed == false || ViewUIUtil.IsHaveOverlayOpen(),
+                    doneCallback: (isSuccess) => { isClicked = isSuccess; }
                     );
                 while (!isClicked)
                 {
@@ -183,7 +183,7 @@ namespace Miraren.AdorableGarden.AI
                 gardenContext.View,
                 () => gearCell.button,
                 new TutorialViewExt.Placement(new Vector2(0f, 55f), 110f),
-                onClicked: (isSuccess) => { isClicked = isSuccess; }
+                doneCallback: (isSuccess) => { isClicked = isSuccess; }
                 );
             while (!isClicked)
             {
@@ -209,8 +209,8 @@ namespace Miraren.AdorableGarden.AI
                 gardenContext.View,
                 () => gearInfoView.upgradeButton,
                 new TutorialViewExt.Placement(new Vector2(0f, 55f), 110f),
-                onStopCondition: () => OverlaySubView.GetFrontOverlay() is not GearInfoView,
-                onClicked: (isSuccess) => { isClicked = isSuccess; }
+                isInterrupt: () => OverlaySubView.GetFrontOverlay() is not GearInfoView,
+                doneCallback: (isSuccess) => { isClicked = isSuccess; }
                 );
             if (!isClicked)
             {
@@ -243,7 +243,7 @@ namespace Miraren.AdorableGarden.AI
                 gardenContext.View,
                 () => gearSelectCell.button,
                 new TutorialViewExt.Placement(new Vector2(0f, 55f), 110f),
-                onClicked: (isSuccess) => { isClicked = isSuccess; }
+                doneCallback: (isSuccess) => { isClicked = isSuccess; }
                 );
             while (!isClicked)
             {
@@ -256,7 +256,7 @@ namespace Miraren.AdorableGarden.AI
                 gardenContext.View,
                 () => gearLvlUpView.levelUpButton,
                 new TutorialViewExt.Placement(new Vector2(0f, 55f), 110f),
-                onClicked: (isSuccess) => { isClicked = isSuccess; }
+                doneCallback: (isSuccess) => { isClicked = isSuccess; }
                 );
             while (!isClicked)
             {

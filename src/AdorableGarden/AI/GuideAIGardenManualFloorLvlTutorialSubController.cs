@@ -59,8 +59,8 @@ namespace Miraren.AdorableGarden.AI
                 gardenContext.View,
                 () => floorView.selectableObj,
                 new TutorialViewExt.Placement(new Vector2(30f, 70f), -120f),
-                onStopCondition: () => gardenContext.View.IsViewDisplayed == false || ViewUIUtil.IsHaveOverlayOpen(),
-                onClicked: (bool success) => state = success ? 1 : 0
+                isInterrupt: () => gardenContext.View.IsViewDisplayed == false || ViewUIUtil.IsHaveOverlayOpen(),
+                doneCallback: (bool success) => state = success ? 1 : 0
             );
             // Waits while the floor level-up widget is open.
             while (gardenContext.View.GetSubView<GardenSubView>().FloorLevelUpWidget != null)

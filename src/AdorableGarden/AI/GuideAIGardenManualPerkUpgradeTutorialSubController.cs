@@ -76,8 +76,8 @@ namespace Miraren.AdorableGarden.AI
                 gardenContext.View,
                 () => perksButton.button,
                 new TutorialViewExt.Placement(new Vector2(-75f, 70f), -120f),
-                onStopCondition: () => gardenContext.View.IsViewDisplayed == false || ViewUIUtil.IsHaveOverlayOpen(),
-                onClicked: (bool success) => state = success ? 1 : 0
+                isInterrupt: () => gardenContext.View.IsViewDisplayed == false || ViewUIUtil.IsHaveOverlayOpen(),
+                doneCallback: (bool success) => state = success ? 1 : 0
             );
             // Ending without a tap leaves state at 0 or below, so OnDone does not mark completion.
             if (state <= 0)

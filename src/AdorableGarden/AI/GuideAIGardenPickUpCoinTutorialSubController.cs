@@ -66,8 +66,8 @@ namespace Miraren.AdorableGarden.AI
 			yield return tutorialView.ShowTappingHand(gardenContext.game,
 				gardenContext.View,
 				() => itemBoxView.UiItemBoxView.button,
-				isCancelWhen: () => !gardenContext.View.IsViewDisplayed || ViewUIUtil.IsHaveOverlayOpen(),
-				onDone: (success) =>
+				isInterrupt: () => !gardenContext.View.IsViewDisplayed || ViewUIUtil.IsHaveOverlayOpen(),
+				doneCallback: (success) =>
 				{
 					this.isSuccess = success;
 				});

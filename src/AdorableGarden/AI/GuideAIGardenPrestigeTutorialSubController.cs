@@ -53,7 +53,7 @@ namespace Miraren.AdorableGarden.AI
 				gardenContext.View,
 				() => button.button,
 				new TutorialViewExt.Placement(new Vector2(90f, -30f), 0f),
-				isCancelWhen: () => !gardenContext.View.IsViewDisplayed || ViewUIUtil.IsHaveOverlayOpen());
+				isInterrupt: () => !gardenContext.View.IsViewDisplayed || ViewUIUtil.IsHaveOverlayOpen());
 		}
 
 		/// <summary>

@@ -56,8 +56,8 @@ namespace Miraren.AdorableGarden.AI
 				gardenContext.View,
 				() => floorButton,
 				new TutorialViewExt.Placement(new Vector2(40f, -75f), 0f),
-				isCancelWhen: () => !gardenContext.View.IsViewDisplayed || ViewUIUtil.IsHaveOverlayOpen(),
-				onDone: (success) => { });
+				isInterrupt: () => !gardenContext.View.IsViewDisplayed || ViewUIUtil.IsHaveOverlayOpen(),
+				doneCallback: (success) => { });
 			
 			// wait for unlock view to close before proceed
 			var overlaySubView = MetaManager.instance.view.GetSubView<OverlaySubView>();

@@ -84,7 +84,7 @@ namespace Miraren.AdorableGarden.AI
 				gardenContext.View,
 				() => lootboxHudButton.button,
 				new TutorialViewExt.Placement(new Vector2(45, -30f), 15f), 
-				isCancelWhen: () => !gardenContext.View.IsViewDisplayed || ViewUIUtil.IsHaveOverlayOpen());
+				isInterrupt: () => !gardenContext.View.IsViewDisplayed || ViewUIUtil.IsHaveOverlayOpen());
 			
 			// wait for completion
 			while (gardenContext.View.IsViewDisplayed && ViewUIUtil.IsHaveOverlayOpen())

@@ -5,6 +5,7 @@ namespace Miraren.AdorableGarden.Model
 {
     public partial class BaseGame
     {
+        public OutfitManager outfitManager = new OutfitManager();
         public Action<ModelEventOutfitEquippedData> ModelEventOutfitEquipped;
         public Action<ModelEventOutfitLvlData> ModelEventOutfitLvl;
         public Action<ModelEventOutfitShardCountChangedData> ModelEventOutfitShardCountChanged;

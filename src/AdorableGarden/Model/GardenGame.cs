@@ -143,7 +143,6 @@ namespace Miraren.AdorableGarden.Model
 
         public Action<ModelEventNameChangedData> ModelEventNameChanged;
         public SettingsManager settingsManager = new SettingsManager();
-        public OutfitManager outfitManager = new OutfitManager();
         public GearManager gearManager = new GearManager();
         public AutoUpgradeOption cachedAutoUpgradeOption;
         public Action<ModelEventBlueprintCraftedData> ModelEventBlueprintCrafted;

@@ -163,7 +163,7 @@ namespace Miraren.AdorableGarden.Template
             // hand sits 90 px off on x and -30 px on y, with no rotation.
             yield return tutorial.ShowTappingHand( context.game, context.view, 
               () => ((HeadsUpDisplayButton)hudButton).button,
-              new TutorialViewExt.Placement( offsetByPx : new Vector2(90,-30),offsetByAngle : 0),
+              new TutorialViewExt.Placement( localPos : new Vector2(90,-30),zRot : 0),
               messages : null, messagePosition : null, 
               onBegin: null);
             

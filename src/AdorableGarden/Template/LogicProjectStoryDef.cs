@@ -13,7 +13,7 @@ namespace Miraren.AdorableGarden.Template
     /// Base for scripted stories. TellStory is sealed so every story gets the same lock, pause and
     /// dimmer handling. Subclasses supply only the dialog.
     /// </summary>
-    public abstract class LogicProjectStoryDef : StoryDef
+    public abstract partial class LogicProjectStoryDef : StoryDef
     {
         public LogicProjectStoryDef(StringParamLoc title, LootChest[] unlockReq, LootChest[] rewards,
             string specialGuestId, LootChest[] previewReq = null)

@@ -38,7 +38,7 @@ namespace Miraren.AdorableGarden.View
         }
     }
 
-    public class StoryDialogMessage : DialogMessage
+    public partial class StoryDialogMessage : DialogMessage
     {
         public StringParamLoc name;
         public DialogEmotions emotion;

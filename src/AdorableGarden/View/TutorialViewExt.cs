@@ -13,14 +13,14 @@ namespace Miraren.AdorableGarden.View
     ///
     /// Extension methods for Tutorial View.
     ///
-    public static class TutorialViewExt
+    public static partial class TutorialViewExt
     {
         #region Structs
         /// <summary>
         /// localPos is added in the hand's local space after it is moved onto the target. zRot is
         /// in degrees and also decides horizontal flip.
         /// </summary>
-        public struct Placement
+        public partial struct Placement
         {
             public Vector2 localPos;
             public float zRot;
