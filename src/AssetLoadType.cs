@@ -73,5 +73,10 @@ namespace Miraren
         HotUpdateUrl,
         Atlas,
         HashAssetPrefabsIAP,
+        RuntimeResources,
+        ResourcesLoad,
+        BundleInResource,
+        Asset_Preload,
+        ASSET_PREFAB_BYSIZE,
     }
 }

@@ -391,6 +391,7 @@ namespace Miraren.AdorableGarden.Loot
         Spend_Gems = Gem,
         TotalCropLevel = CROP_LEVEL_TOTAL,
         Undefined = None,
-        Watch_Ad = WatchAd
+        Watch_Ad = WatchAd,
+        Scrap = CurrencySoft
     }
 }

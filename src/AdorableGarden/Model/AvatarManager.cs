@@ -78,7 +78,7 @@ namespace Miraren.AdorableGarden.Model
     /// </summary>
     public partial class Neighbor
     {
-        public Avatar neighbor01;
-        public Avatar neighbor02;
+        public NeighborAvatar neighbor01;
+        public NeighborAvatar neighbor02;
     }
 }

@@ -163,7 +163,7 @@ namespace Miraren.AdorableGarden.Template
         }
     }
 
-    public class LoungeFloorDef : FloorDef
+    public partial class LoungeFloorDef : FloorDef
     {
         public PerkDef[] perkDefsMvSpd = new PerkDef[0];
         public PerkDef[] perkDefMaxCoins = new PerkDef[0];

@@ -6,6 +6,7 @@ using Miraren.AdorableGarden.View;
 using Miraren.AdorableGarden.Template;
 using System.Collections.Generic;
 using System;
+using Miraren.Numeric;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View

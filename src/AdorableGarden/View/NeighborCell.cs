@@ -11,8 +11,8 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class NeighborCell : EnhancedGridCell
     {
-        public UIAnchor anchorAvatar0;
-        public UIAnchor anchorAvatar1;
+        public RenderToUITargetAnchor anchorAvatar0;
+        public RenderToUITargetAnchor anchorAvatar1;
         public NeighborGearSlotView[] gearSlots0;
         public NeighborGearSlotView[] gearSlots1;
         public TMP_Text totalLvlText;

@@ -6,6 +6,7 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Audio;
 using Miraren.View;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View

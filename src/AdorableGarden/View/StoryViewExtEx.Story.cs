@@ -3,6 +3,22 @@ using Miraren.UI;
 
 namespace Miraren.AdorableGarden.View
 {
+    public partial class DialogSequence
+    {
+        /// <summary>
+        /// Adds one message after the others and gives the sequence back, so guides can chain
+        /// their lines.
+        /// </summary>
+        public DialogSequence Msg(string unitTemplateId, UISpeechDialog.Position iconPos, params StringParamLoc[] messageLines)
+        {
+            DialogMessage[] longer = new DialogMessage[messages.Length + 1];
+            messages.CopyTo(longer, 0);
+            longer[messages.Length] = new DialogMessage(unitTemplateId, iconPos, messageLines);
+            messages = longer;
+            return this;
+        }
+    }
+
     public partial class StoryDialogMessage
     {
         /// <summary>

@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.View
     /// Messages in this sequence are shown one after another. params lets a single message be
     /// wrapped, as the cutscene players do.
     /// </summary>
-    public class DialogSequence
+    public partial class DialogSequence
     {
         public DialogMessage[] messages;
 
