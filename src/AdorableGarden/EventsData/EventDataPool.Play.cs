@@ -139,5 +139,125 @@ namespace Miraren.AdorableGarden.EventsData
         {
             return Get<ViewEventGardenPrestigeRequestedData>();
         }
+
+        public ViewEventQuestClaimData GetViewEventQuestClaimData(int choiceIndex)
+        {
+            ViewEventQuestClaimData data = Get<ViewEventQuestClaimData>();
+            data.choiceIndex = choiceIndex;
+            return data;
+        }
+
+        public ViewEventBoostDialogOpenData GetViewEventBoostDialogOpenData(View.BoostConfirmDialog.BoostType boostType)
+        {
+            ViewEventBoostDialogOpenData data = Get<ViewEventBoostDialogOpenData>();
+            data.boostType = boostType;
+            return data;
+        }
+
+        public ViewEventAfkRewardsClaimRequestedData GetViewEventAfkRewardsClaimRequestedData(int claimState)
+        {
+            ViewEventAfkRewardsClaimRequestedData data = Get<ViewEventAfkRewardsClaimRequestedData>();
+            data.claimState = claimState;
+            return data;
+        }
+
+        public ViewEventWatchAdBoostRequestedData GetViewEventWatchAdBoostRequestedData()
+        {
+            return Get<ViewEventWatchAdBoostRequestedData>();
+        }
+
+        public ViewEventHarvestSpdBoostRequestedData GetViewEventHarvestSpdBoostRequestedData(int claimState)
+        {
+            ViewEventHarvestSpdBoostRequestedData data = Get<ViewEventHarvestSpdBoostRequestedData>();
+            data.claimState = claimState;
+            return data;
+        }
+
+        public ViewEventMvSpdBoostRequestedData GetViewEventMvSpdBoostRequestedData(int claimState)
+        {
+            ViewEventMvSpdBoostRequestedData data = Get<ViewEventMvSpdBoostRequestedData>();
+            data.claimState = claimState;
+            return data;
+        }
+
+        public ViewEventInvestorRewardDialogOpenData GetViewEventInvestorRewardDialogOpenData()
+        {
+            return Get<ViewEventInvestorRewardDialogOpenData>();
+        }
+
+        public ViewEventInvestorRewardClaimRequestedData GetViewEventInvestorRewardClaimRequestedData(int claimState)
+        {
+            ViewEventInvestorRewardClaimRequestedData data = Get<ViewEventInvestorRewardClaimRequestedData>();
+            data.claimState = claimState;
+            return data;
+        }
+
+        public ViewEventFloorLevelUpRequestedData GetViewEventFloorLevelUpRequestedData(string floorId, int lvlDelta)
+        {
+            ViewEventFloorLevelUpRequestedData data = Get<ViewEventFloorLevelUpRequestedData>();
+            data.floorId = floorId;
+            data.lvlDelta = lvlDelta;
+            return data;
+        }
+
+        public ViewEventFloorUnlockRequestedData GetViewEventFloorUnlockRequestedData(string floorId)
+        {
+            ViewEventFloorUnlockRequestedData data = Get<ViewEventFloorUnlockRequestedData>();
+            data.floorId = floorId;
+            return data;
+        }
+
+        public ViewEventAutoUpgradeRequestedData GetViewEventAutoUpgradeRequestedData()
+        {
+            return Get<ViewEventAutoUpgradeRequestedData>();
+        }
+
+        public ViewEventManualPerkPurchaseRequestedData GetViewEventManualPerkPurchaseRequestedData(AutoUpgradeOption perk)
+        {
+            ViewEventManualPerkPurchaseRequestedData data = Get<ViewEventManualPerkPurchaseRequestedData>();
+            data.perk = perk;
+            return data;
+        }
+
+        public ViewEventCropUnlockRequestedData GetViewEventCropUnlockRequestedData(string cropTemplateId)
+        {
+            ViewEventCropUnlockRequestedData data = Get<ViewEventCropUnlockRequestedData>();
+            data.cropTemplateId = cropTemplateId;
+            return data;
+        }
+
+        public ViewEventCropLevelUpRequestedData GetViewEventCropLevelUpRequestedData(string cropTemplateId)
+        {
+            ViewEventCropLevelUpRequestedData data = Get<ViewEventCropLevelUpRequestedData>();
+            data.cropTemplateId = cropTemplateId;
+            return data;
+        }
+
+        public ViewEventGuaranteedKeysClaimClickedData GetViewEventGuaranteedKeysClaimClickedData()
+        {
+            return Get<ViewEventGuaranteedKeysClaimClickedData>();
+        }
+
+        public ViewEventUnitClickedData GetViewEventUnitClickedData(long unitInstanceId)
+        {
+            ViewEventUnitClickedData data = Get<ViewEventUnitClickedData>();
+            data.unitInstanceId = unitInstanceId;
+            return data;
+        }
+
+        public ViewEventPerkSelectedData GetViewEventPerkSelectedData(string perkId, int perkIndex)
+        {
+            ViewEventPerkSelectedData data = Get<ViewEventPerkSelectedData>();
+            data.perkId = perkId;
+            data.perkIndex = perkIndex;
+            return data;
+        }
+
+        public ViewEventPerkUnlockRequestedData GetViewEventPerkUnlockRequestedData(string perkId)
+        {
+            ViewEventPerkUnlockRequestedData data = Get<ViewEventPerkUnlockRequestedData>();
+            data.perkId = perkId;
+            return data;
+        }
     }
 }

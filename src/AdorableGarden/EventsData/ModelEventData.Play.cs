@@ -108,4 +108,107 @@ namespace Miraren.AdorableGarden.EventsData
     public class ViewEventGardenPrestigeRequestedData : EventData
     {
     }
+
+    /// <summary>
+    /// The player claims the current quest; choiceIndex picks the reward (0 as is, 1 by ad).
+    /// </summary>
+    public class ViewEventQuestClaimData : EventData
+    {
+        public int choiceIndex;
+    }
+
+    /// <summary>
+    /// Opens the boost dialog of boostType.
+    /// </summary>
+    public class ViewEventBoostDialogOpenData : EventData
+    {
+        public View.BoostConfirmDialog.BoostType boostType;
+    }
+
+    /// <summary>
+    /// Claims the offline gold; claimState 0 as is, 1 by ad, 2 by gems.
+    /// </summary>
+    public class ViewEventAfkRewardsClaimRequestedData : EventData
+    {
+        public int claimState;
+    }
+
+    public class ViewEventWatchAdBoostRequestedData : EventData
+    {
+    }
+
+    public class ViewEventHarvestSpdBoostRequestedData : EventData
+    {
+        public int claimState;
+    }
+
+    public class ViewEventMvSpdBoostRequestedData : EventData
+    {
+        public int claimState;
+    }
+
+    public class ViewEventInvestorRewardDialogOpenData : EventData
+    {
+    }
+
+    public class ViewEventInvestorRewardClaimRequestedData : EventData
+    {
+        public int claimState;
+    }
+
+    /// <summary>
+    /// Raises the floor by lvlDelta levels.
+    /// </summary>
+    public class ViewEventFloorLevelUpRequestedData : EventData
+    {
+        public string floorId;
+        public int lvlDelta;
+    }
+
+    public class ViewEventFloorUnlockRequestedData : EventData
+    {
+        public string floorId;
+    }
+
+    /// <summary>
+    /// Buys the cached auto-upgrade option.
+    /// </summary>
+    public class ViewEventAutoUpgradeRequestedData : EventData
+    {
+    }
+
+    public class ViewEventManualPerkPurchaseRequestedData : EventData
+    {
+        public AutoUpgradeOption perk;
+    }
+
+    public class ViewEventCropUnlockRequestedData : EventData
+    {
+        public string cropTemplateId;
+    }
+
+    public class ViewEventCropLevelUpRequestedData : EventData
+    {
+        public string cropTemplateId;
+    }
+
+    public class ViewEventGuaranteedKeysClaimClickedData : EventData
+    {
+    }
+
+    public class ViewEventUnitClickedData : EventData
+    {
+        public long unitInstanceId;
+    }
+
+    public class ViewEventPerkSelectedData : EventData
+    {
+        public string perkId;
+        public int perkIndex;
+    }
+
+    public class ViewEventPerkUnlockRequestedData : EventData
+    {
+        public string perkId;
+    }
 }

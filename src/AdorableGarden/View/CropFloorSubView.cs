@@ -22,16 +22,19 @@ namespace Miraren.AdorableGarden.View
         GardenGame game;
         GardenGameView gameView;
 
-        public void Initialize(GardenGame game, GardenGameView gameView, FloorView floorView)
+        public override void Initialize(GardenGame game, GardenGameView gameView, FloorView floorView)
         {
+            base.Initialize(game, gameView, floorView);
             this.game = game;
             this.gameView = gameView;
-            FloorView = floorView;
             game.ModelEventResourceUpdated -= OnModelEventResourceUpdated;
             game.ModelEventResourceUpdated += OnModelEventResourceUpdated;
-            game.ModelEventFloorLvlUp -= OnModelEventFloorLvlUp;
-            game.ModelEventFloorLvlUp += OnModelEventFloorLvlUp;
             CropFloorSubViewExt.Initialize(game, gameView, this);
+            if (FloorView.selectableObj != null)
+            {
+                FloorView.selectableObj.onClick.RemoveListener(OnFloorClick);
+                FloorView.selectableObj.onClick.AddListener(OnFloorClick);
+            }
         }
 
         void OnDestroy()
@@ -39,7 +42,6 @@ namespace Miraren.AdorableGarden.View
             if (game != null)
             {
                 game.ModelEventResourceUpdated -= OnModelEventResourceUpdated;
-                game.ModelEventFloorLvlUp -= OnModelEventFloorLvlUp;
             }
         }
 
@@ -47,6 +49,6 @@ namespace Miraren.AdorableGarden.View
         public void InitializeMask() => CropFloorSubViewExt.InitializeMask(game, gameView, this);
         public void OnFloorClick() => CropFloorSubViewExt.OnFloorClick(game, gameView, this);
         public void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData) => CropFloorSubViewExt.OnModelEventResourceUpdated(game, gameView, this, eventData);
-        public void OnModelEventFloorLvlUp(ModelEventFloorLvlUpData eventData) => CropFloorSubViewExt.OnModelEventFloorLvlUp(game, gameView, this, eventData);
+        public override void OnModelEventFloorLvlUp(ModelEventFloorLvlUpData eventData) => CropFloorSubViewExt.OnModelEventFloorLvlUp(game, gameView, this, eventData);
     }
 }

@@ -5,7 +5,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// The garden's room: the lounge floor with the crop floors stacked above it.
     /// </summary>
-    public class GardenView : RoomView
+    public partial class GardenView : RoomView
     {
         public FloorView LoungeFloorView;
         public List<FloorView> CropFloorViews = new List<FloorView>();
@@ -31,7 +31,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// One floor of the garden.
     /// </summary>
-    public class FloorView : BaseRoomView
+    public partial class FloorView : BaseRoomView
     {
         public string FloorId;
     }

@@ -18,7 +18,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// The garden scene's room sub-view.
     /// </summary>
-    public class GardenSubView : RoomSubView
+    public partial class GardenSubView : RoomSubView
     {
         public GardenView GardenView;
 
