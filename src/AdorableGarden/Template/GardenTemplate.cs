@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.Template
     /// Definition of a garden: the lounge (floor 0) with its crop floors stacked above it
     /// (floor i is cropFloorDefs[i - 1]).
     /// </summary>
-    public class GardenTemplate : TemplateBase<GardenTemplate>
+    public partial class GardenTemplate : TemplateBase<GardenTemplate>
     {
         /// <summary>
         /// The highest level a floor of the garden reaches; the value is that level.
@@ -21,7 +21,13 @@ namespace Miraren.AdorableGarden.Template
             LVL_75 = 75,
             LVL_100 = 100,
             LVL_150 = 150,
-            LVL_250 = 250
+            LVL_250 = 250,
+            _25 = LVL_25,
+            _50 = LVL_50,
+            _75 = LVL_75,
+            _100 = LVL_100,
+            _150 = LVL_150,
+            _250 = LVL_250,
         }
 
         public GardenMaxLvlType gardenMaxLvlType = GardenMaxLvlType.LVL_25;

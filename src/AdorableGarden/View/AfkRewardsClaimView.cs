@@ -20,7 +20,7 @@ namespace Miraren.AdorableGarden.View
             X3,
         }
 
-        public UIChestInfo rewardInfo;
+        public UIResourceInfo rewardInfo;
         public UIProgressBar progressBar;
         public TMP_Text claimTimeText;
         public TMP_Text maxTimeText;

@@ -21,7 +21,7 @@ namespace Miraren.AdorableGarden.View
         public Image levelBg;
         public Color levelBgCanUpgradeColor;
         public Color levelBgCannotUpgradeColor;
-        public UIChestInfo uiCost;
+        public UIResourceInfo uiCost;
         public UIAnchor anchorAlert;
         public RenderToUITargetAnchor cropThumbnailAnchor;
         public CanvasGroup thumbnailCanvasGroup;

@@ -31,14 +31,21 @@ namespace Miraren.AdorableGarden.View
         GardenGame game;
         GardenGameView gameView;
 
-        public void OnInitialize(GardenGame game, GardenGameView gameView)
+        /// <summary>
+        /// Builds the garden of template templateId: its floors, roof, path grid and crop renders.
+        /// </summary>
+        public void Initialize(GardenGame game, GardenGameView gameView, string templateId)
         {
+            base.Initialize(game, gameView, templateId);
             this.game = game;
             this.gameView = gameView;
             GardenViewExt.OnInitialize(game, gameView, this);
         }
 
-        public void OnPostInitialize() => GardenViewExt.OnPostInitialize(game, gameView, this);
+        /// <summary>
+        /// Runs once the whole scene is built: scans the path grid.
+        /// </summary>
+        public void PostInitialize() => GardenViewExt.OnPostInitialize(game, gameView, this);
         public void OnUnload() => GardenViewExt.OnUnload(game, gameView, this);
         public uint GetCropRenderSrcId(string floorId) => GardenViewExt.GetCropRenderSrcId(game, gameView, this, floorId);
     }

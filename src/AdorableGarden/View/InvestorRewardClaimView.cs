@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
             PremiumClaim = 2,
         }
 
-        public UIChestInfo rewardInfo;
+        public UIResourceInfo rewardInfo;
         public UICostButton adClaimButton;
         public UICostButton gemClaimButton;
         public ClaimRewardState ClaimState;

@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.View
     public class UIFloorUnlockWidget : UIWidget
     {
         public CropInfo cropInfo;
-        public UIChestInfo uiCost;
+        public UIResourceInfo uiCost;
         public UIButton unlockButton;
         public string FloorId;
         GardenGame game;
