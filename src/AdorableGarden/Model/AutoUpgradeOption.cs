@@ -16,7 +16,7 @@ namespace Miraren.AdorableGarden.Model
     /// One upgrade the player can buy: raise a floor to tgtLvl or buy its perk of perkType at
     /// index tgtLvl, for cost; name and des are its shown texts.
     /// </summary>
-    public struct AutoUpgradeOption
+    public partial struct AutoUpgradeOption
     {
         public AutoUpgradeType upgradeType;
         public SpecType perkType;

@@ -48,6 +48,7 @@ namespace Miraren.AdorableGarden.Model
         public IdleNum GetOutfitStats(SpecType specType, string dropType, int dropLvl = 0) => GardenGameExt.GetOutfitStats(this, specType, dropType, dropLvl);
         public IdleNum GetRaceInstantHarvestChance(UnitTemplate unitTemplate) => AI.RaceGardenAISubControllerExt.GetRaceInstantHarvestChance(this, unitTemplate);
         public IdleNum GetRacePerfectTipChance(UnitTemplate unitTemplate) => AI.RaceGardenAISubControllerExt.GetRacePerfectTipChance(this, unitTemplate);
+        public IdleNum GetFloorUnlockCost(string floorId) => GardenGameExt.GetFloorUnlockCost(gardenTemplateId, floorId, gardenLvl);
         public long BattlePassGetSecTillTaskRefresh() => GardenGameExt.BattlePassGetSecTillTaskRefresh(this);
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
+using Miraren.Numeric;
 
 namespace Miraren.AdorableGarden.Model
 {
@@ -30,6 +31,9 @@ namespace Miraren.AdorableGarden.Model
         public Action<ModelEventRaceJournalUpdatedData> ModelEventRaceJournalUpdated;
         public Action<ModelEventAdViewSuccess> ModelEventAdViewSuccess;
         public Action<ModelEventAfkRewardsClaimedData> ModelEventAfkRewardsClaimed;
+        public Action<ModelEventCachedAutoUpgradeOptionChangedData> ModelEventCachedAutoUpgradeOptionChanged;
+        public Action<ModelEventQuestCompletedData> ModelEventQuestCompleted;
+        public Action<ModelEventNumQuestCompletedUpdatedData> ModelEventNumQuestCompletedUpdated;
 
         public void SetPrestigeRewardCache(LootChest[] rewards)
         {
@@ -39,6 +43,36 @@ namespace Miraren.AdorableGarden.Model
         public LootChest[] GetPrestigeRewardCache()
         {
             return prestigeRewardCache;
+        }
+
+        /// <summary>
+        /// Caches the next automatic upgrade (None with no floor when there is none) and reports it.
+        /// </summary>
+        public void UpdateAutoUpgradeOption(AutoUpgradeType upgradeType, string floorId, SpecType perkType, int tgtLvl, IdleNum cost)
+        {
+            cachedAutoUpgradeOption.Set(upgradeType, perkType, floorId, tgtLvl, cost);
+            ModelEventCachedAutoUpgradeOptionChanged?.Invoke(EventDataPool.instance.GetModelEventCachedAutoUpgradeOptionChangedData(cachedAutoUpgradeOption));
+        }
+
+        /// <summary>
+        /// Forgets the cached automatic upgrade (after it was bought) and reports it.
+        /// </summary>
+        public void ResetAutoUpgradeOption()
+        {
+            cachedAutoUpgradeOption.Clear();
+            ModelEventCachedAutoUpgradeOptionChanged?.Invoke(EventDataPool.instance.GetModelEventCachedAutoUpgradeOptionChangedData(cachedAutoUpgradeOption));
+        }
+
+        /// <summary>
+        /// Records the quests done in this chapter after the current one was completed for reward,
+        /// and reports both.
+        /// </summary>
+        public void UpdateQuestCompleted(LootChest reward, int questsCompleted)
+        {
+            int oldNum = questManager.questsCompleted;
+            questManager.questsCompleted = questsCompleted;
+            ModelEventQuestCompleted?.Invoke(EventDataPool.instance.GetModelEventQuestCompletedData(reward));
+            ModelEventNumQuestCompletedUpdated?.Invoke(EventDataPool.instance.GetModelEventNumQuestCompletedUpdatedData(oldNum, questsCompleted));
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using echo17.EnhancedUI.EnhancedGrid;
 using Miraren.AdorableGarden.Model;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View

@@ -1,0 +1,10 @@
+namespace Miraren.AdorableGarden.Loot
+{
+    public partial class LootChest
+    {
+        /// <summary>
+        /// One ad to watch.
+        /// </summary>
+        public static LootChest ChestWatchAd() => ChestWatchAd(Numeric.IdleNum.one);
+    }
+}
