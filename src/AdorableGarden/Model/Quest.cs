@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.Model
     /// A garden quest: done once curProgress reaches tgtProgress; rewardChoice is what its claim
     /// offers.
     /// </summary>
-    public abstract class Quest
+    public abstract partial class Quest
     {
         public IdleNum tgtProgress;
         public IdleNum curProgress = IdleNum.zero;

@@ -1,4 +1,5 @@
 using System;
+using Miraren.TravellersCafe;
 using Miraren.TravellersCafe.Template;
 using Miraren.Util;
 using UnityEngine;

@@ -1,5 +1,6 @@
 using Miraren.Loot;
 using Miraren.Numeric;
+using Miraren.TravellersCafe;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;

@@ -1,4 +1,5 @@
 using Miraren.Ads;
+using Miraren.TravellersCafe;
 
 namespace Miraren.UI.MetaUI
 {

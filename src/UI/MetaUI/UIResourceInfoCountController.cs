@@ -2,6 +2,7 @@ using System;
 using I2.Loc;
 using Miraren.BundleVersion;
 using Miraren.Loot;
+using Miraren.TravellersCafe;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
 using Miraren.Util;

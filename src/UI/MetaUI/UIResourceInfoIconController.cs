@@ -1,4 +1,5 @@
 using Miraren.Loot;
+using Miraren.TravellersCafe;
 using UnityEngine;
 
 namespace Miraren.UI.MetaUI

@@ -1,0 +1,10 @@
+namespace Miraren.UI
+{
+    public partial class UIObjectPool
+    {
+        /// <summary>
+        /// How many copies are out of the pool now.
+        /// </summary>
+        public int inUseCount => used.Count;
+    }
+}
