@@ -4,11 +4,12 @@ using UnityEngine;
 namespace Miraren.AdorableGarden.EventsData
 {
     /// <summary>
-    /// HouseModelEventUnitEnteredData
+    /// A unit entered a house room.
     /// </summary>
     public partial class HouseModelEventUnitEnteredData : EventData
     {
-
-
+        public HouseType houseType;
+        public Unit unit;
+        public PlacementSettings placementSettings;
     }
 }

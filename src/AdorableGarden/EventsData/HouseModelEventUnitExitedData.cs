@@ -4,11 +4,12 @@ using UnityEngine;
 namespace Miraren.AdorableGarden.EventsData
 {
     /// <summary>
-    /// HouseModelEventUnitExitedData
+    /// A unit left a house room.
     /// </summary>
     public partial class HouseModelEventUnitExitedData : EventData
     {
-
-
+        public HouseType houseType;
+        public Unit unit;
+        public long houseUnitInstanceId;
     }
 }

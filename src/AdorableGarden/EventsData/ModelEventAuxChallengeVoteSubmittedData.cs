@@ -4,11 +4,11 @@ using UnityEngine;
 namespace Miraren.AdorableGarden.EventsData
 {
     /// <summary>
-    /// ModelEventAuxChallengeVoteSubmittedData
+    /// The player's vote in a challenge event reached the server.
     /// </summary>
     public partial class ModelEventAuxChallengeVoteSubmittedData : EventData
     {
-
-
+        public string eventId;
+        public string challengeDefId;
     }
 }

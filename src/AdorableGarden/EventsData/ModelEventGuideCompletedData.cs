@@ -4,11 +4,10 @@ using UnityEngine;
 namespace Miraren.AdorableGarden.EventsData
 {
     /// <summary>
-    /// ModelEventGuideCompletedData
+    /// A guide (tutorial) finished.
     /// </summary>
     public partial class ModelEventGuideCompletedData : EventData
     {
-
-
+        public string guideId;
     }
 }

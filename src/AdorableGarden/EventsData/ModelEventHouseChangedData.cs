@@ -4,11 +4,10 @@ using UnityEngine;
 namespace Miraren.AdorableGarden.EventsData
 {
     /// <summary>
-    /// ModelEventHouseChangedData
+    /// A house was replaced or reset.
     /// </summary>
     public partial class ModelEventHouseChangedData : EventData
     {
-
-
+        public HouseType houseType;
     }
 }

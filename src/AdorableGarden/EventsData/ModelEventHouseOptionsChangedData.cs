@@ -4,11 +4,11 @@ using UnityEngine;
 namespace Miraren.AdorableGarden.EventsData
 {
     /// <summary>
-    /// ModelEventHouseOptionsChangedData
+    /// The houses offered for a request changed: old and new template ids (null for none).
     /// </summary>
     public partial class ModelEventHouseOptionsChangedData : EventData
     {
-
-
+        public string[] oldHouseOptions;
+        public string[] newHouseOptions;
     }
 }

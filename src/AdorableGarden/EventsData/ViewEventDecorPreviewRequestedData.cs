@@ -4,11 +4,10 @@ using UnityEngine;
 namespace Miraren.AdorableGarden.EventsData
 {
     /// <summary>
-    /// ViewEventDecorPreviewRequestedData
+    /// The player asks to preview a decor in the yard.
     /// </summary>
     public partial class ViewEventDecorPreviewRequestedData : EventData
     {
-
-
+        public string decorId;
     }
 }

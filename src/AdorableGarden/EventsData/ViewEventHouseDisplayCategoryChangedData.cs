@@ -4,11 +4,11 @@ using UnityEngine;
 namespace Miraren.AdorableGarden.EventsData
 {
     /// <summary>
-    /// ViewEventHouseDisplayCategoryChangedData
+    /// The house category on screen changed.
     /// </summary>
     public partial class ViewEventHouseDisplayCategoryChangedData : EventData
     {
-
-
+        public HouseCategory oldCategory;
+        public HouseCategory newCategory;
     }
 }

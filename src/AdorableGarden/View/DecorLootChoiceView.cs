@@ -21,6 +21,10 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class DecorLootChoiceView : MonoBehaviour
     {
+        /// <summary>
+        /// Takes the choice index and the index of the cost paid.
+        /// </summary>
+        public Action<int, int> onSelected;
         public Action<string> onPreviewRequested;
         public LootChoice LootChoice { get; set; }
         YardGame game;

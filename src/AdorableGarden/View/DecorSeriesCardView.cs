@@ -21,7 +21,7 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class DecorSeriesCardView : MonoBehaviour
     {
-        public GameObject[] circles;
+        public DecorSeriesCardCircle[] circles;
         public Action<int> onClick;
         public Animator animator;
         public DecorSlotCostButton costButton;

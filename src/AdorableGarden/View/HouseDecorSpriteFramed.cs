@@ -22,7 +22,7 @@ namespace Miraren.AdorableGarden.View
     public partial class HouseDecorSpriteFramed : MonoBehaviour
     {
         public Animator anim;
-        public SpriteRenderer coveringAssetRndr;
+        public SkyAssetSpriteRenderer coveringAssetRndr;
         public Image spriteRndr;
 
         public void ShowCovering(SkyAssetSprite coveringSprite) => HouseDecorSpriteFramedExt.ShowCovering(this, coveringSprite);

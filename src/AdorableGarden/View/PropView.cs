@@ -21,6 +21,11 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class PropView : MonoBehaviour
     {
+        /// <summary>
+        /// The tiers the prop shows at; a negative maxTier has no upper bound.
+        /// </summary>
+        public int minTier;
+        public int maxTier = -1;
         public UIAnchor anchorPropSprites;
         public bool IsDisplayed { get; set; }
         GardenGame game;

@@ -174,7 +174,7 @@ namespace Miraren.AdorableGarden.View
                     var curHouse = game.houseManager.GetHouse(curHouseType);
                     // Order matters: render, check the texture, encode it, raise the submit event
                     // with the encoded image, then free the render target.
-                    designView.submitRender.Render(game, gameView, curHouse.houseTemplateId, isObjectVisible: true, curHouse);
+                    designView.submitRender.Render(game, gameView, curHouse.houseTemplateId, true, curHouse);
 
                     var houseTexture = designView.submitRender.GetRenderTexture();
                     if (houseTexture == null) { throw new UnityException($"[UIChallengeDesignViewExt].OnSubmitButtonClick No render texture"); }

@@ -21,6 +21,8 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIChallengeEventView : MonoBehaviour
     {
+        public HouseChallengeEventDef EventDef { get; set; }
+        public HouseChallengeDef ChallengeDef { get; set; }
         public Action<string> onChallengeEnter;
         public Action<string> onChallengeVoteStart;
         public UIChallengeInfoGacha GachaWidget { get; set; }

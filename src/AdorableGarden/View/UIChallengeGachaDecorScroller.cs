@@ -25,6 +25,29 @@ namespace Miraren.AdorableGarden.View
         public List<object> CellDatas { get; set; }
         HouseGame game;
         HouseGameView gameView;
+        /// <summary>
+        /// The lootbox whose decor the grid lists.
+        /// </summary>
+        public string LootboxTemplateId { get; set; }
+
+        /// <summary>
+        /// Fills the grid with the gacha lootbox's decor; without isKeepPosition it scrolls back
+        /// to the top.
+        /// </summary>
+        public void Initialize(HouseGame game, HouseGameView gameView, string lootboxTemplateId, bool isDelayLoad, bool isKeepPosition)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            LootboxTemplateId = lootboxTemplateId;
+            if (!isKeepPosition)
+            {
+                enhancedGrid.ScrollNormalizedPosition = new Vector2(0f, 1f);
+            }
+            InitializeData();
+            OnInitialize(game, gameView, isDelayLoad);
+            OnPostInitialize();
+        }
+
         public void OnInitialize(HouseGame game, HouseGameView gameView, bool isDelayLoad)
         {
             this.game = game;

@@ -21,9 +21,10 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIChallengeGachaOpeningView : UIOverlay
     {
-        public Button buyButton;
+        public string LootboxTemplateId { get; set; }
+        public UICostButton buyButton;
         public TMP_Text endTimerText;
-        public Button rerollButton;
+        public UICostButton rerollButton;
         public GameObject rerollTimerPanel;
         public TMP_Text rerollTimerText;
         public UIObjectPool vfxPool;

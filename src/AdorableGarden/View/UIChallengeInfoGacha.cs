@@ -42,5 +42,14 @@ namespace Miraren.AdorableGarden.View
         public void OnInfoButtonClick() => UIChallengeInfoGachaExt.OnInfoButtonClick(game, gameView, this);
         public void OnOpenButtonClick() => UIChallengeInfoGachaExt.OnOpenButtonClick(game, gameView, this);
         public void OnModelEventChallengeGachaItemsUpdated(ModelEventChallengeGachaItemsUpdatedData eventData) => UIChallengeInfoGachaExt.OnModelEventChallengeGachaItemsUpdated(game, gameView, this, eventData);
+
+        /// <summary>
+        /// Shows the challenge on its own (outside a UIChallengeInfo panel).
+        /// </summary>
+        public void Initialize(HouseGame game, HouseGameView gameView, HouseChallengeEventDef eventDef, HouseChallengeDef challengeDef)
+        {
+            ChallengeDef = challengeDef;
+            OnInitialize(game, gameView);
+        }
     }
 }

@@ -42,5 +42,14 @@ namespace Miraren.AdorableGarden.View
         public void SetNormalizedRating(float normalizedRating) => UIChallengeInfoRatingExt.SetNormalizedRating(this, normalizedRating);
         public void PlayAnimation() => UIChallengeInfoRatingExt.PlayAnimation(this);
         public void SkipAnimation() => UIChallengeInfoRatingExt.SkipAnimation(this);
+
+        /// <summary>
+        /// Shows the challenge on its own (outside a UIChallengeInfo panel).
+        /// </summary>
+        public void Initialize(HouseGame game, HouseGameView gameView, HouseChallengeEventDef eventDef, HouseChallengeDef challengeDef)
+        {
+            ChallengeDef = challengeDef;
+            OnInitialize(game, gameView);
+        }
     }
 }

@@ -21,8 +21,9 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIChallengeVoteHouseWidget : MonoBehaviour
     {
+        public UIButton button;
         public Animator anim;
-        public SpriteRenderer houseRndr;
+        public UIHouseRender houseRndr;
         public UIChallengeInfoRating rating;
         public bool IsPlayingAnim { get; set; }
         public ChallengeHouseVoteOption VoteOption { get; set; }
@@ -38,5 +39,11 @@ namespace Miraren.AdorableGarden.View
         public void PlayRevealAnimation(bool isVoted) => UIChallengeVoteHouseWidgetExt.PlayRevealAnimation(game, gameView, this, isVoted);
         public void OnRevealAnimationDone() => UIChallengeVoteHouseWidgetExt.OnRevealAnimationDone(this);
         public bool IsRevealAnimationDone() => UIChallengeVoteHouseWidgetExt.IsRevealAnimationDone(this);
+
+        public void Unload()
+        {
+            houseRndr.Unload();
+            VoteOption = null;
+        }
     }
 }

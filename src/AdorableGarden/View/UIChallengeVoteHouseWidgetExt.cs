@@ -13,7 +13,7 @@ namespace Miraren.AdorableGarden.View
             widget.anim.SetFloat("Index", optionIndex);
             widget.anim.SetTrigger("Reset");
 
-            widget.houseRndr.Render(game, gameView, voteOption.house.houseTemplateId, forceRender: true, voteOption.house);
+            widget.houseRndr.Render(game, gameView, voteOption.house.houseTemplateId, true, voteOption.house);
         }
 
         public static void PlayRevealAnimation(HouseGame game, HouseGameView gameView, UIChallengeVoteHouseWidget widget, bool isVoted)

@@ -21,6 +21,7 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIChallengeVoteStartWidget : MonoBehaviour
     {
+        public HouseChallengeDef ChallengeDef { get; set; }
         public Action<string> onButtonClick;
         public UIChestInfo uiReward;
         public GameObject rewardPanel;

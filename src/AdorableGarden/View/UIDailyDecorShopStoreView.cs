@@ -21,6 +21,7 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIDailyDecorShopStoreView : MonoBehaviour
     {
+        public RawImage previewImage;
         public UIAnchor buyWidgetAnchor;
         public UISpeechDialog guestSpeechBubble;
         public Coroutine guestSpeechRoutine;
@@ -56,5 +57,7 @@ namespace Miraren.AdorableGarden.View
         public void OnPurchaseCommittedRefresh(string decorTemplateId) => UIDailyDecorShopStoreViewExt.OnPurchaseCommittedRefresh(this, decorTemplateId);
         public void OnModelEventHouseWatchAdUnlockCountChanged(ModelEventHouseWatchAdUnlockCountChangedData eventData) => UIDailyDecorShopStoreViewExt.OnModelEventHouseWatchAdUnlockCountChanged(game, gameView, this, eventData);
         public void RequestStageItem(string houseDecorTemplateId) => UIDailyDecorShopStoreViewExt.RequestStageItem(game, gameView, this, houseDecorTemplateId);
+
+        public void Unload() => OnUnload();
     }
 }

@@ -21,6 +21,8 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseCategoryButton : MonoBehaviour
     {
+        public Color selectedTextColor = Color.white;
+        public Color notSelectedTextColor = Color.white;
         public UIAnchor anchorAlert;
         public UIAnchor anchorNew;
         public Button button;

@@ -43,5 +43,7 @@ namespace Miraren.AdorableGarden.View
         public void Refresh() => UIHouseDecorBuyWidgetExt.Refresh(game, gameView, this);
         public void OnBuyButtonClick() => UIHouseDecorBuyWidgetExt.OnBuyButtonClick(game, gameView, this);
         public void OnCloseButtonClick() => UIHouseDecorBuyWidgetExt.OnCloseButtonClick(game, gameView, this);
+
+        public void Close() => widget.Hide();
     }
 }

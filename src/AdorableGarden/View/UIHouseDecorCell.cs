@@ -21,12 +21,13 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseDecorCell : MonoBehaviour
     {
+        public long InstanceId { get; set; }
         public UIHouseDecorInfo decorInfo;
         public UIAnchor anchorAlert;
         public UIAnchor anchorAnimated;
         public Button button;
         public DecorSlotCostButton costButton;
-        public GameObject icon;
+        public SkyAssetSpriteRenderer icon;
         public Action<string> onClick;
         public TMP_Text ownedCountText;
         public GameObject ownedPanel;

@@ -21,6 +21,7 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseDecorEditWidget : MonoBehaviour
     {
+        public long InstanceId { get; set; }
         public UIHouseDecorInfo decorInfo;
         public Action<long> onDone;
         public Action<long> onFlipRequested;

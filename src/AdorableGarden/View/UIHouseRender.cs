@@ -21,7 +21,7 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseRender : MonoBehaviour
     {
-        public UIAnchor anchorRender;
+        public RenderToUITargetAnchor anchorRender;
         BaseGame game;
         BaseGameView gameView;
 
@@ -31,6 +31,18 @@ namespace Miraren.AdorableGarden.View
             this.gameView = gameView;
         }
 
-        public void Render(string houseTemplateId, bool isShowUnit, House house) => UIHouseRenderExt.Render(game, gameView, this, houseTemplateId, isShowUnit, house);
+        /// <summary>
+        /// Renders the house (or, with no house, the template's default decor) into anchorRender.
+        /// </summary>
+        public void Render(BaseGame game, BaseGameView gameView, string houseTemplateId, bool isShowUnit, House house = null)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UIHouseRenderExt.Render(game, gameView, this, houseTemplateId, isShowUnit, house);
+        }
+
+        public RenderTexture GetRenderTexture() => anchorRender.AddOrGetTarget().rawImage.texture as RenderTexture;
+
+        public void Unload() => anchorRender.Unload();
     }
 }

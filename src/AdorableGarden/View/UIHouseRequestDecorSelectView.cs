@@ -19,17 +19,24 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIHouseRequestDecorSelectView; UIHouseRequestDecorSelectViewExt holds its logic.
     /// </summary>
-    public partial class UIHouseRequestDecorSelectView : MonoBehaviour
+    public partial class UIHouseRequestDecorSelectView : UIHouseView
     {
+        public UIAnchor anchorBuyWidget;
+        public UIWidget widget;
         public UIHouseDecorSlotWidget slotWidget;
         public Button completeButton;
         public GameObject descPanel;
         public TMP_Text descText;
-        public Action onEditEndRequested;
         public UIHouseDecorBuyWidget BuyWidget { get; set; }
-        public HouseCategory HouseCategory { get; set; }
-        HouseGame game;
-        HouseGameView gameView;
+        /// <summary>
+        /// Opens the view for the house category, then runs the Ext's initialize.
+        /// </summary>
+        public void Initialize(HouseGame game, HouseGameView gameView, HouseCategory houseCategory)
+        {
+            HouseCategory = houseCategory;
+            OnInitialize(game, gameView);
+        }
+
         public void OnInitialize(HouseGame game, HouseGameView gameView)
         {
             this.game = game;
@@ -38,10 +45,10 @@ namespace Miraren.AdorableGarden.View
         }
 
         public UIHouseDecorBuyWidget OpenBuyWidget(string decorId) => UIHouseRequestDecorSelectViewExt.OpenBuyWidget(game, gameView, this, decorId);
-        public void OnHouseDecorEditEnd() => UIHouseRequestDecorSelectViewExt.OnHouseDecorEditEnd(game, gameView, this);
+        public override void OnHouseDecorEditEnd() => UIHouseRequestDecorSelectViewExt.OnHouseDecorEditEnd(game, gameView, this);
         public void OnCompleteButtonClick() => UIHouseRequestDecorSelectViewExt.OnCompleteButtonClick(game, gameView, this);
         public void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData) => UIHouseRequestDecorSelectViewExt.OnModelEventResourceUpdated(game, gameView, this, eventData);
-        public void OnModelEventHouseDecorInstanceCreated(ModelEventHouseDecorInstanceCreatedData eventData) => UIHouseRequestDecorSelectViewExt.OnModelEventHouseDecorInstanceCreated(game, gameView, this, eventData);
+        public override void OnModelEventHouseDecorInstanceCreated(ModelEventHouseDecorInstanceCreatedData eventData) => UIHouseRequestDecorSelectViewExt.OnModelEventHouseDecorInstanceCreated(game, gameView, this, eventData);
         public void OnModelEventHouseWatchAdUnlockCountChanged(ModelEventHouseWatchAdUnlockCountChangedData eventData) => UIHouseRequestDecorSelectViewExt.OnModelEventHouseWatchAdUnlockCountChanged(game, gameView, this, eventData);
     }
 }

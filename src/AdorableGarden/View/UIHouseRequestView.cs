@@ -19,17 +19,14 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIHouseRequestView; UIHouseRequestViewExt holds its logic.
     /// </summary>
-    public partial class UIHouseRequestView : MonoBehaviour
+    public partial class UIHouseRequestView : UIHouseView
     {
         public UIAnchor anchorDecorSelectView;
         public UIAnchor anchorHouseSelectView;
         public GameObject noContentPanel;
         public UIHouseRequestDecorSelectView DecorSelectView { get; set; }
-        public HouseCategory HouseCategory { get; set; }
         public UIHouseSelectView HouseSelectView { get; set; }
         public Coroutine InitializeCoroutine { get; set; }
-        HouseGame game;
-        HouseGameView gameView;
         public void OnInitialize(HouseGame game, HouseGameView gameView)
         {
             this.game = game;
@@ -37,10 +34,10 @@ namespace Miraren.AdorableGarden.View
             UIHouseRequestViewExt.OnInitialize(game, gameView, this);
         }
 
-        public void OnViewDisplayChanged(bool isDisplay) => UIHouseRequestViewExt.OnViewDisplayChanged(game, gameView, this, isDisplay);
+        public override void OnViewDisplayChanged(bool isDisplay) => UIHouseRequestViewExt.OnViewDisplayChanged(game, gameView, this, isDisplay);
         public void OnDisplayChanged(bool isDisplay) => UIHouseRequestViewExt.OnDisplayChanged(game, gameView, this, isDisplay);
-        public void OnHouseDecorEditEnd() => UIHouseRequestViewExt.OnHouseDecorEditEnd(game, gameView, this);
-        public void OnModelEventHouseChanged(ModelEventHouseChangedData eventData) => UIHouseRequestViewExt.OnModelEventHouseChanged(game, gameView, this, eventData);
+        public override void OnHouseDecorEditEnd() => UIHouseRequestViewExt.OnHouseDecorEditEnd(game, gameView, this);
+        public override void OnModelEventHouseChanged(ModelEventHouseChangedData eventData) => UIHouseRequestViewExt.OnModelEventHouseChanged(game, gameView, this, eventData);
         public void OnModelEventHouseOptionsChanged(ModelEventHouseOptionsChangedData eventData) => UIHouseRequestViewExt.OnModelEventHouseOptionsChanged(game, gameView, this, eventData);
     }
 }

@@ -21,6 +21,8 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseRoomSelectButton : MonoBehaviour
     {
+        public Color unlockedTextColor = Color.white;
+        public Color lockedTextColor = Color.white;
         public bool isHouse;
         public GameObject lockedBg;
         public GameObject notSelectedBg;

@@ -21,11 +21,21 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseSelectView : MonoBehaviour
     {
+        public HouseCategory HouseCategory { get; set; }
         public Action<string> onHouseSelected;
         public UIHouseSelectWidget[] selectWidgets;
         public Animator anim;
         HouseGame game;
         HouseGameView gameView;
+        /// <summary>
+        /// Opens the view for the house category, then runs the Ext's initialize.
+        /// </summary>
+        public void Initialize(HouseGame game, HouseGameView gameView, HouseCategory houseCategory)
+        {
+            HouseCategory = houseCategory;
+            OnInitialize(game, gameView);
+        }
+
         public void OnInitialize(HouseGame game, HouseGameView gameView)
         {
             this.game = game;

@@ -21,11 +21,12 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseSelectWidget : MonoBehaviour
     {
+        public string HouseTemplateId { get; set; }
         public TMP_Text descText;
-        public SpriteRenderer houseRndr;
+        public UIHouseRender houseRndr;
         public Action<string> onHouseSelected;
         public UIHouseRoomSelectButton selectButton;
-        public GameObject unitIcon;
+        public UIUnitInfo unitIcon;
         HouseGame game;
         HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView, string houseTemplateId)
@@ -38,5 +39,12 @@ namespace Miraren.AdorableGarden.View
         public void OnSelectButtonClick() => UIHouseSelectWidgetExt.OnSelectButtonClick(game, gameView, this);
         public void OnOpen() => UIHouseSelectWidgetExt.OnOpen(this);
         public void OnClose() => UIHouseSelectWidgetExt.OnClose(this);
+
+        public void Unload()
+        {
+            houseRndr.Unload();
+            onHouseSelected = null;
+            HouseTemplateId = null;
+        }
     }
 }

@@ -23,7 +23,7 @@ namespace Miraren.AdorableGarden.View
     {
         public List<UIChestInfo> RewardViews { get; set; }
         public UIObjectPool rewardsPool;
-        public SpriteRenderer thumbnailRndr;
+        public SkyAssetSpriteRenderer thumbnailRndr;
         public TMP_Text yardNameText;
         YardGame game;
         YardGameView gameView;

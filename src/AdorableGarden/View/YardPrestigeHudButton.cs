@@ -35,5 +35,15 @@ namespace Miraren.AdorableGarden.View
         public void OnButtonClick() => YardPrestigeHudButtonExt.OnButtonClick(game, gameView, this);
         public void OnModelEventDecorSlotUpgraded(ModelEventDecorSlotUpgradedData eventData) => YardPrestigeHudButtonExt.OnModelEventDecorSlotUpgraded(game, gameView, this, eventData);
         public void OnModelEventDecorUpdated(ModelEventDecorUpdatedData eventData) => YardPrestigeHudButtonExt.OnModelEventDecorUpdated(game, gameView, this, eventData);
+
+        public UIButton CurButton { get; private set; }
+
+        /// <summary>
+        /// The button now on show: the prestige one, or the one saying why it cannot be done yet.
+        /// </summary>
+        public void SetButton(UIButton button)
+        {
+            CurButton = button;
+        }
     }
 }

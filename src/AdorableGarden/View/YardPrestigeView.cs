@@ -19,12 +19,12 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// YardPrestigeView; YardPrestigeViewExt holds its logic.
     /// </summary>
-    public partial class YardPrestigeView : MonoBehaviour
+    public partial class YardPrestigeView : UIOverlay
     {
         public TMP_Text hintText;
-        public Button prestigeButton;
+        public UIButton prestigeButton;
         public UIObjectPool rewardsPool;
-        public SpriteRenderer thumbnailRndr;
+        public SkyAssetSpriteRenderer thumbnailRndr;
         public TMP_Text titleText;
         YardGame game;
         YardGameView gameView;

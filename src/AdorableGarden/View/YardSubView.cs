@@ -19,10 +19,9 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// YardSubView; YardSubViewExt holds its logic.
     /// </summary>
-    public partial class YardSubView : MonoBehaviour
+    public partial class YardSubView : RoomSubView
     {
         public UIObjectPool decorUpgradeButtonPool;
-        public Transform roomParent;
         public YardView YardView { get; set; }
         YardGame game;
         YardGameView gameView;
@@ -35,5 +34,10 @@ namespace Miraren.AdorableGarden.View
 
         public void OnPostInitialize() => YardSubViewExt.OnPostInitialize(game, gameView, this);
         public void OnModelEventDecorUpgradeChoiceChanged(ModelEventDecorUpgradeChoiceChangedData eventData) => YardSubViewExt.OnModelEventDecorUpgradeChoiceChanged(game, gameView, this, eventData);
+
+        public new YardView GetRoomView()
+        {
+            return YardView != null ? YardView : roomParent.GetComponentInChildren<YardView>();
+        }
     }
 }

@@ -30,5 +30,7 @@ namespace Miraren.AdorableGarden.View
         public DecorSlotView UpdateDecorSlotView(string decorSlotId) => YardViewExt.UpdateDecorSlotView(game, gameView, this, decorSlotId);
         public DecorSlotView GetDecorSlotView(string decorSlotId) => YardViewExt.GetDecorSlotView(game, gameView, this, decorSlotId);
         public void OnModelEventDecorUpdated(ModelEventDecorUpdatedData eventData) => YardViewExt.OnModelEventDecorUpdated(game, gameView, this, eventData);
+
+        public void PostInitialize() => OnPostInitialize();
     }
 }
