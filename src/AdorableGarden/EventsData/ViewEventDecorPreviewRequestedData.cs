@@ -8,6 +8,7 @@ namespace Miraren.AdorableGarden.EventsData
     /// </summary>
     public partial class ViewEventDecorPreviewRequestedData : EventData
     {
+        public string decorSlotId;
         public string decorId;
     }
 }

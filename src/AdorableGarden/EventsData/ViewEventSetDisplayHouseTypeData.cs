@@ -4,11 +4,14 @@ using UnityEngine;
 namespace Miraren.AdorableGarden.EventsData
 {
     /// <summary>
-    /// ViewEventSetDisplayHouseTypeData
+    /// The house (type) to show on screen.
     /// </summary>
     public partial class ViewEventSetDisplayHouseTypeData : EventData
     {
-
-
+        public HouseType houseType;
+        /// <summary>
+        /// Loads the house view first when it is not loaded yet.
+        /// </summary>
+        public bool isMakeSureLoaded;
     }
 }

@@ -5,7 +5,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// Root view of a game scene; its sub-views are components on its children.
     /// </summary>
-    public class BaseGameView : MonoBehaviour
+    public partial class BaseGameView : MonoBehaviour
     {
         /// <summary>
         /// The name of the scene's A* graph that units path on.

@@ -3,7 +3,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// Root view of a game scene with rooms (garden or house).
     /// </summary>
-    public class CoreGameView : BaseGameView
+    public partial class CoreGameView : BaseGameView
     {
     }
 }

@@ -3,7 +3,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// Root view of the garden scene.
     /// </summary>
-    public class GardenGameView : CoreGameView
+    public partial class GardenGameView : CoreGameView
     {
         public System.Action<EventsData.ViewEventCCPAOptOutChangedData> ViewEventCCPAOptOutChanged;
     }

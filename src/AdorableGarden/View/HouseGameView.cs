@@ -3,7 +3,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// Root view of the house scene.
     /// </summary>
-    public class HouseGameView : CoreGameView
+    public partial class HouseGameView : CoreGameView
     {
         public Model.HouseCategory CurHouseCategory { get; set; }
     }

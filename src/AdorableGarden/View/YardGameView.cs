@@ -3,7 +3,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// Root view of the yard.
     /// </summary>
-    public class YardGameView : CoreGameView
+    public partial class YardGameView : CoreGameView
     {
     }
 }

@@ -1,0 +1,199 @@
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.Analytics;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.EventsData
+{
+    /// <summary>
+    /// The house, yard and decor view events (and the catalog unlock model event) taken from the pool.
+    /// </summary>
+    public partial class EventDataPool
+    {
+        public ViewEventChallengeGachaPurchaseData GetViewEventChallengeGachaPurchaseData()
+        {
+            ViewEventChallengeGachaPurchaseData data = Get<ViewEventChallengeGachaPurchaseData>();
+            return data;
+        }
+
+        public ViewEventChallengeGachaRerollData GetViewEventChallengeGachaRerollData()
+        {
+            ViewEventChallengeGachaRerollData data = Get<ViewEventChallengeGachaRerollData>();
+            return data;
+        }
+
+        public ViewEventChallengeVoteToServerData GetViewEventChallengeVoteToServerData(string eventId, string challengeDefId, string[] pids)
+        {
+            ViewEventChallengeVoteToServerData data = Get<ViewEventChallengeVoteToServerData>();
+            data.eventId = eventId;
+            data.challengeDefId = challengeDefId;
+            data.pids = pids;
+            return data;
+        }
+
+        public ViewEventDecorShopOverlayOpenData GetViewEventDecorShopOverlayOpenData(AnalyticsSource source)
+        {
+            ViewEventDecorShopOverlayOpenData data = Get<ViewEventDecorShopOverlayOpenData>();
+            data.source = source;
+            return data;
+        }
+
+        public ViewEventDecorSlotChoiceSelectedData GetViewEventDecorSlotChoiceSelectedData(string decorSlotId, LootChoice secondaryChoice, int choiceIndex, int costIndex)
+        {
+            ViewEventDecorSlotChoiceSelectedData data = Get<ViewEventDecorSlotChoiceSelectedData>();
+            data.decorSlotId = decorSlotId;
+            data.secondaryChoice = secondaryChoice;
+            data.choiceIndex = choiceIndex;
+            data.costIndex = costIndex;
+            return data;
+        }
+
+        public ViewEventDecorSlotUpgradeRequestedData GetViewEventDecorSlotUpgradeRequestedData(string decorSlotId, LootChoice primaryChoice)
+        {
+            ViewEventDecorSlotUpgradeRequestedData data = Get<ViewEventDecorSlotUpgradeRequestedData>();
+            data.decorSlotId = decorSlotId;
+            data.primaryChoice = primaryChoice;
+            return data;
+        }
+
+        public ViewEventHouseChosenData GetViewEventHouseChosenData(string houseTemplateId)
+        {
+            ViewEventHouseChosenData data = Get<ViewEventHouseChosenData>();
+            data.houseTemplateId = houseTemplateId;
+            return data;
+        }
+
+        public ViewEventHouseDecorFlipRequestedData GetViewEventHouseDecorFlipRequestedData(HouseType houseType, long decorInstanceId)
+        {
+            ViewEventHouseDecorFlipRequestedData data = Get<ViewEventHouseDecorFlipRequestedData>();
+            data.houseType = houseType;
+            data.decorInstanceId = decorInstanceId;
+            return data;
+        }
+
+        public ViewEventHouseDecorInstanceRemoveAllRequestedData GetViewEventHouseDecorInstanceRemoveAllRequestedData(HouseType houseType)
+        {
+            ViewEventHouseDecorInstanceRemoveAllRequestedData data = Get<ViewEventHouseDecorInstanceRemoveAllRequestedData>();
+            data.houseType = houseType;
+            return data;
+        }
+
+        public ViewEventHouseDecorInstanceRemoveRequestedData GetViewEventHouseDecorInstanceRemoveRequestedData(HouseType houseType, long decorInstanceId)
+        {
+            ViewEventHouseDecorInstanceRemoveRequestedData data = Get<ViewEventHouseDecorInstanceRemoveRequestedData>();
+            data.houseType = houseType;
+            data.decorInstanceId = decorInstanceId;
+            return data;
+        }
+
+        public ViewEventHouseDecorPreviewCreateRequestedData GetViewEventHouseDecorPreviewCreateRequestedData(HouseType houseType, string decorTemplateId, Vector2 pos, Vector2 scale)
+        {
+            ViewEventHouseDecorPreviewCreateRequestedData data = Get<ViewEventHouseDecorPreviewCreateRequestedData>();
+            data.houseType = houseType;
+            data.decorTemplateId = decorTemplateId;
+            data.pos = pos;
+            data.scale = scale;
+            return data;
+        }
+
+        public ViewEventHouseDecorPreviewRemoveRequestedData GetViewEventHouseDecorPreviewRemoveRequestedData(HouseType houseType)
+        {
+            ViewEventHouseDecorPreviewRemoveRequestedData data = Get<ViewEventHouseDecorPreviewRemoveRequestedData>();
+            data.houseType = houseType;
+            return data;
+        }
+
+        public ViewEventHouseDecorSortingChangeRequestedData GetViewEventHouseDecorSortingChangeRequestedData(HouseType houseType, long instanceId, SkySortLayerType sortLayer, int sortOrder)
+        {
+            ViewEventHouseDecorSortingChangeRequestedData data = Get<ViewEventHouseDecorSortingChangeRequestedData>();
+            data.houseType = houseType;
+            data.instanceId = instanceId;
+            data.sortLayer = sortLayer;
+            data.sortOrder = sortOrder;
+            return data;
+        }
+
+        public ViewEventHouseDecorUnlockRequestedData GetViewEventHouseDecorUnlockRequestedData(HouseType houseType, string decorTemplateId, int decorIndex)
+        {
+            ViewEventHouseDecorUnlockRequestedData data = Get<ViewEventHouseDecorUnlockRequestedData>();
+            data.houseType = houseType;
+            data.decorTemplateId = decorTemplateId;
+            data.decorIndex = decorIndex;
+            return data;
+        }
+
+        public ViewEventHouseRequestCompletedData GetViewEventHouseRequestCompletedData()
+        {
+            ViewEventHouseRequestCompletedData data = Get<ViewEventHouseRequestCompletedData>();
+            return data;
+        }
+
+        public ViewEventHouseUnitFlipRequestedData GetViewEventHouseUnitFlipRequestedData(HouseType houseType, long unitInstanceId)
+        {
+            ViewEventHouseUnitFlipRequestedData data = Get<ViewEventHouseUnitFlipRequestedData>();
+            data.houseType = houseType;
+            data.unitInstanceId = unitInstanceId;
+            return data;
+        }
+
+        public ViewEventHouseUnitInstanceRemoveRequestedData GetViewEventHouseUnitInstanceRemoveRequestedData(HouseType houseType, long unitInstanceId)
+        {
+            ViewEventHouseUnitInstanceRemoveRequestedData data = Get<ViewEventHouseUnitInstanceRemoveRequestedData>();
+            data.houseType = houseType;
+            data.unitInstanceId = unitInstanceId;
+            return data;
+        }
+
+        public ViewEventHouseViewCreatedData GetViewEventHouseViewCreatedData(HouseType houseType)
+        {
+            ViewEventHouseViewCreatedData data = Get<ViewEventHouseViewCreatedData>();
+            data.houseType = houseType;
+            return data;
+        }
+
+        public ViewEventHouseViewRemovedData GetViewEventHouseViewRemovedData(HouseType houseType)
+        {
+            ViewEventHouseViewRemovedData data = Get<ViewEventHouseViewRemovedData>();
+            data.houseType = houseType;
+            return data;
+        }
+
+        public ViewEventMamaBearRewardSelectedData GetViewEventMamaBearRewardSelectedData(long unitInstanceId, int choiceIndex)
+        {
+            ViewEventMamaBearRewardSelectedData data = Get<ViewEventMamaBearRewardSelectedData>();
+            data.unitInstanceId = unitInstanceId;
+            data.choiceIndex = choiceIndex;
+            return data;
+        }
+
+        public ViewEventYardPrestigeRequestedData GetViewEventYardPrestigeRequestedData()
+        {
+            ViewEventYardPrestigeRequestedData data = Get<ViewEventYardPrestigeRequestedData>();
+            return data;
+        }
+
+        public ModelEventHouseDecorCatalogUnlockedData GetModelEventHouseDecorCatalogUnlockedData(string decorTemplateId, LootChest reward)
+        {
+            ModelEventHouseDecorCatalogUnlockedData data = Get<ModelEventHouseDecorCatalogUnlockedData>();
+            data.decorTemplateId = decorTemplateId;
+            data.reward = reward;
+            return data;
+        }
+
+        public ViewEventDecorPreviewRequestedData GetViewEventDecorPreviewRequestedData(string decorSlotId, string decorId)
+        {
+            ViewEventDecorPreviewRequestedData data = Get<ViewEventDecorPreviewRequestedData>();
+            data.decorSlotId = decorSlotId;
+            data.decorId = decorId;
+            return data;
+        }
+
+        public ViewEventSetDisplayHouseTypeData GetViewEventSetDisplayHouseTypeData(HouseType houseType, bool isMakeSureLoaded = false)
+        {
+            ViewEventSetDisplayHouseTypeData data = Get<ViewEventSetDisplayHouseTypeData>();
+            data.houseType = houseType;
+            data.isMakeSureLoaded = isMakeSureLoaded;
+            return data;
+        }
+    }
+}
