@@ -7,7 +7,7 @@ namespace Miraren.UI
     /// Copies of one prefab under this object, reused: Get activates a free copy (making one if none is free),
     /// ReleaseAll frees them all.
     /// </summary>
-    public class UIObjectPool : MonoBehaviour
+    public partial class UIObjectPool : MonoBehaviour
     {
         public GameObject prefab;
 
