@@ -21,6 +21,7 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class DecorSeriesHudButtonAnchor : MonoBehaviour
     {
+        public DecorSeriesHudButton hudButton;
         public bool isCheckDisplayOnUpdate;
         GardenGame game;
         GardenGameView gameView;
@@ -34,5 +35,21 @@ namespace Miraren.AdorableGarden.View
         public bool IsDisplayButton() => DecorSeriesHudButtonAnchorExt.IsDisplayButton(game, gameView, this);
         public void OnModelEventDecorSeriesChanged(ModelEventDecorSeriesChangedData eventData) => DecorSeriesHudButtonAnchorExt.OnModelEventDecorSeriesChanged(game, gameView, this, eventData);
         public void OnModelEventDecorSeriesPurchased(ModelEventDecorSeriesPurchasedData eventData) => DecorSeriesHudButtonAnchorExt.OnModelEventDecorSeriesPurchased(game, gameView, this, eventData);
+
+        /// <summary>
+        /// Shows the HUD button only while IsDisplayButton holds.
+        /// </summary>
+        public void CheckAndUpdateButtonDisplay()
+        {
+            hudButton.gameObject.SetActive(IsDisplayButton());
+        }
+
+        void Update()
+        {
+            if (isCheckDisplayOnUpdate && game != null)
+            {
+                CheckAndUpdateButtonDisplay();
+            }
+        }
     }
 }

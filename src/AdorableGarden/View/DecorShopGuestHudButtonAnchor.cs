@@ -21,6 +21,7 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class DecorShopGuestHudButtonAnchor : MonoBehaviour
     {
+        public DecorShopGuestHudButton hudButton;
         GardenGame game;
         GardenGameView gameView;
 
@@ -33,5 +34,13 @@ namespace Miraren.AdorableGarden.View
         public bool IsDisplayButton() => DecorShopGuestHudButtonAnchorExt.IsDisplayButton(game, gameView, this);
         public void OnModelEventUnitEntered(ModelEventUnitEnteredData eventData) => DecorShopGuestHudButtonAnchorExt.OnModelEventUnitEntered(game, gameView, this, eventData);
         public void OnModelEventUnitExited(ModelEventUnitExitedData eventData) => DecorShopGuestHudButtonAnchorExt.OnModelEventUnitExited(game, gameView, this, eventData);
+
+        /// <summary>
+        /// Shows the HUD button only while IsDisplayButton holds.
+        /// </summary>
+        public void CheckAndUpdateButtonDisplay()
+        {
+            hudButton.gameObject.SetActive(IsDisplayButton());
+        }
     }
 }

@@ -36,5 +36,9 @@ namespace Miraren.AdorableGarden.View
             UIChallengeInfoFeaturedDecorsExt.OnInitialize(game, gameView, this);
         }
 
+        /// <summary>
+        /// The challenge's house template.
+        /// </summary>
+        public ChallengeHTemplate GetHouseTemplate() => HouseTemplate.GetById(ChallengeDef?.houseTemplateId) as ChallengeHTemplate;
     }
 }

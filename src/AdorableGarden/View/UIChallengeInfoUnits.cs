@@ -32,5 +32,9 @@ namespace Miraren.AdorableGarden.View
             UIChallengeInfoUnitsExt.OnInitialize(game, gameView, this);
         }
 
+        /// <summary>
+        /// The challenge's house template.
+        /// </summary>
+        public ChallengeHTemplate GetHouseTemplate() => HouseTemplate.GetById(ChallengeDef?.houseTemplateId) as ChallengeHTemplate;
     }
 }

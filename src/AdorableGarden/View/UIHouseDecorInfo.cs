@@ -20,6 +20,7 @@ namespace Miraren.AdorableGarden.View
             }
             foreach (var tag in GetComponentsInChildren<UIHouseDecorInfoTag>(true))
             {
+                tag.DecorTemplateId = decorTemplateId;
                 tag.OnInitialize(game, gameView);
             }
         }

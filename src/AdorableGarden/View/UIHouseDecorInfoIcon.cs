@@ -30,12 +30,15 @@ namespace Miraren.AdorableGarden.View
         public SkyAssetSpriteRenderer thumbnailRndr;
         public GameObject typeIconPanel;
         public SkyAssetSpriteRenderer typeIconRndr;
+        public string DecorTemplateId { get; set; }
         BaseGameView gameView;
         public void OnInitialize(BaseGame game, BaseGameView gameView, string decorTemplateId)
         {
             this.gameView = gameView;
+            DecorTemplateId = decorTemplateId;
             UIHouseDecorInfoIconExt.OnInitialize(game, gameView, this, decorTemplateId);
         }
 
+        public HouseDecorTemplate GetHouseDecorTemplate() => HouseDecorTemplate.GetById(DecorTemplateId);
     }
 }

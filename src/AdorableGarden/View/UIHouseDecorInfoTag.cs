@@ -22,6 +22,7 @@ namespace Miraren.AdorableGarden.View
     public partial class UIHouseDecorInfoTag : MonoBehaviour
     {
         public UIObjectPool tagPool;
+        public string DecorTemplateId { get; set; }
         BaseGame game;
         BaseGameView gameView;
         public void OnInitialize(BaseGame game, BaseGameView gameView)
@@ -32,5 +33,7 @@ namespace Miraren.AdorableGarden.View
         }
 
         public void SetTags(HouseDecorTags tags) => UIHouseDecorInfoTagExt.SetTags(game, gameView, this, tags);
+
+        public HouseDecorTemplate GetHouseDecorTemplate() => HouseDecorTemplate.GetById(DecorTemplateId);
     }
 }
