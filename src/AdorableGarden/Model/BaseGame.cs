@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.Model
     /// The player's state shared by every game scene (garden, house, yard, avatar): stats, meta
     /// resources and perks, idle stats.
     /// </summary>
-    public class BaseGame
+    public partial class BaseGame
     {
         public PlayerStatsManager playerStatsManager = new PlayerStatsManager();
         public IdleStatsManager idleStatsManager = new IdleStatsManager();
