@@ -195,5 +195,12 @@ namespace Miraren.AdorableGarden.EventsData
             data.isMakeSureLoaded = isMakeSureLoaded;
             return data;
         }
+
+        public ModelEventHouseChangedData GetModelEventHouseChangedData(HouseType houseType)
+        {
+            ModelEventHouseChangedData data = Get<ModelEventHouseChangedData>();
+            data.houseType = houseType;
+            return data;
+        }
     }
 }
