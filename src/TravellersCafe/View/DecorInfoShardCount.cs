@@ -1,0 +1,38 @@
+using DG.Tweening;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using UnityEngine.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class DecorInfoShardCount : MonoBehaviour
+    {
+        public Color canLevelUpFillColor;
+        public Color cannotLevelUpFillColor;
+        public Image fillImage;
+        public bool hideOnNoOwnedShards;
+        public GameObject mainPanel;
+        public GameObject shardValuesPanel;
+        public UIProgressBar shardsBar;
+
+        public int ShardCount { get; set; }
+
+        public CoreGame Game { get; private set; }
+
+        public void Initialize(CoreGame game, string decorTemplateId)
+        {
+            Game = game;
+            DecorInfoShardCountController.OnInitialize(game, this, decorTemplateId);
+        }
+
+        public void SetShardCount(int shardCount, bool instant) => DecorInfoShardCountController.SetShardCount(Game, this, shardCount, instant);
+    }
+}

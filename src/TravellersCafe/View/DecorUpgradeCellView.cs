@@ -1,0 +1,34 @@
+using System;
+using EnhancedUI.EnhancedScroller;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class DecorUpgradeCellView : EnhancedScrollerCellView
+    {
+        public UIAnchor anchorThumbnail;
+        public UIButton button;
+        public GameObject canUpgradePanel;
+        public TMP_Text decorSlotNameText;
+        public GameObject emptyPanel;
+        public bool isRoomUnlocked;
+        public Action<string> onDecorSlotSelected;
+        public GameObject roomLockedPanel;
+
+        public CoreGame Game { get; private set; }
+
+        public void Initialize(CoreGame game, string decorSlotTemplateId)
+        {
+            Game = game;
+            DecorUpgradeCellViewController.OnInitialize(game, this, decorSlotTemplateId);
+        }
+    }
+}

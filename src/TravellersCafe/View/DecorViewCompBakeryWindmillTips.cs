@@ -1,0 +1,16 @@
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The bakery windmill's tips.
+    /// </summary>
+    public class DecorViewCompBakeryWindmillTips : DecorViewComp
+    {
+        public Transform locTipsButton;
+        public UIButton tipsButton;
+        public SkyAssetPrefab tipsButtonPrefab;
+        public GameObject[] tipsIcons;
+    }
+}

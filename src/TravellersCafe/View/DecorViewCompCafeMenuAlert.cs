@@ -1,0 +1,15 @@
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// The cafe menu's alert over its decor (a recipe can be unlocked or upgraded).
+    /// </summary>
+    public class DecorViewCompCafeMenuAlert : DecorViewComp
+    {
+        public UIAnchor anchorAlert;
+        public bool isAlertDisplayed;
+        public int updateFrameCount;
+    }
+}

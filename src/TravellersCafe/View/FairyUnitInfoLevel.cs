@@ -1,0 +1,38 @@
+using I2.Loc;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.TravellersCafe.View;
+using Miraren.UI;
+using UnityEngine.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class FairyUnitInfoLevel : MonoBehaviour
+    {
+        public Animator canLevelUpAnim;
+        public Color canLevelUpFillColor;
+        public GameObject canLevelUpPanel;
+        public Image fillImage;
+        public UITextInt lvlText;
+        public GameObject maxPanel;
+        public GameObject shardValuesPanel;
+        public UIProgressBar shardsBar;
+
+        public int ShardCount { get; set; }
+
+        public CoreGame Game { get; private set; }
+
+        public void Initialize(CoreGame game, string unitTemplateId)
+        {
+            Game = game;
+            FairyUnitInfoLevelController.OnInitialize(game, this, unitTemplateId);
+        }
+
+        public void SetShardCount(int shardCount, bool instant) => FairyUnitInfoLevelController.SetShardCount(Game, this, shardCount, instant);
+    }
+}

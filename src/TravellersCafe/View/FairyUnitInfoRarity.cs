@@ -1,0 +1,28 @@
+using I2.Loc;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.TravellersCafe.View;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class FairyUnitInfoRarity : MonoBehaviour
+    {
+        public UIObjectPool rarityStarPool;
+        public TMP_Text rarityText;
+
+        public CoreGame Game { get; private set; }
+
+        public void Initialize(CoreGame game, string unitTemplateId)
+        {
+            Game = game;
+            FairyUnitInfoRarityController.OnInitialize(game, this, unitTemplateId);
+        }
+    }
+}

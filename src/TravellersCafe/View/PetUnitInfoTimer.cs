@@ -1,0 +1,31 @@
+using System;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class PetUnitInfoTimer : MonoBehaviour
+    {
+        public GameObject expiredPanel;
+        public GameObject mainPanel;
+        public GameObject timerPanel;
+        public UITimer uiTimer;
+
+        public DateTimeOffset EndTime { get; set; }
+
+        public CoreGame Game { get; private set; }
+
+        public void Initialize(CoreGame game, LootData.Chest chest, string unitTemplateId)
+        {
+            Game = game;
+            PetUnitInfoTimerController.OnInitialize(game, this, chest, unitTemplateId);
+        }
+
+        public void OnUpdate(LootData.Chest chest, string unitTemplateId, float deltaTime) => PetUnitInfoTimerController.OnUpdate(Game, this, chest, unitTemplateId, deltaTime);
+    }
+}

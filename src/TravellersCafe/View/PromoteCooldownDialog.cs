@@ -1,0 +1,41 @@
+using I2.Loc;
+using Miraren.Ads;
+using Miraren.BattlePop;
+using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using Miraren.Util;
+using TMPro;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class PromoteCooldownDialog : UIOverlay
+    {
+        public TMP_Text descText;
+        public UIButton iapButton;
+        public SkyAssetSpriteRenderer portraitRndr;
+        public TMP_Text titleText;
+        public UIChest uiIapCost;
+        public UIResource uiWatchAdsCost;
+        public UIButton watchAdsButton;
+
+        public GameLogicContext Context { get; private set; }
+
+        public void Initialize(GameLogicContext context)
+        {
+            Context = context;
+            PromoteCooldownDialogController.OnInitialize(context, this);
+        }
+
+        public void OnUpdateFourFPS() => PromoteCooldownDialogController.OnUpdateFourFPS(Context, this);
+        public void OnWatchAdsButtonClick() => PromoteCooldownDialogController.OnWatchAdsButtonClick(Context, this);
+        public void OnIapButtonClick() => PromoteCooldownDialogController.OnIapButtonClick(Context, this);
+    }
+}

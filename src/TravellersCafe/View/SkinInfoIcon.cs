@@ -1,0 +1,25 @@
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class SkinInfoIcon : MonoBehaviour
+    {
+        public UIAnchor anchorFullImage;
+        public UIAnchor anchorFullImageAnimated;
+        public UIAnchor anchorPortrait;
+
+        public CoreGame Game { get; private set; }
+
+        public void Initialize(CoreGame game, string skinTemplateId)
+        {
+            Game = game;
+            SkinInfoIconController.OnInitialize(game, this, skinTemplateId);
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using I2.Loc;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI.MetaUI;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class SkinInfoView : UIOverlay
+    {
+        public UIAnchor anchorUpgradeAlert;
+        public UIButton equipButton;
+        public UIObjectPool levelUpVfxPool;
+        public SkinInfo skinInfo;
+        public UIButton upgradeButton;
+
+        public string SkinId { get; set; }
+
+        public CoreGame Game { get; private set; }
+        public CoreGameView GameView { get; private set; }
+
+        public void Initialize(CoreGame game, CoreGameView gameView, string skinId)
+        {
+            Game = game;
+            GameView = gameView;
+            SkinInfoViewController.OnInitialize(game, gameView, this, skinId);
+        }
+
+        public void OnUpgradeButtonClick(string skinId) => SkinInfoViewController.OnUpgradeButtonClick(Game, GameView, this, skinId);
+        public void OnEquipButtonClick(string skinId) => SkinInfoViewController.OnEquipButtonClick(Game, GameView, this, skinId);
+        public void OnModelEventSkinShardUpdated(ModelEventSkinShardUpdatedData eventData) => SkinInfoViewController.OnModelEventSkinShardUpdated(Game, GameView, this, eventData);
+        public void OnModelEventSkinEquipped(ModelEventSkinEquippedData eventData) => SkinInfoViewController.OnModelEventSkinEquipped(Game, GameView, this, eventData);
+        public void OnModelEventSkinUnlocked(ModelEventSkinUnlockedData eventData) => SkinInfoViewController.OnModelEventSkinUnlocked(Game, GameView, this, eventData);
+        public void OnModelEventSkinUpgraded(ModelEventSkinUpgradedData eventData) => SkinInfoViewController.OnModelEventSkinUpgraded(Game, GameView, this, eventData);
+    }
+}

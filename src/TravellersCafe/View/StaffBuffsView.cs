@@ -1,0 +1,27 @@
+using I2.Loc;
+using LootData;
+using Miraren.TravellersCafe.Buff;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    /// <summary>
+    /// SUMMARY
+    /// </summary>
+    public class StaffBuffsView : MonoBehaviour
+    {
+        public UIObjectPool buffViewPool;
+
+        public CoreGame Game { get; private set; }
+
+        public void Initialize(CoreGame game, string staffTemplateId)
+        {
+            Game = game;
+            StaffBuffsViewController.OnInitialize(game, this, staffTemplateId);
+        }
+    }
+}
