@@ -24,7 +24,7 @@ namespace Miraren.AdorableGarden.View
         public DecorSeriesCardCircle[] circles;
         public Action<int> onClick;
         public Animator animator;
-        public DecorSlotCostButton costButton;
+        public UICostButton costButton;
         public TMP_Text stepText;
         public int Index { get; set; }
         GardenGame game;

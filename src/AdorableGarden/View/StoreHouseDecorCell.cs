@@ -24,7 +24,7 @@ namespace Miraren.AdorableGarden.View
         public UIHouseDecorInfo decorInfo;
         public UIAnchor anchorAlert;
         public UIAnchor anchorAnimated;
-        public DecorSlotCostButton costButton;
+        public UICostButton costButton;
         public Action<string> onClick;
         public string HouseTemplateId { get; set; }
         public string TemplateId { get; set; }

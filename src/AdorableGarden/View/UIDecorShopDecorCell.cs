@@ -24,7 +24,7 @@ namespace Miraren.AdorableGarden.View
         public UIAnchor anchorAlert;
         public Animator animator;
         public Button button;
-        public DecorSlotCostButton costButton;
+        public UICostButton costButton;
         public bool isSoldOut;
         public GameObject ownedPanel;
         public GameObject soldOutPanel;

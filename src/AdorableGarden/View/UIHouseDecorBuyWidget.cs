@@ -24,7 +24,7 @@ namespace Miraren.AdorableGarden.View
         public UIHouseDecorInfo decorInfo;
         public UIChestInfo rewardInfo;
         public Button buyButton;
-        public DecorSlotCostButton costButton;
+        public UICostButton costButton;
         public Action<string> onBuyRequested;
         public Action onCloseRequested;
         public TMP_Text ownedCountText;

@@ -26,7 +26,7 @@ namespace Miraren.AdorableGarden.View
         public UIAnchor anchorAlert;
         public UIAnchor anchorAnimated;
         public Button button;
-        public DecorSlotCostButton costButton;
+        public UICostButton costButton;
         public SkyAssetSpriteRenderer icon;
         public Action<string> onClick;
         public TMP_Text ownedCountText;
