@@ -25,13 +25,5 @@ namespace Miraren
         {
             return GetComponent<SpriteRenderer>() ?? gameObject.AddComponent<SpriteRenderer>();
         }
-
-        /// <summary>
-        /// Lets go of the sprite: nothing is drawn until the next one is set.
-        /// </summary>
-        public void Unload()
-        {
-            SetAndUpdateSprite(null);
-        }
     }
 }
