@@ -4,11 +4,11 @@ using UnityEngine;
 namespace Miraren.AdorableGarden.EventsData
 {
     /// <summary>
-    /// ViewEventDecorPreviewRequestedData
+    /// The player asks to preview a decor in the yard.
     /// </summary>
     public partial class ViewEventDecorPreviewRequestedData : EventData
     {
-
-
+        public string decorSlotId;
+        public string decorId;
     }
 }
