@@ -6,7 +6,7 @@ namespace Miraren
     /// Shows a SkyAssetSprite on the SpriteRenderer of its GameObject. The art is not part of the
     /// logic layer, so the shown sprite is a blank one named after the asset; a null asset hides it.
     /// </summary>
-    public class SkyAssetSpriteRenderer : MonoBehaviour
+    public partial class SkyAssetSpriteRenderer : MonoBehaviour
     {
         public SkyAssetSprite sprite;
 

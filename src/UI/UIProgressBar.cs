@@ -3,7 +3,7 @@ namespace Miraren.UI
     /// <summary>
     /// A progress bar: a fill bar of one value over a max value (more by index).
     /// </summary>
-    public class UIProgressBar : UIFillBarMulti
+    public partial class UIProgressBar : UIFillBarMulti
     {
     }
 }

@@ -24,6 +24,7 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class FestivalHudButton : MonoBehaviour
     {
+        public Button button;
         public string FestivalId { get; set; }
         public Animator alertAnim;
         public UIAnchor anchorAlert;

@@ -44,6 +44,25 @@ namespace Miraren.AdorableGarden.View
             MergeHudButtonExt.OnInitialize(game, gameView, this);
         }
 
+        /// <summary>
+        /// Binds the button to a merge event; OnPostInitialize then draws it.
+        /// </summary>
+        public void Initialize(GardenGame game, GardenGameView gameView, string mergeEventId)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            MergeEventId = mergeEventId;
+        }
+
+        public void OnPostInitialize(GardenGame game, GardenGameView gameView) => OnInitialize(game, gameView);
+
+        public void Unload()
+        {
+            anchorIcon.Unload();
+            anchorAlert.Unload();
+            anchorNew.Unload();
+        }
+
         public void OnUpdateFourFPS() => MergeHudButtonExt.OnUpdateFourFPS(game, gameView, this);
         public void UpdateAlerts() => MergeHudButtonExt.UpdateAlerts(game, gameView, this);
         public void OnButtonClick() => MergeHudButtonExt.OnButtonClick(game, gameView, this);

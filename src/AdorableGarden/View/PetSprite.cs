@@ -28,6 +28,19 @@ namespace Miraren.AdorableGarden.View
         BaseGame game;
         BaseGameView gameView;
 
+        public void Initialize(BaseGame game, BaseGameView gameView, Pet pet, bool isShowUnlockedOutfitsOnly)
+        {
+            Pet = pet;
+            IsShowUnlockedOutfitsOnly = isShowUnlockedOutfitsOnly;
+            OnInitialize(game, gameView);
+        }
+
+        /// <summary>
+        /// Shows a pet template in its base tier and colour, without an owned pet behind it.
+        /// </summary>
+        public void Initialize(BaseGame game, BaseGameView gameView, string templateId, bool isShowUnlockedOutfitsOnly)
+            => Initialize(game, gameView, Pet.CreateNew(templateId, 0, -1), isShowUnlockedOutfitsOnly);
+
         public void OnInitialize(BaseGame game, BaseGameView gameView)
         {
             this.game = game;

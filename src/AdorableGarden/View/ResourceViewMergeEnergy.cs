@@ -32,6 +32,8 @@ namespace Miraren.AdorableGarden.View
             ResourceViewMergeEnergyExt.OnInitialize(game, gameView, this);
         }
 
+        public void Initialize(HouseGame game, HouseGameView gameView) => OnInitialize(game, gameView);
+
         public void OnUpdateFourFPS() => ResourceViewMergeEnergyExt.OnUpdateFourFPS(game, gameView, this);
         public void OnButtonClick() => ResourceViewMergeEnergyExt.OnButtonClick(game, gameView, this);
         public void OnModelEventMergeEnergyChanged(EventsData.ModelEventMergeEnergyChangedData eventData) => ResourceViewMergeEnergyExt.OnModelEventMergeEnergyChanged(game, gameView, this, eventData);

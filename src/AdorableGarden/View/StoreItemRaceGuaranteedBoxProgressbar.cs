@@ -27,8 +27,8 @@ namespace Miraren.AdorableGarden.View
     public class StoreItemRaceGuaranteedBoxProgressbar : MonoBehaviour
     {
         public Button ClaimKeysButton;
-        public GameObject KeyRewardsPanel;
-        public UIFillBarMulti KeysBar;
+        public UIChestInfo KeyRewardsPanel;
+        public UIProgressBar KeysBar;
         public TMP_Text KeysCountText;
         public Coroutine ShowingProgress { get; set; }
 

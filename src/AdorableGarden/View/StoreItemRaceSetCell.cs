@@ -23,7 +23,7 @@ namespace Miraren.AdorableGarden.View
     {
         public SkyAssetSpriteRenderer CharacterL;
         public SkyAssetSpriteRenderer CharacterR;
-        public UIChestInfo ChestInfoList;
+        public StoreItemInfo ChestInfoList;
         public TMP_Text HeaderLabel;
         public SkyAssetSpriteRenderer[] OpenBoxSpritesList;
         public StoreItemRaceGuaranteedBoxProgressbar ProgressbarView;

@@ -48,7 +48,7 @@ namespace Miraren.AdorableGarden.View
         public void Initialize(UIMergeBoardView boardView, MergeItem mergeItem, MergeSpawnContext spawnContext) => UIMergeBoardItemViewExt.Initialize(boardView, this, mergeItem, spawnContext);
         public void RequestDestroy(string context) => UIMergeBoardItemViewExt.RequestDestroy(this, context);
         public void UnloadAttachments() => UIMergeBoardItemViewExt.UnloadAttachments(this);
-        public void Unload(UIMergeBoardView boardView) => UIMergeBoardItemViewExt.Unload(boardView, this);
+        public void Unload() => UIMergeBoardItemViewExt.Unload(BoardView, this);
         public void RefreshCDTimer(MergeItem mergeItem) => UIMergeBoardItemViewExt.RefreshCDTimer(this, mergeItem);
         public void SetIsCompleteOrder(bool isCompleteOrder) => UIMergeBoardItemViewExt.SetIsCompleteOrder(this, isCompleteOrder);
         public IEnumerator FlyTo(Vector3 fromScreenPos, System.Func<Vector2> toScreenPosFunc, System.Action doneCallback = null) => UIMergeBoardItemViewExt.FlyTo(this, fromScreenPos, toScreenPosFunc, doneCallback);

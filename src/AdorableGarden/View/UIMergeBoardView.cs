@@ -28,6 +28,7 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIMergeBoardView : MonoBehaviour
     {
+        public UIObjectPool mergeVfxPool;
         public MergeBoard Board { get; set; }
         public Bounds Bounds { get; set; }
         public Vector2 GridSize { get; set; }

@@ -40,6 +40,17 @@ namespace Miraren.AdorableGarden.View
         HouseGame game;
         HouseGameView gameView;
 
+        /// <summary>
+        /// Binds the store to a merge event before it opens.
+        /// </summary>
+        public void Initialize(HouseGame game, HouseGameView gameView, string eventId, bool isLastChance)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            EventId = eventId;
+            IsLastChance = isLastChance;
+        }
+
         public void OnUnload() => UIMergeEventStoreViewExt.OnUnload(game, gameView, this);
         public void OnUpdateFourFPS() => UIMergeEventStoreViewExt.OnUpdateFourFPS(game, gameView, this);
         public void OnOpen(HouseGame game, HouseGameView gameView)

@@ -42,7 +42,7 @@ namespace Miraren.AdorableGarden.View
 
         public UIMergeBoardItemView ItemView { get; private set; }
 
-        public void OnInitialize(UIMergeBoardItemView itemView, bool isGameStart)
+        public void Initialize(UIMergeBoardItemView itemView, bool isGameStart)
         {
             ItemView = itemView;
             UIMergeItemAttachmentViewExt.OnInitialize(this, itemView, isGameStart);

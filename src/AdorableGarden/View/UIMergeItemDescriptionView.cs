@@ -24,6 +24,7 @@ namespace Miraren.AdorableGarden.View
     public class UIMergeItemDescriptionView : MonoBehaviour
     {
         public MergeBoard Board { get; private set; }
+        public UIMergeBoardView BoardView { get; private set; }
         public HouseGame Game => game;
         public HouseGameView GameView => gameView;
         public UIMergeItemContextButton[] contextButtons;
@@ -36,16 +37,18 @@ namespace Miraren.AdorableGarden.View
         HouseGame game;
         HouseGameView gameView;
 
-        public void Initialize(HouseGame game, HouseGameView gameView, MergeBoard board)
+        public void Initialize(HouseGame game, HouseGameView gameView, MergeBoard board, UIMergeBoardView boardView)
         {
             this.game = game;
             this.gameView = gameView;
+            Board = board;
+            BoardView = boardView;
             UIMergeItemDescriptionViewExt.Initialize(game, gameView, this, board);
         }
 
         public void OnUpdateFourFPS() => UIMergeItemDescriptionViewExt.OnUpdateFourFPS(game, gameView, this);
         public void UpdateDescription(MergeItem item) => UIMergeItemDescriptionViewExt.UpdateDescription(game, gameView, this, item);
         public void OnItemSelect(uint itemUint, MergeBoard board) => UIMergeItemDescriptionViewExt.OnItemSelect(game, gameView, this, itemUint, board);
-        public void Unload(MergeBoard board) => UIMergeItemDescriptionViewExt.Unload(game, gameView, this, board);
+        public void Unload() => UIMergeItemDescriptionViewExt.Unload(game, gameView, this, Board);
     }
 }

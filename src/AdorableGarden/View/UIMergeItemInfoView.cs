@@ -20,7 +20,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIMergeItemInfoViewExt holds its logic.
     /// </summary>
-    public class UIMergeItemInfoView : MonoBehaviour
+    public class UIMergeItemInfoView : UIOverlay
     {
         public MergeItem Item { get; set; }
         public UIMergeItemInfoItemView bigItemView;
@@ -34,7 +34,7 @@ namespace Miraren.AdorableGarden.View
         HouseGame game;
         HouseGameView gameView;
 
-        public void OnInitialize(HouseGame game, HouseGameView gameView, MBItemTemplate itemTemplate)
+        public void Initialize(HouseGame game, HouseGameView gameView, MBItemTemplate itemTemplate)
         {
             this.game = game;
             this.gameView = gameView;

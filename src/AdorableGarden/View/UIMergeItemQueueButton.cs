@@ -23,6 +23,7 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIMergeItemQueueButton : MonoBehaviour
     {
+        public Button button;
         public UIAnchor anchorAlert;
         public UIMergeItemInfo itemInfo;
 
@@ -35,6 +36,8 @@ namespace Miraren.AdorableGarden.View
             this.gameView = gameView;
             UIMergeItemQueueButtonExt.Initialize(game, gameView, this);
         }
+
+        public void Unload() => anchorAlert.Unload();
 
         public void OnButtonClick() => UIMergeItemQueueButtonExt.OnButtonClick(game, gameView, this);
         public void OnModelEventMergeQueueUpdated(ModelEventMergeQueueUpdatedData eventData) => UIMergeItemQueueButtonExt.OnModelEventMergeQueueUpdated(game, gameView, this, eventData);

@@ -25,13 +25,13 @@ namespace Miraren.AdorableGarden.View
     public class UIMergeOrderCell : EnhancedScrollerCellView
     {
         public int ItemStatusFlag { get; set; }
-        public string OrderId { get; set; }
+        public uint OrderId { get; set; }
         public UnitSprite UnitSprite { get; set; }
         public UIAnchor UnitSpriteAnchor;
         public Button button;
         public UIObjectPool itemPool;
         public Transform locUnit;
-        public Action<string> onClick;
+        public Action<uint> onClick;
         public GameObjectPoolChild poolChild;
         public UIObjectPool rewardPool;
 

@@ -22,7 +22,8 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIMergeOrderScroller : MonoBehaviour
     {
-        public Dictionary<string, UIMergeOrderCell> OrderCells { get; set; }
+        public ScrollRect scrollRect;
+        public Dictionary<uint, UIMergeOrderCell> OrderCells { get; set; }
         public ListQueue<object> OrderQueue { get; set; }
         public Coroutine OrderQueueProcess { get; set; }
         public UIObjectPool orderPool;

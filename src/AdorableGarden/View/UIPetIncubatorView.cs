@@ -79,10 +79,11 @@ namespace Miraren.AdorableGarden.View
         GardenGame game;
         GardenGameView gameView;
 
-        public void Initialize(GardenGame game, GardenGameView gameView)
+        public void Initialize(GardenGame game, GardenGameView gameView, bool isLastChance)
         {
             this.game = game;
             this.gameView = gameView;
+            IsLastChance = isLastChance;
             UIPetIncubatorViewExt.Initialize(game, gameView, this);
         }
 

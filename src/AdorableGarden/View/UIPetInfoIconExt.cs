@@ -1,4 +1,5 @@
 using Miraren.AdorableGarden.Model;
+using Miraren.UI;
 using Miraren.AdorableGarden.Template;
 using UnityEngine;
 using UnityEngine.Rendering;

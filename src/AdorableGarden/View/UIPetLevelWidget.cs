@@ -37,6 +37,8 @@ namespace Miraren.AdorableGarden.View
             UIPetLevelWidgetExt.Initialize(game, gameView, this, evoLvl, lvl);
         }
 
+        public void Unload() => rewardInfo?.Unload();
+
         public void RefreshRewardCompleteState() => UIPetLevelWidgetExt.RefreshRewardCompleteState(game, gameView, this);
     }
 }

@@ -33,10 +33,12 @@ namespace Miraren.AdorableGarden.View
         GardenGame game;
         GardenGameView gameView;
 
-        public void Initialize(GardenGame game, GardenGameView gameView, Pet pet)
+        public void Initialize(GardenGame game, GardenGameView gameView, Pet pet, Action<string> onNameChangeRequested)
         {
             this.game = game;
             this.gameView = gameView;
+            Pet = pet;
+            OnNameChangeRequested = onNameChangeRequested;
             UIPetNameChangeDialogExt.Initialize(game, gameView, this, pet);
         }
 

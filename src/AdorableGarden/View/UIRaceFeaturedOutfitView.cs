@@ -41,6 +41,6 @@ namespace Miraren.AdorableGarden.View
             UIRaceFeaturedOutfitViewExt.Initialize(game, gameView, this, outfitId);
         }
 
-        public void Refresh() => UIRaceFeaturedOutfitViewExt.Refresh(game, gameView, this);
+        public void Refresh(BaseGame game, BaseGameView gameView) => UIRaceFeaturedOutfitViewExt.Refresh(game, gameView, this);
     }
 }

@@ -24,34 +24,42 @@ using echo17.EnhancedUI.Helpers;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// UIRaceLeaderboardScrollerExt holds its logic.
+    /// The race leaderboard, one row per entry; the player's own row uses cellSelfPrefab. UIRaceLeaderboardScrollerExt holds its logic.
     /// </summary>
-    public class UIRaceLeaderboardScroller : MonoBehaviour
+    public class UIRaceLeaderboardScroller : GridScroller
     {
-        public List<dbLeaderboardEntry<Avatar>> Entries { get; set; }
-        public string EventId { get; set; }
-        public SkyAssetPrefab cellPrefab;
-        public SkyAssetPrefab cellSelfPrefab;
-        public EnhancedGrid enhancedGrid;
+        public EnhancedGridCell cellPrefab;
+        public EnhancedGridCell cellSelfPrefab;
         public GameObject notEmptyPanel;
+        public string EventId { get; private set; }
+        public dbLeaderboardEntry<Avatar>[] Entries { get; private set; }
 
         BaseGame game;
         BaseGameView gameView;
 
-        public void PreInitialize() => UIRaceLeaderboardScrollerExt.PreInitialize(game, gameView, this);
-        public void OnInitialize(BaseGame game, BaseGameView gameView, bool isDelayLoad)
+        public void Initialize(BaseGame game, BaseGameView gameView, string eventId, dbLeaderboardEntry<Avatar>[] entries, bool isDelayLoad, bool isKeepPosition)
         {
             this.game = game;
             this.gameView = gameView;
+            EventId = eventId;
+            Entries = entries;
+            UIRaceLeaderboardScrollerExt.PreInitialize(game, gameView, this);
             UIRaceLeaderboardScrollerExt.OnInitialize(game, gameView, this, isDelayLoad);
+            Build();
         }
 
-        public void InitializeData() => UIRaceLeaderboardScrollerExt.InitializeData(game, gameView, this);
-        public void Refresh() => UIRaceLeaderboardScrollerExt.Refresh(game, gameView, this);
-        public void OnPostInitialize() => UIRaceLeaderboardScrollerExt.OnPostInitialize(game, gameView, this);
         public IEnumerator ScrollToSelf(float scrollTime = 1f) => UIRaceLeaderboardScrollerExt.ScrollToSelf(game, gameView, this, scrollTime);
-        public EnhancedGridCell GetCellPrefab(int dataIndex) => UIRaceLeaderboardScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
-        public int GetCellCount(EnhancedGrid grid) => UIRaceLeaderboardScrollerExt.GetCellCount(game, gameView, this, grid);
-        public void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => UIRaceLeaderboardScrollerExt.UpdateCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
+
+        protected override void InitializeData() => UIRaceLeaderboardScrollerExt.InitializeData(game, gameView, this);
+
+        protected override void OnPostInitialize() => UIRaceLeaderboardScrollerExt.OnPostInitialize(game, gameView, this);
+
+        public void Refresh() => UIRaceLeaderboardScrollerExt.Refresh(game, gameView, this);
+
+        public override EnhancedGridCell GetCellPrefab(int dataIndex) => UIRaceLeaderboardScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
+
+        public override int GetCellCount(EnhancedGrid grid) => UIRaceLeaderboardScrollerExt.GetCellCount(game, gameView, this, grid);
+
+        public override void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => UIRaceLeaderboardScrollerExt.UpdateCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
     }
 }

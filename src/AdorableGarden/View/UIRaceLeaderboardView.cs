@@ -24,9 +24,8 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIRaceLeaderboardViewExt holds its logic.
     /// </summary>
-    public class UIRaceLeaderboardView : MonoBehaviour
+    public class UIRaceLeaderboardView : UIOverlay
     {
-        public bool IsOpen { get; set; }
         public UIRaceLeaderboardScroller leaderboardScroller;
         public TMP_Text titleText;
 

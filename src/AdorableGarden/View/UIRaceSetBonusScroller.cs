@@ -22,23 +22,37 @@ using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// UIRaceSetBonusScrollerExt holds its logic.
+    /// The race's set bonuses, one row per perk of the event. UIRaceSetBonusScrollerExt holds its logic.
     /// </summary>
-    public class UIRaceSetBonusScroller : MonoBehaviour
+    public class UIRaceSetBonusScroller : GridScroller
     {
-        public List<object> CellDatas { get; set; }
-        public string EventId { get; set; }
-        public SkyAssetPrefab cellPrefab;
+        public EnhancedGridCell cellPrefab;
+        public string EventId { get; private set; }
 
         BaseGame game;
         BaseGameView gameView;
 
-        public void PreInitialize() => UIRaceSetBonusScrollerExt.PreInitialize(game, gameView, this);
-        public void InitializeData() => UIRaceSetBonusScrollerExt.InitializeData(game, gameView, this);
+        public void Initialize(BaseGame game, BaseGameView gameView, string eventId, bool isDelayLoad, bool isKeepPosition)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            EventId = eventId;
+            UIRaceSetBonusScrollerExt.PreInitialize(game, gameView, this);
+            UIRaceSetBonusScrollerExt.OnInitialize(isDelayLoad, isKeepPosition);
+            Build();
+        }
+
+
+        protected override void InitializeData() => UIRaceSetBonusScrollerExt.InitializeData(game, gameView, this);
+
+        protected override void OnPostInitialize() => UIRaceSetBonusScrollerExt.OnPostInitialize(game, gameView, this);
+
         public void Refresh() => UIRaceSetBonusScrollerExt.Refresh(game, gameView, this);
-        public void OnPostInitialize() => UIRaceSetBonusScrollerExt.OnPostInitialize(game, gameView, this);
-        public EnhancedGridCell GetCellPrefab(int dataIndex) => UIRaceSetBonusScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
-        public int GetCellCount(EnhancedGrid grid) => UIRaceSetBonusScrollerExt.GetCellCount(game, gameView, this, grid);
-        public void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => UIRaceSetBonusScrollerExt.UpdateCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
+
+        public override EnhancedGridCell GetCellPrefab(int dataIndex) => UIRaceSetBonusScrollerExt.GetCellPrefab(game, gameView, this, dataIndex);
+
+        public override int GetCellCount(EnhancedGrid grid) => UIRaceSetBonusScrollerExt.GetCellCount(game, gameView, this, grid);
+
+        public override void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => UIRaceSetBonusScrollerExt.UpdateCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
     }
 }

@@ -30,11 +30,15 @@ namespace Miraren.AdorableGarden.View
         GardenGame game;
         GardenGameView gameView;
 
-        public void Initialize(GardenGame game, GardenGameView gameView, EventsData.EventMediator mediator, PetTowerData gridData, bool isAdsAvaliable, int defuseGemsCost)
+        public void Initialize(BaseGame game, BaseGameView gameView, PetTowerData gridData, EventsData.EventMediator mediator, bool isAdsAvaliable, int defuseGemsCost,
+            Func<bool> clickGemsCallback = null, Func<bool> clickAdCallback = null, Func<bool> joinButtonCallback = null)
         {
-            this.game = game;
-            this.gameView = gameView;
-            UITowerBombDialogExt.Initialize(game, gameView, this, mediator, gridData, isAdsAvaliable, defuseGemsCost);
+            this.game = game as GardenGame;
+            this.gameView = gameView as GardenGameView;
+            GemsDefuseBtnCallback = clickGemsCallback;
+            AdsBtnCallback = clickAdCallback;
+            CloseBtnCallback = joinButtonCallback;
+            UITowerBombDialogExt.Initialize(this.game, this.gameView, this, mediator, gridData, isAdsAvaliable, defuseGemsCost);
         }
 
         public void OnUnload() => UITowerBombDialogExt.OnUnload(game, gameView, this);

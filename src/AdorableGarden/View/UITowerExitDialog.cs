@@ -31,11 +31,11 @@ namespace Miraren.AdorableGarden.View
         GardenGame game;
         GardenGameView gameView;
 
-        public void Initialize(GardenGame game, GardenGameView gameView, PetTowerData gridData, List<LootChest> potentialLoot)
+        public void Initialize(BaseGame game, BaseGameView gameView, PetTowerData gridData, List<LootChest> potentialLoot)
         {
-            this.game = game;
-            this.gameView = gameView;
-            UITowerExitDialogExt.Initialize(game, gameView, this, gridData, potentialLoot);
+            this.game = game as GardenGame;
+            this.gameView = gameView as GardenGameView;
+            UITowerExitDialogExt.Initialize(this.game, this.gameView, this, gridData, potentialLoot);
         }
 
         public void OnUnload() => UITowerExitDialogExt.OnUnload(game, gameView, this);

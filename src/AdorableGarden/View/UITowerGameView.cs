@@ -28,14 +28,16 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UITowerGameView : UIOverlay
     {
+        public Canvas Canvas;
+        public Transform WorldContentRoot;
         public int CurrentLine { get; set; }
         public List<int> FancyLineIds { get; set; } = new List<int>();
-        public EventMediator Mediator { get; set; }
+        public EventMediator Mediator { get; private set; }
         public Transform PetPlacement;
         public UITowerRewardsWidget RewardsWidget;
         public Vector2Int Size { get; set; }
         public UITowerGridView UITowerGridView;
-        public SkyAssetPrefab WinVFX;
+        public ParticleSystem WinVFX;
         public UIAnchor anchorScreenTransition;
         public Camera eventCamera;
         public CanvasGroup eventCanvasGroup;
@@ -43,10 +45,13 @@ namespace Miraren.AdorableGarden.View
         GardenGame game;
         GardenGameView gameView;
 
-        public void Initialize(GardenGame game, GardenGameView gameView, EventMediator mediator, Vector2Int towerSize)
+        public void Initialize(GardenGame game, GardenGameView gameView, EventMediator mediator, Vector2Int towerSize, List<int> fancyLineIds)
         {
             this.game = game;
             this.gameView = gameView;
+            Mediator = mediator;
+            Size = towerSize;
+            FancyLineIds = fancyLineIds;
             UITowerGameViewExt.Initialize(game, gameView, this, mediator, towerSize);
         }
 

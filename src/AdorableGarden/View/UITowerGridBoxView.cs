@@ -28,24 +28,35 @@ namespace Miraren.AdorableGarden.View
         public bool IsVisible { get; set; }
         public GameObject LootGroup;
         public UITowerItemView LootInfo;
-        public EventMediator Mediator { get; set; }
+        public EventMediator Mediator { get; private set; }
         public UITowerGridBoxWorldView MyWorldView { get; set; }
         public SkyAssetPrefab MyWorldViewPrefab;
         public Button button;
 
         BaseGame game;
         BaseGameView gameView;
+        UITowerGameView towerView;
 
         public void Initialize(BaseGame game, BaseGameView gameView, UITowerGameView towerView, EventsData.EventMediator mediator, Vector2Int coord, bool isFancy, bool isRevealed)
         {
             this.game = game;
             this.gameView = gameView;
+            this.towerView = towerView;
+            Mediator = mediator;
+            Coord = coord;
+            IsFancy = isFancy;
+            IsRevealed = isRevealed;
             UITowerGridBoxViewExt.Initialize(game, gameView, towerView, this, mediator, coord, isFancy, isRevealed);
         }
 
-        public void InitializeLoot(UITowerGameView towerView, PetTowerGridItemData data) => UITowerGridBoxViewExt.InitializeLoot(game, gameView, towerView, this, data);
-        public void Refresh(UITowerGameView towerView) => UITowerGridBoxViewExt.Refresh(game, gameView, towerView, this);
-        public void OnButtonClick(UITowerGameView towerView) => UITowerGridBoxViewExt.OnButtonClick(game, gameView, towerView, this);
-        public void SetVisible(UITowerGameView towerView, bool isVisible) => UITowerGridBoxViewExt.SetVisible(game, gameView, towerView, this, isVisible);
+        public void InitializeLoot(BaseGame game, BaseGameView gameView, UITowerGameView towerView, PetTowerGridItemData data)
+        {
+            Data = data;
+            UITowerGridBoxViewExt.InitializeLoot(game, gameView, towerView, this, data);
+        }
+
+        public void Refresh() => UITowerGridBoxViewExt.Refresh(game, gameView, towerView, this);
+        public void OnButtonClick() => UITowerGridBoxViewExt.OnButtonClick(game, gameView, towerView, this);
+        public void SetVisible(bool isVisible) => UITowerGridBoxViewExt.SetVisible(game, gameView, towerView, this, isVisible);
     }
 }

@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UITowerGridLineViewExt holds its logic.
     /// </summary>
-    public class UITowerGridLineView : MonoBehaviour
+    public class UITowerGridLineView : EnhancedGridCell
     {
         public List<UITowerGridBoxView> Boxes { get; } = new List<UITowerGridBoxView>();
         public Coroutine BoxesHighlight { get; set; }
@@ -28,21 +28,27 @@ namespace Miraren.AdorableGarden.View
         public UITowerItemView DimOverlayLoot;
         public bool IsFancy { get; private set; }
         public int LineId { get; private set; }
-        public EventMediator Mediator { get; set; }
+        public EventMediator Mediator { get; private set; }
 
         BaseGame game;
         BaseGameView gameView;
         UITowerGameView towerView;
 
-        public void Initialize(BaseGame game, BaseGameView gameView, UITowerGameView towerView, EventsData.EventMediator mediator, int boxesAmount)
+        /// <summary>
+        /// The grid recycles line cells: each bind gives the line its index and whether it is a fancy line.
+        /// </summary>
+        public void Initialize(BaseGame game, BaseGameView gameView, UITowerGameView towerView, EventsData.EventMediator mediator, int boxesAmount, int lineId, bool isFancy)
         {
             this.game = game;
             this.gameView = gameView;
             this.towerView = towerView;
+            Mediator = mediator;
+            LineId = lineId;
+            IsFancy = isFancy;
             UITowerGridLineViewExt.Initialize(game, gameView, towerView, this, mediator, boxesAmount);
         }
 
-        public void Refresh(UITowerGameView towerView, int boxesAmount) => UITowerGridLineViewExt.Refresh(game, gameView, towerView, this, boxesAmount);
+        public override void Refresh() => UITowerGridLineViewExt.Refresh(game, gameView, towerView, this, Boxes.Count);
         public void PlayHighlight() => UITowerGridLineViewExt.PlayHighlight(towerView, this);
         public void PlayHighlight(UITowerGameView towerView) => UITowerGridLineViewExt.PlayHighlight(towerView, this);
     }

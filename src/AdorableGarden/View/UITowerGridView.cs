@@ -22,11 +22,12 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UITowerGridView : MonoBehaviour
     {
+        public EnhancedGrid enhancedGrid;
         public SkyAssetPrefab CellPrefab;
         public TMP_Text CurrentLineText;
-        public Dictionary<int, UITowerGridLineView> Lines { get; } = new Dictionary<int, UITowerGridLineView>();
-        public EventMediator Mediator { get; set; }
-        public Vector2Int TowerSize => TowerView != null ? TowerView.Size : Vector2Int.zero;
+        public UITowerGridLineView[] Lines { get; set; }
+        public EventMediator Mediator { get; private set; }
+        public Vector2Int TowerSize { get; set; }
         public UITowerGameView TowerView { get; private set; }
 
         public RectTransform CurrentLineBorder;
@@ -45,18 +46,21 @@ namespace Miraren.AdorableGarden.View
             CurrentLineBorder.position = target.position;
         }
 
-        BaseGame game;
-        BaseGameView gameView;
+        GardenGame game;
+        GardenGameView gameView;
 
-        public void Initialize(BaseGame game, BaseGameView gameView, EventMediator mediator, Vector2Int towerSize)
+        public void Initialize(GardenGame game, GardenGameView gameView, UITowerGameView towerView, EventMediator mediator, Vector2Int towerSize)
         {
             this.game = game;
             this.gameView = gameView;
-            UITowerGridViewExt.Initialize(game, gameView, this, gameView, mediator, towerSize);
+            TowerView = towerView;
+            Mediator = mediator;
+            TowerSize = towerSize;
+            UITowerGridViewExt.Initialize(game, gameView, this, towerView, mediator, towerSize);
         }
 
-        public void Refresh() => UITowerGridViewExt.Refresh(game, gameView, this, gameView);
-        public void OnUnload() => UITowerGridViewExt.OnUnload(game, gameView, this, gameView);
+        public void Refresh() => UITowerGridViewExt.Refresh(game, gameView, this, TowerView);
+        public void OnUnload() => UITowerGridViewExt.OnUnload(game, gameView, this, TowerView);
         public EnhancedGridCell GetCellPrefab(int dataIndex) => UITowerGridViewExt.GetCellPrefab(game, gameView, this, dataIndex);
         public int GetCellCount(EnhancedGrid grid) => UITowerGridViewExt.GetCellCount(game, gameView, this, grid);
         public void UpdateChildCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => UITowerGridViewExt.UpdateChildCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);

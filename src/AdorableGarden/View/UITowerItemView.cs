@@ -36,7 +36,13 @@ namespace Miraren.AdorableGarden.View
             UITowerItemViewExt.Initialize(game, gameView, this, loot, isCrossed);
         }
 
-        public void InitializePetItem(PetTowerGridItemData data, bool isCrossed) => UITowerItemViewExt.InitializePetItem(game, gameView, this, data, isCrossed);
+        public void InitializePetItem(BaseGame game, BaseGameView gameView, PetTowerGridItemData data, bool isCrossed)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            UITowerItemViewExt.InitializePetItem(game, gameView, this, data, isCrossed);
+        }
+
         public void Follow(Transform target) => UITowerItemViewExt.Follow(game, gameView, this, target);
     }
 }

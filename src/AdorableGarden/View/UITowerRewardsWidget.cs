@@ -29,16 +29,18 @@ namespace Miraren.AdorableGarden.View
         public UIObjectPool LootItemsPool;
         public List<LootChest> LootList { get; } = new List<LootChest>();
         public Dictionary<SpecType, UITowerItemView> LootViews { get; } = new Dictionary<SpecType, UITowerItemView>();
-        public EventMediator Mediator { get; set; }
+        public EventMediator Mediator { get; private set; }
         public UITowerGameView TowerView { get; private set; }
 
         BaseGame game;
         BaseGameView gameView;
 
-        public void Initialize(BaseGame game, BaseGameView gameView)
+        public void Initialize(BaseGame game, BaseGameView gameView, UITowerGameView towerView, EventMediator mediator)
         {
             this.game = game;
             this.gameView = gameView;
+            TowerView = towerView;
+            Mediator = mediator;
             UITowerRewardsWidgetExt.Initialize(game, gameView, this);
         }
 

@@ -2,6 +2,7 @@ using System.Linq;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
+using Miraren.UI;
 using Miraren.AdorableGarden.Template;
 using Miraren.Util;
 using UnityEngine;

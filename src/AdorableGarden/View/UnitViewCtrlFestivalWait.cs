@@ -18,7 +18,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UnitViewCtrlFestivalWaitHandler holds its logic.
     /// </summary>
-    public class UnitViewCtrlFestivalWait : UnitViewCtrl
+    public class UnitViewCtrlFestivalWait : UnitViewCtrlIcon
     {
         public GameObject VfxInstance { get; set; }
         public Transform locVfx;

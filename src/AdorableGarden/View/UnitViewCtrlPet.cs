@@ -9,9 +9,6 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UnitViewCtrlPet : UnitViewCtrl
     {
-        BaseGame game;
-        BaseGameView gameView;
-
-        public void OnModelEventOwnedPetUpdated(ModelEventOwnedPetUpdatedData eventData) => UnitViewCtrlPetHandler.OnModelEventOwnedPetUpdated(game, gameView, this, eventData);
+        public void OnModelEventOwnedPetUpdated(BaseGame game, BaseGameView gameView, ModelEventOwnedPetUpdatedData eventData) => UnitViewCtrlPetHandler.OnModelEventOwnedPetUpdated(game, gameView, this, eventData);
     }
 }
