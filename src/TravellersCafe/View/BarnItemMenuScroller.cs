@@ -1,5 +1,5 @@
-using System;
 using System.Collections.Generic;
+using System;
 using EnhancedUI.EnhancedScroller;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
@@ -20,7 +20,7 @@ namespace Miraren.TravellersCafe.View
         public int InitialItemIndex { get; set; }
         public string SelectedItemId { get; set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, List<BarnItemData> barnItems, int initialItemIndex)
+        public void Initialize(CoreGame game, CoreGameView gameView, List<BarnItemData> barnItems, int initialItemIndex)
         {
             Game = game;
             GameView = gameView;

@@ -14,12 +14,22 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class FairyInfoView : MonoBehaviour
+    public class FairyInfoView : UIOverlay
     {
+        public UIAnchor anchorUpgradeAlert;
+        public UIObjectPool bonusTextPool;
+        public FairyUnitInfo fairyInfo;
+        public UIObjectPool levelUpVfxPool;
+        public UIObjectPool reqTextPool;
+        public UIButton upgradeButton;
+        public Animator upgradeButtonAnim;
+
+        public string FairyId { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, string fairyId)
+        public void Initialize(CoreGame game, CoreGameView gameView, string fairyId)
         {
             Game = game;
             GameView = gameView;

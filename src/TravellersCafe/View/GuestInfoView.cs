@@ -14,10 +14,16 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class GuestInfoView : UIOverlay
     {
+        public UIObjectPool bonusTextPool;
+        public UnitInfo guestInfo;
+        public UIObjectPool reqTextPool;
+        public UIButton shareButton;
+        public CanvasGroup widget;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, string guestId)
+        public void Initialize(CoreGame game, CoreGameView gameView, string guestId)
         {
             Game = game;
             GameView = gameView;

@@ -14,10 +14,12 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SkinInfoGoToButton : MonoBehaviour
     {
+        public string TemplateId { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, string skinId)
+        public void Initialize(CoreGame game, string skinId)
         {
             Game = game;
             SkinInfoGoToButtonController.OnInitialize(game, this, skinId);

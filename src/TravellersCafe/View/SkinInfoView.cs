@@ -12,12 +12,20 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class SkinInfoView : MonoBehaviour
+    public class SkinInfoView : UIOverlay
     {
+        public UIAnchor anchorUpgradeAlert;
+        public UIButton equipButton;
+        public UIObjectPool levelUpVfxPool;
+        public SkinInfo skinInfo;
+        public UIButton upgradeButton;
+
+        public string SkinId { get; set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, string skinId)
+        public void Initialize(CoreGame game, CoreGameView gameView, string skinId)
         {
             Game = game;
             GameView = gameView;

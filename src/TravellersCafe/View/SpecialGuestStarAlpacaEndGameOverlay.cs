@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System;
 using Miraren.TravellersCafe.Core;
 using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -10,14 +12,38 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SpecialGuestStarAlpacaEndGameOverlay : UIOverlay
     {
+        public UIButton closeButton;
+        public SpecialGuestStarAlpacaItemPreviews itemPreviews;
+        public TMP_Text speechText;
+
+        readonly List<Action> onCloseOneTimeCallbacks = new List<Action>();
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, List<LootData.Chest> foundRewards, int totalRewardCount)
+        public void Initialize(CoreGame game, CoreGameView gameView, List<LootData.Chest> foundRewards, int totalRewardCount)
         {
             Game = game;
             GameView = gameView;
             SpecialGuestStarAlpacaEndGameOverlayController.OnInitialize(game, gameView, this, foundRewards, totalRewardCount);
+        }
+
+        /// <summary>
+        /// Runs once, the next time the overlay closes.
+        /// </summary>
+        public void AppendOnCloseOneTimeCallback(Action callback)
+        {
+            onCloseOneTimeCallbacks.Add(callback);
+        }
+
+        public override void OnClose()
+        {
+            List<Action> callbacks = new List<Action>(onCloseOneTimeCallbacks);
+            onCloseOneTimeCallbacks.Clear();
+            foreach (Action callback in callbacks)
+            {
+                callback?.Invoke();
+            }
         }
 
         public void OnUnload() => SpecialGuestStarAlpacaEndGameOverlayController.OnUnload(Game, GameView, this);

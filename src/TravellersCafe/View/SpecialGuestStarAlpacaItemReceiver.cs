@@ -1,5 +1,6 @@
 using Miraren.TravellersCafe.Core;
 using Miraren.UI.MetaUI;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -9,14 +10,25 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SpecialGuestStarAlpacaItemReceiver : MonoBehaviour
     {
+        public UIAnchor anchorItem;
+        public Animator anim;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void OnInitialize(CoreGame game, CoreGameView gameView, LootData.Chest chest)
+        public void Initialize(CoreGame game, CoreGameView gameView, LootData.Chest chest)
         {
             Game = game;
             GameView = gameView;
             SpecialGuestStarAlpacaItemReceiverController.OnInitialize(game, gameView, this, chest);
+        }
+
+        /// <summary>
+        /// Takes the shown item off.
+        /// </summary>
+        public void Unload()
+        {
+            anchorItem?.Unload();
         }
 
         public void OnLootSendEnd() => SpecialGuestStarAlpacaItemReceiverController.OnLootSendEnd(this);

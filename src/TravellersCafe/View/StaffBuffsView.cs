@@ -4,6 +4,7 @@ using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -13,9 +14,11 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class StaffBuffsView : MonoBehaviour
     {
+        public UIObjectPool buffViewPool;
+
         public CoreGame Game { get; private set; }
 
-        public void OnInitialize(CoreGame game, string staffTemplateId)
+        public void Initialize(CoreGame game, string staffTemplateId)
         {
             Game = game;
             StaffBuffsViewController.OnInitialize(game, this, staffTemplateId);
