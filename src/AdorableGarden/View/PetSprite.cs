@@ -21,6 +21,16 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class PetSprite : MonoBehaviour
     {
+        /// <summary>
+        /// Where the outfit of one slot (transport, accessory...) is drawn on the pet.
+        /// </summary>
+        [Serializable]
+        public class OutfitPart
+        {
+            public PetOutfitSlot slot;
+            public UIAnchor anchor;
+        }
+
         public bool IsShowUnlockedOutfitsOnly { get; set; }
         public Pet Pet { get; private set; }
         public OutfitPart[] outfitParts;

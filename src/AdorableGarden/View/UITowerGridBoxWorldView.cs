@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
