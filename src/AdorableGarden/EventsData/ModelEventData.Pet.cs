@@ -36,20 +36,26 @@ namespace Miraren.AdorableGarden.EventsData
 
     public class ModelEventPetEventIdChangedData : EventData
     {
+        public string oldEventId;
+        public string newEventId;
     }
 
     public class ModelEventPetEvolvedData : EventData
     {
-        public string[] evoChoices;
+        public string templateId;
+        public int tier;
+        public LootChoice[] evoChoices;
     }
 
     public class ModelEventPetLootChoiceRerolledData : EventData
     {
         public string petTemplateId;
+        public PetOutfitSlot slot;
     }
 
     public class ModelEventPetLvlRewardClaimedData : EventData
     {
+        public string templateId;
         public int level;
         public LootChest reward;
     }
@@ -57,6 +63,7 @@ namespace Miraren.AdorableGarden.EventsData
     public class ModelEventPetNameChangedData : EventData
     {
         public string templateId;
+        public string newName;
     }
 
     public class ModelEventSkyStorePurchasedData : EventData
