@@ -6,7 +6,7 @@ namespace Miraren.UI
     /// <summary>
     /// Small helpers on UI components.
     /// </summary>
-    public static class UIExtensions
+    public static partial class UIExtensions
     {
         public static void SetColor(this Graphic graphic, Color color)
         {

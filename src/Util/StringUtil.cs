@@ -6,7 +6,7 @@ namespace Miraren.Util
     /// <summary>
     /// Numbers and colours as the texts show them.
     /// </summary>
-    public static class StringUtil
+    public static partial class StringUtil
     {
         static readonly string[] compactSuffixes = { "", "K", "M", "B", "T" };
 

@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.AI
     /// <summary>
     /// A seated guest orders recipeId (at orderedAtUnix) and waits until it is tapped.
     /// </summary>
-    public class AIActionOrderFood : AIAction
+    public partial class AIActionOrderFood : AIAction
     {
         public string recipeId;
         public long orderedAtUnix;

@@ -83,7 +83,7 @@ namespace Miraren.TravellersCafe.Buff
         {
             int data = GetStatsByLvl(restSec, ownerLvl);
             var staffBonus = game.CountStaffBonus(StaffUnitData.ACCOUNTANT_ID, SpecType.EQUIP_UPGRADE_CD) + SkyNum.One;
-            return data * staffBonus;
+            return (float)(data * staffBonus);
         }
 
         private int GetNumItemsToPickup(CoreGame game, int ownerLvl)
@@ -203,7 +203,7 @@ namespace Miraren.TravellersCafe.Buff
                 var roomView = roomsSubView?.GetRoomViewByUnit(staffUnit);
                 
                 var accountantBonus = context.game.CountStaffBonus(StaffUnitData.ACCOUNTANT_ID, SpecType.ACCOUNTANT_PICK_UP_MOVEMENT) + SkyNum.One;
-                staffAiUnit.AddAiAction(aiDispatchWander.GenerateMoveActions(roomView.RoomToWorldPosition(staffUnit.pos), (Vector2)(Vector3)randomNode.position, staffUnit.GetMoveSpeed() * accountantBonus, context.view));
+                staffAiUnit.AddAiAction(aiDispatchWander.GenerateMoveActions(roomView.RoomToWorldPosition(staffUnit.pos), (Vector2)(Vector3)randomNode.position, (float)(staffUnit.GetMoveSpeed() * accountantBonus), context.view));
 
 
                 staffAiUnit.AddAiAction(new AIActionWait(context.game.Random.Range(4f, 6f)));

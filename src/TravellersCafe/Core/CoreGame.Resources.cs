@@ -50,5 +50,13 @@ namespace Miraren.TravellersCafe.Core
             resourceManager.SetResourceCount(specType, oldValue + delta);
             ModelEventResourceUpdated?.Invoke(EventDataPool.instance.GetModelEventResourceUpdatedData(specType, oldValue, oldValue + delta, from, fromWorldPos, isCustomLootGainView, fromContext));
         }
+
+        /// <summary>
+        /// Adds delta of the resource, flying it up from the one object it came from.
+        /// </summary>
+        public void ModifyResourceCount(SpecType specType, long delta, TemplateObject from)
+        {
+            ModifyResourceCount(specType, delta, from == null ? null : new[] { from });
+        }
     }
 }

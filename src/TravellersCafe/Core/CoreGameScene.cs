@@ -59,6 +59,7 @@ namespace Miraren.TravellersCafe.Core
             ai.AddSubController(new AdsAISubController());
             ai.AddSubController(new TreasureHuntSubController());
             ai.AddSubController(new QuestSubController());
+            ai.AddSubController(new GeneralStoreSubController());
             ai.AddSubController(ai.tutorialAI);
             ConnectEvents();
             game.isInitialized = true;
@@ -72,9 +73,15 @@ namespace Miraren.TravellersCafe.Core
         void ConnectEvents()
         {
             ViewEventAIHandlerManager viewEventHandlers = new ViewEventAIHandlerManagerCore();
-            view.ViewEventRaised += eventData => viewEventHandlers.Execute(ai.context, eventData);
-            view.ViewEventStaffPromoterAutoPromoteClicked += eventData => viewEventHandlers.Execute(ai.context, eventData);
-            view.ViewEventLiveEventNotificaitonClicked += eventData => viewEventHandlers.Execute(ai.context, eventData);
+            MethodInfo connectView = typeof(CoreGameScene).GetMethod(nameof(ConnectViewEvent), BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (FieldInfo field in typeof(CoreGameView).GetFields())
+            {
+                Type type = field.FieldType;
+                if (field.Name.StartsWith("ViewEvent") && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Action<>) && typeof(EventData).IsAssignableFrom(type.GetGenericArguments()[0]))
+                {
+                    connectView.MakeGenericMethod(type.GetGenericArguments()[0]).Invoke(this, new object[] { field, viewEventHandlers });
+                }
+            }
             ModelEventAIHandlerManagerCore modelEventHandlers = new ModelEventAIHandlerManagerCore();
             MethodInfo connect = typeof(CoreGameScene).GetMethod(nameof(ConnectModelEvent), BindingFlags.NonPublic | BindingFlags.Instance);
             foreach (FieldInfo field in typeof(CoreGame).GetFields())
@@ -85,6 +92,16 @@ namespace Miraren.TravellersCafe.Core
                     connect.MakeGenericMethod(type.GetGenericArguments()[0]).Invoke(this, new object[] { field, modelEventHandlers });
                 }
             }
+        }
+
+        /// <summary>
+        /// Each view event the view raises (ViewEventRaised, or its own named Action such as ViewEventUnitClicked)
+        /// runs its AI handler.
+        /// </summary>
+        void ConnectViewEvent<T>(FieldInfo field, ViewEventAIHandlerManager viewEventHandlers) where T : EventData
+        {
+            Action<T> onEvent = eventData => viewEventHandlers.Execute(ai.context, eventData);
+            field.SetValue(view, (Action<T>)field.GetValue(view) + onEvent);
         }
 
         void ConnectModelEvent<T>(FieldInfo field, ModelEventAIHandlerManagerCore modelEventHandlers) where T : EventData

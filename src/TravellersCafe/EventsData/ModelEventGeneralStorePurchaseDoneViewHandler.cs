@@ -2,6 +2,7 @@ using I2.Loc;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.View;
 using Miraren.UI;
+using Miraren.UI.MetaUI;
 using System.Collections;
 
 namespace Miraren.TravellersCafe.EventsData

@@ -28,7 +28,7 @@ namespace Miraren.TravellersCafe.EventsData
             }
             var myEventData = eventData as ModelEventNewGuidedTaskData;
             var subView = coreGameView.GetSubView<HeadsUpDisplaySubView>();
-            subView.guidedTaskButton.Initialize(coreGameView, coreGame, myEventData.guidedTask);
+            subView.guidedTaskButton.Initialize(coreGame, coreGameView, myEventData.guidedTask);
             GuidedTaskButtonViewController.ShowSmallHighlight(coreGame, coreGameView, subView.guidedTaskButton);
         }
     }

@@ -15,7 +15,7 @@ namespace Miraren.TravellersCafe.EventsData
         {
             // Assumes the clicked object is a DecorSlot; any other type gives null and throws on
             // the next line.
-            DecorSlot decoreSlot = ((ViewEventDecorClickedData) eventData).templaceObj as DecorSlot;
+            DecorSlot decoreSlot = ((ViewEventDecorClickedData) eventData).decorSlot;
             var menuSlot = decoreSlot.GetDecorSlotData().GetSkyAssetPrefabById("menuOverlayPrefab");
             // A slot with no menu overlay prefab only logs a warning and opens nothing.
             if (menuSlot == null)

@@ -45,7 +45,7 @@ namespace Miraren.TravellersCafe.EventsData
             var cafeSettings = CoreGameSettings.GetSettings();
 	        // The thumbnail comes from whatever decor is currently fitted in the configured truck
 	        // slot, not from the tapped slot's template.
-	        int curDecorId = context.game.GetDecorSlot(cafeSettings.cafeTruckDecorSlotId).curDecorId;
+	        string curDecorId = context.game.GetDecorSlot(cafeSettings.cafeTruckDecorSlotId).curDecorId;
             var cafeTruckData = DecorData.GetDecorById(curDecorId);
             // With no decor data for the fitted decor id, no dialog is created and nothing is
             // shown.

@@ -35,7 +35,7 @@ namespace Miraren.TravellersCafe.EventsData
 			}
 
 			// An empty craft slot leaves the request ignored without logging.
-			DecorSlotStateCraft.CraftSlot slot = crafterState.craftSlots[viewEventSanctuaryMakerClaimItemRequestedData.craftSlotIndex];
+			CraftSlot slot = crafterState.craftSlots[viewEventSanctuaryMakerClaimItemRequestedData.craftSlotIndex];
 			if (slot == null)
 			{
 				return;

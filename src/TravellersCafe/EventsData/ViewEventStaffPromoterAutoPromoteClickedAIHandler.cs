@@ -96,7 +96,7 @@ namespace Miraren.TravellersCafe.EventsData
             {
                 // The purchase goes ahead only after the player confirms; cancelling leaves
                 // everything unchanged.
-                MonoBehaviourSingleton<PopupMessageManager>.instance.PopupMessage(
+                PopupMessageManager.instance.PopupMessage(
                     ScriptLocalization.Promote.AutoPromoteAction,
                     ScriptLocalization.Common.AreYouSure,
                     null,

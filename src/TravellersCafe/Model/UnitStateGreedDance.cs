@@ -3,7 +3,7 @@ namespace Miraren.TravellersCafe.Model
     /// <summary>
     /// The greed special guest dancing.
     /// </summary>
-    public class UnitStateGreedDance : UnitState
+    public partial class UnitStateGreedDance : UnitState
     {
     }
 }

@@ -6,5 +6,10 @@ namespace Miraren.TravellersCafe.Template
         /// What unlocking the room charges (besides its unlockRequirement, which it only asks for); null for none.
         /// </summary>
         public LootData.Chest[] unlockCosts;
+
+        /// <summary>
+        /// The room's picture in the guided tasks.
+        /// </summary>
+        public SkyAssetPrefab roomThumbnailPrefab;
     }
 }

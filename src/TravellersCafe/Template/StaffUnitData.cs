@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.Template
     /// A staff member's template: where it works (room and spawn placement), what hiring it costs and
     /// requires, and the bonus it gives at each level.
     /// </summary>
-    public class StaffUnitData : UnitData
+    public partial class StaffUnitData : UnitData
     {
         public const string ACCOUNTANT_ID = "AccountantStaffUnitData";
 

@@ -16,7 +16,7 @@ namespace Miraren.TravellersCafe.View
     {
     }
 
-    public class UnitViewCompStaffSkin : UnitViewComp
+    public partial class UnitViewCompStaffSkin : UnitViewComp
     {
     }
 

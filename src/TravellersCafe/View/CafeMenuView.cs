@@ -8,7 +8,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The cafe menu's recipe list, opened from the menu decor.
     /// </summary>
-    public class CafeMenuView : UIOverlay
+    public partial class CafeMenuView : UIOverlay
     {
         public UIButton closeButton;
         public List<CafeMenuRecipeCellView> recipeCells = new List<CafeMenuRecipeCellView>();

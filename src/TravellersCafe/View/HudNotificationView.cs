@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A notice on the HUD (offer, live event, buff) with a countdown to EndTime; HudNotificationViewController holds its logic.
     /// </summary>
-    public class HudNotificationView : MonoBehaviour
+    public partial class HudNotificationView : MonoBehaviour
     {
         public UIGrayscale uiGrayscale;
         public GameObject lockIcon;

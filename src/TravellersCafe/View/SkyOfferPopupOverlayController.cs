@@ -5,7 +5,7 @@ using Miraren.UI.MetaUI;
 
 namespace Miraren.TravellersCafe.View
 {
-    public static class SkyOfferPopupOverlayController
+    public static partial class SkyOfferPopupOverlayController
     {
         /// <summary>
         /// Only the first offer of the first row is shown; an empty set throws here.

@@ -12,7 +12,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class StaffManageView : UIOverlay
+    public partial class StaffManageView : UIOverlay
     {
         public StaffManageScroller scroller;
 

@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The general store: one tab per offer type, each page a StoreScroller, with an alert anchor per tab.
     /// </summary>
-    public class StoreOverlay : UIOverlay
+    public partial class StoreOverlay : UIOverlay
     {
         const float FOUR_FPS_INTERVAL = 0.25f;
 

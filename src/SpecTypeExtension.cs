@@ -1,0 +1,11 @@
+using Miraren.Loot;
+using Miraren.TravellersCafe;
+using Miraren.TravellersCafe.Template;
+
+/// <summary>
+/// What the code outside a namespace asks a spec type (SpecTypeExtension.ToItemData(specType)); SpecTypeExt answers.
+/// </summary>
+public static class SpecTypeExtension
+{
+    public static ItemData ToItemData(SpecType specType) => SpecTypeExt.ToItemData(specType);
+}

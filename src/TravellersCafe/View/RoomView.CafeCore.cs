@@ -1,0 +1,90 @@
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    public partial class RoomView
+    {
+        RoomLockView lockView;
+
+        /// <summary>
+        /// True while the room is the one the camera shows.
+        /// </summary>
+        public bool IsFocused { get; private set; }
+
+        /// <summary>
+        /// The lock panel over the room while it is locked; made with the room's view when the prefab has none.
+        /// </summary>
+        public RoomLockView roomLockView
+        {
+            get
+            {
+                if (lockView == null)
+                {
+                    lockView = GetComponentInChildren<RoomLockView>();
+                }
+                if (lockView == null)
+                {
+                    lockView = new GameObject("RoomLockView").AddComponent<RoomLockView>();
+                    lockView.transform.SetParent(transform, false);
+                    lockView.panel = new GameObject("Panel");
+                    lockView.panel.transform.SetParent(lockView.transform, false);
+                    lockView.panel.SetActive(Room != null && Room.GetCoreGame?.Invoke()?.IsRoomUnlocked(Room.templateId) == false);
+                }
+                return lockView;
+            }
+        }
+
+        public void OnFocus(CoreGameView gameView)
+        {
+            IsFocused = true;
+        }
+
+        public void OnUnfocus(CoreGameView gameView)
+        {
+            IsFocused = false;
+        }
+
+        public T GetCafeObjectView<T>(string instanceId) where T : CafeObjectView
+        {
+            return GetCafeObjectView(instanceId) as T;
+        }
+
+        /// <summary>
+        /// Shows the decor now fitted in the slot: the slot's view takes the decor's id as its name.
+        /// </summary>
+        public DecorView UpdateDecorView(CoreGame game, CoreGameView gameView, DecorSlot decorSlot)
+        {
+            DecorView decorView = GetDecorView(decorSlot.GetInstanceId());
+            if (decorView == null)
+            {
+                return null;
+            }
+            decorView.SetDecor(decorSlot.curDecorId);
+            return decorView;
+        }
+
+        /// <summary>
+        /// A view for an item lying in the room, placed at posInRoomSpace.
+        /// </summary>
+        public ItemView CreateItemView(CoreGame game, CoreGameView gameView, Item item, Vector2 posInRoomSpace)
+        {
+            ItemView itemView = new GameObject(item.templateId).AddComponent<ItemView>();
+            itemView.transform.SetParent(transform, false);
+            itemView.Init(item);
+            itemView.SetPositionInRoomSpace(posInRoomSpace);
+            objectViews[itemView.instanceId] = itemView;
+            return itemView;
+        }
+
+        public void RemoveItemView(Item item)
+        {
+            if (objectViews.TryGetValue(item.GetInstanceId(), out CafeObjectView view))
+            {
+                objectViews.Remove(item.GetInstanceId());
+                Destroy(view.gameObject);
+            }
+        }
+    }
+}
