@@ -65,7 +65,16 @@ namespace Miraren.TravellersCafe.AI
             }
             AIUnit aiUnit = new AIUnit(unit);
             unitInstanceToAiUnit.Add(unit.instanceId, aiUnit);
-            aiCoreGame.AcceptUnit(context, aiUnit);
+            AIDispatch ownDispatcher = GetOwnDispatcher(dispatcherId);
+            if (ownDispatcher != null)
+            {
+                unit.defaultAIDispatcherId = null;
+                ownDispatcher.AcceptUnit(context, aiUnit);
+            }
+            else
+            {
+                aiCoreGame.AcceptUnit(context, aiUnit);
+            }
             return unit.instanceId;
         }
 
@@ -129,6 +138,8 @@ namespace Miraren.TravellersCafe.AI
                     aiCoreGame?.OnUpdate10FPS(context, TICK_10FPS);
                     aiStaff.OnUpdate10FPS(context, TICK_10FPS);
                     aiPets.OnUpdate10FPS(context, TICK_10FPS);
+                    aiFairy.OnUpdate10FPS(context, TICK_10FPS);
+                    aiSpecialUnits.OnUpdate10FPS(context, TICK_10FPS);
                 }
             }
             foreach (CoreGameAISubController subController in subControllers)

@@ -9,6 +9,12 @@ namespace Miraren.TravellersCafe.Core
     public partial class CoreGame
     {
         public Action<ModelEventRoomUnlockedData> ModelEventRoomUnlocked;
+        public Action<ModelEventBattlePassTierRewardsClaimedData> ModelEventBattlePassTierRewardsClaimed;
+
+        /// <summary>
+        /// Pays the fairy's next level and levels it up (ConsumeCostAndUpgradeFairy).
+        /// </summary>
+        public void ConsumeCostToUpgradeFairy(string fairyId) => ConsumeCostAndUpgradeFairy(fairyId);
 
         /// <summary>
         /// Set by the scene once model, view and AI exist and the player's cafe is loaded; until then the view

@@ -5,7 +5,7 @@ namespace Miraren.TravellersCafe.Template
     /// <summary>
     /// A bread's template: the hearts (staff xp) it is worth and its look.
     /// </summary>
-    public class BreadData
+    public partial class BreadData
     {
         static Dictionary<string, BreadData> templateIdToBread = new Dictionary<string, BreadData>();
 

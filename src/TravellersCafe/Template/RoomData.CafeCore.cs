@@ -11,5 +11,20 @@ namespace Miraren.TravellersCafe.Template
         /// The room's picture in the guided tasks.
         /// </summary>
         public SkyAssetPrefab roomThumbnailPrefab;
+
+        /// <summary>
+        /// The id of the room that holds the decor slot, or null.
+        /// </summary>
+        public static string GetRoomIdByDecorSlotId(string decorSlotId)
+        {
+            foreach (RoomData room in GetAll())
+            {
+                if (room.decorSlotTemplateIds.Contains(decorSlotId))
+                {
+                    return room.templateId;
+                }
+            }
+            return null;
+        }
     }
 }
