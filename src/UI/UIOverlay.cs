@@ -11,7 +11,7 @@ namespace Miraren.UI.MetaUI
     /// <summary>
     /// A full-screen panel shown over the game, opened and closed through the OverlaySubView's stack.
     /// </summary>
-    public class UIOverlay : MonoBehaviour
+    public partial class UIOverlay : MonoBehaviour
     {
         public bool IsOpen { get; internal set; }
 

@@ -14,6 +14,8 @@ namespace Miraren.AdorableGarden.View
 
         public UIToggle optInOutToggle;
 
+        public UIToggle optInOutToggle;
+
         GardenGame game;
         GardenGameView gameView;
 

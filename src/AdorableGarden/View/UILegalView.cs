@@ -10,6 +10,8 @@ namespace Miraren.AdorableGarden.View
     {
         public SkyAssetPrefab ccpaDialogPrefab;
 
+        public SkyAssetPrefab ccpaDialogPrefab;
+
         GardenGame game;
         GardenGameView gameView;
 

@@ -5,5 +5,7 @@ namespace Miraren.TravellersCafe.Model
     /// </summary>
     public class UnitStateGreedDance : UnitState
     {
+        public float cdSecLeft;
+        public float originalCD;
     }
 }

@@ -7,5 +7,16 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class BakeryOvenAlert : MonoBehaviour
     {
+        /// <summary>
+        /// Takes the ad cost off before the icon is removed.
+        /// </summary>
+        public void Unload()
+        {
+            uiAdsCost?.Unload();
+        }
+
+        public GameObject adsIcon;
+        public GameObject bakeIcon;
+        public UIResource uiAdsCost;
     }
 }

@@ -14,6 +14,16 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class BarnItemInfo : MonoBehaviour
     {
+        /// <summary>
+        /// Takes the shown icons off.
+        /// </summary>
+        public void Unload()
+        {
+            Find<BarnItemInfoIcon>()?.anchorIcon?.Unload();
+            Find<CraftItemInfoIcon>()?.anchorIconBig?.Unload();
+            BarnItemId = null;
+        }
+
         public string BarnItemId { get; private set; }
 
         public void Initialize(CoreGame game, CoreGameView gameView, string barnItemId)

@@ -1,3 +1,4 @@
+using Miraren.TravellersCafe.Core;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -7,5 +8,13 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class BattlePassUnlockCeremony : UIOverlay
     {
+        public bool IsElite { get; private set; }
+
+        public void Initialize(CoreGame game, CoreGameView gameView, bool isElite)
+        {
+            IsElite = isElite;
+        }
+
+        public override void OnClose() => RunOnCloseOneTimeCallbacks();
     }
 }

@@ -1,3 +1,6 @@
+using Miraren.TravellersCafe.Template;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Core;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -7,5 +10,15 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class BreadInfo : MonoBehaviour
     {
+        public Miraren.UI.UIAnchor anchorBread;
+
+        public Bread Bread { get; private set; }
+
+        public void Initialize(CoreGame game, CoreGameView gameView, Bread bread)
+        {
+            Bread = bread;
+            anchorBread?.SetPrefab(BreadData.GetBreadById(bread?.breadId)?.breadPrefab);
+            anchorBread?.AddChild();
+        }
     }
 }

@@ -1,3 +1,4 @@
+using Miraren.TravellersCafe.Core;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -7,5 +8,11 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class BreadManageView : UIOverlay
     {
+        public BreadScroller breadScroller;
+
+        public void Initialize(CoreGame game, CoreGameView gameView)
+        {
+            breadScroller?.Initialize(game, gameView);
+        }
     }
 }

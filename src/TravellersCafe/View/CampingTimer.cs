@@ -1,3 +1,5 @@
+using Miraren.TravellersCafe.Model;
+using System;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -7,5 +9,27 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class CampingTimer : MonoBehaviour
     {
+        public Miraren.UI.UITimer timer;
+
+        public Unit Unit { get; private set; }
+        public DateTimeOffset EndAt { get; private set; }
+
+        public void Initialize(Unit unit, DateTimeOffset endAt)
+        {
+            Unit = unit;
+            EndAt = endAt;
+            Refresh();
+        }
+
+        void Update()
+        {
+            Refresh();
+        }
+
+        void Refresh()
+        {
+            TimeSpan timeLeft = EndAt - ServerTimeSubManager.serverTimeUtc;
+            timer?.SetTimeSpan(timeLeft > TimeSpan.Zero ? timeLeft : TimeSpan.Zero);
+        }
     }
 }

@@ -50,6 +50,24 @@ namespace Miraren.TravellersCafe.View
         /// </summary>
         public abstract List<BarnItemData> GetCraftItems(CoreGame game);
 
+        static readonly Dictionary<string, string> lastSelectedItemIds = new Dictionary<string, string>();
+
+        /// <summary>
+        /// The item last chosen on this maker's slot, for the next time the menu opens.
+        /// </summary>
+        public string GetLastSelectedItemId()
+        {
+            return DecorSlotId != null && lastSelectedItemIds.TryGetValue(DecorSlotId, out string itemId) ? itemId : null;
+        }
+
+        public void SetLastSelectedItemId(string itemId)
+        {
+            if (DecorSlotId != null)
+            {
+                lastSelectedItemIds[DecorSlotId] = itemId;
+            }
+        }
+
         public void OnBarnItemClicked(string craftItemId, bool isAnimated) => CraftItemMenuOverlayController.OnBarnItemClicked(Game, GameView, this, craftItemId, isAnimated);
         public void OnCraftButtonClick() => CraftItemMenuOverlayController.OnCraftButtonClick(Game, GameView, this);
         public void OnModelEventDecorSlotStateChanged(global::Miraren.TravellersCafe.EventsData.ModelEventDecorSlotStateChangedData eventData) => CraftItemMenuOverlayController.OnModelEventDecorSlotStateChanged(Game, GameView, this, eventData);

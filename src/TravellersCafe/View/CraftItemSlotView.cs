@@ -10,6 +10,8 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class CraftItemSlotView : MonoBehaviour
     {
+        public CanvasGroup canvasGroup;
+
         public GameObject addSlotPanel;
         public Animator anim;
         public UIButton collectButton;

@@ -1,3 +1,4 @@
+using Miraren.TravellersCafe.Core;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -7,5 +8,14 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class RecipeUnlockCeremony : UIOverlay
     {
+        public TMPro.TMP_Text recipeNameText;
+
+        public string RecipeId { get; private set; }
+
+        public void Initialize(CoreGame game, CoreGameView gameView, string recipeId)
+        {
+            RecipeId = recipeId;
+            recipeNameText?.SetText(recipeId);
+        }
     }
 }

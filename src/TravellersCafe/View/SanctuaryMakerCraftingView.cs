@@ -7,5 +7,9 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SanctuaryMakerCraftingView : MonoBehaviour
     {
+        public UIProgressBar timerBar;
+        public UITimer uiTimer;
+
+        public long LastRemainTimeSec { get; set; }
     }
 }

@@ -7,5 +7,9 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SanctuaryPotGrowingView : MonoBehaviour
     {
+        public UIProgressBar timerBar;
+        public UITimer uiTimer;
+
+        public long LastRemainTimeSec { get; set; }
     }
 }

@@ -7,5 +7,6 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SpecialGuestMoonRabbitRewardView : MonoBehaviour
     {
+        public UIChestInfo chestInfo;
     }
 }

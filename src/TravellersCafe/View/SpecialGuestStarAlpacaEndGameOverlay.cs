@@ -16,8 +16,6 @@ namespace Miraren.TravellersCafe.View
         public SpecialGuestStarAlpacaItemPreviews itemPreviews;
         public TMP_Text speechText;
 
-        readonly List<Action> onCloseOneTimeCallbacks = new List<Action>();
-
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
@@ -28,23 +26,7 @@ namespace Miraren.TravellersCafe.View
             SpecialGuestStarAlpacaEndGameOverlayController.OnInitialize(game, gameView, this, foundRewards, totalRewardCount);
         }
 
-        /// <summary>
-        /// Runs once, the next time the overlay closes.
-        /// </summary>
-        public void AppendOnCloseOneTimeCallback(Action callback)
-        {
-            onCloseOneTimeCallbacks.Add(callback);
-        }
-
-        public override void OnClose()
-        {
-            List<Action> callbacks = new List<Action>(onCloseOneTimeCallbacks);
-            onCloseOneTimeCallbacks.Clear();
-            foreach (Action callback in callbacks)
-            {
-                callback?.Invoke();
-            }
-        }
+        public override void OnClose() => RunOnCloseOneTimeCallbacks();
 
         public void OnUnload() => SpecialGuestStarAlpacaEndGameOverlayController.OnUnload(Game, GameView, this);
         public void AnimTriggerIsCanClose() => SpecialGuestStarAlpacaEndGameOverlayController.AnimTriggerIsCanClose(Game, GameView, this);

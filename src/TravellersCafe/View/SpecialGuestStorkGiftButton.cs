@@ -7,5 +7,10 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SpecialGuestStorkGiftButton : MonoBehaviour
     {
+        public GameObject buttonPanel;
+        public UIChestInfo chestInfo;
+        public GameObject chestPanel;
+        public GameObject claimedPanel;
+        public Action onClick;
     }
 }

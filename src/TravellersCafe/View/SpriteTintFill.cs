@@ -7,5 +7,6 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SpriteTintFill : MonoBehaviour
     {
+        public float fill;
     }
 }

@@ -7,5 +7,6 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class StaffBuffView : MonoBehaviour
     {
+        public TMP_Text buffText;
     }
 }

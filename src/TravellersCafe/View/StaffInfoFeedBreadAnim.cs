@@ -7,5 +7,8 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class StaffInfoFeedBreadAnim : MonoBehaviour
     {
+        public UIAnchor anchorBread;
+        public Transform endPointTrans;
+        public Transform startPointTrans;
     }
 }

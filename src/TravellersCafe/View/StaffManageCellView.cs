@@ -1,3 +1,4 @@
+using Miraren.TravellersCafe.Core;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -7,5 +8,19 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class StaffManageCellView : EnhancedUI.EnhancedScroller.EnhancedScrollerCellView
     {
+        public UnitInfo staffInfo;
+        public Miraren.UI.UIButton button;
+
+        public string StaffId { get; private set; }
+
+        public void Initialize(CoreGame game, CoreGameView gameView, string staffId)
+        {
+            StaffId = staffId;
+            staffInfo?.Initialize(game, gameView, staffId);
+            button?.onClick.RemoveAllListeners();
+            button?.onClick.AddListener(() => onStaffSelected?.Invoke(StaffId));
+        }
+
+        public Action<string> onStaffSelected;
     }
 }

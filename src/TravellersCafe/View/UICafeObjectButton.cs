@@ -9,12 +9,21 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class UICafeObjectButton : MonoBehaviour
     {
+
         public Action onClick;
 
         void Awake()
         {
             Button button = GetComponent<Button>() ?? gameObject.AddComponent<Button>();
             button.onClick.AddListener(OnButtonClick);
+        }
+
+        /// <summary>
+        /// Drops the click handlers before the button goes back to its pool.
+        /// </summary>
+        public void Unload()
+        {
+            onClick = null;
         }
 
         public void OnButtonClick()

@@ -7,5 +7,6 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class UIOverlayResourcesSubView : UIOverlaySubView
     {
+        public UIResourceViewList resourceViewList;
     }
 }
