@@ -10,8 +10,6 @@ namespace Miraren.AdorableGarden.View
     {
         public SkyAssetPrefab ccpaDialogPrefab;
 
-        public SkyAssetPrefab ccpaDialogPrefab;
-
         GardenGame game;
         GardenGameView gameView;
 

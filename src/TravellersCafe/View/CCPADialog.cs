@@ -10,6 +10,8 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class CCPADialog : UIOverlay
     {
+        public UIToggle optInOutToggle;
+
         public CoreGameView GameView { get; private set; }
 
         public void Initialize(CoreGameView gameView)

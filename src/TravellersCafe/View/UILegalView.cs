@@ -9,6 +9,8 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class UILegalView : MonoBehaviour
     {
+        public SkyAssetPrefab ccpaDialogPrefab;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
