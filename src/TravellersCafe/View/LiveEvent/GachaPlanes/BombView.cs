@@ -8,21 +8,34 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class BombView : MonoBehaviour
+    public class BombView : FlyItemView
     {
-        public CoreGameView GameView { get; private set; }
-
-        public void Initialize(CoreGameView gameView, int planeUid, short planeType, float speed, short hp)
+        public override void Initialize(CoreGameView gameView, int planeUid, short planeType, float speed, short hp)
         {
-            GameView = gameView;
+            base.Initialize(gameView, planeUid, planeType, speed, hp);
             BombViewController.OnInitialize(gameView, this, planeUid, planeType, speed, hp);
         }
 
-        public void InitializePath() => BombViewController.InitializePath(this);
-        public void OnUpdate(float deltaTime) => BombViewController.OnUpdate(GameView, this, deltaTime);
-        public void UpdateSpeed(Vector3 moveFrom, Vector3 moveTo, float deltaTime) => BombViewController.UpdateSpeed(this, moveFrom, moveTo, deltaTime);
-        public void StartFlight() => BombViewController.StartFlight(this);
-        public void OnClick() => BombViewController.OnClick(this);
-        public void OnFlyItemDestroy() => BombViewController.OnFlyItemDestroy(this);
+        public override void InitializePath() => BombViewController.InitializePath(this);
+        public override void OnUpdate(float deltaTime)
+        {
+            base.OnUpdate(deltaTime);
+            BombViewController.OnUpdate(GameView, this, deltaTime);
+        }
+
+        public override void UpdateSpeed(Vector3 moveFrom, Vector3 moveTo, float deltaTime) => BombViewController.UpdateSpeed(this, moveFrom, moveTo, deltaTime);
+        public override void StartFlight()
+        {
+            base.StartFlight();
+            BombViewController.StartFlight(this);
+        }
+
+        public override void OnClick()
+        {
+            base.OnClick();
+            BombViewController.OnClick(this);
+        }
+
+        public override void OnFlyItemDestroy() => BombViewController.OnFlyItemDestroy(this);
     }
 }

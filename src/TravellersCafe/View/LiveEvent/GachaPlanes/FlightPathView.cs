@@ -10,6 +10,8 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
     /// </summary>
     public class FlightPathView : MonoBehaviour
     {
+        public FlightCurve curve;
+
         public void Initialize() => FlightPathViewController.Initialize(this);
         public Vector3 GetStartPosition() => FlightPathViewController.GetStartPosition(this);
         public Vector3 GetEndPosition() => FlightPathViewController.GetEndPosition(this);

@@ -12,6 +12,8 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
     /// </summary>
     public class FlyItemView : MonoBehaviour
     {
+        public FlightCurve curve;
+        public FlightCurveFollow curveFollow;
         public UIButton button;
         public CanvasGroup canvasGroup;
         public bool flipOnOppositeDir;
@@ -31,18 +33,35 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
         public float Speed { get; set; }
         public string Uid { get; set; }
 
-        public CoreGameView GameView { get; private set; }
+        public CoreGameView GameView { get; protected set; }
 
-        public void Initialize(CoreGameView gameView, int uid, short planeType, float speed, short hp)
+        public virtual void Initialize(CoreGameView gameView, int uid, short planeType, float speed, short hp)
         {
             GameView = gameView;
             FlyItemViewController.OnInitialize(gameView, this, uid, planeType, speed, hp);
         }
 
-        public void OnUpdate(float deltaTime) => FlyItemViewController.OnUpdate(GameView, this, deltaTime);
-        public void OnClick() => FlyItemViewController.OnClick(this);
+        public void OnUpdate(CoreGameView gameView, float deltaTime) => OnUpdate(deltaTime);
+
+        public virtual void OnUpdate(float deltaTime) => FlyItemViewController.OnUpdate(GameView, this, deltaTime);
+        public virtual void OnClick() => FlyItemViewController.OnClick(this);
         public void OnHpChanged(short oldHp, short newHp) => FlyItemViewController.OnHpChanged(this, oldHp, newHp);
-        public void OnFlyItemDestroy() => FlyItemViewController.OnFlyItemDestroy(this);
-        public void StartFlight() => FlyItemViewController.StartFlight(this);
+        public virtual void OnFlyItemDestroy() => FlyItemViewController.OnFlyItemDestroy(this);
+        public virtual void StartFlight() => FlyItemViewController.StartFlight(this);
+
+        /// <summary>
+        /// Lays out the flight path; each kind of flying item has its own.
+        /// </summary>
+        public virtual void InitializePath()
+        {
+        }
+
+        /// <summary>
+        /// Sets the speed for this step of the flight; plain items keep Speed.
+        /// </summary>
+        public virtual void UpdateSpeed(Vector3 moveFrom, Vector3 moveTo, float deltaTime)
+        {
+            CurSpeed = Speed;
+        }
     }
 }

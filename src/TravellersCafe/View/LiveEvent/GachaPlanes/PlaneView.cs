@@ -8,26 +8,36 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class PlaneView : MonoBehaviour
+    public class PlaneView : FlyItemView
     {
         public float speedMult;
 
-        public float CurSpeed { get; set; }
-        public float Speed { get; set; }
-
-        public CoreGameView GameView { get; private set; }
-
-        public void Initialize(CoreGameView gameView, int planeUid, short planeType, float speed, short hp)
+        public override void Initialize(CoreGameView gameView, int planeUid, short planeType, float speed, short hp)
         {
-            GameView = gameView;
+            base.Initialize(gameView, planeUid, planeType, speed, hp);
             PlaneViewController.OnInitialize(gameView, this, planeUid, planeType, speed, hp);
         }
 
-        public void InitializePath() => PlaneViewController.InitializePath(this);
-        public void OnUpdate(float deltaTime) => PlaneViewController.OnUpdate(GameView, this, deltaTime);
-        public void UpdateSpeed(Vector3 moveFrom, Vector3 moveTo, float deltaTime) => PlaneViewController.UpdateSpeed(this, moveFrom, moveTo, deltaTime);
-        public void StartFlight() => PlaneViewController.StartFlight(this);
-        public void OnClick() => PlaneViewController.OnClick(this);
-        public void OnFlyItemDestroy() => PlaneViewController.OnFlyItemDestroy(this);
+        public override void InitializePath() => PlaneViewController.InitializePath(this);
+        public override void OnUpdate(float deltaTime)
+        {
+            base.OnUpdate(deltaTime);
+            PlaneViewController.OnUpdate(GameView, this, deltaTime);
+        }
+
+        public override void UpdateSpeed(Vector3 moveFrom, Vector3 moveTo, float deltaTime) => PlaneViewController.UpdateSpeed(this, moveFrom, moveTo, deltaTime);
+        public override void StartFlight()
+        {
+            base.StartFlight();
+            PlaneViewController.StartFlight(this);
+        }
+
+        public override void OnClick()
+        {
+            base.OnClick();
+            PlaneViewController.OnClick(this);
+        }
+
+        public override void OnFlyItemDestroy() => PlaneViewController.OnFlyItemDestroy(this);
     }
 }

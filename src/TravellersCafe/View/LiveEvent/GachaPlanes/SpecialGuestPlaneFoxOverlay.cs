@@ -13,6 +13,19 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
     /// </summary>
     public class SpecialGuestPlaneFoxOverlay : UIOverlay
     {
+        /// <summary>
+        /// The pools of one plane type: its looks and the effect of a tap on it.
+        /// </summary>
+        [System.Serializable]
+        public class PlanePool
+        {
+            public UIObjectPool[] pools = new UIObjectPool[0];
+            public UIObjectPool vfxTapPool;
+        }
+
+        public PlanePool[] planePools = new PlanePool[0];
+        public bool sortLayersByY;
+
         public Animation finalCountDownAnim;
         public TMP_Text finalCountDownText;
         public Action<int> onGameDone;

@@ -8,27 +8,37 @@ namespace Miraren.TravellersCafe.View.LiveEvent.Spooky
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class GhostView : MonoBehaviour
+    public class GhostView : FlyItemView
     {
         public float speedMult;
         public GameObject vfxTrail;
 
-        public float CurSpeed { get; set; }
-        public float Speed { get; set; }
-
-        public CoreGameView GameView { get; private set; }
-
-        public void Initialize(CoreGameView gameView, int planeUid, short planeType, float speed, short hp)
+        public override void Initialize(CoreGameView gameView, int planeUid, short planeType, float speed, short hp)
         {
-            GameView = gameView;
+            base.Initialize(gameView, planeUid, planeType, speed, hp);
             GhostViewController.OnInitialize(gameView, this, planeUid, planeType, speed, hp);
         }
 
-        public void InitializePath() => GhostViewController.InitializePath(this);
-        public void OnUpdate(float deltaTime) => GhostViewController.OnUpdate(GameView, this, deltaTime);
-        public void UpdateSpeed(Vector3 moveFrom, Vector3 moveTo, float deltaTime) => GhostViewController.UpdateSpeed(this, moveFrom, moveTo, deltaTime);
-        public void StartFlight() => GhostViewController.StartFlight(this);
-        public void OnClick() => GhostViewController.OnClick(this);
-        public void OnFlyItemDestroy() => GhostViewController.OnFlyItemDestroy(this);
+        public override void InitializePath() => GhostViewController.InitializePath(this);
+        public override void OnUpdate(float deltaTime)
+        {
+            base.OnUpdate(deltaTime);
+            GhostViewController.OnUpdate(GameView, this, deltaTime);
+        }
+
+        public override void UpdateSpeed(Vector3 moveFrom, Vector3 moveTo, float deltaTime) => GhostViewController.UpdateSpeed(this, moveFrom, moveTo, deltaTime);
+        public override void StartFlight()
+        {
+            base.StartFlight();
+            GhostViewController.StartFlight(this);
+        }
+
+        public override void OnClick()
+        {
+            base.OnClick();
+            GhostViewController.OnClick(this);
+        }
+
+        public override void OnFlyItemDestroy() => GhostViewController.OnFlyItemDestroy(this);
     }
 }
