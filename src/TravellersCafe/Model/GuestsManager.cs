@@ -7,7 +7,7 @@ namespace Miraren.TravellersCafe.Model
     /// The guests known to the cafe, by guest index: unlocked ones, ones served once and ready to unlock,
     /// limited-time guests (template id to end unix sec) and when each guest was last picked.
     /// </summary>
-    public class GuestsManager
+    public partial class GuestsManager
     {
         public HashSet<int> unlockedGuests = new HashSet<int>();
         public HashSet<int> readyToUnlockGuests = new HashSet<int>();

@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.Template
     /// <summary>
     /// A decor's template. isForPlayer is false for the placeholder a slot shows before the player builds one.
     /// </summary>
-    public class DecorData
+    public partial class DecorData
     {
         static Dictionary<string, DecorData> templateIdToDecor = new Dictionary<string, DecorData>();
 

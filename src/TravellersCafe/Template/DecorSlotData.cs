@@ -5,7 +5,7 @@ namespace Miraren.TravellersCafe.Template
     /// <summary>
     /// A decor slot's template: its room, the decors that can be built in it and its placement points.
     /// </summary>
-    public class DecorSlotData
+    public partial class DecorSlotData
     {
         static Dictionary<string, DecorSlotData> templateIdToSlot = new Dictionary<string, DecorSlotData>();
 

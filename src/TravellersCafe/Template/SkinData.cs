@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.Template
     /// A staff skin's template: whose skin it is, its rarity (a DEFAULT skin is the staff's own look) and the
     /// bonus it gives at each level.
     /// </summary>
-    public class SkinData
+    public partial class SkinData
     {
         public enum Rarity
         {

@@ -5,7 +5,7 @@ namespace Miraren.TravellersCafe.Template
     /// <summary>
     /// A unit's template (guest, staff, pet ...): its speed and the buff its presence brings.
     /// </summary>
-    public class UnitData
+    public partial class UnitData
     {
         static Dictionary<string, UnitData> templateIdToUnit = new Dictionary<string, UnitData>();
 
