@@ -123,7 +123,7 @@ namespace Miraren.TravellersCafe.View
                         1.5f, 1, view.upgradeButton.transform.position);
                     return;
                 }
-                game.ConsumeCostToUpgradeFairy(fairyId);
+                game.ConsumeCostAndUpgradeFairy(fairyId);
             }
             else
             {

@@ -72,7 +72,7 @@ namespace Miraren.TravellersCafe.View
         {
             // Remaining time until the next quest refresh, measured against server time so the
             // device clock has no effect.
-            TimeSpan timeSpan = game.GetQuestsRefreshAt() - ServerTimeSubManager.serverTimeUtc;
+            TimeSpan timeSpan = game.GetQuestRefreshAt() - ServerTimeSubManager.serverTimeUtc;
             // Once the refresh time has passed, the difference goes negative; clamp it so the
             // timer shows zero rather than a negative span.
             if (timeSpan < TimeSpan.Zero)
