@@ -84,7 +84,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
             Vector3 position = curve.GetPointAt(percent);
             Vector3 ahead = curve.GetPointAt(Mathf.Min(1f, percent + 0.01f));
             transform.position = position;
-            if (ahead != position)
+            if ((ahead - position).sqrMagnitude > 0f)
             {
                 transform.rotation = Quaternion.FromToRotation(Vector3.right, ahead - position);
             }
