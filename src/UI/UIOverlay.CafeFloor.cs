@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Miraren.UI
+namespace Miraren.UI.MetaUI
 {
     public partial class UIOverlay
     {
