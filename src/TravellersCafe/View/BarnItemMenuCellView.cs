@@ -18,15 +18,22 @@ namespace Miraren.TravellersCafe.View
 
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
+        public string ItemId { get; private set; }
 
         public void Initialize(CoreGame game, CoreGameView gameView, string itemId, bool isUnlocked)
         {
             Game = game;
             GameView = gameView;
+            ItemId = itemId;
             BarnItemMenuCellViewController.OnInitialize(game, gameView, this, itemId, isUnlocked);
         }
 
         public void SetIsSelected(string itemId, bool isSelected) => BarnItemMenuCellViewController.SetIsSelected(Game, GameView, this, itemId, isSelected);
+
+        public void SetIsSelected(bool isSelected) => SetIsSelected(ItemId, isSelected);
+
         public void OnButtonClick(string itemId) => BarnItemMenuCellViewController.OnButtonClick(Game, GameView, this, itemId);
+
+        public void OnButtonClick() => OnButtonClick(ItemId);
     }
 }

@@ -27,6 +27,38 @@ namespace Miraren.TravellersCafe.View
             BarnItemMenuScrollerController.OnInitialize(game, gameView, this, barnItems, initialItemIndex);
         }
 
+        /// <summary>
+        /// Lists these items and (re)loads the lines, scrolled to initialItemIndex.
+        /// </summary>
+        public void Initialize(CoreGame game, CoreGameView gameView, bool isDelayLoad, List<BarnItemData> barnItems, int initialItemIndex)
+        {
+            Initialize(game, gameView, barnItems, initialItemIndex);
+            DelayScrollerUtil.OnInitialize(this, false, isDelayLoad);
+        }
+
+        /// <summary>
+        /// Lists the items the barn holds (grown, then crafted).
+        /// </summary>
+        public void Initialize(CoreGame game, bool isDelayLoad)
+        {
+            List<BarnItemData> heldItems = new List<BarnItemData>();
+            foreach (BarnItemData itemData in ItemData.GetGrowItems())
+            {
+                if (game.GetBarnItemCount(itemData.templateId) > 0)
+                {
+                    heldItems.Add(itemData);
+                }
+            }
+            foreach (BarnItemData itemData in ItemData.GetCraftItems())
+            {
+                if (game.GetBarnItemCount(itemData.templateId) > 0)
+                {
+                    heldItems.Add(itemData);
+                }
+            }
+            Initialize(game, GameView, isDelayLoad, heldItems, 0);
+        }
+
         public override int GetTotalDataCount() => BarnItems?.Count ?? 0;
 
         public override int GetInitialScrollToDataIndex() => BarnItemMenuScrollerController.GetInitialScrollToDataIndex(Game, GameView, this);

@@ -21,7 +21,7 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void Initialize(CoreGame game, CoreGameView gameView, string selectedRoomId, string selectedDecorSetId)
+        public void Initialize(CoreGame game, CoreGameView gameView, string selectedRoomId, string selectedDecorSetId = null)
         {
             Game = game;
             GameView = gameView;

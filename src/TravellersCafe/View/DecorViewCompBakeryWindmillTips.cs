@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     public class DecorViewCompBakeryWindmillTips : DecorViewComp
     {
         public Transform locTipsButton;
-        public UIButton tipsButton;
+        public TipsButton tipsButton;
         public SkyAssetPrefab tipsButtonPrefab;
         public GameObject[] tipsIcons;
     }

@@ -41,6 +41,8 @@ namespace Miraren.TravellersCafe.View
 
         public void OnItemSend(int oldValue, int newValue, long timeStamp) => SanctuaryBarnItemReceiverController.OnItemSend(Game, GameView, this, oldValue, newValue, timeStamp);
         public void OnItemReceived(int oldValue, int newValue, long timeStamp) => SanctuaryBarnItemReceiverController.OnItemReceived(Game, GameView, this, oldValue, newValue, timeStamp);
+        public void OnItemSend(CoreGame game, CoreGameView gameView, int oldValue, int newValue, long timeStamp) => SanctuaryBarnItemReceiverController.OnItemSend(game, gameView, this, oldValue, newValue, timeStamp);
+        public void OnItemReceived(CoreGame game, CoreGameView gameView, int oldValue, int newValue, long timeStamp) => SanctuaryBarnItemReceiverController.OnItemReceived(game, gameView, this, oldValue, newValue, timeStamp);
         public void OnModelEventBarnItemUpdated(ModelEventBarnItemUpdatedData eventData) => SanctuaryBarnItemReceiverController.OnModelEventBarnItemUpdated(Game, GameView, this, eventData);
     }
 }

@@ -31,7 +31,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
         public int PlaneType { get; set; }
         public float Scale { get; set; }
         public float Speed { get; set; }
-        public string Uid { get; set; }
+        public int Uid { get; set; }
 
         public CoreGameView GameView { get; protected set; }
 
