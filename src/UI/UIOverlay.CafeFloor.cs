@@ -1,5 +1,6 @@
-using System;
 using System.Collections.Generic;
+using System;
+using Miraren.UI;
 
 namespace Miraren.UI.MetaUI
 {

@@ -5,7 +5,7 @@ namespace Miraren.TravellersCafe.AI
     /// <summary>
     /// The AI's part of the treasure hunt: it makes the player's maps.
     /// </summary>
-    public class TreasureHuntSubController : CoreGameAISubController
+    public partial class TreasureHuntSubController : CoreGameAISubController
     {
         /// <summary>
         /// Replaces the current map with a newly generated one and tells the view.

@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.Template
     /// A dish on the cafe menu: how long it cooks, the stars needed to unlock it and what it is made of.
     /// Recipes are kept in unlock order (fewest stars first).
     /// </summary>
-    public class CafeRecipeData
+    public partial class CafeRecipeData
     {
         static List<CafeRecipeData> recipes = new List<CafeRecipeData>();
 

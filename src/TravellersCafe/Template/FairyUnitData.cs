@@ -5,7 +5,7 @@ namespace Miraren.TravellersCafe.Template
     /// <summary>
     /// A fairy's template: its rarity, the stars needed before its egg can come, and its bonus per level.
     /// </summary>
-    public class FairyUnitData : UnitData
+    public partial class FairyUnitData : UnitData
     {
         public enum Rarity
         {

@@ -108,7 +108,7 @@ namespace Miraren.TravellersCafe.Template
     /// <summary>
     /// A seed grown in a pot for growSec; planting it takes plantCost.
     /// </summary>
-    public class GrowItemData : BarnItemData
+    public partial class GrowItemData : BarnItemData
     {
         public int growSec;
         public LootData.Chest plantCost;

@@ -1,5 +1,5 @@
-using System;
 using System.Collections.Generic;
+using System;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI;

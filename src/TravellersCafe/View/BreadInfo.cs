@@ -1,6 +1,7 @@
-using Miraren.TravellersCafe.Template;
-using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -10,7 +11,7 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class BreadInfo : MonoBehaviour
     {
-        public Miraren.UI.UIAnchor anchorBread;
+        public UIAnchor anchorBread;
 
         public Bread Bread { get; private set; }
 

@@ -1,5 +1,6 @@
-using Miraren.TravellersCafe.Model;
 using System;
+using Miraren.TravellersCafe.Model;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

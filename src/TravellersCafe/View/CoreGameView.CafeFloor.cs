@@ -1,5 +1,6 @@
-using System;
 using System.Collections.Generic;
+using System;
+using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using UnityEngine;
 

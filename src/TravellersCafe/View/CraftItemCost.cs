@@ -1,5 +1,6 @@
-using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.Template;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -9,7 +10,7 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class CraftItemCost : MonoBehaviour
     {
-        public Miraren.UI.UIAnchor anchorIcon;
+        public UIAnchor anchorIcon;
         public Miraren.UI.UITextInt countText;
 
         public string ItemId { get; private set; }

@@ -24,7 +24,7 @@ namespace Miraren.TravellersCafe.View
 
         public long CraftEndAt { get; set; }
         public string CraftItemId { get; set; }
-        public CraftState CraftState { get; set; }
+        public int CraftState { get; set; }
         public string DecorSlotId { get; set; }
         public int SlotIndex { get; set; }
 

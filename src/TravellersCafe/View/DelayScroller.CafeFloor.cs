@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

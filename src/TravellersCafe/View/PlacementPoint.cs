@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A named point of a room view (door, seat, queue spot ...).
     /// </summary>
-    public class PlacementPoint : Placement
+    public partial class PlacementPoint : Placement
     {
         public PlacementType placementType;
         public RoomView roomView;

@@ -1,4 +1,6 @@
 using Miraren.TravellersCafe.Core;
+using Miraren.UI;
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

@@ -1,3 +1,4 @@
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

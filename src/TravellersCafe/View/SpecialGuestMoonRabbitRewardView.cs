@@ -1,3 +1,4 @@
+using Miraren.UI.MetaUI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

@@ -1,3 +1,4 @@
+using System;
 using Miraren.UI;
 using UnityEngine.UI;
 

@@ -1,3 +1,5 @@
+using System;
+using Miraren.UI.MetaUI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

@@ -1,4 +1,7 @@
+using System;
+using EnhancedUI.EnhancedScroller;
 using Miraren.TravellersCafe.Core;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

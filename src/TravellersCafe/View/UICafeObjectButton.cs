@@ -1,6 +1,6 @@
 using System;
-using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {

@@ -1,4 +1,6 @@
+using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
 
 namespace Miraren.TravellersCafe.View
 {
