@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.Template
     /// <summary>
     /// A treasure-hunt map template: the polygon dig spots and decors are placed in, and the decors it may show.
     /// </summary>
-    public class TreasureHuntMapData
+    public partial class TreasureHuntMapData
     {
         static List<TreasureHuntMapData> maps = new List<TreasureHuntMapData>
         {

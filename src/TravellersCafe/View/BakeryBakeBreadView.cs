@@ -29,7 +29,7 @@ namespace Miraren.TravellersCafe.View
         public UIAnchor[] anchorMadeBreads;
         public UIAnchor anchorOven;
         public UIButton bakeButton;
-        public List<Bread> bakedBreads;
+        public Bread[] bakedBreads;
         public UnitInfo bakerUnitInfo;
         public UIButton collectBreadButton;
         public TMP_Text critText;

@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// The treasure-hunt map in its overlay: the background (its origin is where spots and decors are placed
     /// from) and a view per dig spot and decor.
     /// </summary>
-    public class TreasureHuntMapView : MonoBehaviour
+    public partial class TreasureHuntMapView : MonoBehaviour
     {
         public TreasureHuntBackgroundView backgroundView;
         public Transform digSpotParent;
@@ -61,7 +61,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A dig spot on the map.
     /// </summary>
-    public class TreasureHuntDigSpotView : MonoBehaviour
+    public partial class TreasureHuntDigSpotView : MonoBehaviour
     {
         public TreasureHuntDigSpot digSpot;
     }
