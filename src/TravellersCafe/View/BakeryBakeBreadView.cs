@@ -19,7 +19,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The bakery oven: bake bread (tapping speeds it up), the breads made and in storage, and the bake and ad costs.
     /// </summary>
     public class BakeryBakeBreadView : UIOverlay
     {

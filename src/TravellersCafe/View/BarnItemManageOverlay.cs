@@ -9,7 +9,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The sanctuary barn: the items it holds, how full it is, and selling.
     /// </summary>
     public class BarnItemManageOverlay : UIOverlay
     {

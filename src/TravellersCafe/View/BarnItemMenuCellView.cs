@@ -8,7 +8,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// One item of a barn item list: its info, an alert when there are enough of it, and a tap that picks it.
     /// </summary>
     public class BarnItemMenuCellView : EnhancedScrollerCellView
     {

@@ -9,7 +9,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// Sells some of a barn item: how many, for how much.
     /// </summary>
     public class BarnItemSellView : MonoBehaviour
     {

@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The California privacy (CCPA) opt-out dialog.
     /// </summary>
     public class CCPADialog : UIOverlay
     {

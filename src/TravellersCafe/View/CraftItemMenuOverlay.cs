@@ -9,7 +9,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A sanctuary maker's craft menu: the items it makes, the chosen one's info and cost, and the queue slots.
     /// </summary>
     public abstract class CraftItemMenuOverlay : UIOverlay
     {

@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// One queue slot of a sanctuary maker: empty, queued, crafting (with its timer) or crafted, or locked for a cost.
     /// </summary>
     public class CraftItemSlotView : MonoBehaviour
     {

@@ -10,7 +10,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// Goes to where a decor is built (DecorInfo part).
     /// </summary>
     public class DecorInfoGoToButton : MonoBehaviour
     {

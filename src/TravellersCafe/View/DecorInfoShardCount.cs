@@ -11,7 +11,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A decor's shards against what its next level takes, with a bar coloured by whether it can level up.
     /// </summary>
     public class DecorInfoShardCount : MonoBehaviour
     {

@@ -11,7 +11,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The HUD button to the decor sets, with the current set's progress.
     /// </summary>
     public class DecorSetButtonView : MonoBehaviour
     {

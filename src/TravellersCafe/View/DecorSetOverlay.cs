@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The decor sets: one tab a room, its set's view and the reward for completing it.
     /// </summary>
     public class DecorSetOverlay : UIOverlay
     {

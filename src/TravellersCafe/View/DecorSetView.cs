@@ -9,7 +9,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A decor set: its decors at their places, the ones built shown, and the set's progress.
     /// </summary>
     public class DecorSetView : MonoBehaviour
     {

@@ -10,7 +10,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// One decor slot in the decor upgrade list: its decor, whether it can be upgraded, and a tap that picks it.
     /// </summary>
     public class DecorUpgradeCellView : EnhancedScrollerCellView
     {

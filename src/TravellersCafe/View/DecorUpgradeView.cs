@@ -12,7 +12,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The decor upgrade list: one tab a room, each a list of its upgradeable decor slots.
     /// </summary>
     public class DecorUpgradeView : UIOverlay
     {

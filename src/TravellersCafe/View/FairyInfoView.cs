@@ -12,7 +12,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A fairy's info overlay: the fairy, its unlock requirements and bonuses, and the upgrade button.
     /// </summary>
     public class FairyInfoView : UIOverlay
     {

@@ -8,7 +8,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// One fairy in the fairy list: its info, locked or unlocked look, and a tap that picks it.
     /// </summary>
     public class FairyManageCellView : EnhancedScrollerCellView
     {

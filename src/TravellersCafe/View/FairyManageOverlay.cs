@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The fairy list and the info of the fairy picked.
     /// </summary>
     public class FairyManageOverlay : UIOverlay
     {

@@ -10,7 +10,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A fairy's level and whether it can level up (FairyUnitInfo part).
     /// </summary>
     public class FairyUnitInfoLevel : MonoBehaviour
     {

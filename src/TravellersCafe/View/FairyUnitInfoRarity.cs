@@ -10,7 +10,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A fairy's rarity (FairyUnitInfo part).
     /// </summary>
     public class FairyUnitInfoRarity : MonoBehaviour
     {

@@ -11,7 +11,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The seed menu of a sanctuary pot: the seeds as a list, the chosen one's info and the grow button.
     /// </summary>
     public class GrowItemMenuOverlay : UIOverlay
     {

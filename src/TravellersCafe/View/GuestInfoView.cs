@@ -10,7 +10,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A guest's info overlay: the guest and its bonuses.
     /// </summary>
     public class GuestInfoView : UIOverlay
     {

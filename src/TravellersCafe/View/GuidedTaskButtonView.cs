@@ -9,7 +9,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The HUD button of the current guided task, with its progress.
     /// </summary>
     public class GuidedTaskButtonView : MonoBehaviour
     {

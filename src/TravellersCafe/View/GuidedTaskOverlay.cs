@@ -11,7 +11,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The current guided task: what to do, its progress, and go or claim.
     /// </summary>
     public class GuidedTaskOverlay : UIOverlay
     {

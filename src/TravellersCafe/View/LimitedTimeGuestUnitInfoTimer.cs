@@ -7,7 +7,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The time left of a limited time guest.
     /// </summary>
     public class LimitedTimeGuestUnitInfoTimer : MonoBehaviour
     {

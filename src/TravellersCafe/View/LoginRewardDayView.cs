@@ -15,7 +15,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// One day of the login reward calendar: its reward and whether it is claimed, claimable or to come.
     /// </summary>
     public class LoginRewardDayView : MonoBehaviour
     {

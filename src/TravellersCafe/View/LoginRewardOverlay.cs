@@ -17,7 +17,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The login reward calendar: one day view a reward, the next claimable one highlighted.
     /// </summary>
     public class LoginRewardOverlay : UIOverlay
     {

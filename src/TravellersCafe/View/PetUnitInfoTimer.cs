@@ -7,7 +7,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The time left of a pet that stays for a while.
     /// </summary>
     public class PetUnitInfoTimer : MonoBehaviour
     {

@@ -13,7 +13,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The promote button: the guest bar filling up and the promote value.
     /// </summary>
     public class PromoteButtonView : MonoBehaviour
     {

@@ -14,7 +14,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// Offers to end the promote cooldown now for its cost or by watching an ad.
     /// </summary>
     public class PromoteCooldownDialog : UIOverlay
     {

@@ -9,7 +9,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The HUD button to the quests.
     /// </summary>
     public class QuestButtonView : MonoBehaviour
     {

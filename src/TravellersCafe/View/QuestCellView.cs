@@ -9,7 +9,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// One quest in the quest list: its task, progress, reward and claim button.
     /// </summary>
     public class QuestCellView : EnhancedScrollerCellView
     {

@@ -14,7 +14,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The daily quests and the time until they refresh.
     /// </summary>
     public class QuestOverlay : UIOverlay
     {

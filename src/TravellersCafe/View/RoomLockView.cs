@@ -13,7 +13,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A locked room's sign: what unlocking takes and the unlock button.
     /// </summary>
     public class RoomLockView : MonoBehaviour
     {

@@ -10,7 +10,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The barn's count of items, changing as items fly in or out.
     /// </summary>
     public class SanctuaryBarnItemReceiver : MonoBehaviour
     {

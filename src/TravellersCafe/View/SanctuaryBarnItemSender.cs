@@ -12,7 +12,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// Sends barn items flying from where they were made to the barn.
     /// </summary>
     public class SanctuaryBarnItemSender : MonoBehaviour
     {

@@ -11,7 +11,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The sanctuary hatchery: the egg to hatch, what hatching takes, and the hatch button.
     /// </summary>
     public class SanctuaryHatchEggOverlay : UIOverlay
     {

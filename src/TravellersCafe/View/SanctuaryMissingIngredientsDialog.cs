@@ -7,7 +7,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// Lists the items a craft or planting is missing and offers to refill them for a cost.
     /// </summary>
     public class SanctuaryMissingIngredientsDialog : UIOverlay
     {

@@ -10,7 +10,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// Goes to where a skin can be got (SkinInfo part).
     /// </summary>
     public class SkinInfoGoToButton : MonoBehaviour
     {

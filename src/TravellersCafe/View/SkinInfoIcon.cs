@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A skin's icon, still or animated (SkinInfo part).
     /// </summary>
     public class SkinInfoIcon : MonoBehaviour
     {

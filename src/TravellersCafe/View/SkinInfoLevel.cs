@@ -8,7 +8,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A skin's level and shards, and whether it can level up (SkinInfo part).
     /// </summary>
     public class SkinInfoLevel : MonoBehaviour
     {

@@ -10,7 +10,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A staff skin's info overlay: the skin, its level and shards, and the upgrade and equip buttons.
     /// </summary>
     public class SkinInfoView : UIOverlay
     {

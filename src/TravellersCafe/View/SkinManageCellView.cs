@@ -9,7 +9,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// One skin in a staff's skin list: locked, unlocked or equipped.
     /// </summary>
     public class SkinManageCellView : EnhancedScrollerCellView
     {

@@ -16,7 +16,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The bubble mouse's slider game: stop the slider to blow a bubble; bigger bubbles win more.
     /// </summary>
     public class SpecialGuestBubbleMouseOverlay : UIOverlay
     {

@@ -14,7 +14,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The moon rabbit's guessing game: pick the recipe it asks for; right answers reveal rewards.
     /// </summary>
     public class SpecialGuestMoonRabbitRequestDialog : UIOverlay
     {

@@ -11,7 +11,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The star alpaca's treasure to tap in its game; found rewards fly to the receivers.
     /// </summary>
     public class SpecialGuestStarAlpacaButtonView : MonoBehaviour
     {

@@ -8,7 +8,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The star alpaca's game found a bomb: the rewards found so far, and the ad cost to go on.
     /// </summary>
     public class SpecialGuestStarAlpacaCollectBombOverlay : UIOverlay
     {

@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// Shows a reward the star alpaca's game found, to collect.
     /// </summary>
     public class SpecialGuestStarAlpacaCollectItemOverlay : UIOverlay
     {

@@ -8,7 +8,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The end of the star alpaca's game: the rewards found of all there were.
     /// </summary>
     public class SpecialGuestStarAlpacaEndGameOverlay : UIOverlay
     {

@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// Where a reward found in the star alpaca's game flies to and is shown.
     /// </summary>
     public class SpecialGuestStarAlpacaItemReceiver : MonoBehaviour
     {

@@ -12,7 +12,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The stork's gifts: pick one, or watch an ad to claim them all.
     /// </summary>
     public class SpecialGuestStorkGiftDialog : UIOverlay
     {

@@ -10,7 +10,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The bonuses a staff gives, one line each.
     /// </summary>
     public class StaffBuffsView : MonoBehaviour
     {

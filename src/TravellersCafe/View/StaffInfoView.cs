@@ -17,7 +17,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A staff's info overlay: the staff, its buffs and skins tabs, feeding breads and hiring.
     /// </summary>
     public class StaffInfoView : UIOverlay
     {

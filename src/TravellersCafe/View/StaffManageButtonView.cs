@@ -7,7 +7,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The HUD button to the staff list, locked until the stars it needs.
     /// </summary>
     public class StaffManageButtonView : MonoBehaviour
     {

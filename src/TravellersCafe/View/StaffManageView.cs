@@ -10,7 +10,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The staff list.
     /// </summary>
     public class StaffManageView : UIOverlay
     {

@@ -8,7 +8,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A staff's level and hearts towards the next one, and its story progress.
     /// </summary>
     public class StaffUnitInfoXp : MonoBehaviour
     {

@@ -10,7 +10,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The button over a decor or unit that starts the next story once its requirement is met, with the progress towards it.
     /// </summary>
     public class StartNextStoryButton : MonoBehaviour
     {

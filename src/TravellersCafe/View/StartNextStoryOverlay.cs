@@ -11,7 +11,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// Shows the next story's rewards and starts it.
     /// </summary>
     public class StartNextStoryOverlay : UIOverlay
     {

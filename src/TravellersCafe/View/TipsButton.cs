@@ -11,7 +11,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The tips waiting at a decor, tapped to collect.
     /// </summary>
     public class TipsButton : MonoBehaviour
     {

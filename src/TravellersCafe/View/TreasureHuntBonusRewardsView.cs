@@ -11,7 +11,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The treasure hunt's bonus rewards for digging.
     /// </summary>
     public class TreasureHuntBonusRewardsView : MonoBehaviour
     {

@@ -12,7 +12,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// Claims all the loot a fully dug treasure map revealed, for its cost.
     /// </summary>
     public class TreasureHuntClaimAllDialog : UIOverlay
     {

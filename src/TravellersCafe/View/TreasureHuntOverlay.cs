@@ -15,7 +15,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The treasure hunt: the map to dig on, auto dig and the bonus rewards.
     /// </summary>
     public class TreasureHuntOverlay : UIOverlay
     {

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The legal links (terms, privacy) and the CCPA dialog button.
     /// </summary>
     public class UILegalView : MonoBehaviour
     {

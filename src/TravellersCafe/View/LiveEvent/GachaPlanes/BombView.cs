@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
 {
     /// <summary>
-    /// SUMMARY
+    /// A bomb flying along its curve in the plane fox's game.
     /// </summary>
     public class BombView : FlyItemView
     {

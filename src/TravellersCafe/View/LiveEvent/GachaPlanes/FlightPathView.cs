@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
 {
     /// <summary>
-    /// SUMMARY
+    /// A flight path drawn across the screen for the flying items.
     /// </summary>
     public class FlightPathView : MonoBehaviour
     {

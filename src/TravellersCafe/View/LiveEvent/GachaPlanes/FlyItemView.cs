@@ -8,7 +8,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
 {
     /// <summary>
-    /// SUMMARY
+    /// Something flying along a curve in a special guest's tapping game (plane, ghost, bomb): its hit points, speed and place on the path; taps and the end of the flight are reported by id.
     /// </summary>
     public class FlyItemView : MonoBehaviour
     {

@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
 {
     /// <summary>
-    /// SUMMARY
+    /// A plane flying along its curve in the plane fox's game, speeding up and slowing down.
     /// </summary>
     public class PlaneView : FlyItemView
     {

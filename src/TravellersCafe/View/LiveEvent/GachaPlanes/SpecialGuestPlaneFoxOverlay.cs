@@ -9,7 +9,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
 {
     /// <summary>
-    /// SUMMARY
+    /// The plane fox's game: planes fly across the screen for the set time and each tap on one scores.
     /// </summary>
     public class SpecialGuestPlaneFoxOverlay : UIOverlay
     {

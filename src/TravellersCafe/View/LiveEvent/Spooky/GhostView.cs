@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View.LiveEvent.Spooky
 {
     /// <summary>
-    /// SUMMARY
+    /// A ghost flying along its curve in the spooky game.
     /// </summary>
     public class GhostView : FlyItemView
     {
