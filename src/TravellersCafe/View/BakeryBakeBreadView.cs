@@ -19,7 +19,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The bakery oven: bake bread (tapping speeds it up), the breads made and in storage, and the bake and ad costs.
     /// </summary>
     public class BakeryBakeBreadView : UIOverlay
     {
@@ -29,7 +29,7 @@ namespace Miraren.TravellersCafe.View
         public UIAnchor[] anchorMadeBreads;
         public UIAnchor anchorOven;
         public UIButton bakeButton;
-        public List<Bread> bakedBreads;
+        public Bread[] bakedBreads;
         public UnitInfo bakerUnitInfo;
         public UIButton collectBreadButton;
         public TMP_Text critText;

@@ -1,3 +1,5 @@
+using Miraren.TravellersCafe.Core;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -7,5 +9,13 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class BattlePassUnlockCeremony : UIOverlay
     {
+        public bool IsElite { get; private set; }
+
+        public void Initialize(CoreGame game, CoreGameView gameView, bool isElite)
+        {
+            IsElite = isElite;
+        }
+
+        public override void OnClose() => RunOnCloseOneTimeCallbacks();
     }
 }

@@ -6,10 +6,12 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The California privacy (CCPA) opt-out dialog.
     /// </summary>
     public class CCPADialog : UIOverlay
     {
+        public UIToggle optInOutToggle;
+
         public CoreGameView GameView { get; private set; }
 
         public void Initialize(CoreGameView gameView)

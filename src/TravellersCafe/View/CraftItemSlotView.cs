@@ -6,10 +6,12 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// One queue slot of a sanctuary maker: empty, queued, crafting (with its timer) or crafted, or locked for a cost.
     /// </summary>
     public class CraftItemSlotView : MonoBehaviour
     {
+        public CanvasGroup canvasGroup;
+
         public GameObject addSlotPanel;
         public Animator anim;
         public UIButton collectButton;
@@ -22,7 +24,7 @@ namespace Miraren.TravellersCafe.View
 
         public long CraftEndAt { get; set; }
         public string CraftItemId { get; set; }
-        public CraftState CraftState { get; set; }
+        public int CraftState { get; set; }
         public string DecorSlotId { get; set; }
         public int SlotIndex { get; set; }
 

@@ -1,3 +1,4 @@
+using Miraren.UI.MetaUI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -7,5 +8,6 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SpecialGuestMoonRabbitRewardView : MonoBehaviour
     {
+        public UIChestInfo chestInfo;
     }
 }

@@ -1,3 +1,4 @@
+using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -7,5 +8,6 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class StaffBuffView : MonoBehaviour
     {
+        public TMP_Text buffText;
     }
 }
