@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Miraren.TravellersCafe
@@ -12,6 +13,14 @@ namespace Miraren.TravellersCafe
         public SkySpecialOfferRow(List<SkySpecialOffer> offers, SkyAssetPrefab prefab) : this(offers.ToArray())
         {
             this.prefab = prefab;
+        }
+
+        /// <summary>
+        /// Where the offer with that id stands in the row, -1 when it is not in it.
+        /// </summary>
+        public int FindOfferIndexById(string offerId)
+        {
+            return Array.FindIndex(offers, offer => offer.id == offerId);
         }
     }
 }

@@ -71,6 +71,14 @@ namespace Miraren.TravellersCafe
         /// </summary>
         public float value;
 
+        /// <summary>
+        /// The multiplier shown on the offer's discount badge; 0 or less shows none.
+        /// </summary>
+        public float GetDiscountValue()
+        {
+            return value;
+        }
+
         public SkySpecialOffer Clone()
         {
             var copy = (SkySpecialOffer)MemberwiseClone();

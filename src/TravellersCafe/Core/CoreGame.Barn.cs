@@ -38,12 +38,15 @@ namespace Miraren.TravellersCafe.Core
         public void ModifyBarnItemCount(string barnItemId, int delta, TemplateObject[] from = null, Vector2? fromWorldPos = null, string fromContext = null)
         {
             int oldTotal = GetAllBarnItemCount();
+            int oldCount = GetBarnItemCount(barnItemId);
             barnItemCounts[barnItemId] = Math.Max(0, GetBarnItemCount(barnItemId) + delta);
             ModelEventBarnItemUpdated?.Invoke(new ModelEventBarnItemUpdatedData
             {
                 barnItemId = barnItemId,
                 oldBarnTotalCount = oldTotal,
                 newBarnTotalCount = GetAllBarnItemCount(),
+                oldItemCount = oldCount,
+                newItemCount = GetBarnItemCount(barnItemId),
                 from = from,
                 useFromWorldPos = fromWorldPos.HasValue,
                 fromWorldPos = fromWorldPos ?? Vector2.zero,

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Miraren.TravellersCafe.EventsData
 {
-    public class ModelEventBarnItemUpdatedData : EventData
+    public partial class ModelEventBarnItemUpdatedData : EventData
     {
         public string barnItemId;
         public int oldBarnTotalCount;

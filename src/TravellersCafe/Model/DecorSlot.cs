@@ -12,7 +12,7 @@ namespace Miraren.TravellersCafe.Model
     /// A place in a room where a decor (table, tent, oven ...) is built; it keeps the decor built there, the unit
     /// using it, its busy state and a small key/value store for the features that use it.
     /// </summary>
-    public class DecorSlot : TemplateObject, Util.IDataStore
+    public partial class DecorSlot : TemplateObject, Util.IDataStore
     {
         public string curDecorId;
         public List<string> unlockedDecorIds = new List<string>();

@@ -5,7 +5,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A bread's icon and level.
     /// </summary>
-    public class BreadInfo : MonoBehaviour
+    public partial class BreadInfo : MonoBehaviour
     {
     }
 }

@@ -45,5 +45,10 @@ namespace Miraren.TravellersCafe.View
                 Destroy(subView.gameObject);
             }
         }
+
+        public ItemView GetItemView(string itemInstanceId)
+        {
+            return GetCafeObjectViewByInstanceId<ItemView>(itemInstanceId);
+        }
     }
 }

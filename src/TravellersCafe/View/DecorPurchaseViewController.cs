@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Miraren.Loot;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;

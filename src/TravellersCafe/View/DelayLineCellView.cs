@@ -8,7 +8,7 @@ namespace Miraren.TravellersCafe.View
     /// One line of a DelayScroller: a cell view per anchor, each behind a placeholder until it fades in
     /// (DelayLineCellViewUtil).
     /// </summary>
-    public class DelayLineCellView : EnhancedScrollerCellView
+    public partial class DelayLineCellView : EnhancedScrollerCellView
     {
         public UIPoolAnchor[] anchorCellViews = new UIPoolAnchor[0];
         public GameObject[] placeholders = new GameObject[0];

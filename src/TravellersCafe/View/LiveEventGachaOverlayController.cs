@@ -1,4 +1,5 @@
 using I2.Loc;
+using Miraren.Loot;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Template;

@@ -1,3 +1,4 @@
+using Miraren.Loot;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Template;

@@ -7,7 +7,7 @@ namespace Miraren.TravellersCafe.View
     /// The info panel of a staff skin: its parts (icon, level, go-to button) are children found with Find and set
     /// up for the skin.
     /// </summary>
-    public class SkinInfo : MonoBehaviour
+    public partial class SkinInfo : MonoBehaviour
     {
         public string SkinId { get; private set; }
 

@@ -9,7 +9,7 @@ namespace Miraren.UI.MetaUI
     /// A bubble showing its messages one after another near the transform it follows; a tap moves on while it is
     /// interruptable, and a message with a duration moves on by itself. It hides after the last one.
     /// </summary>
-    public class SpeechBubble : MonoBehaviour, IFloatMessage
+    public partial class SpeechBubble : MonoBehaviour, IFloatMessage
     {
         public enum PointerDirection
         {
