@@ -453,7 +453,7 @@ namespace Miraren.TravellersCafe.AI
                     foreach (var loot in liveEventOffer.buy)
                     {
                         // A restore grants loot without a hotspot id.
-                        context.game.GrantLoot(loot, hotspotId: isRestoring? null : "LiveEventOffers");
+                        context.game.GrantLoot(loot, fromContext: isRestoring? null : "LiveEventOffers");
                         sc.Add(loot);
                     }
 

@@ -432,7 +432,7 @@ namespace Miraren.TravellersCafe.AI {
                     foreach (Chest loot in offer.buy) {
                         // Restores are granted with a null cause. New purchases are granted with
                         // "SpecialOffer".
-                        context.game.GrantLoot(loot, null, null, support: true, cause: isRestoring ? null : "SpecialOffer");
+                        context.game.GrantLoot(loot, null, null, isCustomLootGainView: true, fromContext: isRestoring ? null : "SpecialOffer");
                         grantedLoot.Add(loot);
                     }
                     controller.OnOfferPurchased(context.game);

@@ -19,7 +19,7 @@ namespace Miraren.TravellersCafe.Buff
     /// Special guest offering a timed catching mini-game; the token reward can be doubled by
     /// watching an ad before it is granted.
     /// </summary>
-    public class BuffEaster : BuffLimitedVisit
+    public partial class BuffEaster : BuffLimitedVisit
     {
         public const int MAX_CHARGES = 3;
         private int totalGameSec = 60;
@@ -204,7 +204,7 @@ namespace Miraren.TravellersCafe.Buff
             var isDialogDone = false;
             var isWatchAdSuccess = false;
             EasterGameOverlayController.OpenCollectRewardsDialog(context.game, context.view, finalReward,
-                openWatchAd: () =>
+                () =>
                 {
                     // The ad result callback both records success and ends the wait; a failed ad
                     // still completes the dialog, with no doubling.
@@ -213,7 +213,7 @@ namespace Miraren.TravellersCafe.Buff
                         isWatchAdSuccess = result;
                         isDialogDone = true;
                     });
-                }, noThanks: () => { isDialogDone = true; });
+                }, () => { isDialogDone = true; });
 
             while (isDialogDone == false)
             {

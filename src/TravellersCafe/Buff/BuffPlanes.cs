@@ -55,7 +55,7 @@ namespace Miraren.TravellersCafe.Buff
                 return;
             }
 
-            if (unit.unitState is UnitStateSpecialWaitForClick && unit.unitState.isClicked)
+            if (unit.unitState is UnitStateSpecialWaitForClick waitForClickState && waitForClickState.isClicked)
             {
                 // Both locks are taken here and released only in HandlePlaneFoxLeaves under the
                 // same key, so every path after a click must end there or the AI and tutorial stay

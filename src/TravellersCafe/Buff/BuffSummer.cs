@@ -220,7 +220,7 @@ namespace Miraren.TravellersCafe.Buff
             {
                 isLootGainDone = false;
                 lootGainView.PlayFlyUpLootGain(context.view, finalReward, null, new LootGainSubView.FlyupOptions(),
-                onDone: () => isLootGainDone = true);
+                () => isLootGainDone = true);
                 while (!isLootGainDone)
                     yield return null;
             }

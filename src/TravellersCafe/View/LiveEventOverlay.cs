@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Template;
@@ -42,6 +44,31 @@ namespace Miraren.TravellersCafe.View
         public bool IsLastChance { get; set; }
 
         float fourFpsDelta;
+
+        readonly List<Action> onCloseCallbacks = new List<Action>();
+        readonly List<Action> onCloseOneTimeCallbacks = new List<Action>();
+
+        /// <summary>
+        /// Runs the callback when the overlay closes: at the next close only, or with isOneTime false at every close.
+        /// </summary>
+        public void AppendOnCloseOneTimeCallback(Action callback, bool isOneTime = true)
+        {
+            (isOneTime ? onCloseOneTimeCallbacks : onCloseCallbacks).Add(callback);
+        }
+
+        public override void OnClose()
+        {
+            Action[] callbacks = onCloseOneTimeCallbacks.ToArray();
+            onCloseOneTimeCallbacks.Clear();
+            foreach (Action callback in onCloseCallbacks.ToArray())
+            {
+                callback?.Invoke();
+            }
+            foreach (Action callback in callbacks)
+            {
+                callback?.Invoke();
+            }
+        }
 
         public void Initialize(CoreGame game, CoreGameView gameView, LiveEventSeasonData seasonData, bool isLastChance)
         {

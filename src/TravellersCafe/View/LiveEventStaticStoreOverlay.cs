@@ -7,28 +7,11 @@ namespace Miraren.TravellersCafe.View
 {
     /// <summary>
     /// A live event's screen with the event's fixed store under its offers; callbacks appended for the
-    /// close run once when it closes.
+    /// close run when it closes (LiveEventOverlay).
     /// </summary>
     public class LiveEventStaticStoreOverlay : LiveEventOverlay
     {
         public LiveEventStaticStoreScroller storeScroller;
-
-        readonly List<Action> onCloseOneTimeCallbacks = new List<Action>();
-
-        public void AppendOnCloseOneTimeCallback(Action callback)
-        {
-            onCloseOneTimeCallbacks.Add(callback);
-        }
-
-        public override void OnClose()
-        {
-            Action[] callbacks = onCloseOneTimeCallbacks.ToArray();
-            onCloseOneTimeCallbacks.Clear();
-            foreach (Action callback in callbacks)
-            {
-                callback?.Invoke();
-            }
-        }
 
         public override void OnInitialize(LiveEventSeasonData seasonData, bool isLastChance) => LiveEventStaticStoreOverlayController.OnInitialize(Game, GameView, this, seasonData, isLastChance);
         public override void Refresh() => LiveEventStaticStoreOverlayController.Refresh(Game, GameView, this);

@@ -40,5 +40,11 @@ namespace Miraren.TravellersCafe.View
 
         public void PlayFlyUpLootGain(CoreGameView gameView, SpecType specType, long quantity, long endQuantity, FlyupOptions flyupOptions, Action onCompleteCB)
             => PlayFlyUpLootGainBySpecType(gameView, specType, quantity, endQuantity, flyupOptions, onCompleteCB);
+
+        /// <summary>
+        /// Plays the gain of one chest; with doDirectClose it skips the overlay and flies up where it can.
+        /// </summary>
+        public void PlayLootGain(CoreGame game, CoreGameView gameView, LootData.Chest chest, Model.ResourceManager postResourceManager, LootGainOverlayOptions overlayOptions, bool doDirectClose, FlyupOptions flyupOptions, Action onDone)
+            => PlayLootGain(game, gameView, new[] { chest }, postResourceManager, overlayOptions, doDirectClose, flyupOptions, onDone);
     }
 }

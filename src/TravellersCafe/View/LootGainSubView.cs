@@ -45,6 +45,13 @@ namespace Miraren.TravellersCafe.View
             public string title;
             public bool showItemListOnly;
             public SkyAssetPrefab chestPrefab;
+
+            public LootGainOverlayOptions(string title, bool showItemListOnly, SkyAssetPrefab chestPrefab = null)
+            {
+                this.title = title;
+                this.showItemListOnly = showItemListOnly;
+                this.chestPrefab = chestPrefab;
+            }
         }
 
         public List<LootGainReceiver> lootGainReceivers;
