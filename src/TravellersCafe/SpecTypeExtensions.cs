@@ -7,7 +7,7 @@ namespace Miraren.TravellersCafe
     /// <summary>
     /// The cafe code asks a spec type about itself (specType.IsResource()); SpecTypeExt answers.
     /// </summary>
-    public static class SpecTypeExtensions
+    public static partial class SpecTypeExtensions
     {
         public static bool IsResource(this SpecType specType) => SpecTypeExt.IsResource(specType);
 

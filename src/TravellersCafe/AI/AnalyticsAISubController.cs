@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.AI
         /// <summary>
         /// The star count last reported; -1 until the first update.
         /// </summary>
-        public int lastStars = -1;
+        public long lastStars = -1;
         public bool isLoggedSession;
 
         public override void OnUpdateFourFPS() => AnalyticsAISubControllerExt.OnUpdateFourFPS(this, context);

@@ -536,7 +536,7 @@ namespace Miraren.TravellersCafe.AI
 				var overlay = UI.MetaUI.UIOverlayController.instance.CreateOrOpenOverlay<Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern.LiveEventLanternCollectOverlay>(prefabOverlay);
 				var acceptedMul = (SkyNum)3.0;
 				var cost = LootData.Chest.ChestWatchAd(Ads.SkyAdsCategory.LiveEventGacha);
-				Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern.LiveEventLanternCollectOverlayController.OnInitialize(game, gameView, overlay, new SkyAssetPrefab(AssetLoadType.ResourceOnly, "liveevent/gacha/lantern/prefabs", "LanternCollected_Large2"), lantern.reward, acceptedMul.RoundToInt(), cost, onOK: () =>
+				Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern.LiveEventLanternCollectOverlayController.OnInitialize(game, gameView, overlay, new SkyAssetPrefab(AssetLoadType.ResourceOnly, "liveevent/gacha/lantern/prefabs", "LanternCollected_Large2"), lantern.reward, acceptedMul.RoundToInt(), cost, acceptedCallback: () =>
 				{
 					// A failed or skipped ad falls back to 1x, so the base reward is still
 					// granted.
@@ -548,7 +548,7 @@ namespace Miraren.TravellersCafe.AI
 							mul = (SkyNum)1.0;
 					});
 				}
-				, onCancel: () =>
+				, rejectedCallback: () =>
 				{
 					mul = (SkyNum)1.0;
 				});
@@ -560,14 +560,14 @@ namespace Miraren.TravellersCafe.AI
 				var overlay = UI.MetaUI.UIOverlayController.instance.CreateOrOpenOverlay<Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern.LiveEventLanternCollectOverlay>(prefabOverlay);
 				var acceptedMul = (SkyNum)4.0;
 				var cost = LootData.Chest.ChestGems(60);
-				Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern.LiveEventLanternCollectOverlayController.OnInitialize(game, gameView, overlay, new SkyAssetPrefab(AssetLoadType.ResourceOnly, "liveevent/gacha/lantern/prefabs", "LanternCollected_Large1"), lantern.reward, acceptedMul.RoundToInt(), cost, onOK: () =>
+				Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern.LiveEventLanternCollectOverlayController.OnInitialize(game, gameView, overlay, new SkyAssetPrefab(AssetLoadType.ResourceOnly, "liveevent/gacha/lantern/prefabs", "LanternCollected_Large1"), lantern.reward, acceptedMul.RoundToInt(), cost, acceptedCallback: () =>
 				{
 					// The 60-gem cost is consumed only when the player accepts. Cancelling grants
 					// the base reward for free.
 					game.ConsumeCost(cost);
 					mul = acceptedMul;
 				}
-				, onCancel: () =>
+				, rejectedCallback: () =>
 				{
 					mul = (SkyNum)1.0;
 				});

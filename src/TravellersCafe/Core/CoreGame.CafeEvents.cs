@@ -15,9 +15,9 @@ namespace Miraren.TravellersCafe.Core
         /// <summary>
         /// Replaces the popup offer (null clears it) and tells the view.
         /// </summary>
-        public void UpdatePopupOffer(SkySpecialOfferSetBase newOfferSet)
+        public void UpdatePopupOffer(SkySpecialOfferSet newOfferSet)
         {
-            SkySpecialOfferSetBase oldOfferSet = generalStoreManager.popupOffer;
+            SkySpecialOfferSet oldOfferSet = generalStoreManager.popupOffer;
             generalStoreManager.popupOffer = newOfferSet;
             ModelEventPopupOfferUpdated?.Invoke(EventDataPool.instance.GetModelEventPopupOfferUpdatedData(oldOfferSet, newOfferSet));
         }
@@ -27,8 +27,8 @@ namespace Miraren.TravellersCafe.Core
         /// </summary>
         public void UpdateSeasonalOffers(List<SkySpecialOfferSet> seasonalOffers)
         {
-            List<SkySpecialOfferSetBase> oldOffers = generalStoreManager.seasonalOffers;
-            generalStoreManager.seasonalOffers = new List<SkySpecialOfferSetBase>(seasonalOffers);
+            List<SkySpecialOfferSet> oldOffers = generalStoreManager.seasonalOffers;
+            generalStoreManager.seasonalOffers = new List<SkySpecialOfferSet>(seasonalOffers);
             ModelEventSeasonalOffersUpdated?.Invoke(EventDataPool.instance.GetModelEventSeasonalOffersUpdatedData(oldOffers, generalStoreManager.seasonalOffers));
         }
 
@@ -37,8 +37,8 @@ namespace Miraren.TravellersCafe.Core
         /// </summary>
         public void UpdatePermanentOffers(List<SkySpecialOfferSet> permanentOffers)
         {
-            generalStoreManager.permanentOffers = new List<SkySpecialOfferSetBase>(permanentOffers);
-            ModelEventPermanentOffersUpdated?.Invoke(EventDataPool.instance.GetModelEventPermanentOffersUpdatedData(generalStoreManager.permanentOffers));
+            generalStoreManager.permanentOffers = new List<SkySpecialOfferSet>(permanentOffers);
+            ModelEventPermanentOffersUpdated?.Invoke(EventDataPool.instance.GetModelEventPermanentOffersUpdatedData(new List<SkySpecialOfferSetBase>(permanentOffers)));
         }
 
         /// <summary>
@@ -76,5 +76,21 @@ namespace Miraren.TravellersCafe.Core
         public int GetSanctuaryAdsSpeedUpCount() => SanctuaryAISubControllerExtension.GetSanctuaryAdsSpeedUpCount(this);
 
         public void SetCachedSanctuaryAdsSpeedUpCount(int count) => SanctuaryAISubControllerExtension.SetCachedSanctuaryAdsSpeedUpCount(this, count);
+
+        /// <summary>
+        /// The offer with that id among the store's offers of one type (one store tab), or null.
+        /// </summary>
+        public SkySpecialOffer GetStoreOfferById(SkySpecialOfferType offerType, string offerId)
+        {
+            foreach (SkySpecialOfferSetBase offerSet in GetStoreOffersByType(offerType))
+            {
+                SkySpecialOffer offer = offerSet.FindOfferById(offerId);
+                if (offer != null)
+                {
+                    return offer;
+                }
+            }
+            return null;
+        }
     }
 }

@@ -7,13 +7,13 @@ namespace Miraren.TravellersCafe.EventsData
     /// </summary>
     public class ModelEventSeasonalOffersUpdatedData : EventData
     {
-        public List<SkySpecialOfferSetBase> oldOffers;
-        public List<SkySpecialOfferSetBase> newOffers;
+        public List<SkySpecialOfferSet> oldOffers;
+        public List<SkySpecialOfferSet> newOffers;
     }
 
     public partial class EventDataPool
     {
-        public ModelEventSeasonalOffersUpdatedData GetModelEventSeasonalOffersUpdatedData(List<SkySpecialOfferSetBase> oldOffers, List<SkySpecialOfferSetBase> newOffers)
+        public ModelEventSeasonalOffersUpdatedData GetModelEventSeasonalOffersUpdatedData(List<SkySpecialOfferSet> oldOffers, List<SkySpecialOfferSet> newOffers)
         {
             var data = Get<ModelEventSeasonalOffersUpdatedData>();
             data.oldOffers = oldOffers;

@@ -20,9 +20,9 @@ namespace Miraren.TravellersCafe.Model
 
         public Dictionary<string, PurchaseCD> purchaseCD = new Dictionary<string, PurchaseCD>();
         public List<string> confirmedProductIds = new List<string>();
-        public List<SkySpecialOfferSetBase> seasonalOffers;
-        public List<SkySpecialOfferSetBase> permanentOffers;
-        public SkySpecialOfferSetBase popupOffer;
+        public List<SkySpecialOfferSet> seasonalOffers;
+        public List<SkySpecialOfferSet> permanentOffers;
+        public SkySpecialOfferSet popupOffer;
         /// <summary>
         /// Ids of the popup offers already presented.
         /// </summary>

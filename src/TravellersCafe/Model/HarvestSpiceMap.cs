@@ -10,8 +10,8 @@ namespace Miraren.TravellersCafe.Model
     public class HarvestSpiceGrid
     {
         public Vector2Int pos;
-        public int hp;
-        public int maxHp;
+        public short hp;
+        public short maxHp;
         public string tileSetId;
         public int tileSetIndex;
     }

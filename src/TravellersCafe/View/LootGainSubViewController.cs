@@ -399,7 +399,7 @@ namespace Miraren.TravellersCafe.View
         /// means that page has no bonus.
         /// </summary>
         public static IEnumerator PlayLootGainOverlayWithBonusRewards(CoreGame game, CoreGameView gameView, LootGainSubView subView, SkyAssetPrefab bonusRewardPrefab, IEnumerable<LootData.Chest> chests, IEnumerable<LootData.Chest> bonusChests, LootGainSubView.LootGainOverlayOptions overlayOptions, 
-                                                                      System.Action doneCallback)
+                                                                      System.Action doneCallback = null)
         {
             UIChestOpeningView chestOpenView = MonoBehaviourSingleton<UIOverlayController>.instance.CreateOverlay<UIChestOpeningView>(subView.chestOpeningViewPrefab);
             if (chestOpenView != null)

@@ -27,7 +27,7 @@ public static class UIResourceViewController
                 resCount = game.liveEventManager.GetTokenCount(specType);
             }
             else if (specType.IsEventConsumable()) {
-                resCount = game.liveEventManager.GetConsumableCount(specType);
+                resCount = game.liveEventManager.GetConsumableCount(specType).RoundToLong();
             }
             else {
                 resCount = game.CountPerkValue(specType).RoundToLong();

@@ -28,7 +28,7 @@ namespace Miraren.UI.MetaUI
     /// <summary>
     /// Shows message dialogs, newest on top, and runs the callbacks of the answer the player gives.
     /// </summary>
-    public class PopupMessageManager
+    public class PopupMessageManager : MonoBehaviourSingleton<PopupMessageManager>
     {
         public delegate void DialogCallback();
 
@@ -40,8 +40,6 @@ namespace Miraren.UI.MetaUI
             UseCallback,
             RejectedEval
         }
-
-        public static PopupMessageManager instance { get; } = new PopupMessageManager();
 
         public readonly List<PopupMessageData> openMessages = new List<PopupMessageData>();
 

@@ -16,7 +16,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.Gacha
             scroller.Chests = controller.GetAllPossibleLoots(game);
             // Stretch is turned on at setup and the scroller stays visible after every cell is
             // drawn.
-            DelayScrollerUtil.OnInitialize(scroller, autoHideWhenCompletelyDrew: false, enableStretchOnInitialize: true);
+            DelayScrollerUtil.OnInitialize(scroller, false, true);
         }
 
         public static int GetTotalDataCount(CoreGame game, CoreGameView gameView, GachaRewardsScroller scroller)

@@ -155,7 +155,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice {
             // create grid views
             var modelRows = map.grids;
             var coroutines = ListPool<Coroutine>.Get();
-            for (int y = 0; y < modelRows.Count; y++) {
+            for (int y = 0; y < modelRows.Length; y++) {
                 var gridModels = modelRows[y];
                 for (int x = 0; x < gridModels.Length; x++) {
                     // Each tile gets its own start delay of 0 to 0.5 s, so the board pops in
@@ -220,7 +220,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice {
         private static HarvestSpiceTreasureView CreateTreasureView(HarvestSpiceMapView mapView, HarvestSpiceMap map, HarvestSpiceTreasure treasure) {
             var tileSet = HarvestSpiceTileSetCollection.Instance.GetTileSetById(treasure.tileSetId) as HarvestSpiceCandyTileSet;
             var prefab = tileSet.prefabAsset;
-            var treasureView = Miraren.UI.UIUtil.CreateUI(prefab, mapView.treasureParent, false);
+            var treasureView = Miraren.UI.UIUtil.CreateUI<HarvestSpiceTreasureView>(prefab, mapView.treasureParent, false);
             HarvestSpiceTreasureViewController.Initialize(mapView, treasureView, map, treasure);
             using (var b = StringBuild.Get()) {
                 b.Append("[HarvestSpiceMapViewController].CreateTreasureView: Rot -- ");

@@ -1,0 +1,12 @@
+using Miraren.BattlePop.GameStateManagement;
+
+namespace Miraren
+{
+    public partial class MetaManager
+    {
+        /// <summary>
+        /// The scene's load state (null before the scene has one).
+        /// </summary>
+        public GameStateManager gameStateManager => GameStateManager.instance;
+    }
+}
