@@ -3,7 +3,7 @@ namespace Miraren
     /// <summary>
     /// The content settings of the player's test group: dialog prefabs and store links.
     /// </summary>
-    public class ABTestData
+    public partial class ABTestData
     {
         public SkyAssetPrefab rateUsDialogPrefab;
         public string rateLinkAndroid;

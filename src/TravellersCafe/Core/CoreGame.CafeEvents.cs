@@ -11,6 +11,10 @@ namespace Miraren.TravellersCafe.Core
         public Action<ModelEventSeasonalOffersUpdatedData> ModelEventSeasonalOffersUpdated;
         public Action<ModelEventPermanentOffersUpdatedData> ModelEventPermanentOffersUpdated;
         public Action<ModelEventGeneralStorePurchaseDoneData> ModelEventGeneralStorePurchaseDone;
+        /// <summary>
+        /// A slot shows another of its built decors.
+        /// </summary>
+        public Action<ModelEventDecorUpdatedData> ModelEventDecorUpdated;
 
         /// <summary>
         /// Replaces the popup offer (null clears it) and tells the view.
@@ -92,5 +96,10 @@ namespace Miraren.TravellersCafe.Core
             }
             return null;
         }
+
+        /// <summary>
+        /// When the quest list is next refreshed.
+        /// </summary>
+        public DateTimeOffset GetQuestsRefreshAt() => GetQuestRefreshAt();
     }
 }

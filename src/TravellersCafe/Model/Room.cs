@@ -11,7 +11,7 @@ namespace Miraren.TravellersCafe.Model
     /// <summary>
     /// One room of the cafe (cafe, bakery, camp, sanctuary) and the units in it.
     /// </summary>
-    public class Room
+    public partial class Room
     {
         public string templateId;
         public List<string> decorSlotTemplateIds = new List<string>();

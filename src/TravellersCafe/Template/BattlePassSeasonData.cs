@@ -8,7 +8,7 @@ namespace Miraren.TravellersCafe.Template
     /// A battle-pass season: when it runs (unix seconds), its reward tiers (each unlocked at req points, with a
     /// free and a premium reward) and the gem price of unlocking the next tier.
     /// </summary>
-    public class BattlePassSeasonData
+    public partial class BattlePassSeasonData
     {
         public class RewardTier
         {

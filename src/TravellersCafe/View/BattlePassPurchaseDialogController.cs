@@ -73,7 +73,7 @@ namespace Miraren.TravellersCafe.View
 				}
 			}
 			dialog.featuredItems[0].Initialize(game, gameView, battlePassSeasonData.featuredResource, null);
-			dialog.featuredItems[1].Initialize(game, gameView, LootData.Chest.ChestAcornTixB(1), null);
+			dialog.featuredItems[1].Initialize(game, gameView, global::LootData.Chest.ChestAcornTixB(1), null);
 
 			var eliteBonus = battlePassSeasonData.elitePassBonus;
 			var takenPerk = false;

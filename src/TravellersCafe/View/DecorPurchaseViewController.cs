@@ -80,7 +80,7 @@ namespace Miraren.TravellersCafe.View {
                         if (game.IsUnlockRequirementMet(requirement) == false) {
                             // For battle pass requirements the battle pass screen also opens, but
                             // only when the battle pass itself is unlocked.
-                            if (requirement.specType == global::SpecType.BattlePassLevel || requirement.specType == global::SpecType.BattlePassPass) {
+                            if (requirement.specType == SpecType.BattlePassLevel || requirement.specType == SpecType.BattlePassPass) {
                                 if (game.IsBattlePassUnlocked()) {
                                     gameView.OnViewEventBattlePassOpenRequested(EventDataPool.instance.GetViewEventBattlePassOpenRequestedData());
                                 }

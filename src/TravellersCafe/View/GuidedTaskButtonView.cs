@@ -11,7 +11,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class GuidedTaskButtonView : MonoBehaviour
+    public partial class GuidedTaskButtonView : MonoBehaviour
     {
         public UIAnchor anchorThumbnail;
         public Animator anim;

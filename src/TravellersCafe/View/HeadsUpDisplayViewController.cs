@@ -275,7 +275,7 @@ namespace Miraren.TravellersCafe.View
                     string roomId = roomIds[r];
                     if (game.IsRoomUnlocked(roomId))
                     {
-                        string[] decorSlotTemplateIds = RoomData.GetRoomByTemplateId(roomId).decorSlotTemplateIds;
+                        string[] decorSlotTemplateIds = RoomData.GetRoomByTemplateId(roomId).decorSlotTemplateIds.ToArray();
                         for (int d = 0; d < decorSlotTemplateIds.Length && firstDecorIdCanUnlock == null; d++)
                         {
                             DecorSlotData decorSlotData = DecorSlotData.GetDecorSlotByTemplateId(decorSlotTemplateIds[d]);

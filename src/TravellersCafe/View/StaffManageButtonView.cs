@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class StaffManageButtonView : MonoBehaviour
+    public partial class StaffManageButtonView : MonoBehaviour
     {
         public SkyAssetPrefab staffManageViewPrefab;
         public GameObject lockedIcon;

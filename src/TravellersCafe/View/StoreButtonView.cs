@@ -8,7 +8,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The HUD's store button, with badges for an available offer and for new offers.
     /// </summary>
-    public class StoreButtonView : MonoBehaviour
+    public partial class StoreButtonView : MonoBehaviour
     {
         public UIAnchor anchorOfferAvailable;
         public UIAnchor anchorNewPanel;

@@ -28,7 +28,7 @@ namespace Miraren.UI.MetaUI
     /// <summary>
     /// Shows message dialogs, newest on top, and runs the callbacks of the answer the player gives.
     /// </summary>
-    public class PopupMessageManager : MonoBehaviourSingleton<PopupMessageManager>
+    public partial class PopupMessageManager : MonoBehaviourSingleton<PopupMessageManager>
     {
         public delegate void DialogCallback();
 
