@@ -6,7 +6,7 @@ namespace Miraren
     /// </summary>
     public partial class CoreGameSettings
     {
-        static CoreGameSettings settings = new CoreGameSettings();
+        static CoreGameSettings settings = new TravellersCafe.Template.CoreGameSettings();
 
         public string cafeRoomId = "CafeRoomData";
         public string bakeryRoomId = "BakeryRoomData";

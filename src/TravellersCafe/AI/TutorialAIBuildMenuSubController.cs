@@ -62,7 +62,7 @@ namespace Miraren.TravellersCafe.AI {
             Func<UnityEngine.MonoBehaviour> decorBtn = () => {
                 // May return null until scrolled into view; the tap helper re-evaluates this
                 // lambda.
-                DecorView decorView = upgradeView.ScrollTo("CafeMenuDecorSlotData");
+                DecorUpgradeCellView decorView = upgradeView.ScrollTo("CafeMenuDecorSlotData");
                 return decorView?.button;
             };
 

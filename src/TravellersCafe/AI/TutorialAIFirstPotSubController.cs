@@ -126,7 +126,7 @@ public class TutorialAIFirstPotSubController : TutorialAISubController
 
     while (true)
     {
-      Miraren.UI.MetaUI.Overlay overlayInFront = MonoBehaviourSingleton<UIOverlayController>.instance.GetFrontOverlay();
+      Miraren.UI.MetaUI.UIOverlay overlayInFront = MonoBehaviourSingleton<UIOverlayController>.instance.GetFrontOverlay();
       if (overlayInFront is GrowItemMenuOverlay) 
       { 
         // Make sure overlay has finished loading and first selected item is shown
@@ -174,7 +174,7 @@ public class TutorialAIFirstPotSubController : TutorialAISubController
 
     while (true)
     {
-      Miraren.UI.MetaUI.Overlay overlayInFront = MonoBehaviourSingleton<UIOverlayController>.instance.GetFrontOverlay();
+      Miraren.UI.MetaUI.UIOverlay overlayInFront = MonoBehaviourSingleton<UIOverlayController>.instance.GetFrontOverlay();
       // Closing the grow overlay marks planting as done.
       if (overlayInFront is GrowItemMenuOverlay == false) { break; }
       yield return null;
@@ -207,7 +207,7 @@ public class TutorialAIFirstPotSubController : TutorialAISubController
 
     while (true)
     {
-      Miraren.UI.MetaUI.Overlay overlayInFront = MonoBehaviourSingleton<UIOverlayController>.instance.GetFrontOverlay();
+      Miraren.UI.MetaUI.UIOverlay overlayInFront = MonoBehaviourSingleton<UIOverlayController>.instance.GetFrontOverlay();
       if (overlayInFront is SpeedUpActionDialog) 
       { 
         // Make sure overlay has finished loading and first selected item is shown
@@ -228,7 +228,7 @@ public class TutorialAIFirstPotSubController : TutorialAISubController
 
     while (true)
     {
-      Miraren.UI.MetaUI.Overlay overlayInFront = MonoBehaviourSingleton<UIOverlayController>.instance.GetFrontOverlay();
+      Miraren.UI.MetaUI.UIOverlay overlayInFront = MonoBehaviourSingleton<UIOverlayController>.instance.GetFrontOverlay();
       // The speed-up dialog closing means the growth was skipped and the pot is ready to harvest.
       if (overlayInFront is SpeedUpActionDialog == false) { break; }
       yield return null;
@@ -265,7 +265,7 @@ public class TutorialAIFirstPotSubController : TutorialAISubController
 
     while (true)
     {
-      Miraren.UI.MetaUI.Overlay overlayInFront = MonoBehaviourSingleton<UIOverlayController>.instance.GetFrontOverlay();
+      Miraren.UI.MetaUI.UIOverlay overlayInFront = MonoBehaviourSingleton<UIOverlayController>.instance.GetFrontOverlay();
       // Waits for the HUD upgrade button to open the decor upgrade overlay before logging step 3.
       if (overlayInFront is DecorUpgradeView) { break; }
       yield return null;
@@ -276,14 +276,14 @@ public class TutorialAIFirstPotSubController : TutorialAISubController
     yield return upgradeView.roomScroller.WaitForInitializeDone();
     Func<UnityEngine.MonoBehaviour> upgradeSlot = delegate () {
       // The target row may need scrolling into view; a null row is retried on the next frame.
-      DecorUpgradeView.DecorUpgradeRow upgradeRow = upgradeView.ScrollTo("SanctuaryMaker1DecorSlotData");
+      DecorUpgradeCellView upgradeRow = upgradeView.ScrollTo("SanctuaryMaker1DecorSlotData");
       return upgradeRow?.button;
     };
     yield return TutorialSubViewController.TapWithHand(context.view, tutorialView, upgradeSlot);   
 
     while (true)
     {
-      Miraren.UI.MetaUI.Overlay overlayInFront = MonoBehaviourSingleton<UIOverlayController>.instance.GetFrontOverlay();
+      Miraren.UI.MetaUI.UIOverlay overlayInFront = MonoBehaviourSingleton<UIOverlayController>.instance.GetFrontOverlay();
       if (overlayInFront is DecorPurchaseView) { break; }
       yield return null;
     }
@@ -309,7 +309,7 @@ public class TutorialAIFirstPotSubController : TutorialAISubController
 
     while (true)
     {
-      Miraren.UI.MetaUI.Overlay overlayInFront = MonoBehaviourSingleton<UIOverlayController>.instance.GetFrontOverlay();
+      Miraren.UI.MetaUI.UIOverlay overlayInFront = MonoBehaviourSingleton<UIOverlayController>.instance.GetFrontOverlay();
       if (overlayInFront is DecorPurchaseView == false) { break; }
       yield return null;
     }

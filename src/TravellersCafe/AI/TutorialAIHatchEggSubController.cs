@@ -102,7 +102,7 @@ public class TutorialAIHatchEggSubController : TutorialAISubController
 
     while (true)
     {
-      Miraren.UI.MetaUI.Overlay overlayInFront = MonoBehaviourSingleton<UIOverlayController>.instance.GetFrontOverlay();
+      Miraren.UI.MetaUI.UIOverlay overlayInFront = MonoBehaviourSingleton<UIOverlayController>.instance.GetFrontOverlay();
       if (overlayInFront is SanctuaryHatchEggOverlay) { break; }
       // Ticked each frame until the hatch overlay appears, since the paused AI would not advance
       // it.
@@ -118,7 +118,7 @@ public class TutorialAIHatchEggSubController : TutorialAISubController
     // Wait for hatch overlay to close.
     while (true)
     {
-      Miraren.UI.MetaUI.Overlay overlayInFront = MonoBehaviourSingleton<UIOverlayController>.instance.GetFrontOverlay();
+      Miraren.UI.MetaUI.UIOverlay overlayInFront = MonoBehaviourSingleton<UIOverlayController>.instance.GetFrontOverlay();
       // The hatch overlay closing means the hatch was performed.
       if (overlayInFront is SanctuaryHatchEggOverlay == false) { break; }
       subController.OnUpdate(Time.deltaTime);

@@ -65,7 +65,7 @@ namespace Miraren.TravellersCafe.AI {
             Func<UnityEngine.MonoBehaviour> decorBtn = () => {
                 // ScrollTo may give null while the slot is still out of view, so the
                 // null-conditional keeps the lambda from throwing.
-                DecorView decorView = upgradeView.ScrollTo("CampLodgeDecorSlotData");
+                DecorUpgradeCellView decorView = upgradeView.ScrollTo("CampLodgeDecorSlotData");
                 return decorView?.button;
             };
 

@@ -61,7 +61,7 @@ namespace Miraren.TravellersCafe.AI {
             Func<UnityEngine.MonoBehaviour> decorBtn = () => {
                 // Returns null until the slot is reachable; the tap helper keeps calling this
                 // lambda, so null is tolerated.
-                DecorView decorView = upgradeView.ScrollTo("CampTent2DecorSlotData");
+                DecorUpgradeCellView decorView = upgradeView.ScrollTo("CampTent2DecorSlotData");
                 return decorView?.button;
             };
 

@@ -5,5 +5,12 @@ namespace Miraren.TravellersCafe.Template
     /// </summary>
     public class CoreGameSettings : Miraren.CoreGameSettings
     {
+        /// <summary>
+        /// The one settings object (made as this class, so both names reach it).
+        /// </summary>
+        public static new CoreGameSettings GetSettings()
+        {
+            return (CoreGameSettings)Miraren.CoreGameSettings.GetSettings();
+        }
     }
 }

@@ -12,7 +12,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class DecorUpgradeCellView : EnhancedScrollerCellView
+    public partial class DecorUpgradeCellView : EnhancedScrollerCellView
     {
         public UIAnchor anchorThumbnail;
         public UIButton button;
@@ -28,6 +28,7 @@ namespace Miraren.TravellersCafe.View
         public void Initialize(CoreGame game, string decorSlotTemplateId)
         {
             Game = game;
+            DecorSlotTemplateId = decorSlotTemplateId;
             DecorUpgradeCellViewController.OnInitialize(game, this, decorSlotTemplateId);
         }
     }
