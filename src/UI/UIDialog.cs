@@ -44,7 +44,7 @@ namespace Miraren.UI.MetaUI
     /// <summary>
     /// Creates overlays from their prefabs and opens them on the OverlaySubView's stack.
     /// </summary>
-    public class UIOverlayController : MonoBehaviourSingleton<UIOverlayController>
+    public partial class UIOverlayController : MonoBehaviourSingleton<UIOverlayController>
     {
         /// <summary>
         /// Opens the overlay of this prefab, making it first unless one is already there.

@@ -7,7 +7,7 @@ namespace Miraren.TravellersCafe.AI
     /// <summary>
     /// The AI's side of a unit: its queue of actions, run in order, and the dispatchers it has finished with.
     /// </summary>
-    public class AIUnit
+    public partial class AIUnit
     {
         public Unit unit;
         /// <summary>

@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.AI
     /// <summary>
     /// The sanctuary's candy and chocolate makers (their craft queues) and the barn.
     /// </summary>
-    public class SanctuaryAISubController : CoreGameAISubController
+    public partial class SanctuaryAISubController : CoreGameAISubController
     {
         public CraftSlot[] candyMakerCraftSlots;
         public CraftSlot[] chocMakerCraftSlots;

@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.AI
     /// The AI's part of the story: reveals the next chapter at its decor slot or special guest and plays it;
     /// storyCoroutine runs while a chapter plays.
     /// </summary>
-    public class StoryBeatAISubController : CoreGameAISubController
+    public partial class StoryBeatAISubController : CoreGameAISubController
     {
         public Coroutine storyCoroutine;
 

@@ -85,7 +85,7 @@ public class TutorialAIHatchEggSubController : TutorialAISubController
           "GodmotherStaffUnitData",
           UnitSpeechBubble.Position.RIGHT,
           ScriptLocalization.Tutorial_HatchEgg.A_GodmotherGoOn)
-      ), interactive : true);
+      ), true);
 
     DecorView hatcheryDecorView = context.view.GetDecorSlotView(coreGameSettings.sanctuaryHatchery1DecorSlotId);
     Func<UnityEngine.MonoBehaviour> hatcheryButton = delegate () {

@@ -153,7 +153,7 @@ namespace Miraren.TravellersCafe.AI {
                     bakeBreadView.tapButton.gameObject.transform,
                     FloatMessage.ToMessages(
                         dismissTime: -1,
-                        messages: new StringParamLoc(I2.Loc.ScriptLocalization.Tutorial_OvenBakeBread.GuideMoreBread, 2 - i)
+                        texts: new StringParamLoc(I2.Loc.ScriptLocalization.Tutorial_OvenBakeBread.GuideMoreBread, 2 - i)
                     ),
                     new TutorialSubViewController.SpeechBubbleOptions {
                         followOffset = new Vector2(0, 0.55f),

@@ -99,7 +99,7 @@ namespace Miraren.TravellersCafe.AI
 
 			System.Func<MonoBehaviour> orderFoodButton = () => { return unitView.GetSelectButton(); ; };
 
-			CoreGame coreGame = context.ai.aiCoreGame;
+			var coreGame = context.ai.aiCoreGame;
 			bool isFirstTap = true;
 			bool isInterrupted = false;
 

@@ -101,5 +101,10 @@ namespace Miraren.TravellersCafe.Core
         /// When the quest list is next refreshed.
         /// </summary>
         public DateTimeOffset GetQuestsRefreshAt() => GetQuestRefreshAt();
+
+        /// <summary>
+        /// Whether the decor can be built now, its requirements checked and, with isCheckCurrency, its costs.
+        /// </summary>
+        public bool IsCanUnlockDecor(string decorId, bool isCheckCurrency = true) => IsCanUnlockDecor(decorId, true, isCheckCurrency);
     }
 }

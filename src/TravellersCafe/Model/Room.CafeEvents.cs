@@ -41,5 +41,22 @@ namespace Miraren.TravellersCafe.Model
                 game.GetDecorSlot(decorSlotId).UnlockDecor(decorId);
             }
         }
+
+        /// <summary>
+        /// The player's decors built in the room's slots.
+        /// </summary>
+        public int CountNumPlayerDecorsUnlocked()
+        {
+            int count = 0;
+            foreach (string decorSlotId in decorSlotTemplateIds)
+            {
+                DecorSlot decorSlot = game.GetDecorSlot(decorSlotId);
+                if (decorSlot != null)
+                {
+                    count += decorSlot.CountNumPlayerDecorsUnlocked();
+                }
+            }
+            return count;
+        }
     }
 }

@@ -17,6 +17,8 @@ namespace Miraren.TravellersCafe.View
 
         public void OnViewEventBattlePassPurchase(ViewEventBattlePassPurchaseData eventData) => OnViewEvent(eventData);
 
+        public void OnViewEventBattlePassUnlockTier(ViewEventBattlePassUnlockTierData eventData) => OnViewEvent(eventData);
+
         public void OnViewEventBattlePassClaimTierRewards(ViewEventBattlePassClaimTierRewardsData eventData) => OnViewEvent(eventData);
 
         /// <summary>
