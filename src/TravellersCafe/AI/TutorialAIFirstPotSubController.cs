@@ -160,7 +160,7 @@ public class TutorialAIFirstPotSubController : TutorialAISubController
       Func<UnityEngine.MonoBehaviour> tab = delegate () {
         // ScrollTo may return null before the row exists; the null-conditional lets the hand keep
         // retrying.
-        GrowItemMenuOverlay.GrowItemRow itemRow = growItemOverlay.scroller.ScrollTo(itemId);
+        BarnItemMenuCellView itemRow = growItemOverlay.scroller.ScrollTo(itemId);
         return itemRow?.button;
       };
       yield return TutorialSubViewController.TapWithHand(context.view, tutorialView, tab);

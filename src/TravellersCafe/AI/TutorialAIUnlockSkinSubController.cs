@@ -77,13 +77,13 @@ namespace Miraren.TravellersCafe.AI
 			StaffInfoView staffInfoView = MonoBehaviourSingleton<UIOverlayController>.instance.GetFrontOverlay() as StaffInfoView;
 
 			yield return TutorialSubViewController.TapWithHandAndSpeechBubble(context.view, tutorialView,
-				() => staffInfoView.tabWidget.tabBar.GetTabToggle((int)StaffInfoView.Tab.Skins), FloatMessage.ToMessage(ScriptLocalization.Tutorial_UnlockSkin.Guide02),
+				() => staffInfoView.tabWidget.tabBar.GetTabToggle((int)StaffInfoView.TabType.Skin), FloatMessage.ToMessage(ScriptLocalization.Tutorial_UnlockSkin.Guide02),
 				new TutorialSubViewController.TapHandOptions { offset = new Vector2(-0.2f, 0), pointerDir = TutorialPointer.PointOrientation.HandRight }
 				, new TutorialSubViewController.SpeechBubbleOptions { followOffset = new Vector2(0, -1.3f), arrowDir = SpeechBubble.PointerDirection.Up });
 			SkyAnalytics.LogTutorialStep(TUTORIAL_ID, 4, "tapped_skins_tab");
 			// The skin list is only tappable once the Skins tab is current, its switch animation
 			// has ended and the scroller is active, so all three are checked.
-			while (staffInfoView.tabWidget.currentIndex != (int)StaffInfoView.Tab.Skins
+			while (staffInfoView.tabWidget.currentIndex != (int)StaffInfoView.TabType.Skin
 				|| staffInfoView.tabWidget.isAnimating == true
 				|| staffInfoView.skinScroller.isActiveAndEnabled == false)
 				yield return null;

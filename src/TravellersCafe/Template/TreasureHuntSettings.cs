@@ -5,7 +5,7 @@ namespace Miraren.TravellersCafe.Template
     /// <summary>
     /// The treasure hunt's fixed settings: the base weight of each loot type a dig spot can hold.
     /// </summary>
-    public class TreasureHuntSettings
+    public partial class TreasureHuntSettings
     {
         public class DigBaseWeight
         {

@@ -21,7 +21,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class BakeryBakeBreadView : UIOverlay
+    public partial class BakeryBakeBreadView : UIOverlay
     {
         public UIButton adsButton;
         public UIAnchor anchorBakeAlert;

@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class BarnItemMenuCellView : EnhancedScrollerCellView
+    public partial class BarnItemMenuCellView : EnhancedScrollerCellView
     {
         public UIAnchor anchorAlert;
         public BarnItemInfo itemInfo;

@@ -8,7 +8,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// One bread of the bread list, with its hearts; a tap selects it (onSelected).
     /// </summary>
-    public class BreadCellView : MonoBehaviour
+    public partial class BreadCellView : MonoBehaviour
     {
         public TMP_Text heartsText;
 

@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class FairyManageCellView : EnhancedScrollerCellView
+    public partial class FairyManageCellView : EnhancedScrollerCellView
     {
         public UIAnchor anchorAlert;
         public FairyUnitInfo fairyInfo;

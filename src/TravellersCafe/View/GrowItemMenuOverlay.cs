@@ -13,7 +13,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class GrowItemMenuOverlay : UIOverlay
+    public partial class GrowItemMenuOverlay : UIOverlay
     {
         public TMP_Text decorSlotNameText;
         public BarnItemInfo itemInfo;

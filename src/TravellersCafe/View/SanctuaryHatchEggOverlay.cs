@@ -13,7 +13,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class SanctuaryHatchEggOverlay : UIOverlay
+    public partial class SanctuaryHatchEggOverlay : UIOverlay
     {
         public UIAnchor anchorEgg;
         public UIAnchor anchorInfoView;

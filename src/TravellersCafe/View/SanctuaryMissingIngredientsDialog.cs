@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class SanctuaryMissingIngredientsDialog : UIOverlay
+    public partial class SanctuaryMissingIngredientsDialog : UIOverlay
     {
         public UIObjectPool itemPool;
         public UIChest uiRefillCost;

@@ -19,7 +19,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// SUMMARY
     /// </summary>
-    public class StaffInfoView : UIOverlay
+    public partial class StaffInfoView : UIOverlay
     {
         public DecorInfo actionCost;
         public GameObject actionPanel;
