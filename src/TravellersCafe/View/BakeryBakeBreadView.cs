@@ -21,7 +21,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The bakery oven: bake bread (tapping speeds it up), the breads made and in storage, and the bake and ad costs.
     /// </summary>
-    public class BakeryBakeBreadView : UIOverlay
+    public partial class BakeryBakeBreadView : UIOverlay
     {
         public UIButton adsButton;
         public UIAnchor anchorBakeAlert;

@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// One item of a barn item list: its info, an alert when there are enough of it, and a tap that picks it.
     /// </summary>
-    public class BarnItemMenuCellView : EnhancedScrollerCellView
+    public partial class BarnItemMenuCellView : EnhancedScrollerCellView
     {
         public UIAnchor anchorAlert;
         public BarnItemInfo itemInfo;

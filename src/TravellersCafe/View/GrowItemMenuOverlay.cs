@@ -13,7 +13,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The seed menu of a sanctuary pot: the seeds as a list, the chosen one's info and the grow button.
     /// </summary>
-    public class GrowItemMenuOverlay : UIOverlay
+    public partial class GrowItemMenuOverlay : UIOverlay
     {
         public TMP_Text decorSlotNameText;
         public BarnItemInfo itemInfo;

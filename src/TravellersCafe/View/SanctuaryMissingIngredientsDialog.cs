@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// Lists the items a craft or planting is missing and offers to refill them for a cost.
     /// </summary>
-    public class SanctuaryMissingIngredientsDialog : UIOverlay
+    public partial class SanctuaryMissingIngredientsDialog : UIOverlay
     {
         public UIObjectPool itemPool;
         public UIChest uiRefillCost;
