@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using Miraren.UI;
 
 namespace Miraren.UI.MetaUI
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Buff;
-using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 
 namespace Miraren.TravellersCafe.Core

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
-using Miraren.UI;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {

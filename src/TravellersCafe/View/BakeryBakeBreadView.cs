@@ -1,19 +1,8 @@
-using System.Collections.Generic;
 using System.Collections;
-using System;
-using I2.Loc;
-using Miraren.Ads;
 using Miraren.TravellersCafe.AI;
-using Miraren.TravellersCafe.Audio;
-using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using TMPro;
-using UnityEngine.Events;
-using UnityEngine.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

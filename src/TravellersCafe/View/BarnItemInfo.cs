@@ -1,9 +1,6 @@
-using System.Collections.Generic;
 using System;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
-using Miraren.UI;
-using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

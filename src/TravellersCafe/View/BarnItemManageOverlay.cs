@@ -1,8 +1,5 @@
-using I2.Loc;
-using Miraren.Numeric;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using UnityEngine;
 

@@ -1,9 +1,6 @@
 using System;
 using EnhancedUI.EnhancedScroller;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {

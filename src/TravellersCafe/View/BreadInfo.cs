@@ -1,7 +1,6 @@
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
-using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

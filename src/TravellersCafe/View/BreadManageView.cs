@@ -1,6 +1,4 @@
 using Miraren.TravellersCafe.Core;
-using Miraren.UI;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {

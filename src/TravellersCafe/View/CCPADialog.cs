@@ -1,7 +1,4 @@
-using I2.Loc;
-using Miraren.TravellersCafe.Core;
 using Miraren.UI;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {

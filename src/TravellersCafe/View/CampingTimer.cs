@@ -1,6 +1,5 @@
 using System;
 using Miraren.TravellersCafe.Model;
-using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using TMPro;

@@ -1,5 +1,4 @@
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Model;
 using Miraren.UI;
 using UnityEngine;
 

@@ -1,9 +1,4 @@
-using DG.Tweening;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using UnityEngine.UI;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using Miraren.TravellersCafe.Core;
 using Miraren.UI;
-using UnityEngine.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

@@ -1,8 +1,6 @@
 using System;
 using EnhancedUI.EnhancedScroller;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>

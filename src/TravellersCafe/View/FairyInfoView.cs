@@ -1,12 +1,6 @@
-using I2.Loc;
-using Miraren.Loot;
-using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
 using Miraren.UI;
-using Miraren.Util;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

@@ -1,7 +1,6 @@
 using System;
 using EnhancedUI.EnhancedScroller;
 using Miraren.TravellersCafe.Core;
-using Miraren.UI;
 using TMPro;
 using UnityEngine;
 

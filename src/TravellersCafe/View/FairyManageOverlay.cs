@@ -1,7 +1,5 @@
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.UI;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {

@@ -1,8 +1,4 @@
-using I2.Loc;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.TravellersCafe.View;
 using Miraren.UI;
 using UnityEngine.UI;
 using UnityEngine;

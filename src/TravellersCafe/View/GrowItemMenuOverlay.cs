@@ -1,9 +1,4 @@
-using System.Collections.Generic;
-using I2.Loc;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;

@@ -1,7 +1,5 @@
-using DG.Tweening;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;

@@ -1,9 +1,7 @@
 using System.Collections;
-using DG.Tweening;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using UnityEngine;
 

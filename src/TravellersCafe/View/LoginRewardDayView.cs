@@ -1,13 +1,5 @@
-using DG.Tweening;
-using I2.Loc;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.TravellersCafe.View;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
-using Miraren.Util;
 using TMPro;
 using UnityEngine.UI;
 using UnityEngine;

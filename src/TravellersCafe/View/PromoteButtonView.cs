@@ -1,13 +1,6 @@
-using System.Collections;
-using System;
-using I2.Loc;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
 using Miraren.UI;
-using Miraren.Util;
-using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

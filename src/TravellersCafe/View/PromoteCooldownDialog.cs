@@ -1,15 +1,6 @@
-using I2.Loc;
-using Miraren.Ads;
-using Miraren.BattlePop;
 using Miraren.TravellersCafe.AI;
-using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
-using Miraren.Util;
 using TMPro;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {

@@ -1,9 +1,5 @@
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
-using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

@@ -1,7 +1,6 @@
 using EnhancedUI.EnhancedScroller;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;

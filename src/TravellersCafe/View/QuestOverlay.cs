@@ -1,15 +1,9 @@
 using System.Collections.Generic;
-using System;
 using EnhancedUI.EnhancedScroller;
-using I2.Loc;
-using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
-using Miraren.UI.MetaUI;
-using Miraren.UI;
 using TMPro;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {

@@ -1,7 +1,4 @@
 using Miraren.TravellersCafe.Core;
-using Miraren.UI;
-using TMPro;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {

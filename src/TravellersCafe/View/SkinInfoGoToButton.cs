@@ -1,10 +1,4 @@
-using System.Collections;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.TravellersCafe.View.Tutorial;
-using Miraren.TravellersCafe.View;
-using Miraren.UI.MetaUI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

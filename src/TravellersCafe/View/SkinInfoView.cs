@@ -1,11 +1,6 @@
-using I2.Loc;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {

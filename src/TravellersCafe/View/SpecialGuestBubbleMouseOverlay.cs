@@ -1,15 +1,9 @@
-using System.Collections.Generic;
 using System.Collections;
 using System;
-using DG.Tweening;
 using Miraren.Numeric;
-using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
-using Miraren.Util;
-using TMPro;
 using UnityEngine.UI;
 using UnityEngine;
 

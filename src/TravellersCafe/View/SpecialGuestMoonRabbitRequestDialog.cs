@@ -1,12 +1,8 @@
 using System;
 using Miraren.TravellersCafe.AI;
-using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
-using Miraren.Util;
 using TMPro;
 using UnityEngine.UI;
 using UnityEngine;

@@ -1,8 +1,5 @@
 using System.Collections;
-using System;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
 using Miraren.UI;
 using TMPro;
 using UnityEngine.UI;

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System;
-using Miraren.Ads;
 using Miraren.TravellersCafe.Core;
-using Miraren.UI;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {

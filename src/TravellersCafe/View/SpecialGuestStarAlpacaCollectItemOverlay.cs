@@ -1,7 +1,5 @@
 using Miraren.TravellersCafe.Core;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {

@@ -1,5 +1,4 @@
 using System;
-using Miraren.UI;
 
 namespace Miraren.TravellersCafe.View
 {

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using System;
 using Miraren.TravellersCafe.Core;
 using Miraren.UI;
 using TMPro;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Miraren.TravellersCafe.Core;
-using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

@@ -1,5 +1,3 @@
-using System;
-using Miraren.UI;
 using UnityEngine.UI;
 
 namespace Miraren.TravellersCafe.View

@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using System;
-using I2.Loc;
-using Miraren.Ads;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
-using Miraren.UI.MetaUI;
-using Miraren.UI;
 using TMPro;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System;
 using Miraren.TravellersCafe.Core;
 using Miraren.UI;
 using TMPro;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {

@@ -1,9 +1,4 @@
-using I2.Loc;
-using LootData;
-using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using UnityEngine;
 

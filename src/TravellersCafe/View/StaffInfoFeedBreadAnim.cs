@@ -1,4 +1,3 @@
-using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

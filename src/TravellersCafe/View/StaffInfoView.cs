@@ -1,16 +1,8 @@
-using System.Collections;
 using System;
-using DG.Tweening;
-using I2.Loc;
-using LootData;
-using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
-using Miraren.Util;
 using TMPro;
 using UnityEngine;
 

@@ -1,7 +1,4 @@
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI;
-using Miraren.Util;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

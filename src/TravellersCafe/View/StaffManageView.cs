@@ -1,11 +1,5 @@
-using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.UI.MetaUI;
-using Miraren.UI;
-using Miraren.Util;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {

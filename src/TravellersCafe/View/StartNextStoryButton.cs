@@ -1,9 +1,5 @@
 using System;
-using Miraren.Loot;
-using Miraren.Numeric;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using UnityEngine;
 

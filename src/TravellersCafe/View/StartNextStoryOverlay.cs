@@ -1,10 +1,6 @@
 using System;
-using Miraren.Loot;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
-using Miraren;
 using TMPro;
 using UnityEngine;
 

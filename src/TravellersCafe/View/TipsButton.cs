@@ -1,11 +1,5 @@
 using Miraren.Numeric;
-using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
-using Miraren.Util;
-using UnityEngine.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View

@@ -3,8 +3,6 @@ using System.Collections;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.View;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using UnityEngine;
 

@@ -1,13 +1,6 @@
-using System.Collections.Generic;
-using System.Collections;
-using Miraren.Ads;
 using Miraren.TravellersCafe.AI;
-using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.View;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {

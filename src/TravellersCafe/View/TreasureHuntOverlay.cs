@@ -1,14 +1,6 @@
-using System.Collections.Generic;
-using System.Collections;
-using DG.Tweening;
-using Miraren.Loot;
 using Miraren.TravellersCafe.AI;
-using Miraren.TravellersCafe.Audio;
-using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using UnityEngine;
 

@@ -1,7 +1,4 @@
 using System;
-using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.View;
-using Miraren.TravellersCafe;
 using Miraren.UI;
 using UnityEngine;
 

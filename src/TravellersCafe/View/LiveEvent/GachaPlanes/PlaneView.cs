@@ -1,6 +1,3 @@
-using System;
-using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes

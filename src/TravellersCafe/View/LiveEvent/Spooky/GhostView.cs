@@ -1,6 +1,4 @@
-using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.View.LiveEvent.GachaPlanes;
-using Miraren.TravellersCafe.View;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View.LiveEvent.Spooky
