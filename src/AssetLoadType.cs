@@ -73,5 +73,9 @@ namespace Miraren
         HotUpdateUrl,
         Atlas,
         HashAssetPrefabsIAP,
+        ResourcesLoad,
+        InPlugin,
+        FromBundle,
+        WithinAssetBundle,
     }
 }

@@ -14,7 +14,6 @@ namespace Miraren.TravellersCafe.View
         /// The badge shown when a staff member can be fed bread.
         /// </summary>
         public UIAnchor anchorFeedBread;
-        public UIButton button;
 
         /// <summary>
         /// The HUD sets its buttons up with the view first.

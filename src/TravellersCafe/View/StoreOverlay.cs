@@ -95,11 +95,6 @@ namespace Miraren.TravellersCafe.View
         public static StoreOverlay OpenStoreBySpecType(CoreGame game, CoreGameView gameView, SpecType specType, bool isCanPurchaseOnly = false) =>
             StoreOverlayController.OpenStoreBySpecType(game, gameView, specType, isCanPurchaseOnly);
 
-        /// <summary>
-        /// Opens the store where the player can get what the chest asks for (when they lack it).
-        /// </summary>
-        public static StoreOverlay OpenStoreByChestWhenNotEnough(CoreGame game, CoreGameView gameView, LootData.Chest chest) =>
-            StoreOverlayController.OpenStoreByChestWhenNotEnough(game, gameView, chest);
 
         public static StoreOverlay OpenStoreByChestsWhenNotEnough(CoreGame game, CoreGameView gameView, IEnumerable<LootData.Chest> chests) =>
             StoreOverlayController.OpenStoreByChestsWhenNotEnough(game, gameView, chests);
