@@ -236,7 +236,7 @@ namespace Miraren.AdorableGarden.View
             Equipment equipment = game.gearManager.GetEquipment(gid);
             if (equipment != null)
             {
-                UIGearInfoButtonExt.OpenGearInfoView(game, gameView, equipment.templateId, gid, isBlueprint: false);
+                UIGearInfoButtonExt.OpenGearInfoView(game, gameView, equipment.templateId, gid, showTemplateInfoOnly: false);
             }
         }
     }

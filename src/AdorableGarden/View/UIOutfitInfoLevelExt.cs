@@ -2,6 +2,7 @@ using DG.Tweening;
 using I2.Loc;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View

@@ -1,27 +1,16 @@
-using System.Collections.Generic;
 using System.Collections;
-using System;
-using I2.Loc;
-using Miraren.Ads;
 using Miraren.TravellersCafe.AI;
-using Miraren.TravellersCafe.Audio;
-using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using TMPro;
-using UnityEngine.Events;
-using UnityEngine.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The bakery oven: bake bread (tapping speeds it up), the breads made and in storage, and the bake and ad costs.
     /// </summary>
-    public class BakeryBakeBreadView : UIOverlay
+    public partial class BakeryBakeBreadView : UIOverlay
     {
         public UIButton adsButton;
         public UIAnchor anchorBakeAlert;
@@ -29,7 +18,7 @@ namespace Miraren.TravellersCafe.View
         public UIAnchor[] anchorMadeBreads;
         public UIAnchor anchorOven;
         public UIButton bakeButton;
-        public List<Bread> bakedBreads;
+        public Bread[] bakedBreads;
         public UnitInfo bakerUnitInfo;
         public UIButton collectBreadButton;
         public TMP_Text critText;

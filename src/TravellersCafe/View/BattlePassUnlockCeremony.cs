@@ -1,4 +1,4 @@
-using UnityEngine;
+using Miraren.TravellersCafe.Core;
 
 namespace Miraren.TravellersCafe.View
 {
@@ -7,5 +7,13 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class BattlePassUnlockCeremony : UIOverlay
     {
+        public bool IsElite { get; private set; }
+
+        public void Initialize(CoreGame game, CoreGameView gameView, bool isElite)
+        {
+            IsElite = isElite;
+        }
+
+        public override void OnClose() => RunOnCloseOneTimeCallbacks();
     }
 }

@@ -1,15 +1,14 @@
-using I2.Loc;
-using Miraren.TravellersCafe.Core;
 using Miraren.UI;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The California privacy (CCPA) opt-out dialog.
     /// </summary>
     public class CCPADialog : UIOverlay
     {
+        public UIToggle optInOutToggle;
+
         public CoreGameView GameView { get; private set; }
 
         public void Initialize(CoreGameView gameView)

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using TMPro;
@@ -9,7 +8,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A sanctuary maker's craft menu: the items it makes, the chosen one's info and cost, and the queue slots.
     /// </summary>
     public abstract class CraftItemMenuOverlay : UIOverlay
     {
@@ -49,6 +48,24 @@ namespace Miraren.TravellersCafe.View
         /// The items this maker crafts.
         /// </summary>
         public abstract List<BarnItemData> GetCraftItems(CoreGame game);
+
+        static readonly Dictionary<string, string> lastSelectedItemIds = new Dictionary<string, string>();
+
+        /// <summary>
+        /// The item last chosen on this maker's slot, for the next time the menu opens.
+        /// </summary>
+        public string GetLastSelectedItemId()
+        {
+            return DecorSlotId != null && lastSelectedItemIds.TryGetValue(DecorSlotId, out string itemId) ? itemId : null;
+        }
+
+        public void SetLastSelectedItemId(string itemId)
+        {
+            if (DecorSlotId != null)
+            {
+                lastSelectedItemIds[DecorSlotId] = itemId;
+            }
+        }
 
         public void OnBarnItemClicked(string craftItemId, bool isAnimated) => CraftItemMenuOverlayController.OnBarnItemClicked(Game, GameView, this, craftItemId, isAnimated);
         public void OnCraftButtonClick() => CraftItemMenuOverlayController.OnCraftButtonClick(Game, GameView, this);

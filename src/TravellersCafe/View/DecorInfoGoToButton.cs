@@ -1,16 +1,11 @@
-using DG.Tweening;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// Goes to where a decor is built (DecorInfo part).
     /// </summary>
     public class DecorInfoGoToButton : MonoBehaviour
     {

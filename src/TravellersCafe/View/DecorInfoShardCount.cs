@@ -1,9 +1,4 @@
-using DG.Tweening;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using UnityEngine.UI;
 using UnityEngine;
@@ -11,7 +6,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A decor's shards against what its next level takes, with a bar coloured by whether it can level up.
     /// </summary>
     public class DecorInfoShardCount : MonoBehaviour
     {

@@ -1,8 +1,6 @@
 using System;
 using EnhancedUI.EnhancedScroller;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
@@ -10,9 +8,9 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// One decor slot in the decor upgrade list: its decor, whether it can be upgraded, and a tap that picks it.
     /// </summary>
-    public class DecorUpgradeCellView : EnhancedScrollerCellView
+    public partial class DecorUpgradeCellView : EnhancedScrollerCellView
     {
         public UIAnchor anchorThumbnail;
         public UIButton button;
@@ -28,6 +26,7 @@ namespace Miraren.TravellersCafe.View
         public void Initialize(CoreGame game, string decorSlotTemplateId)
         {
             Game = game;
+            DecorSlotTemplateId = decorSlotTemplateId;
             DecorUpgradeCellViewController.OnInitialize(game, this, decorSlotTemplateId);
         }
     }

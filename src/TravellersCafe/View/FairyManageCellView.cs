@@ -1,16 +1,15 @@
 using System;
 using EnhancedUI.EnhancedScroller;
 using Miraren.TravellersCafe.Core;
-using Miraren.UI;
 using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// One fairy in the fairy list: its info, locked or unlocked look, and a tap that picks it.
     /// </summary>
-    public class FairyManageCellView : EnhancedScrollerCellView
+    public partial class FairyManageCellView : EnhancedScrollerCellView
     {
         public UIAnchor anchorAlert;
         public FairyUnitInfo fairyInfo;

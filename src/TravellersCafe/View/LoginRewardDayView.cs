@@ -1,13 +1,5 @@
-using DG.Tweening;
-using I2.Loc;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.TravellersCafe.View;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
-using Miraren.Util;
 using TMPro;
 using UnityEngine.UI;
 using UnityEngine;
@@ -15,7 +7,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// One day of the login reward calendar: its reward and whether it is claimed, claimable or to come.
     /// </summary>
     public class LoginRewardDayView : MonoBehaviour
     {

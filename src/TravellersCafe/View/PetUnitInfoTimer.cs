@@ -1,13 +1,12 @@
 using System;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The time left of a pet that stays for a while.
     /// </summary>
     public class PetUnitInfoTimer : MonoBehaviour
     {

@@ -1,7 +1,6 @@
 using EnhancedUI.EnhancedScroller;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
@@ -9,7 +8,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// One quest in the quest list: its task, progress, reward and claim button.
     /// </summary>
     public class QuestCellView : EnhancedScrollerCellView
     {

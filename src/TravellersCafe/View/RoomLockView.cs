@@ -1,11 +1,6 @@
 using System;
-using I2.Loc;
-using Miraren.Numeric;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
@@ -13,7 +8,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A locked room's sign: what unlocking takes and the unlock button.
     /// </summary>
     public class RoomLockView : MonoBehaviour
     {

@@ -1,18 +1,12 @@
-using System.Collections.Generic;
-using System.Collections;
 using System;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// Sends barn items flying from where they were made to the barn.
     /// </summary>
     public class SanctuaryBarnItemSender : MonoBehaviour
     {

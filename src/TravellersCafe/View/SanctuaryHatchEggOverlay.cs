@@ -1,19 +1,14 @@
-using System.Collections.Generic;
-using I2.Loc;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using TMPro;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The sanctuary hatchery: the egg to hatch, what hatching takes, and the hatch button.
     /// </summary>
-    public class SanctuaryHatchEggOverlay : UIOverlay
+    public partial class SanctuaryHatchEggOverlay : UIOverlay
     {
         public UIAnchor anchorEgg;
         public UIAnchor anchorInfoView;

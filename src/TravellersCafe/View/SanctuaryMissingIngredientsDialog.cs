@@ -1,15 +1,13 @@
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.UI;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// Lists the items a craft or planting is missing and offers to refill them for a cost.
     /// </summary>
-    public class SanctuaryMissingIngredientsDialog : UIOverlay
+    public partial class SanctuaryMissingIngredientsDialog : UIOverlay
     {
         public UIObjectPool itemPool;
         public UIChest uiRefillCost;

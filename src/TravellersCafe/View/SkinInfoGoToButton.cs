@@ -1,16 +1,10 @@
-using System.Collections;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.TravellersCafe.View.Tutorial;
-using Miraren.TravellersCafe.View;
-using Miraren.UI.MetaUI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// Goes to where a skin can be got (SkinInfo part).
     /// </summary>
     public class SkinInfoGoToButton : MonoBehaviour
     {

@@ -1,12 +1,10 @@
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A skin's icon, still or animated (SkinInfo part).
     /// </summary>
     public class SkinInfoIcon : MonoBehaviour
     {

@@ -1,6 +1,4 @@
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using UnityEngine.UI;
 using UnityEngine;
@@ -8,7 +6,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A skin's level and shards, and whether it can level up (SkinInfo part).
     /// </summary>
     public class SkinInfoLevel : MonoBehaviour
     {

@@ -1,7 +1,5 @@
 using EnhancedUI.EnhancedScroller;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using UnityEngine;
@@ -9,7 +7,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// One skin in a staff's skin list: locked, unlocked or equipped.
     /// </summary>
     public class SkinManageCellView : EnhancedScrollerCellView
     {

@@ -1,4 +1,3 @@
-using Miraren.UI;
 using UnityEngine.UI;
 
 namespace Miraren.TravellersCafe.View

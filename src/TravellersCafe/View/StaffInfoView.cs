@@ -1,25 +1,17 @@
-using System.Collections;
 using System;
-using DG.Tweening;
-using I2.Loc;
-using LootData;
-using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
-using Miraren.Util;
 using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A staff's info overlay: the staff, its buffs and skins tabs, feeding breads and hiring.
     /// </summary>
-    public class StaffInfoView : UIOverlay
+    public partial class StaffInfoView : UIOverlay
     {
         public DecorInfo actionCost;
         public GameObject actionPanel;

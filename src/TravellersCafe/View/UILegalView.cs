@@ -1,14 +1,15 @@
-using I2.Loc;
 using Miraren.TravellersCafe.Core;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The legal links (terms, privacy) and the CCPA dialog button.
     /// </summary>
     public class UILegalView : MonoBehaviour
     {
+        public SkyAssetPrefab ccpaDialogPrefab;
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 

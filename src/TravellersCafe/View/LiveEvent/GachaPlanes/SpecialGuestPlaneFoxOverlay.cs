@@ -9,10 +9,23 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
 {
     /// <summary>
-    /// SUMMARY
+    /// The plane fox's game: planes fly across the screen for the set time and each tap on one scores.
     /// </summary>
     public class SpecialGuestPlaneFoxOverlay : UIOverlay
     {
+        /// <summary>
+        /// The pools of one plane type: its looks and the effect of a tap on it.
+        /// </summary>
+        [System.Serializable]
+        public class PlanePool
+        {
+            public UIObjectPool[] pools = new UIObjectPool[0];
+            public UIObjectPool vfxTapPool;
+        }
+
+        public PlanePool[] planePools = new PlanePool[0];
+        public bool sortLayersByY;
+
         public Animation finalCountDownAnim;
         public TMP_Text finalCountDownText;
         public Action<int> onGameDone;
