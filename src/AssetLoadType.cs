@@ -73,17 +73,13 @@ namespace Miraren
         HotUpdateUrl,
         Atlas,
         HashAssetPrefabsIAP,
-<<<<<<< HEAD
         RuntimeResources,
         ResourcesLoad,
         BundleInResource,
         Asset_Preload,
         ASSET_PREFAB_BYSIZE,
-=======
-        ResourcesLoad,
         InPlugin,
         FromBundle,
         WithinAssetBundle,
->>>>>>> bigbang
     }
 }
