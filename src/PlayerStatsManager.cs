@@ -8,7 +8,7 @@ namespace Miraren
     /// The player's stats: typed values by PlayerStat (garden) and whole-number counters by PlayStats (cafe);
     /// a stat never set reads as the given default.
     /// </summary>
-    public class PlayerStatsManager
+    public partial class PlayerStatsManager
     {
         readonly Dictionary<PlayerStat, object> stats = new Dictionary<PlayerStat, object>();
         readonly Dictionary<PlayStats, long> playStats = new Dictionary<PlayStats, long>();

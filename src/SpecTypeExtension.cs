@@ -1,3 +1,4 @@
+using Miraren;
 using Miraren.Loot;
 using Miraren.TravellersCafe;
 using Miraren.TravellersCafe.Template;
@@ -8,4 +9,8 @@ using Miraren.TravellersCafe.Template;
 public static class SpecTypeExtension
 {
     public static ItemData ToItemData(SpecType specType) => SpecTypeExt.ToItemData(specType);
+
+    public static SkyAssetSprite GetSpriteAsset(SpecType specType) => SpecTypeExt.GetSpriteAsset(specType);
+
+    public static StringParamLoc ToDescription(SpecType specType) => SpecTypeExt.ToDescription(specType);
 }

@@ -52,5 +52,9 @@ namespace Miraren.Ads
         WindmillSlotFree,
         alert,
         charity,
+        Boost,
+        Crop_Mana,
+        Creafting_Flour,
+        Bakery_Boost,
     }
 }

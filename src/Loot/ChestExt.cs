@@ -695,7 +695,7 @@ namespace Miraren.Loot
 
 			// The default highlight is green when the caller passes no colour.
 			var color = nextLvlColor ?? new Color(0.059f, 0.651f, 0.133f); // green
-			using (var builder = Util.StringBuild.Get())
+			using (var builder = StringBuild.Get())
 			{
 				builder.Append(chest.dropCount.GetCountText(dropCountType))
 					.Append(WhiteSpace)

@@ -18,7 +18,9 @@ namespace Miraren.UI.MetaUI
         public enum OpenState
         {
             Closed,
-            Open
+            Open,
+            Opening,
+            Opened = Open
         }
 
         public bool isOpen => IsOpen;

@@ -65,7 +65,7 @@ namespace Miraren.Util
             for (int i = 0; !ret && i < staffIds.Length; i++)
             {
                 string staffId = staffIds[i];
-                StaffUnitData staffUnitData = game.staffManager.Get(staffId);
+                var staffUnitData = game.staffManager.Get(staffId);
                 if (staffUnitData == null)
                 {
                     continue;

@@ -17,6 +17,16 @@ namespace Miraren.TravellersCafe.Core
         public void ConsumeCostToUpgradeFairy(string fairyId) => ConsumeCostAndUpgradeFairy(fairyId);
 
         /// <summary>
+        /// Unlocks the skin with no context for analytics.
+        /// </summary>
+        public void UnlockSkin(string skinId) => UnlockSkin(skinId, null);
+
+        /// <summary>
+        /// Takes the staff's skin off (back to its own look).
+        /// </summary>
+        public void EquipSkin(string staffId) => EquipSkin(staffId, null);
+
+        /// <summary>
         /// Set by the scene once model, view and AI exist and the player's cafe is loaded; until then the view
         /// handlers show changes without their effects.
         /// </summary>

@@ -91,6 +91,11 @@ namespace Miraren.TravellersCafe.EventsData
             return data;
         }
 
+        /// <summary>
+        /// The room unlock request (GetViewEventUnlockRoomClickedData).
+        /// </summary>
+        public ViewEventUnlockRoomClickedData GetViewEventUnlockRoomData(string roomTemplateId) => GetViewEventUnlockRoomClickedData(roomTemplateId);
+
         public ViewEventUnlockRoomClickedData GetViewEventUnlockRoomClickedData(string roomTemplateId)
         {
             var data = Get<ViewEventUnlockRoomClickedData>();

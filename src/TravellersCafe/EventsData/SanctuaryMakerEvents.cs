@@ -1,6 +1,7 @@
 namespace Miraren.TravellersCafe.EventsData
 {
     using System.Collections;
+    using Miraren.Loot;
     using Miraren.TravellersCafe.AI;
     using Miraren.TravellersCafe.Core;
     using Miraren.TravellersCafe.Model;

@@ -7,6 +7,19 @@ namespace Miraren.TravellersCafe.Model
     public partial class DecorSlot
     {
         /// <summary>
+        /// Stores value under key; null clears the key (GetDataStoreValue gives its default again).
+        /// </summary>
+        public void SetDataStoreValue(string key, object value)
+        {
+            if (value == null)
+            {
+                dataStore.Remove(key);
+                return;
+            }
+            dataStore[key] = value;
+        }
+
+        /// <summary>
         /// Every spot the slot takes up in its room (room space): the positions of its placement points.
         /// </summary>
         public List<Vector2> GetAllPos(CoreGame game)

@@ -15,6 +15,7 @@ namespace Miraren.TravellersCafe.Template
             Rare,
             Epic,
             Legendary,
+            Basic = DEFAULT,
         }
 
         static Dictionary<string, SkinData> templateIdToSkin = new Dictionary<string, SkinData>();
