@@ -21,12 +21,35 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class PetSprite : MonoBehaviour
     {
+        /// <summary>
+        /// Where the outfit of one slot (transport, accessory...) is drawn on the pet.
+        /// </summary>
+        [Serializable]
+        public class OutfitPart
+        {
+            public PetOutfitSlot slot;
+            public UIAnchor anchor;
+        }
+
         public bool IsShowUnlockedOutfitsOnly { get; set; }
         public Pet Pet { get; private set; }
         public OutfitPart[] outfitParts;
 
         BaseGame game;
         BaseGameView gameView;
+
+        public void Initialize(BaseGame game, BaseGameView gameView, Pet pet, bool isShowUnlockedOutfitsOnly)
+        {
+            Pet = pet;
+            IsShowUnlockedOutfitsOnly = isShowUnlockedOutfitsOnly;
+            OnInitialize(game, gameView);
+        }
+
+        /// <summary>
+        /// Shows a pet template in its base tier and colour, without an owned pet behind it.
+        /// </summary>
+        public void Initialize(BaseGame game, BaseGameView gameView, string templateId, bool isShowUnlockedOutfitsOnly)
+            => Initialize(game, gameView, Pet.CreateNew(templateId, 0, -1), isShowUnlockedOutfitsOnly);
 
         public void OnInitialize(BaseGame game, BaseGameView gameView)
         {

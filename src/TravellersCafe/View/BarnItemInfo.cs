@@ -1,9 +1,6 @@
 using System;
-using System.Collections.Generic;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
-using Miraren.UI;
-using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -14,6 +11,16 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class BarnItemInfo : MonoBehaviour
     {
+        /// <summary>
+        /// Takes the shown icons off.
+        /// </summary>
+        public void Unload()
+        {
+            Find<BarnItemInfoIcon>()?.anchorIcon?.Unload();
+            Find<CraftItemInfoIcon>()?.anchorIconBig?.Unload();
+            BarnItemId = null;
+        }
+
         public string BarnItemId { get; private set; }
 
         public void Initialize(CoreGame game, CoreGameView gameView, string barnItemId)

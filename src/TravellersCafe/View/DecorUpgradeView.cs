@@ -1,18 +1,11 @@
-using System.Collections.Generic;
-using System.Collections;
-using DG.Tweening;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The decor upgrade list: one tab a room, each a list of its upgradeable decor slots.
     /// </summary>
     public class DecorUpgradeView : UIOverlay
     {

@@ -1,18 +1,12 @@
-using I2.Loc;
-using Miraren.Loot;
-using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
 using Miraren.UI;
-using Miraren.Util;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A fairy's info overlay: the fairy, its unlock requirements and bonuses, and the upgrade button.
     /// </summary>
     public class FairyInfoView : UIOverlay
     {

@@ -1,8 +1,4 @@
-using I2.Loc;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.TravellersCafe.View;
 using Miraren.UI;
 using UnityEngine.UI;
 using UnityEngine;
@@ -10,7 +6,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A fairy's level and whether it can level up (FairyUnitInfo part).
     /// </summary>
     public class FairyUnitInfoLevel : MonoBehaviour
     {

@@ -1,9 +1,4 @@
-using System.Collections.Generic;
-using I2.Loc;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
@@ -11,9 +6,9 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The seed menu of a sanctuary pot: the seeds as a list, the chosen one's info and the grow button.
     /// </summary>
-    public class GrowItemMenuOverlay : UIOverlay
+    public partial class GrowItemMenuOverlay : UIOverlay
     {
         public TMP_Text decorSlotNameText;
         public BarnItemInfo itemInfo;

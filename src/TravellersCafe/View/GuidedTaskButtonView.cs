@@ -1,7 +1,5 @@
-using DG.Tweening;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
@@ -9,7 +7,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The HUD button of the current guided task, with its progress.
     /// </summary>
     public partial class GuidedTaskButtonView : MonoBehaviour
     {

@@ -1,16 +1,13 @@
 using System;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The barn's count of items, changing as items fly in or out.
     /// </summary>
     public class SanctuaryBarnItemReceiver : MonoBehaviour
     {
@@ -41,6 +38,8 @@ namespace Miraren.TravellersCafe.View
 
         public void OnItemSend(int oldValue, int newValue, long timeStamp) => SanctuaryBarnItemReceiverController.OnItemSend(Game, GameView, this, oldValue, newValue, timeStamp);
         public void OnItemReceived(int oldValue, int newValue, long timeStamp) => SanctuaryBarnItemReceiverController.OnItemReceived(Game, GameView, this, oldValue, newValue, timeStamp);
+        public void OnItemSend(CoreGame game, CoreGameView gameView, int oldValue, int newValue, long timeStamp) => SanctuaryBarnItemReceiverController.OnItemSend(game, gameView, this, oldValue, newValue, timeStamp);
+        public void OnItemReceived(CoreGame game, CoreGameView gameView, int oldValue, int newValue, long timeStamp) => SanctuaryBarnItemReceiverController.OnItemReceived(game, gameView, this, oldValue, newValue, timeStamp);
         public void OnModelEventBarnItemUpdated(ModelEventBarnItemUpdatedData eventData) => SanctuaryBarnItemReceiverController.OnModelEventBarnItemUpdated(Game, GameView, this, eventData);
     }
 }

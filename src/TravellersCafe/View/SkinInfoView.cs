@@ -1,16 +1,11 @@
-using I2.Loc;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A staff skin's info overlay: the skin, its level and shards, and the upgrade and equip buttons.
     /// </summary>
     public class SkinInfoView : UIOverlay
     {

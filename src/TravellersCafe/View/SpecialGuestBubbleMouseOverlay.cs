@@ -1,22 +1,16 @@
-using System.Collections.Generic;
 using System.Collections;
 using System;
-using DG.Tweening;
 using Miraren.Numeric;
-using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
-using Miraren.Util;
-using TMPro;
 using UnityEngine.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The bubble mouse's slider game: stop the slider to blow a bubble; bigger bubbles win more.
     /// </summary>
     public class SpecialGuestBubbleMouseOverlay : UIOverlay
     {

@@ -1,12 +1,8 @@
 using System;
 using Miraren.TravellersCafe.AI;
-using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
-using Miraren.Util;
 using TMPro;
 using UnityEngine.UI;
 using UnityEngine;
@@ -14,7 +10,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The moon rabbit's guessing game: pick the recipe it asks for; right answers reveal rewards.
     /// </summary>
     public class SpecialGuestMoonRabbitRequestDialog : UIOverlay
     {

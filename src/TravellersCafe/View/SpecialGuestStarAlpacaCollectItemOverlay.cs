@@ -1,12 +1,10 @@
 using Miraren.TravellersCafe.Core;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// Shows a reward the star alpaca's game found, to collect.
     /// </summary>
     public class SpecialGuestStarAlpacaCollectItemOverlay : UIOverlay
     {

@@ -1,18 +1,14 @@
 using System.Collections.Generic;
 using System;
-using I2.Loc;
-using Miraren.Ads;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
-using Miraren.UI.MetaUI;
-using Miraren.UI;
 using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The stork's gifts: pick one, or watch an ad to claim them all.
     /// </summary>
     public class SpecialGuestStorkGiftDialog : UIOverlay
     {

@@ -1,6 +1,4 @@
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using UnityEngine.UI;
 using UnityEngine;
@@ -8,7 +6,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A staff's level and hearts towards the next one, and its story progress.
     /// </summary>
     public class StaffUnitInfoXp : MonoBehaviour
     {

@@ -1,17 +1,13 @@
 using System;
-using Miraren.Loot;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
-using Miraren;
 using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// Shows the next story's rewards and starts it.
     /// </summary>
     public class StartNextStoryOverlay : UIOverlay
     {

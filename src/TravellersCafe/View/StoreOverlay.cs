@@ -88,5 +88,15 @@ namespace Miraren.TravellersCafe.View
 
         public void OnModelEventPermanentOffersUpdated(ModelEventPermanentOffersUpdatedData eventData) =>
             StoreOverlayController.OnModelEventPermanentOffersUpdated(Game, GameView, this, eventData);
+
+        public static StoreOverlay OpenStore(CoreGame game, CoreGameView gameView, string selectOfferId = null) =>
+            StoreOverlayController.OpenStore(game, gameView, selectOfferId);
+
+        public static StoreOverlay OpenStoreBySpecType(CoreGame game, CoreGameView gameView, SpecType specType, bool isCanPurchaseOnly = false) =>
+            StoreOverlayController.OpenStoreBySpecType(game, gameView, specType, isCanPurchaseOnly);
+
+
+        public static StoreOverlay OpenStoreByChestsWhenNotEnough(CoreGame game, CoreGameView gameView, IEnumerable<LootData.Chest> chests) =>
+            StoreOverlayController.OpenStoreByChestsWhenNotEnough(game, gameView, chests);
     }
 }

@@ -1,17 +1,11 @@
 using Miraren.Numeric;
-using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
-using Miraren.Util;
-using UnityEngine.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The tips waiting at a decor, tapped to collect.
     /// </summary>
     public class TipsButton : MonoBehaviour
     {

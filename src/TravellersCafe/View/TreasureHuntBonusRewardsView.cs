@@ -3,15 +3,13 @@ using System.Collections;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.View;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The treasure hunt's bonus rewards for digging.
     /// </summary>
     public class TreasureHuntBonusRewardsView : MonoBehaviour
     {

@@ -1,21 +1,13 @@
-using System.Collections.Generic;
-using System.Collections;
-using DG.Tweening;
-using Miraren.Loot;
 using Miraren.TravellersCafe.AI;
-using Miraren.TravellersCafe.Audio;
-using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The treasure hunt: the map to dig on, auto dig and the bonus rewards.
     /// </summary>
     public class TreasureHuntOverlay : UIOverlay
     {
