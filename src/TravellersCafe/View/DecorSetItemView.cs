@@ -7,5 +7,11 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorSetItemView : MonoBehaviour
     {
+        /// <summary>
+        /// Which way the drawing faces, the parts tinted while the decor is not built, and the built mark.
+        /// </summary>
+        public bool isFaceRight;
+        public GameObject[] lockedColorOverrides = new GameObject[0];
+        public GameObject unlockedIcon;
     }
 }
