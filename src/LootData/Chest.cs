@@ -8,7 +8,7 @@ namespace LootData
     /// An amount of one kind of loot or cost: specType says what kind, dropType which one of that kind (a decor,
     /// a skin ... id; null for plain resources), dropCount how many.
     /// </summary>
-    public class Chest
+    public partial class Chest
     {
         public SpecType specType;
         public string dropType;

@@ -10,6 +10,11 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class GrowItemMenuOverlay : UIOverlay
     {
+        /// <summary>
+        /// The seed last chosen, for the next time a pot's menu opens.
+        /// </summary>
+        public static string LastSelectedItemId { get; set; }
+
         public TMP_Text decorSlotNameText;
         public BarnItemInfo itemInfo;
         public Animator itemInfoAnim;
