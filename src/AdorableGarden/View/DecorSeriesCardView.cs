@@ -21,10 +21,10 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class DecorSeriesCardView : MonoBehaviour
     {
-        public GameObject[] circles;
+        public DecorSeriesCardCircle[] circles;
         public Action<int> onClick;
         public Animator animator;
-        public DecorSlotCostButton costButton;
+        public UICostButton costButton;
         public TMP_Text stepText;
         public int Index { get; set; }
         GardenGame game;

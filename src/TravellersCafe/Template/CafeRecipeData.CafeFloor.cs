@@ -6,6 +6,5 @@ namespace Miraren.TravellersCafe.Template
         /// The dish as served on a table, and its picture in menus.
         /// </summary>
         public SkyAssetPrefab recipePrefab;
-        public SkyAssetPrefab thumbnailPrefab;
     }
 }

@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// One decor slot in the decor upgrade list: its decor, whether it can be upgraded, and a tap that picks it.
     /// </summary>
-    public class DecorUpgradeCellView : EnhancedScrollerCellView
+    public partial class DecorUpgradeCellView : EnhancedScrollerCellView
     {
         public UIAnchor anchorThumbnail;
         public UIButton button;
@@ -26,6 +26,7 @@ namespace Miraren.TravellersCafe.View
         public void Initialize(CoreGame game, string decorSlotTemplateId)
         {
             Game = game;
+            DecorSlotTemplateId = decorSlotTemplateId;
             DecorUpgradeCellViewController.OnInitialize(game, this, decorSlotTemplateId);
         }
     }

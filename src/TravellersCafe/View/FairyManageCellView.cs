@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// One fairy in the fairy list: its info, locked or unlocked look, and a tap that picks it.
     /// </summary>
-    public class FairyManageCellView : EnhancedScrollerCellView
+    public partial class FairyManageCellView : EnhancedScrollerCellView
     {
         public UIAnchor anchorAlert;
         public FairyUnitInfo fairyInfo;

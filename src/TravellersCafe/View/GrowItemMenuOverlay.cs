@@ -8,7 +8,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The seed menu of a sanctuary pot: the seeds as a list, the chosen one's info and the grow button.
     /// </summary>
-    public class GrowItemMenuOverlay : UIOverlay
+    public partial class GrowItemMenuOverlay : UIOverlay
     {
         /// <summary>
         /// The seed last chosen, for the next time a pot's menu opens.

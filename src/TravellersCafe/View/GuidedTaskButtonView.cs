@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The HUD button of the current guided task, with its progress.
     /// </summary>
-    public class GuidedTaskButtonView : MonoBehaviour
+    public partial class GuidedTaskButtonView : MonoBehaviour
     {
         public UIAnchor anchorThumbnail;
         public Animator anim;

@@ -8,7 +8,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The sanctuary hatchery: the egg to hatch, what hatching takes, and the hatch button.
     /// </summary>
-    public class SanctuaryHatchEggOverlay : UIOverlay
+    public partial class SanctuaryHatchEggOverlay : UIOverlay
     {
         public UIAnchor anchorEgg;
         public UIAnchor anchorInfoView;

@@ -11,7 +11,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A staff's info overlay: the staff, its buffs and skins tabs, feeding breads and hiring.
     /// </summary>
-    public class StaffInfoView : UIOverlay
+    public partial class StaffInfoView : UIOverlay
     {
         public DecorInfo actionCost;
         public GameObject actionPanel;

@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The HUD button to the staff list, locked until the stars it needs.
     /// </summary>
-    public class StaffManageButtonView : MonoBehaviour
+    public partial class StaffManageButtonView : MonoBehaviour
     {
         public SkyAssetPrefab staffManageViewPrefab;
         public GameObject lockedIcon;

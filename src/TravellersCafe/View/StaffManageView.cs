@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The staff list.
     /// </summary>
-    public class StaffManageView : UIOverlay
+    public partial class StaffManageView : UIOverlay
     {
         public StaffManageScroller scroller;
 

@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The general store: one tab per offer type, each page a StoreScroller, with an alert anchor per tab.
     /// </summary>
-    public class StoreOverlay : UIOverlay
+    public partial class StoreOverlay : UIOverlay
     {
         const float FOUR_FPS_INTERVAL = 0.25f;
 
@@ -88,5 +88,15 @@ namespace Miraren.TravellersCafe.View
 
         public void OnModelEventPermanentOffersUpdated(ModelEventPermanentOffersUpdatedData eventData) =>
             StoreOverlayController.OnModelEventPermanentOffersUpdated(Game, GameView, this, eventData);
+
+        public static StoreOverlay OpenStore(CoreGame game, CoreGameView gameView, string selectOfferId = null) =>
+            StoreOverlayController.OpenStore(game, gameView, selectOfferId);
+
+        public static StoreOverlay OpenStoreBySpecType(CoreGame game, CoreGameView gameView, SpecType specType, bool isCanPurchaseOnly = false) =>
+            StoreOverlayController.OpenStoreBySpecType(game, gameView, specType, isCanPurchaseOnly);
+
+
+        public static StoreOverlay OpenStoreByChestsWhenNotEnough(CoreGame game, CoreGameView gameView, IEnumerable<LootData.Chest> chests) =>
+            StoreOverlayController.OpenStoreByChestsWhenNotEnough(game, gameView, chests);
     }
 }
