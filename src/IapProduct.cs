@@ -3,7 +3,7 @@ namespace Miraren
     /// <summary>
     /// One in-app purchase product: its id in each store (the same id in all of them).
     /// </summary>
-    public class IapProduct
+    public partial class IapProduct
     {
         public string idIos;
         public string idAndroid;

@@ -8,7 +8,7 @@ namespace Miraren
     /// The scene's root component: it creates the sub-managers (as its own components) and the view root,
     /// and on start loads the logic layer, then hands itself to MetaManagerExt.
     /// </summary>
-    public class MetaManager : MonoBehaviour
+    public partial class MetaManager : MonoBehaviour
     {
         public static MetaManager instance { get; private set; }
 

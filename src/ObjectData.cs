@@ -11,7 +11,16 @@ namespace Miraren
         public List<string> keys = new List<string>();
         public List<Object> values = new List<Object>();
 
-        public Object GetData(string key)
+        /// <summary>
+        /// The object under the key (the object of an entry that is a component); null if the prefab lacks it.
+        /// </summary>
+        public GameObject GetData(string key)
+        {
+            Object data = GetEntry(key);
+            return data as GameObject ?? (data as Component)?.gameObject;
+        }
+
+        Object GetEntry(string key)
         {
             int index = keys.IndexOf(key);
             return index >= 0 ? values[index] : null;
@@ -23,7 +32,7 @@ namespace Miraren
         /// </summary>
         public T GetData<T>(string key) where T : Component
         {
-            Object data = GetData(key);
+            Object data = GetEntry(key);
             if (data is T component)
             {
                 return component;

@@ -9,7 +9,7 @@ namespace Miraren.Account
     /// Holds the signed-in account: the garden's dbPlayer and the cafe's dbPlayerData. With no server, a new
     /// account is made on init from a fresh id and the current server time.
     /// </summary>
-    public class PlayerDataSubManager : MetaSubManager
+    public partial class PlayerDataSubManager : MetaSubManager
     {
         const string KEY_DB_PLAYER = "dbPlayer";
 

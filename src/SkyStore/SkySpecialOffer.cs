@@ -28,7 +28,7 @@ namespace Miraren.SkyStore
         WatchAds = 6
     }
 
-    public class SkySpecialOffer
+    public partial class SkySpecialOffer
     {
         public string id;
         public StringParamLoc name;

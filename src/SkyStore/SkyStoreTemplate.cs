@@ -6,7 +6,7 @@ namespace Miraren.SkyStore
     /// The garden store's in-app products, one field a price point. With no store data loaded,
     /// each product's id is its field name (gemProducts: gemProducts0 to gemProducts5).
     /// </summary>
-    public class SkyStoreTemplate
+    public partial class SkyStoreTemplate
     {
         private static readonly SkyStoreTemplate template = new SkyStoreTemplate();
 

@@ -198,7 +198,7 @@ namespace Miraren.AdorableGarden.AI
             }
 
             // A missing scene manager counts as not loading.
-            bool loading = SceneManagement.SkySceneManager.instance?.isLoading ?? false;
+            bool loading = SkySceneManager.instance?.isLoading ?? false;
             if(loading)
             {
                 return;

@@ -172,7 +172,7 @@ namespace Miraren.AdorableGarden.AI {
         }
 
         private static Equipment GenerateEquipmentByLootDef(GardenLogicContext gContext, LootChest lootDef) {
-            var requestedRarity = lootDef.specType.SpecTypeToGearRarity();
+            var requestedRarity = GearUtil.SpecTypeToGearRarity(lootDef.specType);
             GetGearTemplatesByRarity(requestedRarity, out List<GearTemplate> neutralGearTemplates, out List<GearTemplate> otherGearTemplates);
             // A 30% neutral chance. Setting it to -1 means a roll in 0..1 can never pick the empty
             // neutral list.

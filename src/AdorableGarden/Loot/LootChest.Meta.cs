@@ -14,6 +14,20 @@ namespace Miraren.AdorableGarden.Loot
         /// A gear piece the player owns: gid in dropLvl, its template in dropType.
         /// </summary>
         public static LootChest ChestGearInstance(long gid, string gearTemplateId) => new LootChest(SpecType.Gear, Numeric.IdleNum.one, gearTemplateId) { dropLvl = gid };
+        /// <summary>
+        /// Gold tokens: a meta resource that the player turns into gold, in three sizes.
+        /// </summary>
+        public static LootChest ChestGoldTokenSmall(int count = 1) => new LootChest(SpecType.GoldTokenSmall, count);
+        public static LootChest ChestGoldTokenMid(int count = 1) => new LootChest(SpecType.GoldTokenMid, count);
+        public static LootChest ChestGoldTokenLarge(int count = 1) => new LootChest(SpecType.GoldTokenLarge, count);
+        /// <summary>
+        /// The battle pass itself: dropLvl 2 for the elite pass, 1 for the premium pass.
+        /// </summary>
+        public static LootChest ChestBattlePass(bool isElite) => new LootChest(SpecType.BATTLEPASS_PACK, Numeric.IdleNum.one) { dropLvl = isElite ? 2 : 1 };
+        /// <summary>
+        /// A permanent shared perk at the given level, its template in dropType.
+        /// </summary>
+        public static LootChest ChestPerkSharedPerma(string perkTemplateId, int lvl) => new LootChest(SpecType.Perk, lvl, perkTemplateId);
         public static LootChest ChestGearBlueprintInstance(long gid, string gearTemplateId) => new LootChest(SpecType.BluePrint, Numeric.IdleNum.one, gearTemplateId) { dropLvl = gid };
 
         public string GetLootName() => LootChestExt.GetLootName(this);

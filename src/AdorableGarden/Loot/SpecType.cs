@@ -30,6 +30,9 @@ namespace Miraren.AdorableGarden.Loot
         Key_ThemedClothesLootbox,
         Key_ThemedCostumeLootbox,
         Key_SmartChest_10,
+        GoldTokenSmall,
+        GoldTokenMid,
+        GoldTokenLarge,
         POST_META_RESOURCES,
 
         MisellaneousResource_Start,
@@ -306,6 +309,10 @@ namespace Miraren.AdorableGarden.Loot
         UnlockBPGardens,
         WatchAdBoostPowerFlatLvPerkValue,
         WatchAdBoostTimeFlatLvPerkValue,
+        Free,
+        PureFree,
+        _FIRST_HOURLY_COST,
+        _LAST_HOURLY_COST,
 
         PRE_GARDEN_RESOURCES = Resource_Start,
         GARDEN_CURRENCY_FIRST = Resource_Start,

@@ -26,7 +26,7 @@ namespace Miraren.AdorableGarden.Loot
         /// The range ends are inclusive. BattlePassPt, RacePt and PetStar count as resources even
         /// though they lie outside both ranges.
         /// </summary>
-        public static bool IsResource(SpecType specType) {
+        public static bool IsResource(this SpecType specType) {
             return ((int)specType >= (int)SpecType.Resource_Start && (int)specType <= (int)SpecType.Resource_End)
             || ((int)specType >= (int)SpecType.MisellaneousResource_Start && (int)specType <= (int)SpecType.MisellaneousResource_End)
             || specType == SpecType.BattlePassPt 
@@ -51,26 +51,26 @@ namespace Miraren.AdorableGarden.Loot
         public static bool IsSharedPerk(SpecType specType) {
             return ((int)specType > (int)SpecType.Perk_Shared_Start && (int)specType < (int)SpecType.Perk_Shared_End);
         }
-        public static bool IsLootBoxKey(SpecType specType) {
+        public static bool IsLootBoxKey(this SpecType specType) {
             return specType == SpecType.Key_SmallGearLootbox || specType == SpecType.Key_MediumGearLootbox || specType == SpecType.Key_BigGearLootbox || specType == SpecType.Key_SmallOutfitLootbox || specType == SpecType.Key_BigOutfitLootbox;
         }
 
-        public static bool IsEquipment(SpecType specType) {
+        public static bool IsEquipment(this SpecType specType) {
             return specType == SpecType.Equipment_Gear || specType == SpecType.Equipment_Outfit;
         }
 
         /// <summary>
         /// Inclusive bounds, unlike the perk checks.
         /// </summary>
-        public static bool IsFestivalResource(SpecType specType) {
+        public static bool IsFestivalResource(this SpecType specType) {
             return (int)specType >= (int)SpecType.Festival_Resource_Start && (int)specType <= (int)SpecType.Festival_Resource_End;
         }
 
-        public static bool IsMergeResource(SpecType specType) {
+        public static bool IsMergeResource(this SpecType specType) {
             return (int)specType >= (int)SpecType.Merge_Resource_Start && (int)specType <= (int)SpecType.Merge_Resource_End;
         }
 
-        public static bool IsMergeCurrency(SpecType specType) {
+        public static bool IsMergeCurrency(this SpecType specType) {
             return (int)specType >= (int)SpecType.Merge_Currency_Start && (int)specType <= (int)SpecType.Merge_Currency_End;
         }
 
@@ -88,7 +88,7 @@ namespace Miraren.AdorableGarden.Loot
         /// <summary>
         /// Returns null for any type that is not one of the five loot box keys.
         /// </summary>
-        public static string KeyToLootboxTemplateId(SpecType specType) {
+        public static string KeyToLootboxTemplateId(this SpecType specType) {
             switch(specType) {
                 case SpecType.Key_SmallGearLootbox: return "SmallGearLootboxTemplate";
                 case SpecType.Key_MediumGearLootbox: return "MediumGearLootboxTemplate";
@@ -99,7 +99,7 @@ namespace Miraren.AdorableGarden.Loot
             return null;
         }
 
-        public static StringParamLoc GetName(SpecType specType) {
+        public static StringParamLoc GetName(this SpecType specType) {
             // Outfit keys are matched before the range test, so they get loot box names and not a
             // SpecType/ key.
             switch(specType) {
@@ -116,7 +116,7 @@ namespace Miraren.AdorableGarden.Loot
             return (StringParamLoc)(string)null;
         }
 
-        public static StringParamLoc GetDescription(SpecType specType) {
+        public static StringParamLoc GetDescription(this SpecType specType) {
             if(IsLootBoxKey(specType)) {
                 return I2.Loc.ScriptLocalization.LootBox.OutfitItemDesc;
             }
@@ -181,7 +181,7 @@ namespace Miraren.AdorableGarden.Loot
             return IdleNum.zero;
         }
 
-        public static SkyAssetSprite GetSpriteAsset(SpecType specType) {
+        public static SkyAssetSprite GetSpriteAsset(this SpecType specType) {
             if(Sprites?.TryGetValue(specType, out var sprite) ?? false) {
                 return sprite;
             }
@@ -260,7 +260,7 @@ namespace Miraren.AdorableGarden.Loot
         /// Only Normal goes through the cache. Every other icon type builds a new SkyAssetSprite on
         /// each call.
         /// </summary>
-        public static SkyAssetSprite GetSpriteAssetByIconType(SpecType specType, ChestIconType iconType) {
+        public static SkyAssetSprite GetSpriteAssetByIconType(this SpecType specType, ChestIconType iconType) {
             if(iconType == ChestIconType.Normal) {
                 return GetSpriteAsset(specType);
             }

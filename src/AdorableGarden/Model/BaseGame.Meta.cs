@@ -45,5 +45,18 @@ namespace Miraren.AdorableGarden.Model
         /// The item boxes of the scene that holds itemBoxId; a scene without item boxes has none.
         /// </summary>
         public virtual ItemBoxManager GetItemBoxManager(string itemBoxId) => null;
+
+        /// <summary>
+        /// How many items the box holds at most; a scene without item boxes holds none.
+        /// </summary>
+        public virtual int GetItemBoxCapacity(string itemBoxId) => 0;
+
+        /// <summary>
+        /// The index of the quest the player is on (the number of quests completed); -1 in a scene
+        /// without quests. Read as a method or handed on as a delegate.
+        /// </summary>
+        public Func<int> GetQuestIndex => GetCurrentQuestIndex;
+
+        protected virtual int GetCurrentQuestIndex() => -1;
     }
 }

@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.Model
     /// The festival the player is in: its purchases (whole event and today's), the special guest,
     /// the bear's accrued currency and the festival skins the units wear.
     /// </summary>
-    public class FestivalManager : EventManagerBase
+    public partial class FestivalManager : EventManagerBase
     {
         public Dictionary<string, int> eventPurchaseCount = new Dictionary<string, int>();
         public Dictionary<string, int> dailyEventPurchaseCount = new Dictionary<string, int>();

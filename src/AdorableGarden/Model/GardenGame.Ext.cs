@@ -34,7 +34,7 @@ namespace Miraren.AdorableGarden.Model
         public List<AutoUpgradeOption> GetManualPerkList() => GardenGameExt.GetManualPerkList(this);
         public Item GetItem(long itemInstanceId) => GardenGameExt.GetItem(this, itemInstanceId);
         public long DropItemBoxOverflow(string itemTemplateId, string floorId, Vector2 fromWorldPos, Vector2 toRoomPos, LootChest finalReward, LootChest originalReward) => GardenGameExt.DropItemBoxOverflow(this, itemTemplateId, floorId, fromWorldPos, toRoomPos, finalReward, originalReward);
-        public int GetItemBoxCapacity(string itemBoxId) => GardenGameExt.GetItemBoxCapacity(this, itemBoxId);
+        public override int GetItemBoxCapacity(string itemBoxId) => GardenGameExt.GetItemBoxCapacity(this, itemBoxId);
         public void UpdateItemBox(string floorId, string itemBoxId, int totalNumCoins, IdleNum totalItemValue, Vector2 fromWorldPos) => GardenGameExt.UpdateItemBox(this, floorId, itemBoxId, totalNumCoins, totalItemValue, fromWorldPos);
         public void ClaimItemBox(string floorId, string itemBoxId) => GardenGameExt.ClaimItemBox(this, floorId, itemBoxId);
         public LootChest GetPretigeRequirement() => GardenGameExt.GetPretigeRequirement(this);

@@ -27,6 +27,8 @@ namespace Miraren.AdorableGarden.Model
 
         public bool IsHaveExpiredBattlePassRewardsToClaim() => BattlePassGardenAISubControllerExt.IsHaveExpiredBattlePassRewardsToClaim(this);
 
+        protected override int GetCurrentQuestIndex() => questManager.questsCompleted;
+
         public void PickUpItem(long itemInstanceId) => GardenGameExt.PickupItem(this, itemInstanceId);
 
         /// <summary>

@@ -93,7 +93,7 @@ namespace Miraren.AdorableGarden.View
                         // The prefab is loaded by address. The view is created in the overlay
                         // sub-view, initialised, and then opened.
                         SkyAssetPrefab lootBoxDetailedViewPrefab = new SkyAssetPrefab(AssetLoadType.Address, "meta/lootbox/prefabs", "LootBoxInfoView_Outfit");
-                        OverlaySubView overlaySubView = global::MetaManager.instance.view.GetSubView<OverlaySubView>();
+                        OverlaySubView overlaySubView = global::Miraren.MetaManager.instance.view.GetSubView<OverlaySubView>();
 
                         LootBoxInfoDetailedView lootBoxDetailedView = overlaySubView.Create<LootBoxInfoDetailedView>(lootBoxDetailedViewPrefab);
                         lootBoxDetailedView.Initialize(game, gameView, chest.dropType);
@@ -173,7 +173,7 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         private static void OpenSimpleTooltip(Transform targetTrans, string title, string desc)
         {
-            global::MetaManager.instance.view.GetSubView<TooltipSubView>()
+            global::Miraren.MetaManager.instance.view.GetSubView<TooltipSubView>()
                 .OpenTooltip(targetTrans, title, desc);
         }
     }

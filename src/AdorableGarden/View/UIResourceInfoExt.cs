@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
         /// <summary>
         /// True for any resource, festival resource, merge resource or merge currency spec type.
         /// </summary>
-        public static bool IsSupportedType(SpecType specType)
+        public static bool IsSupportedType(this SpecType specType)
         {
             return specType.IsResource()
                 || specType.IsFestivalResource()

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine.Purchasing
 {
-    public static class StoreController
+    public static partial class StoreController
     {
         /// <summary>
         /// Set by a test only: answers whether the store takes the order for this product id.
