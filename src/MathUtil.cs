@@ -12,7 +12,7 @@ namespace Miraren
         /// <summary>
         /// Rounds to the nearest whole number, halves to the even one (as Mathf.RoundToInt).
         /// </summary>
-        public static int RoundToInt(float value)
+        public static int RoundToInt(this float value)
         {
             return (int)Math.Round(value);
         }

@@ -23,6 +23,16 @@ namespace Miraren.SkyStore
         }
 
         /// <summary>
+        /// An offer of the chests in buy for cost, or for altCost instead (a token the player holds).
+        /// </summary>
+        public static SkySpecialOffer Create_v1(string id, float valueMul, int maxPurchaseCount, LootChest cost, LootChest altCost, SkyAssetSprite icon, Color bgColor, LootChest[] buy)
+        {
+            SkySpecialOffer offer = Create_v1(id, valueMul, maxPurchaseCount, cost, icon, bgColor, buy);
+            offer.altCost = altCost;
+            return offer;
+        }
+
+        /// <summary>
         /// An offer of the chests in buy for cost, shown with its icon on the default card colour.
         /// </summary>
         public static SkySpecialOffer Create_v1(string id, float valueMul, int maxPurchaseCount, LootChest cost, SkyAssetSprite icon, LootChest[] buy)

@@ -1,6 +1,6 @@
 namespace Miraren.Util
 {
-    public static class EnumUtil
+    public static partial class EnumUtil
     {
         /// <summary>
         /// All values of the enum, ordered by value.
@@ -13,7 +13,7 @@ namespace Miraren.Util
         /// <summary>
         /// The enum value with the given name (case-sensitive); throws for an unknown name.
         /// </summary>
-        public static T ParseEnum<T>(string name) where T : struct, System.Enum
+        public static T ParseEnum<T>(this string name) where T : struct, System.Enum
         {
             return (T)System.Enum.Parse(typeof(T), name);
         }

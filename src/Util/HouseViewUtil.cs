@@ -496,7 +496,7 @@ namespace Miraren.Util
         /// <summary>
         /// Returns null for decor types without an icon.
         /// </summary>
-        public static SkyAssetSprite GetDecorTypeIconSprite(HouseDecorType decorType)
+        public static SkyAssetSprite GetDecorTypeIconSprite(this HouseDecorType decorType)
         {
             switch (decorType)
             {

@@ -6,7 +6,7 @@ namespace Miraren.AdorableGarden.Model
     /// <summary>
     /// The player's gear and blueprints by instance id; nextGid numbers new pieces.
     /// </summary>
-    public class GearManager
+    public partial class GearManager
     {
         public Dictionary<long, Equipment> equipments = new Dictionary<long, Equipment>();
         public long nextGid = 1;

@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.Template
     /// Definition of a garden: the lounge (floor 0) with its crop floors stacked above it
     /// (floor i is cropFloorDefs[i - 1]).
     /// </summary>
-    public class GardenTemplate : TemplateBase<GardenTemplate>
+    public partial class GardenTemplate : TemplateBase<GardenTemplate>
     {
         /// <summary>
         /// The highest level a floor of the garden reaches; the value is that level.

@@ -50,7 +50,7 @@ namespace Miraren.AdorableGarden.Template
     /// <summary>
     /// Definition of a house decor: where it goes, its theme tags and its base price (the runtime price is cached).
     /// </summary>
-    public class HouseDecorTemplate : TemplateBase<HouseDecorTemplate>
+    public partial class HouseDecorTemplate : TemplateBase<HouseDecorTemplate>
     {
         public HouseDecorType decorType;
         public HouseDecorTags decorTag;

@@ -5,7 +5,7 @@ namespace Miraren.AdorableGarden.Template
     /// <summary>
     /// A merge-board item: its series and its place in the series' order.
     /// </summary>
-    public class MBItemTemplate : TemplateBase<MBItemTemplate>
+    public partial class MBItemTemplate : TemplateBase<MBItemTemplate>
     {
         public string mbSeriesId;
         public int orderValue;

@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.Template
     /// Definition of an outfit: its slot, rarity and secondary effects; levels and effects come
     /// from OutfitTemplateExt.
     /// </summary>
-    public class OutfitTemplate : TemplateBase<OutfitTemplate>
+    public partial class OutfitTemplate : TemplateBase<OutfitTemplate>
     {
         public GearSlot slot;
         public GearRarity rarity;

@@ -5,7 +5,7 @@ namespace Miraren.AdorableGarden.Template
     /// <summary>
     /// Definition of a perk and the bonus it gives.
     /// </summary>
-    public class PerkTemplate : TemplateBase<PerkTemplate>
+    public partial class PerkTemplate : TemplateBase<PerkTemplate>
     {
         public LootChest bonus;
 

@@ -3,7 +3,7 @@ namespace Miraren.AdorableGarden.Template
     /// <summary>
     /// A look a unit can wear in place of its template's own sprite.
     /// </summary>
-    public class SkinTemplate : TemplateBase<SkinTemplate>
+    public partial class SkinTemplate : TemplateBase<SkinTemplate>
     {
         public SkyAssetPrefab spritePrefab;
 

@@ -3,7 +3,7 @@ namespace Miraren.AdorableGarden.Template
     /// <summary>
     /// Definition of a kind of unit; subclasses are the unit families, which pick its dispatcher.
     /// </summary>
-    public class UnitTemplate : TemplateBase<UnitTemplate>
+    public partial class UnitTemplate : TemplateBase<UnitTemplate>
     {
         public bool isCanFly;
         public SkyAssetPrefab spritePrefab;
