@@ -44,7 +44,7 @@ namespace Miraren
         public System.Collections.Generic.Dictionary<string, long> crossPromoAppClickedAt = new System.Collections.Generic.Dictionary<string, long>();
     }
 
-    public class SettingsManager
+    public partial class SettingsManager
     {
         public bool isCCPAOptOut;
     }

@@ -20,7 +20,7 @@ namespace Miraren.BundleVersion
     /// <summary>
     /// The versions of the app build and of its content bundles.
     /// </summary>
-    public class BundleVersionSubManager : MonoBehaviour
+    public partial class BundleVersionSubManager : MonoBehaviour
     {
         /// <summary>
         /// The answer of the last version check; null until one has been answered.

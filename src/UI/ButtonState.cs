@@ -9,6 +9,7 @@ namespace Miraren.UI
         Normal,
         Disabled,
         ConditionNotMet,
+        ButtonColor,
         NORMAL = Normal,
         Active = Normal,
         ACTIVE = Normal,

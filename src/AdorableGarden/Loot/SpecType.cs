@@ -313,6 +313,7 @@ namespace Miraren.AdorableGarden.Loot
         PureFree,
         _FIRST_HOURLY_COST,
         _LAST_HOURLY_COST,
+        CurrencyCash,
 
         PRE_GARDEN_RESOURCES = Resource_Start,
         GARDEN_CURRENCY_FIRST = Resource_Start,
@@ -360,7 +361,6 @@ namespace Miraren.AdorableGarden.Loot
         Ad = WatchAd,
         AdSkipTicket = SkipAdTix,
         Cash = Gem,
-        CurrencyCash = Gem,
         CurrencyGems = Gem,
         CurrencySoft = Coin,
         CurrencyWatchAd = WatchAd,

@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// A grid of featured outfits, given by their template ids.
     /// </summary>
-    public class FeaturedOutfitScroller : MonoBehaviour, IEnhancedGridDelegate
+    public partial class FeaturedOutfitScroller : MonoBehaviour, IEnhancedGridDelegate
     {
         public EnhancedGrid enhancedGrid;
         public EnhancedGridCell outfitCellPrefab;

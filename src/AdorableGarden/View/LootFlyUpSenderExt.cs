@@ -44,7 +44,7 @@ namespace Miraren.AdorableGarden.View
             var canvas = parent == null ? sender.GetCanvas().worldCamera : parent.GetCanvas().worldCamera;
             var fromWorldPos = (Vector2)canvas.ScreenToWorldPoint(fromScreenPos);
             for (int i = 0; i < spriteCount; ++i) {
-                var spriteAsset = SpecTypeExtension.GetSpriteAsset(specType);
+                var spriteAsset = SpecTypeExt.GetSpriteAsset(specType);
                 // This is only the initial target. WaitForFlyingDone re-aims the icon every frame.
                 var toWorldPos = canvas.ScreenToWorldPoint(receiver?.GetScreenPos() ?? Vector2.zero);
                 // Start speed and acceleration are randomised per icon so the swarm spreads out.

@@ -28,7 +28,7 @@ namespace Miraren.AdorableGarden.View
 
         public void SetIsLastChance(bool isLastChance) => StoreOfferPopupViewExt.SetIsLastChance(game, gameView, this, isLastChance);
 
-        public bool IsCanClose() => StoreOfferPopupViewExt.IsCanClose(game, gameView, this);
+        public override bool IsCanClose() => StoreOfferPopupViewExt.IsCanClose(game, gameView, this);
 
         public void OnPurchaseButtonClick() => StoreOfferPopupViewExt.OnPurchaseButtonClick(game, gameView, this);
 

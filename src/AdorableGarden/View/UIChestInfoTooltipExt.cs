@@ -3,6 +3,7 @@ using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.UI;
+using Miraren.UI.MetaUI;
 using Miraren.Util;
 using Miraren.Util.Config;
 using Miraren.View;

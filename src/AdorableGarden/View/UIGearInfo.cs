@@ -45,8 +45,8 @@ namespace Miraren.AdorableGarden.View
         protected BaseGame game;
         protected BaseGameView gameView;
         public UIGearInfo Info { get; private set; }
-        public string TemplateId => Info.TemplateId;
-        public long InstanceId => Info.InstanceId;
+        public string TemplateId => Info?.TemplateId;
+        public long InstanceId => Info?.InstanceId ?? 0;
 
         public void Initialize(BaseGame game, BaseGameView gameView, UIGearInfo info)
         {

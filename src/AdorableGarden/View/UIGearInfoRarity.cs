@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// A gear piece's rarity name, with graphics tinted in the rarity's colours.
     /// </summary>
-    public class UIGearInfoRarity : UIGearInfoPart
+    public partial class UIGearInfoRarity : UIGearInfoPart
     {
         public TMP_Text rarityText;
         public Graphic[] majorColorGraphics;

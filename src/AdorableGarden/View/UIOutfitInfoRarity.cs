@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// An outfit's rarity: its name, stars and graphics tinted in the rarity's colours.
     /// </summary>
-    public class UIOutfitInfoRarity : UIOutfitInfoPart
+    public partial class UIOutfitInfoRarity : UIOutfitInfoPart
     {
         public TMP_Text rarityText;
         public Graphic[] majorColorGraphics;

@@ -80,7 +80,7 @@ namespace Miraren.AdorableGarden.View
             }
 
             // Display bundle version and env
-            string ver = Miraren.BundleVersion.BundleVersionSubManager.GetBundleVersion();
+            string ver = MetaManager.instance?.GetSubManager<BundleVersionSubManager>()?.GetBundleVersion();
             // A null or empty env leaves only "(version)"; env E with version V shows "E(V)".
             string env = MetaManager.instance?.GetSubManager<BundleVersionSubManager>()?.GetEnv();
             string text = string.IsNullOrEmpty(env) ? string.Empty : env;

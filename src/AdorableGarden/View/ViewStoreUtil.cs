@@ -13,7 +13,7 @@ using Miraren.View;
 
 namespace Miraren.AdorableGarden.View
 {
-    public static class ViewStoreUtil
+    public static partial class ViewStoreUtil
     {
         /// <summary>
         /// An already open store overlay is reused rather than a second one being created. A store

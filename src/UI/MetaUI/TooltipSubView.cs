@@ -6,7 +6,7 @@ namespace Miraren.UI.MetaUI
     /// <summary>
     /// Shows one tooltip at a time, next to the object it explains: a new one replaces the one showing.
     /// </summary>
-    public class TooltipSubView : MonoBehaviour
+    public partial class TooltipSubView : MonoBehaviour
     {
         /// <summary>
         /// The tooltip made when the caller gives no prefab of its own.
