@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Miraren.UI
 {
-    public static class UIUtil
+    public static partial class UIUtil
     {
         /// <summary>
         /// Shows or hides the object; a missing object is skipped.

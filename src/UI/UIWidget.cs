@@ -50,7 +50,7 @@ namespace Miraren.UI.MetaUI
     /// <summary>
     /// A point in the UI where other objects are placed.
     /// </summary>
-    public class UIAnchor : MonoBehaviour
+    public partial class UIAnchor : MonoBehaviour
     {
         public SkyAssetPrefab prefab { get; private set; }
 

@@ -6,7 +6,7 @@ namespace Miraren.AdorableGarden.View
     /// A room of a scene (the garden, one of its floors, a house) and its placement points.
     /// Room space is the outermost room's local space: unit positions are kept in it.
     /// </summary>
-    public class BaseRoomView : MonoBehaviour
+    public partial class BaseRoomView : MonoBehaviour
     {
         /// <summary>
         /// The outermost room view at or above t, or null.

@@ -27,7 +27,7 @@ namespace Miraren.AdorableGarden.View
 			
 			// get prefab set
 			itemBoxView.itemPool.ReleaseAll();
-			itemBoxView.itemPool.prefab = itemBoxView.ItemBoxDef.itemPrefab;
+			itemBoxView.itemPool.prefab = itemBoxView.ItemBoxDef.itemPrefab?.GetPrefab();
 			
 			// regenerate item views
 			itemBoxView.ItemViews.Clear();

@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.View
     /// A UI anchor that shows an object rendered off-screen (a unit, an avatar, a crop): its
     /// target child's rawImage holds the render's texture.
     /// </summary>
-    public class RenderToUITargetAnchor : UIAnchor
+    public partial class RenderToUITargetAnchor : UIAnchor
     {
         /// <summary>
         /// The target placed on this anchor, made (with its raw image) when none is placed.
@@ -27,7 +27,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// Where a render to UI is drawn.
     /// </summary>
-    public class RenderToUITarget : MonoBehaviour
+    public partial class RenderToUITarget : MonoBehaviour
     {
         public RawImage rawImage;
     }

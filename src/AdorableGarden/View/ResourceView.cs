@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// Shows the player's count of one resource; ResourceViewExt holds its logic.
     /// </summary>
-    public class ResourceView : MonoBehaviour
+    public partial class ResourceView : MonoBehaviour
     {
         public SpecType specType;
         public UIResourceInfo resourceInfo;

@@ -63,7 +63,7 @@ namespace Miraren.AdorableGarden.View
                 {
                     // As in the icon code, dropLvl is the key passed to the gear manager. If no
                     // equipment matches, nothing opens.
-                    Equipment equipment = game.gearManager.GetEquipment(chest.dropLvl);
+                    Equipment equipment = (game as GardenGame)?.gearManager.GetEquipment(chest.dropLvl);
                     if (equipment == null)
                     {
                         return;
@@ -72,8 +72,8 @@ namespace Miraren.AdorableGarden.View
                         game as GardenGame,
                         gameView as GardenGameView,
                         equipment.templateId,
-                        dropLvl: chest.dropLvl,
-                        newContext: true);
+                        gid: chest.dropLvl,
+                        showTemplateInfoOnly: false);
                     return;
                 }
 

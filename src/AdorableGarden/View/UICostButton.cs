@@ -11,7 +11,7 @@ namespace Miraren.AdorableGarden.View
     /// A button that shows what it costs: a price (or Free), an ad to watch, or an alternate
     /// cost the player owns (skip-ad tickets, keys); a click runs onClick.
     /// </summary>
-    public class UICostButton : MonoBehaviour
+    public partial class UICostButton : MonoBehaviour
     {
         public UIButton button;
         public GameObject nonAdsCostPanel;
