@@ -35,7 +35,7 @@ namespace Miraren.SkyStore
         /// <summary>
         /// An offer of the chests in buy for cost, shown with its icon on the default card colour.
         /// </summary>
-        public static SkySpecialOffer Create_v1(string id, float valueMul, int maxPurchaseCount, LootChest cost, SkyAssetSprite icon, LootChest[] buy)
+        public static SkySpecialOffer Create_v1(string id, float valueMul, int maxPurchaseCount, LootChest cost, SkyAssetSprite icon, params LootChest[] buy)
         {
             return Create_v1(id, valueMul, maxPurchaseCount, cost, icon, Color.white, buy);
         }

@@ -30,6 +30,15 @@ namespace Miraren.View
             Show(message, durationSec, true);
         }
 
+        /// <summary>
+        /// A short text that rises from a screen position on the canvas and fades (a gain shown
+        /// where it happened); a duration below zero takes the usual time.
+        /// </summary>
+        public void ShowFloatingText(StringParamLoc message, Vector2 screenPos, Canvas canvas, float durationSec = -1f)
+        {
+            Miraren.UI.UIUtil.AddFloatingText(message, durationSec < 0f ? DEFAULT_DURATION_SEC : durationSec, 1f, screenPos, canvas != null ? canvas.transform : transform);
+        }
+
         public void Hide()
         {
             text = null;

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Miraren.AdorableGarden.EventsData;
 using UnityEngine;
 
@@ -35,43 +34,23 @@ namespace Miraren.AdorableGarden.View
         }
 
         /// <summary>
-        /// What each requester (a guide, an open store) wants the HUD to show: currencies, the
-        /// play button, the scene switch.
+        /// What the HUD shows now (currencies, the play button, the scene switch), as the last
+        /// view or guide to ask set it, and who that was.
         /// </summary>
-        readonly Dictionary<string, bool[]> headsUpDisplayRequests = new Dictionary<string, bool[]>();
+        public bool isHeadsUpDisplayCurrency = true;
+        public bool isHeadsUpDisplayPlay = true;
+        public bool isHeadsUpDisplaySwitch = true;
+        public string headsUpDisplayRequesterId;
 
         /// <summary>
-        /// Asks the HUD to show or hide its parts; a part shows only while no requester hides it.
-        /// Showing all parts withdraws the request.
+        /// Shows or hides the HUD's parts; each call sets all three.
         /// </summary>
-        public void SetHeadsUpDisplay(string requesterId, bool displayCurrency, bool displayPlay = true, bool displaySwitch = true)
+        public void SetHeadsUpDisplay(string requesterId, bool displayCurrency = false, bool displayPlay = true, bool displaySwitch = true)
         {
-            if (displayCurrency && displayPlay && displaySwitch)
-            {
-                headsUpDisplayRequests.Remove(requesterId);
-            }
-            else
-            {
-                headsUpDisplayRequests[requesterId] = new[] { displayCurrency, displayPlay, displaySwitch };
-            }
-        }
-
-        public bool IsHeadsUpDisplayCurrency() => IsHeadsUpDisplayPartShown(0);
-
-        public bool IsHeadsUpDisplayPlay() => IsHeadsUpDisplayPartShown(1);
-
-        public bool IsHeadsUpDisplaySwitch() => IsHeadsUpDisplayPartShown(2);
-
-        bool IsHeadsUpDisplayPartShown(int part)
-        {
-            foreach (bool[] request in headsUpDisplayRequests.Values)
-            {
-                if (!request[part])
-                {
-                    return false;
-                }
-            }
-            return true;
+            headsUpDisplayRequesterId = requesterId;
+            isHeadsUpDisplayCurrency = displayCurrency;
+            isHeadsUpDisplayPlay = displayPlay;
+            isHeadsUpDisplaySwitch = displaySwitch;
         }
 
         /// <summary>

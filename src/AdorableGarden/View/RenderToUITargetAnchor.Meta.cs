@@ -25,6 +25,11 @@ namespace Miraren.AdorableGarden.View
     {
         public GameObject renderedObj;
 
+        public void SetRenderObj(GameObject obj)
+        {
+            renderedObj = obj;
+        }
+
         /// <summary>
         /// The T on the rendered object, or null when nothing is rendered.
         /// </summary>
