@@ -16,7 +16,7 @@ namespace Miraren.TravellersCafe.View
             /// Icons fly from worldPosition to optionalReceiver (null: the spec type's receiver) or
             /// endWorldPosition, with optLootOverrideString as their text.
             /// </summary>
-            public FlyupOptions(Vector2? worldPosition = null, LootGainReceiver optionalReceiver = null, Vector2? endWorldPosition = null, bool playAudio = false, bool useOneIconOnly = false, string optLootOverrideString = null, bool hideText = false)
+            public FlyupOptions(Vector2? worldPosition, LootGainReceiver optionalReceiver, Vector2? endWorldPosition = null, bool playAudio = false, bool useOneIconOnly = false, string optLootOverrideString = null, bool hideText = false)
             {
                 startWorldPos = worldPosition;
                 endWorldPos = endWorldPosition;

@@ -1,5 +1,4 @@
 using Miraren.TravellersCafe.Core;
-using Miraren.UI;
 using Miraren.UI.MetaUI;
 
 namespace Miraren.TravellersCafe.View
@@ -14,7 +13,6 @@ namespace Miraren.TravellersCafe.View
         /// The badge shown when a staff member can be fed bread.
         /// </summary>
         public UIAnchor anchorFeedBread;
-        public UIButton button;
 
         /// <summary>
         /// The HUD sets its buttons up with the view first.
