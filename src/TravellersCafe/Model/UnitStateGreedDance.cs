@@ -5,5 +5,7 @@ namespace Miraren.TravellersCafe.Model
     /// </summary>
     public partial class UnitStateGreedDance : UnitState
     {
+        public float cdSecLeft;
+        public float originalCD;
     }
 }

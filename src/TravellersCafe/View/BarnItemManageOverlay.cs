@@ -1,15 +1,12 @@
-using I2.Loc;
-using Miraren.Numeric;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The sanctuary barn: the items it holds, how full it is, and selling.
     /// </summary>
     public class BarnItemManageOverlay : UIOverlay
     {

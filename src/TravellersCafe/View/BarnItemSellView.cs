@@ -1,6 +1,4 @@
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using TMPro;
@@ -9,7 +7,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// Sells some of a barn item: how many, for how much.
     /// </summary>
     public class BarnItemSellView : MonoBehaviour
     {

@@ -1,5 +1,5 @@
-using System;
 using System.Collections.Generic;
+using System;
 using Miraren.TravellersCafe.EventsData;
 using UnityEngine;
 

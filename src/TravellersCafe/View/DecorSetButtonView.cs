@@ -1,9 +1,5 @@
-using System.Collections;
-using DG.Tweening;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
@@ -11,7 +7,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The HUD button to the decor sets, with the current set's progress.
     /// </summary>
     public class DecorSetButtonView : MonoBehaviour
     {

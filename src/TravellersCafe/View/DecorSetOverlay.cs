@@ -1,12 +1,11 @@
 using Miraren.TravellersCafe.Core;
 using Miraren.UI;
-using UnityEngine.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The decor sets: one tab a room, its set's view and the reward for completing it.
     /// </summary>
     public class DecorSetOverlay : UIOverlay
     {
@@ -21,7 +20,7 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
-        public void Initialize(CoreGame game, CoreGameView gameView, string selectedRoomId, string selectedDecorSetId)
+        public void Initialize(CoreGame game, CoreGameView gameView, string selectedRoomId, string selectedDecorSetId = null)
         {
             Game = game;
             GameView = gameView;

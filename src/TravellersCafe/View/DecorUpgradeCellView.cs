@@ -1,8 +1,6 @@
 using System;
 using EnhancedUI.EnhancedScroller;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
@@ -10,7 +8,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// One decor slot in the decor upgrade list: its decor, whether it can be upgraded, and a tap that picks it.
     /// </summary>
     public partial class DecorUpgradeCellView : EnhancedScrollerCellView
     {

@@ -1,4 +1,3 @@
-using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -9,7 +8,7 @@ namespace Miraren.TravellersCafe.View
     public class DecorViewCompCafeTips : DecorViewComp
     {
         public Transform locTipsButton;
-        public UIButton tipsButton;
+        public TipsButton tipsButton;
         public SkyAssetPrefab tipsButtonPrefab;
     }
 }

@@ -1,14 +1,13 @@
 using System;
 using EnhancedUI.EnhancedScroller;
 using Miraren.TravellersCafe.Core;
-using Miraren.UI;
 using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// One fairy in the fairy list: its info, locked or unlocked look, and a tap that picks it.
     /// </summary>
     public partial class FairyManageCellView : EnhancedScrollerCellView
     {

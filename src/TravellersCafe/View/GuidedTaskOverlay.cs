@@ -1,9 +1,7 @@
 using System.Collections;
-using DG.Tweening;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
@@ -11,7 +9,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The current guided task: what to do, its progress, and go or claim.
     /// </summary>
     public class GuidedTaskOverlay : UIOverlay
     {

@@ -1,19 +1,12 @@
-using System.Collections;
-using System;
-using I2.Loc;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
 using Miraren.UI;
-using Miraren.Util;
-using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The promote button: the guest bar filling up and the promote value.
     /// </summary>
     public class PromoteButtonView : MonoBehaviour
     {

@@ -1,8 +1,5 @@
 using System.Collections;
-using System;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
 using Miraren.UI;
 using TMPro;
 using UnityEngine.UI;
@@ -11,7 +8,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The star alpaca's treasure to tap in its game; found rewards fly to the receivers.
     /// </summary>
     public class SpecialGuestStarAlpacaButtonView : MonoBehaviour
     {

@@ -1,14 +1,11 @@
 using System.Collections.Generic;
 using System;
-using Miraren.Ads;
 using Miraren.TravellersCafe.Core;
-using Miraren.UI;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The star alpaca's game found a bomb: the rewards found so far, and the ad cost to go on.
     /// </summary>
     public class SpecialGuestStarAlpacaCollectBombOverlay : UIOverlay
     {

@@ -1,16 +1,11 @@
-using I2.Loc;
-using LootData;
-using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The bonuses a staff gives, one line each.
     /// </summary>
     public class StaffBuffsView : MonoBehaviour
     {

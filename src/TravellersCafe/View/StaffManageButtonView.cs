@@ -1,13 +1,10 @@
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI;
-using Miraren.Util;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The HUD button to the staff list, locked until the stars it needs.
     /// </summary>
     public partial class StaffManageButtonView : MonoBehaviour
     {

@@ -1,16 +1,12 @@
 using System;
-using Miraren.Loot;
-using Miraren.Numeric;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The button over a decor or unit that starts the next story once its requirement is met, with the progress towards it.
     /// </summary>
     public class StartNextStoryButton : MonoBehaviour
     {

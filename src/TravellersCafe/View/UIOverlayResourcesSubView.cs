@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
@@ -7,5 +5,6 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class UIOverlayResourcesSubView : UIOverlaySubView
     {
+        public UIResourceViewList resourceViewList;
     }
 }
