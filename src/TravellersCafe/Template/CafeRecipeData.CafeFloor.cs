@@ -3,9 +3,8 @@ namespace Miraren.TravellersCafe.Template
     public partial class CafeRecipeData
     {
         /// <summary>
-        /// The dish as served on a table, and its picture in menus.
+        /// The dish as served on a table (its picture is thumbnailPrefab).
         /// </summary>
         public SkyAssetPrefab recipePrefab;
-        public SkyAssetPrefab thumbnailPrefab;
     }
 }

@@ -8,7 +8,6 @@ namespace Miraren.TravellersCafe.Template
         /// Sold in the decor purchase list (otherwise only won or crafted).
         /// </summary>
         public bool isPurchaseList;
-        public SkyAssetPrefab decorThumbnailPrefab;
         /// <summary>
         /// How the decor is drawn in its decor set's view.
         /// </summary>
