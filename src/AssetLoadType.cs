@@ -73,5 +73,13 @@ namespace Miraren
         HotUpdateUrl,
         Atlas,
         HashAssetPrefabsIAP,
+        RuntimeResources,
+        ResourcesLoad,
+        BundleInResource,
+        Asset_Preload,
+        ASSET_PREFAB_BYSIZE,
+        InPlugin,
+        FromBundle,
+        WithinAssetBundle,
     }
 }

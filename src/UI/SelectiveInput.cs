@@ -23,13 +23,17 @@ namespace Miraren.UI
     /// </summary>
     public class SelectiveInputTarget : MonoBehaviour
     {
-        Action onClick;
+        Action clickCallback;
+        /// <summary>
+        /// Listeners called on each click, after the callback SetOnClick gave.
+        /// </summary>
+        public UnityEngine.Events.UnityEvent onClick = new UnityEngine.Events.UnityEvent();
         Action<PointerEventData> onBeginDrag;
         Action<PointerEventData> onEndDrag;
 
         public void SetOnClick(Action onClick)
         {
-            this.onClick = onClick;
+            clickCallback = onClick;
         }
 
         public void SetOnBeginDragCallback(Action<PointerEventData> onBeginDrag)
@@ -64,7 +68,8 @@ namespace Miraren.UI
 
         void OnClick()
         {
-            onClick?.Invoke();
+            clickCallback?.Invoke();
+            onClick.Invoke();
         }
     }
 

@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// A row of resource views; views added at runtime come from resourceViewPool. ResourceViewListExt holds its logic.
     /// </summary>
-    public class ResourceViewList : MonoBehaviour
+    public partial class ResourceViewList : MonoBehaviour
     {
         public List<ResourceView> resourceViews = new List<ResourceView>();
         public UIObjectPool resourceViewPool;

@@ -24,7 +24,7 @@ namespace Miraren.AdorableGarden.View
         public UIHouseDecorInfo decorInfo;
         public UIChestInfo rewardInfo;
         public Button buyButton;
-        public DecorSlotCostButton costButton;
+        public UICostButton costButton;
         public Action<string> onBuyRequested;
         public Action onCloseRequested;
         public TMP_Text ownedCountText;
@@ -43,5 +43,7 @@ namespace Miraren.AdorableGarden.View
         public void Refresh() => UIHouseDecorBuyWidgetExt.Refresh(game, gameView, this);
         public void OnBuyButtonClick() => UIHouseDecorBuyWidgetExt.OnBuyButtonClick(game, gameView, this);
         public void OnCloseButtonClick() => UIHouseDecorBuyWidgetExt.OnCloseButtonClick(game, gameView, this);
+
+        public void Close() => widget.Hide();
     }
 }

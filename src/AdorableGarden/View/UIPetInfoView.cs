@@ -18,7 +18,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIPetInfoViewExt holds its logic.
     /// </summary>
-    public class UIPetInfoView : UIOverlay
+    public partial class UIPetInfoView : UIOverlay
     {
         public Pet Pet { get; set; }
         public bool ShowTemplateInfoOnly { get; set; }

@@ -253,7 +253,7 @@ namespace Miraren.AdorableGarden.View
         /// graphic colour. For example, the rarity 1 major colour has brightness 0.765, giving
         /// 0.612 for text.
         /// </summary>
-        public static Color RarityGraphicToTextColor(Color color)
+        public static Color RarityGraphicToTextColor(this Color color)
         {
             var hsbColor = new HSBColor(color);
             hsbColor.s *= 1.2f;

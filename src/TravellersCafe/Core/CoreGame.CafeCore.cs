@@ -9,6 +9,22 @@ namespace Miraren.TravellersCafe.Core
     public partial class CoreGame
     {
         public Action<ModelEventRoomUnlockedData> ModelEventRoomUnlocked;
+        public Action<ModelEventBattlePassTierRewardsClaimedData> ModelEventBattlePassTierRewardsClaimed;
+
+        /// <summary>
+        /// Pays the fairy's next level and levels it up (ConsumeCostAndUpgradeFairy).
+        /// </summary>
+        public void ConsumeCostToUpgradeFairy(string fairyId) => ConsumeCostAndUpgradeFairy(fairyId);
+
+        /// <summary>
+        /// Unlocks the skin with no context for analytics.
+        /// </summary>
+        public void UnlockSkin(string skinId) => UnlockSkin(skinId, null);
+
+        /// <summary>
+        /// Takes the staff's skin off (back to its own look).
+        /// </summary>
+        public void EquipSkin(string staffId) => EquipSkin(staffId, null);
 
         /// <summary>
         /// Set by the scene once model, view and AI exist and the player's cafe is loaded; until then the view
