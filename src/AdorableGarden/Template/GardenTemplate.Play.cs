@@ -3,10 +3,6 @@ namespace Miraren.AdorableGarden.Template
     public partial class GardenTemplate
     {
         /// <summary>
-        /// The garden's shown name.
-        /// </summary>
-        public string name;
-        /// <summary>
         /// The planters crops stand in: 0 for the lower crop tiers, 1 for the higher ones.
         /// </summary>
         public SkyAssetPrefab[] planterPrefabs = new SkyAssetPrefab[0];

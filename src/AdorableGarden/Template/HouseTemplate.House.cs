@@ -9,10 +9,8 @@ namespace Miraren.AdorableGarden.Template
     /// </summary>
     public partial class HouseDecorTemplate
     {
-        public HouseDecorSubType decorSubType;
         public SkyAssetPrefab spritePrefab;
         public SkyAssetSprite decorSprite;
-        public SkyAssetSprite thumbnailSprite;
         /// <summary>
         /// The decor plays an animation (cells mark it).
         /// </summary>
