@@ -8,6 +8,7 @@ using Miraren.TravellersCafe.Template;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using CoreGameSettings = Miraren.CoreGameSettings;
 
 namespace LogicProject.Tests
 {

@@ -9,6 +9,7 @@ using Miraren.TravellersCafe.View;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using CoreGameSettings = Miraren.CoreGameSettings;
 
 namespace LogicProject.Tests
 {

@@ -17,6 +17,7 @@ using Miraren.Util;
 using RandomUtil;
 using UnityEngine;
 using Xunit;
+using CoreGameSettings = Miraren.CoreGameSettings;
 using static LogicProject.Tests.SharedAdsTests;
 using Chest = LootData.Chest;
 using CoreGame = Miraren.TravellersCafe.Core.CoreGame;
