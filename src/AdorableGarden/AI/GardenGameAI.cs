@@ -8,12 +8,13 @@ namespace Miraren.AdorableGarden.AI
         public void Initialize(GardenLogicContext context)
         {
             AddGardenAISubControllers(context);
+            InitializeGarden(context);
         }
 
         public void OnUpdate(GardenLogicContext context, float deltaTime)
         {
             updateFrames++;
-            buffManager.OnUpdate(context, deltaTime);
+            OnUpdateGarden(context, deltaTime);
             OnUpdateAISubControllers(deltaTime);
         }
     }
