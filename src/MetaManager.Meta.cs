@@ -10,7 +10,7 @@ public partial class MetaManager
 
     public void ShowPleaseWaitCanvas(string reason)
     {
-        Miraren.SkyDebug.Log("[MetaManager].ShowPleaseWaitCanvas " + reason);
+        SkyDebug.Log("[MetaManager].ShowPleaseWaitCanvas " + reason);
         pleaseWaitReasons.Add(reason);
     }
 }
