@@ -1,3 +1,5 @@
+using Miraren.TravellersCafe;
+
 namespace LootData
 {
     public partial class Chest
