@@ -1,5 +1,8 @@
+<<<<<<< HEAD
 using Miraren;
 
+=======
+>>>>>>> bigbang
 /// <summary>
 /// The please-wait screen: shown while a purchase or an ad is in flight, once for each reason.
 /// </summary>

@@ -74,5 +74,20 @@ namespace Miraren.AdorableGarden.Model
             ModelEventQuestCompleted?.Invoke(EventDataPool.instance.GetModelEventQuestCompletedData(reward));
             ModelEventNumQuestCompletedUpdated?.Invoke(EventDataPool.instance.GetModelEventNumQuestCompletedUpdatedData(oldNum, questsCompleted));
         }
+
+        /// <summary>
+        /// A house decor won in the garden goes to the shared decor inventory; gains count toward the
+        /// DecorOwned stat.
+        /// </summary>
+        public void ModifyHouseDecorOwnedCount(string houseDecorTemplateId, int delta)
+        {
+            int ownedPre = houseManager.GetHouseDecorOwnedCount(houseDecorTemplateId);
+            houseManager.ModifyDecorOwnedCount(houseDecorTemplateId, delta);
+            int ownedPost = houseManager.GetHouseDecorOwnedCount(houseDecorTemplateId);
+            if (ownedPost > ownedPre)
+            {
+                ModifyPlayerStatInt(PlayerStat.DecorOwned, ownedPost - ownedPre);
+            }
+        }
     }
 }
