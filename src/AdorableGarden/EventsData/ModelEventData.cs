@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace Miraren.AdorableGarden.EventsData
 {
-    public class ModelEventResourceUpdatedData : EventData
+    public partial class ModelEventResourceUpdatedData : EventData
     {
         public SpecType specType;
         public IdleNum prevValue;

@@ -110,7 +110,7 @@ namespace Miraren.AdorableGarden.Model {
     	}
 
         //<summary> The garden gets harder as we keep progressing. This starves the player from coins as the cost of crops go up.</summary>
-        public static IdleNum CalcDifficultyCostMul(int gardenLvl) {
+        public static IdleNum CalcDifficultyCostMul(this int gardenLvl) {
 			// One multiplier shared by floor unlock, floor level and perk costs.
 			IdleNum difficultyCostMul = DifficultyCostCurve.GetMul(gardenLvl);
         	return difficultyCostMul;
