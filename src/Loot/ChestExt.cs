@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 using Miraren.TravellersCafe;
+using Miraren.Util;
 using UnityEngine;
 
 namespace Miraren.Loot
@@ -578,7 +579,7 @@ namespace Miraren.Loot
 				return game.liveEventManager.GetTokenCount(chest.specType);
 			
 			if (chest.specType.IsEventConsumable())
-				return game.liveEventManager.GetConsumableCount(chest.specType);
+				return (long)game.liveEventManager.GetConsumableCount(chest.specType);
 
 			if (chest.specType.IsPerk())
 				return game.CountPerkValue(chest.specType).RoundToLong();

@@ -742,7 +742,7 @@ namespace Miraren.AdorableGarden.AI
             // costs.
             return new LootChoice[]
             {
-                new LootChoice(LootChest.ChestChooseGardener(floorId, commonStaff.templateId), null),
+                new LootChoice(LootChest.ChestChooseGardener(floorId, commonStaff.templateId), (LootChest[])null),
                 new LootChoice(LootChest.ChestChooseGardener(floorId, rareStaff.templateId), new LootChest[]
                 {
                     LootChest.ChestGems(15),

@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// Lounge visitors: the investor and the move- and harvest-speed boost guests.
     /// </summary>
-    public class InvestorGardenAISubController : GardenAISubController
+    public partial class InvestorGardenAISubController : GardenAISubController
     {
         public float secTillInvestor;
         public long investorInstanceId = -1L;

@@ -259,5 +259,13 @@ namespace Miraren.AdorableGarden.EventsData
             data.perkId = perkId;
             return data;
         }
+
+        public ModelEventFloorChoosenGardenerData GetModelEventFloorChoosenGardenerData(string floorId, string staffId)
+        {
+            ModelEventFloorChoosenGardenerData data = Get<ModelEventFloorChoosenGardenerData>();
+            data.floorId = floorId;
+            data.staffId = staffId;
+            return data;
+        }
     }
 }

@@ -11,7 +11,7 @@ namespace Miraren.AdorableGarden.EventsData
         public string oldPetId;
     }
 
-    public class ModelEventFloorChoosenGardenerData : EventData
+    public partial class ModelEventFloorChoosenGardenerData : EventData
     {
         public string floorId;
     }

@@ -20,6 +20,7 @@ namespace Miraren.AdorableGarden.Model
         public PersistVarsManager persistVarsManager = new PersistVarsManager();
         private LootChest[] prestigeRewardCache;
         public Action<ModelEventFloorLvlUpData> ModelEventFloorLvlUp;
+        public Action<ModelEventFloorChoosenGardenerData> ModelEventFloorChoosenGardener;
         public Action<ModelEventFloorPerkLvlUpData> ModelEventFloorPerkLvlUp;
         public Action<ModelEventFloorStaffChoicesChangedData> ModelEventFloorStaffChoicesChanged;
         public Action<ModelEventItemRemovedData> ModelEventItemRemoved;

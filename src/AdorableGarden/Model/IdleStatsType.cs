@@ -13,5 +13,7 @@ namespace Miraren.AdorableGarden.Model
         TipAmountMax,
         UIC,
         RACE_TOKEN_MOVE_SPEED_ALIGNED_MUL,
+        PriceMul,
+        Coin,
     }
 }

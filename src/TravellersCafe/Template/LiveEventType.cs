@@ -23,5 +23,6 @@ namespace Miraren.TravellersCafe.Template
         GachaLantern,
         eventLanternGacha,
         LIVE_EVENT_GACHA_PLANES,
+        Spring,
     }
 }
