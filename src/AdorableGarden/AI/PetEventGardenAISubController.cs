@@ -4,7 +4,7 @@ namespace Miraren.AdorableGarden.AI
     /// The pet event's AI: keeps the stored event in line with the active one and ticks its
     /// controller (PetEventGardenAISubControllerExt).
     /// </summary>
-    public class PetEventGardenAISubController : GardenAISubController
+    public partial class PetEventGardenAISubController : GardenAISubController
     {
         public override void OnFirstUpdate(GardenLogicContext context) => PetEventGardenAISubControllerExt.FirstUpdate(this, context);
 

@@ -1,0 +1,34 @@
+using System;
+using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.EventsData;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.Model
+{
+    /// <summary>
+    /// The live events' model events and the merge board and pet event calls the game forwards to
+    /// their sub-controllers.
+    /// </summary>
+    public partial class BaseGame
+    {
+        public Action<ModelEventFestBearDropCurrencyData> ModelEventFestBearDropCurrency;
+
+        public string GetPlayerId() => BaseGameExt.GetPlayerId(this);
+
+        public bool IsPetsUnlocked() => PetEventGardenAISubControllerExt.IsPetsUnlocked(this);
+
+        public bool IsMergeUnlocked() => MergeHouseAISubControllerExt.IsMergeUnlocked(this);
+
+        public void MergeBoardDeleteItem(int x, int y, string context = null) => MergeHouseAISubControllerExt.MergeBoardDeleteItem(this, x, y, context);
+
+        public void MergeBoardUseLootItem(int x, int y) => MergeHouseAISubControllerExt.MergeBoardUseLootItem(this, x, y);
+
+        public void MergeBoardConsumeCostToEvolveItem(int x, int y) => MergeHouseAISubControllerExt.MergeBoardConsumeCostToEvolveItem(this, x, y);
+
+        public void MergeBoardSellItem(int x, int y) => MergeHouseAISubControllerExt.MergeBoardSellItem(this, x, y);
+
+        public void MergeBoardExpireBubble(uint bubbleUuid) => MergeHouseAISubControllerExt.MergeBoardExpireBubble(this, bubbleUuid);
+
+        public void QueuePopFirstItemToCreateOnBoard(Vector2 fromScreenPos) => MergeHouseAISubControllerExt.QueuePopFirstItemToCreateOnBoard(this, fromScreenPos);
+    }
+}
