@@ -8,7 +8,7 @@ namespace Miraren.TravellersCafe.View
     /// Shows one item lying in a room; it arrives in an arc from whatever dropped it, and the player taps it
     /// (its select button) to pick it up.
     /// </summary>
-    public class ItemView : CafeObjectView
+    public partial class ItemView : CafeObjectView
     {
         public Item item;
         /// <summary>
@@ -43,6 +43,8 @@ namespace Miraren.TravellersCafe.View
         public UIButton GetSelectButton()
         {
             return selectButton;
+<<<<<<< HEAD
+=======
         }
 
         /// <summary>
@@ -52,6 +54,7 @@ namespace Miraren.TravellersCafe.View
         {
             SpriteRenderer spriteRenderer = GetComponentInChildren<SpriteRenderer>();
             return spriteRenderer != null ? spriteRenderer.bounds : new Bounds(transform.position, Vector3.zero);
+>>>>>>> bigbang
         }
     }
 }
