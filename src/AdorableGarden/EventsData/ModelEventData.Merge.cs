@@ -45,7 +45,7 @@ namespace Miraren.AdorableGarden.EventsData
         public MergeItemStatus newStatus;
     }
 
-    public class ModelEventMergeGenCdRefreshedData : EventData
+    public partial class ModelEventMergeGenCdRefreshedData : EventData
     {
         public int x;
         public int y;
@@ -59,14 +59,14 @@ namespace Miraren.AdorableGarden.EventsData
         public LootChest loot;
     }
 
-    public class ModelEventMergeOrderCompleteData : EventData
+    public partial class ModelEventMergeOrderCompleteData : EventData
     {
         public uint orderId;
         public List<Tuple<string, Vector2Int>> deletedItems;
         public LootChest[] rewards;
     }
 
-    public class ModelEventMergeOrderDetailChangedData : EventData
+    public partial class ModelEventMergeOrderDetailChangedData : EventData
     {
         public uint orderId;
         public int oldCompletedCount;
@@ -83,7 +83,7 @@ namespace Miraren.AdorableGarden.EventsData
     {
     }
 
-    public class ModelEventMergeEventIdChangedData : EventData
+    public partial class ModelEventMergeEventIdChangedData : EventData
     {
         public string oldEventId;
         public string newEventId;

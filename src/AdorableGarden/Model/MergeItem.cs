@@ -3,7 +3,7 @@ namespace Miraren.AdorableGarden.Model
     /// <summary>
     /// An item on the merge board: its board-wide id, template and status.
     /// </summary>
-    public class MergeItem
+    public partial class MergeItem
     {
         public uint uuid;
         public string templateId;
@@ -13,7 +13,7 @@ namespace Miraren.AdorableGarden.Model
     /// <summary>
     /// A generator item: charges left and the time (Unix seconds) its cooldown ends.
     /// </summary>
-    public class MergeGenItem : MergeItem
+    public partial class MergeGenItem : MergeItem
     {
         public int charges;
         public long cdUntil;

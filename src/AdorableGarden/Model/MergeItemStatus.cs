@@ -23,7 +23,7 @@ namespace Miraren.AdorableGarden.Model
         Blocked = Locked,
     }
 
-    public static class MergeItemStatusExtensions
+    public static partial class MergeItemStatusExtensions
     {
         /// <summary>
         /// Only plain and packed items can be picked up; belt-crossed items are merge targets only.

@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.Model
     /// An order on the merge board: the items a unit wants, its rewards, and which of the items
     /// the board holds right now (their uuids by item position, 0 when missing).
     /// </summary>
-    public class MergeOrder
+    public partial class MergeOrder
     {
         public uint orderId;
         public List<string> itemIds = new List<string>();
