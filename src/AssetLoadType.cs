@@ -81,5 +81,11 @@ namespace Miraren
         InPlugin,
         FromBundle,
         WithinAssetBundle,
+        Inline,
+        DLC,
+        IN_FEATURES_FOLDER_NO_ATLAS,
+        PackageLocalized,
+        AssetBundleAsync,
+        AbsolutePath,
     }
 }

@@ -6,7 +6,7 @@ namespace Miraren.Numeric
     /// An idle-game quantity (coins, rates, multipliers), kept as a double.
     /// </summary>
     [Serializable]
-    public struct IdleNum : IComparable<IdleNum>
+    public partial struct IdleNum : IComparable<IdleNum>
     {
         public static readonly IdleNum zero = new IdleNum(0.0);
         public static readonly IdleNum one = new IdleNum(1.0);

@@ -15,7 +15,9 @@ namespace Miraren.SkyStore
         Decoration,
         Daily,
         Undefined,
-        Majestic
+        Majestic,
+        LiveEvents,
+        RaceEventCandyPop
     }
 
     /// <summary>

@@ -3,7 +3,7 @@ using Miraren.Numeric;
 
 namespace Miraren.Util
 {
-    public static class IdleNumUtil
+    public static partial class IdleNumUtil
     {
         public static IdleNum Pow(IdleNum x, int power)
         {

@@ -16,6 +16,9 @@ namespace Miraren.AdorableGarden.View
             MidCrate,
             BigCrate,
             SuperCrate,
+            FullYard,
+            Floor,
+            OneThird,
         }
 
         public SpriteRenderer SingleBalloon;
