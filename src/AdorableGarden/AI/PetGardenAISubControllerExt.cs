@@ -1,3 +1,4 @@
+using GardenAvatar = Miraren.AdorableGarden.Model.Avatar;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;

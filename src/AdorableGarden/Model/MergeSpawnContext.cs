@@ -25,7 +25,7 @@ namespace Miraren.AdorableGarden.Model
     /// <summary>
     /// An item that flies from one cell to another.
     /// </summary>
-    public class MergeSpawnContextBoardToBoard : MergeSpawnContextBoard
+    public partial class MergeSpawnContextBoardToBoard : MergeSpawnContextBoard
     {
         public Vector2Int fromBoardPos;
 

@@ -69,7 +69,7 @@ namespace Miraren.AdorableGarden.Template
     {
     }
 
-    public class PetUnitTemplate : UnitTemplate
+    public partial class PetUnitTemplate : UnitTemplate
     {
         /// <summary>
         /// One sprite a tier; a pet's tier picks its sprite, and null (no pet or tier out of range) leaves the default.

@@ -6,7 +6,7 @@ namespace Miraren.AdorableGarden.View
     /// Keeps its object on a path of points (curve): progress, set by an animation, runs from 0
     /// at the first point to 1 at the last, evenly by segment.
     /// </summary>
-    public class CurveFollow : MonoBehaviour
+    public partial class CurveFollow : MonoBehaviour
     {
         public Transform[] curve;
         public float progress;

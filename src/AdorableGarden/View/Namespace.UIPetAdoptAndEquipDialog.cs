@@ -3,6 +3,7 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Numeric;
 using Miraren.UI;
+using Miraren.View;
 using Miraren.Util;
 using I2.Loc;
 using System;

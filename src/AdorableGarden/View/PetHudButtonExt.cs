@@ -8,6 +8,7 @@ using Miraren.Numeric;
 using Miraren.SkyStore;
 using Miraren.Util.Config;
 using Miraren.UI;
+using Miraren.UI.MetaUI;
 using Miraren.View;
 
 namespace Miraren.AdorableGarden.View

@@ -12,6 +12,7 @@ using Miraren.Audio;
 using Miraren.Numeric;
 using Miraren.SkyStore;
 using Miraren.UI;
+using Miraren.UI.MetaUI;
 using Miraren.Util;
 using TMPro;
 using UnityEngine;
