@@ -5,7 +5,7 @@ namespace Miraren
     /// <summary>
     /// Names a sprite by its load type, bundle path, atlas and sprite name.
     /// </summary>
-    public class SkyAssetSprite
+    public partial class SkyAssetSprite
     {
         /// <summary>
         /// The sprite-only spelling of the load types; each stands for the Miraren.AssetLoadType of the same name.

@@ -68,7 +68,7 @@ namespace Miraren.AdorableGarden.AI {
         }
 
         public override IEnumerator ExecuteGuide(GardenLogicContext gardenContext, YardLogicContext yardContext, HouseLogicContext houseContext) {
-            var tutorialView = global::MetaManager.instance.view.GetSubView<Miraren.View.TutorialSubView>().TutorialView;
+            var tutorialView = global::MetaManager.instance.view.GetSubView<Miraren.AdorableGarden.View.TutorialSubView>().TutorialView;
             var housSubView = houseContext.View.GetSubView<HouseSubView>();
             var festController = FestivalController.GetCurFestivalController(gardenContext.Game);
             tutorialView.StartInputLock();

@@ -117,7 +117,7 @@ namespace Miraren.AdorableGarden.AI
 
 		public override IEnumerator ExecuteGuide(GardenLogicContext gardenContext, YardLogicContext yardContext, HouseLogicContext houseContext)
 		{
-			var tutorialView = MetaManager.instance.view.GetSubView<Miraren.View.TutorialSubView>().TutorialView;
+			var tutorialView = MetaManager.instance.view.GetSubView<Miraren.AdorableGarden.View.TutorialSubView>().TutorialView;
 			var houseView = houseContext.View.GetSubView<HouseSubView>();
 			var overlaySubView = MetaManager.instance.view.GetSubView<Miraren.View.OverlaySubView>();
 			var frontOverlay = overlaySubView.GetFrontOverlay();

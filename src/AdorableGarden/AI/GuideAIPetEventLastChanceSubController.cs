@@ -114,7 +114,7 @@ namespace Miraren.AdorableGarden.AI
 
         private IEnumerator ExecuteGuideFull(GardenLogicContext gardenContext, YardLogicContext yardContext, HouseLogicContext houseContext) {
             bool isShortGuideCondition = !gardenContext.Game.guideManager.completedGuideIds.Contains(FULL_TUTORIAL_ID);
-            var tutorialView = MetaManager.instance.view.GetSubView<Miraren.View.TutorialSubView>().TutorialView;
+            var tutorialView = MetaManager.instance.view.GetSubView<Miraren.AdorableGarden.View.TutorialSubView>().TutorialView;
             houseContext.View.GetSubView<HouseSubView>();
             // Input stays locked from here through the scripted taps, so only the pointed-at
             // buttons are used.
@@ -217,7 +217,7 @@ namespace Miraren.AdorableGarden.AI
 
         private IEnumerator ExecuteGuideShort(GardenLogicContext gardenContext, YardLogicContext yardContext, HouseLogicContext houseContext) {
             bool isShortGuideCondition = !gardenContext.Game.guideManager.completedGuideIds.Contains(FULL_TUTORIAL_ID);
-            var tutorialView = MetaManager.instance.view.GetSubView<Miraren.View.TutorialSubView>().TutorialView;
+            var tutorialView = MetaManager.instance.view.GetSubView<Miraren.AdorableGarden.View.TutorialSubView>().TutorialView;
             houseContext.View.GetSubView<HouseSubView>();
             // Same view-state preparation as the full version, without the food grant or the
             // incubator steps.

@@ -65,7 +65,7 @@ namespace Miraren.AdorableGarden.AI {
             // Read before OnDone marks both IDs, so it reflects whether this is the first full
             // run.
             var isLongTutorial = !gardenContext.Game.guideManager.completedGuideIds.Contains(FULL_TUTORIAL_ID);
-            var tutorialView = global::MetaManager.instance.view.GetSubView<Miraren.View.TutorialSubView>().TutorialView;
+            var tutorialView = global::MetaManager.instance.view.GetSubView<Miraren.AdorableGarden.View.TutorialSubView>().TutorialView;
             var gardenSubView = houseContext.View.GetSubView<HouseSubView>();
             var festController = FestivalController.GetCurFestivalController(gardenContext.Game);
             // Input stays locked from here. Both exits, the untapped-hand break and the end, must

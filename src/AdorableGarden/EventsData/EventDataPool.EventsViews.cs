@@ -130,6 +130,15 @@ namespace Miraren.AdorableGarden.EventsData
             return Get<ViewEventPetIncubatorOpenedData>();
         }
 
+        public ModelEventEquippedPetChangedData GetModelEventEquippedPetChangedData(int avatarIndex, string newPetId, string oldPetId)
+        {
+            ModelEventEquippedPetChangedData data = Get<ModelEventEquippedPetChangedData>();
+            data.avatarIndex = avatarIndex;
+            data.newPetId = newPetId;
+            data.oldPetId = oldPetId;
+            return data;
+        }
+
         public ModelEventFestBearDropCurrencyData GetModelEventFestBearDropCurrencyData()
         {
             return Get<ModelEventFestBearDropCurrencyData>();
