@@ -517,8 +517,8 @@ namespace Miraren.AdorableGarden.AI
             GardenGameExt.DropItemBoxMulti(game, GetFestivalItemTemplateId(),
                 "LoungeFloorDef",
                 tmpLootChest, 
-                itemSrcPositionInWorldSpace: srcPos,
-                itemDestPositionsInRoom: roomPositions
+                originalReward: tmpLootChest, fromWorldPos: srcPos,
+                toRoomPosList: roomPositions
             );
         }
 

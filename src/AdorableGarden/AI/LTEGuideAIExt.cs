@@ -21,7 +21,7 @@ namespace Miraren.AdorableGarden.AI
                 return;
 
             // A missing scene manager counts as not loading.
-            if (Miraren.SceneManagement.SkySceneManager.instance?.isLoading ?? false)
+            if (Miraren.SkySceneManager.instance?.isLoading ?? false)
                 return;
 
             guideAI.guideCoroutine = gardenContext.view.StartCoroutine(GuideMonitor(guideAI, gardenContext, yardContext, houseContext, GuideAISubController.lteControllers, ()=> { guideAI.guideCoroutine = null; }));

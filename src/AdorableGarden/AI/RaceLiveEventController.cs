@@ -173,7 +173,7 @@ namespace Miraren.AdorableGarden.AI {
 				new SkySpecialOfferSet("Race" + featuredLootboxId, (StringParamLoc) "Featured Outfits",
 					DateTimeOffset.FromUnixTimeSeconds(activeLiveEvent.startAt), DateTimeOffset.FromUnixTimeSeconds(activeLiveEvent.endAt),
 					g.ToArray(),
-					GetOfferSetStorePrefab(), count: 1),
+					GetOfferSetStorePrefab(), 1),
 			};
 		}
 

@@ -1,3 +1,4 @@
+using I2.Loc;
 using System;
 using Miraren;
 using Miraren.AdorableGarden;

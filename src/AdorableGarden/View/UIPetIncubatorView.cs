@@ -47,10 +47,12 @@ namespace Miraren.AdorableGarden.View
         public TMP_Text evolveAndLevelText;
         public float evolveBarEndOverride;
         public float evolveBarStartOverride;
-        public Button feedButton;
+        public UILongPressButton feedButton;
         public int feedCounter { get; set; }
         public TMP_Text foodCountText;
         public UIObjectPool foodFlyUpPool;
+        public Animator petBounceAnimator;
+        public ParticleSystem foodFeedVfx;
         public Transform foodFlyUpSrc;
         public Transform foodFlyUpTarget;
         public ItemStackView foodStackView;

@@ -26,7 +26,7 @@ namespace Miraren.AdorableGarden.View
     {
         public Action<string> OnNameChangeRequested;
         public Pet Pet { get; private set; }
-        public Button confirmButton;
+        public UIButton confirmButton;
         public TMP_InputField inputField;
         public TMP_Text warningText;
 

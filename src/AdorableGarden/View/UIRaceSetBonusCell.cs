@@ -34,8 +34,8 @@ namespace Miraren.AdorableGarden.View
         public TMP_Text descText;
         public Color inactiveColor;
         public Color inactiveTextColor;
-        public Image lockIcon;
-        public Image unlockIcon;
+        public GameObject lockIcon;
+        public GameObject unlockIcon;
 
         BaseGame game;
         BaseGameView gameView;

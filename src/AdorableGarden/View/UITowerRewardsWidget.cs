@@ -25,7 +25,7 @@ namespace Miraren.AdorableGarden.View
     public class UITowerRewardsWidget : MonoBehaviour
     {
         public GameObject ClaimButton;
-        public Button GiveUpButton;
+        public GameObject GiveUpButton;
         public UIObjectPool LootItemsPool;
         public List<LootChest> LootList { get; } = new List<LootChest>();
         public Dictionary<SpecType, UITowerItemView> LootViews { get; } = new Dictionary<SpecType, UITowerItemView>();
