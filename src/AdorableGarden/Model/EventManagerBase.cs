@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.Model
     /// The saved state of the live event the player is in (festival, pet or merge event): its id,
     /// its own resources and a key-value store; all of it starts over with each new event.
     /// </summary>
-    public abstract class EventManagerBase : IDataStore
+    public abstract partial class EventManagerBase : IDataStore
     {
         public string eventId;
         public bool wasEventOpened;

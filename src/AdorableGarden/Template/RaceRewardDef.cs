@@ -31,7 +31,7 @@ namespace Miraren.AdorableGarden.Template
     /// <summary>
     /// The rewards for ranks from minRank down to the next tier.
     /// </summary>
-    public class RaceRewardTier
+    public partial class RaceRewardTier
     {
         public int minRank;
         public LootChest reward1;

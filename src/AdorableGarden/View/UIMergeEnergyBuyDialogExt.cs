@@ -1,3 +1,4 @@
+using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;

@@ -85,7 +85,7 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         public static void OnModelEventOutfitEquipped(BaseGame game, BaseGameView gameView, UIRaceEventView raceView, ModelEventOutfitEquippedData eventData)
         {
-            UIRaceFeaturedOutfitView[] views = raceView.featuredOutfitsPool.GetActiveObjects<UIRaceFeaturedOutfitView>();
+            UIRaceFeaturedOutfitView[] views = raceView.featuredOutfitsPool.GetActiveObjects<UIRaceFeaturedOutfitView>().ToArray();
             foreach (UIRaceFeaturedOutfitView view in views)
             {
                 if (eventData.newOutfitId == view.OutfitId || eventData.oldOutfitId == view.OutfitId)
