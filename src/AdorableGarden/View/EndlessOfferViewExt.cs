@@ -179,7 +179,7 @@ namespace Miraren.AdorableGarden.View
       bool isNextIndex = offerIndex == boughtIndex + 1;
       if (!isNextIndex)
       {
-        global::Miraren.MetaManager.instance.view.GetSubView<SystemTextSubView>().ShowSystemText(ScriptLocalization.EndlessOffer.ClaimPrevious);
+        global::MetaManager.instance.view.GetSubView<SystemTextSubView>().ShowSystemText(ScriptLocalization.EndlessOffer.ClaimPrevious);
         return;
       }
       SkyStore.SkyEndlessOffer offer = game.GetEndlessOffer(offerIndex);
@@ -252,7 +252,7 @@ namespace Miraren.AdorableGarden.View
 
     private static IEnumerator OnOfferPurchased(Model.GardenGame game, GardenGameView gameView, EndlessOfferView offerView, List<Loot.LootResult> lootResults)
     {
-      LootGainSubView lootGainSub = global::Miraren.MetaManager.instance.view.GetSubView<LootGainSubView>();
+      LootGainSubView lootGainSub = global::MetaManager.instance.view.GetSubView<LootGainSubView>();
       // A single reward that supports fly-up flies from slot 0's screen position without waiting.
       // Any other reward waits for the chest opening to finish.
       if (lootResults.Count == 1 && lootResults[0].original != null && lootGainSub.IsSupportFlyUp(lootResults[0].original.specType))

@@ -94,7 +94,7 @@ namespace Miraren.AdorableGarden.View
                         // The prefab is loaded by address. The view is created in the overlay
                         // sub-view, initialised, and then opened.
                         SkyAssetPrefab lootBoxDetailedViewPrefab = new SkyAssetPrefab(AssetLoadType.Address, "meta/lootbox/prefabs", "LootBoxInfoView_Outfit");
-                        OverlaySubView overlaySubView = global::Miraren.MetaManager.instance.view.GetSubView<OverlaySubView>();
+                        OverlaySubView overlaySubView = global::MetaManager.instance.view.GetSubView<OverlaySubView>();
 
                         LootBoxInfoDetailedView lootBoxDetailedView = overlaySubView.Create<LootBoxInfoDetailedView>(lootBoxDetailedViewPrefab);
                         lootBoxDetailedView.Initialize(game, gameView, chest.dropType);
@@ -174,7 +174,7 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         private static void OpenSimpleTooltip(Transform targetTrans, string title, string desc)
         {
-            global::Miraren.MetaManager.instance.view.GetSubView<TooltipSubView>()
+            global::MetaManager.instance.view.GetSubView<TooltipSubView>()
                 .OpenTooltip(targetTrans, title, desc);
         }
     }
