@@ -1,8 +1,3 @@
-<<<<<<< HEAD
-using Miraren;
-
-=======
->>>>>>> bigbang
 /// <summary>
 /// The please-wait screen: shown while a purchase or an ad is in flight, once for each reason.
 /// </summary>
