@@ -55,9 +55,11 @@ public partial class MetaManager : MonoBehaviour
         gameObject.AddComponent<Miraren.AssetBundle.SkyAssetBundle>();
         gameObject.AddComponent<Miraren.BundleVersion.BundleVersionSubManager>();
         gameObject.AddComponent<Miraren.MetaPopup.MetaPopupRateUsBase>();
+        gameObject.AddComponent<SkyFPSSubManager>();
         new GameObject("AudioSubView", typeof(Miraren.Audio.AudioSubView)).transform.SetParent(viewObject.transform, false);
         new GameObject("OverlaySubView", typeof(OverlaySubView), typeof(Miraren.UI.OverlayTapToClose)).transform.SetParent(viewObject.transform, false);
         new GameObject("PopupDialogSubView", typeof(PopupDialogSubView)).transform.SetParent(viewObject.transform, false);
+        new GameObject("SystemTextSubView", typeof(SystemTextSubView)).transform.SetParent(viewObject.transform, false);
     }
 
     /// <summary>
