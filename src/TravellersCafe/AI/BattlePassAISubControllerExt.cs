@@ -102,15 +102,15 @@ namespace Miraren.TravellersCafe.AI
 					unclaimedLoots, 
 					null,
 					lootGainOverlayOptions, 
-					isLaterGrant: false,
-					onLootShow: () =>
+					tryFlyup: false, flyupOptions: default,
+					doneCallback: () =>
 				{
 					// Loot is granted only when the animation shows it. The list was captured
 					// beforehand, so clearing battlePassId below does not change what gets
 					// granted.
 					foreach(var loot in unclaimedLoots)
 					{
-						context.game.GrantLoot(loot, source: "BattlePass");
+						context.game.GrantLoot(loot, fromContext: "BattlePass");
 					}
 				});
 			
@@ -325,7 +325,7 @@ namespace Miraren.TravellersCafe.AI
 						if(eliteBonus.specType.IsPerk() == false)
 						{
 							// Restored purchases grant the loot with no source tag.
-							context.game.GrantLoot(eliteBonus, source: isRestoring ? null : "BattlePassElite");
+							context.game.GrantLoot(eliteBonus, fromContext: isRestoring ? null : "BattlePassElite");
 							
 							eliteBonusesClaimed.Add(eliteBonus);
 						}
@@ -469,9 +469,9 @@ namespace Miraren.TravellersCafe.AI
 						lootGainHandledByView: false,
 						isLaterGrant: false,
 						overlayText: null),
-					onLootShow: () =>
+					onCompleteCB: () =>
 					{
-						context.game.GrantLoot(reward, source: "BattlePass");
+						context.game.GrantLoot(reward, fromContext: "BattlePass");
 					});
 			}
 			else
@@ -479,10 +479,10 @@ namespace Miraren.TravellersCafe.AI
 				lootGainSubView.PlayLootGain(
 					context.game, 
 					context.view, 
-					reward,
-					onLootShow: () =>
+					reward, null, default, true, default,
+					onDone: () =>
 					{
-						context.game.GrantLoot(reward, source: "BattlePass");
+						context.game.GrantLoot(reward, fromContext: "BattlePass");
 
 					});
 			}

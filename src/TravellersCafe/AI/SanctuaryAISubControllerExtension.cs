@@ -328,7 +328,7 @@ namespace Miraren.TravellersCafe.AI
             var lootGainSubView = context.view.GetSubView<LootGainSubView>();
             if (lootGainSubView.IsSupportFlyUpLootGain(lootData.specType))
             {
-                lootGainSubView.PlayFlyUpLootGain(context.view, lootData, options: new LootGainSubView.FlyupOptions(showTotal:true), doneCallback: ()=>
+                lootGainSubView.PlayFlyUpLootGain(context.view, lootData, flyupOptions: new LootGainSubView.FlyupOptions(showTotal:true), onCompleteCB: ()=>
                 {
                     context.game.GrantLoot(lootData);
                 });
@@ -500,7 +500,7 @@ namespace Miraren.TravellersCafe.AI
             // The slot is emptied before loot is granted and before compaction, so compaction
             // moves this slot to the end.
             CraftState_Empty(decorSlot, craftSlot, craftSlotIndex);
-            context.game.GrantLoot(lootData, worldPos: fromWorldPos);
+            context.game.GrantLoot(lootData, fromWorldPos: fromWorldPos);
             AudioTrigger.PlaySound("SFX_ItemPickUp");
             SpecialUnitsBuffManager.OnBuffClaimMakerItem(context, lootData, decorSlot.templateId);
             // The claimed slot's empty gap is closed so the remaining items keep their relative

@@ -361,7 +361,7 @@ namespace Miraren.TravellersCafe.Buff
                 {
                     isLootGainDone = false;
                     lootGainView.PlayFlyUpLootGain(context.view, finalReward, null, new LootGainSubView.FlyupOptions(),
-                    onDone: () => isLootGainDone = true);
+                    onCompleteCB: () => isLootGainDone = true);
                     while (!isLootGainDone)
                         yield return null;
                 }

@@ -25,7 +25,7 @@ namespace Miraren.TravellersCafe.EventsData
         public int newProgress;
     }
 
-    public class ModelEventLoginRewardClaimedData : EventData
+    public partial class ModelEventLoginRewardClaimedData : EventData
     {
         public string loginRewardId;
         public int claimIndex;

@@ -3,16 +3,23 @@ using System.Collections.Generic;
 namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
+    /// One day of a login reward calendar: the reward it gives.
+    /// </summary>
+    public class LoginRewardItemData
+    {
+        /// <summary>
+        /// The day's caption, e.g. "Day 3".
+        /// </summary>
+        public string name;
+        public LootData.Chest reward;
+    }
+
+    /// <summary>
     /// A login reward calendar: one reward a day, in order. The first day resets at the daily reset (07:00 UTC)
     /// or, with isUseRelativeTime, firstTimeOffsetSec after the first claim.
     /// </summary>
     public class LoginRewardData
     {
-        public class Item
-        {
-            public LootData.Chest reward;
-        }
-
         static List<LoginRewardData> loginRewards = new List<LoginRewardData>
         {
             new LoginRewardData("WeeklyLoginRewardData", new[]
@@ -28,14 +35,18 @@ namespace Miraren.TravellersCafe.Template
         };
 
         public string templateId;
-        public Item[] items;
+        public LoginRewardItemData[] items;
         public bool isUseRelativeTime;
         public long firstTimeOffsetSec;
 
         public LoginRewardData(string templateId, LootData.Chest[] rewards)
         {
             this.templateId = templateId;
-            items = System.Array.ConvertAll(rewards, reward => new Item { reward = reward });
+            items = new LoginRewardItemData[rewards.Length];
+            for (int i = 0; i < rewards.Length; i++)
+            {
+                items[i] = new LoginRewardItemData { name = $"Day {i + 1}", reward = rewards[i] };
+            }
         }
 
         public static List<LoginRewardData> GetAll()

@@ -5,7 +5,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A counter that fly-up icons of its spec type land on; it counts what has landed.
     /// </summary>
-    public class LootGainReceiver : MonoBehaviour
+    public partial class LootGainReceiver : MonoBehaviour
     {
         public SpecType specType;
 
@@ -14,6 +14,7 @@ namespace Miraren.TravellersCafe.View
         public void Receive(long quantity)
         {
             receivedQuantity += quantity;
+            onLootReceived.Invoke();
         }
     }
 }

@@ -19,7 +19,7 @@ namespace Miraren.TravellersCafe.View
     /// Decides how a reward is shown: icons flying to counters, a chest-opening overlay, or unlock
     /// ceremonies. It also keeps the list of counters that icons can fly to.
     /// </summary>
-    public static class LootGainSubViewController
+    public static partial class LootGainSubViewController
     {
         public static bool IsSupportFlyUpLootGainBySpecType(LootGainSubView subView, SpecType specType)
         {

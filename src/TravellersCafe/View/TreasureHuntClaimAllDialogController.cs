@@ -68,7 +68,7 @@ namespace Miraren.TravellersCafe.View
             bool isLootGainDone = false;
             // isActualAddLoot is false because ClaimAllRevealedLoot has already granted the
             // rewards; this only plays the visuals.
-            context.view.GetSubView<LootGainSubView>().PlayLootGain(context.game, context.view, list2, null, new LootGainSubView.LootGainOverlayOptions(null, isUsingFirebaseSource: true), isActualAddLoot: false, default(LootGainSubView.FlyupOptions), delegate
+            context.view.GetSubView<LootGainSubView>().PlayLootGain(context.game, context.view, list2, null, new LootGainSubView.LootGainOverlayOptions(null, showItemListOnly: true), tryFlyup: false, default(LootGainSubView.FlyupOptions), delegate
             {
                 isLootGainDone = true;
             });

@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The chest-opening overlay: an intro chest, one page per reward, then the list of all rewards.
     /// </summary>
-    public class UIChestOpeningView : UIOverlay
+    public partial class UIChestOpeningView : UIOverlay
     {
         [System.Serializable]
         public class PagePrefabData
