@@ -36,7 +36,7 @@ namespace Miraren.Loot
         /// name matches, the input itself is returned as the term, so unknown drop types pass
         /// through unchanged.
         /// </summary>
-        public static StringParamLoc DropTypeToString(string dropType)
+        public static StringParamLoc DropTypeToString(this string dropType)
         {
             // Ingredients are searched before origins and tastes, so an enum name shared by two of
             // these types would resolve to the ingredient term.

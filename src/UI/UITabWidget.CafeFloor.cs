@@ -1,21 +1,19 @@
-using UnityEngine.UI;
-
 namespace Miraren.UI
 {
     public partial class UITabBar
     {
         public int count => tabToggles.Count;
 
-        public void EnableTabToggle(int index) => tabToggles[index].interactable = true;
+        public void EnableTabToggle(int index) => tabToggles[index].buttonState = ButtonState.Normal;
 
-        public void DisableTabToggle(int index) => tabToggles[index].interactable = false;
+        public void DisableTabToggle(int index) => tabToggles[index].buttonState = ButtonState.Locked;
     }
 
     public partial class UITabWidget
     {
         public int count => tabWidgets.Count;
 
-        public Toggle GetTabToggle(int index) => tabBar.GetTabToggle(index);
+        public UIToggle GetTabToggle(int index) => tabBar.GetTabToggle(index);
 
         public void EnableTabToggle(int index) => tabBar.EnableTabToggle(index);
 

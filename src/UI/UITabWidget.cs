@@ -10,9 +10,9 @@ namespace Miraren.UI
     /// </summary>
     public partial class UITabBar : MonoBehaviour
     {
-        public List<Toggle> tabToggles = new List<Toggle>();
+        public List<UIToggle> tabToggles = new List<UIToggle>();
 
-        public Toggle GetTabToggle(int index) => tabToggles[index];
+        public UIToggle GetTabToggle(int index) => tabToggles[index];
     }
 
     /// <summary>

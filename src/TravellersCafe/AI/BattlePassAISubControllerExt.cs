@@ -3,6 +3,7 @@ using JetBrains.Annotations;
 using System.Collections.Generic;
 using LootData;
 using Miraren;
+using Miraren.BundleVersion;
 using Miraren.Loot;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;

@@ -6,6 +6,7 @@ using Miraren.Ads;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.LiveEvent.GachaPlanes;
 using Miraren.TravellersCafe.View.LiveEvent.Summer;

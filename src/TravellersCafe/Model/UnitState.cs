@@ -9,17 +9,17 @@ namespace Miraren.TravellersCafe.Model
     }
 
     /// <summary>
-    /// Waiting from startTime until endTime (engine seconds).
+    /// Waiting from startAt until endAt (engine seconds).
     /// </summary>
     public class UnitStateWait : UnitState
     {
-        public float startTime;
-        public float endTime;
+        public float startAt;
+        public float endAt;
 
-        public UnitStateWait(float startTime, float endTime)
+        public UnitStateWait(float startAt, float endAt)
         {
-            this.startTime = startTime;
-            this.endTime = endTime;
+            this.startAt = startAt;
+            this.endAt = endAt;
         }
     }
 }

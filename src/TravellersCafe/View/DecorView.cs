@@ -14,7 +14,7 @@ namespace Miraren.TravellersCafe.View
         /// <summary>
         /// The part of the decor that takes taps (its 2D colliders).
         /// </summary>
-        public MonoBehaviour selectableObj;
+        public SelectableObject selectableObj;
 
         public string DecorSlotId => instanceId;
 

@@ -41,7 +41,7 @@ namespace Miraren.TravellersCafe.View
 
                 if (icon == null)
                 {
-                    icon = InstantiateIcon(game, gameView, bakeryOvenAlert, null);
+                    icon = InstantiateIcon(game, gameView, bakeryOvenAlert, (SkyAssetPrefab)null);
                 }
 
                 BakeryOvenAlert ovenIcon = icon.GetComponent<BakeryOvenAlert>();

@@ -46,7 +46,7 @@ namespace Miraren.TravellersCafe.View
             if (newState is UnitStateSpecialWaitForClick specialState)
             {
                 unitView.SetIsCanClick(true);
-                var iconInstance = InstantiateIcon(game, gameView, greedComp, null);
+                var iconInstance = InstantiateIcon(game, gameView, greedComp, (SkyAssetPrefab)null);
                 iconInstance.GetComponent<UIResource>().SetChest(game, gameView,
                     LootData.Chest.ChestWatchAd(Ads.SkyAdsCategory.UnitClaim_GreedySpecialGuest), null);
             }

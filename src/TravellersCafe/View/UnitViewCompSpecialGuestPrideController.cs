@@ -43,7 +43,7 @@ namespace Miraren.TravellersCafe.View
             if (newState is UnitStateSpecialWaitForClick specialState)
             {
                 unitView.SetIsCanClick(true);
-                var iconInstance = InstantiateIcon(game, gameView, prideComp, null);
+                var iconInstance = InstantiateIcon(game, gameView, prideComp, (SkyAssetPrefab)null);
             }
             else if (newState is UnitStatePridePerform danceState)
             {

@@ -29,7 +29,7 @@ namespace Miraren.TravellersCafe.View
             if (newState is UnitStateSpecialWaitForClick specialState)
             {
                 unitView.SetIsCanClick(true);
-                var icon = InstantiateIcon(game, gameView, starAlpacaComp, null);
+                var icon = InstantiateIcon(game, gameView, starAlpacaComp, (SkyAssetPrefab)null);
             }
         }
     }

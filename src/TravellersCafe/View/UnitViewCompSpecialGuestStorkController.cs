@@ -34,7 +34,7 @@ namespace Miraren.TravellersCafe.View
             if (newState is UnitStateSpecialWaitForClick specialState)
             {
                 unitView.SetIsCanClick(true);
-                var iconInstance = InstantiateIcon(game, gameView, storkComp, null);
+                var iconInstance = InstantiateIcon(game, gameView, storkComp, (SkyAssetPrefab)null);
             }
             else if (newState is UnitStateStorkGift giftState)
             {

@@ -42,7 +42,7 @@ namespace Miraren.TravellersCafe.View
             if (newState is UnitStateSpecialWaitForClick specialState)
             {
                 unitView.SetIsCanClick(true);
-                var iconInstance = InstantiateIcon(game, gameView, wheatComp, null);
+                var iconInstance = InstantiateIcon(game, gameView, wheatComp, (SkyAssetPrefab)null);
             }
             else if (newState is UnitStateWheatLionPerform danceState)
             {

@@ -27,7 +27,7 @@ namespace Miraren.TravellersCafe.View
             if (newState is UnitStateIcebreakerWaitToPay waitToPayState)
             {
                 unitView.SetIsCanClick(true);
-                var iconInstance = InstantiateIcon(game, gameView, icebreakerComp, null);
+                var iconInstance = InstantiateIcon(game, gameView, icebreakerComp, (SkyAssetPrefab)null);
                 // The icon prefab must have an ObjectData holding a UITextInt under "Text".
                 var uiText = iconInstance.GetComponent<ObjectData>().GetData<Miraren.UI.UITextInt>("Text");
                 uiText.SetValue(waitToPayState.spadeCount, true);
