@@ -29,7 +29,7 @@ namespace Miraren
         public int[] unitXpToNextLevel = { 5, 10, 20, 35, 50, 70, 90, 120, 150, 190, 230, 280, 330, 390, 450, 520, 600, 690, 780 };
         public int staffButtonUnlockStarLvl = 3;
         public int maxGuestsInQueue = 6;
-        public float promoteMaxValue = 100;
+        public int promoteMaxValue = 100;
         public int promoteResetSec = 600;
         public int promoteAutoValue = 20;
         public int[] promoteValues = { 50, 34, 25, 20 };

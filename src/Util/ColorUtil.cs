@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Miraren.Util
 {
-    public static class ColorUtil
+    public static partial class ColorUtil
     {
         /// <summary>
         /// Sets the renderer's alpha, keeping its colour.

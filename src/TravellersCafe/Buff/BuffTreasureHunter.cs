@@ -42,7 +42,7 @@ namespace Miraren.TravellersCafe.Buff
 
         public override void OnBuffTreasureHuntDigGetBonus(GameLogicContext context, long ownerInstanceId,  LootData.Chest baseReward, List<LootData.Chest> bonusRewards)
         {
-            if(baseReward.specType != LootData.Chest.SpecType.CharacterIdNumber)
+            if(baseReward.specType != SpecType.CharacterIdNumber)
             {
                 return;
             }

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace Miraren.TravellersCafe.View
 {
     public class UnitViewCompCampBath : UnitViewComp
@@ -26,6 +28,10 @@ namespace Miraren.TravellersCafe.View
 
     public class DecorViewCompCampOuthouse : DecorViewComp
     {
+        /// <summary>
+        /// The outhouse's effects, one of them shown at a time.
+        /// </summary>
+        public GameObject[] vfxList = new GameObject[0];
     }
 
     public class DecorViewCompCampFoodRequest : DecorViewComp

@@ -21,7 +21,7 @@ namespace Miraren.TravellersCafe.View
         public GameObject claimedIcon;
         public Image dayBgImage;
         public TMP_Text dayText;
-        public DecorInfo uiChest;
+        public UIChest uiChest;
         public SkyAssetSprite unclaimedBgSprite;
         public Color unclaimedDayBgColor;
 

@@ -30,7 +30,7 @@ namespace Miraren.TravellersCafe.View
         public float[] tierSizeMult;
 
         public float BubbleSize { get; set; }
-        public float SliderSpeedMult { get; set; }
+        public SkyNum SliderSpeedMult { get; set; }
         public int SliderState { get; set; }
         public SkyNum SliderValue { get; set; }
 

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
@@ -14,7 +13,7 @@ namespace Miraren.TravellersCafe.View
     {
         public Animator anim;
         public UIAnchor[] buttonAnchors;
-        public List<SkyAssetPrefab> buttonPrefabs;
+        public SkyAssetPrefab[] buttonPrefabs;
         public bool closeOnBackgroundClick;
         public bool isClaimAllButtonClicked;
         public Action onClaimAllButtonClick;

@@ -13,7 +13,7 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public partial class StaffInfoView : UIOverlay
     {
-        public DecorInfo actionCost;
+        public UIChest actionCost;
         public GameObject actionPanel;
         public TMP_Text actionText;
         public UIAnchor anchorAlertSkin;

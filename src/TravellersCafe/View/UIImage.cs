@@ -7,5 +7,6 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class UIImage : MonoBehaviour
     {
+        public bool flipX;
     }
 }
