@@ -1,6 +1,6 @@
 namespace Miraren
 {
-    public partial class ABTestData
+    public partial class ClientData
     {
         /// <summary>
         /// The overlays the test group sees: when a rare skin or a recipe is unlocked, a decor set, a decor

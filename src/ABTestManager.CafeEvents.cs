@@ -1,6 +1,6 @@
 namespace Miraren
 {
-    public partial class ABTestData
+    public partial class ClientData
     {
         /// <summary>
         /// The battle pass purchase button's look: yellow once the pass is bought, green before.

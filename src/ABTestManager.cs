@@ -3,7 +3,7 @@ namespace Miraren
     /// <summary>
     /// The content settings of the player's test group: dialog prefabs and store links.
     /// </summary>
-    public partial class ABTestData
+    public partial class ClientData
     {
         public SkyAssetPrefab rateUsDialogPrefab;
         public string rateLinkAndroid;
@@ -17,9 +17,9 @@ namespace Miraren
 
     public class ABTestManager : MonoBehaviourSingleton<ABTestManager>
     {
-        public ABTestData data = new ABTestData();
+        public ClientData data = new ClientData();
 
-        public ABTestData GetData()
+        public ClientData GetData()
         {
             return data;
         }

@@ -69,7 +69,7 @@ namespace Miraren.UI
     /// <summary>
     /// One or more fill bars (by index), each showing value / max value; unless instant the fill eases to it.
     /// </summary>
-    public class UIFillBarMulti : MonoBehaviour
+    public partial class UIFillBarMulti : MonoBehaviour
     {
         public Image[] fills = new Image[0];
         public float easeSpeed = 2f;

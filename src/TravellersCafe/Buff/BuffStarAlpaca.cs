@@ -540,7 +540,7 @@ namespace Miraren.TravellersCafe.Buff
                         rejectedCallback.Invoke();
                         dialog.Close();
                     },
-                    confirmCallback: () =>
+                    acceptedCallback: () =>
                     {
                         acceptedCallback.Invoke();
                         dialog.Close();

@@ -43,6 +43,7 @@ namespace Miraren.TravellersCafe.Core
             AddHeadsUpDisplay();
             RoomsSubView roomsSubView = new GameObject("RoomsSubView").AddComponent<RoomsSubView>();
             roomsSubView.transform.SetParent(view.transform, false);
+            new GameObject("UnitsSubView").AddComponent<UnitsSubView>().transform.SetParent(view.uiParent, false);
             foreach (Room room in game.GetRooms())
             {
                 RoomView roomView = new GameObject(room.templateId).AddComponent<RoomView>();
@@ -60,6 +61,8 @@ namespace Miraren.TravellersCafe.Core
             ai.AddSubController(new TreasureHuntSubController());
             ai.AddSubController(new QuestSubController());
             ai.AddSubController(new GeneralStoreSubController());
+            ai.AddSubController(new BattlePassAISubController());
+            ai.AddSubController(new SpecialUnitSubController());
             ai.AddSubController(ai.tutorialAI);
             ConnectEvents();
             game.isInitialized = true;

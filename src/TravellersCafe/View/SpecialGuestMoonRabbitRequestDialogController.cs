@@ -1,3 +1,4 @@
+using Miraren.Ads;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;

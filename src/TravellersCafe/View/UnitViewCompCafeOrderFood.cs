@@ -8,6 +8,6 @@ namespace Miraren.TravellersCafe.View
     public class UnitViewCompCafeOrderFood : UnitViewComp
     {
         public Transform locRequestBubble;
-        public GameObject orderFoodButton;
+        public OrderFoodButton orderFoodButton;
     }
 }

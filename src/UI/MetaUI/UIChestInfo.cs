@@ -10,7 +10,7 @@ namespace Miraren.UI.MetaUI
     /// A reward's info in a list (store confirm dialog, claim-all dialog): the chest goes to its icon and count
     /// parts on this object or its children.
     /// </summary>
-    public class UIChestInfo : MonoBehaviour, IChestHandler
+    public partial class UIChestInfo : MonoBehaviour, IChestHandler
     {
         public LootData.Chest Chest { get; private set; }
 
