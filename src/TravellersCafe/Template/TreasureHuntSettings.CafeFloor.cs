@@ -6,10 +6,7 @@ namespace Miraren.TravellersCafe.Template
         /// The look of a dig spot on a map, and what the tutorial's first dig always finds.
         /// </summary>
         public SkyAssetPrefab digSpotPrefab;
-<<<<<<< HEAD
         public LootData.Chest tutorialFirstReward = LootData.Chest.ChestSkin("AccountantFrenchSkinData");
-=======
->>>>>>> bigbang
     }
 
     public partial class TreasureHuntMapData

@@ -43,18 +43,6 @@ namespace Miraren.TravellersCafe.View
         public UIButton GetSelectButton()
         {
             return selectButton;
-<<<<<<< HEAD
-=======
-        }
-
-        /// <summary>
-        /// The area the item's sprite covers (a point at the item without a sprite).
-        /// </summary>
-        public Bounds GetBounds()
-        {
-            SpriteRenderer spriteRenderer = GetComponentInChildren<SpriteRenderer>();
-            return spriteRenderer != null ? spriteRenderer.bounds : new Bounds(transform.position, Vector3.zero);
->>>>>>> bigbang
         }
     }
 }

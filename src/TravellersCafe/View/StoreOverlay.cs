@@ -95,10 +95,6 @@ namespace Miraren.TravellersCafe.View
         public static StoreOverlay OpenStoreBySpecType(CoreGame game, CoreGameView gameView, SpecType specType, bool isCanPurchaseOnly = false) =>
             StoreOverlayController.OpenStoreBySpecType(game, gameView, specType, isCanPurchaseOnly);
 
-<<<<<<< HEAD
-=======
-
->>>>>>> bigbang
         public static StoreOverlay OpenStoreByChestsWhenNotEnough(CoreGame game, CoreGameView gameView, IEnumerable<LootData.Chest> chests) =>
             StoreOverlayController.OpenStoreByChestsWhenNotEnough(game, gameView, chests);
     }
