@@ -44,5 +44,6 @@ namespace Miraren.TravellersCafe.View
         {
             return selectButton;
         }
+
     }
 }
