@@ -9,6 +9,5 @@ namespace Miraren.AdorableGarden.Model
         public HouseManager houseManager = new HouseManager();
         public System.Action<Miraren.AdorableGarden.EventsData.ModelEventChallengeGachaItemsUpdatedData> ModelEventChallengeGachaItemsUpdated;
 
-        public string GetPlayerId() => BaseGameExt.GetPlayerId(this);
     }
 }
