@@ -2,7 +2,7 @@
 /// Names an asset inside a bundle (and atlas, which plays no part here). The build has no bundles, so a
 /// load gives a blank placeholder object named after the asset.
 /// </summary>
-public class AssetData
+public partial class AssetData
 {
     public string bundleName;
     public string assetName;

@@ -77,5 +77,6 @@ namespace Miraren
         InPlugin,
         FromBundle,
         WithinAssetBundle,
+        SanctuaryUI,
     }
 }

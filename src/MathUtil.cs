@@ -2,7 +2,7 @@ using System;
 
 namespace Miraren
 {
-    public static class MathUtil
+    public static partial class MathUtil
     {
         public static long FloorToLong(double value)
         {

@@ -19,5 +19,21 @@ namespace Miraren.UI
             Vector3 screenPos = uiCamera.WorldToScreenPoint(position);
             return worldCamera.ScreenToWorldPoint(screenPos);
         }
+
+        /// <summary>
+        /// The other way: a world position seen by the main camera, as a position of the camera that draws this UI
+        /// component at the same spot on screen.
+        /// </summary>
+        public static Vector3 GetTargetCameraWorldPosFromWorldSpace(this Transform transform, Vector3 worldPosition)
+        {
+            Camera uiCamera = transform.GetCamera();
+            Camera worldCamera = Camera.main;
+            if (uiCamera == null || worldCamera == null)
+            {
+                return worldPosition;
+            }
+            Vector3 screenPos = worldCamera.WorldToScreenPoint(worldPosition);
+            return uiCamera.ScreenToWorldPoint(screenPos);
+        }
     }
 }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using LootData;
 using Miraren;
 using Miraren.Loot;
+using Miraren.BundleVersion;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
@@ -110,7 +111,7 @@ namespace Miraren.TravellersCafe.AI
 					// granted.
 					foreach(var loot in unclaimedLoots)
 					{
-						context.game.GrantLoot(loot, source: "BattlePass");
+						context.game.GrantLoot(loot, fromContext: "BattlePass");
 					}
 				});
 			
@@ -325,7 +326,7 @@ namespace Miraren.TravellersCafe.AI
 						if(eliteBonus.specType.IsPerk() == false)
 						{
 							// Restored purchases grant the loot with no source tag.
-							context.game.GrantLoot(eliteBonus, source: isRestoring ? null : "BattlePassElite");
+							context.game.GrantLoot(eliteBonus, fromContext: isRestoring ? null : "BattlePassElite");
 							
 							eliteBonusesClaimed.Add(eliteBonus);
 						}
@@ -471,7 +472,7 @@ namespace Miraren.TravellersCafe.AI
 						overlayText: null),
 					onLootShow: () =>
 					{
-						context.game.GrantLoot(reward, source: "BattlePass");
+						context.game.GrantLoot(reward, fromContext: "BattlePass");
 					});
 			}
 			else
@@ -482,7 +483,7 @@ namespace Miraren.TravellersCafe.AI
 					reward,
 					onLootShow: () =>
 					{
-						context.game.GrantLoot(reward, source: "BattlePass");
+						context.game.GrantLoot(reward, fromContext: "BattlePass");
 
 					});
 			}

@@ -500,7 +500,7 @@ namespace Miraren.TravellersCafe.AI
             // The slot is emptied before loot is granted and before compaction, so compaction
             // moves this slot to the end.
             CraftState_Empty(decorSlot, craftSlot, craftSlotIndex);
-            context.game.GrantLoot(lootData, worldPos: fromWorldPos);
+            context.game.GrantLoot(lootData, fromWorldPos: fromWorldPos);
             AudioTrigger.PlaySound("SFX_ItemPickUp");
             SpecialUnitsBuffManager.OnBuffClaimMakerItem(context, lootData, decorSlot.templateId);
             // The claimed slot's empty gap is closed so the remaining items keep their relative

@@ -42,7 +42,7 @@ namespace Miraren.TravellersCafe.AI {
             giftState.isClaimed[index] = true;
             giftState.isRevealed[index] = true;
             Chest loot = giftState.loots[index];
-            context.game.GrantLoot(loot, null, null, support: false, cause: null);
+            context.game.GrantLoot(loot, null, null, isCustomLootGainView: false, fromContext: null);
 
             return loot;
         }
@@ -68,7 +68,7 @@ namespace Miraren.TravellersCafe.AI {
                     claimedRewards.Add(giftState.loots[i]);
                     giftState.isClaimed[i] = true;
                     giftState.isRevealed[i] = true;
-                    context.game.GrantLoot(giftState.loots[i], null, null, support: false, cause: null);
+                    context.game.GrantLoot(giftState.loots[i], null, null, isCustomLootGainView: false, fromContext: null);
                 }
             }
 

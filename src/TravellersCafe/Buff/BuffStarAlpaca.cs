@@ -308,7 +308,7 @@ namespace Miraren.TravellersCafe.Buff
                 // moved it onto the claimed star.
                 if (star.reward != null && star.isClaimed)
                 {
-                    context.game.GrantLoot(star.reward, source: "SpecialGuest_StarAlpaca");
+                    context.game.GrantLoot(star.reward, fromContext: "SpecialGuest_StarAlpaca");
                 }
             }
             stars.Clear();

@@ -16,7 +16,7 @@ namespace Miraren.TravellersCafe.EventsData
 
             ViewEventDecorClickedData data = eventData as ViewEventDecorClickedData;
 
-            RoomData decorRoomData = game.GetRoomByDecorSlot(data.decorSlot.templateId);
+            var decorRoomData = game.GetRoomByDecorSlot(data.decorSlot.templateId);
 
             // The tent's occupant is found through the slot's child unit id; the unit may not
             // exist.

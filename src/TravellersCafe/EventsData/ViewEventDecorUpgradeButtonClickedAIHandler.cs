@@ -36,7 +36,7 @@ namespace Miraren.TravellersCafe.EventsData
                     decorId = guidedTask.decorId;
                 }
             }
-            decorUpgradeView.Initialize(game, context, game.CurRoomId, decorSlotId, decorId);
+            decorUpgradeView.Initialize(game, context.view, game.CurRoomId, decorSlotId, decorId);
             decorUpgradeView.Open();
         }
     }

@@ -19,7 +19,7 @@ namespace Miraren.TravellersCafe.View {
         public static void OnFairySelected(Miraren.TravellersCafe.Core.CoreGame game, CoreGameView gameView, FairyManageOverlay overlay, string fairyId) {
             // The info overlay is created lazily once and reused on later selections.
             if(overlay.InfoView == null) {
-                overlay.InfoView = global::MonoBehaviourSingleton<UIOverlayController>.instance.CreateOverlay(overlay.fairyInfoViewPrefab, null, true, null);
+                overlay.InfoView = global::MonoBehaviourSingleton<UIOverlayController>.instance.CreateOverlay<FairyInfoView>(overlay.fairyInfoViewPrefab, null, true, null);
             }
             // If creation fails, the selection is ignored.
             if(overlay.InfoView != null) {

@@ -188,7 +188,7 @@ namespace Miraren.TravellersCafe.View
                 buttonView.PrevPromoteValue = buttonView.TargetPromoteValue;
                 if (isReset)
                 {
-                    int maxValue = CoreGameSettings.GetSettings().promoteMaxValue;
+                    int maxValue = (int)CoreGameSettings.GetSettings().promoteMaxValue;
                     UpdateProgressBar(game,buttonView, maxValue);
                     yield return new WaitForSeconds(0.15f);
                     

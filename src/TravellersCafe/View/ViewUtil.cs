@@ -227,7 +227,7 @@ namespace Miraren.TravellersCafe.View
         {
             if (unlockBonus != null && bonusText != null)
             {
-                string bonusString = unlockBonus.GetBonusString();
+                string bonusString = ChestExt.GetBonusString(unlockBonus);
                 if (string.IsNullOrEmpty(bonusString) == false)
                 {
                     bonusText.descText?.SetText(bonusString);
