@@ -9,5 +9,10 @@ namespace Miraren.UI
         /// Exactly count copies in use (see GetAndReleaseRemaining&lt;T&gt;), as their transforms.
         /// </summary>
         public List<Transform> GetAndReleaseRemaining(int count) => GetAndReleaseRemaining<Transform>(count);
+
+        /// <summary>
+        /// The active copies in use, as objects.
+        /// </summary>
+        public List<GameObject> GetActiveObjects() => GetActiveObjects<Transform>().ConvertAll(copy => copy.gameObject);
     }
 }

@@ -81,7 +81,7 @@ namespace Miraren.AdorableGarden.AI
         /// </summary>
         long GetGearToConsume(GardenGame gardenGame)
         {
-            HashSet<long> gearGids = gardenGame.gearManager.GetGearsByTemplateId(GEAR_TO_CONSUME);
+            List<long> gearGids = gardenGame.gearManager.GetGearsByTemplateId(GEAR_TO_CONSUME);
             foreach (long gid in gearGids)
             {
                 if (gardenGame.avatarManager.you.gHeadId != gid

@@ -30,6 +30,9 @@ namespace Miraren.AdorableGarden.Loot
         Key_ThemedClothesLootbox,
         Key_ThemedCostumeLootbox,
         Key_SmartChest_10,
+        GoldTokenSmall,
+        GoldTokenMid,
+        GoldTokenLarge,
         POST_META_RESOURCES,
 
         MisellaneousResource_Start,
@@ -306,6 +309,11 @@ namespace Miraren.AdorableGarden.Loot
         UnlockBPGardens,
         WatchAdBoostPowerFlatLvPerkValue,
         WatchAdBoostTimeFlatLvPerkValue,
+        Free,
+        PureFree,
+        _FIRST_HOURLY_COST,
+        _LAST_HOURLY_COST,
+        CurrencyCash,
 
         PRE_GARDEN_RESOURCES = Resource_Start,
         GARDEN_CURRENCY_FIRST = Resource_Start,
@@ -353,7 +361,6 @@ namespace Miraren.AdorableGarden.Loot
         Ad = WatchAd,
         AdSkipTicket = SkipAdTix,
         Cash = Gem,
-        CurrencyCash = Gem,
         CurrencyGems = Gem,
         CurrencySoft = Coin,
         CurrencyWatchAd = WatchAd,
@@ -391,6 +398,7 @@ namespace Miraren.AdorableGarden.Loot
         Spend_Gems = Gem,
         TotalCropLevel = CROP_LEVEL_TOTAL,
         Undefined = None,
-        Watch_Ad = WatchAd
+        Watch_Ad = WatchAd,
+        Scrap = CurrencySoft
     }
 }

@@ -8,7 +8,7 @@ namespace Miraren.TravellersCafe.View
     /// Shows one item lying in a room; it arrives in an arc from whatever dropped it, and the player taps it
     /// (its select button) to pick it up.
     /// </summary>
-    public class ItemView : CafeObjectView
+    public partial class ItemView : CafeObjectView
     {
         public Item item;
         /// <summary>
@@ -45,13 +45,5 @@ namespace Miraren.TravellersCafe.View
             return selectButton;
         }
 
-        /// <summary>
-        /// The area the item's sprite covers (a point at the item without a sprite).
-        /// </summary>
-        public Bounds GetBounds()
-        {
-            SpriteRenderer spriteRenderer = GetComponentInChildren<SpriteRenderer>();
-            return spriteRenderer != null ? spriteRenderer.bounds : new Bounds(transform.position, Vector3.zero);
-        }
     }
 }
