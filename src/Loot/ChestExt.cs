@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 using Miraren.TravellersCafe;
+using Miraren.Util;
 using UnityEngine;
 
 namespace Miraren.Loot

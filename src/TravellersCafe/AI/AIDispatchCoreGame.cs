@@ -14,7 +14,7 @@ namespace Miraren.TravellersCafe.AI
 	/// Root dispatcher for visiting guests: first visit goes through the main queue to a table,
 	/// later visits pick exit, wander or facility use by weighted chance.
 	/// </summary>
-	public class AIDispatchCoreGame : AIDispatchWithChildren
+	public partial class AIDispatchCoreGame : AIDispatchWithChildren
 	{
 		public const string TASK_EXIT = "TASK_EXIT";
 		public const string TASK_WANDER = "TASK_WANDER";

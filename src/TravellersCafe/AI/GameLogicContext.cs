@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.AI
     /// <summary>
     /// What AI code works on: the cafe model, its view and the AI controller.
     /// </summary>
-    public class GameLogicContext
+    public partial class GameLogicContext
     {
         public CoreGame game;
         public CoreGameView view;

@@ -4,7 +4,7 @@ namespace Miraren.TravellersCafe.Model
     /// One suggested goal: progress towards maxProgress, the reward paid on completion, and uid, the id a
     /// scripted or once-only task is recorded under when done (null for tasks that may come again).
     /// </summary>
-    public abstract class GuidedTask
+    public abstract partial class GuidedTask
     {
         public string uid;
         public int progress;

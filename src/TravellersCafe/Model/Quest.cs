@@ -3,7 +3,7 @@ namespace Miraren.TravellersCafe.Model
     /// <summary>
     /// A daily quest: count of target things of questType done, and the rewards it pays once claimed.
     /// </summary>
-    public class Quest
+    public partial class Quest
     {
         public QuestType questType;
         public int count;

@@ -5,6 +5,7 @@ using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
+using Miraren.UI;
 using Miraren.UI.MetaUI;
 using UnityEngine;
 

@@ -1,0 +1,7 @@
+namespace Miraren.TravellersCafe.Model
+{
+    public partial class Quest
+    {
+        public StringParamLoc GetDescription() => QuestExt.GetDescription(this);
+    }
+}

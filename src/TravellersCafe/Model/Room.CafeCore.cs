@@ -1,0 +1,14 @@
+using System;
+using Miraren.TravellersCafe.Template;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.Model
+{
+    public partial class Room
+    {
+        /// <summary>
+        /// Where (room space) the room's placement point with that id is.
+        /// </summary>
+        public Func<string, Vector2> GetPlacementPosById => placementId => RoomData.GetRoomByTemplateId(templateId).GetPlacementPosById(placementId);
+    }
+}
