@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Miraren
 {
-    public static class ArrayUtil
+    public static partial class ArrayUtil
     {
         /// <summary>
         /// Shuffles the array in place (Fisher-Yates) with the given generator and returns it.

@@ -17,7 +17,7 @@ namespace Miraren
             return (int)Math.Round(value);
         }
 
-        public static bool NearlyEquals(float a, float b, float epsilon = 0.0001f)
+        public static bool NearlyEquals(this float a, float b, float epsilon = 0.0001f)
         {
             return Math.Abs(a - b) <= epsilon;
         }

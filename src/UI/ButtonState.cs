@@ -30,5 +30,6 @@ namespace Miraren.UI
         normal = Normal,
         disabled = Disabled,
         Loading = Disabled,
+        none = Normal,
     }
 }

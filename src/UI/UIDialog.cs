@@ -6,7 +6,7 @@ namespace Miraren.UI
     /// <summary>
     /// A dialog's answer buttons: each fires its event with the dialog.
     /// </summary>
-    public class UIDialog : MonoBehaviour
+    public partial class UIDialog : MonoBehaviour
     {
         public UnityEvent<UIDialog> onDialogAccepted = new UnityEvent<UIDialog>();
         public UnityEvent<UIDialog> onDialogRejected = new UnityEvent<UIDialog>();

@@ -12,7 +12,7 @@ namespace Miraren.TravellersCafe.View
     /// The player's baked breads, several to a line; a tapped bread goes out through onBreadSelected with its
     /// index, the bread and where it is on screen.
     /// </summary>
-    public class BreadScroller : MonoBehaviour, IEnhancedScrollerDelegate
+    public partial class BreadScroller : MonoBehaviour, IEnhancedScrollerDelegate
     {
         public EnhancedScroller scroller;
         public BreadLineCellView linePrefab;

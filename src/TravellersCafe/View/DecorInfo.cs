@@ -7,7 +7,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The info panel of a decor (name, icon, unlock requirements... as child parts found with Find).
     /// </summary>
-    public class DecorInfo : MonoBehaviour, IChestHandler
+    public partial class DecorInfo : MonoBehaviour, IChestHandler
     {
         public string DecorTemplateId { get; private set; }
 

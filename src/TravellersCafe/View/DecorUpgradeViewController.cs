@@ -254,7 +254,7 @@ namespace Miraren.TravellersCafe.View
                 {
                     bool hasUpgradeable = false;
                     var room = RoomData.GetRoomByTemplateId(roomId);
-                    string[] decorSlotTemplateIds = room.decorSlotTemplateIds;
+                    string[] decorSlotTemplateIds = room.decorSlotTemplateIds.ToArray();
                     // Stops scanning slots as soon as one upgradeable decor is found.
                     for (int j = 0; j < decorSlotTemplateIds.Length && !hasUpgradeable; j++)
                     {

@@ -111,7 +111,7 @@ namespace Miraren.TravellersCafe.View
 
             foreach (var req in storyData.unlockReq)
             {
-                if (req.specType == LootData.SpecType.Decor)
+                if (req.specType == SpecType.Decor)
                 {
                     var decorData = DecorData.GetDecorById(req.dropType);
                     if (decorData != null)
@@ -121,7 +121,7 @@ namespace Miraren.TravellersCafe.View
                         return;
                     }
                 }
-                else if (req.specType == LootData.SpecType.Staff)
+                else if (req.specType == SpecType.Staff)
                 {
                     var staffUnitData = UnitData.GetUnitById(req.dropType) as StaffUnitData;
                     if (staffUnitData != null)

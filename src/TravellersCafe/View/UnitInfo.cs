@@ -7,7 +7,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The info panel of a unit (a staff member, guest or fairy), by its template id.
     /// </summary>
-    public class UnitInfo : MonoBehaviour, IChestHandler
+    public partial class UnitInfo : MonoBehaviour, IChestHandler
     {
         public string UnitTemplateId { get; private set; }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Miraren.Loot;
 using Miraren.TravellersCafe;
+using Miraren.TravellersCafe.View;
 using UnityEngine;
 
 namespace Miraren.UI.MetaUI
