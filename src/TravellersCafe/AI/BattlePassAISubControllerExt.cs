@@ -5,6 +5,7 @@ using LootData;
 using Miraren;
 using Miraren.BundleVersion;
 using Miraren.Loot;
+using Miraren.BundleVersion;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
