@@ -27,7 +27,7 @@ namespace Miraren.AdorableGarden.AI {
                 !gardenContext.Game.guideManager.completedGuideIds.Contains(this.GetGuideId()) &&
                 gardenContext.Game.gardenLvl == 0 &&
                 gardenContext.game.playerStatsManager.GetPlayerStat(PlayerStat.PROGRESSIVE_TUTORIALS_FINISHED, 0) == 0 &&
-                gardenContext.game.questManager.quest != null &&
+                gardenContext.Game.questManager.quest != null &&
                 gardenContext.Game.questManager.quest.curProgress >= gardenContext.Game.questManager.quest.tgtProgress &&
                 gardenContext.View.IsViewDisplayed &&
                 MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlayCount() == 0;

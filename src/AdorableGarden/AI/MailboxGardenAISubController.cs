@@ -7,6 +7,21 @@ namespace Miraren.AdorableGarden.AI
     /// </summary>
     public class MailboxGardenAISubController : GardenAISubController
     {
-        public IEnumerator ClaimMailbox(GardenLogicContext gContext, HouseLogicContext hContext, long instanceId) => MailboxGardenAISubControllerExt.ClaimMailbox(this, gContext, hContext, instanceId);
+        /// <summary>
+        /// The mailbox stays locked (IsMailLock) for as long as the claim runs.
+        /// </summary>
+        public IEnumerator ClaimMailbox(GardenLogicContext gContext, HouseLogicContext hContext, long instanceId)
+        {
+            var mailboxManager = gContext.Game.mailboxManager;
+            mailboxManager.claimsInProgress++;
+            try
+            {
+                yield return MailboxGardenAISubControllerExt.ClaimMailbox(this, gContext, hContext, instanceId);
+            }
+            finally
+            {
+                mailboxManager.claimsInProgress--;
+            }
+        }
     }
 }

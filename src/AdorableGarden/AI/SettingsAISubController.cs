@@ -3,7 +3,7 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// Player settings: name change (SettingsGardenAISubControllerExt).
     /// </summary>
-    public class SettingsAISubController : GardenAISubController
+    public partial class SettingsAISubController : GardenAISubController
     {
         public void NameChange(string newName, System.Action<string> callback) => SettingsGardenAISubControllerExt.NameChange(this, context, newName, callback);
     }

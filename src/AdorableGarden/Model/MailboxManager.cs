@@ -5,7 +5,7 @@ namespace Miraren.AdorableGarden.Model
     /// <summary>
     /// The player's mails, oldest first; the server sends the whole mailbox after a claim or result.
     /// </summary>
-    public class MailboxManager
+    public partial class MailboxManager
     {
         public List<Mail> mails = new List<Mail>();
 

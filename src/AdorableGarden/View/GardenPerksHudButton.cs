@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// HUD button that opens the garden perks; its alert shows when a perk is affordable.
     /// </summary>
-    public class GardenPerksHudButton : MonoBehaviour
+    public class GardenPerksHudButton : HeadsUpDisplayButton
     {
         public UIAnchor anchorAlert;
         GardenGame game;

@@ -6,7 +6,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// HUD button that opens the garden prestige view.
     /// </summary>
-    public class GardenPrestigeHudButton : MonoBehaviour
+    public class GardenPrestigeHudButton : HeadsUpDisplayButton
     {
         public SkyAssetPrefab viewPrefab;
         BaseGame game;

@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// HUD panel of the current quest: its progress, its reward and the quests done this chapter.
     /// </summary>
-    public class QuestHudButton : MonoBehaviour
+    public class QuestHudButton : HeadsUpDisplayButton
     {
         public GameObject mainPanel;
         public GameObject inProgressPanel;

@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// The dialog where the player types a new display name (UINameChangeDialogExt).
     /// </summary>
-    public class UINameChangeDialog : UIOverlay
+    public partial class UINameChangeDialog : UIOverlay
     {
         public TMP_InputField inputField;
         public TMP_Text creditsText;
