@@ -10,7 +10,7 @@ namespace Miraren
     /// <summary>
     /// The garden part of the save: the quest progress (the cross-promo ads wait for a quest count).
     /// </summary>
-    public class GardenSaveGame
+    public partial class GardenSaveGame
     {
         public QuestManager questManager = new QuestManager();
     }

@@ -17,5 +17,17 @@ namespace Miraren
         /// The avatars made in the avatar creator, read by the other scenes.
         /// </summary>
         public AvatarManager avatarManager = new AvatarManager();
+        /// <summary>
+        /// The meta resources (gems...) the account holds.
+        /// </summary>
+        public ResourceManager resourceManager = new ResourceManager();
+    }
+
+    public partial class GardenSaveGame
+    {
+        /// <summary>
+        /// The garden resources (gold...) the account holds.
+        /// </summary>
+        public ResourceManager resourceManager = new ResourceManager();
     }
 }
