@@ -3,6 +3,7 @@ using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.UI;
+using Miraren.UI.MetaUI;
 using Miraren.Util;
 using Miraren.Util.Config;
 using Miraren.View;
@@ -62,7 +63,7 @@ namespace Miraren.AdorableGarden.View
                 {
                     // As in the icon code, dropLvl is the key passed to the gear manager. If no
                     // equipment matches, nothing opens.
-                    Equipment equipment = game.gearManager.GetEquipment(chest.dropLvl);
+                    Equipment equipment = (game as GardenGame)?.gearManager.GetEquipment(chest.dropLvl);
                     if (equipment == null)
                     {
                         return;
@@ -71,8 +72,8 @@ namespace Miraren.AdorableGarden.View
                         game as GardenGame,
                         gameView as GardenGameView,
                         equipment.templateId,
-                        dropLvl: chest.dropLvl,
-                        newContext: true);
+                        gid: chest.dropLvl,
+                        showTemplateInfoOnly: false);
                     return;
                 }
 
@@ -93,7 +94,7 @@ namespace Miraren.AdorableGarden.View
                         // The prefab is loaded by address. The view is created in the overlay
                         // sub-view, initialised, and then opened.
                         SkyAssetPrefab lootBoxDetailedViewPrefab = new SkyAssetPrefab(AssetLoadType.Address, "meta/lootbox/prefabs", "LootBoxInfoView_Outfit");
-                        OverlaySubView overlaySubView = global::MetaManager.instance.view.GetSubView<OverlaySubView>();
+                        OverlaySubView overlaySubView = global::Miraren.MetaManager.instance.view.GetSubView<OverlaySubView>();
 
                         LootBoxInfoDetailedView lootBoxDetailedView = overlaySubView.Create<LootBoxInfoDetailedView>(lootBoxDetailedViewPrefab);
                         lootBoxDetailedView.Initialize(game, gameView, chest.dropType);
@@ -173,7 +174,7 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         private static void OpenSimpleTooltip(Transform targetTrans, string title, string desc)
         {
-            global::MetaManager.instance.view.GetSubView<TooltipSubView>()
+            global::Miraren.MetaManager.instance.view.GetSubView<TooltipSubView>()
                 .OpenTooltip(targetTrans, title, desc);
         }
     }

@@ -1,5 +1,4 @@
 using Miraren.TravellersCafe.Core;
-using Miraren.UI;
 using Miraren.UI.MetaUI;
 
 namespace Miraren.TravellersCafe.View
