@@ -13,6 +13,10 @@ namespace Miraren.AdorableGarden.AI
             AddAISubController(context, new TableAISubController());
             AddAISubController(context, new OutfitGardenAISubController());
             AddAISubController(context, new GearGardenAISubController());
+            AddAISubController(context, new StoryBeatAISubController());
+            AddAISubController(context, new AvatarGardenAISubController());
+            AddAISubController(context, new SettingsAISubController());
+            AddAISubController(context, new DeepLinkGardenGameAISubController());
         }
     }
 }

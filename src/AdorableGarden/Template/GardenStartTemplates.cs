@@ -28,6 +28,24 @@ namespace Miraren.AdorableGarden.Template
             UnitTemplate.Register(new InvestorUnitTemplate { templateId = "Investor001UnitTemplate" });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarYouUnitTemplate" });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarPartnerUnitTemplate" });
+            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborYouUnitTemplate" });
+            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborPartnerUnitTemplate" });
+            AvatarSettingsTemplate.Register(new AvatarSettingsTemplate
+            {
+                templateId = AvatarSettingsTemplate.TEMPLATE_ID,
+                faceDefs = new[] { AvatarLook("Face01", "avatar/faces/prefabs"), AvatarLook("Face02", "avatar/faces/prefabs") },
+                skinColorDefs = new[] { new AvatarDef { defId = "SkinLight", color = new UnityEngine.Color(1f, 0.87f, 0.77f) }, new AvatarDef { defId = "SkinDark", color = new UnityEngine.Color(0.55f, 0.38f, 0.26f) } },
+                hairDefs = new[] { AvatarLook("Hair01", "avatar/hair/prefabs"), AvatarLook("Hair02", "avatar/hair/prefabs") },
+                hairColorDefs = new[] { new AvatarDef { defId = "HairBrown", color = new UnityEngine.Color(0.4f, 0.26f, 0.13f) }, new AvatarDef { defId = "HairBlond", color = new UnityEngine.Color(0.98f, 0.86f, 0.5f) } },
+            });
+        }
+
+        /// <summary>
+        /// A face or hair drawn from its prefab.
+        /// </summary>
+        static AvatarDef AvatarLook(string defId, string bundle)
+        {
+            return new AvatarDef { defId = defId, prefab = new SkyAssetPrefab(AssetLoadType.Bundle, bundle, defId) };
         }
     }
 }
