@@ -1,6 +1,7 @@
 using System;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Template;
+using Miraren.Account;
 
 namespace Miraren.AdorableGarden.Model
 {

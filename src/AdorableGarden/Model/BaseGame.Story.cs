@@ -11,6 +11,7 @@ namespace Miraren.AdorableGarden.Model
         public Action<ModelEventOutfitShardCountChangedData> ModelEventOutfitShardCountChanged;
         public Action<ModelEventGearEquippedData> ModelEventGearEquipped;
         public Action<ModelEventStoryIdUpdatedData> ModelEventStoryIdUpdated;
+        public Action<ModelEventEquippedPetChangedData> ModelEventEquippedPetChanged;
 
         /// <summary>
         /// Whether the story's unlock requirements are met (StoryBeatAISubControllerExt).

@@ -21,7 +21,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// Renders an object (a unit, an avatar) off-screen for a RenderToUITarget to show.
     /// </summary>
-    public class RenderToUISource : MonoBehaviour
+    public partial class RenderToUISource : MonoBehaviour
     {
         public GameObject renderedObj;
 
