@@ -1,5 +1,3 @@
-using Miraren;
-
 /// <summary>
 /// The please-wait screen: shown while a purchase or an ad is in flight, once for each reason.
 /// </summary>
