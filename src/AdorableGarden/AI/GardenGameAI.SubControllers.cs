@@ -19,6 +19,10 @@ namespace Miraren.AdorableGarden.AI
             AddAISubController(context, new EndlessOfferGardenAISubController());
             AddAISubController(context, new ForcedInterstitialGardenAISubController());
             AddAISubController(context, new MailboxGardenAISubController());
+            AddAISubController(context, new StoryBeatAISubController());
+            AddAISubController(context, new AvatarGardenAISubController());
+            AddAISubController(context, new SettingsAISubController());
+            AddAISubController(context, new DeepLinkGardenGameAISubController());
         }
     }
 }
