@@ -1,8 +1,13 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using Miraren;
 using Miraren.TravellersCafe;
 using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using UnityEngine;
@@ -145,6 +150,108 @@ namespace LogicProject.Tests
             scene.game.ModifyResourceCount(SpecType.ACORNS, -5);
             Assert.Equal(0, seen);
             Assert.Empty(scene.game.GetResourceTypeOwned());
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_02_GuestWithThreeUsesAndNoWanderRoomAlwaysLeaves()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            AIDispatchCoreGame routing = scene.ai.aiCoreGame;
+            // No tick has run yet, so no wander room has seen its room unlocked and none accepts a guest: the wander
+            // weight is 0. Three facility uses make the use weight 0 too, which leaves only the 24% exit weight.
+            for (int i = 0; i < 20; i++)
+            {
+                AIUnit aiUnit = AddGuest(scene, settings.cafeRoomId);
+                aiUnit.OnDispatcherDone(AIDispatchCoreGame.ID_EAT);
+                aiUnit.OnDispatcherDone(AIDispatchCoreGame.ID_QUEUE_TO_CAFE_DESSERT);
+                aiUnit.OnDispatcherDone(AIDispatchCoreGame.ID_QUEUE_TO_BAKERY_BOAT);
+                aiUnit.OnDispatcherDone(AIDispatchCoreGame.ID_ANY_KIOSK);
+
+                routing.AcceptUnit(scene.ai.context, aiUnit);
+
+                Assert.Contains(aiUnit.unit.instanceId, routing.aiDispatcherExit.unitIds);
+                Assert.DoesNotContain(aiUnit.unit.instanceId, routing.unitIds);
+            }
+            EngineLoop.Reset();
+        }
+
+        class SkillStatsBuff : Buff
+        {
+            public static int[] Stats(int startingValue, int delta) => InitSkillStats(startingValue, delta);
+        }
+
+        [Fact]
+        public void TC_22_SkillStatsPerLevelAndAThrowingBuffDoesNotStopTheOthers()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            int maxUnitLvl = settings.maxUnitLvl;
+            settings.maxUnitLvl = 4;
+            Assert.Equal(new[] { 10, 15, 20, 25 }, SkillStatsBuff.Stats(10, 5));
+            settings.maxUnitLvl = maxUnitLvl;
+
+            // Two greed guests: the first has no AI unit, so its buff throws; the second dances, and its countdown
+            // still runs in the same tick.
+            UnitData.Add(new UnitData("TestGreedGuestUnitData", 1f, false, "BuffGreed"));
+            Unit broken = scene.game.CreateUnit("TestGreedGuestUnitData");
+            scene.game.GetRoomByTemplateId(settings.cafeRoomId).UnitEnterRoom(broken);
+            AIUnit dancer = AddGuestOfTemplate(scene, "TestGreedGuestUnitData", settings.cafeRoomId);
+            dancer.AddAiAction(new AIActionSpecialUnit());
+            UnitStateGreedDance dance = new UnitStateGreedDance { cdSecLeft = 10f, originalCD = 10f };
+            dancer.unit.SetUnitState(dance);
+            StringWriter log = new StringWriter();
+            TextWriter stdout = Console.Out;
+            Console.SetOut(log);
+            try
+            {
+                SpecialUnitsBuffManager.OnBuffUpdate(scene.ai.context, 1f);
+            }
+            finally
+            {
+                Console.SetOut(stdout);
+            }
+
+            Assert.Contains("Buff BuffGreed has error", log.ToString());
+            Assert.Equal(9f, dance.cdSecLeft, 3);
+            EngineLoop.Reset();
+        }
+
+        static AIUnit AddGuestOfTemplate(CoreGameScene scene, string templateId, string roomId)
+        {
+            Unit unit = scene.game.CreateUnit(templateId);
+            scene.game.GetRoomByTemplateId(roomId).UnitEnterRoom(unit);
+            AIUnit aiUnit = new AIUnit(unit);
+            scene.ai.unitInstanceToAiUnit.Add(unit.instanceId, aiUnit);
+            return aiUnit;
+        }
+
+        class UnhandledEventData : EventData
+        {
+        }
+
+        [Fact]
+        public void TC_78_ModelEventWithoutHandlerIsLoggedAndSkippedViewEventWithoutHandlerThrows()
+        {
+            CoreGameScene scene = StartCafe();
+            StringWriter log = new StringWriter();
+            TextWriter stdout = Console.Out;
+            Console.SetOut(log);
+            try
+            {
+                IEnumerator play = scene.view.modelEventViewHandlerManager.Play(scene.view, scene.game, new UnhandledEventData());
+                while (play.MoveNext())
+                {
+                }
+            }
+            finally
+            {
+                Console.SetOut(stdout);
+            }
+
+            Assert.Contains("Failed to find handler for: " + typeof(UnhandledEventData), log.ToString());
+            Assert.ThrowsAny<Exception>(() => scene.view.OnViewEvent(new UnhandledEventData()));
             EngineLoop.Reset();
         }
     }

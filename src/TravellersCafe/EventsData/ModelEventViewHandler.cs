@@ -75,7 +75,8 @@ namespace Miraren.TravellersCafe.EventsData
             Type dataType = eventData.GetType();
             // Matches on the exact runtime type, so a subclass of a listed data type has no
             // handler unless it is listed itself.
-            Type handlerType = eventDataTypeToConstructor[dataType];
+            if (!eventDataTypeToConstructor.TryGetValue(dataType, out Type handlerType))
+                return null;
 
             if (!typeToHandler.ContainsKey(handlerType))
             {

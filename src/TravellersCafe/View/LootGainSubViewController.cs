@@ -332,7 +332,7 @@ namespace Miraren.TravellersCafe.View
         /// for the chests that support it. A null input returns without calling either callback.
         /// </summary>
         public static IEnumerator PlayLootGainOverlayThenFlyUp(CoreGame game, CoreGameView gameView, LootGainSubView subView, IEnumerable<LootData.Chest> chests, ResourceManager postResourceManager, LootGainSubView.LootGainOverlayOptions overlayOptions, LootGainSubView.FlyupOptions flyupOptions,
-                                                               System.Action overlayDoneCallback, System.Action doneCallback)
+                                                               System.Action overlayDoneCallback, System.Action doneCallback = null)
         {
             if (chests == null)
             {
