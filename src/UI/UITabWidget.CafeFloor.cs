@@ -4,9 +4,9 @@ namespace Miraren.UI
     {
         public int count => tabToggles.Count;
 
-        public void EnableTabToggle(int index) => tabToggles[index].buttonState = ButtonState.Normal;
+        public void EnableTabToggle(int index) => tabToggles[index].interactable = true;
 
-        public void DisableTabToggle(int index) => tabToggles[index].buttonState = ButtonState.Locked;
+        public void DisableTabToggle(int index) => tabToggles[index].interactable = false;
     }
 
     public partial class UITabWidget
