@@ -7,20 +7,6 @@ namespace Miraren
     /// </summary>
     public partial class SkyAnalytics
     {
-        public static void LogStoryStarted(string storyId)
-        {
-            foreach (SkyMMPProviderFirebase mmp in GetProviders<SkyMMPProviderFirebase>())
-            {
-                mmp.LogStoryStarted(storyId);
-            }
-        }
 
-        public static void LogStoryCompleted(string storyId)
-        {
-            foreach (SkyMMPProviderFirebase mmp in GetProviders<SkyMMPProviderFirebase>())
-            {
-                mmp.LogStoryCompleted(storyId);
-            }
-        }
     }
 }
