@@ -12,7 +12,7 @@ namespace Miraren.TravellersCafe.View
         public UIObjectPool itemChestPool;
         public UIChest uiCost;
 
-        public GameLogicContext Context { get; private set; }
+        public GameLogicContext Context { get; set; }
 
         public void Initialize(GameLogicContext context, TreasureHuntMap map)
         {

@@ -21,6 +21,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
         {
             public UIObjectPool[] pools = new UIObjectPool[0];
             public UIObjectPool vfxTapPool;
+            public UIObjectPool vfxDestroyPool;
         }
 
         public PlanePool[] planePools = new PlanePool[0];

@@ -1,0 +1,6 @@
+namespace Miraren.TravellersCafe.View
+{
+    public partial class UnitInfo
+    {
+    }
+}
