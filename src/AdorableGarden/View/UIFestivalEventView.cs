@@ -72,7 +72,7 @@ namespace Miraren.AdorableGarden.View
             UIFestivalEventViewExt.OnOpen(game, gameView, this);
         }
 
-        public void OnClose() => UIFestivalEventViewExt.OnClose(game, gameView, this);
+        public override void OnClose() => UIFestivalEventViewExt.OnClose(game, gameView, this);
         public void OnCloseButtonClick() => UIFestivalEventViewExt.OnCloseButtonClick(game, gameView, this);
         public void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData) => UIFestivalEventViewExt.OnModelEventResourceUpdated(game, gameView, this, eventData);
         public void OnModelEventFestivalChanged(ModelEventFestivalChangedData eventData) => UIFestivalEventViewExt.OnModelEventFestivalChanged(game, gameView, this, eventData);

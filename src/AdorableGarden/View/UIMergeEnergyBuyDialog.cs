@@ -39,7 +39,7 @@ namespace Miraren.AdorableGarden.View
         }
 
         public void OnUnload() => UIMergeEnergyBuyDialogExt.OnUnload(game, gameView, this);
-        public void OnClose() => UIMergeEnergyBuyDialogExt.OnClose(game, gameView, this);
+        public override void OnClose() => UIMergeEnergyBuyDialogExt.OnClose(game, gameView, this);
         public void OnClaimButtonClick() => UIMergeEnergyBuyDialogExt.OnClaimButtonClick(game, gameView, this);
         public void OnPremiumClaimButtonClick() => UIMergeEnergyBuyDialogExt.OnPremiumClaimButtonClick(game, gameView, this);
         public void OnModelEventMergeEventIdChanged(ModelEventMergeEventIdChangedData eventData) => UIMergeEnergyBuyDialogExt.OnModelEventMergeEventIdChanged(game, gameView, this, eventData);

@@ -60,7 +60,7 @@ namespace Miraren.AdorableGarden.View
             UIMergeEventStoreViewExt.OnOpen(game, gameView, this);
         }
 
-        public void OnClose() => UIMergeEventStoreViewExt.OnClose(game, gameView, this);
+        public override void OnClose() => UIMergeEventStoreViewExt.OnClose(game, gameView, this);
         public void OnCloseButtonClick() => UIMergeEventStoreViewExt.OnCloseButtonClick(game, gameView, this);
         public void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData) => UIMergeEventStoreViewExt.OnModelEventResourceUpdated(game, gameView, this, eventData);
         public void OnModelEventMergeEventIdChanged(ModelEventMergeEventIdChangedData eventData) => UIMergeEventStoreViewExt.OnModelEventMergeEventIdChanged(game, gameView, this, eventData);

@@ -86,7 +86,52 @@ namespace Miraren.AdorableGarden.View
             this.game = game;
             this.gameView = gameView;
             IsLastChance = isLastChance;
+            ListenToModelEvents(false);
+            ListenToModelEvents(true);
             UIPetIncubatorViewExt.Initialize(game, gameView, this);
+        }
+
+        /// <summary>
+        /// Follows (or stops following) the game's pet and store events while the incubator is loaded.
+        /// </summary>
+        void ListenToModelEvents(bool isListening)
+        {
+            if (game == null)
+            {
+                return;
+            }
+            if (isListening)
+            {
+                game.ModelEventResourceUpdated += OnModelEventResourceUpdated;
+                game.ModelEventPetEventIdChanged += OnModelEventPetEventIdChanged;
+                game.ModelEventOwnedPetUpdated += OnModelEventOwnedPetUpdated;
+                game.petEventManager.ModelEventPetLvlUpdated += OnModelEventPetLvlUpdated;
+                game.ModelEventPetLvlRewardClaimed += OnModelEventPetLvlRewardClaimed;
+                game.petEventManager.ModelEventPetXpUpdated += OnModelEventPetXpUpdated;
+                game.ModelEventPetEvolved += OnModelEventPetEvolved;
+                game.ModelEventPetAdopted += OnModelEventPetAdopted;
+                game.ModelEventPetNameChanged += OnModelEventPetNameChanged;
+                game.ModelEventPetChoiceChanged += OnModelEventPetChoiceChanged;
+                game.ModelEventPetEventBearDropCurrency += OnModelEventPetEventBearDropCurrency;
+                game.ModelEventSkyStoreUpdated += OnModelEventSkyStoreUpdated;
+                game.ModelEventSkyStorePurchased += OnModelEventSkyStorePurchased;
+            }
+            else
+            {
+                game.ModelEventResourceUpdated -= OnModelEventResourceUpdated;
+                game.ModelEventPetEventIdChanged -= OnModelEventPetEventIdChanged;
+                game.ModelEventOwnedPetUpdated -= OnModelEventOwnedPetUpdated;
+                game.petEventManager.ModelEventPetLvlUpdated -= OnModelEventPetLvlUpdated;
+                game.ModelEventPetLvlRewardClaimed -= OnModelEventPetLvlRewardClaimed;
+                game.petEventManager.ModelEventPetXpUpdated -= OnModelEventPetXpUpdated;
+                game.ModelEventPetEvolved -= OnModelEventPetEvolved;
+                game.ModelEventPetAdopted -= OnModelEventPetAdopted;
+                game.ModelEventPetNameChanged -= OnModelEventPetNameChanged;
+                game.ModelEventPetChoiceChanged -= OnModelEventPetChoiceChanged;
+                game.ModelEventPetEventBearDropCurrency -= OnModelEventPetEventBearDropCurrency;
+                game.ModelEventSkyStoreUpdated -= OnModelEventSkyStoreUpdated;
+                game.ModelEventSkyStorePurchased -= OnModelEventSkyStorePurchased;
+            }
         }
 
         public void OnOpen(GardenGame game, GardenGameView gameView)
@@ -96,8 +141,16 @@ namespace Miraren.AdorableGarden.View
             UIPetIncubatorViewExt.OnOpen(game, gameView, this);
         }
 
-        public void OnClose() => UIPetIncubatorViewExt.OnClose(game, gameView, this);
-        public void OnUnload() => UIPetIncubatorViewExt.OnUnload(game, gameView, this);
+        public override void OnClose()
+        {
+            ListenToModelEvents(false);
+            UIPetIncubatorViewExt.OnClose(game, gameView, this);
+        }
+        public void OnUnload()
+        {
+            ListenToModelEvents(false);
+            UIPetIncubatorViewExt.OnUnload(game, gameView, this);
+        }
         public void OnCloseButtonClick() => UIPetIncubatorViewExt.OnCloseButtonClick(game, gameView, this);
         public void OnUpdateFourFPS() => UIPetIncubatorViewExt.OnUpdateFourFPS(game, gameView, this);
         public void OnAdoptButtonClick() => UIPetIncubatorViewExt.OnAdoptButtonClick(game, gameView, this);
