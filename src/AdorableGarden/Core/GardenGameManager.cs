@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.Core
     /// The garden scene's root: creates the garden's model, view and AI controller, and ticks the
     /// AI every frame.
     /// </summary>
-    public class GardenGameManager : MonoBehaviour
+    public partial class GardenGameManager : MonoBehaviour
     {
         public GardenLogicContext context { get; private set; }
 

@@ -15,5 +15,23 @@ namespace Miraren.AdorableGarden.View
         public Action<ViewEventMergeEvolveItemData> ViewEventMergeEvolveItemDataRequested;
         public Action<ViewEventMergeUnlockBubbleData> ViewEventMergeUnlockBubbleDataRequested;
         public Action<ViewEventMergeResetGenCdData> ViewEventMergeResetGenCdDataRequested;
+
+        /// <summary>
+        /// Hands the merge board's and the festival's view events to the house's dispatch
+        /// (HouseViewEventAIHandler.GetAndExecute with the house's context).
+        /// </summary>
+        public void DispatchLiveEventViewEventsTo(Action<EventData> dispatch)
+        {
+            ViewEventMergeOrderCompleteRequested += data => dispatch(data);
+            ViewEventMergeDeleteItemDataRequested += data => dispatch(data);
+            ViewEventMergeClaimConsumableDataRequested += data => dispatch(data);
+            ViewEventMergeSellItemDataRequested += data => dispatch(data);
+            ViewEventMergeEvolveItemDataRequested += data => dispatch(data);
+            ViewEventMergeUnlockBubbleDataRequested += data => dispatch(data);
+            ViewEventMergeResetGenCdDataRequested += data => dispatch(data);
+            ViewEventMergeEventViewOpen += data => dispatch(data);
+            ViewEventFestivalEventViewOpen += data => dispatch(data);
+            ViewEventFestivalAFKRewardClaimRequested += data => dispatch(data);
+        }
     }
 }
