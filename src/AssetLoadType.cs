@@ -87,5 +87,6 @@ namespace Miraren
         PackageLocalized,
         AssetBundleAsync,
         AbsolutePath,
+        SanctuaryUI,
     }
 }

@@ -19,6 +19,7 @@ namespace Miraren.AdorableGarden.Core
             GameObject viewObject = new GameObject("GardenGameView");
             viewObject.transform.SetParent(transform, false);
             GardenStartTemplates.Register();
+            MetaManager.instance?.gameObject.AddComponent<SkyStoreSubManager>();
             GardenGame game = new GardenGame();
             game.idleStatsManager.Init();
             game.InitFloors(GardenTemplate.GetGardenTemplateById(GardenStartTemplates.GARDEN_TEMPLATE_ID));

@@ -7,6 +7,7 @@ using Miraren.AdorableGarden;
 using Miraren.Ads;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.Account;
 
 namespace Miraren.AdorableGarden.Model
 {

@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.Model
     /// The pet event the player is in: the event's pet, its level, XP, evolutions and claimed
     /// level rewards, the pending evolution choices, the trainer guest and the floor crates.
     /// </summary>
-    public class PetEventManager : EventManagerBase
+    public partial class PetEventManager : EventManagerBase
     {
         /// <summary>
         /// Crates that new floors may drop during one event.
