@@ -2,7 +2,7 @@ using System;
 
 namespace Miraren
 {
-    public static class MathUtil
+    public static partial class MathUtil
     {
         public static long FloorToLong(double value)
         {
@@ -12,12 +12,12 @@ namespace Miraren
         /// <summary>
         /// Rounds to the nearest whole number, halves to the even one (as Mathf.RoundToInt).
         /// </summary>
-        public static int RoundToInt(float value)
+        public static int RoundToInt(this float value)
         {
             return (int)Math.Round(value);
         }
 
-        public static bool NearlyEquals(float a, float b, float epsilon = 0.0001f)
+        public static bool NearlyEquals(this float a, float b, float epsilon = 0.0001f)
         {
             return Math.Abs(a - b) <= epsilon;
         }

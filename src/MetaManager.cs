@@ -8,7 +8,7 @@ using UnityEngine;
 /// The scene's root component: it creates the sub-managers (as its own components) and the view root,
 /// and on start loads the logic layer, then hands itself to MetaManagerExt.
 /// </summary>
-public class MetaManager : MonoBehaviour
+public partial class MetaManager : MonoBehaviour
 {
     public static MetaManager instance { get; private set; }
 
@@ -55,9 +55,11 @@ public class MetaManager : MonoBehaviour
         gameObject.AddComponent<Miraren.AssetBundle.SkyAssetBundle>();
         gameObject.AddComponent<Miraren.BundleVersion.BundleVersionSubManager>();
         gameObject.AddComponent<Miraren.MetaPopup.MetaPopupRateUsBase>();
+        gameObject.AddComponent<SkyFPSSubManager>();
         new GameObject("AudioSubView", typeof(Miraren.Audio.AudioSubView)).transform.SetParent(viewObject.transform, false);
         new GameObject("OverlaySubView", typeof(OverlaySubView), typeof(Miraren.UI.OverlayTapToClose)).transform.SetParent(viewObject.transform, false);
         new GameObject("PopupDialogSubView", typeof(PopupDialogSubView)).transform.SetParent(viewObject.transform, false);
+        new GameObject("SystemTextSubView", typeof(SystemTextSubView)).transform.SetParent(viewObject.transform, false);
     }
 
     /// <summary>

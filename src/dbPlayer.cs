@@ -5,7 +5,7 @@ namespace Miraren
     /// <summary>
     /// The garden's account record: ids, creation time and the saved player data.
     /// </summary>
-    public class dbPlayer
+    public partial class dbPlayer
     {
         public string pid;
         public uint hash;
@@ -44,7 +44,7 @@ namespace Miraren
         public System.Collections.Generic.Dictionary<string, long> crossPromoAppClickedAt = new System.Collections.Generic.Dictionary<string, long>();
     }
 
-    public class SettingsManager
+    public partial class SettingsManager
     {
         public bool isCCPAOptOut;
     }

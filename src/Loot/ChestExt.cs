@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 using Miraren.TravellersCafe;
+using Miraren.Util;
 using UnityEngine;
 
 namespace Miraren.Loot
@@ -578,7 +579,7 @@ namespace Miraren.Loot
 				return game.liveEventManager.GetTokenCount(chest.specType);
 			
 			if (chest.specType.IsEventConsumable())
-				return game.liveEventManager.GetConsumableCount(chest.specType);
+				return (long)game.liveEventManager.GetConsumableCount(chest.specType);
 
 			if (chest.specType.IsPerk())
 				return game.CountPerkValue(chest.specType).RoundToLong();
@@ -695,7 +696,7 @@ namespace Miraren.Loot
 
 			// The default highlight is green when the caller passes no colour.
 			var color = nextLvlColor ?? new Color(0.059f, 0.651f, 0.133f); // green
-			using (var builder = Util.StringBuild.Get())
+			using (var builder = StringBuild.Get())
 			{
 				builder.Append(chest.dropCount.GetCountText(dropCountType))
 					.Append(WhiteSpace)

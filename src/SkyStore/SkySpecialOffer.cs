@@ -15,7 +15,9 @@ namespace Miraren.SkyStore
         Decoration,
         Daily,
         Undefined,
-        Majestic
+        Majestic,
+        LiveEvents,
+        RaceEventCandyPop
     }
 
     /// <summary>
@@ -28,7 +30,7 @@ namespace Miraren.SkyStore
         WatchAds = 6
     }
 
-    public class SkySpecialOffer
+    public partial class SkySpecialOffer
     {
         public string id;
         public StringParamLoc name;

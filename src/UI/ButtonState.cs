@@ -9,6 +9,7 @@ namespace Miraren.UI
         Normal,
         Disabled,
         ConditionNotMet,
+        ButtonColor,
         NORMAL = Normal,
         Active = Normal,
         ACTIVE = Normal,
@@ -29,5 +30,6 @@ namespace Miraren.UI
         normal = Normal,
         disabled = Disabled,
         Loading = Disabled,
+        none = Normal,
     }
 }

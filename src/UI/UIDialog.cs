@@ -6,7 +6,7 @@ namespace Miraren.UI
     /// <summary>
     /// A dialog's answer buttons: each fires its event with the dialog.
     /// </summary>
-    public class UIDialog : MonoBehaviour
+    public partial class UIDialog : MonoBehaviour
     {
         public UnityEvent<UIDialog> onDialogAccepted = new UnityEvent<UIDialog>();
         public UnityEvent<UIDialog> onDialogRejected = new UnityEvent<UIDialog>();
@@ -44,7 +44,7 @@ namespace Miraren.UI.MetaUI
     /// <summary>
     /// Creates overlays from their prefabs and opens them on the OverlaySubView's stack.
     /// </summary>
-    public class UIOverlayController : MonoBehaviourSingleton<UIOverlayController>
+    public partial class UIOverlayController : MonoBehaviourSingleton<UIOverlayController>
     {
         /// <summary>
         /// Opens the overlay of this prefab, making it first unless one is already there.

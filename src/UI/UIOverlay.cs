@@ -11,14 +11,16 @@ namespace Miraren.UI.MetaUI
     /// <summary>
     /// A full-screen panel shown over the game, opened and closed through the OverlaySubView's stack.
     /// </summary>
-    public class UIOverlay : MonoBehaviour
+    public partial class UIOverlay : MonoBehaviour
     {
         public bool IsOpen { get; internal set; }
 
         public enum OpenState
         {
             Closed,
-            Open
+            Open,
+            Opening,
+            Opened = Open
         }
 
         public bool isOpen => IsOpen;

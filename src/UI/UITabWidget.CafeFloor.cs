@@ -1,5 +1,3 @@
-using UnityEngine.UI;
-
 namespace Miraren.UI
 {
     public partial class UITabBar
@@ -15,7 +13,7 @@ namespace Miraren.UI
     {
         public int count => tabWidgets.Count;
 
-        public Toggle GetTabToggle(int index) => tabBar.GetTabToggle(index);
+        public UIToggle GetTabToggle(int index) => tabBar.GetTabToggle(index);
 
         public void EnableTabToggle(int index) => tabBar.EnableTabToggle(index);
 

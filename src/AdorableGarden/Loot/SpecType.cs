@@ -26,10 +26,14 @@ namespace Miraren.AdorableGarden.Loot
         Key_BigGearLootbox,
         Key_SmallOutfitLootbox,
         Key_BigOutfitLootbox,
+        Key_GuaranteedOutfitLootbox,
         Key_ThemedCarLootbox,
         Key_ThemedClothesLootbox,
         Key_ThemedCostumeLootbox,
         Key_SmartChest_10,
+        GoldTokenSmall,
+        GoldTokenMid,
+        GoldTokenLarge,
         POST_META_RESOURCES,
 
         MisellaneousResource_Start,
@@ -64,6 +68,7 @@ namespace Miraren.AdorableGarden.Loot
         Merge_Gas,
         Merge_Resource_End,
         Merge_Currency_Start,
+        SpecType_Merge4,
         Merge_Currency_End,
         WORKSHOP_CURRENCY_FIRST,
         WORKSHOP_CURRENCY_LAST,
@@ -306,6 +311,11 @@ namespace Miraren.AdorableGarden.Loot
         UnlockBPGardens,
         WatchAdBoostPowerFlatLvPerkValue,
         WatchAdBoostTimeFlatLvPerkValue,
+        Free,
+        PureFree,
+        _FIRST_HOURLY_COST,
+        _LAST_HOURLY_COST,
+        CurrencyCash,
 
         PRE_GARDEN_RESOURCES = Resource_Start,
         GARDEN_CURRENCY_FIRST = Resource_Start,
@@ -353,7 +363,6 @@ namespace Miraren.AdorableGarden.Loot
         Ad = WatchAd,
         AdSkipTicket = SkipAdTix,
         Cash = Gem,
-        CurrencyCash = Gem,
         CurrencyGems = Gem,
         CurrencySoft = Coin,
         CurrencyWatchAd = WatchAd,
@@ -391,6 +400,7 @@ namespace Miraren.AdorableGarden.Loot
         Spend_Gems = Gem,
         TotalCropLevel = CROP_LEVEL_TOTAL,
         Undefined = None,
-        Watch_Ad = WatchAd
+        Watch_Ad = WatchAd,
+        Scrap = CurrencySoft
     }
 }

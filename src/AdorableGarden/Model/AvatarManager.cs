@@ -76,9 +76,9 @@ namespace Miraren.AdorableGarden.Model
     /// <summary>
     /// A neighbour couple.
     /// </summary>
-    public class Neighbor
+    public partial class Neighbor
     {
-        public Avatar neighbor01;
-        public Avatar neighbor02;
+        public NeighborAvatar neighbor01;
+        public NeighborAvatar neighbor02;
     }
 }

@@ -13,6 +13,7 @@ namespace Miraren.AdorableGarden.Model
     public partial class GardenGame
     {
         public void PostInitialize() => GardenGameExt.PostInitialize(this);
+        public IdleNum CalcDifficultyCostMul(int gardenLvl) => GardenGameExt.CalcDifficultyCostMul(gardenLvl);
         public int GetCurrentTotalCropsLevel() => GardenGameExt.GetCurrentTotalCropsLevel(this);
         public int GetCurrentMaxTotalCropsLevel() => GardenGameExt.GetCurrentMaxTotalCropsLevel(this);
         public float GetCropHarvestSec(string cropTemplateId) => GardenGameExt.GetCropHarvestSec(this, cropTemplateId);
@@ -34,7 +35,7 @@ namespace Miraren.AdorableGarden.Model
         public List<AutoUpgradeOption> GetManualPerkList() => GardenGameExt.GetManualPerkList(this);
         public Item GetItem(long itemInstanceId) => GardenGameExt.GetItem(this, itemInstanceId);
         public long DropItemBoxOverflow(string itemTemplateId, string floorId, Vector2 fromWorldPos, Vector2 toRoomPos, LootChest finalReward, LootChest originalReward) => GardenGameExt.DropItemBoxOverflow(this, itemTemplateId, floorId, fromWorldPos, toRoomPos, finalReward, originalReward);
-        public int GetItemBoxCapacity(string itemBoxId) => GardenGameExt.GetItemBoxCapacity(this, itemBoxId);
+        public override int GetItemBoxCapacity(string itemBoxId) => GardenGameExt.GetItemBoxCapacity(this, itemBoxId);
         public void UpdateItemBox(string floorId, string itemBoxId, int totalNumCoins, IdleNum totalItemValue, Vector2 fromWorldPos) => GardenGameExt.UpdateItemBox(this, floorId, itemBoxId, totalNumCoins, totalItemValue, fromWorldPos);
         public void ClaimItemBox(string floorId, string itemBoxId) => GardenGameExt.ClaimItemBox(this, floorId, itemBoxId);
         public LootChest GetPretigeRequirement() => GardenGameExt.GetPretigeRequirement(this);
@@ -48,6 +49,7 @@ namespace Miraren.AdorableGarden.Model
         public IdleNum GetOutfitStats(SpecType specType, string dropType, int dropLvl = 0) => GardenGameExt.GetOutfitStats(this, specType, dropType, dropLvl);
         public IdleNum GetRaceInstantHarvestChance(UnitTemplate unitTemplate) => AI.RaceGardenAISubControllerExt.GetRaceInstantHarvestChance(this, unitTemplate);
         public IdleNum GetRacePerfectTipChance(UnitTemplate unitTemplate) => AI.RaceGardenAISubControllerExt.GetRacePerfectTipChance(this, unitTemplate);
+        public IdleNum GetFloorUnlockCost(string floorId) => GardenGameExt.GetFloorUnlockCost(gardenTemplateId, floorId, gardenLvl);
         public long BattlePassGetSecTillTaskRefresh() => GardenGameExt.BattlePassGetSecTillTaskRefresh(this);
     }
 }

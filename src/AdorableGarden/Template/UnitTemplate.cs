@@ -3,7 +3,7 @@ namespace Miraren.AdorableGarden.Template
     /// <summary>
     /// Definition of a kind of unit; subclasses are the unit families, which pick its dispatcher.
     /// </summary>
-    public class UnitTemplate : TemplateBase<UnitTemplate>
+    public partial class UnitTemplate : TemplateBase<UnitTemplate>
     {
         public bool isCanFly;
         public SkyAssetPrefab spritePrefab;
@@ -69,7 +69,7 @@ namespace Miraren.AdorableGarden.Template
     {
     }
 
-    public class PetUnitTemplate : UnitTemplate
+    public partial class PetUnitTemplate : UnitTemplate
     {
         /// <summary>
         /// One sprite a tier; a pet's tier picks its sprite, and null (no pet or tier out of range) leaves the default.

@@ -28,10 +28,16 @@ namespace Miraren.AdorableGarden.View
         public RenderTexture avatarRenderTex;
         GardenGame game;
         GardenGameView gameView;
-        public void Initialize(GardenGame game, GardenGameView gameView)
+        /// <summary>
+        /// Which avatar each slot column dresses (0 you, 1 partner): the player's own or a neighbour's.
+        /// </summary>
+        public Func<int, Model.Avatar> GetAvatarByIndex { get; set; }
+
+        public void Initialize(GardenGame game, GardenGameView gameView, Func<int, Model.Avatar> getAvatarByIndex)
         {
             this.game = game;
             this.gameView = gameView;
+            GetAvatarByIndex = getAvatarByIndex;
             AvatarDressingRoomViewExt.Initialize(game, gameView, this);
         }
 

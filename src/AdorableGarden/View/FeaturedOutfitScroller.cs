@@ -9,16 +9,16 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// A grid of featured outfits, given by their template ids.
     /// </summary>
-    public class FeaturedOutfitScroller : MonoBehaviour, IEnhancedGridDelegate
+    public partial class FeaturedOutfitScroller : MonoBehaviour, IEnhancedGridDelegate
     {
         public EnhancedGrid enhancedGrid;
         public EnhancedGridCell outfitCellPrefab;
-        public IEnumerable<string> OutfitIds;
+        public List<string> OutfitIds;
         public bool IsInitialized;
         BaseGame game;
         BaseGameView gameView;
 
-        public void Initialize(BaseGame game, BaseGameView gameView, IEnumerable<string> outfitIds)
+        public void Initialize(BaseGame game, BaseGameView gameView, List<string> outfitIds)
         {
             this.game = game;
             this.gameView = gameView;

@@ -6,6 +6,7 @@ using Miraren.AdorableGarden.View;
 using Miraren.AdorableGarden.Template;
 using System.Collections.Generic;
 using System;
+using Miraren.Numeric;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
@@ -235,7 +236,7 @@ namespace Miraren.AdorableGarden.View
             Equipment equipment = game.gearManager.GetEquipment(gid);
             if (equipment != null)
             {
-                UIGearInfoButtonExt.OpenGearInfoView(game, gameView, equipment.templateId, gid, isBlueprint: false);
+                UIGearInfoButtonExt.OpenGearInfoView(game, gameView, equipment.templateId, gid, showTemplateInfoOnly: false);
             }
         }
     }

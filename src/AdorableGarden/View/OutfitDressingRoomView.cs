@@ -28,13 +28,17 @@ namespace Miraren.AdorableGarden.View
         public UIPetInfo PetInfoPartner { get; set; }
         public UIAnchor anchorAvatarRender;
         public RenderTexture avatarRenderTex;
-        public int GetAvatarByIndex { get; set; }
+        /// <summary>
+        /// Which avatar each slot column dresses (0 you, 1 partner): the player's own or a neighbour's.
+        /// </summary>
+        public Func<int, Model.Avatar> GetAvatarByIndex { get; set; }
         BaseGame game;
         BaseGameView gameView;
-        public void Initialize(BaseGame game, BaseGameView gameView)
+        public void Initialize(BaseGame game, BaseGameView gameView, Func<int, Model.Avatar> getAvatarByIndex)
         {
             this.game = game;
             this.gameView = gameView;
+            GetAvatarByIndex = getAvatarByIndex;
             OutfitDressingRoomViewExt.Initialize(game, gameView, this);
         }
 

@@ -40,6 +40,17 @@ namespace Miraren.AdorableGarden.View
         HouseGame game;
         HouseGameView gameView;
 
+        /// <summary>
+        /// Binds the store to a merge event before it opens.
+        /// </summary>
+        public void Initialize(HouseGame game, HouseGameView gameView, string eventId, bool isLastChance)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            EventId = eventId;
+            IsLastChance = isLastChance;
+        }
+
         public void OnUnload() => UIMergeEventStoreViewExt.OnUnload(game, gameView, this);
         public void OnUpdateFourFPS() => UIMergeEventStoreViewExt.OnUpdateFourFPS(game, gameView, this);
         public void OnOpen(HouseGame game, HouseGameView gameView)
@@ -49,7 +60,7 @@ namespace Miraren.AdorableGarden.View
             UIMergeEventStoreViewExt.OnOpen(game, gameView, this);
         }
 
-        public void OnClose() => UIMergeEventStoreViewExt.OnClose(game, gameView, this);
+        public override void OnClose() => UIMergeEventStoreViewExt.OnClose(game, gameView, this);
         public void OnCloseButtonClick() => UIMergeEventStoreViewExt.OnCloseButtonClick(game, gameView, this);
         public void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData) => UIMergeEventStoreViewExt.OnModelEventResourceUpdated(game, gameView, this, eventData);
         public void OnModelEventMergeEventIdChanged(ModelEventMergeEventIdChangedData eventData) => UIMergeEventStoreViewExt.OnModelEventMergeEventIdChanged(game, gameView, this, eventData);

@@ -26,17 +26,19 @@ namespace Miraren.AdorableGarden.View
     {
         public Action<string> OnNameChangeRequested;
         public Pet Pet { get; private set; }
-        public Button confirmButton;
+        public UIButton confirmButton;
         public TMP_InputField inputField;
         public TMP_Text warningText;
 
         GardenGame game;
         GardenGameView gameView;
 
-        public void Initialize(GardenGame game, GardenGameView gameView, Pet pet)
+        public void Initialize(GardenGame game, GardenGameView gameView, Pet pet, Action<string> onNameChangeRequested)
         {
             this.game = game;
             this.gameView = gameView;
+            Pet = pet;
+            OnNameChangeRequested = onNameChangeRequested;
             UIPetNameChangeDialogExt.Initialize(game, gameView, this, pet);
         }
 

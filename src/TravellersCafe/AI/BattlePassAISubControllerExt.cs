@@ -1,8 +1,11 @@
 using System;
+using JetBrains.Annotations;
 using System.Collections.Generic;
 using LootData;
 using Miraren;
+using Miraren.BundleVersion;
 using Miraren.Loot;
+using Miraren.BundleVersion;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
@@ -101,15 +104,15 @@ namespace Miraren.TravellersCafe.AI
 					unclaimedLoots, 
 					null,
 					lootGainOverlayOptions, 
-					isLaterGrant: false,
-					onLootShow: () =>
+					tryFlyup: false, flyupOptions: default,
+					doneCallback: () =>
 				{
 					// Loot is granted only when the animation shows it. The list was captured
 					// beforehand, so clearing battlePassId below does not change what gets
 					// granted.
 					foreach(var loot in unclaimedLoots)
 					{
-						context.game.GrantLoot(loot, source: "BattlePass");
+						context.game.GrantLoot(loot, fromContext: "BattlePass");
 					}
 				});
 			
@@ -324,7 +327,7 @@ namespace Miraren.TravellersCafe.AI
 						if(eliteBonus.specType.IsPerk() == false)
 						{
 							// Restored purchases grant the loot with no source tag.
-							context.game.GrantLoot(eliteBonus, source: isRestoring ? null : "BattlePassElite");
+							context.game.GrantLoot(eliteBonus, fromContext: isRestoring ? null : "BattlePassElite");
 							
 							eliteBonusesClaimed.Add(eliteBonus);
 						}
@@ -468,9 +471,9 @@ namespace Miraren.TravellersCafe.AI
 						lootGainHandledByView: false,
 						isLaterGrant: false,
 						overlayText: null),
-					onLootShow: () =>
+					onCompleteCB: () =>
 					{
-						context.game.GrantLoot(reward, source: "BattlePass");
+						context.game.GrantLoot(reward, fromContext: "BattlePass");
 					});
 			}
 			else
@@ -478,10 +481,10 @@ namespace Miraren.TravellersCafe.AI
 				lootGainSubView.PlayLootGain(
 					context.game, 
 					context.view, 
-					reward,
-					onLootShow: () =>
+					reward, null, default, true, default,
+					onDone: () =>
 					{
-						context.game.GrantLoot(reward, source: "BattlePass");
+						context.game.GrantLoot(reward, fromContext: "BattlePass");
 
 					});
 			}

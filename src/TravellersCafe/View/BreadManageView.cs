@@ -1,4 +1,4 @@
-using UnityEngine;
+using Miraren.TravellersCafe.Core;
 
 namespace Miraren.TravellersCafe.View
 {
@@ -7,5 +7,11 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class BreadManageView : UIOverlay
     {
+        public BreadScroller breadScroller;
+
+        public void Initialize(CoreGame game, CoreGameView gameView)
+        {
+            breadScroller?.Initialize(game, gameView);
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -7,5 +8,6 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class CampingWaitAtTentButton : MonoBehaviour
     {
+        public Action onClick;
     }
 }

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
@@ -9,7 +7,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A decor set: its decors at their places, the ones built shown, and the set's progress.
     /// </summary>
     public class DecorSetView : MonoBehaviour
     {

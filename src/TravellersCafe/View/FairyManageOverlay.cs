@@ -1,12 +1,10 @@
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.UI;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The fairy list and the info of the fairy picked.
     /// </summary>
     public class FairyManageOverlay : UIOverlay
     {

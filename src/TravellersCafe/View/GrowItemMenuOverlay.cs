@@ -1,9 +1,4 @@
-using System.Collections.Generic;
-using I2.Loc;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
@@ -11,10 +6,15 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The seed menu of a sanctuary pot: the seeds as a list, the chosen one's info and the grow button.
     /// </summary>
-    public class GrowItemMenuOverlay : UIOverlay
+    public partial class GrowItemMenuOverlay : UIOverlay
     {
+        /// <summary>
+        /// The seed last chosen, for the next time a pot's menu opens.
+        /// </summary>
+        public static string LastSelectedItemId { get; set; }
+
         public TMP_Text decorSlotNameText;
         public BarnItemInfo itemInfo;
         public Animator itemInfoAnim;

@@ -1,16 +1,11 @@
-using DG.Tweening;
-using I2.Loc;
 using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Template;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// A guest's info overlay: the guest and its bonuses.
     /// </summary>
     public class GuestInfoView : UIOverlay
     {

@@ -16,7 +16,7 @@ namespace Miraren.TravellersCafe.View
             /// Icons fly from worldPosition to optionalReceiver (null: the spec type's receiver) or
             /// endWorldPosition, with optLootOverrideString as their text.
             /// </summary>
-            public FlyupOptions(Vector2? worldPosition = null, LootGainReceiver optionalReceiver = null, Vector2? endWorldPosition = null, bool playAudio = false, bool useOneIconOnly = false, string optLootOverrideString = null, bool hideText = false)
+            public FlyupOptions(Vector2? worldPosition, LootGainReceiver optionalReceiver, Vector2? endWorldPosition = null, bool playAudio = false, bool useOneIconOnly = false, string optLootOverrideString = null, bool hideText = false)
             {
                 startWorldPos = worldPosition;
                 endWorldPos = endWorldPosition;
@@ -40,5 +40,11 @@ namespace Miraren.TravellersCafe.View
 
         public void PlayFlyUpLootGain(CoreGameView gameView, SpecType specType, long quantity, long endQuantity, FlyupOptions flyupOptions, Action onCompleteCB)
             => PlayFlyUpLootGainBySpecType(gameView, specType, quantity, endQuantity, flyupOptions, onCompleteCB);
+
+        /// <summary>
+        /// Plays the gain of one chest; with doDirectClose it skips the overlay and flies up where it can.
+        /// </summary>
+        public void PlayLootGain(CoreGame game, CoreGameView gameView, LootData.Chest chest, Model.ResourceManager postResourceManager, LootGainOverlayOptions overlayOptions, bool doDirectClose, FlyupOptions flyupOptions, Action onDone)
+            => PlayLootGain(game, gameView, new[] { chest }, postResourceManager, overlayOptions, doDirectClose, flyupOptions, onDone);
     }
 }

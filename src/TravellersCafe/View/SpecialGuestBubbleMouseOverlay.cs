@@ -1,22 +1,16 @@
-using System.Collections.Generic;
 using System.Collections;
 using System;
-using DG.Tweening;
 using Miraren.Numeric;
-using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
-using Miraren.Util;
-using TMPro;
 using UnityEngine.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The bubble mouse's slider game: stop the slider to blow a bubble; bigger bubbles win more.
     /// </summary>
     public class SpecialGuestBubbleMouseOverlay : UIOverlay
     {
@@ -36,7 +30,7 @@ namespace Miraren.TravellersCafe.View
         public float[] tierSizeMult;
 
         public float BubbleSize { get; set; }
-        public float SliderSpeedMult { get; set; }
+        public SkyNum SliderSpeedMult { get; set; }
         public int SliderState { get; set; }
         public SkyNum SliderValue { get; set; }
 

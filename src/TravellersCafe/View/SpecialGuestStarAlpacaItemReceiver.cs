@@ -1,12 +1,10 @@
 using Miraren.TravellersCafe.Core;
-using Miraren.UI.MetaUI;
-using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// Where a reward found in the star alpaca's game flies to and is shown.
     /// </summary>
     public class SpecialGuestStarAlpacaItemReceiver : MonoBehaviour
     {

@@ -1,18 +1,12 @@
-using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
-using Miraren.TravellersCafe.Model;
-using Miraren.UI.MetaUI;
-using Miraren.UI;
-using Miraren.Util;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// The staff list.
     /// </summary>
-    public class StaffManageView : UIOverlay
+    public partial class StaffManageView : UIOverlay
     {
         public StaffManageScroller scroller;
 

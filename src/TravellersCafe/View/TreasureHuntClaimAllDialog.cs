@@ -1,25 +1,18 @@
-using System.Collections.Generic;
-using System.Collections;
-using Miraren.Ads;
 using Miraren.TravellersCafe.AI;
-using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
-using Miraren.TravellersCafe.View;
-using Miraren.UI.MetaUI;
 using Miraren.UI;
-using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// SUMMARY
+    /// Claims all the loot a fully dug treasure map revealed, for its cost.
     /// </summary>
     public class TreasureHuntClaimAllDialog : UIOverlay
     {
         public UIObjectPool itemChestPool;
         public UIChest uiCost;
 
-        public GameLogicContext Context { get; private set; }
+        public GameLogicContext Context { get; set; }
 
         public void Initialize(GameLogicContext context, TreasureHuntMap map)
         {

@@ -1,15 +1,14 @@
-using System;
-using Miraren.TravellersCafe.View;
-using Miraren.TravellersCafe;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
 {
     /// <summary>
-    /// SUMMARY
+    /// A flight path drawn across the screen for the flying items.
     /// </summary>
     public class FlightPathView : MonoBehaviour
     {
+        public FlightCurve curve;
+
         public void Initialize() => FlightPathViewController.Initialize(this);
         public Vector3 GetStartPosition() => FlightPathViewController.GetStartPosition(this);
         public Vector3 GetEndPosition() => FlightPathViewController.GetEndPosition(this);

@@ -1,17 +1,16 @@
 using System;
-using Miraren.TravellersCafe.Core;
-using Miraren.TravellersCafe.View;
-using Miraren.TravellersCafe;
 using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
 {
     /// <summary>
-    /// SUMMARY
+    /// Something flying along a curve in a special guest's tapping game (plane, ghost, bomb): its hit points, speed and place on the path; taps and the end of the flight are reported by id.
     /// </summary>
     public class FlyItemView : MonoBehaviour
     {
+        public FlightCurve curve;
+        public FlightCurveFollow curveFollow;
         public UIButton button;
         public CanvasGroup canvasGroup;
         public bool flipOnOppositeDir;
@@ -20,29 +19,46 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
         public Action<int> onClick;
         public Action<int> onFlightEnd;
 
-        public int CurHp { get; set; }
+        public short CurHp { get; set; }
         public float CurSpeed { get; set; }
         public float FlightPercent { get; set; }
         public bool IsFlying { get; set; }
-        public int MaxHp { get; set; }
+        public short MaxHp { get; set; }
         public float PauseFlightUntil { get; set; }
-        public int PlaneType { get; set; }
+        public short PlaneType { get; set; }
         public float Scale { get; set; }
         public float Speed { get; set; }
-        public string Uid { get; set; }
+        public int Uid { get; set; }
 
-        public CoreGameView GameView { get; private set; }
+        public CoreGameView GameView { get; protected set; }
 
-        public void Initialize(CoreGameView gameView, int uid, short planeType, float speed, short hp)
+        public virtual void Initialize(CoreGameView gameView, int uid, short planeType, float speed, short hp)
         {
             GameView = gameView;
             FlyItemViewController.OnInitialize(gameView, this, uid, planeType, speed, hp);
         }
 
-        public void OnUpdate(float deltaTime) => FlyItemViewController.OnUpdate(GameView, this, deltaTime);
-        public void OnClick() => FlyItemViewController.OnClick(this);
+        public void OnUpdate(CoreGameView gameView, float deltaTime) => OnUpdate(deltaTime);
+
+        public virtual void OnUpdate(float deltaTime) => FlyItemViewController.OnUpdate(GameView, this, deltaTime);
+        public virtual void OnClick() => FlyItemViewController.OnClick(this);
         public void OnHpChanged(short oldHp, short newHp) => FlyItemViewController.OnHpChanged(this, oldHp, newHp);
-        public void OnFlyItemDestroy() => FlyItemViewController.OnFlyItemDestroy(this);
-        public void StartFlight() => FlyItemViewController.StartFlight(this);
+        public virtual void OnFlyItemDestroy() => FlyItemViewController.OnFlyItemDestroy(this);
+        public virtual void StartFlight() => FlyItemViewController.StartFlight(this);
+
+        /// <summary>
+        /// Lays out the flight path; each kind of flying item has its own.
+        /// </summary>
+        public virtual void InitializePath()
+        {
+        }
+
+        /// <summary>
+        /// Sets the speed for this step of the flight; plain items keep Speed.
+        /// </summary>
+        public virtual void UpdateSpeed(Vector3 moveFrom, Vector3 moveTo, float deltaTime)
+        {
+            CurSpeed = Speed;
+        }
     }
 }

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Miraren
+{
+    public partial class SkyAssetPrefab
+    {
+    }
+}
