@@ -42,12 +42,15 @@ namespace Miraren.AdorableGarden.View
             this.gameView = gameView;
             game.ModelEventResourceUpdated -= OnModelEventResourceUpdated;
             game.ModelEventResourceUpdated += OnModelEventResourceUpdated;
+            game.ModelEventCachedAutoUpgradeOptionChanged -= OnModelEventCachedAutoUpgradeOptionChanged;
+            game.ModelEventCachedAutoUpgradeOptionChanged += OnModelEventCachedAutoUpgradeOptionChanged;
             AutoUpgradeHudButtonExt.OnInitialize(game, gameView, this);
         }
 
         public void OnUnload()
         {
             game.ModelEventResourceUpdated -= OnModelEventResourceUpdated;
+            game.ModelEventCachedAutoUpgradeOptionChanged -= OnModelEventCachedAutoUpgradeOptionChanged;
             AutoUpgradeHudButtonExt.OnUnload(game, gameView, this);
         }
 

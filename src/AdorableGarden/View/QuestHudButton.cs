@@ -35,7 +35,31 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            Unsubscribe();
+            game.ModelEventQuestNew += OnModelEventQuestNew;
+            game.ModelEventQuestProgressUpdated += OnModelEventQuestProgressUpdated;
+            game.ModelEventQuestCompleted += OnModelEventQuestCompleted;
+            game.ModelEventNumQuestCompletedUpdated += OnModelEventNumQuestCompletedUpdated;
             QuestHudButtonExt.OnInitialize(game, gameView, this);
+        }
+
+        /// <summary>
+        /// Stops showing the model's quest events (before subscribing again, and when the panel goes).
+        /// </summary>
+        void Unsubscribe()
+        {
+            game.ModelEventQuestNew -= OnModelEventQuestNew;
+            game.ModelEventQuestProgressUpdated -= OnModelEventQuestProgressUpdated;
+            game.ModelEventQuestCompleted -= OnModelEventQuestCompleted;
+            game.ModelEventNumQuestCompletedUpdated -= OnModelEventNumQuestCompletedUpdated;
+        }
+
+        void OnDestroy()
+        {
+            if (game != null)
+            {
+                Unsubscribe();
+            }
         }
 
         public void OnPostInitialize() => QuestHudButtonExt.OnPostInitialize(game, gameView, this);

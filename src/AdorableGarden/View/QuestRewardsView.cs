@@ -22,7 +22,24 @@ namespace Miraren.AdorableGarden.View
             this.game = game;
             this.gameView = gameView;
             Quest = quest;
+            game.ModelEventQuestCompleted -= OnModelEventQuestCompleted;
+            game.ModelEventQuestProgressUpdated -= OnModelEventQuestProgressUpdated;
+            game.ModelEventQuestCompleted += OnModelEventQuestCompleted;
+            game.ModelEventQuestProgressUpdated += OnModelEventQuestProgressUpdated;
             QuestRewardsViewExt.Initialize(game, gameView, this);
+        }
+
+        /// <summary>
+        /// A closed rewards view no longer follows the quest.
+        /// </summary>
+        public override void OnClose()
+        {
+            if (game != null)
+            {
+                game.ModelEventQuestCompleted -= OnModelEventQuestCompleted;
+                game.ModelEventQuestProgressUpdated -= OnModelEventQuestProgressUpdated;
+            }
+            base.OnClose();
         }
 
         public void OnFreeButtonClick() => QuestRewardsViewExt.OnFreeButtonClick(game, gameView, this);
