@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.Core
     /// The garden scene's root: creates the garden's model, view and AI controller, and ticks the
     /// AI every frame.
     /// </summary>
-    public class GardenGameManager : MonoBehaviour
+    public partial class GardenGameManager : MonoBehaviour
     {
         public GardenLogicContext context { get; private set; }
 
@@ -19,6 +19,7 @@ namespace Miraren.AdorableGarden.Core
             GameObject viewObject = new GameObject("GardenGameView");
             viewObject.transform.SetParent(transform, false);
             GardenStartTemplates.Register();
+            MetaManager.instance?.gameObject.AddComponent<SkyStoreSubManager>();
             GardenGame game = new GardenGame();
             game.idleStatsManager.Init();
             game.InitFloors(GardenTemplate.GetGardenTemplateById(GardenStartTemplates.GARDEN_TEMPLATE_ID));

@@ -1,0 +1,8 @@
+using Miraren.TravellersCafe.Core;
+
+namespace Miraren.TravellersCafe.View
+{
+    public partial class BreadScroller
+    {
+    }
+}
