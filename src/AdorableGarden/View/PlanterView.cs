@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// The planter a crop grows in; the crop's sprite is made in anchorCrop.
+    /// </summary>
+    public class PlanterView : MonoBehaviour
+    {
+        public Anchor anchorCrop;
+    }
+}
