@@ -123,6 +123,7 @@ namespace Miraren
         TotalActiveSecPlayed = ActiveSecPlayed,
         TotalChapterComplete = ChapterCleared,
         XpLevel = PlayerLevel,
-        level = PlayerLevel
+        level = PlayerLevel,
+        activeSecPlayed = ActivePlayTimeSecInMemory
     }
 }

@@ -267,5 +267,10 @@ namespace Miraren.AdorableGarden.EventsData
             data.staffId = staffId;
             return data;
         }
+
+        public ViewEventHeartLvlUpRequestedData GetViewEventHeartLvlUpRequestedData()
+        {
+            return Get<ViewEventHeartLvlUpRequestedData>();
+        }
     }
 }

@@ -31,6 +31,7 @@ namespace Miraren.AdorableGarden.EventsData
             { typeof(ViewEventNameChangeRequestedData), typeof(GardenViewEventNameChangeRequestedAIHandler) },
             { typeof(ViewEventUnitClickedData), typeof(GardenViewEventUnitClickedAIHandler) },
             { typeof(ViewEventAfkRewardsClaimRequestedData), typeof(GardenViewEventAfkRewardsClaimRequestedAIHandler) },
+            { typeof(ViewEventHeartLvlUpRequestedData), typeof(GardenViewEventHeartLvlUpRequestedAIHandler) },
             { typeof(ViewEventFloorUnlockRequestedData), typeof(ViewEventFloorUnlockRequestedAIHandler) },
             { typeof(ViewEventFloorLevelUpRequestedData), typeof(ViewEventFloorLevelUpRequestedAIHandler) },
             { typeof(ViewEventAutoUpgradeRequestedData), typeof(ViewEventAutoUpgradeRequestedAIHandler) },

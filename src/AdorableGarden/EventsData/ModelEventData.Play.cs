@@ -211,4 +211,11 @@ namespace Miraren.AdorableGarden.EventsData
     {
         public string perkId;
     }
+
+    /// <summary>
+    /// The player asks to raise the heart level.
+    /// </summary>
+    public class ViewEventHeartLvlUpRequestedData : EventData
+    {
+    }
 }

@@ -140,7 +140,7 @@ namespace Miraren.AdorableGarden.Template {
         /// Rounds up to a multiple of 50 and adds one more step: 0 gives 50, 50 gives 100, 51 gives
         /// 150.
         /// </summary>
-        public static int GetMaxDisplayHeartLvl(int curHeartLvl) {
+        public static int GetMaxDisplayHeartLvl(this int curHeartLvl) {
             return (Mathf.CeilToInt(curHeartLvl / 50f) + 1) * 50;
         }
     } // HeartLvlTemplateExt

@@ -60,7 +60,7 @@ namespace Miraren.AdorableGarden.View
             var secLeft = 0f;
             if (timer != null)
             {
-                var curSecPlayed = game.playerStatsManager.GetPlayerStat<double>(Model.PlayerStat.activeSecPlayed);
+                var curSecPlayed = game.playerStatsManager.GetPlayerStat<double>(PlayerStat.activeSecPlayed);
                 secLeft = timer.GetSecLeftWithActiveSecPlayed(curSecPlayed);
             }
             // Clamps so an expired timer shows zero instead of a negative span.
