@@ -29,7 +29,7 @@ namespace Miraren.AdorableGarden.View
             if (newState is UnitStateBoostHarvestSpd)
             {
                 unitView.SetIsCanClick(true);
-                InstantiateIcon(game, gameView, boostCtrl, null);
+                InstantiateIcon(game, gameView, boostCtrl, (SkyAssetPrefab)null);
                 InstantiateVfx(boostCtrl);
             }
         }

@@ -1,0 +1,10 @@
+namespace Miraren.AdorableGarden.Model
+{
+    /// <summary>
+    /// Shared perk template ids the code names.
+    /// </summary>
+    public enum PerkTemplateKey
+    {
+        WatchAdBoostSharedPerkTemplate,
+    }
+}
