@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// The grid of the chapter's sub-chapters; a cell's prestige request goes on to the garden.
     /// </summary>
-    public class GardenPrestigeScroller : MonoBehaviour, IEnhancedGridDelegate
+    public partial class GardenPrestigeScroller : MonoBehaviour, IEnhancedGridDelegate
     {
         public EnhancedGrid enhancedGrid;
         public EnhancedGridCell cellPrefab;

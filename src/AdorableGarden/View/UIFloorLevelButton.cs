@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// A floor's level badge; a tap runs onClick, and its alert shows when the next level is affordable.
     /// </summary>
-    public class UIFloorLevelButton : MonoBehaviour
+    public partial class UIFloorLevelButton : MonoBehaviour
     {
         public UIButton button;
         public TMP_Text levelText;
