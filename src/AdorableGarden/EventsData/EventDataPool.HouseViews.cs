@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.Analytics;
@@ -107,7 +108,7 @@ namespace Miraren.AdorableGarden.EventsData
         {
             ViewEventHouseDecorSortingChangeRequestedData data = Get<ViewEventHouseDecorSortingChangeRequestedData>();
             data.houseType = houseType;
-            data.instanceId = instanceId;
+            data.decorInstanceId = instanceId;
             data.sortLayer = sortLayer;
             data.sortOrder = sortOrder;
             return data;
@@ -188,11 +189,12 @@ namespace Miraren.AdorableGarden.EventsData
             return data;
         }
 
-        public ViewEventSetDisplayHouseTypeData GetViewEventSetDisplayHouseTypeData(HouseType houseType, bool isMakeSureLoaded = false)
+        public ViewEventSetDisplayHouseTypeData GetViewEventSetDisplayHouseTypeData(HouseType houseType, bool isMakeSureLoaded = false, bool ignoreLock = false)
         {
             ViewEventSetDisplayHouseTypeData data = Get<ViewEventSetDisplayHouseTypeData>();
             data.houseType = houseType;
             data.isMakeSureLoaded = isMakeSureLoaded;
+            data.ignoreLock = ignoreLock;
             return data;
         }
 
@@ -200,6 +202,166 @@ namespace Miraren.AdorableGarden.EventsData
         {
             ModelEventHouseChangedData data = Get<ModelEventHouseChangedData>();
             data.houseType = houseType;
+            return data;
+        }
+
+        public ViewEventChallengeGachaRollData GetViewEventChallengeGachaRollData()
+        {
+            ViewEventChallengeGachaRollData data = Get<ViewEventChallengeGachaRollData>();
+            return data;
+        }
+
+        public ViewEventChallengeVoteStartRequestedData GetViewEventChallengeVoteStartRequestedData()
+        {
+            ViewEventChallengeVoteStartRequestedData data = Get<ViewEventChallengeVoteStartRequestedData>();
+            return data;
+        }
+
+        public ViewEventDecorSeriesPurchaseRequestedData GetViewEventDecorSeriesPurchaseRequestedData(int stepIndex)
+        {
+            ViewEventDecorSeriesPurchaseRequestedData data = Get<ViewEventDecorSeriesPurchaseRequestedData>();
+            data.stepIndex = stepIndex;
+            return data;
+        }
+
+        public ViewEventDecorShopPreviewRequestedData GetViewEventDecorShopPreviewRequestedData(string decorTemplateId, Vector2 pos, Vector2 scale)
+        {
+            ViewEventDecorShopPreviewRequestedData data = Get<ViewEventDecorShopPreviewRequestedData>();
+            data.decorTemplateId = decorTemplateId;
+            data.pos = pos;
+            data.scale = scale;
+            return data;
+        }
+
+        public ViewEventDecorShopPurchaseConfirmedData GetViewEventDecorShopPurchaseConfirmedData(string decorTemplateId)
+        {
+            ViewEventDecorShopPurchaseConfirmedData data = Get<ViewEventDecorShopPurchaseConfirmedData>();
+            data.decorTemplateId = decorTemplateId;
+            return data;
+        }
+
+        public ViewEventHouseChallengeSubmitRequestedData GetViewEventHouseChallengeSubmitRequestedData(string challengeDefId, string texEncoded)
+        {
+            ViewEventHouseChallengeSubmitRequestedData data = Get<ViewEventHouseChallengeSubmitRequestedData>();
+            data.challengeDefId = challengeDefId;
+            data.texEncoded = texEncoded;
+            return data;
+        }
+
+        public ViewEventHouseDecorCatalogUnlockRequestedData GetViewEventHouseDecorCatalogUnlockRequestedData(string decorTemplateId)
+        {
+            ViewEventHouseDecorCatalogUnlockRequestedData data = Get<ViewEventHouseDecorCatalogUnlockRequestedData>();
+            data.decorTemplateId = decorTemplateId;
+            return data;
+        }
+
+        public ViewEventHouseDecorInstanceCreateRequestedData GetViewEventHouseDecorInstanceCreateRequestedData(HouseType houseType, string templateId, Vector2 pos, Vector2 scale)
+        {
+            ViewEventHouseDecorInstanceCreateRequestedData data = Get<ViewEventHouseDecorInstanceCreateRequestedData>();
+            data.houseType = houseType;
+            data.templateId = templateId;
+            data.pos = pos;
+            data.scale = scale;
+            return data;
+        }
+
+        public ViewEventHouseDecorInstanceMoveRequestedData GetViewEventHouseDecorInstanceMoveRequestedData(HouseType houseType, long decorInstanceId, Vector2 pos)
+        {
+            ViewEventHouseDecorInstanceMoveRequestedData data = Get<ViewEventHouseDecorInstanceMoveRequestedData>();
+            data.houseType = houseType;
+            data.decorInstanceId = decorInstanceId;
+            data.pos = pos;
+            return data;
+        }
+
+        public ViewEventHouseUnitInstanceCreateRequestedData GetViewEventHouseUnitInstanceCreateRequestedData(HouseType houseType, string templateId, Vector2 pos, Vector2 scale)
+        {
+            ViewEventHouseUnitInstanceCreateRequestedData data = Get<ViewEventHouseUnitInstanceCreateRequestedData>();
+            data.houseType = houseType;
+            data.templateId = templateId;
+            data.pos = pos;
+            data.scale = scale;
+            return data;
+        }
+
+        public ViewEventHouseUnitMoveRequestedData GetViewEventHouseUnitMoveRequestedData(HouseType houseType, long houseUnitInstanceId, Vector2 pos, bool isFaceRight)
+        {
+            ViewEventHouseUnitMoveRequestedData data = Get<ViewEventHouseUnitMoveRequestedData>();
+            data.houseType = houseType;
+            data.houseUnitInstanceId = houseUnitInstanceId;
+            data.pos = pos;
+            data.isFaceRight = isFaceRight;
+            return data;
+        }
+
+        public ViewEventHouseDisplayCategoryChangedData GetViewEventHouseDisplayCategoryChangedData(HouseCategory oldCategory, HouseCategory newCategory)
+        {
+            ViewEventHouseDisplayCategoryChangedData data = Get<ViewEventHouseDisplayCategoryChangedData>();
+            data.oldCategory = oldCategory;
+            data.newCategory = newCategory;
+            return data;
+        }
+
+        public ModelEventAuxChallengeHouseUpdatedData GetModelEventAuxChallengeHouseUpdatedData()
+        {
+            return Get<ModelEventAuxChallengeHouseUpdatedData>();
+        }
+
+        public ModelEventAuxChallengeVoteSubmittedData GetModelEventAuxChallengeVoteSubmittedData(string eventId, string challengeDefId)
+        {
+            ModelEventAuxChallengeVoteSubmittedData data = Get<ModelEventAuxChallengeVoteSubmittedData>();
+            data.eventId = eventId;
+            data.challengeDefId = challengeDefId;
+            return data;
+        }
+
+        public ModelEventDecorSeriesChangedData GetModelEventDecorSeriesChangedData()
+        {
+            return Get<ModelEventDecorSeriesChangedData>();
+        }
+
+        public ModelEventDecorSeriesPurchasedData GetModelEventDecorSeriesPurchasedData(List<LootResult> claimed)
+        {
+            ModelEventDecorSeriesPurchasedData data = Get<ModelEventDecorSeriesPurchasedData>();
+            data.claimed = claimed;
+            return data;
+        }
+
+        public ModelEventHouseUnitFlippedData GetModelEventHouseUnitFlippedData(HouseType houseType, long instanceId)
+        {
+            ModelEventHouseUnitFlippedData data = Get<ModelEventHouseUnitFlippedData>();
+            data.houseType = houseType;
+            data.instanceId = instanceId;
+            return data;
+        }
+
+        public ModelEventHouseDecorFlippedData GetModelEventHouseDecorFlippedData(HouseType houseType, long instanceId)
+        {
+            ModelEventHouseDecorFlippedData data = Get<ModelEventHouseDecorFlippedData>();
+            data.houseType = houseType;
+            data.instanceId = instanceId;
+            return data;
+        }
+
+        public ModelEventHouseWatchAdUnlockCountChangedData GetModelEventHouseWatchAdUnlockCountChangedData(string houseDecorTemplateId)
+        {
+            ModelEventHouseWatchAdUnlockCountChangedData data = Get<ModelEventHouseWatchAdUnlockCountChangedData>();
+            data.houseDecorTemplateId = houseDecorTemplateId;
+            return data;
+        }
+
+        public ModelEventHouseDecorSeenUpdatedData GetModelEventHouseDecorSeenUpdatedData(string houseDecorTemplateId)
+        {
+            ModelEventHouseDecorSeenUpdatedData data = Get<ModelEventHouseDecorSeenUpdatedData>();
+            data.houseDecorTemplateId = houseDecorTemplateId;
+            return data;
+        }
+
+        public ModelEventHouseOptionsChangedData GetModelEventHouseOptionsChangedData(string[] oldHouseOptions, string[] newHouseOptions)
+        {
+            ModelEventHouseOptionsChangedData data = Get<ModelEventHouseOptionsChangedData>();
+            data.oldHouseOptions = oldHouseOptions;
+            data.newHouseOptions = newHouseOptions;
             return data;
         }
     }

@@ -1,3 +1,5 @@
+using Miraren.AdorableGarden.Loot;
+using System.Collections.Generic;
 using Miraren.AdorableGarden.Model;
 using UnityEngine;
 

@@ -9,5 +9,6 @@ namespace Miraren.AdorableGarden.EventsData
     public partial class ModelEventHouseChangedData : EventData
     {
         public HouseType houseType;
+        public string newHouseId;
     }
 }

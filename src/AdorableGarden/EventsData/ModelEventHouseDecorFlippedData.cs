@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.EventsData
     /// </summary>
     public partial class ModelEventHouseDecorFlippedData : EventData
     {
-
-
+        public HouseType houseType;
+        public long instanceId;
     }
 }

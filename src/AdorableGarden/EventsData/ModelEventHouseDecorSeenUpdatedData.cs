@@ -8,7 +8,6 @@ namespace Miraren.AdorableGarden.EventsData
     /// </summary>
     public partial class ModelEventHouseDecorSeenUpdatedData : EventData
     {
-
-
+        public string houseDecorTemplateId;
     }
 }

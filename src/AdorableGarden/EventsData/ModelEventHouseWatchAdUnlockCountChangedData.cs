@@ -8,7 +8,6 @@ namespace Miraren.AdorableGarden.EventsData
     /// </summary>
     public partial class ModelEventHouseWatchAdUnlockCountChangedData : EventData
     {
-
-
+        public string houseDecorTemplateId;
     }
 }

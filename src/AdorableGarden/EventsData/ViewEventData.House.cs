@@ -116,7 +116,7 @@ namespace Miraren.AdorableGarden.EventsData
     public class ViewEventHouseDecorSortingChangeRequestedData : EventData
     {
         public HouseType houseType;
-        public long instanceId;
+        public long decorInstanceId;
         public SkySortLayerType sortLayer;
         public int sortOrder;
     }
@@ -186,5 +186,105 @@ namespace Miraren.AdorableGarden.EventsData
     /// </summary>
     public class ViewEventYardPrestigeRequestedData : EventData
     {
+    }
+
+    /// <summary>
+    /// The player rolls the challenge gacha.
+    /// </summary>
+    public class ViewEventChallengeGachaRollData : EventData
+    {
+    }
+
+    /// <summary>
+    /// The player asks to start voting on other players' challenge houses.
+    /// </summary>
+    public class ViewEventChallengeVoteStartRequestedData : EventData
+    {
+    }
+
+    /// <summary>
+    /// The player buys a step of the decor series offer.
+    /// </summary>
+    public class ViewEventDecorSeriesPurchaseRequestedData : EventData
+    {
+        public int stepIndex;
+    }
+
+    /// <summary>
+    /// The daily decor shop stages a decor in the shop room to preview it (a null id only clears the preview).
+    /// </summary>
+    public class ViewEventDecorShopPreviewRequestedData : EventData
+    {
+        public string decorTemplateId;
+        public Vector2 pos;
+        public Vector2 scale;
+    }
+
+    /// <summary>
+    /// The player confirms buying a decor of the daily decor shop.
+    /// </summary>
+    public class ViewEventDecorShopPurchaseConfirmedData : EventData
+    {
+        public string decorTemplateId;
+    }
+
+    /// <summary>
+    /// The player submits a challenge house design, its render encoded as base64.
+    /// </summary>
+    public class ViewEventHouseChallengeSubmitRequestedData : EventData
+    {
+        public string challengeDefId;
+        public string texEncoded;
+    }
+
+    /// <summary>
+    /// The player asks to unlock a decor of the catalog.
+    /// </summary>
+    public class ViewEventHouseDecorCatalogUnlockRequestedData : EventData
+    {
+        public string decorTemplateId;
+    }
+
+    /// <summary>
+    /// The player places a decor from the inventory in a house.
+    /// </summary>
+    public class ViewEventHouseDecorInstanceCreateRequestedData : EventData
+    {
+        public HouseType houseType;
+        public string templateId;
+        public Vector2 pos;
+        public Vector2 scale;
+    }
+
+    /// <summary>
+    /// The player moved a placed decor to a new room position.
+    /// </summary>
+    public class ViewEventHouseDecorInstanceMoveRequestedData : EventData
+    {
+        public HouseType houseType;
+        public long decorInstanceId;
+        public Vector2 pos;
+    }
+
+    /// <summary>
+    /// The player places a unit (a pet) from the inventory in a house.
+    /// </summary>
+    public class ViewEventHouseUnitInstanceCreateRequestedData : EventData
+    {
+        public HouseType houseType;
+        public string templateId;
+        public Vector2 pos;
+        public Vector2 scale;
+    }
+
+    /// <summary>
+    /// The player moved a house unit to a new room position, facing one way.
+    /// </summary>
+    public class ViewEventHouseUnitMoveRequestedData : EventData
+    {
+        public HouseType houseType;
+        public long houseUnitInstanceId;
+        public Vector2 pos;
+        public bool isFaceRight;
     }
 }

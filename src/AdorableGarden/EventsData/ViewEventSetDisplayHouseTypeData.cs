@@ -13,5 +13,9 @@ namespace Miraren.AdorableGarden.EventsData
         /// Loads the house view first when it is not loaded yet.
         /// </summary>
         public bool isMakeSureLoaded;
+        /// <summary>
+        /// Shows the house even while its category is locked.
+        /// </summary>
+        public bool ignoreLock;
     }
 }

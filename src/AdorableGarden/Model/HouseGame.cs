@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Miraren.AdorableGarden.EventsData;
 
 namespace Miraren.AdorableGarden.Model
@@ -9,17 +8,6 @@ namespace Miraren.AdorableGarden.Model
     /// </summary>
     public partial class HouseGame : CoreGame
     {
-        public HouseManager houseManager = new HouseManager();
-        /// <summary>
-        /// The player's challenge events as the server sent them, oldest first.
-        /// </summary>
-        public ChallengeHouseManager[] auxChallengeHouseManagers;
-
-        /// <summary>
-        /// The newest challenge event's state.
-        /// </summary>
-        public ChallengeHouseManager auxChallengeHouseManager { get { return auxChallengeHouseManagers?.LastOrDefault(); } }
-
         public Action<ModelEventHouseDecorInstanceCreatedData> ModelEventHouseDecorInstanceCreated;
         public Action<ModelEventHouseDecorInstanceMovedData> ModelEventHouseDecorInstanceMoved;
         public Action<ModelEventHouseDecorInstanceRemovedData> ModelEventHouseDecorInstanceRemoved;

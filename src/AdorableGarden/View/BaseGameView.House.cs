@@ -12,5 +12,7 @@ namespace Miraren.AdorableGarden.View
         public Action<ViewEventChallengeGachaPurchaseData> ViewEventChallengeGachaPurchase;
         public Action<ViewEventChallengeGachaRerollData> ViewEventChallengeGachaReroll;
         public Action<ViewEventSetDisplayHouseTypeData> ViewEventSetDisplayHouseType;
+        public Action<ViewEventDecorShopOverlayOpenData> ViewEventDecorShopOverlayOpen;
+        public Action<ViewEventHouseDecorCatalogUnlockRequestedData> ViewEventHouseDecorCatalogUnlockRequested;
     }
 }

@@ -4,10 +4,10 @@ using Miraren.AdorableGarden.EventsData;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// The garden's way into the decor shop.
+    /// The garden's decor series offer purchase.
     /// </summary>
     public partial class GardenGameView
     {
-        public Action<ViewEventDecorShopOverlayOpenData> ViewEventDecorShopOverlayOpen;
+        public Action<ViewEventDecorSeriesPurchaseRequestedData> ViewEventDecorSeriesPurchaseRequested;
     }
 }

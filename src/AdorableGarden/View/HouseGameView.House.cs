@@ -24,6 +24,16 @@ namespace Miraren.AdorableGarden.View
         public Action<ViewEventHouseUnitFlipRequestedData> ViewEventHouseUnitFlipRequested;
         public Action<ViewEventHouseUnitInstanceRemoveRequestedData> ViewEventHouseUnitInstanceRemoveRequested;
         public Action<ViewEventChallengeVoteToServerData> ViewEventChallengeVoteToServer;
+        public Action<ViewEventHouseDecorInstanceCreateRequestedData> ViewEventHouseDecorInstanceCreateRequested;
+        public Action<ViewEventHouseDecorInstanceMoveRequestedData> ViewEventHouseDecorInstanceMoveRequested;
+        public Action<ViewEventHouseUnitInstanceCreateRequestedData> ViewEventHouseUnitInstanceCreateRequested;
+        public Action<ViewEventHouseUnitMoveRequestedData> ViewEventHouseUnitMoveRequested;
+        public Action<ViewEventHouseDisplayCategoryChangedData> ViewEventHouseDisplayCategoryChanged;
+        public Action<ViewEventHouseChallengeSubmitRequestedData> ViewEventHouseChallengeSubmitRequested;
+        public Action<ViewEventChallengeGachaRollData> ViewEventChallengeGachaRoll;
+        public Action<ViewEventChallengeVoteStartRequestedData> ViewEventChallengeVoteStartRequested;
+        public Action<ViewEventDecorShopPreviewRequestedData> ViewEventDecorShopPreviewRequested;
+        public Action<ViewEventDecorShopPurchaseConfirmedData> ViewEventDecorShopPurchaseConfirmed;
 
         public HouseGame Game { get; private set; }
 
