@@ -364,5 +364,39 @@ namespace Miraren.AdorableGarden.EventsData
             data.newHouseOptions = newHouseOptions;
             return data;
         }
+
+        public HouseModelEventUnitEnteredData GetHouseModelEventUnitEnteredData(HouseType houseType, Unit unit, PlacementSettings placementSettings)
+        {
+            HouseModelEventUnitEnteredData data = Get<HouseModelEventUnitEnteredData>();
+            data.houseType = houseType;
+            data.unit = unit;
+            data.placementSettings = placementSettings;
+            return data;
+        }
+
+        public HouseModelEventUnitExitedData GetHouseModelEventUnitExitedData(HouseType houseType, Unit unit, long houseUnitInstanceId)
+        {
+            HouseModelEventUnitExitedData data = Get<HouseModelEventUnitExitedData>();
+            data.houseType = houseType;
+            data.unit = unit;
+            data.houseUnitInstanceId = houseUnitInstanceId;
+            return data;
+        }
+
+        public ModelEventUnitEnteredData GetModelEventUnitEnteredData(Unit unit, PlacementSettings placementSettings, int updateFrame)
+        {
+            ModelEventUnitEnteredData data = Get<ModelEventUnitEnteredData>();
+            data.unit = unit;
+            data.placementSettings = placementSettings;
+            data.updateFrame = updateFrame;
+            return data;
+        }
+
+        public ModelEventUnitExitedData GetModelEventUnitExitedData(Unit unit)
+        {
+            ModelEventUnitExitedData data = Get<ModelEventUnitExitedData>();
+            data.unit = unit;
+            return data;
+        }
     }
 }

@@ -1,6 +1,7 @@
 namespace Miraren.AdorableGarden.EventsData
 {
     using Miraren.AdorableGarden.AI;
+    using Miraren.AdorableGarden.Model;
     using UnityEngine;
 
     public class HouseViewEventDecorMoveRequestedAIHandler : HouseViewEventAIHandler

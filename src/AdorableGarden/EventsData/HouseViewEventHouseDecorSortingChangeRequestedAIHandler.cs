@@ -1,4 +1,5 @@
 using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.Model;
 
 namespace Miraren.AdorableGarden.EventsData;
 

@@ -1,4 +1,8 @@
+using System;
 using System.Linq;
+using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
 
 namespace Miraren.AdorableGarden.Model
 {
@@ -20,5 +24,24 @@ namespace Miraren.AdorableGarden.Model
         /// The newest challenge event's state.
         /// </summary>
         public ChallengeHouseManager auxChallengeHouseManager { get { return auxChallengeHouseManagers?.LastOrDefault(); } }
+
+        public Action<ModelEventAuxChallengeHouseUpdatedData> ModelEventAuxChallengeHouseUpdated;
+        public Action<ModelEventHouseWatchAdUnlockCountChangedData> ModelEventHouseWatchAdUnlockCountChanged;
+        public Action<ModelEventSkinChangedData> ModelEventSkinChanged;
+
+        public int GetHouseDecorUnlockHearts(string houseDecorId) => BaseGameExt.GetHouseDecorUnlockHearts(this, houseDecorId);
+        public void SetChallengeGachaItems(LootChest[] items) => BaseGameExt.SetChallengeGachaItems(this, items);
+        public bool IsChallengeHouseUnlocked() => ChallengeHouseAISubControllerExt.IsChallengeHouseUnlocked(this);
+        public LootChest[] GetChallengeGachaRolledResult() => ChallengeHouseAISubControllerExt.GetChallengeGachaRolledResult(this);
+        public int GetChallengeGachaPurchaseCount() => ChallengeHouseAISubControllerExt.GetChallengeGachaPurchaseCount(this);
+
+        /// <summary>
+        /// Counts ads watched toward unlocking a decor (a negative delta takes them back).
+        /// </summary>
+        public void ModifyHouseDecorWatchedAdUnlockCount(string houseDecorTemplateId, int delta)
+        {
+            houseManager.ModifyUnlockDecorWatchAdCount(houseDecorTemplateId, delta);
+            ModelEventHouseWatchAdUnlockCountChanged?.Invoke(EventDataPool.instance.GetModelEventHouseWatchAdUnlockCountChangedData(houseDecorTemplateId));
+        }
     }
 }

@@ -9,6 +9,10 @@ namespace Miraren.AdorableGarden.Model
         Request,
         Ours,
         Challenge,
+        /// <summary>
+        /// The challenge house's category under the name the challenge AI uses.
+        /// </summary>
+        ChallengeHouse = Challenge,
         Event,
         Festival,
         Merge,

@@ -31,6 +31,7 @@ namespace Miraren.AdorableGarden.Model
             {
                 houseManager.unseenHouseDecorIds.Add(houseDecorTemplateId);
             }
+            ModelEventHouseDecorSeenUpdated?.Invoke(EventDataPool.instance.GetModelEventHouseDecorSeenUpdatedData(houseDecorTemplateId));
         }
 
         public bool IsHaveUnseenDecors()

@@ -26,6 +26,19 @@ namespace Miraren.AdorableGarden.Model
         /// The last house decor instance id issued; ids are unique across houses.
         /// </summary>
         public long instanceId;
+        /// <summary>
+        /// Ads watched so far toward unlocking each decor template.
+        /// </summary>
+        public Dictionary<string, int> unlockDecorWatchAdCount = new Dictionary<string, int>();
+        /// <summary>
+        /// The challenge event and challenge the challenge house was built for; null when none is open.
+        /// </summary>
+        public string challengeEventId;
+        public string challengeHouseDefId;
+        /// <summary>
+        /// The challenge whose "new" label the player has seen.
+        /// </summary>
+        public string newLabelSeenChallengeHouseDefId;
 
         public House GetHouse(HouseType houseType)
         {
@@ -87,6 +100,81 @@ namespace Miraren.AdorableGarden.Model
                 petUsedCount.Add(category, counts = new Dictionary<string, int>());
             }
             Modify(counts, petTemplateId, delta);
+        }
+
+        public bool IsHouseDecorSeenBefore(string houseDecorTemplateId)
+        {
+            return !unseenHouseDecorIds.Contains(houseDecorTemplateId);
+        }
+
+        /// <summary>
+        /// The owned decor of one decor type, by template id, with their owned counts.
+        /// </summary>
+        public Dictionary<string, int> GetHouseDecorOwnedByType(HouseDecorType decorType)
+        {
+            Dictionary<string, int> owned = new Dictionary<string, int>();
+            foreach (var pair in houseDecorOwnedCount)
+            {
+                HouseDecorTemplate template = HouseDecorTemplate.GetById(pair.Key);
+                if (template != null && template.decorType == decorType && pair.Value > 0)
+                {
+                    owned.Add(pair.Key, pair.Value);
+                }
+            }
+            return owned;
+        }
+
+        public int GetUnlockDecorWatchAdCount(string houseDecorTemplateId)
+        {
+            return GetCount(unlockDecorWatchAdCount, houseDecorTemplateId);
+        }
+
+        public void ModifyUnlockDecorWatchAdCount(string houseDecorTemplateId, int delta)
+        {
+            Modify(unlockDecorWatchAdCount, houseDecorTemplateId, delta);
+        }
+
+        /// <summary>
+        /// Counts one more completion of the house template.
+        /// </summary>
+        public void AddCompletedHouseId(string houseTemplateId)
+        {
+            Modify(completedHouseCount, houseTemplateId, 1);
+        }
+
+        /// <summary>
+        /// Finds the house of a category in which a unit of the template is placed.
+        /// </summary>
+        public bool FindHouseByUnitTemplateId(string unitTemplateId, HouseCategory category, out HouseType houseType)
+        {
+            List<House> houses = GetHousesByCategory(category);
+            if (houses != null)
+            {
+                foreach (House house in houses)
+                {
+                    if (house.GetHouseUnitByTemplateId(unitTemplateId) != null)
+                    {
+                        houseType = house.houseType;
+                        return true;
+                    }
+                }
+            }
+            houseType = default(HouseType);
+            return false;
+        }
+
+        /// <summary>
+        /// Empties every house of a category: the houses, their pets and (for the temporary houses
+        /// of a challenge) the decor they used are dropped.
+        /// </summary>
+        public void ResetHouseByType(HouseCategory category)
+        {
+            houseV2.Remove(category);
+            petUsedCount.Remove(category);
+            if (category == HouseCategory.Challenge)
+            {
+                eventHouseDecorUsedCount.Clear();
+            }
         }
 
         private static int GetCount(Dictionary<string, int> counts, string id)

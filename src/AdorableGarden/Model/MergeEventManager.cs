@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.Model
     /// The merge event the player is in: the board, orders, bubbles, energy, the queue of items
     /// waiting for a free cell, purchases, items seen and stats.
     /// </summary>
-    public class MergeEventManager : EventManagerBase
+    public partial class MergeEventManager : EventManagerBase
     {
         public MergeBoard board = new MergeBoard();
         public MergeOrders orders = new MergeOrders();
