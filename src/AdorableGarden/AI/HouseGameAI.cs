@@ -3,7 +3,7 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// The house scene's AI controller.
     /// </summary>
-    public class HouseGameAI : BaseGameAI
+    public partial class HouseGameAI : BaseGameAI
     {
     }
 }

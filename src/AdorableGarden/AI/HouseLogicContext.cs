@@ -6,7 +6,7 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// Context of the house scene: its HouseGame, HouseGameView and HouseGameAI.
     /// </summary>
-    public class HouseLogicContext : GameLogicContext
+    public partial class HouseLogicContext : GameLogicContext
     {
         public HouseGame Game { get { return (HouseGame)base.game; } }
         public HouseGameView View { get { return (HouseGameView)base.view; } }

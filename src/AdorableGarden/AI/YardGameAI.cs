@@ -3,7 +3,7 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// The yard's AI controller.
     /// </summary>
-    public class YardGameAI : BaseGameAI
+    public partial class YardGameAI : BaseGameAI
     {
     }
 }

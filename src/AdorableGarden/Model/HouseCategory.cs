@@ -9,10 +9,6 @@ namespace Miraren.AdorableGarden.Model
         Request,
         Ours,
         Challenge,
-        /// <summary>
-        /// The challenge house's category under the name the challenge AI uses.
-        /// </summary>
-        ChallengeHouse = Challenge,
         Event,
         Festival,
         Merge,
