@@ -81,5 +81,10 @@ namespace Miraren
         InPlugin,
         FromBundle,
         WithinAssetBundle,
+        PREFAB,
+        Guid,
+        URL,
+        FILE,
+        Project,
     }
 }

@@ -9,7 +9,7 @@ namespace Miraren
     /// The garden's analytics: once the player's data is loaded it starts its providers (Adjust,
     /// GameAnalytics), then passes them each frame, pause and resume, and keeps the player's revenue stats.
     /// </summary>
-    public class SkyAnalyticsSubManager : MetaSubManager
+    public partial class SkyAnalyticsSubManager : MetaSubManager
     {
         public List<SkyMMPProvider> mmps = new List<SkyMMPProvider> { new SkyAdjustMMPProvider(), new SkyGameAnalyticsMMPProvider() };
         public float lastPauseAt;

@@ -399,6 +399,10 @@ namespace Miraren.AdorableGarden.Loot
         TotalCropLevel = CROP_LEVEL_TOTAL,
         Undefined = None,
         Watch_Ad = WatchAd,
-        Scrap = CurrencySoft
+        Scrap = CurrencySoft,
+        gems = Gem,
+        cash = CASH,
+        xp = HouseGardenExp,
+        voucher = Voucher
     }
 }
