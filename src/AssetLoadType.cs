@@ -81,10 +81,20 @@ namespace Miraren
         InPlugin,
         FromBundle,
         WithinAssetBundle,
+<<<<<<< HEAD
         PREFAB,
         Guid,
         URL,
         FILE,
         Project,
+=======
+        Inline,
+        DLC,
+        IN_FEATURES_FOLDER_NO_ATLAS,
+        PackageLocalized,
+        AssetBundleAsync,
+        AbsolutePath,
+        SanctuaryUI,
+>>>>>>> bigbang
     }
 }

@@ -13,6 +13,16 @@ namespace Miraren.AdorableGarden.AI
             AddAISubController(context, new TableAISubController());
             AddAISubController(context, new OutfitGardenAISubController());
             AddAISubController(context, new GearGardenAISubController());
+            AddAISubController(context, new SkyStoreGardenAISubController());
+            AddAISubController(context, new BattlePassGardenAISubController());
+            AddAISubController(context, new LootboxGardenAISubController());
+            AddAISubController(context, new EndlessOfferGardenAISubController());
+            AddAISubController(context, new ForcedInterstitialGardenAISubController());
+            AddAISubController(context, new MailboxGardenAISubController());
+            AddAISubController(context, new StoryBeatAISubController());
+            AddAISubController(context, new AvatarGardenAISubController());
+            AddAISubController(context, new SettingsAISubController());
+            AddAISubController(context, new DeepLinkGardenGameAISubController());
         }
     }
 }

@@ -10,7 +10,6 @@ namespace Miraren.AdorableGarden.EventsData
     /// </summary>
     public partial class ModelEventDecorSeriesPurchasedData : EventData
     {
-
-
+        public List<LootResult> claimed;
     }
 }

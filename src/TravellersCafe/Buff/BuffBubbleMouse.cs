@@ -6,6 +6,7 @@ using Miraren.Ads;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.LiveEvent.GachaPlanes;
 using Miraren.TravellersCafe.View.LiveEvent.Summer;
@@ -361,7 +362,7 @@ namespace Miraren.TravellersCafe.Buff
                 {
                     isLootGainDone = false;
                     lootGainView.PlayFlyUpLootGain(context.view, finalReward, null, new LootGainSubView.FlyupOptions(),
-                    onDone: () => isLootGainDone = true);
+                    onCompleteCB: () => isLootGainDone = true);
                     while (!isLootGainDone)
                         yield return null;
                 }
