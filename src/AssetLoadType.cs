@@ -81,13 +81,11 @@ namespace Miraren
         InPlugin,
         FromBundle,
         WithinAssetBundle,
-<<<<<<< HEAD
         PREFAB,
         Guid,
         URL,
         FILE,
         Project,
-=======
         Inline,
         DLC,
         IN_FEATURES_FOLDER_NO_ATLAS,
@@ -95,6 +93,5 @@ namespace Miraren
         AssetBundleAsync,
         AbsolutePath,
         SanctuaryUI,
->>>>>>> bigbang
     }
 }

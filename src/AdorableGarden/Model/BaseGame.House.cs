@@ -13,7 +13,6 @@ namespace Miraren.AdorableGarden.Model
     public partial class BaseGame
     {
         public DailyDecorShopManager dailyDecorShopManager = new DailyDecorShopManager();
-        public HouseManager houseManager = new HouseManager();
 
         /// <summary>
         /// The player's challenge events as the server sent them, oldest first.

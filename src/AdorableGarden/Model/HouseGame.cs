@@ -8,19 +8,6 @@ namespace Miraren.AdorableGarden.Model
     /// </summary>
     public partial class HouseGame : CoreGame
     {
-<<<<<<< HEAD
-=======
-        /// <summary>
-        /// The player's challenge events as the server sent them, oldest first.
-        /// </summary>
-        public ChallengeHouseManager[] auxChallengeHouseManagers;
-
-        /// <summary>
-        /// The newest challenge event's state.
-        /// </summary>
-        public ChallengeHouseManager auxChallengeHouseManager { get { return auxChallengeHouseManagers?.LastOrDefault(); } }
-
->>>>>>> bigbang
         public Action<ModelEventHouseDecorInstanceCreatedData> ModelEventHouseDecorInstanceCreated;
         public Action<ModelEventHouseDecorInstanceMovedData> ModelEventHouseDecorInstanceMoved;
         public Action<ModelEventHouseDecorInstanceRemovedData> ModelEventHouseDecorInstanceRemoved;

@@ -1,11 +1,10 @@
 namespace Miraren.AdorableGarden.Model
 {
     /// <summary>
-    /// The house's store state: the challenge gacha and the decor series offer.
+    /// The decor series offer's state.
     /// </summary>
     public partial class StoreManager
     {
-        public ChallengeHStoreData challengeHStoreData = new ChallengeHStoreData();
         public DecorSeriesOfferData decorSeriesOfferData = new DecorSeriesOfferData();
     }
 }
