@@ -22,6 +22,7 @@ namespace Miraren.TravellersCafe.View
         public UIButton button;
         public GameObject dugObj;
         public GameObject notDugObj;
+        public SpriteSelector notDugSpriteSelector;
         public TreasureHuntMapView mapView;
 
         public GameLogicContext Context { get; set; }
