@@ -21,6 +21,11 @@ namespace Miraren.AdorableGarden.AI
         }
 
         public long CreateNewAvatar(string unitTemplateId, string spawnPlacementId) => YardGameAIExt.CreateNewAvatar(context, unitTemplateId, spawnPlacementId);
+        /// <summary>
+        /// The yard prestige the view asked for.
+        /// </summary>
+        public void Prestige() => GetAISubController<PrestigeYardAISubController>().Prestige();
+
         public long CreateNewStaff(string unitTemplateId, string spawnPlacementId, string defaultAIDispatcherId) => YardGameAIExt.CreateNewStaff(context, unitTemplateId, spawnPlacementId, defaultAIDispatcherId);
     }
 }
