@@ -3,7 +3,7 @@ namespace Miraren
     /// <summary>
     /// The client's build settings: an A/B mode override (0 for none) and whether Firebase analytics runs.
     /// </summary>
-    public class ClientConfig
+    public partial class ClientConfig
     {
         public static ClientConfig config = new ClientConfig();
 
