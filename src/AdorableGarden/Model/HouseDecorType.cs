@@ -18,5 +18,18 @@ namespace Miraren.AdorableGarden.Model
         Tatami,
         Accessory,
         Accesories = Accessory,
+        /// <summary>
+        /// No one type: the decor filters show every type.
+        /// </summary>
+        NUB,
+        Unknown = NUB,
+        LEFT_WALL,
+        CatHouse,
+        Topper,
+        Decor,
+        WALL = Wall,
+        DecoWallItem = WallItem,
+        DecoFloorItem = FloorItem,
+        Rug = Carpet,
     }
 }
