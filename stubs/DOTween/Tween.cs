@@ -19,7 +19,9 @@ namespace DG.Tweening
         internal Ease ease;
         internal int loops = 1;
         internal LoopType loopType;
-        internal bool autoKill = true, playing = true, active = true, started, complete;
+        internal bool autoKill = true, playing = true, started, complete;
+        /// <summary>False once the tween is killed (or completed and auto-killed).</summary>
+        public bool active = true;
         internal object target;
         internal Sequence sequenceParent;
         internal TweenCallback onKill;

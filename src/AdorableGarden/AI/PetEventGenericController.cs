@@ -87,7 +87,7 @@ namespace Miraren.AdorableGarden.AI
                 }
             };
 
-            GameObject dialog = ViewUIUtil.OpenConfirmDialog(context.Game, context.View, dialogPrefab, dialogData);
+            GameObject dialog = ViewUIUtil.OpenConfirmDialog(context.Game, context.View, dialogPrefab, dialogData).gameObject;
             dialog.GetComponent<UIUnitInfo>().Initialize(context.Game, context.View, unit.templateId);
         }
 
@@ -526,7 +526,7 @@ namespace Miraren.AdorableGarden.AI
                 {
                     ai.WatchAd("PetTowerDefuse", (state) =>
                     {
-                        if (state == Ads.AdViewState.COMPLETED)
+                        if (state == AdViewState.COMPLETED)
                         {
                             // Publishing this raises towerData.AdsWatched through the subscription
                             // in InitEventMediator.

@@ -17,7 +17,7 @@ namespace Miraren.AdorableGarden.EventsData
             return data;
         }
 
-        public ModelEventMergeSpawnItemData GetModelEventMergeSpawnItemData(MergeItem spawnedItem, MergeSpawnContext spawnContext)
+        public ModelEventMergeSpawnItemData GetModelEventMergeSpawnItemData(MergeItem spawnedItem, MergeSpawnContextBoardToBoard spawnContext)
         {
             ModelEventMergeSpawnItemData data = Get<ModelEventMergeSpawnItemData>();
             data.spawnedItem = spawnedItem;

@@ -16,7 +16,7 @@ namespace Miraren.AdorableGarden.EventsData
     public class ModelEventMergeSpawnItemData : EventData
     {
         public MergeItem spawnedItem;
-        public MergeSpawnContext spawnContext;
+        public MergeSpawnContextBoardToBoard spawnContext;
     }
 
     public class ModelEventMergeDeleteItemData : EventData

@@ -11,7 +11,10 @@ namespace Miraren.AdorableGarden.Model
     /// </summary>
     public class CookieCrackerMap
     {
-        public CookieCrackerGrid[][] grids;
+        /// <summary>
+        /// The cookies by row: grids[y][x].
+        /// </summary>
+        public List<CookieCrackerGrid[]> grids;
         public int numDigsLeft;
         public int numAdsRemain;
         /// <summary>
@@ -28,17 +31,17 @@ namespace Miraren.AdorableGarden.Model
         public LootChest finalTokenMulCost;
 
         public int Width { get { return grids[0].Length; } }
-        public int Height { get { return grids.Length; } }
+        public int Height { get { return grids.Count; } }
 
         public CookieCrackerMap(int width, int height, int numDigs, int numAds, Vector2Int[] bonusDigPos)
         {
             numDigsLeft = numDigs;
             numAdsRemain = numAds;
             this.bonusDigPos = bonusDigPos;
-            grids = new CookieCrackerGrid[height][];
+            grids = new List<CookieCrackerGrid[]>(height);
             for (int y = 0; y < height; y++)
             {
-                grids[y] = new CookieCrackerGrid[width];
+                grids.Add(new CookieCrackerGrid[width]);
                 for (int x = 0; x < width; x++)
                 {
                     grids[y][x] = new CookieCrackerGrid { pos = new Vector2Int(x, y) };

@@ -76,6 +76,8 @@ namespace Miraren.AdorableGarden.Model
             NEUTRAL,
             PICKED,
             Loot,
+            /// <summary>Not revealed yet: the view's name for NEUTRAL.</summary>
+            Closed = NEUTRAL,
         }
 
         public LootChest Loot;

@@ -72,14 +72,17 @@ namespace Miraren.AdorableGarden.Template
     public partial class PetUnitTemplate : UnitTemplate
     {
         /// <summary>
-        /// One sprite a tier; a pet's tier picks its sprite, and null (no pet or tier out of range) leaves the default.
+        /// The sprite prefabs by tier, each tier with its colour options (option 0 is the default); a pet's
+        /// tier and colour option pick its sprite, and null (no pet or tier out of range) leaves the default.
         /// </summary>
-        public SkyAssetPrefab[] spritePrefabs;
+        public SkyAssetPrefab[][] spritePrefabs;
 
         public SkyAssetPrefab GetSpritePrefab(Model.Pet pet)
         {
             if (pet == null || spritePrefabs == null || pet.tier < 0 || pet.tier >= spritePrefabs.Length) return null;
-            return spritePrefabs[pet.tier];
+            SkyAssetPrefab[] options = spritePrefabs[pet.tier];
+            if (options == null || options.Length == 0) return null;
+            return pet.opt >= 0 && pet.opt < options.Length ? options[pet.opt] : options[0];
         }
     }
 

@@ -42,7 +42,7 @@ namespace Miraren.AdorableGarden.View
         public UIFillBarMulti curLevelBar;
         public UIPetInfo curPetInfo;
         public TMP_Text curXpText;
-        public GameObject dailyPanel;
+        public Transform dailyPanel;
         public UIFillBarMulti evolutionBar;
         public TMP_Text evolveAndLevelText;
         public float evolveBarEndOverride;
@@ -57,7 +57,7 @@ namespace Miraren.AdorableGarden.View
         public Transform foodFlyUpTarget;
         public ItemStackView foodStackView;
         public UIPetGrandmaView grandmaView;
-        public SkyAssetPrefab heartsVFX;
+        public ParticleSystem heartsVFX;
         public Coroutine holdFeedTooltip { get; set; }
         public UIObjectPool hudOffersPool;
         public GameObject lastChancePanel;

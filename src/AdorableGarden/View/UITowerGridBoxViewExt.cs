@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
+using BoxState = Miraren.AdorableGarden.Model.PetTowerGridItemData.States;
 
 namespace Miraren.AdorableGarden.View
 {
