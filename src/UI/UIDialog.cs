@@ -25,7 +25,7 @@ namespace Miraren.UI
     /// <summary>
     /// An overlay holding a dialog; it closes once the dialog is answered.
     /// </summary>
-    public class UIOverlayDialog : UIOverlay
+    public partial class UIOverlayDialog : UIOverlay
     {
         public UIDialog dialog;
 

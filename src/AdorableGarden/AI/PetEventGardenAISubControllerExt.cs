@@ -405,7 +405,7 @@ namespace Miraren.AdorableGarden.AI
             gContext.Game.ModelEventPetNameChanged?.Invoke(EventDataPool.instance.GetModelEventPetNameChangedData(gContext.Game.petEventManager.eventPet.templateId, newName));
         }
         
-        public static string GetPetEvolutionName(int evolveLvl)
+        public static string GetPetEvolutionName(this int evolveLvl)
         {
             // The key is built from the level; for example, level 2 reads "Pet/Event/EvoName2".
             return (string)new StringParamLoc($"Pet/Event/EvoName{evolveLvl}");

@@ -11,6 +11,11 @@ namespace Miraren.AdorableGarden.Model
     /// </summary>
     public partial class BaseGame
     {
+        /// <summary>
+        /// The loot boxes the player holds; both the garden and the house hand them out (race rewards).
+        /// </summary>
+        public LootboxManager lootboxManager = new LootboxManager();
+
         public Action<ModelEventFestBearDropCurrencyData> ModelEventFestBearDropCurrency;
 
         public string GetPlayerId() => BaseGameExt.GetPlayerId(this);
@@ -30,5 +35,7 @@ namespace Miraren.AdorableGarden.Model
         public void MergeBoardExpireBubble(uint bubbleUuid) => MergeHouseAISubControllerExt.MergeBoardExpireBubble(this, bubbleUuid);
 
         public void QueuePopFirstItemToCreateOnBoard(Vector2 fromScreenPos) => MergeHouseAISubControllerExt.QueuePopFirstItemToCreateOnBoard(this, fromScreenPos);
+
+        public int GetMergeBoardGenItemChargesLeft(MergeGenItem genItem) => MergeHouseAISubControllerExt.GetMergeBoardGenItemChargesLeft(this, genItem);
     }
 }

@@ -20,7 +20,6 @@ namespace Miraren.AdorableGarden.Model
         public ItemsManager itemsManager = new ItemsManager();
         public ResourceManager gardenResourceManager = new ResourceManager();
         public PerksManager gardenPerksManager = new PerksManager();
-        public LootboxManager lootboxManager = new LootboxManager();
         public MailboxManager mailboxManager = new MailboxManager();
 
         public Action<ModelEventCropUnlockedData> ModelEventCropUnlocked;

@@ -11,6 +11,25 @@ namespace Miraren.AdorableGarden.Model
     /// </summary>
     public partial class GardenGame
     {
+        /// <summary>
+        /// Checks the garden asks of the house game (set by LinkHouse): an alert in the merge store,
+        /// and a festival house decor the player can buy.
+        /// </summary>
+        public Func<bool> IsHaveMergeStoreAlert;
+        public Func<bool> IsHaveFestivalHouseDecorPurchasable;
+
+        /// <summary>
+        /// Lets the garden and the house game ask each other for their alerts and guests, so the
+        /// buttons of one show what waits in the other.
+        /// </summary>
+        public void LinkHouse(HouseGame houseGame)
+        {
+            IsHaveMergeStoreAlert = () => houseGame.IsHaveMergeStoreAlert();
+            IsHaveFestivalHouseDecorPurchasable = () => houseGame.IsHaveFestivalHouseDecorPurchasable();
+            houseGame.IsHaveGardenAlert = () => GardenGameExt.IsHaveAlert(this);
+            houseGame.IsGardenHaveUnitByTemplateId = templateId => IsHaveUnitByTemplateId(templateId);
+        }
+
         public Action<ModelEventPetEventIdChangedData> ModelEventPetEventIdChanged;
         public Action<ModelEventPetAdoptedData> ModelEventPetAdopted;
         public Action<ModelEventOwnedPetUpdatedData> ModelEventOwnedPetUpdated;

@@ -11,7 +11,7 @@ namespace Miraren.AdorableGarden.Model
     /// what it is doing (unitState), how it moves (moveState, null on the ground) and its AI.
     /// Each change is reported through ModelEvent, which the room holding the unit forwards.
     /// </summary>
-    public class Unit
+    public partial class Unit
     {
         public long instanceId;
         public string templateId;

@@ -23,7 +23,7 @@ namespace Miraren.AdorableGarden.Template
     /// <summary>
     /// A series of merge-board items, from the first to the final merge.
     /// </summary>
-    public class MBItemSeriesTemplate : TemplateBase<MBItemSeriesTemplate>
+    public partial class MBItemSeriesTemplate : TemplateBase<MBItemSeriesTemplate>
     {
         public string[] mbItemIds = new string[0];
 

@@ -5,7 +5,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// The garden's heads-up display; its HUD buttons are components on its children.
     /// </summary>
-    public class HeadsUpDisplaySubView : MonoBehaviour
+    public partial class HeadsUpDisplaySubView : MonoBehaviour
     {
         /// <summary>
         /// The HUD's button of this type, shown or hidden; null when the HUD has none.

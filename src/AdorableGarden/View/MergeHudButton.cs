@@ -27,6 +27,7 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class MergeHudButton : MonoBehaviour
     {
+        public Button button;
         public string MergeEventId { get; set; }
         public Animator alertAnim;
         public UIAnchor anchorAlert;

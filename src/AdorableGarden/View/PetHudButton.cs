@@ -26,7 +26,7 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class PetHudButton : MonoBehaviour
     {
-        public DynamicTooltip Tooltip { get; set; }
+        public Miraren.UI.MetaUI.UITooltip Tooltip { get; set; }
         public RectTransform TooltipPosition;
         public UIAnchor anchorAlert;
         public UIAnchor anchorLock;

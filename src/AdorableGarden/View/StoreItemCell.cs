@@ -11,7 +11,7 @@ namespace Miraren.AdorableGarden.View
     /// One offer in a store list: its info, cost button and sold-out panel; a purchase is
     /// reported through onPurchaseRequested with the offer id (StoreItemCellExt).
     /// </summary>
-    public class StoreItemCell : EnhancedGridCell
+    public partial class StoreItemCell : EnhancedGridCell
     {
         public StoreItemInfo itemInfo;
         public UIButton purchaseButton;

@@ -14,17 +14,17 @@ namespace Miraren.AdorableGarden.View
         public static IEnumerator ShowTappingHand(this TutorialView view, BaseGame game, BaseGameView gameView, Func<MonoBehaviour> targetFunc, Placement placement,
             Func<bool> shouldCancelCheckOpt, Action<bool> isClickThroughCallbackOpt = null)
         {
-            return view.ShowTappingHand(game, gameView, targetFunc, placement, null, shouldCancelCheckOpt, isClickThroughCallbackOpt);
+            return view.ShowTappingHand(game, gameView, targetFunc, placement, (Camera)null, shouldCancelCheckOpt, isClickThroughCallbackOpt);
         }
 
         /// <summary>
-        /// As above, with interactionRect the object whose tap counts (the hand then points at it);
+        /// As above, with interactionRect the view whose tap counts (the hand then points at it);
         /// null leaves the target's own tap.
         /// </summary>
         public static IEnumerator ShowTappingHand(this TutorialView view, BaseGame game, BaseGameView gameView, Func<MonoBehaviour> targetFunc, Placement placement,
-            MonoBehaviour interactionRect, Func<bool> shouldCancelCheckOpt, Action<bool> isClickThroughCallbackOpt)
+            Behaviour interactionRect, Func<bool> shouldCancelCheckOpt, Action<bool> isClickThroughCallbackOpt)
         {
-            Func<MonoBehaviour> tapTargetFunc = interactionRect != null ? () => interactionRect : targetFunc;
+            Func<MonoBehaviour> tapTargetFunc = interactionRect is MonoBehaviour tapTarget ? () => tapTarget : targetFunc;
             return view.ShowTappingHand(game, gameView, tapTargetFunc, placement, (Camera)null, shouldCancelCheckOpt, isClickThroughCallbackOpt);
         }
     }

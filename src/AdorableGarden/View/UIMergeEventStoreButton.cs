@@ -20,6 +20,7 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UIMergeEventStoreButton : MonoBehaviour
     {
+        public Button button;
         public long EndAt { get; set; }
         public UIAnchor anchorAlert;
         public Action onClick;

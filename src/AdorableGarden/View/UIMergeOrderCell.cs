@@ -27,7 +27,7 @@ namespace Miraren.AdorableGarden.View
         public int ItemStatusFlag { get; set; }
         public uint OrderId { get; set; }
         public UnitSprite UnitSprite { get; set; }
-        public UIAnchor UnitSpriteAnchor;
+        public Anchor UnitSpriteAnchor;
         public Button button;
         public UIObjectPool itemPool;
         public Transform locUnit;

@@ -33,7 +33,7 @@ namespace Miraren.AdorableGarden.View
 
         public Pet Pet => GetComponentInParent<UIPetInfo>()?.Pet;
         public string TemplateId => Pet?.templateId;
-        public UIAnchor anchorIcon;
+        public RenderToUITargetAnchor anchorIcon;
         public UIAnchor anchorSprite;
         public SkyAssetSpriteRenderer iconRndr;
         public Pose pose;

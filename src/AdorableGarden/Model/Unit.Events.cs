@@ -1,0 +1,7 @@
+namespace Miraren.AdorableGarden.Model
+{
+    public partial class Unit
+    {
+        public string GetTemplateId() => templateId;
+    }
+}
