@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.Template
     /// weighted by its dropCount), and every timesTillGuarantee-th opening adds guaranteedRoll;
     /// featured boxes name their featured outfits.
     /// </summary>
-    public class LootboxTemplate : TemplateBase<LootboxTemplate>
+    public partial class LootboxTemplate : TemplateBase<LootboxTemplate>
     {
         public string name;
         public int numLootRolls;

@@ -14,7 +14,7 @@ namespace Miraren.AdorableGarden.View
         public void Initialize(BaseGame game, BaseGameView gameView, IEnumerable<string> outfitIds, bool isShowTemplateOnly)
         {
             IsShowTemplateOnly = isShowTemplateOnly;
-            Initialize(game, gameView, outfitIds);
+            Initialize(game, gameView, new List<string>(outfitIds));
         }
     }
 }
