@@ -17,18 +17,20 @@ namespace Miraren.Ads
         BannerAdStatus bannerAdStatus = BannerAdStatus.PreLoaded;
 
         /// <summary>
-        /// True when one of the workers has an ad ready to show.
+        /// The revenue the networks report for the rewarded video they have loaded: the best of the
+        /// workers with an ad ready, 0 when none reports one.
         /// </summary>
-        public bool IsReady()
+        public double GetLoadedRewardedVideoRevenue()
         {
+            double revenue = 0;
             foreach (SkyAdsSubWorker worker in subWorkers)
             {
-                if (worker.IsAdReady())
+                if (worker.IsAdReady() && worker.loadedAdRevenue > revenue)
                 {
-                    return true;
+                    revenue = worker.loadedAdRevenue;
                 }
             }
-            return false;
+            return revenue;
         }
 
         public BannerAdStatus GetBannerAdStatus() => bannerAdStatus;

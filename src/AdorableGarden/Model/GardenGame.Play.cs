@@ -20,6 +20,7 @@ namespace Miraren.AdorableGarden.Model
         public PersistVarsManager persistVarsManager = new PersistVarsManager();
         private LootChest[] prestigeRewardCache;
         public Action<ModelEventFloorLvlUpData> ModelEventFloorLvlUp;
+        public Action<ModelEventFloorChoosenGardenerData> ModelEventFloorChoosenGardener;
         public Action<ModelEventFloorPerkLvlUpData> ModelEventFloorPerkLvlUp;
         public Action<ModelEventFloorStaffChoicesChangedData> ModelEventFloorStaffChoicesChanged;
         public Action<ModelEventItemRemovedData> ModelEventItemRemoved;
@@ -73,6 +74,21 @@ namespace Miraren.AdorableGarden.Model
             questManager.questsCompleted = questsCompleted;
             ModelEventQuestCompleted?.Invoke(EventDataPool.instance.GetModelEventQuestCompletedData(reward));
             ModelEventNumQuestCompletedUpdated?.Invoke(EventDataPool.instance.GetModelEventNumQuestCompletedUpdatedData(oldNum, questsCompleted));
+        }
+
+        /// <summary>
+        /// A house decor won in the garden goes to the shared decor inventory; gains count toward the
+        /// DecorOwned stat.
+        /// </summary>
+        public void ModifyHouseDecorOwnedCount(string houseDecorTemplateId, int delta)
+        {
+            int ownedPre = houseManager.GetHouseDecorOwnedCount(houseDecorTemplateId);
+            houseManager.ModifyDecorOwnedCount(houseDecorTemplateId, delta);
+            int ownedPost = houseManager.GetHouseDecorOwnedCount(houseDecorTemplateId);
+            if (ownedPost > ownedPre)
+            {
+                ModifyPlayerStatInt(PlayerStat.DecorOwned, ownedPost - ownedPre);
+            }
         }
     }
 }
