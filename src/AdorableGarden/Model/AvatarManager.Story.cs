@@ -122,7 +122,7 @@ namespace Miraren.AdorableGarden.Model
         /// </summary>
         public virtual Outfit GetOutfitInstanceBySlot(BaseGame game, GearSlot slot)
         {
-            return (game as GardenGame)?.outfitManager.Get(GetOutfitBySlot(slot));
+            return game?.outfitManager.Get(GetOutfitBySlot(slot));
         }
 
         /// <summary>

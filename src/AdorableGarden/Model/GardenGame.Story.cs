@@ -11,20 +11,6 @@ namespace Miraren.AdorableGarden.Model
         public Action<ModelEventNeighborUpdatedData> ModelEventNeighborUpdated;
         public Action<ModelEventNeighborsChoiceUpdatedData> ModelEventNeighborsChoiceUpdated;
 
-        public bool IsHaveEnoughRemappedChapter(Loot.LootChest chapReq) => AI.StoryBeatAISubControllerExt.IsHaveEnoughRemappedChapter(this, chapReq);
-
-        public bool IsBattlePassUnlocked() => AI.BattlePassGardenAISubControllerExt.IsBattlePassUnlocked(this);
-
-        public bool IsEndlessOfferHasItemsLeft() => AI.EndlessOfferGardenAISubControllerExt.IsEndlessOfferHasItemsLeft(this);
-
-        public int GetNextStepIndex() => AI.DecorSeriesOfferGardenAISubControllerExt.GetNextStepIndex(this);
-
-        public void OpenDecorSeriesView(View.GardenGameView gameView) => View.DecorSeriesHudButtonExt.OpenDecorSeriesView(this, gameView);
-
-        public void OpenEndlessOfferView(View.GardenGameView gameView) => View.EndlessOfferHudButtonExt.OpenEndlessOfferView(this, gameView);
-
-        public View.NeighborInfoView OpenNeighborInfoView(View.GardenGameView gameView, Neighbor neighbor) => View.NeighborHudButtonExt.OpenNeighborInfoView(this, gameView, neighbor);
-
         /// <summary>
         /// The index of the avatar wearing the gear (0 you, 1 partner), or -1.
         /// </summary>

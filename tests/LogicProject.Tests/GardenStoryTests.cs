@@ -1,0 +1,72 @@
+using System;
+using Miraren;
+using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.Core;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.Template;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace LogicProject.Tests
+{
+    public class GardenStoryTests
+    {
+        static GardenLogicContext StartGarden()
+        {
+            new GameObject("MetaManager").AddComponent<global::MetaManager>();
+            GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
+            EngineLoop.RunFrame(1f / 30f);
+            return manager.context;
+        }
+
+        [Fact]
+        public void AG_42_ChapterRequirementRemapsToThePlayersChapter()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                Assert.NotNull(context.Ai.GetAISubController<StoryBeatAISubController>());
+                LootChest req = LootChest.ChestChapCompletionRate(1, 2);
+
+                context.Game.SetPlayerStat(PlayerStat.StoryMainChapter, 3);
+                context.Game.SetPlayerStat(PlayerStat.StorySubChapter, 1);
+                Assert.Equal((3, 2), context.Game.GetRemappedChapterReq(req));
+
+                context.Game.SetPlayerStat(PlayerStat.StorySubChapter, 4);
+                Assert.Equal((4, 2), context.Game.GetRemappedChapterReq(req));
+            });
+        }
+
+        [Fact]
+        public void AG_27_NeighbourPerkCostAndInvitedCoupleVisits()
+        {
+            StartTests.Run(() =>
+            {
+                NeighborPerkTemplate perk = new NeighborPerkTemplate { bonusByLvl = new LootChest[6] };
+                LootChest cost = NeighborPerkTemplateExt.GetCostToLvl(perk, 3);
+                Assert.Equal(SpecType.Gem, cost.specType);
+                Assert.Equal(70.0, (double)cost.dropCount);
+
+                GardenLogicContext context = StartGarden();
+                Assert.NotNull(context.Ai.GetAISubController<AvatarGardenAISubController>());
+                // The neighbour AI rolls the couples on its first quarter-second tick.
+                for (int i = 0; i < 10; i++)
+                {
+                    EngineLoop.RunFrame(1f / 30f);
+                }
+                Neighbor[] choices = context.Game.avatarManager.neighborChoices;
+                Assert.Equal(AvatarGardenAISubControllerExt.NUM_CHOICES, choices.Length);
+                Neighbor free = Array.Find(choices, choice => choice.cost == null);
+
+                GardenViewEventAIHandler.GetAndExecute(context, EventDataPool.instance.GetViewEventNeighborInviteRequestedData(free.neighborId));
+
+                Assert.Same(free, context.Game.avatarManager.invNeighbor);
+                Assert.Null(context.Game.avatarManager.neighborChoices);
+                Assert.True(context.Game.avatarManager.invNeighborUntil.GetSecLeft() > 0f);
+            });
+        }
+    }
+}
