@@ -6,7 +6,7 @@ namespace Miraren.Ads
     /// One ad source of SkyAdsSubManager: it says whether an ad is ready, how often it should be picked, shows
     /// an ad and is ticked each frame.
     /// </summary>
-    public abstract class SkyAdsSubWorker
+    public abstract partial class SkyAdsSubWorker
     {
         public int weight = 1;
 

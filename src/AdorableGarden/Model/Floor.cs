@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.Model
     /// A floor of the garden (the lounge or a crop floor) and the units on it; lvl is -1 while
     /// locked. Unit changes on the floor are reported through ModelEvent.
     /// </summary>
-    public class Floor
+    public partial class Floor
     {
         public string floorId;
         public int lvl = -1;
