@@ -17,6 +17,18 @@ namespace Miraren.View
         public UIAnchor anchorStorySpeechDialog;
         public UISpeechDialog SpeechDialog;
 
+        /// <summary>
+        /// Makes the speech dialog's anchor its prefab would hold and does not.
+        /// </summary>
+        void Awake()
+        {
+            if (anchorStorySpeechDialog == null)
+            {
+                anchorStorySpeechDialog = new GameObject("AnchorStorySpeechDialog").AddComponent<UIAnchor>();
+                anchorStorySpeechDialog.transform.SetParent(transform, false);
+            }
+        }
+
         public IEnumerator ShowSpeechDialog(BaseGame game, BaseGameView gameView, DialogSequence dialogSequence, bool isInteractable = true) => StoryViewExt.ShowSpeechDialog(this, game, gameView, dialogSequence, isInteractable);
         /// <summary>
         /// The chapter story defs' form: with destroyWhenFinished the finished dialog is let go, so

@@ -30,6 +30,7 @@ namespace Miraren.AdorableGarden.Core
             GameObject toHouseObject = new GameObject("ToHouseHudButton");
             toHouseObject.transform.SetParent(hudObject.transform, false);
             toHouseObject.AddComponent<ToHouseHudButton>();
+            GardenMetaSubViews.Create(global::MetaManager.MetaView);
             context = new GardenLogicContext(game, gameView, new GardenGameAI());
             context.Ai.Initialize(context);
             SkyDebug.Log("[GardenGameManager].Awake garden created: " + game.gardenTemplateId + " with " + game.floorManager.floors.Count + " floors");
