@@ -6,13 +6,13 @@ namespace Miraren.TravellersCafe.Model
     /// </summary>
     public class PlaneSpawnData
     {
-        public int planeType;
+        public short planeType;
         public int points;
         public float speed;
         public float spawnSec;
-        public int hp;
+        public short hp;
 
-        public PlaneSpawnData(int planeType, int points, float speed, float spawnSec, int hp)
+        public PlaneSpawnData(short planeType, int points, float speed, float spawnSec, short hp)
         {
             this.planeType = planeType;
             this.points = points;
