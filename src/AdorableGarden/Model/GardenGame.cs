@@ -165,6 +165,7 @@ namespace Miraren.AdorableGarden.Model
         {
             Gear gear = new Gear { gid = gearManager.nextGid++, templateId = templateId };
             gearManager.equipments.Add(gear.gid, gear);
+            ModelEventGearAdded?.Invoke(new ModelEventGearAddedData { gid = gear.gid });
             return gear;
         }
 
@@ -174,16 +175,24 @@ namespace Miraren.AdorableGarden.Model
         public void LevelUpGear(long gid, int lvlUps, IdleNum xp)
         {
             Gear gear = gearManager.GetGear(gid);
+            int oldLvl = gear.lvl;
             gear.lvl += lvlUps;
             gear.xp = xp;
+            ModelEventGearLvlUp?.Invoke(new ModelEventGearLvlUpData { gid = gid, oldLvl = oldLvl, newLvl = gear.lvl });
         }
 
         public void RemoveEquipementByIds(List<long> gids)
         {
+            ModelEventEquipementRemovedData removedData = new ModelEventEquipementRemovedData();
             foreach (long gid in gids)
             {
+                if (gearManager.equipments.TryGetValue(gid, out Equipment removed))
+                {
+                    removedData.removed.Add(removed);
+                }
                 gearManager.equipments.Remove(gid);
             }
+            ModelEventEquipementRemoved?.Invoke(removedData);
         }
 
         /// <summary>
@@ -192,7 +201,9 @@ namespace Miraren.AdorableGarden.Model
         public void ModifyOutfitShardCount(string outfitTemplateId, int delta)
         {
             Outfit outfit = outfitManager.GetOrAdd(outfitTemplateId);
+            int oldCount = outfit.shards;
             outfit.shards = Math.Max(0, outfit.shards + delta);
+            ModelEventOutfitShardCountChanged?.Invoke(new ModelEventOutfitShardCountChangedData { templateId = outfitTemplateId, oldCount = oldCount, newCount = outfit.shards });
         }
 
         /// <summary>
@@ -200,7 +211,10 @@ namespace Miraren.AdorableGarden.Model
         /// </summary>
         public void OutfitLvlUpOnly(string outfitTemplateId, int lvls)
         {
-            outfitManager.GetOrAdd(outfitTemplateId).lvl += lvls;
+            Outfit outfit = outfitManager.GetOrAdd(outfitTemplateId);
+            int oldLvl = outfit.lvl;
+            outfit.lvl += lvls;
+            ModelEventOutfitLvl?.Invoke(new ModelEventOutfitLvlData { templateId = outfitTemplateId, oldLvl = oldLvl, newLvl = outfit.lvl });
         }
     }
 }
