@@ -13,6 +13,12 @@ namespace Miraren.AdorableGarden.AI
             AddAISubController(context, new TableAISubController());
             AddAISubController(context, new OutfitGardenAISubController());
             AddAISubController(context, new GearGardenAISubController());
+            AddAISubController(context, new SkyStoreGardenAISubController());
+            AddAISubController(context, new BattlePassGardenAISubController());
+            AddAISubController(context, new LootboxGardenAISubController());
+            AddAISubController(context, new EndlessOfferGardenAISubController());
+            AddAISubController(context, new ForcedInterstitialGardenAISubController());
+            AddAISubController(context, new MailboxGardenAISubController());
         }
     }
 }

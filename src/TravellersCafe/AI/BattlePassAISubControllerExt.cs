@@ -3,6 +3,7 @@ using JetBrains.Annotations;
 using System.Collections.Generic;
 using LootData;
 using Miraren;
+using Miraren.BundleVersion;
 using Miraren.Loot;
 using Miraren.BundleVersion;
 using Miraren.TravellersCafe.Core;
@@ -103,8 +104,8 @@ namespace Miraren.TravellersCafe.AI
 					unclaimedLoots, 
 					null,
 					lootGainOverlayOptions, 
-					isLaterGrant: false,
-					onLootShow: () =>
+					tryFlyup: false, flyupOptions: default,
+					doneCallback: () =>
 				{
 					// Loot is granted only when the animation shows it. The list was captured
 					// beforehand, so clearing battlePassId below does not change what gets
@@ -470,7 +471,7 @@ namespace Miraren.TravellersCafe.AI
 						lootGainHandledByView: false,
 						isLaterGrant: false,
 						overlayText: null),
-					onLootShow: () =>
+					onCompleteCB: () =>
 					{
 						context.game.GrantLoot(reward, fromContext: "BattlePass");
 					});
@@ -480,8 +481,8 @@ namespace Miraren.TravellersCafe.AI
 				lootGainSubView.PlayLootGain(
 					context.game, 
 					context.view, 
-					reward,
-					onLootShow: () =>
+					reward, null, default, true, default,
+					onDone: () =>
 					{
 						context.game.GrantLoot(reward, fromContext: "BattlePass");
 

@@ -328,7 +328,7 @@ namespace Miraren.TravellersCafe.AI
             var lootGainSubView = context.view.GetSubView<LootGainSubView>();
             if (lootGainSubView.IsSupportFlyUpLootGain(lootData.specType))
             {
-                lootGainSubView.PlayFlyUpLootGain(context.view, lootData, options: new LootGainSubView.FlyupOptions(showTotal:true), doneCallback: ()=>
+                lootGainSubView.PlayFlyUpLootGain(context.view, lootData, flyupOptions: new LootGainSubView.FlyupOptions(showTotal:true), onCompleteCB: ()=>
                 {
                     context.game.GrantLoot(lootData);
                 });
