@@ -10,9 +10,5 @@ namespace Miraren.TravellersCafe.Audio
             MetaManager.instance?.GetSubManager<AudioSubManager>()?.GetController<SfxController>()?.PlaySound(soundGroupName, fadeTime);
         }
 
-        public static void StopSound(string soundGroupName, float fadeTime = 0f)
-        {
-            MetaManager.instance?.GetSubManager<AudioSubManager>()?.GetController<SfxController>()?.StopSound(soundGroupName, fadeTime);
-        }
     }
 }
