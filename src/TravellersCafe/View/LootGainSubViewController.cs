@@ -6,6 +6,7 @@ using System.Linq;
 using UnityEngine;
 using System.Linq.Expressions;
 using Miraren;
+using Miraren.Loot;
 using Miraren.UI.MetaUI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;

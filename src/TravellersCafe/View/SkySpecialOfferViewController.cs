@@ -1,4 +1,5 @@
 using Miraren.Numeric;
+using Miraren.Loot;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Template;

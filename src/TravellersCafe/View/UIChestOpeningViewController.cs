@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Linq;
 using UnityEngine;
+using Miraren.Loot;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Audio;
