@@ -19,13 +19,13 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
         public Action<int> onClick;
         public Action<int> onFlightEnd;
 
-        public int CurHp { get; set; }
+        public short CurHp { get; set; }
         public float CurSpeed { get; set; }
         public float FlightPercent { get; set; }
         public bool IsFlying { get; set; }
-        public int MaxHp { get; set; }
+        public short MaxHp { get; set; }
         public float PauseFlightUntil { get; set; }
-        public int PlaneType { get; set; }
+        public short PlaneType { get; set; }
         public float Scale { get; set; }
         public float Speed { get; set; }
         public int Uid { get; set; }
