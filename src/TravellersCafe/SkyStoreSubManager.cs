@@ -7,7 +7,7 @@ namespace Miraren.TravellersCafe
     /// <summary>
     /// The cafe's link to the app store: asks the store for a product and answers with the purchase result.
     /// </summary>
-    public class SkyStoreSubManager : MetaSubManager
+    public partial class SkyStoreSubManager : MetaSubManager
     {
         protected override void OnInit()
         {

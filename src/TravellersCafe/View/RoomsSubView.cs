@@ -8,7 +8,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// Holds a view per room (its children).
     /// </summary>
-    public class RoomsSubView : MonoBehaviour
+    public partial class RoomsSubView : MonoBehaviour
     {
         public RoomCameraScroller roomScroller;
 
