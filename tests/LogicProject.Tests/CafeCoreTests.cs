@@ -107,8 +107,7 @@ namespace LogicProject.Tests
         {
             CoreGameScene scene = StartCafe();
             CoreGameSettings settings = CoreGameSettings.GetSettings();
-            AIDispatchIdle root = new AIDispatchIdle("root");
-            scene.ai.aiCoreGame = root;
+            AIDispatchCoreGame root = scene.ai.aiCoreGame;
             scene.ai.QueueGuest();
             scene.ai.QueueGuest();
 

@@ -14,7 +14,8 @@ namespace Miraren.TravellersCafe.View
         public bool IsFocused { get; private set; }
 
         /// <summary>
-        /// The lock panel over the room while it is locked; made with the room's view when the prefab has none.
+        /// The lock panel over the room while it is locked; made with the room's view when the prefab has none. Its
+        /// unlock request goes to the game view as a view event, which the AI's handler answers.
         /// </summary>
         public RoomLockView roomLockView
         {
@@ -23,14 +24,15 @@ namespace Miraren.TravellersCafe.View
                 if (lockView == null)
                 {
                     lockView = GetComponentInChildren<RoomLockView>();
-                }
-                if (lockView == null)
-                {
-                    lockView = new GameObject("RoomLockView").AddComponent<RoomLockView>();
-                    lockView.transform.SetParent(transform, false);
-                    lockView.panel = new GameObject("Panel");
-                    lockView.panel.transform.SetParent(lockView.transform, false);
-                    lockView.panel.SetActive(Room != null && Room.GetCoreGame?.Invoke()?.IsRoomUnlocked(Room.templateId) == false);
+                    if (lockView == null)
+                    {
+                        lockView = new GameObject("RoomLockView").AddComponent<RoomLockView>();
+                        lockView.transform.SetParent(transform, false);
+                        lockView.panel = new GameObject("Panel");
+                        lockView.panel.transform.SetParent(lockView.transform, false);
+                        lockView.panel.SetActive(Room != null && Room.GetCoreGame?.Invoke()?.IsRoomUnlocked(Room.templateId) == false);
+                    }
+                    lockView.ViewEventUnlockRoomClicked += eventData => GetComponentInParent<CoreGameView>()?.OnViewEvent(eventData);
                 }
                 return lockView;
             }
