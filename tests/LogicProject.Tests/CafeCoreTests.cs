@@ -108,10 +108,15 @@ namespace LogicProject.Tests
             CoreGameScene scene = StartCafe();
             CoreGameSettings settings = CoreGameSettings.GetSettings();
             AIDispatchCoreGame root = scene.ai.aiCoreGame;
+            // The routing tree's first tick finds the entrance queue's slot; until then it is full.
+            EngineLoop.RunFrame(1f / 30f);
             scene.ai.QueueGuest();
             scene.ai.QueueGuest();
 
-            EngineLoop.RunFrame(1f / 30f);
+            for (int i = 0; i < 6 && root.unitIds.Count == 0; i++)
+            {
+                EngineLoop.RunFrame(1f / 30f);
+            }
 
             Assert.Equal(1, scene.ai.GetNumGuestsInQueue());
             Unit guest = scene.game.GetUnitByInstanceId(Assert.Single(root.unitIds));
@@ -158,8 +163,10 @@ namespace LogicProject.Tests
             CoreGameScene scene = StartCafe();
             CoreGameSettings settings = CoreGameSettings.GetSettings();
             AIDispatchCoreGame routing = scene.ai.aiCoreGame;
-            // No tick has run yet, so no wander room has seen its room unlocked and none accepts a guest: the wander
-            // weight is 0. Three facility uses make the use weight 0 too, which leaves only the 24% exit weight.
+            // Only the entrance queue is ticked (so it knows its slot and takes guests in): no wander room has seen its
+            // room unlocked, so none accepts a guest and the wander weight is 0. Three facility uses make the use
+            // weight 0 too, which leaves only the 24% exit weight.
+            routing.aiDispatcherQueueToMain.OnUpdate10FPS(scene.ai.context, CoreGameAI.TICK_10FPS);
             for (int i = 0; i < 20; i++)
             {
                 AIUnit aiUnit = AddGuest(scene, settings.cafeRoomId);
