@@ -1,8 +1,0 @@
-using UnityEngine;
-
-namespace Miraren
-{
-    public partial class SkyAssetPrefab
-    {
-    }
-}

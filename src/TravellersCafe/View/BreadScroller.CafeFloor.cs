@@ -1,8 +1,0 @@
-using Miraren.TravellersCafe.Core;
-
-namespace Miraren.TravellersCafe.View
-{
-    public partial class BreadScroller
-    {
-    }
-}

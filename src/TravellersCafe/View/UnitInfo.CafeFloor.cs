@@ -1,6 +1,0 @@
-namespace Miraren.TravellersCafe.View
-{
-    public partial class UnitInfo
-    {
-    }
-}
