@@ -17,7 +17,7 @@ namespace Miraren.TravellersCafe.Core
     /// The cafe scene's root: it makes the cafe's model (a new player's cafe: each slot's first decor built), its
     /// view (a view per room) and its AI, and ticks the AI every frame.
     /// </summary>
-    public class CoreGameScene : MonoBehaviour
+    public partial class CoreGameScene : MonoBehaviour
     {
         public CoreGame game { get; private set; }
         public CoreGameView view { get; private set; }
@@ -62,6 +62,7 @@ namespace Miraren.TravellersCafe.Core
             ai.AddSubController(new GeneralStoreSubController());
             ai.AddSubController(ai.tutorialAI);
             ConnectEvents();
+            AddEventsSubControllers();
             game.isInitialized = true;
             SkyDebug.Log("[CoreGameScene].Awake cafe ready with " + game.GetRooms().Count + " rooms");
         }

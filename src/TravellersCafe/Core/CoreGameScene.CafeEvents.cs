@@ -1,0 +1,37 @@
+using Miraren.TravellersCafe.AI;
+
+namespace Miraren.TravellersCafe.Core
+{
+    public partial class CoreGameScene
+    {
+        /// <summary>
+        /// The AI parts of live events, offers, local notifications, analytics and settings, each told of the model
+        /// and view events it follows (view events after their AI handlers have run).
+        /// </summary>
+        void AddEventsSubControllers()
+        {
+            LiveEventAISubController liveEvents = new LiveEventAISubController();
+            ai.AddSubController(liveEvents);
+            game.ModelEventPetUnlocked += liveEvents.OnModelEventPetUnlocked;
+
+            SpecialOffersAISubController specialOffers = new SpecialOffersAISubController();
+            ai.AddSubController(specialOffers);
+            game.ModelEventRoomUnlocked += specialOffers.OnModelEventRoomUnlocked;
+            game.ModelEventDecorUnlocked += specialOffers.OnModelEventDecorUnlocked;
+            game.ModelEventStaffUnlocked += specialOffers.OnModelEventStaffUnlocked;
+            game.ModelEventSkinUnlocked += specialOffers.OnModelEventSkinUnlocked;
+            game.ModelEventPetUnlocked += specialOffers.OnModelEventPetUnlocked;
+
+            SkyLocalNotificationsSubController notifications = new SkyLocalNotificationsSubController();
+            ai.AddSubController(notifications);
+            game.ModelEventPlayStatsUpdated += notifications.OnModelEventPlayStatsUpdated;
+            game.ModelEventResourceUpdated += notifications.OnModelEventResourceUpdated;
+            game.ModelEventBarnItemUpdated += notifications.OnModelEventBarnItemUpdated;
+            view.ViewEventSanctuaryMakerQueueItemRequested += notifications.OnPostViewEventSanctuaryMakerQueueItemRequested;
+            view.ViewEventSanctuaryPotGrowItemRequested += notifications.OnPostViewEventSanctuaryPotGrowItemRequested;
+
+            ai.AddSubController(new AnalyticsAISubController());
+            ai.AddSubController(new SettingsAISubController());
+        }
+    }
+}
