@@ -9,7 +9,6 @@ namespace Miraren.AdorableGarden.Model
     /// </summary>
     public partial class HouseGame : CoreGame
     {
-        public HouseManager houseManager = new HouseManager();
         /// <summary>
         /// The player's challenge events as the server sent them, oldest first.
         /// </summary>
