@@ -8,7 +8,7 @@ namespace Miraren.TravellersCafe.AI
     /// The AI's tutorial part: the running tutorial monitor, and the tutorial locks (counted per type) that other
     /// features hold while they need the screen, so that no tutorial starts meanwhile.
     /// </summary>
-    public class TutorialAI : CoreGameAISubController
+    public partial class TutorialAI : CoreGameAISubController
     {
         public Coroutine tutorialCoroutine;
 

@@ -1,3 +1,4 @@
+using Miraren.BattlePop.GameStateManagement;
 using Miraren.TravellersCafe.AI;
 
 namespace Miraren.TravellersCafe.Core
@@ -10,6 +11,12 @@ namespace Miraren.TravellersCafe.Core
         /// </summary>
         void AddEventsSubControllers()
         {
+            // The scene's load state, which the tutorial monitor waits on, unless the scene has one already.
+            if (GameStateManager.instance == null)
+            {
+                gameObject.AddComponent<GameStateManager>();
+            }
+
             LiveEventAISubController liveEvents = new LiveEventAISubController();
             ai.AddSubController(liveEvents);
             game.ModelEventPetUnlocked += liveEvents.OnModelEventPetUnlocked;
