@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
 using UnityEngine.Purchasing;
 
 namespace Miraren.TravellersCafe
@@ -9,14 +12,20 @@ namespace Miraren.TravellersCafe
     /// </summary>
     public class SkyStoreSubManager : MetaSubManager
     {
+        /// <summary>
+        /// The player's game: a confirmed order comes back with its resources and store state, the product added to
+        /// the store's confirmed products (granted by whoever offered it).
+        /// </summary>
+        public CoreGame Game { get; set; }
+
         protected override void OnInit()
         {
             SkyDebug.Log("[SkyStoreSubManager].OnInit");
         }
 
         /// <summary>
-        /// Buys the product. onDone gets a result whose error is empty once the store took the order and the
-        /// game's server confirmed it; the server's copies of the player's resources and store then come with it.
+        /// Buys the product. onDone gets a result whose error is empty once the store took the order and it was
+        /// confirmed; the player's resources and store (the product among the confirmed ones) then come with it.
         /// </summary>
         public void Purchase(string productId, Action<GeneralStorePurchaseResult> onDone)
         {
@@ -24,16 +33,44 @@ namespace Miraren.TravellersCafe
             StoreController.InitiatePurchase(productId,
                 pendingOrder =>
                 {
-                    // The order is confirmed by the game's server, which sends back the player's state; there is
-                    // no such server in this layer, so the order stays unconfirmed.
-                    SkyDebug.LogWarning("[SkyStoreSubManager].Purchase no server to confirm " + productId);
-                    onDone?.Invoke(new GeneralStorePurchaseResult { error = "ServerUnavailable" });
+                    if (Game == null)
+                    {
+                        SkyDebug.LogWarning("[SkyStoreSubManager].Purchase no game to confirm " + productId + " for");
+                        onDone?.Invoke(new GeneralStorePurchaseResult { error = "ServerUnavailable" });
+                        return;
+                    }
+                    onDone?.Invoke(ConfirmOrder(productId));
                 },
                 (failedProductId, reason) =>
                 {
                     SkyDebug.Log("[SkyStoreSubManager].Purchase failed " + failedProductId + ": " + reason);
                     onDone?.Invoke(new GeneralStorePurchaseResult { error = reason });
                 });
+        }
+
+        /// <summary>
+        /// The confirmation of an order the store took: copies of the player's resources and store state, with the
+        /// product confirmed.
+        /// </summary>
+        GeneralStorePurchaseResult ConfirmOrder(string productId)
+        {
+            ResourceManager postResourceManager = new ResourceManager();
+            foreach (KeyValuePair<SpecType, ResourceManager.Resource> pair in Game.resourceManager.resources)
+            {
+                postResourceManager.SetResourceCount(pair.Key, pair.Value.count);
+            }
+            GeneralStoreManager postGeneralStoreManager = new GeneralStoreManager();
+            foreach (KeyValuePair<string, GeneralStoreManager.PurchaseCD> pair in Game.generalStoreManager.purchaseCD)
+            {
+                postGeneralStoreManager.purchaseCD.Add(pair.Key, pair.Value);
+            }
+            postGeneralStoreManager.confirmedProductIds.AddRange(Game.generalStoreManager.confirmedProductIds);
+            postGeneralStoreManager.confirmedProductIds.Add(productId);
+            return new GeneralStorePurchaseResult
+            {
+                postResourceManager = postResourceManager,
+                postGeneralStoreManager = postGeneralStoreManager,
+            };
         }
     }
 }

@@ -7,7 +7,8 @@ namespace Miraren.TravellersCafe.Core
     {
         /// <summary>
         /// The AI parts of live events, offers, local notifications, analytics and settings, each told of the model
-        /// and view events it follows (view events after their AI handlers have run).
+        /// and view events it follows (view events after their AI handlers have run), and the store link they buy
+        /// through.
         /// </summary>
         void AddEventsSubControllers()
         {
@@ -39,6 +40,17 @@ namespace Miraren.TravellersCafe.Core
 
             ai.AddSubController(new AnalyticsAISubController());
             ai.AddSubController(new SettingsAISubController());
+
+            // The store link the offers buy through, confirming orders for this game.
+            if (MetaManager.instance != null)
+            {
+                SkyStoreSubManager skyStore = MetaManager.instance.GetSubManager<SkyStoreSubManager>();
+                if (skyStore == null)
+                {
+                    skyStore = MetaManager.instance.gameObject.AddComponent<SkyStoreSubManager>();
+                }
+                skyStore.Game = game;
+            }
         }
     }
 }
