@@ -9,12 +9,5 @@ namespace Miraren.AdorableGarden.Template
         /// </summary>
         public HouseDecorTags houseTag;
 
-        /// <summary>
-        /// The gacha box of the challenge houses with this decor tag, or null.
-        /// </summary>
-        public static LootboxTemplate GetLootboxTemplateByHouseTag(HouseDecorTags tag)
-        {
-            return All.FirstOrDefault(template => template.houseTag == tag);
-        }
     }
 }
