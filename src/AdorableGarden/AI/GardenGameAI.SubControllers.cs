@@ -13,6 +13,11 @@ namespace Miraren.AdorableGarden.AI
             AddAISubController(context, new TableAISubController());
             AddAISubController(context, new OutfitGardenAISubController());
             AddAISubController(context, new GearGardenAISubController());
+            AddAISubController(context, new FloorAISubController());
+            AddAISubController(context, new InvestorGardenAISubController());
+            AddAISubController(context, new QuestAISubController());
+            AddAISubController(context, new AFKGardenAISubController());
+            AddAISubController(context, new ForcedInterstitialGardenAISubController());
             AddAISubController(context, new SkyStoreGardenAISubController());
             AddAISubController(context, new BattlePassGardenAISubController());
             AddAISubController(context, new LootboxGardenAISubController());
