@@ -195,8 +195,9 @@ namespace LogicProject.Tests
             CoreGameSettings settings = CoreGameSettings.GetSettings();
             int maxUnitLvl = settings.maxUnitLvl;
             settings.maxUnitLvl = 4;
-            Assert.Equal(new[] { 10, 15, 20, 25 }, SkillStatsBuff.Stats(10, 5));
+            int[] stats = SkillStatsBuff.Stats(10, 5);
             settings.maxUnitLvl = maxUnitLvl;
+            Assert.Equal(new[] { 10, 15, 20, 25 }, stats);
 
             // Two greed guests: the first has no AI unit, so its buff throws; the second dances, and its countdown
             // still runs in the same tick.
