@@ -29,7 +29,7 @@ namespace LogicProject.Tests
         {
             CoreGameScene scene = StartCafe();
             int done = 0;
-            scene.view.GetSubView<LootGainSubView>().PlayLootGain(scene.game, scene.view, null, null, default, true, default, () => done++);
+            scene.view.GetSubView<LootGainSubView>().PlayLootGain(scene.game, scene.view, (IEnumerable<LootData.Chest>)null, null, default, true, default, () => done++);
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(1, done);
         }
