@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 
@@ -34,6 +35,11 @@ namespace Miraren.AdorableGarden.View
         public Action<ViewEventChallengeVoteStartRequestedData> ViewEventChallengeVoteStartRequested;
         public Action<ViewEventDecorShopPreviewRequestedData> ViewEventDecorShopPreviewRequested;
         public Action<ViewEventDecorShopPurchaseConfirmedData> ViewEventDecorShopPurchaseConfirmed;
+
+        /// <summary>
+        /// The house index shown last in each category (by category value).
+        /// </summary>
+        public List<int> CurHouseIndex = new List<int>();
 
         public HouseGame Game { get; private set; }
 

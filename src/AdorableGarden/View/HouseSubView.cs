@@ -22,7 +22,7 @@ namespace Miraren.AdorableGarden.View
     public partial class HouseSubView : MonoBehaviour
     {
         public List<HouseData> houseDataList = new List<HouseData>();
-        public List<HouseView> HouseViews { get; set; } = new List<HouseView>();
+        public List<List<HouseView>> HouseViews { get; set; } = new List<List<HouseView>>();
         public Coroutine RoomChangeCoroutine { get; set; }
         HouseGame game;
         HouseGameView gameView;

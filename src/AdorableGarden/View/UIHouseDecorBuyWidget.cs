@@ -21,6 +21,8 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseDecorBuyWidget : MonoBehaviour
     {
+        public void Unload() => widget?.Unload();
+
         public UIHouseDecorInfo decorInfo;
         public UIChestInfo rewardInfo;
         public Button buyButton;

@@ -21,6 +21,10 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseDecorEditWidget : MonoBehaviour
     {
+        public UIWidget widget;
+
+        public void Unload() => widget?.Unload();
+
         public long InstanceId { get; set; }
         public UIHouseDecorInfo decorInfo;
         public Action<long> onDone;

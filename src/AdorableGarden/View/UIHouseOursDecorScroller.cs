@@ -22,6 +22,20 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseOursDecorScroller : MonoBehaviour, IEnhancedGridDelegate
     {
+        /// <summary>
+        /// Anchor of the decor filter view.
+        /// </summary>
+        public UIWidget anchorFilterView;
+
+        /// <summary>
+        /// Takes down the filter view the anchor made.
+        /// </summary>
+        public void Unload()
+        {
+            anchorFilterView?.Unload();
+            FilterView = null;
+        }
+
         public EnhancedGridCell decorCellPrefab;
         public EnhancedGridCell emptyPrefab;
         public EnhancedGridCell getMorePrefab;

@@ -21,13 +21,32 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseRoomSelectView : MonoBehaviour
     {
+        /// <summary>
+        /// Anchors of the house scroller, the room dropdown and the "house unlocked" panel.
+        /// </summary>
+        public UIWidget anchorSelectScroller;
+        public UIWidget anchorRoomDropdown;
+        public UIWidget anchorUnlockedPanel;
+
+        /// <summary>
+        /// Takes down the scroller and dropdown the anchors made.
+        /// </summary>
+        public void Unload()
+        {
+            anchorSelectScroller?.Unload();
+            anchorRoomDropdown?.Unload();
+            anchorUnlockedPanel?.Unload();
+            HouseSelectWidget = null;
+            RoomSelectWidget = null;
+        }
+
         public Action<int> onRoomSelected;
         public UIHover uiHover;
         public UIWidget RoomSelectWidget { get; set; }
         public HouseType SelectedHouse { get; set; }
         public TMP_Text houseNameText;
         public TMP_Text roomNameText;
-        public UIHouseSelectWidget HouseSelectWidget { get; set; }
+        public UIWidget HouseSelectWidget { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView)
