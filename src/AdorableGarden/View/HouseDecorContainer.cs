@@ -44,6 +44,7 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            InstanceId = instanceId;
             HouseDecorContainerExt.Initialize(game, gameView, houseView, this, decorTemplateId, instanceId, isFlipped);
         }
 
@@ -59,6 +60,10 @@ namespace Miraren.AdorableGarden.View
         public bool IsInteractable { get; private set; } = true;
 
         public SortingGroup GetSortingGroup() => sortingGroup;
+
+        public long GetInstanceId() => InstanceId;
+
+        public Animator GetAnimator() => anim;
 
         public void SetRaycastSorting(int sortingLayerId, int sortingOrder)
         {

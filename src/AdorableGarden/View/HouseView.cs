@@ -37,7 +37,7 @@ namespace Miraren.AdorableGarden.View
         public UIObjectPool vfxDecorCreatePool;
         public Camera Camera { get; set; }
         public Collider2D DragBoundsColl { get; set; }
-        public GameObject EditingObj { get; set; }
+        public IHouseObjectView EditingObj { get; set; }
         public string HouseTemplateId { get; set; }
         public HouseType HouseType { get; set; }
         public bool IsEditingObjMoved { get; set; }

@@ -1,3 +1,4 @@
+using UnityEngine;
 using UnityEngine.Rendering;
 
 namespace Miraren.AdorableGarden.View
@@ -16,5 +17,14 @@ namespace Miraren.AdorableGarden.View
         void SetRaycastSorting(int sortingLayerId, int sortingOrder);
 
         void SetIsInteractable(bool isInteractable);
+
+        /// <summary>
+        /// The model instance id of the decor or unit shown.
+        /// </summary>
+        long GetInstanceId();
+
+        Animator GetAnimator();
+
+        Transform transform { get; }
     }
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using UnityEngine.Rendering;
 
 namespace Miraren.AdorableGarden.View
@@ -27,5 +28,9 @@ namespace Miraren.AdorableGarden.View
         {
             IsCanClick = isInteractable;
         }
+
+        public long GetInstanceId() => InstanceId;
+
+        public Animator GetAnimator() => UnitSprite != null ? UnitSprite.anim : null;
     }
 }
