@@ -37,5 +37,25 @@ namespace Miraren.AdorableGarden.View
         }
 
         public SortingGroup GetSortingGroup() => sortingGroup;
+
+        public Animator anim;
+        public SpriteRenderer[] spriteRndrs = new SpriteRenderer[0];
+        public SelectableObject selectableObj;
+
+        /// <summary>
+        /// The decor container this sprite is drawn in.
+        /// </summary>
+        public HouseDecorContainer DecorContainer => GetComponentInParent<HouseDecorContainer>();
+
+        /// <summary>
+        /// The art faces left; facing right mirrors it on x (isFlipped).
+        /// </summary>
+        public void SetOrientation(bool isFacingRight)
+        {
+            isFlipped = isFacingRight;
+            var scale = transform.localScale;
+            scale.x = Mathf.Abs(scale.x) * (isFacingRight ? -1 : 1);
+            transform.localScale = scale;
+        }
     }
 }

@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// The drawn body of a unit view: its animator, facing, and the pointer events it passes to the view.
     /// </summary>
-    public class UnitSprite : MonoBehaviour
+    public partial class UnitSprite : MonoBehaviour
     {
         private const string AnimParam_IsOnConnector = "IsOnConnector";
 
