@@ -51,7 +51,7 @@ namespace Miraren.AdorableGarden
     /// One challenge house: the house to decorate under its tag rule, the submit window and the end
     /// of voting (Unix seconds).
     /// </summary>
-    public class HouseChallengeDef
+    public partial class HouseChallengeDef
     {
         public string houseTemplateId;
         public int tagIndex;

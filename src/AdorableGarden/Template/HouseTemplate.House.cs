@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 
@@ -24,5 +25,33 @@ namespace Miraren.AdorableGarden.Template
         public LootChest GetCost(HouseManager houseManager) => HouseDecorTemplateExt.GetCost(this, houseManager);
 
         public void OnPriceUpdated(HouseManager houseManager) => HouseDecorTemplateExt.OnPriceUpdated(this, houseManager);
+    }
+
+    /// <summary>
+    /// Where a house's decor stand and when the house came out.
+    /// </summary>
+    public partial class HouseTemplate
+    {
+        /// <summary>
+        /// For each decor, the placement point of each of its copies, in order.
+        /// </summary>
+        public Dictionary<string, string[]> decorPlacementIds = new Dictionary<string, string[]>();
+        /// <summary>
+        /// When the house was released (Unix seconds; 0 when unknown).
+        /// </summary>
+        public long releaseDate;
+
+        /// <summary>
+        /// The placement point of the decor's copy at the index, or null when the house has none for it.
+        /// </summary>
+        public string GetDecorPlacementId(string houseDecorTemplateId, int index)
+        {
+            string[] placementIds;
+            if (houseDecorTemplateId == null || !decorPlacementIds.TryGetValue(houseDecorTemplateId, out placementIds) || index < 0 || index >= placementIds.Length)
+            {
+                return null;
+            }
+            return placementIds[index];
+        }
     }
 }

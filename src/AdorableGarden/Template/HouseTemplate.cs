@@ -11,7 +11,7 @@ namespace Miraren.AdorableGarden.Template
     /// units living in it, and the garden level it suits (negative for houses that are no show
     /// rooms).
     /// </summary>
-    public class HouseTemplate : TemplateBase<HouseTemplate>
+    public partial class HouseTemplate : TemplateBase<HouseTemplate>
     {
         public StringIntPair[] decorCount = new StringIntPair[0];
         public StringIntPair[] defaultDecorCount = new StringIntPair[0];
