@@ -23,7 +23,7 @@ namespace Miraren.AdorableGarden.View
     {
         public UIAnchor anchorDecorSprite;
         public string DecorSlotId { get; set; }
-        public HouseDecorSprite DecorSprite { get; set; }
+        public DecorSprite DecorSprite { get; set; }
         public string DisplayDecorId { get; set; }
         public bool IsPreviewing { get; set; }
         YardGame game;

@@ -38,12 +38,18 @@ namespace Miraren.AdorableGarden.View
         public UnityEvent EventPressed = new UnityEvent();
         public HouseView HouseView { get; set; }
         public long InstanceId { get; set; }
+        /// <summary>
+        /// Items wider than this surface may still rest on it.
+        /// </summary>
+        public bool isIgnoreChildSurfaceSizeCheck;
+        HouseView houseView;
         HouseGame game;
         HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView, HouseView houseView, string decorTemplateId, long instanceId, bool isFlipped)
         {
             this.game = game;
             this.gameView = gameView;
+            this.houseView = houseView;
             InstanceId = instanceId;
             HouseDecorContainerExt.Initialize(game, gameView, houseView, this, decorTemplateId, instanceId, isFlipped);
         }
@@ -52,7 +58,17 @@ namespace Miraren.AdorableGarden.View
         public int GetSortingLayerID() => HouseDecorContainerExt.GetSortingLayerID(this);
         public int GetSortingOrder() => HouseDecorContainerExt.GetSortingOrder(this);
         public void SetSorting(HouseView houseView, SkySortLayerType sortLayer, int sortOrder) => HouseDecorContainerExt.SetSorting(houseView, this, sortLayer, sortOrder);
+
+        /// <summary>
+        /// The sorting asked for in the house view the container was made in.
+        /// </summary>
+        public void SetSorting(SkySortLayerType sortLayer, int sortOrder) => HouseDecorContainerExt.SetSorting(houseView, this, sortLayer, sortOrder);
         public void SetFlip(HouseView houseView, bool isFlipped) => HouseDecorContainerExt.SetFlip(houseView, this, isFlipped);
+
+        /// <summary>
+        /// The flip in the house view the container was made in.
+        /// </summary>
+        public void SetFlip(bool isFlipped) => HouseDecorContainerExt.SetFlip(houseView, this, isFlipped);
         public void ResetFlipAndScale(HouseView houseView) => HouseDecorContainerExt.ResetFlipAndScale(houseView, this);
 
         public int RaycastSortingLayerId { get; private set; }

@@ -36,26 +36,18 @@ namespace Miraren.AdorableGarden.View
             HouseDecorSpriteExt.Initialize(game, gameView, houseView, this, decorId, instanceId);
         }
 
+        /// <summary>
+        /// The sprite of a decor container: it shows the container's decor instance.
+        /// </summary>
+        public void Initialize(HouseGame game, HouseGameView gameView, HouseView houseView, HouseDecorContainer decorContainer, string decorId) => Initialize(game, gameView, houseView, decorId, decorContainer.InstanceId);
+
         public SortingGroup GetSortingGroup() => sortingGroup;
 
-        public Animator anim;
-        public SpriteRenderer[] spriteRndrs = new SpriteRenderer[0];
         public SelectableObject selectableObj;
 
         /// <summary>
         /// The decor container this sprite is drawn in.
         /// </summary>
         public HouseDecorContainer DecorContainer => GetComponentInParent<HouseDecorContainer>();
-
-        /// <summary>
-        /// The art faces left; facing right mirrors it on x (isFlipped).
-        /// </summary>
-        public void SetOrientation(bool isFacingRight)
-        {
-            isFlipped = isFacingRight;
-            var scale = transform.localScale;
-            scale.x = Mathf.Abs(scale.x) * (isFacingRight ? -1 : 1);
-            transform.localScale = scale;
-        }
     }
 }

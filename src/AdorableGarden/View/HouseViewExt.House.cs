@@ -14,9 +14,9 @@ namespace Miraren.AdorableGarden.View
                 return;
             }
             IHouseObjectView objectView = GetHouseObjectView(houseView, instanceId);
-            if (objectView is HouseDecorContainer decorContainer && decorContainer.decorView != null)
+            if (objectView is HouseDecorContainer decorContainer)
             {
-                decorContainer.decorView.SetOrientation(!decorContainer.decorView.isFlipped);
+                decorContainer.SetFlip(houseView, !decorContainer.isFlipped);
             }
             else if (objectView is UnitView unitView && unitView.UnitSprite != null)
             {

@@ -7,9 +7,16 @@ namespace Miraren.AdorableGarden.View
     /// An object placed in a house (a decor container or a unit): HouseView sorts it and turns its
     /// input on and off while another object is edited.
     /// </summary>
-    public interface IHouseObjectView
+    /// <summary>
+    /// An object drawn with a sorting group (decor, units) that the surface checks read.
+    /// </summary>
+    public interface ISortingGroup
     {
         SortingGroup GetSortingGroup();
+    }
+
+    public interface IHouseObjectView : ISortingGroup
+    {
 
         /// <summary>
         /// The sorting that decides which object a click reaches first; it follows the drawn order.
