@@ -51,6 +51,7 @@ namespace Miraren.AdorableGarden.View
             this.gameView = gameView;
             this.houseView = houseView;
             InstanceId = instanceId;
+            DecorId = decorTemplateId;
             HouseDecorContainerExt.Initialize(game, gameView, houseView, this, decorTemplateId, instanceId, isFlipped);
         }
 

@@ -40,6 +40,22 @@ namespace Miraren.AdorableGarden.View
         public IHouseObjectView EditingObj { get; set; }
         public string HouseTemplateId { get; set; }
         public HouseType HouseType { get; set; }
+
+        /// <summary>
+        /// The first placed decor of the type (a room's wallpaper or floor), or null.
+        /// </summary>
+        public HouseDecorContainer GetFirstDecorSpriteByType(HouseDecorType decorType)
+        {
+            foreach (IHouseObjectView objectView in HouseObjects.Values)
+            {
+                if (objectView is HouseDecorContainer decorContainer && decorContainer.DecorId != null
+                    && HouseDecorTemplate.GetById(decorContainer.DecorId)?.decorType == decorType)
+                {
+                    return decorContainer;
+                }
+            }
+            return null;
+        }
         public bool IsEditingObjMoved { get; set; }
         public List<Transform> Items { get; set; } = new List<Transform>();
         public float ScreenSizeScale { get; set; }

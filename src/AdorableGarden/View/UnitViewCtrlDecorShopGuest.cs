@@ -21,6 +21,12 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UnitViewCtrlDecorShopGuest : UnitViewCtrl
     {
+        /// <summary>
+        /// The guest's effect (full or simple) and where it is shown.
+        /// </summary>
+        public SkyAssetPrefab vfxPrefab;
+        public SkyAssetPrefab simpleVfxPrefab;
+        public Transform locVfx;
         public GameObject iconInstance;
         public GameObject VfxInstance { get; set; }
         public bool IsSimpleVfxActive { get; set; }

@@ -18,6 +18,11 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UnitViewCtrlMamaBearHibernate : UnitViewCtrl
     {
+        /// <summary>
+        /// The sleeping effect and where it is shown.
+        /// </summary>
+        public SkyAssetPrefab vfxPrefab;
+        public Transform locVfx;
         public GameObject vfxInstance;
 
 

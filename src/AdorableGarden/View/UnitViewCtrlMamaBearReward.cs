@@ -21,6 +21,10 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UnitViewCtrlMamaBearReward : UnitViewCtrl
     {
+        /// <summary>
+        /// Where the reward icon (and the choice view following it) sits over the bear.
+        /// </summary>
+        public Transform locIcon;
         public UIHouseSelectView SelectView { get; set; }
         public Unit Unit { get; set; }
 

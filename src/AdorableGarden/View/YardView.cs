@@ -16,6 +16,10 @@ namespace Miraren.AdorableGarden.View
     public partial class YardView : BaseRoomView
     {
         public Dictionary<string, DecorSlotView> DecorSlotViews { get; set; }
+        /// <summary>
+        /// The level-up effects played over a slot's decor.
+        /// </summary>
+        public UIObjectPool vfxDecorLevelUpPool;
         YardGame game;
         YardGameView gameView;
         public void OnInitialize(YardGame game, YardGameView gameView)
