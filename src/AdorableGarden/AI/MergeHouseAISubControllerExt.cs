@@ -523,7 +523,7 @@ namespace Miraren.AdorableGarden.AI
                     // still logs only once.
                     if ((currentStat / 10) > (currentStep / 10))
                     {
-                        Analytics.SkyAnalyticsSubManager.LogCustomEvent("MergeCurrencyGainedFromOrders",
+                        SkyAnalyticsSubManager.LogCustomEvent("MergeCurrencyGainedFromOrders",
                             new KeyValuePair<string, object>(ANALYTICS_KEY_COINS_FROM_ORDER, currentStat),
                             new KeyValuePair<string, object>("eventId", context.Game.mergeEventManager.eventId));
                     }
@@ -976,7 +976,7 @@ namespace Miraren.AdorableGarden.AI
             {
                 context.Ai.WatchAd.Invoke("Merge_ResetGenerator", (state) =>
                 {
-                    if (state == Ads.AdViewState.Finish)
+                    if (state == AdViewState.Finish)
                     {
                         MergeBoardContextAdWatched(context.Game);
                         MergeBoardResetGenCdOnly(context.Game, item);
@@ -1203,7 +1203,7 @@ namespace Miraren.AdorableGarden.AI
                 {
                     uuid = ++game.mergeEventManager.itemUUID,
                     templateId = itemId,
-                    idleTimer = Miraren.IdleTimer.Create(expireTimeUtc, BUBBLE_LIFETIME),
+                    idleTimer = IdleTimer.Create(expireTimeUtc, BUBBLE_LIFETIME),
                     status = status,
                 };
             }
@@ -1669,7 +1669,7 @@ namespace Miraren.AdorableGarden.AI
                 int uniqueNewStep = spentAfterDivision / 10;
                 if (uniqueNewStep > uniqueOldStep)
                 {
-                    Analytics.SkyAnalyticsSubManager.LogCustomEvent("MergeEnergySpent",
+                    SkyAnalyticsSubManager.LogCustomEvent("MergeEnergySpent",
                         new KeyValuePair<string, object>("eventId", game.mergeEventManager.eventId),
                         new KeyValuePair<string, object>("totalEnergyUsed", uniqueNewStep));
                 }
@@ -1992,7 +1992,7 @@ namespace Miraren.AdorableGarden.AI
                 // finished. Any other ad state leaves the bubble in place.
                 context.Ai.WatchAd.Invoke("Merge_UnlockBubble", (state) =>
                 {
-                    if (state == Ads.AdViewState.Finish)
+                    if (state == AdViewState.Finish)
                     {
                         MergeBoardContextAdWatched(context.Game);
                         MergeBoardBubbleUnlockOnly(game, x, y);

@@ -1,6 +1,8 @@
 using System;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
+using Miraren.Analytics;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.Model
@@ -35,6 +37,26 @@ namespace Miraren.AdorableGarden.Model
         public void MergeBoardExpireBubble(uint bubbleUuid) => MergeHouseAISubControllerExt.MergeBoardExpireBubble(this, bubbleUuid);
 
         public void QueuePopFirstItemToCreateOnBoard(Vector2 fromScreenPos) => MergeHouseAISubControllerExt.QueuePopFirstItemToCreateOnBoard(this, fromScreenPos);
+
+        /// <summary>
+        /// Grants or takes loot through the game it is (every game is a CoreGame, which keeps the
+        /// resources), for callers that hold the game as a BaseGame (the merge board).
+        /// </summary>
+        public void GrantLoot(LootChest chest, AnalyticsSource src = AnalyticsSource.NONE, string secondaryContext = null)
+        {
+            if (this is CoreGame coreGame)
+                coreGame.GrantLoot(chest, src, secondaryContext);
+            else
+                SkyDebug.LogError("[BaseGame].GrantLoot not a CoreGame: " + GetType().Name);
+        }
+
+        public void ConsumeCost(LootChest chest, AnalyticsSource src = AnalyticsSource.NONE, string secondaryContext = null)
+        {
+            if (this is CoreGame coreGame)
+                coreGame.ConsumeCost(chest, src, secondaryContext);
+            else
+                SkyDebug.LogError("[BaseGame].ConsumeCost not a CoreGame: " + GetType().Name);
+        }
 
         public int GetMergeBoardGenItemChargesLeft(MergeGenItem genItem) => MergeHouseAISubControllerExt.GetMergeBoardGenItemChargesLeft(this, genItem);
     }
