@@ -39,7 +39,7 @@ namespace Miraren.AdorableGarden.Template
 
         public IEnumerable<LootChest> GetRewards()
         {
-            return new[] { reward1, reward2 }.Where(reward => reward != null);
+            return new[] { reward1, reward2, reward3 }.Where(reward => reward != null);
         }
     }
 }
