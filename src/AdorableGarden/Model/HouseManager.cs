@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Miraren.AdorableGarden.Template;
 
 namespace Miraren.AdorableGarden.Model
 {

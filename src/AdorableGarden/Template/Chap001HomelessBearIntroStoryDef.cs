@@ -164,7 +164,7 @@ namespace Miraren.AdorableGarden.Template
                 if(ViewStoreUtil.CheckIsHaveEnoughAndOpenStoreIfNeeded(
                       context.game, 
                       context.view, 
-                      price: price
+                      price
                       ))
                 {
                   (context.game as GardenGame)?.ConsumeCost( price, AnalyticsSource.chapter_story, analyticsName);
