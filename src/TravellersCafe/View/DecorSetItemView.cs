@@ -1,3 +1,4 @@
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -11,7 +12,7 @@ namespace Miraren.TravellersCafe.View
         /// Which way the drawing faces, the parts tinted while the decor is not built, and the built mark.
         /// </summary>
         public bool isFaceRight;
-        public GameObject[] lockedColorOverrides = new GameObject[0];
+        public UIColorOverride[] lockedColorOverrides = new UIColorOverride[0];
         public GameObject unlockedIcon;
     }
 }

@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// Flies reward icons from a start point to their counter; they land after flyTime seconds.
     /// </summary>
-    public class LootGainSender : MonoBehaviour
+    public partial class LootGainSender : MonoBehaviour
     {
         public float flyTime = 0.6f;
 

@@ -24,6 +24,16 @@ namespace Miraren.TravellersCafe.View
             SpecialGuestStarAlpacaCollectBombOverlayController.OnInitialize(game, gameView, this, foundRewards);
         }
 
+        /// <summary>
+        /// Opens with what the two buttons do: onWatchAdCb to go on after an ad, onNoThanksCb to quit.
+        /// </summary>
+        public void Initialize(CoreGame game, CoreGameView gameView, List<LootData.Chest> foundRewards, Action onWatchAdCb, Action onNoThanksCb)
+        {
+            AcceptedCallback = onWatchAdCb;
+            RejectedCallback = onNoThanksCb;
+            Initialize(game, gameView, foundRewards);
+        }
+
         public void OnUnload() => SpecialGuestStarAlpacaCollectBombOverlayController.OnUnload(Game, GameView, this);
         public void OnContinueButtonClick() => SpecialGuestStarAlpacaCollectBombOverlayController.OnContinueButtonClick(Game, GameView, this);
         public void OnQuitButtonClick() => SpecialGuestStarAlpacaCollectBombOverlayController.OnQuitButtonClick(Game, GameView, this);

@@ -10,6 +10,7 @@ namespace Miraren.TravellersCafe.View
     {
         public UIAnchor anchorItem;
         public Animator anim;
+        public LootGainReceiver lootReceiver;
 
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
