@@ -56,6 +56,7 @@ public partial class MetaManager : MonoBehaviour
         gameObject.AddComponent<Miraren.BundleVersion.BundleVersionSubManager>();
         gameObject.AddComponent<Miraren.MetaPopup.MetaPopupRateUsBase>();
         gameObject.AddComponent<SkyFPSSubManager>();
+        gameObject.AddComponent<Miraren.SocialShareSubManager>();
         new GameObject("AudioSubView", typeof(Miraren.Audio.AudioSubView)).transform.SetParent(viewObject.transform, false);
         new GameObject("OverlaySubView", typeof(OverlaySubView), typeof(Miraren.UI.OverlayTapToClose)).transform.SetParent(viewObject.transform, false);
         new GameObject("PopupDialogSubView", typeof(PopupDialogSubView)).transform.SetParent(viewObject.transform, false);
