@@ -56,11 +56,8 @@ public partial class MetaManager : MonoBehaviour
         gameObject.AddComponent<Miraren.BundleVersion.BundleVersionSubManager>();
         gameObject.AddComponent<Miraren.MetaPopup.MetaPopupRateUsBase>();
         gameObject.AddComponent<SkyFPSSubManager>();
-<<<<<<< HEAD
-        gameObject.AddComponent<Miraren.SocialShareSubManager>();
-=======
         gameObject.AddComponent<Miraren.Ads.SkyAdsSubManager>();
->>>>>>> bigbang
+        gameObject.AddComponent<Miraren.SocialShareSubManager>();
         new GameObject("AudioSubView", typeof(Miraren.Audio.AudioSubView)).transform.SetParent(viewObject.transform, false);
         new GameObject("OverlaySubView", typeof(OverlaySubView), typeof(Miraren.UI.OverlayTapToClose)).transform.SetParent(viewObject.transform, false);
         new GameObject("PopupDialogSubView", typeof(PopupDialogSubView)).transform.SetParent(viewObject.transform, false);
