@@ -3,6 +3,7 @@ using Miraren.Numeric;
 using Miraren.TravellersCafe;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
@@ -128,6 +129,25 @@ namespace LogicProject.Tests
             Assert.NotNull(DialogData.GetDialogSequence(DialogData.STAFF_CHEF, 2));
             Assert.Null(DialogData.GetDialogSequence(DialogData.STAFF_CHEF, 3));
             Assert.True(DialogData.GetNextDialogLine(DialogData.STAFF_CHEF, 2) > 3);
+        }
+
+        [Fact]
+        public void TC_36_OnlyTheNextLoginRewardCanBeClaimedAndTheSeventhDayIsTheLast()
+        {
+            CoreGameScene scene = StartCafe();
+            string loginRewardId = scene.game.GetLoginRewardId();
+            scene.game.GetLoginReward(loginRewardId, true).claimedIndex = 2;
+            EventDataPool pool = EventDataPool.instance;
+
+            scene.view.ViewEventLoginRewardClaimRequested(pool.GetViewEventLoginRewardClaimRequestedData(loginRewardId, 4));
+            Assert.Equal(2, scene.game.GetLoginReward(loginRewardId).claimedIndex);
+            scene.view.ViewEventLoginRewardClaimRequested(pool.GetViewEventLoginRewardClaimRequestedData(loginRewardId, 3));
+            Assert.Equal(3, scene.game.GetLoginReward(loginRewardId).claimedIndex);
+
+            Assert.Equal(7, LoginRewardData.GetById(loginRewardId).items.Length);
+            scene.game.GetLoginReward(loginRewardId).claimedIndex = 6;
+            scene.view.ViewEventLoginRewardClaimRequested(pool.GetViewEventLoginRewardClaimRequestedData(loginRewardId, 7));
+            Assert.Equal(6, scene.game.GetLoginReward(loginRewardId).claimedIndex);
         }
     }
 }
