@@ -36,7 +36,7 @@ namespace Miraren.AdorableGarden.Loot
         /// <summary>
         /// The bounds are exclusive, so Perk_Start and Perk_End themselves are never perks.
         /// </summary>
-        public static bool IsPerk(SpecType specType) {
+        public static bool IsPerk(this SpecType specType) {
             return ((int)specType > (int)SpecType.Perk_Start && (int)specType < (int)SpecType.Perk_End);
         }
         /// <summary>
@@ -48,7 +48,7 @@ namespace Miraren.AdorableGarden.Loot
         /// <summary>
         /// Exclusive bounds, as in IsPerk.
         /// </summary>
-        public static bool IsSharedPerk(SpecType specType) {
+        public static bool IsSharedPerk(this SpecType specType) {
             return ((int)specType > (int)SpecType.Perk_Shared_Start && (int)specType < (int)SpecType.Perk_Shared_End);
         }
         public static bool IsLootBoxKey(this SpecType specType) {

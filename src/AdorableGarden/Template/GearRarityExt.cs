@@ -25,5 +25,36 @@ namespace Miraren.AdorableGarden.Template
                     return 1;
             }
         }
+
+        /// <summary>
+        /// The rank of a rarity for the gear rarity score, where a higher rarity scores more:
+        /// dull 0, copper 1, silver 2, gold 3, jade 4; the named rarities take their star steps
+        /// (common 1 up to legendary and featured 4, deprecated counted as legendary, mythic 5).
+        /// None scores 0.
+        /// </summary>
+        public static double ToRarityScore(this GearRarity rarity)
+        {
+            switch (rarity)
+            {
+                case GearRarity.copper:
+                case GearRarity.COMMON:
+                    return 1.0;
+                case GearRarity.silver:
+                case GearRarity.RARE:
+                    return 2.0;
+                case GearRarity.gold:
+                case GearRarity.EPIC:
+                    return 3.0;
+                case GearRarity.jade:
+                case GearRarity.LEGENDARY:
+                case GearRarity.FEATURED:
+                case GearRarity.DEPRECATED:
+                    return 4.0;
+                case GearRarity.MYTHIC:
+                    return 5.0;
+                default:
+                    return 0.0;
+            }
+        }
     }
 }

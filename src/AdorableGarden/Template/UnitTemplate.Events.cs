@@ -3,11 +3,6 @@ namespace Miraren.AdorableGarden.Template
     public partial class PetUnitTemplate
     {
         /// <summary>
-        /// The pet's default name, until the player names it.
-        /// </summary>
-        public string name;
-
-        /// <summary>
         /// The outfits the pet prefers at its evolutions: the basic and premium accessory, the
         /// premium transport and the premium effect.
         /// </summary>
