@@ -20,7 +20,11 @@ namespace Miraren.UI
             set { Set(value, true); }
         }
 
-        public void Set(bool isOn, bool isNotify)
+        /// <summary>
+        /// Switches the toggle; isNotify tells the listeners. The label (text) is the caller's to set: this
+        /// toggle has no on/off labels of its own, so updateText changes nothing here.
+        /// </summary>
+        public void Set(bool isOn, bool isNotify = true, bool updateText = true)
         {
             bool isChanged = m_isOn != isOn;
             m_isOn = isOn;

@@ -65,7 +65,7 @@ namespace Miraren.AdorableGarden.AI
                     break;
                 }
             }
-            yield return tutorialView.ShowTappingHand(yardContext.Game, yardContext.View, () => targetButton?.button, new TutorialViewExt.Placement(new UnityEngine.Vector2(0, 100f), 120), null, null, null);
+            yield return tutorialView.ShowTappingHand(yardContext.Game, yardContext.View, () => targetButton?.button, new TutorialViewExt.Placement(new UnityEngine.Vector2(0, 100f), 120), (UnityEngine.Camera)null, null, null);
             
             SkyAnalyticsSubManager.LogTutorialStep(GetGuideId(), 3, "UpgradedHouse1");
 
@@ -98,7 +98,7 @@ namespace Miraren.AdorableGarden.AI
                     break;
                 }
             }
-            yield return tutorialView.ShowTappingHand(yardContext.Game, yardContext.View, () => targetButton?.button, new TutorialViewExt.Placement(new UnityEngine.Vector2(0, 100f), 120), null, null, null);
+            yield return tutorialView.ShowTappingHand(yardContext.Game, yardContext.View, () => targetButton?.button, new TutorialViewExt.Placement(new UnityEngine.Vector2(0, 100f), 120), (UnityEngine.Camera)null, null, null);
             
             SkyAnalyticsSubManager.LogTutorialStep(GetGuideId(), 6, "UpgradeHouse2");
             tutorialView.EndInputLock();
@@ -122,7 +122,7 @@ namespace Miraren.AdorableGarden.AI
 
             HeadsUpDisplaySubView hud = yardContext.View.GetSubView<HeadsUpDisplaySubView>();
             ToGardenHudButton gardenButton = hud.GetButton<ToGardenHudButton>();
-            yield return tutorialView.ShowTappingHand(yardContext.Game, yardContext.View, () => gardenButton.button, new TutorialViewExt.Placement(UnityEngine.Vector2.zero, 110), null, null, null);
+            yield return tutorialView.ShowTappingHand(yardContext.Game, yardContext.View, () => gardenButton.button, new TutorialViewExt.Placement(UnityEngine.Vector2.zero, 110), (UnityEngine.Camera)null, null, null);
             // Completion is logged only after the garden button tap finishes.
             SkyAnalyticsSubManager.LogTutorialStep(GetGuideId(), 9, "End");
             SkyAnalyticsSubManager.LogTutorialCompleted(GetGuideId());

@@ -58,7 +58,7 @@ namespace Miraren.TravellersCafe.View
                             UnityEngine.Application.Quit();
                         },
                         null, false, true,
-                        rejectOnClose: Miraren.PopupMessageManager.RejectOnCloseType.UseCallback
+                        rejectOnClose: PopupMessageManager.RejectOnCloseType.UseCallback
                     );
             }
         }
