@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using SkyDebug = global::SkyDebug;
 
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;

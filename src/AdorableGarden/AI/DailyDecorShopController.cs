@@ -180,10 +180,10 @@ namespace Miraren.AdorableGarden.AI
                 // The lock goes on before the ad starts, so repeat taps return early at the check
                 // above. The callback clears it whatever the ad outcome.
                 SetPurchaseInProgress(context, true);
-                context.Ai.WatchAd.Invoke("DecorShopPurchase_" + decorTemplateId, delegate (Ads.AdViewState state)
+                context.Ai.WatchAd.Invoke("DecorShopPurchase_" + decorTemplateId, delegate (AdViewState state)
                 {
                     SetPurchaseInProgress(context, false);
-                    if (state == Ads.AdViewState.Complete)
+                    if (state == AdViewState.Complete)
                     {
                         game.ModifyHouseDecorWatchedAdUnlockCount(decorTemplateId, 1);
                         int watchedAdProgress = game.houseManager.GetUnlockDecorWatchAdCount(decorTemplateId);

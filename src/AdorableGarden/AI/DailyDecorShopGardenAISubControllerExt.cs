@@ -2,7 +2,6 @@ using System;
 
 using UnityEngine;
 
-using SkyDebug = global::SkyDebug;
 
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
