@@ -5,7 +5,7 @@ namespace Miraren
     /// <summary>
     /// Helpers on game objects the views share.
     /// </summary>
-    public static class GameObjectExt
+    public static partial class GameObjectExt
     {
         /// <summary>
         /// Puts the object and everything below it on the layer, so a part added under a drawn

@@ -6,7 +6,7 @@ namespace Miraren
     /// <summary>
     /// Scene loading state: the loading screen is up while any key passed to LoadingStart has not ended.
     /// </summary>
-    public class SkySceneManager : MonoBehaviour
+    public partial class SkySceneManager : MonoBehaviour
     {
         public static SkySceneManager instance { get; private set; }
 

@@ -35,6 +35,7 @@ namespace Miraren.AdorableGarden.Model
         OURS = Ours,
         OWN = Ours,
         OurRoom = Ours,
+        OurHouse = Ours,
         REQUEST = Request,
         ChallengeHouse = Challenge,
         DecorShopInteractHouse = DecorShop,

@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.Template
     /// One of the player's own houses: its rooms in ascending room index. A house's index is its
     /// first room's index, and Our house types are named by room index.
     /// </summary>
-    public class OurHouseDef : TemplateBase<OurHouseDef>
+    public partial class OurHouseDef : TemplateBase<OurHouseDef>
     {
         public int index;
         public OurRoomDef[] roomDefs = new OurRoomDef[0];
@@ -33,7 +33,7 @@ namespace Miraren.AdorableGarden.Template
     /// <summary>
     /// A room of an Our house: its index and the main story chapter that unlocks it.
     /// </summary>
-    public class OurRoomDef
+    public partial class OurRoomDef
     {
         public int index;
         public int mainChap;

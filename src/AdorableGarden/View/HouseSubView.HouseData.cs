@@ -12,7 +12,7 @@ namespace Miraren.AdorableGarden.View
         /// holding its UIHouseView and the canvas shown while the category is on screen.
         /// </summary>
         [Serializable]
-        public class HouseData
+        public partial class HouseData
         {
             public HouseCategory houseCategory;
             public Transform houseViewParent;

@@ -36,7 +36,7 @@ namespace Miraren.AdorableGarden.View
         public Transform unitParent;
         public UIObjectPool vfxDecorCreatePool;
         public Camera Camera { get; set; }
-        public Collider2D DragBoundsColl { get; set; }
+        public BoxCollider2D DragBoundsColl { get; set; }
         public IHouseObjectView EditingObj { get; set; }
         public string HouseTemplateId { get; set; }
         public HouseType HouseType { get; set; }
