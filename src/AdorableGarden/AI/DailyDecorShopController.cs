@@ -369,7 +369,7 @@ namespace Miraren.AdorableGarden.AI
                     id = id,
                     section = sectionOrder.IndexOf(sectionTerms[id]),
                     costRank = GetDisplayCostRank(cost),
-                    amount = cost != null ? cost.dropCount : 0d,
+                    amount = cost != null ? (double)cost.dropCount : 0d,
                     sourceIndex = keys.Count
                 });
             }

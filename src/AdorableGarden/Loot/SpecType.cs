@@ -357,6 +357,7 @@ namespace Miraren.AdorableGarden.Loot
         _FIRST_HOURLY_COST,
         _LAST_HOURLY_COST,
         CurrencyCash,
+        DecorTag,
 
         PRE_GARDEN_RESOURCES = Resource_Start,
         GARDEN_CURRENCY_FIRST = Resource_Start,

@@ -1,6 +1,7 @@
 using System;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Template;
 using Miraren.Analytics;
 using Miraren.Numeric;
 using UnityEngine;
@@ -35,6 +36,14 @@ namespace Miraren.AdorableGarden.Model
         /// </summary>
         public void ModifyResourceCount(SpecType specType, IdleNum delta, AnalyticsSource src = AnalyticsSource.NONE, string secondaryContext = null)
         {
+            ModifyResourceCount(specType, delta, src, secondaryContext, null);
+        }
+
+        /// <summary>
+        /// As above, with fromObjs the objects the change came from, carried on the event.
+        /// </summary>
+        public void ModifyResourceCount(SpecType specType, IdleNum delta, AnalyticsSource src, string secondaryContext, TemplateObject[] fromObjs)
+        {
             ResourceManager resourceManager = GetResourceManager(specType);
             if (resourceManager == null)
             {
@@ -44,7 +53,7 @@ namespace Miraren.AdorableGarden.Model
             IdleNum newValue = prevValue + delta;
             resourceManager.resources[specType] = (newValue <= IdleNum.zero ? IdleNum.zero : newValue).RoundBelow1K();
             OnModelEventResourceUpdated(EventDataPool.instance.GetModelEventResourceUpdatedData(specType, prevValue,
-                resourceManager.Get(specType), delta, null, src, secondaryContext));
+                resourceManager.Get(specType), delta, fromObjs, src, secondaryContext));
         }
 
         public override ResourceManager GetResourceManager(SpecType specType)

@@ -11,6 +11,7 @@ namespace Miraren.AdorableGarden.Template
     {
         public string name;
         public SkyAssetSprite yardThumbnail;
+        public SkyAssetPrefab yardPrefab;
         public string[] decorSlotIds = new string[0];
         public ItemBoxDef[] itemBoxDefs = new ItemBoxDef[0];
 

@@ -19,11 +19,10 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// HouseDecorSpriteFramed; HouseDecorSpriteFramedExt holds its logic.
     /// </summary>
-    public partial class HouseDecorSpriteFramed : MonoBehaviour
+    public partial class HouseDecorSpriteFramed : HouseDecorSprite
     {
         public Animator anim;
         public SkyAssetSpriteRenderer coveringAssetRndr;
-        public Image spriteRndr;
 
         public void ShowCovering(SkyAssetSprite coveringSprite) => HouseDecorSpriteFramedExt.ShowCovering(this, coveringSprite);
         public void ClearCovering() => HouseDecorSpriteFramedExt.ClearCovering(this);

@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// StoreHouseDecorCell; StoreHouseDecorCellExt holds its logic.
     /// </summary>
-    public partial class StoreHouseDecorCell : MonoBehaviour
+    public partial class StoreHouseDecorCell : EnhancedGridCell
     {
         public UIHouseDecorInfo decorInfo;
         public UIAnchor anchorAlert;
@@ -37,7 +37,7 @@ namespace Miraren.AdorableGarden.View
             StoreHouseDecorCellExt.Initialize(game, gameView, this, houseTemplateId, decorTemplateId);
         }
 
-        public void Refresh() => StoreHouseDecorCellExt.Refresh(game, gameView, this);
+        public override void Refresh() => StoreHouseDecorCellExt.Refresh(game, gameView, this);
         public void UpdateAlert() => StoreHouseDecorCellExt.UpdateAlert(game, gameView, this);
     }
 }

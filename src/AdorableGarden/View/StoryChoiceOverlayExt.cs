@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
-    public static class StoryChoiceOverlayExt
+    public static partial class StoryChoiceOverlayExt
     {
         /// <summary>
         /// Seconds per typed character.

@@ -6,7 +6,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// HUD button that leads from the garden to the house; ToHouseHudButtonExt holds its logic.
     /// </summary>
-    public partial class ToHouseHudButton : MonoBehaviour
+    public partial class ToHouseHudButton : HeadsUpDisplayButton
     {
         public UIAnchor anchorNew;
         public UIAnchor anchorAlertCount;

@@ -17,7 +17,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// A challenge's info panel: hands the event's challenge to each of its parts.
     /// </summary>
-    public class UIChallengeInfo : MonoBehaviour
+    public partial class UIChallengeInfo : MonoBehaviour
     {
         public HouseChallengeEventDef EventDef { get; private set; }
         public HouseChallengeDef ChallengeDef { get; private set; }

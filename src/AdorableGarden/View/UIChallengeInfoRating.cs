@@ -24,10 +24,11 @@ namespace Miraren.AdorableGarden.View
         public Action<int> onAnimStarCompleted;
         public float NormalizedRating { get; set; }
         public float animDuration;
+        public bool playAnimOnInitialize;
         public TMP_Text ratingText;
         public UIObjectPool starRatingPool;
         public HouseChallengeDef ChallengeDef { get; set; }
-        public int DisplayRating { get; set; }
+        public float DisplayRating { get; set; }
         public bool IsPlayingAnim { get; set; }
         public bool IsSkipAnim { get; set; }
         HouseGame game;

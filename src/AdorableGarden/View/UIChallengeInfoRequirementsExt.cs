@@ -1,3 +1,4 @@
+using LootSpec = Miraren.AdorableGarden.Loot.SpecType;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;

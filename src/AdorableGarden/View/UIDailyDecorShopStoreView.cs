@@ -23,7 +23,7 @@ namespace Miraren.AdorableGarden.View
     {
         public RawImage previewImage;
         public UIAnchor buyWidgetAnchor;
-        public UISpeechDialog guestSpeechBubble;
+        public RectTransform guestSpeechBubble;
         public Coroutine guestSpeechRoutine;
         public UIUnitInfo guestUnitInfo;
         public UIHouseDecorSlotWidget slotWidget;
@@ -34,10 +34,10 @@ namespace Miraren.AdorableGarden.View
         public CanvasGroup guestSpeechCanvasGroup;
         public float guestSpeechHideAt;
         public TMP_Text guestSpeechText;
-        public int lastRefreshSecondsShown;
+        public long lastRefreshSecondsShown;
         public int openerIndex;
         public string previewDecorId;
-        public float refreshTimer;
+        public UITimer refreshTimer;
         public TMP_Text titleText;
         public HouseView HouseView { get; set; }
         public bool IsGridInitialized { get; set; }

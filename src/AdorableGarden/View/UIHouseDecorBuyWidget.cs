@@ -25,7 +25,7 @@ namespace Miraren.AdorableGarden.View
 
         public UIHouseDecorInfo decorInfo;
         public UIChestInfo rewardInfo;
-        public Button buyButton;
+        public UIButton buyButton;
         public UICostButton costButton;
         public Action<string> onBuyRequested;
         public Action onCloseRequested;

@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIHouseDecorCell; UIHouseDecorCellExt holds its logic.
     /// </summary>
-    public partial class UIHouseDecorCell : MonoBehaviour
+    public partial class UIHouseDecorCell : EnhancedGridCell
     {
         public long InstanceId { get; set; }
         public UIHouseDecorInfo decorInfo;
@@ -31,7 +31,7 @@ namespace Miraren.AdorableGarden.View
         public Action<string> onClick;
         public TMP_Text ownedCountText;
         public GameObject ownedPanel;
-        public int DataIndex { get; set; }
+
         public HouseCategory HouseCategory { get; set; }
         public string TemplateId { get; set; }
         HouseGame game;
@@ -43,7 +43,7 @@ namespace Miraren.AdorableGarden.View
             UIHouseDecorCellExt.Initialize(game, gameView, this, houseCategory, templateId, instanceId);
         }
 
-        public void Refresh() => UIHouseDecorCellExt.Refresh(game, gameView, this);
+        public override void Refresh() => UIHouseDecorCellExt.Refresh(game, gameView, this);
         public void UpdateAlert() => UIHouseDecorCellExt.UpdateAlert(game, gameView, this);
     }
 }

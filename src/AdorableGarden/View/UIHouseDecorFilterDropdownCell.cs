@@ -19,16 +19,26 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIHouseDecorFilterDropdownCell; UIHouseDecorFilterDropdownCellExt holds its logic.
     /// </summary>
-    public partial class UIHouseDecorFilterDropdownCell : MonoBehaviour
+    public partial class UIHouseDecorFilterDropdownCell : EnhancedGridCell
     {
         public Action<HouseDecorFilterNode> onSelected;
         public TMP_Text filterText;
         public GameObject notSelectedBg;
         public Action onClick;
         public GameObject selectedBg;
-        public int DataIndex { get; set; }
+        public Color selectedTextColor = Color.white;
+        public Color notSelectedTextColor = Color.black;
 
-        public void Initialize(object filter) => UIHouseDecorFilterDropdownCellExt.Initialize(this, filter);
+        /// <summary>
+        /// The filter node the cell shows, handed to onSelected when the cell is clicked.
+        /// </summary>
+        public HouseDecorFilterNode Filter { get; private set; }
+
+        public void Initialize(object filter)
+        {
+            Filter = filter as HouseDecorFilterNode;
+            UIHouseDecorFilterDropdownCellExt.Initialize(this, filter);
+        }
         public void SetIsSelected(bool isSelected) => UIHouseDecorFilterDropdownCellExt.SetIsSelected(this, isSelected);
         public void OnButtonClick() => UIHouseDecorFilterDropdownCellExt.OnButtonClick(this);
     }

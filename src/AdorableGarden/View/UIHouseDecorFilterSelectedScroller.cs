@@ -25,7 +25,7 @@ namespace Miraren.AdorableGarden.View
         public EnhancedGridCell addFilterSmallPrefab;
         public EnhancedGridCell selectedFilterPrefab;
         public Action<HouseDecorFilterNode> onRemoveFilterClick;
-        public List<HouseDecorFilterNode> Filters { get; set; }
+        public List<object> Filters { get; set; }
         public Action onAddFilterClick;
         HouseGame game;
         HouseGameView gameView;
@@ -33,7 +33,7 @@ namespace Miraren.AdorableGarden.View
         /// Fills the list: takes what it lists, builds the data and the grid, then runs the
         /// Ext's initialize steps. Without isKeepPosition it scrolls back to the top.
         /// </summary>
-        public void Initialize(HouseGame game, HouseGameView gameView, List<HouseDecorFilterNode> filters, bool isDelayLoad, bool isKeepPosition)
+        public void Initialize(HouseGame game, HouseGameView gameView, List<object> filters, bool isDelayLoad, bool isKeepPosition)
         {
             this.game = game;
             this.gameView = gameView;

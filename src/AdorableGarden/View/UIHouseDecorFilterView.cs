@@ -22,7 +22,7 @@ namespace Miraren.AdorableGarden.View
     public partial class UIHouseDecorFilterView : MonoBehaviour
     {
         public HouseDecorFilterTreeModel FilterModel { get; set; }
-        public List<HouseDecorFilterNode> SelectedFilters { get; set; } = new List<HouseDecorFilterNode>();
+        public List<object> SelectedFilters { get; set; } = new List<object>();
         public Button clearAllButton;
         public UIHouseDecorFilterDropdownView dropdownView;
         public bool isSingleFilter;

@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.View
     /// The sliding panel that holds a house's decor scroller; a decor click in the scroller goes
     /// to onDecorClick.
     /// </summary>
-    public class UIHouseDecorSlotWidget : UIWidget
+    public partial class UIHouseDecorSlotWidget : UIWidget
     {
         public UIHouseDecorScroller scroller;
         public Action<string> onDecorClick;

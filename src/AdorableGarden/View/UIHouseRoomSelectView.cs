@@ -26,7 +26,7 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         public UIWidget anchorSelectScroller;
         public UIWidget anchorRoomDropdown;
-        public UIWidget anchorUnlockedPanel;
+        public UIAnchor anchorUnlockedPanel;
 
         /// <summary>
         /// Takes down the scroller and dropdown the anchors made.

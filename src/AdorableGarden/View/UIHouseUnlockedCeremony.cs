@@ -19,13 +19,12 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIHouseUnlockedCeremony; UIHouseUnlockedCeremonyExt holds its logic.
     /// </summary>
-    public partial class UIHouseUnlockedCeremony : MonoBehaviour
+    public partial class UIHouseUnlockedCeremony : UIOverlay
     {
         public UIUnitInfo unitInfo0;
         public UIUnitInfo unitInfo1;
         public Animator anim;
         public UIObjectPool unlockedNamePool;
-        public bool IsOpen { get; set; }
         HouseGame game;
         HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView, System.Collections.Generic.IEnumerable<HouseType> unlockedTypes)

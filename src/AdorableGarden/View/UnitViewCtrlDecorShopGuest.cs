@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UnitViewCtrlDecorShopGuest
     /// </summary>
-    public partial class UnitViewCtrlDecorShopGuest : UnitViewCtrl
+    public partial class UnitViewCtrlDecorShopGuest : UnitViewCtrlIcon
     {
         /// <summary>
         /// The guest's effect (full or simple) and where it is shown.
@@ -27,7 +27,6 @@ namespace Miraren.AdorableGarden.View
         public SkyAssetPrefab vfxPrefab;
         public SkyAssetPrefab simpleVfxPrefab;
         public Transform locVfx;
-        public GameObject iconInstance;
         public GameObject VfxInstance { get; set; }
         public bool IsSimpleVfxActive { get; set; }
 

@@ -64,6 +64,11 @@ namespace UnityEngine
             return gameObject.GetComponentInParent<T>();
         }
 
+        public T GetComponentInParent<T>(bool includeInactive)
+        {
+            return gameObject.GetComponentInParent<T>(includeInactive);
+        }
+
     }
 
     public partial class Behaviour : Component

@@ -154,6 +154,23 @@ namespace UnityEngine
             return default(T);
         }
 
+        public T GetComponentInParent<T>(bool includeInactive)
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                if (!includeInactive && !t.gameObject.activeInHierarchy)
+                {
+                    continue;
+                }
+                T component = t.gameObject.GetComponent<T>();
+                if (component != null)
+                {
+                    return component;
+                }
+            }
+            return default(T);
+        }
+
 
         public static GameObject Find(string name)
         {
