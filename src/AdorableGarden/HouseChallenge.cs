@@ -91,7 +91,7 @@ namespace Miraren.AdorableGarden
     /// <summary>
     /// The player's entry in a challenge house, as the server keeps it.
     /// </summary>
-    public class ChallengeHouse : House
+    public partial class ChallengeHouse : House
     {
         public ChallengeHouseStatus status;
         public int tagIndex;

@@ -17,7 +17,8 @@ namespace Miraren.SkyStore
         Undefined,
         Majestic,
         LiveEvents,
-        RaceEventCandyPop
+        RaceEventCandyPop,
+        house
     }
 
     /// <summary>

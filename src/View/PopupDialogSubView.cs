@@ -11,11 +11,12 @@ namespace Miraren.View
     {
         /// <summary>
         /// Opens the dialog; a tap on OK runs onOk, on cancel (or close) runs onCancel, and either
-        /// closes it. The texts are what the dialog's prefab art shows.
+        /// closes it. The texts are what the dialog's prefab art shows. With isCloseOnDimTap false, a tap
+        /// on the dimmed background does not close it.
         /// </summary>
         public UIOverlayDialog ShowPopupDialog(StringParamLoc title, StringParamLoc message, StringParamLoc okText,
             StringParamLoc warningText = null, bool isShowCancel = false, StringParamLoc cancelText = null,
-            Action onOk = null, Action onCancel = null, bool isCritical = false)
+            Action onOk = null, Action onCancel = null, bool isCritical = false, bool isCloseOnDimTap = true)
         {
             SkyDebug.Log("[PopupDialogSubView].ShowPopupDialog " + (string)title);
             OverlaySubView overlaySubView = MetaManager.MetaView.GetSubView<OverlaySubView>();
@@ -23,6 +24,11 @@ namespace Miraren.View
             overlay.dialog.onDialogAccepted.AddListener(_ => onOk?.Invoke());
             overlay.dialog.onDialogRejected.AddListener(_ => onCancel?.Invoke());
             overlaySubView.Open(overlay);
+            OverlayTapCatcher tapCatcher = overlaySubView.GetComponent<OverlayTapToClose>()?.tapCatcher;
+            if (!isCloseOnDimTap && tapCatcher != null)
+            {
+                tapCatcher.onClicked = null;
+            }
             return overlay;
         }
     }

@@ -44,6 +44,10 @@ namespace UnityEngine
         public static int width { get { return 1080; } }
         public static int height { get { return 1920; } }
         public static float dpi { get { return 420f; } }
+        /// <summary>
+        /// The part of the screen no notch or rounded corner covers: the whole screen here.
+        /// </summary>
+        public static Rect safeArea { get { return new Rect(0f, 0f, width, height); } }
     }
 
     public enum TouchPhase

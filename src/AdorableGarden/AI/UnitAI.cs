@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.AI
     /// </summary>
     public class UnitAI
     {
-        public List<AIAction> aiActions = new List<AIAction>();
+        public List<AIActionBase> aiActions = new List<AIActionBase>();
         /// <summary>
         /// One-shot: the core dispatcher sends the unit to this dispatcher id next, then clears it.
         /// </summary>
@@ -38,7 +38,7 @@ namespace Miraren.AdorableGarden.AI
         /// </summary>
         public AIAction GetAIActionOfType(string actionType)
         {
-            return aiActions.FindLast(action => action.actionType == actionType);
+            return aiActions.FindLast(action => action.actionType == actionType) as AIAction;
         }
 
         public void ClearAIActions()

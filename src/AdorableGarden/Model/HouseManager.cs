@@ -77,7 +77,7 @@ namespace Miraren.AdorableGarden.Model
             Modify(houseDecorOwnedCount, houseDecorTemplateId, delta);
         }
 
-        public int GetHouseDecorUsedCount(string houseDecorTemplateId, bool isTemporary)
+        public int GetHouseDecorUsedCount(string houseDecorTemplateId, bool isTemporary = false)
         {
             return GetCount(isTemporary ? eventHouseDecorUsedCount : houseDecorUsedCount, houseDecorTemplateId);
         }

@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// One gear slot of an avatar in the dressing room: the equipped gear's info, or the empty
     /// panel.
     /// </summary>
-    public class AvatarGearSlotView : MonoBehaviour
+    public partial class AvatarGearSlotView : MonoBehaviour
     {
         public GearSlot gearSlot;
         public GameObject equippedPanel;
@@ -22,6 +22,8 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            this.getAvatarFunc = getAvatarFunc;
+            this.avatarIndex = avatarIndex;
             AvatarGearSlotViewExt.Initialize(game, gameView, this, getAvatarFunc, avatarIndex);
         }
     }

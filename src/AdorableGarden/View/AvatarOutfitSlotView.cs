@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// One outfit slot of an avatar in the dressing room: the worn outfit's info, or the empty
     /// panel.
     /// </summary>
-    public class AvatarOutfitSlotView : MonoBehaviour
+    public partial class AvatarOutfitSlotView : MonoBehaviour
     {
         public GearSlot outfitSlot;
         public GameObject equippedPanel;

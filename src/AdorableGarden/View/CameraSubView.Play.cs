@@ -7,6 +7,6 @@ namespace Miraren.AdorableGarden.View
         /// <summary>
         /// What moves the camera in this scene (the garden's or the house's camera control).
         /// </summary>
-        public MonoBehaviour cameraCtrl;
+        public CameraControl cameraCtrl;
     }
 }

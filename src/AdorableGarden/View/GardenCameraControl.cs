@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// Scrolls the garden's camera up and down its floors: ScrollPosition is the camera's height,
     /// and MakeVisible scrolls just far enough to show a whole area.
     /// </summary>
-    public class GardenCameraControl : MonoBehaviour
+    public class GardenCameraControl : CameraControl
     {
         public Camera targetCamera;
         public Transform locScreenBot;

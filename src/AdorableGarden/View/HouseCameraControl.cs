@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// HouseCameraControl; HouseCameraControlExt holds its logic.
     /// </summary>
-    public partial class HouseCameraControl : MonoBehaviour
+    public partial class HouseCameraControl : CameraControl
     {
         public List<CameraData> cameras = new List<CameraData>();
         HouseGameView gameView;

@@ -24,10 +24,14 @@ namespace Miraren.AdorableGarden.View
             this.OnInitialize();
         }
 
+        /// <summary>
+        /// overlayAbove: the loot flies on the game view's layer, under what overlays it; false
+        /// flies it on the sender's own canvas, to the MetaView's receivers.
+        /// </summary>
         public void FlyUpLoot(BaseGame game, BaseGameView gameView, LootChest chest, Vector2 fromScreenPos,
-            LootFlyUpReceiver receiver = null, Transform parent = null, bool isAttachToGameView = true)
+            LootFlyUpReceiver receiver = null, Transform parent = null, bool overlayAbove = true)
         {
-            this.FlyUpLootByChest(game, gameView, chest, fromScreenPos, receiver, parent, isAttachToGameView);
+            this.FlyUpLootByChest(game, gameView, chest, fromScreenPos, receiver, parent, overlayAbove);
         }
 
         public void FlyUpLoot(BaseGame game, BaseGameView gameView, SpecType specType, IdleNum dropCount, Vector2 fromScreenPos,

@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// Mama Bear's reward pick, following her on screen: free and paid choices; a pick is sent for
     /// her unit.
     /// </summary>
-    public class MamaBearRewardSelectView : UIOverlay
+    public partial class MamaBearRewardSelectView : UIOverlay
     {
         public UIPanelFollow panelFollow;
         public UIObjectPool freeViewPool;

@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.View
     /// The resource counters of a game view, the list view's and the hidden ones made at runtime as fly-up targets;
     /// ResourcesSubViewExt holds its logic.
     /// </summary>
-    public class ResourcesSubView : MonoBehaviour
+    public partial class ResourcesSubView : MonoBehaviour
     {
         public UIAnchor anchorResourceViews;
         public SkyAssetPrefab hiddenResourcePrefab;

@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// StoreTabSubWidgetHouse; StoreTabSubWidgetHouseExt holds its logic.
     /// </summary>
-    public partial class StoreTabSubWidgetHouse : MonoBehaviour
+    public partial class StoreTabSubWidgetHouse : StoreTabSubWidget
     {
         public UITabWidget decorTabWidget;
         public HashSet<HouseDecorType> DirtyTypes { get; } = new HashSet<HouseDecorType>();
@@ -38,9 +38,9 @@ namespace Miraren.AdorableGarden.View
 
         public void Refresh() => StoreTabSubWidgetHouseExt.Refresh(game, gameView, this);
         public void OnUpdate(float deltaTime) => StoreTabSubWidgetHouseExt.OnUpdate(game, gameView, this, deltaTime);
-        public Vector2 GetScreenPosByOfferId(string offerId) => StoreTabSubWidgetHouseExt.GetScreenPosByOfferId(game, gameView, this, offerId);
-        public void OnModelEventSkyStoreUpdated(ModelEventSkyStoreUpdatedData eventData) => StoreTabSubWidgetHouseExt.OnModelEventSkyStoreUpdated(game, gameView, this, eventData);
-        public void OnModelEventSkyStorePurchased(ModelEventSkyStorePurchasedData eventData) => StoreTabSubWidgetHouseExt.OnModelEventSkyStorePurchased(game, gameView, this, eventData);
+        public override Vector2 GetScreenPosByOfferId(string offerId) => StoreTabSubWidgetHouseExt.GetScreenPosByOfferId(game, gameView, this, offerId);
+        public override void OnModelEventSkyStoreUpdated(ModelEventSkyStoreUpdatedData eventData) => StoreTabSubWidgetHouseExt.OnModelEventSkyStoreUpdated(game, gameView, this, eventData);
+        public override void OnModelEventSkyStorePurchased(ModelEventSkyStorePurchasedData eventData) => StoreTabSubWidgetHouseExt.OnModelEventSkyStorePurchased(game, gameView, this, eventData);
         public void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData) => StoreTabSubWidgetHouseExt.OnModelEventResourceUpdated(game, gameView, this, eventData);
         public void OnModelEventHouseDecorOwnedCountChanged(ModelEventHouseDecorOwnedCountChangedData eventData) => StoreTabSubWidgetHouseExt.OnModelEventHouseDecorOwnedCountChanged(game, gameView, this, eventData);
         public void OnModelEventHouseWatchAdUnlockCountChanged(ModelEventHouseWatchAdUnlockCountChangedData eventData) => StoreTabSubWidgetHouseExt.OnModelEventHouseWatchAdUnlockCountChanged(game, gameView, this, eventData);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.UI;

@@ -19,19 +19,12 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIDecorShopDecorCell; UIDecorShopDecorCellExt holds its logic.
     /// </summary>
-    public partial class UIDecorShopDecorCell : MonoBehaviour
+    public partial class UIDecorShopDecorCell : UIHouseDecorCell
     {
-        public UIAnchor anchorAlert;
         public Animator animator;
-        public Button button;
-        public UICostButton costButton;
         public bool isSoldOut;
-        public GameObject ownedPanel;
         public GameObject soldOutPanel;
         public TMP_Text soldOutText;
-        public string TemplateId { get; set; }
-        HouseGame game;
-        HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView)
         {
             this.game = game;
@@ -39,6 +32,10 @@ namespace Miraren.AdorableGarden.View
             UIDecorShopDecorCellExt.Initialize(game, gameView, this);
         }
 
+        /// <summary>
+        /// Shows the shop's cost, alert and sold-out state for the cell's decor again.
+        /// </summary>
+        public void ApplyShopState() => UIDecorShopDecorCellExt.Initialize(game, gameView, this);
         public void ApplySoldOutAnimation() => UIDecorShopDecorCellExt.ApplySoldOutAnimation(this);
     }
 }

@@ -38,9 +38,9 @@ namespace Miraren.AdorableGarden.View
         /// Lists the children of filterParent: resets the selection, fills the grid, then runs the
         /// Ext's initialize steps.
         /// </summary>
-        public void Initialize(HouseGame game, HouseGameView gameView, HouseDecorFilterNode filterParent, bool isDelayLoad, bool isKeepPosition)
+        public void Initialize(HouseGame game, HouseGameView gameView, object filterParent, bool isDelayLoad, bool isKeepPosition)
         {
-            FilterParent = filterParent;
+            FilterParent = filterParent as HouseDecorFilterNode;
             InitializeData();
             enhancedGrid.InitializeGrid(this);
             OnInitialize(game, gameView, isDelayLoad, isKeepPosition);

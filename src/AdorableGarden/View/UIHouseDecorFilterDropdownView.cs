@@ -23,7 +23,7 @@ namespace Miraren.AdorableGarden.View
     {
         public Action<HouseDecorFilterNode> onFilterAddRequested;
         public UIHouseDecorFilterDropdownScroller[] Dropdowns { get; set; }
-        public UIAnchor anchorDropdowns;
+        public UIAnchor[] anchorDropdowns;
         HouseGame game;
         HouseGameView gameView;
         public void Initialize(HouseGame game, HouseGameView gameView)

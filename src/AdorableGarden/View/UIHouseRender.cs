@@ -32,13 +32,14 @@ namespace Miraren.AdorableGarden.View
         }
 
         /// <summary>
-        /// Renders the house (or, with no house, the template's default decor) into anchorRender.
+        /// Renders the house (or, with no house, the template's default decor) into anchorRender;
+        /// gameObjectLevel renders the house's units too, not only its decor.
         /// </summary>
-        public void Render(BaseGame game, BaseGameView gameView, string houseTemplateId, bool isShowUnit, House house = null)
+        public void Render(BaseGame game, BaseGameView gameView, string houseTemplateId, bool gameObjectLevel, House housePreset = null)
         {
             this.game = game;
             this.gameView = gameView;
-            UIHouseRenderExt.Render(game, gameView, this, houseTemplateId, isShowUnit, house);
+            UIHouseRenderExt.Render(game, gameView, this, houseTemplateId, gameObjectLevel, housePreset);
         }
 
         public RenderTexture GetRenderTexture() => anchorRender.AddOrGetTarget().rawImage.texture as RenderTexture;

@@ -24,8 +24,8 @@ namespace Miraren.AdorableGarden.View
         /// <summary>
         /// Anchors of the house scroller, the room dropdown and the "house unlocked" panel.
         /// </summary>
-        public UIWidget anchorSelectScroller;
-        public UIWidget anchorRoomDropdown;
+        public UIAnchor anchorSelectScroller;
+        public UIAnchor anchorRoomDropdown;
         public UIWidget anchorUnlockedPanel;
 
         /// <summary>

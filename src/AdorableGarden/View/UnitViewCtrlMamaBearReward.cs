@@ -19,14 +19,9 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UnitViewCtrlMamaBearReward
     /// </summary>
-    public partial class UnitViewCtrlMamaBearReward : UnitViewCtrl
+    public partial class UnitViewCtrlMamaBearReward : UnitViewCtrlIcon
     {
-        /// <summary>
-        /// Where the reward icon (and the choice view following it) sits over the bear.
-        /// </summary>
-        public Transform locIcon;
-        public UIHouseSelectView SelectView { get; set; }
-        public Unit Unit { get; set; }
+        public MamaBearRewardSelectView SelectView { get; set; }
 
 
     }
