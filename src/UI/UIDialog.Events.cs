@@ -10,22 +10,22 @@ namespace Miraren.UI
         public TMP_Text footnoteText;
 
         /// <summary>
-        /// What the dialog's answers do: acceptCallback on accept, rejectCallback on reject (either
+        /// What the dialog's answers do: onConfirm on accept, onCancel on reject (either
         /// may be null); the dialog closes on both as before.
         /// </summary>
-        public void Initialize(Action acceptCallback, Action rejectCallback)
+        public void Initialize(Action onConfirm, Action onCancel)
         {
             if (dialog == null)
             {
                 dialog = GetComponent<UIDialog>() ?? gameObject.AddComponent<UIDialog>();
             }
-            if (acceptCallback != null)
+            if (onConfirm != null)
             {
-                dialog.onDialogAccepted.AddListener(_ => acceptCallback());
+                dialog.onDialogAccepted.AddListener(_ => onConfirm());
             }
-            if (rejectCallback != null)
+            if (onCancel != null)
             {
-                dialog.onDialogRejected.AddListener(_ => rejectCallback());
+                dialog.onDialogRejected.AddListener(_ => onCancel());
             }
         }
     }

@@ -24,7 +24,7 @@ namespace TMPro
         /// <summary>The size of the text as of the last mesh update.</summary>
         public Bounds bounds { get; private set; }
 
-        public void SetText(string sourceText, bool syncTextInputBox = true)
+        public void SetText(string sourceText, bool isUpdateCache = true)
         {
             text = sourceText;
         }

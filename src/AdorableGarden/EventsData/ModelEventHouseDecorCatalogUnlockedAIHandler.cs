@@ -23,7 +23,7 @@ namespace Miraren.AdorableGarden.EventsData
         {
             var lootBoxGemsExtra = LootChest.ChestHouseDecor(eventData.decorTemplateId);
             var lootChests = new LootChest[] { lootBoxGemsExtra, eventData.reward };
-            var chestOpeningView = Miraren.AdorableGarden.View.UIChestOpeningViewExt.PlayChestOpening(context.Game, context.View, lootChests, onChestOpeningEnded: null, fromBuildingTemplateId: null, showChestBoxSprite: false);
+            var chestOpeningView = Miraren.AdorableGarden.View.UIChestOpeningViewExt.PlayChestOpening(context.Game, context.View, lootChests, null, null, false);
 
             while (chestOpeningView.IsPlaying) { yield return null; }
             while (chestOpeningView?.IsOpen ?? false) { yield return null; }

@@ -4,7 +4,7 @@ namespace Miraren.AdorableGarden.Loot
     /// One option of a choice: the rewards it grants and what it costs (a null cost is free). An
     /// option with several rewards and several costs pairs them by index.
     /// </summary>
-    public class LootChoice
+    public partial class LootChoice
     {
         public LootChest[] rewards;
         public LootChest[] costOptions;

@@ -45,7 +45,7 @@ namespace Miraren.AdorableGarden.Template
     /// Definition of a yard decor slot: where it stands, the decor it starts with, and per tier the
     /// reward picks.
     /// </summary>
-    public class DecorSlotTemplate : TemplateBase<DecorSlotTemplate>
+    public partial class DecorSlotTemplate : TemplateBase<DecorSlotTemplate>
     {
         public string placementId;
         public string initialDecorId;

@@ -46,6 +46,7 @@ namespace Miraren.AdorableGarden.View
         public void Initialize(HouseGame game)
         {
             Game = game;
+            GetHouseView = HandleGetHouseView;
             HouseGameViewExt.OnInitialize(game, this);
         }
 

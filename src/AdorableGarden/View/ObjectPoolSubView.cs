@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.View
     /// The game view's pool of released world and UI objects, kept inactive under the sub-view
     /// by the name of the asset they were made from, for reuse instead of a new instance.
     /// </summary>
-    public class ObjectPoolSubView : MonoBehaviour
+    public partial class ObjectPoolSubView : MonoBehaviour
     {
         readonly Dictionary<string, Stack<GameObject>> pools = new Dictionary<string, Stack<GameObject>>();
 

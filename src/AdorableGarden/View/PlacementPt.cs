@@ -17,7 +17,7 @@ namespace Miraren.AdorableGarden.View
             return transform.position;
         }
 
-        public Vector3 GetPositionInRoomSpace()
+        public Vector2 GetPositionInRoomSpace()
         {
             return BaseRoomView.GetOuterRoomView(transform).WorldToRoomPosition(transform.position);
         }
@@ -80,6 +80,14 @@ namespace Miraren.AdorableGarden.View
     public class PlacementCropSet : PlacementPt
     {
         public PlacementCrop[] crops = new PlacementCrop[0];
+    }
+
+    /// <summary>
+    /// A group of placements used together (e.g. every spot where honey is dropped).
+    /// </summary>
+    public class PlacementSet : PlacementPt
+    {
+        public PlacementPt[] setPlacements = new PlacementPt[0];
     }
 
     /// <summary>

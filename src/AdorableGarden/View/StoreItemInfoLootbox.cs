@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.View
     /// A loot box offer: the box name, roll count, info button and the countdown to the daily
     /// store reset (StoreItemInfoLootboxExt).
     /// </summary>
-    public class StoreItemInfoLootbox : StoreItemInfo
+    public partial class StoreItemInfoLootbox : StoreItemInfo
     {
         public TMP_Text boxNameText;
         public TMP_Text itemCountText;

@@ -151,10 +151,10 @@ namespace Miraren.AdorableGarden.View
                 game,
                 gameView,
                 chestLootList,
-                chestEmptyToastText: null,
-                postProcessor: null,
-                isForceAnimAll: false,
-                isEnableCloseByBackgroundClick: true);
+                null,
+                null,
+                false,
+                true);
 
             while (chestOpeningView.IsPlaying)
             {

@@ -8,6 +8,7 @@ using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.Localize;
 using Miraren.Util;
+using Miraren.View;
 
 namespace Miraren.AdorableGarden.View
 {

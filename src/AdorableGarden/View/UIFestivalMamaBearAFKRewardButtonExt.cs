@@ -1,4 +1,5 @@
 using Miraren.AdorableGarden.Model;
+using Miraren.UI;
 
 namespace Miraren.AdorableGarden.View
 {

@@ -25,7 +25,7 @@ namespace Miraren.AdorableGarden.View
         public UIAnchor anchorChallengeEventView;
         public HouseChallengeDef ChallengeDef { get; set; }
         public UIChallengeDesignView DesignView { get; set; }
-        public PetEventDef EventDef { get; set; }
+        public HouseChallengeEventDef EventDef { get; set; }
         public UIChallengeEventView EventView { get; set; }
         public void OnInitialize(HouseGame game, HouseGameView gameView)
         {

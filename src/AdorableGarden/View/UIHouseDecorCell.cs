@@ -19,31 +19,30 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIHouseDecorCell; UIHouseDecorCellExt holds its logic.
     /// </summary>
-    public partial class UIHouseDecorCell : MonoBehaviour
+    public partial class UIHouseDecorCell : EnhancedGridCell
     {
         public long InstanceId { get; set; }
         public UIHouseDecorInfo decorInfo;
         public UIAnchor anchorAlert;
         public UIAnchor anchorAnimated;
-        public Button button;
+        public UIButton button;
         public UICostButton costButton;
         public SkyAssetSpriteRenderer icon;
         public Action<string> onClick;
         public TMP_Text ownedCountText;
         public GameObject ownedPanel;
-        public int DataIndex { get; set; }
         public HouseCategory HouseCategory { get; set; }
         public string TemplateId { get; set; }
-        HouseGame game;
-        HouseGameView gameView;
-        public void Initialize(HouseGame game, HouseGameView gameView, HouseCategory houseCategory, string templateId, long instanceId)
+        protected HouseGame game;
+        protected HouseGameView gameView;
+        public void Initialize(HouseGame game, HouseGameView gameView, HouseCategory houseCategory, string templateId, long instanceId = 0)
         {
             this.game = game;
             this.gameView = gameView;
             UIHouseDecorCellExt.Initialize(game, gameView, this, houseCategory, templateId, instanceId);
         }
 
-        public void Refresh() => UIHouseDecorCellExt.Refresh(game, gameView, this);
+        public override void Refresh() => UIHouseDecorCellExt.Refresh(game, gameView, this);
         public void UpdateAlert() => UIHouseDecorCellExt.UpdateAlert(game, gameView, this);
     }
 }

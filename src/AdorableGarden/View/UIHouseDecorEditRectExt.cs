@@ -6,7 +6,7 @@ using UnityEngine;
 
 
 namespace Miraren.AdorableGarden.View {
-  public static class UIHouseDecorEditRectExt {
+  public static partial class UIHouseDecorEditRectExt {
 
     /// <summary>
     /// This only deactivates the GameObject and unloads nothing.

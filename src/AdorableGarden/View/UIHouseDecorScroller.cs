@@ -65,6 +65,7 @@ namespace Miraren.AdorableGarden.View
             this.gameView = gameView;
             UIHouseDecorScrollerExt.OnInitialize(game, gameView, this, isDelayLoad);
             enhancedGrid.InitializeGrid(this);
+            IsInitialized = true;
         }
 
         public void InitializeData() => UIHouseDecorScrollerExt.InitializeData(game, gameView, this);

@@ -25,7 +25,7 @@ namespace Miraren.AdorableGarden.View
         /// <summary>
         /// Anchor of the decor filter view.
         /// </summary>
-        public UIWidget anchorFilterView;
+        public UIAnchor anchorFilterView;
 
         /// <summary>
         /// Takes down the filter view the anchor made.

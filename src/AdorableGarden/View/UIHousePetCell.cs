@@ -19,12 +19,11 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIHousePetCell; UIHousePetCellExt holds its logic.
     /// </summary>
-    public partial class UIHousePetCell : MonoBehaviour
+    public partial class UIHousePetCell : EnhancedGridCell
     {
         public UIPetInfo petInfo;
         public Action<string> onClick;
         public GameObject usedPanel;
-        public int DataIndex { get; set; }
         public HouseCategory HouseCategory { get; set; }
         public string TemplateId { get; set; }
         HouseGame game;
@@ -36,6 +35,6 @@ namespace Miraren.AdorableGarden.View
             UIHousePetCellExt.Initialize(game, gameView, this, houseCategory, templateId);
         }
 
-        public void Refresh() => UIHousePetCellExt.Refresh(game, gameView, this);
+        public override void Refresh() => UIHousePetCellExt.Refresh(game, gameView, this);
     }
 }

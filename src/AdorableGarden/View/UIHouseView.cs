@@ -34,7 +34,10 @@ namespace Miraren.AdorableGarden.View
             this.gameView = gameView;
         }
 
-        public void RequestEditStart(long instanceId) => onEditStartRequested?.Invoke(instanceId);
+        /// <summary>
+        /// Asks to edit the decor with instanceId; without one, the decor preview (instance id 0) is edited.
+        /// </summary>
+        public void RequestEditStart(long instanceId = 0) => onEditStartRequested?.Invoke(instanceId);
         public void RequestEditEnd() => onEditEndRequested?.Invoke();
         public void RequestHouseIndexChange(int houseIndex) => onHouseIndexChangeRequested?.Invoke(houseIndex);
 

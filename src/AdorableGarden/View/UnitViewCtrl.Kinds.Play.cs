@@ -47,4 +47,12 @@ namespace Miraren.AdorableGarden.View
         public Transform locVfx;
         public GameObject vfxInstance;
     }
+
+    /// <summary>
+    /// Shows the current festival's ready-to-drop icon over the festival bear; tapping it counts
+    /// as clicking the bear.
+    /// </summary>
+    public class UnitViewCtrlFestBearReadyToDrop : UnitViewCtrlIcon
+    {
+    }
 }

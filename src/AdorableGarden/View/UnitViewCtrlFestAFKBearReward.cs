@@ -19,9 +19,8 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UnitViewCtrlFestAFKBearReward
     /// </summary>
-    public partial class UnitViewCtrlFestAFKBearReward : UnitViewCtrl
+    public partial class UnitViewCtrlFestAFKBearReward : UnitViewCtrlIcon
     {
-        public GameObject iconInstance;
         public Unit Unit { get; set; }
 
 

@@ -1,0 +1,10 @@
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// HUD button that leads from the yard or the house back to the garden; guides point the
+    /// tutorial hand at its button.
+    /// </summary>
+    public class ToGardenHudButton : HeadsUpDisplayButton
+    {
+    }
+}
