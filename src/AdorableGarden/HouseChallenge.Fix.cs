@@ -3,7 +3,7 @@ namespace Miraren.AdorableGarden
     public partial class ChallengeHouse
     {
         /// <summary>
-        /// The entry's rating from the votes so far, in stars (0 to 5).
+        /// The rating the entry finished with (0 to 5 stars), once the challenge is completed.
         /// </summary>
         public float normalizedRating;
     }

@@ -25,18 +25,17 @@ namespace Miraren.AdorableGarden.View
         public UIHouseDecorInfo decorInfo;
         public UIAnchor anchorAlert;
         public UIAnchor anchorAnimated;
-        public Button button;
+        public UIButton button;
         public UICostButton costButton;
         public SkyAssetSpriteRenderer icon;
         public Action<string> onClick;
         public TMP_Text ownedCountText;
         public GameObject ownedPanel;
-
         public HouseCategory HouseCategory { get; set; }
         public string TemplateId { get; set; }
-        HouseGame game;
-        HouseGameView gameView;
-        public void Initialize(HouseGame game, HouseGameView gameView, HouseCategory houseCategory, string templateId, long instanceId)
+        protected HouseGame game;
+        protected HouseGameView gameView;
+        public void Initialize(HouseGame game, HouseGameView gameView, HouseCategory houseCategory, string templateId, long instanceId = 0)
         {
             this.game = game;
             this.gameView = gameView;
