@@ -1,58 +1,80 @@
 using System;
+using Miraren.AdorableGarden.View;
+using Miraren.UI.MetaUI;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Miraren.CrossPromo
 {
     /// <summary>
-    /// A full-screen promo for one app. Tapping the app reports a click; the close button shows after
-    /// CLOSE_BUTTON_DELAY_SEC and closing ends the ad.
+    /// A full-screen promo for one app: a random poster of the app, then its install card. Installing reports a
+    /// click; closing goes through the close button once its fill is full (CrossPromoAdViewExt), and closing ends the ad.
     /// </summary>
     public class CrossPromoAdView : MonoBehaviour
     {
-        const float CLOSE_BUTTON_DELAY_SEC = 5f;
+        public GameObject imageState;
+        public Image posterImage;
+        public GameObject finalCardState;
+        public UIAnchor installButtonAnchor;
+        public Button closeButton;
 
-        public string appId;
-        public bool isCloseButtonShown;
-        float shownSec;
-        Action onAdClosed;
-        Action onAdClicked;
+        public bool isCtaShown;
+        /// <summary>
+        /// Unscaled seconds since startup when the ad was opened; -1 while it is not showing.
+        /// </summary>
+        public float AdStartTime = -1;
+        public Action onAdClosed;
+        public Action onAdClicked;
+
+        public string AppId { get; private set; }
 
         public void Initialize(string appId, Action onAdClosed, Action onAdClicked)
         {
-            this.appId = appId;
+            AppId = appId;
             this.onAdClosed = onAdClosed;
             this.onAdClicked = onAdClicked;
-        }
-
-        public void SetCloseButtonDisplay(bool isShown)
-        {
-            isCloseButtonShown = isShown;
-        }
-
-        void Update()
-        {
-            shownSec += Time.deltaTime;
-            if (!isCloseButtonShown && shownSec >= CLOSE_BUTTON_DELAY_SEC)
+            if (closeButton != null)
             {
-                SetCloseButtonDisplay(true);
+                closeButton.onClick.RemoveListener(OnCloseButtonClick);
+                closeButton.onClick.AddListener(OnCloseButtonClick);
             }
         }
 
-        public void OnAppClicked()
+        void OnEnable()
         {
-            onAdClicked?.Invoke();
-        }
-
-        public void OnCloseClicked()
-        {
-            if (isCloseButtonShown)
+            // A view made hidden and not yet initialized has no app to show.
+            if (AppId != null)
             {
-                onAdClosed?.Invoke();
+                OnOpen();
             }
         }
 
+        void OnDestroy() => OnUnload();
+
+        public void OnOpen() => CrossPromoAdViewExt.OnOpen(this);
+
+        public void OnClose() => CrossPromoAdViewExt.OnClose(this);
+
+        public void OnUnload() => CrossPromoAdViewExt.OnUnload(this);
+
+        public void OnCloseButtonClick() => CrossPromoAdViewExt.OnCloseButtonClick(this);
+
+        public void SetCloseButtonDisplay(bool isShow)
+        {
+            if (closeButton == null)
+            {
+                return;
+            }
+            CrossPromoAdViewExt.SetCloseButtonDisplay(this, isShow);
+        }
+
+        /// <summary>
+        /// Called by the ad worker once the ad has ended: the view closes and is destroyed.
+        /// </summary>
         public void RequestClose()
         {
+            CrossPromoAdViewExt.RequestClose(this);
+            OnClose();
             Destroy(gameObject);
         }
     }

@@ -5,7 +5,7 @@ namespace Miraren.CrossPromo
     /// <summary>
     /// A studio app that cross-promo ads may advertise; each def made is listed by GetAll.
     /// </summary>
-    public class CrossPromoAppDef
+    public partial class CrossPromoAppDef
     {
         static readonly List<CrossPromoAppDef> all = new List<CrossPromoAppDef>();
 

@@ -205,7 +205,7 @@ namespace Miraren.AdorableGarden.AI
                 
                 // Takeoff: the connector view is entered with -1 lift offset and sort order before
                 // the fly move state is set.
-                UnitViewExt.OnEnterConnector (gContext.Game, gContext.View, unitView, liftGroundOffset: -1, liftGroundSortOrder: -1);
+                UnitViewExt.OnEnterConnector (gContext.Game, gContext.View, unitView, -1, -1);
                 unit.SetMoveState(new MoveStateFly(0, 0));
             }
         }

@@ -16,6 +16,7 @@ namespace Miraren.AdorableGarden.AI
             updateFrames++;
             OnUpdateGarden(context, deltaTime);
             OnUpdateAISubControllers(deltaTime);
+            context.Game.isInitialized = true;
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Miraren.AdorableGarden.EventsData
         {
             ModelEventBlueprintCraftedData data = Get<ModelEventBlueprintCraftedData>();
             data.blueprintGid = blueprintGid;
-            data.gearGid = gearGid;
+            data.craftedGearGid = gearGid;
             return data;
         }
 

@@ -27,6 +27,6 @@ namespace Miraren.AdorableGarden.EventsData
     public class ModelEventBlueprintCraftedData : EventData
     {
         public long blueprintGid;
-        public long gearGid;
+        public long craftedGearGid;
     }
 }

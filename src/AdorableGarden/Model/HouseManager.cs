@@ -16,7 +16,10 @@ namespace Miraren.AdorableGarden.Model
         /// </summary>
         public string[] houseOptions;
         public HashSet<string> unseenHouseDecorIds = new HashSet<string>();
-        public Dictionary<string, int> houseDecorOwnedCount = new Dictionary<string, int>();
+        /// <summary>
+        /// Owned decor counts by decor type, then by decor template id.
+        /// </summary>
+        public Dictionary<HouseDecorType, Dictionary<string, int>> houseDecorOwnedCount = new Dictionary<HouseDecorType, Dictionary<string, int>>();
         public Dictionary<string, int> houseDecorUsedCount = new Dictionary<string, int>();
         /// <summary>
         /// Decor placed in challenge houses, counted apart from the permanent placements.
@@ -69,12 +72,19 @@ namespace Miraren.AdorableGarden.Model
 
         public int GetHouseDecorOwnedCount(string houseDecorTemplateId)
         {
-            return GetCount(houseDecorOwnedCount, houseDecorTemplateId);
+            Dictionary<string, int> counts;
+            return houseDecorOwnedCount.TryGetValue(GetDecorType(houseDecorTemplateId), out counts) ? GetCount(counts, houseDecorTemplateId) : 0;
         }
 
         public void ModifyDecorOwnedCount(string houseDecorTemplateId, int delta)
         {
-            Modify(houseDecorOwnedCount, houseDecorTemplateId, delta);
+            HouseDecorType decorType = GetDecorType(houseDecorTemplateId);
+            Dictionary<string, int> counts;
+            if (!houseDecorOwnedCount.TryGetValue(decorType, out counts))
+            {
+                houseDecorOwnedCount.Add(decorType, counts = new Dictionary<string, int>());
+            }
+            Modify(counts, houseDecorTemplateId, delta);
         }
 
         public int GetHouseDecorUsedCount(string houseDecorTemplateId, bool isTemporary)
@@ -114,12 +124,15 @@ namespace Miraren.AdorableGarden.Model
         public Dictionary<string, int> GetHouseDecorOwnedByType(HouseDecorType decorType)
         {
             Dictionary<string, int> owned = new Dictionary<string, int>();
-            foreach (var pair in houseDecorOwnedCount)
+            Dictionary<string, int> counts;
+            if (houseDecorOwnedCount.TryGetValue(decorType, out counts))
             {
-                HouseDecorTemplate template = HouseDecorTemplate.GetById(pair.Key);
-                if (template != null && template.decorType == decorType && pair.Value > 0)
+                foreach (var pair in counts)
                 {
-                    owned.Add(pair.Key, pair.Value);
+                    if (pair.Value > 0)
+                    {
+                        owned.Add(pair.Key, pair.Value);
+                    }
                 }
             }
             return owned;
@@ -176,6 +189,15 @@ namespace Miraren.AdorableGarden.Model
             {
                 eventHouseDecorUsedCount.Clear();
             }
+        }
+
+        /// <summary>
+        /// The decor type owned counts are kept under; None for an unknown template.
+        /// </summary>
+        private static HouseDecorType GetDecorType(string houseDecorTemplateId)
+        {
+            HouseDecorTemplate template = HouseDecorTemplate.GetById(houseDecorTemplateId);
+            return template != null ? template.decorType : HouseDecorType.None;
         }
 
         private static int GetCount(Dictionary<string, int> counts, string id)

@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.Template
     /// <summary>
     /// Definition of a room: its crop sets, crop star levels and table sets.
     /// </summary>
-    public class RoomTemplate : TemplateBase<RoomTemplate>
+    public partial class RoomTemplate : TemplateBase<RoomTemplate>
     {
         public CropSetDef[] cropSetDefs = new CropSetDef[0];
         /// <summary>

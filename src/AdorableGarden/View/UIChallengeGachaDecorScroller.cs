@@ -21,6 +21,7 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIChallengeGachaDecorScroller : MonoBehaviour, IEnhancedGridDelegate
     {
+        public EnhancedGrid enhancedGrid;
         public EnhancedGridCell cellPrefab;
         public List<object> CellDatas { get; set; }
         HouseGame game;

@@ -21,6 +21,7 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseDecorFilterSelectedScroller : MonoBehaviour, IEnhancedGridDelegate
     {
+        public EnhancedGrid enhancedGrid;
         public EnhancedGridCell addFilterPrefab;
         public EnhancedGridCell addFilterSmallPrefab;
         public EnhancedGridCell selectedFilterPrefab;

@@ -25,7 +25,7 @@ namespace Miraren.AdorableGarden.View
         /// <summary>
         /// Anchor of the decor filter view.
         /// </summary>
-        public UIWidget anchorFilterView;
+        public Miraren.UI.MetaUI.UIAnchor anchorFilterView;
 
         /// <summary>
         /// Takes down the filter view the anchor made.

@@ -24,9 +24,9 @@ namespace Miraren.AdorableGarden.View
         /// <summary>
         /// Anchors of the house scroller, the room dropdown and the "house unlocked" panel.
         /// </summary>
-        public UIWidget anchorSelectScroller;
-        public UIWidget anchorRoomDropdown;
-        public UIWidget anchorUnlockedPanel;
+        public Miraren.UI.MetaUI.UIAnchor anchorSelectScroller;
+        public Miraren.UI.MetaUI.UIAnchor anchorRoomDropdown;
+        public Miraren.UI.MetaUI.UIAnchor anchorUnlockedPanel;
 
         /// <summary>
         /// Takes down the scroller and dropdown the anchors made.
