@@ -12,7 +12,16 @@ namespace Miraren.AdorableGarden.View
         public SkyAssetSpriteRenderer iconRenderer;
         public TMP_Text countText;
 
-        public void Initialize(CropOrder cropOrder) => CropOrderViewExt.Initialize(this, cropOrder);
+        /// <summary>
+        /// The crop the order asks for.
+        /// </summary>
+        public string CropTemplateId { get; private set; }
+
+        public void Initialize(CropOrder cropOrder)
+        {
+            CropTemplateId = cropOrder.cropTemplateId;
+            CropOrderViewExt.Initialize(this, cropOrder);
+        }
         public void SetCount(int count) => CropOrderViewExt.SetCount(this, count);
     }
 }

@@ -26,7 +26,7 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         public int minTier;
         public int maxTier = -1;
-        public UIAnchor anchorPropSprites;
+        public Anchor[] anchorPropSprites = new Anchor[0];
         public bool IsDisplayed { get; set; }
         GardenGame game;
         GardenGameView gameView;

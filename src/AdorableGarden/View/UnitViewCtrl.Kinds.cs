@@ -48,3 +48,13 @@ namespace Miraren.AdorableGarden.View
         public Vector2 vfxScale = Vector2.one;
     }
 }
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// Marks a unit that plays the highlight vfx when it enters a room mid-game.
+    /// </summary>
+    public class UnitViewCtrlEnterVfx : UnitViewCtrl
+    {
+    }
+}

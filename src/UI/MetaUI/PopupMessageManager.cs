@@ -46,7 +46,7 @@ namespace Miraren.UI.MetaUI
         public void PopupMessage(StringParamLoc title, StringParamLoc message, StringParamLoc acceptText,
             StringParamLoc subMessage = null, bool isShowReject = false, StringParamLoc rejectText = null, object cost = null,
             DialogCallback acceptedCallback = null, DialogCallback rejectedCallback = null, DialogCallback closedCallbackCancel = null,
-            bool isQueued = false, bool isCloseOnAnswer = true, RejectOnCloseType rejectOnCloseType = RejectOnCloseType.UseCallback,
+            bool isQueued = false, bool isCloseOnAnswer = true, RejectOnCloseType rejectOnClose = RejectOnCloseType.UseCallback,
             bool isCritical = false, object icon = null, object data = null, UIDialogGeneric.Mode mode = UIDialogGeneric.Mode.Type_1)
         {
             PopupMessageData popup = new PopupMessageData
