@@ -6,7 +6,7 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// A game scene's AI controller: it owns the buffs and the sub-controllers and ticks them.
     /// </summary>
-    public class BaseGameAI
+    public partial class BaseGameAI
     {
         public const float FOUR_FPS_SEC = 0.25f;
 

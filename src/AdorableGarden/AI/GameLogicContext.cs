@@ -6,7 +6,7 @@ namespace Miraren.AdorableGarden.AI
     /// <summary>
     /// Context of a game with rooms and crops (garden or house).
     /// </summary>
-    public class GameLogicContext : LogicContext
+    public partial class GameLogicContext : LogicContext
     {
         public new CoreGame game { get { return (CoreGame)base.game; } }
         public new CoreGameView view { get { return (CoreGameView)base.view; } }

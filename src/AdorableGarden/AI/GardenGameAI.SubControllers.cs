@@ -28,6 +28,8 @@ namespace Miraren.AdorableGarden.AI
             AddAISubController(context, new AvatarGardenAISubController());
             AddAISubController(context, new SettingsAISubController());
             AddAISubController(context, new DeepLinkGardenGameAISubController());
+            AddAISubController(context, new PerksAISubController());
+            AddAISubController(context, new MamaBearAISubController());
         }
     }
 }

@@ -16,6 +16,7 @@ namespace Miraren.AdorableGarden.AI
         public void Initialize(HouseLogicContext context)
         {
             this.context = context;
+            AddAISubController(context, new CatalogHouseAISubController());
             HouseGameAIExt.Initialize(context);
         }
 

@@ -26,6 +26,6 @@ namespace Miraren.AdorableGarden.AI
         /// </summary>
         public void Prestige() => GetAISubController<PrestigeYardAISubController>().Prestige();
 
-        public long CreateNewStaff(string unitTemplateId, string spawnPlacementId, string defaultAIDispatcherId) => YardGameAIExt.CreateNewStaff(context, unitTemplateId, spawnPlacementId, defaultAIDispatcherId);
+        public override long CreateNewStaff(string unitTemplateId, string spawnPlacementId, string defaultAIDispatcherId) => YardGameAIExt.CreateNewStaff(context, unitTemplateId, spawnPlacementId, defaultAIDispatcherId);
     }
 }

@@ -133,7 +133,7 @@ namespace Miraren.AdorableGarden.EventsData
         {
             ViewEventHouseUnitFlipRequestedData data = Get<ViewEventHouseUnitFlipRequestedData>();
             data.houseType = houseType;
-            data.unitInstanceId = unitInstanceId;
+            data.decorInstanceId = unitInstanceId;
             return data;
         }
 
@@ -141,7 +141,7 @@ namespace Miraren.AdorableGarden.EventsData
         {
             ViewEventHouseUnitInstanceRemoveRequestedData data = Get<ViewEventHouseUnitInstanceRemoveRequestedData>();
             data.houseType = houseType;
-            data.unitInstanceId = unitInstanceId;
+            data.instanceId = unitInstanceId;
             return data;
         }
 
@@ -163,7 +163,7 @@ namespace Miraren.AdorableGarden.EventsData
         {
             ViewEventMamaBearRewardSelectedData data = Get<ViewEventMamaBearRewardSelectedData>();
             data.unitInstanceId = unitInstanceId;
-            data.choiceIndex = choiceIndex;
+            data.selectIndex = choiceIndex;
             return data;
         }
 

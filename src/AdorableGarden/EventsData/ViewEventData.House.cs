@@ -144,7 +144,7 @@ namespace Miraren.AdorableGarden.EventsData
     public class ViewEventHouseUnitFlipRequestedData : EventData
     {
         public HouseType houseType;
-        public long unitInstanceId;
+        public long decorInstanceId;
     }
 
     /// <summary>
@@ -153,7 +153,7 @@ namespace Miraren.AdorableGarden.EventsData
     public class ViewEventHouseUnitInstanceRemoveRequestedData : EventData
     {
         public HouseType houseType;
-        public long unitInstanceId;
+        public long instanceId;
     }
 
     /// <summary>
@@ -178,7 +178,7 @@ namespace Miraren.AdorableGarden.EventsData
     public class ViewEventMamaBearRewardSelectedData : EventData
     {
         public long unitInstanceId;
-        public int choiceIndex;
+        public int selectIndex;
     }
 
     /// <summary>

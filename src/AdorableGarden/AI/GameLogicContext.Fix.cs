@@ -1,0 +1,7 @@
+namespace Miraren.AdorableGarden.AI
+{
+    public partial class GameLogicContext
+    {
+        public void CreateTableCrate(int tableSetIndex) => TableAISubControllerExt.CreateTableCrate(this, tableSetIndex);
+    }
+}
