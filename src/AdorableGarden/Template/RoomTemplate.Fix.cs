@@ -10,6 +10,8 @@ namespace Miraren.AdorableGarden.Template
         /// The room's scene prefab; the room sub view instantiates its RoomView from it.
         /// </summary>
         public SkyAssetPrefab roomPrefab;
+
+        /// <summary>
         /// The room's perks by perk id, each with its def at every garden level (index = level).
         /// </summary>
         public Dictionary<string, PerkDef[]> perkDefs = new Dictionary<string, PerkDef[]>();
