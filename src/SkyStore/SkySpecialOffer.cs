@@ -14,6 +14,7 @@ namespace Miraren.SkyStore
         None,
         Decoration,
         Daily,
+        Profile_Cate_Deals,
         Undefined,
         Majestic,
         LiveEvents,

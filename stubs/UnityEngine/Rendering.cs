@@ -74,10 +74,96 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
+        /// <summary>RGBA bytes, row by row from the bottom row up, as Unity lays them out.</summary>
+        internal byte[] pixels;
+
         public Texture2D(int width, int height)
         {
             this.width = width;
             this.height = height;
+            pixels = new byte[width * height * 4];
+        }
+
+        /// <summary>Copies the source rect of the active render texture to (destX, destY); nothing is drawn into render textures, so the copied pixels are clear.</summary>
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            RenderTexture src = RenderTexture.active;
+            if (src == null)
+            {
+                return;
+            }
+            int w = Mathf.Min((int)source.width, width - destX, src.width - (int)source.x);
+            int h = Mathf.Min((int)source.height, height - destY, src.height - (int)source.y);
+            for (int y = 0; y < h; y++)
+            {
+                System.Array.Copy(src.pixels, (((int)source.y + y) * src.width + (int)source.x) * 4, pixels, ((destY + y) * width + destX) * 4, w * 4);
+            }
+        }
+    }
+
+    /// <summary>Image file encoding of textures.</summary>
+    public static class ImageConversion
+    {
+        /// <summary>The texture as an RGBA PNG file.</summary>
+        public static byte[] EncodeToPNG(this Texture2D tex)
+        {
+            var raw = new System.IO.MemoryStream();
+            // PNG rows run top to bottom, each led by filter type 0.
+            for (int y = tex.height - 1; y >= 0; y--)
+            {
+                raw.WriteByte(0);
+                raw.Write(tex.pixels, y * tex.width * 4, tex.width * 4);
+            }
+            var zipped = new System.IO.MemoryStream();
+            using (var z = new System.IO.Compression.ZLibStream(zipped, System.IO.Compression.CompressionLevel.Optimal, true))
+            {
+                raw.Position = 0;
+                raw.CopyTo(z);
+            }
+            var png = new System.IO.MemoryStream();
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+            var ihdr = new byte[13];
+            WriteBigEndian(ihdr, 0, tex.width);
+            WriteBigEndian(ihdr, 4, tex.height);
+            ihdr[8] = 8;  // bit depth
+            ihdr[9] = 6;  // RGBA
+            WriteChunk(png, "IHDR", ihdr);
+            WriteChunk(png, "IDAT", zipped.ToArray());
+            WriteChunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+
+        static void WriteBigEndian(byte[] buf, int at, int value)
+        {
+            buf[at] = (byte)(value >> 24);
+            buf[at + 1] = (byte)(value >> 16);
+            buf[at + 2] = (byte)(value >> 8);
+            buf[at + 3] = (byte)value;
+        }
+
+        static void WriteChunk(System.IO.Stream png, string type, byte[] data)
+        {
+            var head = new byte[8];
+            WriteBigEndian(head, 0, data.Length);
+            for (int i = 0; i < 4; i++)
+            {
+                head[4 + i] = (byte)type[i];
+            }
+            png.Write(head, 0, 8);
+            png.Write(data, 0, data.Length);
+            uint crc = 0xFFFFFFFF;
+            for (int i = 4; i < 8 + data.Length; i++)
+            {
+                crc ^= i < 8 ? head[i] : data[i - 8];
+                for (int k = 0; k < 8; k++)
+                {
+                    crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+                }
+            }
+            crc ^= 0xFFFFFFFF;
+            var tail = new byte[4];
+            WriteBigEndian(tail, 0, (int)crc);
+            png.Write(tail, 0, 4);
         }
     }
 
@@ -97,6 +183,13 @@ namespace UnityEngine
 
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
+
+        /// <summary>The render texture ReadPixels reads from.</summary>
+        public static RenderTexture active { get; set; }
+
+        /// <summary>RGBA bytes, bottom row first; nothing draws into them, so they stay clear.</summary>
+        internal byte[] pixels { get { return m_pixels ?? (m_pixels = new byte[width * height * 4]); } }
+        byte[] m_pixels;
     }
 
     /// <summary>A rectangle of a texture; rect and pivot are in pixels, and nothing is trimmed or packed, so textureRect is rect.</summary>

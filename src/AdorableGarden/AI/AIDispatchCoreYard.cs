@@ -312,8 +312,8 @@ namespace Miraren.AdorableGarden.AI
                 // is closer, left otherwise.
                 if (unit.ai.completedDispatch.Count <= 0)
                 {
-                    float dist1 = (unit.pos - aiDispatchExitsLeft[0].placementPt.GetPositionInRoomSpace()).sqrMagnitude;
-                    float dist2 = (unit.pos - aiDispatchExitsRight[0].placementPt.GetPositionInRoomSpace()).sqrMagnitude;
+                    float dist1 = (unit.pos - (Vector2)aiDispatchExitsLeft[0].placementPt.GetPositionInRoomSpace()).sqrMagnitude;
+                    float dist2 = (unit.pos - (Vector2)aiDispatchExitsRight[0].placementPt.GetPositionInRoomSpace()).sqrMagnitude;
                     if (dist1 < dist2)
                     {
                         exits = aiDispatchExitsRight;

@@ -17,7 +17,7 @@ namespace Miraren.AdorableGarden.View
             return transform.position;
         }
 
-        public Vector2 GetPositionInRoomSpace()
+        public Vector3 GetPositionInRoomSpace()
         {
             return BaseRoomView.GetOuterRoomView(transform).WorldToRoomPosition(transform.position);
         }

@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIChallengeGachaInfoView; UIChallengeGachaInfoViewExt holds its logic.
     /// </summary>
-    public partial class UIChallengeGachaInfoView : MonoBehaviour
+    public partial class UIChallengeGachaInfoView : Miraren.UI.MetaUI.UIOverlay
     {
         public MonoBehaviour challengeInfo;
         public UIChallengeGachaDecorScroller scroller;

@@ -30,7 +30,7 @@ namespace Miraren.AdorableGarden.View
             else if (newState is UnitStateFestAFKBearReward)
             {
                 unitView.SetIsCanClick(true);
-                var icon = InstantiateIcon(game, gameView, mamaBearCtrl, null);
+                var icon = InstantiateIcon(game, gameView, mamaBearCtrl, (SkyAssetPrefab)null);
                 InitializeIconButton(game, gameView, mamaBearCtrl, icon);
             }
         }

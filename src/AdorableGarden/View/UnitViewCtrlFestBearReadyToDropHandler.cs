@@ -37,7 +37,7 @@ namespace Miraren.AdorableGarden.View
                     // current festival.
                     unitIconCtrl.iconPrefab = iconPrefab;
 
-                    InstantiateIcon(game, gameView, mamaBearCtrl, null);
+                    InstantiateIcon(game, gameView, mamaBearCtrl, (SkyAssetPrefab)null);
                 }
             }
         }
