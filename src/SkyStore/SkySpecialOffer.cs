@@ -18,7 +18,8 @@ namespace Miraren.SkyStore
         Undefined,
         Majestic,
         LiveEvents,
-        RaceEventCandyPop
+        RaceEventCandyPop,
+        house
     }
 
     /// <summary>
