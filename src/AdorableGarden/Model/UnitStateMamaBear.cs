@@ -3,8 +3,7 @@ using Miraren.AdorableGarden.Loot;
 namespace Miraren.AdorableGarden.Model
 {
     /// <summary>
-    /// Mama Bear waits at her table with a reward to pick from her choices; a tap opens the pick,
-    /// and a claimed pick completes the state.
+    /// Mama Bear waits with rewards to pick from; once one is claimed she is marked completed.
     /// </summary>
     public class UnitStateMamaBearReward : UnitState
     {
@@ -13,7 +12,14 @@ namespace Miraren.AdorableGarden.Model
 
         public UnitStateMamaBearReward(LootChoice[] choice)
         {
-            this.choice = choice;
+            this.choice = choice ?? new LootChoice[0];
         }
+    }
+
+    /// <summary>
+    /// Mama Bear sleeps until her next rewards are ready.
+    /// </summary>
+    public class UnitStateMamaBearHibernate : UnitState
+    {
     }
 }
