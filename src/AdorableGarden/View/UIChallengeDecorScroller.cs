@@ -57,7 +57,7 @@ namespace Miraren.AdorableGarden.View
         /// Lists the challenge house's decor: refills the data and the grid, or with isRefreshOnly
         /// only refreshes the cells; isRefreshScrollPosition scrolls back to the top.
         /// </summary>
-        public void Initialize(HouseGame game, HouseGameView gameView, HouseChallengeDef challengeDef, HouseType houseType, bool isRefreshOnly, bool isRefreshScrollPosition)
+        public void Initialize(HouseGame game, HouseGameView gameView, HouseChallengeDef challengeDef, HouseType houseType, bool isRefreshOnly = false, bool isRefreshScrollPosition = true)
         {
             this.game = game;
             this.gameView = gameView;
