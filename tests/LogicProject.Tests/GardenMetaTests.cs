@@ -8,6 +8,7 @@ using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.UI;
 using Miraren.View;
+using Miraren.Util.Config;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -205,6 +206,102 @@ namespace LogicProject.Tests
                 context.Ai.GetAISubController<GearGardenAISubController>().LvlUpGear(target.gid, new List<long> { feeder.gid });
                 Assert.Equal(3, target.lvl);
                 Assert.Equal(429.0 - 100 - 120 - 140, (double)target.xp, 6);
+            });
+        }
+
+        [Fact]
+        public void AG_31_DeepLinkQueryParsesAndAnEmptyCodeMakesNoServerCall()
+        {
+            string output = StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                DeepLinkGardenGameAISubController deepLinks = context.Ai.GetAISubController<DeepLinkGardenGameAISubController>();
+                Dictionary<string, string> query = DeepLinkGardenGameAISubControllerExt.ParseQuery("?a=1&b&a=x%3D2");
+                Assert.Equal("x=2", query["a"]);
+                Assert.Equal("", query["b"]);
+
+                deepLinks.ProcessDeepLink(context, "adorablegarden://promo?code=").MoveNext();
+                System.Console.WriteLine("-- empty code sent --");
+                deepLinks.ProcessDeepLink(context, "adorablegarden://promo?code=ROSE").MoveNext();
+            });
+            int marker = output.IndexOf("-- empty code sent --", System.StringComparison.Ordinal);
+            Assert.True(marker > 0, output);
+            Assert.DoesNotContain("ServerGeneric promocode-claim", output.Substring(0, marker));
+            Assert.Contains("ServerGeneric promocode-claim", output.Substring(marker));
+        }
+
+        [Fact]
+        public void AG_33_SkipItPassFirstClaimLeavesNineAndTheNextIsDueADayLater()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                Assert.NotNull(context.Ai.GetAISubController<SkipItPassGardenAISubController>());
+                Assert.Throws<UnityException>(() => SkipItPassGardenAISubControllerExt.ClaimNext(context));
+
+                Perk perk = context.Game.metaPerksManager.GetOrAddPerk(SkipItPassGardenAISubControllerExt.PERK_ID);
+                perk.lvl = 1;
+                long dayStart = global::Miraren.ServerTimeSubManager.startOfDayInLA.ToUnixTimeSeconds();
+                SkipItPassGardenAISubControllerExt.ClaimNext(context);
+
+                Assert.Equal(dayStart, perk.GetVar<long>(SkipItPassGardenAISubControllerExt.PERK_START_AT, 0));
+                Assert.Equal(9, SkipItPassGardenAISubControllerExt.GetClaimsLeft(context.Game));
+                Assert.Equal(dayStart + 86400, SkipItPassGardenAISubControllerExt.GetNextClaimAt(context.Game));
+            });
+        }
+
+        [Fact]
+        public void AG_39_DecorSeriesNextStepFollowsTheLastBoughtOne()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                Assert.NotNull(context.Ai.GetAISubController<DecorSeriesOfferGardenAISubController>());
+                ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.October2026DecorSeries;
+                try
+                {
+                    GardenGame game = context.Game;
+                    game.SetPlayerStat(PlayerStat.OurHouseChapter, 1);
+                    game.guideManager.completedGuideIds.Add("OurHouseTutorial");
+                    DecorSeriesOfferData data = game.storeManager.decorSeriesOfferData;
+                    data.windowId = DailyDecorShopController.GetCurrentWindowId();
+                    data.offerDecorIds = new List<string>();
+                    for (int i = 0; i < DecorSeriesBalance.ItemCount; i++)
+                    {
+                        data.offerDecorIds.Add("decor" + i);
+                    }
+
+                    int last = DecorSeriesBalance.StepCount - 1;
+                    data.boughtStepIndex = last - 1;
+                    Assert.Equal(last, DecorSeriesOfferGardenAISubControllerExt.GetNextStepIndex(game));
+                    data.boughtStepIndex = last;
+                    Assert.Equal(-1, DecorSeriesOfferGardenAISubControllerExt.GetNextStepIndex(game));
+                }
+                finally
+                {
+                    ClientConfig.config.abTestOverride = 0;
+                }
+            });
+        }
+
+        [Fact]
+        public void AG_40_DecorShopWindowIsTheUtcDay()
+        {
+            StartTests.Run(() =>
+            {
+                StartGarden();
+                System.TimeSpan original = global::Miraren.ServerTimeSubManager.serverOffset;
+                try
+                {
+                    global::Miraren.ServerTimeSubManager.serverOffset = System.DateTimeOffset.FromUnixTimeSeconds(172800) - System.DateTimeOffset.UtcNow;
+                    Assert.Equal("dds-2", DailyDecorShopController.GetShopWindowId());
+                    global::Miraren.ServerTimeSubManager.serverOffset = System.DateTimeOffset.FromUnixTimeSeconds(90000) - System.DateTimeOffset.UtcNow;
+                    Assert.Equal(82800, DailyDecorShopController.GetSecondsLeftInWindow());
+                }
+                finally
+                {
+                    global::Miraren.ServerTimeSubManager.serverOffset = original;
+                }
             });
         }
     }

@@ -69,6 +69,23 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         public int lastButtonClick_ = -1;
 
+        void Awake()
+        {
+            pagePrefabs = pagePrefabs ?? new ItemPagePrefab[0];
+            itemListPage = itemListPage != null ? itemListPage : Part<UIChestOpeningPage>("ItemListPage");
+            itemsContainer = itemsContainer != null ? itemsContainer : itemListPage.transform;
+            itemTitleText = itemTitleText != null ? itemTitleText : Part<TextMeshProUGUI>("ItemTitleText");
+            closeButton = closeButton != null ? closeButton : Part<UIButton>("CloseButton");
+            tapToContinueText = tapToContinueText != null ? tapToContinueText : Part<Transform>("TapToContinueText").gameObject;
+        }
+
+        T Part<T>(string partName) where T : Component
+        {
+            GameObject part = new GameObject(partName);
+            part.transform.SetParent(transform, false);
+            return part.GetComponent<T>() ?? part.AddComponent<T>();
+        }
+
         public void Initialize(BaseGame game, BaseGameView gameView, IEnumerable<LootChest> chests, string title, bool showItemListOnly, bool isCanOpenNextBox, SkyAssetPrefab chestPrefab)
         {
             Game = game;
