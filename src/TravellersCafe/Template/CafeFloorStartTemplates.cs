@@ -4,9 +4,9 @@ namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
     /// What the cafe floor, staff and sanctuary start with: the guests (each with its own guest book index),
-    /// three dishes (fast, average, slow), the promoter and chef, three breads, the camp's bath and outhouse, the
+    /// three dishes (fast, average, slow), the promoter and chef, three breads, the camp's bath and outhouse, the cafe's, bakery's and truck's facilities, the
     /// sanctuary's decor slots
-    /// (pots, makers, hatcheries, barn, fence) and one seed, sweet, chocolate, fairy and egg.
+    /// (pots, makers, hatcheries, barn, fence) and one seed, sweet, chocolate, fairy and egg; the pets and skins the permanent offers sell.
     /// </summary>
     public static class CafeFloorStartTemplates
     {
@@ -38,6 +38,16 @@ namespace Miraren.TravellersCafe.Template
                 slot.useSecMin = 10;
                 slot.useSecMax = 26;
             }
+            // The other facilities the guests' routing names (AIDispatchCoreGame), and the truck.
+            foreach (string[] roomAndUse in new[] { new[] { settings.cafeRoomId, "CafeDessert" }, new[] { settings.cafeRoomId, "CafeBeverage" }, new[] { settings.cafeRoomId, "CafeTruck" }, new[] { settings.bakeryRoomId, "BakeryBoat" }, new[] { settings.bakeryRoomId, "BakeryKiosk1" }, new[] { settings.bakeryRoomId, "BakeryKiosk2" } })
+            {
+                string use = roomAndUse[1];
+                DecorSlotData slot = CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(roomAndUse[0]), use + "DecorSlotData", use + "Decor");
+                slot.placements.Add(new PlacementData(use + "Idle", PlacementType.Idle, new UnityEngine.Vector2(15f, 9f)));
+                slot.placements.Add(new PlacementData(use + "Pay", PlacementType.Pay, new UnityEngine.Vector2(16f, 9f)));
+                slot.useSecMin = 10;
+                slot.useSecMax = 26;
+            }
             RoomData sanctuary = RoomData.GetRoomByTemplateId(settings.sanctuaryRoomId);
             foreach (string slotId in new[] { settings.sanctuaryPot1DecorSlotId, settings.sanctuaryPot2DecorSlotId, settings.sanctuaryPot3DecorSlotId, settings.sanctuaryPot4DecorSlotId, settings.sanctuaryMaker1DecorSlotId, settings.sanctuaryMaker2DecorSlotId, settings.sanctuaryHatchery1DecorSlotId, settings.sanctuaryHatchery2DecorSlotId, settings.sanctuaryBarnDecorSlotId, settings.sanctuaryFenceDecorSlotId })
             {
@@ -46,6 +56,23 @@ namespace Miraren.TravellersCafe.Template
             ItemData.Add(new GrowItemData("CloverGrowItemData", new LootData.Chest(SpecType.Acorn, 5), 0, 300, new LootData.Chest(SpecType.Acorn, 10)));
             ItemData.Add(new CandyItemData("LollipopCandyItemData", new LootData.Chest(SpecType.Acorn, 12), 0, 60, new[] { new LootData.Chest(SpecType.GrowItem, 2, "CloverGrowItemData") }));
             ItemData.Add(new ChocItemData("TruffleChocItemData", new LootData.Chest(SpecType.Acorn, 20), 0, 120, new[] { new LootData.Chest(SpecType.CraftItem, 1, "LollipopCandyItemData") }));
+            CafeStartTemplates.AddSlot(camp, settings.campLodgeDecorSlotId, "CampLodgeDecor");
+            CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(settings.bakeryRoomId), settings.bakeryOvenDecorSlotId, "BakeryOvenDecor");
+            CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(settings.bakeryRoomId), settings.bakeryWindmillDecorSlotId, "BakeryWindmillDecor");
+            // The slots' second decors, the pets and the legendary staff skins the store's permanent offers sell.
+            foreach (string[] slotAndDecor in new[] { new[] { settings.cafeTruckDecorSlotId, "CafeTruckLegoDecorData" }, new[] { settings.sanctuaryBarnDecorSlotId, "SanctuaryBarnCinderellaDecorData" }, new[] { settings.campLodgeDecorSlotId, "CampLodgeCakeDecorData" }, new[] { settings.bakeryOvenDecorSlotId, "BakeryOvenSpaceDecorData" }, new[] { settings.bakeryWindmillDecorSlotId, "BakeryWindmillSpaceDecorData" } })
+            {
+                DecorSlotData slot = DecorSlotData.GetDecorSlotByTemplateId(slotAndDecor[0]);
+                slot.decorTemplateIds = new[] { slot.decorTemplateIds[0], slotAndDecor[1] };
+                DecorData.Add(new DecorData(slotAndDecor[1], slot.templateId, true));
+            }
+            UnitData.Add(new PetUnitData("BakeryPetUnitData", 1f, null, settings.bakeryRoomId, PetUnitData.PetMoveMode.Walk) { bonus = new LootData.Chest(SpecType.BAKE_SPEED_UP, 0.25d, settings.bakeryRoomId) });
+            foreach (string[] petAndRoom in new[] { new[] { "CafePetUnitData", settings.cafeRoomId }, new[] { "CampPetUnitData", settings.campRoomId }, new[] { "SanctuaryPetUnitData", settings.sanctuaryRoomId } })
+            {
+                UnitData.Add(new PetUnitData(petAndRoom[0], 1f, null, petAndRoom[1], PetUnitData.PetMoveMode.Walk) { bonus = new LootData.Chest(SpecType.PetCafe9, -0.25d, petAndRoom[1]) });
+            }
+            SkinData.Add(new SkinData("ChefGentlemanSkinData", "ChefStaffUnitData", SkinData.Rarity.Legendary));
+            SkinData.Add(new SkinData("PromoterDJSkinData", settings.staffPromoterTemplateId, SkinData.Rarity.Legendary));
             UnitData.Add(new FairyUnitData("YangFairyUnitData", 1f, null, FairyUnitData.Rarity.Common, 0));
             FairyEggData.Add(new FairyEggData("FairyEggCommonData", FairyUnitData.Rarity.Common));
         }

@@ -12,10 +12,24 @@ namespace Miraren.TravellersCafe.View
         public TextTyper textTyper;
         public GameObject nextArrow;
         public Animator anim;
-        public LocalizedString[] textSequence;
+        public LocalizedString[] textSequence = new LocalizedString[0];
 
         public int CurTextIndex { get; set; } = -1;
         public float PrintDelay { get; set; } = -1f;
+
+        /// <summary>
+        /// A blank prefab has no parts: the typer, animator and arrow are made here.
+        /// </summary>
+        void Awake()
+        {
+            textTyper = textTyper ?? gameObject.AddComponent<TextTyper>();
+            anim = anim ?? gameObject.AddComponent<Animator>();
+            if (nextArrow == null)
+            {
+                nextArrow = new GameObject("NextArrow");
+                nextArrow.transform.SetParent(transform, false);
+            }
+        }
 
         void LateUpdate() => CutsceneViewController.OnLateUpdate(this, Time.deltaTime);
 

@@ -13,6 +13,21 @@ namespace Miraren.TravellersCafe.View
 
         public int CurCutsceneIndex { get; set; } = -1;
 
+        /// <summary>
+        /// A blank prefab has no parts: the fade and one cutscene are made here, as the prefab's children.
+        /// </summary>
+        void Awake()
+        {
+            fadeCanvasGroup = fadeCanvasGroup ?? gameObject.AddComponent<CanvasGroup>();
+            if (cutscenes == null || cutscenes.Length == 0)
+            {
+                GameObject cutscene = new GameObject("Cutscene");
+                cutscene.transform.SetParent(transform, false);
+                cutscenes = new[] { cutscene.AddComponent<CutsceneView>() };
+                cutscene.SetActive(false);
+            }
+        }
+
         public override void OnOpen() => CutscenesOverlayController.OnOpened(this);
 
         void OnDestroy() => CutscenesOverlayController.OnUnload(this);
