@@ -1,7 +1,13 @@
+using System.Collections.Generic;
 using Miraren;
+using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
+using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
+using Miraren.Numeric;
+using Miraren.Util;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -64,6 +70,37 @@ namespace LogicProject.Tests
             Assert.Equal(0, houseManager.GetHouseDecorOwnedCount("GYRug"));
             Assert.Equal(0, houseManager.GetHouseDecorUsedCount("GYRug", false));
             Assert.Equal(1, houseManager.GetHouseDecorUsedCount("GYRug", true));
+        }
+
+        [Fact]
+        public void AG_54_ThirdFinishedAdUnlocksTheVoucherDecorGrantsHeartsAndResetsTheCount()
+        {
+            StartTests.Run(() =>
+            {
+                new GameObject("MetaManager").AddComponent<MetaManager>();
+                GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
+                EngineLoop.RunFrame(1f / 30f);
+                GardenLogicContext context = manager.context;
+                HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "GYAdLamp", decorType = HouseDecorType.Topper, unlockHeart = 5, cost = LootChest.ChestVoucher(new IdleNum(3)) });
+                HouseTemplate.Register(new HouseTemplate { templateId = "CatalogGYHouse", decorCount = new[] { StringIntPair.Create("GYAdLamp", 1) } });
+                double hearts = (double)context.Game.GetResourceCount(SpecType.Heart);
+
+                List<int> watched = new List<int>(), owned = new List<int>();
+                for (int ad = 0; ad < 3; ad++)
+                {
+                    context.View.ViewEventHouseDecorCatalogUnlockRequested?.Invoke(EventDataPool.instance.GetViewEventHouseDecorCatalogUnlockRequestedData("GYAdLamp"));
+                    for (int frame = 0; frame < 10; frame++)
+                    {
+                        EngineLoop.RunFrame(0.5f);
+                    }
+                    watched.Add(context.Game.houseManager.GetUnlockDecorWatchAdCount("GYAdLamp"));
+                    owned.Add(context.Game.houseManager.GetHouseDecorOwnedCount("GYAdLamp"));
+                }
+                Assert.Equal(new[] { 1, 2, 0 }, watched);
+                Assert.Equal(new[] { 0, 0, 1 }, owned);
+                Assert.Equal(hearts + 5, (double)context.Game.GetResourceCount(SpecType.Heart));
+                
+            });
         }
     }
 }

@@ -46,6 +46,7 @@ namespace Miraren.AdorableGarden.View
             ViewEventAutoUpgradeRequested += data => dispatch(data);
             ViewEventManualPerkPurchaseRequested += data => dispatch(data);
             ViewEventHeartLvlUpRequested += data => dispatch(data);
+            ViewEventHouseDecorCatalogUnlockRequested += data => dispatch(data);
         }
     }
 }
