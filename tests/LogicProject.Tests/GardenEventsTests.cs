@@ -1,7 +1,13 @@
 using System.Collections.Generic;
+using System.Linq;
 using Miraren;
+using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.Core;
+using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
+using Miraren.AdorableGarden.View;
+using UnityEngine.StandIn;
 using UnityEngine;
 using Xunit;
 
@@ -9,6 +15,106 @@ namespace LogicProject.Tests
 {
     public class GardenEventsTests
     {
+        static GardenLogicContext StartGarden()
+        {
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
+            EngineLoop.RunFrame(1f / 30f);
+            return manager.context;
+        }
+
+        [Fact]
+        public void AG_59_SpecialGuestChargesEveryThreeHoursAndActionEndsWithoutFestival()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+                long start = now - 7 * 3600;
+                context.Game.festivalManager.specialGuest.charges = 0;
+                context.Game.festivalManager.specialGuest.chargeCDStartAt = start;
+                FestivalController.GetFestivalController(FestivalType.Easter).RefreshSpecialGuestCharges(context.Game);
+                Assert.Equal(2, context.Game.festivalManager.specialGuest.charges);
+                Assert.Equal(start + 6 * 3600, context.Game.festivalManager.specialGuest.chargeCDStartAt);
+
+                Unit unit = context.Game.floorManager.floors.Values.First().unitsManager.Create("FestGuest");
+                unit.SetUnitState(new UnitStateFestWaitForClick(90f));
+                AIActionFestMiniGame action = new AIActionFestMiniGame(unit.instanceId);
+                action.OnUpdate(context, 1f, unit);
+                Assert.True(action.isCompleted);
+                Assert.Null(unit.unitState);
+                Assert.Equal(-1, action.status);
+            });
+        }
+
+        [Fact]
+        public void AG_60_CookieMapGridTranslatesOnOddOffsetHexes()
+        {
+            Assert.Equal(new Vector2Int(1, 2), CookieCrackerUtil.TranslateGrid(0, 1, 0, 1));
+        }
+
+        [Fact]
+        public void AG_62_RaceRanksTiesTogetherFromTheClientPrediction()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                context.Game.auxRaceManager.leaderboardEntries = new[]
+                {
+                    new dbLeaderboardEntry<Avatar> { pid = "a", score = 50 },
+                    new dbLeaderboardEntry<Avatar> { pid = "b", score = 50 },
+                    new dbLeaderboardEntry<Avatar> { pid = "me", score = 40 }
+                };
+                Assert.Equal(0, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "a"));
+                Assert.Equal(0, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "b"));
+                Assert.Equal(1, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "me"));
+            });
+        }
+
+        [Fact]
+        public void AG_72_ViewEventDispatchThrowsForUnmappedAndSubclassedData()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                UnityException unmapped = Assert.Throws<UnityException>(() => GardenViewEventAIHandler.GetAndExecute(context, new UnmappedData()));
+                Assert.StartsWith("Unsupported eventData Type", unmapped.Message);
+                Assert.Throws<UnityException>(() => GardenViewEventAIHandler.GetAndExecute(context, new SubclassedUnitClickedData()));
+            });
+        }
+
+        class UnmappedData : EventData { }
+        class SubclassedUnitClickedData : ViewEventUnitClickedData { }
+
+        [Fact]
+        public void AG_73_UnitTapSetsClickedAndUnknownIdOnlyLogs()
+        {
+            string output = StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                Unit unit = context.Game.floorManager.floors.Values.First().unitsManager.Create("TapGuest");
+                UnitStateClickable clickable = new UnitStateClickable();
+                unit.SetUnitState(clickable);
+                context.View.ViewEventUnitClicked(EventDataPool.instance.GetViewEventUnitClickedData(unit.instanceId));
+                Assert.True(clickable.isClicked);
+                context.View.ViewEventUnitClicked(EventDataPool.instance.GetViewEventUnitClickedData(99999));
+            });
+            Assert.Contains("could not find unit: 99999", output);
+        }
+
+        [Fact]
+        public void AG_75_OverlayCountsAsOpenWithNoMetaManager()
+        {
+            StartTests.Run(() => Assert.True(ViewUIUtil.IsHaveOverlayOpen()));
+        }
+
+        [Fact]
+        public void AG_63_AutoDefinedRaceThemeNamesItsBundleAndHudIcon()
+        {
+            SkyAssetPrefab icon = LiveEventController.GetLiveEventController(LiveEventType.PastelGoth).GetHudIconPrefab();
+            Assert.Equal("event/race/pastelgoth/prefabs", icon.prefabBundleName);
+            Assert.Equal("RaceHudIcon_PastelGoth", icon.prefabAssetName);
+        }
         [Fact]
         public void AG_64_LTECardCountFloorsAtZeroAndTemplateIdThrows()
         {
