@@ -5,6 +5,7 @@ using Miraren.AdorableGarden.Core;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Template;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.View;
 using Miraren.UI;
 using Miraren.View;
@@ -301,6 +302,91 @@ namespace LogicProject.Tests
                 finally
                 {
                     global::Miraren.ServerTimeSubManager.serverOffset = original;
+                }
+            });
+        }
+
+        static BattlePassDef RegisterSeason(string id, long startAt, long endAt)
+        {
+            BattlePassRewardTier[] tiers = new BattlePassRewardTier[8];
+            for (int i = 0; i < tiers.Length; i++)
+            {
+                tiers[i] = new BattlePassRewardTier(i * 100, LootChest.ChestGems(i + 1), LootChest.ChestGems(10 * (i + 1)));
+            }
+            BattlePassDef season = new BattlePassDef { templateId = id, startAt = startAt, endAt = endAt, _rewardTiers = tiers };
+            BattlePassDef.Register(season);
+            return season;
+        }
+
+        [Fact]
+        public void AG_28_DailyTasksGiveTenPointsAQuestPointAndExpiredTiersAreListed()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                BattlePassGardenAISubController battlePass = context.Ai.GetAISubController<BattlePassGardenAISubController>();
+                long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+                BattlePassDef season = RegisterSeason("bp_ag28", now - Day, now + Day);
+                try
+                {
+                    context.Game.SetPlayerStat(PlayerStat.PlayerLevel, 3);
+                    battlePass.OnUpdateFourFPS(context, 0.25f);
+                    BattlePassManager manager = context.Game.battlePassManager;
+                    Assert.Equal("bp_ag28", manager.battlePassId);
+                    double points = 0;
+                    foreach (BPTask task in manager.tasks)
+                    {
+                        foreach (LootChest reward in task.rewards)
+                        {
+                            points += reward.specType == SpecType.BattlePassPt ? (double)reward.dropCount : 0;
+                        }
+                    }
+                    Assert.Equal(120 + 30, points);
+
+                    season.endAt = now - 1;
+                    manager.points = 500;
+                    manager.freeClaimed = 2;
+                    manager.premiumLvl = 1;
+                    manager.premClaimed = -1;
+                    Assert.Equal(9, BattlePassGardenAISubControllerExt.GetExpiredBattlePassRewardsToClaim(context.Game).Count);
+                }
+                finally
+                {
+                    season.endAt = 0;
+                }
+            });
+        }
+
+        [Fact]
+        public void AG_29_EliteOwnersInviteTheLegendaryGuestWithAHalfHourCooldown()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                BattlePassGardenAISubController battlePass = context.Ai.GetAISubController<BattlePassGardenAISubController>();
+                long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+                BattlePassDef season = RegisterSeason("bp_ag29", now - Day, now + Day);
+                try
+                {
+                    season.eliteGuestUnitTemplateId = "legend_ag29";
+                    UnitTemplate.Register(new LegendaryStaffUnitTemplate { templateId = "legend_ag29" });
+                    UnitTemplate.Register(new StaffUnitTemplate { templateId = "staff_ag29" });
+                    context.Game.battlePassManager.battlePassId = "bp_ag29";
+                    context.Game.battlePassManager.premiumLvl = 1;
+                    Assert.Throws<UnityException>(() => battlePass.HandleBattlePassGuestInvite(context));
+
+                    context.Game.battlePassManager.premiumLvl = 2;
+                    battlePass.HandleBattlePassGuestInvite(context);
+                    Assert.Equal("legend_ag29", context.Game.avatarManager.bpGuestId);
+                    Assert.InRange(context.Game.avatarManager.bpGuestInvCD - now, 1800, 1801);
+
+                    AIDispatchBattlePassGuest dispatch = context.Ai.aiDispatchCore.aiDispatchBattlePassGuest;
+                    Assert.True(dispatch.IsCanAccept(context, new Unit(1, "legend_ag29")));
+                    Assert.False(dispatch.IsCanAccept(context, new Unit(2, "staff_ag29")));
+                }
+                finally
+                {
+                    season.endAt = 0;
                 }
             });
         }
