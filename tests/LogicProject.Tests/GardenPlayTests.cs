@@ -25,6 +25,30 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_01_CoreSendsAnInvestorToItsDispatcherAndADefaultDispatcherOnce()
+        {
+            string output = StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                for (int frame = 0; frame < 300; frame++)
+                    EngineLoop.RunFrame(1f / 30f);
+                AIDispatchCoreGarden core = context.Ai.aiDispatchCore;
+                Unit mamaBear = context.Game.floorManager.GetFloor("LoungeFloorDef").unitsManager.units.Values.Single(unit => unit.templateId == "MamaBear001GuestUnitTemplate");
+                Assert.Equal(new[] { mamaBear.instanceId }, core.aiDispatchMamaBear.unitIds);
+                Assert.Null(mamaBear.ai.defaultAIDispatcher);
+                Assert.DoesNotContain(mamaBear.instanceId, core.unitIds);
+
+                long investorId = context.Ai.CreateNewInvestor();
+                Assert.Contains(investorId, core.unitIds);
+                EngineLoop.RunFrame(0.1f);
+                Assert.Contains(investorId, core.aiDispatchInvestor.unitIds);
+                Assert.DoesNotContain(investorId, core.unitIds);
+                Assert.Equal(new[] { mamaBear.instanceId }, core.aiDispatchMamaBear.unitIds);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void AG_16_HeartLvlUpNeedsHeartsAndReturnsTheNextLevelsPerk()
         {
             StartTests.Run(() =>
@@ -77,11 +101,7 @@ namespace LogicProject.Tests
                     cropSetDefs = new[] { new CropSetDef { templateId = "CropA", cropSetPlacementId = "CropSetA", costCoeff = new IdleNum(100), costPowBase = new IdleNum(1.5) } }
                 });
                 context.game.room.templateId = "PlayRoom";
-                RoomSubView roomSubView = new GameObject("RoomSubView").AddComponent<RoomSubView>();
-                roomSubView.transform.SetParent(context.view.transform, false);
-                roomSubView.roomParent = roomSubView.transform;
-                RoomView roomView = new GameObject("RoomView").AddComponent<RoomView>();
-                roomView.transform.SetParent(roomSubView.transform, false);
+                RoomView roomView = context.view.GetSubView<GardenSubView>().GardenView;
                 PlacementCropSet cropSetPt = new GameObject("CropSetA").AddComponent<PlacementCropSet>();
                 cropSetPt.placementId = "CropSetA";
                 cropSetPt.transform.SetParent(roomView.transform, false);

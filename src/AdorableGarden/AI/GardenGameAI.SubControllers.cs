@@ -30,6 +30,9 @@ namespace Miraren.AdorableGarden.AI
             AddAISubController(context, new DeepLinkGardenGameAISubController());
             AddAISubController(context, new PerksAISubController());
             AddAISubController(context, new MamaBearAISubController());
+            AddAISubController(context, new BearAISubController());
+            AddAISubController(context, new PetGardenAISubController());
+            AddAISubController(context, new PrestigeGardenAISubController());
         }
     }
 }

@@ -24,6 +24,7 @@ namespace Miraren.AdorableGarden.Core
             game.idleStatsManager.Init();
             game.InitFloors(GardenTemplate.GetGardenTemplateById(GardenStartTemplates.GARDEN_TEMPLATE_ID));
             GardenGameView gameView = viewObject.AddComponent<GardenGameView>();
+            CreateGardenRoom(gameView, GardenTemplate.GetGardenTemplateById(game.gardenTemplateId));
             GameObject hudObject = new GameObject("HeadsUpDisplaySubView");
             hudObject.transform.SetParent(viewObject.transform, false);
             hudObject.AddComponent<HeadsUpDisplaySubView>();

@@ -1,0 +1,92 @@
+using Miraren.AdorableGarden.Template;
+using Miraren.AdorableGarden.View;
+using Pathfinding;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.Core
+{
+    public partial class GardenGameManager
+    {
+        /// <summary>
+        /// The garden room the scene's prefab would hold: a GardenSubView with its GardenView, the
+        /// lounge and one floor view per crop floor, stacked, each with the placement points the AI
+        /// looks up (ladder ends, fly point, staff spots; in the lounge Mama Bear's table, the sleep
+        /// spots, the exit, the investor, the avatars, the honey line and the wander area), and the
+        /// A* grid over all the floors that the units path on.
+        /// </summary>
+        static void CreateGardenRoom(GardenGameView gameView, GardenTemplate gardenTemplate)
+        {
+            gameView.astarPathGraphName = "GardenGraph";
+            GridGraph gridGraph = (GridGraph)gameView.gameObject.AddComponent<AstarPath>().data.AddGraph(typeof(GridGraph));
+            gridGraph.name = gameView.astarPathGraphName;
+            gridGraph.center = new Vector3(0f, gardenTemplate.GetNumFloors() * 1.5f - 0.5f, 0f);
+            gridGraph.SetDimensions(16, gardenTemplate.GetNumFloors() * 3 + 1, 1f);
+            gridGraph.Scan();
+            GameObject subViewObject = new GameObject("GardenSubView");
+            subViewObject.transform.SetParent(gameView.transform, false);
+            GardenSubView gardenSubView = subViewObject.AddComponent<GardenSubView>();
+            gardenSubView.roomParent = subViewObject.transform;
+            GardenView gardenView = new GameObject(gardenTemplate.templateId).AddComponent<GardenView>();
+            gardenView.transform.SetParent(gardenSubView.roomParent, false);
+            gardenView.TemplateId = gardenTemplate.templateId;
+            gardenView.origin = gardenView.transform;
+            gardenView.floorParent = gardenView.transform;
+            gardenSubView.GardenView = gardenView;
+            for (int i = 0; i < gardenTemplate.GetNumFloors(); i++)
+            {
+                FloorDef floorDef = gardenTemplate.GetFloorByIndex(i);
+                FloorView floorView = new GameObject(floorDef.defId).AddComponent<FloorView>();
+                floorView.transform.SetParent(gardenView.floorParent, false);
+                floorView.transform.localPosition = new Vector3(0f, i * 3f, 0f);
+                floorView.FloorId = floorDef.defId;
+                floorView.GardenTemplateId = gardenTemplate.templateId;
+                floorView.origin = gardenView.origin;
+                AddPlacementPt<PlacementPt>(floorView, "PlacementLadderBot", new Vector2(4f, 0f));
+                AddPlacementPt<PlacementPt>(floorView, "PlacementLadderTop", new Vector2(4f, 3f));
+                AddPlacementPt<PlacementPt>(floorView, "PlacementFly", new Vector2(-4f, 0.5f));
+                for (int staffIndex = 0; staffIndex < 4; staffIndex++)
+                    AddPlacementPt<PlacementPt>(floorView, floorDef.GetStaffPlacementId(staffIndex), new Vector2(-2f + staffIndex, 0.5f));
+                if (i == 0)
+                {
+                    gardenView.LoungeFloorView = floorView;
+                    PlacementTable table = AddPlacementPt<PlacementTable>(floorView, LoungeFloorDef.GetMamaBearTablePlacementId(), new Vector2(0f, 1f));
+                    table.tableIds = new[] { new TableIds { seatPlacementId = "PlacementMamaBearSeat", servePlacementId = "PlacementMamaBearServe" } };
+                    AddPlacementPt<PlacementPt>(floorView, "PlacementMamaBearSeat", new Vector2(0f, 1f));
+                    AddPlacementPt<PlacementPt>(floorView, "PlacementMamaBearServe", new Vector2(1f, 1f));
+                    for (int hibernateIndex = 0; hibernateIndex < 10; hibernateIndex++)
+                        AddPlacementPt<PlacementPt>(floorView, LoungeFloorDef.GetHibernatePlacementId(hibernateIndex), new Vector2(-3f + hibernateIndex * 0.6f, 2f));
+                    AddPlacementPt<PlacementPt>(floorView, LoungeFloorDef.GetExitPlacementId(), new Vector2(6f, 0f));
+                    AddPlacementPt<PlacementPt>(floorView, LoungeFloorDef.GetInvestorPlacementId(), new Vector2(2f, 0.5f));
+                    PlacementLine honeyLine = AddPlacementPt<PlacementLine>(floorView, LoungeFloorDef.GetHoneyHarvestPlacementId(), new Vector2(-1f, 0.5f));
+                    honeyLine.start = AddPlacementPt<PlacementPt>(floorView, "PlacementHoneyHarvestStart", new Vector2(-2f, 0.5f));
+                    honeyLine.end = AddPlacementPt<PlacementPt>(floorView, "PlacementHoneyHarvestEnd", new Vector2(0f, 0.5f));
+                    GameObject wanderArea = new GameObject("AIWanderArea");
+                    wanderArea.layer = LayerMask.NameToLayer("AIWander");
+                    wanderArea.transform.SetParent(floorView.transform, false);
+                    wanderArea.transform.localPosition = new Vector3(0f, 0.5f, 0f);
+                    wanderArea.AddComponent<BoxCollider2D>().size = new Vector2(12f, 2f);
+                    AddPlacementPt<PlacementPt>(floorView, LoungeFloorDef.GetMamaBearCoinSourcePlacementId(), new Vector2(0f, 1.5f));
+                    AddPlacementPt<PlacementPt>(floorView, LoungeFloorDef.GetOverflowCoinPlacementId(), new Vector2(1f, 0.2f));
+                    for (int avatarIndex = 0; avatarIndex < 2; avatarIndex++)
+                        AddPlacementPt<PlacementPt>(floorView, LoungeFloorDef.GetAvatarPlacementId(avatarIndex), new Vector2(-3f + avatarIndex, 0.5f));
+                }
+                else
+                {
+                    gardenView.CropFloorViews.Add(floorView);
+                    AddPlacementPt<PlacementPt>(floorView, CropFloorDef.GetCropPlacementId(), new Vector2(0f, 0.5f));
+                    AddPlacementPt<PlacementPt>(floorView, CropFloorDef.GetCropTipPlacementId(), new Vector2(2f, 0.5f));
+                    AddPlacementPt<PlacementPt>(floorView, CropFloorDef.GetCropTipSourcePlacementId(), new Vector2(1f, 0.5f));
+                }
+            }
+        }
+
+        static T AddPlacementPt<T>(FloorView floorView, string placementId, Vector2 position) where T : PlacementPt
+        {
+            T placementPt = new GameObject(placementId).AddComponent<T>();
+            placementPt.placementId = placementId;
+            placementPt.transform.SetParent(floorView.transform, false);
+            placementPt.transform.localPosition = position;
+            return placementPt;
+        }
+    }
+}
