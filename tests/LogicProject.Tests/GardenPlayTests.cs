@@ -49,6 +49,67 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_02_AThreeFloorGardenGetsLaddersBetweenNeighboursAndFlightsFromTheLounge()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                Assert.Equal(3, GardenTemplate.GetGardenTemplateById(context.Game.gardenTemplateId).GetNumFloors());
+                List<AIDispatchUseConnector> connectors = context.Ai.aiDispatchCore.aiDispatchUseConnectors;
+                Assert.Equal(new[]
+                {
+                    "UseConnector-LoungeFloorDef-PlacementLadderBot", "UseConnector-LoungeFloorDef-PlacementLadderTop",
+                    "UseConnector-Carrot001CropTemplate-PlacementLadderBot", "UseConnector-Carrot001CropTemplate-PlacementLadderTop",
+                    "UseConnector-FromLoungeFloorDef-ToCarrot001CropTemplate", "UseConnector-FromCarrot001CropTemplate-ToLoungeFloorDef",
+                    "UseConnector-FromLoungeFloorDef-ToTomato001CropTemplate", "UseConnector-FromTomato001CropTemplate-ToLoungeFloorDef",
+                }, connectors.Select(connector => connector.dispatcherId));
+            });
+        }
+
+        [Fact]
+        public void AG_03_AHoneyCarrierGoesToTheYardAndAGuestStaysAwake180Seconds()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                UnitTemplate.Register(new GuestUnitTemplate { templateId = "LittleBear001GuestUnitTemplate" });
+                AIDispatchCoreGarden core = context.Ai.aiDispatchCore;
+                long carrierId = context.Ai.CreateNewGuest("LoungeFloorDef", "LittleBear001GuestUnitTemplate", LoungeFloorDef.GetExitPlacementId(), -1f, null);
+                Unit carrier = context.Game.GetUnit(carrierId);
+                Assert.Equal(180f, carrier.ai.awakeSecLeft);
+                carrier.SetUnitState(new UnitStateCarryHoney(new IdleNum(10)));
+
+                EngineLoop.RunFrame(0.1f);
+                Assert.Contains(carrierId, core.aiDispatchTransferToYard.unitIds);
+                Assert.DoesNotContain(carrierId, core.aiDispatchWander.unitIds);
+                Assert.DoesNotContain(carrierId, core.aiDispatchHarvestHoney.unitIds);
+            });
+        }
+
+        [Fact]
+        public void AG_06_MamaBearTopsHoneyUpToFiveMinutesAndSplitsTheMinimumOverFloors()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                IdleNum perMin = BearAISubControllerExt.CalcHoneyPerMin(game);
+                IdleNum cap = perMin * 5;
+                Assert.True((double)(perMin / 6) > 5);
+                game.ModifyResourceCount(SpecType.RawHoney, cap - 5 - game.GetResourceCount(SpecType.RawHoney));
+                game.persistVarsManager.SetVar("MamaSecTillHoney", 0f);
+
+                EngineLoop.RunFrame(0.25f);
+                Assert.Equal(System.Math.Round((double)cap), (double)game.GetResourceCount(SpecType.RawHoney), 6);
+                EngineLoop.RunFrame(0.25f);
+                Assert.Equal(System.Math.Round((double)cap), (double)game.GetResourceCount(SpecType.RawHoney), 6);
+
+                int divisor = Mathf.Max(1, game.CalcNumFloorsUnlocked() - 1);
+                Assert.Equal((double)perMin / 10 / divisor, (double)BearAISubControllerExt.CalcMinHoneyPerHarvest(context), 6);
+            });
+        }
+
+        [Fact]
         public void AG_16_HeartLvlUpNeedsHeartsAndReturnsTheNextLevelsPerk()
         {
             StartTests.Run(() =>
