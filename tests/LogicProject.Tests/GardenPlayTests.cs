@@ -8,6 +8,7 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.Numeric;
+using Miraren.Util;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -106,6 +107,46 @@ namespace LogicProject.Tests
 
                 int divisor = Mathf.Max(1, game.CalcNumFloorsUnlocked() - 1);
                 Assert.Equal((double)perMin / 10 / divisor, (double)BearAISubControllerExt.CalcMinHoneyPerHarvest(context), 6);
+            });
+        }
+
+        [Fact]
+        public void AG_09_ThirtyRawLevelsGiveTwoStarsAndFourTimesTheCropValue()
+        {
+            StartTests.Run(() =>
+            {
+                StartGarden();
+                GardenGameExt.GetCropStars(30, out int stars, out int lastStarLvlRaw, out int nextStarLvlRaw);
+                Assert.Equal((2, 49), (stars, nextStarLvlRaw));
+                Assert.Equal(4.0, (double)GardenGameExt.GetCropStarMul(30));
+                GardenGameExt.GetCropStars(599, out stars, out lastStarLvlRaw, out nextStarLvlRaw);
+                Assert.Equal((14, 599, 699), (stars, lastStarLvlRaw, nextStarLvlRaw));
+            });
+        }
+
+        [Fact]
+        public void AG_13_TimeAwayIsCappedAndUnderFiveMinutesPaysNothing()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                if (!game.IsHaveFloorUnlocked())
+                    game.UnlockFloorOnly("Carrot001CropTemplate");
+                AFKGardenAISubController afk = context.Ai.GetAISubController<AFKGardenAISubController>();
+                long maxSec = game.playerStatsManager.GetMaxAFKRewardsSec();
+
+                game.persistVarsManager.SetVar("GARDEN_AFK_SINEC_UNIX", ServerTimeSubManager.serverTimeNow.ToUnixTimeSeconds() - maxSec - 2800);
+                context.Ai.OnApplicationResume();
+                Assert.Equal(maxSec, afk.cachedAfkSec);
+                IdleNum expected = IdleNumUtil.RoundBelow1K(AFKGardenAISubControllerExt.CalcBaseAfkGoldPerMin(context) * (maxSec / 60f) * game.GetHeartLvlPerkValue(SpecType.Mgf_Afk_Gold_Up));
+                Assert.Equal((double)expected, (double)afk.cachedAfkGold);
+                Assert.True((double)afk.cachedAfkGold > 0);
+
+                afk.cachedAfkSec = -1;
+                game.persistVarsManager.SetVar("GARDEN_AFK_SINEC_UNIX", ServerTimeSubManager.serverTimeNow.ToUnixTimeSeconds() - 298);
+                context.Ai.OnApplicationResume();
+                Assert.Equal(-1, afk.cachedAfkSec);
             });
         }
 
