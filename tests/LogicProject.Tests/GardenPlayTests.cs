@@ -8,6 +8,7 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.Numeric;
+using Miraren.Util;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -22,6 +23,131 @@ namespace LogicProject.Tests
             GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
             EngineLoop.RunFrame(1f / 30f);
             return manager.context;
+        }
+
+        [Fact]
+        public void AG_01_CoreSendsAnInvestorToItsDispatcherAndADefaultDispatcherOnce()
+        {
+            string output = StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                for (int frame = 0; frame < 300; frame++)
+                    EngineLoop.RunFrame(1f / 30f);
+                AIDispatchCoreGarden core = context.Ai.aiDispatchCore;
+                Unit mamaBear = context.Game.floorManager.GetFloor("LoungeFloorDef").unitsManager.units.Values.Single(unit => unit.templateId == "MamaBear001GuestUnitTemplate");
+                Assert.Equal(new[] { mamaBear.instanceId }, core.aiDispatchMamaBear.unitIds);
+                Assert.Null(mamaBear.ai.defaultAIDispatcher);
+                Assert.DoesNotContain(mamaBear.instanceId, core.unitIds);
+
+                long investorId = context.Ai.CreateNewInvestor();
+                Assert.Contains(investorId, core.unitIds);
+                EngineLoop.RunFrame(0.1f);
+                Assert.Contains(investorId, core.aiDispatchInvestor.unitIds);
+                Assert.DoesNotContain(investorId, core.unitIds);
+                Assert.Equal(new[] { mamaBear.instanceId }, core.aiDispatchMamaBear.unitIds);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void AG_02_AThreeFloorGardenGetsLaddersBetweenNeighboursAndFlightsFromTheLounge()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                Assert.Equal(3, GardenTemplate.GetGardenTemplateById(context.Game.gardenTemplateId).GetNumFloors());
+                List<AIDispatchUseConnector> connectors = context.Ai.aiDispatchCore.aiDispatchUseConnectors;
+                Assert.Equal(new[]
+                {
+                    "UseConnector-LoungeFloorDef-PlacementLadderBot", "UseConnector-LoungeFloorDef-PlacementLadderTop",
+                    "UseConnector-Carrot001CropTemplate-PlacementLadderBot", "UseConnector-Carrot001CropTemplate-PlacementLadderTop",
+                    "UseConnector-FromLoungeFloorDef-ToCarrot001CropTemplate", "UseConnector-FromCarrot001CropTemplate-ToLoungeFloorDef",
+                    "UseConnector-FromLoungeFloorDef-ToTomato001CropTemplate", "UseConnector-FromTomato001CropTemplate-ToLoungeFloorDef",
+                }, connectors.Select(connector => connector.dispatcherId));
+            });
+        }
+
+        [Fact]
+        public void AG_03_AHoneyCarrierGoesToTheYardAndAGuestStaysAwake180Seconds()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                UnitTemplate.Register(new GuestUnitTemplate { templateId = "LittleBear001GuestUnitTemplate" });
+                AIDispatchCoreGarden core = context.Ai.aiDispatchCore;
+                long carrierId = context.Ai.CreateNewGuest("LoungeFloorDef", "LittleBear001GuestUnitTemplate", LoungeFloorDef.GetExitPlacementId(), -1f, null);
+                Unit carrier = context.Game.GetUnit(carrierId);
+                Assert.Equal(180f, carrier.ai.awakeSecLeft);
+                carrier.SetUnitState(new UnitStateCarryHoney(new IdleNum(10)));
+
+                EngineLoop.RunFrame(0.1f);
+                Assert.Contains(carrierId, core.aiDispatchTransferToYard.unitIds);
+                Assert.DoesNotContain(carrierId, core.aiDispatchWander.unitIds);
+                Assert.DoesNotContain(carrierId, core.aiDispatchHarvestHoney.unitIds);
+            });
+        }
+
+        [Fact]
+        public void AG_06_MamaBearTopsHoneyUpToFiveMinutesAndSplitsTheMinimumOverFloors()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                IdleNum perMin = BearAISubControllerExt.CalcHoneyPerMin(game);
+                IdleNum cap = perMin * 5;
+                Assert.True((double)(perMin / 6) > 5);
+                game.ModifyResourceCount(SpecType.RawHoney, cap - 5 - game.GetResourceCount(SpecType.RawHoney));
+                game.persistVarsManager.SetVar("MamaSecTillHoney", 0f);
+
+                EngineLoop.RunFrame(0.25f);
+                Assert.Equal(System.Math.Round((double)cap), (double)game.GetResourceCount(SpecType.RawHoney), 6);
+                EngineLoop.RunFrame(0.25f);
+                Assert.Equal(System.Math.Round((double)cap), (double)game.GetResourceCount(SpecType.RawHoney), 6);
+
+                int divisor = Mathf.Max(1, game.CalcNumFloorsUnlocked() - 1);
+                Assert.Equal((double)perMin / 10 / divisor, (double)BearAISubControllerExt.CalcMinHoneyPerHarvest(context), 6);
+            });
+        }
+
+        [Fact]
+        public void AG_09_ThirtyRawLevelsGiveTwoStarsAndFourTimesTheCropValue()
+        {
+            StartTests.Run(() =>
+            {
+                StartGarden();
+                GardenGameExt.GetCropStars(30, out int stars, out int lastStarLvlRaw, out int nextStarLvlRaw);
+                Assert.Equal((2, 49), (stars, nextStarLvlRaw));
+                Assert.Equal(4.0, (double)GardenGameExt.GetCropStarMul(30));
+                GardenGameExt.GetCropStars(599, out stars, out lastStarLvlRaw, out nextStarLvlRaw);
+                Assert.Equal((14, 599, 699), (stars, lastStarLvlRaw, nextStarLvlRaw));
+            });
+        }
+
+        [Fact]
+        public void AG_13_TimeAwayIsCappedAndUnderFiveMinutesPaysNothing()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                if (!game.IsHaveFloorUnlocked())
+                    game.UnlockFloorOnly("Carrot001CropTemplate");
+                AFKGardenAISubController afk = context.Ai.GetAISubController<AFKGardenAISubController>();
+                long maxSec = game.playerStatsManager.GetMaxAFKRewardsSec();
+
+                game.persistVarsManager.SetVar("GARDEN_AFK_SINEC_UNIX", ServerTimeSubManager.serverTimeNow.ToUnixTimeSeconds() - maxSec - 2800);
+                context.Ai.OnApplicationResume();
+                Assert.Equal(maxSec, afk.cachedAfkSec);
+                IdleNum expected = IdleNumUtil.RoundBelow1K(AFKGardenAISubControllerExt.CalcBaseAfkGoldPerMin(context) * (maxSec / 60f) * game.GetHeartLvlPerkValue(SpecType.Mgf_Afk_Gold_Up));
+                Assert.Equal((double)expected, (double)afk.cachedAfkGold);
+                Assert.True((double)afk.cachedAfkGold > 0);
+
+                afk.cachedAfkSec = -1;
+                game.persistVarsManager.SetVar("GARDEN_AFK_SINEC_UNIX", ServerTimeSubManager.serverTimeNow.ToUnixTimeSeconds() - 298);
+                context.Ai.OnApplicationResume();
+                Assert.Equal(-1, afk.cachedAfkSec);
+            });
         }
 
         [Fact]
@@ -77,11 +203,7 @@ namespace LogicProject.Tests
                     cropSetDefs = new[] { new CropSetDef { templateId = "CropA", cropSetPlacementId = "CropSetA", costCoeff = new IdleNum(100), costPowBase = new IdleNum(1.5) } }
                 });
                 context.game.room.templateId = "PlayRoom";
-                RoomSubView roomSubView = new GameObject("RoomSubView").AddComponent<RoomSubView>();
-                roomSubView.transform.SetParent(context.view.transform, false);
-                roomSubView.roomParent = roomSubView.transform;
-                RoomView roomView = new GameObject("RoomView").AddComponent<RoomView>();
-                roomView.transform.SetParent(roomSubView.transform, false);
+                RoomView roomView = context.view.GetSubView<GardenSubView>().GardenView;
                 PlacementCropSet cropSetPt = new GameObject("CropSetA").AddComponent<PlacementCropSet>();
                 cropSetPt.placementId = "CropSetA";
                 cropSetPt.transform.SetParent(roomView.transform, false);
