@@ -10,7 +10,6 @@ namespace Miraren.TravellersCafe
         ACCOUNTANT_NUM_ITEMS_PICK_UP,
         ACCOUNTANT_PICK_UP_MOVEMENT,
         ACORN,
-        ACORNS,
         ACORN_CONVERSION_RATE,
         ACORN_TIX_A,
         ACORN_TIX_B,
@@ -378,7 +377,8 @@ namespace Miraren.TravellersCafe
         worker_kind_bonus,
         worker_wise_bonus,
         // Other names the cafe's code uses for the same resources.
-        Acorn = ACORNS,
+        ACORNS = ACORN,
+        Acorn = ACORN,
         Gem = GEMS,
         IngredientFlour = FLOUR,
         Spade = SPADE,

@@ -1,7 +1,9 @@
+using System.Linq;
 using Miraren;
 using Miraren.Numeric;
 using Miraren.TravellersCafe;
 using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
@@ -96,19 +98,21 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_17_HiredStaffWalksToItsPost()
+        public void TC_17_StaffButtonLockedBelowStarsAndAutoUnlockSpawnsWithNoDialog()
         {
             CoreGameScene scene = StartCafe();
-            Staff chef = scene.game.UnlockStaff("ChefStaffUnitData");
-            Assert.Same(chef, scene.game.UnlockStaff("ChefStaffUnitData"));
-            long unitId = scene.ai.CreateNewStaff(CoreGameSettings.GetSettings().cafeRoomId, chef.staffId, "CafeEntrance_2");
-            AIUnit staffUnit = scene.ai.GetAIUnit(unitId);
-            scene.view.GetRoomViewByRoomId(CoreGameSettings.GetSettings().cafeRoomId).CreateUnitView(scene.game, scene.view, staffUnit.unit, null);
-            for (int i = 0; i < 300 && !scene.ai.aiStaff.IsInitComplete(staffUnit); i++)
-            {
-                EngineLoop.RunFrame(0.1f);
-            }
-            Assert.True(scene.ai.aiStaff.IsInitComplete(staffUnit));
+            StaffManageButtonView button = new GameObject("StaffManageButtonView").AddComponent<StaffManageButtonView>();
+            button.lockedIcon = new GameObject("LockedIcon");
+            button.Initialize(scene.game, scene.view);
+            Assert.True(scene.game.CountPerkValue(SpecType.StarPoint).RoundToInt() < CoreGameSettings.GetSettings().staffButtonUnlockStarLvl);
+            Assert.True(button.lockedIcon.activeSelf);
+
+            scene.game.UnlockStaff("ChefStaffUnitData");
+            EngineLoop.RunFrame(0.1f);
+            Unit chef = scene.game.GetUnitByTemplateId("ChefStaffUnitData");
+            Assert.NotNull(chef);
+            Assert.Contains(chef.instanceId, scene.ai.aiStaff.aiDispatchMoveToSpawn.unitIds);
+            Assert.False(scene.ai.tutorialAI.IsHaveTutorialLockByType("StaffUnlockChat"));
         }
 
         [Fact]
@@ -148,6 +152,141 @@ namespace LogicProject.Tests
             scene.game.GetLoginReward(loginRewardId).claimedIndex = 6;
             scene.view.ViewEventLoginRewardClaimRequested(pool.GetViewEventLoginRewardClaimRequestedData(loginRewardId, 7));
             Assert.Equal(6, scene.game.GetLoginReward(loginRewardId).claimedIndex);
+        }
+            [Fact]
+        public void TC_04_CookSecondsPickTheCategoryAndALockedGuestGetsItsFavourite()
+        {
+            Assert.Equal(CafeRecipePickerAI.CookSecCategory.Slow, CafeRecipePickerAI.GetCategoryByCookSec(36));
+            Assert.Equal(CafeRecipePickerAI.CookSecCategory.Average, CafeRecipePickerAI.GetCategoryByCookSec(20));
+            Assert.Equal(CafeRecipePickerAI.CookSecCategory.Fast, CafeRecipePickerAI.GetCategoryByCookSec(19));
+            CoreGameScene scene = StartCafe();
+            var guest = (GuestUnitData)UnitData.GetUnitById("Lion01GuestUnitData");
+            guest.unlockRequirements = new[] { new LootData.Chest(SpecType.RecipeID, 1, "StewRecipeData") };
+            Assert.Equal("StewRecipeData", new CafeRecipePickerAI().PickRecipe(scene.ai.context, guest.templateId));
+        }
+
+        [Fact]
+        public void TC_13_CraftSpeedUpCostsOneGemPerStartedFiftySeconds()
+        {
+            CoreGameScene scene = StartCafe();
+            var sanctuary = scene.ai.GetSubController<SanctuaryAISubController>();
+            string maker = CoreGameSettings.GetSettings().sanctuaryMaker1DecorSlotId;
+            CraftSlot slot = sanctuary.GetCandyMakerCraftSlots()[0];
+            slot.SetCraftItemId("LollipopCandyItemData");
+            slot.SetCraftState(1);
+            slot.SetCraftEndAt(ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds() + 125);
+            Assert.Equal(3, sanctuary.GetInstantCraftGemCost(maker, 0));
+        }
+
+        [Fact]
+        public void TC_14_RefillTimeAddsTheIngredientsTimesAndNothingMissingChargesNothing()
+        {
+            CoreGameScene scene = StartCafe();
+            ItemData.Add(new GrowItemData("TestSeedGrowItemData", new LootData.Chest(SpecType.Acorn, 1), 0, 30, new LootData.Chest(SpecType.Acorn, 1)));
+            ItemData.Add(new CandyItemData("TestCandyItemData", new LootData.Chest(SpecType.Acorn, 1), 0, 60, new[] { new LootData.Chest(SpecType.GrowItem, 2, "TestSeedGrowItemData") }));
+            Assert.Equal(120, SanctuaryAISubControllerExtension.GetRefillCostSec("TestCandyItemData"));
+            scene.game.ModifyBarnItemCount("CloverGrowItemData", 2);
+            var cost = ((CraftItemData)ItemData.GetItemById("LollipopCandyItemData")).cost;
+            MissingItemResult result = SanctuaryAISubControllerExtension.GetMissingIngredientsAndRefillCost(scene.game, cost, CoreGameSettings.GetSettings().sanctuaryMaker1DecorSlotId);
+            Assert.Empty(result.missingItems);
+            Assert.Equal(0, result.refillCost.dropCount.RoundToInt());
+        }
+
+        [Fact]
+        public void TC_15_ThreeItemsAtFiveSellForFifteenAndBadCountsAreRejected()
+        {
+            CoreGameScene scene = StartCafe();
+            scene.game.ModifyBarnItemCount("CloverGrowItemData", 3);
+            long acorns = scene.game.GetResourceCount(SpecType.ACORN);
+            EventDataPool pool = EventDataPool.instance;
+
+            scene.view.OnViewEventSanctuaryBarnSellItemRequested(pool.GetViewEventSanctuaryBarnSellItemRequestedData("CloverGrowItemData", 0));
+            scene.view.OnViewEventSanctuaryBarnSellItemRequested(pool.GetViewEventSanctuaryBarnSellItemRequestedData("CloverGrowItemData", 4));
+            Assert.Equal(3, scene.game.GetBarnItemCount("CloverGrowItemData"));
+
+            scene.view.OnViewEventSanctuaryBarnSellItemRequested(pool.GetViewEventSanctuaryBarnSellItemRequestedData("CloverGrowItemData", 3));
+            Assert.Equal(0, scene.game.GetBarnItemCount("CloverGrowItemData"));
+            for (int i = 0; i < 100; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Equal(acorns + 15, scene.game.GetResourceCount(SpecType.ACORN));
+        }
+
+        [Fact]
+        public void TC_16_EggRarityQueueIsFourBundlesWithOneRareEachAndOneEpic()
+        {
+            CoreGameScene scene = StartCafe();
+            string queue = scene.ai.GetSubController<SanctuaryEggAISubController>().GenerateNewLootString();
+            Assert.InRange(queue.Count(c => c == 'C'), 16, 20);
+            Assert.Equal(4, queue.Count(c => c == 'R'));
+            Assert.Equal(1, queue.Count(c => c == 'E'));
+        }
+
+        [Fact]
+        public void TC_23_EnergyRefillsEvery120SecondsKeepingTheRest()
+        {
+            CoreGameScene scene = StartCafe();
+            DecorSlot entrance = scene.game.GetDecorSlot(CoreGameSettings.GetSettings().cafeEntranceDecorSlotId);
+            entrance.SetDataStoreValue("PROMOTE_CUR_ENERGY", 0);
+            entrance.SetDataStoreValue("PROMOTE_LAST_USED_ENERGY_AT", ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds() - 300);
+            Assert.Equal(2, PromoteSubControllerExtension.GetCurEnergy(scene.game));
+            Assert.InRange(PromoteSubControllerExtension.GetNextEnergySec(scene.game), 59, 60);
+        }
+
+        [Fact]
+        public void TC_25_SkipAllAdsCountsDownToZero()
+        {
+            CoreGameScene scene = StartCafe();
+            scene.game.UnlockStaff("PromoterStaffUnitData");
+            EngineLoop.RunFrame(0.1f);
+            Assert.False(BuffSkipAdsBySec.IsSkipAllAds(scene.game));
+            BuffSkipAdsBySec.AddSkipAllAdsSec(scene.game, 90);
+            Assert.True(BuffSkipAdsBySec.IsSkipAllAds(scene.game));
+            Staff promoter = scene.game.staffManager.Get("PromoterStaffUnitData");
+            for (int i = 0; i < 100; i++)
+            {
+                EngineLoop.RunFrame(1f);
+            }
+            Assert.False(BuffSkipAdsBySec.IsSkipAllAds(scene.game));
+            Assert.Equal(0f, promoter.GetDataValue("BuffPromoter.SkipAllAdsUnixSec", -1f));
+        }
+
+        [Fact]
+        public void TC_28_RecipePriceIsAcornsPerSecondTimesCookSeconds()
+        {
+            CoreGameScene scene = StartCafe();
+            CafeRecipeData pancake = CafeRecipeData.GetRecipeById("PancakeRecipeData");
+            long expected = (scene.game.GetAcornsPerSecByRecipeId(pancake.templateId) * pancake.cookSec).RoundToInt();
+            Assert.True(expected > 0);
+            Assert.Equal(expected, scene.game.GetRecipeSellPrice(pancake.templateId).dropCount.RoundToLong());
+        }
+            [Fact]
+        public void TC_12_TwoHundredFiftySecondsLeftCostFiveGemsAndAFullPotRefusesSeeds()
+        {
+            CoreGameScene scene = StartCafe();
+            string pot = CoreGameSettings.GetSettings().sanctuaryPot1DecorSlotId;
+            scene.game.GetRoomByDecorSlot(pot).UnlockDecor(pot, "SanctuaryPot1Decor");
+            scene.game.ModifyResourceCount(SpecType.ACORN, 100);
+            var pots = scene.ai.GetSubController<SanctuaryPotAISubController>();
+            pots.GrowItem(pot, "CloverGrowItemData");
+            SanctuaryPotAISubControllerExtension.SetPotGrowingStartAt(scene.game.GetDecorSlot(pot), ServerTimeSubManager.serverTimeUtc.AddSeconds(-50));
+            Assert.Equal(5, pots.GetInstantGrowGemCost(pot));
+            Assert.Throws<UnityException>(() => pots.GrowItem(pot, "CloverGrowItemData"));
+        }
+
+        [Fact]
+        public void TC_21_IcebreakerMakesTwoShovelsIn400Minutes()
+        {
+            CoreGameScene scene = StartCafe();
+            string cafe = CoreGameSettings.GetSettings().cafeRoomId;
+            UnitData.Add(new StaffUnitData("IcebreakerStaffUnitData", 2f, "BuffIcebreaker", cafe, CoreGameSettings.GetSettings().cafeEntrancePlacementId));
+            Staff icebreaker = scene.game.UnlockStaff("IcebreakerStaffUnitData");
+            EngineLoop.RunFrame(0.1f);
+            icebreaker.SetDataValue("BuffIcebreaker.lastUsedUnix", ServerTimeSubManager.serverTimeUtc.AddMinutes(-400).ToUnixTimeSeconds());
+            EngineLoop.RunFrame(0.1f);
+            var state = Assert.IsType<UnitStateIcebreakerWaitToPay>(scene.game.GetUnitByTemplateId("IcebreakerStaffUnitData").unitState);
+            Assert.Equal(2, state.spadeCount);
         }
     }
 }

@@ -53,6 +53,7 @@ namespace Miraren.TravellersCafe.Core
             RoomCameraScroller roomScroller = new GameObject("RoomCameraScroller").AddComponent<RoomCameraScroller>();
             roomScroller.transform.SetParent(view.transform, false);
             roomScroller.roomCamera = roomScroller.gameObject.AddComponent<Camera>();
+            roomScroller.gameObject.tag = "MainCamera";
             roomsSubView.roomScroller = roomScroller;
             roomScroller.Initialize(game, view);
             ai = new CoreGameAI(game, view, new AIActionManagerCore());
@@ -63,6 +64,10 @@ namespace Miraren.TravellersCafe.Core
             ai.AddSubController(new GeneralStoreSubController());
             ai.AddSubController(new BattlePassAISubController());
             ai.AddSubController(new SpecialUnitSubController());
+            ai.AddSubController(new SanctuaryAISubController());
+            ai.AddSubController(new SanctuaryPotAISubController());
+            ai.AddSubController(new SanctuaryEggAISubController());
+            ai.AddSubController(new SanctuaryFairyAISubController());
             ai.AddSubController(ai.tutorialAI);
             ConnectEvents();
             AddEventsSubControllers();
