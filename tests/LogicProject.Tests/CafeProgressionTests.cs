@@ -158,5 +158,103 @@ namespace LogicProject.Tests
             Assert.Equal(-1, manager.GetFreeClaimed());
             Assert.Equal(420, manager.GetBattlePassPoints(false));
         }
+
+        [Fact]
+        public void TC_29_ADecorIsListedOnlyForThePlayerAndWhenPurchasableUnlockedOrSharded()
+        {
+            CoreGameScene scene = StartCafe();
+            DecorData upgrade = new DecorData("CafeTable1UpgradeDecor", "CafeTable1DecorSlotData", true);
+            DecorData.Add(upgrade);
+            DecorData placeholder = new DecorData("CafeTable1PlaceholderDecor", "CafeTable1DecorSlotData", false) { isPurchaseList = true };
+            DecorData.Add(placeholder);
+
+            Assert.True(DecorViewUtil.IsShowDecorInList(scene.game, "CafeTable1Decor"));
+            Assert.False(DecorViewUtil.IsShowDecorInList(scene.game, upgrade.templateId));
+            Assert.False(DecorViewUtil.IsShowDecorInList(scene.game, placeholder.templateId));
+            Assert.False(DecorViewUtil.IsShowDecorInList(scene.game, "NoSuchDecor"));
+            upgrade.isPurchaseList = true;
+            Assert.True(DecorViewUtil.IsShowDecorInList(scene.game, upgrade.templateId));
+            upgrade.isPurchaseList = false;
+            scene.game.GrantLoot(new LootData.Chest(SpecType.UPGRADE_DECOR, 1, upgrade.templateId));
+            Assert.True(DecorViewUtil.IsShowDecorInList(scene.game, upgrade.templateId));
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_31_RoomsWithAnUnlockedDecorAreUnlockedAndScrollingStopsAtTheLastRoom()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            RoomsSubView rooms = scene.view.GetSubView<RoomsSubView>();
+            Assert.True(scene.game.IsRoomUnlocked(settings.cafeRoomId));
+            Assert.True(scene.game.GetDecorSlot("CafeTable1DecorSlotData").CountNumPlayerDecorsUnlocked() > 0);
+            long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
+            scene.view.OnViewEvent(EventDataPool.instance.GetViewEventUnlockRoomClickedData(settings.cafeRoomId));
+            Assert.Equal(acorns, scene.game.GetResourceCount(SpecType.ACORNS));
+
+            scene.game.SetCurRoomId(settings.campRoomId);
+            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.LEFT);
+            Assert.Equal(settings.campRoomId, scene.game.CurRoomId);
+            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.RIGHT);
+            Assert.Equal(settings.cafeRoomId, scene.game.CurRoomId);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_35_TiersAreClaimedInOrderGemsFillTheGapToTheNextTierAndThePassIsBoughtOnce()
+        {
+            EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.Star, ConfigUtil.GetBattlePassUnlockStars()));
+            BattlePassAISubController pass = scene.ai.GetSubController<BattlePassAISubController>();
+            pass.OnUpdateFourFPS();
+            Assert.Equal(BattlePassSeasonData.GetActive().id, scene.game.battlePassManager.battlePassId);
+            scene.game.ModifyBattlePassPoints(420, "Test");
+
+            Assert.Throws<UnityException>(() => pass.ClaimTierRewards(1, false));
+            pass.ClaimTierRewards(0, false);
+            Assert.Equal(0, scene.game.battlePassManager.GetFreeClaimed());
+            scene.game.ModifyResourceCount(SpecType.GEMS, 20);
+            pass.UnlockTierWithGems(4);
+            Assert.Equal(500, scene.game.battlePassManager.GetBattlePassPoints());
+
+            UnityEngine.Purchasing.StoreController.testApprovePurchase = productId => true;
+            try
+            {
+                pass.Purchase(false);
+                Assert.Equal(1, scene.game.battlePassManager.GetPremiumLvl(true));
+                Assert.Throws<UnityException>(() => pass.Purchase(false));
+            }
+            finally
+            {
+                UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
+            }
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_37_AutoDigTakesTheSmallestOfPerkCookiesAndDigsLeft()
+        {
+            CoreGameScene scene = StartCafe();
+            DecorData table = DecorData.GetDecorById("CafeTable1Decor");
+            table.perks.Add(new LootData.Chest(SpecType.TreasureHuntAutoDigCount, 3));
+            table.perks.Add(new LootData.Chest(SpecType.ModifierChestCoinGemBonus, 1000));
+            scene.game.partialPerkCache.Clear();
+            scene.game.ModifyResourceCount(SpecType.Cookie, 10);
+            scene.game.ModifyPlayStats(PlayStats.TreasureHuntDigCounts, 1, "EarlierMap");
+            scene.ai.GetSubController<TreasureHuntSubController>().GenerateTreasureHuntMap();
+            TreasureHuntMap map = scene.game.treasureHuntManager.treasureHuntMap;
+            Assert.Equal(3, TreasureHuntMapController.CalcAutoDigCount(scene.ai.context));
+            TreasureHuntDigSpot spot = map.digSpots.Find(digSpot => digSpot.specType == SpecType.Coin) ?? map.digSpots[0];
+            TreasureHuntDigResult result = TreasureHuntMapController.DigSpot(scene.ai.context, spot.instanceId);
+
+            Assert.Equal(2, TreasureHuntMapController.CalcAutoDigCount(scene.ai.context));
+            if (spot.specType == SpecType.Coin && result.weight == 30)
+            {
+                Assert.Equal(200, result.reward.dropCount.RoundToInt());
+            }
+            EngineLoop.Reset();
+        }
     }
 }

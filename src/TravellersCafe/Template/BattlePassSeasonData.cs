@@ -38,6 +38,8 @@ namespace Miraren.TravellersCafe.Template
                 endAt = new DateTimeOffset(2036, 1, 1, 0, 0, 0, TimeSpan.Zero).ToUnixTimeSeconds(),
                 rewardTiers = new RewardTier[numTiers],
                 tierUnlockCost = new LootData.Chest(SpecType.GEMS, 20),
+                priceLow = LootData.Chest.ChestIAPProduct(id + "Premium", id + "PremiumAndroid", id + "PremiumChina"),
+                priceHigh = LootData.Chest.ChestIAPProduct(id + "Elite", id + "EliteAndroid", id + "EliteChina"),
             };
             for (int i = 0; i < numTiers; i++)
             {

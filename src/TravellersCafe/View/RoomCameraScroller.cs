@@ -43,6 +43,7 @@ namespace Miraren.TravellersCafe.View
         public void Initialize(CoreGame game, CoreGameView gameView)
         {
             this.game = game;
+            ViewEventRoomScroll += eventData => gameView.OnViewEvent(eventData);
             leftButton?.onClick.AddListener(() => OnDirectionButtonClick(RoomData.RoomDir.LEFT));
             rightButton?.onClick.AddListener(() => OnDirectionButtonClick(RoomData.RoomDir.RIGHT));
             upButton?.onClick.AddListener(() => OnDirectionButtonClick(RoomData.RoomDir.UP));
