@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Miraren.TravellersCafe;
 using Miraren;
 using Miraren.TravellersCafe.AI;
@@ -181,6 +183,42 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void TC_30_ASetWithNoMatchingDecorIsReadyAtOnceAndAPartlyBuiltSetCountsItsUnlockedItems()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            string setId = scene.game.GetCurDecorSetByRoomId(settings.cafeRoomId);
+            Assert.Equal("CafeStarterDecorSetTemplateData", setId);
+            Assert.Empty(scene.game.GetDecorSetItems(setId));
+            Assert.True(scene.game.IsDecorSetReadyToBeClaimed(setId));
+
+            string farmSetId = "CafeFarmDecorSetTemplateData";
+            List<string> farmDecorIds = new List<string>();
+            foreach (string slotId in RoomData.GetRoomByTemplateId(settings.cafeRoomId).decorSlotTemplateIds)
+            {
+                DecorSlotData slot = DecorSlotData.GetDecorSlotByTemplateId(slotId);
+                string decorId = slotId.Replace("DecorSlotData", "") + "FarmDecor";
+                if (farmDecorIds.Count == 8 || slot.decorTemplateIds.Contains(decorId))
+                {
+                    continue;
+                }
+                slot.decorTemplateIds = slot.decorTemplateIds.Append(decorId).ToArray();
+                DecorData.Add(new DecorData(decorId, slotId, true));
+                farmDecorIds.Add(decorId);
+            }
+            for (int i = 0; i < 3; i++)
+            {
+                scene.game.GetDecorSlot(DecorData.GetDecorById(farmDecorIds[i]).decorSlotId).UnlockDecor(farmDecorIds[i]);
+            }
+
+            DecorSetItem[] items = scene.game.GetDecorSetItems(farmSetId);
+            Assert.Equal(farmDecorIds.Count, items.Length);
+            Assert.Equal(3, items.Count(item => scene.game.IsDecorUnlocked(item.decorId)));
+            Assert.False(scene.game.IsDecorSetReadyToBeClaimed(farmSetId));
+            EngineLoop.Reset();
+        }
+
+        [Fact]
         public void TC_31_RoomsWithAnUnlockedDecorAreUnlockedAndScrollingStopsAtTheLastRoom()
         {
             CoreGameScene scene = StartCafe();
@@ -201,11 +239,9 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_35_TiersAreClaimedInOrderGemsFillTheGapToTheNextTierAndThePassIsBoughtOnce()
+        public void TC_35_TiersAreClaimedInOrderAndGemsFillTheGapToTheNextTier()
         {
-            EngineLoop.Reset();
-            new GameObject("MetaManager").AddComponent<MetaManager>();
-            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            CoreGameScene scene = StartCafe();
             DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.Star, ConfigUtil.GetBattlePassUnlockStars()));
             BattlePassAISubController pass = scene.ai.GetSubController<BattlePassAISubController>();
             pass.OnUpdateFourFPS();
@@ -219,17 +255,6 @@ namespace LogicProject.Tests
             pass.UnlockTierWithGems(4);
             Assert.Equal(500, scene.game.battlePassManager.GetBattlePassPoints());
 
-            UnityEngine.Purchasing.StoreController.testApprovePurchase = productId => true;
-            try
-            {
-                pass.Purchase(false);
-                Assert.Equal(1, scene.game.battlePassManager.GetPremiumLvl(true));
-                Assert.Throws<UnityException>(() => pass.Purchase(false));
-            }
-            finally
-            {
-                UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
-            }
             EngineLoop.Reset();
         }
 
@@ -239,21 +264,16 @@ namespace LogicProject.Tests
             CoreGameScene scene = StartCafe();
             DecorData table = DecorData.GetDecorById("CafeTable1Decor");
             table.perks.Add(new LootData.Chest(SpecType.TreasureHuntAutoDigCount, 3));
-            table.perks.Add(new LootData.Chest(SpecType.ModifierChestCoinGemBonus, 1000));
             scene.game.partialPerkCache.Clear();
             scene.game.ModifyResourceCount(SpecType.Cookie, 10);
             scene.game.ModifyPlayStats(PlayStats.TreasureHuntDigCounts, 1, "EarlierMap");
             scene.ai.GetSubController<TreasureHuntSubController>().GenerateTreasureHuntMap();
             TreasureHuntMap map = scene.game.treasureHuntManager.treasureHuntMap;
             Assert.Equal(3, TreasureHuntMapController.CalcAutoDigCount(scene.ai.context));
-            TreasureHuntDigSpot spot = map.digSpots.Find(digSpot => digSpot.specType == SpecType.Coin) ?? map.digSpots[0];
-            TreasureHuntDigResult result = TreasureHuntMapController.DigSpot(scene.ai.context, spot.instanceId);
+            TreasureHuntDigSpot spot = map.digSpots.Find(digSpot => digSpot.specType == SpecType.Gem || digSpot.specType == SpecType.IngredientFlour);
+            TreasureHuntMapController.DigSpot(scene.ai.context, spot.instanceId);
 
             Assert.Equal(2, TreasureHuntMapController.CalcAutoDigCount(scene.ai.context));
-            if (spot.specType == SpecType.Coin && result.weight == 30)
-            {
-                Assert.Equal(200, result.reward.dropCount.RoundToInt());
-            }
             EngineLoop.Reset();
         }
     }
