@@ -331,7 +331,6 @@ namespace Miraren.TravellersCafe
         TreasureHuntAutoDigCount,
         UNLOCK_DECOR,
         UNLOCK_PET,
-        UNLOCK_ROOM,
         UNLOCK_SKIN,
         UPGRADER,
         UPGRADE_DECOR,
@@ -382,5 +381,6 @@ namespace Miraren.TravellersCafe
         Gem = GEMS,
         IngredientFlour = FLOUR,
         Spade = SPADE,
+        UNLOCK_ROOM = Room_Unlock,
     }
 }

@@ -8,6 +8,7 @@ using Miraren.Account;
 using Miraren.Ads;
 using Miraren.Analytics;
 using Miraren.Consent;
+using Miraren.CrossPromo;
 using Miraren.Util.Config;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -289,6 +290,51 @@ namespace LogicProject.Tests
             Assert.True(ConfigUtilExt.IsAdMon3ForcedInter());
             Player(meta, "p", 0, new DateTimeOffset(2025, 8, 25, 0, 0, 0, TimeSpan.Zero));
             Assert.False(ConfigUtilExt.IsAdMon3ForcedInter());
+        }
+
+        [Fact]
+        public void SH_01_ShowAdSkipsOrFallsBackToTheNextWorker()
+        {
+            MetaManager meta = Start();
+            SkyAdsSubManager ads = meta.GetSubManager<SkyAdsSubManager>();
+            ads.hasNoAdsPerk = true;
+            AdViewState? result = null;
+            ads.ShowAd("Shop", s => result = s);
+            Assert.Equal(AdViewState.WatchAdsSuccess, result);
+            Assert.DoesNotContain("Attempt", log.ToString());
+
+            ads.hasNoAdsPerk = false;
+            Stats(meta).SetPlayerStat(PlayerStat.FirstRVEcpm, 150d);
+            SkyAdsApplovinSubWorker appLovin = (SkyAdsApplovinSubWorker)ads.GetSubWorkerByType(typeof(SkyAdsApplovinSubWorker));
+            appLovin.weight = 3;
+            appLovin.skyAppLovinAds.ForEach(ad => ad.weight = 0);
+            UnityEngine.Random.InitState(2);
+            result = null;
+            ads.ShowAd("Shop", s => result = s);
+            for (int i = 0; i < 5 && result == null; i++)
+            {
+                Frame();
+            }
+            Assert.Equal(AdViewState.WatchAdsSuccess, result);
+            Assert.Contains("Attempt 1/2 worker: Miraren.Ads.SkyAdsApplovinSubWorker", log.ToString());
+            Assert.Contains("Attempt 2/2 worker: Miraren.Ads.SkyAdsIronSourceSubWorker State: Success", log.ToString());
+            Assert.Equal(1, Stats(meta).GetPlayerStat<int>(PlayerStat.AdWatches));
+        }
+
+        [Fact]
+        public void SH_03_CrossPromoTakesOverByViewCount()
+        {
+            MetaManager meta = Start();
+            ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.Monetize2CrossPromo;
+            new CrossPromoAppDef("app.other");
+            SkyAdsCrossPromoSubWorker worker = (SkyAdsCrossPromoSubWorker)meta.GetSubManager<SkyAdsSubManager>().GetSubWorkerByType(typeof(SkyAdsCrossPromoSubWorker));
+            AdsManager adsManager = meta.GetSubManager<PlayerDataSubManager>().GetDbPlayer().playerData.metaSave.adsManager;
+            adsManager.countSinceLastCrossPromo = 7;
+            Assert.All(Enumerable.Range(0, 50), i => Assert.True(worker.IsShowCrossPromoTakeOver("Shop")));
+            Assert.False(worker.IsShowCrossPromoTakeOver("ForcedInter"));
+            adsManager.countSinceLastCrossPromo = 5;
+            int takeOvers = Enumerable.Range(0, 1000).Count(i => worker.IsShowCrossPromoTakeOver("Shop"));
+            Assert.InRange(takeOvers, 450, 610);
         }
     }
 }

@@ -22,7 +22,7 @@ using static LogicProject.Tests.SharedAdsTests;
 using Chest = LootData.Chest;
 using CoreGame = Miraren.TravellersCafe.Core.CoreGame;
 using DecorSlot = Miraren.TravellersCafe.Model.DecorSlot;
-using GardenSpecType = Miraren.AdorableGarden.Loot.SpecType;
+using GardenSpecType = global::Miraren.AdorableGarden.Loot.SpecType;
 using Item = Miraren.TravellersCafe.Model.Item;
 using SpecType = Miraren.TravellersCafe.SpecType;
 using Unit = Miraren.AdorableGarden.Model.Unit;
@@ -143,6 +143,121 @@ namespace LogicProject.Tests
             Chest gem = new Chest(SpecType.Gem, 2);
             Assert.Same(gem, LootUtil.GetFirstChestOfType(new[] { null, Chest.ChestAcorn(1), gem }, SpecType.Gem));
             Assert.Null(LootUtil.GetFirstChestOfType(null, SpecType.Gem));
+        }
+
+        [Fact]
+        public void SH_26_DecorInALockedRoomMissesTheRoomRequirement()
+        {
+            CoreGame game = new GameObject("CoreGameScene").AddComponent<CoreGameScene>().game;
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            foreach (string slotId in RoomData.GetRoomByTemplateId(settings.sanctuaryRoomId).decorSlotTemplateIds)
+            {
+                game.GetDecorSlot(slotId).unlockedDecorIds.Clear();
+            }
+            Assert.False(game.IsRoomUnlocked(settings.sanctuaryRoomId));
+            Chest decor = new Chest(SpecType.Decor_Unlock, 1, DecorSlotData.GetDecorSlotByTemplateId(settings.sanctuaryPot1DecorSlotId).decorTemplateIds[0]);
+            Assert.False(game.IsAllRequirementMet(decor, out string missingReq));
+            Assert.Equal("UnlockReqShort/ROOM", missingReq);
+            Assert.Equal("UnlockReq/LoginReward", new Chest(SpecType.SpecialReq, 1, "Login Reward").GetUnlockRequirementString());
+        }
+
+        [Fact]
+        public void SH_27_SpecTypeClassDescriptionAndSound()
+        {
+            Assert.True(global::Miraren.Loot.SpecTypeExt.IsPerk(SpecType.STAR));
+            Assert.Equal("Resources/PLANK_Desc", (string)global::Miraren.Loot.SpecTypeExt.ToDescription(SpecType.BRICK));
+            Assert.Equal("SFX_CollectGems", global::Miraren.Loot.SpecTypeExt.GetCollectAudioName(SpecType.LIVE_EVENT_TOKEN_PRIDE));
+        }
+
+        static global::Miraren.AdorableGarden.AI.GardenLogicContext StartGarden()
+        {
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            global::Miraren.AdorableGarden.Core.GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<global::Miraren.AdorableGarden.Core.GardenGameManager>();
+            Frame();
+            return manager.context;
+        }
+
+        [Fact]
+        public void SH_32_KeysOpenOneBoxEachAndOpeningIsCappedAt250()
+        {
+            global::Miraren.AdorableGarden.AI.GardenLogicContext context = StartGarden();
+            LootboxTemplate.Register(new LootboxTemplate { templateId = "SH32LootboxTemplate" });
+            var results = LootUtil.GrantLootAndBoxes(context, new[] { new LootChest(GardenSpecType.BoxKey, 3, "SH32LootboxTemplate"), LootChest.ChestGold(10) });
+            Assert.Equal(4, results.Count);
+            Assert.Equal(3, results.Count(r => r.original.specType == GardenSpecType.BoxKey && (double)r.original.dropCount == 1));
+            Assert.Equal(10.0, (double)context.Game.GetResourceCount(GardenSpecType.Coin), 3);
+
+            GardenSpecType[] keys = global::Miraren.AdorableGarden.Loot.SpecTypeExt.GetLootBoxTypes();
+            context.Game.GrantLoot(LootChest.ChestLootBoxKey(keys[keys.Length - 1], 200));
+            context.Game.GrantLoot(LootChest.ChestLootBoxKey(keys[keys.Length - 2], 80));
+            Assert.Equal(new[] { 200.0, 50.0 }, LootboxUtil.GetMaxKeysToOpen(context.Game).Select(key => (double)key.dropCount));
+        }
+
+        [Fact]
+        public void SH_33_GearRarityAndPerkText()
+        {
+            Assert.Equal(GearRarity.gold, GearUtil.SpecTypeToGearRarity(GardenSpecType.season_gear_c_drop));
+            Assert.Equal(GearRarity.dull, GearUtil.SpecTypeToGearRarity(GardenSpecType.Coin));
+            StringParamLoc percent = GearUtil.PerkValueToString(0.25);
+            Assert.Equal("Common/AddPercent", percent.term);
+            Assert.Equal(25, Assert.Single(percent.parameters));
+            Assert.Throws<UnityException>(() => GearUtil.GetGearPerkDescription(new LootChest(GardenSpecType.global_office_bonus, 0.1) { prop1 = "Bogus" }));
+        }
+
+        [Fact]
+        public void SH_35_PerkValues()
+        {
+            StringParamLoc time = PerkUtil.GetPerkValue(new LootChest(GardenSpecType.PerkCharReward, 2));
+            Assert.Equal("Perks/ValueAddTime", time.term);
+            Assert.Equal(10d, (double)(IdleNum)Assert.Single(time.parameters));
+            StringParamLoc percent = PerkUtil.GetPerkValue(new LootChest(GardenSpecType.PerkGardenLvl, 0.25));
+            Assert.Equal("Common/AddPercent", percent.term);
+            Assert.Equal(25, Assert.Single(percent.parameters));
+        }
+
+        [Fact]
+        public void SH_37_BaseSkinIsTheBasicOne()
+        {
+            SkinData.Add(new SkinData("ChefRare", "SH37StaffUnitData", SkinData.Rarity.Rare));
+            SkinData.Add(new SkinData("ChefBasic", "SH37StaffUnitData", SkinData.Rarity.Basic));
+            Assert.Equal("ChefBasic", StaffUtil.GetBaseSkinForStaff("SH37StaffUnitData"));
+        }
+
+        [Fact]
+        public void SH_38_HouseNamesAndDecorRules()
+        {
+            Assert.Equal("HouseType/Request", (string)HouseViewUtil.GetHouseName(HouseType.Request));
+            Assert.Equal("", (string)HouseViewUtil.GetHouseName(HouseType.Event));
+            Assert.False(HouseViewUtil.IsCanMoveDecor(HouseDecorType.Flooring));
+            Assert.Equal(global::Miraren.AdorableGarden.HouseDecorTags.None, HouseViewUtil.StringToHouseDecorTag("bogus"));
+        }
+
+        [Fact]
+        public void SH_39_UnitPlacementIdAndDecorSize()
+        {
+            Assert.Equal("Placement_Unit3", HouseViewUtil.GetUnitPlacementId(2));
+            Sprite sprite = Sprite.Create(new Texture2D(200, 50), new Rect(0, 0, 200, 50), new Vector2(0.5f, 0.5f), 100);
+            Vector2 size = HouseViewUtil.GetDecorWorldSize(null, sprite, 64);
+            Assert.Equal(2.0f, size.x, 4);
+            Assert.Equal(0.64f, size.y, 4);
+        }
+
+        [Fact]
+        public void SH_40_DuplicateMilestoneChaptersAreRejected()
+        {
+            var field = typeof(global::Miraren.AdorableGarden.AI.SkyOfferGenerator).GetField("gardenGenerators", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            var generators = (global::Miraren.AdorableGarden.AI.SkyOfferGenerator[])field.GetValue(null);
+            ExporterVerify.LogicProjectExporterVerifyOffers();
+            try
+            {
+                field.SetValue(null, new global::Miraren.AdorableGarden.AI.SkyOfferGenerator[] { new global::Miraren.AdorableGarden.AI.SkyOfferMilestoneEpicBoxGenerator(3, 2), new global::Miraren.AdorableGarden.AI.SkyOfferMilestoneLegendaryBoxGenerator(3, 2) });
+                UnityException e = Assert.Throws<UnityException>(() => ExporterVerify.LogicProjectExporterVerifyOffers());
+                Assert.EndsWith("Has Duplicates: 3.2", e.Message);
+            }
+            finally
+            {
+                field.SetValue(null, generators);
+            }
         }
 
         [Fact]
