@@ -30,8 +30,14 @@ namespace Miraren.AdorableGarden.AI
             AddAISubController(context, new DeepLinkGardenGameAISubController());
             AddAISubController(context, new PerksAISubController());
             AddAISubController(context, new MamaBearAISubController());
+<<<<<<< HEAD
             AddAISubController(context, new SkipItPassGardenAISubController());
             AddAISubController(context, new DecorSeriesOfferGardenAISubController());
+=======
+            AddAISubController(context, new BearAISubController());
+            AddAISubController(context, new PetGardenAISubController());
+            AddAISubController(context, new PrestigeGardenAISubController());
+>>>>>>> final
         }
     }
 }
