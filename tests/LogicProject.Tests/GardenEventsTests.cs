@@ -4,9 +4,11 @@ using Miraren;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
+using Miraren.Numeric;
 using UnityEngine.StandIn;
 using UnityEngine;
 using Xunit;
@@ -68,6 +70,46 @@ namespace LogicProject.Tests
                 Assert.Equal(0, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "a"));
                 Assert.Equal(0, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "b"));
                 Assert.Equal(1, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "me"));
+            });
+        }
+
+        [Fact]
+        public void AG_66_GeneratorResetCostsCooldownMinutesPlusThree()
+        {
+            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            MergeGenItem generator = new MergeGenItem { cdUntil = now + 61 };
+            Assert.Equal(5, generator.GetGenResetCost());
+            generator.cdUntil = now + 1;
+            Assert.Equal(4, generator.GetGenResetCost());
+            generator.cdUntil = 0;
+            Assert.Equal(0, generator.GetGenResetCost());
+        }
+
+        [Fact]
+        public void AG_70_PetFeedCarriesXpOverSeveralLevels()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+                PetEventDef.Register(new PetEventDef { templateId = "PetFeedEvent", type = PetEventType.Generic, petTemplateId = "PetA", startAt = now - 60, endAt = now + 3600 });
+                PetEventManager pets = context.Game.petEventManager;
+                pets.ResetToNewEvent("PetFeedEvent");
+                pets.petXp = 20;
+                pets.petRewardsClaimed = 3;
+                pets.ModPetFood(100);
+                PetEventController controller = PetEventController.GetPetEventController(PetEventType.Generic);
+                int feed = controller.GetPetXpNeededToLvl(1) + controller.GetPetXpNeededToLvl(2) - 20 + 5;
+                List<int> levels = new List<int>();
+                pets.ModelEventPetXpUpdated += data => { };
+                pets.ModelEventPetLvlUpdated += data => levels.Add(data.newValue);
+
+                context.View.ViewEventPetFeedRequested(EventDataPool.instance.GetViewEventPetFeedRequestedData(new IdleNum(feed)));
+
+                Assert.Equal(new[] { 2, 3 }, levels);
+                Assert.Equal(3, pets.petLvl);
+                Assert.Equal(5, pets.petXp);
+                Assert.Equal(100 - feed, pets.resourceManager.Get(SpecType.PetFood).RoundToInt());
             });
         }
 

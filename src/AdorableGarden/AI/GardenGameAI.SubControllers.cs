@@ -30,6 +30,7 @@ namespace Miraren.AdorableGarden.AI
             AddAISubController(context, new DeepLinkGardenGameAISubController());
             AddAISubController(context, new PerksAISubController());
             AddAISubController(context, new MamaBearAISubController());
+            AddAISubController(context, new PetEventGardenAISubController());
         }
     }
 }
