@@ -10,6 +10,7 @@ using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.Numeric;
 using UnityEngine.StandIn;
+using Miraren.Util.Config;
 using UnityEngine;
 using Xunit;
 
@@ -83,6 +84,29 @@ namespace LogicProject.Tests
             Assert.Equal(4, generator.GetGenResetCost());
             generator.cdUntil = 0;
             Assert.Equal(0, generator.GetGenResetCost());
+        }
+
+        [Fact]
+        public void AG_69_EarlyPetsUnlockAtTheSixthQuestOfTheTargetGreenhouse()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.August2026EarlyPets;
+                try
+                {
+                    context.Game.SetPlayerStat(PlayerStat.MainChapter, 0);
+                    context.Game.SetPlayerStat(PlayerStat.GreenhouseTotalQuestsFinished, 3);
+                    context.Game.questManager.questsCompleted = 5;
+                    Assert.Equal(PetEventGardenAISubControllerExt.PetsUnlockState.AtTargetGreenhouseQuesting, PetEventGardenAISubControllerExt.GetPetsUnlockState(context.Game));
+                    context.Game.questManager.questsCompleted = 6;
+                    Assert.Equal(PetEventGardenAISubControllerExt.PetsUnlockState.Unlocked, PetEventGardenAISubControllerExt.GetPetsUnlockState(context.Game));
+                }
+                finally
+                {
+                    ClientConfig.config.abTestOverride = 0;
+                }
+            });
         }
 
         [Fact]
