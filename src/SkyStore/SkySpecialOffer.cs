@@ -14,10 +14,12 @@ namespace Miraren.SkyStore
         None,
         Decoration,
         Daily,
+        Profile_Cate_Deals,
         Undefined,
         Majestic,
         LiveEvents,
-        RaceEventCandyPop
+        RaceEventCandyPop,
+        house
     }
 
     /// <summary>

@@ -13,6 +13,28 @@ namespace Miraren.AdorableGarden.AI
             AddAISubController(context, new TableAISubController());
             AddAISubController(context, new OutfitGardenAISubController());
             AddAISubController(context, new GearGardenAISubController());
+            AddAISubController(context, new FloorAISubController());
+            AddAISubController(context, new InvestorGardenAISubController());
+            AddAISubController(context, new QuestAISubController());
+            AddAISubController(context, new AFKGardenAISubController());
+            AddAISubController(context, new ForcedInterstitialGardenAISubController());
+            AddAISubController(context, new SkyStoreGardenAISubController());
+            AddAISubController(context, new BattlePassGardenAISubController());
+            AddAISubController(context, new LootboxGardenAISubController());
+            AddAISubController(context, new EndlessOfferGardenAISubController());
+            AddAISubController(context, new MailboxGardenAISubController());
+            AddAISubController(context, new StoryBeatAISubController());
+            AddAISubController(context, new AvatarGardenAISubController());
+            AddAISubController(context, new SettingsAISubController());
+            AddAISubController(context, new DeepLinkGardenGameAISubController());
+            AddAISubController(context, new PerksAISubController());
+            AddAISubController(context, new MamaBearAISubController());
+            AddAISubController(context, new SkipItPassGardenAISubController());
+            AddAISubController(context, new DecorSeriesOfferGardenAISubController());
+            AddAISubController(context, new BearAISubController());
+            AddAISubController(context, new PetGardenAISubController());
+            AddAISubController(context, new PrestigeGardenAISubController());
+            AddAISubController(context, new PetEventGardenAISubController());
         }
     }
 }

@@ -24,12 +24,14 @@ namespace Miraren.AdorableGarden.Core
             game.idleStatsManager.Init();
             game.InitFloors(GardenTemplate.GetGardenTemplateById(GardenStartTemplates.GARDEN_TEMPLATE_ID));
             GardenGameView gameView = viewObject.AddComponent<GardenGameView>();
+            CreateGardenRoom(gameView, GardenTemplate.GetGardenTemplateById(game.gardenTemplateId));
             GameObject hudObject = new GameObject("HeadsUpDisplaySubView");
             hudObject.transform.SetParent(viewObject.transform, false);
             hudObject.AddComponent<HeadsUpDisplaySubView>();
             GameObject toHouseObject = new GameObject("ToHouseHudButton");
             toHouseObject.transform.SetParent(hudObject.transform, false);
             toHouseObject.AddComponent<ToHouseHudButton>();
+            GardenMetaSubViews.Create(global::MetaManager.MetaView);
             context = new GardenLogicContext(game, gameView, new GardenGameAI());
             context.Ai.Initialize(context);
             SkyDebug.Log("[GardenGameManager].Awake garden created: " + game.gardenTemplateId + " with " + game.floorManager.floors.Count + " floors");

@@ -1,3 +1,5 @@
+using Miraren.AdorableGarden.Loot;
+using System.Collections.Generic;
 using Miraren.AdorableGarden.Model;
 using UnityEngine;
 
@@ -8,7 +10,6 @@ namespace Miraren.AdorableGarden.EventsData
     /// </summary>
     public partial class ModelEventDecorSeriesPurchasedData : EventData
     {
-
-
+        public List<LootResult> claimed;
     }
 }

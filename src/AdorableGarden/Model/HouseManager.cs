@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Miraren.AdorableGarden.Template;
 
 namespace Miraren.AdorableGarden.Model
 {
@@ -15,7 +16,10 @@ namespace Miraren.AdorableGarden.Model
         /// </summary>
         public string[] houseOptions;
         public HashSet<string> unseenHouseDecorIds = new HashSet<string>();
-        public Dictionary<string, int> houseDecorOwnedCount = new Dictionary<string, int>();
+        /// <summary>
+        /// Owned decor counts by decor type, then by decor template id.
+        /// </summary>
+        public Dictionary<HouseDecorType, Dictionary<string, int>> houseDecorOwnedCount = new Dictionary<HouseDecorType, Dictionary<string, int>>();
         public Dictionary<string, int> houseDecorUsedCount = new Dictionary<string, int>();
         /// <summary>
         /// Decor placed in challenge houses, counted apart from the permanent placements.
@@ -26,6 +30,19 @@ namespace Miraren.AdorableGarden.Model
         /// The last house decor instance id issued; ids are unique across houses.
         /// </summary>
         public long instanceId;
+        /// <summary>
+        /// Ads watched so far toward unlocking each decor template.
+        /// </summary>
+        public Dictionary<string, int> unlockDecorWatchAdCount = new Dictionary<string, int>();
+        /// <summary>
+        /// The challenge event and challenge the challenge house was built for; null when none is open.
+        /// </summary>
+        public string challengeEventId;
+        public string challengeHouseDefId;
+        /// <summary>
+        /// The challenge whose "new" label the player has seen.
+        /// </summary>
+        public string newLabelSeenChallengeHouseDefId;
 
         public House GetHouse(HouseType houseType)
         {
@@ -55,15 +72,22 @@ namespace Miraren.AdorableGarden.Model
 
         public int GetHouseDecorOwnedCount(string houseDecorTemplateId)
         {
-            return GetCount(houseDecorOwnedCount, houseDecorTemplateId);
+            Dictionary<string, int> counts;
+            return houseDecorOwnedCount.TryGetValue(GetDecorType(houseDecorTemplateId), out counts) ? GetCount(counts, houseDecorTemplateId) : 0;
         }
 
         public void ModifyDecorOwnedCount(string houseDecorTemplateId, int delta)
         {
-            Modify(houseDecorOwnedCount, houseDecorTemplateId, delta);
+            HouseDecorType decorType = GetDecorType(houseDecorTemplateId);
+            Dictionary<string, int> counts;
+            if (!houseDecorOwnedCount.TryGetValue(decorType, out counts))
+            {
+                houseDecorOwnedCount.Add(decorType, counts = new Dictionary<string, int>());
+            }
+            Modify(counts, houseDecorTemplateId, delta);
         }
 
-        public int GetHouseDecorUsedCount(string houseDecorTemplateId, bool isTemporary)
+        public int GetHouseDecorUsedCount(string houseDecorTemplateId, bool isTemporary = false)
         {
             return GetCount(isTemporary ? eventHouseDecorUsedCount : houseDecorUsedCount, houseDecorTemplateId);
         }
@@ -87,6 +111,93 @@ namespace Miraren.AdorableGarden.Model
                 petUsedCount.Add(category, counts = new Dictionary<string, int>());
             }
             Modify(counts, petTemplateId, delta);
+        }
+
+        public bool IsHouseDecorSeenBefore(string houseDecorTemplateId)
+        {
+            return !unseenHouseDecorIds.Contains(houseDecorTemplateId);
+        }
+
+        /// <summary>
+        /// The owned decor of one decor type, by template id, with their owned counts.
+        /// </summary>
+        public Dictionary<string, int> GetHouseDecorOwnedByType(HouseDecorType decorType)
+        {
+            Dictionary<string, int> owned = new Dictionary<string, int>();
+            Dictionary<string, int> counts;
+            if (houseDecorOwnedCount.TryGetValue(decorType, out counts))
+            {
+                foreach (var pair in counts)
+                {
+                    if (pair.Value > 0)
+                    {
+                        owned.Add(pair.Key, pair.Value);
+                    }
+                }
+            }
+            return owned;
+        }
+
+        public int GetUnlockDecorWatchAdCount(string houseDecorTemplateId)
+        {
+            return GetCount(unlockDecorWatchAdCount, houseDecorTemplateId);
+        }
+
+        public void ModifyUnlockDecorWatchAdCount(string houseDecorTemplateId, int delta)
+        {
+            Modify(unlockDecorWatchAdCount, houseDecorTemplateId, delta);
+        }
+
+        /// <summary>
+        /// Counts one more completion of the house template.
+        /// </summary>
+        public void AddCompletedHouseId(string houseTemplateId)
+        {
+            Modify(completedHouseCount, houseTemplateId, 1);
+        }
+
+        /// <summary>
+        /// Finds the house of a category in which a unit of the template is placed.
+        /// </summary>
+        public bool FindHouseByUnitTemplateId(string unitTemplateId, HouseCategory category, out HouseType houseType)
+        {
+            List<House> houses = GetHousesByCategory(category);
+            if (houses != null)
+            {
+                foreach (House house in houses)
+                {
+                    if (house.GetHouseUnitByTemplateId(unitTemplateId) != null)
+                    {
+                        houseType = house.houseType;
+                        return true;
+                    }
+                }
+            }
+            houseType = default(HouseType);
+            return false;
+        }
+
+        /// <summary>
+        /// Empties every house of a category: the houses, their pets and (for the temporary houses
+        /// of a challenge) the decor they used are dropped.
+        /// </summary>
+        public void ResetHouseByType(HouseCategory category)
+        {
+            houseV2.Remove(category);
+            petUsedCount.Remove(category);
+            if (category == HouseCategory.Challenge)
+            {
+                eventHouseDecorUsedCount.Clear();
+            }
+        }
+
+        /// <summary>
+        /// The decor type owned counts are kept under; None for an unknown template.
+        /// </summary>
+        private static HouseDecorType GetDecorType(string houseDecorTemplateId)
+        {
+            HouseDecorTemplate template = HouseDecorTemplate.GetById(houseDecorTemplateId);
+            return template != null ? template.decorType : HouseDecorType.None;
         }
 
         private static int GetCount(Dictionary<string, int> counts, string id)

@@ -36,6 +36,18 @@ namespace Miraren.AdorableGarden.View
             HouseDecorSpriteExt.Initialize(game, gameView, houseView, this, decorId, instanceId);
         }
 
+        /// <summary>
+        /// The sprite of a decor container: it shows the container's decor instance.
+        /// </summary>
+        public void Initialize(HouseGame game, HouseGameView gameView, HouseView houseView, HouseDecorContainer decorContainer, string decorId) => Initialize(game, gameView, houseView, decorId, decorContainer.InstanceId);
+
         public SortingGroup GetSortingGroup() => sortingGroup;
+
+        public SelectableObject selectableObj;
+
+        /// <summary>
+        /// The decor container this sprite is drawn in.
+        /// </summary>
+        public HouseDecorContainer DecorContainer => GetComponentInParent<HouseDecorContainer>();
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 
@@ -24,12 +25,28 @@ namespace Miraren.AdorableGarden.View
         public Action<ViewEventHouseUnitFlipRequestedData> ViewEventHouseUnitFlipRequested;
         public Action<ViewEventHouseUnitInstanceRemoveRequestedData> ViewEventHouseUnitInstanceRemoveRequested;
         public Action<ViewEventChallengeVoteToServerData> ViewEventChallengeVoteToServer;
+        public Action<ViewEventHouseDecorInstanceCreateRequestedData> ViewEventHouseDecorInstanceCreateRequested;
+        public Action<ViewEventHouseDecorInstanceMoveRequestedData> ViewEventHouseDecorInstanceMoveRequested;
+        public Action<ViewEventHouseUnitInstanceCreateRequestedData> ViewEventHouseUnitInstanceCreateRequested;
+        public Action<ViewEventHouseUnitMoveRequestedData> ViewEventHouseUnitMoveRequested;
+        public Action<ViewEventHouseDisplayCategoryChangedData> ViewEventHouseDisplayCategoryChanged;
+        public Action<ViewEventHouseChallengeSubmitRequestedData> ViewEventHouseChallengeSubmitRequested;
+        public Action<ViewEventChallengeGachaRollData> ViewEventChallengeGachaRoll;
+        public Action<ViewEventChallengeVoteStartRequestedData> ViewEventChallengeVoteStartRequested;
+        public Action<ViewEventDecorShopPreviewRequestedData> ViewEventDecorShopPreviewRequested;
+        public Action<ViewEventDecorShopPurchaseConfirmedData> ViewEventDecorShopPurchaseConfirmed;
+
+        /// <summary>
+        /// The house index shown last in each category (by category value).
+        /// </summary>
+        public List<int> CurHouseIndex = new List<int>();
 
         public HouseGame Game { get; private set; }
 
         public void Initialize(HouseGame game)
         {
             Game = game;
+            GetHouseView = HandleGetHouseView;
             HouseGameViewExt.OnInitialize(game, this);
         }
 

@@ -36,10 +36,26 @@ namespace Miraren.AdorableGarden.View
         public Transform unitParent;
         public UIObjectPool vfxDecorCreatePool;
         public Camera Camera { get; set; }
-        public Collider2D DragBoundsColl { get; set; }
-        public GameObject EditingObj { get; set; }
+        public BoxCollider2D DragBoundsColl { get; set; }
+        public IHouseObjectView EditingObj { get; set; }
         public string HouseTemplateId { get; set; }
         public HouseType HouseType { get; set; }
+
+        /// <summary>
+        /// The first placed decor of the type (a room's wallpaper or floor), or null.
+        /// </summary>
+        public HouseDecorContainer GetFirstDecorSpriteByType(HouseDecorType decorType)
+        {
+            foreach (IHouseObjectView objectView in HouseObjects.Values)
+            {
+                if (objectView is HouseDecorContainer decorContainer && decorContainer.DecorId != null
+                    && HouseDecorTemplate.GetById(decorContainer.DecorId)?.decorType == decorType)
+                {
+                    return decorContainer;
+                }
+            }
+            return null;
+        }
         public bool IsEditingObjMoved { get; set; }
         public List<Transform> Items { get; set; } = new List<Transform>();
         public float ScreenSizeScale { get; set; }

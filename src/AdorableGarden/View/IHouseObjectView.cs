@@ -1,3 +1,4 @@
+using UnityEngine;
 using UnityEngine.Rendering;
 
 namespace Miraren.AdorableGarden.View
@@ -6,9 +7,16 @@ namespace Miraren.AdorableGarden.View
     /// An object placed in a house (a decor container or a unit): HouseView sorts it and turns its
     /// input on and off while another object is edited.
     /// </summary>
-    public interface IHouseObjectView
+    /// <summary>
+    /// An object drawn with a sorting group (decor, units) that the surface checks read.
+    /// </summary>
+    public interface ISortingGroup
     {
         SortingGroup GetSortingGroup();
+    }
+
+    public interface IHouseObjectView : ISortingGroup
+    {
 
         /// <summary>
         /// The sorting that decides which object a click reaches first; it follows the drawn order.
@@ -16,5 +24,14 @@ namespace Miraren.AdorableGarden.View
         void SetRaycastSorting(int sortingLayerId, int sortingOrder);
 
         void SetIsInteractable(bool isInteractable);
+
+        /// <summary>
+        /// The model instance id of the decor or unit shown.
+        /// </summary>
+        long GetInstanceId();
+
+        Animator GetAnimator();
+
+        Transform transform { get; }
     }
 }

@@ -83,6 +83,14 @@ namespace Miraren.AdorableGarden.View
     }
 
     /// <summary>
+    /// A group of placements used together (e.g. every spot where honey is dropped).
+    /// </summary>
+    public class PlacementSet : PlacementPt
+    {
+        public PlacementPt[] setPlacements = new PlacementPt[0];
+    }
+
+    /// <summary>
     /// A table: each seat with the point its server stands at.
     /// </summary>
     public class PlacementTable : PlacementPt

@@ -21,9 +21,11 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UIHouseDecorBuyWidget : MonoBehaviour
     {
+        public void Unload() => widget?.Unload();
+
         public UIHouseDecorInfo decorInfo;
         public UIChestInfo rewardInfo;
-        public Button buyButton;
+        public UIButton buyButton;
         public UICostButton costButton;
         public Action<string> onBuyRequested;
         public Action onCloseRequested;

@@ -19,9 +19,14 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UnitViewCtrlDecorShopGuest
     /// </summary>
-    public partial class UnitViewCtrlDecorShopGuest : UnitViewCtrl
+    public partial class UnitViewCtrlDecorShopGuest : UnitViewCtrlIcon
     {
-        public GameObject iconInstance;
+        /// <summary>
+        /// The guest's effect (full or simple) and where it is shown.
+        /// </summary>
+        public SkyAssetPrefab vfxPrefab;
+        public SkyAssetPrefab simpleVfxPrefab;
+        public Transform locVfx;
         public GameObject VfxInstance { get; set; }
         public bool IsSimpleVfxActive { get; set; }
 

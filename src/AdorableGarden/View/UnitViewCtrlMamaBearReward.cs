@@ -19,10 +19,9 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UnitViewCtrlMamaBearReward
     /// </summary>
-    public partial class UnitViewCtrlMamaBearReward : UnitViewCtrl
+    public partial class UnitViewCtrlMamaBearReward : UnitViewCtrlIcon
     {
-        public UIHouseSelectView SelectView { get; set; }
-        public Unit Unit { get; set; }
+        public MamaBearRewardSelectView SelectView { get; set; }
 
 
     }

@@ -1,4 +1,7 @@
+using System;
+using System.Reflection;
 using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
@@ -14,7 +17,7 @@ namespace Miraren.TravellersCafe.Core
     /// The cafe scene's root: it makes the cafe's model (a new player's cafe: each slot's first decor built), its
     /// view (a view per room) and its AI, and ticks the AI every frame.
     /// </summary>
-    public class CoreGameScene : MonoBehaviour
+    public partial class CoreGameScene : MonoBehaviour
     {
         public CoreGame game { get; private set; }
         public CoreGameView view { get; private set; }
@@ -24,7 +27,7 @@ namespace Miraren.TravellersCafe.Core
         {
             CafeStartTemplates.Register();
             MetaManager.instance?.gameObject.AddComponent<AudioSubManager>();
-            game = new CoreGame(Random.Range(0, int.MaxValue));
+            game = new CoreGame(UnityEngine.Random.Range(0, int.MaxValue));
             foreach (DecorSlotData slotData in DecorSlotData.GetAll())
             {
                 game.GetDecorSlot(slotData.templateId).UnlockDecor(slotData.decorTemplateIds[0]);
@@ -32,6 +35,7 @@ namespace Miraren.TravellersCafe.Core
             AddWalkGrid();
             view = new GameObject("CoreGameView").AddComponent<CoreGameView>();
             view.transform.SetParent(transform, false);
+            view.game = game;
             view.uiParent = new GameObject("UI").AddComponent<Canvas>().transform;
             view.uiParent.SetParent(view.transform, false);
             new GameObject("TutorialSubView").AddComponent<TutorialSubView>().transform.SetParent(view.uiParent, false);
@@ -39,6 +43,7 @@ namespace Miraren.TravellersCafe.Core
             AddHeadsUpDisplay();
             RoomsSubView roomsSubView = new GameObject("RoomsSubView").AddComponent<RoomsSubView>();
             roomsSubView.transform.SetParent(view.transform, false);
+            new GameObject("UnitsSubView").AddComponent<UnitsSubView>().transform.SetParent(view.uiParent, false);
             foreach (Room room in game.GetRooms())
             {
                 RoomView roomView = new GameObject(room.templateId).AddComponent<RoomView>();
@@ -48,14 +53,82 @@ namespace Miraren.TravellersCafe.Core
             RoomCameraScroller roomScroller = new GameObject("RoomCameraScroller").AddComponent<RoomCameraScroller>();
             roomScroller.transform.SetParent(view.transform, false);
             roomScroller.roomCamera = roomScroller.gameObject.AddComponent<Camera>();
+            roomScroller.gameObject.tag = "MainCamera";
             roomsSubView.roomScroller = roomScroller;
             roomScroller.Initialize(game, view);
             ai = new CoreGameAI(game, view, new AIActionManagerCore());
+            ai.aiCoreGame = new AIDispatchCoreGame();
             ai.AddSubController(new AdsAISubController());
             ai.AddSubController(new TreasureHuntSubController());
             ai.AddSubController(new QuestSubController());
+            ai.AddSubController(new GeneralStoreSubController());
+            ai.AddSubController(new BattlePassAISubController());
+            ai.AddSubController(new SpecialUnitSubController());
+            ai.AddSubController(new SanctuaryAISubController());
+            ai.AddSubController(new SanctuaryPotAISubController());
+            ai.AddSubController(new SanctuaryEggAISubController());
+            ai.AddSubController(new SanctuaryFairyAISubController());
             ai.AddSubController(ai.tutorialAI);
+            ConnectEvents();
+            AddEventsSubControllers();
+            game.isInitialized = true;
             SkyDebug.Log("[CoreGameScene].Awake cafe ready with " + game.GetRooms().Count + " rooms");
+        }
+
+        /// <summary>
+        /// The view's events run their AI handlers; each model event runs its AI handler and plays its view handler
+        /// (those it has).
+        /// </summary>
+        void ConnectEvents()
+        {
+            ViewEventAIHandlerManager viewEventHandlers = new ViewEventAIHandlerManagerCore();
+            MethodInfo connectView = typeof(CoreGameScene).GetMethod(nameof(ConnectViewEvent), BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (FieldInfo field in typeof(CoreGameView).GetFields())
+            {
+                Type type = field.FieldType;
+                if (field.Name.StartsWith("ViewEvent") && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Action<>) && typeof(EventData).IsAssignableFrom(type.GetGenericArguments()[0]))
+                {
+                    connectView.MakeGenericMethod(type.GetGenericArguments()[0]).Invoke(this, new object[] { field, viewEventHandlers });
+                }
+            }
+            ModelEventAIHandlerManagerCore modelEventHandlers = new ModelEventAIHandlerManagerCore();
+            MethodInfo connect = typeof(CoreGameScene).GetMethod(nameof(ConnectModelEvent), BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (FieldInfo field in typeof(CoreGame).GetFields())
+            {
+                Type type = field.FieldType;
+                if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Action<>) && typeof(EventData).IsAssignableFrom(type.GetGenericArguments()[0]))
+                {
+                    connect.MakeGenericMethod(type.GetGenericArguments()[0]).Invoke(this, new object[] { field, modelEventHandlers });
+                }
+            }
+        }
+
+        /// <summary>
+        /// Each view event the view raises (ViewEventRaised, or its own named Action such as ViewEventUnitClicked)
+        /// runs its AI handler.
+        /// </summary>
+        void ConnectViewEvent<T>(FieldInfo field, ViewEventAIHandlerManager viewEventHandlers) where T : EventData
+        {
+            Action<T> onEvent = eventData => viewEventHandlers.Execute(ai.context, eventData);
+            field.SetValue(view, (Action<T>)field.GetValue(view) + onEvent);
+        }
+
+        void ConnectModelEvent<T>(FieldInfo field, ModelEventAIHandlerManagerCore modelEventHandlers) where T : EventData
+        {
+            bool isAIHandled = modelEventHandlers.IsHandled(typeof(T));
+            bool isViewHandled = ModelEventViewHandler.IsHandled(typeof(T));
+            Action<T> onEvent = eventData =>
+            {
+                if (isAIHandled)
+                {
+                    modelEventHandlers.Execute(ai.context, eventData);
+                }
+                if (isViewHandled)
+                {
+                    view.OnModelEvent(eventData);
+                }
+            };
+            field.SetValue(game, (Action<T>)field.GetValue(game) + onEvent);
         }
 
         /// <summary>

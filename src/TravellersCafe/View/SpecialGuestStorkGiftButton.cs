@@ -1,3 +1,5 @@
+using System;
+using Miraren.UI.MetaUI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -7,5 +9,10 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SpecialGuestStorkGiftButton : MonoBehaviour
     {
+        public GameObject buttonPanel;
+        public UIChestInfo chestInfo;
+        public GameObject chestPanel;
+        public GameObject claimedPanel;
+        public Action onClick;
     }
 }

@@ -1,0 +1,9 @@
+using TMPro;
+
+namespace Miraren.UI
+{
+    public partial class UIOverlayDialog
+    {
+
+    }
+}
