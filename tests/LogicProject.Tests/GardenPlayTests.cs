@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Miraren;
+using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
 using Miraren.AdorableGarden.Loot;
@@ -147,6 +148,37 @@ namespace LogicProject.Tests
                 game.persistVarsManager.SetVar("GARDEN_AFK_SINEC_UNIX", ServerTimeSubManager.serverTimeNow.ToUnixTimeSeconds() - 298);
                 context.Ai.OnApplicationResume();
                 Assert.Equal(-1, afk.cachedAfkSec);
+            });
+        }
+
+        [Fact]
+        public void AG_19_EachAdAddsFiveMinutesToTheSharedBoostUpToTwelve()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                float SecLeft() => game.metaPerksManager.GetOrAddPerk("WatchAdBoostSharedPerkTemplate").GetVar<IdleTimer>("unlockTillIdleTimer", null)
+                    .GetSecLeftWithActiveSecPlayed(game.playerStatsManager.GetPlayerStat(PlayerStat.ActivePlayTimeSecInMemory, 0.0));
+                List<bool> results = new List<bool>();
+                void Watch()
+                {
+                    int count = results.Count;
+                    context.WatchAdToBoost(results.Add);
+                    for (int frame = 0; frame < 30 && results.Count == count; frame++)
+                        EngineLoop.RunFrame(0.001f);
+                }
+
+                Watch();
+                Assert.Equal(300f, SecLeft(), 0);
+                Watch();
+                Assert.Equal(600f, SecLeft(), 0);
+                for (int i = 0; i < 12; i++)
+                    Watch();
+                Assert.Equal(3600f, SecLeft(), 0);
+                Assert.Equal(14, results.Count(result => result));
+
+                Assert.Equal(14, game.playerStatsManager.GetPlayerStat(PlayerStat.AttemptBoostViaAd, 0));
             });
         }
 
