@@ -183,6 +183,20 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_15_QuestHoneyRewardsStartAtThirtyAndStepByTen()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                EngineLoop.RunFrame(0.25f);
+                Quest[] quests = context.Game.cachedQuests;
+                Assert.Equal(3, quests.Length);
+                Assert.Equal((SpecType.Honey, 30.0), (quests[0].rewardChoice.rewards[0].specType, (double)quests[0].rewardChoice.rewards[0].dropCount));
+                Assert.Equal((SpecType.Honey, 50.0), (quests[2].rewardChoice.rewards[0].specType, (double)quests[2].rewardChoice.rewards[0].dropCount));
+            });
+        }
+
+        [Fact]
         public void AG_16_HeartLvlUpNeedsHeartsAndReturnsTheNextLevelsPerk()
         {
             StartTests.Run(() =>
