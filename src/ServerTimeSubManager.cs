@@ -6,9 +6,14 @@ namespace Miraren
     /// The server's clock. With no server to ask, it is the device's UTC clock moved by serverOffset
     /// (what a server answer would correct).
     /// </summary>
-    public partial class ServerTimeSubManager
+    public partial class ServerTimeSubManager : MetaSubManager
     {
         public const long MS_IN_A_DAY = 24L * 60 * 60 * 1000;
+
+        protected override void OnInit()
+        {
+            SkyDebug.Log("[ServerTimeSubManager].OnInit");
+        }
 
         static readonly TimeZoneInfo laTimeZone = TimeZoneInfo.FindSystemTimeZoneById("America/Los_Angeles");
 
