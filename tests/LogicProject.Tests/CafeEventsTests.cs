@@ -168,5 +168,37 @@ namespace LogicProject.Tests
             MasterAudio.MusicPlaylists.Clear();
             EngineLoop.Reset();
         }
+
+        [Fact]
+        public void TC_71_IntroCutscenesRunFromTheStartThenTheChainReachesUseOliver()
+        {
+            EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            CutscenesOverlay overlay = null;
+            for (int i = 0; i < 30 && overlay == null; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+                overlay = MetaManager.MetaView.GetComponentInChildren<CutscenesOverlay>();
+            }
+            Assert.True(overlay.isOpen);
+            Assert.Equal("IntroCutscenes", scene.game.tutorialManager.curTutorial);
+
+            overlay.OnSkipButtonClick();
+            for (int i = 0; i < 5; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.False(overlay.isOpen);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("IntroCutscenes"));
+            Assert.Equal("FirstGuest", scene.game.tutorialManager.curTutorial);
+
+            foreach (string next in new[] { "BuildMenu", "Promote", "UnlockRecipe", "UseOliver" })
+            {
+                TutorialAISubController.controllers.Find(c => c.GetTutorialId() == scene.game.tutorialManager.curTutorial).OnDone(scene.ai.context);
+                Assert.Equal(next, scene.game.tutorialManager.curTutorial);
+            }
+            EngineLoop.Reset();
+        }
     }
 }
