@@ -390,5 +390,48 @@ namespace LogicProject.Tests
                 }
             });
         }
+
+        [Fact]
+        public void AG_26_LaunchSpeedGrowsWithRootDistanceAndRepeatsConsolidate()
+        {
+            StartTests.Run(() =>
+            {
+                StartGarden();
+                LootFlyUpIcon icon = new GameObject("LootFlyUpIcon").AddComponent<LootFlyUpIcon>();
+                icon.rndr = icon.gameObject.AddComponent<SkyAssetSpriteRenderer>();
+                icon.Initialize(null, Vector2.zero, new Vector2(0f, 16f), 2f, 100f, 1f, 1f);
+                Assert.Equal(8f, icon.CurVel.magnitude, 3);
+
+                List<LootChest> merged = LootChestExt.ConsolidateChests(new[] { LootChest.ChestGems(5), LootChest.ChestHoney(2), LootChest.ChestGems(3) });
+                Assert.Equal(new[] { SpecType.Gem, SpecType.Honey }, merged.ConvertAll(c => c.specType));
+                Assert.Equal(new[] { 8.0, 2.0 }, merged.ConvertAll(c => (double)c.dropCount));
+            });
+        }
+
+        [Fact]
+        public void AG_38_EndlessChainPricesEveryThirdStepFromTheStoreTemplate()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                Assert.NotNull(context.Ai.GetAISubController<EndlessOfferGardenAISubController>());
+                long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+                global::Miraren.AdorableGarden.HouseChallengeEventDef challenge = new global::Miraren.AdorableGarden.HouseChallengeEventDef { templateId = "challenge_ag38", startAt = now - Day, endAt = now + Day };
+                global::Miraren.AdorableGarden.HouseChallengeEventDef.Register(challenge);
+                try
+                {
+                    context.Game.storeManager.endlessOfferData.eventId = "challenge_ag38";
+                    global::Miraren.SkyStore.SkyEndlessOffer priced = EndlessOfferGardenAISubControllerExt.GetEndlessOffer(context.Game, 7);
+                    Assert.Equal(SpecType.MonetizationIAP, priced.cost.specType);
+                    Assert.Equal(global::Miraren.AdorableGarden.IapProductGardenExt.ToLootChest(global::Miraren.SkyStore.SkyStoreTemplate.GetTemplate().endless4).prop1, priced.cost.prop1);
+                    Assert.Null(EndlessOfferGardenAISubControllerExt.GetEndlessOffer(context.Game, 0).cost);
+                    Assert.Null(EndlessOfferGardenAISubControllerExt.GetEndlessOffer(context.Game, 2).cost);
+                }
+                finally
+                {
+                    challenge.endAt = 0;
+                }
+            });
+        }
     }
 }
