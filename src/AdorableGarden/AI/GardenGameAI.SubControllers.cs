@@ -22,7 +22,6 @@ namespace Miraren.AdorableGarden.AI
             AddAISubController(context, new BattlePassGardenAISubController());
             AddAISubController(context, new LootboxGardenAISubController());
             AddAISubController(context, new EndlessOfferGardenAISubController());
-            AddAISubController(context, new ForcedInterstitialGardenAISubController());
             AddAISubController(context, new MailboxGardenAISubController());
             AddAISubController(context, new StoryBeatAISubController());
             AddAISubController(context, new AvatarGardenAISubController());
@@ -30,11 +29,12 @@ namespace Miraren.AdorableGarden.AI
             AddAISubController(context, new DeepLinkGardenGameAISubController());
             AddAISubController(context, new PerksAISubController());
             AddAISubController(context, new MamaBearAISubController());
+            AddAISubController(context, new SkipItPassGardenAISubController());
+            AddAISubController(context, new DecorSeriesOfferGardenAISubController());
             AddAISubController(context, new BearAISubController());
             AddAISubController(context, new PetGardenAISubController());
             AddAISubController(context, new PrestigeGardenAISubController());
-            AddAISubController(context, new SkipItPassGardenAISubController());
-            AddAISubController(context, new DecorSeriesOfferGardenAISubController());
+            AddAISubController(context, new PetEventGardenAISubController());
         }
     }
 }
