@@ -57,6 +57,27 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_61_TreasuresScoreTwentyThirtyFortyBySize()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                FestivalCookieCrackerController controller = (FestivalCookieCrackerController)FestivalController.GetFestivalController(FestivalType.Pride);
+                CookieCrackerTileSetCollection collection = controller.GetTileSetCollection();
+                for (int group = 1; group <= 3; group++)
+                {
+                    for (int draw = 0; draw < 4; draw++)
+                    {
+                        CookieCrackerTreasureTileSet treasure = collection.GetNextCandyTileSetBySize(context.Game.rng, group);
+                        int cells = treasure.positions.Length;
+                        Assert.Equal(cells <= 2 ? 20 : cells <= 4 ? 30 : 40, treasure.value);
+                        Assert.Equal(10 + 10 * group, treasure.value);
+                    }
+                }
+            });
+        }
+
+        [Fact]
         public void AG_62_RaceRanksTiesTogetherFromTheClientPrediction()
         {
             StartTests.Run(() =>
