@@ -76,7 +76,6 @@ namespace Miraren.TravellersCafe
         Cookie,
         CookingSkillPercentage,
         CraftDiscount,
-        CraftItem,
         Cus_DecorPerk,
         Cus_FreeTimerBypassAdByLocation,
         Cus_Guest,
@@ -126,7 +125,6 @@ namespace Miraren.TravellersCafe
         GameRating,
         Gold,
         GoldTipCapacity,
-        GrowItem,
         HARD_CURRENCY_1,
         HOUSE_COIN,
         IAP,
@@ -382,5 +380,7 @@ namespace Miraren.TravellersCafe
         Gem = GEMS,
         IngredientFlour = FLOUR,
         Spade = SPADE,
+        GrowItem = GROW_ITEM,
+        CraftItem = CRAFT_ITEM,
     }
 }

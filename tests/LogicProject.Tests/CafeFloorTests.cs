@@ -288,5 +288,32 @@ namespace LogicProject.Tests
             var state = Assert.IsType<UnitStateIcebreakerWaitToPay>(scene.game.GetUnitByTemplateId("IcebreakerStaffUnitData").unitState);
             Assert.Equal(2, state.spadeCount);
         }
+            [Fact]
+        public void TC_11_UnlockableFairySetsTheFenceAlertAndTwoUnlocksTakeTheShardsOnce()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            scene.game.UnlockRoom(settings.sanctuaryRoomId);
+            int need = settings.fairyShardsToNextLvlCommon[0];
+            scene.game.ModifyFairyShardCount("YangFairyUnitData", need + 1);
+            for (int i = 0; i < 5; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.IsType<DecorSlotStateFairyAlert>(scene.game.GetDecorSlot(settings.sanctuaryFenceDecorSlotId).decorSlotState);
+
+            scene.game.UnlockFairy("YangFairyUnitData");
+            scene.game.UnlockFairy("YangFairyUnitData");
+            Assert.NotNull(scene.game.fairyManager.GetFairy("YangFairyUnitData"));
+            Assert.Equal(1, scene.game.CountFairyShards("YangFairyUnitData"));
+        }
+
+        [Fact]
+        public void TC_24_AutoPromoteCostsTheMultiplierTimesTwentyGems()
+        {
+            LootData.Chest cost = PromoteSubControllerExtension.GetIAPAutoPromoteCost();
+            Assert.Equal(SpecType.GEMS, cost.specType);
+            Assert.Equal(ConfigUtil.GetPromoteGemMul() * 20, cost.dropCount.RoundToInt());
+        }
     }
 }

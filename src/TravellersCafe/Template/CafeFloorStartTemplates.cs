@@ -49,6 +49,7 @@ namespace Miraren.TravellersCafe.Template
                 slot.useSecMax = 26;
             }
             RoomData sanctuary = RoomData.GetRoomByTemplateId(settings.sanctuaryRoomId);
+            sanctuary.placements.Add(new PlacementData("SancutaryFairySpawn", PlacementType.Idle, new UnityEngine.Vector2(6f, 6f)));
             foreach (string slotId in new[] { settings.sanctuaryPot1DecorSlotId, settings.sanctuaryPot2DecorSlotId, settings.sanctuaryPot3DecorSlotId, settings.sanctuaryPot4DecorSlotId, settings.sanctuaryMaker1DecorSlotId, settings.sanctuaryMaker2DecorSlotId, settings.sanctuaryHatchery1DecorSlotId, settings.sanctuaryHatchery2DecorSlotId, settings.sanctuaryBarnDecorSlotId, settings.sanctuaryFenceDecorSlotId })
             {
                 CafeStartTemplates.AddSlot(sanctuary, slotId, slotId.Replace("SlotData", ""));
@@ -75,6 +76,7 @@ namespace Miraren.TravellersCafe.Template
             SkinData.Add(new SkinData("PromoterDJSkinData", settings.staffPromoterTemplateId, SkinData.Rarity.Legendary));
             UnitData.Add(new FairyUnitData("YangFairyUnitData", 1f, null, FairyUnitData.Rarity.Common, 0));
             FairyEggData.Add(new FairyEggData("FairyEggCommonData", FairyUnitData.Rarity.Common));
+            FairyEggData.Add(new FairyEggData("FairyEggRareButterflyData", FairyUnitData.Rarity.Rare));
         }
     }
 }
