@@ -328,7 +328,6 @@ namespace Miraren.TravellersCafe
         TreasureHuntAutoDigCount,
         UNLOCK_DECOR,
         UNLOCK_PET,
-        UNLOCK_ROOM,
         UNLOCK_SKIN,
         UPGRADER,
         UPGRADE_DECOR,
@@ -380,7 +379,11 @@ namespace Miraren.TravellersCafe
         Gem = GEMS,
         IngredientFlour = FLOUR,
         Spade = SPADE,
+<<<<<<< HEAD
         GrowItem = GROW_ITEM,
         CraftItem = CRAFT_ITEM,
+=======
+        UNLOCK_ROOM = Room_Unlock,
+>>>>>>> final
     }
 }

@@ -315,5 +315,23 @@ namespace LogicProject.Tests
             Assert.Equal(SpecType.GEMS, cost.specType);
             Assert.Equal(ConfigUtil.GetPromoteGemMul() * 20, cost.dropCount.RoundToInt());
         }
+            [Fact]
+        public void TC_19_GrantedSkinIsEquippedOnceAndANullSkinUnequips()
+        {
+            CoreGameScene scene = StartCafe();
+            Staff chef = scene.game.UnlockStaff("ChefStaffUnitData");
+            EngineLoop.RunFrame(0.1f);
+            var skin = new LootData.Chest(SpecType.UNLOCK_SKIN, 1, "ChefGentlemanSkinData");
+            scene.game.GrantLoot(skin);
+            Assert.NotNull(scene.game.skinsManager.GetSkin("ChefGentlemanSkinData"));
+            Assert.Equal("ChefGentlemanSkinData", chef.skinId);
+            Assert.Equal(0, scene.game.CountSkinShards("ChefGentlemanSkinData"));
+
+            scene.game.EquipSkin(chef.staffId, null);
+            Assert.Null(chef.skinId);
+            scene.game.GrantLoot(skin);
+            Assert.Equal(0, scene.game.CountSkinShards("ChefGentlemanSkinData"));
+            Assert.Null(chef.skinId);
+        }
     }
 }

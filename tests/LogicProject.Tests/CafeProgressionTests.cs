@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Miraren.TravellersCafe;
 using Miraren;
 using Miraren.TravellersCafe.AI;
@@ -157,6 +159,122 @@ namespace LogicProject.Tests
             Assert.Equal(0, manager.GetBattlePassPoints());
             Assert.Equal(-1, manager.GetFreeClaimed());
             Assert.Equal(420, manager.GetBattlePassPoints(false));
+        }
+
+        [Fact]
+        public void TC_29_ADecorIsListedOnlyForThePlayerAndWhenPurchasableUnlockedOrSharded()
+        {
+            CoreGameScene scene = StartCafe();
+            DecorData upgrade = new DecorData("CafeTable1UpgradeDecor", "CafeTable1DecorSlotData", true);
+            DecorData.Add(upgrade);
+            DecorData placeholder = new DecorData("CafeTable1PlaceholderDecor", "CafeTable1DecorSlotData", false) { isPurchaseList = true };
+            DecorData.Add(placeholder);
+
+            Assert.True(DecorViewUtil.IsShowDecorInList(scene.game, "CafeTable1Decor"));
+            Assert.False(DecorViewUtil.IsShowDecorInList(scene.game, upgrade.templateId));
+            Assert.False(DecorViewUtil.IsShowDecorInList(scene.game, placeholder.templateId));
+            Assert.False(DecorViewUtil.IsShowDecorInList(scene.game, "NoSuchDecor"));
+            upgrade.isPurchaseList = true;
+            Assert.True(DecorViewUtil.IsShowDecorInList(scene.game, upgrade.templateId));
+            upgrade.isPurchaseList = false;
+            scene.game.GrantLoot(new LootData.Chest(SpecType.UPGRADE_DECOR, 1, upgrade.templateId));
+            Assert.True(DecorViewUtil.IsShowDecorInList(scene.game, upgrade.templateId));
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_30_ASetWithNoMatchingDecorIsReadyAtOnceAndAPartlyBuiltSetCountsItsUnlockedItems()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            string setId = scene.game.GetCurDecorSetByRoomId(settings.cafeRoomId);
+            Assert.Equal("CafeStarterDecorSetTemplateData", setId);
+            Assert.Empty(scene.game.GetDecorSetItems(setId));
+            Assert.True(scene.game.IsDecorSetReadyToBeClaimed(setId));
+
+            string farmSetId = "CafeFarmDecorSetTemplateData";
+            List<string> farmDecorIds = new List<string>();
+            foreach (string slotId in RoomData.GetRoomByTemplateId(settings.cafeRoomId).decorSlotTemplateIds)
+            {
+                DecorSlotData slot = DecorSlotData.GetDecorSlotByTemplateId(slotId);
+                string decorId = slotId.Replace("DecorSlotData", "") + "FarmDecor";
+                if (farmDecorIds.Count == 8 || slot.decorTemplateIds.Contains(decorId))
+                {
+                    continue;
+                }
+                slot.decorTemplateIds = slot.decorTemplateIds.Append(decorId).ToArray();
+                DecorData.Add(new DecorData(decorId, slotId, true));
+                farmDecorIds.Add(decorId);
+            }
+            for (int i = 0; i < 3; i++)
+            {
+                scene.game.GetDecorSlot(DecorData.GetDecorById(farmDecorIds[i]).decorSlotId).UnlockDecor(farmDecorIds[i]);
+            }
+
+            DecorSetItem[] items = scene.game.GetDecorSetItems(farmSetId);
+            Assert.Equal(farmDecorIds.Count, items.Length);
+            Assert.Equal(3, items.Count(item => scene.game.IsDecorUnlocked(item.decorId)));
+            Assert.False(scene.game.IsDecorSetReadyToBeClaimed(farmSetId));
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_31_RoomsWithAnUnlockedDecorAreUnlockedAndScrollingStopsAtTheLastRoom()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            RoomsSubView rooms = scene.view.GetSubView<RoomsSubView>();
+            Assert.True(scene.game.IsRoomUnlocked(settings.cafeRoomId));
+            Assert.True(scene.game.GetDecorSlot("CafeTable1DecorSlotData").CountNumPlayerDecorsUnlocked() > 0);
+            long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
+            scene.view.OnViewEvent(EventDataPool.instance.GetViewEventUnlockRoomClickedData(settings.cafeRoomId));
+            Assert.Equal(acorns, scene.game.GetResourceCount(SpecType.ACORNS));
+
+            scene.game.SetCurRoomId(settings.campRoomId);
+            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.LEFT);
+            Assert.Equal(settings.campRoomId, scene.game.CurRoomId);
+            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.RIGHT);
+            Assert.Equal(settings.cafeRoomId, scene.game.CurRoomId);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_35_TiersAreClaimedInOrderAndGemsFillTheGapToTheNextTier()
+        {
+            CoreGameScene scene = StartCafe();
+            DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.Star, ConfigUtil.GetBattlePassUnlockStars()));
+            BattlePassAISubController pass = scene.ai.GetSubController<BattlePassAISubController>();
+            pass.OnUpdateFourFPS();
+            Assert.Equal(BattlePassSeasonData.GetActive().id, scene.game.battlePassManager.battlePassId);
+            scene.game.ModifyBattlePassPoints(420, "Test");
+
+            Assert.Throws<UnityException>(() => pass.ClaimTierRewards(1, false));
+            pass.ClaimTierRewards(0, false);
+            Assert.Equal(0, scene.game.battlePassManager.GetFreeClaimed());
+            scene.game.ModifyResourceCount(SpecType.GEMS, 20);
+            pass.UnlockTierWithGems(4);
+            Assert.Equal(500, scene.game.battlePassManager.GetBattlePassPoints());
+
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_37_AutoDigTakesTheSmallestOfPerkCookiesAndDigsLeft()
+        {
+            CoreGameScene scene = StartCafe();
+            DecorData table = DecorData.GetDecorById("CafeTable1Decor");
+            table.perks.Add(new LootData.Chest(SpecType.TreasureHuntAutoDigCount, 3));
+            scene.game.partialPerkCache.Clear();
+            scene.game.ModifyResourceCount(SpecType.Cookie, 10);
+            scene.game.ModifyPlayStats(PlayStats.TreasureHuntDigCounts, 1, "EarlierMap");
+            scene.ai.GetSubController<TreasureHuntSubController>().GenerateTreasureHuntMap();
+            TreasureHuntMap map = scene.game.treasureHuntManager.treasureHuntMap;
+            Assert.Equal(3, TreasureHuntMapController.CalcAutoDigCount(scene.ai.context));
+            TreasureHuntDigSpot spot = map.digSpots.Find(digSpot => digSpot.specType == SpecType.Gem || digSpot.specType == SpecType.IngredientFlour);
+            TreasureHuntMapController.DigSpot(scene.ai.context, spot.instanceId);
+
+            Assert.Equal(2, TreasureHuntMapController.CalcAutoDigCount(scene.ai.context));
+            EngineLoop.Reset();
         }
     }
 }
