@@ -379,11 +379,8 @@ namespace Miraren.TravellersCafe
         Gem = GEMS,
         IngredientFlour = FLOUR,
         Spade = SPADE,
-<<<<<<< HEAD
         GrowItem = GROW_ITEM,
         CraftItem = CRAFT_ITEM,
-=======
         UNLOCK_ROOM = Room_Unlock,
->>>>>>> final
     }
 }
