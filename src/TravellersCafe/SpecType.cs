@@ -76,7 +76,6 @@ namespace Miraren.TravellersCafe
         Cookie,
         CookingSkillPercentage,
         CraftDiscount,
-        CraftItem,
         Cus_DecorPerk,
         Cus_FreeTimerBypassAdByLocation,
         Cus_Guest,
@@ -126,7 +125,6 @@ namespace Miraren.TravellersCafe
         GameRating,
         Gold,
         GoldTipCapacity,
-        GrowItem,
         HARD_CURRENCY_1,
         HOUSE_COIN,
         IAP,
@@ -381,6 +379,8 @@ namespace Miraren.TravellersCafe
         Gem = GEMS,
         IngredientFlour = FLOUR,
         Spade = SPADE,
+        GrowItem = GROW_ITEM,
+        CraftItem = CRAFT_ITEM,
         UNLOCK_ROOM = Room_Unlock,
     }
 }
