@@ -58,6 +58,8 @@ public partial class MetaManager : MonoBehaviour
         gameObject.AddComponent<SkyFPSSubManager>();
         gameObject.AddComponent<Miraren.Ads.SkyAdsSubManager>();
         gameObject.AddComponent<Miraren.SocialShareSubManager>();
+        gameObject.AddComponent<Miraren.ServerTimeSubManager>();
+        gameObject.AddComponent<SkyNotificationsSubManager>();
         new GameObject("AudioSubView", typeof(Miraren.Audio.AudioSubView)).transform.SetParent(viewObject.transform, false);
         new GameObject("OverlaySubView", typeof(OverlaySubView), typeof(Miraren.UI.OverlayTapToClose)).transform.SetParent(viewObject.transform, false);
         new GameObject("PopupDialogSubView", typeof(PopupDialogSubView)).transform.SetParent(viewObject.transform, false);

@@ -6,7 +6,7 @@ namespace Miraren
     /// The server's clock. With no server to ask, it is the device's UTC clock moved by serverOffset
     /// (what a server answer would correct).
     /// </summary>
-    public partial class ServerTimeSubManager
+    public partial class ServerTimeSubManager : UnityEngine.MonoBehaviour
     {
         public const long MS_IN_A_DAY = 24L * 60 * 60 * 1000;
 

@@ -205,6 +205,19 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void SH_34_SlotScoreIsItsTwoBestGear()
+        {
+            GearManager gears = StartGarden().Game.gearManager;
+            GearTemplate.Register(new GearTemplate { templateId = "SH34WeaponGearTemplate", slot = GearSlot.weapon, rarity = GearRarity.COMMON });
+            foreach (int lvl in new[] { 0, 4, 2 })
+            {
+                gears.CreateAndAddNewGear("SH34WeaponGearTemplate").lvl = lvl;
+            }
+            Assert.Equal(new[] { 0.03, 0.07, 0.05 }, gears.GetGidsBySlot(GearSlot.weapon).Select(gid => Math.Round((double)GearUtil.GetGearScore(gears.GetGear(gid)), 4)));
+            Assert.Equal(0.12, (double)GearUtil.GetGearScore(gears), 4);
+        }
+
+        [Fact]
         public void SH_35_PerkValues()
         {
             StringParamLoc time = PerkUtil.GetPerkValue(new LootChest(GardenSpecType.PerkCharReward, 2));
@@ -258,6 +271,33 @@ namespace LogicProject.Tests
             {
                 field.SetValue(null, generators);
             }
+        }
+
+        [Fact]
+        public void SH_48_NotificationsRebuiltOnlyInBootOrLobby()
+        {
+            StartGarden();
+            SkyNotificationsSubManager notifications = MetaManager.instance.GetSubManager<SkyNotificationsSubManager>();
+            MetaManager.instance.skySceneManager.SetSkyScene(SkyScene.GardenGame);
+            LocalNotificationCenter.CancelAll();
+            notifications.OnApplicationResume();
+            for (int i = 0; i < 10; i++)
+            {
+                Frame();
+            }
+            Assert.Empty(LocalNotificationCenter.Scheduled);
+
+            MetaManager.instance.skySceneManager.SetSkyScene(SkyScene.SCENE_LOBBY);
+            for (int i = 0; i < 30; i++)
+            {
+                Frame();
+            }
+            DateTime now = DateTime.Now;
+            var times = LocalNotificationCenter.Scheduled.Select(n => (n.fireTime - now).TotalHours).ToArray();
+            Assert.Equal(2, times.Length);
+            Assert.InRange(times[0], 2.99, 1000);
+            Assert.InRange(times[1], 11.99, 1000);
+            Assert.InRange(notifications.secTillNextNotificationsUpdate, 59, 60);
         }
 
         [Fact]
