@@ -197,6 +197,28 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_07_PetsSpawnForAvatarsHoldingOneAndANonPetIdIsIgnored()
+        {
+            StartTests.Run(() =>
+            {
+                new GameObject("MetaManager").AddComponent<MetaManager>();
+                GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
+                GardenLogicContext context = manager.context;
+                UnitTemplate.Register(new PetUnitTemplate { templateId = "Pet001PetUnitTemplate" });
+                context.Game.avatarManager.GetByIndex(0).petId = "Pet001PetUnitTemplate";
+                context.Game.avatarManager.GetByIndex(1).petId = null;
+                int Pets() => context.Game.floorManager.GetFloor("LoungeFloorDef").unitsManager.units.Values.Count(unit => unit.templateId == "Pet001PetUnitTemplate");
+
+                EngineLoop.RunFrame(1f / 30f);
+                Assert.Equal(1, Pets());
+                context.Game.EquipPet(1, "MamaBear001GuestUnitTemplate");
+                Assert.Equal(1, Pets());
+                context.Game.EquipPet(1, "Pet001PetUnitTemplate");
+                Assert.Equal(2, Pets());
+            });
+        }
+
+        [Fact]
         public void AG_16_HeartLvlUpNeedsHeartsAndReturnsTheNextLevelsPerk()
         {
             StartTests.Run(() =>

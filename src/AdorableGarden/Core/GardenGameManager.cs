@@ -1,4 +1,5 @@
 using Miraren.AdorableGarden.AI;
+using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
@@ -34,6 +35,7 @@ namespace Miraren.AdorableGarden.Core
             GardenMetaSubViews.Create(global::MetaManager.MetaView);
             context = new GardenLogicContext(game, gameView, new GardenGameAI());
             context.Ai.Initialize(context);
+            game.ModelEventEquippedPetChanged += eventData => ModelEventGardenAIHandler.GetAndExecute(context, eventData);
             SkyDebug.Log("[GardenGameManager].Awake garden created: " + game.gardenTemplateId + " with " + game.floorManager.floors.Count + " floors");
         }
 
