@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe
         ACCOUNTANT_NUM_ITEMS_PICK_UP,
         ACCOUNTANT_PICK_UP_MOVEMENT,
         ACORN,
-        ACORNS,
+        ACORNS = ACORN,
         ACORN_CONVERSION_RATE,
         ACORN_TIX_A,
         ACORN_TIX_B,

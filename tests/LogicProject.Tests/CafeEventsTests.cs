@@ -200,5 +200,25 @@ namespace LogicProject.Tests
             }
             EngineLoop.Reset();
         }
+
+        [Fact]
+        public void TC_62_ACostThatCannotBePaidThrowsAndDeductsNothing()
+        {
+            EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            CoreGame game = scene.game;
+            long start = game.GetResourceCount(global::Miraren.TravellersCafe.SpecType.ACORNS);
+            game.GrantLoot(LootData.Chest.ChestAcorn(30));
+            Assert.Equal(start + 30, game.GetResourceCount(global::Miraren.TravellersCafe.SpecType.ACORNS));
+
+            Assert.Throws<UnityException>(() => game.ConsumeCost(LootData.Chest.ChestAcorn(start + 50)));
+            Assert.Equal(start + 30, game.GetResourceCount(global::Miraren.TravellersCafe.SpecType.ACORNS));
+            Assert.True(game.IsHaveEnough((LootData.Chest)null));
+
+            game.ConsumeCost(LootData.Chest.ChestAcorn(start + 30));
+            Assert.Equal(0, game.GetResourceCount(global::Miraren.TravellersCafe.SpecType.ACORNS));
+            EngineLoop.Reset();
+        }
     }
 }
