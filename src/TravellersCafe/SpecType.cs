@@ -10,7 +10,10 @@ namespace Miraren.TravellersCafe
         ACCOUNTANT_NUM_ITEMS_PICK_UP,
         ACCOUNTANT_PICK_UP_MOVEMENT,
         ACORN,
+<<<<<<< HEAD
         ACORNS = ACORN,
+=======
+>>>>>>> final
         ACORN_CONVERSION_RATE,
         ACORN_TIX_A,
         ACORN_TIX_B,
@@ -77,7 +80,6 @@ namespace Miraren.TravellersCafe
         Cookie,
         CookingSkillPercentage,
         CraftDiscount,
-        CraftItem,
         Cus_DecorPerk,
         Cus_FreeTimerBypassAdByLocation,
         Cus_Guest,
@@ -127,7 +129,6 @@ namespace Miraren.TravellersCafe
         GameRating,
         Gold,
         GoldTipCapacity,
-        GrowItem,
         HARD_CURRENCY_1,
         HOUSE_COIN,
         IAP,
@@ -331,7 +332,6 @@ namespace Miraren.TravellersCafe
         TreasureHuntAutoDigCount,
         UNLOCK_DECOR,
         UNLOCK_PET,
-        UNLOCK_ROOM,
         UNLOCK_SKIN,
         UPGRADER,
         UPGRADE_DECOR,
@@ -378,9 +378,13 @@ namespace Miraren.TravellersCafe
         worker_kind_bonus,
         worker_wise_bonus,
         // Other names the cafe's code uses for the same resources.
-        Acorn = ACORNS,
+        ACORNS = ACORN,
+        Acorn = ACORN,
         Gem = GEMS,
         IngredientFlour = FLOUR,
         Spade = SPADE,
+        GrowItem = GROW_ITEM,
+        CraftItem = CRAFT_ITEM,
+        UNLOCK_ROOM = Room_Unlock,
     }
 }

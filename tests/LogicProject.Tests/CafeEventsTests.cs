@@ -220,5 +220,31 @@ namespace LogicProject.Tests
             Assert.Equal(0, game.GetResourceCount(global::Miraren.TravellersCafe.SpecType.ACORNS));
             EngineLoop.Reset();
         }
+
+        [Fact]
+        public void TC_60_APermanentBuyCountsForAHundredYearsAndTheDailyWindowStartsAtSevenUtc()
+        {
+            EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            System.TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
+            try
+            {
+                SkyOfferController.GetControllerByOfferId("PermanentOvenSpace").OnOfferPurchased(scene.game);
+                long cdSec = (long)(scene.game.generalStoreManager.GetCD("PermanentOvenSpace", SkyOfferController.PERMANENT_OFFER_BUY_CD) - global::Miraren.ServerTimeSubManager.serverTimeUtc).TotalSeconds;
+                Assert.InRange(cdSec, 3153600000L - 5, 3153600000L);
+                Assert.Equal(1, scene.game.generalStoreManager.GetPurchaseCount("PermanentOvenSpace", SkyOfferController.PERMANENT_OFFER_BUY_CD));
+
+                System.DateTimeOffset threeUtc = new System.DateTimeOffset(2026, 3, 10, 3, 0, 0, System.TimeSpan.Zero);
+                global::Miraren.ServerTimeSubManager.serverOffset = threeUtc - System.DateTimeOffset.UtcNow;
+                global::Miraren.TravellersCafe.SkySpecialOfferSet daily = SkyOfferController.GetControllerByOfferId("SeasonalDailyChef").Generate(scene.game);
+                Assert.Equal(new System.DateTimeOffset(2026, 3, 9, 7, 0, 0, System.TimeSpan.Zero), daily.start);
+            }
+            finally
+            {
+                global::Miraren.ServerTimeSubManager.serverOffset = offset;
+                EngineLoop.Reset();
+            }
+        }
     }
 }

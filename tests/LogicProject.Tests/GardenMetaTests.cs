@@ -5,9 +5,11 @@ using Miraren.AdorableGarden.Core;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Template;
+using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.View;
 using Miraren.UI;
 using Miraren.View;
+using Miraren.Util.Config;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -205,6 +207,247 @@ namespace LogicProject.Tests
                 context.Ai.GetAISubController<GearGardenAISubController>().LvlUpGear(target.gid, new List<long> { feeder.gid });
                 Assert.Equal(3, target.lvl);
                 Assert.Equal(429.0 - 100 - 120 - 140, (double)target.xp, 6);
+            });
+        }
+
+        [Fact]
+        public void AG_31_DeepLinkQueryParsesAndAnEmptyCodeMakesNoServerCall()
+        {
+            string output = StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                DeepLinkGardenGameAISubController deepLinks = context.Ai.GetAISubController<DeepLinkGardenGameAISubController>();
+                Dictionary<string, string> query = DeepLinkGardenGameAISubControllerExt.ParseQuery("?a=1&b&a=x%3D2");
+                Assert.Equal("x=2", query["a"]);
+                Assert.Equal("", query["b"]);
+
+                deepLinks.ProcessDeepLink(context, "adorablegarden://promo?code=").MoveNext();
+                System.Console.WriteLine("-- empty code sent --");
+                deepLinks.ProcessDeepLink(context, "adorablegarden://promo?code=ROSE").MoveNext();
+            });
+            int marker = output.IndexOf("-- empty code sent --", System.StringComparison.Ordinal);
+            Assert.True(marker > 0, output);
+            Assert.DoesNotContain("ServerGeneric promocode-claim", output.Substring(0, marker));
+            Assert.Contains("ServerGeneric promocode-claim", output.Substring(marker));
+        }
+
+        [Fact]
+        public void AG_33_SkipItPassFirstClaimLeavesNineAndTheNextIsDueADayLater()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                Assert.NotNull(context.Ai.GetAISubController<SkipItPassGardenAISubController>());
+                Assert.Throws<UnityException>(() => SkipItPassGardenAISubControllerExt.ClaimNext(context));
+
+                Perk perk = context.Game.metaPerksManager.GetOrAddPerk(SkipItPassGardenAISubControllerExt.PERK_ID);
+                perk.lvl = 1;
+                long dayStart = global::Miraren.ServerTimeSubManager.startOfDayInLA.ToUnixTimeSeconds();
+                SkipItPassGardenAISubControllerExt.ClaimNext(context);
+
+                Assert.Equal(dayStart, perk.GetVar<long>(SkipItPassGardenAISubControllerExt.PERK_START_AT, 0));
+                Assert.Equal(9, SkipItPassGardenAISubControllerExt.GetClaimsLeft(context.Game));
+                Assert.Equal(dayStart + 86400, SkipItPassGardenAISubControllerExt.GetNextClaimAt(context.Game));
+            });
+        }
+
+        [Fact]
+        public void AG_39_DecorSeriesNextStepFollowsTheLastBoughtOne()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                Assert.NotNull(context.Ai.GetAISubController<DecorSeriesOfferGardenAISubController>());
+                ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.October2026DecorSeries;
+                try
+                {
+                    GardenGame game = context.Game;
+                    game.SetPlayerStat(PlayerStat.OurHouseChapter, 1);
+                    game.guideManager.completedGuideIds.Add("OurHouseTutorial");
+                    DecorSeriesOfferData data = game.storeManager.decorSeriesOfferData;
+                    data.windowId = DailyDecorShopController.GetCurrentWindowId();
+                    data.offerDecorIds = new List<string>();
+                    for (int i = 0; i < DecorSeriesBalance.ItemCount; i++)
+                    {
+                        data.offerDecorIds.Add("decor" + i);
+                    }
+
+                    int last = DecorSeriesBalance.StepCount - 1;
+                    data.boughtStepIndex = last - 1;
+                    Assert.Equal(last, DecorSeriesOfferGardenAISubControllerExt.GetNextStepIndex(game));
+                    data.boughtStepIndex = last;
+                    Assert.Equal(-1, DecorSeriesOfferGardenAISubControllerExt.GetNextStepIndex(game));
+                }
+                finally
+                {
+                    ClientConfig.config.abTestOverride = 0;
+                }
+            });
+        }
+
+        [Fact]
+        public void AG_40_DecorShopWindowIsTheUtcDay()
+        {
+            StartTests.Run(() =>
+            {
+                StartGarden();
+                System.TimeSpan original = global::Miraren.ServerTimeSubManager.serverOffset;
+                try
+                {
+                    global::Miraren.ServerTimeSubManager.serverOffset = System.DateTimeOffset.FromUnixTimeSeconds(172800) - System.DateTimeOffset.UtcNow;
+                    Assert.Equal("dds-2", DailyDecorShopController.GetShopWindowId());
+                    global::Miraren.ServerTimeSubManager.serverOffset = System.DateTimeOffset.FromUnixTimeSeconds(90000) - System.DateTimeOffset.UtcNow;
+                    Assert.Equal(82800, DailyDecorShopController.GetSecondsLeftInWindow());
+                }
+                finally
+                {
+                    global::Miraren.ServerTimeSubManager.serverOffset = original;
+                }
+            });
+        }
+
+        static BattlePassDef RegisterSeason(string id, long startAt, long endAt)
+        {
+            BattlePassRewardTier[] tiers = new BattlePassRewardTier[8];
+            for (int i = 0; i < tiers.Length; i++)
+            {
+                tiers[i] = new BattlePassRewardTier(i * 100, LootChest.ChestGems(i + 1), LootChest.ChestGems(10 * (i + 1)));
+            }
+            BattlePassDef season = new BattlePassDef { templateId = id, startAt = startAt, endAt = endAt, _rewardTiers = tiers };
+            BattlePassDef.Register(season);
+            return season;
+        }
+
+        [Fact]
+        public void AG_28_DailyTasksGiveTenPointsAQuestPointAndExpiredTiersAreListed()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                BattlePassGardenAISubController battlePass = context.Ai.GetAISubController<BattlePassGardenAISubController>();
+                long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+                BattlePassDef season = RegisterSeason("bp_ag28", now - Day, now + Day);
+                try
+                {
+                    context.Game.SetPlayerStat(PlayerStat.PlayerLevel, 3);
+                    battlePass.OnUpdateFourFPS(context, 0.25f);
+                    BattlePassManager manager = context.Game.battlePassManager;
+                    Assert.Equal("bp_ag28", manager.battlePassId);
+                    double points = 0;
+                    foreach (BPTask task in manager.tasks)
+                    {
+                        foreach (LootChest reward in task.rewards)
+                        {
+                            points += reward.specType == SpecType.BattlePassPt ? (double)reward.dropCount : 0;
+                        }
+                    }
+                    Assert.Equal(120 + 30, points);
+
+                    season.endAt = now - 1;
+                    manager.points = 500;
+                    manager.freeClaimed = 2;
+                    manager.premiumLvl = 1;
+                    manager.premClaimed = -1;
+                    Assert.Equal(9, BattlePassGardenAISubControllerExt.GetExpiredBattlePassRewardsToClaim(context.Game).Count);
+                }
+                finally
+                {
+                    season.endAt = 0;
+                }
+            });
+        }
+
+        [Fact]
+        public void AG_29_EliteOwnersInviteTheLegendaryGuestWithAHalfHourCooldown()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                BattlePassGardenAISubController battlePass = context.Ai.GetAISubController<BattlePassGardenAISubController>();
+                long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+                BattlePassDef season = RegisterSeason("bp_ag29", now - Day, now + Day);
+                try
+                {
+                    season.eliteGuestUnitTemplateId = "legend_ag29";
+                    UnitTemplate.Register(new LegendaryStaffUnitTemplate { templateId = "legend_ag29" });
+                    UnitTemplate.Register(new StaffUnitTemplate { templateId = "staff_ag29" });
+                    context.Game.battlePassManager.battlePassId = "bp_ag29";
+                    context.Game.battlePassManager.premiumLvl = 1;
+                    Assert.Throws<UnityException>(() => battlePass.HandleBattlePassGuestInvite(context));
+
+                    context.Game.battlePassManager.premiumLvl = 2;
+                    battlePass.HandleBattlePassGuestInvite(context);
+                    Assert.Equal("legend_ag29", context.Game.avatarManager.bpGuestId);
+                    Assert.InRange(context.Game.avatarManager.bpGuestInvCD - now, 1800, 1801);
+
+                    AIDispatchBattlePassGuest dispatch = context.Ai.aiDispatchCore.aiDispatchBattlePassGuest;
+                    Assert.True(dispatch.IsCanAccept(context, new Unit(1, "legend_ag29")));
+                    Assert.False(dispatch.IsCanAccept(context, new Unit(2, "staff_ag29")));
+                }
+                finally
+                {
+                    season.endAt = 0;
+                }
+            });
+        }
+
+        [Fact]
+        public void AG_26_LaunchSpeedGrowsWithRootDistanceAndRepeatsConsolidate()
+        {
+            StartTests.Run(() =>
+            {
+                StartGarden();
+                LootFlyUpIcon icon = new GameObject("LootFlyUpIcon").AddComponent<LootFlyUpIcon>();
+                icon.rndr = icon.gameObject.AddComponent<SkyAssetSpriteRenderer>();
+                icon.Initialize(null, Vector2.zero, new Vector2(0f, 16f), 2f, 100f, 1f, 1f);
+                Assert.Equal(8f, icon.CurVel.magnitude, 3);
+
+                List<LootChest> merged = LootChestExt.ConsolidateChests(new[] { LootChest.ChestGems(5), LootChest.ChestHoney(2), LootChest.ChestGems(3) });
+                Assert.Equal(new[] { SpecType.Gem, SpecType.Honey }, merged.ConvertAll(c => c.specType));
+                Assert.Equal(new[] { 8.0, 2.0 }, merged.ConvertAll(c => (double)c.dropCount));
+            });
+        }
+
+        [Fact]
+        public void AG_38_EndlessChainPricesEveryThirdStepFromTheStoreTemplate()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                Assert.NotNull(context.Ai.GetAISubController<EndlessOfferGardenAISubController>());
+                long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+                global::Miraren.AdorableGarden.HouseChallengeEventDef challenge = new global::Miraren.AdorableGarden.HouseChallengeEventDef { templateId = "challenge_ag38", startAt = now - Day, endAt = now + Day };
+                global::Miraren.AdorableGarden.HouseChallengeEventDef.Register(challenge);
+                try
+                {
+                    context.Game.storeManager.endlessOfferData.eventId = "challenge_ag38";
+                    global::Miraren.SkyStore.SkyEndlessOffer priced = EndlessOfferGardenAISubControllerExt.GetEndlessOffer(context.Game, 7);
+                    Assert.Equal(SpecType.MonetizationIAP, priced.cost.specType);
+                    Assert.Equal(global::Miraren.AdorableGarden.IapProductGardenExt.ToLootChest(global::Miraren.SkyStore.SkyStoreTemplate.GetTemplate().endless4).prop1, priced.cost.prop1);
+                    Assert.Null(EndlessOfferGardenAISubControllerExt.GetEndlessOffer(context.Game, 0).cost);
+                    Assert.Null(EndlessOfferGardenAISubControllerExt.GetEndlessOffer(context.Game, 2).cost);
+                }
+                finally
+                {
+                    challenge.endAt = 0;
+                }
+            });
+        }
+
+        [Fact]
+        public void AG_44_TappingHandFlipsWhenPointedPastHalfATurn()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                TutorialView tutorial = global::MetaManager.MetaView.GetSubView<TutorialSubView>().TutorialView;
+                List<float> scales = new List<float>();
+                foreach (float rot in new[] { -90f, 90f, 180f })
+                {
+                    tutorial.ShowTappingHand(context.Game, context.View, () => null, new TutorialViewExt.Placement(null, 0f, rot)).MoveNext();
+                    scales.Add(tutorial.HandPointer.transform.localScale.x);
+                }
+                Assert.Equal(new[] { -1f, 1f, 1f }, scales);
             });
         }
     }
