@@ -433,5 +433,22 @@ namespace LogicProject.Tests
                 }
             });
         }
+
+        [Fact]
+        public void AG_44_TappingHandFlipsWhenPointedPastHalfATurn()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                TutorialView tutorial = global::MetaManager.MetaView.GetSubView<TutorialSubView>().TutorialView;
+                List<float> scales = new List<float>();
+                foreach (float rot in new[] { -90f, 90f, 180f })
+                {
+                    tutorial.ShowTappingHand(context.Game, context.View, () => null, new TutorialViewExt.Placement(null, 0f, rot)).MoveNext();
+                    scales.Add(tutorial.HandPointer.transform.localScale.x);
+                }
+                Assert.Equal(new[] { -1f, 1f, 1f }, scales);
+            });
+        }
     }
 }

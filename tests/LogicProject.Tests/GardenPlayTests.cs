@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Miraren;
+using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
 using Miraren.AdorableGarden.Loot;
@@ -147,6 +148,73 @@ namespace LogicProject.Tests
                 game.persistVarsManager.SetVar("GARDEN_AFK_SINEC_UNIX", ServerTimeSubManager.serverTimeNow.ToUnixTimeSeconds() - 298);
                 context.Ai.OnApplicationResume();
                 Assert.Equal(-1, afk.cachedAfkSec);
+            });
+        }
+
+        [Fact]
+        public void AG_19_EachAdAddsFiveMinutesToTheSharedBoostUpToTwelve()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                float SecLeft() => game.metaPerksManager.GetOrAddPerk("WatchAdBoostSharedPerkTemplate").GetVar<IdleTimer>("unlockTillIdleTimer", null)
+                    .GetSecLeftWithActiveSecPlayed(game.playerStatsManager.GetPlayerStat(PlayerStat.ActivePlayTimeSecInMemory, 0.0));
+                List<bool> results = new List<bool>();
+                void Watch()
+                {
+                    int count = results.Count;
+                    context.WatchAdToBoost(results.Add);
+                    for (int frame = 0; frame < 30 && results.Count == count; frame++)
+                        EngineLoop.RunFrame(0.001f);
+                }
+
+                Watch();
+                Assert.Equal(300f, SecLeft(), 0);
+                Watch();
+                Assert.Equal(600f, SecLeft(), 0);
+                for (int i = 0; i < 12; i++)
+                    Watch();
+                Assert.Equal(3600f, SecLeft(), 0);
+                Assert.Equal(14, results.Count(result => result));
+
+                Assert.Equal(14, game.playerStatsManager.GetPlayerStat(PlayerStat.AttemptBoostViaAd, 0));
+            });
+        }
+
+        [Fact]
+        public void AG_15_QuestHoneyRewardsStartAtThirtyAndStepByTen()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                EngineLoop.RunFrame(0.25f);
+                Quest[] quests = context.Game.cachedQuests;
+                Assert.Equal(3, quests.Length);
+                Assert.Equal((SpecType.Honey, 30.0), (quests[0].rewardChoice.rewards[0].specType, (double)quests[0].rewardChoice.rewards[0].dropCount));
+                Assert.Equal((SpecType.Honey, 50.0), (quests[2].rewardChoice.rewards[0].specType, (double)quests[2].rewardChoice.rewards[0].dropCount));
+            });
+        }
+
+        [Fact]
+        public void AG_07_PetsSpawnForAvatarsHoldingOneAndANonPetIdIsIgnored()
+        {
+            StartTests.Run(() =>
+            {
+                new GameObject("MetaManager").AddComponent<MetaManager>();
+                GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
+                GardenLogicContext context = manager.context;
+                UnitTemplate.Register(new PetUnitTemplate { templateId = "Pet001PetUnitTemplate" });
+                context.Game.avatarManager.GetByIndex(0).petId = "Pet001PetUnitTemplate";
+                context.Game.avatarManager.GetByIndex(1).petId = null;
+                int Pets() => context.Game.floorManager.GetFloor("LoungeFloorDef").unitsManager.units.Values.Count(unit => unit.templateId == "Pet001PetUnitTemplate");
+
+                EngineLoop.RunFrame(1f / 30f);
+                Assert.Equal(1, Pets());
+                context.Game.EquipPet(1, "MamaBear001GuestUnitTemplate");
+                Assert.Equal(1, Pets());
+                context.Game.EquipPet(1, "Pet001PetUnitTemplate");
+                Assert.Equal(2, Pets());
             });
         }
 
