@@ -219,6 +219,26 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_21_ANoAdsPerkSkipsTheAdWithoutSpendingATicket()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                game.GrantLoot(LootChest.ChestSkipAdTix(new IdleNum(2)));
+                List<AdViewState> states = new List<AdViewState>();
+
+                context.Ai.ShowAd("AdBoost", states.Add);
+                Assert.Equal(1.0, (double)game.metaResourceManager.Get(SpecType.AdSkipTix));
+                game.UpdateMetaPerk("PermaNoAdsSharedPerkTemplate", PerkStatus.OWNED, 1);
+                context.Ai.ShowAd("AdBoost", states.Add);
+                Assert.Equal(1.0, (double)game.metaResourceManager.Get(SpecType.AdSkipTix));
+                Assert.Equal(new[] { AdViewState.Successful, AdViewState.Successful }, states);
+                Assert.Equal(2, game.playerStatsManager.GetPlayerStat(PlayerStat.TotalRewardedAdViews, 0));
+            });
+        }
+
+        [Fact]
         public void AG_16_HeartLvlUpNeedsHeartsAndReturnsTheNextLevelsPerk()
         {
             StartTests.Run(() =>
