@@ -10,10 +10,6 @@ namespace Miraren.TravellersCafe
         ACCOUNTANT_NUM_ITEMS_PICK_UP,
         ACCOUNTANT_PICK_UP_MOVEMENT,
         ACORN,
-<<<<<<< HEAD
-        ACORNS = ACORN,
-=======
->>>>>>> final
         ACORN_CONVERSION_RATE,
         ACORN_TIX_A,
         ACORN_TIX_B,
