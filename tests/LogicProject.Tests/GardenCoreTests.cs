@@ -100,8 +100,8 @@ namespace LogicProject.Tests
             StartTests.Run(() =>
             {
                 GardenGame game = StartGarden().Game;
-                List<ModelEventResourceUpdatedData> updates = new List<ModelEventResourceUpdatedData>();
-                game.ModelEventResourceUpdated += data => updates.Add(data);
+                List<double> updates = new List<double>();
+                game.ModelEventResourceUpdated += data => updates.Add((double)data.delta);
 
                 game.GrantLoot(LootChest.ChestGold(30));
                 Assert.Throws<UnityException>(() => game.ConsumeCost(LootChest.ChestGold(50)));
@@ -109,7 +109,7 @@ namespace LogicProject.Tests
                 game.ConsumeCost(LootChest.ChestGold(30));
 
                 Assert.Equal(0.0, (double)game.GetResourceCount(SpecType.Coin));
-                Assert.Equal(new[] { 30.0, -30.0 }, updates.Select(u => (double)u.delta));
+                Assert.Equal(new[] { 30.0, -30.0 }, updates);
             });
         }
 

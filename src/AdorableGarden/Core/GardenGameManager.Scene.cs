@@ -67,7 +67,7 @@ namespace Miraren.AdorableGarden.Core
                     wanderArea.AddComponent<BoxCollider2D>().size = new Vector2(12f, 2f);
                     AddPlacementPt<PlacementPt>(floorView, LoungeFloorDef.GetMamaBearCoinSourcePlacementId(), new Vector2(0f, 1.5f));
                     AddPlacementPt<PlacementPt>(floorView, LoungeFloorDef.GetOverflowCoinPlacementId(), new Vector2(1f, 0.2f));
-                    for (int avatarIndex = 0; avatarIndex < 2; avatarIndex++)
+                    for (int avatarIndex = 0; avatarIndex <= (int)GreetingType.partyPartner; avatarIndex++)
                         AddPlacementPt<PlacementPt>(floorView, LoungeFloorDef.GetAvatarPlacementId(avatarIndex), new Vector2(-3f + avatarIndex, 0.5f));
                 }
                 else

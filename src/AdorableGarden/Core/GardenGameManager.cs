@@ -35,7 +35,8 @@ namespace Miraren.AdorableGarden.Core
             GardenMetaSubViews.Create(global::MetaManager.MetaView);
             context = new GardenLogicContext(game, gameView, new GardenGameAI());
             context.Ai.Initialize(context);
-            game.ModelEventEquippedPetChanged += eventData => ModelEventGardenAIHandler.GetAndExecute(context, eventData);
+            gameView.gameModel = game;
+            ConnectEvents();
             SkyDebug.Log("[GardenGameManager].Awake garden created: " + game.gardenTemplateId + " with " + game.floorManager.floors.Count + " floors");
         }
 

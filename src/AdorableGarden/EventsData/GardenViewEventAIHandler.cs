@@ -81,6 +81,13 @@ namespace Miraren.AdorableGarden.EventsData
             { typeof(ViewEventDailyStreakRepairWithChargeRequestedData), typeof(GardenViewEventDailyStreakRepairWithChargeRequestedAIHandler) },
         };
         /// <summary>
+        /// Whether the dispatch table lists this exact event data type.
+        /// </summary>
+        public static bool IsHandled(Type eventDataType)
+        {
+            return dataTypeToHandlerType.ContainsKey(eventDataType);
+        }
+        /// <summary>
         /// Returns the shared handler for the runtime type of eventData. An unmapped type throws
         /// UnityException, and a null eventData fails at GetType.
         /// </summary>

@@ -46,6 +46,14 @@ namespace Miraren.AdorableGarden.EventsData
         private static Dictionary<Type, ModelEventGardenAIHandler> typeToHandler = new Dictionary<Type, ModelEventGardenAIHandler>();
 
         /// <summary>
+        /// Whether the dispatch table lists this exact event data type.
+        /// </summary>
+        public static bool IsHandled(Type eventDataType)
+        {
+            return eventDataTypeToConstructor.ContainsKey(eventDataType);
+        }
+
+        /// <summary>
         /// An unlisted type throws UnityException. A null eventData fails at GetType.
         /// </summary>
         public static ModelEventGardenAIHandler GetModelEventGardenAIHandler(EventData eventData)

@@ -26,27 +26,5 @@ namespace Miraren.AdorableGarden.View
         public Action<ViewEventFloorUnlockRequestedData> ViewEventFloorUnlockRequested;
         public Action<ViewEventAutoUpgradeRequestedData> ViewEventAutoUpgradeRequested;
         public Action<ViewEventManualPerkPurchaseRequestedData> ViewEventManualPerkPurchaseRequested;
-
-        /// <summary>
-        /// Hands the play view events to the garden's dispatch (GardenViewEventAIHandler.GetAndExecute with
-        /// the garden's context).
-        /// </summary>
-        public void DispatchPlayViewEventsTo(Action<EventData> dispatch)
-        {
-            ViewEventQuestClaim += data => dispatch(data);
-            ViewEventBoostDialogOpen += data => dispatch(data);
-            ViewEventAfkRewardsClaimRequested += data => dispatch(data);
-            ViewEventWatchAdBoostRequested += data => dispatch(data);
-            ViewEventHarvestSpdBoostRequested += data => dispatch(data);
-            ViewEventMvSpdBoostRequested += data => dispatch(data);
-            ViewEventInvestorRewardDialogOpen += data => dispatch(data);
-            ViewEventInvestorRewardClaimRequested += data => dispatch(data);
-            ViewEventFloorLevelUpRequested += data => dispatch(data);
-            ViewEventFloorUnlockRequested += data => dispatch(data);
-            ViewEventAutoUpgradeRequested += data => dispatch(data);
-            ViewEventManualPerkPurchaseRequested += data => dispatch(data);
-            ViewEventHeartLvlUpRequested += data => dispatch(data);
-            ViewEventHouseDecorCatalogUnlockRequested += data => dispatch(data);
-        }
     }
 }

@@ -39,6 +39,14 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         private static Dictionary<Type, GardenModelEventViewHandler> typeToHandler = new Dictionary<Type, GardenModelEventViewHandler>();
 
+        /// <summary>
+        /// Whether the dispatch table lists this exact event data type.
+        /// </summary>
+        public static bool IsHandled(Type eventDataType)
+        {
+            return eventDataTypeToConstructor.ContainsKey(eventDataType);
+        }
+
         public static GardenModelEventViewHandler GetGardenModelEventViewHandler(EventData eventData)
         {
             Type eventDataType = eventData.GetType();
