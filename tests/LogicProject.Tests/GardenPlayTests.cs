@@ -4,6 +4,7 @@ using Miraren;
 using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
+using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
@@ -316,6 +317,73 @@ namespace LogicProject.Tests
                 Assert.Equal(3, crateSlots.Count);
                 double expected = 100 * 1.5 * 1.5 * (double)CoreGameExt.GetCostDifficultyMul(context.game);
                 Assert.Equal(expected, (double)context.game.GetCropLvlUpCost("CropA").dropCount, 0);
+            });
+        }
+
+        [Fact]
+        public void AG_05_ACropUnpickedOnceOrTwiceWeighs175Or306AndNoTableDispatchersAreBuilt()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                for (int frame = 0; frame < 30; frame++)
+                    EngineLoop.RunFrame(1f / 30f);
+                AIDispatchCoreGarden core = context.Ai.aiDispatchCore;
+                Assert.Empty(core.aiDispatchEatAtTables);
+
+                context.Game.UnlockFloorOnly("Tomato001CropTemplate");
+                context.Game.rng = new RandomUtil.Generator(5);
+                int[] seen = new int[3], switched = new int[3];
+                string last = null;
+                int waited = 0;
+                for (int i = 0; i < 20000; i++)
+                {
+                    core.cropSelector.GenerateCropOrder(context, out string crop, out int count);
+                    if (waited is 1 or 2)
+                    {
+                        seen[waited]++;
+                        if (crop != last)
+                            switched[waited]++;
+                    }
+                    waited = crop == last ? waited + 1 : 1;
+                    last = crop;
+                }
+                Assert.Equal(1.75 / 2.75, switched[1] / (double)seen[1], 2);
+                Assert.Equal(3.0625 / 4.0625, switched[2] / (double)seen[2], 2);
+            });
+        }
+
+        [Fact]
+        public void AG_10_AnAffordablePerkBeatsACheaperLevelAndTheFifthPerkIsTheLast()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                CropFloorDef carrot = GardenTemplate.GetGardenTemplateById(game.gardenTemplateId).cropFloorDefs[0];
+                carrot.costCoeff = new IdleNum(400);
+                carrot.perkDefsValue = Enumerable.Range(0, 5).Select(i => new PerkDef { perk = new LootChest(SpecType.PerkGardeningFloorPrice, new IdleNum(2)), cost = LootChest.ChestGold(new IdleNum(500)) }).ToArray();
+                game.UnlockFloorOnly(carrot.defId);
+                game.ModifyPlayerStatInt(PlayerStat.Level, 1);
+                game.GrantLoot(LootChest.ChestGold(new IdleNum(600)));
+
+                EngineLoop.RunFrame(0.25f);
+                Assert.Equal((AutoUpgradeType.Perk, 0, 500.0), (game.cachedAutoUpgradeOption.upgradeType, game.cachedAutoUpgradeOption.tgtLvl, (double)game.cachedAutoUpgradeOption.cost));
+
+                game.GrantLoot(LootChest.ChestGold(new IdleNum(10000)));
+                void BuyCheapestPerk()
+                {
+                    context.View.ViewEventManualPerkPurchaseRequested(EventDataPool.instance.GetViewEventManualPerkPurchaseRequestedData(game.GetManualPerkList()[0]));
+                    EngineLoop.RunFrame(0.25f);
+                }
+                for (int i = 0; i < 3; i++)
+                    BuyCheapestPerk();
+                Assert.Equal((AutoUpgradeType.Perk, 3), (game.cachedAutoUpgradeOption.upgradeType, game.cachedAutoUpgradeOption.tgtLvl));
+                BuyCheapestPerk();
+                BuyCheapestPerk();
+                Assert.Equal(-1, FloorAISubControllerExt.GetNextPerkDefIndex(carrot.perkDefsValue, game.floorManager.GetFloor(carrot.defId)));
+                Assert.Equal(AutoUpgradeType.Level, game.cachedAutoUpgradeOption.upgradeType);
+                Assert.Equal(10600.0 - 5 * 500, (double)game.GetResourceCount(SpecType.Currency_Magic_COIN));
             });
         }
     }

@@ -8,8 +8,11 @@ namespace Miraren.AdorableGarden.Model
         None,
         Level,
         Perk,
-        FloorLvlUp,
-        MANUAL_LVL_UP,
+        /// <summary>
+        /// The HUD button's and the perks overlay's names for a level and a perk option.
+        /// </summary>
+        FloorLvlUp = Level,
+        MANUAL_LVL_UP = Perk,
     }
 
     /// <summary>
