@@ -386,5 +386,37 @@ namespace LogicProject.Tests
                 Assert.Equal(10600.0 - 5 * 500, (double)game.GetResourceCount(SpecType.Currency_Magic_COIN));
             });
         }
+
+        [Fact]
+        public void AG_11_FiveGardenerDrawsOfferTwoEpicAndThreeRareAndTheChosenGardenerSpawns()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                UnitTemplate.Register(new CommonStaffUnitTemplate { templateId = "Common001StaffUnitTemplate" });
+                UnitTemplate.Register(new RareStaffUnitTemplate { templateId = "Rare001StaffUnitTemplate" });
+                UnitTemplate.Register(new EpicStaffUnitTemplate { templateId = "Epic001StaffUnitTemplate" });
+                Floor floor = game.floorManager.GetFloor("Carrot001CropTemplate");
+                game.GrantLoot(LootChest.ChestGold(GardenGameExt.GetFloorUnlockCost(game.gardenTemplateId, floor.floorId, game.gardenLvl)));
+
+                context.View.ViewEventFloorUnlockRequested(EventDataPool.instance.GetViewEventFloorUnlockRequestedData(floor.floorId));
+                List<string> offered = new List<string> { floor.staffChoice[1].rewards[0].dropType };
+                for (int i = 0; i < 4; i++)
+                {
+                    LootChoice[] before = floor.staffChoice;
+                    context.View.ViewEventFloorRerollGardener(EventDataPool.instance.GetViewEventFloorRerollGardenerData(floor.floorId));
+                    for (int frame = 0; frame < 30 && floor.staffChoice == before; frame++)
+                        EngineLoop.RunFrame(0.001f);
+                    offered.Add(floor.staffChoice[1].rewards[0].dropType);
+                }
+                Assert.Equal(new[] { 2, 3 }, new[] { "Epic001StaffUnitTemplate", "Rare001StaffUnitTemplate" }.Select(id => offered.Count(o => o == id)));
+
+                context.Ai.GetAISubController<FloorAISubController>().ChooseGardener(floor.floorId, 0, 0, null);
+                Assert.Equal("Common001StaffUnitTemplate", floor.staffId);
+                Assert.True(game.CalcNumGardenersForFloor(floor.floorId) >= 1);
+                Assert.Equal(game.CalcNumGardenersForFloor(floor.floorId), floor.unitsManager.units.Values.Count(unit => unit.templateId == floor.staffId));
+            });
+        }
     }
 }
