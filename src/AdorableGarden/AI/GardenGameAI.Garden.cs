@@ -31,6 +31,19 @@ namespace Miraren.AdorableGarden.AI
         private void OnUpdateGarden(GardenLogicContext context, float deltaTime)
         {
             GardenGameAIExt.OnUpdate(context, deltaTime);
+            // Every unit on every floor runs its newest action each frame, as the yard's units do
+            // (YardGameAIExt.OnUpdate); ids are copied so actions may add or remove units.
+            foreach (Floor floor in context.Game.floorManager.floors.Values)
+            {
+                foreach (long unitId in new System.Collections.Generic.List<long>(floor.unitsManager.units.Keys))
+                {
+                    Unit unit = floor.unitsManager.Get(unitId);
+                    if (unit != null)
+                    {
+                        unit.ai.OnUpdate(context, deltaTime, unit);
+                    }
+                }
+            }
             secSince10FPS += deltaTime;
             if (secSince10FPS >= 0.1f)
             {

@@ -73,7 +73,12 @@ namespace Miraren.AdorableGarden.Core
                 else
                 {
                     gardenView.CropFloorViews.Add(floorView);
-                    AddPlacementPt<PlacementPt>(floorView, CropFloorDef.GetCropPlacementId(), new Vector2(0f, 0.5f));
+                    PlacementCropSet cropSet = AddPlacementPt<PlacementCropSet>(floorView, CropFloorDef.GetCropPlacementId(), new Vector2(0f, 0.5f));
+                    PlacementCrop crop = AddPlacementPt<PlacementCrop>(floorView, "PlacementCrop0", new Vector2(0f, 0.5f));
+                    crop.harvestLine = AddPlacementPt<PlacementLine>(floorView, "PlacementCropHarvest0", new Vector2(0f, 0.5f));
+                    crop.harvestLine.start = AddPlacementPt<PlacementPt>(floorView, "PlacementCropHarvestStart0", new Vector2(-1f, 0.5f));
+                    crop.harvestLine.end = AddPlacementPt<PlacementPt>(floorView, "PlacementCropHarvestEnd0", new Vector2(1f, 0.5f));
+                    cropSet.crops = new[] { crop };
                     AddPlacementPt<PlacementPt>(floorView, CropFloorDef.GetCropTipPlacementId(), new Vector2(2f, 0.5f));
                     AddPlacementPt<PlacementPt>(floorView, CropFloorDef.GetCropTipSourcePlacementId(), new Vector2(1f, 0.5f));
                 }
