@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Miraren;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
@@ -9,6 +10,7 @@ using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.View;
 using Miraren.UI;
 using Miraren.View;
+using Miraren.Numeric;
 using Miraren.Util.Config;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -448,6 +450,221 @@ namespace LogicProject.Tests
                     scales.Add(tutorial.HandPointer.transform.localScale.x);
                 }
                 Assert.Equal(new[] { -1f, 1f, 1f }, scales);
+            });
+        }
+            [Fact]
+        public void AG_25_KeyEntriesAreSummedAndBonusChestsLowerTheCountersStart()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                LootboxGardenAISubController lootbox = context.Ai.GetAISubController<LootboxGardenAISubController>();
+                game.ModifyResourceCount(SpecType.Key_SmallGearLootbox, new IdleNum(4), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                List<LootChest> keys = new List<LootChest> { new LootChest(SpecType.Key_SmallGearLootbox, new IdleNum(2)), new LootChest(SpecType.Key_SmallGearLootbox, new IdleNum(3)) };
+                UnityException shortfall = Assert.Throws<UnityException>(() => lootbox.ConsumeCostToOpenLootbox(keys));
+                Assert.EndsWith("need 5", shortfall.Message);
+                Assert.Equal(4.0, (double)game.GetResourceCount(SpecType.Key_SmallGearLootbox));
+
+                game.ModifyResourceCount(SpecType.Gem, new IdleNum(150) - game.GetResourceCount(SpecType.Gem), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                UIChestOpeningView chestView = UIChestOpeningViewExt.PlayChestOpening(game, context.View, new[] { LootChest.ChestGems(30) });
+                chestView.SetBonusChests(0, new[] { LootChest.ChestGems(10), LootChest.ChestHoney(5) });
+                Assert.Equal(110.0, (double)chestView.originalCounts_[0]);
+            });
+        }
+
+        [Fact]
+        public void AG_34_BigLvlsUnlocksTheStoreAtQuest4AndA30HourOldPopupWeighs5_5()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                SkyStoreGardenAISubController store = context.Ai.GetAISubController<SkyStoreGardenAISubController>();
+                ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.Retention1BigLvls;
+                try
+                {
+                    game.questManager.questsCompleted = 3;
+                    store.OnFirstUpdateInit();
+                    Assert.False(store.isInit);
+                    game.questManager.questsCompleted = 4;
+                    store.OnFirstUpdateInit();
+                    Assert.True(store.isInit);
+                }
+                finally
+                {
+                    ClientConfig.config.abTestOverride = 0;
+                }
+
+                // Daily A last popped 30 h ago (weight 5.5), daily B 48 h ago (weight 10): A wins a roll up to 5.5 of 15.5.
+                string dailyA = new SkyOfferDailyAGenerator().GetOfferId(), dailyB = new SkyOfferDailyBGenerator().GetOfferId();
+                global::Miraren.SkyStore.SkySpecialOfferSetBase[] generated = game.storeManager.skyStoreData.permanentOffers;
+                game.storeManager.skyStoreData = new global::Miraren.SkyStore.SkyStoreData { permanentOffers = System.Array.FindAll(generated, set => set.offers[0].id == dailyA || set.offers[0].id == dailyB) };
+                long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+                game.storeManager.lastOfferPopupAt[dailyA] = now - 30 * 3600;
+                game.storeManager.lastOfferPopupAt[dailyB] = now - 48 * 3600;
+                List<string> chosen = new List<string>();
+                foreach (float roll in new[] { 5.4f, 5.6f })
+                {
+                    int seed = 0;
+                    do { Random.InitState(++seed); } while (Mathf.Abs(Random.value * 15.5f - roll) > 0.05f);
+                    Random.InitState(seed);
+                    game.storeManager.nextPopupOfferId = null;
+                    store.UpdatePopupOffer();
+                    chosen.Add(game.storeManager.nextPopupOfferId);
+                }
+                Assert.Equal(new[] { dailyA, dailyB }, chosen);
+            });
+        }
+
+        [Fact]
+        public void AG_35_SoldOutOffersSinkAndAmmoRefillsOneChargeAfterTwoPeriods()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                context.Ai.GetAISubController<SkyStoreGardenAISubController>().ForceGenerateStore();
+                ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.OfferAmmo;
+                try
+                {
+                    game.storeManager.offerAmmoCount = 0;
+                    long now = (long)Time.realtimeSinceStartup;
+                    game.storeManager.offerAmmoRefillAt = now - 370;
+                    Assert.Equal(1, GuideAIPopupOfferSubController.GetOfferAmmoCount(game));
+                    Assert.Equal(now, game.storeManager.offerAmmoRefillAt);
+                }
+                finally
+                {
+                    ClientConfig.config.abTestOverride = 0;
+                }
+            });
+        }
+
+        [Fact]
+        public void AG_36_NoAdsIsNeverGenerated()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                SkyOfferGenerator noAds = SkyOfferGenerator.GetGeneratorByOfferId(SkyOfferNoAdsGenerator.OFFER_ID);
+                Assert.False(noAds.IsCanGenerate(context, new List<global::Miraren.SkyStore.SkySpecialOfferSetBase>()));
+                context.Ai.GetAISubController<SkyStoreGardenAISubController>().ForceGenerateStore();
+                Assert.Null(context.Game.storeManager.skyStoreData.GetOfferById(SkyOfferNoAdsGenerator.OFFER_ID));
+            });
+        }
+
+        [Fact]
+        public void AG_37_EventPacksTakeTheirShareOfTheEventWindow()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+                FestivalDef festival = new FestivalDef { templateId = "fest_ag37", startAt = now - 1, endAt = now - 1 + 900000, eventType = FestivalType.Easter };
+                PetEventDef pet = new PetEventDef { templateId = "pet_ag37", type = PetEventType.Generic, petTemplateId = "PetA", startAt = now - 1, endAt = now - 1 + 400000 };
+                FestivalDef.Register(festival);
+                PetEventDef.Register(pet);
+                try
+                {
+                    game.SetPlayerStat(PlayerStat.UnlockLevel, 1);
+                    game.SetPlayerStat(PlayerStat.MainChapter, 2);
+                    game.festivalManager.eventId = "fest_ag37";
+                    game.petEventManager.ResetToNewEvent("pet_ag37");
+                    context.Ai.GetAISubController<SkyStoreGardenAISubController>().ForceGenerateStore();
+                    global::Miraren.SkyStore.SkyStoreData store = game.storeManager.skyStoreData;
+
+                    global::Miraren.SkyStore.SkySpecialOfferSet skin = (global::Miraren.SkyStore.SkySpecialOfferSet)System.Array.Find(store.festOfferSets, set => set.offers[0].id == SkyOfferFestivalBearSkinGenerator.GetOfferIdByFestivalType(FestivalType.Easter));
+                    Assert.Equal(new[] { now - 1, now - 1 + 300000 }, new[] { skin.start.ToUnixTimeSeconds(), skin.end.ToUnixTimeSeconds() });
+                    global::Miraren.SkyStore.SkySpecialOfferSet petSkin = (global::Miraren.SkyStore.SkySpecialOfferSet)System.Array.Find(store.petOfferSets, set => set.offers[0].id == SkyOfferPetBearSkinGenerator.OFFER_ID);
+                    Assert.Equal(now - 1 + 100000, petSkin.end.ToUnixTimeSeconds());
+                }
+                finally
+                {
+                    festival.endAt = 0;
+                    pet.endAt = 0;
+                }
+            });
+        }
+
+        [Fact]
+        public void AG_41_OneDecorShopGuestVisitsOnceTwoFloorsAreOpenAndAVanishedOneIsRetried()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                DailyDecorShopGardenAISubController shop = context.Ai.GetAISubController<DailyDecorShopGardenAISubController>();
+                UnitTemplate.Register(new DailyDecorShopGuestUnitTemplate { templateId = "DailyDecorShopGuestUnitTemplate" });
+                ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.October2026DecorShop;
+                try
+                {
+                    game.SetPlayerStat(PlayerStat.PlayerLevel, 1);
+                    Assert.Equal(1, game.CalcNumFloorsUnlocked());
+                    shop.OnUpdateFourFPS(context, 0.25f);
+                    Assert.Equal(0, shop.liveGuestInstanceId);
+
+                    game.UnlockFloorOnly("Carrot001CropTemplate");
+                    shop.OnUpdateFourFPS(context, 0.25f);
+                    long guest = shop.liveGuestInstanceId;
+                    Assert.NotEqual(0, guest);
+                    shop.OnUpdateFourFPS(context, 0.25f);
+                    Assert.Equal(guest, shop.liveGuestInstanceId);
+
+                    game.floorManager.GetFloor("LoungeFloorDef").unitsManager.units.Remove(guest);
+                    shop.OnUpdateFourFPS(context, 0.25f);
+                    Assert.Equal(0, shop.liveGuestInstanceId);
+                    Assert.Equal(5f, shop.spawnRetryWaitSec);
+                }
+                finally
+                {
+                    ClientConfig.config.abTestOverride = 0;
+                }
+            });
+        }
+
+        [Fact]
+        public void AG_45_DropCoinGuideDropsOneCoinAfter1_5SecondsThenFiveMore()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                if (!game.IsFloorUnlocked("Carrot001CropTemplate"))
+                    game.UnlockFloorOnly("Carrot001CropTemplate");
+                GuideAISubController dropCoin = GuideAISubController.controllers.Find(guide => guide.GetGuideId() == GuideAIGardenDropCoinTutorialSubController.TUTORIAL_ID);
+                Assert.True(dropCoin.IsTrigger(context, null, null));
+                ItemBox box = game.floorManager.GetFloor("LoungeFloorDef").itemBoxManager.GetOrAddItemBox("MamaBearItemBox");
+                context.View.StartCoroutine(dropCoin.ExecuteGuide(context, null, null));
+                List<int> coins = new List<int>();
+                foreach (int tenths in new[] { 14, 2, 230 })
+                {
+                    for (int i = 0; i < tenths; i++)
+                        EngineLoop.RunFrame(0.1f);
+                    coins.Add(box.numItems);
+                }
+                Assert.True(new[] { 0, 1, 6 }.SequenceEqual(coins), string.Join(",", coins));
+            });
+        }
+
+        [Fact]
+        public void AG_45_ManualPerkGuideNeedsTheFirstPerkAffordable()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                GuideAIGardenManualPerkUpgradeTutorialSubController perkGuide = (GuideAIGardenManualPerkUpgradeTutorialSubController)GuideAISubController.controllers.Find(guide => guide is GuideAIGardenManualPerkUpgradeTutorialSubController);
+                if (!game.IsFloorUnlocked("Carrot001CropTemplate"))
+                    game.UnlockFloorOnly("Carrot001CropTemplate");
+                AutoUpgradeOption first = new AutoUpgradeOption();
+                first.Set(AutoUpgradeType.Perk, SpecType.Gold, "Carrot001CropTemplate", 1, new IdleNum(500));
+                game.perkUpgradeOptionsAvailable = new List<AutoUpgradeOption> { first };
+                game.ModifyResourceCount(SpecType.Gold, new IdleNum(499) - game.GetResourceCount(SpecType.Gold), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                Assert.True(perkGuide.GetTgtPerkToUpgrade(context).IsNull());
+                game.ModifyResourceCount(SpecType.Gold, new IdleNum(1), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                Assert.False(perkGuide.GetTgtPerkToUpgrade(context).IsNull());
             });
         }
     }

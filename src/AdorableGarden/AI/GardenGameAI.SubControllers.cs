@@ -35,6 +35,7 @@ namespace Miraren.AdorableGarden.AI
             AddAISubController(context, new PetGardenAISubController());
             AddAISubController(context, new PrestigeGardenAISubController());
             AddAISubController(context, new PetEventGardenAISubController());
+            AddAISubController(context, new DailyDecorShopGardenAISubController());
         }
     }
 }

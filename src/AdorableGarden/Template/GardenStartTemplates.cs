@@ -20,6 +20,7 @@ namespace Miraren.AdorableGarden.Template
                     new CropFloorDef { defId = "Tomato001CropTemplate" },
                 },
             });
+            ChapterTemplate.Register(new ChapterTemplate { templateId = "Chapter00Template", chapterIndex = 0, name = "Coffee Shop", subChapterGardenTemplateIds = new[] { "GardenCoffeeShop01Template" } });
             CropTemplate.Register(new CropTemplate { templateId = "Carrot001CropTemplate", name = "Carrot", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/prefabs", "Crop_Carrot001") });
             CropTemplate.Register(new CropTemplate { templateId = "Tomato001CropTemplate", name = "Tomato", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/prefabs", "Crop_Tomato001") });
             UnitTemplate.Register(new StaffUnitTemplate { templateId = "Gardener001StaffUnitTemplate", category = StaffCategory.Worker });

@@ -71,7 +71,12 @@ namespace Miraren.AdorableGarden.View
 
         void Awake()
         {
-            pagePrefabs = pagePrefabs ?? new ItemPagePrefab[0];
+            if (pagePrefabs == null)
+            {
+                // Without the prefab's page kinds, one plain (inactive) page serves every reward type.
+                pagePrefabs = new[] { new ItemPagePrefab { specTypes = (SpecType[])Enum.GetValues(typeof(SpecType)), pagePrefab = Part<UIChestOpeningItemPage>("ItemPage") } };
+                pagePrefabs[0].pagePrefab.gameObject.SetActive(false);
+            }
             itemListPage = itemListPage != null ? itemListPage : Part<UIChestOpeningPage>("ItemListPage");
             itemsContainer = itemsContainer != null ? itemsContainer : itemListPage.transform;
             itemTitleText = itemTitleText != null ? itemTitleText : Part<TextMeshProUGUI>("ItemTitleText");
