@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using Miraren;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
@@ -518,13 +517,12 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_35_SoldOutOffersSinkAndAmmoRefillsOneChargeAfterTwoPeriods()
+        public void AG_35_EmptyOfferAmmoRefillsOneChargeAfterTwoPeriods()
         {
             StartTests.Run(() =>
             {
                 GardenLogicContext context = StartGarden();
                 GardenGame game = context.Game;
-                context.Ai.GetAISubController<SkyStoreGardenAISubController>().ForceGenerateStore();
                 ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.OfferAmmo;
                 try
                 {
@@ -564,14 +562,23 @@ namespace LogicProject.Tests
                 long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
                 FestivalDef festival = new FestivalDef { templateId = "fest_ag37", startAt = now - 1, endAt = now - 1 + 900000, eventType = FestivalType.Easter };
                 PetEventDef pet = new PetEventDef { templateId = "pet_ag37", type = PetEventType.Generic, petTemplateId = "PetA", startAt = now - 1, endAt = now - 1 + 400000 };
+                MergeEventDef merge = new MergeEventDef { templateId = "merge_ag37", eventType = MergeEventType.Magic, startAt = now - 1, endAt = now - 1 + 1000 };
                 FestivalDef.Register(festival);
                 PetEventDef.Register(pet);
+                MergeEventDef.Register(merge);
+                foreach (string series in new[] { "MBItemSeriesMagicGenTreeTemplate", "MBItemSeriesMagicGenCauldronTemplate", "MBItemSeriesMagicGenFairyTemplate" })
+                {
+                    MBItemSeriesTemplate.Register(new MBItemSeriesTemplate { templateId = series, mbItemIds = new[] { series + "0", series + "1", series + "2", series + "3" } });
+                    MBItemTemplate.Register(new MBGenItemTemplate { templateId = series + "3", mbSeriesId = series });
+                }
                 try
                 {
                     game.SetPlayerStat(PlayerStat.UnlockLevel, 1);
                     game.SetPlayerStat(PlayerStat.MainChapter, 2);
                     game.festivalManager.eventId = "fest_ag37";
                     game.petEventManager.ResetToNewEvent("pet_ag37");
+                    game.SetPlayerStat(PlayerStat.StarCount, 2);
+                    game.mergeEventManager.ResetToNewEvent("merge_ag37");
                     context.Ai.GetAISubController<SkyStoreGardenAISubController>().ForceGenerateStore();
                     global::Miraren.SkyStore.SkyStoreData store = game.storeManager.skyStoreData;
 
@@ -579,11 +586,14 @@ namespace LogicProject.Tests
                     Assert.Equal(new[] { now - 1, now - 1 + 300000 }, new[] { skin.start.ToUnixTimeSeconds(), skin.end.ToUnixTimeSeconds() });
                     global::Miraren.SkyStore.SkySpecialOfferSet petSkin = (global::Miraren.SkyStore.SkySpecialOfferSet)System.Array.Find(store.petOfferSets, set => set.offers[0].id == SkyOfferPetBearSkinGenerator.OFFER_ID);
                     Assert.Equal(now - 1 + 100000, petSkin.end.ToUnixTimeSeconds());
+                    global::Miraren.SkyStore.SkySpecialOfferSet starter = (global::Miraren.SkyStore.SkySpecialOfferSet)System.Array.Find(store.mergeOfferSets, set => set.id == "MergeStarter");
+                    Assert.Equal(new[] { now - 1, now - 1 + 250 }, new[] { starter.start.ToUnixTimeSeconds(), starter.end.ToUnixTimeSeconds() });
                 }
                 finally
                 {
                     festival.endAt = 0;
                     pet.endAt = 0;
+                    merge.endAt = 0;
                 }
             });
         }
@@ -625,7 +635,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_45_DropCoinGuideDropsOneCoinAfter1_5SecondsThenFiveMore()
+        public void AG_45_DropCoinGuideDropsOneCoinAfter1_5SecondsThenFiveMoreAndThePerkGuideNeedsTheFirstPerkAffordable()
         {
             StartTests.Run(() =>
             {
@@ -644,23 +654,13 @@ namespace LogicProject.Tests
                         EngineLoop.RunFrame(0.1f);
                     coins.Add(box.numItems);
                 }
-                Assert.True(new[] { 0, 1, 6 }.SequenceEqual(coins), string.Join(",", coins));
-            });
-        }
+                Assert.Equal(new[] { 0, 1, 6 }, coins);
 
-        [Fact]
-        public void AG_45_ManualPerkGuideNeedsTheFirstPerkAffordable()
-        {
-            StartTests.Run(() =>
-            {
-                GardenLogicContext context = StartGarden();
-                GardenGame game = context.Game;
                 GuideAIGardenManualPerkUpgradeTutorialSubController perkGuide = (GuideAIGardenManualPerkUpgradeTutorialSubController)GuideAISubController.controllers.Find(guide => guide is GuideAIGardenManualPerkUpgradeTutorialSubController);
-                if (!game.IsFloorUnlocked("Carrot001CropTemplate"))
-                    game.UnlockFloorOnly("Carrot001CropTemplate");
                 AutoUpgradeOption first = new AutoUpgradeOption();
                 first.Set(AutoUpgradeType.Perk, SpecType.Gold, "Carrot001CropTemplate", 1, new IdleNum(500));
                 game.perkUpgradeOptionsAvailable = new List<AutoUpgradeOption> { first };
+                game.perkUpgradeOptionsShort = null;
                 game.ModifyResourceCount(SpecType.Gold, new IdleNum(499) - game.GetResourceCount(SpecType.Gold), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
                 Assert.True(perkGuide.GetTgtPerkToUpgrade(context).IsNull());
                 game.ModifyResourceCount(SpecType.Gold, new IdleNum(1), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
