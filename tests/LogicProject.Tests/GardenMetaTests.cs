@@ -452,6 +452,32 @@ namespace LogicProject.Tests
             });
         }
             [Fact]
+        public void AG_22_CreatorRandomisesBothAvatarsAndFinalizeSavesSwitchesAndMarksOnce()
+        {
+            StartTests.Run(() =>
+            {
+                new GameObject("MetaManager").AddComponent<global::MetaManager>();
+                AvatarLogicContext context = new GameObject("AvatarGameManager").AddComponent<AvatarGameManager>().context;
+                EngineLoop.RunFrame(1f / 30f);
+                AvatarGame game = context.Game;
+                AvatarSettingsTemplate settings = AvatarSettingsTemplate.GetTemplate();
+                foreach (global::Miraren.AdorableGarden.Model.Avatar avatar in new[] { game.avatarManager.you, game.avatarManager.partner })
+                {
+                    Assert.Contains(avatar.faceDefId, System.Array.ConvertAll(settings.faceDefs, def => def.defId));
+                    Assert.Contains(avatar.hairColorDefId, System.Array.ConvertAll(settings.hairColorDefs, def => def.defId));
+                }
+                Assert.Equal(new[] { "AvatarYouUnitTemplate", "AvatarPartnerUnitTemplate" }, new[] { game.avatarManager.you.templateId, game.avatarManager.partner.templateId });
+
+                context.View.ViewEventAvatarFinalize(EventDataPool.instance.GetViewEventAvatarFinalizeData());
+                context.View.ViewEventAvatarFinalize(EventDataPool.instance.GetViewEventAvatarFinalizeData());
+                AvatarManager saved = global::MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerDataSubManager>().GetDbPlayer().playerData.metaSave.avatarManager;
+                Assert.Same(game.avatarManager.partner, saved.partner);
+                Assert.Equal(SkyScene.DrDee, global::MetaManager.instance.skySceneManager.curSkyScene);
+                Assert.Single(game.guideManager.completedGuideIds, id => id == "AvatarSelectionEnd");
+            });
+        }
+
+        [Fact]
         public void AG_25_KeyEntriesAreSummedAndBonusChestsLowerTheCountersStart()
         {
             StartTests.Run(() =>
