@@ -494,7 +494,7 @@ namespace LogicProject.Tests
                 game.ModifyResourceCount(SpecType.Gem, new IdleNum(150) - game.GetResourceCount(SpecType.Gem), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
                 UIChestOpeningView chestView = UIChestOpeningViewExt.PlayChestOpening(game, context.View, new[] { LootChest.ChestGems(30) });
                 chestView.SetBonusChests(0, new[] { LootChest.ChestGems(10), LootChest.ChestHoney(5) });
-                Assert.Equal(110.0, (double)chestView.originalCounts_[0]);
+                Assert.Equal(110.0, (double)chestView.itemPages_[0].StartCount);
             });
         }
 
@@ -614,6 +614,12 @@ namespace LogicProject.Tests
                     Assert.Equal(now - 1 + 100000, petSkin.end.ToUnixTimeSeconds());
                     global::Miraren.SkyStore.SkySpecialOfferSet starter = (global::Miraren.SkyStore.SkySpecialOfferSet)System.Array.Find(store.mergeOfferSets, set => set.id == "MergeStarter");
                     Assert.Equal(new[] { now - 1, now - 1 + 250 }, new[] { starter.start.ToUnixTimeSeconds(), starter.end.ToUnixTimeSeconds() });
+
+                    merge.startAt = now - 800;
+                    merge.endAt = now + 200;
+                    context.Ai.GetAISubController<SkyStoreGardenAISubController>().ForceGenerateStore();
+                    global::Miraren.SkyStore.SkySpecialOfferSetBase catchUp = System.Array.Find(game.storeManager.skyStoreData.mergeOfferSets, set => set.id == "MergeCatchUp");
+                    Assert.Equal(1200.0, (double)catchUp.offers[0].buy[0].dropCount);
                 }
                 finally
                 {
