@@ -418,5 +418,29 @@ namespace LogicProject.Tests
                 Assert.Equal(game.CalcNumGardenersForFloor(floor.floorId), floor.unitsManager.units.Values.Count(unit => unit.templateId == floor.staffId));
             });
         }
+
+        [Fact]
+        public void AG_14_APrestigeFromChapterTwoSubChapterOneCountsThreePlusFourPlusOne()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                int[] numSubChaps = { 3, 4, 3 };
+                for (int i = 0; i < numSubChaps.Length; i++)
+                    ChapterTemplate.Register(new ChapterTemplate { templateId = "PlayChapter00" + i, chapterIndex = i, subChapterGardenTemplateIds = Enumerable.Repeat(game.gardenTemplateId, numSubChaps[i]).ToArray() });
+                EngineLoop.RunFrame(0.25f);
+                game.questManager.questsCompleted = game.cachedQuests.Length;
+                game.SetPlayerStat(PlayerStat.ChapterNum, 2);
+                game.SetPlayerStat(PlayerStat.SubchapterNum, 1);
+                AdjustSdk.Adjust.TrackedEvents.Clear();
+
+                context.View.ViewEventGardenPrestigeRequested(EventDataPool.instance.GetViewEventPrestigeRequestedData());
+
+                AdjustSdk.AdjustEvent snapshot = Assert.Single(AdjustSdk.Adjust.TrackedEvents, e => e.CallbackParameters.GetValueOrDefault("event_name") == "PrestigeSnapshot");
+                Assert.Equal(("8", "2", "1"), (snapshot.CallbackParameters["prestigeCount"], snapshot.CallbackParameters["oldChapter"], snapshot.CallbackParameters["oldSubChapter"]));
+                Assert.Equal((2, 2), (game.playerStatsManager.GetPlayerStat<int>(PlayerStat.ChapterNum), game.playerStatsManager.GetPlayerStat<int>(PlayerStat.SubchapterNum)));
+            });
+        }
     }
 }

@@ -13,6 +13,7 @@ namespace Miraren.AdorableGarden.Model
     public partial class GardenGame
     {
         public void PostInitialize() => GardenGameExt.PostInitialize(this);
+        public override bool IsHaveEnough(LootChest chest) => GardenGameExt.IsHaveEnough(this, chest);
         public IdleNum CalcDifficultyCostMul(int gardenLvl) => GardenGameExt.CalcDifficultyCostMul(gardenLvl);
         public int GetCurrentTotalCropsLevel() => GardenGameExt.GetCurrentTotalCropsLevel(this);
         public int GetCurrentMaxTotalCropsLevel() => GardenGameExt.GetCurrentMaxTotalCropsLevel(this);
