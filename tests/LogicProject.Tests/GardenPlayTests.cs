@@ -442,5 +442,47 @@ namespace LogicProject.Tests
                 Assert.Equal((2, 2), (game.playerStatsManager.GetPlayerStat<int>(PlayerStat.ChapterNum), game.playerStatsManager.GetPlayerStat<int>(PlayerStat.SubchapterNum)));
             });
         }
+
+        [Fact]
+        public void AG_18_ADismissedBoostBacksOffByHalfAnInvestorCooldownAndAClaimResetsTo180Seconds()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                UnitTemplate.Register(new BoostUnitTemplate { templateId = "MvSpdBoostUnitTemplate" });
+                InvestorGardenAISubController investor = context.Ai.GetAISubController<InvestorGardenAISubController>();
+                game.SetPlayerStat(PlayerStat.CurrentSubChapStage, 2);
+                string cdKey = InvestorGardenAISubControllerExt.PERSIST_VAR_MVSPD_BOOST_CD;
+                Unit SpawnBoost()
+                {
+                    game.persistVarsManager.SetVar(cdKey, IdleTimer.Create(0, 0f));
+                    for (int frame = 0; frame < 30 && game.GetUnit(investor.mvSpdUnitInstanceId) == null; frame++)
+                        EngineLoop.RunFrame(0.1f);
+                    return game.GetUnit(investor.mvSpdUnitInstanceId);
+                }
+                List<float> cooldowns = new List<float>();
+                for (int n = 1; n <= 2; n++)
+                {
+                    Unit boost = SpawnBoost();
+                    for (int frame = 0; frame < 100 && !(boost.unitState is UnitStateBoostMvSpd); frame++)
+                        EngineLoop.RunFrame(0.1f);
+                    context.View.ViewEventMvSpdBoostRequested(EventDataPool.instance.GetViewEventMvSpdBoostRequestedData(0));
+                    for (int frame = 0; frame < 200 && investor.mvSpdUnitInstanceId > 0; frame++)
+                        EngineLoop.RunFrame(0.1f);
+                    cooldowns.Add(game.persistVarsManager.GetVar<IdleTimer>(cdKey).durationSec);
+                }
+                Assert.Equal(new[] { 120f, 150f }, cooldowns);
+
+                Unit claimed = SpawnBoost();
+                for (int frame = 0; frame < 100 && !(claimed.unitState is UnitStateBoostMvSpd); frame++)
+                    EngineLoop.RunFrame(0.1f);
+                game.UpdateMetaPerk("WatchAdMvSpdSharedPerkTemplate", PerkStatus.Equipped, 0, KeyValueGeneric.Create("unlockTillIdleTimer", IdleTimer.Create(0, 100f)));
+                context.View.ViewEventMvSpdBoostRequested(EventDataPool.instance.GetViewEventMvSpdBoostRequestedData(1));
+                for (int frame = 0; frame < 30 && InvestorGardenAISubControllerExt.GetPerkSecLeft("WatchAdMvSpdSharedPerkTemplate", context) < 150f; frame++)
+                    EngineLoop.RunFrame(0.001f);
+                Assert.Equal(180f, InvestorGardenAISubControllerExt.GetPerkSecLeft("WatchAdMvSpdSharedPerkTemplate", context));
+            });
+        }
     }
 }
