@@ -51,9 +51,10 @@ namespace Miraren.AdorableGarden.AI
 
         /// <summary>
         /// Runs each sub-controller's FirstUpdate on its first tick, OnUpdate every tick and
-        /// OnUpdateFourFPS once a quarter second has gathered, with the time gathered.
+        /// OnUpdateFourFPS once a quarter second has gathered, with the time gathered. A scene whose
+        /// own tick already runs their OnUpdate passes isTickOnUpdate false.
         /// </summary>
-        public void OnUpdateAISubControllers(float deltaTime)
+        public void OnUpdateAISubControllers(float deltaTime, bool isTickOnUpdate = true)
         {
             foreach (AISubController subController in aiSubControllers.ToArray())
             {
@@ -62,7 +63,10 @@ namespace Miraren.AdorableGarden.AI
                     subController.isFirstUpdate = true;
                     subController.FirstUpdate();
                 }
-                subController.OnUpdate(deltaTime);
+                if (isTickOnUpdate)
+                {
+                    subController.OnUpdate(deltaTime);
+                }
                 subController.secSinceFourFPS += deltaTime;
                 if (subController.secSinceFourFPS >= FOUR_FPS_SEC)
                 {

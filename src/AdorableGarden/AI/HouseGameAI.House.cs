@@ -12,11 +12,21 @@ namespace Miraren.AdorableGarden.AI
     public partial class HouseGameAI
     {
         private HouseLogicContext context;
+        /// <summary>
+        /// The 10 FPS tick's gathered time.
+        /// </summary>
+        private float secSince10FPS;
 
         public void Initialize(HouseLogicContext context)
         {
             this.context = context;
+            aiDispatchCore = new AIDispatchCoreHouse();
             AddAISubController(context, new CatalogHouseAISubController());
+            AddAISubController(context, new ChallengeHouseAISubController());
+            AddAISubController(context, new DailyDecorShopHouseAISubController());
+            AddAISubController(context, new FestivalHouseAISubController());
+            AddAISubController(context, new LiveEventHouseAISubController());
+            AddAISubController(context, new MergeHouseAISubController());
             HouseGameAIExt.Initialize(context);
         }
 
@@ -26,6 +36,13 @@ namespace Miraren.AdorableGarden.AI
         {
             updateFrames++;
             HouseGameAIExt.OnUpdate(context, deltaTime);
+            OnUpdateAISubControllers(deltaTime, false);
+            secSince10FPS += deltaTime;
+            if (secSince10FPS >= 0.1f)
+            {
+                aiDispatchCore.OnUpdate10FPS(context, secSince10FPS);
+                secSince10FPS = 0f;
+            }
         }
 
         public string[] GetOrGenHouseRequests() => HouseGameAIExt.GetOrGenHouseRequests(context);

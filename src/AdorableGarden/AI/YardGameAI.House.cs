@@ -6,10 +6,18 @@ namespace Miraren.AdorableGarden.AI
     public partial class YardGameAI
     {
         private YardLogicContext context;
+        /// <summary>
+        /// The 10 FPS tick's gathered time.
+        /// </summary>
+        private float secSince10FPS;
 
         public void Initialize(YardLogicContext context)
         {
             this.context = context;
+            aiDispatchCore = new AIDispatchCoreYard();
+            AddAISubController(context, new DecorSlotAISubController());
+            AddAISubController(context, new UnitsYardAISubController());
+            AddAISubController(context, new PrestigeYardAISubController());
         }
 
         public void FirstUpdate() => YardGameAIExt.FirstUpdate(context);
@@ -18,6 +26,13 @@ namespace Miraren.AdorableGarden.AI
         {
             updateFrames++;
             YardGameAIExt.OnUpdate(context, deltaTime);
+            OnUpdateAISubControllers(deltaTime, false);
+            secSince10FPS += deltaTime;
+            if (secSince10FPS >= 0.1f)
+            {
+                YardGameAIExt.OnUpdate10FPS(context, secSince10FPS);
+                secSince10FPS = 0f;
+            }
         }
 
         public long CreateNewAvatar(string unitTemplateId, string spawnPlacementId) => YardGameAIExt.CreateNewAvatar(context, unitTemplateId, spawnPlacementId);

@@ -181,6 +181,14 @@ public abstract class HouseViewEventAIHandler : EventHandler
 	};
 
 	/// <summary>
+	/// Whether the dispatch table lists this exact event data type.
+	/// </summary>
+	public static bool IsHandled(Type eventDataType)
+	{
+		return dataTypeToHandlerType.ContainsKey(eventDataType);
+	}
+
+	/// <summary>
 	/// Throws for any data type missing from the table.
 	/// </summary>
 	public static HouseViewEventAIHandler GetViewEventAIHandler(EventData eventData)

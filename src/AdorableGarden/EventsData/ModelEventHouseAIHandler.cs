@@ -25,6 +25,14 @@ namespace Miraren.AdorableGarden.EventsData
 
         private static Dictionary<Type, ModelEventHouseAIHandler> typeToHandler = new Dictionary<Type, ModelEventHouseAIHandler>();
 
+        /// <summary>
+        /// Whether the dispatch table lists this exact event data type.
+        /// </summary>
+        public static bool IsHandled(Type eventDataType)
+        {
+            return eventDataTypeToConstructor.ContainsKey(eventDataType);
+        }
+
         public static ModelEventHouseAIHandler GetModelEventHouseAIHandler(EventData eventData)
         {
             var eventType = eventData.GetType();

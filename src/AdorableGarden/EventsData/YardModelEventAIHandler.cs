@@ -25,6 +25,14 @@ public abstract class YardModelEventAIHandler : EventHandler
     /// </summary>
     private static Dictionary<Type, YardModelEventAIHandler> typeToHandler = new Dictionary<Type, YardModelEventAIHandler>();
 
+    /// <summary>
+    /// Whether the dispatch table lists this exact event data type.
+    /// </summary>
+    public static bool IsHandled(Type eventDataType)
+    {
+        return eventDataTypeToConstructor.ContainsKey(eventDataType);
+    }
+
     public static YardModelEventAIHandler GetYardModelEventAIHandler(EventData eventData)
     {
         Type eventDataType = eventData.GetType();

@@ -40,6 +40,14 @@ namespace Miraren.AdorableGarden.EventsData
     /// </summary>
     public abstract class YardViewEventAIHandler : EventHandler
     {
+        /// <summary>
+        /// Whether the dispatch table lists this exact event data type.
+        /// </summary>
+        public static bool IsHandled(Type eventDataType)
+        {
+            return dataTypeToHandlerType.ContainsKey(eventDataType);
+        }
+
         public static YardViewEventAIHandler GetViewEventAIHandler(EventData eventData)
         {
             Type handlerType = null;

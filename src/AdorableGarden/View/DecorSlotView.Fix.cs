@@ -1,4 +1,6 @@
 using Miraren.AdorableGarden.Model;
+using Miraren.UI;
+using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
@@ -8,6 +10,19 @@ namespace Miraren.AdorableGarden.View
         /// The room the slot stands in.
         /// </summary>
         public RoomView RoomView { get; set; }
+
+        /// <summary>
+        /// Makes the part its prefab would hold and does not: the anchor its decor sprite goes in.
+        /// </summary>
+        void Awake()
+        {
+            if (anchorDecorSprite == null)
+            {
+                GameObject part = new GameObject("AnchorDecorSprite");
+                part.transform.SetParent(transform, false);
+                anchorDecorSprite = part.AddComponent<UIAnchor>();
+            }
+        }
 
         /// <summary>
         /// The yard view's entry: places the slot in its room.

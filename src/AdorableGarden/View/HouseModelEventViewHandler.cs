@@ -28,6 +28,14 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         private static Dictionary<Type, HouseModelEventViewHandler> typeToHandler = new Dictionary<Type, HouseModelEventViewHandler>();
 
+        /// <summary>
+        /// Whether the dispatch table lists this exact event data type.
+        /// </summary>
+        public static bool IsHandled(Type eventDataType)
+        {
+            return eventDataTypeToConstructor.ContainsKey(eventDataType);
+        }
+
         public static HouseModelEventViewHandler GetHouseModelEventViewHandler(EventData eventData)
         {
             var eventDataType = eventData.GetType();

@@ -1,4 +1,5 @@
 using System.Linq;
+using Miraren.UI;
 using UnityEngine;
 using UnityEngine.Rendering;
 
@@ -10,6 +11,24 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public partial class UnitView : IHouseObjectView
     {
+        /// <summary>
+        /// Makes the parts its prefab would hold and does not: the seeker its paths are searched with
+        /// and the anchor its sprite goes in.
+        /// </summary>
+        void Awake()
+        {
+            if (seeker == null)
+            {
+                seeker = gameObject.AddComponent<Pathfinding.Seeker>();
+            }
+            if (anchorUnitSprite == null)
+            {
+                GameObject part = new GameObject("AnchorUnitSprite");
+                part.transform.SetParent(transform, false);
+                anchorUnitSprite = part.AddComponent<UIAnchor>();
+            }
+        }
+
         public int RaycastSortingLayerId { get; private set; }
         public int RaycastSortingOrder { get; private set; }
 

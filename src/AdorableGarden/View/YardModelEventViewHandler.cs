@@ -28,6 +28,14 @@ public abstract class YardModelEventViewHandler : EventsData.EventHandler
     private static Dictionary<Type, YardModelEventViewHandler> typeToHandler =
             new Dictionary<Type, YardModelEventViewHandler>();
 
+    /// <summary>
+    /// Whether the dispatch table lists this exact event data type.
+    /// </summary>
+    public static bool IsHandled(Type eventDataType)
+    {
+        return eventDataTypeToConstructor.ContainsKey(eventDataType);
+    }
+
     public static YardModelEventViewHandler GetYardModelEventViewHandler(EventData eventData)
     {
         var eventDataType = eventData.GetType();

@@ -13,7 +13,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// YardView; YardViewExt holds its logic.
     /// </summary>
-    public partial class YardView : BaseRoomView
+    public partial class YardView : RoomView
     {
         public Dictionary<string, DecorSlotView> DecorSlotViews { get; set; }
         /// <summary>

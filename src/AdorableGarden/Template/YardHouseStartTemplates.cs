@@ -1,0 +1,42 @@
+using Miraren.AdorableGarden.Loot;
+using Miraren.Numeric;
+
+namespace Miraren.AdorableGarden.Template
+{
+    /// <summary>
+    /// The yard and houses the garden start makes beside the garden: one yard with four decor slots
+    /// (the tutorial's stone house first), each with two tiers of one decor pick, and a honey box;
+    /// the decor catalog house (empty: the decor comes with the asset bundles), and the two
+    /// apartments every first house request offers.
+    /// </summary>
+    public static class YardHouseStartTemplates
+    {
+        public const string YARD_TEMPLATE_ID = "Yard001YardTemplate";
+        public const string HONEY_BOX_ID = "PlacementHoneyBox01";
+        public static readonly string[] DECOR_SLOT_IDS = { "StoneHouseDecorSlotTemplate", "FenceDecorSlotTemplate", "TreeDecorSlotTemplate", "PondDecorSlotTemplate" };
+
+        public static void Register()
+        {
+            YardTemplate.Register(new YardTemplate
+            {
+                templateId = YARD_TEMPLATE_ID,
+                yardPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "yardgame/yards/prefabs", "Yard001"),
+                decorSlotIds = DECOR_SLOT_IDS,
+                itemBoxDefs = new[] { new ItemBoxDef { itemBoxId = HONEY_BOX_ID, placementId = HONEY_BOX_ID, specType = SpecType.Honey, startCapacity = 10 } },
+            });
+            foreach (string decorSlotId in DECOR_SLOT_IDS)
+            {
+                DecorSlotTemplate decorSlotTemplate = new DecorSlotTemplate { templateId = decorSlotId, placementId = "Placement" + decorSlotId, viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "yardgame/decors/prefabs", "DecorSlotView") };
+                for (int tier = 0; tier < 2; tier++)
+                {
+                    LootChest decor = new LootChest(SpecType.DECOR, IdleNum.one, decorSlotId + "Decor" + tier) { prop1 = decorSlotId };
+                    decorSlotTemplate.tiers.Add(new[] { new LootChoice(new[] { decor, LootChest.ChestHeart(new IdleNum(2)) }) });
+                }
+                DecorSlotTemplate.Register(decorSlotTemplate);
+            }
+            HouseTemplate.Register(new CatalogBaseHouseTemplate { templateId = "CatalogHouseTemplate", approxGardenLvl = -1 });
+            HouseTemplate.Register(new HouseTemplate { templateId = "AptPinkHouseTemplate", approxGardenLvl = 0 });
+            HouseTemplate.Register(new HouseTemplate { templateId = "AptBlueHouseTemplate", approxGardenLvl = 0 });
+        }
+    }
+}
