@@ -16,6 +16,38 @@ namespace LogicProject.Tests
 {
     public class GardenYardTests
     {
+        static GardenGameManager StartGarden()
+        {
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
+            EngineLoop.RunFrame(1f / 30f);
+            return manager;
+        }
+
+        [Fact]
+        public void AG_48_SlotsCostByTheirIndexAndTheTutorialStoneHouseCosts10Then20()
+        {
+            string output = StartTests.Run(() =>
+            {
+                YardLogicContext yard = StartGarden().yardContext;
+                DecorSlotAISubController decorSlots = yard.Ai.GetAISubController<DecorSlotAISubController>();
+                yard.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(130));
+                List<double> costs = new List<double>();
+                foreach (string slotId in new[] { "StoneHouseDecorSlotTemplate", "StoneHouseDecorSlotTemplate", "FenceDecorSlotTemplate", "PondDecorSlotTemplate", "PondDecorSlotTemplate" })
+                {
+                    LootChoice choice = System.Array.Find(decorSlots.GetOrGenNextDecorUnlocks(), offer => offer.rewards[0].dropType == slotId);
+                    costs.Add((double)choice.costOptions[0].dropCount);
+                    if (costs.Count < 5)
+                    {
+                        yard.View.ViewEventDecorSlotUpgradeRequested(EventDataPool.instance.GetViewEventDecorSlotUpgradeRequestedData(slotId, choice));
+                    }
+                }
+                Assert.Equal(new[] { 10d, 20d, 40d, 60d, 200d }, costs);
+                Assert.Equal(0d, (double)yard.Game.GetResourceCount(SpecType.Honey));
+                Assert.Equal(1, yard.Game.decorSlotsManager.GetDecorSlotById("StoneHouseDecorSlotTemplate").curTier);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
         [Fact]
         public void YardPrestigeHoldsLoadingPast2_5SecondsThenSwitchesToGarden()
         {

@@ -11,10 +11,10 @@ namespace Miraren.AdorableGarden.Loot
 
         Resource_Start,
         Coin,
-        Honey,
         RawHoney,
         POST_GARDEN_RESOURCES,
         PRE_META_RESOURCES,
+        Honey,
         Gem,
         Heart,
         SkipAdTix,

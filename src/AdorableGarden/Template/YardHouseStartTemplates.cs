@@ -26,7 +26,7 @@ namespace Miraren.AdorableGarden.Template
             });
             foreach (string decorSlotId in DECOR_SLOT_IDS)
             {
-                DecorSlotTemplate decorSlotTemplate = new DecorSlotTemplate { templateId = decorSlotId, placementId = "Placement" + decorSlotId, viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "yardgame/decors/prefabs", "DecorSlotView") };
+                DecorSlotTemplate decorSlotTemplate = new DecorSlotTemplate { templateId = decorSlotId, initialDecorId = decorSlotId + "Empty", placementId = "Placement" + decorSlotId, viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "yardgame/decors/prefabs", "DecorSlotView") };
                 for (int tier = 0; tier < 2; tier++)
                 {
                     LootChest decor = new LootChest(SpecType.DECOR, IdleNum.one, decorSlotId + "Decor" + tier) { prop1 = decorSlotId };
