@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Miraren;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
@@ -22,6 +23,45 @@ namespace LogicProject.Tests
             GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
             EngineLoop.RunFrame(1f / 30f);
             return manager;
+        }
+
+        [Fact]
+        public void AG_47_AVisitorTemplateInTheYardIsNotSpawnedAgainAndCarriedHoneyIsAddedToTheBox()
+        {
+            string output = StartTests.Run(() =>
+            {
+                GardenGameManager manager = StartGarden();
+                YardLogicContext yard = manager.yardContext;
+                Floor floor = manager.context.Game.floorManager.GetFloor("Carrot001CropTemplate");
+                floor.lvl = 0;
+                floor.staffId = "Gardener001StaffUnitTemplate";
+                floor.staffCount = 1;
+                UnitsYardAISubController units = yard.Ai.GetAISubController<UnitsYardAISubController>();
+                int mostGardeners = 0;
+                float spawnTimerAfterFirst = -1f;
+                for (int frame = 0; frame < 40; frame++)
+                {
+                    EngineLoop.RunFrame(0.25f);
+                    int gardeners = yard.Game.unitsManager.units.Values.Count(unit => unit.templateId == floor.staffId);
+                    if (gardeners > 0 && spawnTimerAfterFirst < 0f)
+                    {
+                        spawnTimerAfterFirst = units.nextVisitorSpawn;
+                    }
+                    mostGardeners = System.Math.Max(mostGardeners, gardeners);
+                }
+                Assert.Equal(1, mostGardeners);
+                Assert.InRange(spawnTimerAfterFirst, 1f, 4f);
+
+                yard.Game.UpdateItemBox(YardHouseStartTemplates.HONEY_BOX_ID, new IdleNum(10));
+                long carrierId = yard.Ai.CreateNewStaff("Gardener002StaffUnitTemplate", "PlacementEntrance", "AIDispatchDropHoney-" + YardHouseStartTemplates.HONEY_BOX_ID);
+                yard.Game.unitsManager.Get(carrierId).SetUnitState(new UnitStateCarryHoney(new IdleNum(3)));
+                for (int frame = 0; frame < 200 && yard.Game.unitsManager.Get(carrierId).unitState != null; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Assert.Equal(13d, (double)yard.Game.GetItemBoxValue(YardHouseStartTemplates.HONEY_BOX_ID));
+            });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]
