@@ -341,7 +341,6 @@ namespace Miraren.TravellersCafe
         WATCH_PREMIUM_ADVERTISEMENT,
         WATERING_LEVEL_CAP,
         WINDMILL_PROFIT_SCALE,
-        W_Aticket,
         WaiterStaffUnitData_Mutiplier,
         WaiterStaffUnitData_VariableRestSecBonus,
         WatchAdMul,
@@ -382,5 +381,6 @@ namespace Miraren.TravellersCafe
         GrowItem = GROW_ITEM,
         CraftItem = CRAFT_ITEM,
         UNLOCK_ROOM = Room_Unlock,
+        W_Aticket = SKIP_AD_TICKET,
     }
 }

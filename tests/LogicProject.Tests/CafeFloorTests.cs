@@ -333,5 +333,58 @@ namespace LogicProject.Tests
             Assert.Equal(0, scene.game.CountSkinShards("ChefGentlemanSkinData"));
             Assert.Null(chef.skinId);
         }
+            [Fact]
+        public void TC_05_LongSkippedGuestsWeighMoreAndLimitedTimeGuestsTriple()
+        {
+            CoreGameScene scene = StartCafe();
+            GuestsManager guests = scene.game.guestsManager;
+            guests.numGuestsSummoned = CoreGameSettings.GetSettings().initialGuestList.Length;
+            UnitData.Add(new LimitedTimeGuestUnitData("SailorRheaGuestUnitData", 2f, 4));
+            // Four unlocked guests: n = 1.25, so one skipped 3 times weighs 0.1 + 1.25^3 - 1 = 1.053 and the others 0.1.
+            int picksOfSkipped = 0;
+            int picksOfLimited = 0;
+            for (int i = 0; i < 4000; i++)
+            {
+                guests.unlockedGuests = new System.Collections.Generic.HashSet<int> { 0, 1, 2, 3 };
+                guests.numToNextNewGuest = 10;
+                guests.guestLastPicked.Clear();
+                guests.guestLastPicked[1] = 3;
+                string picked = GuestManagerAIController.PickNextGuest(scene.ai.context, false);
+                picksOfSkipped += picked == "Beaver01GuestUnitData" ? 1 : 0;
+                // Guest 3 swapped for a limited-time guest just picked: it weighs 3 x 0.1, 0.3 of 1.553.
+                guests.unlockedGuests = new System.Collections.Generic.HashSet<int> { 0, 1, 2, 4 };
+                guests.guestLastPicked.Clear();
+                guests.guestLastPicked[1] = 3;
+                picksOfLimited += GuestManagerAIController.PickNextGuest(scene.ai.context, false) == "SailorRheaGuestUnitData" ? 1 : 0;
+            }
+            Assert.InRange(picksOfSkipped / 4000.0, 0.75, 0.81);
+            Assert.InRange(picksOfLimited / 4000.0, 0.16, 0.21);
+        }
+
+        [Fact]
+        public void TC_08_NoCamperBeforeFirstCamperAndAResumedStayKeepsTheEarlierEnd()
+        {
+            CoreGameScene scene = StartCafe();
+            AIDispatchCamp tent = scene.ai.aiCoreGame.aiDispatchCamp1;
+            for (int i = 0; i < 5; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Empty(tent.unitIds);
+
+            scene.game.tutorialManager.SetTutorialComplete("FirstCamper");
+            DecorSlot slot = scene.game.GetDecorSlot("CampTent1DecorSlotData");
+            slot.SetDataStoreValue("AIDispatchCamp.camperUnitTemplate", "Rabbit01GuestUnitData");
+            System.DateTimeOffset storedEnd = ServerTimeSubManager.serverTimeUtc.AddSeconds(100);
+            AIDispatchCamp.SetDecorSlotCampUntil(slot, storedEnd);
+            for (int i = 0; i < 5; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            AIUnit camper = scene.ai.GetAIUnit(Assert.Single(tent.unitIds));
+            Assert.Equal("Rabbit01GuestUnitData", camper.unit.templateId);
+            var camp = (AIActionCamp)camper.GetAIActionByIndex(camper.GetAIActionIndexByType<AIActionCamp>());
+            Assert.Equal(storedEnd.ToUnixTimeSeconds(), camp.endAt.ToUnixTimeSeconds());
+        }
     }
 }

@@ -8,7 +8,7 @@ namespace Miraren.TravellersCafe.AI
     {
         /// <summary>
         /// Shows a rewarded ad for the placement adViewContext (category says what it rewards) and answers
-        /// doneCallback with whether it was watched to the end.
+        /// doneCallback with whether it was watched to the end; a watched ad first runs the buffs' ad hook.
         /// </summary>
         public void WatchAd(string adViewContext, SkyAdsCategory category, Action<bool> doneCallback)
         {
@@ -20,7 +20,14 @@ namespace Miraren.TravellersCafe.AI
                 return;
             }
             SkyDebug.Log($"[CoreGameAI].WatchAd {adViewContext} ({category})");
-            adsSubManager.ShowAd(adViewContext, state => doneCallback?.Invoke(state == AdViewState.WatchAdsSuccess));
+            adsSubManager.ShowAd(adViewContext, state =>
+            {
+                if (state == AdViewState.WatchAdsSuccess)
+                {
+                    Buff.SpecialUnitsBuffManager.OnBuffWatchedAd(context);
+                }
+                doneCallback?.Invoke(state == AdViewState.WatchAdsSuccess);
+            });
         }
 
         /// <summary>

@@ -41,7 +41,7 @@ namespace Miraren.TravellersCafe.AI
         }
 
         /// <summary>
-        /// Makes a guest of the template (a random guest template for null), lets it enter the room (the cafe for
+        /// Makes a guest of the template (for null, the guest manager picks the next guest), lets it enter the room (the cafe for
         /// null) at placementId (the cafe entrance for null) and hands it to the routing tree; dispatcherId, if
         /// given, is where the tree sends it. A guest that is not state_close starts at the room's side edge
         /// nearest that placement and walks in. Returns the new unit's instance id.
@@ -51,8 +51,7 @@ namespace Miraren.TravellersCafe.AI
             CoreGame game = context.game;
             if (unitTemplateId == null)
             {
-                List<UnitData> guests = UnitData.GetAllUnitDatas().FindAll(data => data.isGuest);
-                unitTemplateId = guests[game.Random.Range(0, guests.Count)].templateId;
+                unitTemplateId = GuestManagerAIController.PickNextGuest(context, true);
             }
             Unit unit = game.CreateUnit(unitTemplateId);
             unit.defaultAIDispatcherId = dispatcherId;
@@ -135,6 +134,7 @@ namespace Miraren.TravellersCafe.AI
                 {
                     next10FPSAt += TICK_10FPS;
                     LetQueuedGuestIn();
+                    UpdateGuestsOnceASecond();
                     aiCoreGame?.OnUpdate10FPS(context, TICK_10FPS);
                     aiStaff.OnUpdate10FPS(context, TICK_10FPS);
                     aiPets.OnUpdate10FPS(context, TICK_10FPS);

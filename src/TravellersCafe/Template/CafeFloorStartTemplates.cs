@@ -4,7 +4,7 @@ namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
     /// What the cafe floor, staff and sanctuary start with: the guests (each with its own guest book index),
-    /// three dishes (fast, average, slow), the promoter and chef, three breads, the camp's bath and outhouse, the cafe's, bakery's and truck's facilities, the
+    /// three dishes (fast, average, slow), the promoter and chef, three breads, the camp's bath, outhouse and tents, the cafe's, bakery's and truck's facilities, the
     /// sanctuary's decor slots
     /// (pots, makers, hatcheries, barn, fence) and one seed, sweet, chocolate, fairy and egg; the pets and skins the permanent offers sell.
     /// </summary>
@@ -37,6 +37,13 @@ namespace Miraren.TravellersCafe.Template
                 slot.placements.Add(new PlacementData(use + "Pay", PlacementType.Pay, new UnityEngine.Vector2(x + 1f, 6f)));
                 slot.useSecMin = 10;
                 slot.useSecMax = 26;
+            }
+            // The camp's three tents (AIDispatchCoreGame's campers): where the camper stays and where it pays.
+            for (int i = 0; i < 3; i++)
+            {
+                DecorSlotData tent = CafeStartTemplates.AddSlot(camp, "CampTent" + (i + 1) + "DecorSlotData", "CampTent" + (i + 1) + "Decor");
+                tent.placements.Add(new PlacementData("CampTentUse" + i, PlacementType.Normal, new UnityEngine.Vector2(12f + 2f * i, 8f)));
+                tent.placements.Add(new PlacementData("CampTentPickup" + i, PlacementType.Pay, new UnityEngine.Vector2(12f + 2f * i, 7f)));
             }
             // The other facilities the guests' routing names (AIDispatchCoreGame), and the truck.
             foreach (string[] roomAndUse in new[] { new[] { settings.cafeRoomId, "CafeDessert" }, new[] { settings.cafeRoomId, "CafeBeverage" }, new[] { settings.cafeRoomId, "CafeTruck" }, new[] { settings.bakeryRoomId, "BakeryBoat" }, new[] { settings.bakeryRoomId, "BakeryKiosk1" }, new[] { settings.bakeryRoomId, "BakeryKiosk2" } })

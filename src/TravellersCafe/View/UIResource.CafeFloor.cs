@@ -1,11 +1,14 @@
 using System.Collections.Generic;
 using Miraren.TravellersCafe.Core;
+using Miraren.UI.MetaUI;
 
 namespace Miraren.TravellersCafe.View
 {
     public partial class UIResource
     {
         public LootData.Chest Chest { get; private set; }
+        CoreGame game;
+        CoreGameView gameView;
 
         /// <summary>
         /// Shows a chest's resource and amount (a cost, an ad ...).
@@ -13,6 +16,8 @@ namespace Miraren.TravellersCafe.View
         public void Initialize(CoreGame game, CoreGameView gameView, LootData.Chest chest)
         {
             Chest = chest;
+            this.game = game;
+            this.gameView = gameView;
             Refresh();
         }
 
@@ -22,7 +27,7 @@ namespace Miraren.TravellersCafe.View
         }
 
         /// <summary>
-        /// Shows the chest again, after its amount changed.
+        /// Shows the chest again, after its amount changed; its info parts (icon, count, ad cost) show it too.
         /// </summary>
         public void Refresh()
         {
@@ -32,6 +37,9 @@ namespace Miraren.TravellersCafe.View
             }
             SetResource(Chest.specType);
             SetCount(Chest.dropCount.RoundToLong());
+            info.Find<UIResourceInfoIcon>()?.SetResource(game, Chest.specType, count, Chest);
+            info.Find<UIResourceInfoCount>()?.SetResource(game, Chest.specType, count, Chest);
+            info.Find<UIResourceInfoAds>()?.SetResource(game, gameView, Chest.specType, Chest);
         }
     }
 }

@@ -7,8 +7,8 @@ using UnityEngine;
 namespace Miraren.UI.MetaUI
 {
     /// <summary>
-    /// A reward's info in a list (store confirm dialog, claim-all dialog): the chest goes to its icon and count
-    /// parts on this object or its children.
+    /// A reward's info in a list (store confirm dialog, claim-all dialog): the chest goes to its icon, count and
+    /// tooltip parts on this object or its children.
     /// </summary>
     public partial class UIChestInfo : MonoBehaviour, IChestHandler
     {
@@ -24,6 +24,10 @@ namespace Miraren.UI.MetaUI
             foreach (UIChestInfoCount count in GetComponentsInChildren<UIChestInfoCount>(true))
             {
                 count.SetChest(game, gameView, chest, options);
+            }
+            foreach (UIChestInfoTooltip tooltip in GetComponentsInChildren<UIChestInfoTooltip>(true))
+            {
+                tooltip.SetChest(game, gameView, chest, options);
             }
         }
     }
