@@ -386,5 +386,66 @@ namespace LogicProject.Tests
             var camp = (AIActionCamp)camper.GetAIActionByIndex(camper.GetAIActionIndexByType<AIActionCamp>());
             Assert.Equal(storedEnd.ToUnixTimeSeconds(), camp.endAt.ToUnixTimeSeconds());
         }
+            [Fact]
+        public void TC_09_UnlockedPetsWanderAndStayAwakeAfter15SecondsWithChance085()
+        {
+            CoreGameScene scene = StartCafe();
+            scene.game.UnlockPet("CafePetUnitData", 0);
+            scene.game.UnlockPet("CampPetUnitData", 0);
+            EngineLoop.RunFrame(0.1f);
+            AIDispatchPets pets = scene.ai.aiPets;
+            Assert.Equal(2, pets.unitIds.Count);
+            long petId = scene.game.GetUnitByTemplateId("CafePetUnitData").instanceId;
+            AIUnit pet = scene.ai.GetAIUnit(petId);
+            Assert.True(pet.IsHaveActions());
+
+            // Awake for 15 s: sleepiness 0.15 on the curve, so the next cycle stays awake 85% of the time.
+            var states = System.Array.ConvertAll(new[] { "awakeSinceMS", "asleepSinceMS", "awakeToSleepSinceMS", "asleepToAwakeSinceMS" },
+                name => (System.Collections.Generic.Dictionary<long, long>)typeof(AIDispatchPets).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(pets));
+            int stayedAwake = 0;
+            for (int i = 0; i < 3000; i++)
+            {
+                System.Array.ForEach(states, state => state.Remove(petId));
+                states[0][petId] = ServerTimeSubManager.serverTimeUtc.ToUnixTimeMilliseconds() - 15000;
+                pet.ClearAiAction();
+                pets.OnUpdate10FPS(scene.ai.context, 0.1f);
+                stayedAwake += pet.GetAIActionIndexByType<AIActionFairyAwake>() >= 0 ? 1 : 0;
+            }
+            Assert.InRange(stayedAwake / 3000.0, 0.82, 0.88);
+        }
+            [Fact]
+        public void TC_10_FairyVisitDropStartsAt11PercentAndRisesByPoint9PerMiss()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            UnitData.Add(new FairyUnitData("AcornFairyUnitData", 1f, "BuffFairyOnVisitDropAcornCommon", FairyUnitData.Rarity.Common, 0));
+            scene.game.UnlockRoom(settings.sanctuaryRoomId);
+            scene.game.ModifyFairyShardCount("AcornFairyUnitData", settings.fairyShardsToNextLvlCommon[0]);
+            scene.game.UnlockFairy("AcornFairyUnitData");
+            Unit fairy = scene.game.GetUnitByTemplateId("AcornFairyUnitData");
+            Assert.Contains(fairy.instanceId, scene.ai.aiFairy.unitIds);
+
+            Buff buff = BuffLibrary.GetBuffById("BuffFairyOnVisitDropAcornCommon");
+            var curChance = typeof(BuffFairyOnVisitDropLoot).GetField("curChance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Room sanctuary = scene.game.GetRoomByTemplateId(settings.sanctuaryRoomId);
+            int hits = 0, misses = 0;
+            for (int i = 0; i < 200 && (hits == 0 || misses < 2); i++)
+            {
+                double before = (double)(FixMath.NET.Fix64)curChance.GetValue(buff);
+                sanctuary.UnitEnterRoom(scene.game.CreateUnit("Rabbit01GuestUnitData"));
+                double after = (double)(FixMath.NET.Fix64)curChance.GetValue(buff);
+                if (after < before || System.Math.Abs(after - 0.11) < 1e-6 && before == after)
+                {
+                    hits++;
+                    Assert.Equal(0.11, after, 4);
+                }
+                else
+                {
+                    misses++;
+                    Assert.Equal(before + 0.009, after, 4);
+                }
+            }
+            Assert.True(hits > 0 && misses > 1);
+        }
     }
 }
