@@ -447,5 +447,41 @@ namespace LogicProject.Tests
             }
             Assert.True(hits > 0 && misses > 1);
         }
+            [Fact]
+        public void TC_20_WaiterRests360SecondsWithBonusAndBakerOddsGrowAfterAMiss()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            var waiterData = new StaffUnitData("WaiterStaffUnitData", 2f, "BuffWaiter", settings.cafeRoomId, settings.cafeEntrancePlacementId);
+            waiterData.bonusesByLvl.Add(new[] { new LootData.Chest(SpecType.WaiterStaffUnitData_VariableRestSecBonus, 0.2d) });
+            UnitData.Add(waiterData);
+            UnitData.Add(new StaffUnitData("BakerStaffUnitData", 2f, "BuffBaker", settings.cafeRoomId, settings.cafeEntrancePlacementId));
+            Staff waiter = scene.game.UnlockStaff("WaiterStaffUnitData");
+            Staff baker = scene.game.UnlockStaff("BakerStaffUnitData");
+            AIUnit guest = AddGuest(scene);
+            guest.AddAiAction(new AIActionOrderFood("PancakeRecipeData", ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds() - 10));
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<UnitStateOrderingFood>(guest.unit.unitState);
+
+            // One guest left in the batch: serving it starts the rest, 300 s x (1 + 0.2).
+            waiter.SetDataValue("BuffWaiter.numGuestsLeft", 1);
+            waiter.SetDataValue("BuffWaiter.autoOrderNext", 0f);
+            EngineLoop.RunFrame(0.1f);
+            long restSec = waiter.GetDataValue("BuffWaiter.autoOrderCDUnix", 0L) - ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            Assert.InRange(restSec, 359, 360);
+
+            // The baker adds hearts with odds 1.0322^(misses + 1) - 1: 3.2% at first, 6.5% after one miss.
+            int[] hits = new int[2];
+            for (int misses = 0; misses < 2; misses++)
+            {
+                for (int i = 0; i < 20000; i++)
+                {
+                    baker.SetDataValue("BuffBaker.MissStreak", misses);
+                    hits[misses] += BreadGenerator.Generate(scene.ai.context, 20).bonus > 0 ? 1 : 0;
+                }
+            }
+            Assert.InRange(hits[0] / 20000.0, 0.028, 0.037);
+            Assert.InRange(hits[1] / 20000.0, 0.060, 0.071);
+        }
     }
 }

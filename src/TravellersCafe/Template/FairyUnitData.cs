@@ -5,7 +5,7 @@ namespace Miraren.TravellersCafe.Template
     /// <summary>
     /// A fairy's template: its rarity, the stars needed before its egg can come, and its bonus per level.
     /// </summary>
-    public partial class FairyUnitData : UnitData
+    public partial class FairyUnitData : SpecialUnitData
     {
         public enum Rarity
         {
@@ -22,7 +22,7 @@ namespace Miraren.TravellersCafe.Template
         public long starsReq;
         public List<LootData.Chest> bonusByLvl = new List<LootData.Chest>();
 
-        public FairyUnitData(string templateId, float movespeed, string buffId, Rarity rarity, long starsReq) : base(templateId, movespeed, false, buffId)
+        public FairyUnitData(string templateId, float movespeed, string buffId, Rarity rarity, long starsReq) : base(templateId, movespeed, buffId)
         {
             this.rarity = rarity;
             this.starsReq = starsReq;

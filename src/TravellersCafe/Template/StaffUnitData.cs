@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.Template
     /// A staff member's template: where it works (room and spawn placement), what hiring it costs and
     /// requires, and the bonus it gives at each level.
     /// </summary>
-    public partial class StaffUnitData : UnitData
+    public partial class StaffUnitData : SpecialUnitData
     {
         public const string ACCOUNTANT_ID = "AccountantStaffUnitData";
 
@@ -14,13 +14,12 @@ namespace Miraren.TravellersCafe.Template
         public string spawnRoomId;
         public string spawnPlacementId;
         public LootData.Chest unlockCost;
-        public LootData.Chest[] unlockRequirements;
         /// <summary>
         /// The bonuses at each level, indexed by level minus one.
         /// </summary>
         public List<LootData.Chest[]> bonusesByLvl = new List<LootData.Chest[]>();
 
-        public StaffUnitData(string templateId, float movespeed, string buffId, string spawnRoomId, string spawnPlacementId) : base(templateId, movespeed, false, buffId)
+        public StaffUnitData(string templateId, float movespeed, string buffId, string spawnRoomId, string spawnPlacementId) : base(templateId, movespeed, buffId)
         {
             name = templateId;
             this.spawnRoomId = spawnRoomId;
