@@ -333,5 +333,155 @@ namespace LogicProject.Tests
             Assert.Equal(0, scene.game.CountSkinShards("ChefGentlemanSkinData"));
             Assert.Null(chef.skinId);
         }
+            [Fact]
+        public void TC_05_LongSkippedGuestsWeighMoreAndLimitedTimeGuestsTriple()
+        {
+            CoreGameScene scene = StartCafe();
+            GuestsManager guests = scene.game.guestsManager;
+            guests.numGuestsSummoned = CoreGameSettings.GetSettings().initialGuestList.Length;
+            UnitData.Add(new LimitedTimeGuestUnitData("SailorRheaGuestUnitData", 2f, 4));
+            // Four unlocked guests: n = 1.25, so one skipped 3 times weighs 0.1 + 1.25^3 - 1 = 1.053 and the others 0.1.
+            int picksOfSkipped = 0;
+            int picksOfLimited = 0;
+            for (int i = 0; i < 4000; i++)
+            {
+                guests.unlockedGuests = new System.Collections.Generic.HashSet<int> { 0, 1, 2, 3 };
+                guests.numToNextNewGuest = 10;
+                guests.guestLastPicked.Clear();
+                guests.guestLastPicked[1] = 3;
+                string picked = GuestManagerAIController.PickNextGuest(scene.ai.context, false);
+                picksOfSkipped += picked == "Beaver01GuestUnitData" ? 1 : 0;
+                // Guest 3 swapped for a limited-time guest just picked: it weighs 3 x 0.1, 0.3 of 1.553.
+                guests.unlockedGuests = new System.Collections.Generic.HashSet<int> { 0, 1, 2, 4 };
+                guests.guestLastPicked.Clear();
+                guests.guestLastPicked[1] = 3;
+                picksOfLimited += GuestManagerAIController.PickNextGuest(scene.ai.context, false) == "SailorRheaGuestUnitData" ? 1 : 0;
+            }
+            Assert.InRange(picksOfSkipped / 4000.0, 0.75, 0.81);
+            Assert.InRange(picksOfLimited / 4000.0, 0.16, 0.21);
+        }
+
+        [Fact]
+        public void TC_08_NoCamperBeforeFirstCamperAndAResumedStayKeepsTheEarlierEnd()
+        {
+            CoreGameScene scene = StartCafe();
+            AIDispatchCamp tent = scene.ai.aiCoreGame.aiDispatchCamp1;
+            for (int i = 0; i < 5; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Empty(tent.unitIds);
+
+            scene.game.tutorialManager.SetTutorialComplete("FirstCamper");
+            DecorSlot slot = scene.game.GetDecorSlot("CampTent1DecorSlotData");
+            slot.SetDataStoreValue("AIDispatchCamp.camperUnitTemplate", "Rabbit01GuestUnitData");
+            System.DateTimeOffset storedEnd = ServerTimeSubManager.serverTimeUtc.AddSeconds(100);
+            AIDispatchCamp.SetDecorSlotCampUntil(slot, storedEnd);
+            for (int i = 0; i < 5; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            AIUnit camper = scene.ai.GetAIUnit(Assert.Single(tent.unitIds));
+            Assert.Equal("Rabbit01GuestUnitData", camper.unit.templateId);
+            var camp = (AIActionCamp)camper.GetAIActionByIndex(camper.GetAIActionIndexByType<AIActionCamp>());
+            Assert.Equal(storedEnd.ToUnixTimeSeconds(), camp.endAt.ToUnixTimeSeconds());
+        }
+            [Fact]
+        public void TC_09_UnlockedPetsWanderAndStayAwakeAfter15SecondsWithChance085()
+        {
+            CoreGameScene scene = StartCafe();
+            scene.game.UnlockPet("CafePetUnitData", 0);
+            scene.game.UnlockPet("CampPetUnitData", 0);
+            EngineLoop.RunFrame(0.1f);
+            AIDispatchPets pets = scene.ai.aiPets;
+            Assert.Equal(2, pets.unitIds.Count);
+            long petId = scene.game.GetUnitByTemplateId("CafePetUnitData").instanceId;
+            AIUnit pet = scene.ai.GetAIUnit(petId);
+            Assert.True(pet.IsHaveActions());
+
+            // Awake for 15 s: sleepiness 0.15 on the curve, so the next cycle stays awake 85% of the time.
+            var states = System.Array.ConvertAll(new[] { "awakeSinceMS", "asleepSinceMS", "awakeToSleepSinceMS", "asleepToAwakeSinceMS" },
+                name => (System.Collections.Generic.Dictionary<long, long>)typeof(AIDispatchPets).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(pets));
+            int stayedAwake = 0;
+            for (int i = 0; i < 3000; i++)
+            {
+                System.Array.ForEach(states, state => state.Remove(petId));
+                states[0][petId] = ServerTimeSubManager.serverTimeUtc.ToUnixTimeMilliseconds() - 15000;
+                pet.ClearAiAction();
+                pets.OnUpdate10FPS(scene.ai.context, 0.1f);
+                stayedAwake += pet.GetAIActionIndexByType<AIActionFairyAwake>() >= 0 ? 1 : 0;
+            }
+            Assert.InRange(stayedAwake / 3000.0, 0.82, 0.88);
+        }
+            [Fact]
+        public void TC_10_FairyVisitDropStartsAt11PercentAndRisesByPoint9PerMiss()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            UnitData.Add(new FairyUnitData("AcornFairyUnitData", 1f, "BuffFairyOnVisitDropAcornCommon", FairyUnitData.Rarity.Common, 0));
+            scene.game.UnlockRoom(settings.sanctuaryRoomId);
+            scene.game.ModifyFairyShardCount("AcornFairyUnitData", settings.fairyShardsToNextLvlCommon[0]);
+            scene.game.UnlockFairy("AcornFairyUnitData");
+            Unit fairy = scene.game.GetUnitByTemplateId("AcornFairyUnitData");
+            Assert.Contains(fairy.instanceId, scene.ai.aiFairy.unitIds);
+
+            Buff buff = BuffLibrary.GetBuffById("BuffFairyOnVisitDropAcornCommon");
+            var curChance = typeof(BuffFairyOnVisitDropLoot).GetField("curChance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Room sanctuary = scene.game.GetRoomByTemplateId(settings.sanctuaryRoomId);
+            int hits = 0, misses = 0;
+            for (int i = 0; i < 200 && (hits == 0 || misses < 2); i++)
+            {
+                double before = (double)(FixMath.NET.Fix64)curChance.GetValue(buff);
+                sanctuary.UnitEnterRoom(scene.game.CreateUnit("Rabbit01GuestUnitData"));
+                double after = (double)(FixMath.NET.Fix64)curChance.GetValue(buff);
+                if (after < before || System.Math.Abs(after - 0.11) < 1e-6 && before == after)
+                {
+                    hits++;
+                    Assert.Equal(0.11, after, 4);
+                }
+                else
+                {
+                    misses++;
+                    Assert.Equal(before + 0.009, after, 4);
+                }
+            }
+            Assert.True(hits > 0 && misses > 1);
+        }
+            [Fact]
+        public void TC_20_WaiterRests360SecondsWithBonusAndBakerOddsGrowAfterAMiss()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            var waiterData = new StaffUnitData("WaiterStaffUnitData", 2f, "BuffWaiter", settings.cafeRoomId, settings.cafeEntrancePlacementId);
+            waiterData.bonusesByLvl.Add(new[] { new LootData.Chest(SpecType.WaiterStaffUnitData_VariableRestSecBonus, 0.2d) });
+            UnitData.Add(waiterData);
+            UnitData.Add(new StaffUnitData("BakerStaffUnitData", 2f, "BuffBaker", settings.cafeRoomId, settings.cafeEntrancePlacementId));
+            Staff waiter = scene.game.UnlockStaff("WaiterStaffUnitData");
+            Staff baker = scene.game.UnlockStaff("BakerStaffUnitData");
+            AIUnit guest = AddGuest(scene);
+            guest.AddAiAction(new AIActionOrderFood("PancakeRecipeData", ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds() - 10));
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<UnitStateOrderingFood>(guest.unit.unitState);
+
+            // One guest left in the batch: serving it starts the rest, 300 s x (1 + 0.2).
+            waiter.SetDataValue("BuffWaiter.numGuestsLeft", 1);
+            waiter.SetDataValue("BuffWaiter.autoOrderNext", 0f);
+            EngineLoop.RunFrame(0.1f);
+            long restSec = waiter.GetDataValue("BuffWaiter.autoOrderCDUnix", 0L) - ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            Assert.InRange(restSec, 359, 360);
+
+            // The baker adds hearts with odds 1.0322^(misses + 1) - 1: 3.2% at first, 6.5% after one miss.
+            int[] hits = new int[2];
+            for (int misses = 0; misses < 2; misses++)
+            {
+                for (int i = 0; i < 20000; i++)
+                {
+                    baker.SetDataValue("BuffBaker.MissStreak", misses);
+                    hits[misses] += BreadGenerator.Generate(scene.ai.context, 20).bonus > 0 ? 1 : 0;
+                }
+            }
+            Assert.InRange(hits[0] / 20000.0, 0.028, 0.037);
+            Assert.InRange(hits[1] / 20000.0, 0.060, 0.071);
+        }
     }
 }
