@@ -7,9 +7,12 @@ namespace Miraren.Util
     /// </summary>
     public static class FullSerializerUtil
     {
-        public static string Serialize(object value)
+        /// <summary>
+        /// A value of a subtype of T carries its type name, so Deserialize&lt;T&gt; makes the same subtype.
+        /// </summary>
+        public static string Serialize<T>(T value)
         {
-            return fsSerializer.Serialize(value);
+            return fsSerializer.Serialize(value, typeof(T));
         }
 
         public static T Deserialize<T>(string json)

@@ -40,6 +40,9 @@ namespace FullSerializer
 
         public static string Serialize(object value) => JsonConvert.SerializeObject(value, settings);
 
+        /// <summary>As stored in a member of storageType: a value of a subtype carries its type name.</summary>
+        public static string Serialize(object value, Type storageType) => JsonConvert.SerializeObject(value, storageType, settings);
+
         public static T Deserialize<T>(string json) => JsonConvert.DeserializeObject<T>(json, settings);
 
         class Resolver : DefaultContractResolver

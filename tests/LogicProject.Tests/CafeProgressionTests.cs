@@ -23,6 +23,16 @@ namespace LogicProject.Tests
             return new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
         }
 
+        /// <summary>
+        /// As the Player starts the cafe: the MetaManager first, then the scene root.
+        /// </summary>
+        static CoreGameScene StartCafeWithMeta()
+        {
+            EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            return new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+        }
+
         [Fact]
         public void TreasureHuntMapSpotsDoNotOverlapAndTheLastRolledTypeFallsBackToItsBaseWeight()
         {
@@ -274,6 +284,68 @@ namespace LogicProject.Tests
             TreasureHuntMapController.DigSpot(scene.ai.context, spot.instanceId);
 
             Assert.Equal(2, TreasureHuntMapController.CalcAutoDigCount(scene.ai.context));
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_32_AScriptedTaskComesFirstAndARoomTaskPaysTwiceItsStars()
+        {
+            CoreGameScene scene = StartCafeWithMeta();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            RoomData sanctuary = RoomData.GetRoomByTemplateId(settings.sanctuaryRoomId);
+            foreach (string slotId in sanctuary.decorSlotTemplateIds)
+            {
+                scene.game.GetDecorSlot(slotId).unlockedDecorIds.Clear();
+            }
+            sanctuary.unlockRequirement = new LootData.Chest(SpecType.Stars, 150);
+            DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.Stars, 150));
+            scene.game.partialPerkCache.Clear();
+            settings.guidedTasks = new GuidedTask[] { new GuidedTaskUnlockRoom(settings.cafeRoomId, LootData.Chest.ChestGems(1)) { uid = "ScriptedCafeTask" } };
+            try
+            {
+                EngineLoop.RunFrame(0.2f);
+                EngineLoop.RunFrame(0.2f);
+                GuidedTask scripted = scene.game.questManager.guidedTask;
+                Assert.Equal("ScriptedCafeTask", scripted.uid);
+                Assert.True(scripted.IsComplete(scene.game));
+
+                scene.view.OnViewEventGuidedTaskCompleteRequested(EventDataPool.instance.GetViewEventGuidedTaskCompleteRequestedData(scripted));
+
+                Assert.Contains("ScriptedCafeTask", scene.game.questManager.completedTasks);
+                GuidedTaskUnlockRoom roomTask = Assert.IsType<GuidedTaskUnlockRoom>(scene.game.questManager.guidedTask);
+                Assert.Equal(settings.sanctuaryRoomId, roomTask.roomId);
+                Assert.Equal(300, roomTask.reward.dropCount.RoundToInt());
+            }
+            finally
+            {
+                settings.guidedTasks = new GuidedTask[0];
+                EngineLoop.Reset();
+            }
+        }
+
+        [Fact]
+        public void TC_33_AfterAChapterLastStoryTheNextChapterOpensAndWithNoneLeftItIsNA()
+        {
+            CoreGameScene scene = StartCafeWithMeta();
+            StoryManager stories = scene.game.storyManager;
+            Assert.NotNull(scene.ai.GetSubController<StoryBeatAISubController>());
+            int chapter2Count = StoryData.GetStoriesByChapter(2).Length;
+            scene.game.SetLastCompletedStoryChapter(2, chapter2Count - 1);
+            stories.nextStoryId = null;
+            EngineLoop.RunFrame(0.3f);
+            Assert.Equal(StoryData.GetStoriesByChapter(2)[chapter2Count - 1].templateId, stories.nextStoryId);
+
+            scene.game.SetLastCompletedStoryChapter(2, chapter2Count);
+            stories.nextStoryId = null;
+            EngineLoop.RunFrame(0.3f);
+            Assert.Equal("Chap003BestRoomieStoryData", stories.nextStoryId);
+            Assert.True(stories.targetUnitId > 0);
+
+            scene.game.SetLastCompletedStoryChapter(7, StoryData.GetStoriesByChapter(7).Length);
+            stories.nextStoryId = null;
+            stories.lastTargetUnitId = -1;
+            EngineLoop.RunFrame(0.3f);
+            Assert.Equal("N/A", stories.nextStoryId);
             EngineLoop.Reset();
         }
     }

@@ -68,6 +68,7 @@ namespace Miraren.TravellersCafe.Core
             ai.AddSubController(new SanctuaryPotAISubController());
             ai.AddSubController(new SanctuaryEggAISubController());
             ai.AddSubController(new SanctuaryFairyAISubController());
+            ai.AddSubController(new StoryBeatAISubController());
             ai.AddSubController(ai.tutorialAI);
             ConnectEvents();
             AddEventsSubControllers();
@@ -144,6 +145,7 @@ namespace Miraren.TravellersCafe.Core
             hud.anchorBuffNotify = AddChild<UIAnchor>(hud.transform, "AnchorBuffNotify");
             hud.anchorNotification = AddChild<UIAnchor>(hud.transform, "AnchorNotification");
             hud.hiddenResourcesParent = AddChild<Transform>(hud.transform, "HiddenResources");
+            hud.guidedTaskButton = AddChild<GuidedTaskButtonView>(hud.transform, "GuidedTaskButton");
         }
 
         static T AddChild<T>(Transform parent, string name) where T : Component

@@ -29,6 +29,7 @@ namespace Miraren.TravellersCafe.View
         {
             Game = game;
             GameView = gameView;
+            GuidedTask = guidedTask;
             GuidedTaskButtonViewController.OnInitialize(game, gameView, this, guidedTask);
         }
 

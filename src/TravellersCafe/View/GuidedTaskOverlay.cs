@@ -35,6 +35,7 @@ namespace Miraren.TravellersCafe.View
         {
             Game = game;
             GameView = gameView;
+            GuidedTask = guidedTask;
             GuidedTaskOverlayController.Initialize(game, gameView, this, guidedTask);
         }
 

@@ -1,0 +1,46 @@
+using System.Linq;
+
+namespace Miraren.TravellersCafe.Template
+{
+    /// <summary>
+    /// What the cafe's progression and special guests start with: a template for each staff member the settings
+    /// list (not yet hired or required), the cafe's campfire slot and the lodge's starter decor the early stories name, the special guests'
+    /// wait and pickup points at the cafe, and the special guests (each visiting guest with its own guest index and
+    /// buff; the story guests with none).
+    /// </summary>
+    public static class CafeProgressionStartTemplates
+    {
+        public static void Register()
+        {
+            Miraren.CoreGameSettings settings = CoreGameSettings.GetSettings();
+            foreach (string staffId in settings.staffTemplateIds)
+            {
+                if (UnitData.GetUnitById(staffId) == null)
+                {
+                    UnitData.Add(new StaffUnitData(staffId, 2f, null, settings.cafeRoomId, settings.cafeEntrancePlacementId));
+                }
+            }
+            RoomData cafe = RoomData.GetRoomByTemplateId(settings.cafeRoomId);
+            CafeCampfireDecorSlotData campfire = new CafeCampfireDecorSlotData(cafe.templateId) { decorTemplateIds = new[] { "CafeCampfireDecor" } };
+            DecorSlotData.Add(campfire);
+            cafe.decorSlotTemplateIds.Add(campfire.templateId);
+            DecorData.Add(new DecorData("CafeCampfireDecor", campfire.templateId, true));
+            DecorSlotData lodge = DecorSlotData.GetDecorSlotByTemplateId(settings.campLodgeDecorSlotId);
+            lodge.decorTemplateIds = lodge.decorTemplateIds.Append(CampLodgeStarterDecorData.Id).ToArray();
+            DecorData.Add(new CampLodgeStarterDecorData(true));
+            string[] points = { "CafeSpecialUnitWait0", "CafeSpecialUnitWait1", "CafeSpecialUnitStoryWait0", "CafeSpecialUnitPickup0", "CafeSpecialUnitPickup1" };
+            for (int i = 0; i < points.Length; i++)
+            {
+                cafe.placements.Add(new PlacementData(points[i], PlacementType.Normal, new UnityEngine.Vector2(14f + 2f * (i % 3), 3f + i / 3)));
+            }
+            string[] guests = { settings.erikaSpecialUnitId, "BubbleMouseSpecialUnitData", "StarAlpacaSpecialUnitData", "MoonRabbitSpecialUnitData", "StorkSpecialUnitData", "GreedSpecialUnitData", "WheatLionSpecialUnitData" };
+            string[] buffs = { "BuffErika", "BuffBubbleMouse", "BuffStarAlpaca", "BuffMoonRabbit", "BuffStork", "BuffGreed", "BuffWheatLion" };
+            for (int i = 0; i < guests.Length; i++)
+            {
+                UnitData.Add(new SpecialUnitData(guests[i], 2f, buffs[i]) { guestIndex = i + 1 });
+            }
+            UnitData.Add(new RichmondSpecialUnitData(2f, null));
+            UnitData.Add(new SpecialUnitData("NinaSpecialUnitData", 2f, null));
+        }
+    }
+}
