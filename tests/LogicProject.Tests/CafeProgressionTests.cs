@@ -348,5 +348,97 @@ namespace LogicProject.Tests
             Assert.Equal("N/A", stories.nextStoryId);
             EngineLoop.Reset();
         }
+
+        /// <summary>
+        /// The cafe started as the Player starts it, past its basic tutorials and the login-reward one, with the
+        /// special-guest chance perk at chance (0: no perk).
+        /// </summary>
+        static CoreGameScene StartCafeForSpecialGuests(double chance)
+        {
+            CoreGameScene scene = StartCafeWithMeta();
+            scene.game.SetTutorialComplete(CoreGameSettings.GetSettings().lastBasicTutorialId);
+            scene.game.SetTutorialComplete("LoginReward");
+            DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.SpecialGuestChance, chance));
+            scene.game.partialPerkCache.Clear();
+            return scene;
+        }
+
+        static void RunSeconds(float seconds)
+        {
+            for (float t = 0; t < seconds; t += 0.1f)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+        }
+
+        [Fact]
+        public void TC_38_GuestsComeOnlyAboveTheChancePerkWithACooldownOfMinutesAndOneStoryGuestAtATime()
+        {
+            CoreGameScene scene = StartCafeForSpecialGuests(25);
+            AIDispatchSpecialUnit dispatcher = scene.ai.aiSpecialUnits;
+            RunSeconds(25f);
+            Assert.Empty(dispatcher.unitIds);
+
+            scene = StartCafeForSpecialGuests(30);
+            dispatcher = scene.ai.aiSpecialUnits;
+            RunSeconds(25f);
+            Unit guest = scene.game.GetUnitByInstanceId(Assert.Single(dispatcher.unitIds));
+            Assert.IsType<SpecialUnitData>(UnitData.GetUnitById(guest.templateId));
+            long cdUntil = scene.game.GetDecorSlot("CafeEntranceDecorSlotData").GetDataStoreValue("AIDispatchSpecialUnit.cdUntil", 0L);
+            Assert.InRange(cdUntil - ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds(), 3.5 * 60 - 25, 5 * 60);
+
+            dispatcher.StorySpawnedSpecialUnit(scene.ai.context, "RichmondSpecialUnitData");
+            Assert.True(dispatcher.IsAtMaxCapacityManual());
+            Assert.Throws<UnityException>(() => dispatcher.StorySpawnedSpecialUnit(scene.ai.context, "NinaSpecialUnitData"));
+            EngineLoop.Reset();
+        }
+
+        /// <summary>
+        /// Lets the special guest guestId (the only one whose requirements are met, and met before) visit, and
+        /// returns it once it waits at the cafe for a tap.
+        /// </summary>
+        static Unit BringSpecialGuest(CoreGameScene scene, string guestId)
+        {
+            foreach (UnitData data in UnitData.GetAllUnitDatas())
+            {
+                if (data is SpecialUnitData special && data.templateId != guestId)
+                {
+                    special.unlockRequirements = new[] { new LootData.Chest(SpecType.GEMS, int.MaxValue) };
+                }
+            }
+            scene.game.guestsManager.unlockedGuests.Add(UnitData.GetUnitById(guestId).guestIndex);
+            for (int i = 0; i < 600; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+                Unit guest = scene.game.GetUnitByTemplateId(guestId);
+                if (guest?.unitState is UnitStateSpecialWaitForClick)
+                {
+                    return guest;
+                }
+            }
+            return null;
+        }
+
+        static void Tap(CoreGameScene scene, Unit unit)
+        {
+            scene.view.ViewEventUnitClicked(EventDataPool.instance.GetViewEventUnitClickedData(unit));
+            EngineLoop.RunFrame(0.1f);
+        }
+
+        [Fact]
+        public void TC_42_TheStorkHidesThreeGiftsAndClaimingAllWithNoneLeftGivesNothing()
+        {
+            CoreGameScene scene = StartCafeForSpecialGuests(30);
+            Unit stork = BringSpecialGuest(scene, "StorkSpecialUnitData");
+            Tap(scene, stork);
+
+            UnitStateStorkGift gifts = Assert.IsType<UnitStateStorkGift>(stork.unitState);
+            Assert.Equal(3, gifts.loots.Length);
+            SpecialUnitSubController specialUnits = scene.ai.GetSubController<SpecialUnitSubController>();
+            Assert.Same(gifts.loots[1], specialUnits.StorkClaimGift(1));
+            Assert.Equal(new[] { gifts.loots[0], gifts.loots[2] }, specialUnits.StorkClaimAll());
+            Assert.Empty(specialUnits.StorkClaimAll());
+            EngineLoop.Reset();
+        }
     }
 }
