@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Miraren.TravellersCafe;
 using Miraren;
+using Miraren.Ads;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
@@ -438,6 +439,45 @@ namespace LogicProject.Tests
             Assert.Same(gifts.loots[1], specialUnits.StorkClaimGift(1));
             Assert.Equal(new[] { gifts.loots[0], gifts.loots[2] }, specialUnits.StorkClaimAll());
             Assert.Empty(specialUnits.StorkClaimAll());
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_43_AFailedAdStartsNothingAndTheWheatLionDrops54FlourIn32Pays()
+        {
+            CoreGameScene scene = StartCafeForSpecialGuests(30);
+            Unit lion = BringSpecialGuest(scene, "WheatLionSpecialUnitData");
+            IronSource.Agent.NoFill = true;
+            SkyAdsApplovinSubWorker appLovin = (SkyAdsApplovinSubWorker)MetaManager.instance.GetSubManager<SkyAdsSubManager>().GetSubWorkerByType(typeof(SkyAdsApplovinSubWorker));
+            int appLovinWeight = appLovin.weight;
+            appLovin.weight = 0;
+            try
+            {
+                Tap(scene, lion);
+                MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().OnAcceptButtonClick();
+                RunSeconds(1f);
+                Assert.IsNotType<UnitStateWheatLionPerform>(lion.unitState);
+            }
+            finally
+            {
+                IronSource.Agent.NoFill = false;
+            }
+            appLovin.weight = appLovinWeight;
+            Tap(scene, lion);
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().OnAcceptButtonClick();
+            RunSeconds(0.5f);
+            Assert.IsType<UnitStateWheatLionPerform>(lion.unitState);
+
+            Unit payer = scene.game.GetUnitByInstanceId(scene.ai.CreateNewGuest());
+            for (int i = 0; i < 32; i++)
+            {
+                AIUtil.Pay(scene.ai.context, payer, "CafeTablePickup" + (i % 6), new[] { LootData.Chest.ChestAcorn(10) }, "Table", Item.ItemProperty.Food);
+                RunSeconds(i % 6 == 5 ? 3.2f : 0.1f);
+            }
+            RunSeconds(2f);
+            var drops = scene.game.itemsManager.items.Values.Where(item => item.prop == Item.ItemProperty.WheatLion).ToList();
+            Assert.Equal(54, drops.Count);
+            Assert.All(drops, drop => Assert.Equal(100, drop.reward.dropCount.RoundToInt()));
             EngineLoop.Reset();
         }
     }

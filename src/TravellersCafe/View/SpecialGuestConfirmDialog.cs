@@ -16,6 +16,19 @@ namespace Miraren.TravellersCafe.View
         public System.Action AcceptedCallback { get; set; }
         public System.Action RejectedCallback { get; set; }
 
+        /// <summary>
+        /// Without its prefab the dialog makes its own parts: the cost and the two texts.
+        /// </summary>
+        void Awake()
+        {
+            uiCost = uiCost ?? new UnityEngine.GameObject("Cost").AddComponent<UIChest>();
+            uiCost.transform.SetParent(transform, false);
+            flavorText = flavorText ?? new UnityEngine.GameObject("FlavorText").AddComponent<TextMeshProUGUI>();
+            flavorText.transform.SetParent(transform, false);
+            descText = descText ?? new UnityEngine.GameObject("DescText").AddComponent<TextMeshProUGUI>();
+            descText.transform.SetParent(transform, false);
+        }
+
         public void OnAcceptButtonClick()
         {
             Close();
