@@ -4,6 +4,7 @@ using Miraren.TravellersCafe;
 using Miraren;
 using Miraren.Ads;
 using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
@@ -478,6 +479,33 @@ namespace LogicProject.Tests
             var drops = scene.game.itemsManager.items.Values.Where(item => item.prop == Item.ItemProperty.WheatLion).ToList();
             Assert.Equal(54, drops.Count);
             Assert.All(drops, drop => Assert.Equal(100, drop.reward.dropCount.RoundToInt()));
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_41_EachMoonRabbitQuestionOffersThreeDishesAndOnlyTheAnswerMatches()
+        {
+            CoreGameScene scene = StartCafeForSpecialGuests(30);
+            DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.Stars, 30));
+            Unit rabbit = BringSpecialGuest(scene, "MoonRabbitSpecialUnitData");
+            Tap(scene, rabbit);
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().OnAcceptButtonClick();
+
+            UnitStateMoonRabbit quiz = Assert.IsType<UnitStateMoonRabbit>(rabbit.unitState);
+            Assert.Equal(3, quiz.foodRequests.Length);
+            BuffMoonRabbit buff = (BuffMoonRabbit)BuffLibrary.GetBuffById("BuffMoonRabbit");
+            var kinds = new HashSet<string>();
+            foreach (UnitStateMoonRabbit.FoodRequest request in quiz.foodRequests)
+            {
+                string line = request.requestLine.term;
+                string kind = buff.ingredientLines.Contains(line) ? "ingredient" : buff.nationalityLines.Contains(line) ? "origin" : "taste";
+                System.Func<CafeRecipeData, object> asked = kind == "ingredient" ? dish => dish.ingredient : kind == "origin" ? dish => dish.origin : dish => dish.taste;
+                CafeRecipeData[] dishes = request.recipeIds.Select(CafeRecipeData.GetRecipeById).ToArray();
+                Assert.Equal(3, dishes.Length);
+                Assert.Single(dishes, dish => asked(dish).Equals(asked(dishes[request.answerIndex])));
+                kinds.Add(kind);
+            }
+            Assert.Equal(3, kinds.Count);
             EngineLoop.Reset();
         }
     }

@@ -6,7 +6,8 @@ namespace Miraren.TravellersCafe.Template
     /// What the cafe's progression and special guests start with: a template for each staff member the settings
     /// list (not yet hired or required), the cafe's campfire slot and the lodge's starter decor the early stories name, the special guests'
     /// wait and pickup points at the cafe, and the special guests (each visiting guest with its own guest index and
-    /// buff; the story guests with none), and the items acorns and flour drop as where guests pay.
+    /// buff; the story guests with none), the items acorns and flour drop as where guests pay, and what each dish is made of, where it is from and how
+    /// it tastes (each dish its own, for the moon rabbit's quiz).
     /// </summary>
     public static class CafeProgressionStartTemplates
     {
@@ -40,6 +41,13 @@ namespace Miraren.TravellersCafe.Template
                 UnitData.Add(new SpecialUnitData(guests[i], 2f, buffs[i]) { guestIndex = i + 1 });
             }
             UnitData.Add(new RichmondSpecialUnitData(2f, null));
+            for (int i = 0; i < CafeRecipeData.GetAllRecipes().Count; i++)
+            {
+                CafeRecipeData recipe = CafeRecipeData.GetAllRecipes()[i];
+                recipe.ingredient = (Ingredient)(i % 6 + 1);
+                recipe.origin = (Origin)(i % 5 + 1);
+                recipe.taste = (Taste)(i % 6 + 1);
+            }
             ItemData.Add(new ItemData("AcornItemData"));
             ItemData.Add(new ItemData("FlourItemData"));
             UnitData.Add(new SpecialUnitData("NinaSpecialUnitData", 2f, null));
