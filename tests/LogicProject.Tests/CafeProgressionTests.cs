@@ -508,5 +508,23 @@ namespace LogicProject.Tests
             Assert.Equal(3, kinds.Count);
             EngineLoop.Reset();
         }
+
+        [Fact]
+        public void TC_39_TheBubbleMouseGameStartsAtOneOfFourSpeedsWithThreeAttempts()
+        {
+            CoreGameScene scene = StartCafeForSpecialGuests(30);
+            Unit mouse = BringSpecialGuest(scene, "BubbleMouseSpecialUnitData");
+            Tap(scene, mouse);
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().OnAcceptButtonClick();
+
+            UnitStateBubbleMouseGame game = Assert.IsType<UnitStateBubbleMouseGame>(mouse.unitState);
+            Assert.Contains(System.Math.Round((double)game.speed, 2), new[] { 0.9, 1.0, 1.1, 1.2 });
+            Assert.Equal(3, game.maxAttempts);
+            Assert.All(game.bubbleStates, slot => Assert.InRange(slot.rewardTier, 1, 4));
+            SpecialGuestBubbleMouseOverlay overlay = MetaManager.MetaView.GetComponentInChildren<SpecialGuestBubbleMouseOverlay>();
+            Assert.True(overlay.isOpen);
+            Assert.Equal(game.bubbleStates.Count, overlay.barFillPool.GetActiveObjects<ObjectData>().Count);
+            EngineLoop.Reset();
+        }
     }
 }

@@ -37,6 +37,55 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
+        /// <summary>
+        /// Without its prefab the overlay makes its own parts: the reward and its bubble, the bar (a fill per
+        /// slot with its colour, count and shine) with the slider, the stop button, the three attempt marks, and the
+        /// loot sender and receiver; four tiers, each a colour and a bubble growth.
+        /// </summary>
+        void Awake()
+        {
+            if (barSlider != null)
+            {
+                return;
+            }
+            anchorReward = AddPart<UIAnchor>("AnchorReward");
+            rewardBubble = AddPart<Transform>("RewardBubble");
+            rewardCountText = AddPart<UITextInt>("RewardCount");
+            rewardCountText.text = rewardCountText.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+            GameObject fill = new GameObject("BarFill", typeof(RectTransform));
+            ObjectData fillData = fill.AddComponent<ObjectData>();
+            fillData.keys.AddRange(new[] { "Graphic", "Count" });
+            fillData.values.Add(fill.AddComponent<Image>());
+            UITextInt count = new GameObject("Count").AddComponent<UITextInt>();
+            count.text = count.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+            count.transform.SetParent(fill.transform, false);
+            fillData.values.Add(count);
+            fill.transform.SetParent(transform, false);
+            fill.SetActive(false);
+            barFillPool = AddPart<UIObjectPool>("BarFillPool");
+            barFillPool.prefab = fill;
+            bubbleVfxPool = AddPart<UIObjectPool>("BubbleVfxPool");
+            barSlider = AddPart<Slider>("BarSlider");
+            barSlider.handleRect = new GameObject("Handle", typeof(RectTransform)).transform as RectTransform;
+            barSlider.handleRect.SetParent(barSlider.transform, false);
+            stopButton = AddPart<UIButton>("StopButton");
+            stopButton.gameObject.AddComponent<Animator>();
+            stopButton.buttonText = stopButton.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+            attemptsData = new[] { AddPart<ObjectData>("Attempt1"), AddPart<ObjectData>("Attempt2"), AddPart<ObjectData>("Attempt3") };
+            lootSender = AddPart<LootGainSender>("LootSender");
+            lootReceiver = AddPart<LootGainReceiver>("LootReceiver");
+            panelAnim = gameObject.AddComponent<Animator>();
+            tierColors = new[] { Color.white, new Color(0.5f, 1f, 0.5f), new Color(0.5f, 0.5f, 1f), new Color(1f, 0.9f, 0.3f) };
+            tierSizeMult = new[] { 0.1f, 0.2f, 0.3f, 0.4f };
+        }
+
+        T AddPart<T>(string partName) where T : Component
+        {
+            GameObject part = new GameObject(partName);
+            part.transform.SetParent(transform, false);
+            return part.GetComponent<T>() ?? part.AddComponent<T>();
+        }
+
         public void Initialize(CoreGame game, CoreGameView gameView, UnitStateBubbleMouseGame gameState)
         {
             Game = game;
