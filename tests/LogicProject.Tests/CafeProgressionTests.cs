@@ -352,8 +352,8 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
-        /// The cafe started as the Player starts it, past its basic tutorials and the login-reward one, with the
-        /// special-guest chance perk at chance (0: no perk).
+        /// The cafe started as the Player starts it, past its basic tutorials and the login-reward one, with a
+        /// special-guest chance perk of chance.
         /// </summary>
         static CoreGameScene StartCafeForSpecialGuests(double chance)
         {
@@ -387,7 +387,7 @@ namespace LogicProject.Tests
             Unit guest = scene.game.GetUnitByInstanceId(Assert.Single(dispatcher.unitIds));
             Assert.IsType<SpecialUnitData>(UnitData.GetUnitById(guest.templateId));
             long cdUntil = scene.game.GetDecorSlot("CafeEntranceDecorSlotData").GetDataStoreValue("AIDispatchSpecialUnit.cdUntil", 0L);
-            Assert.InRange(cdUntil - ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds(), 3.5 * 60 - 25, 5 * 60);
+            Assert.InRange(cdUntil - ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds(), 3.5 * 60 - 1, 5 * 60);
 
             dispatcher.StorySpawnedSpecialUnit(scene.ai.context, "RichmondSpecialUnitData");
             Assert.True(dispatcher.IsAtMaxCapacityManual());
@@ -462,8 +462,8 @@ namespace LogicProject.Tests
             finally
             {
                 IronSource.Agent.NoFill = false;
+                appLovin.weight = appLovinWeight;
             }
-            appLovin.weight = appLovinWeight;
             Tap(scene, lion);
             MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().OnAcceptButtonClick();
             RunSeconds(0.5f);
@@ -524,6 +524,19 @@ namespace LogicProject.Tests
             SpecialGuestBubbleMouseOverlay overlay = MetaManager.MetaView.GetComponentInChildren<SpecialGuestBubbleMouseOverlay>();
             Assert.True(overlay.isOpen);
             Assert.Equal(game.bubbleStates.Count, overlay.barFillPool.GetActiveObjects<ObjectData>().Count);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void UntilTheLoginRewardTutorialErikaIsTheOnlySpecialGuestToCome()
+        {
+            CoreGameScene scene = StartCafeWithMeta();
+            scene.game.SetTutorialComplete(CoreGameSettings.GetSettings().lastBasicTutorialId);
+            DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.SpecialGuestChance, 30));
+            scene.game.partialPerkCache.Clear();
+            RunSeconds(25f);
+            Unit guest = scene.game.GetUnitByInstanceId(Assert.Single(scene.ai.aiSpecialUnits.unitIds));
+            Assert.Equal(CoreGameSettings.GetSettings().erikaSpecialUnitId, guest.templateId);
             EngineLoop.Reset();
         }
     }

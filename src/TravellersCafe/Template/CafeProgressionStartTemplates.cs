@@ -4,10 +4,10 @@ namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
     /// What the cafe's progression and special guests start with: a template for each staff member the settings
-    /// list (not yet hired or required), the cafe's campfire slot and the lodge's starter decor the early stories name, the special guests'
-    /// wait and pickup points at the cafe, and the special guests (each visiting guest with its own guest index and
-    /// buff; the story guests with none), the items acorns and flour drop as where guests pay, and what each dish is made of, where it is from and how
-    /// it tastes (each dish its own, for the moon rabbit's quiz).
+    /// list (not yet hired or required), the cafe's campfire slot and the lodge's starter decor the early stories
+    /// name, the special guests' wait and pickup points at the cafe, the special guests (each visiting guest with its
+    /// own guest index and buff; the story guests with none), what each dish is made of, where it is from and how it
+    /// tastes (each dish its own, for the moon rabbit's quiz), and the items acorns and flour drop as where guests pay.
     /// </summary>
     public static class CafeProgressionStartTemplates
     {
@@ -41,6 +41,7 @@ namespace Miraren.TravellersCafe.Template
                 UnitData.Add(new SpecialUnitData(guests[i], 2f, buffs[i]) { guestIndex = i + 1 });
             }
             UnitData.Add(new RichmondSpecialUnitData(2f, null));
+            UnitData.Add(new SpecialUnitData("NinaSpecialUnitData", 2f, null));
             for (int i = 0; i < CafeRecipeData.GetAllRecipes().Count; i++)
             {
                 CafeRecipeData recipe = CafeRecipeData.GetAllRecipes()[i];
@@ -50,7 +51,6 @@ namespace Miraren.TravellersCafe.Template
             }
             ItemData.Add(new ItemData("AcornItemData"));
             ItemData.Add(new ItemData("FlourItemData"));
-            UnitData.Add(new SpecialUnitData("NinaSpecialUnitData", 2f, null));
         }
     }
 }
