@@ -1,5 +1,6 @@
 using I2.Loc;
 using Miraren;
+using Miraren.TravellersCafe;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI;
 using Miraren.UI.MetaUI;
@@ -8,6 +9,7 @@ using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.View;
+using Miraren.TravellersCafe.Template;
 using RedBlueGames.Tools.TextTyper;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -17,6 +19,58 @@ namespace LogicProject.Tests
 {
     public class CafeEventsTests
     {
+        /// <summary>
+        /// The cafe start at that server time, with that many stars from the first table's perks (taken off again by Dispose).
+        /// </summary>
+        sealed class CafeAt : System.IDisposable
+        {
+            readonly System.TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
+            readonly LootData.Chest stars;
+            public readonly CoreGameScene scene;
+
+            public CafeAt(int year, int month, int day, int starCount)
+            {
+                EngineLoop.Reset();
+                SetTime(new System.DateTimeOffset(year, month, day, 0, 0, 0, System.TimeSpan.Zero));
+                new GameObject("MetaManager").AddComponent<MetaManager>();
+                scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+                stars = new LootData.Chest(SpecType.Star, starCount);
+                DecorData.GetDecorById("CafeTable1Decor").perks.Add(stars);
+                scene.game.partialPerkCache.Clear();
+                EngineLoop.RunFrame(0.3f);
+            }
+
+            public void SetTime(System.DateTimeOffset now) => global::Miraren.ServerTimeSubManager.serverOffset = now - System.DateTimeOffset.UtcNow;
+
+            public void Dispose()
+            {
+                DecorData.GetDecorById("CafeTable1Decor").perks.Remove(stars);
+                global::Miraren.ServerTimeSubManager.serverOffset = offset;
+                EngineLoop.Reset();
+            }
+        }
+
+        [Fact]
+        public void TC_44_AnEndedSeasonStaysForItsLastChanceAndIsReplacedAWeekAfterItEnds()
+        {
+            using CafeAt cafe = new CafeAt(2026, 1, 20, 600);
+            CoreGame game = cafe.scene.game;
+            Assert.Equal("GachaLantern_2026", game.liveEventManager.liveEventSeasonData?.id);
+            HeadsUpDisplaySubView hud = cafe.scene.view.GetSubView<HeadsUpDisplaySubView>();
+            Assert.True(hud.anchorLiveEventNotify.hasChild);
+
+            long endAt = game.liveEventManager.liveEventSeasonData.endAt;
+            cafe.SetTime(new System.DateTimeOffset(2026, 2, 8, 0, 0, 0, System.TimeSpan.Zero));
+            EngineLoop.RunFrame(0.3f);
+            Assert.Equal("GachaLantern_2026", game.liveEventManager.liveEventSeasonData.id);
+            cafe.SetTime(System.DateTimeOffset.FromUnixTimeSeconds(endAt + 604800 - 60));
+            EngineLoop.RunFrame(0.3f);
+            Assert.Equal("GachaLantern_2026", game.liveEventManager.liveEventSeasonData.id);
+            cafe.SetTime(System.DateTimeOffset.FromUnixTimeSeconds(endAt + 604800));
+            EngineLoop.RunFrame(0.3f);
+            Assert.Equal("Valentine_2026", game.liveEventManager.liveEventSeasonData.id);
+            Assert.Equal("Valentine_2026", hud.anchorLiveEventNotify.GetChild<HudNotificationView>().Id);
+        }
         [Fact]
         public void TC_54_RotatingSixTimesSixtyDegreesGivesTheCellBack()
         {

@@ -43,6 +43,7 @@ namespace Miraren.TravellersCafe.Template
                 UnitData.Add(new UnitData(guestId, 2f, true));
             }
             CafeFloorStartTemplates.Register();
+            CafeEventsStartTemplates.Register();
         }
 
         static RoomData AddRoom(string roomId, int index)

@@ -1,0 +1,59 @@
+using LootData;
+
+namespace Miraren.TravellersCafe.Template
+{
+    /// <summary>
+    /// What the live events' token stores sell: each event's own decor for every decor slot the stores name (a slot
+    /// the start lacks is added to its room), priced in the event's token, one step dearer a slot; and the event
+    /// skins of the staff (their prices are the event controllers' own).
+    /// </summary>
+    public static class CafeEventsStartTemplates
+    {
+        static readonly string[] slotNames =
+        {
+            "CampLantern", "CampTent1", "CampBench", "CampBath", "CampStatue", "CampTent2", "CampOuthouse", "CampTent3", "CampVendingMachine", "CampLodge",
+            "BakeryPierPost", "BakeryKiosk1", "BakeryStorageLeft", "BakeryLighthouse", "BakeryKiosk2", "BakeryStorageRight", "BakeryWindmill", "BakeryDisplay", "BakeryBoat", "BakeryOven",
+            "SanctuaryPot1", "SanctuaryPot2", "SanctuaryMaker1", "SanctuaryHatchery1", "SanctuaryPot3", "SanctuaryHedge", "SanctuaryPot4", "SanctuaryFence", "SanctuaryMaker2", "SanctuaryHatchery2", "SanctuaryBarn",
+            "CafeMenu", "CafeTruck", "CafeTable1", "CafeTable2", "CafeTable3", "CafeCampfire", "CafeTable4", "CafeTable5", "CafeTable6", "CafeDessert", "CafeBeverage", "CafeMat", "CafeHangingLights",
+        };
+
+        static readonly string[] staffNames =
+        {
+            "Accountant", "Attendant", "Baker", "Chef", "Chocolatier", "Confectioner", "Gardener", "Godmother", "Icebreaker", "Musician", "Promoter", "Sailor", "Salesman", "Seer", "TreasureHunter", "Waiter",
+        };
+
+        public static void Register()
+        {
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            (string name, SpecType token)[] events =
+            {
+                ("Pride", SpecType.BP3), ("Spooky", SpecType.TokenEventSpooky), ("Summer", SpecType.EventToken600), ("Winter", SpecType.PROGRESS_EVENT_DECOY_WINTER_TOKEN),
+                ("Easter", SpecType.TokenEaster), ("Earth", SpecType.LIVE_EVENT_TOKEN_EARTH), ("Valentine", SpecType.EventTokenValentine),
+            };
+            for (int i = 0; i < slotNames.Length; i++)
+            {
+                string slotId = slotNames[i] + "DecorSlotData";
+                if (DecorSlotData.GetDecorSlotByTemplateId(slotId) == null)
+                {
+                    string roomId = slotNames[i].StartsWith("Camp") ? settings.campRoomId : slotNames[i].StartsWith("Bakery") ? settings.bakeryRoomId : slotNames[i].StartsWith("Sanctuary") ? settings.sanctuaryRoomId : settings.cafeRoomId;
+                    CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(roomId), slotId, slotNames[i] + "Decor");
+                }
+                foreach (var liveEvent in events)
+                {
+                    DecorData.Add(new DecorData(slotNames[i] + liveEvent.name + "DecorData", slotId, true) { costs = new[] { new Chest(liveEvent.token, (i + 1) * 1000) } });
+                }
+            }
+            foreach (string staffName in staffNames)
+            {
+                foreach (var liveEvent in events)
+                {
+                    SkinData.Add(new SkinData(staffName + liveEvent.name + "SkinData", staffName + "StaffUnitData", SkinData.Rarity.Epic));
+                }
+            }
+            foreach (string[] skinAndStaff in new[] { new[] { "ChefSantaSkinData", "Chef" }, new[] { "WaiterSnowmanSkinData", "Waiter" }, new[] { "PromoterRedNoseSkinData", "Promoter" } })
+            {
+                SkinData.Add(new SkinData(skinAndStaff[0], skinAndStaff[1] + "StaffUnitData", SkinData.Rarity.Epic));
+            }
+        }
+    }
+}
