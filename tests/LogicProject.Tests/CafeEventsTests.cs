@@ -13,6 +13,8 @@ using Miraren.TravellersCafe.Template;
 using RedBlueGames.Tools.TextTyper;
 using UnityEngine;
 using UnityEngine.StandIn;
+using System.Linq;
+using Miraren.TravellersCafe.EventsData;
 using Xunit;
 
 namespace LogicProject.Tests
@@ -71,6 +73,52 @@ namespace LogicProject.Tests
             Assert.Equal("Valentine_2026", game.liveEventManager.liveEventSeasonData.id);
             Assert.Equal("Valentine_2026", hud.anchorLiveEventNotify.GetChild<HudNotificationView>().Id);
         }
+        /// <summary>
+        /// Clicks the HUD's event notice (its view event) and runs frames until the overlay it opens is found.
+        /// </summary>
+        static T OpenEventOverlay<T>(CafeAt cafe) where T : UIOverlay
+        {
+            cafe.scene.view.ViewEventLiveEventNotificaitonClicked(EventDataPool.instance.GetViewEventLiveEventNotificationClickedData(cafe.scene.game.liveEventManager.liveEventSeasonData.id));
+            EngineLoop.RunFrame(0.3f);
+            return MetaManager.MetaView.GetComponentInChildren<T>();
+        }
+
+        /// <summary>
+        /// Picks the store item in the overlay and accepts its buy dialog.
+        /// </summary>
+        static void BuyStoreItem(LiveEventStaticStoreOverlay overlay, string offerId)
+        {
+            overlay.OnStoreItemSelected(offerId);
+            EngineLoop.RunFrame(0.3f);
+            MetaManager.MetaView.GetComponentsInChildren<StoreBuyConfirmDialog>().First(dialog => dialog.isOpen).OnAcceptButtonClick();
+            EngineLoop.RunFrame(0.3f);
+        }
+
+        [Fact]
+        public void TC_45_ALastChanceStoreBuyIsRefusedWhileTheSeasonRunsAndTakenOnceItHasEnded()
+        {
+            using CafeAt cafe = new CafeAt(2026, 2, 10, 600);
+            CoreGame game = cafe.scene.game;
+            LiveEventSeasonData season = game.liveEventManager.liveEventSeasonData;
+            game.GrantLoot(LootData.Chest.ChestEventTokenValentine(10000));
+            LiveEventStaticStoreOverlay overlay = OpenEventOverlay<LiveEventStaticStoreOverlay>(cafe);
+            Assert.True(overlay.isOpen);
+            overlay.Close();
+
+            SkyLiveEventController valentine = SkyLiveEventController.GetControllerByEventType(season.eventType);
+            cafe.scene.StartCoroutine(valentine.OnLastChanceHandler(cafe.scene.ai.context, season));
+            EngineLoop.RunFrame(0.3f);
+            overlay = MetaManager.MetaView.GetComponentsInChildren<LiveEventStaticStoreOverlay>().First(o => o.isOpen);
+            string offerId = season.eventStore.offerRows[0].offers.First(o => o.id.EndsWith("_CampTent1ValentineDecorData")).id;
+            BuyStoreItem(overlay, offerId);
+            Assert.False(game.IsDecorUnlocked("CampTent1ValentineDecorData"));
+
+            cafe.SetTime(System.DateTimeOffset.FromUnixTimeSeconds(season.endAt + 60));
+            BuyStoreItem(overlay, offerId);
+            Assert.True(game.IsDecorUnlocked("CampTent1ValentineDecorData"));
+            Assert.Equal(10000 - 2000, game.liveEventManager.GetTokenCount(season.eventTokenType));
+        }
+
         [Fact]
         public void TC_54_RotatingSixTimesSixtyDegreesGivesTheCellBack()
         {

@@ -33,10 +33,11 @@ namespace Miraren.TravellersCafe.Template
             for (int i = 0; i < slotNames.Length; i++)
             {
                 string slotId = slotNames[i] + "DecorSlotData";
-                if (DecorSlotData.GetDecorSlotByTemplateId(slotId) == null)
+                string roomId = slotNames[i].StartsWith("Camp") ? settings.campRoomId : slotNames[i].StartsWith("Bakery") ? settings.bakeryRoomId : slotNames[i].StartsWith("Sanctuary") ? settings.sanctuaryRoomId : settings.cafeRoomId;
+                RoomData room = RoomData.GetRoomByTemplateId(roomId);
+                if (!room.decorSlotTemplateIds.Contains(slotId))
                 {
-                    string roomId = slotNames[i].StartsWith("Camp") ? settings.campRoomId : slotNames[i].StartsWith("Bakery") ? settings.bakeryRoomId : slotNames[i].StartsWith("Sanctuary") ? settings.sanctuaryRoomId : settings.cafeRoomId;
-                    CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(roomId), slotId, slotNames[i] + "Decor");
+                    CafeStartTemplates.AddSlot(room, slotId, slotNames[i] + "Decor");
                 }
                 foreach (var liveEvent in events)
                 {

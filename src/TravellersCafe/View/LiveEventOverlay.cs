@@ -51,6 +51,31 @@ namespace Miraren.TravellersCafe.View
         /// <summary>
         /// Runs the callback when the overlay closes: at the next close only, or with isOneTime false at every close.
         /// </summary>
+        /// <summary>
+        /// A blank prefab has no parts: the timers, the guest panel and three offer views are made here, as the
+        /// prefab's children.
+        /// </summary>
+        protected virtual void Awake()
+        {
+            uiTimer ??= AddPart<UITimer>("Timer");
+            lastChanceText ??= AddPart<RectTransform>("LastChanceText").gameObject;
+            guestTimerPanel ??= AddPart<RectTransform>("GuestTimerPanel").gameObject;
+            guestUnitInfo ??= AddPart<UnitInfo>("GuestUnitInfo");
+            guestReadyPanel ??= AddPart<RectTransform>("GuestReadyPanel").gameObject;
+            guestReadyText ??= AddPart<TextMeshProUGUI>("GuestReadyText");
+            guestTimer ??= AddPart<UITimer>("GuestTimer");
+            guestTimerBg ??= AddPart<Image>("GuestTimerBg");
+            guestTimerBorder ??= AddPart<Image>("GuestTimerBorder");
+            offerViews ??= new[] { AddPart<SkySpecialOfferView>("Offer1"), AddPart<SkySpecialOfferView>("Offer2"), AddPart<SkySpecialOfferView>("Offer3") };
+        }
+
+        protected T AddPart<T>(string partName) where T : Component
+        {
+            T part = new GameObject(partName).AddComponent<T>();
+            part.transform.SetParent(transform, false);
+            return part;
+        }
+
         public void AppendOnCloseOneTimeCallback(Action callback, bool isOneTime = true)
         {
             (isOneTime ? onCloseOneTimeCallbacks : onCloseCallbacks).Add(callback);

@@ -13,6 +13,12 @@ namespace Miraren.TravellersCafe.View
     {
         public LiveEventStaticStoreScroller storeScroller;
 
+        protected override void Awake()
+        {
+            base.Awake();
+            storeScroller ??= AddPart<LiveEventStaticStoreScroller>("StoreScroller");
+        }
+
         public override void OnInitialize(LiveEventSeasonData seasonData, bool isLastChance) => LiveEventStaticStoreOverlayController.OnInitialize(Game, GameView, this, seasonData, isLastChance);
         public override void Refresh() => LiveEventStaticStoreOverlayController.Refresh(Game, GameView, this);
         public override void OnUpdateFourFPS(float deltaTime) => LiveEventStaticStoreOverlayController.OnUpdateFourFPS(Game, GameView, this, deltaTime);

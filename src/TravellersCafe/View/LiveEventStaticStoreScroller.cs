@@ -20,6 +20,17 @@ namespace Miraren.TravellersCafe.View
         public CoreGameView GameView { get; private set; }
         public SkySpecialOffer[] Offers { get; set; }
 
+        /// <summary>
+        /// A blank prefab has no parts: the scroller, a line of one item and the pools are made here.
+        /// </summary>
+        void Awake()
+        {
+            scroller ??= gameObject.AddComponent<EnhancedScroller>();
+            lineViewPrefab ??= new GameObject("LineView").AddComponent<DelayLineCellView>();
+            cellViewPool ??= gameObject.AddComponent<UIObjectPool>();
+            itemChestPool ??= cellViewPool;
+        }
+
         public void Initialize(CoreGame game, CoreGameView gameView, bool isDelayLoad, LiveEventSeasonData seasonData)
         {
             Game = game;

@@ -48,6 +48,27 @@ namespace Miraren.TravellersCafe.View
 
         float fourFpsDelta;
 
+        /// <summary>
+        /// A blank prefab has no parts: the button, the cost and the alert anchor are made here, as the prefab's
+        /// children; its item and panel lists stay empty.
+        /// </summary>
+        void Awake()
+        {
+            uiBuyItems ??= new UIChest[0];
+            notPurchasedPanels ??= new GameObject[0];
+            purchasedPanels ??= new GameObject[0];
+            button ??= gameObject.AddComponent<UIButton>();
+            uiCost ??= AddPart<UIChest>("Cost");
+            anchorAlert ??= AddPart<UIAnchor>("AnchorAlert");
+        }
+
+        T AddPart<T>(string partName) where T : Component
+        {
+            T part = new GameObject(partName).AddComponent<T>();
+            part.transform.SetParent(transform, false);
+            return part;
+        }
+
         public void Initialize(CoreGame game, CoreGameView gameView, SkySpecialOfferSetBase offerSet, SkySpecialOffer offer, bool isLastChance = false)
         {
             Game = game;

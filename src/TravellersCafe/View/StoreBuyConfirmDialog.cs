@@ -21,6 +21,18 @@ namespace Miraren.TravellersCafe.View
 
         public Action AcceptCallback { get; set; }
 
+        /// <summary>
+        /// A blank prefab has no cost view: it is made here, as the prefab's child.
+        /// </summary>
+        void Awake()
+        {
+            if (buyCost == null)
+            {
+                buyCost = new GameObject("BuyCost").AddComponent<UIChest>();
+                buyCost.transform.SetParent(transform, false);
+            }
+        }
+
         public void OnAcceptButtonClick()
         {
             AcceptCallback?.Invoke();
