@@ -44,6 +44,7 @@ namespace Miraren.TravellersCafe.Template
             }
             CafeFloorStartTemplates.Register();
             CafeProgressionStartTemplates.Register();
+            CafeEventsStartTemplates.Register();
         }
 
         static RoomData AddRoom(string roomId, int index)
