@@ -71,6 +71,7 @@ namespace Miraren.TravellersCafe.Core
             ai.AddSubController(ai.tutorialAI);
             ConnectEvents();
             AddEventsSubControllers();
+            InitializeHeadsUpDisplay();
             game.isInitialized = true;
             SkyDebug.Log("[CoreGameScene].Awake cafe ready with " + game.GetRooms().Count + " rooms");
         }

@@ -81,10 +81,12 @@ namespace Miraren.TravellersCafe.Model
         /// </summary>
         public Item CreateItem(ItemData itemData, Unit payer, Vector2 pos, Chest reward, string groupId = null, Item.ItemProperty prop = Item.ItemProperty.None)
         {
-            return game.itemsManager.Add(new Item
+            Item item = game.itemsManager.Add(new Item
             {
                 templateId = itemData.templateId, roomTemplateId = templateId, pos = pos, reward = reward, groupId = groupId, prop = prop
             });
+            game.ModelEventItemDropped?.Invoke(EventDataPool.instance.GetModelEventItemDroppedData(item, this, payer));
+            return item;
         }
     }
 }

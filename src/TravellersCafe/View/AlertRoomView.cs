@@ -26,7 +26,11 @@ namespace Miraren.TravellersCafe.View
             states[state] = value;
         }
 
-        public override void OnUpdateFourFPS() => AlertRoomViewController.OnUpdateFourFPS(Game, GameView, this);
+        public override void OnUpdateFourFPS()
+        {
+            AlertRoomViewController.OnUpdateFourFPS(Game, GameView, this);
+            base.OnUpdateFourFPS();
+        }
 
         public override bool IsShowAlert(CoreGame game, CoreGameView gameView) => AlertRoomViewController.IsShowAlert(game, gameView, this);
 

@@ -1,6 +1,8 @@
+using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.UI;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Miraren.TravellersCafe.View
 {
@@ -25,6 +27,7 @@ namespace Miraren.TravellersCafe.View
             if (selectButton == null)
             {
                 selectButton = gameObject.AddComponent<UIButton>();
+                gameObject.AddComponent<Button>().onClick.AddListener(() => GetComponentInParent<CoreGameView>()?.OnViewEvent(EventDataPool.instance.GetViewEventItemPressedData(this.item)));
             }
         }
 

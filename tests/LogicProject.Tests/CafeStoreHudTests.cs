@@ -1,0 +1,404 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using Miraren;
+using Miraren.Account;
+using Miraren.Ads;
+using Miraren.TravellersCafe;
+using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Buff;
+using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
+using Miraren.TravellersCafe.View;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+using CoreGameSettings = Miraren.CoreGameSettings;
+
+namespace LogicProject.Tests
+{
+    public class CafeStoreHudTests
+    {
+        static CoreGameScene StartCafe()
+        {
+            EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            return new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+        }
+
+        /// <summary>
+        /// The start with the basic tutorials behind the player, so the monitor runs none of the chained ones.
+        /// </summary>
+        static CoreGameScene StartCafeAfterTutorials()
+        {
+            CoreGameScene scene = StartCafe();
+            scene.game.tutorialManager.SetCurTutorial("None");
+            scene.game.tutorialManager.SetTutorialComplete(CoreGameSettings.GetSettings().lastBasicTutorialId);
+            return scene;
+        }
+
+        static T GetSubController<T>(CoreGameScene scene) where T : CoreGameAISubController
+        {
+            return scene.ai.GetSubController<T>();
+        }
+
+        static void AddPerk(CoreGameScene scene, SpecType specType, double value)
+        {
+            DecorSlot slot = scene.game.GetDecorSlot("CafeTable1DecorSlotData");
+            string decorId = "TestPerk" + specType + value;
+            DecorData.Add(new DecorData(decorId, slot.templateId, true) { perks = { new LootData.Chest(specType, value) } });
+            slot.UnlockDecor(decorId);
+        }
+
+        static TutorialAISubController GetTutorial(string tutorialId)
+        {
+            return TutorialAISubController.controllers.Find(c => c.GetTutorialId() == tutorialId);
+        }
+
+        [Fact]
+        public void TC_57_DailyOffersPutSoldOutLastAndTheStoreAlertWaitsForPerkFifty()
+        {
+            CoreGameScene scene = StartCafeAfterTutorials();
+            SpecialOffersAISubController offers = GetSubController<SpecialOffersAISubController>(scene);
+            SkyOfferController.GetControllerByOfferId(SkyOfferSeasonalChefController.OFFER_ID).OnOfferPurchased(scene.game);
+            SkyOfferController.GetControllerByOfferId(SkyOfferSeasonalIcebreakerController.OFFER_ID).OnOfferPurchased(scene.game);
+            EngineLoop.RunFrame(0.1f);
+            offers.OnUpdateFourFPS();
+
+            Assert.Equal(new[] { SkyOfferSeasonalBakerController.OFFER_ID, SkyOfferSeasonalChefController.OFFER_ID, SkyOfferSeasonalIcebreakerController.OFFER_ID },
+                scene.game.generalStoreManager.seasonalOffers.ConvertAll(s => s.id));
+            StoreButtonView storeButton = scene.view.GetSubView<HeadsUpDisplaySubView>().storeButton;
+            Assert.False(storeButton.anchorOfferAvailable.hasChild);
+
+            AddPerk(scene, SpecType.MAX_TEAM_EXP, 50);
+            offers.OnUpdateFourFPS();
+            Assert.True(storeButton.anchorOfferAvailable.hasChild);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_58_NoPopupBelowBuyCoinsTwentyFiveThenAStarterPackForTwelveHours()
+        {
+            CoreGameScene scene = StartCafeAfterTutorials();
+            SpecialOffersAISubController offers = GetSubController<SpecialOffersAISubController>(scene);
+            EngineLoop.RunFrame(0.1f);
+            offers.OnUpdateFourFPS();
+            Assert.Null(scene.game.generalStoreManager.popupOffer);
+
+            AddPerk(scene, SpecType.SpecTypeBuyCoins, 25);
+            offers.OnUpdateFourFPS();
+            SkySpecialOfferSet popup = scene.game.generalStoreManager.popupOffer;
+            Assert.Equal(SkyOfferPopupStarter01Controller.OFFER_ID, popup.id);
+            Assert.Equal(TimeSpan.FromHours(12), popup.end - popup.start);
+
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_70_TheMonitorRunsTheTutorialWhoseIdIsCurrentAndOnDoneSetsTheNext()
+        {
+            CoreGameScene scene = StartCafe();
+            Assert.True(GetTutorial("IntroCutscenes").IsTrigger(scene.ai.context));
+            Assert.False(GetTutorial("FirstGuest").IsTrigger(scene.ai.context));
+            EngineLoop.RunFrame(0.1f);
+            Assert.NotNull(scene.ai.tutorialAI.tutorialCoroutine);
+
+            scene.game.tutorialManager.SetCurTutorial("Stars");
+            Assert.True(GetTutorial("Stars").IsTrigger(scene.ai.context));
+            GetTutorial("Stars").OnDone(scene.ai.context);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("Stars"));
+            Assert.Equal("UseOliver", scene.game.tutorialManager.curTutorial);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_72_BakeBreadAndFeedBreadAreNotRegisteredSoTheMonitorNeverRunsThem()
+        {
+            CoreGameScene scene = StartCafe();
+            Assert.DoesNotContain(TutorialAISubController.controllers, c => c is TutorialAIBakeBreadSubController || c is TutorialAIFeedBreadSubController);
+            string feedBread = TutorialAIFeedBreadSubController.TUTORIAL_ID;
+            scene.game.tutorialManager.SetCurTutorial(feedBread);
+            StringWriter log = new StringWriter();
+            TextWriter stdout = Console.Out;
+            Console.SetOut(log);
+            try
+            {
+                for (int i = 0; i < 5; i++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+            }
+            finally
+            {
+                Console.SetOut(stdout);
+            }
+            Assert.Contains("TutorialMonitor Executing", log.ToString());
+            Assert.DoesNotContain("Executing " + feedBread, log.ToString());
+            Assert.False(scene.game.tutorialManager.IsTutorialComplete(feedBread));
+            Assert.Equal(TutorialAIShowOvenSubController.TUTORIAL_ID, NextOf(scene, GetTutorial(TutorialAIUnlockBakerySubController.TUTORIAL_ID)));
+            EngineLoop.Reset();
+        }
+
+        static string NextOf(CoreGameScene scene, TutorialAISubController controller)
+        {
+            controller.OnDone(scene.ai.context);
+            return scene.game.tutorialManager.curTutorial;
+        }
+
+        [Fact]
+        public void TC_73_CampTutorialsChainToTentLodgeAndSkin()
+        {
+            CoreGameScene scene = StartCafe();
+            Assert.Equal("ShowTent", NextOf(scene, GetTutorial(TutorialAIUnlockCampSubController.TUTORIAL_ID)));
+            Assert.Equal("ShowLodge", NextOf(scene, GetTutorial(TutorialAIFirstCamperSubController.TUTORIAL_ID)));
+            Assert.Equal("UnlockSkin", NextOf(scene, GetTutorial(TutorialAITreasureHuntSubController.TUTORIAL_ID)));
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_74_HatchEggLeadsToSummonFairyWhichTriggersWhileTheYangFairyCanBeUnlocked()
+        {
+            CoreGameScene scene = StartCafeAfterTutorials();
+            TutorialAISubController summonFairy = GetTutorial(TutorialAISummonFairySubController.TUTORIAL_ID);
+            Assert.Equal(summonFairy.GetTutorialId(), NextOf(scene, GetTutorial(TutorialAIHatchEggSubController.TUTORIAL_ID)));
+            Assert.False(summonFairy.IsTrigger(scene.ai.context));
+            scene.game.ModifyFairyShardCount("YangFairyUnitData", CoreGameSettings.GetSettings().fairyShardsToNextLvlCommon[0]);
+            Assert.True(summonFairy.IsTrigger(scene.ai.context));
+            scene.game.UnlockFairy("YangFairyUnitData");
+            Assert.False(summonFairy.IsTrigger(scene.ai.context));
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_76_TakeOrdersStopsAtSixOrdersAndAShownPopupWaitsSevenDays()
+        {
+            CoreGameScene scene = StartCafeAfterTutorials();
+            AddPerk(scene, SpecType.SpecTypeBuyCoins, 25);
+            EngineLoop.RunFrame(0.1f);
+            GetSubController<SpecialOffersAISubController>(scene).OnUpdateFourFPS();
+            TutorialAISubController popupGuide = TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuidePopupOfferSubController);
+            Assert.True(popupGuide.IsTrigger(scene.ai.context));
+
+            SpecialOffersAISubControllerExtension.OnForceShowPopup(scene.game, scene.game.generalStoreManager.popupOffer.id);
+            Assert.False(popupGuide.IsTrigger(scene.ai.context));
+            scene.game.generalStoreManager.lastForceShowAt -= 7 * 24 * 3600;
+            Assert.True(popupGuide.IsTrigger(scene.ai.context));
+            EngineLoop.Reset();
+        }
+            [Fact]
+        public void TC_59_AnEventPopupNeedsANonNegativeWindowAndItsBoundsAreInclusive()
+        {
+            CoreGameScene scene = StartCafeAfterTutorials();
+            AddPerk(scene, SpecType.Stars, 200);
+            TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
+            SkyOfferController pet02 = SkyOfferController.GetControllerByOfferId(SkyOfferEventPopupSummerPet02Controller.OFFER_ID);
+            long seasonStart = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 500000;
+            try
+            {
+                scene.game.liveEventManager.liveEventSeasonData = new LiveEventSeasonData(new LiveEventDefData { id = "TestSummer", eventType = LiveEventType.Summer, startAt = seasonStart, endAt = seasonStart + 1000000 });
+                Assert.False(At(seasonStart + 330000 - 1, () => pet02.IsCanGenerate(scene.game)));
+                Assert.True(At(seasonStart + 330000, () => pet02.IsCanGenerate(scene.game)));
+                Assert.True(At(seasonStart + 660000, () => pet02.IsCanGenerate(scene.game)));
+                Assert.False(At(seasonStart + 660000 + 1, () => pet02.IsCanGenerate(scene.game)));
+
+                scene.game.liveEventManager.liveEventSeasonData = new LiveEventSeasonData(new LiveEventDefData { id = "TestSummer", eventType = LiveEventType.Summer, startAt = -2000000, endAt = seasonStart + 2000000 });
+                Assert.False(At(seasonStart, () => SkyOfferController.GetControllerByOfferId(SkyOfferEventPopupSummerPet01Controller.OFFER_ID).IsCanGenerate(scene.game)));
+            }
+            finally
+            {
+                global::Miraren.ServerTimeSubManager.serverOffset = offset;
+                EngineLoop.Reset();
+            }
+        }
+
+        static bool At(long unixSeconds, Func<bool> check)
+        {
+            global::Miraren.ServerTimeSubManager.serverOffset = DateTimeOffset.FromUnixTimeSeconds(unixSeconds).AddMilliseconds(500) - DateTimeOffset.UtcNow;
+            return check();
+        }
+
+        [Fact]
+        public void TC_61_ATipsPriceTimesTwoAtMaxProfit500Is1000AcornsAndAnUnknownOfferPlaysNoAd()
+        {
+            CoreGameScene scene = StartCafeAfterTutorials();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            SkySpecialOfferSetBase acornShelf = settings.offersAcorn;
+            settings.offersAcorn = new SkySpecialOfferSet("offersAcorn", "offersAcorn", default, default, new SkySpecialOfferRow(
+                new SkySpecialOffer { id = "TestTipsAcorns", cost = LootData.Chest.ChestGems(10), buy = new[] { new LootData.Chest(SpecType.SOFT_CURRENCY_BY_TIPS, 2) } }));
+            try
+            {
+                AddPerk(scene, SpecType.MAX_TRUCK_PROFIT, 500);
+                SkySpecialOfferSetBase shelf = CoreGameExtension.GetStoreOffersByType(scene.game, SkySpecialOfferType.IAP).Find(set => set.id == "offersAcorn");
+                LootData.Chest price = shelf.FindOfferById("TestTipsAcorns").buy[0];
+                Assert.Equal(LootData.Chest.ChestAcorn(1).specType, price.specType);
+                Assert.Equal(1000L, price.dropCount.RoundToLong());
+
+                scene.view.OnViewEvent(EventDataPool.instance.GetViewEventGeneralStorePurchaseRequestedData("NoSuchOffer", true));
+                for (int i = 0; i < 5; i++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Assert.Equal(0, MetaManager.instance.GetSubManager<PlayerDataSubManager>().GetDbPlayer().playerData.metaSave.playerStatsManager.GetPlayerStat<int>(PlayerStat.AdWatches));
+            }
+            finally
+            {
+                settings.offersAcorn = acornShelf;
+                EngineLoop.Reset();
+            }
+        }
+
+        [Fact]
+        public void TC_64_TappingOneItemOfAGroupOfFiveFiveAndTenGrantsOneChestOfTwenty()
+        {
+            CoreGameScene scene = StartCafe();
+            EngineLoop.RunFrame(0.1f);
+            Room cafe = scene.game.GetRoomByTemplateId(CoreGameSettings.GetSettings().cafeRoomId);
+            ItemData itemData = ItemData.GetItemById("CloverGrowItemData");
+            List<Item> items = new List<Item>();
+            foreach (long acorns in new long[] { 5, 5, 10 })
+            {
+                items.Add(cafe.CreateItem(itemData, null, new Vector2(5f, 3f), LootData.Chest.ChestAcorn(acorns), "TestDrop"));
+            }
+            EngineLoop.RunFrame(0.1f);
+            List<long> gains = new List<long>();
+            scene.game.ModelEventResourceUpdated += data => gains.Add(data.newValue - data.oldValue);
+
+            scene.view.GetItemView(items[1].GetInstanceId()).GetSelectButton().onClick.Invoke();
+
+            Assert.Equal(new List<long> { 20 }, gains);
+            Assert.Empty(scene.game.itemsManager.GetItemsByGroupId("TestDrop"));
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_65_ARiseFrom120To150FliesUpThirtyToTheCounterAndADecreaseDoesNot()
+        {
+            CoreGameScene scene = StartCafe();
+            EngineLoop.RunFrame(0.1f);
+            HeadsUpDisplaySubView hud = scene.view.GetSubView<HeadsUpDisplaySubView>();
+            UIResourceView acorns = hud.GetResourceViewBySpecType(SpecType.ACORNS);
+            scene.game.ModifyResourceCount(SpecType.ACORNS, 120 - scene.game.GetResourceCount(SpecType.ACORNS));
+            for (int i = 0; i < 5; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            long received = acorns.lootGainReceiver.receivedQuantity;
+            Assert.Equal(120, acorns.uiResource.count);
+
+            DecorSlot slot = scene.game.GetDecorSlot("CafeTable1DecorSlotData");
+            scene.game.GrantLoot(LootData.Chest.ChestAcorn(30), new TemplateObject[] { slot });
+            for (int i = 0; i < 20; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Equal(received + 30, acorns.lootGainReceiver.receivedQuantity);
+            Assert.Equal(150, acorns.uiResource.count);
+
+            scene.game.ModifyResourceCount(SpecType.ACORNS, -50);
+            for (int i = 0; i < 20; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Equal(received + 30, acorns.lootGainReceiver.receivedQuantity);
+            Assert.Equal(100, acorns.uiResource.count);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_66_ALockedNeighbourRoomThatCanBeUnlockedShowsTheGenericAlert()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            foreach (string slotId in scene.game.GetRoomByTemplateId(settings.bakeryRoomId).decorSlotTemplateIds)
+            {
+                scene.game.GetDecorSlot(slotId).unlockedDecorIds.Clear();
+            }
+            Assert.True(scene.game.IsCanUnlockRoom(settings.bakeryRoomId));
+            for (int i = 0; i < 4; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+
+            AlertRoomView alert = Array.Find(scene.view.GetSubView<HeadsUpDisplaySubView>().GetComponentsInChildren<AlertRoomView>(), a => a.roomDir == RoomData.RoomDir.R);
+            Assert.True(alert.IsShowingAlert);
+            Assert.Same(AlertRoomViewController.genericAlertPrefab, alert.anchorAlert.prefab);
+            Assert.True(alert.anchorAlert.hasChild);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_67_NotificationsAreSpacedToTwoAndSixHoursAndALaterOneKeepsItsTime()
+        {
+            CoreGameScene scene = StartCafe();
+            DateTime start = DateTime.Now;
+            for (int i = 0; i < 30; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            List<LocalNotificationCenter.ScheduledNotification> scheduled = new List<LocalNotificationCenter.ScheduledNotification>(LocalNotificationCenter.Scheduled);
+            scheduled.RemoveAll(n => n.fireTime.Year >= 3000);
+            scheduled.Sort((a, b) => a.fireTime.CompareTo(b.fireTime));
+
+            Assert.Equal(3, scheduled.Count);
+            Assert.InRange((scheduled[0].fireTime - start).TotalHours, 2.0, 2.01);
+            Assert.InRange((scheduled[1].fireTime - start).TotalHours, 6.0, 6.01);
+            Assert.InRange((scheduled[2].fireTime - start).TotalHours, 12.0, 24.01);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_69_TheSameOptOutAgainNotifiesNoOneAndTheFirstAnalyticsTickOnlyRecordsTheStars()
+        {
+            CoreGameScene scene = StartCafe();
+            EngineLoop.RunFrame(0.1f);
+            SkyAdsSubManager ads = MetaManager.instance.GetSubManager<SkyAdsSubManager>();
+            scene.view.OnViewEvent(EventDataPool.instance.GetViewEventCCPAOptOutChangedData(true));
+            Assert.True(ads.isCCPAOptOut);
+            ads.isCCPAOptOut = false;
+            scene.view.OnViewEvent(EventDataPool.instance.GetViewEventCCPAOptOutChangedData(true));
+            Assert.False(ads.isCCPAOptOut);
+
+            AnalyticsAISubController analytics = GetSubController<AnalyticsAISubController>(scene);
+            Assert.Equal(scene.game.CountPerkValue(SpecType.Stars).RoundToLong(), analytics.lastStars);
+            StringWriter log = new StringWriter();
+            TextWriter stdout = Console.Out;
+            Console.SetOut(log);
+            try
+            {
+                analytics.lastStars = -1;
+                analytics.OnUpdateFourFPS();
+                Assert.DoesNotContain("LogStars", log.ToString());
+                AddPerk(scene, SpecType.Stars, 5);
+                analytics.OnUpdateFourFPS();
+                Assert.Contains("LogStars", log.ToString());
+            }
+            finally
+            {
+                Console.SetOut(stdout);
+            }
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_75_UntilLoginRewardIsDoneTheSpecialGuestIsErika()
+        {
+            CoreGameScene scene = StartCafeAfterTutorials();
+            AddPerk(scene, SpecType.SpecialGuestChance, 30);
+            if (UnitData.GetUnitById(CoreGameSettings.GetSettings().erikaSpecialUnitId) == null)
+            {
+                UnitData.Add(new SpecialUnitData(CoreGameSettings.GetSettings().erikaSpecialUnitId, 2f, "BuffErika"));
+            }
+            // The special guests' dispatcher as the AI ticks it (the monitor's sanctuary tutorial would pause the AI).
+            for (int i = 0; i < 10 * 30 && scene.ai.aiSpecialUnits.unitIds.Count == 0; i++)
+            {
+                scene.ai.aiSpecialUnits.OnUpdate10FPS(scene.ai.context, CoreGameAI.TICK_10FPS);
+            }
+            Unit guest = scene.game.GetUnitByInstanceId(Assert.Single(scene.ai.aiSpecialUnits.unitIds));
+            Assert.Equal(CoreGameSettings.GetSettings().erikaSpecialUnitId, guest.templateId);
+            EngineLoop.Reset();
+        }
+    }
+}
