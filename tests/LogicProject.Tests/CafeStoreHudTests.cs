@@ -94,6 +94,10 @@ namespace LogicProject.Tests
             Assert.Equal(SkyOfferPopupStarter01Controller.OFFER_ID, popup.id);
             Assert.Equal(TimeSpan.FromHours(12), popup.end - popup.start);
 
+            SkyOfferPopupOverlay overlay = SkyOfferPopupOverlayController.OpenOverlay(scene.game, scene.view, popup, false);
+            Assert.True(overlay.isOpen);
+            Assert.Same(popup, overlay.OfferSet);
+
             EngineLoop.Reset();
         }
 
@@ -173,22 +177,24 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_76_TakeOrdersStopsAtSixOrdersAndAShownPopupWaitsSevenDays()
+        public void TC_76_APopupOfferIsNudgedAgainOnlyAfterSevenDays()
         {
             CoreGameScene scene = StartCafeAfterTutorials();
             AddPerk(scene, SpecType.SpecTypeBuyCoins, 25);
-            EngineLoop.RunFrame(0.1f);
             GetSubController<SpecialOffersAISubController>(scene).OnUpdateFourFPS();
             TutorialAISubController popupGuide = TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuidePopupOfferSubController);
             Assert.True(popupGuide.IsTrigger(scene.ai.context));
 
             SpecialOffersAISubControllerExtension.OnForceShowPopup(scene.game, scene.game.generalStoreManager.popupOffer.id);
             Assert.False(popupGuide.IsTrigger(scene.ai.context));
-            scene.game.generalStoreManager.lastForceShowAt -= 7 * 24 * 3600;
+            scene.game.generalStoreManager.lastForceShowAt -= 7 * 24 * 3600 - 60;
+            Assert.False(popupGuide.IsTrigger(scene.ai.context));
+            scene.game.generalStoreManager.lastForceShowAt -= 60;
             Assert.True(popupGuide.IsTrigger(scene.ai.context));
             EngineLoop.Reset();
         }
-            [Fact]
+
+        [Fact]
         public void TC_59_AnEventPopupNeedsANonNegativeWindowAndItsBoundsAreInclusive()
         {
             CoreGameScene scene = StartCafeAfterTutorials();

@@ -1,7 +1,5 @@
-using System.Reflection;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
-using TMPro;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.Core
@@ -10,49 +8,32 @@ namespace Miraren.TravellersCafe.Core
     {
         /// <summary>
         /// The parts the HUD's prefab holds: its buttons, the top-bar counters and the alerts at the room's left
-        /// and right edges (each part blank, each badge anchor placing a blank badge), then the HUD initialized.
+        /// and right edges (its prefab's parts, blank), then the HUD initialized.
         /// </summary>
         void InitializeHeadsUpDisplay()
         {
             HeadsUpDisplaySubView hud = view.GetSubView<HeadsUpDisplaySubView>();
-            hud.promoteButton = AddParts(AddChild<PromoteButtonView>(hud.transform, "PromoteButton"));
-            hud.upgradeButton = AddParts(AddChild<UpgradeButtonView>(hud.transform, "UpgradeButton"));
-            hud.staffManageButton = AddParts(AddChild<StaffManageButtonView>(hud.transform, "StaffManageButton"));
-            hud.guestManageButton = AddParts(AddChild<GuestManageButtonView>(hud.transform, "GuestManageButton"));
-            hud.guidedTaskButton = AddParts(AddChild<GuidedTaskButtonView>(hud.transform, "GuidedTaskButton"));
-            hud.battlePassButton = AddParts(AddChild<BattlePassButtonView>(hud.transform, "BattlePassButton"));
-            hud.storeButton = AddParts(AddChild<StoreButtonView>(hud.transform, "StoreButton"));
+            hud.promoteButton = BlankPrefabParts.Add(AddChild<PromoteButtonView>(hud.transform, "PromoteButton"));
+            hud.upgradeButton = BlankPrefabParts.Add(AddChild<UpgradeButtonView>(hud.transform, "UpgradeButton"));
+            hud.staffManageButton = BlankPrefabParts.Add(AddChild<StaffManageButtonView>(hud.transform, "StaffManageButton"));
+            hud.guestManageButton = BlankPrefabParts.Add(AddChild<GuestManageButtonView>(hud.transform, "GuestManageButton"));
+            hud.guidedTaskButton = BlankPrefabParts.Add(AddChild<GuidedTaskButtonView>(hud.transform, "GuidedTaskButton"));
+            hud.battlePassButton = BlankPrefabParts.Add(AddChild<BattlePassButtonView>(hud.transform, "BattlePassButton"));
+            hud.storeButton = BlankPrefabParts.Add(AddChild<StoreButtonView>(hud.transform, "StoreButton"));
             foreach (SpecType specType in new[] { SpecType.ACORNS, SpecType.GEMS, SpecType.STARS })
             {
-                UIResourceView counter = AddParts(AddChild<UIResourceView>(hud.transform, specType + "Counter"));
+                UIResourceView counter = BlankPrefabParts.Add(AddChild<UIResourceView>(hud.transform, specType + "Counter"));
                 counter.uiResource.specType = specType;
                 counter.lootGainReceiver.specType = specType;
                 hud.resourceViews.Add(counter);
             }
             foreach (RoomData.RoomDir roomDir in new[] { RoomData.RoomDir.L, RoomData.RoomDir.R })
             {
-                AlertRoomView alert = AddParts(AddChild<AlertRoomView>(hud.transform, "AlertRoom" + roomDir));
+                AlertRoomView alert = BlankPrefabParts.Add(AddChild<AlertRoomView>(hud.transform, "AlertRoom" + roomDir));
                 alert.roomDir = roomDir;
                 alert.Initialize(game, view);
             }
             hud.Initialize(view, game);
-        }
-
-        static T AddParts<T>(T component) where T : Component
-        {
-            foreach (FieldInfo field in typeof(T).GetFields())
-            {
-                if (field.GetValue(component) != null || (field.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(field.FieldType)))
-                {
-                    continue;
-                }
-                GameObject part = new GameObject(field.Name);
-                part.transform.SetParent(component.transform, false);
-                Component partComponent = field.FieldType == typeof(GameObject) ? null : part.AddComponent(field.FieldType == typeof(TMP_Text) ? typeof(TextMeshProUGUI) : field.FieldType);
-                (partComponent as UIAnchor)?.SetPrefab(new SkyAssetPrefab(AssetLoadType.AssetBundle, "hud/prefabs", field.Name));
-                field.SetValue(component, partComponent != null ? (object)partComponent : part);
-            }
-            return component;
         }
     }
 }

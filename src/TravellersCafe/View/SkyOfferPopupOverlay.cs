@@ -18,6 +18,11 @@ namespace Miraren.TravellersCafe.View
         public SkySpecialOfferSet OfferSet { get; private set; }
         public bool IsLastChance { get; private set; }
 
+        void Awake()
+        {
+            BlankPrefabParts.Add(BlankPrefabParts.Add(this).offerView);
+        }
+
         public void Initialize(CoreGame game, CoreGameView gameView, SkySpecialOfferSet offerSet, bool isLastChance)
         {
             Game = game;
