@@ -1,0 +1,39 @@
+using Miraren.TravellersCafe.Template;
+using Miraren.TravellersCafe.View;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.Core
+{
+    public partial class CoreGameScene
+    {
+        /// <summary>
+        /// The parts the HUD's prefab holds: its buttons, the top-bar counters and the alerts at the room's left
+        /// and right edges (its prefab's parts, blank), then the HUD initialized.
+        /// </summary>
+        void InitializeHeadsUpDisplay()
+        {
+            HeadsUpDisplaySubView hud = view.GetSubView<HeadsUpDisplaySubView>();
+            hud.promoteButton = BlankPrefabParts.Add(AddChild<PromoteButtonView>(hud.transform, "PromoteButton"));
+            hud.upgradeButton = BlankPrefabParts.Add(AddChild<UpgradeButtonView>(hud.transform, "UpgradeButton"));
+            hud.staffManageButton = BlankPrefabParts.Add(AddChild<StaffManageButtonView>(hud.transform, "StaffManageButton"));
+            hud.guestManageButton = BlankPrefabParts.Add(AddChild<GuestManageButtonView>(hud.transform, "GuestManageButton"));
+            hud.guidedTaskButton = BlankPrefabParts.Add(AddChild<GuidedTaskButtonView>(hud.transform, "GuidedTaskButton"));
+            hud.battlePassButton = BlankPrefabParts.Add(AddChild<BattlePassButtonView>(hud.transform, "BattlePassButton"));
+            hud.storeButton = BlankPrefabParts.Add(AddChild<StoreButtonView>(hud.transform, "StoreButton"));
+            foreach (SpecType specType in new[] { SpecType.ACORNS, SpecType.GEMS, SpecType.STARS })
+            {
+                UIResourceView counter = BlankPrefabParts.Add(AddChild<UIResourceView>(hud.transform, specType + "Counter"));
+                counter.uiResource.specType = specType;
+                counter.lootGainReceiver.specType = specType;
+                hud.resourceViews.Add(counter);
+            }
+            foreach (RoomData.RoomDir roomDir in new[] { RoomData.RoomDir.L, RoomData.RoomDir.R })
+            {
+                AlertRoomView alert = BlankPrefabParts.Add(AddChild<AlertRoomView>(hud.transform, "AlertRoom" + roomDir));
+                alert.roomDir = roomDir;
+                alert.Initialize(game, view);
+            }
+            hud.Initialize(view, game);
+        }
+    }
+}
