@@ -11,6 +11,10 @@ namespace Miraren.Numeric
         public static readonly SkyNum One = new SkyNum(1d);
         public static readonly SkyNum MaxValue = new SkyNum(double.MaxValue);
 
+        /// <summary>
+        /// Kept when a template is copied through JSON (FullSerializerUtil), e.g. a chest's drop count.
+        /// </summary>
+        [Newtonsoft.Json.JsonProperty]
         readonly double value;
 
         public SkyNum(double value)

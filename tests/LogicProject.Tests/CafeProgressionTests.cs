@@ -133,6 +133,7 @@ namespace LogicProject.Tests
             CoreGameScene scene = StartCafe();
             CoreGameSettings settings = CoreGameSettings.GetSettings();
             DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.Star, ConfigUtil.GetBattlePassUnlockStars()));
+            scene.game.partialPerkCache.Clear();
             scene.game.SetTutorialComplete(settings.lastBasicTutorialId);
 
             EngineLoop.RunFrame(0.3f);
@@ -255,6 +256,7 @@ namespace LogicProject.Tests
         {
             CoreGameScene scene = StartCafe();
             DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.Star, ConfigUtil.GetBattlePassUnlockStars()));
+            scene.game.partialPerkCache.Clear();
             BattlePassAISubController pass = scene.ai.GetSubController<BattlePassAISubController>();
             pass.OnUpdateFourFPS();
             Assert.Equal(BattlePassSeasonData.GetActive().id, scene.game.battlePassManager.battlePassId);
@@ -302,19 +304,27 @@ namespace LogicProject.Tests
             sanctuary.unlockRequirement = new LootData.Chest(SpecType.Stars, 150);
             DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.Stars, 150));
             scene.game.partialPerkCache.Clear();
+            scene.game.SetLastCompletedStoryChapter(7, StoryData.GetStoriesByChapter(7).Length);
             settings.guidedTasks = new GuidedTask[] { new GuidedTaskUnlockRoom(settings.cafeRoomId, LootData.Chest.ChestGems(1)) { uid = "ScriptedCafeTask" } };
             try
             {
                 EngineLoop.RunFrame(0.2f);
                 EngineLoop.RunFrame(0.2f);
-                GuidedTask scripted = scene.game.questManager.guidedTask;
+                GuidedTaskButtonView button = scene.view.GetSubView<HeadsUpDisplaySubView>().guidedTaskButton;
+                GuidedTask scripted = button.GuidedTask;
                 Assert.Equal("ScriptedCafeTask", scripted.uid);
+                Assert.Equal(1, scripted.reward.dropCount.RoundToInt());
                 Assert.True(scripted.IsComplete(scene.game));
 
-                scene.view.OnViewEventGuidedTaskCompleteRequested(EventDataPool.instance.GetViewEventGuidedTaskCompleteRequestedData(scripted));
+                button.OnButtonClick();
+                GuidedTaskOverlay overlay = MetaManager.MetaView.GetComponentInChildren<GuidedTaskOverlay>();
+                RunSeconds(2f);
+                overlay.OnButtonClick();
+                EngineLoop.RunFrame(0.1f);
 
                 Assert.Contains("ScriptedCafeTask", scene.game.questManager.completedTasks);
-                GuidedTaskUnlockRoom roomTask = Assert.IsType<GuidedTaskUnlockRoom>(scene.game.questManager.guidedTask);
+                GuidedTaskUnlockRoom roomTask = Assert.IsType<GuidedTaskUnlockRoom>(overlay.GuidedTask);
+                Assert.Same(scene.game.questManager.guidedTask, roomTask);
                 Assert.Equal(settings.sanctuaryRoomId, roomTask.roomId);
                 Assert.Equal(300, roomTask.reward.dropCount.RoundToInt());
             }

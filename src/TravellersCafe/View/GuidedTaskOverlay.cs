@@ -31,6 +31,55 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
+        /// <summary>
+        /// Without its prefab the overlay makes its own parts: the task's icon, text and progress, its reward, and
+        /// the go/claim button over its two backgrounds.
+        /// </summary>
+        void Awake()
+        {
+            if (button != null)
+            {
+                return;
+            }
+            anchorIcon = AddPart<UIAnchor>("AnchorIcon");
+            descText = AddPart<TextMeshProUGUI>("DescText");
+            progressBar = AddPart<UIProgressBar>("ProgressBar");
+            progressText = AddPart<UITextInt>("ProgressText");
+            progressText.text = progressText.gameObject.AddComponent<TextMeshProUGUI>();
+            rewardPanel = AddPart<Transform>("RewardPanel").gameObject;
+            anchorReward = AddPart<UIAnchor>("AnchorReward");
+            anchorReward.transform.SetParent(rewardPanel.transform, false);
+            goBackground = AddPart<Transform>("GoBackground").gameObject;
+            claimBackground = AddPart<Transform>("ClaimBackground").gameObject;
+            button = AddPart<UIButton>("Button");
+            button.buttonText = button.gameObject.AddComponent<TextMeshProUGUI>();
+            taskInfoButton = AddPart<UIButton>("TaskInfoButton");
+            anim = gameObject.AddComponent<Animator>();
+        }
+
+        T AddPart<T>(string partName) where T : Component
+        {
+            GameObject part = new GameObject(partName);
+            part.transform.SetParent(transform, false);
+            return part.GetComponent<T>() ?? part.AddComponent<T>();
+        }
+
+        /// <summary>
+        /// While open, the overlay follows the game's guided task: a new task or new progress is shown in it.
+        /// </summary>
+        public override void OnOpen()
+        {
+            Game.ModelEventNewGuidedTask += OnModelEventNewGuidedTask;
+            Game.ModelEventGuidedTaskProgress += OnModelEventGuidedTaskProgress;
+            OnOpened();
+        }
+
+        public override void OnClose()
+        {
+            Game.ModelEventNewGuidedTask -= OnModelEventNewGuidedTask;
+            Game.ModelEventGuidedTaskProgress -= OnModelEventGuidedTaskProgress;
+        }
+
         public void Initialize(CoreGame game, CoreGameView gameView, GuidedTask guidedTask)
         {
             Game = game;
