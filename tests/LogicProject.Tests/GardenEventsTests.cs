@@ -9,6 +9,8 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.Numeric;
+using Miraren.SkyStore;
+using Miraren.View;
 using UnityEngine.StandIn;
 using Miraren.Util.Config;
 using UnityEngine;
@@ -155,6 +157,48 @@ namespace LogicProject.Tests
                 Assert.Equal(3, pets.petLvl);
                 Assert.Equal(5, pets.petXp);
                 Assert.Equal(100 - feed, pets.resourceManager.Get(SpecType.PetFood).RoundToInt());
+            });
+        }
+
+        [Fact]
+        public void AG_71_TowerBombKeepsTheLineOpensDefuseAndAllowsOneAd()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+                PetEventDef.Register(new PetEventDef { templateId = "PetTowerEvent", type = PetEventType.Generic, petTemplateId = "PetA", startAt = now - 60, endAt = now + 3600 });
+                context.Game.petEventManager.ResetToNewEvent("PetTowerEvent");
+                PetEventGenericController controller = (PetEventGenericController)PetEventController.GetPetEventController(PetEventType.Generic);
+                UnitStatePetTrainerTower state = (UnitStatePetTrainerTower)controller.GenerateSpecialGuestState(context);
+                UITowerGameView towerView = controller.OpenTowerMiniGame(context, state);
+                context.Game.GrantLoot(LootChest.ChestGems(20));
+                PetTowerData tower = state.towerData;
+                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                List<bool> adOffered = new List<bool>();
+                foreach (int line in new[] { 2, 3 })
+                {
+                    tower.CurrentLine = line;
+                    PetTowerGridLineData lineData = controller.GenerateLineData(context.Game, line);
+                    int bomb = lineData.Boxes.FindIndex(box => box.IsBomb);
+                    lineData.Boxes[bomb].State = PetTowerGridItemData.States.PICKED;
+                    tower.Lines[line] = lineData;
+                    towerView.Mediator.Publish(EventDataPool.instance.GetViewEventLineRevealedData(new Vector2Int(bomb, line)));
+                    Assert.Equal(line, tower.CurrentLine);
+                    UITowerBombDialog dialog = overlays.GetOpenedOverlay<UITowerBombDialog>();
+                    adOffered.Add(dialog.AdsButton.gameObject.activeSelf);
+                    if (dialog.AdsButton.gameObject.activeSelf)
+                        dialog.OnDefuseAdsButtonClick();
+                    else
+                        dialog.OnDefuseGemsButtonClick();
+                    EngineLoop.RunFrame(1f / 30f);
+                }
+                Assert.Equal(new[] { true, false }, adOffered);
+                Assert.Equal(1, tower.AdsWatched);
+                Assert.Equal(4, tower.CurrentLine);
+                Assert.Equal(5.0, (double)context.Game.GetResourceCount(SpecType.Gem));
+                SkySpecialOfferSetBase daily = controller.GenerateEventDailyOffers(context)[0];
+                Assert.Equal(20.0, (double)daily.FindOfferById("DailyPetFoodAds").buy[0].dropCount);
             });
         }
 

@@ -30,6 +30,25 @@ namespace Miraren.AdorableGarden.View
         GardenGame game;
         GardenGameView gameView;
 
+        /// <summary>
+        /// A blank prefab has no parts: the two defuse buttons, the resource list anchor and the
+        /// rewards pool are made here, as the prefab's children.
+        /// </summary>
+        void Awake()
+        {
+            AdsButton = AdsButton != null ? AdsButton : Part<UICostButton>("AdsButton");
+            GemsButton = GemsButton != null ? GemsButton : Part<UICostButton>("GemsButton");
+            AnchorResourceList = AnchorResourceList != null ? AnchorResourceList : Part<UIAnchor>("AnchorResourceList");
+            DiscoveredRewardsPool = DiscoveredRewardsPool != null ? DiscoveredRewardsPool : Part<UIObjectPool>("DiscoveredRewardsPool");
+        }
+
+        T Part<T>(string partName) where T : Component
+        {
+            GameObject part = new GameObject(partName);
+            part.transform.SetParent(transform, false);
+            return part.GetComponent<T>() ?? part.AddComponent<T>();
+        }
+
         public void Initialize(BaseGame game, BaseGameView gameView, PetTowerData gridData, EventsData.EventMediator mediator, bool isAdsAvaliable, int defuseGemsCost,
             Func<bool> clickGemsCallback = null, Func<bool> clickAdCallback = null, Func<bool> joinButtonCallback = null)
         {

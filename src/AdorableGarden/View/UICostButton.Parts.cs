@@ -1,0 +1,28 @@
+using TMPro;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    public partial class UICostButton
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the price panel (its chest info and text) and the ad panel
+        /// (its ad info) are made here, as the prefab's children.
+        /// </summary>
+        void Awake()
+        {
+            nonAdsCostPanel = nonAdsCostPanel != null ? nonAdsCostPanel : Part<Transform>("NonAdsCostPanel").gameObject;
+            costInfo = costInfo != null ? costInfo : Part<UIChestInfo>("CostInfo");
+            costText = costText != null ? costText : Part<TextMeshProUGUI>("CostText");
+            adsCostPanel = adsCostPanel != null ? adsCostPanel : Part<Transform>("AdsCostPanel").gameObject;
+            adsInfo = adsInfo != null ? adsInfo : Part<UIAdsInfo>("AdsInfo");
+        }
+
+        T Part<T>(string partName) where T : Component
+        {
+            GameObject part = new GameObject(partName);
+            part.transform.SetParent(transform, false);
+            return part.GetComponent<T>() ?? part.AddComponent<T>();
+        }
+    }
+}
