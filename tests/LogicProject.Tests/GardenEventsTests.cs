@@ -29,6 +29,30 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_58_BearDropPaysFifteenPerCoinDropped()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+                FestivalDef.Register(new FestivalDef { templateId = "FestBearDrop", eventType = FestivalType.Easter, startAt = now - 3600, endAt = now + 3600 });
+                context.Game.festivalManager.ResetToNewEvent("FestBearDrop");
+                FestivalController controller = FestivalController.GetCurFestivalController(context.Game);
+                ItemTemplate.Register(new ItemTemplate { templateId = controller.GetFestivalItemTemplateId() });
+                List<ModelEventItemBoxMultiDropData> drops = new List<ModelEventItemBoxMultiDropData>();
+                context.Game.ModelEventItemBoxMultiDrop += drops.Add;
+
+                context.Game.ModelEventFestBearDropCurrency(EventDataPool.instance.GetModelEventFestBearDropCurrencyData());
+
+                List<long> coins = drops.Single().itemInstanceIds;
+                Assert.InRange(coins.Count, FestivalController.BEAR_MIN_DROP, FestivalController.BEAR_MAX_DROP);
+                LootChest reward = context.Game.floorManager.GetFloor("LoungeFloorDef").itemsManager.Get(coins[0]).chest;
+                Assert.Equal(controller.GetFestivalCurrency(), reward.specType);
+                Assert.Equal(15.0 * coins.Count, (double)reward.dropCount);
+            });
+        }
+
+        [Fact]
         public void AG_59_SpecialGuestChargesEveryThreeHoursAndActionEndsWithoutFestival()
         {
             StartTests.Run(() =>

@@ -66,7 +66,7 @@ namespace Miraren.AdorableGarden.Core
                     wanderArea.transform.localPosition = new Vector3(0f, 0.5f, 0f);
                     wanderArea.AddComponent<BoxCollider2D>().size = new Vector2(12f, 2f);
                     AddPlacementPt<PlacementPt>(floorView, LoungeFloorDef.GetMamaBearCoinSourcePlacementId(), new Vector2(0f, 1.5f));
-                    AddPlacementPt<PlacementPt>(floorView, LoungeFloorDef.GetOverflowCoinPlacementId(), new Vector2(1f, 0.2f));
+                    AddPlacementPt<PlacementRect>(floorView, LoungeFloorDef.GetOverflowCoinPlacementId(), new Vector2(1f, 0.2f)).size = new Vector2(2f, 0.4f);
                     for (int avatarIndex = 0; avatarIndex <= (int)GreetingType.partyPartner; avatarIndex++)
                         AddPlacementPt<PlacementPt>(floorView, LoungeFloorDef.GetAvatarPlacementId(avatarIndex), new Vector2(-3f + avatarIndex, 0.5f));
                 }

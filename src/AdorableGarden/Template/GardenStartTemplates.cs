@@ -13,7 +13,7 @@ namespace Miraren.AdorableGarden.Template
             GardenTemplate.Register(new GardenTemplate
             {
                 templateId = GARDEN_TEMPLATE_ID,
-                loungeFloorDef = new LoungeFloorDef(),
+                loungeFloorDef = new LoungeFloorDef { itemBoxDef = new ItemBoxDef { itemBoxId = "LoungeItemBox", specType = Loot.SpecType.Coin, startCapacity = 30 } },
                 cropFloorDefs = new[]
                 {
                     new CropFloorDef { defId = "Carrot001CropTemplate" },
