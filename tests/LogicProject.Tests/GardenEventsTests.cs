@@ -122,6 +122,25 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_65_BubbleCooldownScoresQuarterAtSixMergesAndFullFromEight()
+        {
+            string output = StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                MBItemSeriesTemplate.Register(new MBItemSeriesTemplate { templateId = "BubbleSeries", mbItemIds = new[] { "BubbleItem0", "BubbleItem1" } });
+                MBItemTemplate.Register(new MBItemTemplate { templateId = "BubbleItem0", mbSeriesId = "BubbleSeries", bubbleCost = 5 });
+                foreach (int merges in new[] { 5, 6, 8, 9 })
+                {
+                    context.Game.mergeEventManager.bubbles.mergesSinceLastBubble = merges;
+                    MergeHouseBubbleAISubController.IsOnMergeCreateBubble(context.Game, "BubbleItem0");
+                }
+            });
+            string[] scores = output.Split('\n').Where(line => line.Contains("IsOnMergeCreateBubble cdScore: "))
+                .Select(line => line.Split("cdScore: ")[1].Split(' ')[0]).ToArray();
+            Assert.Equal(new[] { "0", "0.25", "1", "1" }, scores);
+        }
+
+        [Fact]
         public void AG_66_GeneratorResetCostsCooldownMinutesPlusThree()
         {
             long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();

@@ -17,6 +17,8 @@ namespace Miraren.AdorableGarden.AI
         {
             this.context = context;
             AddAISubController(context, new CatalogHouseAISubController());
+            AddAISubController(context, new FestivalHouseAISubController());
+            AddAISubController(context, new MergeHouseAISubController());
             HouseGameAIExt.Initialize(context);
         }
 
