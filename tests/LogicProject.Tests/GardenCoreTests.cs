@@ -6,6 +6,9 @@ using Miraren.AdorableGarden.Core;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.View;
+using Miraren.Util;
+using Pathfinding;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -152,6 +155,24 @@ namespace LogicProject.Tests
             Assert.False(first.isCompleted);
             Assert.True(newest.isCompleted);
             Assert.Same(newest, unit.ai.GetAIActionOfType("AIAction"));
+        }
+
+        [Fact]
+        public void AG_74_GardenRoomStacksItsFloorsAndSizesThePathGridToThem()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenView gardenView = context.View.GetSubView<GardenSubView>().GardenView;
+                GridGraph graph = PathfindingUtil.GetGraphByName(context.View.astarPathGraphName);
+
+                // A lounge of 3 plus 2 crop floors x 3 is 9 high; with a lounge height below, 12 rows of 1.
+                Assert.Equal(new[] { 3f, 6f }, gardenView.CropFloorViews.Select(floor => floor.transform.localPosition.y));
+                Assert.Equal(9f, gardenView.roof.localPosition.y);
+                Assert.Equal(12, graph.Depth);
+                Assert.Equal(3f, graph.center.y);
+                Assert.Equal(2, gardenView.CropRenderSrcIds.Count);
+            });
         }
     }
 }

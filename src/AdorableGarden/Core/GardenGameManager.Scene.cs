@@ -26,21 +26,20 @@ namespace Miraren.AdorableGarden.Core
             subViewObject.transform.SetParent(gameView.transform, false);
             GardenSubView gardenSubView = subViewObject.AddComponent<GardenSubView>();
             gardenSubView.roomParent = subViewObject.transform;
-            GardenView gardenView = new GameObject(gardenTemplate.templateId).AddComponent<GardenView>();
-            gardenView.transform.SetParent(gardenSubView.roomParent, false);
-            gardenView.TemplateId = gardenTemplate.templateId;
-            gardenView.origin = gardenView.transform;
-            gardenView.floorParent = gardenView.transform;
-            gardenSubView.GardenView = gardenView;
+            gameView.worldParent = gameView.transform;
+            new GameObject("ItemsSubView").AddComponent<ItemsSubView>().transform.SetParent(gameView.transform, false);
+        }
+
+        /// <summary>
+        /// Once GardenView.Initialize has built the floors from the template, each gets the
+        /// placement points its prefab would hold.
+        /// </summary>
+        static void AddGardenRoomPlacements(GardenView gardenView, GardenTemplate gardenTemplate)
+        {
             for (int i = 0; i < gardenTemplate.GetNumFloors(); i++)
             {
                 FloorDef floorDef = gardenTemplate.GetFloorByIndex(i);
-                FloorView floorView = new GameObject(floorDef.defId).AddComponent<FloorView>();
-                floorView.transform.SetParent(gardenView.floorParent, false);
-                floorView.transform.localPosition = new Vector3(0f, i * 3f, 0f);
-                floorView.FloorId = floorDef.defId;
-                floorView.GardenTemplateId = gardenTemplate.templateId;
-                floorView.origin = gardenView.origin;
+                FloorView floorView = i == 0 ? gardenView.LoungeFloorView : gardenView.CropFloorViews[i - 1];
                 AddPlacementPt<PlacementPt>(floorView, "PlacementLadderBot", new Vector2(4f, 0f));
                 AddPlacementPt<PlacementPt>(floorView, "PlacementLadderTop", new Vector2(4f, 3f));
                 AddPlacementPt<PlacementPt>(floorView, "PlacementFly", new Vector2(-4f, 0.5f));
@@ -48,7 +47,6 @@ namespace Miraren.AdorableGarden.Core
                     AddPlacementPt<PlacementPt>(floorView, floorDef.GetStaffPlacementId(staffIndex), new Vector2(-2f + staffIndex, 0.5f));
                 if (i == 0)
                 {
-                    gardenView.LoungeFloorView = floorView;
                     PlacementTable table = AddPlacementPt<PlacementTable>(floorView, LoungeFloorDef.GetMamaBearTablePlacementId(), new Vector2(0f, 1f));
                     table.tableIds = new[] { new TableIds { seatPlacementId = "PlacementMamaBearSeat", servePlacementId = "PlacementMamaBearServe" } };
                     AddPlacementPt<PlacementPt>(floorView, "PlacementMamaBearSeat", new Vector2(0f, 1f));
@@ -72,7 +70,6 @@ namespace Miraren.AdorableGarden.Core
                 }
                 else
                 {
-                    gardenView.CropFloorViews.Add(floorView);
                     AddPlacementPt<PlacementPt>(floorView, CropFloorDef.GetCropPlacementId(), new Vector2(0f, 0.5f));
                     AddPlacementPt<PlacementPt>(floorView, CropFloorDef.GetCropTipPlacementId(), new Vector2(2f, 0.5f));
                     AddPlacementPt<PlacementPt>(floorView, CropFloorDef.GetCropTipSourcePlacementId(), new Vector2(1f, 0.5f));

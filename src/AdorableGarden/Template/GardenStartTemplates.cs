@@ -13,11 +13,12 @@ namespace Miraren.AdorableGarden.Template
             GardenTemplate.Register(new GardenTemplate
             {
                 templateId = GARDEN_TEMPLATE_ID,
-                loungeFloorDef = new LoungeFloorDef { itemBoxDef = new ItemBoxDef { itemBoxId = "LoungeItemBox", specType = Loot.SpecType.Coin, startCapacity = 30 } },
+                roomPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/rooms/prefabs", "Garden001Room"),
+                loungeFloorDef = new LoungeFloorDef { floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "LoungeFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "LoungeItemBox", specType = Loot.SpecType.Coin, startCapacity = 30 } },
                 cropFloorDefs = new[]
                 {
-                    new CropFloorDef { defId = "Carrot001CropTemplate" },
-                    new CropFloorDef { defId = "Tomato001CropTemplate" },
+                    new CropFloorDef { defId = "Carrot001CropTemplate", floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "CropFloor") },
+                    new CropFloorDef { defId = "Tomato001CropTemplate", floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "CropFloor") },
                 },
             });
             CropTemplate.Register(new CropTemplate { templateId = "Carrot001CropTemplate", name = "Carrot", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/prefabs", "Crop_Carrot001") });

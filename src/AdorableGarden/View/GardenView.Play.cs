@@ -17,8 +17,8 @@ namespace Miraren.AdorableGarden.View
         public Transform floorParent;
         public Transform roof;
         public float loungeY;
-        public float loungeHeight;
-        public float cropFloorHeight;
+        public float loungeHeight = 3f;
+        public float cropFloorHeight = 3f;
         public float roofExtraY;
         public float graphExtraY;
         public ReferencePool<GameObjectPoolable> vfxFloorLevelUpPool;

@@ -1,0 +1,22 @@
+using Miraren.AdorableGarden.Template;
+using Miraren.AdorableGarden.View;
+
+namespace Miraren.AdorableGarden.Core
+{
+    public partial class GardenGameManager
+    {
+        /// <summary>
+        /// Before the first tick, the garden sub view builds the garden room from its template
+        /// (lounge and crop floors, roof, path grid size, crop renders), the floors get their
+        /// placement points, and the path grid is scanned.
+        /// </summary>
+        void Start()
+        {
+            GardenSubView gardenSubView = context.View.GetSubView<GardenSubView>();
+            gardenSubView.OnInitialize(context.Game, context.View);
+            AddGardenRoomPlacements(gardenSubView.GardenView, GardenTemplate.GetGardenTemplateById(context.Game.gardenTemplateId));
+            gardenSubView.OnPostInitialize();
+            context.Game.PostInitialize();
+        }
+    }
+}
