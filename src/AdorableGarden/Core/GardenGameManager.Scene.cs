@@ -8,11 +8,9 @@ namespace Miraren.AdorableGarden.Core
     public partial class GardenGameManager
     {
         /// <summary>
-        /// The garden room the scene's prefab would hold: a GardenSubView with its GardenView, the
-        /// lounge and one floor view per crop floor, stacked, each with the placement points the AI
-        /// looks up (ladder ends, fly point, staff spots; in the lounge Mama Bear's table, the sleep
-        /// spots, the exit, the investor, the avatars, the honey line and the wander area), and the
-        /// A* grid over all the floors that the units path on.
+        /// What the scene's prefab would hold around the garden room: the GardenSubView the room is
+        /// built under (GardenSubView.OnInitialize, at Start), the world parent, the items sub view,
+        /// and the A* grid that the units path on (GardenView sizes it to the floors).
         /// </summary>
         static void CreateGardenRoom(GardenGameView gameView, GardenTemplate gardenTemplate)
         {
@@ -32,7 +30,9 @@ namespace Miraren.AdorableGarden.Core
 
         /// <summary>
         /// Once GardenView.Initialize has built the floors from the template, each gets the
-        /// placement points its prefab would hold.
+        /// placement points its prefab would hold, that the AI looks up (ladder ends, fly point,
+        /// staff spots; in the lounge Mama Bear's table, the sleep spots, the exit, the investor,
+        /// the avatars, the honey line and the wander area).
         /// </summary>
         static void AddGardenRoomPlacements(GardenView gardenView, GardenTemplate gardenTemplate)
         {
