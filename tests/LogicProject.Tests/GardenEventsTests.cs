@@ -9,6 +9,8 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.Numeric;
+using Miraren.SkyStore;
+using Miraren.View;
 using UnityEngine.StandIn;
 using Miraren.Util.Config;
 using UnityEngine;
@@ -24,6 +26,30 @@ namespace LogicProject.Tests
             GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
             EngineLoop.RunFrame(1f / 30f);
             return manager.context;
+        }
+
+        [Fact]
+        public void AG_58_BearDropPaysFifteenPerCoinDropped()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+                FestivalDef.Register(new FestivalDef { templateId = "FestBearDrop", eventType = FestivalType.Easter, startAt = now - 3600, endAt = now + 3600 });
+                context.Game.festivalManager.ResetToNewEvent("FestBearDrop");
+                FestivalController controller = FestivalController.GetCurFestivalController(context.Game);
+                ItemTemplate.Register(new ItemTemplate { templateId = controller.GetFestivalItemTemplateId() });
+                List<ModelEventItemBoxMultiDropData> drops = new List<ModelEventItemBoxMultiDropData>();
+                context.Game.ModelEventItemBoxMultiDrop += drops.Add;
+
+                context.Game.ModelEventFestBearDropCurrency(EventDataPool.instance.GetModelEventFestBearDropCurrencyData());
+
+                List<long> coins = drops.Single().itemInstanceIds;
+                Assert.InRange(coins.Count, FestivalController.BEAR_MIN_DROP, FestivalController.BEAR_MAX_DROP);
+                LootChest reward = context.Game.floorManager.GetFloor("LoungeFloorDef").itemsManager.Get(coins[0]).chest;
+                Assert.Equal(controller.GetFestivalCurrency(), reward.specType);
+                Assert.Equal(15.0 * coins.Count, (double)reward.dropCount);
+            });
         }
 
         [Fact]
@@ -96,6 +122,25 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_65_BubbleCooldownScoresQuarterAtSixMergesAndFullFromEight()
+        {
+            string output = StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                MBItemSeriesTemplate.Register(new MBItemSeriesTemplate { templateId = "BubbleSeries", mbItemIds = new[] { "BubbleItem0", "BubbleItem1" } });
+                MBItemTemplate.Register(new MBItemTemplate { templateId = "BubbleItem0", mbSeriesId = "BubbleSeries", bubbleCost = 5 });
+                foreach (int merges in new[] { 5, 6, 8, 9 })
+                {
+                    context.Game.mergeEventManager.bubbles.mergesSinceLastBubble = merges;
+                    MergeHouseBubbleAISubController.IsOnMergeCreateBubble(context.Game, "BubbleItem0");
+                }
+            });
+            string[] scores = output.Split('\n').Where(line => line.Contains("IsOnMergeCreateBubble cdScore: "))
+                .Select(line => line.Split("cdScore: ")[1].Split(' ')[0]).ToArray();
+            Assert.Equal(new[] { "0", "0.25", "1", "1" }, scores);
+        }
+
+        [Fact]
         public void AG_66_GeneratorResetCostsCooldownMinutesPlusThree()
         {
             long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
@@ -155,6 +200,48 @@ namespace LogicProject.Tests
                 Assert.Equal(3, pets.petLvl);
                 Assert.Equal(5, pets.petXp);
                 Assert.Equal(100 - feed, pets.resourceManager.Get(SpecType.PetFood).RoundToInt());
+            });
+        }
+
+        [Fact]
+        public void AG_71_TowerBombKeepsTheLineOpensDefuseAndAllowsOneAd()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+                PetEventDef.Register(new PetEventDef { templateId = "PetTowerEvent", type = PetEventType.Generic, petTemplateId = "PetA", startAt = now - 60, endAt = now + 3600 });
+                context.Game.petEventManager.ResetToNewEvent("PetTowerEvent");
+                PetEventGenericController controller = (PetEventGenericController)PetEventController.GetPetEventController(PetEventType.Generic);
+                UnitStatePetTrainerTower state = (UnitStatePetTrainerTower)controller.GenerateSpecialGuestState(context);
+                UITowerGameView towerView = controller.OpenTowerMiniGame(context, state);
+                context.Game.GrantLoot(LootChest.ChestGems(20));
+                PetTowerData tower = state.towerData;
+                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                List<bool> adOffered = new List<bool>();
+                foreach (int line in new[] { 2, 3 })
+                {
+                    tower.CurrentLine = line;
+                    PetTowerGridLineData lineData = controller.GenerateLineData(context.Game, line);
+                    int bomb = lineData.Boxes.FindIndex(box => box.IsBomb);
+                    lineData.Boxes[bomb].State = PetTowerGridItemData.States.PICKED;
+                    tower.Lines[line] = lineData;
+                    towerView.Mediator.Publish(EventDataPool.instance.GetViewEventLineRevealedData(new Vector2Int(bomb, line)));
+                    Assert.Equal(line, tower.CurrentLine);
+                    UITowerBombDialog dialog = overlays.GetOpenedOverlay<UITowerBombDialog>();
+                    adOffered.Add(dialog.AdsButton.gameObject.activeSelf);
+                    if (dialog.AdsButton.gameObject.activeSelf)
+                        dialog.OnDefuseAdsButtonClick();
+                    else
+                        dialog.OnDefuseGemsButtonClick();
+                    EngineLoop.RunFrame(1f / 30f);
+                }
+                Assert.Equal(new[] { true, false }, adOffered);
+                Assert.Equal(1, tower.AdsWatched);
+                Assert.Equal(4, tower.CurrentLine);
+                Assert.Equal(5.0, (double)context.Game.GetResourceCount(SpecType.Gem));
+                SkySpecialOfferSetBase daily = controller.GenerateEventDailyOffers(context)[0];
+                Assert.Equal(20.0, (double)daily.FindOfferById("DailyPetFoodAds").buy[0].dropCount);
             });
         }
 

@@ -8,11 +8,9 @@ namespace Miraren.AdorableGarden.Core
     public partial class GardenGameManager
     {
         /// <summary>
-        /// The garden room the scene's prefab would hold: a GardenSubView with its GardenView, the
-        /// lounge and one floor view per crop floor, stacked, each with the placement points the AI
-        /// looks up (ladder ends, fly point, staff spots; in the lounge Mama Bear's table, the sleep
-        /// spots, the exit, the investor, the avatars, the honey line and the wander area), and the
-        /// A* grid over all the floors that the units path on.
+        /// What the scene's prefab would hold around the garden room: the GardenSubView the room is
+        /// built under (GardenSubView.OnInitialize, at Start), the world parent, the items sub view,
+        /// and the A* grid that the units path on (GardenView sizes it to the floors).
         /// </summary>
         static void CreateGardenRoom(GardenGameView gameView, GardenTemplate gardenTemplate)
         {
@@ -26,21 +24,22 @@ namespace Miraren.AdorableGarden.Core
             subViewObject.transform.SetParent(gameView.transform, false);
             GardenSubView gardenSubView = subViewObject.AddComponent<GardenSubView>();
             gardenSubView.roomParent = subViewObject.transform;
-            GardenView gardenView = new GameObject(gardenTemplate.templateId).AddComponent<GardenView>();
-            gardenView.transform.SetParent(gardenSubView.roomParent, false);
-            gardenView.TemplateId = gardenTemplate.templateId;
-            gardenView.origin = gardenView.transform;
-            gardenView.floorParent = gardenView.transform;
-            gardenSubView.GardenView = gardenView;
+            gameView.worldParent = gameView.transform;
+            new GameObject("ItemsSubView").AddComponent<ItemsSubView>().transform.SetParent(gameView.transform, false);
+        }
+
+        /// <summary>
+        /// Once GardenView.Initialize has built the floors from the template, each gets the
+        /// placement points its prefab would hold, that the AI looks up (ladder ends, fly point,
+        /// staff spots; in the lounge Mama Bear's table, the sleep spots, the exit, the investor,
+        /// the avatars, the honey line and the wander area).
+        /// </summary>
+        static void AddGardenRoomPlacements(GardenView gardenView, GardenTemplate gardenTemplate)
+        {
             for (int i = 0; i < gardenTemplate.GetNumFloors(); i++)
             {
                 FloorDef floorDef = gardenTemplate.GetFloorByIndex(i);
-                FloorView floorView = new GameObject(floorDef.defId).AddComponent<FloorView>();
-                floorView.transform.SetParent(gardenView.floorParent, false);
-                floorView.transform.localPosition = new Vector3(0f, i * 3f, 0f);
-                floorView.FloorId = floorDef.defId;
-                floorView.GardenTemplateId = gardenTemplate.templateId;
-                floorView.origin = gardenView.origin;
+                FloorView floorView = i == 0 ? gardenView.LoungeFloorView : gardenView.CropFloorViews[i - 1];
                 AddPlacementPt<PlacementPt>(floorView, "PlacementLadderBot", new Vector2(4f, 0f));
                 AddPlacementPt<PlacementPt>(floorView, "PlacementLadderTop", new Vector2(4f, 3f));
                 AddPlacementPt<PlacementPt>(floorView, "PlacementFly", new Vector2(-4f, 0.5f));
@@ -48,7 +47,6 @@ namespace Miraren.AdorableGarden.Core
                     AddPlacementPt<PlacementPt>(floorView, floorDef.GetStaffPlacementId(staffIndex), new Vector2(-2f + staffIndex, 0.5f));
                 if (i == 0)
                 {
-                    gardenView.LoungeFloorView = floorView;
                     PlacementTable table = AddPlacementPt<PlacementTable>(floorView, LoungeFloorDef.GetMamaBearTablePlacementId(), new Vector2(0f, 1f));
                     table.tableIds = new[] { new TableIds { seatPlacementId = "PlacementMamaBearSeat", servePlacementId = "PlacementMamaBearServe" } };
                     AddPlacementPt<PlacementPt>(floorView, "PlacementMamaBearSeat", new Vector2(0f, 1f));
@@ -66,13 +64,12 @@ namespace Miraren.AdorableGarden.Core
                     wanderArea.transform.localPosition = new Vector3(0f, 0.5f, 0f);
                     wanderArea.AddComponent<BoxCollider2D>().size = new Vector2(12f, 2f);
                     AddPlacementPt<PlacementPt>(floorView, LoungeFloorDef.GetMamaBearCoinSourcePlacementId(), new Vector2(0f, 1.5f));
-                    AddPlacementPt<PlacementPt>(floorView, LoungeFloorDef.GetOverflowCoinPlacementId(), new Vector2(1f, 0.2f));
+                    AddPlacementPt<PlacementRect>(floorView, LoungeFloorDef.GetOverflowCoinPlacementId(), new Vector2(1f, 0.2f)).size = new Vector2(2f, 0.4f);
                     for (int avatarIndex = 0; avatarIndex <= (int)GreetingType.partyPartner; avatarIndex++)
                         AddPlacementPt<PlacementPt>(floorView, LoungeFloorDef.GetAvatarPlacementId(avatarIndex), new Vector2(-3f + avatarIndex, 0.5f));
                 }
                 else
                 {
-                    gardenView.CropFloorViews.Add(floorView);
                     PlacementCropSet cropSet = AddPlacementPt<PlacementCropSet>(floorView, CropFloorDef.GetCropPlacementId(), new Vector2(0f, 0.5f));
                     PlacementCrop crop = AddPlacementPt<PlacementCrop>(floorView, "PlacementCrop0", new Vector2(0f, 0.5f));
                     crop.harvestLine = AddPlacementPt<PlacementLine>(floorView, "PlacementCropHarvest0", new Vector2(0f, 0.5f));
