@@ -40,6 +40,12 @@ namespace Miraren.AdorableGarden.Core
             SkyDebug.Log("[GardenGameManager].Awake garden created: " + game.gardenTemplateId + " with " + game.floorManager.floors.Count + " floors");
         }
 
+        void Start()
+        {
+            BuildGardenRoom();
+            CreateYardAndHouse();
+        }
+
         void Update()
         {
             context.Ai.OnUpdate(context, Time.deltaTime);
