@@ -5,9 +5,10 @@ namespace Miraren.TravellersCafe.Template
     /// <summary>
     /// What the cafe's progression and special guests start with: a template for each staff member the settings
     /// list (not yet hired or required), the cafe's campfire slot and the lodge's starter decor the early stories
-    /// name, the special guests' wait and pickup points at the cafe, the special guests (each visiting guest with its
-    /// own guest index and buff; the story guests with none), what each dish is made of, where it is from and how it
-    /// tastes (each dish its own, for the moon rabbit's quiz), and the items acorns and flour drop as where guests pay.
+    /// name, the pickup points beside the special guests' wait points at the cafe, the special guests (each visiting
+    /// guest with its own guest index and buff; the story guests with none), what each dish is made of, where it is
+    /// from and how it tastes (each dish its own, for the moon rabbit's quiz), and the items acorns and flour drop as
+    /// where guests pay.
     /// </summary>
     public static class CafeProgressionStartTemplates
     {
@@ -29,11 +30,8 @@ namespace Miraren.TravellersCafe.Template
             DecorSlotData lodge = DecorSlotData.GetDecorSlotByTemplateId(settings.campLodgeDecorSlotId);
             lodge.decorTemplateIds = lodge.decorTemplateIds.Append(CampLodgeStarterDecorData.Id).ToArray();
             DecorData.Add(new CampLodgeStarterDecorData(true));
-            string[] points = { "CafeSpecialUnitWait0", "CafeSpecialUnitWait1", "CafeSpecialUnitStoryWait0", "CafeSpecialUnitPickup0", "CafeSpecialUnitPickup1" };
-            for (int i = 0; i < points.Length; i++)
-            {
-                cafe.placements.Add(new PlacementData(points[i], PlacementType.Normal, new UnityEngine.Vector2(14f + 2f * (i % 3), 3f + i / 3)));
-            }
+            cafe.placements.Add(new PlacementData("CafeSpecialUnitPickup0", PlacementType.Normal, new UnityEngine.Vector2(6f, 3f)));
+            cafe.placements.Add(new PlacementData("CafeSpecialUnitPickup1", PlacementType.Normal, new UnityEngine.Vector2(14f, 3f)));
             string[] guests = { settings.erikaSpecialUnitId, "BubbleMouseSpecialUnitData", "StarAlpacaSpecialUnitData", "MoonRabbitSpecialUnitData", "StorkSpecialUnitData", "GreedSpecialUnitData", "WheatLionSpecialUnitData" };
             string[] buffs = { "BuffErika", "BuffBubbleMouse", "BuffStarAlpaca", "BuffMoonRabbit", "BuffStork", "BuffGreed", "BuffWheatLion" };
             for (int i = 0; i < guests.Length; i++)
