@@ -428,7 +428,11 @@ namespace LogicProject.Tests
                 GardenGame game = context.Game;
                 int[] numSubChaps = { 3, 4, 3 };
                 for (int i = 0; i < numSubChaps.Length; i++)
-                    ChapterTemplate.Register(new ChapterTemplate { templateId = "PlayChapter00" + i, chapterIndex = i, subChapterGardenTemplateIds = Enumerable.Repeat(game.gardenTemplateId, numSubChaps[i]).ToArray() });
+                {
+                    if (ChapterTemplate.GetChapterByIndex(i) == null)
+                        ChapterTemplate.Register(new ChapterTemplate { templateId = "PlayChapter00" + i, chapterIndex = i });
+                    ChapterTemplate.GetChapterByIndex(i).subChapterGardenTemplateIds = Enumerable.Repeat(game.gardenTemplateId, numSubChaps[i]).ToArray();
+                }
                 EngineLoop.RunFrame(0.25f);
                 game.questManager.questsCompleted = game.cachedQuests.Length;
                 game.SetPlayerStat(PlayerStat.ChapterNum, 2);
@@ -483,6 +487,47 @@ namespace LogicProject.Tests
                     EngineLoop.RunFrame(0.001f);
                 Assert.Equal(180f, InvestorGardenAISubControllerExt.GetPerkSecLeft("WatchAdMvSpdSharedPerkTemplate", context));
             });
+        }
+
+        [Fact]
+        public void AG_04_AGardenersHarvestTakesEveryMultiplierAndAPerfectTipPaysTenTimesAtTheHeartBoost()
+        {
+            HeartLvlTemplate hearts = HeartLvlTemplate.GetHeartLvlTemplate();
+            hearts.GetPerkAtLvl(2);
+            LootChest[] heartPerks = { hearts.runtimePerksCache[1], hearts.runtimePerksCache[2] };
+            try
+            {
+                StartTests.Run(() =>
+                {
+                    GardenLogicContext context = StartGarden();
+                    GardenGame game = context.Game;
+                    CropFloorDef carrot = GardenTemplate.GetGardenTemplateById(game.gardenTemplateId).cropFloorDefs[0];
+                    carrot.valueCoeff = new IdleNum(100);
+                    game.UnlockFloorOnly(carrot.defId);
+                    Assert.Equal(100.0, (double)game.GetCropHarvestValue(carrot.defId));
+                    hearts.runtimePerksCache[1] = new LootChest(SpecType.HeartInvestorHarvestBoost, new IdleNum(1.5));
+                    hearts.runtimePerksCache[2] = new LootChest(SpecType.HeartInvestorTipBiggerBoost, new IdleNum(1.2));
+                    game.SetHeartLvl(2);
+                    OutfitTemplate.Register(new OutfitTemplate { templateId = "Outfit001OutfitTemplate", rarity = GearRarity.COMMON });
+                    game.outfitManager.GetOrAdd("Outfit001OutfitTemplate").lvl = 19;
+                    UnitTemplate.Register(new StaffUnitTemplate
+                    {
+                        templateId = "Gardener009StaffUnitTemplate", category = StaffCategory.Worker,
+                        staffBonuses = new[] { new LootChest(SpecType.PerksUnitProfitMul, new IdleNum(2)), new LootChest(SpecType.UnitPerfectTipChance, IdleNum.one) },
+                    });
+
+                    Unit gardener = game.GetUnit(context.Ai.CreateNewStaff(carrot.defId, "Gardener009StaffUnitTemplate", carrot.GetStaffPlacementId(0)));
+                    for (int frame = 0; frame < 600 && !(gardener.unitState is UnitStateCarryCrop); frame++)
+                        EngineLoop.RunFrame(1f / 30f);
+                    Assert.Equal(360.0, (double)((UnitStateCarryCrop)gardener.unitState).value.dropCount);
+                    Assert.Equal(360.0 * 10 * 1.2, (double)game.floorManager.GetFloor(carrot.defId).itemBoxManager.GetOrAddItemBox(carrot.GetItemBoxId()).totalItemValue);
+                });
+            }
+            finally
+            {
+                hearts.runtimePerksCache[1] = heartPerks[0];
+                hearts.runtimePerksCache[2] = heartPerks[1];
+            }
         }
     }
 }

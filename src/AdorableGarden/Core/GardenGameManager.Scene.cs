@@ -43,6 +43,7 @@ namespace Miraren.AdorableGarden.Core
                 floorView.origin = gardenView.origin;
                 AddPlacementPt<PlacementPt>(floorView, "PlacementLadderBot", new Vector2(4f, 0f));
                 AddPlacementPt<PlacementPt>(floorView, "PlacementLadderTop", new Vector2(4f, 3f));
+                AddPlacementPt<PlacementPt>(floorView, floorDef.GetLadderPlacementId(), new Vector2(4f, 0f));
                 AddPlacementPt<PlacementPt>(floorView, "PlacementFly", new Vector2(-4f, 0.5f));
                 for (int staffIndex = 0; staffIndex < 4; staffIndex++)
                     AddPlacementPt<PlacementPt>(floorView, floorDef.GetStaffPlacementId(staffIndex), new Vector2(-2f + staffIndex, 0.5f));

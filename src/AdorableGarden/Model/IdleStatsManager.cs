@@ -15,7 +15,8 @@ namespace Miraren.AdorableGarden.Model
             IdleStat stat;
             if (!stats.TryGetValue(type, out stat))
             {
-                stat = new IdleStat();
+                // A stat nothing has set yet multiplies by 1 (harvest speed, tip size, coin value...).
+                stat = new IdleStat { baseValue = IdleNum.one };
                 stats.Add(type, stat);
             }
             return stat;

@@ -1,0 +1,29 @@
+using Miraren.AdorableGarden.View;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.Core
+{
+    public partial class GardenGameManager
+    {
+        /// <summary>
+        /// Once the garden is built (Awake), the view gets the sub-view that keeps the units' views, and the
+        /// floors' unit events (entered, moved, exited...) play their view handlers, which make and move
+        /// those views (the A* seeker a unit paths with is on its view).
+        /// </summary>
+        void OnEnable()
+        {
+            if (context == null || context.View.GetSubView<UnitsSubView>() != null)
+            {
+                return;
+            }
+            new GameObject("UnitsSubView").AddComponent<UnitsSubView>().transform.SetParent(context.View.transform, false);
+            context.Game.ModelEventUnit += eventData =>
+            {
+                if (GardenModelEventViewHandler.IsHandled(eventData.GetType()))
+                {
+                    context.View.StartCoroutine(GardenModelEventViewHandler.GetAndPlay(context.Game, context.View, eventData));
+                }
+            };
+        }
+    }
+}
