@@ -2,7 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Miraren.TravellersCafe;
 using Miraren;
+using Miraren.Ads;
 using Miraren.TravellersCafe.AI;
+using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
@@ -20,6 +22,16 @@ namespace LogicProject.Tests
         static CoreGameScene StartCafe()
         {
             EngineLoop.Reset();
+            return new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+        }
+
+        /// <summary>
+        /// As the Player starts the cafe: the MetaManager first, then the scene root.
+        /// </summary>
+        static CoreGameScene StartCafeWithMeta()
+        {
+            EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<MetaManager>();
             return new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
         }
 
@@ -274,6 +286,257 @@ namespace LogicProject.Tests
             TreasureHuntMapController.DigSpot(scene.ai.context, spot.instanceId);
 
             Assert.Equal(2, TreasureHuntMapController.CalcAutoDigCount(scene.ai.context));
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_32_AScriptedTaskComesFirstAndARoomTaskPaysTwiceItsStars()
+        {
+            CoreGameScene scene = StartCafeWithMeta();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            RoomData sanctuary = RoomData.GetRoomByTemplateId(settings.sanctuaryRoomId);
+            foreach (string slotId in sanctuary.decorSlotTemplateIds)
+            {
+                scene.game.GetDecorSlot(slotId).unlockedDecorIds.Clear();
+            }
+            sanctuary.unlockRequirement = new LootData.Chest(SpecType.Stars, 150);
+            DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.Stars, 150));
+            scene.game.partialPerkCache.Clear();
+            settings.guidedTasks = new GuidedTask[] { new GuidedTaskUnlockRoom(settings.cafeRoomId, LootData.Chest.ChestGems(1)) { uid = "ScriptedCafeTask" } };
+            try
+            {
+                EngineLoop.RunFrame(0.2f);
+                EngineLoop.RunFrame(0.2f);
+                GuidedTask scripted = scene.game.questManager.guidedTask;
+                Assert.Equal("ScriptedCafeTask", scripted.uid);
+                Assert.True(scripted.IsComplete(scene.game));
+
+                scene.view.OnViewEventGuidedTaskCompleteRequested(EventDataPool.instance.GetViewEventGuidedTaskCompleteRequestedData(scripted));
+
+                Assert.Contains("ScriptedCafeTask", scene.game.questManager.completedTasks);
+                GuidedTaskUnlockRoom roomTask = Assert.IsType<GuidedTaskUnlockRoom>(scene.game.questManager.guidedTask);
+                Assert.Equal(settings.sanctuaryRoomId, roomTask.roomId);
+                Assert.Equal(300, roomTask.reward.dropCount.RoundToInt());
+            }
+            finally
+            {
+                settings.guidedTasks = new GuidedTask[0];
+                EngineLoop.Reset();
+            }
+        }
+
+        [Fact]
+        public void TC_33_AfterAChapterLastStoryTheNextChapterOpensAndWithNoneLeftItIsNA()
+        {
+            CoreGameScene scene = StartCafeWithMeta();
+            StoryManager stories = scene.game.storyManager;
+            Assert.NotNull(scene.ai.GetSubController<StoryBeatAISubController>());
+            int chapter2Count = StoryData.GetStoriesByChapter(2).Length;
+            scene.game.SetLastCompletedStoryChapter(2, chapter2Count - 1);
+            stories.nextStoryId = null;
+            EngineLoop.RunFrame(0.3f);
+            Assert.Equal(StoryData.GetStoriesByChapter(2)[chapter2Count - 1].templateId, stories.nextStoryId);
+
+            scene.game.SetLastCompletedStoryChapter(2, chapter2Count);
+            stories.nextStoryId = null;
+            EngineLoop.RunFrame(0.3f);
+            Assert.Equal("Chap003BestRoomieStoryData", stories.nextStoryId);
+            Assert.True(stories.targetUnitId > 0);
+
+            scene.game.SetLastCompletedStoryChapter(7, StoryData.GetStoriesByChapter(7).Length);
+            stories.nextStoryId = null;
+            stories.lastTargetUnitId = -1;
+            EngineLoop.RunFrame(0.3f);
+            Assert.Equal("N/A", stories.nextStoryId);
+            EngineLoop.Reset();
+        }
+
+        /// <summary>
+        /// The cafe started as the Player starts it, past its basic tutorials and the login-reward one, with a
+        /// special-guest chance perk of chance.
+        /// </summary>
+        static CoreGameScene StartCafeForSpecialGuests(double chance)
+        {
+            CoreGameScene scene = StartCafeWithMeta();
+            scene.game.SetTutorialComplete(CoreGameSettings.GetSettings().lastBasicTutorialId);
+            scene.game.SetTutorialComplete("LoginReward");
+            DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.SpecialGuestChance, chance));
+            scene.game.partialPerkCache.Clear();
+            return scene;
+        }
+
+        static void RunSeconds(float seconds)
+        {
+            for (float t = 0; t < seconds; t += 0.1f)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+        }
+
+        [Fact]
+        public void TC_38_GuestsComeOnlyAboveTheChancePerkWithACooldownOfMinutesAndOneStoryGuestAtATime()
+        {
+            CoreGameScene scene = StartCafeForSpecialGuests(25);
+            AIDispatchSpecialUnit dispatcher = scene.ai.aiSpecialUnits;
+            RunSeconds(25f);
+            Assert.Empty(dispatcher.unitIds);
+
+            scene = StartCafeForSpecialGuests(30);
+            dispatcher = scene.ai.aiSpecialUnits;
+            RunSeconds(25f);
+            Unit guest = scene.game.GetUnitByInstanceId(Assert.Single(dispatcher.unitIds));
+            Assert.IsType<SpecialUnitData>(UnitData.GetUnitById(guest.templateId));
+            long cdUntil = scene.game.GetDecorSlot("CafeEntranceDecorSlotData").GetDataStoreValue("AIDispatchSpecialUnit.cdUntil", 0L);
+            Assert.InRange(cdUntil - ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds(), 3.5 * 60 - 1, 5 * 60);
+
+            dispatcher.StorySpawnedSpecialUnit(scene.ai.context, "RichmondSpecialUnitData");
+            Assert.True(dispatcher.IsAtMaxCapacityManual());
+            Assert.Throws<UnityException>(() => dispatcher.StorySpawnedSpecialUnit(scene.ai.context, "NinaSpecialUnitData"));
+            EngineLoop.Reset();
+        }
+
+        /// <summary>
+        /// Lets the special guest guestId (the only one whose requirements are met, and met before) visit, and
+        /// returns it once it waits at the cafe for a tap.
+        /// </summary>
+        static Unit BringSpecialGuest(CoreGameScene scene, string guestId)
+        {
+            foreach (UnitData data in UnitData.GetAllUnitDatas())
+            {
+                if (data is SpecialUnitData special && data.templateId != guestId)
+                {
+                    special.unlockRequirements = new[] { new LootData.Chest(SpecType.GEMS, int.MaxValue) };
+                }
+            }
+            scene.game.guestsManager.unlockedGuests.Add(UnitData.GetUnitById(guestId).guestIndex);
+            for (int i = 0; i < 600; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+                Unit guest = scene.game.GetUnitByTemplateId(guestId);
+                if (guest?.unitState is UnitStateSpecialWaitForClick)
+                {
+                    return guest;
+                }
+            }
+            return null;
+        }
+
+        static void Tap(CoreGameScene scene, Unit unit)
+        {
+            scene.view.ViewEventUnitClicked(EventDataPool.instance.GetViewEventUnitClickedData(unit));
+            EngineLoop.RunFrame(0.1f);
+        }
+
+        [Fact]
+        public void TC_42_TheStorkHidesThreeGiftsAndClaimingAllWithNoneLeftGivesNothing()
+        {
+            CoreGameScene scene = StartCafeForSpecialGuests(30);
+            Unit stork = BringSpecialGuest(scene, "StorkSpecialUnitData");
+            Tap(scene, stork);
+
+            UnitStateStorkGift gifts = Assert.IsType<UnitStateStorkGift>(stork.unitState);
+            Assert.Equal(3, gifts.loots.Length);
+            SpecialUnitSubController specialUnits = scene.ai.GetSubController<SpecialUnitSubController>();
+            Assert.Same(gifts.loots[1], specialUnits.StorkClaimGift(1));
+            Assert.Equal(new[] { gifts.loots[0], gifts.loots[2] }, specialUnits.StorkClaimAll());
+            Assert.Empty(specialUnits.StorkClaimAll());
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_43_AFailedAdStartsNothingAndTheWheatLionDrops54FlourIn32Pays()
+        {
+            CoreGameScene scene = StartCafeForSpecialGuests(30);
+            Unit lion = BringSpecialGuest(scene, "WheatLionSpecialUnitData");
+            IronSource.Agent.NoFill = true;
+            SkyAdsApplovinSubWorker appLovin = (SkyAdsApplovinSubWorker)MetaManager.instance.GetSubManager<SkyAdsSubManager>().GetSubWorkerByType(typeof(SkyAdsApplovinSubWorker));
+            int appLovinWeight = appLovin.weight;
+            appLovin.weight = 0;
+            try
+            {
+                Tap(scene, lion);
+                MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().OnAcceptButtonClick();
+                RunSeconds(1f);
+                Assert.IsNotType<UnitStateWheatLionPerform>(lion.unitState);
+            }
+            finally
+            {
+                IronSource.Agent.NoFill = false;
+                appLovin.weight = appLovinWeight;
+            }
+            Tap(scene, lion);
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().OnAcceptButtonClick();
+            RunSeconds(0.5f);
+            Assert.IsType<UnitStateWheatLionPerform>(lion.unitState);
+
+            Unit payer = scene.game.GetUnitByInstanceId(scene.ai.CreateNewGuest());
+            for (int i = 0; i < 32; i++)
+            {
+                AIUtil.Pay(scene.ai.context, payer, "CafeTablePickup" + (i % 6), new[] { LootData.Chest.ChestAcorn(10) }, "Table", Item.ItemProperty.Food);
+                RunSeconds(i % 6 == 5 ? 3.2f : 0.1f);
+            }
+            RunSeconds(2f);
+            var drops = scene.game.itemsManager.items.Values.Where(item => item.prop == Item.ItemProperty.WheatLion).ToList();
+            Assert.Equal(54, drops.Count);
+            Assert.All(drops, drop => Assert.Equal(100, drop.reward.dropCount.RoundToInt()));
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_41_EachMoonRabbitQuestionOffersThreeDishesAndOnlyTheAnswerMatches()
+        {
+            CoreGameScene scene = StartCafeForSpecialGuests(30);
+            DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.Stars, 30));
+            Unit rabbit = BringSpecialGuest(scene, "MoonRabbitSpecialUnitData");
+            Tap(scene, rabbit);
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().OnAcceptButtonClick();
+
+            UnitStateMoonRabbit quiz = Assert.IsType<UnitStateMoonRabbit>(rabbit.unitState);
+            Assert.Equal(3, quiz.foodRequests.Length);
+            BuffMoonRabbit buff = (BuffMoonRabbit)BuffLibrary.GetBuffById("BuffMoonRabbit");
+            var kinds = new HashSet<string>();
+            foreach (UnitStateMoonRabbit.FoodRequest request in quiz.foodRequests)
+            {
+                string line = request.requestLine.term;
+                string kind = buff.ingredientLines.Contains(line) ? "ingredient" : buff.nationalityLines.Contains(line) ? "origin" : "taste";
+                System.Func<CafeRecipeData, object> asked = kind == "ingredient" ? dish => dish.ingredient : kind == "origin" ? dish => dish.origin : dish => dish.taste;
+                CafeRecipeData[] dishes = request.recipeIds.Select(CafeRecipeData.GetRecipeById).ToArray();
+                Assert.Equal(3, dishes.Length);
+                Assert.Single(dishes, dish => asked(dish).Equals(asked(dishes[request.answerIndex])));
+                kinds.Add(kind);
+            }
+            Assert.Equal(3, kinds.Count);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_39_TheBubbleMouseGameStartsAtOneOfFourSpeedsWithThreeAttempts()
+        {
+            CoreGameScene scene = StartCafeForSpecialGuests(30);
+            Unit mouse = BringSpecialGuest(scene, "BubbleMouseSpecialUnitData");
+            Tap(scene, mouse);
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().OnAcceptButtonClick();
+
+            UnitStateBubbleMouseGame game = Assert.IsType<UnitStateBubbleMouseGame>(mouse.unitState);
+            Assert.Contains(System.Math.Round((double)game.speed, 2), new[] { 0.9, 1.0, 1.1, 1.2 });
+            Assert.Equal(3, game.maxAttempts);
+            Assert.All(game.bubbleStates, slot => Assert.InRange(slot.rewardTier, 1, 4));
+            SpecialGuestBubbleMouseOverlay overlay = MetaManager.MetaView.GetComponentInChildren<SpecialGuestBubbleMouseOverlay>();
+            Assert.True(overlay.isOpen);
+            Assert.Equal(game.bubbleStates.Count, overlay.barFillPool.GetActiveObjects<ObjectData>().Count);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void UntilTheLoginRewardTutorialErikaIsTheOnlySpecialGuestToCome()
+        {
+            CoreGameScene scene = StartCafeWithMeta();
+            scene.game.SetTutorialComplete(CoreGameSettings.GetSettings().lastBasicTutorialId);
+            DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.SpecialGuestChance, 30));
+            scene.game.partialPerkCache.Clear();
+            RunSeconds(25f);
+            Unit guest = scene.game.GetUnitByInstanceId(Assert.Single(scene.ai.aiSpecialUnits.unitIds));
+            Assert.Equal(CoreGameSettings.GetSettings().erikaSpecialUnitId, guest.templateId);
             EngineLoop.Reset();
         }
     }
