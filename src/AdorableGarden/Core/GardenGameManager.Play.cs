@@ -1,5 +1,4 @@
 using Miraren.AdorableGarden.View;
-using UnityEngine;
 
 namespace Miraren.AdorableGarden.Core
 {
@@ -16,7 +15,10 @@ namespace Miraren.AdorableGarden.Core
             {
                 return;
             }
-            new GameObject("UnitsSubView").AddComponent<UnitsSubView>().transform.SetParent(context.View.transform, false);
+            UnitsSubView unitsSubView = AddPart<UnitsSubView>(context.View.transform, "UnitsSubView");
+            unitsSubView.unitViewPool = AddPart<GameObjectPool>(unitsSubView.transform, "UnitViewPool");
+            unitsSubView.guestViewPool = AddPart<GameObjectPool>(unitsSubView.transform, "GuestViewPool");
+            unitsSubView.staffViewPool = AddPart<GameObjectPool>(unitsSubView.transform, "StaffViewPool");
             context.Game.ModelEventUnit += eventData =>
             {
                 if (GardenModelEventViewHandler.IsHandled(eventData.GetType()))

@@ -43,20 +43,6 @@ namespace Miraren.AdorableGarden.View
         /// Takes the unit's room position, facing and sorting from the placement, then builds the
         /// sprite and ctrls.
         /// </summary>
-        /// <summary>
-        /// A view made without its prefab makes the seeker its unit paths with and the anchor its sprite
-        /// hangs on.
-        /// </summary>
-        void Awake()
-        {
-            seeker = seeker != null ? seeker : GetComponent<Seeker>() ?? gameObject.AddComponent<Seeker>();
-            if (anchorUnitSprite == null)
-            {
-                anchorUnitSprite = new GameObject("AnchorUnitSprite").AddComponent<UIAnchor>();
-                anchorUnitSprite.transform.SetParent(transform, false);
-            }
-        }
-
         public void Initialize(BaseGame game, BaseGameView gameView, BaseRoomView roomView, Unit unit, PlacementSettings placementSettings, HouseUnit houseUnit)
         {
             Unit = unit;

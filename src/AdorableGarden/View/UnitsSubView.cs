@@ -22,23 +22,6 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         public Action<long> ViewEventUnitClicked;
 
-        /// <summary>
-        /// A sub-view made without its prefab makes the pools its unit views come from.
-        /// </summary>
-        void Awake()
-        {
-            unitViewPool = unitViewPool != null ? unitViewPool : Pool("UnitViewPool");
-            guestViewPool = guestViewPool != null ? guestViewPool : Pool("GuestViewPool");
-            staffViewPool = staffViewPool != null ? staffViewPool : Pool("StaffViewPool");
-        }
-
-        GameObjectPool Pool(string poolName)
-        {
-            GameObject pool = new GameObject(poolName);
-            pool.transform.SetParent(transform, false);
-            return pool.AddComponent<GameObjectPool>();
-        }
-
         public void OnInitialize(BaseGame game, BaseGameView gameView) => UnitsSubViewExt.OnInitialize(game, gameView, this);
         public UnitView GetUnitView(long instanceId) => UnitsSubViewExt.GetUnitView(this, instanceId);
         public UnitView CreateUnitView(BaseGame game, BaseGameView gameView, Unit unit, PlacementSettings placementSettings) => UnitsSubViewExt.CreateUnitView(game, gameView, this, unit, placementSettings);
