@@ -483,5 +483,32 @@ namespace LogicProject.Tests
             Assert.InRange(hits[0] / 20000.0, 0.028, 0.037);
             Assert.InRange(hits[1] / 20000.0, 0.060, 0.071);
         }
+            [Fact]
+        public void TC_26_TipsCountWholeMinutesAndAnAdClaimMultiplies()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            scene.game.tutorialManager.SetTutorialComplete(settings.lastBasicTutorialId);
+            DecorSlot truck = scene.game.GetDecorSlot(settings.cafeTruckDecorSlotId);
+            DecorData truckDecor = DecorData.GetDecorById(truck.curDecorId);
+            truckDecor.perks.Add(new LootData.Chest(SpecType.INCREASE_ACORNS_PER_SEC, 5));
+            truckDecor.perks.Add(new LootData.Chest(SpecType.INCREASE_ACORNS_MAX_REDEEM, 1000));
+            scene.game.partialPerkCache.Clear();
+
+            // 150 s at 5 a minute: two whole minutes give 10, the other 30 s carry over.
+            truck.lastActivateAt = ServerTimeSubManager.serverTimeUtc.AddSeconds(-150);
+            Assert.Equal(10, scene.game.GetTotalTips(SpecType.ACORN));
+            Assert.InRange((ServerTimeSubManager.serverTimeUtc - truck.lastActivateAt).TotalSeconds, 29.5, 31);
+
+            truck.SetDataStoreValue(CoreGameExtension.GetDataKeyTipsCache(SpecType.ACORN), 120L);
+            long acorns = scene.game.GetResourceCount(SpecType.ACORN);
+            scene.view.OnViewEventDecorTipsClaimed(truck, true);
+            for (int i = 0; i < 100; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Equal(acorns + 300, scene.game.GetResourceCount(SpecType.ACORN));
+            Assert.Equal(0, scene.game.GetTotalTips(SpecType.ACORN));
+        }
     }
 }
