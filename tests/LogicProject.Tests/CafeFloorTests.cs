@@ -510,5 +510,26 @@ namespace LogicProject.Tests
             Assert.Equal(acorns + 300, scene.game.GetResourceCount(SpecType.ACORN));
             Assert.Equal(0, scene.game.GetTotalTips(SpecType.ACORN));
         }
+            [Fact]
+        public void TC_27_TwentyFiveFlourAtTenBakeTwiceAndAnAdBakeMakesOneBread()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            DecorData oven = DecorData.GetDecorById(scene.game.GetDecorSlot(settings.bakeryOvenDecorSlotId).curDecorId);
+            oven.perks.Add(new LootData.Chest(SpecType.Perk_Bakery_BakeCost, 10));
+            oven.perks.Add(new LootData.Chest(SpecType.PERK_BAKE_MULTIPLE_TIMES_UNLOCK, 2));
+            scene.game.partialPerkCache.Clear();
+            scene.game.ModifyResourceCount(SpecType.FLOUR, 25 - scene.game.GetResourceCount(SpecType.FLOUR));
+
+            Assert.Equal(2, scene.game.CalcNumTimesToBake());
+            Assert.Equal(2, scene.ai.BakeBread(false).Length);
+            Assert.Equal(5, scene.game.GetResourceCount(SpecType.FLOUR));
+
+            scene.game.tutorialManager.SetTutorialComplete("BakeBread");
+            scene.game.tutorialManager.SetTutorialComplete("FeedBread");
+            Assert.True(scene.game.GetNumWatchAdsToBake() > 0);
+            Assert.Single(scene.ai.BakeBread(true));
+            Assert.Equal(3, scene.game.CountBreads());
+        }
     }
 }
