@@ -391,5 +391,80 @@ namespace LogicProject.Tests
                 Assert.Null(dialog.DisplayCoroutine);
             });
         }
+            static T Part<T>(Component parent, string name) where T : Component
+        {
+            GameObject part = new GameObject(name);
+            part.transform.SetParent(parent.transform, false);
+            return part.AddComponent<T>();
+        }
+
+        static global::Miraren.TravellersCafe.Core.CoreGameScene StartCafe(bool isAdNoFill = false)
+        {
+            global::Miraren.Ads.SkyAdsSubManager ads = Start<global::Miraren.Ads.SkyAdsSubManager>();
+            IronSource.Agent.NoFill = isAdNoFill;
+            ((global::Miraren.Ads.SkyAdsApplovinSubWorker)ads.GetSubWorkerByType(typeof(global::Miraren.Ads.SkyAdsApplovinSubWorker))).skyAppLovinAds.ForEach(ad => ad.isNoFill = isAdNoFill);
+            RunFrames(3);
+            return new GameObject("CoreGameScene").AddComponent<global::Miraren.TravellersCafe.Core.CoreGameScene>();
+        }
+
+        [Fact]
+        public void SH_44_ChestInfoShowsTimersHidesSingleCountsAndOpensGuestInfo()
+        {
+            StartTests.Run(() =>
+            {
+                var scene = StartCafe();
+                UIChestInfo info = new GameObject("ChestInfo").AddComponent<UIChestInfo>();
+                UIChestInfoCount count = Part<UIChestInfoCount>(info, "Count");
+                count.panelContainer = new GameObject("Panel");
+                count.countText = Part<UITextInt>(count, "Text");
+                count.hideOnSingleCount = true;
+                UIChestInfoTooltip tooltip = Part<UIChestInfoTooltip>(info, "Tooltip");
+                tooltip.gameObject.AddComponent<UnityEngine.UI.Button>();
+                tooltip.button = tooltip.gameObject.AddComponent<UIButton>();
+
+                info.SetChest(scene.game, scene.view, new LootData.Chest(global::Miraren.TravellersCafe.SpecType.Timer_UseBuy, 3700));
+                Assert.Equal(global::Miraren.Util.TextUtil.TextSprites.Timer + "01:01:40", count.countText.OverrideFormat);
+                Assert.True(count.panelContainer.activeSelf);
+                info.SetChest(scene.game, scene.view, new LootData.Chest(global::Miraren.TravellersCafe.SpecType.ACORN, 1));
+                Assert.False(count.panelContainer.activeSelf);
+
+                info.SetChest(scene.game, scene.view, new LootData.Chest(global::Miraren.TravellersCafe.SpecType.Cus_Guest, 1, "Rabbit01GuestUnitData"));
+                tooltip.button.onClick.Invoke();
+                Assert.NotNull(UIOverlayController.instance.GetOpenedOverlay<global::Miraren.TravellersCafe.View.GuestInfoView>());
+            });
+        }
+
+        [Fact]
+        public void SH_45_AdCostUsesTicketsThenAdsAndIapShowsRegionUnavailable()
+        {
+            StartTests.Run(() =>
+            {
+                // No network has an ad to show.
+                var scene = StartCafe(true);
+                var cost = new GameObject("AdsCost").AddComponent<global::Miraren.TravellersCafe.View.UIResource>();
+                UIResourceInfoCount label = Part<UIResourceInfoCount>(cost, "Count");
+                label.countText = Part<UITextInt>(label, "Text");
+                UIResourceInfoAds ads = Part<UIResourceInfoAds>(cost, "Ads");
+                ads.gameObject.AddComponent<UnityEngine.UI.Button>();
+                ads.watchAdButton = ads.gameObject.AddComponent<UIButton>();
+                // The skip-all-ads time the widgets check first is kept on the promoter.
+                scene.game.UnlockStaff("PromoterStaffUnitData");
+
+                // Tickets are granted as skip-ad tickets and the widgets count them as W_Aticket: one resource.
+                scene.game.GrantLoot(LootData.Chest.ChestAdSkipTix(2));
+                cost.SetChest(scene.game, scene.view, LootData.Chest.ChestWatchAd(global::Miraren.Ads.SkyAdsCategory.BakeBread));
+                Assert.Equal(ButtonState.Enabled, ads.watchAdButton.buttonState);
+                Assert.Equal(I2.Loc.ScriptLocalization.Common.UseTicket, label.countText.OverrideFormat);
+
+                scene.game.ModifyResourceCount(global::Miraren.TravellersCafe.SpecType.SKIP_AD_TICKET, -2);
+                cost.Refresh();
+                IronSource.Agent.NoFill = false;
+                Assert.Equal(ButtonState.Disabled, ads.watchAdButton.buttonState);
+                Assert.Equal(I2.Loc.ScriptLocalization.Common.WatchAd, label.countText.OverrideFormat);
+
+                cost.SetChest(scene.game, scene.view, LootData.Chest.ChestIAPProduct("ios.gems", "android.gems", "cn.gems"));
+                Assert.Equal(I2.Loc.ScriptLocalization.IAP.RegionUnavailable, label.countText.OverrideFormat);
+            });
+        }
     }
 }
