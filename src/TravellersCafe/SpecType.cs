@@ -80,7 +80,6 @@ namespace Miraren.TravellersCafe
         DECOR,
         DECOR_FOR_HERO,
         DECOR_FOR_PLAYER,
-        DECOR_SHARD,
         DROP,
         Decor,
         DecorBonusCafeTruckAdsAdditiveMul,
@@ -263,7 +262,6 @@ namespace Miraren.TravellersCafe
         SecondCurrency,
         Shovel_Bonus,
         Skin,
-        Skin_Shard,
         Skin_Unlock,
         SpadePerDig,
         SpecTypeAllocateAdLimit,
@@ -374,9 +372,11 @@ namespace Miraren.TravellersCafe
         PP_STARS = STAR,
         COMMODITY_STARS = STAR,
         GameRating = STAR,
-        // A decor or skin reward, as the event stores name it.
+        // A decor or skin reward and their shards, as the event stores and the gacha name them.
         DecorId = UNLOCK_DECOR,
         SkinId = UNLOCK_SKIN,
+        DECOR_SHARD = UPGRADE_DECOR,
+        Skin_Shard = UPGRADE_SKIN,
         // The event tokens by the names their event controllers use.
         BP3 = LIVE_EVENT_TOKEN_PRIDE,
         TokenEventSpooky = LIVE_EVENT_TOKEN_SPOOKY,

@@ -120,6 +120,32 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void TC_46_TheMultiRollDrawsTenAndNeverAnUnlockedDecorAndItsUncappedOfferBuysAgain()
+        {
+            using CafeAt cafe = new CafeAt(2026, 8, 5, 600);
+            CoreGame game = cafe.scene.game;
+            game.GrantLoot(LootData.Chest.ChestEventTokenPlanes(18000));
+            foreach (string slot in new[] { "CafeTable4", "CafeHangingLights", "CafeMenu", "CafeTable2", "CafeTable5", "CafeMat", "CafeDessert", "CafeTable3", "CafeTable6", "CafeBeverage", "CafeCampfire" })
+            {
+                game.GrantLoot(LootData.Chest.ChestDecor(slot + "LegoDecorData"));
+            }
+            System.Collections.Generic.List<LootData.Chest[]> draws = new System.Collections.Generic.List<LootData.Chest[]>();
+            game.ModelEventLiveEventPurchased += data => draws.Add(data.rewards);
+            LiveEventGachaOverlay overlay = OpenEventOverlay<LiveEventGachaOverlay>(cafe);
+
+            overlay.OnRollMultiButtonClick();
+            EngineLoop.RunFrame(0.3f);
+            overlay.OnRollMultiButtonClick();
+            EngineLoop.RunFrame(0.3f);
+            Assert.Equal(2, draws.Count);
+            Assert.All(draws, rewards => Assert.Equal(10, rewards.Length));
+            LootData.Chest[] decorShards = draws.SelectMany(rewards => rewards).Where(reward => reward.specType == SpecType.DECOR_SHARD).ToArray();
+            Assert.NotEmpty(decorShards);
+            Assert.All(decorShards, reward => Assert.Equal("CafeTable1LegoDecorData", reward.dropType));
+            Assert.Equal(0, game.liveEventManager.GetTokenCount(SpecType.LIVE_EVENT_TOKEN_PLANES));
+        }
+
+        [Fact]
         public void TC_54_RotatingSixTimesSixtyDegreesGivesTheCellBack()
         {
             for (int x = -3; x <= 3; x++)

@@ -4,7 +4,7 @@ namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
     /// What the live events' token stores sell: each event's own decor for every decor slot the stores name (a slot
-    /// the start lacks is added to its room), priced in the event's token, one step dearer a slot; and the event
+    /// the start lacks is added to its room), priced in the event's token (a gacha event's in decor shards), one step dearer a slot; and the event
     /// skins of the staff (their prices are the event controllers' own).
     /// </summary>
     public static class CafeEventsStartTemplates
@@ -25,10 +25,11 @@ namespace Miraren.TravellersCafe.Template
         public static void Register()
         {
             CoreGameSettings settings = CoreGameSettings.GetSettings();
-            (string name, SpecType token)[] events =
+            (string name, SpecType token, int step)[] events =
             {
-                ("Pride", SpecType.BP3), ("Spooky", SpecType.TokenEventSpooky), ("Summer", SpecType.EventToken600), ("Winter", SpecType.PROGRESS_EVENT_DECOY_WINTER_TOKEN),
-                ("Easter", SpecType.TokenEaster), ("Earth", SpecType.LIVE_EVENT_TOKEN_EARTH), ("Valentine", SpecType.EventTokenValentine),
+                ("Pride", SpecType.BP3, 1000), ("Spooky", SpecType.TokenEventSpooky, 1000), ("Summer", SpecType.EventToken600, 1000), ("Winter", SpecType.PROGRESS_EVENT_DECOY_WINTER_TOKEN, 1000),
+                ("Easter", SpecType.TokenEaster, 1000), ("Earth", SpecType.LIVE_EVENT_TOKEN_EARTH, 1000), ("Valentine", SpecType.EventTokenValentine, 1000),
+                ("Space", SpecType.DECOR_SHARD, 10), ("Lego", SpecType.DECOR_SHARD, 10),
             };
             for (int i = 0; i < slotNames.Length; i++)
             {
@@ -41,7 +42,10 @@ namespace Miraren.TravellersCafe.Template
                 }
                 foreach (var liveEvent in events)
                 {
-                    DecorData.Add(new DecorData(slotNames[i] + liveEvent.name + "DecorData", slotId, true) { costs = new[] { new Chest(liveEvent.token, (i + 1) * 1000) } });
+                    if (DecorData.GetDecorById(slotNames[i] + liveEvent.name + "DecorData") == null)
+                    {
+                        DecorData.Add(new DecorData(slotNames[i] + liveEvent.name + "DecorData", slotId, true) { costs = new[] { new Chest(liveEvent.token, (i + 1) * liveEvent.step) } });
+                    }
                 }
             }
             foreach (string staffName in staffNames)

@@ -19,6 +19,20 @@ namespace Miraren.TravellersCafe.View
         public UIAnchor anchorAlertMulti;
         public SkyAssetPrefab chestOpenBonusPrefab;
 
+        protected override void Awake()
+        {
+            base.Awake();
+            descText ??= AddPart<TextMeshProUGUI>("DescText");
+            uiCostSingle ??= AddPart<UIChest>("CostSingle");
+            rollSingleButton ??= AddPart<UIButton>("RollSingleButton");
+            rollSingleButton.buttonText ??= AddPart<TextMeshProUGUI>("RollSingleText");
+            anchorAlertSingle ??= AddPart<UIAnchor>("AnchorAlertSingle");
+            uiCostMulti ??= AddPart<UIChest>("CostMulti");
+            rollMultiButton ??= AddPart<UIButton>("RollMultiButton");
+            rollMultiButton.buttonText ??= AddPart<TextMeshProUGUI>("RollMultiText");
+            anchorAlertMulti ??= AddPart<UIAnchor>("AnchorAlertMulti");
+        }
+
         public override void OnInitialize(LiveEventSeasonData seasonData, bool isLastChance) => LiveEventGachaOverlayController.OnInitialize(Game, GameView, this, seasonData, isLastChance);
         public override void OnUpdateFourFPS(float deltaTime) => LiveEventGachaOverlayController.OnUpdateFourFPS(Game, GameView, this, deltaTime);
         public override void OnOfferSelected(string offerId) => LiveEventGachaOverlayController.OnOfferSelected(Game, GameView, this, offerId);

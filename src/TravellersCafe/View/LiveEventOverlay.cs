@@ -83,6 +83,11 @@ namespace Miraren.TravellersCafe.View
 
         public override void OnClose()
         {
+            if (Game != null)
+            {
+                Game.ModelEventLiveEventUpdated -= OnModelEventLiveEventUpdated;
+                Game.ModelEventLiveEventPurchased -= OnModelEventLiveEventPurchased;
+            }
             Action[] callbacks = onCloseOneTimeCallbacks.ToArray();
             onCloseOneTimeCallbacks.Clear();
             foreach (Action callback in onCloseCallbacks.ToArray())
@@ -101,6 +106,11 @@ namespace Miraren.TravellersCafe.View
             GameView = gameView;
             SeasonData = seasonData;
             IsLastChance = isLastChance;
+            // While open, the overlay follows the season's updates and purchases.
+            game.ModelEventLiveEventUpdated -= OnModelEventLiveEventUpdated;
+            game.ModelEventLiveEventUpdated += OnModelEventLiveEventUpdated;
+            game.ModelEventLiveEventPurchased -= OnModelEventLiveEventPurchased;
+            game.ModelEventLiveEventPurchased += OnModelEventLiveEventPurchased;
             OnInitialize(seasonData, isLastChance);
         }
 
