@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Miraren;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
@@ -16,6 +17,77 @@ namespace LogicProject.Tests
 {
     public class GardenYardTests
     {
+        static GardenGameManager StartGarden()
+        {
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
+            EngineLoop.RunFrame(1f / 30f);
+            return manager;
+        }
+
+        [Fact]
+        public void AG_47_AVisitorTemplateInTheYardIsNotSpawnedAgainAndCarriedHoneyIsAddedToTheBox()
+        {
+            string output = StartTests.Run(() =>
+            {
+                GardenGameManager manager = StartGarden();
+                YardLogicContext yard = manager.yardContext;
+                Floor floor = manager.context.Game.floorManager.GetFloor("Carrot001CropTemplate");
+                floor.lvl = 0;
+                floor.staffId = "Gardener001StaffUnitTemplate";
+                floor.staffCount = 1;
+                UnitsYardAISubController units = yard.Ai.GetAISubController<UnitsYardAISubController>();
+                int mostGardeners = 0;
+                float spawnTimerAfterFirst = -1f;
+                for (int frame = 0; frame < 40; frame++)
+                {
+                    EngineLoop.RunFrame(0.25f);
+                    int gardeners = yard.Game.unitsManager.units.Values.Count(unit => unit.templateId == floor.staffId);
+                    if (gardeners > 0 && spawnTimerAfterFirst < 0f)
+                    {
+                        spawnTimerAfterFirst = units.nextVisitorSpawn;
+                    }
+                    mostGardeners = System.Math.Max(mostGardeners, gardeners);
+                }
+                Assert.Equal(1, mostGardeners);
+                Assert.InRange(spawnTimerAfterFirst, 1f, 4f);
+
+                yard.Game.UpdateItemBox(YardHouseStartTemplates.HONEY_BOX_ID, new IdleNum(10));
+                long carrierId = yard.Ai.CreateNewStaff("Gardener002StaffUnitTemplate", "PlacementEntrance", "AIDispatchDropHoney-" + YardHouseStartTemplates.HONEY_BOX_ID);
+                yard.Game.unitsManager.Get(carrierId).SetUnitState(new UnitStateCarryHoney(new IdleNum(3)));
+                for (int frame = 0; frame < 200 && yard.Game.unitsManager.Get(carrierId).unitState != null; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Assert.Equal(13d, (double)yard.Game.GetItemBoxValue(YardHouseStartTemplates.HONEY_BOX_ID));
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void AG_48_SlotsCostByTheirIndexAndTheTutorialStoneHouseCosts10Then20()
+        {
+            string output = StartTests.Run(() =>
+            {
+                YardLogicContext yard = StartGarden().yardContext;
+                DecorSlotAISubController decorSlots = yard.Ai.GetAISubController<DecorSlotAISubController>();
+                yard.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(130));
+                List<double> costs = new List<double>();
+                foreach (string slotId in new[] { "StoneHouseDecorSlotTemplate", "StoneHouseDecorSlotTemplate", "FenceDecorSlotTemplate", "PondDecorSlotTemplate", "PondDecorSlotTemplate" })
+                {
+                    LootChoice choice = System.Array.Find(decorSlots.GetOrGenNextDecorUnlocks(), offer => offer.rewards[0].dropType == slotId);
+                    costs.Add((double)choice.costOptions[0].dropCount);
+                    if (costs.Count < 5)
+                    {
+                        yard.View.ViewEventDecorSlotUpgradeRequested(EventDataPool.instance.GetViewEventDecorSlotUpgradeRequestedData(slotId, choice));
+                    }
+                }
+                Assert.Equal(new[] { 10d, 20d, 40d, 60d, 200d }, costs);
+                Assert.Equal(0d, (double)yard.Game.GetResourceCount(SpecType.Honey));
+                Assert.Equal(1, yard.Game.decorSlotsManager.GetDecorSlotById("StoneHouseDecorSlotTemplate").curTier);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
         [Fact]
         public void YardPrestigeHoldsLoadingPast2_5SecondsThenSwitchesToGarden()
         {

@@ -13,11 +13,12 @@ namespace Miraren.AdorableGarden.Template
             GardenTemplate.Register(new GardenTemplate
             {
                 templateId = GARDEN_TEMPLATE_ID,
-                loungeFloorDef = new LoungeFloorDef(),
+                roomPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/rooms/prefabs", "Garden001Room"),
+                loungeFloorDef = new LoungeFloorDef { floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "LoungeFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "LoungeItemBox", specType = Loot.SpecType.Coin, startCapacity = 30 } },
                 cropFloorDefs = new[]
                 {
-                    new CropFloorDef { defId = "Carrot001CropTemplate" },
-                    new CropFloorDef { defId = "Tomato001CropTemplate" },
+                    new CropFloorDef { defId = "Carrot001CropTemplate", floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "CropFloor") },
+                    new CropFloorDef { defId = "Tomato001CropTemplate", floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "CropFloor") },
                 },
             });
             ChapterTemplate.Register(new ChapterTemplate { templateId = "Chapter00Template", chapterIndex = 0, name = "Coffee Shop", subChapterGardenTemplateIds = new[] { "GardenCoffeeShop01Template" } });
