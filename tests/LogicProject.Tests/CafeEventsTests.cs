@@ -15,6 +15,9 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using System.Linq;
 using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Buff;
+using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.View.LiveEvent.GachaPlanes;
 using Xunit;
 
 namespace LogicProject.Tests
@@ -40,6 +43,12 @@ namespace LogicProject.Tests
                 DecorData.GetDecorById("CafeTable1Decor").perks.Add(stars);
                 scene.game.partialPerkCache.Clear();
                 EngineLoop.RunFrame(0.3f);
+            }
+
+            public void SetStars(int starCount)
+            {
+                stars.dropCount = starCount;
+                scene.game.partialPerkCache.Clear();
             }
 
             public void SetTime(System.DateTimeOffset now) => global::Miraren.ServerTimeSubManager.serverOffset = now - System.DateTimeOffset.UtcNow;
@@ -143,6 +152,91 @@ namespace LogicProject.Tests
             Assert.NotEmpty(decorShards);
             Assert.All(decorShards, reward => Assert.Equal("CafeTable1LegoDecorData", reward.dropType));
             Assert.Equal(0, game.liveEventManager.GetTokenCount(SpecType.LIVE_EVENT_TOKEN_PLANES));
+        }
+
+        [Fact]
+        public void TC_47_TheSpookyGuestComesFrom200StarsAtOnceWithThreeChargesOf14400Seconds()
+        {
+            using CafeAt cafe = new CafeAt(2026, 10, 15, 200);
+            CoreGame game = cafe.scene.game;
+            SkyLiveEventController spooky = SkyLiveEventController.GetControllerByEventType(game.liveEventManager.liveEventSeasonData.eventType);
+            Assert.IsType<SkyLiveEventSpookyController>(spooky);
+            Assert.Equal(new[] { "SpookySpecialUnitData" }, spooky.GetEligibileSpecialUnits(game));
+            Assert.Equal(0, spooky.GetEventSpecialUnitNextShowAt(game));
+            cafe.SetStars(199);
+            Assert.Null(spooky.GetEligibileSpecialUnits(game));
+
+            BuffSpooky buff = (BuffSpooky)BuffLibrary.GetBuffById("BuffSpooky");
+            Assert.Equal(3, buff.RefreshAndGetVisitCharges(game));
+            Assert.Equal(20f, spooky.GetChooseSpecialUnitMultiplier(game, "SpookySpecialUnitData"));
+            Assert.Equal(14400, buff.GetNextChargeAt(game) - global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds());
+        }
+
+        /// <summary>
+        /// A special guest the way the special-unit dispatcher brings one in (a unit in the cafe with its special
+        /// action running), already met, so its buff skips the intro.
+        /// </summary>
+        static Unit AddSpecialGuest(CoreGameScene scene, string templateId)
+        {
+            Unit unit = scene.game.CreateUnit(templateId);
+            scene.game.GetRoomByTemplateId(global::Miraren.CoreGameSettings.GetSettings().cafeRoomId).UnitEnterRoom(unit);
+            AIUnit aiUnit = new AIUnit(unit);
+            scene.ai.unitInstanceToAiUnit.Add(unit.instanceId, aiUnit);
+            aiUnit.AddAiAction(new AIActionSpecialUnit());
+            scene.game.guestsManager.UnlockGuest(templateId);
+            return unit;
+        }
+
+        /// <summary>
+        /// Taps the guest and answers its confirm dialog.
+        /// </summary>
+        static void TapGuestAndAnswer(CoreGameScene scene, Unit unit, bool accept)
+        {
+            scene.ai.GetAIUnit(unit.instanceId).GetAIActionByIndex(0).status = AIActionStatus.NOT_RUNNING;
+            unit.SetUnitState(new UnitStateSpecialWaitForClick { isClicked = true });
+            SpecialUnitsBuffManager.OnBuffUpdate(scene.ai.context, 0.1f);
+            SpecialGuestConfirmDialog dialog = MetaManager.MetaView.GetComponentsInChildren<SpecialGuestConfirmDialog>().First(d => d.isOpen);
+            if (accept)
+            {
+                dialog.OnAcceptButtonClick();
+            }
+            else
+            {
+                dialog.OnRejectButtonClick();
+            }
+            EngineLoop.RunFrame(0.1f);
+        }
+
+        [Fact]
+        public void TC_48_ThePlaneFoxGamePaysTwelveTimesOnTheFirstVisitAndSixFromTheFifth()
+        {
+            using CafeAt cafe = new CafeAt(2026, 8, 5, 600);
+            Unit fox = AddSpecialGuest(cafe.scene, "PlaneFoxSpecialUnitData");
+            TapGuestAndAnswer(cafe.scene, fox, true);
+            AssertRewardMultiplier(12, (UnitStatePlaneFoxGame)fox.unitState);
+            Assert.True(MetaManager.MetaView.GetComponentInChildren<SpecialGuestPlaneFoxOverlay>().isOpen);
+
+            // Three visits use the three charges; the fourth waits for a charge (14400 s).
+            for (int visit = 0; visit < 4; visit++)
+            {
+                if (visit == 3)
+                {
+                    cafe.SetTime(global::Miraren.ServerTimeSubManager.serverTimeUtc.AddSeconds(14400));
+                }
+                TapGuestAndAnswer(cafe.scene, fox, false);
+            }
+            TapGuestAndAnswer(cafe.scene, fox, true);
+            AssertRewardMultiplier(6, (UnitStatePlaneFoxGame)fox.unitState);
+        }
+
+        /// <summary>
+        /// Fast planes and zeppelins pay three times the game's multiplier, bombs take five times it.
+        /// </summary>
+        static void AssertRewardMultiplier(int rewardMul, UnitStatePlaneFoxGame game)
+        {
+            PlaneSpawnData[] scaled = game.planeSpawnData.Where(spawn => spawn.planeType >= 2 || spawn.points < 0).ToArray();
+            Assert.NotEmpty(scaled);
+            Assert.All(scaled, spawn => Assert.Equal(spawn.points < 0 ? -5 * rewardMul : 3 * rewardMul, spawn.points));
         }
 
         [Fact]

@@ -5,7 +5,7 @@ namespace Miraren.TravellersCafe.Template
     /// <summary>
     /// What the live events' token stores sell: each event's own decor for every decor slot the stores name (a slot
     /// the start lacks is added to its room), priced in the event's token (a gacha event's in decor shards), one step dearer a slot; and the event
-    /// skins of the staff (their prices are the event controllers' own).
+    /// skins of the staff (their prices are the event controllers' own); and the events' special guests.
     /// </summary>
     public static class CafeEventsStartTemplates
     {
@@ -55,6 +55,14 @@ namespace Miraren.TravellersCafe.Template
                     SkinData.Add(new SkinData(staffName + liveEvent.name + "SkinData", staffName + "StaffUnitData", SkinData.Rarity.Epic));
                 }
             }
+            // The events' special guests, each with the buff that runs its visit.
+            string[][] guestsAndBuffs = { new[] { "SpookySpecialUnitData", "BuffSpooky" }, new[] { "PlaneFoxSpecialUnitData", "BuffPlanes" }, new[] { "WinterSpecialUnitData", "BuffWinter" }, new[] { "EarthSpecialUnitData", "BuffEarth" }, new[] { "PrideSpecialUnitData", "BuffPride" } };
+            for (int i = 0; i < guestsAndBuffs.Length; i++)
+            {
+                UnitData.Add(new SpecialUnitData(guestsAndBuffs[i][0], 1f, guestsAndBuffs[i][1]) { guestIndex = 100 + i });
+            }
+            UnitData.Add(new EasterSpecialUnitData(1f, "BuffEaster") { guestIndex = 110 });
+            UnitData.Add(new SummerSpecialUnitData(1f, "BuffSummer") { guestIndex = 111 });
             foreach (string[] skinAndStaff in new[] { new[] { "ChefSantaSkinData", "Chef" }, new[] { "WaiterSnowmanSkinData", "Waiter" }, new[] { "PromoterRedNoseSkinData", "Promoter" } })
             {
                 SkinData.Add(new SkinData(skinAndStaff[0], skinAndStaff[1] + "StaffUnitData", SkinData.Rarity.Epic));

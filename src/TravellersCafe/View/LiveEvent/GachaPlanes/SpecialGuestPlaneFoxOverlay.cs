@@ -44,6 +44,25 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
+        /// <summary>
+        /// A blank prefab has no parts: the countdowns and the score are made here, as the prefab's children.
+        /// </summary>
+        void Awake()
+        {
+            timer ??= AddPart<UITimer>("Timer");
+            scoreText ??= AddPart<UITextInt>("ScoreText");
+            scoreAnim ??= scoreText.gameObject.AddComponent<Animation>();
+            finalCountDownText ??= AddPart<TextMeshProUGUI>("FinalCountDownText");
+            finalCountDownAnim ??= finalCountDownText.gameObject.AddComponent<Animation>();
+        }
+
+        T AddPart<T>(string partName) where T : Component
+        {
+            T part = new GameObject(partName).AddComponent<T>();
+            part.transform.SetParent(transform, false);
+            return part;
+        }
+
         public void Initialize(CoreGame game, CoreGameView gameView, UnitStatePlaneFoxGame unitState)
         {
             Game = game;
