@@ -18,6 +18,7 @@ using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.View.LiveEvent.GachaPlanes;
+using Miraren.TravellersCafe.View.LiveEvent.Easter;
 using Xunit;
 
 namespace LogicProject.Tests
@@ -237,6 +238,56 @@ namespace LogicProject.Tests
             PlaneSpawnData[] scaled = game.planeSpawnData.Where(spawn => spawn.planeType >= 2 || spawn.points < 0).ToArray();
             Assert.NotEmpty(scaled);
             Assert.All(scaled, spawn => Assert.Equal(spawn.points < 0 ? -5 * rewardMul : 3 * rewardMul, spawn.points));
+        }
+
+        [Fact]
+        public void TC_49_TheSummerGuestPaysEventToken600ComesFrom200StarsAndAddsNoCooldownAfterAVisit()
+        {
+            using CafeAt cafe = new CafeAt(2026, 7, 5, 200);
+            CoreGame game = cafe.scene.game;
+            Assert.Equal(SpecType.EventToken600, game.liveEventManager.liveEventSeasonData.eventTokenType);
+            SkyLiveEventController summer = SkyLiveEventController.GetControllerByEventType(game.liveEventManager.liveEventSeasonData.eventType);
+            Assert.Equal(new[] { "SummerSpecialUnitData" }, summer.GetEligibileSpecialUnits(game));
+            cafe.SetStars(199);
+            Assert.Null(summer.GetEligibileSpecialUnits(game));
+
+            Unit guest = AddSpecialGuest(cafe.scene, "SummerSpecialUnitData");
+            TapGuestAndAnswer(cafe.scene, guest, false);
+            BuffSummer buff = (BuffSummer)BuffLibrary.GetBuffById("BuffSummer");
+            Assert.Equal(2, buff.RefreshAndGetVisitCharges(game));
+            Assert.Equal(0, buff.GetCDUntil(game));
+        }
+
+        [Fact]
+        public void TC_50_TheEasterTokensAreGrantedOnlyAfterTheLootAnimationAndAVisitUsesOneOfThreeCharges()
+        {
+            using CafeAt cafe = new CafeAt(2026, 3, 20, 600);
+            CoreGame game = cafe.scene.game;
+            Unit guest = AddSpecialGuest(cafe.scene, "EasterSpecialUnitData");
+            TapGuestAndAnswer(cafe.scene, guest, true);
+            EasterGameOverlay overlay = MetaManager.MetaView.GetComponentInChildren<EasterGameOverlay>();
+            Assert.True(overlay.isOpen);
+
+            overlay.onGameDone(40);
+            EngineLoop.RunFrame(0.1f);
+            MetaManager.MetaView.GetComponentsInChildren<SpecialGuestWatchAdsDialog>().First(d => d.isOpen).OnRejectButtonClick();
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(MetaManager.MetaView.GetSubView<UIChestOpeningView>().isOpen);
+            Assert.Equal(0, game.liveEventManager.GetTokenCount(SpecType.TokenEaster));
+            for (int i = 0; i < 60 && game.liveEventManager.GetTokenCount(SpecType.TokenEaster) == 0; i++)
+            {
+                Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+                EngineLoop.RunFrame(0.1f);
+                Input.touches = new Touch[0];
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.False(overlay.isOpen);
+            Assert.False(MetaManager.MetaView.GetSubView<UIChestOpeningView>().isOpen);
+            Assert.Equal(40, game.liveEventManager.GetTokenCount(SpecType.TokenEaster));
+
+            BuffEaster buff = (BuffEaster)BuffLibrary.GetBuffById("BuffEaster");
+            Assert.Equal(2, buff.RefreshAndGetVisitCharges(game));
+            Assert.Equal(14400, buff.GetNextChargeAt(game) - global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds());
         }
 
         [Fact]

@@ -64,7 +64,7 @@ namespace Miraren.TravellersCafe.Buff
 
                 // The intro dialog plays only while the guest named by this unlock check is still
                 // locked.
-                if (!context.game.IsGuestUnlocked(nameof(EasterSpecialUnitData)))
+                if (!context.game.IsGuestUnlocked(nameof(SummerSpecialUnitData)))
                 {
                     unit.SetUnitState(new UnitStateDialog());
                     context.view.StartCoroutine(IntroDialog(context, GetIntroDialogSequence(),

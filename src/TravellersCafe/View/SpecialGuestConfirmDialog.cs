@@ -17,12 +17,11 @@ namespace Miraren.TravellersCafe.View
         public System.Action RejectedCallback { get; set; }
 
         /// <summary>
-        /// Without its prefab the dialog makes its own parts: the cost and the two texts.
+        /// Without its prefab the dialog makes its own parts: the cost (the dialog's own chest view) and the two texts.
         /// </summary>
         void Awake()
         {
-            uiCost = uiCost ?? new UnityEngine.GameObject("Cost").AddComponent<UIChest>();
-            uiCost.transform.SetParent(transform, false);
+            uiCost = uiCost ?? gameObject.AddComponent<UIChest>();
             flavorText = flavorText ?? new UnityEngine.GameObject("FlavorText").AddComponent<TextMeshProUGUI>();
             flavorText.transform.SetParent(transform, false);
             descText = descText ?? new UnityEngine.GameObject("DescText").AddComponent<TextMeshProUGUI>();
