@@ -529,5 +529,20 @@ namespace LogicProject.Tests
                 hearts.runtimePerksCache[2] = heartPerks[1];
             }
         }
+
+        [Fact]
+        public void APrestigeBeforeEveryQuestIsDoneThrowsAndLeavesTheChapter()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                EngineLoop.RunFrame(0.25f);
+                game.questManager.questsCompleted = game.cachedQuests.Length - 1;
+
+                Assert.Throws<UnityException>(() => context.Ai.Prestige());
+                Assert.Equal((0, 0), (game.playerStatsManager.GetPlayerStat<int>(PlayerStat.ChapterNum), game.playerStatsManager.GetPlayerStat<int>(PlayerStat.SubchapterNum)));
+            });
+        }
     }
 }
