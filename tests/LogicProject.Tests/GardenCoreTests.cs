@@ -143,18 +143,18 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void UnitRunsOnlyItsNewestUnfinishedAction()
+        public void UnitRunsItsQueuedActionsInOrder()
         {
             Unit unit = new Unit(1, "Gardener001StaffUnitTemplate");
             AIAction first = new AIAction(1);
-            AIAction newest = new AIAction(2);
+            AIAction next = new AIAction(2);
             unit.ai.aiActions.Add(first);
-            unit.ai.aiActions.Add(newest);
+            unit.ai.aiActions.Add(next);
             unit.ai.OnUpdate(null, 0.1f, unit);
 
-            Assert.False(first.isCompleted);
-            Assert.True(newest.isCompleted);
-            Assert.Same(newest, unit.ai.GetAIActionOfType("AIAction"));
+            Assert.True(first.isCompleted);
+            Assert.False(next.isCompleted);
+            Assert.Same(next, unit.ai.GetAIActionOfType("AIAction"));
         }
 
         [Fact]

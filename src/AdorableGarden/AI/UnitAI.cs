@@ -5,7 +5,7 @@ using Pathfinding.Util;
 namespace Miraren.AdorableGarden.AI
 {
     /// <summary>
-    /// A unit's AI state: its queue of actions (the newest runs), the dispatchers it has been
+    /// A unit's AI state: its queue of actions (run in order), the dispatchers it has been
     /// through, its path-following cursor and a small key/value store.
     /// </summary>
     public class UnitAI
@@ -23,14 +23,12 @@ namespace Miraren.AdorableGarden.AI
         private readonly Dictionary<string, object> dataStore = new Dictionary<string, object>();
 
         /// <summary>
-        /// Runs the newest action until it is completed.
+        /// Runs the first action not yet completed: a dispatcher may queue several (find a path,
+        /// move, face, wait) and they run one after another.
         /// </summary>
         public void OnUpdate(LogicContext context, float deltaTime, Unit unit)
         {
-            if (aiActions.Count > 0 && !aiActions[aiActions.Count - 1].isCompleted)
-            {
-                aiActions[aiActions.Count - 1].OnUpdate(context, deltaTime, unit);
-            }
+            aiActions.Find(aiAction => !aiAction.isCompleted)?.OnUpdate(context, deltaTime, unit);
         }
 
         /// <summary>
