@@ -30,8 +30,6 @@ namespace Miraren
         ChapterCleared,
         SERVER_TIME_ADJUSTED_NOW,
         AP,
-        ActiveSecPlayed,
-        ActiveSecPlayedBoost,
         AppAliveSecCounted,
         BookIdx,
         CashSpent,
@@ -92,7 +90,6 @@ namespace Miraren
         ToDButterflyCurrLvl,
         ToDButterflyDeaths,
         ToDButterflyDeltaUntilLvlSec,
-        TotalSecPlayed,
         TubeShooterPlayed,
         TutorialLevel,
         UnlockChapterMain,
@@ -120,10 +117,14 @@ namespace Miraren
         SUBCHAPTER = SubChapter,
         StoryMainChapter = MainChapter,
         StorySubChapter = SubChapter,
-        TotalActiveSecPlayed = ActiveSecPlayed,
+        TotalActiveSecPlayed = ActivePlayTimeSecInMemory,
         TotalChapterComplete = ChapterCleared,
         XpLevel = PlayerLevel,
         level = PlayerLevel,
-        activeSecPlayed = ActivePlayTimeSecInMemory
+        activeSecPlayed = ActivePlayTimeSecInMemory,
+        // The seconds of active play the garden AI counts, under the names the timers read them by.
+        ActiveSecPlayed = ActivePlayTimeSecInMemory,
+        ActiveSecPlayedBoost = ActivePlayTimeSecInMemory,
+        TotalSecPlayed = ActivePlayTimeSecInMemory
     }
 }
