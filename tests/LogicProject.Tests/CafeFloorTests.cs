@@ -339,22 +339,22 @@ namespace LogicProject.Tests
             CoreGameScene scene = StartCafe();
             GuestsManager guests = scene.game.guestsManager;
             guests.numGuestsSummoned = CoreGameSettings.GetSettings().initialGuestList.Length;
-            UnitData.Add(new LimitedTimeGuestUnitData("SailorRheaGuestUnitData", 2f, 4));
+            UnitData.Add(new LimitedTimeGuestUnitData("SailorRheaGuestUnitData", 2f, 5));
             // Four unlocked guests: n = 1.25, so one skipped 3 times weighs 0.1 + 1.25^3 - 1 = 1.053 and the others 0.1.
             int picksOfSkipped = 0;
             int picksOfLimited = 0;
             for (int i = 0; i < 4000; i++)
             {
-                guests.unlockedGuests = new System.Collections.Generic.HashSet<int> { 0, 1, 2, 3 };
+                guests.unlockedGuests = new System.Collections.Generic.HashSet<int> { 1, 2, 3, 4 };
                 guests.numToNextNewGuest = 10;
                 guests.guestLastPicked.Clear();
-                guests.guestLastPicked[1] = 3;
+                guests.guestLastPicked[2] = 3;
                 string picked = GuestManagerAIController.PickNextGuest(scene.ai.context, false);
                 picksOfSkipped += picked == "Beaver01GuestUnitData" ? 1 : 0;
-                // Guest 3 swapped for a limited-time guest just picked: it weighs 3 x 0.1, 0.3 of 1.553.
-                guests.unlockedGuests = new System.Collections.Generic.HashSet<int> { 0, 1, 2, 4 };
+                // Guest 4 swapped for a limited-time guest just picked: it weighs 3 x 0.1, 0.3 of 1.553.
+                guests.unlockedGuests = new System.Collections.Generic.HashSet<int> { 1, 2, 3, 5 };
                 guests.guestLastPicked.Clear();
-                guests.guestLastPicked[1] = 3;
+                guests.guestLastPicked[2] = 3;
                 picksOfLimited += GuestManagerAIController.PickNextGuest(scene.ai.context, false) == "SailorRheaGuestUnitData" ? 1 : 0;
             }
             Assert.InRange(picksOfSkipped / 4000.0, 0.75, 0.81);
@@ -530,6 +530,27 @@ namespace LogicProject.Tests
             Assert.True(scene.game.GetNumWatchAdsToBake() > 0);
             Assert.Single(scene.ai.BakeBread(true));
             Assert.Equal(3, scene.game.CountBreads());
+        }
+            [Fact]
+        public void AWatchedAdRunsTheStaffAdHookAndTheSeerDropsAcorns()
+        {
+            EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            for (int i = 0; i < 3; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            UnitData.Add(new StaffUnitData("SeerStaffUnitData", 2f, "BuffSeer", CoreGameSettings.GetSettings().campRoomId, "CampSeerPickup"));
+            scene.game.UnlockStaff("SeerStaffUnitData");
+            EngineLoop.RunFrame(0.1f);
+            bool watched = false;
+            scene.ai.WatchAd("SeerTest", global::Miraren.Ads.SkyAdsCategory.None, isWatched => watched = isWatched);
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(watched);
+            Item reward = Assert.Single(scene.game.itemsManager.items.Values, item => item.groupId.StartsWith("SeerReward"));
+            Assert.Equal((SpecType.ACORN, 300L), (reward.reward.specType, reward.reward.dropCount.RoundToLong()));
+            EngineLoop.Reset();
         }
     }
 }

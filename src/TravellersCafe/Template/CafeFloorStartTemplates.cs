@@ -3,7 +3,7 @@ using Miraren.Numeric;
 namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
-    /// What the cafe floor, staff and sanctuary start with: the guests (each with its own guest book index),
+    /// What the cafe floor, staff and sanctuary start with: the guests (each with its own guest book index, from 1: 0 is no guest),
     /// three dishes (fast, average, slow), the promoter and chef, three breads, the camp's bath, outhouse and tents, the cafe's, bakery's and truck's facilities, the
     /// sanctuary's decor slots
     /// (pots, makers, hatcheries, barn, fence) and one seed, sweet, chocolate, fairy and egg; the pets and skins the permanent offers sell.
@@ -16,7 +16,7 @@ namespace Miraren.TravellersCafe.Template
             string[] guestIds = { "Rabbit01GuestUnitData", "Beaver01GuestUnitData", "Lion01GuestUnitData", "SoloRabbitGuestUnitData" };
             for (int i = 0; i < guestIds.Length; i++)
             {
-                UnitData.Add(new GuestUnitData(guestIds[i], 2f, i, i * 10));
+                UnitData.Add(new GuestUnitData(guestIds[i], 2f, i + 1, i * 10));
             }
             CafeRecipeData.Add(new CafeRecipeData("PancakeRecipeData", 15, 0));
             CafeRecipeData.Add(new CafeRecipeData("OmeletteRecipeData", 25, 10));
@@ -38,13 +38,14 @@ namespace Miraren.TravellersCafe.Template
                 slot.useSecMin = 10;
                 slot.useSecMax = 26;
             }
-            // The camp's three tents (AIDispatchCoreGame's campers): where the camper stays and where it pays.
+            // The camp's three tents (AIDispatchCoreGame's campers): where the camper stays and where it pays; where the seer pays.
             for (int i = 0; i < 3; i++)
             {
                 DecorSlotData tent = CafeStartTemplates.AddSlot(camp, "CampTent" + (i + 1) + "DecorSlotData", "CampTent" + (i + 1) + "Decor");
                 tent.placements.Add(new PlacementData("CampTentUse" + i, PlacementType.Normal, new UnityEngine.Vector2(12f + 2f * i, 8f)));
                 tent.placements.Add(new PlacementData("CampTentPickup" + i, PlacementType.Pay, new UnityEngine.Vector2(12f + 2f * i, 7f)));
             }
+            camp.placements.Add(new PlacementData("CampSeerPickup", PlacementType.Pay, new UnityEngine.Vector2(17f, 4f)));
             // The other facilities the guests' routing names (AIDispatchCoreGame), and the truck.
             foreach (string[] roomAndUse in new[] { new[] { settings.cafeRoomId, "CafeDessert" }, new[] { settings.cafeRoomId, "CafeBeverage" }, new[] { settings.cafeRoomId, "CafeTruck" }, new[] { settings.bakeryRoomId, "BakeryBoat" }, new[] { settings.bakeryRoomId, "BakeryKiosk1" }, new[] { settings.bakeryRoomId, "BakeryKiosk2" } })
             {
