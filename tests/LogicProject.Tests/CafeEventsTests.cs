@@ -291,6 +291,68 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void TC_51_AcceptedPridePerformerTurnsATablePickupIntoABurstOfBp3Tokens()
+        {
+            using CafeAt cafe = new CafeAt(2026, 6, 5, 600);
+            CoreGame game = cafe.scene.game;
+            Assert.Equal(SpecType.BP3, game.liveEventManager.liveEventSeasonData.eventTokenType);
+            Unit performer = AddSpecialGuest(cafe.scene, "PrideSpecialUnitData");
+            TapGuestAndAnswer(cafe.scene, performer, true);
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<UnitStatePridePerform>(performer.unitState);
+
+            System.Collections.Generic.List<Item> dropped = new System.Collections.Generic.List<Item>();
+            game.ModelEventItemDropped += data => dropped.Add(data.item);
+            AIUtil.Pay(cafe.scene.ai.context, performer, "CafeTablePickup0", new[] { LootData.Chest.ChestAcorn(5) }, "Table", Item.ItemProperty.None);
+            for (int i = 0; i < 20; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Item[] tokens = dropped.Where(item => item.reward.specType == SpecType.BP3).ToArray();
+            Assert.NotEmpty(tokens);
+            Assert.All(tokens, token => Assert.Equal(tokens[0].reward.dropCount, token.reward.dropCount));
+        }
+
+        /// <summary>
+        /// The time-limited guest pays at a table (with the property its buff asks for) and the letters or lanterns
+        /// its buff buries in the other rooms are returned.
+        /// </summary>
+        static Item[] GuestPaysAtTable(CafeAt cafe, string guestId, Item.ItemProperty prop, string buriedPrefix)
+        {
+            CoreGame game = cafe.scene.game;
+            Unit guest = game.CreateUnit(guestId);
+            game.GetRoomByTemplateId(global::Miraren.CoreGameSettings.GetSettings().cafeRoomId).UnitEnterRoom(guest);
+            System.Collections.Generic.List<Item> dropped = new System.Collections.Generic.List<Item>();
+            game.ModelEventItemDropped += data => dropped.Add(data.item);
+            AIUtil.Pay(cafe.scene.ai.context, guest, "CafeTablePickup0", new[] { LootData.Chest.ChestAcorn(5) }, "Table", prop);
+            return dropped.Where(item => item.templateId.StartsWith(buriedPrefix)).ToArray();
+        }
+
+        [Fact]
+        public void TC_52_AValentineGuestsTablePaymentBuriesLettersAndWithFourChargesLeftWaitsThreeToFiveMinutes()
+        {
+            using CafeAt cafe = new CafeAt(2026, 2, 10, 600);
+            Item[] letters = GuestPaysAtTable(cafe, "TimeLimitedValentineGuestUnitData", Item.ItemProperty.SKY_CURRENCY, "BuriedValentine");
+            Assert.InRange(letters.Length, 9, 12);
+
+            BuffValentines buff = (BuffValentines)BuffLibrary.GetBuffById("BuffValentines");
+            Assert.Equal(4, buff.RefreshAndGetVisitCharges(cafe.scene.game));
+            Assert.InRange(buff.GetCDUntil(cafe.scene.game) - global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds(), 180, 300);
+        }
+
+        [Fact]
+        public void TC_53_ALanternGuestsDishPaymentBuriesLanternsAndWithTwoChargesLeftWaitsEightToTenMinutes()
+        {
+            using CafeAt cafe = new CafeAt(2026, 1, 20, 600);
+            Item[] lanterns = GuestPaysAtTable(cafe, "TimeLimitedLanternGuestUnitData", Item.ItemProperty.RECIPE, "BuriedLantern");
+            Assert.NotEmpty(lanterns);
+
+            BuffLanterns buff = (BuffLanterns)BuffLibrary.GetBuffById("BuffLanterns");
+            Assert.Equal(2, buff.RefreshAndGetVisitCharges(cafe.scene.game));
+            Assert.InRange(buff.GetCDUntil(cafe.scene.game) - global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds(), 480, 600);
+        }
+
+        [Fact]
         public void TC_54_RotatingSixTimesSixtyDegreesGivesTheCellBack()
         {
             for (int x = -3; x <= 3; x++)

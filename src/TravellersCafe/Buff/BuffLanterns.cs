@@ -59,7 +59,7 @@ namespace Miraren.TravellersCafe.Buff
 
 			// is gacha event
 			var liveEventDef = LiveEventDefData.GetById(context.game.liveEventManager.liveEventSeasonData.id);
-			if (liveEventDef == null || liveEventDef.eventType != Template.LiveEventType.eventLanternGacha)
+			if (liveEventDef == null || liveEventDef.eventType != Template.LiveEventType.GachaLantern)
 			{
 				return;
 			}

@@ -79,7 +79,7 @@ namespace Miraren.TravellersCafe.Buff
             }
 
             // enforce own event 
-            if (eventDef.eventType != LiveEventType.VALENTINE)
+            if (eventDef.eventType != LiveEventType.Valentine)
             { 
                 return; 
             }

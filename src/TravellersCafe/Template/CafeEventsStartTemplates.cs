@@ -62,6 +62,16 @@ namespace Miraren.TravellersCafe.Template
                 UnitData.Add(new SpecialUnitData(guestsAndBuffs[i][0], 1f, guestsAndBuffs[i][1]) { guestIndex = 100 + i });
             }
             UnitData.Add(new EasterSpecialUnitData(1f, "BuffEaster") { guestIndex = 110 });
+            // The time-limited guests whose table payments bury letters and lanterns about the rooms.
+            UnitData.Add(new GuestUnitData("TimeLimitedValentineGuestUnitData", 2f, 120) { buffId = "BuffValentines" });
+            UnitData.Add(new GuestUnitData("TimeLimitedLanternGuestUnitData", 2f, 121) { buffId = "BuffLanterns" });
+            // The Pride token the performer's bursts drop on the floor, and the buried letters and lanterns.
+            ItemData.Add(new ItemData("EventTokenPrideItemData"));
+            for (int i = 1; i <= 6; i++)
+            {
+                ItemData.Add(new ItemData("BuriedValentine" + i + "ItemData"));
+                ItemData.Add(new ItemData("BuriedLantern" + i + "ItemData"));
+            }
             UnitData.Add(new SummerSpecialUnitData(1f, "BuffSummer") { guestIndex = 111 });
             foreach (string[] skinAndStaff in new[] { new[] { "ChefSantaSkinData", "Chef" }, new[] { "WaiterSnowmanSkinData", "Waiter" }, new[] { "PromoterRedNoseSkinData", "Promoter" } })
             {

@@ -11,6 +11,19 @@ namespace Miraren.TravellersCafe.View
         public PolygonCollider2D specialDropsSpawnPolygon;
 
         /// <summary>
+        /// The spawn area of a room built without its prefab: the wander area's rectangle, in room space.
+        /// </summary>
+        PolygonCollider2D AddSpawnPolygon(Template.RoomData roomData)
+        {
+            PolygonCollider2D polygon = new GameObject("SpecialDropsSpawnPolygon").AddComponent<PolygonCollider2D>();
+            polygon.transform.SetParent(transform, false);
+            Vector2 half = roomData.wanderSize * 0.5f;
+            polygon.points = new[] { new Vector2(-half.x, -half.y), new Vector2(half.x, -half.y), half, new Vector2(-half.x, half.y) };
+            polygon.offset = roomData.wanderCenter;
+            return polygon;
+        }
+
+        /// <summary>
         /// The views of the room's units, decor and items.
         /// </summary>
         public List<CafeObjectView> GetAllCafeObjectViews()

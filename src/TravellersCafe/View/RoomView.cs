@@ -26,6 +26,7 @@ namespace Miraren.TravellersCafe.View
             transform.position = roomData.worldOrigin;
             wanderArea = new Collider2D[] { AddArea("WanderArea", "AIWander") };
             specialDropsArea = new Collider2D[] { AddArea("SpecialDropsArea", "SpecialDrops") };
+            specialDropsSpawnPolygon = AddSpawnPolygon(roomData);
             foreach (PlacementData placement in roomData.placements)
             {
                 AddPlacementPoint(placement);
