@@ -406,5 +406,28 @@ namespace LogicProject.Tests
             Assert.Equal(CoreGameSettings.GetSettings().erikaSpecialUnitId, guest.templateId);
             EngineLoop.Reset();
         }
+            [Fact]
+        public void AnUnpaidOfferPurchaseGrantsNothingAndStillReportsTheResult()
+        {
+            CoreGameScene scene = StartCafeAfterTutorials();
+            SpecialOffersAISubController offers = GetSubController<SpecialOffersAISubController>(scene);
+            AddPerk(scene, SpecType.SpecTypeBuyCoins, 25);
+            EngineLoop.RunFrame(0.1f);
+            offers.OnUpdateFourFPS();
+            long gems = scene.game.GetResourceCount(SpecType.GEMS);
+            ModelEventGeneralStorePurchaseDoneData done = null;
+            scene.game.ModelEventGeneralStorePurchaseDone += data => done = data;
+
+            offers.Purchase(SkyOfferPopupStarter01Controller.OFFER_ID);
+            for (int i = 0; i < 5 && done == null; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+
+            Assert.False(string.IsNullOrEmpty(done.result.error));
+            Assert.Equal(gems, scene.game.GetResourceCount(SpecType.GEMS));
+            Assert.Equal(0, scene.game.generalStoreManager.GetPurchaseCount(SkyOfferPopupStarter01Controller.OFFER_ID, SkyOfferController.PERMANENT_OFFER_BUY_CD));
+            EngineLoop.Reset();
+        }
     }
 }

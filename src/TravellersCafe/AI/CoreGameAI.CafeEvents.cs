@@ -25,7 +25,7 @@ namespace Miraren.TravellersCafe.AI
 
         /// <summary>
         /// The store confirmed purchases: each sub-controller that sells products (offers, live events, battle
-        /// pass) grants those of its own; all the loot granted, in that order.
+        /// pass) grants those of its own (none when it has no season on); all the loot granted, in that order.
         /// </summary>
         public List<LootData.Chest> OnServerPurchaseComplete(bool isRestoring)
         {
@@ -38,12 +38,12 @@ namespace Miraren.TravellersCafe.AI
             LiveEventAISubController liveEvents = GetSubController<LiveEventAISubController>();
             if (liveEvents != null)
             {
-                grantedLoot.AddRange(liveEvents.GeneralStorePurchaseComplete(isRestoring));
+                grantedLoot.AddRange(liveEvents.GeneralStorePurchaseComplete(isRestoring) ?? new List<LootData.Chest>());
             }
             BattlePassAISubController battlePass = GetSubController<BattlePassAISubController>();
             if (battlePass != null)
             {
-                grantedLoot.AddRange(battlePass.GeneralStorePurchaseComplete(isRestoring));
+                grantedLoot.AddRange(battlePass.GeneralStorePurchaseComplete(isRestoring) ?? new List<LootData.Chest>());
             }
             return grantedLoot;
         }

@@ -74,6 +74,10 @@ namespace Miraren.TravellersCafe.Template
             }
             SkinData.Add(new SkinData("ChefGentlemanSkinData", "ChefStaffUnitData", SkinData.Rarity.Legendary));
             SkinData.Add(new SkinData("PromoterDJSkinData", settings.staffPromoterTemplateId, SkinData.Rarity.Legendary));
+            // The legendary skins the permanent offers sell.
+            SkinData.Add(new SkinData("AccountantFrenchSkinData", "AccountantStaffUnitData", SkinData.Rarity.Legendary));
+            SkinData.Add(new SkinData("IcebreakerFlowerSkinData", settings.staffIcebreakerTemplateId, SkinData.Rarity.Legendary));
+            SkinData.Add(new SkinData("WaiterNutcrackerSkinData", "WaiterStaffUnitData", SkinData.Rarity.Legendary));
             UnitData.Add(new FairyUnitData("YangFairyUnitData", 1f, null, FairyUnitData.Rarity.Common, 0));
             FairyEggData.Add(new FairyEggData("FairyEggCommonData", FairyUnitData.Rarity.Common));
             FairyEggData.Add(new FairyEggData("FairyEggRareButterflyData", FairyUnitData.Rarity.Rare));
