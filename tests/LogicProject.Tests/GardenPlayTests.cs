@@ -4,6 +4,7 @@ using Miraren;
 using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
+using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
@@ -316,6 +317,171 @@ namespace LogicProject.Tests
                 Assert.Equal(3, crateSlots.Count);
                 double expected = 100 * 1.5 * 1.5 * (double)CoreGameExt.GetCostDifficultyMul(context.game);
                 Assert.Equal(expected, (double)context.game.GetCropLvlUpCost("CropA").dropCount, 0);
+            });
+        }
+
+        [Fact]
+        public void AG_05_ACropUnpickedOnceOrTwiceWeighs175Or306AndNoTableDispatchersAreBuilt()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                for (int frame = 0; frame < 30; frame++)
+                    EngineLoop.RunFrame(1f / 30f);
+                AIDispatchCoreGarden core = context.Ai.aiDispatchCore;
+                Assert.Empty(core.aiDispatchEatAtTables);
+
+                context.Game.UnlockFloorOnly("Tomato001CropTemplate");
+                context.Game.rng = new RandomUtil.Generator(5);
+                int[] seen = new int[3], switched = new int[3];
+                string last = null;
+                int waited = 0;
+                for (int i = 0; i < 20000; i++)
+                {
+                    core.cropSelector.GenerateCropOrder(context, out string crop, out int count);
+                    if (waited is 1 or 2)
+                    {
+                        seen[waited]++;
+                        if (crop != last)
+                            switched[waited]++;
+                    }
+                    waited = crop == last ? waited + 1 : 1;
+                    last = crop;
+                }
+                Assert.Equal(1.75 / 2.75, switched[1] / (double)seen[1], 2);
+                Assert.Equal(3.0625 / 4.0625, switched[2] / (double)seen[2], 2);
+            });
+        }
+
+        [Fact]
+        public void AG_10_AnAffordablePerkBeatsACheaperLevelAndTheFifthPerkIsTheLast()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                CropFloorDef carrot = GardenTemplate.GetGardenTemplateById(game.gardenTemplateId).cropFloorDefs[0];
+                carrot.costCoeff = new IdleNum(400);
+                carrot.perkDefsValue = Enumerable.Range(0, 5).Select(i => new PerkDef { perk = new LootChest(SpecType.PerkGardeningFloorPrice, new IdleNum(2)), cost = LootChest.ChestGold(new IdleNum(500)) }).ToArray();
+                game.UnlockFloorOnly(carrot.defId);
+                game.ModifyPlayerStatInt(PlayerStat.Level, 1);
+                game.GrantLoot(LootChest.ChestGold(new IdleNum(600)));
+
+                EngineLoop.RunFrame(0.25f);
+                Assert.Equal((AutoUpgradeType.Perk, 0, 500.0), (game.cachedAutoUpgradeOption.upgradeType, game.cachedAutoUpgradeOption.tgtLvl, (double)game.cachedAutoUpgradeOption.cost));
+
+                game.GrantLoot(LootChest.ChestGold(new IdleNum(10000)));
+                void BuyCheapestPerk()
+                {
+                    context.View.ViewEventManualPerkPurchaseRequested(EventDataPool.instance.GetViewEventManualPerkPurchaseRequestedData(game.GetManualPerkList()[0]));
+                    EngineLoop.RunFrame(0.25f);
+                }
+                for (int i = 0; i < 3; i++)
+                    BuyCheapestPerk();
+                Assert.Equal((AutoUpgradeType.Perk, 3), (game.cachedAutoUpgradeOption.upgradeType, game.cachedAutoUpgradeOption.tgtLvl));
+                BuyCheapestPerk();
+                BuyCheapestPerk();
+                Assert.Equal(-1, FloorAISubControllerExt.GetNextPerkDefIndex(carrot.perkDefsValue, game.floorManager.GetFloor(carrot.defId)));
+                Assert.Equal(AutoUpgradeType.Level, game.cachedAutoUpgradeOption.upgradeType);
+                Assert.Equal(10600.0 - 5 * 500, (double)game.GetResourceCount(SpecType.Currency_Magic_COIN));
+            });
+        }
+
+        [Fact]
+        public void AG_11_FiveGardenerDrawsOfferTwoEpicAndThreeRareAndTheChosenGardenerSpawns()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                UnitTemplate.Register(new CommonStaffUnitTemplate { templateId = "Common001StaffUnitTemplate" });
+                UnitTemplate.Register(new RareStaffUnitTemplate { templateId = "Rare001StaffUnitTemplate" });
+                UnitTemplate.Register(new EpicStaffUnitTemplate { templateId = "Epic001StaffUnitTemplate" });
+                Floor floor = game.floorManager.GetFloor("Carrot001CropTemplate");
+                game.GrantLoot(LootChest.ChestGold(GardenGameExt.GetFloorUnlockCost(game.gardenTemplateId, floor.floorId, game.gardenLvl)));
+
+                context.View.ViewEventFloorUnlockRequested(EventDataPool.instance.GetViewEventFloorUnlockRequestedData(floor.floorId));
+                List<string> offered = new List<string> { floor.staffChoice[1].rewards[0].dropType };
+                for (int i = 0; i < 4; i++)
+                {
+                    LootChoice[] before = floor.staffChoice;
+                    context.View.ViewEventFloorRerollGardener(EventDataPool.instance.GetViewEventFloorRerollGardenerData(floor.floorId));
+                    for (int frame = 0; frame < 30 && floor.staffChoice == before; frame++)
+                        EngineLoop.RunFrame(0.001f);
+                    offered.Add(floor.staffChoice[1].rewards[0].dropType);
+                }
+                Assert.Equal(new[] { 2, 3 }, new[] { "Epic001StaffUnitTemplate", "Rare001StaffUnitTemplate" }.Select(id => offered.Count(o => o == id)));
+
+                context.Ai.GetAISubController<FloorAISubController>().ChooseGardener(floor.floorId, 0, 0, null);
+                Assert.Equal("Common001StaffUnitTemplate", floor.staffId);
+                Assert.True(game.CalcNumGardenersForFloor(floor.floorId) >= 1);
+                Assert.Equal(game.CalcNumGardenersForFloor(floor.floorId), floor.unitsManager.units.Values.Count(unit => unit.templateId == floor.staffId));
+            });
+        }
+
+        [Fact]
+        public void AG_14_APrestigeFromChapterTwoSubChapterOneCountsThreePlusFourPlusOne()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                int[] numSubChaps = { 3, 4, 3 };
+                for (int i = 0; i < numSubChaps.Length; i++)
+                    ChapterTemplate.Register(new ChapterTemplate { templateId = "PlayChapter00" + i, chapterIndex = i, subChapterGardenTemplateIds = Enumerable.Repeat(game.gardenTemplateId, numSubChaps[i]).ToArray() });
+                EngineLoop.RunFrame(0.25f);
+                game.questManager.questsCompleted = game.cachedQuests.Length;
+                game.SetPlayerStat(PlayerStat.ChapterNum, 2);
+                game.SetPlayerStat(PlayerStat.SubchapterNum, 1);
+                AdjustSdk.Adjust.TrackedEvents.Clear();
+
+                context.View.ViewEventGardenPrestigeRequested(EventDataPool.instance.GetViewEventPrestigeRequestedData());
+
+                AdjustSdk.AdjustEvent snapshot = Assert.Single(AdjustSdk.Adjust.TrackedEvents, e => e.CallbackParameters.GetValueOrDefault("event_name") == "PrestigeSnapshot");
+                Assert.Equal(("8", "2", "1"), (snapshot.CallbackParameters["prestigeCount"], snapshot.CallbackParameters["oldChapter"], snapshot.CallbackParameters["oldSubChapter"]));
+                Assert.Equal((2, 2), (game.playerStatsManager.GetPlayerStat<int>(PlayerStat.ChapterNum), game.playerStatsManager.GetPlayerStat<int>(PlayerStat.SubchapterNum)));
+            });
+        }
+
+        [Fact]
+        public void AG_18_ADismissedBoostBacksOffByHalfAnInvestorCooldownAndAClaimResetsTo180Seconds()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                UnitTemplate.Register(new BoostUnitTemplate { templateId = "MvSpdBoostUnitTemplate" });
+                InvestorGardenAISubController investor = context.Ai.GetAISubController<InvestorGardenAISubController>();
+                game.SetPlayerStat(PlayerStat.CurrentSubChapStage, 2);
+                string cdKey = InvestorGardenAISubControllerExt.PERSIST_VAR_MVSPD_BOOST_CD;
+                Unit SpawnBoost()
+                {
+                    game.persistVarsManager.SetVar(cdKey, IdleTimer.Create(0, 0f));
+                    for (int frame = 0; frame < 30 && game.GetUnit(investor.mvSpdUnitInstanceId) == null; frame++)
+                        EngineLoop.RunFrame(0.1f);
+                    return game.GetUnit(investor.mvSpdUnitInstanceId);
+                }
+                List<float> cooldowns = new List<float>();
+                for (int n = 1; n <= 2; n++)
+                {
+                    Unit boost = SpawnBoost();
+                    for (int frame = 0; frame < 100 && !(boost.unitState is UnitStateBoostMvSpd); frame++)
+                        EngineLoop.RunFrame(0.1f);
+                    context.View.ViewEventMvSpdBoostRequested(EventDataPool.instance.GetViewEventMvSpdBoostRequestedData(0));
+                    for (int frame = 0; frame < 200 && investor.mvSpdUnitInstanceId > 0; frame++)
+                        EngineLoop.RunFrame(0.1f);
+                    cooldowns.Add(game.persistVarsManager.GetVar<IdleTimer>(cdKey).durationSec);
+                }
+                Assert.Equal(new[] { 120f, 150f }, cooldowns);
+
+                Unit claimed = SpawnBoost();
+                for (int frame = 0; frame < 100 && !(claimed.unitState is UnitStateBoostMvSpd); frame++)
+                    EngineLoop.RunFrame(0.1f);
+                game.UpdateMetaPerk("WatchAdMvSpdSharedPerkTemplate", PerkStatus.Equipped, 0, KeyValueGeneric.Create("unlockTillIdleTimer", IdleTimer.Create(0, 100f)));
+                context.View.ViewEventMvSpdBoostRequested(EventDataPool.instance.GetViewEventMvSpdBoostRequestedData(1));
+                for (int frame = 0; frame < 30 && InvestorGardenAISubControllerExt.GetPerkSecLeft("WatchAdMvSpdSharedPerkTemplate", context) < 150f; frame++)
+                    EngineLoop.RunFrame(0.001f);
+                Assert.Equal(180f, InvestorGardenAISubControllerExt.GetPerkSecLeft("WatchAdMvSpdSharedPerkTemplate", context));
             });
         }
     }

@@ -47,6 +47,8 @@ namespace Miraren.TravellersCafe.Template
                 UnitData.Add(new UnitData(guestId, 2f, true));
             }
             CafeFloorStartTemplates.Register();
+            CafeProgressionStartTemplates.Register();
+            CafeEventsStartTemplates.Register();
         }
 
         static RoomData AddRoom(string roomId, int index)
