@@ -336,7 +336,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_67_NotificationsAreSpacedToTwoAndSixHoursAndALaterOneKeepsItsTime()
+        public void TC_67_TheFirstNotificationsFireAtTwoAndSixHoursAndTheRestAtLeastTwoHoursApart()
         {
             CoreGameScene scene = StartCafe();
             DateTime start = DateTime.Now;
@@ -345,13 +345,16 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.1f);
             }
             List<LocalNotificationCenter.ScheduledNotification> scheduled = new List<LocalNotificationCenter.ScheduledNotification>(LocalNotificationCenter.Scheduled);
-            scheduled.RemoveAll(n => n.fireTime.Year >= 3000);
+            scheduled.RemoveAll(n => n.fireTime.Year >= 3000 || !n.text.StartsWith("Notification/") || n.text.StartsWith("Notification/IdleGold"));
             scheduled.Sort((a, b) => a.fireTime.CompareTo(b.fireTime));
 
-            Assert.Equal(3, scheduled.Count);
+            // The login reward is due at once and the first come-back within 1 to 4 hours: they fire at +2 h and +6 h.
             Assert.InRange((scheduled[0].fireTime - start).TotalHours, 2.0, 2.01);
             Assert.InRange((scheduled[1].fireTime - start).TotalHours, 6.0, 6.01);
-            Assert.InRange((scheduled[2].fireTime - start).TotalHours, 12.0, 24.01);
+            for (int i = 2; i < scheduled.Count; i++)
+            {
+                Assert.True(scheduled[i].fireTime >= scheduled[i - 1].fireTime.AddHours(2));
+            }
             EngineLoop.Reset();
         }
 

@@ -17,7 +17,6 @@ namespace Miraren.TravellersCafe.Core
             hud.upgradeButton = BlankPrefabParts.Add(AddChild<UpgradeButtonView>(hud.transform, "UpgradeButton"));
             hud.staffManageButton = BlankPrefabParts.Add(AddChild<StaffManageButtonView>(hud.transform, "StaffManageButton"));
             hud.guestManageButton = BlankPrefabParts.Add(AddChild<GuestManageButtonView>(hud.transform, "GuestManageButton"));
-            hud.guidedTaskButton = BlankPrefabParts.Add(AddChild<GuidedTaskButtonView>(hud.transform, "GuidedTaskButton"));
             hud.battlePassButton = BlankPrefabParts.Add(AddChild<BattlePassButtonView>(hud.transform, "BattlePassButton"));
             hud.storeButton = BlankPrefabParts.Add(AddChild<StoreButtonView>(hud.transform, "StoreButton"));
             foreach (SpecType specType in new[] { SpecType.ACORNS, SpecType.GEMS, SpecType.STARS })
