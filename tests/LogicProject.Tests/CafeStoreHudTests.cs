@@ -396,10 +396,6 @@ namespace LogicProject.Tests
         {
             CoreGameScene scene = StartCafeAfterTutorials();
             AddPerk(scene, SpecType.SpecialGuestChance, 30);
-            if (UnitData.GetUnitById(CoreGameSettings.GetSettings().erikaSpecialUnitId) == null)
-            {
-                UnitData.Add(new SpecialUnitData(CoreGameSettings.GetSettings().erikaSpecialUnitId, 2f, "BuffErika"));
-            }
             // The special guests' dispatcher as the AI ticks it (the monitor's sanctuary tutorial would pause the AI).
             for (int i = 0; i < 10 * 30 && scene.ai.aiSpecialUnits.unitIds.Count == 0; i++)
             {
