@@ -21,7 +21,7 @@ namespace Miraren.AdorableGarden.Core
         /// player's state the garden holds, BaseGame's "shared by every game scene"), its view, AI and
         /// context, linked to the garden both ways; their events reach their handlers.
         /// </summary>
-        void Start()
+        void CreateYardAndHouse()
         {
             YardHouseStartTemplates.Register();
             YardGame yardGame = ShareBaseGame(new YardGame { gardenGame = context.Game });
