@@ -26,6 +26,10 @@ namespace Miraren.TravellersCafe.Template
 
             cafe.placements.Add(new PlacementData("CafeEntrance_1", PlacementType.Normal, new Vector2(10f, 0.5f)));
             cafe.placements.Add(new PlacementData("CafeEntrance_2", PlacementType.Normal, new Vector2(12f, 0.5f)));
+            // Where the special guests wait (AIDispatchSpecialUnit's wait points).
+            cafe.placements.Add(new PlacementData("CafeSpecialUnitWait0", PlacementType.Normal, new Vector2(6f, 2f)));
+            cafe.placements.Add(new PlacementData("CafeSpecialUnitWait1", PlacementType.Normal, new Vector2(14f, 2f)));
+            cafe.placements.Add(new PlacementData("CafeSpecialUnitStoryWait0", PlacementType.Normal, new Vector2(8f, 2f)));
             DecorSlotData entrance = AddSlot(cafe, settings.cafeEntranceDecorSlotId, "CafeEntranceDecor");
             for (int i = 0; i < 4; i++)
             {
