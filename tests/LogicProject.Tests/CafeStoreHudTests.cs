@@ -97,7 +97,6 @@ namespace LogicProject.Tests
             SkyOfferPopupOverlay overlay = SkyOfferPopupOverlayController.OpenOverlay(scene.game, scene.view, popup, false);
             Assert.True(overlay.isOpen);
             Assert.Same(popup, overlay.OfferSet);
-
             EngineLoop.Reset();
         }
 
