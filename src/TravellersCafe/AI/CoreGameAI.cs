@@ -140,6 +140,7 @@ namespace Miraren.TravellersCafe.AI
                     aiPets.OnUpdate10FPS(context, TICK_10FPS);
                     aiFairy.OnUpdate10FPS(context, TICK_10FPS);
                     aiSpecialUnits.OnUpdate10FPS(context, TICK_10FPS);
+                    CoreGameAIExtension.Update10FPS(context, TICK_10FPS);
                     CoreGameAIExtension.Update10FPSGuidedTask(context);
                 }
             }
