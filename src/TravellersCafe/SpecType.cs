@@ -302,13 +302,11 @@ namespace Miraren.TravellersCafe
         UNLOCK_SKIN,
         UPGRADER,
         UPGRADE_DECOR,
-        UPGRADE_FAIRY,
         UPGRADE_SKIN,
         Unit,
         Variety,
         VipDecor,
         VipQuestPoint,
-        WATCH_AD,
         WATCH_PREMIUM_ADVERTISEMENT,
         WATERING_LEVEL_CAP,
         WINDMILL_PROFIT_SCALE,
@@ -354,6 +352,9 @@ namespace Miraren.TravellersCafe
         UNLOCK_ROOM = Room_Unlock,
         W_Aticket = SKIP_AD_TICKET,
         T_Ad = AD_PURCHASE,
+        WATCH_AD = AD_PURCHASE,
+        // Fairy shards, as the chest names and the loot grant read them.
+        UPGRADE_FAIRY = Fairy_Shard,
         Iap = IAP,
         // The player's stars, as the live events and the rest of the cafe read them.
         Star = STAR,
