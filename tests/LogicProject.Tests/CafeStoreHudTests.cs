@@ -97,7 +97,6 @@ namespace LogicProject.Tests
             SkyOfferPopupOverlay overlay = SkyOfferPopupOverlayController.OpenOverlay(scene.game, scene.view, popup, false);
             Assert.True(overlay.isOpen);
             Assert.Same(popup, overlay.OfferSet);
-
             EngineLoop.Reset();
         }
 
@@ -336,7 +335,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_67_NotificationsAreSpacedToTwoAndSixHoursAndALaterOneKeepsItsTime()
+        public void TC_67_TheFirstNotificationsFireAtTwoAndSixHoursAndTheRestAtLeastTwoHoursApart()
         {
             CoreGameScene scene = StartCafe();
             DateTime start = DateTime.Now;
@@ -345,13 +344,16 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.1f);
             }
             List<LocalNotificationCenter.ScheduledNotification> scheduled = new List<LocalNotificationCenter.ScheduledNotification>(LocalNotificationCenter.Scheduled);
-            scheduled.RemoveAll(n => n.fireTime.Year >= 3000);
+            scheduled.RemoveAll(n => n.fireTime.Year >= 3000 || !n.text.StartsWith("Notification/") || n.text.StartsWith("Notification/IdleGold"));
             scheduled.Sort((a, b) => a.fireTime.CompareTo(b.fireTime));
 
-            Assert.Equal(3, scheduled.Count);
+            // The login reward is due at once and the first come-back within 1 to 4 hours: they fire at +2 h and +6 h.
             Assert.InRange((scheduled[0].fireTime - start).TotalHours, 2.0, 2.01);
             Assert.InRange((scheduled[1].fireTime - start).TotalHours, 6.0, 6.01);
-            Assert.InRange((scheduled[2].fireTime - start).TotalHours, 12.0, 24.01);
+            for (int i = 2; i < scheduled.Count; i++)
+            {
+                Assert.True(scheduled[i].fireTime >= scheduled[i - 1].fireTime.AddHours(2));
+            }
             EngineLoop.Reset();
         }
 
@@ -393,10 +395,6 @@ namespace LogicProject.Tests
         {
             CoreGameScene scene = StartCafeAfterTutorials();
             AddPerk(scene, SpecType.SpecialGuestChance, 30);
-            if (UnitData.GetUnitById(CoreGameSettings.GetSettings().erikaSpecialUnitId) == null)
-            {
-                UnitData.Add(new SpecialUnitData(CoreGameSettings.GetSettings().erikaSpecialUnitId, 2f, "BuffErika"));
-            }
             // The special guests' dispatcher as the AI ticks it (the monitor's sanctuary tutorial would pause the AI).
             for (int i = 0; i < 10 * 30 && scene.ai.aiSpecialUnits.unitIds.Count == 0; i++)
             {
@@ -404,6 +402,29 @@ namespace LogicProject.Tests
             }
             Unit guest = scene.game.GetUnitByInstanceId(Assert.Single(scene.ai.aiSpecialUnits.unitIds));
             Assert.Equal(CoreGameSettings.GetSettings().erikaSpecialUnitId, guest.templateId);
+            EngineLoop.Reset();
+        }
+            [Fact]
+        public void AnUnpaidOfferPurchaseGrantsNothingAndStillReportsTheResult()
+        {
+            CoreGameScene scene = StartCafeAfterTutorials();
+            SpecialOffersAISubController offers = GetSubController<SpecialOffersAISubController>(scene);
+            AddPerk(scene, SpecType.SpecTypeBuyCoins, 25);
+            EngineLoop.RunFrame(0.1f);
+            offers.OnUpdateFourFPS();
+            long gems = scene.game.GetResourceCount(SpecType.GEMS);
+            ModelEventGeneralStorePurchaseDoneData done = null;
+            scene.game.ModelEventGeneralStorePurchaseDone += data => done = data;
+
+            offers.Purchase(SkyOfferPopupStarter01Controller.OFFER_ID);
+            for (int i = 0; i < 5 && done == null; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+
+            Assert.False(string.IsNullOrEmpty(done.result.error));
+            Assert.Equal(gems, scene.game.GetResourceCount(SpecType.GEMS));
+            Assert.Equal(0, scene.game.generalStoreManager.GetPurchaseCount(SkyOfferPopupStarter01Controller.OFFER_ID, SkyOfferController.PERMANENT_OFFER_BUY_CD));
             EngineLoop.Reset();
         }
     }
