@@ -19,6 +19,7 @@ using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.View.LiveEvent.GachaPlanes;
 using Miraren.TravellersCafe.View.LiveEvent.Easter;
+using Miraren.TravellersCafe.View.LiveEvent.HarvestSpice;
 using Xunit;
 
 namespace LogicProject.Tests
@@ -350,6 +351,50 @@ namespace LogicProject.Tests
             BuffLanterns buff = (BuffLanterns)BuffLibrary.GetBuffById("BuffLanterns");
             Assert.Equal(2, buff.RefreshAndGetVisitCharges(cafe.scene.game));
             Assert.InRange(buff.GetCDUntil(cafe.scene.game) - global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds(), 480, 600);
+        }
+
+        [Fact]
+        public void TC_55_TheWinterGuestComesFrom200StarsUntilTheTokensCoverTheRestOfTheDecoyStore()
+        {
+            using CafeAt cafe = new CafeAt(2026, 12, 5, 200);
+            CoreGame game = cafe.scene.game;
+            LiveEventSeasonData season = game.liveEventManager.liveEventSeasonData;
+            SkyLiveEventController winter = SkyLiveEventController.GetControllerByEventType(season.eventType);
+            Assert.IsType<SkyLiveEventWinterController>(winter);
+            Assert.Equal(LiveEventType.Decoy, winter.GetEventType());
+            Assert.Equal(new[] { "WinterSpecialUnitData" }, winter.GetEligibileSpecialUnits(game));
+            cafe.SetStars(199);
+            Assert.Null(winter.GetEligibileSpecialUnits(game));
+            cafe.SetStars(200);
+
+            long storeCost = season.eventStore.offerRows.SelectMany(row => row.offers).Where(offer => offer.boughtCount < offer.maxPurchaseCount).Sum(offer => offer.cost.dropCount.RoundToLong());
+            game.GrantLoot(LootData.Chest.ChestEventTokenWinter(storeCost - 1));
+            Assert.Equal(new[] { "WinterSpecialUnitData" }, winter.GetEligibileSpecialUnits(game));
+            game.GrantLoot(LootData.Chest.ChestEventTokenWinter(1));
+            Assert.Null(winter.GetEligibileSpecialUnits(game));
+        }
+
+        [Fact]
+        public void TC_56_AnEarthBoardCookieTakesTwoDigsOnTheFiveByElevenBoard()
+        {
+            // A seed whose board has a single (3 hp) cookie.
+            UnityEngine.Random.InitState(1);
+            using CafeAt cafe = new CafeAt(2026, 4, 20, 600);
+            Unit guest = AddSpecialGuest(cafe.scene, "EarthSpecialUnitData");
+            TapGuestAndAnswer(cafe.scene, guest, true);
+            HarvestSpiceMap map = ((UnitStateEarthGame)guest.unitState).map;
+            Assert.Equal(5, map.Width);
+            Assert.Equal(11, map.Height);
+            HarvestSpiceGameOverlay overlay = MetaManager.MetaView.GetComponentInChildren<HarvestSpiceGameOverlay>();
+            Assert.True(overlay.isOpen);
+
+            Vector2Int digPos = map.grids.SelectMany(column => column).First(grid => grid.hp == 3).pos;
+            overlay.OnViewDigRequested(digPos);
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal(1, map.GetGrid(digPos.x, digPos.y).hp);
+            overlay.OnViewDigRequested(digPos);
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal(0, map.GetGrid(digPos.x, digPos.y).hp);
         }
 
         [Fact]

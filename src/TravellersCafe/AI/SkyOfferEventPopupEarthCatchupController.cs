@@ -22,7 +22,7 @@ namespace Miraren.TravellersCafe.AI
 
         public override LiveEventType GetSupportedEventType()
         {
-            return LiveEventType.EarthLaunch;
+            return LiveEventType.EARTH;
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace Miraren.TravellersCafe.AI
 
         public override LiveEventType GetSupportedEventType()
         {
-            return LiveEventType.EarthLaunch;
+            return LiveEventType.EARTH;
         }
 
         public override int GetPriority(CoreGame game) => PRIORITY_HIGHEST - 3;

@@ -20,6 +20,18 @@ namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice
         CoreGame game;
         CoreGameView gameView;
 
+        /// <summary>
+        /// A blank prefab has no map view: it is made here, as the prefab's child.
+        /// </summary>
+        void Awake()
+        {
+            if (mapView == null)
+            {
+                mapView = new GameObject("MapView").AddComponent<HarvestSpiceMapView>();
+                mapView.transform.SetParent(transform, false);
+            }
+        }
+
         public void Initialize(CoreGame game, CoreGameView gameView, UnitStateHarvestSpiceGame unitStateGame)
         {
             this.game = game;
