@@ -14,6 +14,8 @@ namespace Miraren.AdorableGarden.Model
     {
         public void PostInitialize() => GardenGameExt.PostInitialize(this);
         public override bool IsHaveEnough(LootChest chest) => GardenGameExt.IsHaveEnough(this, chest);
+        public override void ConsumeCost(LootChest chest, AnalyticsSource src = AnalyticsSource.NONE, string secondaryContext = null) => GardenGameExt.ConsumeCost(this, chest, src, secondaryContext);
+        public override void GrantLoot(LootChest chest, AnalyticsSource src = AnalyticsSource.NONE, string secondaryContext = null) => GardenGameExt.GrantLoot(this, chest, src, secondaryContext);
         public IdleNum CalcDifficultyCostMul(int gardenLvl) => GardenGameExt.CalcDifficultyCostMul(gardenLvl);
         public int GetCurrentTotalCropsLevel() => GardenGameExt.GetCurrentTotalCropsLevel(this);
         public int GetCurrentMaxTotalCropsLevel() => GardenGameExt.GetCurrentMaxTotalCropsLevel(this);
