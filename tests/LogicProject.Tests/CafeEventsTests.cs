@@ -84,6 +84,7 @@ namespace LogicProject.Tests
             Assert.Equal("Valentine_2026", game.liveEventManager.liveEventSeasonData.id);
             Assert.Equal("Valentine_2026", hud.anchorLiveEventNotify.GetChild<HudNotificationView>().Id);
         }
+
         /// <summary>
         /// Clicks the HUD's event notice (its view event) and runs frames until the overlay it opens is found.
         /// </summary>
