@@ -24,6 +24,6 @@ namespace Miraren
         ALREADY_SHOWING,
         Uninitialized,
         Skipped,
-        DISPLAYED
+        DISPLAYED = WatchAdsSuccess,
     }
 }

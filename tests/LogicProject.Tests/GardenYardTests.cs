@@ -9,6 +9,8 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Numeric;
 using Miraren.Util;
+using Miraren.View;
+using Miraren.AdorableGarden.View;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -142,6 +144,51 @@ namespace LogicProject.Tests
             Assert.Equal(0, houseManager.GetHouseDecorOwnedCount("GYRug"));
             Assert.Equal(0, houseManager.GetHouseDecorUsedCount("GYRug", false));
             Assert.Equal(1, houseManager.GetHouseDecorUsedCount("GYRug", true));
+        }
+
+        [Fact]
+        public void AG_56_AVoteThanksPays3GemsDoubledWhenTheAdPlaysAndNotWhenCollected()
+        {
+            string output = StartTests.Run(() =>
+            {
+                GardenGameManager manager = StartGarden();
+                GardenLogicContext garden = manager.context;
+                MailboxGardenAISubController mailbox = garden.Ai.GetAISubController<MailboxGardenAISubController>();
+                List<double> paid = new List<double>();
+                foreach (bool isWatchAd in new[] { true, false })
+                {
+                    double gems = (double)garden.Game.GetResourceCount(SpecType.Gem);
+                    garden.Game.mailboxManager.mails.Add(new MailChallengeHouseVoted { instanceId = 7, eventId = "GYEvent", challengeHouseDefId = "GYChallenge" });
+                    garden.View.StartCoroutine(mailbox.ClaimMailbox(garden, manager.houseContext, 7));
+                    EngineLoop.RunFrame(0.5f);
+                    CostConfirmDialog dialog = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<CostConfirmDialog>();
+                    if (isWatchAd)
+                    {
+                        dialog.OnAltCostButtonClick();
+                    }
+                    else
+                    {
+                        dialog.OnCostButtonClick();
+                    }
+                    for (int frame = 0; frame < 10; frame++)
+                    {
+                        EngineLoop.RunFrame(0.5f);
+                        UIChestOpeningView chestOpening = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChestOpeningView>();
+                        if (chestOpening != null && chestOpening.IsPlaying)
+                        {
+                            chestOpening.OnScreenButtonClick();
+                        }
+                        else
+                        {
+                            chestOpening?.RequestClose();
+                        }
+                    }
+                    paid.Add((double)garden.Game.GetResourceCount(SpecType.Gem) - gems);
+                }
+                Assert.Equal(new[] { 6d, 3d }, paid);
+                Assert.Empty(garden.Game.mailboxManager.mails);
+            });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

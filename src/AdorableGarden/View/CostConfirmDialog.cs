@@ -1,6 +1,7 @@
 using System;
 using Miraren.UI;
 using TMPro;
+using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
@@ -21,6 +22,29 @@ namespace Miraren.AdorableGarden.View
         Action rejectCallback;
         Action altCostAcceptCallback;
         bool isAnswered;
+
+        /// <summary>
+        /// Makes the parts its prefab would hold and does not: the texts, the cost and alternative
+        /// cost buttons, and the chest info a reward-claim dialog shows its reward in.
+        /// </summary>
+        void Awake()
+        {
+            titleText = titleText != null ? titleText : Part<TextMeshProUGUI>("TitleText");
+            contentText = contentText != null ? contentText : Part<TextMeshProUGUI>("ContentText");
+            costButton = costButton != null ? costButton : Part<UICostButton>("CostButton");
+            altCostButton = altCostButton != null ? altCostButton : Part<UICostButton>("AltCostButton");
+            if (GetComponent<UIChestInfo>() == null)
+            {
+                gameObject.AddComponent<UIChestInfo>();
+            }
+        }
+
+        T Part<T>(string partName) where T : Component
+        {
+            GameObject part = new GameObject(partName);
+            part.transform.SetParent(transform, false);
+            return part.AddComponent<T>();
+        }
 
         public void Initialize(Action costAcceptCallback, Action rejectCallback, Action altCostAcceptCallback)
         {

@@ -4,8 +4,8 @@ using UnityEngine;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// The garden's parts of the meta view: the tutorial overlay, the story view and the
-    /// render-to-UI sub view, made once under the meta view when the garden starts.
+    /// The garden's parts of the meta view: the tutorial overlay, the story view, the
+    /// render-to-UI sub view and the loot fly-up layer, made once under the meta view when the garden starts.
     /// </summary>
     public static class GardenMetaSubViews
     {
@@ -18,6 +18,7 @@ namespace Miraren.AdorableGarden.View
             Add<TutorialSubView>(metaView);
             Add<StorySubView>(metaView);
             Add<RenderToUISubView>(metaView);
+            Add<LootGainSubView>(metaView);
         }
 
         static void Add<T>(MetaView metaView) where T : Component

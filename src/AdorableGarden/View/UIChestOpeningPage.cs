@@ -10,6 +10,17 @@ namespace Miraren.AdorableGarden.View
     {
         public Animator anim;
 
+        /// <summary>
+        /// Makes the part its prefab would hold and does not: the animator that plays the page.
+        /// </summary>
+        void Awake()
+        {
+            if (anim == null)
+            {
+                anim = gameObject.AddComponent<Animator>();
+            }
+        }
+
         public void SpeedUpAnimation(float speed)
         {
             anim.speed = speed;

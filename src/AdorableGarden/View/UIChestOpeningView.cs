@@ -71,7 +71,12 @@ namespace Miraren.AdorableGarden.View
 
         void Awake()
         {
-            pagePrefabs = pagePrefabs ?? new ItemPagePrefab[0];
+            if (pagePrefabs == null || pagePrefabs.Length == 0)
+            {
+                UIChestOpeningItemPage pagePrefab = Part<UIChestOpeningItemPage>("ItemPagePrefab");
+                pagePrefab.gameObject.SetActive(false);
+                pagePrefabs = new[] { new ItemPagePrefab { specTypes = (SpecType[])System.Enum.GetValues(typeof(SpecType)), pagePrefab = pagePrefab } };
+            }
             itemListPage = itemListPage != null ? itemListPage : Part<UIChestOpeningPage>("ItemListPage");
             itemsContainer = itemsContainer != null ? itemsContainer : itemListPage.transform;
             itemTitleText = itemTitleText != null ? itemTitleText : Part<TextMeshProUGUI>("ItemTitleText");
