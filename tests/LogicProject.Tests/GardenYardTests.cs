@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Miraren;
+using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
 using Miraren.AdorableGarden.EventsData;
@@ -188,6 +189,50 @@ namespace LogicProject.Tests
                 Assert.Equal(new[] { 6d, 3d }, paid);
                 Assert.Empty(garden.Game.mailboxManager.mails);
             });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void AG_57_TheDrawRollsFourTaggedDecorAllowsThreeAdRerollsAndOneBuy()
+        {
+            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            HouseChallengeEventDef challengeEvent = new HouseChallengeEventDef { templateId = "GYChallengeEvent", startAt = now - 3600, endAt = now + 3600 };
+            string output = StartTests.Run(() =>
+            {
+                HouseLogicContext house = StartGarden().houseContext;
+                HouseTemplate.Register(new ChallengeHTemplate { templateId = "GYChallengeHouse", approxGardenLvl = -1, possibleTags = new[] { HouseDecorTags.Train } });
+                HouseTemplate gachaHouse = new HouseTemplate { templateId = "GYGachaHouse", approxGardenLvl = -1, releaseDate = 1, decorCount = new StringIntPair[6] };
+                for (int i = 0; i < gachaHouse.decorCount.Length; i++)
+                {
+                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "GYTrain" + i, decorTag = HouseDecorTags.Train, decorType = HouseDecorType.Topper });
+                    gachaHouse.decorCount[i] = StringIntPair.Create("GYTrain" + i, 1);
+                }
+                HouseTemplate.Register(gachaHouse);
+                LootboxTemplate.Register(new DecorLootboxTemplate { templateId = "GYTrainLootbox", tag = HouseDecorTags.Train });
+                challengeEvent.houseChallengeDefs = new[] { new HouseChallengeDef { houseTemplateId = "GYChallengeHouse", tagIndex = 0, submitStart = now - 3600, submitEnd = now + 3600 } };
+                HouseChallengeEventDef.Register(challengeEvent);
+
+                house.View.ViewEventChallengeGachaRoll(EventDataPool.instance.GetViewEventChallengeGachaRollData());
+                UIChallengeGachaOpeningView drawView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChallengeGachaOpeningView>();
+                Assert.Equal(4, house.Game.GetChallengeGachaRolledResult().Length);
+                for (int reroll = 0; reroll < 3; reroll++)
+                {
+                    drawView.OnRerollButtonClick();
+                    for (int frame = 0; frame < 10; frame++)
+                    {
+                        EngineLoop.RunFrame(0.5f);
+                    }
+                }
+                Assert.Equal(3, house.Game.storeManager.challengeHStoreData.reRollTimes);
+                Assert.Throws<UnityException>(() => drawView.OnRerollButtonClick());
+
+                house.Game.ModifyResourceCount(SpecType.Gem, new IdleNum(230));
+                drawView.OnBuyButtonClick();
+                Assert.Equal(1, house.Game.GetChallengeGachaPurchaseCount());
+                Assert.Equal(4, Enumerable.Range(0, 6).Sum(i => house.Game.houseManager.GetHouseDecorOwnedCount("GYTrain" + i)));
+                Assert.Throws<UnityException>(() => house.View.ViewEventChallengeGachaRoll(EventDataPool.instance.GetViewEventChallengeGachaRollData()));
+            });
+            challengeEvent.endAt = now - 1;
             Assert.DoesNotContain("Exception", output);
         }
 

@@ -27,7 +27,7 @@ namespace Miraren.AdorableGarden.Model
 
         public IdleNum GetPlayerOwnCount(LootChest chest) => BaseGameExt.GetPlayerOwnCount(this, chest);
 
-        public bool IsHaveEnough(LootChest chest) => BaseGameExt.IsHaveEnough(this, chest);
+        public virtual bool IsHaveEnough(LootChest chest) => BaseGameExt.IsHaveEnough(this, chest);
 
         public long GetNextDailyStoreResetAt() => GardenGameExt.GetNextDailyStoreResetAt(this);
 

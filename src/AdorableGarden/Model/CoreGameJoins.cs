@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.Model
     /// </summary>
     public partial class CoreGame
     {
-        public virtual bool IsHaveEnough(LootChest chest) => CoreGameExt.IsHaveEnough(this, chest);
+        public override bool IsHaveEnough(LootChest chest) => CoreGameExt.IsHaveEnough(this, chest);
         public virtual void ConsumeCost(LootChest chest, AnalyticsSource src = AnalyticsSource.NONE, string secondaryContext = null) => CoreGameExt.ConsumeCost(this, chest, src, secondaryContext);
         public virtual void GrantLoot(LootChest chest, AnalyticsSource src = AnalyticsSource.NONE, string secondaryContext = null) => CoreGameExt.GrantLoot(this, chest, src, secondaryContext);
         public bool IsCropUnlocked(string cropTemplateId) => CoreGameExt.IsCropUnlocked(this, cropTemplateId);

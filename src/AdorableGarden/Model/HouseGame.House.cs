@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
+using Miraren.AdorableGarden.Loot;
+using Miraren.Analytics;
 
 namespace Miraren.AdorableGarden.Model
 {
@@ -38,6 +40,10 @@ namespace Miraren.AdorableGarden.Model
         public Action<ModelEventHouseDecorFlippedData> ModelEventHouseDecorFlipped;
         public Action<ModelEventHouseDecorSeenUpdatedData> ModelEventHouseDecorSeenUpdated;
         public Action<ModelEventHouseOptionsChangedData> ModelEventHouseOptionsChanged;
+
+        public override bool IsHaveEnough(LootChest chest) => HouseGameExt.IsHaveEnough(this, chest);
+        public override void ConsumeCost(LootChest chest, AnalyticsSource src = AnalyticsSource.NONE, string secondaryContext = null) => HouseGameExt.ConsumeCost(this, chest, src, secondaryContext);
+        public override void GrantLoot(LootChest chest, AnalyticsSource src = AnalyticsSource.NONE, string secondaryContext = null) => HouseGameExt.GrantLoot(this, chest, src, secondaryContext);
 
         public House CreateTempHouse() => DailyDecorShopHouseAISubControllerExt.CreateTempHouse(this);
         public void ClearTempHouse() => DailyDecorShopHouseAISubControllerExt.ClearTempHouse(this);

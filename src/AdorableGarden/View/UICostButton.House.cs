@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.View
     public partial class UICostButton
     {
         /// <summary>
-        /// Makes the parts its prefab would hold and does not: the button, and the cost, ads and
+        /// Makes the parts its prefab would hold and does not: the button and its label, and the cost, ads and
         /// alternative cost panels, texts and chest infos.
         /// </summary>
         void Awake()
@@ -16,6 +16,7 @@ namespace Miraren.AdorableGarden.View
             adsCostPanel = adsCostPanel != null ? adsCostPanel : Part<Transform>("AdsCostPanel").gameObject;
             altCostPanel = altCostPanel != null ? altCostPanel : Part<Transform>("AltCostPanel").gameObject;
             button = button != null ? button : Part<UIButton>("Button");
+            button.buttonText = button.buttonText != null ? button.buttonText : Part<TextMeshProUGUI>("ButtonText");
             costText = costText != null ? costText : Part<TextMeshProUGUI>("CostText");
             costInfo = costInfo != null ? costInfo : Part<UIChestInfo>("CostInfo");
             adsText = adsText != null ? adsText : Part<TextMeshProUGUI>("AdsText");
