@@ -71,11 +71,11 @@ namespace Miraren.AdorableGarden.View
 
         void Awake()
         {
-            if (pagePrefabs == null || pagePrefabs.Length == 0)
+            if (pagePrefabs == null)
             {
-                UIChestOpeningItemPage pagePrefab = Part<UIChestOpeningItemPage>("ItemPagePrefab");
-                pagePrefab.gameObject.SetActive(false);
-                pagePrefabs = new[] { new ItemPagePrefab { specTypes = (SpecType[])System.Enum.GetValues(typeof(SpecType)), pagePrefab = pagePrefab } };
+                // Without the prefab's page kinds, one plain (inactive) page serves every reward type.
+                pagePrefabs = new[] { new ItemPagePrefab { specTypes = (SpecType[])Enum.GetValues(typeof(SpecType)), pagePrefab = Part<UIChestOpeningItemPage>("ItemPage") } };
+                pagePrefabs[0].pagePrefab.gameObject.SetActive(false);
             }
             itemListPage = itemListPage != null ? itemListPage : Part<UIChestOpeningPage>("ItemListPage");
             itemsContainer = itemsContainer != null ? itemsContainer : itemListPage.transform;

@@ -4,7 +4,7 @@ namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
     /// What the cafe floor, staff and sanctuary start with: the guests (each with its own guest book index),
-    /// three dishes (fast, average, slow), the promoter and chef, three breads, the camp's bath and outhouse, the cafe's, bakery's and truck's facilities, the
+    /// three dishes (fast, average, slow), the promoter and chef, three breads, the camp's bath, outhouse and tents, the cafe's, bakery's and truck's facilities, the
     /// sanctuary's decor slots
     /// (pots, makers, hatcheries, barn, fence) and one seed, sweet, chocolate, fairy and egg; the pets and skins the permanent offers sell.
     /// </summary>
@@ -38,6 +38,13 @@ namespace Miraren.TravellersCafe.Template
                 slot.useSecMin = 10;
                 slot.useSecMax = 26;
             }
+            // The camp's three tents (AIDispatchCoreGame's campers): where the camper stays and where it pays.
+            for (int i = 0; i < 3; i++)
+            {
+                DecorSlotData tent = CafeStartTemplates.AddSlot(camp, "CampTent" + (i + 1) + "DecorSlotData", "CampTent" + (i + 1) + "Decor");
+                tent.placements.Add(new PlacementData("CampTentUse" + i, PlacementType.Normal, new UnityEngine.Vector2(12f + 2f * i, 8f)));
+                tent.placements.Add(new PlacementData("CampTentPickup" + i, PlacementType.Pay, new UnityEngine.Vector2(12f + 2f * i, 7f)));
+            }
             // The other facilities the guests' routing names (AIDispatchCoreGame), and the truck.
             foreach (string[] roomAndUse in new[] { new[] { settings.cafeRoomId, "CafeDessert" }, new[] { settings.cafeRoomId, "CafeBeverage" }, new[] { settings.cafeRoomId, "CafeTruck" }, new[] { settings.bakeryRoomId, "BakeryBoat" }, new[] { settings.bakeryRoomId, "BakeryKiosk1" }, new[] { settings.bakeryRoomId, "BakeryKiosk2" } })
             {
@@ -50,6 +57,7 @@ namespace Miraren.TravellersCafe.Template
             }
             RoomData sanctuary = RoomData.GetRoomByTemplateId(settings.sanctuaryRoomId);
             sanctuary.placements.Add(new PlacementData("SancutaryFairySpawn", PlacementType.Idle, new UnityEngine.Vector2(6f, 6f)));
+            sanctuary.placements.Add(new PlacementData("SancutaryFairyDrops", PlacementType.Pay, new UnityEngine.Vector2(8f, 5f)));
             foreach (string slotId in new[] { settings.sanctuaryPot1DecorSlotId, settings.sanctuaryPot2DecorSlotId, settings.sanctuaryPot3DecorSlotId, settings.sanctuaryPot4DecorSlotId, settings.sanctuaryMaker1DecorSlotId, settings.sanctuaryMaker2DecorSlotId, settings.sanctuaryHatchery1DecorSlotId, settings.sanctuaryHatchery2DecorSlotId, settings.sanctuaryBarnDecorSlotId, settings.sanctuaryFenceDecorSlotId })
             {
                 CafeStartTemplates.AddSlot(sanctuary, slotId, slotId.Replace("SlotData", ""));
