@@ -414,7 +414,6 @@ namespace Miraren.AdorableGarden.Loot
         EvoTransport = EvoTransportChoice,
         EvoVfx = EvoVfxChoice,
         FreeWithWatchAd = WatchAd,
-        AdTimer = WatchAd,
         GardenPerk_Crop_HarvestSpd = CropHarvestSpdMulPct,
         GardenPerk_Crop_Value = CropValueMulPct,
         Gems = Gem,

@@ -1,3 +1,4 @@
+using Miraren.UI;
 using TMPro;
 using UnityEngine;
 
@@ -16,6 +17,12 @@ namespace Miraren.AdorableGarden.View
             costText = costText != null ? costText : Part<TextMeshProUGUI>("CostText");
             adsCostPanel = adsCostPanel != null ? adsCostPanel : Part<Transform>("AdsCostPanel").gameObject;
             adsInfo = adsInfo != null ? adsInfo : Part<UIAdsInfo>("AdsInfo");
+            adsText = adsText != null ? adsText : Part<TextMeshProUGUI>("AdsText");
+            altCostPanel = altCostPanel != null ? altCostPanel : Part<Transform>("AltCostPanel").gameObject;
+            altCostInfo = altCostInfo != null ? altCostInfo : Part<UIChestInfo>("AltCostInfo");
+            altCostText = altCostText != null ? altCostText : Part<TextMeshProUGUI>("AltCostText");
+            button = button != null ? button : Part<UIButton>("Button");
+            button.buttonText = button.buttonText != null ? button.buttonText : Part<TextMeshProUGUI>("ButtonText");
         }
 
         T Part<T>(string partName) where T : Component
