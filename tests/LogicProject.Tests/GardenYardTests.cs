@@ -237,6 +237,34 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_49_ThePrestigeButtonIsDisabledUntilEverySlotIsAtItsTopTier()
+        {
+            string output = StartTests.Run(() =>
+            {
+                YardLogicContext yard = StartGarden().yardContext;
+                YardPrestigeHudButton hudButton = yard.View.GetSubView<HeadsUpDisplaySubView>().GetButton<YardPrestigeHudButton>();
+                DecorSlotAISubController decorSlots = yard.Ai.GetAISubController<DecorSlotAISubController>();
+                List<bool> isEnabled = new List<bool>();
+                yard.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(1000));
+                for (int purchase = 0; purchase < 8; purchase++)
+                {
+                    hudButton.OnButtonClick();
+                    YardPrestigeView prestigeView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<YardPrestigeView>();
+                    isEnabled.Add(prestigeView.prestigeButton.buttonState != global::Miraren.UI.ButtonState.DISABLED);
+                    prestigeView.RequestClose();
+                    LootChoice choice = decorSlots.GetOrGenNextDecorUnlocks()[0];
+                    yard.View.ViewEventDecorSlotUpgradeRequested(EventDataPool.instance.GetViewEventDecorSlotUpgradeRequestedData(choice.rewards[0].dropType, choice));
+                    EngineLoop.RunFrame(0.1f);
+                }
+                hudButton.OnButtonClick();
+                isEnabled.Add(MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<YardPrestigeView>().prestigeButton.buttonState != global::Miraren.UI.ButtonState.DISABLED);
+                Assert.Equal(new[] { false, false, false, false, false, false, false, false, true }, isEnabled);
+                Assert.Empty(decorSlots.GetOrGenNextDecorUnlocks());
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void AG_54_ThirdFinishedAdUnlocksTheVoucherDecorGrantsHeartsAndResetsTheCount()
         {
             StartTests.Run(() =>

@@ -69,7 +69,9 @@ namespace Miraren.AdorableGarden.Core
         YardGameView CreateYardRoom(YardGame yardGame)
         {
             YardGameView gameView = AddPart<YardGameView>(transform, "YardGameView");
-            AddPart<HeadsUpDisplaySubView>(gameView.transform, "HeadsUpDisplaySubView").AddButton(AddPart<ToGardenHudButton>(gameView.transform, "ToGardenHudButton"));
+            HeadsUpDisplaySubView hud = AddPart<HeadsUpDisplaySubView>(gameView.transform, "HeadsUpDisplaySubView");
+            hud.AddButton(AddPart<ToGardenHudButton>(gameView.transform, "ToGardenHudButton"));
+            hud.AddButton(AddPart<YardPrestigeHudButton>(gameView.transform, "YardPrestigeHudButton"));
             UnitsSubView unitsSubView = AddPart<UnitsSubView>(gameView.transform, "UnitsSubView");
             unitsSubView.unitViewPool = AddPart<GameObjectPool>(unitsSubView.transform, "UnitViewPool");
             unitsSubView.guestViewPool = AddPart<GameObjectPool>(unitsSubView.transform, "GuestViewPool");
@@ -108,6 +110,7 @@ namespace Miraren.AdorableGarden.Core
             }
             yardView.Initialize(yardGame, gameView, yardGame.yardTemplateId);
             yardView.PostInitialize();
+            hud.GetButton<YardPrestigeHudButton>().OnInitialize(yardGame, gameView);
             return gameView;
         }
 
