@@ -265,6 +265,45 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_51_ARequestOfTwelveDecorAllPlacedPays40And10AndOneOfTwoPays30()
+        {
+            string output = StartTests.Run(() =>
+            {
+                HouseLogicContext house = StartGarden().houseContext;
+                HouseTemplate pink = HouseTemplate.GetById("AptPinkHouseTemplate"), blue = HouseTemplate.GetById("AptBlueHouseTemplate");
+                pink.decorCount = new StringIntPair[12];
+                for (int i = 0; i < pink.decorCount.Length; i++)
+                {
+                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "GYReqDecor" + i, decorType = HouseDecorType.Topper });
+                    pink.decorCount[i] = StringIntPair.Create("GYReqDecor" + i, 1);
+                }
+                blue.decorCount = new[] { pink.decorCount[0], pink.decorCount[1] };
+                List<double> paid = new List<double>();
+                foreach (HouseTemplate request in new[] { blue, pink })
+                {
+                    Assert.Contains(request.templateId, house.Ai.GetOrGenHouseRequests());
+                    house.View.ViewEventHouseChosen(EventDataPool.instance.GetViewEventHouseChosenData(request.templateId));
+                    House chosen = house.Game.houseManager.GetHouse(HouseType.Request);
+                    for (int i = 0; request == pink && i < pink.decorCount.Length; i++)
+                    {
+                        chosen.AddHouseDecor(new HouseDecor(100 + i, "GYReqDecor" + i, Vector2.zero, Vector2.one, true, true));
+                    }
+                    double gems = (double)house.Game.GetResourceCount(SpecType.Gem);
+                    house.View.ViewEventHouseRequestCompleted(EventDataPool.instance.GetViewEventHouseRequestCompletedData());
+                    EngineLoop.RunFrame(0.1f);
+                    MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<HouseCompleteCeremony>().OnClaimButtonClick();
+                    EngineLoop.RunFrame(0.1f);
+                    EngineLoop.RunFrame(0.1f);
+                    paid.Add((double)house.Game.GetResourceCount(SpecType.Gem) - gems);
+                }
+                pink.decorCount = blue.decorCount = new StringIntPair[0];
+                Assert.Equal(new[] { 30d, 50d }, paid);
+                Assert.Null(house.Game.houseManager.GetHouse(HouseType.Request));
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void AG_54_ThirdFinishedAdUnlocksTheVoucherDecorGrantsHeartsAndResetsTheCount()
         {
             StartTests.Run(() =>

@@ -32,13 +32,18 @@ namespace Miraren.AdorableGarden.Core
             HouseGame houseGame = ShareBaseGame(new HouseGame());
             context.Game.LinkHouse(houseGame);
             HouseGameView houseView = AddPart<HouseGameView>(transform, "HouseGameView");
-            AddPart<HouseSubView>(houseView.transform, "HouseSubView");
+            HouseSubView houseSubView = AddPart<HouseSubView>(houseView.transform, "HouseSubView");
+            foreach (HouseCategory category in new[] { HouseCategory.Request, HouseCategory.Ours, HouseCategory.Challenge, HouseCategory.Event })
+            {
+                houseSubView.houseDataList.Add(new HouseSubView.HouseData { houseCategory = category, uiCanvas = AddPart<Canvas>(houseSubView.transform, category + "Canvas") });
+            }
             houseContext = new HouseLogicContext(houseGame, houseView, new HouseGameAI { gardenAi = context.Ai, WatchAd = context.Ai.WatchAd });
             yardContext.Ai.Initialize(yardContext);
             houseContext.Ai.Initialize(houseContext);
             ConnectYardAndHouseEvents();
             yardGame.PostInitialize(null, null);
             houseView.Initialize(houseGame);
+            houseSubView.OnInitialize(houseGame, houseView);
             yardContext.Ai.FirstUpdate();
             houseContext.Ai.FirstUpdate();
         }
