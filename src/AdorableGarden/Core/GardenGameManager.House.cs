@@ -54,6 +54,9 @@ namespace Miraren.AdorableGarden.Core
             houseContext.Ai.OnUpdate(Time.deltaTime);
         }
 
+        /// <summary>
+        /// The scene's game holds the garden's player state: every BaseGame manager (not its events) is the garden's own.
+        /// </summary>
         T ShareBaseGame<T>(T game) where T : BaseGame
         {
             foreach (FieldInfo field in typeof(BaseGame).GetFields(BindingFlags.Public | BindingFlags.Instance))
