@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Miraren;
+using Miraren.AdorableGarden;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
 using Miraren.AdorableGarden.EventsData;
@@ -9,6 +10,8 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.Numeric;
 using Miraren.Util;
+using Miraren.View;
+using Miraren.AdorableGarden.View;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -142,6 +145,162 @@ namespace LogicProject.Tests
             Assert.Equal(0, houseManager.GetHouseDecorOwnedCount("GYRug"));
             Assert.Equal(0, houseManager.GetHouseDecorUsedCount("GYRug", false));
             Assert.Equal(1, houseManager.GetHouseDecorUsedCount("GYRug", true));
+        }
+
+        [Fact]
+        public void AG_56_AVoteThanksPays3GemsDoubledWhenTheAdPlaysAndNotWhenCollected()
+        {
+            string output = StartTests.Run(() =>
+            {
+                GardenGameManager manager = StartGarden();
+                GardenLogicContext garden = manager.context;
+                MailboxGardenAISubController mailbox = garden.Ai.GetAISubController<MailboxGardenAISubController>();
+                List<double> paid = new List<double>();
+                foreach (bool isWatchAd in new[] { true, false })
+                {
+                    double gems = (double)garden.Game.GetResourceCount(SpecType.Gem);
+                    garden.Game.mailboxManager.mails.Add(new MailChallengeHouseVoted { instanceId = 7, eventId = "GYEvent", challengeHouseDefId = "GYChallenge" });
+                    garden.View.StartCoroutine(mailbox.ClaimMailbox(garden, manager.houseContext, 7));
+                    EngineLoop.RunFrame(0.5f);
+                    CostConfirmDialog dialog = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<CostConfirmDialog>();
+                    if (isWatchAd)
+                    {
+                        dialog.OnAltCostButtonClick();
+                    }
+                    else
+                    {
+                        dialog.OnCostButtonClick();
+                    }
+                    for (int frame = 0; frame < 10; frame++)
+                    {
+                        EngineLoop.RunFrame(0.5f);
+                        UIChestOpeningView chestOpening = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChestOpeningView>();
+                        if (chestOpening != null && chestOpening.IsPlaying)
+                        {
+                            chestOpening.OnScreenButtonClick();
+                        }
+                        else
+                        {
+                            chestOpening?.RequestClose();
+                        }
+                    }
+                    paid.Add((double)garden.Game.GetResourceCount(SpecType.Gem) - gems);
+                }
+                Assert.Equal(new[] { 6d, 3d }, paid);
+                Assert.Empty(garden.Game.mailboxManager.mails);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void AG_57_TheDrawRollsFourTaggedDecorAllowsThreeAdRerollsAndOneBuy()
+        {
+            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            HouseChallengeEventDef challengeEvent = new HouseChallengeEventDef { templateId = "GYChallengeEvent", startAt = now - 3600, endAt = now + 3600 };
+            string output = StartTests.Run(() =>
+            {
+                HouseLogicContext house = StartGarden().houseContext;
+                HouseTemplate.Register(new ChallengeHTemplate { templateId = "GYChallengeHouse", approxGardenLvl = -1, possibleTags = new[] { HouseDecorTags.Train } });
+                HouseTemplate gachaHouse = new HouseTemplate { templateId = "GYGachaHouse", approxGardenLvl = -1, releaseDate = 1, decorCount = new StringIntPair[6] };
+                for (int i = 0; i < gachaHouse.decorCount.Length; i++)
+                {
+                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "GYTrain" + i, decorTag = HouseDecorTags.Train, decorType = HouseDecorType.Topper });
+                    gachaHouse.decorCount[i] = StringIntPair.Create("GYTrain" + i, 1);
+                }
+                HouseTemplate.Register(gachaHouse);
+                LootboxTemplate.Register(new DecorLootboxTemplate { templateId = "GYTrainLootbox", tag = HouseDecorTags.Train });
+                challengeEvent.houseChallengeDefs = new[] { new HouseChallengeDef { houseTemplateId = "GYChallengeHouse", tagIndex = 0, submitStart = now - 3600, submitEnd = now + 3600 } };
+                HouseChallengeEventDef.Register(challengeEvent);
+
+                house.View.ViewEventChallengeGachaRoll(EventDataPool.instance.GetViewEventChallengeGachaRollData());
+                UIChallengeGachaOpeningView drawView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChallengeGachaOpeningView>();
+                Assert.Equal(4, house.Game.GetChallengeGachaRolledResult().Length);
+                for (int reroll = 0; reroll < 3; reroll++)
+                {
+                    drawView.OnRerollButtonClick();
+                    for (int frame = 0; frame < 10; frame++)
+                    {
+                        EngineLoop.RunFrame(0.5f);
+                    }
+                }
+                Assert.Equal(3, house.Game.storeManager.challengeHStoreData.reRollTimes);
+                Assert.Throws<UnityException>(() => drawView.OnRerollButtonClick());
+
+                house.Game.ModifyResourceCount(SpecType.Gem, new IdleNum(230));
+                drawView.OnBuyButtonClick();
+                Assert.Equal(1, house.Game.GetChallengeGachaPurchaseCount());
+                Assert.Equal(4, Enumerable.Range(0, 6).Sum(i => house.Game.houseManager.GetHouseDecorOwnedCount("GYTrain" + i)));
+                Assert.Throws<UnityException>(() => house.View.ViewEventChallengeGachaRoll(EventDataPool.instance.GetViewEventChallengeGachaRollData()));
+            });
+            challengeEvent.endAt = now - 1;
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void AG_49_ThePrestigeButtonIsDisabledUntilEverySlotIsAtItsTopTier()
+        {
+            string output = StartTests.Run(() =>
+            {
+                YardLogicContext yard = StartGarden().yardContext;
+                YardPrestigeHudButton hudButton = yard.View.GetSubView<HeadsUpDisplaySubView>().GetButton<YardPrestigeHudButton>();
+                DecorSlotAISubController decorSlots = yard.Ai.GetAISubController<DecorSlotAISubController>();
+                List<bool> isEnabled = new List<bool>();
+                yard.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(1000));
+                for (int purchase = 0; purchase < 8; purchase++)
+                {
+                    hudButton.OnButtonClick();
+                    YardPrestigeView prestigeView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<YardPrestigeView>();
+                    isEnabled.Add(prestigeView.prestigeButton.buttonState != global::Miraren.UI.ButtonState.DISABLED);
+                    prestigeView.RequestClose();
+                    LootChoice choice = decorSlots.GetOrGenNextDecorUnlocks()[0];
+                    yard.View.ViewEventDecorSlotUpgradeRequested(EventDataPool.instance.GetViewEventDecorSlotUpgradeRequestedData(choice.rewards[0].dropType, choice));
+                    EngineLoop.RunFrame(0.1f);
+                }
+                hudButton.OnButtonClick();
+                isEnabled.Add(MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<YardPrestigeView>().prestigeButton.buttonState != global::Miraren.UI.ButtonState.DISABLED);
+                Assert.Equal(new[] { false, false, false, false, false, false, false, false, true }, isEnabled);
+                Assert.Empty(decorSlots.GetOrGenNextDecorUnlocks());
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void AG_51_ARequestOfTwelveDecorAllPlacedPays40And10AndOneOfTwoPays30()
+        {
+            string output = StartTests.Run(() =>
+            {
+                HouseLogicContext house = StartGarden().houseContext;
+                HouseTemplate pink = HouseTemplate.GetById("AptPinkHouseTemplate"), blue = HouseTemplate.GetById("AptBlueHouseTemplate");
+                pink.decorCount = new StringIntPair[12];
+                for (int i = 0; i < pink.decorCount.Length; i++)
+                {
+                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "GYReqDecor" + i, decorType = HouseDecorType.Topper });
+                    pink.decorCount[i] = StringIntPair.Create("GYReqDecor" + i, 1);
+                }
+                blue.decorCount = new[] { pink.decorCount[0], pink.decorCount[1] };
+                List<double> paid = new List<double>();
+                foreach (HouseTemplate request in new[] { blue, pink })
+                {
+                    Assert.Contains(request.templateId, house.Ai.GetOrGenHouseRequests());
+                    house.View.ViewEventHouseChosen(EventDataPool.instance.GetViewEventHouseChosenData(request.templateId));
+                    House chosen = house.Game.houseManager.GetHouse(HouseType.Request);
+                    for (int i = 0; request == pink && i < pink.decorCount.Length; i++)
+                    {
+                        chosen.AddHouseDecor(new HouseDecor(100 + i, "GYReqDecor" + i, Vector2.zero, Vector2.one, true, true));
+                    }
+                    double gems = (double)house.Game.GetResourceCount(SpecType.Gem);
+                    house.View.ViewEventHouseRequestCompleted(EventDataPool.instance.GetViewEventHouseRequestCompletedData());
+                    EngineLoop.RunFrame(0.1f);
+                    MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<HouseCompleteCeremony>().OnClaimButtonClick();
+                    EngineLoop.RunFrame(0.1f);
+                    EngineLoop.RunFrame(0.1f);
+                    paid.Add((double)house.Game.GetResourceCount(SpecType.Gem) - gems);
+                }
+                pink.decorCount = blue.decorCount = new StringIntPair[0];
+                Assert.Equal(new[] { 30d, 50d }, paid);
+                Assert.Null(house.Game.houseManager.GetHouse(HouseType.Request));
+            });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

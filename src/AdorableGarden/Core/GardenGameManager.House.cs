@@ -32,13 +32,18 @@ namespace Miraren.AdorableGarden.Core
             HouseGame houseGame = ShareBaseGame(new HouseGame());
             context.Game.LinkHouse(houseGame);
             HouseGameView houseView = AddPart<HouseGameView>(transform, "HouseGameView");
-            AddPart<HouseSubView>(houseView.transform, "HouseSubView");
+            HouseSubView houseSubView = AddPart<HouseSubView>(houseView.transform, "HouseSubView");
+            foreach (HouseCategory category in new[] { HouseCategory.Request, HouseCategory.Ours, HouseCategory.Challenge, HouseCategory.Event })
+            {
+                houseSubView.houseDataList.Add(new HouseSubView.HouseData { houseCategory = category, uiCanvas = AddPart<Canvas>(houseSubView.transform, category + "Canvas") });
+            }
             houseContext = new HouseLogicContext(houseGame, houseView, new HouseGameAI { gardenAi = context.Ai, WatchAd = context.Ai.WatchAd });
             yardContext.Ai.Initialize(yardContext);
             houseContext.Ai.Initialize(houseContext);
             ConnectYardAndHouseEvents();
             yardGame.PostInitialize(null, null);
             houseView.Initialize(houseGame);
+            houseSubView.OnInitialize(houseGame, houseView);
             yardContext.Ai.FirstUpdate();
             houseContext.Ai.FirstUpdate();
         }
@@ -49,6 +54,9 @@ namespace Miraren.AdorableGarden.Core
             houseContext.Ai.OnUpdate(Time.deltaTime);
         }
 
+        /// <summary>
+        /// The scene's game holds the garden's player state: every BaseGame manager (not its events) is the garden's own.
+        /// </summary>
         T ShareBaseGame<T>(T game) where T : BaseGame
         {
             foreach (FieldInfo field in typeof(BaseGame).GetFields(BindingFlags.Public | BindingFlags.Instance))
@@ -69,7 +77,9 @@ namespace Miraren.AdorableGarden.Core
         YardGameView CreateYardRoom(YardGame yardGame)
         {
             YardGameView gameView = AddPart<YardGameView>(transform, "YardGameView");
-            AddPart<HeadsUpDisplaySubView>(gameView.transform, "HeadsUpDisplaySubView").AddButton(AddPart<ToGardenHudButton>(gameView.transform, "ToGardenHudButton"));
+            HeadsUpDisplaySubView hud = AddPart<HeadsUpDisplaySubView>(gameView.transform, "HeadsUpDisplaySubView");
+            hud.AddButton(AddPart<ToGardenHudButton>(gameView.transform, "ToGardenHudButton"));
+            hud.AddButton(AddPart<YardPrestigeHudButton>(gameView.transform, "YardPrestigeHudButton"));
             UnitsSubView unitsSubView = AddPart<UnitsSubView>(gameView.transform, "UnitsSubView");
             unitsSubView.unitViewPool = AddPart<GameObjectPool>(unitsSubView.transform, "UnitViewPool");
             unitsSubView.guestViewPool = AddPart<GameObjectPool>(unitsSubView.transform, "GuestViewPool");
@@ -108,6 +118,7 @@ namespace Miraren.AdorableGarden.Core
             }
             yardView.Initialize(yardGame, gameView, yardGame.yardTemplateId);
             yardView.PostInitialize();
+            hud.GetButton<YardPrestigeHudButton>().OnInitialize(yardGame, gameView);
             return gameView;
         }
 
