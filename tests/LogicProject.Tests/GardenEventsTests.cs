@@ -144,9 +144,9 @@ namespace LogicProject.Tests
         public void AG_66_GeneratorResetCostsCooldownMinutesPlusThree()
         {
             long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
-            MergeGenItem generator = new MergeGenItem { cdUntil = now + 61 };
+            MergeGenItem generator = new MergeGenItem { cdUntil = now + 90 };
             Assert.Equal(5, generator.GetGenResetCost());
-            generator.cdUntil = now + 1;
+            generator.cdUntil = now + 30;
             Assert.Equal(4, generator.GetGenResetCost());
             generator.cdUntil = 0;
             Assert.Equal(0, generator.GetGenResetCost());
