@@ -46,9 +46,15 @@ namespace Miraren.AdorableGarden.Core
             CreateYardAndHouse();
         }
 
+        /// <summary>
+        /// Runs the guides (tutorials and popups) over the garden, yard and house.
+        /// </summary>
+        public GuideAI guideAI { get; } = new GuideAI();
+
         void Update()
         {
             context.Ai.OnUpdate(context, Time.deltaTime);
+            guideAI.OnUpdate(context, yardContext, houseContext, Time.deltaTime);
         }
 
         void OnApplicationPause(bool isPaused)
