@@ -635,8 +635,12 @@ namespace LogicProject.Tests
         {
             StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                // A player past the onboarding guides, so no tutorial holds the input.
+                new GameObject("MetaManager").AddComponent<global::MetaManager>();
+                GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
                 GardenGame game = context.Game;
+                game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
+                EngineLoop.RunFrame(1f / 30f);
                 DailyDecorShopGardenAISubController shop = context.Ai.GetAISubController<DailyDecorShopGardenAISubController>();
                 UnitTemplate.Register(new DailyDecorShopGuestUnitTemplate { templateId = "DailyDecorShopGuestUnitTemplate" });
                 ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.October2026DecorShop;
@@ -671,16 +675,17 @@ namespace LogicProject.Tests
         {
             StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                // A player past the house intro whose first crop floor is open: the guides run the drop-coin guide next.
+                new GameObject("MetaManager").AddComponent<global::MetaManager>();
+                GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
                 GardenGame game = context.Game;
+                game.guideManager.completedGuideIds.Add(GuideAIHouseIntroTutorialSubController.TUTORIAL_ID);
                 if (!game.IsFloorUnlocked("Carrot001CropTemplate"))
                     game.UnlockFloorOnly("Carrot001CropTemplate");
-                GuideAISubController dropCoin = GuideAISubController.controllers.Find(guide => guide.GetGuideId() == GuideAIGardenDropCoinTutorialSubController.TUTORIAL_ID);
-                Assert.True(dropCoin.IsTrigger(context, null, null));
                 ItemBox box = game.floorManager.GetFloor("LoungeFloorDef").itemBoxManager.GetOrAddItemBox("MamaBearItemBox");
-                context.View.StartCoroutine(dropCoin.ExecuteGuide(context, null, null));
+                EngineLoop.RunFrame(0.1f);
                 List<int> coins = new List<int>();
-                foreach (int tenths in new[] { 14, 2, 230 })
+                foreach (int tenths in new[] { 13, 2, 230 })
                 {
                     for (int i = 0; i < tenths; i++)
                         EngineLoop.RunFrame(0.1f);

@@ -44,6 +44,7 @@ namespace Miraren.AdorableGarden.Core
         {
             BuildGardenRoom();
             CreateYardAndHouse();
+            ConnectGameViewStateChanges();
         }
 
         /// <summary>
