@@ -642,7 +642,6 @@ namespace LogicProject.Tests
                 game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
                 EngineLoop.RunFrame(1f / 30f);
                 DailyDecorShopGardenAISubController shop = context.Ai.GetAISubController<DailyDecorShopGardenAISubController>();
-                UnitTemplate.Register(new DailyDecorShopGuestUnitTemplate { templateId = "DailyDecorShopGuestUnitTemplate" });
                 ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.October2026DecorShop;
                 try
                 {

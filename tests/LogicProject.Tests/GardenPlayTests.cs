@@ -394,9 +394,6 @@ namespace LogicProject.Tests
             {
                 GardenLogicContext context = StartGarden();
                 GardenGame game = context.Game;
-                UnitTemplate.Register(new CommonStaffUnitTemplate { templateId = "Common001StaffUnitTemplate" });
-                UnitTemplate.Register(new RareStaffUnitTemplate { templateId = "Rare001StaffUnitTemplate" });
-                UnitTemplate.Register(new EpicStaffUnitTemplate { templateId = "Epic001StaffUnitTemplate" });
                 Floor floor = game.floorManager.GetFloor("Carrot001CropTemplate");
                 game.GrantLoot(LootChest.ChestGold(GardenGameExt.GetFloorUnlockCost(game.gardenTemplateId, floor.floorId, game.gardenLvl)));
 
@@ -410,10 +407,12 @@ namespace LogicProject.Tests
                         EngineLoop.RunFrame(0.001f);
                     offered.Add(floor.staffChoice[1].rewards[0].dropType);
                 }
-                Assert.Equal(new[] { 2, 3 }, new[] { "Epic001StaffUnitTemplate", "Rare001StaffUnitTemplate" }.Select(id => offered.Count(o => o == id)));
+                Assert.Equal(new[] { 2, 3 }, new[] { typeof(EpicStaffUnitTemplate), typeof(RareStaffUnitTemplate) }.Select(type => offered.Count(o => UnitTemplate.GetUnitById(o).GetType() == type)));
 
+                string common = floor.staffChoice[0].rewards[0].dropType;
                 context.Ai.GetAISubController<FloorAISubController>().ChooseGardener(floor.floorId, 0, 0, null);
-                Assert.Equal("Common001StaffUnitTemplate", floor.staffId);
+                Assert.IsType<CommonStaffUnitTemplate>(UnitTemplate.GetUnitById(floor.staffId));
+                Assert.Equal(common, floor.staffId);
                 Assert.True(game.CalcNumGardenersForFloor(floor.floorId) >= 1);
                 Assert.Equal(game.CalcNumGardenersForFloor(floor.floorId), floor.unitsManager.units.Values.Count(unit => unit.templateId == floor.staffId));
             });
@@ -454,7 +453,6 @@ namespace LogicProject.Tests
             {
                 GardenLogicContext context = StartGarden();
                 GardenGame game = context.Game;
-                UnitTemplate.Register(new BoostUnitTemplate { templateId = "MvSpdBoostUnitTemplate" });
                 InvestorGardenAISubController investor = context.Ai.GetAISubController<InvestorGardenAISubController>();
                 game.SetPlayerStat(PlayerStat.CurrentSubChapStage, 2);
                 string cdKey = InvestorGardenAISubControllerExt.PERSIST_VAR_MVSPD_BOOST_CD;

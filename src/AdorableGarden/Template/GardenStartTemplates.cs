@@ -1,12 +1,13 @@
 namespace Miraren.AdorableGarden.Template
 {
     /// <summary>
-    /// The garden the start plays: a lounge with two crop floors above it, a gardener for each
-    /// crop, Mama Bear, the investor and the two avatars.
+    /// The garden the start plays: a lounge with two crop floors above it, each floor with its coin
+    /// box, the common, rare and epic gardeners a floor is offered, Mama Bear, the investor, the two
+    /// boost guests, the decor-shop keeper, the dropped gold coin and the avatars.
     /// </summary>
     public static class GardenStartTemplates
     {
-        public const string GARDEN_TEMPLATE_ID = "Garden001GardenTemplate";
+        public const string GARDEN_TEMPLATE_ID = "GardenCoffeeShop01Template";
 
         public static void Register()
         {
@@ -14,24 +15,31 @@ namespace Miraren.AdorableGarden.Template
             {
                 templateId = GARDEN_TEMPLATE_ID,
                 roomPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/rooms/prefabs", "Garden001Room"),
-                loungeFloorDef = new LoungeFloorDef { floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "LoungeFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "LoungeItemBox", specType = Loot.SpecType.Coin, startCapacity = 30 } },
+                loungeFloorDef = new LoungeFloorDef { floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "LoungeFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "MamaBearItemBox", specType = Loot.SpecType.Coin, startCapacity = 30 } },
                 cropFloorDefs = new[]
                 {
-                    new CropFloorDef { defId = "Carrot001CropTemplate", floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "CropFloor") },
-                    new CropFloorDef { defId = "Tomato001CropTemplate", floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "CropFloor") },
+                    new CropFloorDef { defId = "Carrot001CropTemplate", floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "CropFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "Carrot001CropTemplateItemBox", specType = Loot.SpecType.Coin, startCapacity = 10 } },
+                    new CropFloorDef { defId = "Tomato001CropTemplate", floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "CropFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "Tomato001CropTemplateItemBox", specType = Loot.SpecType.Coin, startCapacity = 10 } },
                 },
             });
-            ChapterTemplate.Register(new ChapterTemplate { templateId = "Chapter00Template", chapterIndex = 0, name = "Coffee Shop", subChapterGardenTemplateIds = new[] { "GardenCoffeeShop01Template" } });
+            ChapterTemplate.Register(new ChapterTemplate { templateId = "Chapter00Template", chapterIndex = 0, name = "Coffee Shop", subChapterGardenTemplateIds = new[] { GARDEN_TEMPLATE_ID } });
             CropTemplate.Register(new CropTemplate { templateId = "Carrot001CropTemplate", name = "Carrot", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/prefabs", "Crop_Carrot001") });
             CropTemplate.Register(new CropTemplate { templateId = "Tomato001CropTemplate", name = "Tomato", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/prefabs", "Crop_Tomato001") });
-            UnitTemplate.Register(new StaffUnitTemplate { templateId = "Gardener001StaffUnitTemplate", category = StaffCategory.Worker });
-            UnitTemplate.Register(new StaffUnitTemplate { templateId = "Gardener002StaffUnitTemplate", category = StaffCategory.Worker });
+            UnitTemplate.Register(new CommonStaffUnitTemplate { templateId = "Gardener001StaffUnitTemplate", category = StaffCategory.Worker });
+            UnitTemplate.Register(new CommonStaffUnitTemplate { templateId = "Gardener002StaffUnitTemplate", category = StaffCategory.Worker });
+            UnitTemplate.Register(new RareStaffUnitTemplate { templateId = "Gardener003StaffUnitTemplate", category = StaffCategory.Worker });
+            UnitTemplate.Register(new RareStaffUnitTemplate { templateId = "Gardener004StaffUnitTemplate", category = StaffCategory.Worker });
+            UnitTemplate.Register(new EpicStaffUnitTemplate { templateId = "Gardener005StaffUnitTemplate", category = StaffCategory.Worker });
             UnitTemplate.Register(new GuestUnitTemplate { templateId = "MamaBear001GuestUnitTemplate" });
             UnitTemplate.Register(new InvestorUnitTemplate { templateId = "Investor001UnitTemplate" });
+            UnitTemplate.Register(new BoostUnitTemplate { templateId = "MvSpdBoostUnitTemplate" });
+            UnitTemplate.Register(new BoostUnitTemplate { templateId = "HarvestSpdBoostUnitTemplate" });
+            UnitTemplate.Register(new DailyDecorShopGuestUnitTemplate { templateId = "DailyDecorShopGuestUnitTemplate" });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarYouUnitTemplate" });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarPartnerUnitTemplate" });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborYouUnitTemplate" });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborPartnerUnitTemplate" });
+            ItemTemplate.Register(new ItemTemplate { templateId = "GoldItemTemplate" });
             AvatarSettingsTemplate.Register(new AvatarSettingsTemplate
             {
                 templateId = AvatarSettingsTemplate.TEMPLATE_ID,
