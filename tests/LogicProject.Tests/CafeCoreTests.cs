@@ -22,6 +22,7 @@ namespace LogicProject.Tests
         static CoreGameScene StartCafe()
         {
             EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<global::MetaManager>();
             return new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
         }
 

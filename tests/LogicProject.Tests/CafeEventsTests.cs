@@ -474,6 +474,7 @@ namespace LogicProject.Tests
         public void TutorialTapWaitsForTheTargetsClickWithTheHandShownThenCleansUp()
         {
             EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<global::MetaManager>();
             CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
             TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
             UnityEngine.UI.Button button = new GameObject("Target").AddComponent<UnityEngine.UI.Button>();

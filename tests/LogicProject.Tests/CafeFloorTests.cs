@@ -21,6 +21,7 @@ namespace LogicProject.Tests
         static CoreGameScene StartCafe()
         {
             EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<global::MetaManager>();
             return new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
         }
 
@@ -540,6 +541,7 @@ namespace LogicProject.Tests
             {
                 EngineLoop.RunFrame(0.1f);
             }
+            new GameObject("MetaManager").AddComponent<global::MetaManager>();
             CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
             UnitData.Add(new StaffUnitData("SeerStaffUnitData", 2f, "BuffSeer", CoreGameSettings.GetSettings().campRoomId, "CampSeerPickup"));
             scene.game.UnlockStaff("SeerStaffUnitData");

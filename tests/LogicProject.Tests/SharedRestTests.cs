@@ -74,6 +74,7 @@ namespace LogicProject.Tests
         [Fact]
         public void SH_24_DecorAcornCostsScaledAndFloored()
         {
+            new GameObject("MetaManager").AddComponent<global::MetaManager>();
             CoreGame game = new GameObject("CoreGameScene").AddComponent<CoreGameScene>().game;
             CoreGameSettings settings = CoreGameSettings.GetSettings();
             DecorData perkDecor = new DecorData("SH24PerkDecor", settings.cafeEntranceDecorSlotId, true);
@@ -109,6 +110,7 @@ namespace LogicProject.Tests
         [Fact]
         public void SH_29_FixedSetDealsEachSpecialOncePerCycle()
         {
+            new GameObject("MetaManager").AddComponent<global::MetaManager>();
             CoreGame game = new GameObject("CoreGameScene").AddComponent<CoreGameScene>().game;
             DecorSlot slot = game.GetDecorSlot(CoreGameSettings.GetSettings().cafeEntranceDecorSlotId);
             FixedSetLootTable table = new FixedSetLootTable("SH29", FixedSetLootTable.GetRepeatedChar('a', 10), new[] { 'X', 'Y', 'Z' }, 1);
@@ -148,6 +150,7 @@ namespace LogicProject.Tests
         [Fact]
         public void SH_26_DecorInALockedRoomMissesTheRoomRequirement()
         {
+            new GameObject("MetaManager").AddComponent<global::MetaManager>();
             CoreGame game = new GameObject("CoreGameScene").AddComponent<CoreGameScene>().game;
             CoreGameSettings settings = CoreGameSettings.GetSettings();
             foreach (string slotId in RoomData.GetRoomByTemplateId(settings.sanctuaryRoomId).decorSlotTemplateIds)

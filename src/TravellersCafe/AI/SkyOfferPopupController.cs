@@ -26,7 +26,7 @@ namespace Miraren.TravellersCafe.AI
 		
 		public override LiveEventType GetSupportedEventType()
 		{
-			return LiveEventType.Winter;
+			return LiveEventType.Decoy;
 		}
 
 		public override int GetPriority(CoreGame game)
@@ -120,7 +120,7 @@ namespace Miraren.TravellersCafe.AI
 		
 		public override LiveEventType GetSupportedEventType()
 		{
-			return LiveEventType.Winter;
+			return LiveEventType.Decoy;
 		}
 
 		public override int GetPriority(CoreGame game)

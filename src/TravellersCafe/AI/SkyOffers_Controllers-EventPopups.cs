@@ -210,7 +210,7 @@ namespace Miraren.TravellersCafe.AI
 
         public override LiveEventType GetSupportedEventType()
         {
-            return LiveEventType.Winter;
+            return LiveEventType.Decoy;
         }
 
         public override int GetPriority(CoreGame game)
@@ -314,7 +314,7 @@ namespace Miraren.TravellersCafe.AI
         {
             // LoveDay is the event type for the Valentine offers; asset paths use "valentine"
             // while the enum name differs.
-            return LiveEventType.LoveDay;
+            return LiveEventType.Valentine;
         }
 
         public override int GetPriority(CoreGame game)
@@ -413,7 +413,7 @@ namespace Miraren.TravellersCafe.AI
 
         public override LiveEventType GetSupportedEventType()
         {
-            return LiveEventType.LoveDay;
+            return LiveEventType.Valentine;
         }
 
         public override int GetPriority(CoreGame game)
@@ -507,7 +507,7 @@ namespace Miraren.TravellersCafe.AI
 
         public override LiveEventType GetSupportedEventType()
         {
-            return LiveEventType.LoveDay;
+            return LiveEventType.Valentine;
         }
 
         public override int GetPriority(CoreGame game)

@@ -220,7 +220,7 @@ namespace Miraren.TravellersCafe.Buff
 		
 		protected override string GetItemGroupId() => ITEM_GROUP_ID;
 		protected override string GetDroppedItemId() => "EventTokenSpookyItemData";
-		protected override LiveEventType GetSupportedEventType() => LiveEventType.Halloween;
+		protected override LiveEventType GetSupportedEventType() => LiveEventType.Spooky;
 		protected override LootData.Chest GetReward(int eventTokenCount) => LootData.Chest.ChestEventTokenSpooky(eventTokenCount);
 	}
 
