@@ -134,18 +134,7 @@ namespace Miraren.AdorableGarden.Core
         /// </summary>
         void ConnectYardAndHouseEvents()
         {
-            MethodInfo connect = typeof(GardenGameManager).GetMethod(nameof(ConnectYardOrHouseEvent), BindingFlags.NonPublic | BindingFlags.Instance);
-            foreach (object owner in new object[] { yardContext.Game, yardContext.View, houseContext.Game, houseContext.View })
-            {
-                foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-                {
-                    Type type = field.FieldType;
-                    if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Action<>) && typeof(EventData).IsAssignableFrom(type.GetGenericArguments()[0]))
-                    {
-                        connect.MakeGenericMethod(type.GetGenericArguments()[0]).Invoke(this, new object[] { owner, field });
-                    }
-                }
-            }
+            ConnectEventFields(nameof(ConnectYardOrHouseEvent), yardContext.Game, yardContext.View, houseContext.Game, houseContext.View);
         }
 
         void ConnectYardOrHouseEvent<T>(object owner, FieldInfo field) where T : EventData

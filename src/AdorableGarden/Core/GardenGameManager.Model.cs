@@ -14,8 +14,16 @@ namespace Miraren.AdorableGarden.Core
         /// </summary>
         void ConnectEvents()
         {
-            MethodInfo connect = typeof(GardenGameManager).GetMethod(nameof(ConnectEvent), BindingFlags.NonPublic | BindingFlags.Instance);
-            foreach (object owner in new object[] { context.Game, context.View })
+            ConnectEventFields(nameof(ConnectEvent), context.Game, context.View);
+        }
+
+        /// <summary>
+        /// Hands each event field (an Action of event data) of the owners to the named ConnectX&lt;T&gt;(owner, field).
+        /// </summary>
+        void ConnectEventFields(string connectMethodName, params object[] owners)
+        {
+            MethodInfo connect = typeof(GardenGameManager).GetMethod(connectMethodName, BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (object owner in owners)
             {
                 foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
                 {
