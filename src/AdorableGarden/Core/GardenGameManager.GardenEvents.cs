@@ -15,6 +15,7 @@ namespace Miraren.AdorableGarden.Core
             GardenSubView gardenSubView = context.View.GetSubView<GardenSubView>();
             gardenSubView.OnInitialize(context.Game, context.View);
             AddGardenRoomPlacements(gardenSubView.GardenView, GardenTemplate.GetGardenTemplateById(context.Game.gardenTemplateId));
+            AddGardenItemBoxes(gardenSubView.GardenView, GardenTemplate.GetGardenTemplateById(context.Game.gardenTemplateId));
             gardenSubView.OnPostInitialize();
             context.Game.PostInitialize();
         }

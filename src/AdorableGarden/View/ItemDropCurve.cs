@@ -13,5 +13,15 @@ namespace Miraren.AdorableGarden.View
         public Transform endPt;
 
         public BezierCurve curve => new BezierCurve(startPt.position, midPt.position, endPt.position);
+
+        /// <summary>
+        /// A blank prefab has no parts: the three points are made here, as the prefab's children.
+        /// </summary>
+        void Awake()
+        {
+            startPt = startPt != null ? startPt : GardenView.Part<Transform>(transform, "StartPt");
+            midPt = midPt != null ? midPt : GardenView.Part<Transform>(transform, "MidPt");
+            endPt = endPt != null ? endPt : GardenView.Part<Transform>(transform, "EndPt");
+        }
     }
 }

@@ -22,6 +22,15 @@ namespace Miraren.AdorableGarden.View
         BaseGame game;
         BaseGameView gameView;
 
+        /// <summary>
+        /// A blank prefab has no parts: the item's sprite is made here, as the prefab's child.
+        /// </summary>
+        void Awake()
+        {
+            if (GetComponentInChildren<SpriteRenderer>() == null)
+                GardenView.Part<SpriteRenderer>(transform, "Sprite");
+        }
+
         public void Initialize(BaseGame game, BaseGameView gameView, BaseRoomView roomView, Item item)
         {
             this.game = game;

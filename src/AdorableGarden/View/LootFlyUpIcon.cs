@@ -19,5 +19,13 @@ namespace Miraren.AdorableGarden.View
         public float Acceleration;
         public bool IsFlying;
         public Coroutine FlyCoroutine;
+
+        /// <summary>
+        /// A blank prefab has no parts: the icon's sprite renderer is made here, as the prefab's child.
+        /// </summary>
+        void Awake()
+        {
+            rndr = rndr != null ? rndr : GardenView.Part<SkyAssetSpriteRenderer>(transform, "Icon");
+        }
     }
 }

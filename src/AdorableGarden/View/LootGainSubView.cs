@@ -19,8 +19,32 @@ namespace Miraren.AdorableGarden.View
         public UIObjectPool vfxLootReceivePool;
         public Dictionary<SpecType, List<LootFlyUpReceiver>> FlyUpReceivers = new Dictionary<SpecType, List<LootFlyUpReceiver>>();
 
+        /// <summary>
+        /// A blank prefab has no parts: its canvas over its own UI camera, the sender on it with the
+        /// flying icons' pool, and the pools of labels and collect and receive effects are made here,
+        /// as the prefab's children.
+        /// </summary>
         void Awake()
         {
+            if (flyingLootLabelCanvas == null)
+            {
+                flyingLootLabelCanvas = GardenView.Part<Canvas>(transform, "Canvas");
+                flyingLootLabelCanvas.worldCamera = GardenView.Part<Camera>(transform, "UICamera");
+            }
+            if (flyUpSender == null)
+            {
+                flyUpSender = GardenView.Part<LootFlyUpSender>(flyingLootLabelCanvas.transform, "FlyUpSender");
+                flyUpSender.lootSpritePool = GardenView.Part<UIObjectPool>(flyUpSender.transform, "LootSpritePool");
+                flyUpSender.startSpeedMin = 1f;
+                flyUpSender.startSpeedMax = 2f;
+                flyUpSender.speedMax = 40f;
+                flyUpSender.accelMin = 40f;
+                flyUpSender.accelMax = 60f;
+                flyUpSender.distToAccelPower = 1f;
+            }
+            flyingLootLabelPool = flyingLootLabelPool != null ? flyingLootLabelPool : GardenView.Part<UIObjectPool>(flyingLootLabelCanvas.transform, "FlyingLootLabelPool");
+            vfxLootCollectPool = vfxLootCollectPool != null ? vfxLootCollectPool : GardenView.Part<UIObjectPool>(flyingLootLabelCanvas.transform, "VfxLootCollectPool");
+            vfxLootReceivePool = vfxLootReceivePool != null ? vfxLootReceivePool : GardenView.Part<UIObjectPool>(flyingLootLabelCanvas.transform, "VfxLootReceivePool");
             this.OnInitialize();
         }
 

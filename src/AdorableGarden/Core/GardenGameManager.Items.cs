@@ -1,0 +1,62 @@
+using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Template;
+using Miraren.AdorableGarden.View;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.Core
+{
+    public partial class GardenGameManager
+    {
+        /// <summary>
+        /// Once the floors have their placement points, each floor's coin box as its prefab would hold
+        /// it (FloorViewExt.InitializeItemBox makes none without a view prefab): a grid item box at its
+        /// placement point, with its items' pool and its tap label, kept by the items sub view under its
+        /// box id; the camera the labels place through, and the HUD's coin counter the claimed coins fly to.
+        /// </summary>
+        void AddGardenItemBoxes(GardenView gardenView, GardenTemplate gardenTemplate)
+        {
+            if (context.View.GetSubView<CameraSubView>() == null)
+            {
+                AddPart<CameraSubView>(context.View.transform, "CameraSubView").targetCamera = AddPart<Camera>(context.View.transform, "Camera");
+            }
+            HeadsUpDisplaySubView hud = context.View.GetSubView<HeadsUpDisplaySubView>();
+            (hud.GetComponent<Canvas>() ?? hud.gameObject.AddComponent<Canvas>()).worldCamera = context.View.GetSubView<CameraSubView>().targetCamera;
+            GameObject coinCounter = new GameObject("CoinFlyUpReceiver");
+            coinCounter.SetActive(false);
+            coinCounter.transform.SetParent(hud.transform, false);
+            LootFlyUpReceiver coinReceiver = coinCounter.AddComponent<LootFlyUpReceiver>();
+            coinReceiver.specType = SpecType.Coin;
+            coinReceiver.location = coinCounter.transform;
+            coinCounter.SetActive(true);
+            ItemsSubView itemsSubView = context.View.GetSubView<ItemsSubView>();
+            itemsSubView.dropCurvePool = AddPart<UIObjectPool>(itemsSubView.transform, "DropCurvePool");
+            itemsSubView.dropMidPtHeight = 1f;
+            itemsSubView.dropSpeedMult = 10f;
+            for (int i = 0; i < gardenTemplate.GetNumFloors(); i++)
+            {
+                ItemBoxDef itemBoxDef = gardenTemplate.GetFloorByIndex(i).itemBoxDef;
+                FloorView floorView = i == 0 ? gardenView.LoungeFloorView : gardenView.CropFloorViews[i - 1];
+                PlacementPt placementPt = AddPlacementPt<PlacementPt>(floorView, "Placement" + itemBoxDef.itemBoxId, new Vector2(2f, 0.2f));
+                ItemBoxMultiView itemBoxView = AddPart<ItemBoxMultiView>(itemsSubView.transform, itemBoxDef.itemBoxId);
+                itemBoxView.viewTransform = GardenView.Part<Transform>(itemBoxView.transform, "View");
+                itemBoxView.origin = itemBoxView.viewTransform;
+                itemBoxView.itemPool = AddPart<UIObjectPool>(itemBoxView.viewTransform, "ItemPool");
+                itemBoxView.maxDimention = new Vector2Int(2, 5);
+                itemBoxView.rowDelta = new Vector2(0f, 0.2f);
+                itemBoxView.colDelta = new Vector2(0.3f, 0f);
+                itemBoxView.stackDelta = new Vector2(0f, 0.1f);
+                UIItemBoxMultiView uiItemBoxView = AddPart<UIItemBoxMultiView>(context.View.roomUiParent ?? context.View.transform, "UIItemBoxView");
+                uiItemBoxView.button = AddPart<UnityEngine.UI.Button>(uiItemBoxView.transform, "Button").gameObject.AddComponent<UIButton>();
+                uiItemBoxView.onPress += itemBoxView.OnClicked;
+                itemBoxView.UiItemBoxView = uiItemBoxView;
+                itemBoxView.Initialize(context.Game, context.View, floorView, itemBoxDef, placementPt.ToPlacementSettings());
+                itemsSubView.ItemBoxViews.Add(itemBoxDef.itemBoxId, itemBoxView);
+                context.Game.ModelEventItemBoxUpdated += itemBoxView.OnModelEventItemBoxUpdated;
+                context.Game.ModelEventItemBoxUpdated += uiItemBoxView.OnModelEventItemBoxUpdated;
+                context.Game.ModelEventItemBoxOverflow += itemBoxView.OnModelEventItemBoxOverflow;
+                context.Game.ModelEventItemBoxMultiDrop += itemBoxView.OnModelEventItemBoxMultiDrop;
+            }
+        }
+    }
+}
