@@ -529,6 +529,38 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_12_ATapOnABoxOfFiveCoinsClaimsThemAndFliesFiveUp()
+        {
+            string output = StartTests.Run(() =>
+            {
+                new GameObject("MetaManager").AddComponent<MetaManager>();
+                GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
+                GardenGame game = context.Game;
+                game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
+                EngineLoop.RunFrame(1f / 30f);
+                ItemBoxMultiView boxView = (ItemBoxMultiView)context.View.GetSubView<ItemsSubView>().GetItemBoxView("MamaBearItemBox");
+                LootFlyUpSender sender = MetaManager.instance.view.GetSubView<LootGainSubView>().flyUpSender;
+                IdleNum gold = game.GetResourceCount(SpecType.Gold);
+
+                game.UpdateItemBox("LoungeFloorDef", "MamaBearItemBox", 5, new IdleNum(50), Vector2.zero);
+                for (int frame = 0; frame < 30; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                Assert.Equal(5, boxView.ItemViews.Count);
+                Assert.True(boxView.UiItemBoxView.gameObject.activeSelf);
+
+                boxView.UiItemBoxView.OnButtonPress();
+                Assert.Equal(5, sender.lootSpritePool.inUseCount);
+                Assert.Equal((double)gold + 50, (double)game.GetResourceCount(SpecType.Gold));
+                Assert.Equal(0, game.floorManager.GetFloor("LoungeFloorDef").itemBoxManager.GetOrAddItemBox("MamaBearItemBox").numItems);
+                Assert.Empty(boxView.ItemViews);
+                for (int frame = 0; frame < 30; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                Assert.Equal(0, sender.lootSpritePool.inUseCount);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void APrestigeBeforeEveryQuestIsDoneThrowsAndLeavesTheChapter()
         {
             StartTests.Run(() =>
