@@ -561,6 +561,28 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void ACoinPastAFullBoxBouncesToTheFloorAndIsPickedUpForItsReducedValue()
+        {
+            string output = StartTests.Run(() =>
+            {
+                new GameObject("MetaManager").AddComponent<MetaManager>();
+                GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
+                GardenGame game = context.Game;
+                game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
+                EngineLoop.RunFrame(1f / 30f);
+                IdleNum gold = game.GetResourceCount(SpecType.Gold);
+
+                long itemId = game.DropItemBoxOverflow("GoldItemTemplate", "LoungeFloorDef", Vector2.zero, new Vector2(1f, 0.2f), LootChest.ChestGold(new IdleNum(7)), LootChest.ChestGold(new IdleNum(10)));
+                Assert.NotNull(context.View.GetSubView<ItemsSubView>().GetItemView(itemId));
+                for (int frame = 0; frame < 60 && game.GetItem(itemId) != null; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                Assert.Null(game.GetItem(itemId));
+                Assert.Equal((double)gold + 7, (double)game.GetResourceCount(SpecType.Gold));
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void APrestigeBeforeEveryQuestIsDoneThrowsAndLeavesTheChapter()
         {
             StartTests.Run(() =>

@@ -12,13 +12,17 @@ namespace Miraren.AdorableGarden.Core
         /// Once the floors have their placement points, each floor's coin box as its prefab would hold
         /// it (FloorViewExt.InitializeItemBox makes none without a view prefab): a grid item box at its
         /// placement point, with its items' pool and its tap label, kept by the items sub view under its
-        /// box id; the camera the labels place through, and the HUD's coin counter the claimed coins fly to.
+        /// box id; the camera the labels place through, the pool the dropped items' views come from, and the HUD's coin counter the claimed coins fly to.
         /// </summary>
         void AddGardenItemBoxes(GardenView gardenView, GardenTemplate gardenTemplate)
         {
             if (context.View.GetSubView<CameraSubView>() == null)
             {
                 AddPart<CameraSubView>(context.View.transform, "CameraSubView").targetCamera = AddPart<Camera>(context.View.transform, "Camera");
+            }
+            if (context.View.GetSubView<ObjectPoolSubView>() == null)
+            {
+                AddPart<ObjectPoolSubView>(context.View.transform, "ObjectPoolSubView");
             }
             HeadsUpDisplaySubView hud = context.View.GetSubView<HeadsUpDisplaySubView>();
             (hud.GetComponent<Canvas>() ?? hud.gameObject.AddComponent<Canvas>()).worldCamera = context.View.GetSubView<CameraSubView>().targetCamera;

@@ -39,7 +39,7 @@ namespace Miraren.AdorableGarden.Template
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarPartnerUnitTemplate" });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborYouUnitTemplate" });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborPartnerUnitTemplate" });
-            ItemTemplate.Register(new ItemTemplate { templateId = "GoldItemTemplate" });
+            ItemTemplate.Register(new ItemTemplate { templateId = "GoldItemTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/items/prefabs", "GoldItemView") });
             AvatarSettingsTemplate.Register(new AvatarSettingsTemplate
             {
                 templateId = AvatarSettingsTemplate.TEMPLATE_ID,
