@@ -152,6 +152,61 @@ namespace LogicProject.Tests
             Assert.Equal(0, generator.GetGenResetCost());
         }
 
+        static HouseLogicContext StartMergeEvent(long now)
+        {
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
+            manager.context.Game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
+            manager.context.Game.SetPlayerStat(PlayerStat.StarCount, 2);
+            MergeEventDef.Register(new MergeEventDef { templateId = "GEMagicSchool", eventType = MergeEventType.MagicSchool, startAt = now - 60, endAt = now + 3600 });
+            for (int frame = 0; frame < 10; frame++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            return manager.houseContext;
+        }
+
+        static void CompleteOrderFromTheBoard(HouseLogicContext house, MergeOrder order)
+        {
+            foreach (string itemId in order.itemIds)
+            {
+                house.Game.MergeBoardCreateItem(itemId, new MergeSpawnContextBoard(house.Game.mergeEventManager.board.FindClosestVacantLoc(house.Game, new Vector2Int(0, 0))), MergeItemStatus.Static, false);
+            }
+            house.View.ViewEventMergeOrderCompleteRequested(EventDataPool.instance.GetViewEventMergeOrderCompleteRequestedData(order.orderId));
+        }
+
+        [Fact]
+        public void AG_67_ChargesTake295sAtThreeSetsAndMOrdersAtFourSetsTarget21To27()
+        {
+            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            int[] chargesAtComplete = new int[2];
+            string output = StartTests.Run(() =>
+            {
+                HouseLogicContext house = StartMergeEvent(now);
+                MergeOrders orders = house.Game.mergeEventManager.orders;
+                Assert.Equal("T", orders.orders.Single().orderSymbol);
+                orders.orderSize.numOrderSets = 3;
+                orders.IncNumOrdersCompleted('T');
+                orders.orderCharges.charges = 4;
+                orders.orderCharges.chargeCdStartAt = now - 700;
+                // Stands where the open merge screen listens: the order's items leave the board.
+                List<string> deleted = new List<string>();
+                house.Game.ModelEventMergeDeleteItem += data => deleted.Add(data.item.templateId);
+                house.Game.ModelEventMergeOrderComplete += data => chargesAtComplete = new[] { orders.orderCharges.charges, (int)(orders.orderCharges.chargeCdStartAt - now) };
+                CompleteOrderFromTheBoard(house, orders.orders[0]);
+                Assert.Equal(new[] { 6, 2 * 295 - 700 }, chargesAtComplete);
+                Assert.Equal(new[] { "MBItemMagicTome_02Template" }, deleted);
+
+                orders.orderSize.numOrderSets = 4;
+                orders.orderSize.indexInSet = 1;
+                CompleteOrderFromTheBoard(house, orders.orders[0]);
+                Assert.Equal("M", orders.orders.Last().orderSymbol);
+            });
+            string target = output.Split('\n').Last(line => line.Contains("GenerateNextOrder Target Value: ")).Split("Target Value: ")[1].Trim();
+            Assert.InRange(int.Parse(target), 21, 27);
+            MergeEventDef.GetById("GEMagicSchool").endAt = now - 1;
+        }
+
         [Fact]
         public void AG_69_EarlyPetsUnlockAtTheSixthQuestOfTheTargetGreenhouse()
         {

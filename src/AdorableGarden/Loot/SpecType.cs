@@ -394,7 +394,7 @@ namespace Miraren.AdorableGarden.Loot
         InFestivalEventResource = Festival_Resource_Start,
         InFestivalEventResource2 = Festival_Resource_End,
         InMergeResource = Merge_Resource_Start,
-        InMergeEventResource = Merge_Resource_End,
+        InMergeEventResource = Merge_Currency_End,
         MergeEnergy = Merge_Gas,
         MergeItemCreate = MergeItem,
         CURRENCY_COIN = Coin,

@@ -37,6 +37,7 @@ namespace Miraren.AdorableGarden.Template
             HouseTemplate.Register(new CatalogBaseHouseTemplate { templateId = "CatalogHouseTemplate", approxGardenLvl = -1 });
             HouseTemplate.Register(new HouseTemplate { templateId = "AptPinkHouseTemplate", approxGardenLvl = 0 });
             HouseTemplate.Register(new HouseTemplate { templateId = "AptBlueHouseTemplate", approxGardenLvl = 0 });
+            MergeStartTemplates.Register();
         }
     }
 }
