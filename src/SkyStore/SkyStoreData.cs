@@ -23,7 +23,8 @@ namespace Miraren.SkyStore
             return new SkySpecialOfferSetBase[][]
             {
                 festOfferSets, permanentOffers, limitedTimeOffers, skipItsOffers, coinsOfferSets,
-                cashOfferSets, gemOfferSets, voucherOfferSets, lootboxOfferSets
+                cashOfferSets, gemOfferSets, voucherOfferSets, lootboxOfferSets,
+                festDailySets, petDailySets, petOfferSets, mergeEnergySets, mergeOutfitAndSpawnerSets, mergeOfferSets
             };
         }
 

@@ -208,6 +208,31 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_68_TheEventStartsItsBoardAndTheStoreSellsEnergyAndCandleExchanges()
+        {
+            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            string output = StartTests.Run(() =>
+            {
+                HouseLogicContext house = StartMergeEvent(now);
+                Assert.Equal("MergeMagicSchClassPotionsHouseTemplate", house.Game.houseManager.GetHouse(HouseType.Merge).houseTemplateId);
+                Assert.Contains(house.Game.mergeEventManager.board.GetAll(), item => item.templateId == "MBGenItemMagicGenTree_00Template");
+                house.View.ViewEventSkyStoreUpdateRequested(EventDataPool.instance.GetViewEventSkyStoreUpdateRequestedData());
+                SkyStoreData store = house.Game.storeManager.skyStoreData;
+                Assert.Equal(new[] { "MergeSpawnerOffer1", "MergeSpawnerOffer2", "MergeCandleToCrown" }, store.mergeOutfitAndSpawnerSets.SelectMany(set => set.offers).Select(offer => offer.id));
+                Assert.Equal(500.0, (double)store.GetOfferById("MergeCandleToCrown").cost.dropCount);
+                house.Game.GrantLoot(LootChest.ChestGems(20));
+                double gems = (double)house.Game.GetResourceCount(SpecType.Gem);
+                Assert.Equal(20.0, (double)store.GetOfferById("MergeEnergyGems").cost.dropCount);
+                house.View.ViewEventSkyStorePurchaseRequested(EventDataPool.instance.GetViewEventSkyStorePurchaseRequestedData("MergeEnergyGems"));
+                Assert.Equal(gems - 20, (double)house.Game.GetResourceCount(SpecType.Gem));
+                Assert.Equal(100, house.Game.mergeEventManager.GetEnergy());
+                Assert.Equal(40.0, (double)house.Game.storeManager.skyStoreData.GetOfferById("MergeEnergyGems").cost.dropCount);
+            });
+            Assert.DoesNotContain("Exception", output);
+            MergeEventDef.GetById("GEMagicSchool").endAt = now - 1;
+        }
+
+        [Fact]
         public void AG_69_EarlyPetsUnlockAtTheSixthQuestOfTheTargetGreenhouse()
         {
             StartTests.Run(() =>

@@ -81,9 +81,13 @@ namespace Miraren.AdorableGarden.Model
             return purchaseCount.TryGetValue(offerId, out int count) ? count : 0;
         }
 
+        /// <summary>
+        /// Counts a purchase in the total and in today's count (cleared by the daily reset).
+        /// </summary>
         public void IncPurchaseCount(string offerId)
         {
             purchaseCount[offerId] = GetPurchaseCount(offerId) + 1;
+            dailyPurchaseCount[offerId] = GetDailyPurchasecount(offerId) + 1;
         }
 
         /// <summary>
