@@ -208,7 +208,22 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_68_TheEventStartsItsBoardAndTheStoreSellsEnergyAndCandleExchanges()
+        public void MergeOrderWithItemsMissingFromTheBoardThrowsAndStaysOpen()
+        {
+            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            StartTests.Run(() =>
+            {
+                HouseLogicContext house = StartMergeEvent(now);
+                MergeOrder order = house.Game.mergeEventManager.orders.orders.Single();
+                UnityException missing = Assert.Throws<UnityException>(() => house.View.ViewEventMergeOrderCompleteRequested(EventDataPool.instance.GetViewEventMergeOrderCompleteRequestedData(order.orderId)));
+                Assert.Contains("failed to find all order items", missing.Message);
+                Assert.Same(order, house.Game.mergeEventManager.orders.orders.Single());
+            });
+            MergeEventDef.GetById("GEMagicSchool").endAt = now - 1;
+        }
+
+        [Fact]
+        public void AG_68_TheEventStartsItsBoardAndStorePricesRiseWithTodaysPurchases()
         {
             long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
             string output = StartTests.Run(() =>
@@ -217,16 +232,19 @@ namespace LogicProject.Tests
                 Assert.Equal("MergeMagicSchClassPotionsHouseTemplate", house.Game.houseManager.GetHouse(HouseType.Merge).houseTemplateId);
                 Assert.Contains(house.Game.mergeEventManager.board.GetAll(), item => item.templateId == "MBGenItemMagicGenTree_00Template");
                 house.View.ViewEventSkyStoreUpdateRequested(EventDataPool.instance.GetViewEventSkyStoreUpdateRequestedData());
-                SkyStoreData store = house.Game.storeManager.skyStoreData;
-                Assert.Equal(new[] { "MergeSpawnerOffer1", "MergeSpawnerOffer2", "MergeCandleToCrown" }, store.mergeOutfitAndSpawnerSets.SelectMany(set => set.offers).Select(offer => offer.id));
-                Assert.Equal(500.0, (double)store.GetOfferById("MergeCandleToCrown").cost.dropCount);
                 house.Game.GrantLoot(LootChest.ChestGems(20));
-                double gems = (double)house.Game.GetResourceCount(SpecType.Gem);
-                Assert.Equal(20.0, (double)store.GetOfferById("MergeEnergyGems").cost.dropCount);
-                house.View.ViewEventSkyStorePurchaseRequested(EventDataPool.instance.GetViewEventSkyStorePurchaseRequestedData("MergeEnergyGems"));
-                Assert.Equal(gems - 20, (double)house.Game.GetResourceCount(SpecType.Gem));
+                house.Game.GrantLoot(new LootChest(SpecType.SpecType_Merge4, new IdleNum(500), null));
+                List<double> prices = new List<double>();
+                foreach (string offerId in new[] { "MergeEnergyGems", "MergeCandleToCrown" })
+                {
+                    prices.Add((double)house.Game.storeManager.skyStoreData.GetOfferById(offerId).cost.dropCount);
+                    house.View.ViewEventSkyStorePurchaseRequested(EventDataPool.instance.GetViewEventSkyStorePurchaseRequestedData(offerId));
+                    prices.Add((double)house.Game.storeManager.skyStoreData.GetOfferById(offerId).cost.dropCount);
+                }
+                Assert.Equal(new[] { 20d, 40d, 500d, 600d }, prices);
                 Assert.Equal(100, house.Game.mergeEventManager.GetEnergy());
-                Assert.Equal(40.0, (double)house.Game.storeManager.skyStoreData.GetOfferById("MergeEnergyGems").cost.dropCount);
+                Assert.Equal(100d, (double)house.Game.GetResourceCount(SpecType.Voucher));
+                Assert.Equal(0d, (double)house.Game.GetResourceCount(SpecType.SpecType_Merge4));
             });
             Assert.DoesNotContain("Exception", output);
             MergeEventDef.GetById("GEMagicSchool").endAt = now - 1;

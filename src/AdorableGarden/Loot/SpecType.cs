@@ -34,6 +34,7 @@ namespace Miraren.AdorableGarden.Loot
         GoldTokenSmall,
         GoldTokenMid,
         GoldTokenLarge,
+        Voucher,
         POST_META_RESOURCES,
 
         MisellaneousResource_Start,
@@ -228,7 +229,6 @@ namespace Miraren.AdorableGarden.Loot
         AdRefresh,
         GatedContent,
         RealMoney,
-        Voucher,
         AccessoryShadow,
         Acorn,
         AdCouponBoard,

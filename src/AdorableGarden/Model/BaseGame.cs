@@ -59,6 +59,10 @@ namespace Miraren.AdorableGarden.Model
             {
                 return metaResourceManager;
             }
+            if (specType.IsMergeResource() || specType.IsMergeCurrency())
+            {
+                return mergeEventManager.resourceManager;
+            }
             return null;
         }
 

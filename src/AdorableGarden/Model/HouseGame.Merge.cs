@@ -14,12 +14,6 @@ namespace Miraren.AdorableGarden.Model
         public string GetNextItemToSpawn(MergeGenItem genItem) => MergeHouseAISubControllerExt.GetNextItemToSpawn(this, genItem);
 
         /// <summary>
-        /// The house's grants and costs (HouseGameExt.GrantLoot/ConsumeCost) change meta, festival and merge
-        /// resources through HouseGameExt.ModifyResourceCount.
-        /// </summary>
-        public new void ModifyResourceCount(Loot.SpecType specType, Numeric.IdleNum delta, Analytics.AnalyticsSource src = Analytics.AnalyticsSource.Unknown, string secondaryContext = null) => HouseGameExt.ModifyResourceCount(this, specType, delta, null, src, secondaryContext);
-
-        /// <summary>
         /// The merge event's energy and queue changes, passed on to the house's views.
         /// </summary>
         public Action<ModelEventMergeEnergyChangedData> ModelEventMergeEnergyChanged;
