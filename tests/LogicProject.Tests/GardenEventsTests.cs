@@ -176,6 +176,22 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_65_DeletingABubblePopsItIntoTheEventCoin()
+        {
+            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            StartTests.Run(() =>
+            {
+                HouseLogicContext house = StartMergeEvent(now);
+                Vector2Int cell = house.Game.mergeEventManager.board.FindClosestVacantLoc(house.Game, new Vector2Int(0, 0));
+                MergeItem bubble = house.Game.MergeBoardCreateItem("MBItemMagicTome_01Template", new MergeSpawnContextBoard(cell), MergeItemStatus.Bubble, false);
+                house.View.ViewEventMergeDeleteItemDataRequested(EventDataPool.instance.GetViewEventMergeDeleteItemRequestedData(cell.x, cell.y, bubble));
+                Assert.Null(house.Game.mergeEventManager.board.GetBoardItemByUuid(bubble.uuid));
+                Assert.Equal("MBLootItemMagicCoins_00Template", house.Game.mergeEventManager.board.GetBoardItem(cell.x, cell.y).templateId);
+            });
+            MergeEventDef.GetById("GEMagicSchool").endAt = now - 1;
+        }
+
+        [Fact]
         public void AG_67_ChargesTake295sAtThreeSetsAndMOrdersAtFourSetsTarget21To27()
         {
             long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();

@@ -20,7 +20,7 @@ namespace Miraren.AdorableGarden.Model
         LockedVisible = Jammed,
         LockedBubble,
         Locked,
-        Blocked = Locked,
+        Blocked = Bubble,
     }
 
     public static partial class MergeItemStatusExtensions
