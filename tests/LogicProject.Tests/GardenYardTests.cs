@@ -333,5 +333,29 @@ namespace LogicProject.Tests
                 
             });
         }
+
+        [Fact]
+        public void AG_46_TheHouseIntroShowsOurHouseAndTopsTheIdeasUpTo30()
+        {
+            string output = StartTests.Run(() =>
+            {
+                GardenGameManager manager = StartGarden();
+                HouseLogicContext house = manager.houseContext;
+                TutorialView tutorial = MetaManager.MetaView.GetSubView<TutorialSubView>().TutorialView;
+                for (int frame = 0; frame < 60; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                    if (tutorial.SpeechDialog?.IsDisplayed == true)
+                    {
+                        tutorial.SpeechDialog.MoveToNext();
+                    }
+                }
+                Assert.True(house.View.IsViewDisplayed && !manager.context.View.IsViewDisplayed);
+                Assert.Equal(HouseType.Ours(0), house.View.GetHouseType());
+                Assert.Equal(30d, (double)house.Game.GetResourceCount(SpecType.HOUSE_IDEA));
+                Assert.Equal("Guide/HouseIntro/D_WhichRoom", tutorial.SpeechDialog.dialogText.text);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
     }
 }

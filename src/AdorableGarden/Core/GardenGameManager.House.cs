@@ -37,6 +37,7 @@ namespace Miraren.AdorableGarden.Core
             {
                 houseSubView.houseDataList.Add(new HouseSubView.HouseData { houseCategory = category, uiCanvas = AddPart<Canvas>(houseSubView.transform, category + "Canvas") });
             }
+            CreateHouseRoom(houseView, houseSubView);
             houseContext = new HouseLogicContext(houseGame, houseView, new HouseGameAI { gardenAi = context.Ai, WatchAd = context.Ai.WatchAd });
             yardContext.Ai.Initialize(yardContext);
             houseContext.Ai.Initialize(houseContext);

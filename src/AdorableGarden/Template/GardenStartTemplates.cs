@@ -28,8 +28,8 @@ namespace Miraren.AdorableGarden.Template
             UnitTemplate.Register(new StaffUnitTemplate { templateId = "Gardener002StaffUnitTemplate", category = StaffCategory.Worker });
             UnitTemplate.Register(new GuestUnitTemplate { templateId = "MamaBear001GuestUnitTemplate" });
             UnitTemplate.Register(new InvestorUnitTemplate { templateId = "Investor001UnitTemplate" });
-            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarYouUnitTemplate" });
-            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarPartnerUnitTemplate" });
+            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarYouUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });
+            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarPartnerUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborYouUnitTemplate" });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborPartnerUnitTemplate" });
             AvatarSettingsTemplate.Register(new AvatarSettingsTemplate

@@ -6,8 +6,9 @@ namespace Miraren.AdorableGarden.Template
     /// <summary>
     /// The yard and houses the garden start makes beside the garden: one yard with four decor slots
     /// (the tutorial's stone house first), each with two tiers of one decor pick, and a honey box;
-    /// the decor catalog house (empty: the decor comes with the asset bundles), and the two
-    /// apartments every first house request offers.
+    /// the decor catalog house (empty: the decor comes with the asset bundles), the two
+    /// apartments every first house request offers, and the player's own house (one room, open
+    /// from the start); each house shows its view prefab.
     /// </summary>
     public static class YardHouseStartTemplates
     {
@@ -37,6 +38,12 @@ namespace Miraren.AdorableGarden.Template
             HouseTemplate.Register(new CatalogBaseHouseTemplate { templateId = "CatalogHouseTemplate", approxGardenLvl = -1 });
             HouseTemplate.Register(new HouseTemplate { templateId = "AptPinkHouseTemplate", approxGardenLvl = 0 });
             HouseTemplate.Register(new HouseTemplate { templateId = "AptBlueHouseTemplate", approxGardenLvl = 0 });
+            OurHouseDef.Register(new OurHouseDef { templateId = "OurHouse01", roomDefs = new[] { new OurRoomDef { roomName = "Room01" } } });
+            HouseTemplate.Register(new HouseTemplate { templateId = "Player01HouseTemplate", approxGardenLvl = -1 });
+            foreach (HouseTemplate houseTemplate in HouseTemplate.GetAll())
+            {
+                houseTemplate.viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "housegame/houses/prefabs", houseTemplate.templateId);
+            }
         }
     }
 }

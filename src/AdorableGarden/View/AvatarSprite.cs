@@ -24,8 +24,24 @@ namespace Miraren.AdorableGarden.View
         public AvatarPartView face;
         public AvatarPartColorView skinColor;
         public AvatarPartView hair;
-        public GearPart[] gearParts;
+        public GearPart[] gearParts = new GearPart[0];
         public Avatar Avatar { get; private set; }
+
+        /// <summary>
+        /// Makes the parts its prefab would hold and does not: the face and the hair it draws.
+        /// </summary>
+        void Awake()
+        {
+            face = face != null ? face : Part("Face");
+            hair = hair != null ? hair : Part("Hair");
+        }
+
+        AvatarPartView Part(string partName)
+        {
+            GameObject part = new GameObject(partName);
+            part.transform.SetParent(transform, false);
+            return part.AddComponent<AvatarPartView>();
+        }
 
         public void Initialize(BaseGame game, BaseGameView gameView, Avatar avatar)
         {

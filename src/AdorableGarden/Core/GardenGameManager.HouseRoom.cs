@@ -1,0 +1,33 @@
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.View;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.Core
+{
+    public partial class GardenGameManager
+    {
+        /// <summary>
+        /// The parts of the house scene its prefab would hold: each category's parent of its house
+        /// views and the camera that shows them, and the HUD with the category switch (request and
+        /// our house) and the button back to the garden.
+        /// </summary>
+        void CreateHouseRoom(HouseGameView houseView, HouseSubView houseSubView)
+        {
+            HouseCameraControl cameraCtrl = AddPart<HouseCameraControl>(houseView.transform, "HouseCameraControl");
+            AddPart<CameraSubView>(houseView.transform, "CameraSubView").cameraCtrl = cameraCtrl;
+            foreach (HouseSubView.HouseData houseData in houseSubView.houseDataList)
+            {
+                houseData.houseViewParent = new GameObject(houseData.houseCategory + "Houses").transform;
+                houseData.houseViewParent.SetParent(houseSubView.transform, false);
+                cameraCtrl.cameras.Add(new HouseCameraControl.CameraData { category = houseData.houseCategory, camera = AddPart<Camera>(cameraCtrl.transform, houseData.houseCategory + "Camera") });
+            }
+            HeadsUpDisplaySubView hud = AddPart<HeadsUpDisplaySubView>(houseView.transform, "HeadsUpDisplaySubView");
+            HouseSwitchHudButton switchButton = AddPart<HouseSwitchHudButton>(houseView.transform, "HouseSwitchHudButton");
+            switchButton.houseButtons = new[] { AddPart<UIHouseCategoryButton>(switchButton.transform, "RequestButton"), AddPart<UIHouseCategoryButton>(switchButton.transform, "OursButton") };
+            switchButton.houseButtons[0].category = HouseCategory.Request;
+            switchButton.houseButtons[1].category = HouseCategory.Ours;
+            hud.AddButton(switchButton);
+            hud.AddButton(AddPart<ToGardenHudButton>(houseView.transform, "ToGardenHudButton"));
+        }
+    }
+}
