@@ -357,5 +357,41 @@ namespace LogicProject.Tests
             });
             Assert.DoesNotContain("Exception", output);
         }
+
+        [Fact]
+        public void AG_50_AChallengeHouseSpawnsOnlyItsReadyTagsUnitAndOtherHousesSpawnAllTheirUnits()
+        {
+            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            HouseChallengeEventDef challengeEvent = new HouseChallengeEventDef { templateId = "GYUnitsChallengeEvent", startAt = now - 3600, endAt = now + 3600 };
+            string output = StartTests.Run(() =>
+            {
+                new GameObject("MetaManager").AddComponent<MetaManager>();
+                GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
+                manager.context.Game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
+                EngineLoop.RunFrame(1f / 30f);
+                HouseLogicContext house = manager.houseContext;
+                foreach (string unitId in new[] { "GYHouseUnit0", "GYHouseUnit1", "GYTagUnit0", "GYTagUnit1" })
+                {
+                    UnitTemplate.Register(new GuestUnitTemplate { templateId = unitId });
+                }
+                SkyAssetPrefab housePrefab = HouseTemplate.GetById("AptPinkHouseTemplate").viewPrefab;
+                HouseTemplate.GetById("AptPinkHouseTemplate").unitIds = new[] { "GYHouseUnit0", "GYHouseUnit1" };
+                HouseTemplate.Register(new ChallengeHTemplate { templateId = "GYUnitsChallengeHouse", approxGardenLvl = -1, viewPrefab = housePrefab, unitIds = new[] { "GYHouseUnit0" }, tagUnitIds = new[] { "GYTagUnit0", "GYTagUnit1" } });
+                challengeEvent.houseChallengeDefs = new[] { new HouseChallengeDef { houseTemplateId = "GYUnitsChallengeHouse", tagIndex = 1, submitStart = now - 3600, submitEnd = now + 3600 } };
+                HouseChallengeEventDef.Register(challengeEvent);
+                house.View.ViewEventGameViewStateChangeRequested(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.House));
+
+                house.Ai.GetOrGenHouseRequests();
+                house.View.ViewEventHouseChosen(EventDataPool.instance.GetViewEventHouseChosenData("AptPinkHouseTemplate"));
+                house.Game.SetHouse(HouseType.Event, new House(HouseType.Event, "GYUnitsChallengeHouse"));
+                house.View.SetDisplayHouseType(HouseType.Event, true);
+                HouseTemplate.GetById("AptPinkHouseTemplate").unitIds = new string[0];
+                string[] Units(HouseType houseType) => house.Game.houseManager.GetHouse(houseType).unitsManager.units.Values.Select(unit => unit.templateId).OrderBy(id => id).ToArray();
+                Assert.Equal(new[] { "GYHouseUnit0", "GYHouseUnit1" }, Units(HouseType.Request));
+                Assert.Equal(new[] { "GYTagUnit1" }, Units(HouseType.Event));
+            });
+            challengeEvent.endAt = now - 1;
+            Assert.DoesNotContain("Exception", output);
+        }
     }
 }

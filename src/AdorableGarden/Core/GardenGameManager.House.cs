@@ -37,7 +37,6 @@ namespace Miraren.AdorableGarden.Core
             {
                 houseSubView.houseDataList.Add(new HouseSubView.HouseData { houseCategory = category, uiCanvas = AddPart<Canvas>(houseSubView.transform, category + "Canvas") });
             }
-            CreateHouseRoom(houseView, houseSubView);
             houseContext = new HouseLogicContext(houseGame, houseView, new HouseGameAI { gardenAi = context.Ai, WatchAd = context.Ai.WatchAd });
             yardContext.Ai.Initialize(yardContext);
             houseContext.Ai.Initialize(houseContext);
@@ -45,6 +44,7 @@ namespace Miraren.AdorableGarden.Core
             yardGame.PostInitialize(null, null);
             houseView.Initialize(houseGame);
             houseSubView.OnInitialize(houseGame, houseView);
+            CreateHouseRoom(houseView, houseSubView);
             yardContext.Ai.FirstUpdate();
             houseContext.Ai.FirstUpdate();
         }

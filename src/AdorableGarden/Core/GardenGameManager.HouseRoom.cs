@@ -1,5 +1,6 @@
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.View;
+using Miraren.UI;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.Core
@@ -8,8 +9,9 @@ namespace Miraren.AdorableGarden.Core
     {
         /// <summary>
         /// The parts of the house scene its prefab would hold: each category's parent of its house
-        /// views and the camera that shows them, and the HUD with the category switch (request and
-        /// our house) and the button back to the garden.
+        /// views, the anchor of its UI and the camera that shows them, and the HUD with the category switch (request and
+        /// our house) and the button back to the garden. A change of the category shown reaches the
+        /// sub view, which shows that category's house, and the camera control.
         /// </summary>
         void CreateHouseRoom(HouseGameView houseView, HouseSubView houseSubView)
         {
@@ -19,6 +21,7 @@ namespace Miraren.AdorableGarden.Core
             {
                 houseData.houseViewParent = new GameObject(houseData.houseCategory + "Houses").transform;
                 houseData.houseViewParent.SetParent(houseSubView.transform, false);
+                houseData.anchorUi = AddPart<UIAnchor>(houseData.uiCanvas.transform, "AnchorUi");
                 cameraCtrl.cameras.Add(new HouseCameraControl.CameraData { category = houseData.houseCategory, camera = AddPart<Camera>(cameraCtrl.transform, houseData.houseCategory + "Camera") });
             }
             HeadsUpDisplaySubView hud = AddPart<HeadsUpDisplaySubView>(houseView.transform, "HeadsUpDisplaySubView");
@@ -28,6 +31,8 @@ namespace Miraren.AdorableGarden.Core
             switchButton.houseButtons[1].category = HouseCategory.Ours;
             hud.AddButton(switchButton);
             hud.AddButton(AddPart<ToGardenHudButton>(houseView.transform, "ToGardenHudButton"));
+            houseView.ViewEventHouseDisplayCategoryChanged += houseSubView.OnViewEventHouseDisplayCategoryChanged;
+            houseView.ViewEventHouseDisplayCategoryChanged += cameraCtrl.OnViewEventHouseDisplayCategoryChanged;
         }
     }
 }
