@@ -44,6 +44,7 @@ namespace Miraren.AdorableGarden.Core
             yardGame.PostInitialize(null, null);
             houseView.Initialize(houseGame);
             houseSubView.OnInitialize(houseGame, houseView);
+            CreateHouseRoom(houseView, houseSubView);
             yardContext.Ai.FirstUpdate();
             houseContext.Ai.FirstUpdate();
         }

@@ -35,8 +35,8 @@ namespace Miraren.AdorableGarden.Template
             UnitTemplate.Register(new BoostUnitTemplate { templateId = "MvSpdBoostUnitTemplate" });
             UnitTemplate.Register(new BoostUnitTemplate { templateId = "HarvestSpdBoostUnitTemplate" });
             UnitTemplate.Register(new DailyDecorShopGuestUnitTemplate { templateId = "DailyDecorShopGuestUnitTemplate" });
-            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarYouUnitTemplate" });
-            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarPartnerUnitTemplate" });
+            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarYouUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });
+            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarPartnerUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborYouUnitTemplate" });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborPartnerUnitTemplate" });
             ItemTemplate.Register(new ItemTemplate { templateId = "GoldItemTemplate" });
