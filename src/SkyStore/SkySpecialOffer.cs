@@ -7,11 +7,11 @@ namespace Miraren.SkyStore
     public enum SkySpecialOfferType
     {
         Unknown,
+        None = Unknown,
         Permanent,
         Paygo,
         VoucherBook,
         Lootbox,
-        None,
         Decoration,
         Daily,
         Profile_Cate_Deals,

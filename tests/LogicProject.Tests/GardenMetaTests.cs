@@ -11,6 +11,7 @@ using Miraren.UI;
 using Miraren.View;
 using Miraren.Numeric;
 using Miraren.Util.Config;
+using Miraren.SkyStore;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -543,12 +544,33 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_35_EmptyOfferAmmoRefillsOneChargeAfterTwoPeriods()
+        public void AG_35_StoreButtonOpensTheStoreWithSoldOffersLastAndEmptyOfferAmmoRefillsOneCharge()
         {
             StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                new GameObject("MetaManager").AddComponent<global::MetaManager>();
+                GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
                 GardenGame game = context.Game;
+                game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
+                game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
+                EngineLoop.RunFrame(1f / 30f);
+
+                // The HUD's store button opens the store at its first tab with offers: the generated Permanent offers.
+                StoreHudButton hudButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<StoreHudButton>();
+                Assert.True(hudButton.button.gameObject.activeSelf);
+                hudButton.button.onClick.Invoke();
+                StoreView store = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreView>();
+                Assert.Equal(StoreTabWidgetExt.OfferTypeToTabIndex(SkySpecialOfferType.Permanent), store.tabWidget.tabWidget.CurTabIndex);
+                StoreOfferScroller scroller = (StoreOfferScroller)store.tabWidget.GetTab(SkySpecialOfferType.Permanent).scroller;
+                Assert.NotEmpty(scroller.CellDatas);
+
+                // A(sold), B, C(sold), D shows as B, D, A, C.
+                string[] ids = { SkyOfferNoAdsGenerator.OFFER_ID, SkyOfferX2GoldGenerator.OFFER_ID, SkyOfferDailyBGenerator.OFFER_ID, SkyOfferDailyCGenerator.OFFER_ID };
+                SkySpecialOffer[] offers = System.Array.ConvertAll(ids, id => new SkySpecialOffer { id = id, maxPurchaseCount = 1, cost = LootChest.ChestGems(10), buy = new LootChest[0] });
+                offers[0].boughtCount = offers[2].boughtCount = 1;
+                game.UpdateStoreData(new SkyStoreData { permanentOffers = new[] { new SkySpecialOfferSetBase("abcd", null, offers) }, limitedTimeOffers = new SkySpecialOfferSetBase[0] });
+                Assert.Equal(new[] { ids[1], ids[3], ids[0], ids[2] }, scroller.CellDatas.ConvertAll(cell => ((StoreScrollerBaseExt.CellData)cell).id));
+
                 ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.OfferAmmo;
                 try
                 {

@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// HUD button of the store: hidden until the store unlocks, with an alert while a
     /// cash-priced offer can still be bought (StoreHudButtonExt).
     /// </summary>
-    public class StoreHudButton : MonoBehaviour
+    public partial class StoreHudButton : MonoBehaviour
     {
         public UIButton button;
         public UIAnchor anchorAlert;

@@ -11,7 +11,7 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class StoreTabSubWidget : MonoBehaviour
     {
-        public StoreScroller scroller;
+        public StoreScrollerBase scroller;
 
         BaseGame game;
         BaseGameView gameView;

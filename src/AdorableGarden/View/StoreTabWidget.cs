@@ -16,7 +16,7 @@ namespace Miraren.AdorableGarden.View
     /// The store's tab bar: the house tab's lock and label, the opening tab, and the store
     /// events passed on to the shown tab (StoreTabWidgetExt).
     /// </summary>
-    public class StoreTabWidget : MonoBehaviour
+    public partial class StoreTabWidget : MonoBehaviour
     {
         public UITabWidget tabWidget;
         public GameObject houseTabLock;

@@ -11,7 +11,7 @@ namespace Miraren.AdorableGarden.View
     /// The store screen: the resource bar, the tabs and a free-reward alert on each tab
     /// (StoreViewExt).
     /// </summary>
-    public class StoreView : UIOverlay
+    public partial class StoreView : UIOverlay
     {
         public UIAnchor anchorResourceView;
         public StoreTabWidget tabWidget;
@@ -30,9 +30,24 @@ namespace Miraren.AdorableGarden.View
             StoreViewExt.Initialize(game, gameView, this, offerId);
         }
 
-        public override void OnOpen() => StoreViewExt.OnOpen(game, gameView, this);
+        /// <summary>
+        /// While open, the store's model updates and purchases reach the view.
+        /// </summary>
+        public override void OnOpen()
+        {
+            game.ModelEventSkyStoreUpdated -= OnModelEventSkyStoreUpdated;
+            game.ModelEventSkyStoreUpdated += OnModelEventSkyStoreUpdated;
+            game.ModelEventSkyStorePurchased -= OnModelEventSkyStorePurchased;
+            game.ModelEventSkyStorePurchased += OnModelEventSkyStorePurchased;
+            StoreViewExt.OnOpen(game, gameView, this);
+        }
 
-        public override void OnClose() => StoreViewExt.OnClose(game, gameView, this);
+        public override void OnClose()
+        {
+            game.ModelEventSkyStoreUpdated -= OnModelEventSkyStoreUpdated;
+            game.ModelEventSkyStorePurchased -= OnModelEventSkyStorePurchased;
+            StoreViewExt.OnClose(game, gameView, this);
+        }
 
         public void OnModelEventSkyStoreUpdated(Miraren.AdorableGarden.EventsData.ModelEventSkyStoreUpdatedData eventData) => StoreViewExt.OnModelEventSkyStoreUpdated(game, gameView, this, eventData);
 

@@ -1,0 +1,95 @@
+using System;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.SkyStore;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    public partial class StoreView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the resource bar's anchor, the tab bar and one alert anchor
+        /// per tab are made here, as the prefab's children.
+        /// </summary>
+        void Awake()
+        {
+            anchorResourceView = anchorResourceView != null ? anchorResourceView : GardenView.Part<UIAnchor>(transform, "AnchorResourceView");
+            tabWidget = tabWidget != null ? tabWidget : GardenView.Part<StoreTabWidget>(transform, "StoreTabWidget");
+            tabAlerts = tabAlerts ?? Array.ConvertAll(StoreTabWidget.TabOfferTypes(), type => GardenView.Part<UIAnchor>(transform, "TabAlert" + type));
+        }
+    }
+
+    public partial class StoreTabWidget
+    {
+        /// <summary>
+        /// The offer type of each tab, in tab order (every type after None).
+        /// </summary>
+        internal static SkySpecialOfferType[] TabOfferTypes()
+        {
+            return Array.FindAll(Miraren.Util.EnumUtil.GetValues<SkySpecialOfferType>(), type => type != SkySpecialOfferType.None);
+        }
+
+        /// <summary>
+        /// A blank prefab has no parts: one page a tab, each with its offer list (the generated
+        /// offers of the Permanent tab in the offer grid), and the house tab's lock and label.
+        /// </summary>
+        void Awake()
+        {
+            if (tabWidget == null)
+            {
+                tabWidget = GardenView.Part<UITabWidget>(transform, "TabWidget");
+                foreach (SkySpecialOfferType type in TabOfferTypes())
+                {
+                    StoreTabSubWidget page = GardenView.Part<StoreTabSubWidget>(tabWidget.transform, type + "Tab");
+                    page.scroller = type == SkySpecialOfferType.Permanent ? OfferScroller(page.transform) : ItemScroller(page.transform);
+                    page.scroller.enhancedGrid = GardenView.Part<EnhancedGrid>(page.scroller.transform, "EnhancedGrid");
+                    tabWidget.tabWidgets.Add(page);
+                }
+            }
+            houseTabLock = houseTabLock != null ? houseTabLock : GardenView.Part<Transform>(transform, "HouseTabLock").gameObject;
+            houseTabText = houseTabText != null ? houseTabText : GardenView.Part<TMPro.TextMeshProUGUI>(transform, "HouseTabText").gameObject;
+        }
+
+        static StoreOfferScroller OfferScroller(Transform parent)
+        {
+            StoreOfferScroller scroller = GardenView.Part<StoreOfferScroller>(parent, "StoreOfferScroller");
+            scroller.cellPrefab = CellPrefab<StoreItemCell>(scroller.transform, "CellPrefab");
+            scroller.cellWithItemsPrefab = CellPrefab<StoreItemCell>(scroller.transform, "CellWithItemsPrefab");
+            return scroller;
+        }
+
+        static StoreScroller ItemScroller(Transform parent)
+        {
+            StoreScroller scroller = GardenView.Part<StoreScroller>(parent, "StoreScroller");
+            scroller.headerPrefab = CellPrefab<UIText>(scroller.transform, "HeaderPrefab").gameObject.AddComponent<EnhancedGridCell>();
+            scroller.itemCellPrefab = CellPrefab<StoreItemCell>(scroller.transform, "ItemCellPrefab");
+            scroller.lootboxCellPrefab = CellPrefab<StoreItemCell>(scroller.transform, "LootboxCellPrefab");
+            return scroller;
+        }
+
+        /// <summary>
+        /// An inactive UI cell the grid copies for each row.
+        /// </summary>
+        static T CellPrefab<T>(Transform parent, string partName) where T : Component
+        {
+            GameObject prefab = new GameObject(partName, typeof(RectTransform));
+            prefab.transform.SetParent(parent, false);
+            T cell = prefab.AddComponent<T>();
+            prefab.SetActive(false);
+            return cell;
+        }
+    }
+
+    public partial class StoreItemCell
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the purchase button and the cost button are made here.
+        /// </summary>
+        void Awake()
+        {
+            purchaseButton = purchaseButton != null ? purchaseButton : GardenView.Part<UIButton>(transform, "PurchaseButton");
+            costButton = costButton != null ? costButton : GardenView.Part<UICostButton>(transform, "CostButton");
+        }
+    }
+}
