@@ -12,7 +12,8 @@ namespace Miraren.AdorableGarden.Core
         /// Once the floors have their placement points, each floor's coin box as its prefab would hold
         /// it (FloorViewExt.InitializeItemBox makes none without a view prefab): a grid item box at its
         /// placement point, with its items' pool and its tap label, kept by the items sub view under its
-        /// box id; the camera the labels place through, the pool the dropped items' views come from, and the HUD's coin counter the claimed coins fly to.
+        /// box id, its views following the box's model events; the camera the labels place through, the
+        /// pool the dropped items' views come from, and the HUD's coin counter the claimed coins fly to.
         /// </summary>
         void AddGardenItemBoxes(GardenView gardenView, GardenTemplate gardenTemplate)
         {
