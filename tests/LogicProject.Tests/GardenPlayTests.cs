@@ -10,6 +10,7 @@ using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.Numeric;
+using Miraren.UI;
 using Miraren.Util;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -556,6 +557,32 @@ namespace LogicProject.Tests
                 for (int frame = 0; frame < 30; frame++)
                     EngineLoop.RunFrame(0.1f);
                 Assert.Equal(0, sender.lootSpritePool.inUseCount);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void TheFirstCoinsGuidePointsAtTheBoxAndATapThereClaimsAndEndsBothCoinGuides()
+        {
+            string output = StartTests.Run(() =>
+            {
+                new GameObject("MetaManager").AddComponent<MetaManager>();
+                GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
+                GardenGame game = context.Game;
+                game.guideManager.completedGuideIds.Add(GuideAIHouseIntroTutorialSubController.TUTORIAL_ID);
+                if (!game.IsFloorUnlocked("Carrot001CropTemplate"))
+                    game.UnlockFloorOnly("Carrot001CropTemplate");
+                for (int frame = 0; frame < 300; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                ItemBoxMultiView boxView = (ItemBoxMultiView)context.View.GetSubView<ItemsSubView>().GetItemBoxView("MamaBearItemBox");
+                Assert.Equal(6, boxView.ItemViews.Count);
+                Assert.Equal(boxView.UiItemBoxView.button, MetaManager.instance.view.GetSubView<TutorialSubView>().TutorialView.HandPointerTarget.GetComponent<UIButton>());
+
+                boxView.UiItemBoxView.OnButtonPress();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Contains("GardenPickUpCoin", game.guideManager.completedGuideIds);
+                Assert.Contains("GardenDropFirstCoins", game.guideManager.completedGuideIds);
+                Assert.Equal(0, game.floorManager.GetFloor("LoungeFloorDef").itemBoxManager.GetOrAddItemBox("MamaBearItemBox").numItems);
             });
             Assert.DoesNotContain("Exception", output);
         }

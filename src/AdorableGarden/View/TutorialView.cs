@@ -27,6 +27,7 @@ namespace Miraren.AdorableGarden.View
         void Awake()
         {
             canvas = canvas != null ? canvas : gameObject.AddComponent<Canvas>();
+            canvas.worldCamera = canvas.worldCamera != null ? canvas.worldCamera : GardenView.Part<Camera>(transform, "UICamera");
             anchorSpeechDialog = anchorSpeechDialog != null ? anchorSpeechDialog : Part("AnchorSpeechDialog");
             anchorHighlight = anchorHighlight != null ? anchorHighlight : Part("AnchorHighlight");
         }
