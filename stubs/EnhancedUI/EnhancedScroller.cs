@@ -81,13 +81,14 @@ namespace EnhancedUI.EnhancedScroller
             ScrollPosition = keepPosition ? m_scrollPosition : 0f;
         }
 
-        /// <summary>A recycled instance of the prefab, or a new one under the scroller.</summary>
+        /// <summary>A recycled instance of the prefab (active again, as a new one is), or a new one under the scroller.</summary>
         public EnhancedScrollerCellView GetCellView(EnhancedScrollerCellView cellPrefab)
         {
             EnhancedScrollerCellView view = m_recycled.FirstOrDefault(v => v.prefab == cellPrefab);
             if (view != null)
             {
                 m_recycled.Remove(view);
+                view.gameObject.SetActive(true);
                 return view;
             }
             view = Instantiate(cellPrefab, transform);

@@ -241,6 +241,22 @@ namespace LogicProject.Tests
                 Assert.Equal(LootData.Chest.ChestAcorn(1).specType, price.specType);
                 Assert.Equal(1000L, price.dropCount.RoundToLong());
 
+                // The HUD's store button opens the store; the offer's cell on the IAP page buys it through its dialog.
+                EngineLoop.RunFrame(0.1f);
+                scene.view.GetSubView<HeadsUpDisplaySubView>().storeButton.OnButtonClick();
+                EngineLoop.RunFrame(0.1f);
+                StoreOverlay store = MetaManager.MetaView.GetComponentInChildren<StoreOverlay>();
+                Assert.True(store.isOpen);
+                store.SetTab(SkySpecialOfferType.IAP);
+                SkySpecialOfferView cell = Array.Find(store.GetComponentsInChildren<SkySpecialOfferView>(), view => view.Offer.id == "TestTipsAcorns");
+                scene.game.ModifyResourceCount(SpecType.GEMS, 10);
+                long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
+                cell.OnButtonClick();
+                EngineLoop.RunFrame(0.1f);
+                Array.Find(MetaManager.MetaView.GetComponentsInChildren<StoreBuyConfirmDialog>(), dialog => dialog.isOpen).OnAcceptButtonClick();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Equal(acorns + 1000, scene.game.GetResourceCount(SpecType.ACORNS));
+
                 scene.view.OnViewEvent(EventDataPool.instance.GetViewEventGeneralStorePurchaseRequestedData("NoSuchOffer", true));
                 for (int i = 0; i < 5; i++)
                 {

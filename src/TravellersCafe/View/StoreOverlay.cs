@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.UI;
+using Miraren.Util;
 using Miraren.View;
 using UnityEngine;
 
@@ -31,12 +32,43 @@ namespace Miraren.TravellersCafe.View
         bool wasInFocus;
         float fourFpsDelta;
 
+        /// <summary>
+        /// A blank prefab has no parts: the tab bar with a toggle and a StoreScroller page per offer type, in the
+        /// enum's order (the controller reads tab index as offer type), are made here; its alert list stays empty.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(BlankPrefabParts.Add(this).tabWidget);
+            if (tabWidget.tabWidgets.Count == 0)
+            {
+                foreach (SkySpecialOfferType offerType in EnumUtil.GetValues<SkySpecialOfferType>())
+                {
+                    tabWidget.tabBar.tabToggles.Add(AddPart<UIToggle>(tabWidget.tabBar.transform, offerType + "Tab"));
+                    tabWidget.tabWidgets.Add(AddPart<StoreScroller>(tabWidget.transform, offerType + "Page"));
+                }
+            }
+        }
+
+        static T AddPart<T>(Transform parent, string partName) where T : Component
+        {
+            T part = new GameObject(partName).AddComponent<T>();
+            part.transform.SetParent(parent, false);
+            return part;
+        }
+
         public void Initialize(CoreGame game, CoreGameView gameView, SkySpecialOfferType pageType)
         {
             Game = game;
             GameView = gameView;
+            // The overlay is made closed (inactive); its lines fill only when live, so it is woken before they are
+            // built, as the opened prefab would be (OpenStore opens it next).
+            gameObject.SetActive(true);
             tabWidget.onTabChanged -= OnTabChanged;
             tabWidget.onTabChanged += OnTabChanged;
+            game.ModelEventGeneralStorePurchaseDone -= OnModelEventGeneralStorePurchaseDone;
+            game.ModelEventGeneralStorePurchaseDone += OnModelEventGeneralStorePurchaseDone;
+            game.ModelEventPermanentOffersUpdated -= OnModelEventPermanentOffersUpdated;
+            game.ModelEventPermanentOffersUpdated += OnModelEventPermanentOffersUpdated;
             StoreOverlayController.OnInitialize(game, gameView, this, pageType);
         }
 
@@ -65,6 +97,8 @@ namespace Miraren.TravellersCafe.View
         {
             if (Game != null)
             {
+                Game.ModelEventGeneralStorePurchaseDone -= OnModelEventGeneralStorePurchaseDone;
+                Game.ModelEventPermanentOffersUpdated -= OnModelEventPermanentOffersUpdated;
                 StoreOverlayController.OnUnload(Game, GameView, this);
             }
         }

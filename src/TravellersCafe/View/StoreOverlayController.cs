@@ -139,11 +139,11 @@ namespace Miraren.TravellersCafe.View
             // until Refresh.
             if (scroller.IsInitialized == false)
             {
-                scroller.Initialize(game, gameView, (SkySpecialOfferType)pageIndex, scroller.IsInitialized == false);
-
                 // Remove then add keeps one handler even if this block runs again.
                 scroller.onOfferSelected -= overlay.OnOfferSelected;
                 scroller.onOfferSelected += overlay.OnOfferSelected;
+
+                scroller.Initialize(game, gameView, (SkySpecialOfferType)pageIndex, scroller.IsInitialized == false);
 
                 // A new lambda instance is never equal to the one added before, so this removal
                 // has no effect.

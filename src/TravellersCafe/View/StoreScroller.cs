@@ -28,6 +28,34 @@ namespace Miraren.TravellersCafe.View
         /// </summary>
         public List<Tuple<SkySpecialOfferSetBase, int>> OfferData { get; set; }
 
+        /// <summary>
+        /// A blank prefab has no parts: the scroller, a header line and an offer-row line of one cell each, the
+        /// generic row prefab, the header cells' pool and the offer views' pool are made here.
+        /// </summary>
+        void Awake()
+        {
+            scroller ??= gameObject.AddComponent<EnhancedScroller>();
+            lineViewPrefab ??= AddLine("HeaderLine");
+            rowLineViewPrefab ??= AddLine("RowLine");
+            genericRowViewPrefab ??= new SkyAssetPrefab(AssetLoadType.Bundle, "store/prefabs", "SkySpecialOfferRowView");
+            cellViewPool ??= AddPart<UIObjectPool>(transform, "HeaderCells");
+            genericOfferViewPool ??= AddPart<UIObjectPool>(transform, "OfferViews");
+        }
+
+        DelayLineCellView AddLine(string lineName)
+        {
+            DelayLineCellView line = AddPart<DelayLineCellView>(transform, lineName);
+            line.anchorCellViews = new[] { AddPart<UIPoolAnchor>(line.transform, "AnchorCellView") };
+            return line;
+        }
+
+        static T AddPart<T>(Transform parent, string partName) where T : Component
+        {
+            T part = new GameObject(partName).AddComponent<T>();
+            part.transform.SetParent(parent, false);
+            return part;
+        }
+
         public void Initialize(CoreGame game, CoreGameView gameView, SkySpecialOfferType offerType, bool isDelayLoad)
         {
             Game = game;
@@ -46,8 +74,18 @@ namespace Miraren.TravellersCafe.View
 
         public override int GetInitialScrollToDataIndex() => StoreScrollerController.GetInitialScrollToDataIndex(Game, GameView, this);
 
-        public override void InitializeCellView(DelayLineCellView lineView, GameObject cellViewObj, int dataCellIndex) =>
+        /// <summary>
+        /// A blank prefab's cell is a bare object: it is given the view its line shows (a set's header or an offer
+        /// row), with blank parts.
+        /// </summary>
+        public override void InitializeCellView(DelayLineCellView lineView, GameObject cellViewObj, int dataCellIndex)
+        {
+            if (cellViewObj.GetComponent<StoreHeaderCellView>() == null && cellViewObj.GetComponent<SkySpecialOfferRowView>() == null)
+            {
+                BlankPrefabParts.Add(cellViewObj.AddComponent(OfferData[lineView.DataIndex].Item2 == -1 ? typeof(StoreHeaderCellView) : typeof(SkySpecialOfferRowView)));
+            }
             StoreScrollerController.InitializeCellView(Game, GameView, this, lineView, cellViewObj, dataCellIndex);
+        }
 
         public override int GetNumberOfCells(EnhancedScroller scroller) => GetTotalDataCount();
 

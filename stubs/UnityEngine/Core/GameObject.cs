@@ -258,6 +258,19 @@ namespace UnityEngine
                     {
                         field.SetValue(copy, mapped);
                     }
+                    else if (field.FieldType.IsArray && typeof(Object).IsAssignableFrom(field.FieldType.GetElementType()) && field.GetValue(copy) is Array array)
+                    {
+                        // A copy's array of objects is its own, pointing at the copied objects as Unity's is.
+                        Array copied = (Array)array.Clone();
+                        for (int i = 0; i < copied.Length; i++)
+                        {
+                            if (copied.GetValue(i) is Object item && map.TryGetValue(item, out Object mappedItem))
+                            {
+                                copied.SetValue(mappedItem, i);
+                            }
+                        }
+                        field.SetValue(copy, copied);
+                    }
                 }
             }
         }
