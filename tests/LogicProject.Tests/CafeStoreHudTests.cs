@@ -241,14 +241,8 @@ namespace LogicProject.Tests
                 Assert.Equal(LootData.Chest.ChestAcorn(1).specType, price.specType);
                 Assert.Equal(1000L, price.dropCount.RoundToLong());
 
-                // The HUD's store button opens the store; the offer's cell on the IAP page buys it through its dialog.
-                EngineLoop.RunFrame(0.1f);
-                scene.view.GetSubView<HeadsUpDisplaySubView>().storeButton.OnButtonClick();
-                EngineLoop.RunFrame(0.1f);
-                StoreOverlay store = MetaManager.MetaView.GetComponentInChildren<StoreOverlay>();
-                Assert.True(store.isOpen);
-                store.SetTab(SkySpecialOfferType.IAP);
-                SkySpecialOfferView cell = Array.Find(store.GetComponentsInChildren<SkySpecialOfferView>(), view => view.Offer.id == "TestTipsAcorns");
+                // The offer's cell in the store the HUD opens buys it through its dialog.
+                SkySpecialOfferView cell = OpenStoreAtOffer(scene, "TestTipsAcorns");
                 scene.game.ModifyResourceCount(SpecType.GEMS, 10);
                 long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
                 cell.OnButtonClick();
@@ -267,6 +261,52 @@ namespace LogicProject.Tests
             finally
             {
                 settings.offersAcorn = acornShelf;
+                EngineLoop.Reset();
+            }
+        }
+
+        /// <summary>
+        /// Opens the store from the HUD's store button, turns to its IAP page and finds the offer's cell there.
+        /// </summary>
+        static SkySpecialOfferView OpenStoreAtOffer(CoreGameScene scene, string offerId)
+        {
+            EngineLoop.RunFrame(0.1f);
+            scene.view.GetSubView<HeadsUpDisplaySubView>().storeButton.OnButtonClick();
+            EngineLoop.RunFrame(0.1f);
+            StoreOverlay store = MetaManager.MetaView.GetComponentInChildren<StoreOverlay>();
+            Assert.True(store.isOpen);
+            store.SetTab(SkySpecialOfferType.IAP);
+            return Array.Find(store.GetComponentsInChildren<SkySpecialOfferView>(), view => view.Offer.id == offerId);
+        }
+
+        [Fact]
+        public void AStoreOfferWithAnAdRewardGrantsThatRewardAfterTheAdAndChargesNothing()
+        {
+            CoreGameScene scene = StartCafeAfterTutorials();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            SkySpecialOfferSetBase gemShelf = settings.offersGemFree;
+            settings.offersGemFree = new SkySpecialOfferSet("offersGemFree", "offersGemFree", default, default, new SkySpecialOfferRow(new SkySpecialOffer
+                { id = "TestAdGems", cost = LootData.Chest.ChestAcorn(50), buy = new[] { LootData.Chest.ChestGems(5) }, buyWithAds = new[] { LootData.Chest.ChestGems(2) } }));
+            try
+            {
+                SkySpecialOfferView cell = OpenStoreAtOffer(scene, "TestAdGems");
+                long gems = scene.game.GetResourceCount(SpecType.GEMS);
+                long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
+                cell.OnButtonClick();
+                EngineLoop.RunFrame(0.1f);
+                StoreBuyWithAdsDialog dialog = MetaManager.MetaView.GetComponentInChildren<StoreBuyWithAdsDialog>();
+                dialog.OnAdsButtonClick();
+                for (int i = 0; i < 5; i++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Assert.Equal(gems + 2, scene.game.GetResourceCount(SpecType.GEMS));
+                Assert.Equal(acorns, scene.game.GetResourceCount(SpecType.ACORNS));
+                Assert.False(dialog.isOpen);
+            }
+            finally
+            {
+                settings.offersGemFree = gemShelf;
                 EngineLoop.Reset();
             }
         }

@@ -20,6 +20,14 @@ namespace Miraren.TravellersCafe.View
         public Action BuyCallback { get; set; }
         public Action AdsCallback { get; set; }
 
+        /// <summary>
+        /// A blank prefab has no parts: the item pool, the two item parents and the two costs are made here.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+        }
+
         public void Initialize(CoreGame game, CoreGameView gameView, SkySpecialOffer offer) => StoreBuyWithAdsDialogController.OnInitialize(game, gameView, this, offer);
 
         public void OnBuyButtonClick()
