@@ -393,5 +393,54 @@ namespace LogicProject.Tests
             challengeEvent.endAt = now - 1;
             Assert.DoesNotContain("Exception", output);
         }
+
+        [Fact]
+        public void AG_52_ALayerChangeRequestsTheOrderPlusYAndARemovedWallpaperIsRefilledWithItsDefault()
+        {
+            string output = StartTests.Run(() =>
+            {
+                new GameObject("MetaManager").AddComponent<MetaManager>();
+                GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
+                manager.context.Game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
+                EngineLoop.RunFrame(1f / 30f);
+                HouseLogicContext house = manager.houseContext;
+                HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "GYEditPaper", decorType = HouseDecorType.Wallpaper });
+                HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "GYEditRug", decorType = HouseDecorType.Carpet });
+                HouseTemplate room = new HouseTemplate { templateId = "GYEditHouse", approxGardenLvl = -1, viewPrefab = HouseTemplate.GetById("Player01HouseTemplate").viewPrefab, defaultDecorCount = new[] { StringIntPair.Create("GYEditPaper", 1) } };
+                room.decorPlacementIds["GYEditPaper"] = new[] { "PlacementGYEditPaper" };
+                HouseTemplate.Register(room);
+                house.View.ViewEventGameViewStateChangeRequested(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.House));
+                house.Game.SetHouse(HouseType.Ours(0), new House(HouseType.Ours(0), "GYEditHouse"));
+                house.View.SetDisplayHouseType(HouseType.Ours(0), true);
+                HouseSubView subView = house.View.GetSubView<HouseSubView>();
+                HouseView houseView = subView.GetHouseView(HouseType.Ours(0));
+                PlacementPt paperPlacement = new GameObject("PlacementGYEditPaper").AddComponent<PlacementPt>();
+                paperPlacement.placementId = paperPlacement.name;
+                paperPlacement.transform.SetParent(houseView.transform, false);
+                paperPlacement.transform.localPosition = new Vector3(0f, 2f, 0f);
+                foreach (string decorId in new[] { "GYEditPaper", "GYEditRug" })
+                {
+                    house.Game.houseManager.ModifyDecorOwnedCount(decorId, 1);
+                    house.View.ViewEventHouseDecorInstanceCreateRequested(EventDataPool.instance.GetViewEventHouseDecorInstanceCreateRequestedData(HouseType.Ours(0), decorId, Vector2.zero, Vector2.one));
+                }
+                House model = house.Game.houseManager.GetHouse(HouseType.Ours(0));
+                HouseDecor Placed(string decorId) => model.decorsInUse.Values.SelectMany(decors => decors).Single(decor => decor.templateId == decorId);
+                long paperId = Placed("GYEditPaper").instanceId;
+                UIHouseView uiView = subView.GetUIHouseView(HouseCategory.Ours);
+
+                List<int> requestedOrders = new List<int>();
+                house.View.ViewEventHouseDecorSortingChangeRequested += eventData => requestedOrders.Add(eventData.sortOrder);
+                uiView.RequestEditStart(Placed("GYEditRug").instanceId);
+                int order = houseView.EditingObj.GetSortingGroup().sortingOrder;
+                uiView.OnDecorLayerChangeRequested(new Vector2(0f, -1f));
+                uiView.OnDecorLayerChangeRequested(new Vector2(0f, 0.7f));
+                Assert.Equal(new[] { order - 1, order }, requestedOrders);
+
+                uiView.OnObjectRemoveRequested(paperId);
+                Assert.NotEqual(paperId, Placed("GYEditPaper").instanceId);
+                Assert.Equal(new Vector2(0f, 2f), Placed("GYEditPaper").pos);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
     }
 }

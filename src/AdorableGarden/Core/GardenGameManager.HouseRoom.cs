@@ -10,7 +10,8 @@ namespace Miraren.AdorableGarden.Core
         /// <summary>
         /// The parts of the house scene its prefab would hold: each category's parent of its house
         /// views, the anchor of its UI and the camera that shows them, and the HUD with the category switch (request and
-        /// our house) and the button back to the garden. A change of the category shown reaches the
+        /// our house) and the button back to the garden, and the resource counters that editing fades.
+        /// A decor placed in a house, or its layering changed, reaches the house view showing it. A change of the category shown reaches the
         /// sub view, which shows that category's house, and the camera control.
         /// </summary>
         void CreateHouseRoom(HouseGameView houseView, HouseSubView houseSubView)
@@ -31,6 +32,11 @@ namespace Miraren.AdorableGarden.Core
             switchButton.houseButtons[1].category = HouseCategory.Ours;
             hud.AddButton(switchButton);
             hud.AddButton(AddPart<ToGardenHudButton>(houseView.transform, "ToGardenHudButton"));
+            ResourcesSubView resources = AddPart<ResourcesSubView>(houseView.transform, "ResourcesSubView");
+            resources.anim = resources.gameObject.AddComponent<Animator>();
+            resources.gameObject.AddComponent<CanvasGroup>();
+            houseView.Game.ModelEventHouseDecorInstanceCreated += houseSubView.OnModelEventHouseDecorInstanceCreated;
+            houseView.Game.ModelEventHouseDecorSortingChanged += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseDecorSortingChanged(eventData);
             houseView.ViewEventHouseDisplayCategoryChanged += houseSubView.OnViewEventHouseDisplayCategoryChanged;
             houseView.ViewEventHouseDisplayCategoryChanged += cameraCtrl.OnViewEventHouseDisplayCategoryChanged;
         }
