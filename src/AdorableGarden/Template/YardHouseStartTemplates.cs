@@ -40,6 +40,7 @@ namespace Miraren.AdorableGarden.Template
             HouseTemplate.Register(new HouseTemplate { templateId = "AptBlueHouseTemplate", approxGardenLvl = 0 });
             OurHouseDef.Register(new OurHouseDef { templateId = "OurHouse01", roomDefs = new[] { new OurRoomDef { roomName = "Room01" } } });
             HouseTemplate.Register(new HouseTemplate { templateId = "Player01HouseTemplate", approxGardenLvl = -1 });
+            MergeStartTemplates.Register();
             foreach (HouseTemplate houseTemplate in HouseTemplate.GetAll())
             {
                 houseTemplate.viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "housegame/houses/prefabs", houseTemplate.templateId);
