@@ -442,5 +442,24 @@ namespace LogicProject.Tests
             });
             Assert.DoesNotContain("Exception", output);
         }
+
+        [Fact]
+        public void OurHouseStaysLockedAfterTheHouseIntroUntilAHouseIsCompleted()
+        {
+            string output = StartTests.Run(() =>
+            {
+                new GameObject("MetaManager").AddComponent<MetaManager>();
+                GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
+                manager.context.Game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
+                EngineLoop.RunFrame(1f / 30f);
+                HouseLogicContext house = manager.houseContext;
+                house.View.SetDisplayHouseType(HouseType.Ours(0));
+                Assert.Equal(HouseType.Request, house.View.GetHouseType());
+                house.Game.houseManager.AddCompletedHouseId("AptPinkHouseTemplate");
+                house.View.SetDisplayHouseType(HouseType.Ours(0));
+                Assert.Equal(HouseType.Ours(0), house.View.GetHouseType());
+            });
+            Assert.Single(output.Split('\n'), line => line.Contains("ShowSystemText House/HowToUnlockOurs"));
+        }
     }
 }
