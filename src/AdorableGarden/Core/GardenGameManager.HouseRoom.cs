@@ -9,10 +9,11 @@ namespace Miraren.AdorableGarden.Core
     {
         /// <summary>
         /// The parts of the house scene its prefab would hold: each category's parent of its house
-        /// views, the anchor of its UI and the camera that shows them, and the HUD with the category switch (request and
-        /// our house) and the button back to the garden, and the resource counters that editing fades.
-        /// A decor placed in a house, or its layering changed, reaches the house view showing it. A change of the category shown reaches the
-        /// sub view, which shows that category's house, and the camera control.
+        /// views, the anchor of its UI and the camera that shows them; the HUD with the category
+        /// switch (request and our house) and the button back to the garden; the resource counters
+        /// that decor editing fades. A decor placed in a house, or its layering changed, reaches the
+        /// house view showing it; a change of the category shown reaches the sub view, which shows
+        /// that category's house, and the camera control.
         /// </summary>
         void CreateHouseRoom(HouseGameView houseView, HouseSubView houseSubView)
         {
