@@ -13,9 +13,9 @@ namespace Player
         public static int Main(string[] args)
         {
             string game = args.Length > 0 ? args[0] : "garden";
-            if (game != "garden" && game != "cafe")
+            if (game != "garden" && game != "avatar" && game != "cafe")
             {
-                Console.Error.WriteLine("usage: Player garden|cafe [--frames N]");
+                Console.Error.WriteLine("usage: Player garden|avatar|cafe [--frames N]");
                 return 2;
             }
             int frames = -1;
@@ -29,6 +29,10 @@ namespace Player
             if (game == "cafe")
             {
                 new GameObject("CoreGameScene").AddComponent<Miraren.TravellersCafe.Core.CoreGameScene>();
+            }
+            else if (game == "avatar")
+            {
+                new GameObject("AvatarGameManager").AddComponent<Miraren.AdorableGarden.Core.AvatarGameManager>();
             }
             else
             {
