@@ -10,6 +10,10 @@ namespace Miraren
         public AssetLoadType loadType;
         public string prefabBundleName;
         public string prefabAssetName;
+        /// <summary>
+        /// The component the prefab carries, added to its blank instance; none when unset.
+        /// </summary>
+        public System.Type component;
 
         public SkyAssetPrefab(AssetLoadType loadType, string prefabBundleName, string prefabAssetName)
         {
@@ -30,7 +34,10 @@ namespace Miraren
         /// </summary>
         public GameObject Instantiate()
         {
-            return new GameObject(prefabAssetName);
+            GameObject instance = new GameObject(prefabAssetName);
+            if (component != null)
+                instance.AddComponent(component);
+            return instance;
         }
 
         public T Instantiate<T>() where T : Component

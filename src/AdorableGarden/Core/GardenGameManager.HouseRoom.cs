@@ -24,6 +24,7 @@ namespace Miraren.AdorableGarden.Core
                 houseData.houseViewParent = new GameObject(houseData.houseCategory + "Houses").transform;
                 houseData.houseViewParent.SetParent(houseSubView.transform, false);
                 houseData.anchorUi = AddPart<UIAnchor>(houseData.uiCanvas.transform, "AnchorUi");
+                houseData.anchorUi.SetPrefab(new SkyAssetPrefab(AssetLoadType.AssetBundle, "house/ui", "UIHouse" + houseData.houseCategory + "View") { component = CategoryView(houseData.houseCategory) });
                 cameraCtrl.cameras.Add(new HouseCameraControl.CameraData { category = houseData.houseCategory, camera = AddPart<Camera>(cameraCtrl.transform, houseData.houseCategory + "Camera") });
             }
             HeadsUpDisplaySubView hud = AddPart<HeadsUpDisplaySubView>(houseView.transform, "HeadsUpDisplaySubView");
@@ -36,10 +37,25 @@ namespace Miraren.AdorableGarden.Core
             ResourcesSubView resources = AddPart<ResourcesSubView>(houseView.transform, "ResourcesSubView");
             resources.anim = resources.gameObject.AddComponent<Animator>();
             resources.gameObject.AddComponent<CanvasGroup>();
+            AddPart<ObjectPoolSubView>(houseView.transform, "ObjectPoolSubView");
             houseView.Game.ModelEventHouseDecorInstanceCreated += houseSubView.OnModelEventHouseDecorInstanceCreated;
             houseView.Game.ModelEventHouseDecorSortingChanged += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseDecorSortingChanged(eventData);
             houseView.ViewEventHouseDisplayCategoryChanged += houseSubView.OnViewEventHouseDisplayCategoryChanged;
             houseView.ViewEventHouseDisplayCategoryChanged += cameraCtrl.OnViewEventHouseDisplayCategoryChanged;
+        }
+
+        /// <summary>
+        /// The screen a category's UI prefab carries: our houses, and the challenge house (the
+        /// Event category, as its tutorial finds it).
+        /// </summary>
+        static System.Type CategoryView(HouseCategory category)
+        {
+            switch (category)
+            {
+                case HouseCategory.Ours: return typeof(UIHouseOursView);
+                case HouseCategory.Event: return typeof(UIHouseChallengeView);
+                default: return typeof(UIHouseView);
+            }
         }
     }
 }

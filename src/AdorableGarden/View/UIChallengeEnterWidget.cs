@@ -34,6 +34,7 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            ChallengeDef = def;
             UIChallengeEnterWidgetExt.Initialize(game, gameView, this, eventDef, def);
         }
 

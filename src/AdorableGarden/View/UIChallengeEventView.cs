@@ -40,6 +40,8 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            EventDef = eventDef;
+            ChallengeDef = challengeDef;
             UIChallengeEventViewExt.Initialize(game, gameView, this, eventDef, challengeDef);
         }
 

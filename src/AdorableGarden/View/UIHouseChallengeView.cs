@@ -27,7 +27,7 @@ namespace Miraren.AdorableGarden.View
         public UIChallengeDesignView DesignView { get; set; }
         public HouseChallengeEventDef EventDef { get; set; }
         public UIChallengeEventView EventView { get; set; }
-        public void OnInitialize(HouseGame game, HouseGameView gameView)
+        public override void OnInitialize(HouseGame game, HouseGameView gameView)
         {
             this.game = game;
             this.gameView = gameView;
@@ -35,7 +35,7 @@ namespace Miraren.AdorableGarden.View
         }
 
         public void OnUnload() => UIHouseChallengeViewExt.OnUnload(game, gameView, this);
-        public void OnUpdateFourFPS() => UIHouseChallengeViewExt.OnUpdateFourFPS(game, gameView, this);
+        public override void OnUpdateFourFPS() => UIHouseChallengeViewExt.OnUpdateFourFPS(game, gameView, this);
         public override void OnViewEventHouseDisplayCategoryChanged(ViewEventHouseDisplayCategoryChangedData eventData) => UIHouseChallengeViewExt.OnViewEventHouseDisplayCategoryChanged(game, gameView, this, eventData);
         public override void OnModelEventHouseDecorInstanceCreated(ModelEventHouseDecorInstanceCreatedData eventData) => UIHouseChallengeViewExt.OnModelEventHouseDecorInstanceCreated(game, gameView, this, eventData);
         public override void OnHouseModelEventUnitEntered(HouseModelEventUnitEnteredData eventData) => UIHouseChallengeViewExt.OnHouseModelEventUnitEntered(game, gameView, this, eventData);

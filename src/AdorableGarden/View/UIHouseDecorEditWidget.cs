@@ -46,6 +46,8 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            HouseType = houseType;
+            InstanceId = instanceId;
             UIHouseDecorEditWidgetExt.Initialize(game, gameView, this, houseType, instanceId);
         }
 

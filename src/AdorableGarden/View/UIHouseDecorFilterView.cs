@@ -34,6 +34,7 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            FilterModel = filterModel as HouseDecorFilterTreeModel;
             UIHouseDecorFilterViewExt.Initialize(game, gameView, this, house, filterModel);
         }
 

@@ -51,8 +51,8 @@ namespace Miraren.AdorableGarden.View
         HouseGameView gameView;
         public void PreInitialize(HouseCategory houseCategory) => UIHouseOursDecorScrollerExt.PreInitialize(game, gameView, this, houseCategory);
         /// <summary>
-        /// Fills the list: takes what it lists, builds the data and the grid, then runs the
-        /// Ext's initialize steps. Without isKeepPosition it scrolls back to the top.
+        /// Fills the list: takes what it lists, runs the Ext's initialize steps (the filter view),
+        /// then builds the data and the grid. Without isKeepPosition it scrolls back to the top.
         /// </summary>
         public void Initialize(HouseGame game, HouseGameView gameView, HouseType houseType, bool isDelayLoad, bool isKeepPosition)
         {
@@ -63,17 +63,20 @@ namespace Miraren.AdorableGarden.View
             {
                 enhancedGrid.ScrollNormalizedPosition = new Vector2(0f, 1f);
             }
-            InitializeData();
             OnInitialize(game, gameView, isDelayLoad);
+            InitializeData();
+            enhancedGrid.InitializeGrid(this);
             OnPostInitialize();
         }
 
+        /// <summary>
+        /// Makes the filter view, which the data is listed through.
+        /// </summary>
         public void OnInitialize(HouseGame game, HouseGameView gameView, bool isDelayLoad)
         {
             this.game = game;
             this.gameView = gameView;
             UIHouseOursDecorScrollerExt.OnInitialize(game, gameView, this, isDelayLoad);
-            enhancedGrid.InitializeGrid(this);
         }
 
         public void InitializeData() => UIHouseOursDecorScrollerExt.InitializeData(game, gameView, this);

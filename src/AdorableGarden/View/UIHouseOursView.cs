@@ -30,7 +30,7 @@ namespace Miraren.AdorableGarden.View
         public UIHouseDecorEditRect EditRect { get; set; }
         public UIHouseDecorEditWidget EditWidget { get; set; }
         public bool IsScrollerDirty { get; set; }
-        public void OnInitialize(HouseGame game, HouseGameView gameView)
+        public override void OnInitialize(HouseGame game, HouseGameView gameView)
         {
             this.game = game;
             this.gameView = gameView;

@@ -27,7 +27,7 @@ namespace Miraren.AdorableGarden.View
         public UIHouseRequestDecorSelectView DecorSelectView { get; set; }
         public UIHouseSelectView HouseSelectView { get; set; }
         public Coroutine InitializeCoroutine { get; set; }
-        public void OnInitialize(HouseGame game, HouseGameView gameView)
+        public override void OnInitialize(HouseGame game, HouseGameView gameView)
         {
             this.game = game;
             this.gameView = gameView;

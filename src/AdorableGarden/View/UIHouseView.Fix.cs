@@ -12,7 +12,13 @@ namespace Miraren.AdorableGarden.View
         {
             HouseCategory = houseCategory;
             Initialize(game, gameView);
+            OnInitialize(game, gameView);
         }
+
+        /// <summary>
+        /// The category's own setup (ours, challenge, request); a view with none has nothing to set up.
+        /// </summary>
+        public virtual void OnInitialize(HouseGame game, HouseGameView gameView) { }
 
         /// <summary>
         /// The quarter-second update of the current category's panel; a view with nothing timed

@@ -1,0 +1,52 @@
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Miraren.AdorableGarden.View
+{
+    public partial class UIHouseChallengeView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the anchors of the event header and of the design view.
+        /// </summary>
+        void Awake()
+        {
+            anchorChallengeEventView = anchorChallengeEventView != null ? anchorChallengeEventView : GardenView.Part<UIAnchor>(transform, "AnchorChallengeEventView");
+            anchorChallengeDesignView = anchorChallengeDesignView != null ? anchorChallengeDesignView : GardenView.Part<UIAnchor>(transform, "AnchorChallengeDesignView");
+        }
+    }
+
+    public partial class UIChallengeEventView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the canvas group it fades and the anchors of its widgets
+        /// (empty, loading, enter, draw and vote start).
+        /// </summary>
+        void Awake()
+        {
+            canvasGroup = canvasGroup != null ? canvasGroup : gameObject.AddComponent<CanvasGroup>();
+            anchorEmpty = anchorEmpty != null ? anchorEmpty : GardenView.Part<UIAnchor>(transform, "AnchorEmpty");
+            anchorLoading = anchorLoading != null ? anchorLoading : GardenView.Part<UIAnchor>(transform, "AnchorLoading");
+            anchorEnterWidget = anchorEnterWidget != null ? anchorEnterWidget : GardenView.Part<UIAnchor>(transform, "AnchorEnterWidget");
+            anchorGachaWidget = anchorGachaWidget != null ? anchorGachaWidget : GardenView.Part<UIAnchor>(transform, "AnchorGachaWidget");
+            anchorVoteStartWidget = anchorVoteStartWidget != null ? anchorVoteStartWidget : GardenView.Part<UIAnchor>(transform, "AnchorVoteStartWidget");
+        }
+    }
+
+    public partial class UIChallengeEnterWidget
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the challenge info, the enter panel with its button and
+        /// rating, and the vote panel.
+        /// </summary>
+        void Awake()
+        {
+            challengeInfo = challengeInfo != null ? challengeInfo : GardenView.Part<UIChallengeInfo>(transform, "ChallengeInfo");
+            enterPanel = enterPanel != null ? enterPanel : GardenView.Part<Transform>(transform, "EnterPanel").gameObject;
+            enterButton = enterButton != null ? enterButton : GardenView.Part<Button>(enterPanel.transform, "EnterButton");
+            ratingText = ratingText != null ? ratingText : GardenView.Part<TextMeshProUGUI>(enterPanel.transform, "RatingText");
+            votePanel = votePanel != null ? votePanel : GardenView.Part<Transform>(transform, "VotePanel").gameObject;
+        }
+    }
+}

@@ -1,0 +1,122 @@
+using System.Collections.Generic;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Miraren.AdorableGarden.View
+{
+    public partial class UIHouseOursView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the scroller's widget, the edit and room transition
+        /// anchors, the room select view and the decor scroller are made here.
+        /// </summary>
+        void Awake()
+        {
+            scrollerWidget = scrollerWidget != null ? scrollerWidget : GardenView.Part<UIWidget>(transform, "ScrollerWidget");
+            anchorEditRect = anchorEditRect != null ? anchorEditRect : GardenView.Part<UIAnchor>(transform, "AnchorEditRect");
+            anchorEditWidget = anchorEditWidget != null ? anchorEditWidget : GardenView.Part<UIAnchor>(transform, "AnchorEditWidget");
+            anchorRoomTransition = anchorRoomTransition != null ? anchorRoomTransition : GardenView.Part<UIAnchor>(transform, "AnchorRoomTransition");
+            roomSelectView = roomSelectView != null ? roomSelectView : GardenView.Part<UIHouseRoomSelectView>(transform, "UIHouseRoomSelectView");
+            scroller = scroller != null ? scroller : GardenView.Part<UIHouseOursDecorScroller>(scrollerWidget.transform, "UIHouseOursDecorScroller");
+        }
+    }
+
+    public partial class UIHouseDecorEditWidget
+    {
+        /// <summary>
+        /// A blank prefab has no parts: its widget, the decor, pet and unit panels, the owned
+        /// count, the move buttons and the remove buttons.
+        /// </summary>
+        void Awake()
+        {
+            widget = widget != null ? widget : gameObject.AddComponent<UIWidget>();
+            decorInfo = decorInfo != null ? decorInfo : GardenView.Part<UIHouseDecorInfo>(transform, "DecorInfo");
+            petInfo = petInfo != null ? petInfo : GardenView.Part<UIPetInfo>(transform, "PetInfo");
+            unitInfo = unitInfo != null ? unitInfo : GardenView.Part<UIUnitInfo>(transform, "UnitInfo");
+            ownedCountText = ownedCountText != null ? ownedCountText : GardenView.Part<TextMeshProUGUI>(transform, "OwnedCountText");
+            moveButtons = moveButtons != null ? moveButtons : GardenView.Part<Transform>(transform, "MoveButtons").gameObject;
+            removeButton = removeButton != null ? removeButton : GardenView.Part<Button>(transform, "RemoveButton");
+            removeAllButton = removeAllButton != null ? removeAllButton : GardenView.Part<Button>(transform, "RemoveAllButton");
+        }
+    }
+
+    public partial class UIHouseRoomSelectView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the house and room names (each with its name animation).
+        /// </summary>
+        void Awake()
+        {
+            houseNameText = houseNameText != null ? houseNameText : GardenView.Part<TextMeshProUGUI>(transform, "HouseNameText");
+            roomNameText = roomNameText != null ? roomNameText : GardenView.Part<TextMeshProUGUI>(transform, "RoomNameText");
+            foreach (TMP_Text text in new[] { houseNameText, roomNameText })
+            {
+                if (text.GetComponent<AnimSimple>() == null)
+                    text.gameObject.AddComponent<AnimSimple>();
+            }
+        }
+    }
+
+    public partial class UIHouseOursDecorScroller
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the filter view's anchor, the grid and its cell prefabs.
+        /// </summary>
+        void Awake()
+        {
+            SeenDecorIds = SeenDecorIds ?? new List<string>();
+            anchorFilterView = anchorFilterView != null ? anchorFilterView : GardenView.Part<UIAnchor>(transform, "AnchorFilterView");
+            enhancedGrid = enhancedGrid != null ? enhancedGrid : GardenView.Part<EnhancedGrid>(transform, "EnhancedGrid");
+            decorCellPrefab = decorCellPrefab != null ? decorCellPrefab : UIHouseDecorFilterView.CellPrefab<UIHouseDecorCell>(transform, "DecorCellPrefab");
+            petCellPrefab = petCellPrefab != null ? petCellPrefab : UIHouseDecorFilterView.CellPrefab<UIHousePetCell>(transform, "PetCellPrefab");
+            getMorePrefab = getMorePrefab != null ? getMorePrefab : UIHouseDecorFilterView.CellPrefab<UIHouseDecorGetMoreCell>(transform, "GetMorePrefab");
+            if (emptyPrefab == null)
+            {
+                emptyPrefab = UIHouseDecorFilterView.CellPrefab<EnhancedGridCell>(transform, "EmptyPrefab");
+                emptyPrefab.gameObject.AddComponent<TextMeshProUGUI>();
+            }
+        }
+    }
+
+    public partial class UIHouseDecorFilterView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the selected filters' scroller (its grid and cells), the
+        /// dropdowns and the clear-all button.
+        /// </summary>
+        void Awake()
+        {
+            if (selectedScroller == null)
+            {
+                selectedScroller = GardenView.Part<UIHouseDecorFilterSelectedScroller>(transform, "SelectedScroller");
+                selectedScroller.enhancedGrid = GardenView.Part<EnhancedGrid>(selectedScroller.transform, "EnhancedGrid");
+                selectedScroller.addFilterPrefab = CellPrefab<UIHouseDecorFilterSelectAddCell>(selectedScroller.transform, "AddFilterPrefab");
+                selectedScroller.addFilterSmallPrefab = CellPrefab<UIHouseDecorFilterSelectAddCell>(selectedScroller.transform, "AddFilterSmallPrefab");
+                UIHouseDecorFilterSelectedCell selectedCell = CellPrefab<UIHouseDecorFilterSelectedCell>(selectedScroller.transform, "SelectedFilterPrefab");
+                selectedCell.filterText = selectedCell.gameObject.AddComponent<TextMeshProUGUI>();
+                selectedScroller.selectedFilterPrefab = selectedCell;
+            }
+            if (dropdownView == null)
+            {
+                dropdownView = GardenView.Part<UIHouseDecorFilterDropdownView>(transform, "DropdownView");
+                dropdownView.anchorDropdowns = new[] { GardenView.Part<UIAnchor>(dropdownView.transform, "AnchorDropdown0"), GardenView.Part<UIAnchor>(dropdownView.transform, "AnchorDropdown1") };
+            }
+            clearAllButton = clearAllButton != null ? clearAllButton : GardenView.Part<Button>(transform, "ClearAllButton");
+        }
+
+        /// <summary>
+        /// An inactive UI cell the grid copies for each row.
+        /// </summary>
+        internal static T CellPrefab<T>(Transform parent, string partName) where T : Component
+        {
+            GameObject prefab = new GameObject(partName, typeof(RectTransform));
+            prefab.transform.SetParent(parent, false);
+            T cell = prefab.AddComponent<T>();
+            prefab.SetActive(false);
+            return cell;
+        }
+    }
+}
