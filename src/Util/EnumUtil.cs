@@ -3,11 +3,12 @@ namespace Miraren.Util
     public static partial class EnumUtil
     {
         /// <summary>
-        /// All values of the enum, ordered by value.
+        /// All values of the enum, ordered by value, each once (a name that aliases another value
+        /// adds no value of its own).
         /// </summary>
         public static T[] GetValues<T>() where T : struct, System.Enum
         {
-            return (T[])System.Enum.GetValues(typeof(T));
+            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Distinct((T[])System.Enum.GetValues(typeof(T))));
         }
 
         /// <summary>

@@ -461,5 +461,42 @@ namespace LogicProject.Tests
             });
             Assert.Single(output.Split('\n'), line => line.Contains("ShowSystemText House/HowToUnlockOurs"));
         }
+
+        [Fact]
+        public void AG_53_OurHousesListADecorWithASpareCopyOnceAndItsSubTypeFilterNarrowsTheList()
+        {
+            string output = StartTests.Run(() =>
+            {
+                new GameObject("MetaManager").AddComponent<MetaManager>();
+                GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
+                manager.context.Game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
+                EngineLoop.RunFrame(1f / 30f);
+                HouseLogicContext house = manager.houseContext;
+                string[] ids = { "GYSpareRug", "GYUsedRug", "GYSpareLamp" };
+                foreach (string decorId in ids)
+                {
+                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = decorId, decorType = HouseDecorType.Carpet, cost = new LootChest(SpecType.Gem, new IdleNum(5)), decorSubType = decorId.EndsWith("Rug") ? HouseDecorSubType.HouseDecorTypeRug : HouseDecorSubType.HouseDecorTypeLighting });
+                }
+                house.Game.houseManager.ModifyDecorOwnedCount("GYSpareRug", 3);
+                house.Game.houseManager.ModifyDecorUsedCount("GYSpareRug", 2, false);
+                house.Game.houseManager.ModifyDecorOwnedCount("GYUsedRug", 2);
+                house.Game.houseManager.ModifyDecorUsedCount("GYUsedRug", 2, false);
+                house.Game.houseManager.ModifyDecorOwnedCount("GYSpareLamp", 1);
+                house.Game.houseManager.AddCompletedHouseId("AptPinkHouseTemplate");
+                house.View.ViewEventGameViewStateChangeRequested(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.House));
+                house.View.SetDisplayHouseType(HouseType.Ours(0));
+                UIHouseOursView oursView = house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Ours) as UIHouseOursView;
+                string[] Listed() => oursView.scroller.GetActiveCells().OfType<UIHouseDecorCell>().Select(cell => cell.TemplateId).Where(ids.Contains).ToArray();
+                Assert.Equal(new[] { "GYSpareLamp", "GYSpareRug" }, Listed().OrderBy(id => id));
+
+                UIHouseDecorFilterView filterView = oursView.scroller.FilterView;
+                HouseDecorFilterNode rugNode = Enumerable.Range(0, filterView.FilterModel.Root.GetChildCount()).Select(filterView.FilterModel.Root.GetChild)
+                    .Single(node => (node as HouseDecorFilterSubTypeNode)?.DecorType == HouseDecorSubType.HouseDecorTypeRug);
+                filterView.dropdownView.onFilterAddRequested(rugNode);
+                Assert.Equal(new[] { "GYSpareRug" }, Listed());
+                Assert.Equal(2, filterView.selectedScroller.GetCellCount(filterView.selectedScroller.enhancedGrid));
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
     }
 }

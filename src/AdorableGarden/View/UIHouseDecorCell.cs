@@ -39,6 +39,9 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            HouseCategory = houseCategory;
+            TemplateId = templateId;
+            InstanceId = instanceId;
             UIHouseDecorCellExt.Initialize(game, gameView, this, houseCategory, templateId, instanceId);
         }
 

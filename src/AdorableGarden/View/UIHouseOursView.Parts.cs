@@ -81,6 +81,20 @@ namespace Miraren.AdorableGarden.View
         }
     }
 
+    public partial class UIHouseDecorCell
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the alert and animated anchors and the cost button its
+        /// alert reads.
+        /// </summary>
+        void Awake()
+        {
+            anchorAlert = anchorAlert != null ? anchorAlert : GardenView.Part<UIAnchor>(transform, "AnchorAlert");
+            anchorAnimated = anchorAnimated != null ? anchorAnimated : GardenView.Part<UIAnchor>(transform, "AnchorAnimated");
+            costButton = costButton != null ? costButton : GardenView.Part<UICostButton>(transform, "CostButton");
+        }
+    }
+
     public partial class UIHouseDecorFilterView
     {
         /// <summary>
