@@ -498,5 +498,48 @@ namespace LogicProject.Tests
             });
             Assert.DoesNotContain("Exception", output);
         }
+
+        [Fact]
+        public void AG_55_TheChallengeScreenShowsACompletedRatingTo2PlacesAndRefusesEntryOnceSubmitEnds()
+        {
+            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            HouseChallengeEventDef challengeEvent = new HouseChallengeEventDef { templateId = "GYEnterChallengeEvent", startAt = now - 3600, endAt = now + 3600 };
+            string output = StartTests.Run(() =>
+            {
+                new GameObject("MetaManager").AddComponent<MetaManager>();
+                GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
+                manager.context.Game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
+                EngineLoop.RunFrame(1f / 30f);
+                HouseLogicContext house = manager.houseContext;
+                HouseTemplate.Register(new ChallengeHTemplate { templateId = "GYEnterChallengeHouse", approxGardenLvl = -1, possibleTags = new[] { HouseDecorTags.Sky }, tagUnitIds = new[] { "GYEnterTagUnit" }, viewPrefab = HouseTemplate.GetById("AptPinkHouseTemplate").viewPrefab });
+                UnitTemplate.Register(new GuestUnitTemplate { templateId = "GYEnterTagUnit" });
+                LootboxTemplate.Register(new DecorLootboxTemplate { templateId = "GYSkyLootbox", tag = HouseDecorTags.Sky });
+                HouseChallengeDef challenge = new HouseChallengeDef { houseTemplateId = "GYEnterChallengeHouse", tagIndex = 0, submitStart = now - 3600, submitEnd = now + 3600 };
+                challengeEvent.houseChallengeDefs = new[] { challenge };
+                HouseChallengeEventDef.Register(challengeEvent);
+                ChallengeHouseManager[] entries = { new ChallengeHouseManager { challengeId = challengeEvent.id, isReady = true } };
+                entries[0].houses[challenge.GetChallengeHouseId()] = new ChallengeHouse { status = ChallengeHouseStatus.Completed, normalizedRating = 3.456f };
+                house.Game.auxChallengeHouseManagers = entries;
+                MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerAuxSubManager>().GetDbPlayerAux().playerAuxData.challengeHouseManagers = entries;
+                house.View.ViewEventGameViewStateChangeRequested(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.House));
+                EngineLoop.RunFrame(0.5f);
+                house.View.SetDisplayHouseType(HouseType.Event, true);
+                UIHouseChallengeView challengeView = house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView;
+                EngineLoop.RunFrame(0.5f);
+                UIChallengeEnterWidget enterWidget = challengeView.EventView.EnterWidget;
+                Assert.Equal("<sprite name=\"Star\" tint=1>3.46", enterWidget.ratingText.text);
+                Assert.False(ChallengeHudButtonExt.IsShowChallengeHudBtn(house.Game));
+
+                entries[0].houses.Clear();
+                EngineLoop.RunFrame(0.5f);
+                Assert.True(enterWidget.enterButton.gameObject.activeSelf);
+                challenge.submitEnd = now;
+                enterWidget.OnEnterButtonClick();
+                Assert.Null(challengeView.DesignView);
+            });
+            challengeEvent.endAt = now - 1;
+            Assert.DoesNotContain("Exception", output);
+            Assert.DoesNotContain("mismatch", output);
+        }
     }
 }

@@ -34,6 +34,7 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            ChallengeDef = def;
             UIChallengeVoteStartWidgetExt.Initialize(game, gameView, this, eventDef, def);
         }
 

@@ -49,4 +49,20 @@ namespace Miraren.AdorableGarden.View
             votePanel = votePanel != null ? votePanel : GardenView.Part<Transform>(transform, "VotePanel").gameObject;
         }
     }
+
+    public partial class UIChallengeVoteStartWidget
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the reward panel (its reward), the vote panel and the
+        /// timer panel (its text).
+        /// </summary>
+        void Awake()
+        {
+            rewardPanel = rewardPanel != null ? rewardPanel : GardenView.Part<Transform>(transform, "RewardPanel").gameObject;
+            uiReward = uiReward != null ? uiReward : GardenView.Part<UIChestInfo>(rewardPanel.transform, "UIReward");
+            votePanel = votePanel != null ? votePanel : GardenView.Part<Transform>(transform, "VotePanel").gameObject;
+            timerPanel = timerPanel != null ? timerPanel : GardenView.Part<Transform>(transform, "TimerPanel").gameObject;
+            timerText = timerText != null ? timerText : GardenView.Part<TextMeshProUGUI>(timerPanel.transform, "TimerText");
+        }
+    }
 }
