@@ -38,7 +38,7 @@ namespace Miraren.AdorableGarden.View
         public UIHouseDecorEditWidget EditWidget { get; set; }
         public HouseView HouseView { get; set; }
         public bool IsDecorDirty { get; set; }
-        public void OnInitialize(HouseGame game, HouseGameView gameView)
+        public override void OnInitialize(HouseGame game, HouseGameView gameView)
         {
             this.game = game;
             this.gameView = gameView;

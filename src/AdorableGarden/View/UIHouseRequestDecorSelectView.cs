@@ -37,7 +37,7 @@ namespace Miraren.AdorableGarden.View
             OnInitialize(game, gameView);
         }
 
-        public void OnInitialize(HouseGame game, HouseGameView gameView)
+        public override void OnInitialize(HouseGame game, HouseGameView gameView)
         {
             this.game = game;
             this.gameView = gameView;
