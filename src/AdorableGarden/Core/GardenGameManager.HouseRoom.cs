@@ -45,8 +45,9 @@ namespace Miraren.AdorableGarden.Core
         }
 
         /// <summary>
-        /// The screen a category's UI prefab carries: our houses, and the challenge house (the
-        /// Event category, as its tutorial finds it).
+        /// The screen a category's UI prefab carries: our houses, the challenge house (the
+        /// Event category, as its tutorial finds it) and the request screen (as the house intro
+        /// finds it).
         /// </summary>
         static System.Type CategoryView(HouseCategory category)
         {
@@ -54,6 +55,7 @@ namespace Miraren.AdorableGarden.Core
             {
                 case HouseCategory.Ours: return typeof(UIHouseOursView);
                 case HouseCategory.Event: return typeof(UIHouseChallengeView);
+                case HouseCategory.Request: return typeof(UIHouseRequestView);
                 default: return typeof(UIHouseView);
             }
         }

@@ -16,9 +16,7 @@ namespace Miraren.AdorableGarden.View
         public void Initialize(HouseGame game, HouseGameView gameView, HouseCategory houseCategory, HouseDecorType decorType)
         {
             scroller.onDecorClick = decorId => onDecorClick?.Invoke(decorId);
-            scroller.HouseCategory = houseCategory;
-            scroller.DecorType = decorType;
-            scroller.OnInitialize(game, gameView, false);
+            scroller.Initialize(game, gameView, houseCategory, decorType, false, false);
         }
 
         public void Refresh() => scroller.Refresh();

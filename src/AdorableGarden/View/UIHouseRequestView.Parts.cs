@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    public partial class UIHouseRequestView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the anchors of the decor select and house select views
+        /// and the no-content panel.
+        /// </summary>
+        void Awake()
+        {
+            anchorDecorSelectView = anchorDecorSelectView != null ? anchorDecorSelectView : GardenView.Part<UIAnchor>(transform, "AnchorDecorSelectView");
+            anchorHouseSelectView = anchorHouseSelectView != null ? anchorHouseSelectView : GardenView.Part<UIAnchor>(transform, "AnchorHouseSelectView");
+            noContentPanel = noContentPanel != null ? noContentPanel : GardenView.Part<Transform>(transform, "NoContentPanel").gameObject;
+        }
+    }
+
+    public partial class UIHouseSelectView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: its animator; it holds no select widgets.
+        /// </summary>
+        void Awake()
+        {
+            selectWidgets = selectWidgets ?? new UIHouseSelectWidget[0];
+            anim = anim != null ? anim : gameObject.AddComponent<Animator>();
+        }
+    }
+
+    public partial class UIHouseRequestDecorSelectView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: its widget, the buy widget's anchor and the slot widget.
+        /// </summary>
+        void Awake()
+        {
+            widget = widget != null ? widget : gameObject.AddComponent<UIWidget>();
+            anchorBuyWidget = anchorBuyWidget != null ? anchorBuyWidget : GardenView.Part<UIAnchor>(transform, "AnchorBuyWidget");
+            slotWidget = slotWidget != null ? slotWidget : GardenView.Part<UIHouseDecorSlotWidget>(transform, "SlotWidget");
+        }
+    }
+
+    public partial class UIHouseDecorSlotWidget
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the decor scroller.
+        /// </summary>
+        void Awake()
+        {
+            scroller = scroller != null ? scroller : GardenView.Part<UIHouseDecorScroller>(transform, "Scroller");
+        }
+    }
+
+    public partial class UIHouseDecorScroller
+    {
+        /// <summary>
+        /// A blank prefab has no parts: its lists, the grid, its canvas group, the no-decor panel
+        /// and the cell prefabs.
+        /// </summary>
+        void Awake()
+        {
+            DecorIds = DecorIds ?? new List<string>();
+            DecorShopRowIds = DecorShopRowIds ?? new List<string>();
+            BonusDecorIds = BonusDecorIds ?? new List<string>();
+            SeenDecorIds = SeenDecorIds ?? new List<string>();
+            enhancedGrid = enhancedGrid != null ? enhancedGrid : GardenView.Part<EnhancedGrid>(transform, "EnhancedGrid");
+            scrollerCanvasGroup = scrollerCanvasGroup != null ? scrollerCanvasGroup : gameObject.AddComponent<CanvasGroup>();
+            noDecorPanel = noDecorPanel != null ? noDecorPanel : GardenView.Part<Transform>(transform, "NoDecorPanel").gameObject;
+            decorCellPrefab = decorCellPrefab != null ? decorCellPrefab : UIHouseDecorFilterView.CellPrefab<UIHouseDecorCell>(transform, "DecorCellPrefab");
+            decorCellWithCostPrefab = decorCellWithCostPrefab != null ? decorCellWithCostPrefab : UIHouseDecorFilterView.CellPrefab<UIHouseDecorCell>(transform, "DecorCellWithCostPrefab");
+            getMorePrefab = getMorePrefab != null ? getMorePrefab : UIHouseDecorFilterView.CellPrefab<UIHouseDecorGetMoreCell>(transform, "GetMorePrefab");
+            headerPrefab = headerPrefab != null ? headerPrefab : UIHouseDecorFilterView.CellPrefab<EnhancedGridCell>(transform, "HeaderPrefab");
+        }
+    }
+}
