@@ -354,6 +354,16 @@ namespace LogicProject.Tests
                 Assert.Equal(HouseType.Ours(0), house.View.GetHouseType());
                 Assert.Equal(30d, (double)house.Game.GetResourceCount(SpecType.HOUSE_IDEA));
                 Assert.Equal("Guide/HouseIntro/D_WhichRoom", tutorial.SpeechDialog.dialogText.text);
+                tutorial.SpeechDialog.MoveToNext();
+                house.View.SetDisplayHouseCategory(HouseCategory.Request);
+                house.View.ViewEventHouseChosen(EventDataPool.instance.GetViewEventHouseChosenData(house.Ai.GetOrGenHouseRequests()[0]));
+                for (int frame = 0; frame < 30; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                UIHouseRequestView requestView = (UIHouseRequestView)house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Request);
+                Assert.True(requestView.anchorDecorSelectView.GetChild<UIHouseRequestDecorSelectView>().slotWidget.scroller.IsInitialized);
+                Assert.Equal("Guide/HouseIntro/F_LoveIt", tutorial.SpeechDialog.dialogText.text);
             });
             Assert.DoesNotContain("Exception", output);
         }
