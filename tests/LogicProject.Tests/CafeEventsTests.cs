@@ -230,6 +230,20 @@ namespace LogicProject.Tests
             }
             TapGuestAndAnswer(cafe.scene, fox, true);
             AssertRewardMultiplier(6, (UnitStatePlaneFoxGame)fox.unitState);
+
+            // After 5 spawns with no bomb, a bomb's weight 2.6^5 / 100 wins against the plane's 1: 1.19 / 2.19, about 54%.
+            int afterFive = 0, bombs = 0;
+            for (int seed = 1; seed < 400; seed += 2)
+            {
+                int sinceBomb = 0;
+                foreach (PlaneSpawnData spawn in BuffPlanes.GeneratePlaneSpawns(new RandomUtil.Generator(seed), 12))
+                {
+                    afterFive += sinceBomb == 5 ? 1 : 0;
+                    bombs += sinceBomb == 5 && spawn.points < 0 ? 1 : 0;
+                    sinceBomb = spawn.points < 0 ? 0 : sinceBomb + 1;
+                }
+            }
+            Assert.InRange(bombs / (double)afterFive, 0.50, 0.58);
         }
 
         /// <summary>
@@ -270,9 +284,20 @@ namespace LogicProject.Tests
             EasterGameOverlay overlay = MetaManager.MetaView.GetComponentInChildren<EasterGameOverlay>();
             Assert.True(overlay.isOpen);
 
-            overlay.onGameDone(40);
-            EngineLoop.RunFrame(0.1f);
-            MetaManager.MetaView.GetComponentsInChildren<SpecialGuestWatchAdsDialog>().First(d => d.isOpen).OnRejectButtonClick();
+            // The game runs its 60 s; a tap on the first regular plane to fly scores its points.
+            SpecialGuestWatchAdsDialog rewardDialog = null;
+            for (int i = 0; i < 80 && rewardDialog == null; i++)
+            {
+                if (overlay.Score == 0)
+                {
+                    overlay.GetComponentsInChildren<PlaneView>().FirstOrDefault(plane => plane.PlaneType == 1 && plane.IsFlying)?.button.onClick.Invoke();
+                }
+                EngineLoop.RunFrame(1f);
+                rewardDialog = MetaManager.MetaView.GetComponentsInChildren<SpecialGuestWatchAdsDialog>().FirstOrDefault(d => d.isOpen);
+            }
+            int score = overlay.Score;
+            Assert.InRange(score, 10, 14);
+            rewardDialog.OnRejectButtonClick();
             EngineLoop.RunFrame(0.1f);
             Assert.True(MetaManager.MetaView.GetSubView<UIChestOpeningView>().isOpen);
             Assert.Equal(0, game.liveEventManager.GetTokenCount(SpecType.TokenEaster));
@@ -285,7 +310,7 @@ namespace LogicProject.Tests
             }
             Assert.False(overlay.isOpen);
             Assert.False(MetaManager.MetaView.GetSubView<UIChestOpeningView>().isOpen);
-            Assert.Equal(40, game.liveEventManager.GetTokenCount(SpecType.TokenEaster));
+            Assert.Equal(score, game.liveEventManager.GetTokenCount(SpecType.TokenEaster));
 
             BuffEaster buff = (BuffEaster)BuffLibrary.GetBuffById("BuffEaster");
             Assert.Equal(2, buff.RefreshAndGetVisitCharges(game));

@@ -75,6 +75,8 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
         public FlightCurve curve;
         public float percent;
 
+        void LateUpdate() => UpdateTransform();
+
         public void UpdateTransform()
         {
             if (curve == null)

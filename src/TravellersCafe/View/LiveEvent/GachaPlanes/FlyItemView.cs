@@ -1,6 +1,7 @@
 using System;
 using Miraren.UI;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
 {
@@ -31,6 +32,30 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
         public int Uid { get; set; }
 
         public CoreGameView GameView { get; protected set; }
+
+        /// <summary>
+        /// A blank prefab has no parts: they are made here, the curve with its two points, the item and its button
+        /// carried by the curve's follower, and the hp bar's icons (each with its loss animation); the button's tap
+        /// is the item's.
+        /// </summary>
+        void Awake()
+        {
+            if (curve == null)
+            {
+                BlankPrefabParts.Add(this);
+                curve.points = new[] { new GameObject("Point0").transform, new GameObject("Point1").transform };
+                Array.ForEach(curve.points, point => point.SetParent(curve.transform, false));
+                curveFollow.curve = curve;
+                itemTrans.SetParent(curveFollow.transform, false);
+                button.transform.SetParent(itemTrans, false);
+                button.gameObject.AddComponent<Button>();
+                hpBar.prefab = new GameObject("HpIcon", typeof(CanvasGroup));
+                hpBar.prefab.SetActive(false);
+                hpBar.prefab.transform.SetParent(hpBar.transform, false);
+                new GameObject("HpLoss", typeof(AnimSimple)).transform.SetParent(hpBar.prefab.transform, false);
+            }
+            button.onClick.AddListener(OnClick);
+        }
 
         public virtual void Initialize(CoreGameView gameView, int uid, short planeType, float speed, short hp)
         {

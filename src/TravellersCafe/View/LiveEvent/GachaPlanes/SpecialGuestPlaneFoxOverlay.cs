@@ -45,7 +45,8 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
         public CoreGameView GameView { get; private set; }
 
         /// <summary>
-        /// A blank prefab has no parts: the countdowns and the score are made here, as the prefab's children.
+        /// A blank prefab has no parts: the countdowns, the score and a pool for each plane type (0 the bombs, then
+        /// the planes; each copies a blank flying item) are made here, as the prefab's children.
         /// </summary>
         void Awake()
         {
@@ -54,6 +55,19 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
             scoreAnim ??= scoreText.gameObject.AddComponent<Animation>();
             finalCountDownText ??= AddPart<TextMeshProUGUI>("FinalCountDownText");
             finalCountDownAnim ??= finalCountDownText.gameObject.AddComponent<Animation>();
+            if (planePools.Length == 0)
+            {
+                planePools = new PlanePool[4];
+                for (int planeType = 0; planeType < planePools.Length; planeType++)
+                {
+                    UIObjectPool pool = AddPart<UIObjectPool>("PlanePool" + planeType);
+                    pool.prefab = new GameObject("FlyItem" + planeType);
+                    pool.prefab.SetActive(false);
+                    pool.prefab.AddComponent(planeType == 0 ? typeof(BombView) : typeof(PlaneView));
+                    pool.prefab.transform.SetParent(pool.transform, false);
+                    planePools[planeType] = new PlanePool { pools = new[] { pool } };
+                }
+            }
         }
 
         T AddPart<T>(string partName) where T : Component
