@@ -57,6 +57,8 @@ namespace Miraren.UI.MetaUI
             if (overlay == null)
             {
                 overlay = new GameObject(overlayName).AddComponent<T>();
+                if (typeof(T) == typeof(UIOverlay))
+                    overlay.gameObject.AddComponent<UIOverlayHideAnim>();
                 overlay.transform.SetParent(overlayRoot, false);
             }
             overlay.Open();

@@ -539,6 +539,40 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void TC_40_TheStarAlpacaBuriesTwoBombsBesideItsChestsTheFirstPickPaysAndALossGrantsNothing()
+        {
+            CoreGameScene scene = StartCafeForSpecialGuests(30);
+            Unit alpaca = BringSpecialGuest(scene, "StarAlpacaSpecialUnitData");
+            Tap(scene, alpaca);
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaConfirmDialog>().OnAcceptButtonClick();
+            RunSeconds(2f);
+
+            Assert.IsType<UnitStateStarAlpacaFindTreasures>(alpaca.unitState);
+            var stars = (List<BuffStarAlpaca.BuriedStar>)typeof(BuffStarAlpaca).GetField("stars", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(BuffLibrary.GetBuffById("BuffStarAlpaca"));
+            Assert.Equal(2 + 3, stars.Count);
+            Assert.Equal(2, stars.Count(star => star.reward == null));
+            System.Func<BuffStarAlpaca.BuriedStar, Item> itemOf = star => scene.game.itemsManager.GetItemById(star.itemInstanceId);
+            Assert.All(stars, star => Assert.NotNull(itemOf(star)));
+
+            BuffStarAlpaca.BuriedStar[] bombs = stars.Where(star => star.reward == null).ToArray();
+            scene.view.OnViewEvent(EventDataPool.instance.GetViewEventItemPressedData(itemOf(bombs[0])));
+            RunSeconds(0.5f);
+            Assert.NotNull(bombs[0].reward);
+            Assert.True(MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaCollectItemOverlay>().isOpen);
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaCollectItemOverlay>().Close();
+            RunSeconds(0.5f);
+
+            scene.view.OnViewEvent(EventDataPool.instance.GetViewEventItemPressedData(itemOf(bombs[1])));
+            RunSeconds(0.5f);
+            long found = scene.game.GetResourceCount(bombs[0].reward.specType);
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaCollectBombOverlay>().OnQuitButtonClick();
+            Assert.Equal(found, scene.game.GetResourceCount(bombs[0].reward.specType));
+            Assert.Empty(stars);
+            Assert.Null(alpaca.unitState);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
         public void UntilTheLoginRewardTutorialErikaIsTheOnlySpecialGuestToCome()
         {
             CoreGameScene scene = StartCafeWithMeta();

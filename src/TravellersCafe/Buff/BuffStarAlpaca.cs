@@ -57,6 +57,42 @@ namespace Miraren.TravellersCafe.Buff
             return foundRewards;
         }
 
+        public override void OnBuffUpdate(GameLogicContext context, long unitInstanceId, float deltaTime)
+        {
+            var unit = context.game.GetUnitByInstanceId(unitInstanceId);
+            var aiUnit = context.ai.GetAIUnit(unit.instanceId);
+            var index = aiUnit.GetAIActionIndexByType<AIActionSpecialUnit>();
+            if (index < 0 || (aiUnit.GetAIActionByIndex(index) as AIActionSpecialUnit).status == AIActionStatus.Done)
+                return;
+
+            if (unit.unitState == null)
+            {
+                unit.SetUnitState(new UnitStateSpecialWaitForClick());
+            }
+            else if (unit.unitState is UnitStateSpecialWaitForClick state && state.isClicked)
+            {
+                // Released in HandleAlpacaLeaves under the same key.
+                context.ai.tutorialAI.IncTutorialLock("BuffStarAlpaca.Game");
+                if (!context.game.IsGuestUnlocked("StarAlpacaSpecialUnitData"))
+                {
+                    unit.SetUnitState(new UnitStateDialog());
+                    context.view.StartCoroutine(IntroDialog(context, GetIntroDialogSequence(),
+                        () => SetStateHidingTreasures(context, unit)));
+                }
+                else
+                {
+                    SetStateHidingTreasures(context, unit);
+                }
+            }
+            else if (unit.unitState is UnitStateStarAlpacaFindTreasures hunt && hunt.secLeft > 0)
+            {
+                // The countdown crosses zero once, so HandleTimeOut starts once.
+                hunt.secLeft -= deltaTime;
+                if (hunt.secLeft <= 0)
+                    context.view.StartCoroutine(HandleTimeOut(context, unit));
+            }
+        }
+
         public override void OnBuffItemPickedUp(GameLogicContext context, Int64 unitInstanceId, Item item)
         {
             var unit = context.game.GetUnitByInstanceId(unitInstanceId);

@@ -8,7 +8,7 @@ namespace Miraren.TravellersCafe.Template
     /// name, the pickup points beside the special guests' wait points at the cafe, the special guests (each visiting
     /// guest with its own guest index and buff; the story guests with none), what each dish is made of, where it is
     /// from and how it tastes (each dish its own, for the moon rabbit's quiz), and the items acorns and flour drop as
-    /// where guests pay.
+    /// where guests pay, and the four star looks the star alpaca buries.
     /// </summary>
     public static class CafeProgressionStartTemplates
     {
@@ -49,6 +49,10 @@ namespace Miraren.TravellersCafe.Template
             }
             ItemData.Add(new ItemData("AcornItemData"));
             ItemData.Add(new ItemData("FlourItemData"));
+            for (int i = 1; i <= 4; i++)
+            {
+                ItemData.Add(new ItemData("BuriedStar" + i + "ItemData"));
+            }
         }
     }
 }

@@ -26,6 +26,13 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+            if (button.GetComponent<Button>() == null)
+                button.gameObject.AddComponent<Button>();
+        }
+
         public void Initialize(CoreGame game, CoreGameView gameView)
         {
             Game = game;

@@ -14,6 +14,11 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+        }
+
         public void Initialize(CoreGame game, CoreGameView gameView, SpecialGuestStarAlpacaButtonView buttonView, LootData.Chest item, int itemIndex)
         {
             Game = game;

@@ -13,6 +13,11 @@ namespace Miraren.TravellersCafe.View
         public Action onAccepted;
         public Action onRejected;
 
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+        }
+
         public void OnAcceptButtonClick() => onAccepted?.Invoke();
 
         public void OnRejectButtonClick() => onRejected?.Invoke();
