@@ -116,12 +116,11 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
             // index is spawned twice.
             overlay.PlaneViews.Add(index, flyItemView);
             flyItemView.Initialize(gameView, index, spawnData.planeType, spawnData.speed, spawnData.hp);
-            // Each lambda is a new delegate, so the -= lines remove nothing and the += lines add a
-            // handler each time a pooled view is reused.
+            // Assigning replaces the handlers a pooled view kept from its last flight.
             flyItemView.onClick -= (uid) => OnFlyItemClick(gameView, overlay, flyItemView, uid);
-            flyItemView.onClick += (uid) => OnFlyItemClick(gameView, overlay, flyItemView, uid);
+            flyItemView.onClick = (uid) => OnFlyItemClick(gameView, overlay, flyItemView, uid);
             flyItemView.onFlightEnd -= (uid) => OnItemFlightEnd(gameView, overlay, flyItemView, uid);
-            flyItemView.onFlightEnd += (uid) => OnItemFlightEnd(gameView, overlay, flyItemView, uid);
+            flyItemView.onFlightEnd = (uid) => OnItemFlightEnd(gameView, overlay, flyItemView, uid);
             flyItemView.StartFlight();
         }
 
