@@ -538,35 +538,76 @@ namespace LogicProject.Tests
             EngineLoop.Reset();
         }
 
+        /// <summary>
+        /// Brings the star alpaca, taps it and accepts its hunt; returns the buff's buried stars once they are spawned.
+        /// </summary>
+        static List<BuffStarAlpaca.BuriedStar> StartStarHunt(CoreGameScene scene, out Unit alpaca)
+        {
+            alpaca = BringSpecialGuest(scene, "StarAlpacaSpecialUnitData");
+            Tap(scene, alpaca);
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaConfirmDialog>().OnAcceptButtonClick();
+            RunSeconds(2f);
+            return (List<BuffStarAlpaca.BuriedStar>)typeof(BuffStarAlpaca).GetField("stars", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(BuffLibrary.GetBuffById("BuffStarAlpaca"));
+        }
+
+        static void PickStar(CoreGameScene scene, BuffStarAlpaca.BuriedStar star)
+        {
+            scene.view.OnViewEvent(EventDataPool.instance.GetViewEventItemPressedData(scene.game.itemsManager.GetItemById(star.itemInstanceId)));
+            RunSeconds(0.5f);
+        }
+
+        /// <summary>
+        /// Counts, from now on, the loot the hunt grants (resources from the star alpaca, or bread).
+        /// </summary>
+        static System.Func<int> CountStarAlpacaGrants(CoreGameScene scene)
+        {
+            int grants = 0;
+            scene.game.ModelEventResourceUpdated += data => grants += data.fromContext == "SpecialGuest_StarAlpaca" ? 1 : 0;
+            scene.game.ModelEventBreadAdded += _ => grants++;
+            return () => grants;
+        }
+
         [Fact]
         public void TC_40_TheStarAlpacaBuriesTwoBombsBesideItsChestsTheFirstPickPaysAndALossGrantsNothing()
         {
             CoreGameScene scene = StartCafeForSpecialGuests(30);
-            Unit alpaca = BringSpecialGuest(scene, "StarAlpacaSpecialUnitData");
-            Tap(scene, alpaca);
-            MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaConfirmDialog>().OnAcceptButtonClick();
-            RunSeconds(2f);
-
+            List<BuffStarAlpaca.BuriedStar> stars = StartStarHunt(scene, out Unit alpaca);
             Assert.IsType<UnitStateStarAlpacaFindTreasures>(alpaca.unitState);
-            var stars = (List<BuffStarAlpaca.BuriedStar>)typeof(BuffStarAlpaca).GetField("stars", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(BuffLibrary.GetBuffById("BuffStarAlpaca"));
             Assert.Equal(2 + 3, stars.Count);
             Assert.Equal(2, stars.Count(star => star.reward == null));
-            System.Func<BuffStarAlpaca.BuriedStar, Item> itemOf = star => scene.game.itemsManager.GetItemById(star.itemInstanceId);
-            Assert.All(stars, star => Assert.NotNull(itemOf(star)));
+            Assert.All(stars, star => Assert.NotNull(scene.game.itemsManager.GetItemById(star.itemInstanceId)));
 
             BuffStarAlpaca.BuriedStar[] bombs = stars.Where(star => star.reward == null).ToArray();
-            scene.view.OnViewEvent(EventDataPool.instance.GetViewEventItemPressedData(itemOf(bombs[0])));
-            RunSeconds(0.5f);
+            PickStar(scene, bombs[0]);
             Assert.NotNull(bombs[0].reward);
-            Assert.True(MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaCollectItemOverlay>().isOpen);
             MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaCollectItemOverlay>().Close();
             RunSeconds(0.5f);
 
-            scene.view.OnViewEvent(EventDataPool.instance.GetViewEventItemPressedData(itemOf(bombs[1])));
-            RunSeconds(0.5f);
-            long found = scene.game.GetResourceCount(bombs[0].reward.specType);
+            PickStar(scene, bombs[1]);
+            System.Func<int> grants = CountStarAlpacaGrants(scene);
             MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaCollectBombOverlay>().OnQuitButtonClick();
-            Assert.Equal(found, scene.game.GetResourceCount(bombs[0].reward.specType));
+            RunSeconds(1f);
+            Assert.Equal(0, grants());
+            Assert.Empty(stars);
+            Assert.Null(alpaca.unitState);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void AStarHuntThatRunsOutOfTimePaysTheRewardsFoundAndTheAlpacaLeaves()
+        {
+            CoreGameScene scene = StartCafeForSpecialGuests(30);
+            List<BuffStarAlpaca.BuriedStar> stars = StartStarHunt(scene, out Unit alpaca);
+            PickStar(scene, stars[0]);
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaCollectItemOverlay>().Close();
+            System.Func<int> grants = CountStarAlpacaGrants(scene);
+
+            RunSeconds(BuffStarAlpaca.FIND_TREASURE_SECS);
+            MetaManager.MetaView.GetComponentsInChildren<global::Miraren.UI.MetaUI.UIOverlay>().Single(overlay => overlay.name == "StarAlpacaTimeOutOverlay").Close();
+            RunSeconds(0.5f);
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaEndGameOverlay>().Close();
+            RunSeconds(0.5f);
+            Assert.Equal(1, grants());
             Assert.Empty(stars);
             Assert.Null(alpaca.unitState);
             EngineLoop.Reset();

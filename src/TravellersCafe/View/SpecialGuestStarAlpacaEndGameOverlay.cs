@@ -17,6 +17,11 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+        }
+
         public void Initialize(CoreGame game, CoreGameView gameView, List<LootData.Chest> foundRewards, int totalRewardCount)
         {
             Game = game;
