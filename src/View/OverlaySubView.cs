@@ -13,13 +13,13 @@ namespace Miraren.View
         readonly List<UIOverlay> openedOverlays = new List<UIOverlay>();
 
         /// <summary>
-        /// Makes the prefab's overlay under this sub-view, hidden until opened.
+        /// Makes the prefab's overlay under this sub-view, active as its prefab is, so that what its Initialize
+        /// starts (coroutines waiting to be in front) runs before it opens.
         /// </summary>
         public T Create<T>(SkyAssetPrefab prefab) where T : Component
         {
             T overlay = prefab.Instantiate<T>();
             overlay.transform.SetParent(transform, false);
-            overlay.gameObject.SetActive(false);
             return overlay;
         }
 

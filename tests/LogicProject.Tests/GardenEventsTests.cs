@@ -302,6 +302,8 @@ namespace LogicProject.Tests
                 pets.petXp = 20;
                 pets.petRewardsClaimed = 3;
                 pets.ModPetFood(100);
+                pets.eventPet = Pet.CreateNew("PetA", 0, -1);
+                UIPetIncubatorView incubator = (UIPetIncubatorView)context.Game.OpenPetIncubatorView(context.View, false);
                 PetEventController controller = PetEventController.GetPetEventController(PetEventType.Generic);
                 int feed = controller.GetPetXpNeededToLvl(1) + controller.GetPetXpNeededToLvl(2) - 20 + 5;
                 List<int> levels = new List<int>();
@@ -313,6 +315,7 @@ namespace LogicProject.Tests
                 Assert.Equal(new[] { 2, 3 }, levels);
                 Assert.Equal(3, pets.petLvl);
                 Assert.Equal(5, pets.petXp);
+                Assert.Equal(5f / controller.GetPetXpNeededToLvl(3), incubator.curLevelBar.GetFill());
                 Assert.Equal(100 - feed, pets.resourceManager.Get(SpecType.PetFood).RoundToInt());
             });
         }

@@ -562,6 +562,31 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_12_TheIncubatorStacksFiftyTwoCansFor120PetFood()
+        {
+            string output = StartTests.Run(() =>
+            {
+                new GameObject("MetaManager").AddComponent<MetaManager>();
+                GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
+                GardenGame game = context.Game;
+                game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
+                EngineLoop.RunFrame(1f / 30f);
+                long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+                UnitTemplate.Register(new PetUnitTemplate { templateId = "Pet001PetUnitTemplate" });
+                PetEventDef.Register(new PetEventDef { templateId = "PetFoodStackEvent", type = PetEventType.Generic, petTemplateId = "Pet001PetUnitTemplate", startAt = now - 60, endAt = now + 3600 });
+                game.petEventManager.ResetToNewEvent("PetFoodStackEvent");
+                game.petEventManager.eventPet = Pet.CreateNew("Pet001PetUnitTemplate", 0, -1);
+                game.petEventManager.ModPetFood(120);
+
+                UIPetIncubatorView incubator = (UIPetIncubatorView)game.OpenPetIncubatorView(context.View, false);
+                for (int frame = 0; frame < 30; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                Assert.Equal(52, incubator.foodStackView.ItemCount);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void TheFirstCoinsGuidePointsAtTheBoxAndATapThereClaimsAndEndsBothCoinGuides()
         {
             string output = StartTests.Run(() =>

@@ -6,7 +6,7 @@ namespace Miraren.AdorableGarden.View
     /// One item of an ItemStack: its sprite and animator; a pooled one goes back to its pool when
     /// destroyed (ItemStackObjectExt).
     /// </summary>
-    public class ItemStackObject : MonoBehaviour
+    public partial class ItemStackObject : MonoBehaviour
     {
         public SpriteRenderer sprite;
         public Animator animator;

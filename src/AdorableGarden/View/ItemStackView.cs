@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.View
     /// Items spread over several weighted piles (stacks), their number following a food value;
     /// a seeded generator picks the piles (ItemStackViewExt).
     /// </summary>
-    public class ItemStackView : MonoBehaviour
+    public partial class ItemStackView : MonoBehaviour
     {
         public ItemStack[] stacks;
         public UIObjectPool itemPool;

@@ -27,7 +27,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIPetIncubatorViewExt holds its logic.
     /// </summary>
-    public class UIPetIncubatorView : UIOverlay
+    public partial class UIPetIncubatorView : UIOverlay
     {
         public Coroutine FeedCoroutine;
         public Coroutine FoodStackWaitCoroutine;
@@ -140,6 +140,8 @@ namespace Miraren.AdorableGarden.View
             this.gameView = gameView;
             UIPetIncubatorViewExt.OnOpen(game, gameView, this);
         }
+
+        public override void OnOpen() => UIPetIncubatorViewExt.OnOpen(game, gameView, this);
 
         public override void OnClose()
         {

@@ -1,0 +1,52 @@
+using Miraren.TravellersCafe.View;
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    public partial class UIPetIncubatorView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child made here (no offer cells), the
+        /// level markers' pool copies a blank widget, and the next pet's info takes a color override.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(BlankPrefabParts.Add(this).feedButton);
+            BlankPrefabParts.Add(grandmaView);
+            levelWidgetPool.prefab = UIHouseDecorFilterView.CellPrefab<UIPetLevelWidget>(transform, "LevelWidgetPrefab").gameObject;
+            nextPetInfo.gameObject.AddComponent<UIColorOverride>();
+        }
+    }
+
+    public partial class ItemStackView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: one pile (weight 1, no height limit) and the items' pool.
+        /// </summary>
+        void Awake()
+        {
+            if (stacks == null || stacks.Length == 0)
+            {
+                ItemStack stack = GardenView.Part<ItemStack>(transform, "Stack");
+                stack.container = stack.transform;
+                stack.weight = 1f;
+                stack.maxCount = int.MaxValue;
+                stacks = new[] { stack };
+            }
+            itemPool = itemPool != null ? itemPool : GardenView.Part<UIObjectPool>(transform, "ItemPool");
+        }
+    }
+
+    public partial class ItemStackObject
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the item's sprite, and the pool it goes back to.
+        /// </summary>
+        void Awake()
+        {
+            sprite = sprite != null ? sprite : gameObject.AddComponent<SpriteRenderer>();
+            poolChild = poolChild != null ? poolChild : GetComponent<GameObjectPoolChild>();
+        }
+    }
+}
