@@ -14,8 +14,9 @@ namespace Miraren.AdorableGarden.View
         {
             BlankPrefabParts.Add(BlankPrefabParts.Add(this).feedButton);
             BlankPrefabParts.Add(grandmaView);
-            levelWidgetPool.prefab = UIHouseDecorFilterView.CellPrefab<UIPetLevelWidget>(transform, "LevelWidgetPrefab").gameObject;
-            nextPetInfo.gameObject.AddComponent<UIColorOverride>();
+            levelWidgetPool.prefab = levelWidgetPool.prefab != null ? levelWidgetPool.prefab : UIHouseDecorFilterView.CellPrefab<UIPetLevelWidget>(transform, "LevelWidgetPrefab").gameObject;
+            if (nextPetInfo.GetComponent<UIColorOverride>() == null)
+                nextPetInfo.gameObject.AddComponent<UIColorOverride>();
         }
     }
 
