@@ -45,6 +45,7 @@ namespace Miraren.AdorableGarden.Core
             houseView.Initialize(houseGame);
             houseSubView.OnInitialize(houseGame, houseView);
             CreateHouseRoom(houseView, houseSubView);
+            CreateMergeHudButton();
             yardContext.Ai.FirstUpdate();
             houseContext.Ai.FirstUpdate();
         }

@@ -5,13 +5,19 @@ namespace Miraren.AdorableGarden.Model
 {
     public partial class MergeItem
     {
-        public bool IsItemDeletable() => MergeHouseAISubControllerExt.IsItemDeletable(this);
-
         public LootChest GetSellItemLoot() => MergeHouseAISubControllerExt.GetSellItemLoot(this);
 
         public LootChest GetConsumableItemLoot() => MergeHouseAISubControllerExt.GetConsumableItemLoot(this);
 
         public int GetItemEvolveCost(BaseGame game) => MergeHouseAISubControllerExt.GetItemEvolveCost(game, this);
+    }
+
+    public static class MergeItemExtensions
+    {
+        /// <summary>
+        /// An extension, as the context buttons call it on the selection, which is null when nothing is selected.
+        /// </summary>
+        public static bool IsItemDeletable(this MergeItem item) => MergeHouseAISubControllerExt.IsItemDeletable(item);
     }
 
     public partial class MergeGenItem

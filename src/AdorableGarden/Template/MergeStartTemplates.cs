@@ -4,7 +4,7 @@ namespace Miraren.AdorableGarden.Template
     /// The Magic School merge board the start ships (the event itself comes dated, as a MergeEventDef):
     /// the tree, cauldron and fairy generators its orders name (two tiers each for the tree and the
     /// cauldron, one for the fairy), the phoenix fire and chest generators, and the item series they
-    /// spawn, each worth twice its tier below in orders.
+    /// spawn, each worth twice its tier below in orders, and the staff who place the orders.
     /// </summary>
     public static class MergeStartTemplates
     {
@@ -21,6 +21,10 @@ namespace Miraren.AdorableGarden.Template
             Items("MagicShrooms", 3);
             Items("MagicJewelry", 4);
             Items("MagicFeather", 3);
+            foreach (Util.StringIntPair orderUnit in new AI.MergeEventMagicSchoolController().GetOrderUnitTemplatesBySets())
+            {
+                UnitTemplate.Register(new RareStaffUnitTemplate { templateId = orderUnit.key });
+            }
             MBItemSeriesTemplate.Register(new MBItemSeriesTemplate { templateId = "MBItemSeriesMagicCoinsTemplate", mbItemIds = new[] { "MBLootItemMagicCoins_00Template" } });
             MBItemTemplate.Register(new MBLootItemTemplate { templateId = "MBLootItemMagicCoins_00Template", mbSeriesId = "MBItemSeriesMagicCoinsTemplate", drop = new Loot.LootChest(Loot.SpecType.SpecType_Merge4, new Numeric.IdleNum(1), null) });
         }

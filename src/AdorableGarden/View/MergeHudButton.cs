@@ -25,7 +25,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// MergeHudButtonExt holds its logic.
     /// </summary>
-    public class MergeHudButton : MonoBehaviour
+    public partial class MergeHudButton : MonoBehaviour
     {
         public Button button;
         public string MergeEventId { get; set; }

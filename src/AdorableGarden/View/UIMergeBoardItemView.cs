@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIMergeBoardItemViewExt holds its logic.
     /// </summary>
-    public class UIMergeBoardItemView : MonoBehaviour
+    public partial class UIMergeBoardItemView : MonoBehaviour
     {
         public UIMergeBoardView BoardView { get; set; }
         public Coroutine CdCoroutine;
@@ -45,7 +45,13 @@ namespace Miraren.AdorableGarden.View
         public Transform statusParent;
         public Transform vfxParent;
 
-        public void Initialize(UIMergeBoardView boardView, MergeItem mergeItem, MergeSpawnContext spawnContext) => UIMergeBoardItemViewExt.Initialize(boardView, this, mergeItem, spawnContext);
+        public void Initialize(UIMergeBoardView boardView, MergeItem mergeItem, MergeSpawnContext spawnContext)
+        {
+            BoardView = boardView;
+            ItemUUID = mergeItem.uuid;
+            UIMergeBoardItemViewExt.Initialize(boardView, this, mergeItem, spawnContext);
+        }
+
         public void RequestDestroy(string context) => UIMergeBoardItemViewExt.RequestDestroy(this, context);
         public void UnloadAttachments() => UIMergeBoardItemViewExt.UnloadAttachments(this);
         public void Unload() => UIMergeBoardItemViewExt.Unload(BoardView, this);

@@ -26,7 +26,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIMergeBoardViewExt holds its logic.
     /// </summary>
-    public class UIMergeBoardView : MonoBehaviour
+    public partial class UIMergeBoardView : MonoBehaviour
     {
         public UIObjectPool mergeVfxPool;
         public MergeBoard Board { get; set; }
@@ -58,6 +58,7 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            Board = board;
             UIMergeBoardViewExt.Initialize(game, gameView, this, board, eventId);
         }
 

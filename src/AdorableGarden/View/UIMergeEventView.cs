@@ -22,7 +22,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIMergeEventViewExt holds its logic.
     /// </summary>
-    public class UIMergeEventView : UIOverlay
+    public partial class UIMergeEventView : UIOverlay
     {
         public string EventId { get; set; }
         public bool IsInitialized { get; set; }
@@ -47,6 +47,10 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            EventId = eventId;
+            // The overlay is made closed (inactive); its setup runs in a coroutine on it, so it is woken
+            // first, as the opened prefab would be (the opener opens it next).
+            gameObject.SetActive(true);
             UIMergeEventViewExt.Initialize(game, gameView, this, eventId);
         }
 

@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.View
     /// One action button of the merge item description (claim, delete, evolve, reset cooldown, sell,
     /// unlock). The description view initializes it with the selected item; each kind's Ext holds its logic.
     /// </summary>
-    public abstract class UIMergeItemContextButton : MonoBehaviour
+    public abstract partial class UIMergeItemContextButton : MonoBehaviour
     {
         protected HouseGame game;
         protected HouseGameView gameView;

@@ -21,7 +21,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIMergeItemDescriptionViewExt holds its logic.
     /// </summary>
-    public class UIMergeItemDescriptionView : MonoBehaviour
+    public partial class UIMergeItemDescriptionView : MonoBehaviour
     {
         public MergeBoard Board { get; private set; }
         public UIMergeBoardView BoardView { get; private set; }
@@ -43,6 +43,7 @@ namespace Miraren.AdorableGarden.View
             this.gameView = gameView;
             Board = board;
             BoardView = boardView;
+            boardView.onItemSelect += itemUuid => OnItemSelect(itemUuid, board);
             UIMergeItemDescriptionViewExt.Initialize(game, gameView, this, board);
         }
 

@@ -22,7 +22,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIMergeOrderCellExt holds its logic.
     /// </summary>
-    public class UIMergeOrderCell : EnhancedScrollerCellView
+    public partial class UIMergeOrderCell : EnhancedScrollerCellView
     {
         public int ItemStatusFlag { get; set; }
         public uint OrderId { get; set; }

@@ -20,7 +20,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIMergeOrderScrollerExt holds its logic.
     /// </summary>
-    public class UIMergeOrderScroller : MonoBehaviour
+    public partial class UIMergeOrderScroller : MonoBehaviour
     {
         public ScrollRect scrollRect;
         public Dictionary<uint, UIMergeOrderCell> OrderCells { get; set; }

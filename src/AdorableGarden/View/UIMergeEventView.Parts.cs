@@ -1,0 +1,123 @@
+using Miraren.TravellersCafe.View;
+using Miraren.UI;
+
+namespace Miraren.AdorableGarden.View
+{
+    public partial class UIMergeEventView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the anchors, camera, canvas group, board, item description,
+        /// pools, order scroller, queue button and store button are blank children.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+        }
+    }
+
+    public partial class UIMergeBoardView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the board and drag parents, the item view and merge effect
+        /// pools and the select box are blank children; the item views are copies of a blank item view.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+            itemViewPool.prefab = itemViewPool.prefab ?? UIHouseDecorFilterView.CellPrefab<UIMergeBoardItemView>(transform, "ItemViewPrefab").gameObject;
+        }
+    }
+
+    public partial class UIMergeBoardItemView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: its button, animator, icon and the parents of its select box,
+        /// status and effects are blank children.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+        }
+    }
+
+    public partial class UIMergeOrderScroller
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the scroll rect, the order cells' pool (copies of a blank
+        /// order cell) and the units' parent are blank children.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+            orderPool.prefab = orderPool.prefab ?? UIHouseDecorFilterView.CellPrefab<UIMergeOrderCell>(transform, "OrderCellPrefab").gameObject;
+        }
+    }
+
+    public partial class UIMergeOrderCell
+    {
+        /// <summary>
+        /// A blank prefab has no parts: its button, unit location and item and reward pools are blank
+        /// children; each reward is a chest info with its count's text.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+            if (rewardPool.prefab == null)
+            {
+                rewardPool.prefab = UIHouseDecorFilterView.CellPrefab<UIChestInfo>(transform, "RewardPrefab").gameObject;
+                rewardPool.prefab.AddComponent<UIText>();
+            }
+        }
+    }
+
+    public partial class UIMergeItemDescriptionView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the texts, groups and info list are blank children, and its
+        /// context buttons are one of each kind (claim, delete, evolve, reset cooldown, sell, unlock).
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+            if (contextButtons.Length == 0)
+            {
+                contextButtons = new UIMergeItemContextButton[]
+                {
+                    GardenView.Part<UIMergeItemContextButtonClaim>(transform, "ClaimButton"),
+                    GardenView.Part<UIMergeItemContextButtonDelete>(transform, "DeleteButton"),
+                    GardenView.Part<UIMergeItemContextButtonEvolve>(transform, "EvolveButton"),
+                    GardenView.Part<UIMergeItemContextButtonResetCd>(transform, "ResetCdButton"),
+                    GardenView.Part<UIMergeItemContextButtonSell>(transform, "SellButton"),
+                    GardenView.Part<UIMergeItemContextButtonUnlock>(transform, "UnlockButton"),
+                };
+            }
+        }
+    }
+
+    public partial class UIMergeItemContextButton
+    {
+        /// <summary>
+        /// A blank prefab has no parts: each kind's texts, loot info, cost button and icon are blank children.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+        }
+    }
+
+    public partial class MergeHudButton
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the button (its click opens the merge event screen), the
+        /// alert animator, the alert, icon and new anchors and the timer are blank children.
+        /// </summary>
+        void Awake()
+        {
+            if (button == null)
+            {
+                BlankPrefabParts.Add(this);
+                button.onClick.AddListener(OnButtonClick);
+            }
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    /// <summary>
+    /// Joins the merge event screen's quarter-second update to the frame loop once the screen is set up.
+    /// </summary>
+    public partial class UIMergeEventView
+    {
+        float fourFPSTimer;
+
+        void Update()
+        {
+            if (!IsInitialized)
+                return;
+            fourFPSTimer -= Time.deltaTime;
+            if (fourFPSTimer <= 0f)
+            {
+                fourFPSTimer = 0.25f;
+                OnUpdateFourFPS();
+            }
+        }
+    }
+
+    /// <summary>
+    /// The board's first update after it is initialized lays out its item views.
+    /// </summary>
+    public partial class UIMergeBoardView
+    {
+        bool isFirstUpdateDone;
+
+        void Update()
+        {
+            if (game == null || isFirstUpdateDone)
+                return;
+            isFirstUpdateDone = true;
+            OnFirstUpdate();
+        }
+    }
+}
