@@ -176,9 +176,27 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_76_APopupOfferIsNudgedAgainOnlyAfterSevenDays()
+        public void TC_76_TakeOrdersNudgesUnderSixOrdersAfterFourSecondsAndAPopupOfferAgainOnlyAfterSevenDays()
         {
             CoreGameScene scene = StartCafeAfterTutorials();
+            scene.ai.tutorialAI.IncTutorialLock("Test");
+            TutorialAISubController takeOrders = TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuideTakeOrdersSubController);
+            // A guest let in (as the promote button does) walks to a table and orders; its view shows the order button.
+            scene.ai.QueueGuest();
+            AIActionOrderFood order = null;
+            for (int i = 0; i < 300 && (order == null || order.waitingForOrderSec < 3.9f); i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+                order ??= new List<AIUnit>(scene.ai.unitInstanceToAiUnit.Values).Find(u => u.GetCurAction() is AIActionOrderFood)?.GetCurAction() as AIActionOrderFood;
+            }
+            Assert.False(takeOrders.IsTrigger(scene.ai.context));
+            EngineLoop.RunFrame(0.2f);
+            Assert.True(takeOrders.IsTrigger(scene.ai.context));
+            scene.game.ModifyPlayStats(PlayStats.OrdersTaken, 5);
+            Assert.True(takeOrders.IsTrigger(scene.ai.context));
+            scene.game.ModifyPlayStats(PlayStats.OrdersTaken, 1);
+            Assert.False(takeOrders.IsTrigger(scene.ai.context));
+
             AddPerk(scene, SpecType.SpecTypeBuyCoins, 25);
             GetSubController<SpecialOffersAISubController>(scene).OnUpdateFourFPS();
             TutorialAISubController popupGuide = TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuidePopupOfferSubController);

@@ -13,6 +13,7 @@ namespace Miraren.TravellersCafe.Template
         {
             this.guestIndex = guestIndex;
             this.effectiveStarLvl = effectiveStarLvl;
+            unitViewComps = new[] { typeof(View.UnitViewCompCafeOrderFood), typeof(View.UnitViewCompAngry) };
         }
     }
 

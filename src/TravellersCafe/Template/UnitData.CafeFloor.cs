@@ -11,5 +11,9 @@ namespace Miraren.TravellersCafe.Template
         /// Prefabs the unit brings for particular uses, by use (e.g. "UnitSpriteWalk").
         /// </summary>
         public Dictionary<string, SkyAssetPrefab> customPrefabs = new Dictionary<string, SkyAssetPrefab>();
+        /// <summary>
+        /// The view comps the unit's prefab carries (a guest's order bubble and anger), added to its view when it is made.
+        /// </summary>
+        public System.Type[] unitViewComps = new System.Type[0];
     }
 }

@@ -111,6 +111,10 @@ namespace Miraren.TravellersCafe.View
             unitView.transform.SetParent(transform, false);
             unitView.Init(this, unit);
             objectViews[unitView.instanceId] = unitView;
+            foreach (System.Type compType in UnitData.GetUnitById(unit.templateId)?.unitViewComps ?? new System.Type[0])
+            {
+                unitView.CreateOrGetUnitViewComp(game, gameView, compType);
+            }
             return unitView;
         }
 

@@ -9,5 +9,17 @@ namespace Miraren.TravellersCafe.View
     {
         public GameObject angryBubble;
         public Transform locBubble;
+
+        /// <summary>
+        /// A blank prefab has no parts: the bubble's locator is made here, a child of the unit (the bubble comes when anger starts).
+        /// </summary>
+        void Awake()
+        {
+            if (locBubble == null)
+            {
+                locBubble = new GameObject("LocBubble").transform;
+                locBubble.SetParent(transform, false);
+            }
+        }
     }
 }

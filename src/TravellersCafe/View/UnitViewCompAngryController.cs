@@ -3,6 +3,7 @@ using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
+using Miraren.UI;
 using Miraren.UI.MetaUI;
 
 namespace Miraren.TravellersCafe.View
@@ -13,7 +14,7 @@ namespace Miraren.TravellersCafe.View
         /// <summary>
         /// Loaded from an asset bundle and placed at the unit's bubble locator when anger starts.
         /// </summary>
-        public SkyAssetPrefab angryBubblePrefab = new SkyAssetPrefab(AssetLoadType.AssetBundle, "units/unitstates/angry/prefabs", "UnitStateUI_Angry");
+        public SkyAssetPrefab angryBubblePrefab = new SkyAssetPrefab(AssetLoadType.AssetBundle, "units/unitstates/angry/prefabs", "UnitStateUI_Angry") { component = typeof(UIAnchor) };
 
         public override void OnInitialize(CoreGame game, CoreGameView gameView, UnitView unitView, UnitViewComp comp)
         {

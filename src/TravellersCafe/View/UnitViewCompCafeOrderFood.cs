@@ -9,5 +9,17 @@ namespace Miraren.TravellersCafe.View
     {
         public Transform locRequestBubble;
         public OrderFoodButton orderFoodButton;
+
+        /// <summary>
+        /// A blank prefab has no parts: the bubble's locator is made here, a child of the unit (the button comes from the pool).
+        /// </summary>
+        void Awake()
+        {
+            if (locRequestBubble == null)
+            {
+                locRequestBubble = new GameObject("LocRequestBubble").transform;
+                locRequestBubble.SetParent(transform, false);
+            }
+        }
     }
 }
