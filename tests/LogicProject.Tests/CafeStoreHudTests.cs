@@ -175,20 +175,29 @@ namespace LogicProject.Tests
             EngineLoop.Reset();
         }
 
+        /// <summary>
+        /// Lets a guest in (as the promote button does) with no tutorial starting; it walks to a table and orders, and
+        /// its view shows the order button. Returns it once it has waited waitSec for its order to be taken.
+        /// </summary>
+        static AIUnit LetAGuestOrder(CoreGameScene scene, float waitSec)
+        {
+            scene.ai.tutorialAI.IncTutorialLock("Test");
+            scene.ai.QueueGuest();
+            AIUnit guest = null;
+            for (int i = 0; i < 300 && (guest == null || (guest.GetCurAction() as AIActionOrderFood).waitingForOrderSec < waitSec); i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+                guest ??= new List<AIUnit>(scene.ai.unitInstanceToAiUnit.Values).Find(u => u.GetCurAction() is AIActionOrderFood);
+            }
+            return guest;
+        }
+
         [Fact]
         public void TC_76_TakeOrdersNudgesUnderSixOrdersAfterFourSecondsAndAPopupOfferAgainOnlyAfterSevenDays()
         {
             CoreGameScene scene = StartCafeAfterTutorials();
-            scene.ai.tutorialAI.IncTutorialLock("Test");
             TutorialAISubController takeOrders = TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuideTakeOrdersSubController);
-            // A guest let in (as the promote button does) walks to a table and orders; its view shows the order button.
-            scene.ai.QueueGuest();
-            AIActionOrderFood order = null;
-            for (int i = 0; i < 300 && (order == null || order.waitingForOrderSec < 3.9f); i++)
-            {
-                EngineLoop.RunFrame(0.1f);
-                order ??= new List<AIUnit>(scene.ai.unitInstanceToAiUnit.Values).Find(u => u.GetCurAction() is AIActionOrderFood)?.GetCurAction() as AIActionOrderFood;
-            }
+            LetAGuestOrder(scene, 3.9f);
             Assert.False(takeOrders.IsTrigger(scene.ai.context));
             EngineLoop.RunFrame(0.2f);
             Assert.True(takeOrders.IsTrigger(scene.ai.context));
@@ -208,6 +217,23 @@ namespace LogicProject.Tests
             Assert.False(popupGuide.IsTrigger(scene.ai.context));
             scene.game.generalStoreManager.lastForceShowAt -= 60;
             Assert.True(popupGuide.IsTrigger(scene.ai.context));
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TappingTheOrderButtonTakesTheOrderSoTheTakeOrdersGuideStops()
+        {
+            CoreGameScene scene = StartCafeAfterTutorials();
+            AIUnit guest = LetAGuestOrder(scene, 4.5f);
+            UnitViewCompCafeOrderFood order = scene.view.GetUnitView(guest.unit.GetInstanceId()).GetUnitViewComp<UnitViewCompCafeOrderFood>();
+            Assert.True(TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuideTakeOrdersSubController).IsTrigger(scene.ai.context));
+
+            order.orderFoodButton.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsNotType<AIActionOrderFood>(guest.GetCurAction());
+            Assert.Null(order.orderFoodButton);
+            Assert.False(TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuideTakeOrdersSubController).IsTrigger(scene.ai.context));
             EngineLoop.Reset();
         }
 
