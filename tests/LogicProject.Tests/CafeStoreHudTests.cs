@@ -238,6 +238,31 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void TheTutorialMonitorEndsWhenNoGuideTriggersSoItStartsAgainNextFrame()
+        {
+            CoreGameScene scene = StartCafeAfterTutorials();
+            TutorialAISubController.controllers.FindAll(c => c.GetTutorialId() != TutorialAILoginRewardSubController.TUTORIAL_ID).ForEach(c => scene.game.tutorialManager.SetTutorialComplete(c.GetTutorialId()));
+            EngineLoop.RunFrame(0.1f);
+            Assert.Null(scene.ai.tutorialAI.tutorialCoroutine);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TheTruckTipsGuideOpensTheTipsDialogWhichItsClaimCloses()
+        {
+            CoreGameScene scene = StartCafeAfterTutorials();
+            scene.ai.tutorialAI.IncTutorialLock("Test");
+            EngineLoop.RunFrame(0.1f);
+            scene.view.StartCoroutine(TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuideClaimTruckTipsSubController).ExecuteTutorial(scene.ai.context));
+            CafeTipsClaimView dialog = Assert.IsType<CafeTipsClaimView>(global::Miraren.UI.MetaUI.UIOverlayController.instance.GetFrontOverlay());
+
+            dialog.claimButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Null(global::Miraren.UI.MetaUI.UIOverlayController.instance.GetFrontOverlay());
+            EngineLoop.Reset();
+        }
+
+        [Fact]
         public void TC_59_AnEventPopupNeedsANonNegativeWindowAndItsBoundsAreInclusive()
         {
             CoreGameScene scene = StartCafeAfterTutorials();

@@ -1,14 +1,16 @@
 using System;
 using System.Reflection;
 using TMPro;
+using Miraren.UI;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
     /// The parts a view's prefab holds, for a view made from a blank prefab (the art is not part of the logic layer):
-    /// each unset part a blank child (a text part a TextMeshProUGUI, a badge anchor placing a blank badge), each unset
-    /// list of parts empty.
+    /// each unset part a blank child (a text part a TextMeshProUGUI, a badge anchor placing a blank badge, a UIButton on its
+    /// Button), each unset list of parts empty.
     /// </summary>
     public static class BlankPrefabParts
     {
@@ -36,6 +38,10 @@ namespace Miraren.TravellersCafe.View
                 }
                 GameObject part = new GameObject(field.Name, typeof(RectTransform));
                 part.transform.SetParent(view.transform, false);
+                if (type == typeof(UIButton))
+                {
+                    part.AddComponent<Button>();
+                }
                 Component partComponent = type == typeof(GameObject) ? null
                     : typeof(Transform).IsAssignableFrom(type) ? part.transform
                     : part.AddComponent(type);

@@ -24,6 +24,7 @@ namespace Miraren.TravellersCafe.View
 
         void Awake()
         {
+            BlankPrefabParts.Add(BlankPrefabParts.Add(this).claimWithAdsButton);
             claimButton?.onClick.AddListener(OnClaimButtonClick);
             claimWithAdsButton?.onClick.AddListener(OnClaimWithAdsButtonClick);
         }

@@ -114,7 +114,8 @@ namespace UnityEngine
             Coroutine coroutine = new Coroutine(this, routine);
             m_coroutines.Add(coroutine);
             coroutine.Step();
-            return coroutine;
+            // As in the engine: a coroutine that ends before its first yield hands back no handle.
+            return coroutine.IsDone ? null : coroutine;
         }
 
         public void StopCoroutine(Coroutine routine)
