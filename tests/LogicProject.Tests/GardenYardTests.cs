@@ -524,7 +524,7 @@ namespace LogicProject.Tests
                 HouseTemplate.Register(new ChallengeHTemplate { templateId = "GYEnterChallengeHouse", approxGardenLvl = -1, possibleTags = new[] { HouseDecorTags.Sky }, tagUnitIds = new[] { "GYEnterTagUnit" }, viewPrefab = HouseTemplate.GetById("AptPinkHouseTemplate").viewPrefab });
                 UnitTemplate.Register(new GuestUnitTemplate { templateId = "GYEnterTagUnit" });
                 LootboxTemplate.Register(new DecorLootboxTemplate { templateId = "GYSkyLootbox", tag = HouseDecorTags.Sky });
-                HouseChallengeDef challenge = new HouseChallengeDef { houseTemplateId = "GYEnterChallengeHouse", tagIndex = 0, submitStart = now - 3600, submitEnd = now + 3600 };
+                HouseChallengeDef challenge = new HouseChallengeDef { houseTemplateId = "GYEnterChallengeHouse", tagIndex = 0, submitStart = now - 3600, submitEnd = now + 3600, hDecorReq = new[] { new LootChest(SpecType.DecorTag, new IdleNum(3), "Sky") } };
                 challengeEvent.houseChallengeDefs = new[] { challenge };
                 HouseChallengeEventDef.Register(challengeEvent);
                 ChallengeHouseManager[] entries = { new ChallengeHouseManager { challengeId = challengeEvent.id, isReady = true } };
@@ -546,6 +546,11 @@ namespace LogicProject.Tests
                 challenge.submitEnd = now;
                 enterWidget.OnEnterButtonClick();
                 Assert.Null(challengeView.DesignView);
+                challenge.submitEnd = now + 3600;
+                enterWidget.OnEnterButtonClick();
+                EngineLoop.RunFrame(0.5f);
+                Assert.True(challengeView.DesignView.gameObject.activeInHierarchy);
+                Assert.Same(challenge, challengeView.DesignView.ChallengeDef);
             });
             challengeEvent.endAt = now - 1;
             Assert.DoesNotContain("Exception", output);

@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIChallengeGachaCell; UIChallengeGachaCellExt holds its logic.
     /// </summary>
-    public partial class UIChallengeGachaCell : MonoBehaviour
+    public partial class UIChallengeGachaCell : EnhancedGridCell
     {
         public UIChallengeInfoGacha gachaInfo;
         public TMP_Text ownedCountText;

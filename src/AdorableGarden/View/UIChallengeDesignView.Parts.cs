@@ -1,0 +1,50 @@
+using echo17.EnhancedUI.EnhancedGrid;
+using Miraren.UI;
+using TMPro;
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.View
+{
+    public partial class UIChallengeDesignView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the challenge info, the scroller's widget and the decor
+        /// scroller, the submit render and panel, and the anchors of the buy widget, edit rect,
+        /// edit widget and resource list.
+        /// </summary>
+        void Awake()
+        {
+            challengeInfo = challengeInfo != null ? challengeInfo : GardenView.Part<UIChallengeInfo>(transform, "ChallengeInfo");
+            scrollerWidget = scrollerWidget != null ? scrollerWidget : GardenView.Part<UIWidget>(transform, "ScrollerWidget");
+            scroller = scroller != null ? scroller : GardenView.Part<UIChallengeDecorScroller>(scrollerWidget.transform, "UIChallengeDecorScroller");
+            submitRender = submitRender != null ? submitRender : GardenView.Part<UIHouseRender>(transform, "SubmitRender");
+            submitPanel = submitPanel != null ? submitPanel : GardenView.Part<Transform>(transform, "SubmitPanel").gameObject;
+            anchorDecorBuyWidget = anchorDecorBuyWidget != null ? anchorDecorBuyWidget : GardenView.Part<UIAnchor>(transform, "AnchorDecorBuyWidget");
+            anchorDecorEditRect = anchorDecorEditRect != null ? anchorDecorEditRect : GardenView.Part<UIAnchor>(transform, "AnchorDecorEditRect");
+            anchorDecorEditWidget = anchorDecorEditWidget != null ? anchorDecorEditWidget : GardenView.Part<UIAnchor>(transform, "AnchorDecorEditWidget");
+            anchorResourceList = anchorResourceList != null ? anchorResourceList : GardenView.Part<UIAnchor>(transform, "AnchorResourceList");
+        }
+    }
+
+    public partial class UIChallengeDecorScroller
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the filter view's anchor, the grid and its cell prefabs.
+        /// </summary>
+        void Awake()
+        {
+            anchorFilterView = anchorFilterView != null ? anchorFilterView : GardenView.Part<UIAnchor>(transform, "AnchorFilterView");
+            enhancedGrid = enhancedGrid != null ? enhancedGrid : GardenView.Part<EnhancedGrid>(transform, "EnhancedGrid");
+            headerPrefab = headerPrefab != null ? headerPrefab : UIHouseDecorFilterView.CellPrefab<UIText>(transform, "HeaderPrefab").gameObject.AddComponent<EnhancedGridCell>();
+            if (emptyPrefab == null)
+            {
+                emptyPrefab = UIHouseDecorFilterView.CellPrefab<EnhancedGridCell>(transform, "EmptyPrefab");
+                emptyPrefab.gameObject.AddComponent<TextMeshProUGUI>();
+            }
+            gachaPrefab = gachaPrefab != null ? gachaPrefab : UIHouseDecorFilterView.CellPrefab<UIChallengeGachaCell>(transform, "GachaPrefab");
+            decorCellPrefab = decorCellPrefab != null ? decorCellPrefab : UIHouseDecorFilterView.CellPrefab<UIHouseDecorCell>(transform, "DecorCellPrefab");
+            decorCellWithCostPrefab = decorCellWithCostPrefab != null ? decorCellWithCostPrefab : UIHouseDecorFilterView.CellPrefab<UIHouseDecorCell>(transform, "DecorCellWithCostPrefab");
+            petCellPrefab = petCellPrefab != null ? petCellPrefab : UIHouseDecorFilterView.CellPrefab<UIHousePetCell>(transform, "PetCellPrefab");
+        }
+    }
+}
