@@ -353,9 +353,11 @@ namespace LogicProject.Tests
                 Assert.True(house.View.IsViewDisplayed && !manager.context.View.IsViewDisplayed);
                 Assert.Equal(HouseType.Ours(0), house.View.GetHouseType());
                 Assert.Equal(30d, (double)house.Game.GetResourceCount(SpecType.HOUSE_IDEA));
+                house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons[0].button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Equal(HouseCategory.Request, house.View.CurHouseCategory);
                 Assert.Equal("Guide/HouseIntro/D_WhichRoom", tutorial.SpeechDialog.dialogText.text);
                 tutorial.SpeechDialog.MoveToNext();
-                house.View.SetDisplayHouseCategory(HouseCategory.Request);
                 house.View.ViewEventHouseChosen(EventDataPool.instance.GetViewEventHouseChosenData(house.Ai.GetOrGenHouseRequests()[0]));
                 for (int frame = 0; frame < 30; frame++)
                 {

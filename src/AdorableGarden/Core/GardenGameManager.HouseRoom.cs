@@ -29,10 +29,16 @@ namespace Miraren.AdorableGarden.Core
             }
             HeadsUpDisplaySubView hud = AddPart<HeadsUpDisplaySubView>(houseView.transform, "HeadsUpDisplaySubView");
             HouseSwitchHudButton switchButton = AddPart<HouseSwitchHudButton>(houseView.transform, "HouseSwitchHudButton");
-            switchButton.houseButtons = new[] { AddPart<UIHouseCategoryButton>(switchButton.transform, "RequestButton"), AddPart<UIHouseCategoryButton>(switchButton.transform, "OursButton") };
+            switchButton.houseButtons = new[] { AddPart<UIHouseCategoryButton>(switchButton.transform, "RequestButton"), AddPart<UIHouseCategoryButton>(switchButton.transform, "OursButton"), AddPart<UIHouseCategoryButton>(switchButton.transform, "EventButton") };
             switchButton.houseButtons[0].category = HouseCategory.Request;
             switchButton.houseButtons[1].category = HouseCategory.Ours;
+            switchButton.houseButtons[2].category = HouseCategory.Event;
+            foreach (UIHouseCategoryButton houseButton in switchButton.houseButtons)
+            {
+                switchButton.uiData.Add(new HouseSwitchHudButton.HouseSwitchData { category = houseButton.category });
+            }
             hud.AddButton(switchButton);
+            switchButton.OnInitialize(houseView.Game, houseView);
             hud.AddButton(AddPart<ToGardenHudButton>(houseView.transform, "ToGardenHudButton"));
             ResourcesSubView resources = AddPart<ResourcesSubView>(houseView.transform, "ResourcesSubView");
             resources.anim = resources.gameObject.AddComponent<Animator>();
@@ -42,6 +48,7 @@ namespace Miraren.AdorableGarden.Core
             houseView.Game.ModelEventHouseDecorSortingChanged += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseDecorSortingChanged(eventData);
             houseView.ViewEventHouseDisplayCategoryChanged += houseSubView.OnViewEventHouseDisplayCategoryChanged;
             houseView.ViewEventHouseDisplayCategoryChanged += cameraCtrl.OnViewEventHouseDisplayCategoryChanged;
+            houseView.ViewEventHouseDisplayCategoryChanged += switchButton.OnViewEventHouseDisplayCategoryChanged;
         }
 
         /// <summary>
