@@ -512,7 +512,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_55_TheChallengeScreenShowsACompletedRatingTo2PlacesAndRefusesEntryOnceSubmitEnds()
+        public void AG_55_TheChallengeScreenShowsACompletedRatingTo2PlacesAndOpensTheDesignViewOnlyBeforeSubmitEnd()
         {
             long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
             HouseChallengeEventDef challengeEvent = new HouseChallengeEventDef { templateId = "GYEnterChallengeEvent", startAt = now - 3600, endAt = now + 3600 };

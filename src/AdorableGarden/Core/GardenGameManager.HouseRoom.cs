@@ -10,10 +10,11 @@ namespace Miraren.AdorableGarden.Core
         /// <summary>
         /// The parts of the house scene its prefab would hold: each category's parent of its house
         /// views, the anchor of its UI and the camera that shows them; the HUD with the category
-        /// switch (request and our house) and the button back to the garden; the resource counters
-        /// that decor editing fades. A decor placed in a house, or its layering changed, reaches the
-        /// house view showing it; a change of the category shown reaches the sub view, which shows
-        /// that category's house, and the camera control.
+        /// switch (request, our house and the challenge event) and the button back to the garden;
+        /// the resource counters that decor editing fades. A decor placed in a house, or its
+        /// layering changed, reaches the house view showing it; a change of the category shown
+        /// reaches the sub view, which shows that category's house, the camera control and the
+        /// switch.
         /// </summary>
         void CreateHouseRoom(HouseGameView houseView, HouseSubView houseSubView)
         {
