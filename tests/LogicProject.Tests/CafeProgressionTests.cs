@@ -285,7 +285,8 @@ namespace LogicProject.Tests
             scene.ai.GetSubController<TreasureHuntSubController>().GenerateTreasureHuntMap();
             TreasureHuntMap map = scene.game.treasureHuntManager.treasureHuntMap;
             Assert.Equal(3, TreasureHuntMapController.CalcAutoDigCount(scene.ai.context));
-            TreasureHuntDigSpot spot = map.digSpots.Find(digSpot => digSpot.specType == SpecType.Gem || digSpot.specType == SpecType.IngredientFlour);
+            TreasureHuntDigSpot spot = map.digSpots[0];
+            spot.specType = SpecType.Gem;
             TreasureHuntMapController.DigSpot(scene.ai.context, spot.instanceId);
 
             Assert.Equal(2, TreasureHuntMapController.CalcAutoDigCount(scene.ai.context));
