@@ -10,10 +10,11 @@ namespace Miraren.AdorableGarden.Core
         /// <summary>
         /// The parts of the house scene its prefab would hold: each category's parent of its house
         /// views, the anchor of its UI and the camera that shows them; the HUD with the category
-        /// switch (request and our house) and the button back to the garden; the resource counters
-        /// that decor editing fades. A decor placed in a house, or its layering changed, reaches the
-        /// house view showing it; a change of the category shown reaches the sub view, which shows
-        /// that category's house, and the camera control.
+        /// switch (request, our house and the challenge event) and the button back to the garden;
+        /// the resource counters that decor editing fades. A decor placed in a house, or its
+        /// layering changed, reaches the house view showing it; a change of the category shown
+        /// reaches the sub view, which shows that category's house, the camera control and the
+        /// switch.
         /// </summary>
         void CreateHouseRoom(HouseGameView houseView, HouseSubView houseSubView)
         {
@@ -29,10 +30,16 @@ namespace Miraren.AdorableGarden.Core
             }
             HeadsUpDisplaySubView hud = AddPart<HeadsUpDisplaySubView>(houseView.transform, "HeadsUpDisplaySubView");
             HouseSwitchHudButton switchButton = AddPart<HouseSwitchHudButton>(houseView.transform, "HouseSwitchHudButton");
-            switchButton.houseButtons = new[] { AddPart<UIHouseCategoryButton>(switchButton.transform, "RequestButton"), AddPart<UIHouseCategoryButton>(switchButton.transform, "OursButton") };
+            switchButton.houseButtons = new[] { AddPart<UIHouseCategoryButton>(switchButton.transform, "RequestButton"), AddPart<UIHouseCategoryButton>(switchButton.transform, "OursButton"), AddPart<UIHouseCategoryButton>(switchButton.transform, "EventButton") };
             switchButton.houseButtons[0].category = HouseCategory.Request;
             switchButton.houseButtons[1].category = HouseCategory.Ours;
+            switchButton.houseButtons[2].category = HouseCategory.Event;
+            foreach (UIHouseCategoryButton houseButton in switchButton.houseButtons)
+            {
+                switchButton.uiData.Add(new HouseSwitchHudButton.HouseSwitchData { category = houseButton.category });
+            }
             hud.AddButton(switchButton);
+            switchButton.OnInitialize(houseView.Game, houseView);
             hud.AddButton(AddPart<ToGardenHudButton>(houseView.transform, "ToGardenHudButton"));
             ResourcesSubView resources = AddPart<ResourcesSubView>(houseView.transform, "ResourcesSubView");
             resources.anim = resources.gameObject.AddComponent<Animator>();
@@ -42,6 +49,7 @@ namespace Miraren.AdorableGarden.Core
             houseView.Game.ModelEventHouseDecorSortingChanged += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseDecorSortingChanged(eventData);
             houseView.ViewEventHouseDisplayCategoryChanged += houseSubView.OnViewEventHouseDisplayCategoryChanged;
             houseView.ViewEventHouseDisplayCategoryChanged += cameraCtrl.OnViewEventHouseDisplayCategoryChanged;
+            houseView.ViewEventHouseDisplayCategoryChanged += switchButton.OnViewEventHouseDisplayCategoryChanged;
         }
 
         /// <summary>
