@@ -233,6 +233,7 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.IsNotType<AIActionOrderFood>(guest.GetCurAction());
             Assert.Null(order.orderFoodButton);
+            Assert.Equal(1, scene.game.playerStatsManager.GetStats(PlayStats.OrdersTaken));
             Assert.False(TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuideTakeOrdersSubController).IsTrigger(scene.ai.context));
             EngineLoop.Reset();
         }

@@ -1,7 +1,8 @@
 namespace Miraren.TravellersCafe.Model
 {
     /// <summary>
-    /// Keys of the cafe's player counters; the LTV ones are in thousandths of a USD.
+    /// Keys of the cafe's player counters; the LTV ones are in thousandths of a USD. An order taken is
+    /// the food delivered: the three names read the one counter the order action adds to.
     /// </summary>
     public enum PlayStats
     {
@@ -13,14 +14,12 @@ namespace Miraren.TravellersCafe.Model
         CraftsUnitCount,
         Deliver,
         ExpireVisitorPaid,
-        FOOD_DELIVERED,
         FairyLevelUp,
         FairyUnlocked,
         FairyUpgraded,
         GrowingItemHarvested,
         NumQuestCompleted,
         NumQuestGenerated,
-        OrdersTaken,
         QuestComplete,
         RoadmapLevelClaimed,
         RoomExpanded,
@@ -36,5 +35,7 @@ namespace Miraren.TravellersCafe.Model
         TOTAL_BREAD_BAKED,
         TreasureHuntDigCounts,
         VisitCampVisitorEntered,
+        FOOD_DELIVERED = Deliver,
+        OrdersTaken = Deliver,
     }
 }
