@@ -175,10 +175,37 @@ namespace LogicProject.Tests
             EngineLoop.Reset();
         }
 
+        /// <summary>
+        /// Lets a guest in (as the promote button does) with no tutorial starting; it walks to a table and orders, and
+        /// its view shows the order button. Returns it once it has waited waitSec for its order to be taken.
+        /// </summary>
+        static AIUnit LetAGuestOrder(CoreGameScene scene, float waitSec)
+        {
+            scene.ai.tutorialAI.IncTutorialLock("Test");
+            scene.ai.QueueGuest();
+            AIUnit guest = null;
+            for (int i = 0; i < 300 && (guest == null || (guest.GetCurAction() as AIActionOrderFood).waitingForOrderSec < waitSec); i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+                guest ??= new List<AIUnit>(scene.ai.unitInstanceToAiUnit.Values).Find(u => u.GetCurAction() is AIActionOrderFood);
+            }
+            return guest;
+        }
+
         [Fact]
-        public void TC_76_APopupOfferIsNudgedAgainOnlyAfterSevenDays()
+        public void TC_76_TakeOrdersNudgesUnderSixOrdersAfterFourSecondsAndAPopupOfferAgainOnlyAfterSevenDays()
         {
             CoreGameScene scene = StartCafeAfterTutorials();
+            TutorialAISubController takeOrders = TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuideTakeOrdersSubController);
+            LetAGuestOrder(scene, 3.9f);
+            Assert.False(takeOrders.IsTrigger(scene.ai.context));
+            EngineLoop.RunFrame(0.2f);
+            Assert.True(takeOrders.IsTrigger(scene.ai.context));
+            scene.game.ModifyPlayStats(PlayStats.OrdersTaken, 5);
+            Assert.True(takeOrders.IsTrigger(scene.ai.context));
+            scene.game.ModifyPlayStats(PlayStats.OrdersTaken, 1);
+            Assert.False(takeOrders.IsTrigger(scene.ai.context));
+
             AddPerk(scene, SpecType.SpecTypeBuyCoins, 25);
             GetSubController<SpecialOffersAISubController>(scene).OnUpdateFourFPS();
             TutorialAISubController popupGuide = TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuidePopupOfferSubController);
@@ -190,6 +217,49 @@ namespace LogicProject.Tests
             Assert.False(popupGuide.IsTrigger(scene.ai.context));
             scene.game.generalStoreManager.lastForceShowAt -= 60;
             Assert.True(popupGuide.IsTrigger(scene.ai.context));
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TappingTheOrderButtonTakesTheOrderSoTheTakeOrdersGuideStops()
+        {
+            CoreGameScene scene = StartCafeAfterTutorials();
+            AIUnit guest = LetAGuestOrder(scene, 4.5f);
+            UnitViewCompCafeOrderFood order = scene.view.GetUnitView(guest.unit.GetInstanceId()).GetUnitViewComp<UnitViewCompCafeOrderFood>();
+            Assert.True(TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuideTakeOrdersSubController).IsTrigger(scene.ai.context));
+
+            order.orderFoodButton.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsNotType<AIActionOrderFood>(guest.GetCurAction());
+            Assert.Null(order.orderFoodButton);
+            Assert.Equal(1, scene.game.playerStatsManager.GetStats(PlayStats.OrdersTaken));
+            Assert.False(TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuideTakeOrdersSubController).IsTrigger(scene.ai.context));
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TheTutorialMonitorEndsWhenNoGuideTriggersSoItStartsAgainNextFrame()
+        {
+            CoreGameScene scene = StartCafeAfterTutorials();
+            TutorialAISubController.controllers.FindAll(c => c.GetTutorialId() != TutorialAILoginRewardSubController.TUTORIAL_ID).ForEach(c => scene.game.tutorialManager.SetTutorialComplete(c.GetTutorialId()));
+            EngineLoop.RunFrame(0.1f);
+            Assert.Null(scene.ai.tutorialAI.tutorialCoroutine);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TheTruckTipsGuideOpensTheTipsDialogWhichItsClaimCloses()
+        {
+            CoreGameScene scene = StartCafeAfterTutorials();
+            scene.ai.tutorialAI.IncTutorialLock("Test");
+            EngineLoop.RunFrame(0.1f);
+            scene.view.StartCoroutine(TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuideClaimTruckTipsSubController).ExecuteTutorial(scene.ai.context));
+            CafeTipsClaimView dialog = Assert.IsType<CafeTipsClaimView>(global::Miraren.UI.MetaUI.UIOverlayController.instance.GetFrontOverlay());
+
+            dialog.claimButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Null(global::Miraren.UI.MetaUI.UIOverlayController.instance.GetFrontOverlay());
             EngineLoop.Reset();
         }
 

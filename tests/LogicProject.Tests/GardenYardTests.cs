@@ -353,9 +353,11 @@ namespace LogicProject.Tests
                 Assert.True(house.View.IsViewDisplayed && !manager.context.View.IsViewDisplayed);
                 Assert.Equal(HouseType.Ours(0), house.View.GetHouseType());
                 Assert.Equal(30d, (double)house.Game.GetResourceCount(SpecType.HOUSE_IDEA));
+                house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons[0].button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Equal(HouseCategory.Request, house.View.CurHouseCategory);
                 Assert.Equal("Guide/HouseIntro/D_WhichRoom", tutorial.SpeechDialog.dialogText.text);
                 tutorial.SpeechDialog.MoveToNext();
-                house.View.SetDisplayHouseCategory(HouseCategory.Request);
                 house.View.ViewEventHouseChosen(EventDataPool.instance.GetViewEventHouseChosenData(house.Ai.GetOrGenHouseRequests()[0]));
                 for (int frame = 0; frame < 30; frame++)
                 {
@@ -510,7 +512,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_55_TheChallengeScreenShowsACompletedRatingTo2PlacesAndRefusesEntryOnceSubmitEnds()
+        public void AG_55_TheChallengeScreenShowsACompletedRatingTo2PlacesAndOpensTheDesignViewOnlyBeforeSubmitEnd()
         {
             long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
             HouseChallengeEventDef challengeEvent = new HouseChallengeEventDef { templateId = "GYEnterChallengeEvent", startAt = now - 3600, endAt = now + 3600 };
@@ -524,7 +526,7 @@ namespace LogicProject.Tests
                 HouseTemplate.Register(new ChallengeHTemplate { templateId = "GYEnterChallengeHouse", approxGardenLvl = -1, possibleTags = new[] { HouseDecorTags.Sky }, tagUnitIds = new[] { "GYEnterTagUnit" }, viewPrefab = HouseTemplate.GetById("AptPinkHouseTemplate").viewPrefab });
                 UnitTemplate.Register(new GuestUnitTemplate { templateId = "GYEnterTagUnit" });
                 LootboxTemplate.Register(new DecorLootboxTemplate { templateId = "GYSkyLootbox", tag = HouseDecorTags.Sky });
-                HouseChallengeDef challenge = new HouseChallengeDef { houseTemplateId = "GYEnterChallengeHouse", tagIndex = 0, submitStart = now - 3600, submitEnd = now + 3600 };
+                HouseChallengeDef challenge = new HouseChallengeDef { houseTemplateId = "GYEnterChallengeHouse", tagIndex = 0, submitStart = now - 3600, submitEnd = now + 3600, hDecorReq = new[] { new LootChest(SpecType.DecorTag, new IdleNum(3), "Sky") } };
                 challengeEvent.houseChallengeDefs = new[] { challenge };
                 HouseChallengeEventDef.Register(challengeEvent);
                 ChallengeHouseManager[] entries = { new ChallengeHouseManager { challengeId = challengeEvent.id, isReady = true } };
@@ -546,6 +548,11 @@ namespace LogicProject.Tests
                 challenge.submitEnd = now;
                 enterWidget.OnEnterButtonClick();
                 Assert.Null(challengeView.DesignView);
+                challenge.submitEnd = now + 3600;
+                enterWidget.OnEnterButtonClick();
+                EngineLoop.RunFrame(0.5f);
+                Assert.True(challengeView.DesignView.gameObject.activeInHierarchy);
+                Assert.Same(challenge, challengeView.DesignView.ChallengeDef);
             });
             challengeEvent.endAt = now - 1;
             Assert.DoesNotContain("Exception", output);
