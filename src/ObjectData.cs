@@ -12,13 +12,9 @@ namespace Miraren
         public List<Object> values = new List<Object>();
 
         /// <summary>
-        /// The object under the key (a component entry gives its object); null when the prefab lacks it.
+        /// The object under the key (a component entry gives its object); an entry the prefab lacks is a blank child named after the key.
         /// </summary>
-        public GameObject GetData(string key)
-        {
-            Object data = GetEntry(key);
-            return data as GameObject ?? (data as Component)?.gameObject;
-        }
+        public GameObject GetData(string key) => GetData<Transform>(key).gameObject;
 
         Object GetEntry(string key)
         {

@@ -34,7 +34,7 @@ namespace Miraren
         /// </summary>
         public GameObject Instantiate()
         {
-            GameObject instance = new GameObject(prefabAssetName);
+            GameObject instance = new GameObject(prefabAssetName, typeof(ObjectData));
             if (component != null)
                 instance.AddComponent(component);
             return instance;

@@ -26,11 +26,12 @@ namespace Miraren.AdorableGarden.Model
     public static partial class MergeItemStatusExtensions
     {
         /// <summary>
-        /// Only plain and packed items can be picked up; belt-crossed items are merge targets only.
+        /// Only plain, packed and bubble items can be picked up (a bubble can be deleted, which pops it);
+        /// belt-crossed items are merge targets only.
         /// </summary>
         public static bool IsDraggable(this MergeItemStatus status)
         {
-            return status == MergeItemStatus.Default || status == MergeItemStatus.Packed;
+            return status == MergeItemStatus.Default || status == MergeItemStatus.Packed || status == MergeItemStatus.Bubble;
         }
 
         public static bool IsMergable(this MergeItemStatus status)

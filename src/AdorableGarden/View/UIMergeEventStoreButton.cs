@@ -18,7 +18,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIMergeEventStoreButtonExt holds its logic.
     /// </summary>
-    public class UIMergeEventStoreButton : MonoBehaviour
+    public partial class UIMergeEventStoreButton : MonoBehaviour
     {
         public Button button;
         public long EndAt { get; set; }

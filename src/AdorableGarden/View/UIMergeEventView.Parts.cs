@@ -1,5 +1,6 @@
 using Miraren.TravellersCafe.View;
 using Miraren.UI;
+using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
@@ -7,11 +8,13 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: the anchors, camera, canvas group, board, item description,
-        /// pools, order scroller, queue button and store button are blank children.
+        /// pools, order scroller, queue button and store button are blank children, under the screen's
+        /// canvas that its camera shows.
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(this);
+            gameObject.AddComponent<Canvas>().worldCamera = eventCamera;
         }
     }
 
@@ -57,15 +60,25 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: its button, unit location and item and reward pools are blank
-        /// children; each reward is a chest info with its count's text.
+        /// children; each reward is a chest info with its count's text, each item an item info with its
+        /// named parts (the completed mark), and the unit's anchor, with its named parts, holds a blank
+        /// unit sprite with its animator.
         /// </summary>
         void Awake()
         {
+            if (UnitSpriteAnchor == null)
+            {
+                UnitSpriteAnchor = GardenView.Part<Anchor>(transform, "UnitSpriteAnchor");
+                UnitSpriteAnchor.gameObject.AddComponent<ObjectData>();
+                GardenView.Part<UnitSprite>(UnitSpriteAnchor.transform, "UnitSprite").anim = UnitSpriteAnchor.child.gameObject.AddComponent<Animator>();
+            }
             BlankPrefabParts.Add(this);
             if (rewardPool.prefab == null)
             {
                 rewardPool.prefab = UIHouseDecorFilterView.CellPrefab<UIChestInfo>(transform, "RewardPrefab").gameObject;
                 rewardPool.prefab.AddComponent<UIText>();
+                itemPool.prefab = UIHouseDecorFilterView.CellPrefab<UIMergeItemInfo>(transform, "ItemPrefab").gameObject;
+                itemPool.prefab.AddComponent<ObjectData>();
             }
         }
     }
@@ -98,6 +111,28 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: each kind's texts, loot info, cost button and icon are blank children.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+        }
+    }
+
+    public partial class UIMergeItemQueueButton
+    {
+        /// <summary>
+        /// A blank prefab has no parts: its button, count's anchor and first item's info are blank children.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+        }
+    }
+
+    public partial class UIMergeEventStoreButton
+    {
+        /// <summary>
+        /// A blank prefab has no parts: its button, alert anchor and timer are blank children.
         /// </summary>
         void Awake()
         {

@@ -54,6 +54,52 @@ namespace Miraren.AdorableGarden.View
             UIMergeEventViewExt.Initialize(game, gameView, this, eventId);
         }
 
+        /// <summary>
+        /// While open, the screen follows the house's merge board, orders and store (the board's
+        /// moves and generator cooldowns go to the board itself, queue changes to the queue button).
+        /// </summary>
+        public override void OnOpen()
+        {
+            game.ModelEventMergeEventIdChanged += OnModelEventMergeEventIdChanged;
+            game.ModelEventSkyStoreUpdated += OnModelEventSkyStoreUpdated;
+            game.ModelEventSkyStorePurchased += OnModelEventSkyStorePurchased;
+            game.ModelEventMergeOrdersUpdated += OnModelEventMergeOrdersUpdated;
+            game.ModelEventMergeOrderComplete += OnModelEventMergeOrderComplete;
+            game.ModelEventMergeCreateItem += OnModelEventMergeCreateItem;
+            game.ModelEventMergeDeleteItem += OnModelEventMergeDeleteItem;
+            game.ModelEventMergeSpawnItem += OnModelEventMergeSpawnItem;
+            game.ModelEventMergeItemStatusChanged += OnModelEventMergeItemStatusChanged;
+            game.ModelEventMergeOrderDetailChanged += OnModelEventMergeOrderDetailChanged;
+            game.ModelEventMergeOrderSortingChanged += OnModelEventMergeOrderSortingChanged;
+            game.ModelEventMergeBoardLootGain += OnModelEventMergeBoardLootGain;
+            game.ModelEventMergeMoveItem += boardView.OnModelEventMergeMoveItem;
+            game.ModelEventMergeGenCdRefreshed += boardView.OnModelEventMergeGenCdRefreshed;
+            game.ModelEventMergeQueueUpdated += queueButton.OnModelEventMergeQueueUpdated;
+        }
+
+        /// <summary>
+        /// Once closed it no longer follows them, and releases what it filled.
+        /// </summary>
+        public override void OnClose()
+        {
+            game.ModelEventMergeEventIdChanged -= OnModelEventMergeEventIdChanged;
+            game.ModelEventSkyStoreUpdated -= OnModelEventSkyStoreUpdated;
+            game.ModelEventSkyStorePurchased -= OnModelEventSkyStorePurchased;
+            game.ModelEventMergeOrdersUpdated -= OnModelEventMergeOrdersUpdated;
+            game.ModelEventMergeOrderComplete -= OnModelEventMergeOrderComplete;
+            game.ModelEventMergeCreateItem -= OnModelEventMergeCreateItem;
+            game.ModelEventMergeDeleteItem -= OnModelEventMergeDeleteItem;
+            game.ModelEventMergeSpawnItem -= OnModelEventMergeSpawnItem;
+            game.ModelEventMergeItemStatusChanged -= OnModelEventMergeItemStatusChanged;
+            game.ModelEventMergeOrderDetailChanged -= OnModelEventMergeOrderDetailChanged;
+            game.ModelEventMergeOrderSortingChanged -= OnModelEventMergeOrderSortingChanged;
+            game.ModelEventMergeBoardLootGain -= OnModelEventMergeBoardLootGain;
+            game.ModelEventMergeMoveItem -= boardView.OnModelEventMergeMoveItem;
+            game.ModelEventMergeGenCdRefreshed -= boardView.OnModelEventMergeGenCdRefreshed;
+            game.ModelEventMergeQueueUpdated -= queueButton.OnModelEventMergeQueueUpdated;
+            OnUnload();
+        }
+
         public void OnUpdateFourFPS() => UIMergeEventViewExt.OnUpdateFourFPS(game, gameView, this);
         public void OnUnload() => UIMergeEventViewExt.OnUnload(game, gameView, this);
         public void OnModelEventMergeEventIdChanged(ModelEventMergeEventIdChangedData eventData) => UIMergeEventViewExt.OnModelEventMergeEventIdChanged(game, gameView, this, eventData);

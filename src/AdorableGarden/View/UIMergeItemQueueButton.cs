@@ -21,7 +21,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIMergeItemQueueButtonExt holds its logic.
     /// </summary>
-    public class UIMergeItemQueueButton : MonoBehaviour
+    public partial class UIMergeItemQueueButton : MonoBehaviour
     {
         public Button button;
         public UIAnchor anchorAlert;
