@@ -30,7 +30,7 @@ namespace Miraren
 
         /// <summary>
         /// The art is not part of the logic layer, so the instance is a blank object named after the asset,
-        /// carrying the component T.
+        /// carrying the component T, and the named parts (ObjectData) a prefab holds for the code that fills it.
         /// </summary>
         public GameObject Instantiate()
         {

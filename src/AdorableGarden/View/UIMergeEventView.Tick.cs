@@ -37,4 +37,24 @@ namespace Miraren.AdorableGarden.View
             OnFirstUpdate();
         }
     }
+
+    /// <summary>
+    /// Once bound to its event, the HUD button's timer and alerts refresh four times a second.
+    /// </summary>
+    public partial class MergeHudButton
+    {
+        float fourFPSTimer;
+
+        void Update()
+        {
+            if (game == null)
+                return;
+            fourFPSTimer -= Time.deltaTime;
+            if (fourFPSTimer <= 0f)
+            {
+                fourFPSTimer = 0.25f;
+                OnUpdateFourFPS();
+            }
+        }
+    }
 }
