@@ -292,17 +292,22 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_70_PetFeedCarriesXpOverSeveralLevels()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
                 GardenLogicContext context = StartGarden();
                 long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
-                PetEventDef.Register(new PetEventDef { templateId = "PetFeedEvent", type = PetEventType.Generic, petTemplateId = "PetA", startAt = now - 60, endAt = now + 3600 });
+                UnitTemplate.Register(new PetUnitTemplate { templateId = "PetA" });
+                PetEventDef.Register(new PetEventDef { templateId = "PetFeedEvent", type = PetEventType.Generic, petTemplateId = "PetA", startAt = now, endAt = now + 3600 });
+                context.Game.guideManager.completedGuideIds.Add(GuideAIPetEventTutorialSubController.FULL_TUTORIAL_ID);
+                context.Game.SetPlayerStat(PlayerStat.MainChapter, 2);
+                for (int frame = 0; frame < 10; frame++)
+                    EngineLoop.RunFrame(0.1f);
                 PetEventManager pets = context.Game.petEventManager;
-                pets.ResetToNewEvent("PetFeedEvent");
+                Assert.Equal("PetFeedEvent", pets.eventId);
+                Assert.Equal("PetA", pets.eventPet.templateId);
                 pets.petXp = 20;
                 pets.petRewardsClaimed = 3;
                 pets.ModPetFood(100);
-                pets.eventPet = Pet.CreateNew("PetA", 0, -1);
                 UIPetIncubatorView incubator = (UIPetIncubatorView)context.Game.OpenPetIncubatorView(context.View, false);
                 PetEventController controller = PetEventController.GetPetEventController(PetEventType.Generic);
                 int feed = controller.GetPetXpNeededToLvl(1) + controller.GetPetXpNeededToLvl(2) - 20 + 5;
@@ -318,6 +323,7 @@ namespace LogicProject.Tests
                 Assert.Equal(5f / controller.GetPetXpNeededToLvl(3), incubator.curLevelBar.GetFill());
                 Assert.Equal(100 - feed, pets.resourceManager.Get(SpecType.PetFood).RoundToInt());
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

@@ -578,7 +578,10 @@ namespace LogicProject.Tests
                 game.petEventManager.eventPet = Pet.CreateNew("Pet001PetUnitTemplate", 0, -1);
                 game.petEventManager.ModPetFood(120);
 
-                UIPetIncubatorView incubator = (UIPetIncubatorView)game.OpenPetIncubatorView(context.View, false);
+                game.SetPlayerStat(PlayerStat.MainChapter, 2);
+
+                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<PetHudButton>().button.onClick.Invoke();
+                UIPetIncubatorView incubator = MetaManager.instance.view.GetSubView<global::Miraren.View.OverlaySubView>().GetOpenedOverlay<UIPetIncubatorView>();
                 for (int frame = 0; frame < 30; frame++)
                     EngineLoop.RunFrame(0.1f);
                 Assert.Equal(52, incubator.foodStackView.ItemCount);
