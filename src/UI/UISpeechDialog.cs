@@ -75,11 +75,11 @@ namespace Miraren.UI
         public IEnumerator WaitUntilHidden() => UISpeechDialogExt.WaitUntilHidden(this);
 
         /// <summary>
-        /// Removes the dialog; the next one shown is made anew.
+        /// Unloads the icon of the message shown; the dialog stays for the next message, which sets its own icon.
         /// </summary>
         public void Unload()
         {
-            Destroy(gameObject);
+            anchorIcon.Unload();
         }
     }
 }

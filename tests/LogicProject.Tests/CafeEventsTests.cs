@@ -195,7 +195,7 @@ namespace LogicProject.Tests
         /// </summary>
         static void TapGuestAndAnswer(CoreGameScene scene, Unit unit, bool accept)
         {
-            scene.ai.GetAIUnit(unit.instanceId).GetAIActionByIndex(0).status = AIActionStatus.NOT_RUNNING;
+            scene.ai.GetAIUnit(unit.instanceId).GetAIActionByIndex(0).status = AIActionStatus.Running;
             unit.SetUnitState(new UnitStateSpecialWaitForClick { isClicked = true });
             SpecialUnitsBuffManager.OnBuffUpdate(scene.ai.context, 0.1f);
             SpecialGuestConfirmDialog dialog = MetaManager.MetaView.GetComponentsInChildren<SpecialGuestConfirmDialog>().First(d => d.isOpen);
@@ -315,6 +315,50 @@ namespace LogicProject.Tests
             BuffEaster buff = (BuffEaster)BuffLibrary.GetBuffById("BuffEaster");
             Assert.Equal(2, buff.RefreshAndGetVisitCharges(game));
             Assert.Equal(14400, buff.GetNextChargeAt(game) - global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds());
+        }
+
+        [Fact]
+        public void TC_47_TheSpookyGuestAnswersATapAndATurnedDownGameEndsItsVisitWithACharge()
+        {
+            using CafeAt cafe = new CafeAt(2026, 10, 15, 200);
+            Unit ghost = AddSpecialGuest(cafe.scene, "SpookySpecialUnitData");
+            TapGuestAndAnswer(cafe.scene, ghost, false);
+            Assert.True(cafe.scene.ai.GetAIUnit(ghost.instanceId).IsActionsCompleted());
+            Assert.Equal(2, ((BuffSpooky)BuffLibrary.GetBuffById("BuffSpooky")).RefreshAndGetVisitCharges(cafe.scene.game));
+        }
+
+        [Fact]
+        public void TC_49_WhileTheSummerEventRunsTheSpecialGuestDispatcherBringsTheSummerGuest()
+        {
+            using CafeAt cafe = new CafeAt(2026, 7, 5, 200);
+            cafe.scene.game.SetTutorialComplete(global::Miraren.CoreGameSettings.GetSettings().lastBasicTutorialId);
+            cafe.scene.game.SetTutorialComplete("LoginReward");
+            LootData.Chest chance = new LootData.Chest(SpecType.SpecialGuestChance, 30);
+            DecorData.GetDecorById("CafeTable1Decor").perks.Add(chance);
+            cafe.scene.game.partialPerkCache.Clear();
+            // Every other special guest's requirements are out of reach, so only the event's own guest may come.
+            SpecialUnitData[] others = UnitData.GetAllUnitDatas().OfType<SpecialUnitData>().Where(data => data.unlockRequirements == null && data.templateId != "SummerSpecialUnitData").ToArray();
+            foreach (SpecialUnitData other in others)
+            {
+                other.unlockRequirements = new[] { new LootData.Chest(SpecType.GEMS, int.MaxValue) };
+            }
+            try
+            {
+                for (int i = 0; i < 250; i++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Unit guest = cafe.scene.game.GetUnitByInstanceId(Assert.Single(cafe.scene.ai.aiSpecialUnits.unitIds));
+                Assert.Equal("SummerSpecialUnitData", guest.templateId);
+            }
+            finally
+            {
+                foreach (SpecialUnitData other in others)
+                {
+                    other.unlockRequirements = null;
+                }
+                DecorData.GetDecorById("CafeTable1Decor").perks.Remove(chance);
+            }
         }
 
         [Fact]

@@ -189,7 +189,7 @@ namespace Miraren.AdorableGarden.AI
                     {
                         chanceTotal += SHOW_IMMEDIATELY_CHANCE;
                     }
-                    chanceList.Add(Tuple.Create(offerId, chanceTotal));
+                    chanceList.Add(Tuple.Create(offerId, generator.GetOfferPopupCategory() == "Daily" ? MAX_CHANCE_PER_TIME_PASSED : SHOW_IMMEDIATELY_CHANCE));
                 }
                 else
                 {

@@ -3,12 +3,14 @@ using System.Collections.Generic;
 namespace Miraren.TravellersCafe.AI
 {
     /// <summary>
-    /// The older and newer code name the finished state differently; all of those names are one value.
+    /// A new action is running (0). The older and newer code name the finished state differently; all of those
+    /// names, NOT_RUNNING too (BuffSpooky waits and leaves with it where the other guests' buffs use Done), are one value.
     /// </summary>
     public enum AIActionStatus
     {
-        NOT_RUNNING = 0,
+        Running = 0,
         Done = 1,
+        NOT_RUNNING = Done,
         DONE = Done,
         Complete = Done,
         Completed = Done,

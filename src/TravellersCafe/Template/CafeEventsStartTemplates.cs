@@ -61,7 +61,7 @@ namespace Miraren.TravellersCafe.Template
             {
                 UnitData.Add(new SpecialUnitData(guestsAndBuffs[i][0], 1f, guestsAndBuffs[i][1]) { guestIndex = 100 + i });
             }
-            UnitData.Add(new EasterSpecialUnitData(1f, "BuffEaster") { guestIndex = 110 });
+            UnitData.Add(new SpecialUnitData(EasterSpecialUnitData.k_key, 1f, "BuffEaster") { guestIndex = 110 });
             // The time-limited guests whose table payments bury letters and lanterns about the rooms.
             UnitData.Add(new GuestUnitData("TimeLimitedValentineGuestUnitData", 2f, 120) { buffId = "BuffValentines" });
             UnitData.Add(new GuestUnitData("TimeLimitedLanternGuestUnitData", 2f, 121) { buffId = "BuffLanterns" });
@@ -72,7 +72,7 @@ namespace Miraren.TravellersCafe.Template
                 ItemData.Add(new ItemData("BuriedValentine" + i + "ItemData"));
                 ItemData.Add(new ItemData("BuriedLantern" + i + "ItemData"));
             }
-            UnitData.Add(new SummerSpecialUnitData(1f, "BuffSummer") { guestIndex = 111 });
+            UnitData.Add(new SpecialUnitData(SummerSpecialUnitData.k_key, 1f, "BuffSummer") { guestIndex = 111 });
             foreach (string[] skinAndStaff in new[] { new[] { "ChefSantaSkinData", "Chef" }, new[] { "WaiterSnowmanSkinData", "Waiter" }, new[] { "PromoterRedNoseSkinData", "Promoter" } })
             {
                 SkinData.Add(new SkinData(skinAndStaff[0], skinAndStaff[1] + "StaffUnitData", SkinData.Rarity.Epic));
