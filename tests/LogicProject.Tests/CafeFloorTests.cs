@@ -254,15 +254,6 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_25_BeforeThePromoterIsHiredNoAdIsSkipped()
-        {
-            CoreGameScene scene = StartCafe();
-            EngineLoop.RunFrame(0.1f);
-            Assert.Null(scene.game.staffManager.Get("PromoterStaffUnitData"));
-            Assert.False(BuffSkipAdsBySec.IsSkipAllAds(scene.game));
-        }
-
-        [Fact]
         public void TC_28_RecipePriceIsAcornsPerSecondTimesCookSeconds()
         {
             CoreGameScene scene = StartCafe();

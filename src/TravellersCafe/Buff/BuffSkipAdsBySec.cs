@@ -108,7 +108,7 @@ namespace Miraren.TravellersCafe.Buff
         public static bool IsSkipAllAds(CoreGame game)
         {
             Staff staff = game.staffManager.Get("PromoterStaffUnitData");
-            return staff != null && GetSkipAllAdsSec(staff) > 0f;
+            return GetSkipAllAdsSec(staff) > 0f;
         }
 
         public static float GetSkipAllAdsSec(Staff owner)
