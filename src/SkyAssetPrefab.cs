@@ -14,6 +14,10 @@ namespace Miraren
         /// The component the prefab carries, added to its blank instance; none when unset.
         /// </summary>
         public System.Type component;
+        /// <summary>
+        /// Further components the prefab carries beside component (a timer bubble's fill bar and timer).
+        /// </summary>
+        public System.Type[] components = new System.Type[0];
 
         public SkyAssetPrefab(AssetLoadType loadType, string prefabBundleName, string prefabAssetName)
         {
@@ -37,6 +41,8 @@ namespace Miraren
             GameObject instance = new GameObject(prefabAssetName);
             if (component != null)
                 instance.AddComponent(component);
+            foreach (System.Type type in components)
+                instance.AddComponent(type);
             return instance;
         }
 

@@ -448,10 +448,15 @@ namespace LogicProject.Tests
 
             UnitStateStorkGift gifts = Assert.IsType<UnitStateStorkGift>(stork.unitState);
             Assert.Equal(3, gifts.loots.Length);
-            SpecialUnitSubController specialUnits = scene.ai.GetSubController<SpecialUnitSubController>();
-            Assert.Same(gifts.loots[1], specialUnits.StorkClaimGift(1));
-            Assert.Equal(new[] { gifts.loots[0], gifts.loots[2] }, specialUnits.StorkClaimAll());
-            Assert.Empty(specialUnits.StorkClaimAll());
+            // The stork's view comp asks for the gift dialog: a pick claims that gift, claim-all (after an ad) the rest.
+            SpecialGuestStorkGiftDialog dialog = MetaManager.MetaView.GetComponentInChildren<SpecialGuestStorkGiftDialog>();
+            dialog.buttonAnchors[1].GetChild<SpecialGuestStorkGiftButton>().onClick();
+            RunSeconds(3f);
+            Assert.Equal(new[] { false, true, false }, gifts.isClaimed);
+            dialog.onClaimAllButtonClick();
+            RunSeconds(3f);
+            Assert.Equal(new[] { true, true, true }, gifts.isClaimed);
+            Assert.Empty(scene.ai.GetSubController<SpecialUnitSubController>().StorkClaimAll());
             EngineLoop.Reset();
         }
 

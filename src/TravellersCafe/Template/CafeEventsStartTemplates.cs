@@ -61,6 +61,7 @@ namespace Miraren.TravellersCafe.Template
             {
                 UnitData.Add(new SpecialUnitData(guestsAndBuffs[i][0], 1f, guestsAndBuffs[i][1]) { guestIndex = 100 + i });
             }
+            UnitData.GetUnitById("PrideSpecialUnitData").unitViewComps = new[] { typeof(View.UnitViewCompSpecialGuestPride) };
             UnitData.Add(new EasterSpecialUnitData(1f, "BuffEaster") { guestIndex = 110 });
             // The time-limited guests whose table payments bury letters and lanterns about the rooms.
             UnitData.Add(new GuestUnitData("TimeLimitedValentineGuestUnitData", 2f, 120) { buffId = "BuffValentines" });

@@ -34,9 +34,11 @@ namespace Miraren.TravellersCafe.Template
             cafe.placements.Add(new PlacementData("CafeSpecialUnitPickup1", PlacementType.Normal, new UnityEngine.Vector2(14f, 3f)));
             string[] guests = { settings.erikaSpecialUnitId, "BubbleMouseSpecialUnitData", "StarAlpacaSpecialUnitData", "MoonRabbitSpecialUnitData", "StorkSpecialUnitData", "GreedSpecialUnitData", "WheatLionSpecialUnitData" };
             string[] buffs = { "BuffErika", "BuffBubbleMouse", "BuffStarAlpaca", "BuffMoonRabbit", "BuffStork", "BuffGreed", "BuffWheatLion" };
+            // The view comp each guest's view carries (its tap icon, timer or gift request), where it has one.
+            System.Type[] comps = { null, null, typeof(View.UnitViewCompSpecialGuestStarAlpaca), typeof(View.UnitViewCompSpecialGuestMoonRabbit), typeof(View.UnitViewCompSpecialGuestStork), typeof(View.UnitViewCompSpecialGuestGreed), typeof(View.UnitViewCompSpecialGuestWheatLion) };
             for (int i = 0; i < guests.Length; i++)
             {
-                UnitData.Add(new SpecialUnitData(guests[i], 2f, buffs[i]) { guestIndex = i + 1 });
+                UnitData.Add(new SpecialUnitData(guests[i], 2f, buffs[i]) { guestIndex = i + 1, unitViewComps = comps[i] != null ? new[] { comps[i] } : new System.Type[0] });
             }
             UnitData.Add(new RichmondSpecialUnitData(2f, null));
             UnitData.Add(new SpecialUnitData("NinaSpecialUnitData", 2f, null));

@@ -123,6 +123,7 @@ namespace Miraren.TravellersCafe.View
             if (objectViews.TryGetValue(unit.GetInstanceId(), out CafeObjectView view))
             {
                 objectViews.Remove(unit.GetInstanceId());
+                (view as UnitView)?.UnloadComps(GetComponentInParent<CoreGameView>());
                 Destroy(view.gameObject);
             }
         }

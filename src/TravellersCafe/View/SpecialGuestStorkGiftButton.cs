@@ -7,7 +7,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// One of the stork's gifts to pick.
     /// </summary>
-    public class SpecialGuestStorkGiftButton : MonoBehaviour
+    public partial class SpecialGuestStorkGiftButton : MonoBehaviour
     {
         public GameObject buttonPanel;
         public UIChestInfo chestInfo;

@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The stork's gifts: pick one, or watch an ad to claim them all.
     /// </summary>
-    public class SpecialGuestStorkGiftDialog : UIOverlay
+    public partial class SpecialGuestStorkGiftDialog : UIOverlay
     {
         public Animator anim;
         public UIAnchor[] buttonAnchors;

@@ -55,7 +55,7 @@ namespace Miraren.TravellersCafe.View
                 unitView.SetSprite(greedComp.danceSpritePrefab);
 
                 var prefab = new SkyAssetPrefab(AssetLoadType.Address, "units/specialguests/prefabs",
-                    "UnitAlert_SpecialGuest_Timer");
+                    "UnitAlert_SpecialGuest_Timer") { components = new[] { typeof(UIFillBarMulti), typeof(UITimer) } };
                 var iconInstance = InstantiateIcon(game, gameView, greedComp, prefab);
                 // Fill the timer at once so it does not show empty until the next quarter-second
                 // update.

@@ -8,6 +8,5 @@ namespace Miraren.TravellersCafe.View
     public class UnitViewCompSpecialGuestPride : UnitViewCompUIIcon
     {
         public SkyAssetPrefab danceSpritePrefab;
-        public GameObject iconInstance;
     }
 }

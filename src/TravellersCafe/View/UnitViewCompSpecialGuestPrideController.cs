@@ -50,7 +50,7 @@ namespace Miraren.TravellersCafe.View
                 unitView.SetSprite(prideComp.danceSpritePrefab);
 
                 var prefab = new SkyAssetPrefab(AssetLoadType.Address, "units/specialguests/prefabs",
-                    "UnitAlert_SpecialGuest_Timer");
+                    "UnitAlert_SpecialGuest_Timer") { components = new[] { typeof(UIFillBarMulti), typeof(UITimer) } };
                 var iconInstance = InstantiateIcon(game, gameView, prideComp, prefab);
                 // Fill the timer right away instead of waiting for the next periodic update.
                 UpdateTimer(unitView, comp);

@@ -7,7 +7,6 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class UnitViewCompSpecialGuestWheatLion : UnitViewCompUIIcon
     {
-        public GameObject iconInstance;
         public SkyAssetPrefab talkSpritePrefab;
     }
 }

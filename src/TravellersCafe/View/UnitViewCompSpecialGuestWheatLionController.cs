@@ -49,7 +49,7 @@ namespace Miraren.TravellersCafe.View
                 unitView.SetSprite(wheatComp.talkSpritePrefab);
 
                 var prefab = new SkyAssetPrefab(AssetLoadType.Address, "units/specialguests/prefabs",
-                    "UnitAlert_SpecialGuest_Timer");
+                    "UnitAlert_SpecialGuest_Timer") { components = new[] { typeof(UIFillBarMulti), typeof(UITimer) } };
                 var iconInstance = InstantiateIcon(game, gameView, wheatComp, prefab);
                 // Fill the new timer right away so it is not blank until the next tick.
                 UpdateTimer(unitView, comp);
