@@ -31,14 +31,24 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_58_BearDropPaysFifteenPerCoinDropped()
         {
-            StartTests.Run(() =>
+            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
-                long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
-                FestivalDef.Register(new FestivalDef { templateId = "FestBearDrop", eventType = FestivalType.Easter, startAt = now - 3600, endAt = now + 3600 });
-                context.Game.festivalManager.ResetToNewEvent("FestBearDrop");
+                new GameObject("MetaManager").AddComponent<MetaManager>();
+                GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
+                GardenLogicContext context = manager.context;
+                context.Game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
+                context.Game.SetPlayerStat(PlayerStat.Milestone, 4);
+                FestivalDef.Register(new FestivalDef { templateId = "FestBearDrop", eventType = FestivalType.Easter, startAt = now, endAt = now + 3600 });
+                for (int frame = 0; frame < 10; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Assert.Equal("FestBearDrop", context.Game.festivalManager.eventId);
+                Assert.Equal("FestBearDrop", context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<FestivalHudButtons>().FestivalButton.FestivalId);
                 FestivalController controller = FestivalController.GetCurFestivalController(context.Game);
-                ItemTemplate.Register(new ItemTemplate { templateId = controller.GetFestivalItemTemplateId() });
+                Assert.NotNull(context.View.GetSubView<ResourcesSubView>().GetResourceView(controller.GetFestivalCurrency()));
+                ItemTemplate.Register(new ItemTemplate { templateId = controller.GetFestivalItemTemplateId(), viewPrefab = ItemTemplate.GetItemById("GoldItemTemplate").viewPrefab });
                 List<ModelEventItemBoxMultiDropData> drops = new List<ModelEventItemBoxMultiDropData>();
                 context.Game.ModelEventItemBoxMultiDrop += drops.Add;
 
@@ -50,6 +60,8 @@ namespace LogicProject.Tests
                 Assert.Equal(controller.GetFestivalCurrency(), reward.specType);
                 Assert.Equal(15.0 * coins.Count, (double)reward.dropCount);
             });
+            Assert.DoesNotContain("Exception", output);
+            FestivalDef.GetById("FestBearDrop").endAt = now - 1;
         }
 
         [Fact]

@@ -46,6 +46,7 @@ namespace Miraren.AdorableGarden.Core
             houseSubView.OnInitialize(houseGame, houseView);
             CreateHouseRoom(houseView, houseSubView);
             CreateMergeHudButton();
+            CreateFestivalHudButtons();
             yardContext.Ai.FirstUpdate();
             houseContext.Ai.FirstUpdate();
         }
@@ -133,6 +134,8 @@ namespace Miraren.AdorableGarden.Core
 
         /// <summary>
         /// As ConnectEvents, for the yard's and the house's games and views and their dispatch tables.
+        /// A house model event that only the garden's table lists (the festival the house switches)
+        /// runs the garden's handler with the garden's context.
         /// </summary>
         void ConnectYardAndHouseEvents()
         {
@@ -161,6 +164,10 @@ namespace Miraren.AdorableGarden.Core
             if (owner == houseContext.Game && ModelEventHouseAIHandler.IsHandled(typeof(T)))
             {
                 onEvent = eventData => ModelEventHouseAIHandler.GetAndExecute(houseContext, eventData);
+            }
+            if (owner == houseContext.Game && !ModelEventHouseAIHandler.IsHandled(typeof(T)) && ModelEventGardenAIHandler.IsHandled(typeof(T)))
+            {
+                onEvent = eventData => ModelEventGardenAIHandler.GetAndExecute(context, eventData);
             }
             if (owner == houseContext.Game && HouseModelEventViewHandler.IsHandled(typeof(T)))
             {

@@ -22,7 +22,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// FestivalHudButtonExt holds its logic.
     /// </summary>
-    public class FestivalHudButton : MonoBehaviour
+    public partial class FestivalHudButton : MonoBehaviour
     {
         public Button button;
         public string FestivalId { get; set; }
@@ -39,6 +39,7 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            FestivalId = festivalId;
             FestivalHudButtonExt.Initialize(game, gameView, this, festivalId);
         }
 

@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.View
     /// HUD button of one offer (OfferId in OfferSet): its icon and, for a limited-time set, the
     /// time left (StoreOfferHudButtonExt).
     /// </summary>
-    public class StoreOfferHudButton : MonoBehaviour
+    public partial class StoreOfferHudButton : MonoBehaviour
     {
         public UIAnchor anchorIcon;
         public TMP_Text timerText;
