@@ -45,7 +45,10 @@ namespace LogicProject.Tests
                     EngineLoop.RunFrame(0.1f);
                 }
                 Assert.Equal("FestBearDrop", context.Game.festivalManager.eventId);
-                Assert.Equal("FestBearDrop", context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<FestivalHudButtons>().FestivalButton.FestivalId);
+                FestivalHudButton festivalButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<FestivalHudButtons>().FestivalButton;
+                Assert.Equal("FestBearDrop", festivalButton.FestivalId);
+                festivalButton.button.onClick.Invoke();
+                Assert.Equal("FestBearDrop", MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<UIFestivalEventView>().FestivalId);
                 FestivalController controller = FestivalController.GetCurFestivalController(context.Game);
                 Assert.NotNull(context.View.GetSubView<ResourcesSubView>().GetResourceView(controller.GetFestivalCurrency()));
                 ItemTemplate.Register(new ItemTemplate { templateId = controller.GetFestivalItemTemplateId(), viewPrefab = ItemTemplate.GetItemById("GoldItemTemplate").viewPrefab });
