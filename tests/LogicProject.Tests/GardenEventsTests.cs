@@ -29,7 +29,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_58_BearDropPaysFifteenPerCoinDropped()
+        public void AG_58_FestivalFromTheTickShowsHudAndScreenBearAccruesAndDropPaysFifteenPerCoin()
         {
             long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
             string output = StartTests.Run(() =>
@@ -51,6 +51,11 @@ namespace LogicProject.Tests
                 Assert.Equal("FestBearDrop", MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<UIFestivalEventView>().FestivalId);
                 FestivalController controller = FestivalController.GetCurFestivalController(context.Game);
                 Assert.NotNull(context.View.GetSubView<ResourcesSubView>().GetResourceView(controller.GetFestivalCurrency()));
+                long bearStart = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds() - 150;
+                context.Game.festivalManager.bearCurrency.cdStartAt = bearStart;
+                controller.RefreshBearCurrency(manager.houseContext);
+                Assert.Equal(2.0, (double)context.Game.festivalManager.bearCurrency.cachedValue);
+                Assert.Equal(bearStart + 120, context.Game.festivalManager.bearCurrency.cdStartAt);
                 ItemTemplate.Register(new ItemTemplate { templateId = controller.GetFestivalItemTemplateId(), viewPrefab = ItemTemplate.GetItemById("GoldItemTemplate").viewPrefab });
                 List<ModelEventItemBoxMultiDropData> drops = new List<ModelEventItemBoxMultiDropData>();
                 context.Game.ModelEventItemBoxMultiDrop += drops.Add;
