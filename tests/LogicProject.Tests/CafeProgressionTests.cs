@@ -631,5 +631,30 @@ namespace LogicProject.Tests
             Assert.Equal(CoreGameSettings.GetSettings().erikaSpecialUnitId, guest.templateId);
             EngineLoop.Reset();
         }
+
+        [Fact]
+        public void APerformingWheatLionsTimerCountsDownOnTheViewsTickAndLeavesWithItsView()
+        {
+            CoreGameScene scene = StartCafeForSpecialGuests(30);
+            Unit lion = BringSpecialGuest(scene, "WheatLionSpecialUnitData");
+            scene.view.ViewEventUnitClicked(EventDataPool.instance.GetViewEventUnitClickedData(lion));
+            EngineLoop.RunFrame(0.1f);
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().OnAcceptButtonClick();
+            RunSeconds(3f);
+
+            UnitStateWheatLionPerform perform = Assert.IsType<UnitStateWheatLionPerform>(lion.unitState);
+            UnitViewCompSpecialGuestWheatLion comp = scene.view.GetUnitView(lion.GetInstanceId()).GetUnitViewComp<UnitViewCompSpecialGuestWheatLion>();
+            GameObject timer = comp.iconInstance;
+            double shown = timer.GetComponent<global::Miraren.UI.UITimer>().TimeSpan.TotalSeconds;
+            Assert.InRange(shown - perform.cdSecLeft, 0, 0.35);
+            Assert.True(shown < perform.originalCD - 2);
+            Assert.Equal(shown / perform.originalCD, timer.GetComponent<global::Miraren.UI.UIFillBarMulti>().GetFill(), 3);
+
+            scene.game.GetRoomByTemplateId(lion.roomTemplateId).UnitExitRoom(lion.instanceId);
+            RunSeconds(0.5f);
+            Assert.Null(scene.view.GetUnitView(lion.GetInstanceId()));
+            Assert.True(timer == null);
+            EngineLoop.Reset();
+        }
     }
 }

@@ -461,5 +461,113 @@ namespace LogicProject.Tests
             Assert.Equal(55, race.GetLeaderboardEntry("me").aiScore);
             Assert.Equal(50, race.GetLeaderboardEntry("rival").aiScore);
         }
+
+        /// <summary>
+        /// Starts the garden with the Magic School event running, puts a Tome (tier 3) on the board as a
+        /// bubble and as a plain item, and opens the merge event screen from the garden HUD's button.
+        /// </summary>
+        static UIMergeEventView OpenMergeScreen(long now, out HouseGame house, out MergeItem bubble, out MergeItem item)
+        {
+            house = StartMergeEvent(now).Game;
+            GardenGameManager manager = GameObject.Find("GardenGameManager").GetComponent<GardenGameManager>();
+            MergeBoard board = house.mergeEventManager.board;
+            bubble = house.MergeBoardCreateItem("MBItemMagicTome_03Template", new MergeSpawnContextBoard(board.FindClosestVacantLoc(house, new Vector2Int(0, 0))), MergeItemStatus.Bubble, false);
+            item = house.MergeBoardCreateItem("MBItemMagicTome_03Template", new MergeSpawnContextBoard(board.FindClosestVacantLoc(house, new Vector2Int(0, 0))), MergeItemStatus.Default, false);
+            manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<MergeHudButton>().button.onClick.Invoke();
+            for (int frame = 0; frame < 5; frame++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            return MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<UIMergeEventView>();
+        }
+
+        [Fact]
+        public void AG_65_SelectingABubbleShowsNoSellAndAPlainItemShowsSell()
+        {
+            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            StartTests.Run(() =>
+            {
+                UIMergeEventView mergeView = OpenMergeScreen(now, out HouseGame house, out MergeItem bubble, out MergeItem item);
+                Assert.True(mergeView.IsInitialized);
+                UIMergeItemContextButtonSell sell = mergeView.itemDescriptionView.contextButtons.OfType<UIMergeItemContextButtonSell>().Single();
+
+                mergeView.boardView.GetItemView(bubble.uuid).OnButtonPress();
+                Assert.Equal(bubble.uuid, mergeView.boardView.SelectedItem);
+                Assert.False(sell.gameObject.activeSelf);
+                Assert.True(mergeView.itemDescriptionView.contextButtons.OfType<UIMergeItemContextButtonDelete>().Single().gameObject.activeSelf);
+
+                mergeView.boardView.GetItemView(item.uuid).OnButtonPress();
+                Assert.True(sell.gameObject.activeSelf);
+                Assert.Equal("+1", sell.lootAmountText.text);
+            });
+            MergeEventDef.GetById("GEMagicSchool").endAt = now - 1;
+        }
+
+        [Fact]
+        public void SellingTheSelectedItemTakesItOffTheBoardForItsValueInEventCurrency()
+        {
+            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            StartTests.Run(() =>
+            {
+                UIMergeEventView mergeView = OpenMergeScreen(now, out HouseGame house, out MergeItem bubble, out MergeItem item);
+                double coins = (double)house.mergeEventManager.resourceManager.Get(SpecType.SpecType_Merge4);
+                mergeView.boardView.GetItemView(item.uuid).OnButtonPress();
+                mergeView.itemDescriptionView.contextButtons.OfType<UIMergeItemContextButtonSell>().Single().OnClick();
+                Assert.Null(house.mergeEventManager.board.GetBoardItemByUuid(item.uuid));
+                Assert.Null(mergeView.boardView.GetItemView(item.uuid));
+                Assert.Equal(coins + 1, (double)house.mergeEventManager.resourceManager.Get(SpecType.SpecType_Merge4));
+            });
+            MergeEventDef.GetById("GEMagicSchool").endAt = now - 1;
+        }
+
+        [Fact]
+        public void APetHudTapBeforePetsUnlockShowsTheUnlockTextAndOpensNoIncubator()
+        {
+            string output = StartTests.Run(() =>
+            {
+                new GameObject("MetaManager").AddComponent<MetaManager>();
+                GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
+                context.Game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
+                EngineLoop.RunFrame(1f / 30f);
+                PetHudButton petButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<PetHudButton>();
+
+                petButton.button.onClick.Invoke();
+                Assert.True(MetaManager.instance.view.GetSubView<SystemTextSubView>().IsShowing());
+                Assert.Null(MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<UIPetIncubatorView>());
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void ThePetIntroPointsAtThePetHudButtonAndItsTapOpensTheIncubator()
+        {
+            string output = StartTests.Run(() =>
+            {
+                new GameObject("MetaManager").AddComponent<MetaManager>();
+                GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
+                context.Game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
+                EngineLoop.RunFrame(1f / 30f);
+                long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+                UnitTemplate.Register(new PetUnitTemplate { templateId = "PetIntroPet" });
+                PetEventDef.Register(new PetEventDef { templateId = "PetIntroEvent", type = PetEventType.Generic, petTemplateId = "PetIntroPet", startAt = now, endAt = now + 3600 });
+                context.Game.SetPlayerStat(PlayerStat.MainChapter, 2);
+                TutorialView tutorial = MetaManager.MetaView.GetSubView<TutorialSubView>().TutorialView;
+                for (int frame = 0; frame < 30; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                    if (tutorial.SpeechDialog?.IsDisplayed == true)
+                        tutorial.SpeechDialog.MoveToNext();
+                }
+                PetHudButton petButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<PetHudButton>();
+                Assert.Equal(petButton.button.gameObject, tutorial.HandPointerTarget.gameObject);
+
+                petButton.button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.IsType<UIPetIncubatorView>(MetaManager.instance.view.GetSubView<OverlaySubView>().GetFrontOverlay());
+                Assert.Equal("Guide/PetEvent/B_Pet", tutorial.SpeechDialog.dialogText.text);
+                Assert.Equal(3, context.Game.petEventManager.resourceManager.Get(SpecType.PetFood).RoundToInt());
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
     }
 }
