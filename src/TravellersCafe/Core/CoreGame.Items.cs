@@ -4,7 +4,7 @@ namespace Miraren.TravellersCafe.Core
 {
     public partial class CoreGame
     {
-        public ItemsManager itemsManager = new ItemsManager();
+        public ItemsManager itemsManager;
 
         public void RemoveItem(Item item)
         {

@@ -31,6 +31,15 @@ namespace Miraren.TravellersCafe.Core
         List<Room> rooms = new List<Room>();
         public DecorSlotsManager decorSlotsManager = new DecorSlotsManager();
         public UnitsManager unitsManager;
+        long nextInstanceId = 1;
+
+        /// <summary>
+        /// A fresh instance id for a unit or an item: the room views find both by it, so they never share one.
+        /// </summary>
+        public long NewInstanceId()
+        {
+            return nextInstanceId++;
+        }
 
         /// <summary>
         /// Makes a room for every room template and a slot for every decor slot template; the cafe is shown first.
@@ -39,6 +48,7 @@ namespace Miraren.TravellersCafe.Core
         {
             Random = new global::RandomUtil.Generator(seed);
             unitsManager = new UnitsManager(this);
+            itemsManager = new ItemsManager(this);
             foreach (RoomData roomData in RoomData.GetAll())
             {
                 rooms.Add(new Room(this, roomData));

@@ -1,19 +1,25 @@
 using System.Collections.Generic;
+using Miraren.TravellersCafe.Core;
 
 namespace Miraren.TravellersCafe.Model
 {
     /// <summary>
-    /// The items lying in the rooms, by instance id: gives out fresh ids and finds items by group or room.
+    /// The items lying in the rooms, by instance id (the game gives out fresh ids): adds and finds items by group or room.
     /// </summary>
     public class ItemsManager
     {
         public Dictionary<long, Item> items = new Dictionary<long, Item>();
 
-        long nextItemInstanceId = 1;
+        CoreGame game;
+
+        public ItemsManager(CoreGame game)
+        {
+            this.game = game;
+        }
 
         public Item Add(Item item)
         {
-            item.instanceId = nextItemInstanceId++;
+            item.instanceId = game.NewInstanceId();
             items.Add(item.instanceId, item);
             return item;
         }

@@ -13,7 +13,6 @@ namespace Miraren.TravellersCafe.Model
         public Dictionary<long, Unit> units = new Dictionary<long, Unit>();
 
         CoreGame game;
-        long nextUnitInstanceId = 1;
 
         public UnitsManager(CoreGame game)
         {
@@ -30,7 +29,7 @@ namespace Miraren.TravellersCafe.Model
             {
                 throw new InvalidOperationException("[UnitsManager].Create no unit data: " + templateId);
             }
-            Unit unit = new Unit(game, nextUnitInstanceId++, unitData);
+            Unit unit = new Unit(game, game.NewInstanceId(), unitData);
             units.Add(unit.instanceId, unit);
             return unit;
         }

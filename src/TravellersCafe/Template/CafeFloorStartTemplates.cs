@@ -66,6 +66,9 @@ namespace Miraren.TravellersCafe.Template
             ItemData.Add(new GrowItemData("CloverGrowItemData", new LootData.Chest(SpecType.Acorn, 5), 0, 300, new LootData.Chest(SpecType.Acorn, 10)));
             ItemData.Add(new CandyItemData("LollipopCandyItemData", new LootData.Chest(SpecType.Acorn, 12), 0, 60, new[] { new LootData.Chest(SpecType.GrowItem, 2, "CloverGrowItemData") }));
             ItemData.Add(new ChocItemData("TruffleChocItemData", new LootData.Chest(SpecType.Acorn, 20), 0, 120, new[] { new LootData.Chest(SpecType.CraftItem, 1, "LollipopCandyItemData") }));
+            // The first egg asks for a ring candy and a dark chocolate, the sweets the first candy and choc tutorials make.
+            ItemData.Add(new CandyItemData("RingCandyItemData", new LootData.Chest(SpecType.Acorn, 12), 0, 60, new[] { new LootData.Chest(SpecType.GrowItem, 2, "CloverGrowItemData") }));
+            ItemData.Add(new ChocItemData("DarkChocItemData", new LootData.Chest(SpecType.Acorn, 20), 0, 120, new[] { new LootData.Chest(SpecType.GrowItem, 2, "CloverGrowItemData") }));
             CafeStartTemplates.AddSlot(camp, settings.campLodgeDecorSlotId, "CampLodgeDecor");
             CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(settings.bakeryRoomId), settings.bakeryOvenDecorSlotId, "BakeryOvenDecor");
             CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(settings.bakeryRoomId), settings.bakeryWindmillDecorSlotId, "BakeryWindmillDecor");
