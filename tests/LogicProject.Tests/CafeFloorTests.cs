@@ -515,22 +515,36 @@ namespace LogicProject.Tests
         public void TC_27_TwentyFiveFlourAtTenBakeTwiceAndAnAdBakeMakesOneBread()
         {
             CoreGameScene scene = StartCafe();
-            CoreGameSettings settings = CoreGameSettings.GetSettings();
-            DecorData oven = DecorData.GetDecorById(scene.game.GetDecorSlot(settings.bakeryOvenDecorSlotId).curDecorId);
-            oven.perks.Add(new LootData.Chest(SpecType.Perk_Bakery_BakeCost, 10));
-            oven.perks.Add(new LootData.Chest(SpecType.PERK_BAKE_MULTIPLE_TIMES_UNLOCK, 2));
+            TutorialAISubController.controllers.ForEach(c => scene.game.tutorialManager.SetTutorialComplete(c.GetTutorialId()));
+            DecorSlot ovenSlot = scene.game.GetDecorSlot(CoreGameSettings.GetSettings().bakeryOvenDecorSlotId);
+            DecorData.GetDecorById(ovenSlot.curDecorId).perks.Add(new LootData.Chest(SpecType.PERK_BAKE_MULTIPLE_TIMES_UNLOCK, 2));
             scene.game.partialPerkCache.Clear();
             scene.game.ModifyResourceCount(SpecType.FLOUR, 25 - scene.game.GetResourceCount(SpecType.FLOUR));
+            scene.view.ViewEventDecorClicked(EventDataPool.instance.GetViewEventDecorClickedData(ovenSlot));
+            BakeryBakeBreadView oven = Assert.IsType<BakeryBakeBreadView>(global::Miraren.UI.MetaUI.UIOverlayController.instance.GetFrontOverlay());
+            EngineLoop.RunFrame(0.1f);
 
             Assert.Equal(2, scene.game.CalcNumTimesToBake());
-            Assert.Equal(2, scene.ai.BakeBread(false).Length);
+            oven.bakeButton.onClick.Invoke();
+            Assert.Equal(2, oven.bakedBreads.Length);
             Assert.Equal(5, scene.game.GetResourceCount(SpecType.FLOUR));
 
-            scene.game.tutorialManager.SetTutorialComplete("BakeBread");
-            scene.game.tutorialManager.SetTutorialComplete("FeedBread");
             Assert.True(scene.game.GetNumWatchAdsToBake() > 0);
             Assert.Single(scene.ai.BakeBread(true));
             Assert.Equal(3, scene.game.CountBreads());
+            EngineLoop.Reset();
+        }
+            [Fact]
+        public void TheFirstThreeBreadsAreFixedThenTheOvensBakeQualityRollsTheFourth()
+        {
+            CoreGameScene scene = StartCafe();
+            BreadGenerator.instance = null;
+            scene.game.ModifyResourceCount(SpecType.FLOUR, 40 - scene.game.GetResourceCount(SpecType.FLOUR));
+            string[] breadIds = Enumerable.Range(0, 4).Select(_ => scene.ai.BakeBread(false).Single().breadId).ToArray();
+
+            Assert.Equal(new[] { "RollBreadData", "RollBreadData", "LoafBreadData" }, breadIds.Take(3));
+            Assert.Equal(20, BreadGenerator.instance.lastUseLootTable.bakeQuality.RoundToInt());
+            Assert.NotNull(BreadData.GetBreadById(breadIds[3]));
         }
             [Fact]
         public void AWatchedAdRunsTheStaffAdHookAndTheSeerDropsAcorns()
