@@ -3,14 +3,13 @@ namespace Miraren.TravellersCafe.View
     public partial class BakeryBakeBreadView
     {
         /// <summary>
-        /// A blank prefab has no parts: they are made here (the buttons with their labels), and each button runs
+        /// A blank prefab has no parts: they are made here (the bake button with its label), and each button runs
         /// its click handler as the prefab wires it.
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(this);
             BlankPrefabParts.Add(bakeButton);
-            BlankPrefabParts.Add(adsButton);
             adsButton.onClick.AddListener(OnAdsButtonClick);
             bakeButton.onClick.AddListener(OnBakeButtonClick);
             tapButton.onClick.AddListener(OnTapButtonClick);
