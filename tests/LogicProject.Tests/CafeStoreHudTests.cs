@@ -243,6 +243,7 @@ namespace LogicProject.Tests
         {
             CoreGameScene scene = StartCafeAfterTutorials();
             TutorialAISubController.controllers.FindAll(c => c.GetTutorialId() != TutorialAILoginRewardSubController.TUTORIAL_ID).ForEach(c => scene.game.tutorialManager.SetTutorialComplete(c.GetTutorialId()));
+            scene.game.ModifyPlayStats(PlayStats.TOTAL_BREADS_BAKED, 1);
             EngineLoop.RunFrame(0.1f);
             Assert.Null(scene.ai.tutorialAI.tutorialCoroutine);
             EngineLoop.Reset();

@@ -2,7 +2,8 @@ namespace Miraren.TravellersCafe.Model
 {
     /// <summary>
     /// Keys of the cafe's player counters; the LTV ones are in thousandths of a USD. An order taken is
-    /// the food delivered: the three names read the one counter the order action adds to.
+    /// the food delivered: the three names read the one counter the order action adds to;
+    /// the breads baked are counted under one of their two names.
     /// </summary>
     public enum PlayStats
     {
@@ -32,10 +33,10 @@ namespace Miraren.TravellersCafe.Model
         StatsSweetsCrafted,
         StompOff,
         TOTAL_BREADS_BAKED,
-        TOTAL_BREAD_BAKED,
         TreasureHuntDigCounts,
         VisitCampVisitorEntered,
         FOOD_DELIVERED = Deliver,
         OrdersTaken = Deliver,
+        TOTAL_BREAD_BAKED = TOTAL_BREADS_BAKED,
     }
 }

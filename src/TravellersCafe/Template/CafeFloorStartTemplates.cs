@@ -67,9 +67,9 @@ namespace Miraren.TravellersCafe.Template
             ItemData.Add(new CandyItemData("LollipopCandyItemData", new LootData.Chest(SpecType.Acorn, 12), 0, 60, new[] { new LootData.Chest(SpecType.GrowItem, 2, "CloverGrowItemData") }));
             ItemData.Add(new ChocItemData("TruffleChocItemData", new LootData.Chest(SpecType.Acorn, 20), 0, 120, new[] { new LootData.Chest(SpecType.CraftItem, 1, "LollipopCandyItemData") }));
             CafeStartTemplates.AddSlot(camp, settings.campLodgeDecorSlotId, "CampLodgeDecor");
-            CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(settings.bakeryRoomId), settings.bakeryOvenDecorSlotId, "BakeryOvenDecor");
+            CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(settings.bakeryRoomId), settings.bakeryOvenDecorSlotId, "BakeryOvenHayDecorData");
             // The oven's flour a bake and its bake quality (FLOUR_BONUS): quality 20 rolls the three breads around 10 hearts.
-            DecorData.GetDecorById("BakeryOvenDecor").perks.AddRange(new[] { new LootData.Chest(SpecType.Perk_Bakery_BakeCost, 10), new LootData.Chest(SpecType.FLOUR_BONUS, 20) });
+            DecorData.GetDecorById("BakeryOvenHayDecorData").perks.AddRange(new[] { new LootData.Chest(SpecType.Perk_Bakery_BakeCost, 10), new LootData.Chest(SpecType.FLOUR_BONUS, 20) });
             CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(settings.bakeryRoomId), settings.bakeryWindmillDecorSlotId, "BakeryWindmillDecor");
             // The slots' second decors, the pets and the legendary staff skins the store's permanent offers sell.
             foreach (string[] slotAndDecor in new[] { new[] { settings.cafeTruckDecorSlotId, "CafeTruckLegoDecorData" }, new[] { settings.sanctuaryBarnDecorSlotId, "SanctuaryBarnCinderellaDecorData" }, new[] { settings.campLodgeDecorSlotId, "CampLodgeCakeDecorData" }, new[] { settings.bakeryOvenDecorSlotId, "BakeryOvenSpaceDecorData" }, new[] { settings.bakeryWindmillDecorSlotId, "BakeryWindmillSpaceDecorData" } })
