@@ -74,6 +74,8 @@ namespace Miraren.TravellersCafe.Template
                 ItemData.Add(new ItemData("BuriedLantern" + i + "ItemData"));
             }
             UnitData.Add(new SpecialUnitData(SummerSpecialUnitData.k_key, 1f, "BuffSummer") { guestIndex = 111 });
+            // The summer pet the event's first pop-up offer sells; it drops summer tokens while the event runs.
+            UnitData.Add(new PetUnitData("SummerAxolotlPetUnitData", 1f, "BuffPetSummerAxolotl", settings.cafeRoomId, PetUnitData.PetMoveMode.Walk));
             foreach (string[] skinAndStaff in new[] { new[] { "ChefSantaSkinData", "Chef" }, new[] { "WaiterSnowmanSkinData", "Waiter" }, new[] { "PromoterRedNoseSkinData", "Promoter" } })
             {
                 SkinData.Add(new SkinData(skinAndStaff[0], skinAndStaff[1] + "StaffUnitData", SkinData.Rarity.Epic));

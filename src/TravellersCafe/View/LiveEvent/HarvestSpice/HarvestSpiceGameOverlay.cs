@@ -21,7 +21,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice
         CoreGameView gameView;
 
         /// <summary>
-        /// A blank prefab has no map view: it is made here, as the prefab's child.
+        /// A blank prefab has no map view: it is made here, as the prefab's child, with its parts.
         /// </summary>
         void Awake()
         {
@@ -29,6 +29,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice
             {
                 mapView = new GameObject("MapView").AddComponent<HarvestSpiceMapView>();
                 mapView.transform.SetParent(transform, false);
+                BlankPrefabParts.Add(mapView);
             }
         }
 
