@@ -18,6 +18,8 @@ namespace Miraren.TravellersCafe.Template
             {
                 UnitData.Add(new GuestUnitData(guestIds[i], 2f, i + 1, i * 10));
             }
+            // The guest the first-guest tutorial brings in (and the first camper), apart from the guests above.
+            UnitData.Add(new GuestUnitData("CampingRabbitGuestUnitData", 2f, 10));
             CafeRecipeData.Add(new CafeRecipeData("PancakeRecipeData", 15, 0));
             CafeRecipeData.Add(new CafeRecipeData("OmeletteRecipeData", 25, 10));
             CafeRecipeData.Add(new CafeRecipeData("StewRecipeData", 40, 30));

@@ -30,6 +30,8 @@ namespace Miraren.TravellersCafe.View
             UnitSprite = new GameObject("UnitSprite").AddComponent<UnitSprite>();
             UnitSprite.transform.SetParent(transform, false);
             UnitSprite.spriteRenderer = UnitSprite.gameObject.AddComponent<SpriteRenderer>();
+            // The sprite's collider (a blank prefab has none): the unlock effects are sized by its radius.
+            UnitSprite.gameObject.AddComponent<CircleCollider2D>();
             transform.position = roomView.RoomToWorldPosition(unit.pos);
         }
 
