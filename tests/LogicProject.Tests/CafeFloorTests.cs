@@ -35,6 +35,23 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AGuestMovesOnPastAnItemDroppedInItsRoomForUnitsAndItemsNeverShareAnInstanceId()
+        {
+            CoreGameScene scene = StartCafe();
+            AIUnit guest = AddGuest(scene);
+            Item flour = scene.game.GetRoomByTemplateId(guest.unit.roomTemplateId).CreateItem(ItemData.GetItemById("FlourItemData"), guest.unit, guest.unit.pos, LootData.Chest.ChestAcorn(10));
+            Assert.NotEqual(guest.unit.instanceId, flour.instanceId);
+            Vector2 from = guest.unit.pos;
+            guest.AddAiAction(new AIActionMove(from, from + new Vector2(3f, 0f), 2f));
+            for (int i = 0; i < 20; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.NotNull(scene.view.GetUnitView(guest.unit.GetInstanceId()));
+            Assert.Equal(from + new Vector2(3f, 0f), guest.unit.pos);
+        }
+
+        [Fact]
         public void TC_03_CookServesGuestOnSecondTick()
         {
             CoreGameScene scene = StartCafe();
