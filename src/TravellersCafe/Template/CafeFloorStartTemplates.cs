@@ -18,6 +18,8 @@ namespace Miraren.TravellersCafe.Template
             {
                 UnitData.Add(new GuestUnitData(guestIds[i], 2f, i + 1, i * 10));
             }
+            // The guest the first-guest tutorial brings in (and the first camper), apart from the guests above.
+            UnitData.Add(new GuestUnitData("CampingRabbitGuestUnitData", 2f, 10));
             CafeRecipeData.Add(new CafeRecipeData("PancakeRecipeData", 15, 0));
             CafeRecipeData.Add(new CafeRecipeData("OmeletteRecipeData", 25, 10));
             CafeRecipeData.Add(new CafeRecipeData("StewRecipeData", 40, 30));
@@ -66,8 +68,13 @@ namespace Miraren.TravellersCafe.Template
             ItemData.Add(new GrowItemData("CloverGrowItemData", new LootData.Chest(SpecType.Acorn, 5), 0, 300, new LootData.Chest(SpecType.Acorn, 10)));
             ItemData.Add(new CandyItemData("LollipopCandyItemData", new LootData.Chest(SpecType.Acorn, 12), 0, 60, new[] { new LootData.Chest(SpecType.GrowItem, 2, "CloverGrowItemData") }));
             ItemData.Add(new ChocItemData("TruffleChocItemData", new LootData.Chest(SpecType.Acorn, 20), 0, 120, new[] { new LootData.Chest(SpecType.CraftItem, 1, "LollipopCandyItemData") }));
+            // The first egg asks for a ring candy and a dark chocolate, the sweets the first candy and choc tutorials make.
+            ItemData.Add(new CandyItemData("RingCandyItemData", new LootData.Chest(SpecType.Acorn, 12), 0, 60, new[] { new LootData.Chest(SpecType.GrowItem, 2, "CloverGrowItemData") }));
+            ItemData.Add(new ChocItemData("DarkChocItemData", new LootData.Chest(SpecType.Acorn, 20), 0, 120, new[] { new LootData.Chest(SpecType.GrowItem, 2, "CloverGrowItemData") }));
             CafeStartTemplates.AddSlot(camp, settings.campLodgeDecorSlotId, "CampLodgeDecor");
-            CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(settings.bakeryRoomId), settings.bakeryOvenDecorSlotId, "BakeryOvenDecor");
+            CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(settings.bakeryRoomId), settings.bakeryOvenDecorSlotId, "BakeryOvenHayDecorData");
+            // The oven's flour a bake and its bake quality (FLOUR_BONUS): quality 20 rolls the three breads around 10 hearts.
+            DecorData.GetDecorById("BakeryOvenHayDecorData").perks.AddRange(new[] { new LootData.Chest(SpecType.Perk_Bakery_BakeCost, 10), new LootData.Chest(SpecType.FLOUR_BONUS, 20) });
             CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(settings.bakeryRoomId), settings.bakeryWindmillDecorSlotId, "BakeryWindmillDecor");
             // The slots' second decors, the pets and the legendary staff skins the store's permanent offers sell.
             foreach (string[] slotAndDecor in new[] { new[] { settings.cafeTruckDecorSlotId, "CafeTruckLegoDecorData" }, new[] { settings.sanctuaryBarnDecorSlotId, "SanctuaryBarnCinderellaDecorData" }, new[] { settings.campLodgeDecorSlotId, "CampLodgeCakeDecorData" }, new[] { settings.bakeryOvenDecorSlotId, "BakeryOvenSpaceDecorData" }, new[] { settings.bakeryWindmillDecorSlotId, "BakeryWindmillSpaceDecorData" } })
