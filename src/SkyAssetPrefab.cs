@@ -18,6 +18,10 @@ namespace Miraren
         /// Further components the prefab carries beside component (a timer bubble's fill bar and timer).
         /// </summary>
         public System.Type[] components = new System.Type[0];
+        /// <summary>
+        /// The components of a prefab that the code names inline, by its asset name (an unlock effect's follower).
+        /// </summary>
+        public static readonly System.Collections.Generic.Dictionary<string, System.Type[]> componentsByAsset = new System.Collections.Generic.Dictionary<string, System.Type[]>();
 
         public SkyAssetPrefab(AssetLoadType loadType, string prefabBundleName, string prefabAssetName)
         {
@@ -41,7 +45,7 @@ namespace Miraren
             GameObject instance = new GameObject(prefabAssetName, typeof(ObjectData));
             if (component != null)
                 instance.AddComponent(component);
-            foreach (System.Type type in components)
+            foreach (System.Type type in componentsByAsset.TryGetValue(prefabAssetName, out System.Type[] named) ? named : components)
                 instance.AddComponent(type);
             return instance;
         }

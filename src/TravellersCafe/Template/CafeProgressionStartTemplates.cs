@@ -15,6 +15,7 @@ namespace Miraren.TravellersCafe.Template
         public static void Register()
         {
             Miraren.CoreGameSettings settings = CoreGameSettings.GetSettings();
+            SkyAssetPrefab.componentsByAsset["VFX_UnitUnlock"] = new[] { typeof(FollowObject) };
             foreach (string staffId in settings.staffTemplateIds)
             {
                 if (UnitData.GetUnitById(staffId) == null)
