@@ -501,9 +501,14 @@ namespace LogicProject.Tests
             Assert.Equal(10, scene.game.GetTotalTips(SpecType.ACORN));
             Assert.InRange((ServerTimeSubManager.serverTimeUtc - truck.lastActivateAt).TotalSeconds, 29.5, 31);
 
+            // The truck's tip jar shows the 120 on its decor view; its tap opens the claim, claimed with an ad.
             truck.SetDataStoreValue(CoreGameExtension.GetDataKeyTipsCache(SpecType.ACORN), 120L);
             long acorns = scene.game.GetResourceCount(SpecType.ACORN);
-            scene.view.OnViewEventDecorTipsClaimed(truck, true);
+            EngineLoop.RunFrame(1.1f);
+            DecorViewCompCafeTips jar = scene.view.GetDecorSlotView(truck.templateId).GetDecorViewComp<DecorViewCompCafeTips>();
+            Assert.Equal(120, jar.tipsButton.uiTips.Chest.dropCount.RoundToInt());
+            jar.tipsButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.IsType<CafeTipsClaimView>(global::Miraren.UI.MetaUI.UIOverlayController.instance.GetFrontOverlay()).claimWithAdsButton.onClick.Invoke();
             for (int i = 0; i < 100; i++)
             {
                 EngineLoop.RunFrame(0.1f);

@@ -49,6 +49,16 @@ namespace Miraren.TravellersCafe.Template
             CafeFloorStartTemplates.Register();
             CafeProgressionStartTemplates.Register();
             CafeEventsStartTemplates.Register();
+            // The view comps the slots' decor prefabs carry (tips, alerts, the food cooking on a table).
+            foreach ((string slotId, System.Type comp) in new[] { (settings.cafeTruckDecorSlotId, typeof(View.DecorViewCompCafeTips)), (settings.bakeryWindmillDecorSlotId, typeof(View.DecorViewCompBakeryWindmillTips)), (settings.bakeryOvenDecorSlotId, typeof(View.DecorViewCompBakeryOvenAlert)), (settings.cafeMenuDecorSlotId, typeof(View.DecorViewCompCafeMenuAlert)), (settings.campLodgeDecorSlotId, typeof(View.DecorViewCompCampLodgeAlert)) }
+                .Concat(Enumerable.Range(1, 6).Select(i => ("CafeTable" + i + "DecorSlotData", typeof(View.DecorViewCompCafeTableCooking)))))
+            {
+                foreach (string decorId in DecorSlotData.GetDecorSlotByTemplateId(slotId).decorTemplateIds)
+                {
+                    DecorData decor = DecorData.GetDecorById(decorId);
+                    decor.decorViewComps = decor.decorViewComps.Append(comp).ToArray();
+                }
+            }
         }
 
         static RoomData AddRoom(string roomId, int index)

@@ -16,5 +16,9 @@ namespace Miraren.TravellersCafe.Template
         /// Prefabs the decor brings for particular uses, by use (e.g. "BakeBread").
         /// </summary>
         public Dictionary<string, SkyAssetPrefab> customPrefabs = new Dictionary<string, SkyAssetPrefab>();
+        /// <summary>
+        /// The view comps (DecorViewComp types) the decor's prefab carries.
+        /// </summary>
+        public System.Type[] decorViewComps = new System.Type[0];
     }
 }

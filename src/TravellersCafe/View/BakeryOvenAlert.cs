@@ -5,7 +5,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The bakery oven's alert icon.
     /// </summary>
-    public class BakeryOvenAlert : MonoBehaviour
+    public partial class BakeryOvenAlert : MonoBehaviour
     {
         /// <summary>
         /// Takes the ad cost off before the icon is removed.

@@ -9,5 +9,14 @@ namespace Miraren.TravellersCafe.View
     {
         public GameObject iconInstance;
         public int updateFrameCount;
+
+        /// <summary>
+        /// A blank prefab has no parts: the alert is a blank oven alert.
+        /// </summary>
+        protected override void Awake()
+        {
+            base.Awake();
+            iconPrefab = iconPrefab ?? new SkyAssetPrefab(AssetLoadType.addressable, "bakery/bakebread/prefabs", "Alert_BakeryBakeOnOven") { component = typeof(BakeryOvenAlert) };
+        }
     }
 }

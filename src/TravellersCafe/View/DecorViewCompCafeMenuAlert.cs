@@ -8,5 +8,13 @@ namespace Miraren.TravellersCafe.View
         public UIAnchor anchorAlert;
         public bool isAlertDisplayed;
         public int updateFrameCount;
+
+        /// <summary>
+        /// A blank prefab has no parts: the alert's anchor is made here.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+        }
     }
 }

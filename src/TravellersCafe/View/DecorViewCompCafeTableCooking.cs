@@ -7,5 +7,13 @@ namespace Miraren.TravellersCafe.View
     {
         public UIAnchor anchorFood;
         public SpriteTintFill cookingFill;
+
+        /// <summary>
+        /// A blank prefab has no parts: the food's anchor and fill are made here.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+        }
     }
 }

@@ -10,5 +10,17 @@ namespace Miraren.TravellersCafe.View
         public GameObject alertInstance;
         public Transform locAlert;
         public int updateFrameCount;
+
+        /// <summary>
+        /// A blank prefab has no parts: the alert's locator is made here, a child of the decor.
+        /// </summary>
+        void Awake()
+        {
+            if (locAlert == null)
+            {
+                locAlert = new GameObject("LocAlert").transform;
+                locAlert.SetParent(transform, false);
+            }
+        }
     }
 }

@@ -11,5 +11,17 @@ namespace Miraren.TravellersCafe.View
         public SkyAssetPrefab iconPrefab;
         public bool isIconButton;
         public Transform locIcon;
+
+        /// <summary>
+        /// A blank prefab has no parts: the icon's locator is made here, a child of the decor.
+        /// </summary>
+        protected virtual void Awake()
+        {
+            if (locIcon == null)
+            {
+                locIcon = new GameObject("LocIcon").transform;
+                locIcon.SetParent(transform, false);
+            }
+        }
     }
 }

@@ -1,5 +1,6 @@
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.Template;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -64,6 +65,7 @@ namespace Miraren.TravellersCafe.View
                 return null;
             }
             decorView.SetDecor(decorSlot.curDecorId);
+            decorView.SetComps(game, gameView, DecorData.GetDecorById(decorSlot.curDecorId)?.decorViewComps ?? new System.Type[0]);
             return decorView;
         }
 

@@ -24,6 +24,7 @@ namespace Miraren.TravellersCafe.View
 
         void Awake()
         {
+            BlankPrefabParts.Add(this);
             GetComponent<UnityEngine.UI.Button>()?.onClick.AddListener(OnButtonClick);
         }
 
