@@ -525,7 +525,11 @@ namespace LogicProject.Tests
             DecorData.GetDecorById(ovenSlot.curDecorId).perks.Add(new LootData.Chest(SpecType.PERK_BAKE_MULTIPLE_TIMES_UNLOCK, 2));
             scene.game.partialPerkCache.Clear();
             scene.game.ModifyResourceCount(SpecType.FLOUR, 25 - scene.game.GetResourceCount(SpecType.FLOUR));
-            scene.view.ViewEventDecorClicked(EventDataPool.instance.GetViewEventDecorClickedData(ovenSlot));
+            // The oven's alert shows it can bake, and a tap on the oven's decor view opens the oven.
+            EngineLoop.RunFrame(0.1f);
+            DecorView ovenView = scene.view.GetDecorSlotView(ovenSlot.templateId);
+            Assert.True(((DecorViewCompUIIcon)ovenView.GetDecorViewComp<DecorViewCompBakeryOvenAlert>()).iconInstance.GetComponent<BakeryOvenAlert>().bakeIcon.activeSelf);
+            ovenView.selectableObj.onClick.Invoke();
             BakeryBakeBreadView oven = Assert.IsType<BakeryBakeBreadView>(global::Miraren.UI.MetaUI.UIOverlayController.instance.GetFrontOverlay());
             EngineLoop.RunFrame(0.1f);
 
