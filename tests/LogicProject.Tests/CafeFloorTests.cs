@@ -528,7 +528,7 @@ namespace LogicProject.Tests
             // The oven's alert shows it can bake, and a tap on the oven's decor view opens the oven.
             EngineLoop.RunFrame(0.1f);
             DecorView ovenView = scene.view.GetDecorSlotView(ovenSlot.templateId);
-            Assert.True(((DecorViewCompUIIcon)ovenView.GetDecorViewComp<DecorViewCompBakeryOvenAlert>()).iconInstance.GetComponent<BakeryOvenAlert>().bakeIcon.activeSelf);
+            Assert.True(ovenView.GetDecorViewComp<DecorViewCompBakeryOvenAlert>().iconInstance.GetComponent<BakeryOvenAlert>().bakeIcon.activeSelf);
             ovenView.selectableObj.onClick.Invoke();
             BakeryBakeBreadView oven = Assert.IsType<BakeryBakeBreadView>(global::Miraren.UI.MetaUI.UIOverlayController.instance.GetFrontOverlay());
             EngineLoop.RunFrame(0.1f);

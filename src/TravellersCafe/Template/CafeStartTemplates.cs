@@ -49,9 +49,18 @@ namespace Miraren.TravellersCafe.Template
             CafeFloorStartTemplates.Register();
             CafeProgressionStartTemplates.Register();
             CafeEventsStartTemplates.Register();
-            // The view comps the slots' decor prefabs carry (tips, alerts, the food cooking on a table).
-            foreach ((string slotId, System.Type comp) in new[] { (settings.cafeTruckDecorSlotId, typeof(View.DecorViewCompCafeTips)), (settings.bakeryWindmillDecorSlotId, typeof(View.DecorViewCompBakeryWindmillTips)), (settings.bakeryOvenDecorSlotId, typeof(View.DecorViewCompBakeryOvenAlert)), (settings.cafeMenuDecorSlotId, typeof(View.DecorViewCompCafeMenuAlert)), (settings.campLodgeDecorSlotId, typeof(View.DecorViewCompCampLodgeAlert)) }
-                .Concat(Enumerable.Range(1, 6).Select(i => ("CafeTable" + i + "DecorSlotData", typeof(View.DecorViewCompCafeTableCooking)))))
+            // The view comps the slots' decor prefabs carry (tips, alerts, the food cooking on a table, what grows, is made or
+            // hatched in the sanctuary, who camps in a tent, a story's start).
+            System.Type[] pot = { typeof(View.DecorViewCompSanctuaryPotCanGrow), typeof(View.DecorViewCompSanctuaryPotCanHarvest), typeof(View.DecorViewCompSanctuaryPotGrowItem), typeof(View.DecorViewCompSanctuaryPotGrowing) };
+            System.Type[] maker = { typeof(View.DecorViewCompSanctuaryMakerCanClaim), typeof(View.DecorViewCompSanctuaryMakerCrafting) };
+            System.Type[] hatchery = { typeof(View.DecorViewCompSanctuaryHatcheryChildEgg), typeof(View.DecorViewCompSanctuaryHatcheryEggCost) };
+            foreach ((string slotId, System.Type comp) in new[] { (settings.cafeTruckDecorSlotId, typeof(View.DecorViewCompCafeTips)), (settings.bakeryWindmillDecorSlotId, typeof(View.DecorViewCompBakeryWindmillTips)), (settings.bakeryOvenDecorSlotId, typeof(View.DecorViewCompBakeryOvenAlert)), (settings.cafeMenuDecorSlotId, typeof(View.DecorViewCompCafeMenuAlert)), (settings.campLodgeDecorSlotId, typeof(View.DecorViewCompCampLodgeAlert)),
+                (settings.sanctuaryBarnDecorSlotId, typeof(View.DecorViewCompSanctuaryBarnItemReceiver)), (settings.sanctuaryFenceDecorSlotId, typeof(View.DecorViewCompSanctuaryFenceButton)), (settings.cafeTruckDecorSlotId, typeof(View.DecorViewCompStory)), (CafeCampfireDecorSlotData.Id, typeof(View.DecorViewCompStory)) }
+                .Concat(Enumerable.Range(1, 6).Select(i => ("CafeTable" + i + "DecorSlotData", typeof(View.DecorViewCompCafeTableCooking))))
+                .Concat(Enumerable.Range(1, 3).Select(i => ("CampTent" + i + "DecorSlotData", typeof(View.DecorViewCompCamping))))
+                .Concat(new[] { settings.sanctuaryPot1DecorSlotId, settings.sanctuaryPot2DecorSlotId, settings.sanctuaryPot3DecorSlotId, settings.sanctuaryPot4DecorSlotId }.SelectMany(slot => pot.Select(comp => (slot, comp))))
+                .Concat(new[] { settings.sanctuaryMaker1DecorSlotId, settings.sanctuaryMaker2DecorSlotId }.SelectMany(slot => maker.Select(comp => (slot, comp))))
+                .Concat(new[] { settings.sanctuaryHatchery1DecorSlotId, settings.sanctuaryHatchery2DecorSlotId }.SelectMany(slot => hatchery.Select(comp => (slot, comp)))))
             {
                 foreach (string decorId in DecorSlotData.GetDecorSlotByTemplateId(slotId).decorTemplateIds)
                 {

@@ -50,10 +50,12 @@ namespace Miraren.TravellersCafe.View
         }
 
         /// <summary>
-        /// A blank prefab has no parts: the part that takes the decor's taps is made here, a tap raising the decor's click.
+        /// A blank prefab has no parts: the part that takes the decor's taps is made here, a tap raising the decor's click,
+        /// and the decor's animator.
         /// </summary>
-        public void AddSelectableObj()
+        public void AddParts()
         {
+            anim = gameObject.AddComponent<Animator>();
             selectableObj = new GameObject("SelectableObj").AddComponent<SelectableObject>();
             selectableObj.gameObject.AddComponent<BoxCollider2D>();
             selectableObj.transform.SetParent(transform, false);

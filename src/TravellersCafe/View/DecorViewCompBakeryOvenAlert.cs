@@ -7,7 +7,6 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorViewCompBakeryOvenAlert : DecorViewCompUIIcon
     {
-        public GameObject iconInstance;
         public int updateFrameCount;
 
         /// <summary>

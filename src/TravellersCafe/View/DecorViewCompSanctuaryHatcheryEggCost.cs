@@ -8,8 +8,15 @@ namespace Miraren.TravellersCafe.View
     public class DecorViewCompSanctuaryHatcheryEggCost : DecorViewCompUIIcon
     {
         public SkyAssetPrefab flippedIconPrefab;
-        public GameObject iconInstance;
-        public SkyAssetPrefab iconPrefab;
-        public Transform locIcon;
+
+        /// <summary>
+        /// A blank prefab has no parts: the icon is a blank one (its cost list and its can-hatch mark), flipped the same.
+        /// </summary>
+        protected override void Awake()
+        {
+            base.Awake();
+            iconPrefab = iconPrefab ?? new SkyAssetPrefab(AssetLoadType.Addressable, "sanctuary/icons/prefabs", "Icon_SanctuaryHatcheryEggCost") { components = new[] { typeof(UI.MetaUI.UIAnchor), typeof(UI.UIObjectPool) } };
+            flippedIconPrefab = flippedIconPrefab ?? iconPrefab;
+        }
     }
 }

@@ -7,6 +7,13 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorViewCompSanctuaryMakerCrafting : DecorViewCompUIIcon
     {
-        public GameObject iconInstance;
+        /// <summary>
+        /// A blank prefab has no parts: the icon is a blank one.
+        /// </summary>
+        protected override void Awake()
+        {
+            base.Awake();
+            iconPrefab = iconPrefab ?? new SkyAssetPrefab(AssetLoadType.Addressable, "sanctuary/icons/prefabs", "Icon_SanctuaryMakerCrafting") { component = typeof(SanctuaryMakerCraftingView) };
+        }
     }
 }

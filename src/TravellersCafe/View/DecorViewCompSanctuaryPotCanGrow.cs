@@ -7,6 +7,14 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorViewCompSanctuaryPotCanGrow : DecorViewCompUIIcon
     {
-        public GameObject iconInstance;
+        /// <summary>
+        /// A blank prefab has no parts: the icon is a blank button.
+        /// </summary>
+        protected override void Awake()
+        {
+            base.Awake();
+            isIconButton = true;
+            iconPrefab = iconPrefab ?? new SkyAssetPrefab(AssetLoadType.Addressable, "sanctuary/icons/prefabs", "Icon_SanctuaryPotCanGrow") { component = typeof(UICafeObjectButton) };
+        }
     }
 }

@@ -7,7 +7,6 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorViewCompSanctuaryPotGrowItem : DecorViewCompChildObject
     {
-        public GameObject childInstance;
 
         public string GrowItemId { get; set; }
         public int GrowTier { get; set; }

@@ -7,6 +7,14 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class DecorViewCompStory : DecorViewCompUIIcon
     {
-        public GameObject iconInstance;
+        /// <summary>
+        /// A blank prefab has no parts: the icon is a blank start-story button.
+        /// </summary>
+        protected override void Awake()
+        {
+            base.Awake();
+            isIconButton = true;
+            iconPrefab = iconPrefab ?? new SkyAssetPrefab(AssetLoadType.Addressable, "story/icons/prefabs", "Icon_StartNextStory") { components = new[] { typeof(UICafeObjectButton), typeof(StartNextStoryButton) } };
+        }
     }
 }

@@ -41,7 +41,7 @@ namespace Miraren.TravellersCafe.View
                 decorView.transform.SetParent(transform, false);
                 decorView.instanceId = slotId;
                 objectViews[slotId] = decorView;
-                decorView.AddSelectableObj();
+                decorView.AddParts();
                 decorView.SetComps(game, GetComponentInParent<CoreGameView>(), DecorData.GetDecorById(game.GetDecorSlot(slotId)?.curDecorId)?.decorViewComps ?? new System.Type[0]);
             }
         }

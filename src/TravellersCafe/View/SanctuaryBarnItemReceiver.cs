@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The barn's count of items, changing as items fly in or out.
     /// </summary>
-    public class SanctuaryBarnItemReceiver : MonoBehaviour
+    public partial class SanctuaryBarnItemReceiver : MonoBehaviour
     {
         public UIAnchor anchorIcon;
         public UITextInt countText;

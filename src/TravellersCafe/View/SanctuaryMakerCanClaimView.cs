@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A sanctuary maker's icon when a crafted item can be claimed.
     /// </summary>
-    public class SanctuaryMakerCanClaimView : MonoBehaviour
+    public partial class SanctuaryMakerCanClaimView : MonoBehaviour
     {
         public UIObjectPool itemInfoPool;
     }

@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A sanctuary maker's icon while it crafts: what it crafts and the time left.
     /// </summary>
-    public class SanctuaryMakerCraftingView : MonoBehaviour
+    public partial class SanctuaryMakerCraftingView : MonoBehaviour
     {
         public UIProgressBar timerBar;
         public UITimer uiTimer;

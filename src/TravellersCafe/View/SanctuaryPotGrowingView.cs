@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A sanctuary pot's icon while its item grows: what grows and the time left.
     /// </summary>
-    public class SanctuaryPotGrowingView : MonoBehaviour
+    public partial class SanctuaryPotGrowingView : MonoBehaviour
     {
         public UIProgressBar timerBar;
         public UITimer uiTimer;

@@ -8,7 +8,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The button over a decor or unit that starts the next story once its requirement is met, with the progress towards it.
     /// </summary>
-    public class StartNextStoryButton : MonoBehaviour
+    public partial class StartNextStoryButton : MonoBehaviour
     {
         public GameObject completedPanel;
         public GameObject incompletePanel;
