@@ -254,13 +254,28 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_28_RecipePriceIsAcornsPerSecondTimesCookSeconds()
+        public void TC_28_RecipePriceIsAcornsPerSecondTimesCookSecondsAndTheMenuAlertWaitsForTheTutorial()
         {
             CoreGameScene scene = StartCafe();
             CafeRecipeData pancake = CafeRecipeData.GetRecipeById("PancakeRecipeData");
             long expected = (scene.game.GetAcornsPerSecByRecipeId(pancake.templateId) * pancake.cookSec).RoundToInt();
             Assert.True(expected > 0);
             Assert.Equal(expected, scene.game.GetRecipeSellPrice(pancake.templateId).dropCount.RoundToLong());
+
+            // The menu's alert (a recipe can be unlocked) stays hidden until the basic tutorial is done.
+            Assert.Contains(CafeRecipeData.GetAllRecipes(), recipe => scene.game.IsCanUnlockRecipe(recipe.templateId));
+            DecorViewCompCafeMenuAlert alert = scene.view.GetDecorSlotView(CoreGameSettings.GetSettings().cafeMenuDecorSlotId).GetDecorViewComp<DecorViewCompCafeMenuAlert>();
+            for (int i = 0; i < 12; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.False(alert.anchorAlert.IsHaveChild);
+            scene.game.tutorialManager.SetTutorialComplete(CoreGameSettings.GetSettings().lastBasicTutorialId);
+            for (int i = 0; i < 12; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.True(alert.anchorAlert.IsHaveChild);
         }
             [Fact]
         public void TC_12_TwoHundredFiftySecondsLeftCostFiveGemsAndAFullPotRefusesSeeds()

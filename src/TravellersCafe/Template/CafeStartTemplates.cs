@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Miraren.TravellersCafe.Core;
 using UnityEngine;
@@ -51,22 +52,40 @@ namespace Miraren.TravellersCafe.Template
             CafeEventsStartTemplates.Register();
             // The view comps the slots' decor prefabs carry (tips, alerts, the food cooking on a table, what grows, is made or
             // hatched in the sanctuary, who camps in a tent, a story's start).
-            System.Type[] pot = { typeof(View.DecorViewCompSanctuaryPotCanGrow), typeof(View.DecorViewCompSanctuaryPotCanHarvest), typeof(View.DecorViewCompSanctuaryPotGrowItem), typeof(View.DecorViewCompSanctuaryPotGrowing) };
-            System.Type[] maker = { typeof(View.DecorViewCompSanctuaryMakerCanClaim), typeof(View.DecorViewCompSanctuaryMakerCrafting) };
-            System.Type[] hatchery = { typeof(View.DecorViewCompSanctuaryHatcheryChildEgg), typeof(View.DecorViewCompSanctuaryHatcheryEggCost) };
-            foreach ((string slotId, System.Type comp) in new[] { (settings.cafeTruckDecorSlotId, typeof(View.DecorViewCompCafeTips)), (settings.bakeryWindmillDecorSlotId, typeof(View.DecorViewCompBakeryWindmillTips)), (settings.bakeryOvenDecorSlotId, typeof(View.DecorViewCompBakeryOvenAlert)), (settings.cafeMenuDecorSlotId, typeof(View.DecorViewCompCafeMenuAlert)), (settings.campLodgeDecorSlotId, typeof(View.DecorViewCompCampLodgeAlert)),
-                (settings.sanctuaryBarnDecorSlotId, typeof(View.DecorViewCompSanctuaryBarnItemReceiver)), (settings.sanctuaryFenceDecorSlotId, typeof(View.DecorViewCompSanctuaryFenceButton)), (settings.cafeTruckDecorSlotId, typeof(View.DecorViewCompStory)), (CafeCampfireDecorSlotData.Id, typeof(View.DecorViewCompStory)) }
-                .Concat(Enumerable.Range(1, 6).Select(i => ("CafeTable" + i + "DecorSlotData", typeof(View.DecorViewCompCafeTableCooking))))
-                .Concat(Enumerable.Range(1, 3).Select(i => ("CampTent" + i + "DecorSlotData", typeof(View.DecorViewCompCamping))))
-                .Concat(new[] { settings.sanctuaryPot1DecorSlotId, settings.sanctuaryPot2DecorSlotId, settings.sanctuaryPot3DecorSlotId, settings.sanctuaryPot4DecorSlotId }.SelectMany(slot => pot.Select(comp => (slot, comp))))
-                .Concat(new[] { settings.sanctuaryMaker1DecorSlotId, settings.sanctuaryMaker2DecorSlotId }.SelectMany(slot => maker.Select(comp => (slot, comp))))
-                .Concat(new[] { settings.sanctuaryHatchery1DecorSlotId, settings.sanctuaryHatchery2DecorSlotId }.SelectMany(slot => hatchery.Select(comp => (slot, comp)))))
+            Dictionary<string, System.Type[]> slotComps = new Dictionary<string, System.Type[]>
             {
-                foreach (string decorId in DecorSlotData.GetDecorSlotByTemplateId(slotId).decorTemplateIds)
-                {
-                    DecorData decor = DecorData.GetDecorById(decorId);
-                    decor.decorViewComps = decor.decorViewComps.Append(comp).ToArray();
-                }
+                { settings.cafeTruckDecorSlotId, new[] { typeof(View.DecorViewCompCafeTips), typeof(View.DecorViewCompStory) } },
+                { CafeCampfireDecorSlotData.Id, new[] { typeof(View.DecorViewCompStory) } },
+                { settings.cafeMenuDecorSlotId, new[] { typeof(View.DecorViewCompCafeMenuAlert) } },
+                { settings.bakeryWindmillDecorSlotId, new[] { typeof(View.DecorViewCompBakeryWindmillTips) } },
+                { settings.bakeryOvenDecorSlotId, new[] { typeof(View.DecorViewCompBakeryOvenAlert) } },
+                { settings.campLodgeDecorSlotId, new[] { typeof(View.DecorViewCompCampLodgeAlert) } },
+                { settings.sanctuaryBarnDecorSlotId, new[] { typeof(View.DecorViewCompSanctuaryBarnItemReceiver) } },
+                { settings.sanctuaryFenceDecorSlotId, new[] { typeof(View.DecorViewCompSanctuaryFenceButton) } },
+            };
+            for (int i = 1; i <= 6; i++)
+            {
+                slotComps["CafeTable" + i + "DecorSlotData"] = new[] { typeof(View.DecorViewCompCafeTableCooking) };
+            }
+            for (int i = 1; i <= 3; i++)
+            {
+                slotComps["CampTent" + i + "DecorSlotData"] = new[] { typeof(View.DecorViewCompCamping) };
+            }
+            foreach (string pot in new[] { settings.sanctuaryPot1DecorSlotId, settings.sanctuaryPot2DecorSlotId, settings.sanctuaryPot3DecorSlotId, settings.sanctuaryPot4DecorSlotId })
+            {
+                slotComps[pot] = new[] { typeof(View.DecorViewCompSanctuaryPotCanGrow), typeof(View.DecorViewCompSanctuaryPotCanHarvest), typeof(View.DecorViewCompSanctuaryPotGrowItem), typeof(View.DecorViewCompSanctuaryPotGrowing) };
+            }
+            foreach (string maker in new[] { settings.sanctuaryMaker1DecorSlotId, settings.sanctuaryMaker2DecorSlotId })
+            {
+                slotComps[maker] = new[] { typeof(View.DecorViewCompSanctuaryMakerCanClaim), typeof(View.DecorViewCompSanctuaryMakerCrafting) };
+            }
+            foreach (string hatchery in new[] { settings.sanctuaryHatchery1DecorSlotId, settings.sanctuaryHatchery2DecorSlotId })
+            {
+                slotComps[hatchery] = new[] { typeof(View.DecorViewCompSanctuaryHatcheryChildEgg), typeof(View.DecorViewCompSanctuaryHatcheryEggCost) };
+            }
+            foreach (DecorData decor in DecorData.GetAll())
+            {
+                decor.decorViewComps = slotComps.TryGetValue(decor.decorSlotId ?? "", out System.Type[] comps) ? comps : decor.decorViewComps;
             }
         }
 

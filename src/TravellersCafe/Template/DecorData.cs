@@ -38,6 +38,11 @@ namespace Miraren.TravellersCafe.Template
             templateIdToDecor[decor.templateId] = decor;
         }
 
+        public static IEnumerable<DecorData> GetAll()
+        {
+            return templateIdToDecor.Values;
+        }
+
         public static DecorData GetDecorById(string templateId)
         {
             if (templateId == null)
