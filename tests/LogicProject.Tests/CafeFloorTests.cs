@@ -271,13 +271,28 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_28_RecipePriceIsAcornsPerSecondTimesCookSeconds()
+        public void TC_28_RecipePriceIsAcornsPerSecondTimesCookSecondsAndTheMenuAlertWaitsForTheTutorial()
         {
             CoreGameScene scene = StartCafe();
             CafeRecipeData pancake = CafeRecipeData.GetRecipeById("PancakeRecipeData");
             long expected = (scene.game.GetAcornsPerSecByRecipeId(pancake.templateId) * pancake.cookSec).RoundToInt();
             Assert.True(expected > 0);
             Assert.Equal(expected, scene.game.GetRecipeSellPrice(pancake.templateId).dropCount.RoundToLong());
+
+            // The menu's alert (a recipe can be unlocked) stays hidden until the basic tutorial is done.
+            Assert.Contains(CafeRecipeData.GetAllRecipes(), recipe => scene.game.IsCanUnlockRecipe(recipe.templateId));
+            DecorViewCompCafeMenuAlert alert = scene.view.GetDecorSlotView(CoreGameSettings.GetSettings().cafeMenuDecorSlotId).GetDecorViewComp<DecorViewCompCafeMenuAlert>();
+            for (int i = 0; i < 12; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.False(alert.anchorAlert.IsHaveChild);
+            scene.game.tutorialManager.SetTutorialComplete(CoreGameSettings.GetSettings().lastBasicTutorialId);
+            for (int i = 0; i < 12; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.True(alert.anchorAlert.IsHaveChild);
         }
             [Fact]
         public void TC_12_TwoHundredFiftySecondsLeftCostFiveGemsAndAFullPotRefusesSeeds()
@@ -518,9 +533,14 @@ namespace LogicProject.Tests
             Assert.Equal(10, scene.game.GetTotalTips(SpecType.ACORN));
             Assert.InRange((ServerTimeSubManager.serverTimeUtc - truck.lastActivateAt).TotalSeconds, 29.5, 31);
 
+            // The truck's tip jar shows the 120 on its decor view; its tap opens the claim, claimed with an ad.
             truck.SetDataStoreValue(CoreGameExtension.GetDataKeyTipsCache(SpecType.ACORN), 120L);
             long acorns = scene.game.GetResourceCount(SpecType.ACORN);
-            scene.view.OnViewEventDecorTipsClaimed(truck, true);
+            EngineLoop.RunFrame(1.1f);
+            DecorViewCompCafeTips jar = scene.view.GetDecorSlotView(truck.templateId).GetDecorViewComp<DecorViewCompCafeTips>();
+            Assert.Equal(120, jar.tipsButton.uiTips.Chest.dropCount.RoundToInt());
+            jar.tipsButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.IsType<CafeTipsClaimView>(global::Miraren.UI.MetaUI.UIOverlayController.instance.GetFrontOverlay()).claimWithAdsButton.onClick.Invoke();
             for (int i = 0; i < 100; i++)
             {
                 EngineLoop.RunFrame(0.1f);
@@ -537,7 +557,11 @@ namespace LogicProject.Tests
             DecorData.GetDecorById(ovenSlot.curDecorId).perks.Add(new LootData.Chest(SpecType.PERK_BAKE_MULTIPLE_TIMES_UNLOCK, 2));
             scene.game.partialPerkCache.Clear();
             scene.game.ModifyResourceCount(SpecType.FLOUR, 25 - scene.game.GetResourceCount(SpecType.FLOUR));
-            scene.view.ViewEventDecorClicked(EventDataPool.instance.GetViewEventDecorClickedData(ovenSlot));
+            // The oven's alert shows it can bake, and a tap on the oven's decor view opens the oven.
+            EngineLoop.RunFrame(0.1f);
+            DecorView ovenView = scene.view.GetDecorSlotView(ovenSlot.templateId);
+            Assert.True(ovenView.GetDecorViewComp<DecorViewCompBakeryOvenAlert>().iconInstance.GetComponent<BakeryOvenAlert>().bakeIcon.activeSelf);
+            ovenView.selectableObj.onClick.Invoke();
             BakeryBakeBreadView oven = Assert.IsType<BakeryBakeBreadView>(global::Miraren.UI.MetaUI.UIOverlayController.instance.GetFrontOverlay());
             EngineLoop.RunFrame(0.1f);
 

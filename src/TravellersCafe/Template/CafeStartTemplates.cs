@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Miraren.TravellersCafe.Core;
 using UnityEngine;
@@ -49,6 +50,43 @@ namespace Miraren.TravellersCafe.Template
             CafeFloorStartTemplates.Register();
             CafeProgressionStartTemplates.Register();
             CafeEventsStartTemplates.Register();
+            // The view comps the slots' decor prefabs carry (tips, alerts, the food cooking on a table, what grows, is made or
+            // hatched in the sanctuary, who camps in a tent, a story's start).
+            Dictionary<string, System.Type[]> slotComps = new Dictionary<string, System.Type[]>
+            {
+                { settings.cafeTruckDecorSlotId, new[] { typeof(View.DecorViewCompCafeTips), typeof(View.DecorViewCompStory) } },
+                { CafeCampfireDecorSlotData.Id, new[] { typeof(View.DecorViewCompStory) } },
+                { settings.cafeMenuDecorSlotId, new[] { typeof(View.DecorViewCompCafeMenuAlert) } },
+                { settings.bakeryWindmillDecorSlotId, new[] { typeof(View.DecorViewCompBakeryWindmillTips) } },
+                { settings.bakeryOvenDecorSlotId, new[] { typeof(View.DecorViewCompBakeryOvenAlert) } },
+                { settings.campLodgeDecorSlotId, new[] { typeof(View.DecorViewCompCampLodgeAlert) } },
+                { settings.sanctuaryBarnDecorSlotId, new[] { typeof(View.DecorViewCompSanctuaryBarnItemReceiver) } },
+                { settings.sanctuaryFenceDecorSlotId, new[] { typeof(View.DecorViewCompSanctuaryFenceButton) } },
+            };
+            for (int i = 1; i <= 6; i++)
+            {
+                slotComps["CafeTable" + i + "DecorSlotData"] = new[] { typeof(View.DecorViewCompCafeTableCooking) };
+            }
+            for (int i = 1; i <= 3; i++)
+            {
+                slotComps["CampTent" + i + "DecorSlotData"] = new[] { typeof(View.DecorViewCompCamping) };
+            }
+            foreach (string pot in new[] { settings.sanctuaryPot1DecorSlotId, settings.sanctuaryPot2DecorSlotId, settings.sanctuaryPot3DecorSlotId, settings.sanctuaryPot4DecorSlotId })
+            {
+                slotComps[pot] = new[] { typeof(View.DecorViewCompSanctuaryPotCanGrow), typeof(View.DecorViewCompSanctuaryPotCanHarvest), typeof(View.DecorViewCompSanctuaryPotGrowItem), typeof(View.DecorViewCompSanctuaryPotGrowing) };
+            }
+            foreach (string maker in new[] { settings.sanctuaryMaker1DecorSlotId, settings.sanctuaryMaker2DecorSlotId })
+            {
+                slotComps[maker] = new[] { typeof(View.DecorViewCompSanctuaryMakerCanClaim), typeof(View.DecorViewCompSanctuaryMakerCrafting) };
+            }
+            foreach (string hatchery in new[] { settings.sanctuaryHatchery1DecorSlotId, settings.sanctuaryHatchery2DecorSlotId })
+            {
+                slotComps[hatchery] = new[] { typeof(View.DecorViewCompSanctuaryHatcheryChildEgg), typeof(View.DecorViewCompSanctuaryHatcheryEggCost) };
+            }
+            foreach (DecorData decor in DecorData.GetAll())
+            {
+                decor.decorViewComps = slotComps.TryGetValue(decor.decorSlotId ?? "", out System.Type[] comps) ? comps : decor.decorViewComps;
+            }
         }
 
         static RoomData AddRoom(string roomId, int index)
