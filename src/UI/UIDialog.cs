@@ -66,13 +66,12 @@ namespace Miraren.UI.MetaUI
         }
 
         /// <summary>
-        /// Makes a closed overlay of this prefab under convertTransform (the overlay layer for null); the caller opens
-        /// it. pushPop and addingVariant are how the real prefab is stacked and dressed, which a blank one ignores.
+        /// Makes a closed overlay of this prefab under convertTransform (the overlay layer for null), active as its prefab
+        /// is, so that what its Initialize starts runs; the caller opens it. pushPop and addingVariant are how the real prefab is stacked and dressed, which a blank one ignores.
         /// </summary>
         public T CreateOverlay<T>(SkyAssetPrefab prefab, Transform convertTransform = null, bool pushPop = false, string addingVariant = null) where T : UIOverlay
         {
             T overlay = new GameObject(prefab?.prefabAssetName ?? typeof(T).Name).AddComponent<T>();
-            overlay.gameObject.SetActive(false);
             overlay.transform.SetParent(convertTransform ?? MetaManager.MetaView.GetSubView<View.OverlaySubView>().transform, false);
             return overlay;
         }

@@ -84,6 +84,11 @@ namespace UnityEngine
             pixels = new byte[width * height * 4];
         }
 
+        /// <summary>A blank texture, as a load of missing art makes it.</summary>
+        Texture2D() : this(0, 0)
+        {
+        }
+
         /// <summary>Copies the source rect of the active render texture to (destX, destY); nothing is drawn into render textures, so the copied pixels are clear.</summary>
         public void ReadPixels(Rect source, int destX, int destY)
         {

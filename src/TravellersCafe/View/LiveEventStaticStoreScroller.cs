@@ -26,7 +26,7 @@ namespace Miraren.TravellersCafe.View
         void Awake()
         {
             scroller ??= gameObject.AddComponent<EnhancedScroller>();
-            lineViewPrefab ??= new GameObject("LineView").AddComponent<DelayLineCellView>();
+            lineViewPrefab ??= new GameObject("LineView", typeof(RectTransform)).AddComponent<DelayLineCellView>();
             cellViewPool ??= gameObject.AddComponent<UIObjectPool>();
             itemChestPool ??= cellViewPool;
         }

@@ -19,6 +19,11 @@ namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice
         public Vector2Int Pos { get; set; }
         public AssetData CrackMaskAsset { get; set; }
 
+        /// <summary>
+        /// A blank prefab has no parts: the sprites, crack mask and animator are made here.
+        /// </summary>
+        void Awake() => BlankPrefabParts.Add(this);
+
         public void OnButtonClick() => onButtonClick?.Invoke();
 
         public void Initialize(HarvestSpiceMapView mapView, HarvestSpiceGrid grid) => HarvestSpiceGridViewController.Initialize(mapView, this, grid);
