@@ -78,10 +78,10 @@ namespace Miraren.TravellersCafe.View
                     var button = comp.iconInstance.GetComponent<UICafeObjectButton>();
                     if (button != null)
                     {
-                        // The removal before adding is meant to avoid double handlers on repeat
-                        // calls, though a fresh lambda does not match an earlier one.
+                        // Assigning replaces the handler of an earlier call, so a remade icon
+                        // answers a tap once.
                         button.onClick -= () => { OnButtonClick(game, gameView, comp); };
-                        button.onClick += () => { OnButtonClick(game, gameView, comp); };
+                        button.onClick = () => { OnButtonClick(game, gameView, comp); };
                     }
                 }
                 // Moved onto the anchor each time, so a mirrored locIcon takes effect on the next
