@@ -41,7 +41,7 @@ namespace Miraren.AdorableGarden.Core
             hud.AddButton(switchButton);
             switchButton.OnInitialize(houseView.Game, houseView);
             hud.AddButton(AddPart<ToGardenHudButton>(houseView.transform, "ToGardenHudButton"));
-            ResourcesSubView resources = AddPart<ResourcesSubView>(houseView.transform, "ResourcesSubView");
+            ResourcesSubView resources = AddResources(houseView.Game, houseView);
             resources.anim = resources.gameObject.AddComponent<Animator>();
             resources.gameObject.AddComponent<CanvasGroup>();
             AddPart<ObjectPoolSubView>(houseView.transform, "ObjectPoolSubView");

@@ -1,3 +1,4 @@
+using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.View;
 using Miraren.UI;
 using UnityEngine;
@@ -15,11 +16,7 @@ namespace Miraren.AdorableGarden.Core
         /// </summary>
         void AddGardenResources(HeadsUpDisplaySubView hud)
         {
-            ResourcesSubView resources = AddPart<ResourcesSubView>(context.View.transform, "ResourcesSubView");
-            resources.anchorResourceViews = AddPart<UIAnchor>(resources.transform, "AnchorResourceViews");
-            resources.hiddenResourcePrefab = new SkyAssetPrefab(AssetLoadType.AssetBundle, "ui/resources", "ResourceViewHidden");
-            resources.hiddenResourceParent = resources.transform;
-            resources.Initialize(context.Game, context.View);
+            AddResources(context.Game, context.View);
             PetHudButton petButton = AddPart<PetHudButton>(hud.transform, "PetHudButton");
             petButton.TooltipPosition = (RectTransform)new GameObject("TooltipPosition", typeof(RectTransform)).transform;
             petButton.TooltipPosition.SetParent(petButton.transform, false);
@@ -34,6 +31,20 @@ namespace Miraren.AdorableGarden.Core
             context.Game.ModelEventPetEventIdChanged += petButton.OnModelEventPetEventIdChanged;
             context.Game.ModelEventPlayerStatUpdated += petButton.OnModelEventPlayerStatUpdated;
             context.Game.ModelEventResourceUpdated += petButton.OnModelEventResourceUpdated;
+        }
+
+        /// <summary>
+        /// A game view's resource counters, initialized: the list view's anchor and the prefab and parent of the
+        /// hidden views.
+        /// </summary>
+        ResourcesSubView AddResources(BaseGame game, BaseGameView view)
+        {
+            ResourcesSubView resources = AddPart<ResourcesSubView>(view.transform, "ResourcesSubView");
+            resources.anchorResourceViews = AddPart<UIAnchor>(resources.transform, "AnchorResourceViews");
+            resources.hiddenResourcePrefab = new SkyAssetPrefab(AssetLoadType.AssetBundle, "ui/resources", "ResourceViewHidden");
+            resources.hiddenResourceParent = resources.transform;
+            resources.Initialize(game, view);
+            return resources;
         }
     }
 }
