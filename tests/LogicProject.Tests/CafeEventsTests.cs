@@ -96,11 +96,11 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
-        /// Picks the store item in the overlay and accepts its buy dialog.
+        /// Clicks the store item's cell in the overlay's store grid and accepts its buy dialog.
         /// </summary>
         static void BuyStoreItem(LiveEventStaticStoreOverlay overlay, string offerId)
         {
-            overlay.OnStoreItemSelected(offerId);
+            overlay.storeScroller.GetActiveCellView(offerId).OnButtonClick();
             EngineLoop.RunFrame(0.3f);
             MetaManager.MetaView.GetComponentsInChildren<StoreBuyConfirmDialog>().First(dialog => dialog.isOpen).OnAcceptButtonClick();
             EngineLoop.RunFrame(0.3f);
@@ -462,9 +462,11 @@ namespace LogicProject.Tests
             overlay.OnViewDigRequested(digPos);
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(1, map.GetGrid(digPos.x, digPos.y).hp);
+            Assert.NotNull(overlay.mapView.GridViews[digPos.y, digPos.x]);
             overlay.OnViewDigRequested(digPos);
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(0, map.GetGrid(digPos.x, digPos.y).hp);
+            Assert.Null(overlay.mapView.GridViews[digPos.y, digPos.x]);
         }
 
         [Fact]

@@ -541,6 +541,13 @@ namespace LogicProject.Tests
             SpecialGuestBubbleMouseOverlay overlay = MetaManager.MetaView.GetComponentInChildren<SpecialGuestBubbleMouseOverlay>();
             Assert.True(overlay.isOpen);
             Assert.Equal(game.bubbleStates.Count, overlay.barFillPool.GetActiveObjects<ObjectData>().Count);
+            // The slider, started from the middle, moves 100 * speed a second (a step each frame it moves in).
+            Assert.Equal(50f, overlay.barSlider.value);
+            for (int i = 0; i < 3 && overlay.barSlider.value == 50f; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Equal(50 + 10 * (double)game.speed, overlay.barSlider.value, 3);
             EngineLoop.Reset();
         }
 

@@ -31,6 +31,7 @@ namespace Miraren.TravellersCafe.View
             rollMultiButton ??= AddPart<UIButton>("RollMultiButton");
             rollMultiButton.buttonText ??= AddPart<TextMeshProUGUI>("RollMultiText");
             anchorAlertMulti ??= AddPart<UIAnchor>("AnchorAlertMulti");
+            chestOpenBonusPrefab ??= new SkyAssetPrefab(AssetLoadType.Assetbundle, "ui/prefabs", "UIChestOpeningBonusRewardsView");
         }
 
         public override void OnInitialize(LiveEventSeasonData seasonData, bool isLastChance) => LiveEventGachaOverlayController.OnInitialize(Game, GameView, this, seasonData, isLastChance);

@@ -17,6 +17,7 @@ namespace Miraren.TravellersCafe.View
         {
             base.Awake();
             storeScroller ??= AddPart<LiveEventStaticStoreScroller>("StoreScroller");
+            storeScroller.onOfferSelected += OnStoreItemSelected;
         }
 
         public override void OnInitialize(LiveEventSeasonData seasonData, bool isLastChance) => LiveEventStaticStoreOverlayController.OnInitialize(Game, GameView, this, seasonData, isLastChance);

@@ -26,7 +26,12 @@ namespace Miraren.TravellersCafe.View
         void Awake()
         {
             scroller ??= gameObject.AddComponent<EnhancedScroller>();
-            lineViewPrefab ??= new GameObject("LineView", typeof(RectTransform)).AddComponent<DelayLineCellView>();
+            if (lineViewPrefab == null)
+            {
+                lineViewPrefab = new GameObject("LineView", typeof(RectTransform)).AddComponent<DelayLineCellView>();
+                lineViewPrefab.anchorCellViews = new[] { new GameObject("AnchorCellView").AddComponent<UIPoolAnchor>() };
+                lineViewPrefab.anchorCellViews[0].transform.SetParent(lineViewPrefab.transform, false);
+            }
             cellViewPool ??= gameObject.AddComponent<UIObjectPool>();
             itemChestPool ??= cellViewPool;
         }
@@ -59,7 +64,17 @@ namespace Miraren.TravellersCafe.View
         public void Refresh(LiveEventSeasonData seasonData) => LiveEventStaticStoreScrollerController.Refresh(Game, GameView, this, seasonData);
         public override int GetInitialScrollToDataIndex() => LiveEventStaticStoreScrollerController.GetInitialScrollToDataIndex(Game, GameView, this);
         public override int GetTotalDataCount() => LiveEventStaticStoreScrollerController.GetTotalDataCount(Game, GameView, this);
-        public override void InitializeCellView(DelayLineCellView lineView, GameObject cellViewObj, int dataCellIndex) => LiveEventStaticStoreScrollerController.InitializeCellView(Game, GameView, this, lineView, cellViewObj, dataCellIndex);
+        /// <summary>
+        /// A blank prefab's cell is a bare object: it is given the item view, with blank parts.
+        /// </summary>
+        public override void InitializeCellView(DelayLineCellView lineView, GameObject cellViewObj, int dataCellIndex)
+        {
+            if (cellViewObj.GetComponent<LiveEventStaticStoreItemCellView>() == null)
+            {
+                BlankPrefabParts.Add(cellViewObj.AddComponent<LiveEventStaticStoreItemCellView>());
+            }
+            LiveEventStaticStoreScrollerController.InitializeCellView(Game, GameView, this, lineView, cellViewObj, dataCellIndex);
+        }
         public bool IsLoaded() => LiveEventStaticStoreScrollerController.IsLoaded(Game, GameView, this);
         public LiveEventStaticStoreItemCellView GetActiveCellView(string offerId) => LiveEventStaticStoreScrollerController.GetActiveCellView(this, offerId);
 
