@@ -1,3 +1,6 @@
+using Miraren.UI;
+using UnityEngine;
+
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
@@ -25,6 +28,20 @@ namespace Miraren.TravellersCafe.View
 
     public partial class StartNextStoryButton
     {
-        void Awake() => BlankPrefabParts.Add(this);
+        /// <summary>
+        /// Its parts, and the portrait's anchor at the path the completed panel holds it.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+            Transform parent = completedPanel.transform;
+            foreach (string name in "PortraitPanel/Container/Mask/AnchorIcon".Split('/'))
+            {
+                GameObject child = new GameObject(name);
+                child.transform.SetParent(parent, false);
+                parent = child.transform;
+            }
+            parent.gameObject.AddComponent<UIAnchor>();
+        }
     }
 }
