@@ -359,11 +359,13 @@ namespace LogicProject.Tests
         {
             StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                new GameObject("MetaManager").AddComponent<MetaManager>();
+                GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
                 GardenGame game = context.Game;
                 CropFloorDef carrot = GardenTemplate.GetGardenTemplateById(game.gardenTemplateId).cropFloorDefs[0];
                 carrot.costCoeff = new IdleNum(400);
                 carrot.perkDefsValue = Enumerable.Range(0, 5).Select(i => new PerkDef { perk = new LootChest(SpecType.PerkGardeningFloorPrice, new IdleNum(2)), cost = LootChest.ChestGold(new IdleNum(500)) }).ToArray();
+                EngineLoop.RunFrame(1f / 30f);
                 game.UnlockFloorOnly(carrot.defId);
                 game.ModifyPlayerStatInt(PlayerStat.Level, 1);
                 game.GrantLoot(LootChest.ChestGold(new IdleNum(600)));

@@ -47,6 +47,7 @@ namespace Miraren.AdorableGarden.Core
             CreateHouseRoom(houseView, houseSubView);
             CreateMergeHudButton();
             CreateFestivalHudButtons();
+            CreateHudButtons(context.View.GetSubView<HeadsUpDisplaySubView>());
             yardContext.Ai.FirstUpdate();
             houseContext.Ai.FirstUpdate();
         }

@@ -1,0 +1,86 @@
+using Miraren.AdorableGarden.Model;
+using Miraren.AdorableGarden.View;
+using BlankPrefabParts = Miraren.TravellersCafe.View.BlankPrefabParts;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Miraren.AdorableGarden.Core
+{
+    public partial class GardenGameManager
+    {
+        /// <summary>
+        /// The garden HUD's other buttons as its prefab would hold them (where the guides find them):
+        /// quest, auto upgrade, watch-ad boost, perks, gear, neighbours, loot boxes, prestige, race and
+        /// battle pass, each with its parts, its tap and its model events; the to-house button set up
+        /// over the garden; the camera control the auto upgrade scrolls back. The HUD refreshes the
+        /// buttons with a timer (pet, festival, ...) four times a second.
+        /// </summary>
+        void CreateHudButtons(HeadsUpDisplaySubView hud)
+        {
+            GardenGame game = context.Game;
+            GardenGameView view = context.View;
+            CameraSubView cameraSubView = view.GetSubView<CameraSubView>();
+            GardenCameraControl cameraCtrl = AddPart<GardenCameraControl>(cameraSubView.transform, "GardenCameraControl");
+            cameraCtrl.targetCamera = cameraSubView.targetCamera;
+            cameraSubView.cameraCtrl = cameraCtrl;
+            QuestHudButton quest = HudButton<QuestHudButton>(hud);
+            quest.prestigeViewPrefab = new SkyAssetPrefab(AssetLoadType.Resource, "gardengame/ui/prestige/prefabs", "GardenPrestigeView");
+            quest.button.onClick.AddListener(quest.OnButtonClick);
+            quest.OnInitialize(game, view);
+            quest.OnPostInitialize();
+            AutoUpgradeHudButton autoUpgrade = HudButton<AutoUpgradeHudButton>(hud);
+            autoUpgrade.upgradeButton.onPress += autoUpgrade.OnButtonPress;
+            autoUpgrade.upgradeButton.onPressTick += autoUpgrade.OnButtonPressTick;
+            autoUpgrade.upgradeButton.onRelease += autoUpgrade.OnButtonRelease;
+            autoUpgrade.OnInitialize(game, view);
+            AdBoostHudButton adBoost = HudButton<AdBoostHudButton>(hud);
+            adBoost.button.onClick.AddListener(adBoost.OnButtonClick);
+            adBoost.button.gameObject.AddComponent<SkyAssetSpriteRenderer>();
+            adBoost.OnInitialize(game, view);
+            GardenPerksHudButton perks = HudButton<GardenPerksHudButton>(hud);
+            perks.button.onClick.AddListener(perks.OnButtonClick);
+            perks.OnInitialize(game, view);
+            game.ModelEventFloorPerkLvlUp += perks.OnModelEventFloorPerkLvlUp;
+            GearHudButton gear = HudButton<GearHudButton>(hud);
+            gear.button.onClick.AddListener(gear.OnButtonClick);
+            gear.OnInitialize(game, view);
+            NeighborHudButton neighbor = HudButton<NeighborHudButton>(hud);
+            neighbor.button.onClick.AddListener(neighbor.OnButtonClick);
+            foreach (GameObject hidden in new[] { neighbor.activeTimerText.gameObject, neighbor.inactiveTimerText.gameObject, neighbor.adsPanel })
+                hidden.SetActive(false);
+            neighbor.OnInitialize(game, view);
+            LootBoxHudButton lootBox = HudButton<LootBoxHudButton>(hud);
+            lootBox.viewPrefab = new SkyAssetPrefab(AssetLoadType.AssetBundle, "ui/prefabs", "LootBoxSelectView");
+            lootBox.button.onClick.AddListener(lootBox.OnButtonClick);
+            lootBox.OnInitialize(game, view);
+            game.ModelEventResourceUpdated += lootBox.OnModelEventResourceUpdated;
+            GardenPrestigeHudButton prestige = HudButton<GardenPrestigeHudButton>(hud);
+            prestige.viewPrefab = quest.prestigeViewPrefab;
+            prestige.button.onClick.AddListener(prestige.OnButtonClick);
+            prestige.OnInitialize(game, view);
+            RaceHudButton race = HudButton<RaceHudButton>(hud);
+            race.button.onClick.AddListener(race.OnButtonClick);
+            race.OnInitialize(game, view);
+            game.ModelEventAuxRaceUpdated += race.OnModelEventAuxRaceUpdated;
+            game.ModelEventRaceJournalUpdated += race.OnModelEventRaceJournalUpdated;
+            BattlePassHudButton battlePass = HudButton<BattlePassHudButton>(hud);
+            battlePass.gameObject.AddComponent<ObjectData>();
+            battlePass.gameObject.AddComponent<Button>().onClick.AddListener(battlePass.OnButtonClick);
+            battlePass.OnInitialize(game, view);
+            ToHouseHudButton toHouse = BlankPrefabParts.Add(hud.GetButton<ToHouseHudButton>());
+            toHouse.button.onClick.AddListener(toHouse.OnButtonClick);
+            toHouse.Initialize(game, view);
+            hud.fourFPSUpdates.AddRange(new System.Action[] { adBoost.OnUpdateFourFPS, neighbor.OnUpdateFourFPS, race.OnUpdateFourFPS, battlePass.OnUpdateFourFPS, hud.GetButton<PetHudButton>().OnUpdateFourFPS, hud.GetButton<FestivalHudButtons>().OnUpdateFourFPS });
+        }
+
+        /// <summary>
+        /// A HUD button of a blank prefab, with its parts, on the HUD.
+        /// </summary>
+        static T HudButton<T>(HeadsUpDisplaySubView hud) where T : Component
+        {
+            T button = BlankPrefabParts.Add(AddPart<T>(hud.transform, typeof(T).Name));
+            hud.AddButton(button);
+            return button;
+        }
+    }
+}
