@@ -190,10 +190,17 @@ namespace LogicProject.Tests
             StartTests.Run(() =>
             {
                 GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
                 EngineLoop.RunFrame(0.25f);
-                Quest[] quests = context.Game.cachedQuests;
-                Assert.Equal(3, quests.Length);
-                Assert.Equal((SpecType.Honey, 30.0), (quests[0].rewardChoice.rewards[0].specType, (double)quests[0].rewardChoice.rewards[0].dropCount));
+                QuestHudButton questButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<QuestHudButton>();
+                Assert.Equal((SpecType.Honey, 30.0), (questButton.rewardInfo.Chest.specType, (double)questButton.rewardInfo.Chest.dropCount));
+                double honey = (double)game.GetResourceCount(SpecType.Honey);
+                game.questManager.quest.curProgress = game.questManager.quest.tgtProgress;
+                questButton.button.onClick.Invoke();
+                EngineLoop.RunFrame(0.25f);
+                Assert.Equal(honey + 30, (double)game.GetResourceCount(SpecType.Honey));
+                Assert.Equal((SpecType.Honey, 40.0), (questButton.rewardInfo.Chest.specType, (double)questButton.rewardInfo.Chest.dropCount));
+                Quest[] quests = game.cachedQuests;
                 Assert.Equal((SpecType.Honey, 50.0), (quests[2].rewardChoice.rewards[0].specType, (double)quests[2].rewardChoice.rewards[0].dropCount));
             });
         }

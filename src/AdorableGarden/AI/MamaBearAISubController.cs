@@ -31,7 +31,7 @@ namespace Miraren.AdorableGarden.AI
 
             LootChoice picked = rewardState.choice[selectIndex];
             LootChest cost = null;
-            if (picked.costOptions.Length > 0)
+            if (picked.GetCostCount() > 0)
             {
                 cost = Array.Find(picked.costOptions, option => game.IsHaveEnough(option));
                 if (cost == null)

@@ -13,7 +13,7 @@ namespace Miraren.AdorableGarden.Loot
         public LootChoice(LootChest[] rewards, LootChest[] costOptions = null, SkyAssetPrefab rewardPrefab = null)
         {
             this.rewards = rewards ?? new LootChest[0];
-            this.costOptions = costOptions ?? new LootChest[0];
+            this.costOptions = costOptions;
             this.rewardPrefab = rewardPrefab;
         }
 
@@ -37,7 +37,7 @@ namespace Miraren.AdorableGarden.Loot
 
         public int GetCostCount()
         {
-            return costOptions.Length;
+            return costOptions?.Length ?? 0;
         }
 
         public LootChest GetCost(int index)
