@@ -72,7 +72,7 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(1f / 30f);
 
             Assert.Equal(settings.campRoomId, scene.game.GetRoomByUnit(aiUnit.unit).templateId);
-            Assert.Empty(scene.game.GetRoomByTemplateId(settings.cafeRoomId).units);
+            Assert.DoesNotContain(aiUnit.unit, scene.game.GetRoomByTemplateId(settings.cafeRoomId).units);
             Assert.Equal(scene.view.GetPlacementPointById("CampRoomDataToCafeRoomData").GetPositionInRoomSpace(), aiUnit.unit.pos);
             Assert.NotEqual(AIActionStatus.Done, sequence.status);
             EngineLoop.RunFrame(1f / 30f);

@@ -486,7 +486,7 @@ namespace LogicProject.Tests
             RunSeconds(0.5f);
             Assert.IsType<UnitStateWheatLionPerform>(lion.unitState);
 
-            Unit payer = scene.game.GetUnitByInstanceId(scene.ai.CreateNewGuest());
+            Unit payer = scene.game.GetUnitByInstanceId(scene.ai.CreateNewGuest("Rabbit01GuestUnitData"));
             for (int i = 0; i < 32; i++)
             {
                 AIUtil.Pay(scene.ai.context, payer, "CafeTablePickup" + (i % 6), new[] { LootData.Chest.ChestAcorn(10) }, "Table", Item.ItemProperty.Food);

@@ -71,6 +71,7 @@ namespace Miraren.TravellersCafe.Core
             ai.AddSubController(new StoryBeatAISubController());
             ai.AddSubController(ai.tutorialAI);
             ConnectEvents();
+            HireStartingStaff();
             AddEventsSubControllers();
             InitializeHeadsUpDisplay();
             game.isInitialized = true;

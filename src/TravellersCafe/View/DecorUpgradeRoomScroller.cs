@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// One room's upgradeable decor slots, several a line; a selected slot is passed on through onDecorSlotSelected.
     /// </summary>
-    public class DecorUpgradeRoomScroller : DelayScroller
+    public partial class DecorUpgradeRoomScroller : DelayScroller
     {
         public Action<string> onDecorSlotSelected;
 

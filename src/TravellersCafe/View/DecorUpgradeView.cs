@@ -7,7 +7,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The decor upgrade list: one tab a room, each a list of its upgradeable decor slots.
     /// </summary>
-    public class DecorUpgradeView : UIOverlay
+    public partial class DecorUpgradeView : UIOverlay
     {
         public UIAnchor[] anchorUpgradeables;
         public GameObject[] lockIcons;
@@ -17,7 +17,7 @@ namespace Miraren.TravellersCafe.View
         public UITabWidget roomTabBar;
         public string[] roomTemplateIds;
 
-        public int CurTabIndex { get; set; }
+        public int CurTabIndex { get; set; } = -1;
 
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }

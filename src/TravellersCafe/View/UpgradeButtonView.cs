@@ -1,4 +1,5 @@
 using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
 using Miraren.UI;
 using UnityEngine;
 
@@ -26,6 +27,7 @@ namespace Miraren.TravellersCafe.View
             Game = game;
             NextAlertUpdateTime = 0f;
             DelayUpdateCount = 0;
+            button.onClick.AddListener(() => gameView.OnViewEvent(EventDataPool.instance.GetViewEventDecorUpgradeButtonClickedData()));
         }
     }
 }
