@@ -61,7 +61,7 @@ public partial class MetaManager : MonoBehaviour
         gameObject.AddComponent<Miraren.ServerTimeSubManager>();
         gameObject.AddComponent<SkyNotificationsSubManager>();
         new GameObject("AudioSubView", typeof(Miraren.Audio.AudioSubView)).transform.SetParent(viewObject.transform, false);
-        new GameObject("OverlaySubView", typeof(OverlaySubView), typeof(Miraren.UI.OverlayTapToClose)).transform.SetParent(viewObject.transform, false);
+        new GameObject("OverlaySubView", typeof(OverlaySubView), typeof(Miraren.UI.OverlayTapToClose), typeof(Canvas)).transform.SetParent(viewObject.transform, false);
         new GameObject("PopupDialogSubView", typeof(PopupDialogSubView)).transform.SetParent(viewObject.transform, false);
         new GameObject("SystemTextSubView", typeof(SystemTextSubView)).transform.SetParent(viewObject.transform, false);
     }

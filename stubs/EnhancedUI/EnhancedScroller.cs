@@ -43,7 +43,23 @@ namespace EnhancedUI.EnhancedScroller
         float m_scrollPosition;
         Coroutine m_tween;
 
-        public IEnhancedScrollerDelegate Delegate { get; set; }
+        IEnhancedScrollerDelegate m_delegate;
+        bool m_reloadData;
+
+        /// <summary>A new delegate has the list reloaded at the next Update, unless it is reloaded before.</summary>
+        public IEnhancedScrollerDelegate Delegate
+        {
+            get { return m_delegate; }
+            set { m_delegate = value; m_reloadData = true; }
+        }
+
+        void Update()
+        {
+            if (m_reloadData)
+            {
+                ReloadData();
+            }
+        }
 
         public float ScrollPosition
         {
@@ -56,6 +72,7 @@ namespace EnhancedUI.EnhancedScroller
         /// <summary>Asks the delegate again for every cell; the scroll position is kept only when asked.</summary>
         public void ReloadData(bool keepPosition = false)
         {
+            m_reloadData = false;
             foreach (EnhancedScrollerCellView view in m_active)
             {
                 view.gameObject.SetActive(false);

@@ -207,7 +207,8 @@ namespace LogicProject.Tests
             Assert.True(scene.game.IsDecorSetReadyToBeClaimed(setId));
 
             string farmSetId = "CafeFarmDecorSetTemplateData";
-            List<string> farmDecorIds = new List<string>();
+            // The start has one: the farm table the first-guest tutorial builds.
+            List<string> farmDecorIds = new List<string> { "CafeTable2FarmDecorData" };
             foreach (string slotId in RoomData.GetRoomByTemplateId(settings.cafeRoomId).decorSlotTemplateIds)
             {
                 DecorSlotData slot = DecorSlotData.GetDecorSlotByTemplateId(slotId);

@@ -228,12 +228,14 @@ namespace LogicProject.Tests
             UnitViewCompCafeOrderFood order = scene.view.GetUnitView(guest.unit.GetInstanceId()).GetUnitViewComp<UnitViewCompCafeOrderFood>();
             Assert.True(TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuideTakeOrdersSubController).IsTrigger(scene.ai.context));
 
-            order.orderFoodButton.button.onClick.Invoke();
+            // The promoter brings guests too once the basic tutorials are done: every waiting guest's order is taken.
+            List<AIUnit> waiting = new List<AIUnit>(scene.ai.unitInstanceToAiUnit.Values).FindAll(u => u.GetCurAction() is AIActionOrderFood);
+            waiting.ForEach(u => scene.view.GetUnitView(u.unit.GetInstanceId()).GetUnitViewComp<UnitViewCompCafeOrderFood>().orderFoodButton.button.onClick.Invoke());
             EngineLoop.RunFrame(0.1f);
             EngineLoop.RunFrame(0.1f);
             Assert.IsNotType<AIActionOrderFood>(guest.GetCurAction());
             Assert.Null(order.orderFoodButton);
-            Assert.Equal(1, scene.game.playerStatsManager.GetStats(PlayStats.OrdersTaken));
+            Assert.Equal(waiting.Count, scene.game.playerStatsManager.GetStats(PlayStats.OrdersTaken));
             Assert.False(TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuideTakeOrdersSubController).IsTrigger(scene.ai.context));
             EngineLoop.Reset();
         }

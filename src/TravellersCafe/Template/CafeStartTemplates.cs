@@ -50,6 +50,7 @@ namespace Miraren.TravellersCafe.Template
             CafeFloorStartTemplates.Register();
             CafeProgressionStartTemplates.Register();
             CafeEventsStartTemplates.Register();
+            CafeTutorialStartTemplates.Register();
             // The view comps the slots' decor prefabs carry (tips, alerts, the food cooking on a table, what grows, is made or
             // hatched in the sanctuary, who camps in a tent, a story's start).
             Dictionary<string, System.Type[]> slotComps = new Dictionary<string, System.Type[]>

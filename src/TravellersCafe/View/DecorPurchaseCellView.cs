@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// One decor of a slot's list: its info, locked/upgradeable panels and the panels of its purchase state.
     /// </summary>
-    public class DecorPurchaseCellView : MonoBehaviour
+    public partial class DecorPurchaseCellView : MonoBehaviour
     {
         public UIButton button;
         public DecorInfo decorInfo;

@@ -13,7 +13,7 @@ namespace Miraren.TravellersCafe.View
     /// The decor choices of a slot: a list of the decors the player may see, the selected one's details, and
     /// use/in-use/buy buttons; a decor put to use is reported through onDecorUpdated.
     /// </summary>
-    public class DecorPurchaseView : UIOverlay, IEnhancedScrollerDelegate
+    public partial class DecorPurchaseView : UIOverlay, IEnhancedScrollerDelegate
     {
         public delegate void DecorUpdatedDelegate(string decorSlotId, string selectedDecorId);
 

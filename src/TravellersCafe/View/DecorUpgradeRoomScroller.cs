@@ -35,7 +35,17 @@ namespace Miraren.TravellersCafe.View
 
         public override int GetInitialScrollToDataIndex() => DecorUpgradeRoomScrollerController.GetInitialScrollToDataIndex(Game, this);
 
-        public override void InitializeCellView(DelayLineCellView lineView, GameObject cellViewObj, int dataCellIndex) => DecorUpgradeRoomScrollerController.InitializeCellView(Game, this, lineView, cellViewObj, dataCellIndex);
+        /// <summary>
+        /// A blank prefab's cell is a bare object: it is given the slot cell view (which makes its parts).
+        /// </summary>
+        public override void InitializeCellView(DelayLineCellView lineView, GameObject cellViewObj, int dataCellIndex)
+        {
+            if (cellViewObj.GetComponent<DecorUpgradeCellView>() == null)
+            {
+                cellViewObj.AddComponent<DecorUpgradeCellView>();
+            }
+            DecorUpgradeRoomScrollerController.InitializeCellView(Game, this, lineView, cellViewObj, dataCellIndex);
+        }
 
         public override int GetNumberOfCells(EnhancedScroller scroller) => GetLineCount();
 

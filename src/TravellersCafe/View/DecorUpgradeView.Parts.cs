@@ -57,4 +57,32 @@ namespace Miraren.TravellersCafe.View
             button.onClick.AddListener(() => onDecorSlotSelected?.Invoke(DecorSlotTemplateId));
         }
     }
+
+    public partial class DecorPurchaseView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: they are made here (the decor details' own, a line of one decor cell), and the
+        /// use and buy buttons run their click handlers as the prefab wires them.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+            BlankPrefabParts.Add(decorInfo);
+            linePrefab.anchorCellViews = new[] { new GameObject("AnchorCellView").AddComponent<UIAnchor>() };
+            linePrefab.anchorCellViews[0].transform.SetParent(linePrefab.transform, false);
+            useButton.onClick.AddListener(OnUseButtonClick);
+            buyButton.onClick.AddListener(OnBuyButtonClick);
+        }
+    }
+
+    public partial class DecorPurchaseCellView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: they are made here.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+        }
+    }
 }
