@@ -323,7 +323,7 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_28_DailyTasksGiveTenPointsAQuestPointAndExpiredTiersAreListed()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
                 GardenLogicContext context = StartGarden();
                 BattlePassGardenAISubController battlePass = context.Ai.GetAISubController<BattlePassGardenAISubController>();
@@ -344,6 +344,10 @@ namespace LogicProject.Tests
                         }
                     }
                     Assert.Equal(120 + 30, points);
+                    context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<BattlePassHudButton>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    EngineLoop.RunFrame(0.25f);
+                    BattlePassView view = (BattlePassView)MetaManager.instance.view.GetSubView<OverlaySubView>().GetFrontOverlay();
+                    Assert.Equal(manager.tasks.GetRange(0, 3), view.questView.Tasks);
 
                     season.endAt = now - 1;
                     manager.points = 500;
@@ -357,6 +361,7 @@ namespace LogicProject.Tests
                     season.endAt = 0;
                 }
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

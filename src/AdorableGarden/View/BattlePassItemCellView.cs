@@ -11,7 +11,7 @@ namespace Miraren.AdorableGarden.View
     /// the progress bars to the next tier and the unlock cost (BattlePassItemCellViewExt). Claims
     /// and unlocks are reported through the on...Requested callbacks with the tier index.
     /// </summary>
-    public class BattlePassItemCellView : EnhancedGridCell
+    public partial class BattlePassItemCellView : EnhancedGridCell
     {
         public TMP_Text tierNumText;
         public TMP_Text progressText;

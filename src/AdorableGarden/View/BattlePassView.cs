@@ -12,7 +12,7 @@ namespace Miraren.AdorableGarden.View
     /// The battle pass screen: the task widget (questView) and the tier widget, to which
     /// BattlePassViewExt routes the model's events.
     /// </summary>
-    public class BattlePassView : UIOverlay
+    public partial class BattlePassView : UIOverlay
     {
         public BattlePassTaskWidget questView;
         public BattlePassWidget battlePassWidget;
