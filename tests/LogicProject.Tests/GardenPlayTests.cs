@@ -12,6 +12,7 @@ using Miraren.AdorableGarden.View;
 using Miraren.Numeric;
 using Miraren.UI;
 using Miraren.Util;
+using Miraren.View;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -187,13 +188,17 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_15_QuestHoneyRewardsStartAtThirtyAndStepByTen()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
                 GardenLogicContext context = StartGarden();
                 GardenGame game = context.Game;
                 EngineLoop.RunFrame(0.25f);
                 QuestHudButton questButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<QuestHudButton>();
                 Assert.Equal((SpecType.Honey, 30.0), (questButton.rewardInfo.Chest.specType, (double)questButton.rewardInfo.Chest.dropCount));
+                questButton.button.onClick.Invoke();
+                EngineLoop.RunFrame(0.25f);
+                QuestRewardsView rewardsView = (QuestRewardsView)MetaManager.instance.view.GetSubView<OverlaySubView>().GetFrontOverlay();
+                Assert.Equal((SpecType.Honey, 30.0), (rewardsView.rewardInfos[0].Chest.specType, (double)rewardsView.rewardInfos[0].Chest.dropCount));
                 double honey = (double)game.GetResourceCount(SpecType.Honey);
                 game.questManager.quest.curProgress = game.questManager.quest.tgtProgress;
                 questButton.button.onClick.Invoke();
@@ -203,6 +208,7 @@ namespace LogicProject.Tests
                 Quest[] quests = game.cachedQuests;
                 Assert.Equal((SpecType.Honey, 50.0), (quests[2].rewardChoice.rewards[0].specType, (double)quests[2].rewardChoice.rewards[0].dropCount));
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

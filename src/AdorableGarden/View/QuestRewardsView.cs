@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// A quest's rewards, claimed free or by ad once the quest is done.
     /// </summary>
-    public class QuestRewardsView : UIOverlay
+    public partial class QuestRewardsView : UIOverlay
     {
         public UIChestInfo[] rewardInfos;
         public UIButton buttonFree;
