@@ -370,14 +370,14 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_10_AnAffordablePerkBeatsACheaperLevelAndTheFifthPerkIsTheLast()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
                 new GameObject("MetaManager").AddComponent<MetaManager>();
                 GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
                 GardenGame game = context.Game;
                 CropFloorDef carrot = GardenTemplate.GetGardenTemplateById(game.gardenTemplateId).cropFloorDefs[0];
                 carrot.costCoeff = new IdleNum(400);
-                carrot.perkDefsValue = Enumerable.Range(0, 5).Select(i => new PerkDef { perk = new LootChest(SpecType.PerkGardeningFloorPrice, new IdleNum(2)), cost = LootChest.ChestGold(new IdleNum(500)) }).ToArray();
+                carrot.perkDefsValue = Enumerable.Range(0, 5).Select(i => new PerkDef { perk = new LootChest(SpecType.GardenPerk_Crop_Value, new IdleNum(2)), cost = LootChest.ChestGold(new IdleNum(500)) }).ToArray();
                 EngineLoop.RunFrame(1f / 30f);
                 game.UnlockFloorOnly(carrot.defId);
                 game.ModifyPlayerStatInt(PlayerStat.Level, 1);
@@ -385,6 +385,10 @@ namespace LogicProject.Tests
 
                 EngineLoop.RunFrame(0.25f);
                 Assert.Equal((AutoUpgradeType.Perk, 0, 500.0), (game.cachedAutoUpgradeOption.upgradeType, game.cachedAutoUpgradeOption.tgtLvl, (double)game.cachedAutoUpgradeOption.cost));
+                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<GardenPerksHudButton>().button.onClick.Invoke();
+                EngineLoop.RunFrame(0.25f);
+                UIGardenPerksView perksView = (UIGardenPerksView)MetaManager.instance.view.GetSubView<OverlaySubView>().GetFrontOverlay();
+                Assert.Equal(500.0, (double)((UIGardenPerkCell)perksView.scroller.GetActiveCellByDataIndex(0)).Perk.cost);
 
                 game.GrantLoot(LootChest.ChestGold(new IdleNum(10000)));
                 void BuyCheapestPerk()
@@ -401,6 +405,7 @@ namespace LogicProject.Tests
                 Assert.Equal(AutoUpgradeType.Level, game.cachedAutoUpgradeOption.upgradeType);
                 Assert.Equal(10600.0 - 5 * 500, (double)game.GetResourceCount(SpecType.Currency_Magic_COIN));
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// One manual perk in the perks grid: icon, name, description and a buy button whose tap runs
     /// onBuyRequested.
     /// </summary>
-    public class UIGardenPerkCell : EnhancedGridCell
+    public partial class UIGardenPerkCell : EnhancedGridCell
     {
         public UIAnchor anchorIcon;
         public TMP_Text nameText;

@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// The manual perks overlay: a grid of perks to buy; on closing, the camera frames a floor
     /// whose perk levelled up meanwhile.
     /// </summary>
-    public class UIGardenPerksView : UIOverlay
+    public partial class UIGardenPerksView : UIOverlay
     {
         public UIGardenPerksScroller scroller;
         /// <summary>
