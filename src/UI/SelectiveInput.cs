@@ -59,11 +59,13 @@ namespace Miraren.UI
         void Awake()
         {
             GetComponent<Button>()?.onClick.AddListener(OnClick);
+            GetComponent<SelectableObject>()?.onClick.AddListener(OnClick);
         }
 
         void OnDestroy()
         {
             GetComponent<Button>()?.onClick.RemoveListener(OnClick);
+            GetComponent<SelectableObject>()?.onClick.RemoveListener(OnClick);
         }
 
         void OnClick()

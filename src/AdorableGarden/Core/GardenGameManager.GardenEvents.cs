@@ -16,6 +16,7 @@ namespace Miraren.AdorableGarden.Core
             gardenSubView.OnInitialize(context.Game, context.View);
             AddGardenRoomPlacements(gardenSubView.GardenView, GardenTemplate.GetGardenTemplateById(context.Game.gardenTemplateId));
             AddGardenItemBoxes(gardenSubView.GardenView, GardenTemplate.GetGardenTemplateById(context.Game.gardenTemplateId));
+            AddCropFloorSubViews(gardenSubView.GardenView);
             AddGardenResources(context.View.GetSubView<HeadsUpDisplaySubView>());
             gardenSubView.OnPostInitialize();
             context.Game.PostInitialize();

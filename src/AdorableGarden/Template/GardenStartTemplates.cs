@@ -15,6 +15,7 @@ namespace Miraren.AdorableGarden.Template
             {
                 templateId = GARDEN_TEMPLATE_ID,
                 roomPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/rooms/prefabs", "Garden001Room"),
+                planterPrefabs = new[] { new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/shared/prefabs", "Planter01"), new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/shared/prefabs", "Planter02") },
                 loungeFloorDef = new LoungeFloorDef { floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "LoungeFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "MamaBearItemBox", specType = Loot.SpecType.Coin, startCapacity = 30 } },
                 cropFloorDefs = new[]
                 {
@@ -25,6 +26,8 @@ namespace Miraren.AdorableGarden.Template
             ChapterTemplate.Register(new ChapterTemplate { templateId = "Chapter00Template", chapterIndex = 0, name = "Coffee Shop", subChapterGardenTemplateIds = new[] { GARDEN_TEMPLATE_ID } });
             CropTemplate.Register(new CropTemplate { templateId = "Carrot001CropTemplate", name = "Carrot", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/prefabs", "Crop_Carrot001") });
             CropTemplate.Register(new CropTemplate { templateId = "Tomato001CropTemplate", name = "Tomato", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/prefabs", "Crop_Tomato001") });
+            SkyAssetPrefab.componentsByAsset["UIFloorUnlockWidget_Manual"] = new[] { typeof(View.UIFloorUnlockWidget) };
+            SkyAssetPrefab.componentsByAsset["UIFloorLevelUpWidget"] = new[] { typeof(View.UIFloorLevelUpWidget) };
             UnitTemplate.Register(new CommonStaffUnitTemplate { templateId = "Gardener001StaffUnitTemplate", category = StaffCategory.Worker });
             UnitTemplate.Register(new CommonStaffUnitTemplate { templateId = "Gardener002StaffUnitTemplate", category = StaffCategory.Worker });
             UnitTemplate.Register(new RareStaffUnitTemplate { templateId = "Gardener003StaffUnitTemplate", category = StaffCategory.Worker });

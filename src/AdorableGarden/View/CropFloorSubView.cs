@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// A crop floor: its lock and unlock-cost display, level button, crops and level-up effects;
     /// a click opens the floor's unlock or level-up UI.
     /// </summary>
-    public class CropFloorSubView : FloorSubView
+    public partial class CropFloorSubView : FloorSubView
     {
         public SpriteMask topFloorMask;
         public UIAnchor anchorFloorLocked;

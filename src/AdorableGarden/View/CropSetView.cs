@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.View
     /// The crops of one crop floor, one view per placement slot in slot order; more appear as the
     /// floor levels up.
     /// </summary>
-    public class CropSetView : MonoBehaviour
+    public partial class CropSetView : MonoBehaviour
     {
         public SkyAssetPrefab cropViewPrefab;
         public List<CropView> CropViews;

@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.View
     /// One crop of a crop floor: its planter (chosen by the floor's crop tier) holding the crop
     /// sprite.
     /// </summary>
-    public class CropView : MonoBehaviour
+    public partial class CropView : MonoBehaviour
     {
         public Anchor anchorPlanter;
         public Animator anim;

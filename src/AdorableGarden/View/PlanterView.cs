@@ -5,7 +5,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// The planter a crop grows in; the crop's sprite is made in anchorCrop.
     /// </summary>
-    public class PlanterView : MonoBehaviour
+    public partial class PlanterView : MonoBehaviour
     {
         public Anchor anchorCrop;
     }

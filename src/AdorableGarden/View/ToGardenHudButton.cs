@@ -4,7 +4,7 @@ namespace Miraren.AdorableGarden.View
     /// HUD button that leads from the yard or the house back to the garden; guides point the
     /// tutorial hand at its button.
     /// </summary>
-    public class ToGardenHudButton : HeadsUpDisplayButton
+    public partial class ToGardenHudButton : HeadsUpDisplayButton
     {
     }
 }

@@ -11,7 +11,7 @@ namespace Miraren.AdorableGarden.View
     /// A crop floor's level-up widget (manual upgrade mode): level, star progress and rewards,
     /// harvest value and speed, and a level-up button that keeps levelling while held.
     /// </summary>
-    public class UIFloorLevelUpWidget : UIWidget
+    public partial class UIFloorLevelUpWidget : UIWidget
     {
         public CropInfo cropInfo;
         public TMP_Text levelText;

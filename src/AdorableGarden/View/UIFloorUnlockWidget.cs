@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// A locked floor's unlock offer: its crop and gold cost; it hides once the floor opens.
     /// </summary>
-    public class UIFloorUnlockWidget : UIWidget
+    public partial class UIFloorUnlockWidget : UIWidget
     {
         public CropInfo cropInfo;
         public UIResourceInfo uiCost;
@@ -21,7 +21,20 @@ namespace Miraren.AdorableGarden.View
             this.game = game;
             this.gameView = gameView;
             FloorId = floorId;
+            game.ModelEventFloorLvlUp -= OnModelEventFloorLvlUp;
+            game.ModelEventFloorLvlUp += OnModelEventFloorLvlUp;
+            game.ModelEventResourceUpdated -= OnModelEventResourceUpdated;
+            game.ModelEventResourceUpdated += OnModelEventResourceUpdated;
             UIFloorUnlockWidgetExt.Initialize(game, gameView, this, floorId);
+        }
+
+        void OnDestroy()
+        {
+            if (game != null)
+            {
+                game.ModelEventFloorLvlUp -= OnModelEventFloorLvlUp;
+                game.ModelEventResourceUpdated -= OnModelEventResourceUpdated;
+            }
         }
 
         public void OnUnlockButtonClick() => UIFloorUnlockWidgetExt.OnUnlockButtonClick(game, gameView, this, FloorId);

@@ -1,0 +1,23 @@
+using Miraren.AdorableGarden.View;
+using Pathfinding;
+
+namespace Miraren.AdorableGarden.Core
+{
+    public partial class GardenGameManager
+    {
+        /// <summary>
+        /// Each crop floor's sub view as its prefab holds it (a tap on the floor opens its unlock or
+        /// level-up widget, as the first-crop guide has the player do), once the floor has its
+        /// placement points; the scene's A* names the tag their fly links carry.
+        /// </summary>
+        void AddCropFloorSubViews(GardenView gardenView)
+        {
+            AstarPath.active.tagNames[1] = "AvatarFly";
+            foreach (FloorView floorView in gardenView.CropFloorViews)
+            {
+                floorView.subView = AddPart<CropFloorSubView>(floorView.transform, "CropFloorSubView");
+                floorView.subView.Initialize(context.Game, context.View, floorView);
+            }
+        }
+    }
+}
