@@ -694,17 +694,26 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_45_DropCoinGuideDropsOneCoinAfter1_5SecondsThenFiveMoreAndThePerkGuideNeedsTheFirstPerkAffordable()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
-                // A player past the house intro whose first crop floor is open: the guides run the drop-coin guide next.
+                // A new player past the house intro: the first-crop guide's hand is on the floor; its tap opens
+                // the unlock widget, and once it unlocks the floor the drop-coin guide runs.
                 new GameObject("MetaManager").AddComponent<global::MetaManager>();
                 GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
                 GardenGame game = context.Game;
                 game.guideManager.completedGuideIds.Add(GuideAIHouseIntroTutorialSubController.TUTORIAL_ID);
-                if (!game.IsFloorUnlocked("Carrot001CropTemplate"))
-                    game.UnlockFloorOnly("Carrot001CropTemplate");
+                EngineLoop.RunFrame(0.1f);
+                TutorialView tutorial = global::MetaManager.MetaView.GetSubView<TutorialSubView>().TutorialView;
+                GardenSubView gardenSubView = context.View.GetSubView<GardenSubView>();
+                SelectableObject floorTap = gardenSubView.GardenView.GetFloorView("Carrot001CropTemplate").selectableObj;
+                Assert.Same(floorTap.gameObject, tutorial.HandPointerTarget.gameObject);
+                floorTap.OnPointerDown();
+                floorTap.OnPointerUp();
+                gardenSubView.FloorUnlockHoverWidget.unlockButton.onClick.Invoke();
+                Assert.True(game.IsFloorUnlocked("Carrot001CropTemplate"));
                 ItemBox box = game.floorManager.GetFloor("LoungeFloorDef").itemBoxManager.GetOrAddItemBox("MamaBearItemBox");
                 EngineLoop.RunFrame(0.1f);
+                Assert.Contains(GuideAIGardenUnlockFirstCropTutorialSubController.TUTORIAL_ID, game.guideManager.completedGuideIds);
                 List<int> coins = new List<int>();
                 foreach (int tenths in new[] { 13, 2, 230 })
                 {
@@ -713,6 +722,22 @@ namespace LogicProject.Tests
                     coins.Add(box.numItems);
                 }
                 Assert.Equal(new[] { 0, 1, 6 }, coins);
+
+                // The player presses the coins the hand points at, then levels the floor up from the widget its tap opens.
+                ItemBoxMultiView boxView = (ItemBoxMultiView)context.View.GetSubView<ItemsSubView>().GetItemBoxView("MamaBearItemBox");
+                Assert.Same(boxView.UiItemBoxView.button.gameObject, tutorial.HandPointerTarget.gameObject);
+                boxView.UiItemBoxView.OnButtonPress();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Same(floorTap.gameObject, tutorial.HandPointerTarget.gameObject);
+                floorTap.OnPointerDown();
+                floorTap.OnPointerUp();
+                gardenSubView.FloorLevelUpWidget.levelUpButton.OnPointerDown();
+                gardenSubView.FloorLevelUpWidget.levelUpButton.OnPointerUp();
+                floorTap.OnPointerDown();
+                floorTap.OnPointerUp();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Equal(1, game.floorManager.GetFloor("Carrot001CropTemplate").lvl);
+                Assert.Contains(GuideAIGardenManualFloorLvlTutorialSubController.TUTORIAL_ID, game.guideManager.completedGuideIds);
 
                 GuideAIGardenManualPerkUpgradeTutorialSubController perkGuide = (GuideAIGardenManualPerkUpgradeTutorialSubController)GuideAISubController.controllers.Find(guide => guide is GuideAIGardenManualPerkUpgradeTutorialSubController);
                 AutoUpgradeOption first = new AutoUpgradeOption();
@@ -724,6 +749,7 @@ namespace LogicProject.Tests
                 game.ModifyResourceCount(SpecType.Gold, new IdleNum(1), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
                 Assert.False(perkGuide.GetTgtPerkToUpgrade(context).IsNull());
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]
