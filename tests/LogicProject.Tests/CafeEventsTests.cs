@@ -622,6 +622,36 @@ namespace LogicProject.Tests
             EngineLoop.Reset();
         }
 
+        /// <summary>
+        /// Taps as the player does: target once the tutorial has routed input to it (its hand is on it).
+        /// </summary>
+        static void TapTutorialTarget(System.Func<Component> target)
+        {
+            for (int i = 0; i < 60 && target()?.GetComponent<SelectiveInputTarget>() == null; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            target().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+        }
+
+        /// <summary>
+        /// Taps the tutorial's full-figure speech bubble once for each of its messages.
+        /// </summary>
+        static void TapSpeechBubble(TutorialSubView tutorialView, params string[] speakers)
+        {
+            foreach (string speaker in speakers)
+            {
+                for (int i = 0; i < 60 && !tutorialView.fullSpeechBubble.isDisplayed; i++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Assert.Equal(speaker, tutorialView.fullSpeechBubble.SpeakerTemplateId);
+                tutorialView.fullSpeechBubble.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+            }
+        }
+
         [Fact]
         public void TC_71_IntroCutscenesRunFromTheStartThenTheChainReachesUseOliver()
         {
@@ -646,11 +676,29 @@ namespace LogicProject.Tests
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("IntroCutscenes"));
             Assert.Equal("FirstGuest", scene.game.tutorialManager.curTutorial);
 
+            // The first guest: the chef and the promoter speak, then the hand leads through the build button, the second
+            // table's slot and the farm table's buy button.
+            TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "PromoterStaffUnitData", "PromoterStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button);
+            DecorUpgradeView upgradeView = Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay());
+            TapTutorialTarget(() => upgradeView.ScrollTo("CafeTable2DecorSlotData")?.button);
+            DecorPurchaseView purchaseView = Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay());
+            TapTutorialTarget(() => purchaseView.buyButton);
+            Assert.Equal("CafeTable2FarmDecorData", scene.game.GetDecorSlot("CafeTable2DecorSlotData").curDecorId);
+
+            // The start builds every table, so the guest sits at the first and the tutorial waits on the second: it is
+            // stopped, and the chain stepped on to UseOliver, which points the hand at the promoter the start hired.
+            scene.view.StopCoroutine(scene.ai.tutorialAI.tutorialCoroutine);
+            scene.ai.tutorialAI.tutorialCoroutine = null;
             foreach (string next in new[] { "BuildMenu", "Promote", "UnlockRecipe", "UseOliver" })
             {
                 TutorialAISubController.controllers.Find(c => c.GetTutorialId() == scene.game.tutorialManager.curTutorial).OnDone(scene.ai.context);
                 Assert.Equal(next, scene.game.tutorialManager.curTutorial);
             }
+            TapSpeechBubble(tutorialView, "PromoterStaffUnitData", "PromoterStaffUnitData");
+            UnitView promoter = scene.view.GetUnitView(scene.game.GetUnitByTemplateId("PromoterStaffUnitData").GetInstanceId());
+            TapTutorialTarget(() => promoter.GetSelectButton());
             EngineLoop.Reset();
         }
 

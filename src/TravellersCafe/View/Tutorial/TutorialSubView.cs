@@ -27,8 +27,8 @@ namespace Miraren.TravellersCafe.View.Tutorial
         void Awake()
         {
             tutorialCanvas ??= gameObject.AddComponent<Canvas>();
-            fullSpeechBubble ??= AddPart<UnitSpeechBubble>("FullSpeechBubble");
-            smallSpeechBubble ??= AddPart<SpeechBubble>("SmallSpeechBubble");
+            fullSpeechBubble ??= AddPart<UnitSpeechBubble>("FullSpeechBubble", typeof(UnityEngine.UI.Button));
+            smallSpeechBubble ??= AddPart<SpeechBubble>("SmallSpeechBubble", typeof(UnityEngine.UI.Button));
             arrowWidget ??= AddPart<UIWidget>("ArrowWidget");
             arrowPool ??= arrowWidget.gameObject.AddComponent<UIObjectPool>();
             highlightWidget ??= AddPart<UIWidget>("HighlightWidget");
@@ -43,9 +43,12 @@ namespace Miraren.TravellersCafe.View.Tutorial
             tapPointer.pointer.Stop();
         }
 
-        T AddPart<T>(string partName) where T : Component
+        /// <summary>
+        /// A blank part, with the components its prefab carries before its own (a speech bubble's tap is its Button).
+        /// </summary>
+        T AddPart<T>(string partName, params System.Type[] components) where T : Component
         {
-            T part = new GameObject(partName).AddComponent<T>();
+            T part = new GameObject(partName, components).AddComponent<T>();
             part.transform.SetParent(transform, false);
             return part;
         }
