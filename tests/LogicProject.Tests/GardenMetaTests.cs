@@ -348,8 +348,12 @@ namespace LogicProject.Tests
                     EngineLoop.RunFrame(0.25f);
                     BattlePassView view = (BattlePassView)MetaManager.instance.view.GetSubView<OverlaySubView>().GetFrontOverlay();
                     Assert.Equal(manager.tasks.GetRange(0, 3), view.questView.Tasks);
+                    context.Game.BattlePassProgressTask(manager.tasks[0].taskType, 1);
+                    Assert.Equal(1, view.questView.anchorQuestCellViews[0].GetChild<BattlePassTaskCellView>().progressBar.GetValue());
 
                     season.endAt = now - 1;
+                    EngineLoop.RunFrame(0.25f);
+                    Assert.False(view.IsOpen);
                     manager.points = 500;
                     manager.freeClaimed = 2;
                     manager.premiumLvl = 1;

@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// One battle pass task: its description, progress, rewards and claim state
     /// (BattlePassTaskCellViewExt).
     /// </summary>
-    public class BattlePassTaskCellView : MonoBehaviour
+    public partial class BattlePassTaskCellView : MonoBehaviour
     {
         public TMP_Text descText;
         public UIProgressBar progressBar;

@@ -1,3 +1,5 @@
+using Miraren.UI;
+using UnityEngine;
 using BlankPrefabParts = Miraren.TravellersCafe.View.BlankPrefabParts;
 
 namespace Miraren.AdorableGarden.View
@@ -5,16 +7,31 @@ namespace Miraren.AdorableGarden.View
     public partial class BattlePassView
     {
         /// <summary>
-        /// A blank prefab has no parts: the task widget (no task anchors), the tier widget (its
-        /// purchase button running its click) and its scroller, whose grid copies a blank tier cell.
+        /// A blank prefab has no parts: the task widget (its three task anchors, on a canvas), the tier
+        /// widget (its purchase button running its click) and its scroller, whose grid copies a blank tier cell.
         /// </summary>
         void Awake()
         {
-            BlankPrefabParts.Add(BlankPrefabParts.Add(this).questView);
+            BattlePassTaskWidget tasks = BlankPrefabParts.Add(this).questView;
+            tasks.anchorQuestCellViews ??= new[] { GardenView.Part<UIAnchor>(tasks.transform, "AnchorQuestCellView0"), GardenView.Part<UIAnchor>(tasks.transform, "AnchorQuestCellView1"), GardenView.Part<UIAnchor>(tasks.transform, "AnchorQuestCellView2") };
+            if (GetComponent<Canvas>() == null)
+                gameObject.AddComponent<Canvas>();
+            BlankPrefabParts.Add(tasks);
             BattlePassScroller scroller = BlankPrefabParts.Add(battlePassWidget).scroller;
             battlePassWidget.battlePassPurchaseButton.onClick.AddListener(battlePassWidget.OnBattlePassPurchaseButtonClick);
             scroller.cellViewPrefab = scroller.cellViewPrefab != null ? scroller.cellViewPrefab : UIHouseDecorFilterView.CellPrefab<BattlePassItemCellView>(scroller.transform, "CellViewPrefab");
             BlankPrefabParts.Add(scroller);
+        }
+    }
+
+    public partial class BattlePassTaskCellView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child (the reward pool among them).
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
         }
     }
 

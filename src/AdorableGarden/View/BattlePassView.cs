@@ -29,6 +29,51 @@ namespace Miraren.AdorableGarden.View
             BattlePassViewExt.Initialize(game, gameView, this, battlePassId);
         }
 
+        float fourFPSTimer;
+
+        /// <summary>
+        /// Once set up, the screen updates every frame and four times a second.
+        /// </summary>
+        void Update()
+        {
+            if (game == null)
+                return;
+            OnUpdate(Time.deltaTime);
+            fourFPSTimer -= Time.deltaTime;
+            if (fourFPSTimer <= 0f)
+            {
+                fourFPSTimer = 0.25f;
+                OnUpdateFourFPS();
+            }
+        }
+
+        /// <summary>
+        /// While open, the screen follows the pass's tasks, purchase, claims and points.
+        /// </summary>
+        public override void OnOpen()
+        {
+            game.ModelEventBattlePassTaskAdded += OnModelEventBattlePassTaskAdded;
+            game.ModelEventBattlePassTaskProgressed += OnModelEventBattlePassTaskProgressed;
+            game.ModelEventBattlePassTaskCompleted += OnModelEventBattlePassTaskCompleted;
+            game.ModelEventSkyStorePurchased += OnModelEventSkyStorePurchased;
+            game.ModelEventBattlePassTierRewardsClaimed += OnModelEventBattlePassTierRewardsClaimed;
+            game.ModelEventBattlePassPointsUpdated += OnModelEventBattlePassPointsUpdated;
+        }
+
+        /// <summary>
+        /// Once closed it no longer follows them, and releases what it filled.
+        /// </summary>
+        public override void OnClose()
+        {
+            game.ModelEventBattlePassTaskAdded -= OnModelEventBattlePassTaskAdded;
+            game.ModelEventBattlePassTaskProgressed -= OnModelEventBattlePassTaskProgressed;
+            game.ModelEventBattlePassTaskCompleted -= OnModelEventBattlePassTaskCompleted;
+            game.ModelEventSkyStorePurchased -= OnModelEventSkyStorePurchased;
+            game.ModelEventBattlePassTierRewardsClaimed -= OnModelEventBattlePassTierRewardsClaimed;
+            game.ModelEventBattlePassPointsUpdated -= OnModelEventBattlePassPointsUpdated;
+            OnUnload();
+        }
+
         public void OnUpdate(float deltaTime) => BattlePassViewExt.OnUpdate(game, gameView, this, deltaTime);
 
         public void OnUpdateFourFPS() => BattlePassViewExt.OnUpdateFourFPS(game, gameView, this);
