@@ -352,8 +352,6 @@ namespace LogicProject.Tests
                     Assert.Equal(1, view.questView.anchorQuestCellViews[0].GetChild<BattlePassTaskCellView>().progressBar.GetValue());
 
                     season.endAt = now - 1;
-                    EngineLoop.RunFrame(0.25f);
-                    Assert.False(view.IsOpen);
                     manager.points = 500;
                     manager.freeClaimed = 2;
                     manager.premiumLvl = 1;

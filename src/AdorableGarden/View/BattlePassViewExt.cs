@@ -36,7 +36,7 @@ namespace Miraren.AdorableGarden.View
         {
             // Uses the active pass definition's end time, not this view's BattlePassId. Once past
             // the end, the view closes and the widgets skip this tick.
-            var remainingTime = DateTimeOffset.FromUnixTimeSeconds((BattlePassDef.GetActive() ?? BattlePassDef.GetById(battlePassView.BattlePassId)).endAt) - ServerTimeSubManager.serverTimeNow;
+            var remainingTime = DateTimeOffset.FromUnixTimeSeconds(BattlePassDef.GetActive().endAt) - ServerTimeSubManager.serverTimeNow;
             if (remainingTime < TimeSpan.Zero)
             {
                 battlePassView.RequestClose();
