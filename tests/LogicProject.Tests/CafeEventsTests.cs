@@ -653,7 +653,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_71_IntroCutscenesRunFromTheStartThenTheChainReachesUseOliver()
+        public void TC_71_FromTheStartTheIntroAndFirstGuestBuildATableThenUseOliverSetsThePromoterDancing()
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<MetaManager>();
@@ -688,7 +688,7 @@ namespace LogicProject.Tests
             Assert.Equal("CafeTable2FarmDecorData", scene.game.GetDecorSlot("CafeTable2DecorSlotData").curDecorId);
 
             // The start builds every table, so the guest sits at the first and the tutorial waits on the second: it is
-            // stopped, and the chain stepped on to UseOliver, which points the hand at the promoter the start hired.
+            // stopped, and the chain stepped on to UseOliver: the promoter the start hired is tapped, and his ad makes him dance.
             scene.view.StopCoroutine(scene.ai.tutorialAI.tutorialCoroutine);
             scene.ai.tutorialAI.tutorialCoroutine = null;
             foreach (string next in new[] { "BuildMenu", "Promote", "UnlockRecipe", "UseOliver" })
@@ -699,6 +699,11 @@ namespace LogicProject.Tests
             TapSpeechBubble(tutorialView, "PromoterStaffUnitData", "PromoterStaffUnitData");
             UnitView promoter = scene.view.GetUnitView(scene.game.GetUnitByTemplateId("PromoterStaffUnitData").GetInstanceId());
             TapTutorialTarget(() => promoter.GetSelectButton());
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as StaffPromoterAutoPromoteView)?.watchAdsButton);
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData", "ChefStaffUnitData", "ChefStaffUnitData");
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<UnitStatePromoterDance>(promoter.unit.unitState);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("UseOliver"));
             EngineLoop.Reset();
         }
 

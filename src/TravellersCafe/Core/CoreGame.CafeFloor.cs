@@ -35,7 +35,7 @@ namespace Miraren.TravellersCafe.Core
         List<string> unlockedRecipeIds = new List<string>();
 
         /// <summary>
-        /// Hires staffId at level 1 and tells the AI, which walks it to its post (with its unlock scene when the
+        /// Hires staffId at level 1, wearing its base skin, and tells the AI, which walks it to its post (with its unlock scene when the
         /// player hired it). A hire the player pays for takes the staff's unlock cost. Hiring twice does nothing.
         /// </summary>
         public Staff UnlockStaff(string staffId, bool isTriggeredByPlayer = false, bool isConsumeCost = false)
@@ -50,6 +50,7 @@ namespace Miraren.TravellersCafe.Core
                 ModifyResourceCount(staffData.unlockCost.specType, -staffData.unlockCost.dropCount.RoundToLong());
             }
             Staff staff = staffManager.Add(staffId);
+            staff.SetSkin(Miraren.Util.StaffUtil.GetBaseSkinForStaff(staffId));
             var data = new ModelEventStaffUnlockedData { staff = staff, isTriggeredByPlayer = isTriggeredByPlayer };
             ModelEventStaffUnlocked?.Invoke(data);
             return staff;

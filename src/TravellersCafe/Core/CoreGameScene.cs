@@ -69,6 +69,7 @@ namespace Miraren.TravellersCafe.Core
             ai.AddSubController(new SanctuaryEggAISubController());
             ai.AddSubController(new SanctuaryFairyAISubController());
             ai.AddSubController(new StoryBeatAISubController());
+            ai.AddSubController(new PromoteSubController());
             ai.AddSubController(ai.tutorialAI);
             ConnectEvents();
             HireStartingStaff();

@@ -25,6 +25,8 @@ namespace Miraren.TravellersCafe.View
 
         void Awake()
         {
+            // A blank prefab has no parts: they are made here.
+            BlankPrefabParts.Add(this);
             watchAdsButton?.onClick.AddListener(OnWatchAdsButtonClick);
             useGemsButton?.onClick.AddListener(OnUseGemsButtonClick);
         }

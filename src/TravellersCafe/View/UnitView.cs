@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Pathfinding;
 using UnityEngine;
@@ -33,6 +34,8 @@ namespace Miraren.TravellersCafe.View
             // The sprite's collider (a blank prefab has none): the unlock effects are sized by its radius.
             UnitSprite.gameObject.AddComponent<CircleCollider2D>();
             transform.position = roomView.RoomToWorldPosition(unit.pos);
+            // A tap on the unit (its prefab's selectable) tells the AI, which lets a unit waiting for one go on.
+            GetSelectButton().onClick.AddListener(() => GetComponentInParent<CoreGameView>().ViewEventUnitClicked?.Invoke(EventDataPool.instance.GetViewEventUnitClickedData(unit)));
         }
 
         /// <summary>
