@@ -636,24 +636,24 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
-        /// Taps the tutorial's full-figure speech bubble once for each of its messages.
+        /// Taps the tutorial's full-figure speech bubble once for each message, once it shows the speaker's.
         /// </summary>
         static void TapSpeechBubble(TutorialSubView tutorialView, params string[] speakers)
         {
             foreach (string speaker in speakers)
             {
-                for (int i = 0; i < 60 && !tutorialView.fullSpeechBubble.isDisplayed; i++)
+                for (int i = 0; i < 60 && !(tutorialView.fullSpeechBubble.isDisplayed && tutorialView.fullSpeechBubble.SpeakerTemplateId == speaker); i++)
                 {
                     EngineLoop.RunFrame(0.1f);
                 }
-                Assert.Equal(speaker, tutorialView.fullSpeechBubble.SpeakerTemplateId);
+                Assert.True(tutorialView.fullSpeechBubble.isDisplayed);
                 tutorialView.fullSpeechBubble.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
             }
         }
 
         [Fact]
-        public void TC_71_FromTheStartTheIntroAndFirstGuestBuildATableThenUseOliverSetsThePromoterDancing()
+        public void TC_71_FromTheStartTheChainBuildsTableAndMenuPromotesThenUseOliverSetsThePromoterDancing()
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<MetaManager>();
@@ -688,14 +688,29 @@ namespace LogicProject.Tests
             Assert.Equal("CafeTable2FarmDecorData", scene.game.GetDecorSlot("CafeTable2DecorSlotData").curDecorId);
 
             // The start builds every table, so the guest sits at the first and the tutorial waits on the second: it is
-            // stopped, and the chain stepped on to UseOliver: the promoter the start hired is tapped, and his ad makes him dance.
+            // stopped and the chain stepped on. BuildMenu builds the farm menu the same way, and Promote has the promote
+            // button tapped twice.
             scene.view.StopCoroutine(scene.ai.tutorialAI.tutorialCoroutine);
             scene.ai.tutorialAI.tutorialCoroutine = null;
-            foreach (string next in new[] { "BuildMenu", "Promote", "UnlockRecipe", "UseOliver" })
-            {
-                TutorialAISubController.controllers.Find(c => c.GetTutorialId() == scene.game.tutorialManager.curTutorial).OnDone(scene.ai.context);
-                Assert.Equal(next, scene.game.tutorialManager.curTutorial);
-            }
+            TutorialAISubController.controllers.Find(c => c.GetTutorialId() == "FirstGuest").OnDone(scene.ai.context);
+            Assert.Equal("BuildMenu", scene.game.tutorialManager.curTutorial);
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("CafeMenuDecorSlotData")?.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorPurchaseView)?.buyButton);
+            Assert.Equal("CafeMenuFarmDecorData", scene.game.GetDecorSlot("CafeMenuDecorSlotData").curDecorId);
+            TapSpeechBubble(tutorialView, "PromoterStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetSubView<HeadsUpDisplaySubView>().promoteButton.button);
+            TapTutorialTarget(() => scene.view.GetSubView<HeadsUpDisplaySubView>().promoteButton.button);
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal("UnlockRecipe", scene.game.tutorialManager.curTutorial);
+
+            // The recipe tutorial's menu decor opens no menu yet: it is stopped too. UseOliver: the promoter the start
+            // hired is tapped, and his ad makes him dance.
+            scene.view.StopCoroutine(scene.ai.tutorialAI.tutorialCoroutine);
+            scene.ai.tutorialAI.tutorialCoroutine = null;
+            TutorialAISubController.controllers.Find(c => c.GetTutorialId() == "UnlockRecipe").OnDone(scene.ai.context);
+            Assert.Equal("UseOliver", scene.game.tutorialManager.curTutorial);
             TapSpeechBubble(tutorialView, "PromoterStaffUnitData", "PromoterStaffUnitData");
             UnitView promoter = scene.view.GetUnitView(scene.game.GetUnitByTemplateId("PromoterStaffUnitData").GetInstanceId());
             TapTutorialTarget(() => promoter.GetSelectButton());

@@ -207,8 +207,8 @@ namespace LogicProject.Tests
             Assert.True(scene.game.IsDecorSetReadyToBeClaimed(setId));
 
             string farmSetId = "CafeFarmDecorSetTemplateData";
-            // The start has one: the farm table the first-guest tutorial builds.
-            List<string> farmDecorIds = new List<string> { "CafeTable2FarmDecorData" };
+            // The start has two: the farm table and menu the first tutorials build.
+            List<string> farmDecorIds = new List<string> { "CafeTable2FarmDecorData", "CafeMenuFarmDecorData" };
             foreach (string slotId in RoomData.GetRoomByTemplateId(settings.cafeRoomId).decorSlotTemplateIds)
             {
                 DecorSlotData slot = DecorSlotData.GetDecorSlotByTemplateId(slotId);

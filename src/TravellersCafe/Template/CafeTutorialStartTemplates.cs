@@ -3,17 +3,23 @@ using System.Linq;
 namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
-    /// What the first-guest tutorial builds: the second table's slot is listed in the decor upgrade view, and its farm
-    /// table is the player's first (free) build; and the skin the promoter starts in.
+    /// What the first tutorials build: the second table's and the menu's slots are listed in the decor upgrade view, and
+    /// their farm decors are the player's first (free) builds; the guest the recipe tutorial brings; and the skin the
+    /// promoter starts in.
     /// </summary>
     public static class CafeTutorialStartTemplates
     {
         public static void Register()
         {
-            DecorSlotData table2 = DecorSlotData.GetDecorSlotByTemplateId("CafeTable2DecorSlotData");
-            table2.isUpgradeable = true;
-            table2.decorTemplateIds = table2.decorTemplateIds.Append("CafeTable2FarmDecorData").ToArray();
-            DecorData.Add(new DecorData("CafeTable2FarmDecorData", table2.templateId, true));
+            foreach (string slotName in new[] { "CafeTable2", "CafeMenu" })
+            {
+                DecorSlotData slot = DecorSlotData.GetDecorSlotByTemplateId(slotName + "DecorSlotData");
+                slot.isUpgradeable = true;
+                slot.decorTemplateIds = slot.decorTemplateIds.Append(slotName + "FarmDecorData").ToArray();
+                DecorData.Add(new DecorData(slotName + "FarmDecorData", slot.templateId, true));
+            }
+            // The guest the recipe tutorial brings in.
+            UnitData.Add(new GuestUnitData("DownKittyGuestUnitData", 2f, 11));
             // The promoter's base skin, with the dance its auto-promote offer (the Oliver tutorial's) shows.
             SkinData promoterSkin = new SkinData("PromoterBaseSkinData", CoreGameSettings.GetSettings().staffPromoterTemplateId, SkinData.Rarity.Basic);
             promoterSkin.customPrefabs["UnitViewAutoPromote"] = new SkyAssetPrefab(AssetLoadType.AssetBundle, "units/staff/prefabs", "UnitViewAutoPromote") { component = typeof(View.UISpriteSheetAnim) };
