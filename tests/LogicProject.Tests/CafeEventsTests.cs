@@ -631,7 +631,15 @@ namespace LogicProject.Tests
             {
                 EngineLoop.RunFrame(0.1f);
             }
-            target().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            if (target() is SelectableObject worldObject)
+            {
+                worldObject.OnPointerDown();
+                worldObject.OnPointerUp();
+            }
+            else
+            {
+                target().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            }
             EngineLoop.RunFrame(0.1f);
         }
 
@@ -705,8 +713,11 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.Equal("UnlockRecipe", scene.game.tutorialManager.curTutorial);
 
-            // The recipe tutorial's menu decor opens no menu yet: it is stopped too. UseOliver: the promoter the start
-            // hired is tapped, and his ad makes him dance.
+            // The recipe tutorial: its guest orders, and a tap on the menu decor opens the menu; the recipe's view does not
+            // open yet, so it is stopped too. UseOliver: the promoter the start hired is tapped, and his ad makes him dance.
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetDecorSlotView("CafeMenuDecorSlotData").selectableObj);
+            Assert.IsType<CafeMenuView>(UIOverlayController.instance.GetFrontOverlay());
             scene.view.StopCoroutine(scene.ai.tutorialAI.tutorialCoroutine);
             scene.ai.tutorialAI.tutorialCoroutine = null;
             TutorialAISubController.controllers.Find(c => c.GetTutorialId() == "UnlockRecipe").OnDone(scene.ai.context);

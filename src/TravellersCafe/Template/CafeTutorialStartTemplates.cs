@@ -4,7 +4,7 @@ namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
     /// What the first tutorials build: the second table's and the menu's slots are listed in the decor upgrade view, and
-    /// their farm decors are the player's first (free) builds; the guest the recipe tutorial brings; and the skin the
+    /// their farm decors are the player's first (free) builds; the menu and the guest of the recipe tutorial; and the skin the
     /// promoter starts in.
     /// </summary>
     public static class CafeTutorialStartTemplates
@@ -18,6 +18,8 @@ namespace Miraren.TravellersCafe.Template
                 slot.decorTemplateIds = slot.decorTemplateIds.Append(slotName + "FarmDecorData").ToArray();
                 DecorData.Add(new DecorData(slotName + "FarmDecorData", slot.templateId, true));
             }
+            // The menu a tap on the cafe's menu opens (the recipe tutorial's).
+            DecorSlotData.GetDecorSlotByTemplateId("CafeMenuDecorSlotData").skyAssetPrefabs["menuOverlayPrefab"] = new SkyAssetPrefab(AssetLoadType.AssetBundle, "ui/prefabs", "CafeMenuView") { component = typeof(View.CafeMenuView) };
             // The guest the recipe tutorial brings in.
             UnitData.Add(new GuestUnitData("DownKittyGuestUnitData", 2f, 11));
             // The promoter's base skin, with the dance its auto-promote offer (the Oliver tutorial's) shows.
