@@ -39,7 +39,7 @@ namespace Miraren.TravellersCafe.Template
             System.Type[] comps = { null, null, typeof(View.UnitViewCompSpecialGuestStarAlpaca), typeof(View.UnitViewCompSpecialGuestMoonRabbit), typeof(View.UnitViewCompSpecialGuestStork), typeof(View.UnitViewCompSpecialGuestGreed), typeof(View.UnitViewCompSpecialGuestWheatLion) };
             for (int i = 0; i < guests.Length; i++)
             {
-                UnitData.Add(new SpecialUnitData(guests[i], 2f, buffs[i]) { guestIndex = i + 1, unitViewComps = comps[i] != null ? new[] { comps[i] } : new System.Type[0] });
+                UnitData.Add(new SpecialUnitData(guests[i], 2f, buffs[i]) { guestIndex = 50 + i, unitViewComps = comps[i] != null ? new[] { comps[i] } : new System.Type[0] });
             }
             UnitData.Add(new RichmondSpecialUnitData(2f, null));
             UnitData.Add(new SpecialUnitData("NinaSpecialUnitData", 2f, null));
