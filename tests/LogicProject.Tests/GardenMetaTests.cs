@@ -755,6 +755,22 @@ namespace LogicProject.Tests
                 Assert.True(perkGuide.GetTgtPerkToUpgrade(context).IsNull());
                 game.ModifyResourceCount(SpecType.Gold, new IdleNum(1), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
                 Assert.False(perkGuide.GetTgtPerkToUpgrade(context).IsNull());
+
+                // The invite-neighbour guide's hand is on the HUD's neighbour button; its screen opens, the couple talk,
+                // and inviting the free couple from its cell closes the screen and completes the guide.
+                NeighborHudButton neighborButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<NeighborHudButton>();
+                Assert.Same(neighborButton.button.gameObject, tutorial.HandPointerTarget.gameObject);
+                neighborButton.button.onClick.Invoke();
+                for (int i = 0; i < 20; i++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                    if (tutorial.SpeechDialog?.IsDisplayed == true)
+                        tutorial.SpeechDialog.MoveToNext();
+                }
+                NeighborSelectView selectView = (NeighborSelectView)global::MetaManager.instance.view.GetSubView<OverlaySubView>().GetFrontOverlay();
+                ((NeighborCell)System.Array.Find(selectView.scroller.enhancedGrid.GetActiveCells(), cell => ((NeighborCell)cell).Neighbor.cost == null)).buttonFree.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Contains(GuideAIGardenInviteNeighborTutorialSubController.TUTORIAL_ID, game.guideManager.completedGuideIds);
             });
             Assert.DoesNotContain("Exception", output);
         }

@@ -6,6 +6,8 @@ using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
+using Miraren.AdorableGarden.View;
+using Miraren.View;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -43,7 +45,7 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_27_NeighbourPerkCostAndInvitedCoupleVisits()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
                 NeighborPerkTemplate perk = new NeighborPerkTemplate { bonusByLvl = new LootChest[6] };
                 LootChest cost = NeighborPerkTemplateExt.GetCostToLvl(perk, 3);
@@ -51,22 +53,25 @@ namespace LogicProject.Tests
                 Assert.Equal(70.0, (double)cost.dropCount);
 
                 GardenLogicContext context = StartGarden();
-                Assert.NotNull(context.Ai.GetAISubController<AvatarGardenAISubController>());
-                // The neighbour AI rolls the couples on its first quarter-second tick.
+                // The neighbour AI rolls the couples on its first quarter-second tick; the HUD button opens them.
                 for (int i = 0; i < 10; i++)
                 {
                     EngineLoop.RunFrame(1f / 30f);
                 }
-                Neighbor[] choices = context.Game.avatarManager.neighborChoices;
-                Assert.Equal(AvatarGardenAISubControllerExt.NUM_CHOICES, choices.Length);
-                Neighbor free = Array.Find(choices, choice => choice.cost == null);
+                Assert.Equal(AvatarGardenAISubControllerExt.NUM_CHOICES, context.Game.avatarManager.neighborChoices.Length);
+                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<NeighborHudButton>().button.onClick.Invoke();
+                NeighborSelectView selectView = (NeighborSelectView)global::MetaManager.instance.view.GetSubView<OverlaySubView>().GetFrontOverlay();
+                EngineLoop.RunFrame(1f / 30f);
+                NeighborCell cell = (NeighborCell)Array.Find(selectView.scroller.enhancedGrid.GetActiveCells(), c => ((NeighborCell)c).Neighbor.cost == null);
+                cell.buttonFree.onClick.Invoke();
 
-                GardenViewEventAIHandler.GetAndExecute(context, EventDataPool.instance.GetViewEventNeighborInviteRequestedData(free.neighborId));
-
-                Assert.Same(free, context.Game.avatarManager.invNeighbor);
+                Assert.Same(cell.Neighbor, context.Game.avatarManager.invNeighbor);
                 Assert.Null(context.Game.avatarManager.neighborChoices);
                 Assert.True(context.Game.avatarManager.invNeighborUntil.GetSecLeft() > 0f);
+                Assert.True(context.Game.GetUnitIdByTemplateId("AvatarNeighborYouUnitTemplate") >= 0);
+                Assert.True(context.Game.GetUnitIdByTemplateId("AvatarNeighborPartnerUnitTemplate") >= 0);
             });
+            Assert.DoesNotContain("Exception", output);
         }
     }
 }

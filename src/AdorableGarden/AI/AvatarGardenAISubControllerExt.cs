@@ -72,7 +72,7 @@ namespace Miraren.AdorableGarden.AI
 
         /// <summary>
         /// Invites the couple on offer: a free one at once, an ad one after the ad, a paid one when
-        /// its cost is paid. The callback gets null on success, else the reason.
+        /// its cost is paid, counted in the player's invites. The callback gets null on success, else the reason.
         /// </summary>
         public static void InviteNeighbor(AvatarGardenAISubController controller, GardenLogicContext context, long neighborId, Action<string> callback)
         {
@@ -90,7 +90,7 @@ namespace Miraren.AdorableGarden.AI
             }
 
             LootChest cost = neighbor.cost;
-            if (cost != null && cost.specType == SpecType.AdsDoubleLootMultiplier)
+            if (cost != null && cost.specType == SpecType.GrantingWatchAds)
             {
                 context.Ai.WatchAd("NeighborInvite", (state) =>
                 {
@@ -99,6 +99,7 @@ namespace Miraren.AdorableGarden.AI
                         callback?.Invoke(ERROR_AD);
                         return;
                     }
+                    context.Game.ModifyPlayerStatInt(PlayerStat.INVITED_NEIGHBOR_TIMES, 1);
                     StartVisit(context, neighbor, INVITE_SEC);
                     callback?.Invoke(null);
                 });
@@ -113,6 +114,7 @@ namespace Miraren.AdorableGarden.AI
                 }
                 context.Game.ConsumeCost(cost, AnalyticsSource.NONE, "NeighborInvite");
             }
+            context.Game.ModifyPlayerStatInt(PlayerStat.INVITED_NEIGHBOR_TIMES, 1);
             StartVisit(context, neighbor, INVITE_SEC);
             callback?.Invoke(null);
         }
@@ -182,7 +184,7 @@ namespace Miraren.AdorableGarden.AI
                     neighborId = now * NUM_CHOICES + i,
                     neighbor01 = CreateNeighborAvatar("AvatarNeighborYouUnitTemplate"),
                     neighbor02 = CreateNeighborAvatar("AvatarNeighborPartnerUnitTemplate"),
-                    cost = i == 0 ? null : i == 1 ? new LootChest(SpecType.AdsDoubleLootMultiplier, IdleNum.one) : LootChest.ChestGems(INVITE_GEMS),
+                    cost = i == 0 ? null : i == 1 ? new LootChest(SpecType.GrantingWatchAds, IdleNum.one) : LootChest.ChestGems(INVITE_GEMS),
                 };
             }
             context.Game.avatarManager.neighborChoices = choices;

@@ -40,8 +40,8 @@ namespace Miraren.AdorableGarden.Template
             UnitTemplate.Register(new DailyDecorShopGuestUnitTemplate { templateId = "DailyDecorShopGuestUnitTemplate" });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarYouUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarPartnerUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });
-            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborYouUnitTemplate" });
-            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborPartnerUnitTemplate" });
+            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborYouUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });
+            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborPartnerUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });
             ItemTemplate.Register(new ItemTemplate { templateId = "GoldItemTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/items/prefabs", "GoldItemView") });
             AvatarSettingsTemplate.Register(new AvatarSettingsTemplate
             {

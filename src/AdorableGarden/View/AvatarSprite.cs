@@ -28,12 +28,15 @@ namespace Miraren.AdorableGarden.View
         public Avatar Avatar { get; private set; }
 
         /// <summary>
-        /// Makes the parts its prefab would hold and does not: the face and the hair it draws.
+        /// Makes the parts its prefab would hold and does not: the face and the hair it draws, and
+        /// (drawn alone, as a render to UI) the unit sprite it is with its animator.
         /// </summary>
         void Awake()
         {
             face = face != null ? face : Part("Face");
             hair = hair != null ? hair : Part("Hair");
+            if (GetComponent<UnitSprite>() == null)
+                gameObject.AddComponent<UnitSprite>().anim = gameObject.AddComponent<Animator>();
         }
 
         AvatarPartView Part(string partName)

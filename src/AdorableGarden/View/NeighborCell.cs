@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// One neighbour couple on offer: both avatars, their gear or bonus, and the ways to invite
     /// them (free, for a cost or for an ad).
     /// </summary>
-    public class NeighborCell : EnhancedGridCell
+    public partial class NeighborCell : EnhancedGridCell
     {
         public RenderToUITargetAnchor anchorAvatar0;
         public RenderToUITargetAnchor anchorAvatar1;

@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.View
     /// Picks a neighbour couple to invite, or rerolls the choice for an ad; while on cooldown it
     /// shows the time left.
     /// </summary>
-    public class NeighborSelectView : UIOverlay
+    public partial class NeighborSelectView : UIOverlay
     {
         public NeighborScroller scroller;
         public GameObject selectionPanel;
