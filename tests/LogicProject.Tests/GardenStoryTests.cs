@@ -73,5 +73,27 @@ namespace LogicProject.Tests
             });
             Assert.DoesNotContain("Exception", output);
         }
+
+        [Fact]
+        public void TheAdNeighbourCoupleShowsOnlyItsAdButtonAndTheWatchedAdStartsTheVisit()
+        {
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                for (int i = 0; i < 10; i++)
+                {
+                    EngineLoop.RunFrame(1f / 30f);
+                }
+                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<NeighborHudButton>().button.onClick.Invoke();
+                NeighborSelectView selectView = (NeighborSelectView)global::MetaManager.instance.view.GetSubView<OverlaySubView>().GetFrontOverlay();
+                EngineLoop.RunFrame(1f / 30f);
+                NeighborCell cell = (NeighborCell)selectView.scroller.enhancedGrid.GetActiveCells()[1];
+                Assert.Equal(new[] { false, false, true }, new[] { cell.buttonFree.gameObject.activeSelf, cell.buttonCost.gameObject.activeSelf, cell.buttonAds.gameObject.activeSelf });
+
+                cell.buttonAds.OnButtonClick();
+
+                Assert.Same(cell.Neighbor, context.Game.avatarManager.invNeighbor);
+            });
+        }
     }
 }
