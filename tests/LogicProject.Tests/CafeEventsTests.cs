@@ -622,8 +622,46 @@ namespace LogicProject.Tests
             EngineLoop.Reset();
         }
 
+        /// <summary>
+        /// Taps as the player does: target once the tutorial has routed input to it (its hand is on it).
+        /// </summary>
+        static void TapTutorialTarget(System.Func<Component> target)
+        {
+            for (int i = 0; i < 60 && target()?.GetComponent<SelectiveInputTarget>() == null; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            if (target() is SelectableObject worldObject)
+            {
+                worldObject.OnPointerDown();
+                worldObject.OnPointerUp();
+            }
+            else
+            {
+                target().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            }
+            EngineLoop.RunFrame(0.1f);
+        }
+
+        /// <summary>
+        /// Taps the tutorial's full-figure speech bubble once for each message, once it shows the speaker's.
+        /// </summary>
+        static void TapSpeechBubble(TutorialSubView tutorialView, params string[] speakers)
+        {
+            foreach (string speaker in speakers)
+            {
+                for (int i = 0; i < 60 && !(tutorialView.fullSpeechBubble.isDisplayed && tutorialView.fullSpeechBubble.SpeakerTemplateId == speaker); i++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Assert.True(tutorialView.fullSpeechBubble.isDisplayed);
+                tutorialView.fullSpeechBubble.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+            }
+        }
+
         [Fact]
-        public void TC_71_IntroCutscenesRunFromTheStartThenTheChainReachesUseOliver()
+        public void TC_71_FromTheStartTheChainBuildsTableAndMenuPromotesThenUseOliverSetsThePromoterDancing()
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<MetaManager>();
@@ -646,11 +684,52 @@ namespace LogicProject.Tests
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("IntroCutscenes"));
             Assert.Equal("FirstGuest", scene.game.tutorialManager.curTutorial);
 
-            foreach (string next in new[] { "BuildMenu", "Promote", "UnlockRecipe", "UseOliver" })
-            {
-                TutorialAISubController.controllers.Find(c => c.GetTutorialId() == scene.game.tutorialManager.curTutorial).OnDone(scene.ai.context);
-                Assert.Equal(next, scene.game.tutorialManager.curTutorial);
-            }
+            // The first guest: the chef and the promoter speak, then the hand leads through the build button, the second
+            // table's slot and the farm table's buy button.
+            TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "PromoterStaffUnitData", "PromoterStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button);
+            DecorUpgradeView upgradeView = Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay());
+            TapTutorialTarget(() => upgradeView.ScrollTo("CafeTable2DecorSlotData")?.button);
+            DecorPurchaseView purchaseView = Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay());
+            TapTutorialTarget(() => purchaseView.buyButton);
+            Assert.Equal("CafeTable2FarmDecorData", scene.game.GetDecorSlot("CafeTable2DecorSlotData").curDecorId);
+
+            // The start builds every table, so the guest sits at the first and the tutorial waits on the second: it is
+            // stopped and the chain stepped on. BuildMenu builds the farm menu the same way, and Promote has the promote
+            // button tapped twice.
+            scene.view.StopCoroutine(scene.ai.tutorialAI.tutorialCoroutine);
+            scene.ai.tutorialAI.tutorialCoroutine = null;
+            TutorialAISubController.controllers.Find(c => c.GetTutorialId() == "FirstGuest").OnDone(scene.ai.context);
+            Assert.Equal("BuildMenu", scene.game.tutorialManager.curTutorial);
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("CafeMenuDecorSlotData")?.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorPurchaseView)?.buyButton);
+            Assert.Equal("CafeMenuFarmDecorData", scene.game.GetDecorSlot("CafeMenuDecorSlotData").curDecorId);
+            TapSpeechBubble(tutorialView, "PromoterStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetSubView<HeadsUpDisplaySubView>().promoteButton.button);
+            TapTutorialTarget(() => scene.view.GetSubView<HeadsUpDisplaySubView>().promoteButton.button);
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal("UnlockRecipe", scene.game.tutorialManager.curTutorial);
+
+            // The recipe tutorial: its guest orders, and a tap on the menu decor opens the menu; the recipe's view does not
+            // open yet, so it is stopped too. UseOliver: the promoter the start hired is tapped, and his ad makes him dance.
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetDecorSlotView("CafeMenuDecorSlotData").selectableObj);
+            Assert.IsType<CafeMenuView>(UIOverlayController.instance.GetFrontOverlay());
+            scene.view.StopCoroutine(scene.ai.tutorialAI.tutorialCoroutine);
+            scene.ai.tutorialAI.tutorialCoroutine = null;
+            TutorialAISubController.controllers.Find(c => c.GetTutorialId() == "UnlockRecipe").OnDone(scene.ai.context);
+            Assert.Equal("UseOliver", scene.game.tutorialManager.curTutorial);
+            TapSpeechBubble(tutorialView, "PromoterStaffUnitData", "PromoterStaffUnitData");
+            UnitView promoter = scene.view.GetUnitView(scene.game.GetUnitByTemplateId("PromoterStaffUnitData").GetInstanceId());
+            TapTutorialTarget(() => promoter.GetSelectButton());
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as StaffPromoterAutoPromoteView)?.watchAdsButton);
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData", "ChefStaffUnitData", "ChefStaffUnitData");
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<UnitStatePromoterDance>(promoter.unit.unitState);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("UseOliver"));
             EngineLoop.Reset();
         }
 

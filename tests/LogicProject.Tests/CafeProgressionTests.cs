@@ -207,7 +207,8 @@ namespace LogicProject.Tests
             Assert.True(scene.game.IsDecorSetReadyToBeClaimed(setId));
 
             string farmSetId = "CafeFarmDecorSetTemplateData";
-            List<string> farmDecorIds = new List<string>();
+            // The start has two: the farm table and menu the first tutorials build.
+            List<string> farmDecorIds = new List<string> { "CafeTable2FarmDecorData", "CafeMenuFarmDecorData" };
             foreach (string slotId in RoomData.GetRoomByTemplateId(settings.cafeRoomId).decorSlotTemplateIds)
             {
                 DecorSlotData slot = DecorSlotData.GetDecorSlotByTemplateId(slotId);
@@ -486,7 +487,7 @@ namespace LogicProject.Tests
             RunSeconds(0.5f);
             Assert.IsType<UnitStateWheatLionPerform>(lion.unitState);
 
-            Unit payer = scene.game.GetUnitByInstanceId(scene.ai.CreateNewGuest());
+            Unit payer = scene.game.GetUnitByInstanceId(scene.ai.CreateNewGuest("Rabbit01GuestUnitData"));
             for (int i = 0; i < 32; i++)
             {
                 AIUtil.Pay(scene.ai.context, payer, "CafeTablePickup" + (i % 6), new[] { LootData.Chest.ChestAcorn(10) }, "Table", Item.ItemProperty.Food);

@@ -1,0 +1,31 @@
+using System.Linq;
+
+namespace Miraren.TravellersCafe.Template
+{
+    /// <summary>
+    /// What the first tutorials build: the second table's and the menu's slots are listed in the decor upgrade view, and
+    /// their farm decors are the player's first (free) builds; the menu and the guest of the recipe tutorial; and the skin the
+    /// promoter starts in.
+    /// </summary>
+    public static class CafeTutorialStartTemplates
+    {
+        public static void Register()
+        {
+            foreach (string slotName in new[] { "CafeTable2", "CafeMenu" })
+            {
+                DecorSlotData slot = DecorSlotData.GetDecorSlotByTemplateId(slotName + "DecorSlotData");
+                slot.isUpgradeable = true;
+                slot.decorTemplateIds = slot.decorTemplateIds.Append(slotName + "FarmDecorData").ToArray();
+                DecorData.Add(new DecorData(slotName + "FarmDecorData", slot.templateId, true));
+            }
+            // The menu a tap on the cafe's menu opens (the recipe tutorial's).
+            DecorSlotData.GetDecorSlotByTemplateId("CafeMenuDecorSlotData").skyAssetPrefabs["menuOverlayPrefab"] = new SkyAssetPrefab(AssetLoadType.AssetBundle, "ui/prefabs", "CafeMenuView") { component = typeof(View.CafeMenuView) };
+            // The guest the recipe tutorial brings in.
+            UnitData.Add(new GuestUnitData("DownKittyGuestUnitData", 2f, 11));
+            // The promoter's base skin, with the dance its auto-promote offer (the Oliver tutorial's) shows.
+            SkinData promoterSkin = new SkinData("PromoterBaseSkinData", CoreGameSettings.GetSettings().staffPromoterTemplateId, SkinData.Rarity.Basic);
+            promoterSkin.customPrefabs["UnitViewAutoPromote"] = new SkyAssetPrefab(AssetLoadType.AssetBundle, "units/staff/prefabs", "UnitViewAutoPromote") { component = typeof(View.UISpriteSheetAnim) };
+            SkinData.Add(promoterSkin);
+        }
+    }
+}
