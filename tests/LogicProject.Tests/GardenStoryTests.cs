@@ -91,6 +91,10 @@ namespace LogicProject.Tests
                 Assert.Equal(new[] { false, false, true }, new[] { cell.buttonFree.gameObject.activeSelf, cell.buttonCost.gameObject.activeSelf, cell.buttonAds.gameObject.activeSelf });
 
                 cell.buttonAds.OnButtonClick();
+                for (int i = 0; i < 10; i++)
+                {
+                    EngineLoop.RunFrame(1f / 30f);
+                }
 
                 Assert.Same(cell.Neighbor, context.Game.avatarManager.invNeighbor);
             });
