@@ -713,14 +713,19 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.Equal("UnlockRecipe", scene.game.tutorialManager.curTutorial);
 
-            // The recipe tutorial: its guest orders, and a tap on the menu decor opens the menu; the recipe's view does not
-            // open yet, so it is stopped too. UseOliver: the promoter the start hired is tapped, and his ad makes him dance.
+            // The recipe tutorial: its guest orders, a tap on the menu decor opens the menu, the recipe's cell its view, whose
+            // learn button unlocks it (its ceremony tapped away); the menu is closed and the guest served.
             TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData");
             TapTutorialTarget(() => scene.view.GetDecorSlotView("CafeMenuDecorSlotData").selectableObj);
-            Assert.IsType<CafeMenuView>(UIOverlayController.instance.GetFrontOverlay());
-            scene.view.StopCoroutine(scene.ai.tutorialAI.tutorialCoroutine);
-            scene.ai.tutorialAI.tutorialCoroutine = null;
-            TutorialAISubController.controllers.Find(c => c.GetTutorialId() == "UnlockRecipe").OnDone(scene.ai.context);
+            string recipeId = global::Miraren.CoreGameSettings.GetSettings().angryGuestTutorialRecipe;
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as CafeMenuView)?.ScrollTo(recipeId)?.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as CafeMenuRecipeView)?.learnButton);
+            Assert.True(scene.game.IsRecipeUnlocked(recipeId));
+            Assert.IsType<RecipeUnlockCeremony>(UIOverlayController.instance.GetFrontOverlay()).OnCloseButtonClick();
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as CafeMenuView)?.closeButton);
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetUnitView(scene.game.GetUnitByTemplateId("DownKittyGuestUnitData").GetInstanceId()).GetSelectButton());
+            EngineLoop.RunFrame(0.1f);
             Assert.Equal("UseOliver", scene.game.tutorialManager.curTutorial);
             TapSpeechBubble(tutorialView, "PromoterStaffUnitData", "PromoterStaffUnitData");
             UnitView promoter = scene.view.GetUnitView(scene.game.GetUnitByTemplateId("PromoterStaffUnitData").GetInstanceId());

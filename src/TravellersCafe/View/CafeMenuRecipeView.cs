@@ -6,9 +6,17 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// One recipe of the cafe menu, with the button that learns it.
     /// </summary>
-    public class CafeMenuRecipeView : UIOverlay
+    public partial class CafeMenuRecipeView : UIOverlay
     {
         public string recipeId;
         public UIButton learnButton;
+
+        CoreGameView gameView;
+
+        public void Initialize(CoreGameView gameView, string recipeId)
+        {
+            this.gameView = gameView;
+            this.recipeId = recipeId;
+        }
     }
 }

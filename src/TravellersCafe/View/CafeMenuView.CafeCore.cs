@@ -11,6 +11,7 @@ namespace Miraren.TravellersCafe.View
         /// The list the recipe cells scroll in.
         /// </summary>
         public DelayScroller scroller;
+        public SkyAssetPrefab recipeViewPrefab;
 
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
@@ -31,9 +32,20 @@ namespace Miraren.TravellersCafe.View
                 CafeMenuRecipeCellView cellView = new GameObject(recipe.templateId).AddComponent<CafeMenuRecipeCellView>();
                 cellView.transform.SetParent(transform, false);
                 cellView.recipeId = recipe.templateId;
-                cellView.button = cellView.gameObject.AddComponent<UIButton>();
+                cellView.button.onClick.AddListener(() => OpenRecipeView(cellView.recipeId));
                 recipeCells.Add(cellView);
             }
+        }
+
+        /// <summary>
+        /// Opens the recipe's view over the menu.
+        /// </summary>
+        public CafeMenuRecipeView OpenRecipeView(string recipeId)
+        {
+            CafeMenuRecipeView recipeView = UIOverlayController.instance.CreateOverlay<CafeMenuRecipeView>(recipeViewPrefab);
+            recipeView.Initialize(GameView, recipeId);
+            recipeView.Open();
+            return recipeView;
         }
     }
 }

@@ -33,7 +33,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// One recipe of the menu list; its button opens the recipe's view.
     /// </summary>
-    public class CafeMenuRecipeCellView : MonoBehaviour
+    public partial class CafeMenuRecipeCellView : MonoBehaviour
     {
         public string recipeId;
         public UIButton button;
