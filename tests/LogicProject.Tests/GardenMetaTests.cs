@@ -771,6 +771,21 @@ namespace LogicProject.Tests
                 ((NeighborCell)System.Array.Find(selectView.scroller.enhancedGrid.GetActiveCells(), cell => ((NeighborCell)cell).Neighbor.cost == null)).buttonFree.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
                 Assert.Contains(GuideAIGardenInviteNeighborTutorialSubController.TUTORIAL_ID, game.guideManager.completedGuideIds);
+
+                // The hand moves to the HUD's perks button; its screen opens, and buying the first perk completes the guide.
+                game.perkUpgradeOptionsAvailable = game.perkUpgradeOptionsShort = null;
+                game.ModifyResourceCount(SpecType.Gold, game.GetManualPerkList()[0].cost, global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                GardenPerksHudButton perksButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<GardenPerksHudButton>();
+                for (int i = 0; i < 5 && tutorial.HandPointerTarget?.gameObject != perksButton.button.gameObject; i++)
+                    EngineLoop.RunFrame(0.1f);
+                Assert.Same(perksButton.button.gameObject, tutorial.HandPointerTarget.gameObject);
+                perksButton.button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                UIGardenPerksView perksView = (UIGardenPerksView)global::MetaManager.instance.view.GetSubView<OverlaySubView>().GetFrontOverlay();
+                UIGardenPerkCell perkCell = (UIGardenPerkCell)perksView.scroller.enhancedGrid.GetActiveCells()[0];
+                perkCell.buyButton.onClick();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Contains(GuideAIGardenManualPerkUpgradeTutorialSubController.TUTORIAL_ID, game.guideManager.completedGuideIds);
             });
             Assert.DoesNotContain("Exception", output);
         }

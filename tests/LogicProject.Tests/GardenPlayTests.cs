@@ -378,6 +378,7 @@ namespace LogicProject.Tests
                 CropFloorDef carrot = GardenTemplate.GetGardenTemplateById(game.gardenTemplateId).cropFloorDefs[0];
                 carrot.costCoeff = new IdleNum(400);
                 carrot.perkDefsValue = Enumerable.Range(0, 5).Select(i => new PerkDef { perk = new LootChest(SpecType.GardenPerk_Crop_Value, new IdleNum(2)), cost = LootChest.ChestGold(new IdleNum(500)) }).ToArray();
+                carrot.perkDefsHarvestSpd = new PerkDef[0];
                 EngineLoop.RunFrame(1f / 30f);
                 game.UnlockFloorOnly(carrot.defId);
                 game.ModifyPlayerStatInt(PlayerStat.Level, 1);

@@ -2,7 +2,7 @@ namespace Miraren.AdorableGarden.Template
 {
     /// <summary>
     /// The garden the start plays: a lounge with two crop floors above it, each floor with its coin
-    /// box, the common, rare and epic gardeners a floor is offered, Mama Bear, the investor, the two
+    /// box (the carrot floor with one harvest-speed perk), the common, rare and epic gardeners a floor is offered, Mama Bear, the investor, the two
     /// boost guests, the decor-shop keeper, the dropped gold coin and the avatars.
     /// </summary>
     public static class GardenStartTemplates
@@ -19,7 +19,8 @@ namespace Miraren.AdorableGarden.Template
                 loungeFloorDef = new LoungeFloorDef { floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "LoungeFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "MamaBearItemBox", specType = Loot.SpecType.Coin, startCapacity = 30 } },
                 cropFloorDefs = new[]
                 {
-                    new CropFloorDef { defId = "Carrot001CropTemplate", floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "CropFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "Carrot001CropTemplateItemBox", specType = Loot.SpecType.Coin, startCapacity = 10 } },
+                    new CropFloorDef { defId = "Carrot001CropTemplate", floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "CropFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "Carrot001CropTemplateItemBox", specType = Loot.SpecType.Coin, startCapacity = 10 },
+                        perkDefsHarvestSpd = new[] { new PerkDef { perk = new Loot.LootChest(Loot.SpecType.GardenPerk_Crop_HarvestSpd, 0.25), cost = Loot.LootChest.ChestGold(1000), term = "Carrot001_HarvestSpd_Perk1" } } },
                     new CropFloorDef { defId = "Tomato001CropTemplate", floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "CropFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "Tomato001CropTemplateItemBox", specType = Loot.SpecType.Coin, startCapacity = 10 } },
                 },
             });
