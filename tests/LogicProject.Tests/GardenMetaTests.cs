@@ -786,6 +786,26 @@ namespace LogicProject.Tests
                 perkCell.buyButton.onClick();
                 EngineLoop.RunFrame(0.1f);
                 Assert.Contains(GuideAIGardenManualPerkUpgradeTutorialSubController.TUTORIAL_ID, game.guideManager.completedGuideIds);
+
+                // Levelling the carrot floor to 10 fills the first quest; the hand moves to the HUD's quest button, whose tap completes the guide.
+                QuestHudButton questButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<QuestHudButton>();
+                game.GrantLoot(LootChest.ChestGold(new IdleNum(1e7)));
+                floorTap.OnPointerDown();
+                floorTap.OnPointerUp();
+                for (int i = 0; i < 20 && game.floorManager.GetFloor("Carrot001CropTemplate").lvl < 10; i++)
+                {
+                    gardenSubView.FloorLevelUpWidget.levelUpButton.OnPointerDown();
+                    gardenSubView.FloorLevelUpWidget.levelUpButton.OnPointerUp();
+                    EngineLoop.RunFrame(0.1f);
+                }
+                floorTap.OnPointerDown();
+                floorTap.OnPointerUp();
+                for (int i = 0; i < 30 && tutorial.HandPointerTarget?.gameObject != questButton.button.gameObject; i++)
+                    EngineLoop.RunFrame(0.1f);
+                Assert.Same(questButton.button.gameObject, tutorial.HandPointerTarget.gameObject);
+                questButton.button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Contains(GuideAIGardenFirstQuestTutorialSubController.TUTORIAL_ID, game.guideManager.completedGuideIds);
             });
             Assert.DoesNotContain("Exception", output);
         }
