@@ -790,22 +790,34 @@ namespace LogicProject.Tests
                 // Levelling the carrot floor to 10 fills the first quest; the hand moves to the HUD's quest button, whose tap completes the guide.
                 QuestHudButton questButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<QuestHudButton>();
                 game.GrantLoot(LootChest.ChestGold(new IdleNum(1e7)));
-                floorTap.OnPointerDown();
-                floorTap.OnPointerUp();
-                for (int i = 0; i < 20 && game.floorManager.GetFloor("Carrot001CropTemplate").lvl < 10; i++)
+                void LevelCarrotTo(int lvl)
                 {
-                    gardenSubView.FloorLevelUpWidget.levelUpButton.OnPointerDown();
-                    gardenSubView.FloorLevelUpWidget.levelUpButton.OnPointerUp();
-                    EngineLoop.RunFrame(0.1f);
+                    floorTap.OnPointerDown();
+                    floorTap.OnPointerUp();
+                    for (int i = 0; i < 20 && game.floorManager.GetFloor("Carrot001CropTemplate").lvl < lvl; i++)
+                    {
+                        gardenSubView.FloorLevelUpWidget.levelUpButton.OnPointerDown();
+                        gardenSubView.FloorLevelUpWidget.levelUpButton.OnPointerUp();
+                        EngineLoop.RunFrame(0.1f);
+                    }
+                    floorTap.OnPointerDown();
+                    floorTap.OnPointerUp();
                 }
-                floorTap.OnPointerDown();
-                floorTap.OnPointerUp();
+                LevelCarrotTo(10);
                 for (int i = 0; i < 30 && tutorial.HandPointerTarget?.gameObject != questButton.button.gameObject; i++)
                     EngineLoop.RunFrame(0.1f);
                 Assert.Same(questButton.button.gameObject, tutorial.HandPointerTarget.gameObject);
                 questButton.button.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
                 Assert.Contains(GuideAIGardenFirstQuestTutorialSubController.TUTORIAL_ID, game.guideManager.completedGuideIds);
+
+                // The quest's chest is closed; levelling the carrot floor to 17 runs the watch-ad-boost guide, which shows the ad-boost button.
+                for (int i = 0; i < 5; i++) { EngineLoop.RunFrame(0.1f); global::MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChestOpeningView>()?.OnCloseButtonClick(); }
+                LevelCarrotTo(17);
+                for (int i = 0; i < 10; i++)
+                    EngineLoop.RunFrame(0.1f);
+                Assert.Contains(GuideAIGardenWatchAdBoostTutorialSubController.TUTORIAL_ID, game.guideManager.completedGuideIds);
+                Assert.True(context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<AdBoostHudButton>().gameObject.activeSelf);
             });
             Assert.DoesNotContain("Exception", output);
         }
