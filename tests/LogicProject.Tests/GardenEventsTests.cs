@@ -545,10 +545,7 @@ namespace LogicProject.Tests
         {
             string output = StartTests.Run(() =>
             {
-                new GameObject("MetaManager").AddComponent<MetaManager>();
-                GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
-                context.Game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
-                EngineLoop.RunFrame(1f / 30f);
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 PetHudButton petButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<PetHudButton>();
 
                 petButton.button.onClick.Invoke();
@@ -563,10 +560,7 @@ namespace LogicProject.Tests
         {
             string output = StartTests.Run(() =>
             {
-                new GameObject("MetaManager").AddComponent<MetaManager>();
-                GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
-                context.Game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
-                EngineLoop.RunFrame(1f / 30f);
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
                 UnitTemplate.Register(new PetUnitTemplate { templateId = "PetIntroPet" });
                 PetEventDef.Register(new PetEventDef { templateId = "PetIntroEvent", type = PetEventType.Generic, petTemplateId = "PetIntroPet", startAt = now, endAt = now + 3600 });

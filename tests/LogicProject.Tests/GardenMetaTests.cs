@@ -665,11 +665,8 @@ namespace LogicProject.Tests
             StartTests.Run(() =>
             {
                 // A player past the onboarding guides, so no tutorial holds the input.
-                new GameObject("MetaManager").AddComponent<global::MetaManager>();
-                GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
-                game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
-                EngineLoop.RunFrame(1f / 30f);
                 DailyDecorShopGardenAISubController shop = context.Ai.GetAISubController<DailyDecorShopGardenAISubController>();
                 ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.October2026DecorShop;
                 try
@@ -827,10 +824,7 @@ namespace LogicProject.Tests
         {
             StartTests.Run(() =>
             {
-                new GameObject("MetaManager").AddComponent<MetaManager>();
-                GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
-                context.Game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
-                EngineLoop.RunFrame(1f / 30f);
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 BattlePassHudButton hudButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<BattlePassHudButton>();
                 Assert.False(hudButton.gameObject.activeSelf);
                 long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();

@@ -555,11 +555,8 @@ namespace LogicProject.Tests
         {
             string output = StartTests.Run(() =>
             {
-                new GameObject("MetaManager").AddComponent<MetaManager>();
-                GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
-                game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
-                EngineLoop.RunFrame(1f / 30f);
                 ItemBoxMultiView boxView = (ItemBoxMultiView)context.View.GetSubView<ItemsSubView>().GetItemBoxView("MamaBearItemBox");
                 LootFlyUpSender sender = MetaManager.instance.view.GetSubView<LootGainSubView>().flyUpSender;
                 IdleNum gold = game.GetResourceCount(SpecType.Gold);
@@ -587,11 +584,8 @@ namespace LogicProject.Tests
         {
             string output = StartTests.Run(() =>
             {
-                new GameObject("MetaManager").AddComponent<MetaManager>();
-                GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
-                game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
-                EngineLoop.RunFrame(1f / 30f);
                 long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
                 UnitTemplate.Register(new PetUnitTemplate { templateId = "Pet001PetUnitTemplate" });
                 PetEventDef.Register(new PetEventDef { templateId = "PetFoodStackEvent", type = PetEventType.Generic, petTemplateId = "Pet001PetUnitTemplate", startAt = now - 60, endAt = now + 3600 });
@@ -641,11 +635,8 @@ namespace LogicProject.Tests
         {
             string output = StartTests.Run(() =>
             {
-                new GameObject("MetaManager").AddComponent<MetaManager>();
-                GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
-                game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
-                EngineLoop.RunFrame(1f / 30f);
                 IdleNum gold = game.GetResourceCount(SpecType.Gold);
 
                 long itemId = game.DropItemBoxOverflow("GoldItemTemplate", "LoungeFloorDef", Vector2.zero, new Vector2(1f, 0.2f), LootChest.ChestGold(new IdleNum(7)), LootChest.ChestGold(new IdleNum(10)));

@@ -377,10 +377,7 @@ namespace LogicProject.Tests
             HouseChallengeEventDef challengeEvent = new HouseChallengeEventDef { templateId = "GYUnitsChallengeEvent", startAt = now - 3600, endAt = now + 3600 };
             string output = StartTests.Run(() =>
             {
-                new GameObject("MetaManager").AddComponent<MetaManager>();
-                GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
-                manager.context.Game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
-                EngineLoop.RunFrame(1f / 30f);
+                GardenGameManager manager = StartTests.StartGardenAfterGuides();
                 HouseLogicContext house = manager.houseContext;
                 foreach (string unitId in new[] { "GYHouseUnit0", "GYHouseUnit1", "GYTagUnit0", "GYTagUnit1" })
                 {
@@ -411,10 +408,7 @@ namespace LogicProject.Tests
         {
             string output = StartTests.Run(() =>
             {
-                new GameObject("MetaManager").AddComponent<MetaManager>();
-                GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
-                manager.context.Game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
-                EngineLoop.RunFrame(1f / 30f);
+                GardenGameManager manager = StartTests.StartGardenAfterGuides();
                 HouseLogicContext house = manager.houseContext;
                 HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "GYEditPaper", decorType = HouseDecorType.Wallpaper });
                 HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "GYEditRug", decorType = HouseDecorType.Carpet });
@@ -460,10 +454,7 @@ namespace LogicProject.Tests
         {
             string output = StartTests.Run(() =>
             {
-                new GameObject("MetaManager").AddComponent<MetaManager>();
-                GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
-                manager.context.Game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
-                EngineLoop.RunFrame(1f / 30f);
+                GardenGameManager manager = StartTests.StartGardenAfterGuides();
                 HouseLogicContext house = manager.houseContext;
                 house.View.SetDisplayHouseType(HouseType.Ours(0));
                 Assert.Equal(HouseType.Request, house.View.GetHouseType());
@@ -479,10 +470,7 @@ namespace LogicProject.Tests
         {
             string output = StartTests.Run(() =>
             {
-                new GameObject("MetaManager").AddComponent<MetaManager>();
-                GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
-                manager.context.Game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
-                EngineLoop.RunFrame(1f / 30f);
+                GardenGameManager manager = StartTests.StartGardenAfterGuides();
                 HouseLogicContext house = manager.houseContext;
                 string[] ids = { "GYSpareRug", "GYUsedRug", "GYSpareLamp" };
                 foreach (string decorId in ids)
@@ -518,10 +506,7 @@ namespace LogicProject.Tests
             HouseChallengeEventDef challengeEvent = new HouseChallengeEventDef { templateId = "GYEnterChallengeEvent", startAt = now - 3600, endAt = now + 3600 };
             string output = StartTests.Run(() =>
             {
-                new GameObject("MetaManager").AddComponent<MetaManager>();
-                GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
-                manager.context.Game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
-                EngineLoop.RunFrame(1f / 30f);
+                GardenGameManager manager = StartTests.StartGardenAfterGuides();
                 HouseLogicContext house = manager.houseContext;
                 HouseTemplate.Register(new ChallengeHTemplate { templateId = "GYEnterChallengeHouse", approxGardenLvl = -1, possibleTags = new[] { HouseDecorTags.Sky }, tagUnitIds = new[] { "GYEnterTagUnit" }, viewPrefab = HouseTemplate.GetById("AptPinkHouseTemplate").viewPrefab });
                 UnitTemplate.Register(new GuestUnitTemplate { templateId = "GYEnterTagUnit" });

@@ -20,6 +20,19 @@ namespace LogicProject.Tests
             Assert.True(initializing >= 0 && initializing < initialized && initialized < hook, output);
         }
 
+        /// <summary>
+        /// Starts the garden as the program does, with every guide marked completed before the first frame, and runs
+        /// that frame.
+        /// </summary>
+        internal static global::Miraren.AdorableGarden.Core.GardenGameManager StartGardenAfterGuides()
+        {
+            new UnityEngine.GameObject("MetaManager").AddComponent<global::MetaManager>();
+            global::Miraren.AdorableGarden.Core.GardenGameManager manager = new UnityEngine.GameObject("GardenGameManager").AddComponent<global::Miraren.AdorableGarden.Core.GardenGameManager>();
+            manager.context.Game.guideManager.completedGuideIds.AddRange(global::Miraren.AdorableGarden.AI.GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
+            EngineLoop.RunFrame(1f / 30f);
+            return manager;
+        }
+
         internal static string Run(Action action)
         {
             TextWriter original = Console.Out;
