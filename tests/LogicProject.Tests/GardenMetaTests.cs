@@ -555,15 +555,20 @@ namespace LogicProject.Tests
         {
             StartTests.Run(() =>
             {
-                new GameObject("MetaManager").AddComponent<global::MetaManager>();
-                GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
-                game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
-                game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
-                EngineLoop.RunFrame(1f / 30f);
-
-                // The HUD's store button opens the store at its first tab with offers: the generated Permanent offers.
                 StoreHudButton hudButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<StoreHudButton>();
+                Assert.False(hudButton.button.gameObject.activeSelf);
+
+                // Once the store unlocks, the popup-offer guide shows the chosen offer; the player closes it.
+                game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
+                for (int i = 0; i < 300; i++)
+                    EngineLoop.RunFrame(1f / 30f);
+                MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreOfferPopupView>().RequestClose();
+                EngineLoop.RunFrame(1f / 30f);
+                Assert.Null(game.storeManager.nextPopupOfferId);
+
+                // The HUD's store button, shown now, opens the store at its first tab with offers: the generated Permanent offers.
                 Assert.True(hudButton.button.gameObject.activeSelf);
                 hudButton.button.onClick.Invoke();
                 StoreView store = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreView>();

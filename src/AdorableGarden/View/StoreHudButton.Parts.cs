@@ -35,12 +35,14 @@ namespace Miraren.AdorableGarden.View
         }
 
         /// <summary>
-        /// Once the garden's model and view are made, the button is set up over them.
+        /// Once the garden's model and view are made, the button is set up over them and follows
+        /// the store's updates (it shows once the store unlocks).
         /// </summary>
         void Start()
         {
             GardenGameView view = GetComponentInParent<GardenGameView>();
             OnInitialize(view.gameModel, view);
+            view.gameModel.ModelEventSkyStoreUpdated += OnModelEventSkyStoreUpdated;
         }
     }
 }
