@@ -217,7 +217,20 @@ namespace LogicProject.Tests
         {
             string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+
+                // The mail guide claims a promo-code mail: the player accepts its dialog and closes the chest ceremony.
+                PromoCodeDef.Register(new PromoCodeDef { templateId = "promo_ag31", promoCode = "TULIP", rewards = new[] { LootChest.ChestGems(30) } });
+                context.Game.mailboxManager.mails.Add(new MailPromoCode { instanceId = 7, promoCode = "TULIP" });
+                EngineLoop.RunFrame(1f / 30f);
+                OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
+                overlays.GetOpenedOverlay<UIOverlayDialog>().dialog.OnAcceptButtonClick();
+                for (int i = 0; i < 60; i++)
+                    EngineLoop.RunFrame(1f / 30f);
+                overlays.GetOpenedOverlay<UIChestOpeningView>().closeButton.onClick.Invoke();
+                EngineLoop.RunFrame(1f / 30f);
+                Assert.Empty(context.Game.mailboxManager.mails);
+
                 DeepLinkGardenGameAISubController deepLinks = context.Ai.GetAISubController<DeepLinkGardenGameAISubController>();
                 Dictionary<string, string> query = DeepLinkGardenGameAISubControllerExt.ParseQuery("?a=1&b&a=x%3D2");
                 Assert.Equal("x=2", query["a"]);

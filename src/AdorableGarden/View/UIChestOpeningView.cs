@@ -80,7 +80,12 @@ namespace Miraren.AdorableGarden.View
             itemListPage = itemListPage != null ? itemListPage : Part<UIChestOpeningPage>("ItemListPage");
             itemsContainer = itemsContainer != null ? itemsContainer : itemListPage.transform;
             itemTitleText = itemTitleText != null ? itemTitleText : Part<TextMeshProUGUI>("ItemTitleText");
-            closeButton = closeButton != null ? closeButton : Part<UIButton>("CloseButton");
+            listPool = listPool != null ? listPool : Part<UIObjectPool>("ListPool");
+            if (closeButton == null)
+            {
+                closeButton = Part<UnityEngine.UI.Button>("CloseButton").gameObject.AddComponent<UIButton>();
+                closeButton.onClick.AddListener(OnCloseButtonClick);
+            }
             tapToContinueText = tapToContinueText != null ? tapToContinueText : Part<Transform>("TapToContinueText").gameObject;
         }
 
@@ -99,6 +104,11 @@ namespace Miraren.AdorableGarden.View
         }
 
         public void Unload() => UIChestOpeningViewExt.OnUnload(Game, GameView, this);
+
+        /// <summary>
+        /// Closing unloads the view, which ends its ceremony (whoever waits on IsPlaying goes on).
+        /// </summary>
+        public override void OnClose() => Unload();
 
         public override void OnOpen() => UIChestOpeningViewExt.OnOpen(Game, GameView, this);
 
