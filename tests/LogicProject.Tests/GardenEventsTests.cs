@@ -124,11 +124,20 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_62_RaceRanksTiesTogetherFromTheClientPrediction()
+        public void AG_62_RaceInTheCalendarStartsShowsItsHudButtonAndRanksTiesTogether()
         {
-            StartTests.Run(() =>
+            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                context.Game.SetPlayerStat(PlayerStat.FarmerLevel, 1);
+                LiveEventDef.Register(new LiveEventDef { templateId = "RaceInCalendar", eventType = LiveEventType.RACE_ALICE, startAt = now - 60, endAt = now + 3600 });
+                for (int frame = 0; frame < 10; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Assert.Equal("RaceInCalendar", context.Game.liveEventManager.eventId);
+                Assert.True(context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<RaceHudButton>().gameObject.activeSelf);
                 context.Game.auxRaceManager.leaderboardEntries = new[]
                 {
                     new dbLeaderboardEntry<Avatar> { pid = "a", score = 50 },
@@ -139,6 +148,9 @@ namespace LogicProject.Tests
                 Assert.Equal(0, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "b"));
                 Assert.Equal(1, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "me"));
             });
+            Assert.Contains("ServerGeneric race-start", output);
+            Assert.DoesNotContain("Exception", output);
+            LiveEventDef.GetById("RaceInCalendar").endAt = now - 1;
         }
 
         [Fact]

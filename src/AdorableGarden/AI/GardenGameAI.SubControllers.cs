@@ -36,6 +36,7 @@ namespace Miraren.AdorableGarden.AI
             AddAISubController(context, new PrestigeGardenAISubController());
             AddAISubController(context, new PetEventGardenAISubController());
             AddAISubController(context, new DailyDecorShopGardenAISubController());
+            AddAISubController(context, new RaceGardenAISubController());
         }
     }
 }
