@@ -388,7 +388,8 @@ namespace LogicProject.Tests
                 HouseTemplate.Register(new ChallengeHTemplate { templateId = "GYUnitsChallengeHouse", approxGardenLvl = -1, viewPrefab = housePrefab, unitIds = new[] { "GYHouseUnit0" }, tagUnitIds = new[] { "GYTagUnit0", "GYTagUnit1" } });
                 challengeEvent.houseChallengeDefs = new[] { new HouseChallengeDef { houseTemplateId = "GYUnitsChallengeHouse", tagIndex = 1, submitStart = now - 3600, submitEnd = now + 3600 } };
                 HouseChallengeEventDef.Register(challengeEvent);
-                house.View.ViewEventGameViewStateChangeRequested(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.House));
+                manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
+                Assert.True(house.View.IsViewDisplayed && !manager.context.View.IsViewDisplayed);
 
                 house.Ai.GetOrGenHouseRequests();
                 house.View.ViewEventHouseChosen(EventDataPool.instance.GetViewEventHouseChosenData("AptPinkHouseTemplate"));

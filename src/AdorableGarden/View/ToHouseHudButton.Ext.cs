@@ -1,10 +1,12 @@
+using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// Joins ToHouseHudButtonExt to the button: its alerts refresh four times a second.
+    /// Joins ToHouseHudButtonExt to the button: its alerts refresh four times a second; its tap
+    /// asks for the house.
     /// </summary>
     public partial class ToHouseHudButton
     {
@@ -30,6 +32,14 @@ namespace Miraren.AdorableGarden.View
             }
         }
 
-        public void OnButtonClick() => ToHouseHudButtonExt.OnButtonClick(game, gameView, this);
+        /// <summary>
+        /// ToHouseHudButtonExt.OnButtonClick does nothing, so the button asks the garden view for the
+        /// house itself, as the to-garden button does for the garden.
+        /// </summary>
+        public void OnButtonClick()
+        {
+            ToHouseHudButtonExt.OnButtonClick(game, gameView, this);
+            gameView.ViewEventGameViewStateChangeRequested?.Invoke(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.House));
+        }
     }
 }
