@@ -660,9 +660,9 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_41_OneDecorShopGuestVisitsOnceTwoFloorsAreOpenAndAVanishedOneIsRetried()
+        public void AG_41_OneDecorShopGuestVisitsOnceTwoFloorsAreOpenItsTapOpensTheShopAndAVanishedOneIsRetried()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
                 // A player past the onboarding guides, so no tutorial holds the input.
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
@@ -682,6 +682,14 @@ namespace LogicProject.Tests
                     Assert.NotEqual(0, guest);
                     shop.OnUpdateFourFPS(context, 0.25f);
                     Assert.Equal(guest, shop.liveGuestInstanceId);
+                    Unit guestUnit = game.GetUnit(guest);
+                    for (int frame = 0; frame < 300 && !(guestUnit.unitState is UnitStateDecorShopGuestWaitForClick); frame++)
+                    {
+                        EngineLoop.RunFrame(0.1f);
+                    }
+                    context.View.GetSubView<UnitsSubView>().GetUnitView(guest).UnitSprite.OnPointerClick(null);
+                    EngineLoop.RunFrame(0.1f);
+                    Assert.NotNull(UIDailyDecorShopOverlayExt.GetOpenedOverlay());
 
                     game.floorManager.GetFloor("LoungeFloorDef").unitsManager.units.Remove(guest);
                     shop.OnUpdateFourFPS(context, 0.25f);
@@ -693,6 +701,7 @@ namespace LogicProject.Tests
                     ClientConfig.config.abTestOverride = 0;
                 }
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

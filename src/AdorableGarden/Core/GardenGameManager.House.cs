@@ -136,11 +136,13 @@ namespace Miraren.AdorableGarden.Core
         /// <summary>
         /// As ConnectEvents, for the yard's and the house's games and views and their dispatch tables.
         /// A house model event that only the garden's table lists (the festival the house switches)
-        /// runs the garden's handler with the garden's context.
+        /// runs the garden's handler with the garden's context. The garden view's request for the decor
+        /// shop (its guest's tap), which only the house's table lists, goes on to the house view.
         /// </summary>
         void ConnectYardAndHouseEvents()
         {
             ConnectEventFields(nameof(ConnectYardOrHouseEvent), yardContext.Game, yardContext.View, houseContext.Game, houseContext.View);
+            context.View.ViewEventDecorShopOverlayOpen += eventData => houseContext.View.ViewEventDecorShopOverlayOpen?.Invoke(eventData);
         }
 
         void ConnectYardOrHouseEvent<T>(object owner, FieldInfo field) where T : EventData

@@ -1,3 +1,4 @@
+using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.View;
 
 namespace Miraren.AdorableGarden.Core
@@ -7,7 +8,8 @@ namespace Miraren.AdorableGarden.Core
         /// <summary>
         /// Once the garden is built (Awake), the view gets the sub-view that keeps the units' views, and the
         /// floors' unit events (entered, moved, exited...) play their view handlers, which make and move
-        /// those views (the A* seeker a unit paths with is on its view).
+        /// those views (the A* seeker a unit paths with is on its view); a tap on a unit's view asks the garden view
+        /// to click it.
         /// </summary>
         void OnEnable()
         {
@@ -19,6 +21,7 @@ namespace Miraren.AdorableGarden.Core
             unitsSubView.unitViewPool = AddPart<GameObjectPool>(unitsSubView.transform, "UnitViewPool");
             unitsSubView.guestViewPool = AddPart<GameObjectPool>(unitsSubView.transform, "GuestViewPool");
             unitsSubView.staffViewPool = AddPart<GameObjectPool>(unitsSubView.transform, "StaffViewPool");
+            unitsSubView.ViewEventUnitClicked += instanceId => context.View.ViewEventUnitClicked?.Invoke(EventDataPool.instance.GetViewEventUnitClickedData(instanceId));
             context.Game.ModelEventUnit += eventData =>
             {
                 if (GardenModelEventViewHandler.IsHandled(eventData.GetType()))

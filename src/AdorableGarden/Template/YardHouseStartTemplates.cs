@@ -7,8 +7,8 @@ namespace Miraren.AdorableGarden.Template
     /// The yard and houses the garden start makes beside the garden: one yard with four decor slots
     /// (the tutorial's stone house first), each with two tiers of one decor pick, and a honey box;
     /// the decor catalog house (empty: the decor comes with the asset bundles), the two
-    /// apartments every first house request offers, and the player's own house (one room, open
-    /// from the start); each house shows its view prefab.
+    /// apartments every first house request offers, the player's own house (one room, open
+    /// from the start) and the daily decor shop's preview house; each house shows its view prefab.
     /// </summary>
     public static class YardHouseStartTemplates
     {
@@ -40,6 +40,7 @@ namespace Miraren.AdorableGarden.Template
             HouseTemplate.Register(new HouseTemplate { templateId = "AptBlueHouseTemplate", approxGardenLvl = 0 });
             OurHouseDef.Register(new OurHouseDef { templateId = "OurHouse01", roomDefs = new[] { new OurRoomDef { roomName = "Room01" } } });
             HouseTemplate.Register(new HouseTemplate { templateId = "Player01HouseTemplate", approxGardenLvl = -1 });
+            HouseTemplate.Register(new HouseTemplate { templateId = "DecorShopHouseTemplate", approxGardenLvl = -1 });
             MergeStartTemplates.Register();
             foreach (HouseTemplate houseTemplate in HouseTemplate.GetAll())
             {

@@ -39,6 +39,7 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            DecorId = decorId;
             UIHouseDecorBuyWidgetExt.Initialize(game, gameView, this, decorId);
         }
 
