@@ -221,6 +221,20 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void SH_34_AnEquippedHalosWorkerSpeedPerkCounts()
+        {
+            StartTests.Run(() =>
+            {
+                GardenGame game = StartTests.StartGardenAfterGuides().context.Game;
+                GearTemplate.Register(new GearTemplate { templateId = "SH34HaloGearTemplate", slot = GearSlot.halo, rarity = GearRarity.COMMON, secondaryEfx = new[] { new LootChest(GardenSpecType.GEAR_GLOBAL_SPEED, 0.5) { prop1 = "Worker" } } });
+                Assert.Equal(1.0, (double)GearUtil.GetGearPerkValue(game, GardenSpecType.GEAR_GLOBAL_SPEED, "Worker"));
+
+                game.EquipGear(0, game.CreateNewGear("SH34HaloGearTemplate").gid, GearSlot.halo);
+                Assert.Equal(1.5, (double)GearUtil.GetGearPerkValue(game, GardenSpecType.GEAR_GLOBAL_SPEED, "Worker"));
+            });
+        }
+
+        [Fact]
         public void SH_35_PerkValues()
         {
             StringParamLoc time = PerkUtil.GetPerkValue(new LootChest(GardenSpecType.PerkCharReward, 2));
