@@ -254,27 +254,38 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_16_HeartLvlUpNeedsHeartsAndReturnsTheNextLevelsPerk()
+        public void AG_16_HeartLvlUpNeedsHeartsAndTheLevelUpReachesTheHud()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 HeartLvlAISubController controller = context.Ai.GetAISubController<HeartLvlAISubController>();
                 GardenGame game = context.Game;
+                HeadsUpDisplaySubView hud = context.View.GetSubView<HeadsUpDisplaySubView>();
                 int cost = HeartLvlTemplate.GetHeartLvlTemplate().GetHeartsToNextLvl(0);
                 game.GrantLoot(LootChest.ChestHeart(new IdleNum(cost - 1)));
 
                 Assert.Throws<UnityException>(() => controller.ConsumeCostAndLvlUp());
                 Assert.Equal(0, game.playerStatsManager.GetPlayerStat(PlayerStat.HeartLvl, 0));
                 Assert.Equal(cost - 1, (double)game.GetResourceCount(SpecType.Heart));
+                Assert.Equal("1", hud.GetButton<ResourceHeartLvlView>().heartLvlText.text);
+                hud.GetButton<AdBoostHudButton>().boostText.SetText("");
+                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                hud.GetButton<HeartLvlHudButton>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                overlays.Close(Assert.IsType<HeartLvlView>(overlays.GetFrontOverlay()));
 
                 game.GrantLoot(LootChest.ChestHeart(new IdleNum(1)));
-                LootChest[] unlocks = controller.ConsumeCostAndLvlUp();
+                Assert.NotEmpty(hud.GetButton<HeartLvlHudButton>().anchorAlert.GetComponentsInChildren<Transform>(true).Skip(1));
+                for (int frame = 0; frame < 30; frame++)
+                    EngineLoop.RunFrame(1f / 30f);
 
-                Assert.Equal(new[] { HeartLvlTemplate.GetHeartLvlTemplate().GetPerkAtLvl(1) }, unlocks);
                 Assert.Equal(1, game.playerStatsManager.GetPlayerStat(PlayerStat.HeartLvl, 0));
                 Assert.Equal(0.0, (double)game.GetResourceCount(SpecType.Heart));
+                Assert.Equal("2", hud.GetButton<ResourceHeartLvlView>().heartLvlText.text);
+                Assert.NotEmpty(hud.GetButton<AdBoostHudButton>().boostText.text);
+                Assert.Empty(hud.GetButton<HeartLvlHudButton>().anchorAlert.GetComponentsInChildren<Transform>(true).Skip(1));
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.Core
     {
         /// <summary>
         /// The garden HUD's other buttons as its prefab would hold them (where the guides find them):
-        /// quest, auto upgrade, watch-ad boost, perks, gear, neighbours, loot boxes, prestige, race and
+        /// quest, auto upgrade, watch-ad boost, heart level, perks, gear, neighbours, loot boxes, prestige, race and
         /// battle pass, each with its parts, its tap and its model events; the to-house button set up
         /// over the garden; the camera control the auto upgrade scrolls back. The HUD refreshes the
         /// buttons with a timer (pet, festival, ...) four times a second.
@@ -37,6 +37,17 @@ namespace Miraren.AdorableGarden.Core
             adBoost.button.onClick.AddListener(adBoost.OnButtonClick);
             adBoost.button.gameObject.AddComponent<SkyAssetSpriteRenderer>();
             adBoost.OnInitialize(game, view);
+            game.ModelEventHeartLvlUp += adBoost.OnModelEventHeartLvlUp;
+            HeartLvlHudButton heartLvl = AddPart<HeartLvlHudButton>(hud.transform, nameof(HeartLvlHudButton));
+            heartLvl.viewPrefab = UIHouseDecorFilterView.CellPrefab<HeartLvlView>(heartLvl.transform, "ViewPrefab");
+            hud.AddButton(BlankPrefabParts.Add(heartLvl));
+            heartLvl.gameObject.AddComponent<Button>().onClick.AddListener(heartLvl.OnButtonClick);
+            heartLvl.OnInitialize(game, view);
+            game.ModelEventHeartLvlUp += heartLvl.OnModelEventHeartLvlUp;
+            ResourceHeartLvlView heartLvlResource = HudButton<ResourceHeartLvlView>(hud);
+            heartLvlResource.gameObject.AddComponent<Button>().onClick.AddListener(heartLvlResource.OnButtonClick);
+            heartLvlResource.OnInitialize(game, view);
+            game.ModelEventHeartLvlUp += heartLvlResource.OnModelEventHeartLvlUp;
             GardenPerksHudButton perks = HudButton<GardenPerksHudButton>(hud);
             perks.button.onClick.AddListener(perks.OnButtonClick);
             perks.OnInitialize(game, view);

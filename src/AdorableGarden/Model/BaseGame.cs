@@ -27,6 +27,7 @@ namespace Miraren.AdorableGarden.Model
         public RandomUtil.Generator rng = new RandomUtil.Generator(Environment.TickCount);
 
         public Action<ModelEventResourceUpdatedData> ModelEventResourceUpdated;
+        public Action<ModelEventHeartLvlUpData> ModelEventHeartLvlUp;
         public Action<ModelEventPerkStatusChangedData> ModelEventPerkStatusChanged;
         public Action<ModelEventPlayerStatUpdatedData> ModelEventPlayerStatUpdated;
         public Action<ModelEventLiveEventIdChangedData> ModelEventLiveEventIdChanged;

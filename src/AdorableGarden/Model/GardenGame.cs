@@ -26,9 +26,17 @@ namespace Miraren.AdorableGarden.Model
             return resetAt + Util.IdleGameUtil.SECONDS_PER_DAY;
         }
 
+        /// <summary>
+        /// Sets the heart level; a rise is reported.
+        /// </summary>
         public void SetHeartLvl(int heartLvl)
         {
+            int oldLvl = playerStatsManager.GetPlayerStat(PlayerStat.HeartLvl, 0);
             playerStatsManager.SetPlayerStat(PlayerStat.HeartLvl, heartLvl);
+            if (heartLvl > oldLvl)
+            {
+                ModelEventHeartLvlUp?.Invoke(EventDataPool.instance.GetModelEventHeartLvlUpData(oldLvl, heartLvl));
+            }
         }
 
         public IdleNum GetHeartLvlPerkValue(SpecType specType) => GetHeartLvlPerkValue(playerStatsManager, specType);

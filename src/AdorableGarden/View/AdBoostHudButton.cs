@@ -33,5 +33,6 @@ namespace Miraren.AdorableGarden.View
         public void OnUpdateFourFPS() => AdBoostHudButtonExt.OnUpdateFourFPS(game, gameView, this);
         public void OnButtonClick() => AdBoostHudButtonExt.OnButtonClick(game, gameView, this);
         void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData) => AdBoostHudButtonExt.OnModelEventResourceUpdated(game, gameView, this, eventData);
+        public void OnModelEventHeartLvlUp(ModelEventHeartLvlUpData eventData) => AdBoostHudButtonExt.OnModelEventHeartLvlUp(game, gameView, this, eventData);
     }
 }

@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// One heart level in the heart-level grid: its perk and whether it is unlocked.
     /// </summary>
-    public class HeartLvlCell : EnhancedGridCell
+    public partial class HeartLvlCell : EnhancedGridCell
     {
         [Serializable]
         public class RendererSprites

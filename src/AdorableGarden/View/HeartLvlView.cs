@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// The heart levels and their perks, with the hearts towards the next level; it animates a level-up.
     /// </summary>
-    public class HeartLvlView : UIOverlay
+    public partial class HeartLvlView : UIOverlay
     {
         public HeartLvlScroller scroller;
         public UIProgressBar heartProgressBar;

@@ -1,0 +1,30 @@
+using BlankPrefabParts = Miraren.TravellersCafe.View.BlankPrefabParts;
+
+namespace Miraren.AdorableGarden.View
+{
+    public partial class HeartLvlView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child, the level scroller's grid copying a blank level cell.
+        /// </summary>
+        void Awake()
+        {
+            HeartLvlScroller levels = BlankPrefabParts.Add(this).scroller;
+            levels.minorCellPrefab = levels.minorCellPrefab != null ? levels.minorCellPrefab : UIHouseDecorFilterView.CellPrefab<HeartLvlCell>(levels.transform, "MinorCellPrefab");
+            BlankPrefabParts.Add(levels);
+        }
+    }
+
+    public partial class HeartLvlCell
+    {
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child, with no renderers or graphics to recolour.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+            rndrsToChange ??= new RendererSprites[0];
+            graphicsToChangeColor ??= new GraphicsColors[0];
+        }
+    }
+}
