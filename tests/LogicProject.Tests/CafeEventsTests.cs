@@ -40,7 +40,7 @@ namespace LogicProject.Tests
                 EngineLoop.Reset();
                 SetTime(new System.DateTimeOffset(year, month, day, 0, 0, 0, System.TimeSpan.Zero));
                 new GameObject("MetaManager").AddComponent<MetaManager>();
-                scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+                scene = StartTests.StartBuiltCafe();
                 stars = new LootData.Chest(SpecType.Star, starCount);
                 DecorData.GetDecorById("CafeTable1Decor").perks.Add(stars);
                 scene.game.partialPerkCache.Clear();
@@ -546,7 +546,7 @@ namespace LogicProject.Tests
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            CoreGameScene scene = StartTests.StartBuiltCafe();
             TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
             UnityEngine.UI.Button button = new GameObject("Target").AddComponent<UnityEngine.UI.Button>();
             bool done = false;
@@ -644,13 +644,14 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
-        /// Taps the tutorial's full-figure speech bubble once for each message, once it shows the speaker's.
+        /// Taps the tutorial's full-figure speech bubble once for each message, once it shows the speaker's (waiting up to
+        /// 15 s, a dish's cooking).
         /// </summary>
         static void TapSpeechBubble(TutorialSubView tutorialView, params string[] speakers)
         {
             foreach (string speaker in speakers)
             {
-                for (int i = 0; i < 60 && !(tutorialView.fullSpeechBubble.isDisplayed && tutorialView.fullSpeechBubble.SpeakerTemplateId == speaker); i++)
+                for (int i = 0; i < 150 && !(tutorialView.fullSpeechBubble.isDisplayed && tutorialView.fullSpeechBubble.SpeakerTemplateId == speaker); i++)
                 {
                     EngineLoop.RunFrame(0.1f);
                 }
@@ -695,12 +696,19 @@ namespace LogicProject.Tests
             TapTutorialTarget(() => purchaseView.buyButton);
             Assert.Equal("CafeTable2FarmDecorData", scene.game.GetDecorSlot("CafeTable2DecorSlotData").curDecorId);
 
-            // The start builds every table, so the guest sits at the first and the tutorial waits on the second: it is
-            // stopped and the chain stepped on. BuildMenu builds the farm menu the same way, and Promote has the promote
-            // button tapped twice.
-            scene.view.StopCoroutine(scene.ai.tutorialAI.tutorialCoroutine);
-            scene.ai.tutorialAI.tutorialCoroutine = null;
-            TutorialAISubController.controllers.Find(c => c.GetTutorialId() == "FirstGuest").OnDone(scene.ai.context);
+            // The guest sits at the new table; its order is taken, and once it has eaten, its acorn is picked up.
+            for (int i = 0; i < 100 && scene.game.GetDecorSlot("CafeTable2DecorSlotData").childUnitId <= 0; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            string guestId = scene.game.GetUnitByInstanceId(scene.game.GetDecorSlot("CafeTable2DecorSlotData").childUnitId).GetInstanceId();
+            TapTutorialTarget(() => scene.view.GetUnitView(guestId).GetSelectButton());
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetItemView(scene.game.itemsManager.GetItemsByGroupId("CafeTablePickup1-ACORN")[0].GetInstanceId()).GetSelectButton());
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("FirstGuest"));
+
+            // BuildMenu builds the farm menu the same way, and Promote has the promote button tapped twice.
             Assert.Equal("BuildMenu", scene.game.tutorialManager.curTutorial);
             TapSpeechBubble(tutorialView, "ChefStaffUnitData");
             TapTutorialTarget(() => scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button);
@@ -743,7 +751,7 @@ namespace LogicProject.Tests
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<MetaManager>();
-            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            CoreGameScene scene = StartTests.StartBuiltCafe();
             CoreGame game = scene.game;
             long start = game.GetResourceCount(global::Miraren.TravellersCafe.SpecType.ACORNS);
             game.GrantLoot(LootData.Chest.ChestAcorn(30));
@@ -763,7 +771,7 @@ namespace LogicProject.Tests
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<MetaManager>();
-            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            CoreGameScene scene = StartTests.StartBuiltCafe();
             System.TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
             try
             {

@@ -22,7 +22,7 @@ namespace LogicProject.Tests
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            return new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            return StartTests.StartBuiltCafe();
         }
 
         static AIUnit AddGuest(CoreGameScene scene)
@@ -279,7 +279,9 @@ namespace LogicProject.Tests
             Assert.True(expected > 0);
             Assert.Equal(expected, scene.game.GetRecipeSellPrice(pancake.templateId).dropCount.RoundToLong());
 
-            // The menu's alert (a recipe can be unlocked) stays hidden until the basic tutorial is done.
+            // The menu's alert (a recipe can be unlocked, with ten stars from a table) stays hidden until the basic tutorial is done.
+            DecorData.Add(new DecorData("TestTenStarPointsDecor", "CafeTable1DecorSlotData", true) { perks = { new LootData.Chest(SpecType.StarPoint, 10) } });
+            scene.game.GetDecorSlot("CafeTable1DecorSlotData").UnlockDecor("TestTenStarPointsDecor");
             Assert.Contains(CafeRecipeData.GetAllRecipes(), recipe => scene.game.IsCanUnlockRecipe(recipe.templateId));
             DecorViewCompCafeMenuAlert alert = scene.view.GetDecorSlotView(CoreGameSettings.GetSettings().cafeMenuDecorSlotId).GetDecorViewComp<DecorViewCompCafeMenuAlert>();
             for (int i = 0; i < 12; i++)
@@ -597,7 +599,7 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.1f);
             }
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            CoreGameScene scene = StartTests.StartBuiltCafe();
             UnitData.Add(new StaffUnitData("SeerStaffUnitData", 2f, "BuffSeer", CoreGameSettings.GetSettings().campRoomId, "CampSeerPickup"));
             scene.game.UnlockStaff("SeerStaffUnitData");
             EngineLoop.RunFrame(0.1f);

@@ -14,7 +14,7 @@ namespace LogicProject.Tests
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            return new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            return StartTests.StartBuiltCafe();
         }
 
         [Fact]
@@ -40,7 +40,7 @@ namespace LogicProject.Tests
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<MetaManager>();
-            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            CoreGameScene scene = StartTests.StartBuiltCafe();
             var chests = new List<LootData.Chest> { LootData.Chest.ChestGems(5), LootData.Chest.ChestGems(3) };
             int done = 0;
             scene.view.GetSubView<LootGainSubView>().PlayLootGain(scene.game, scene.view, chests, null,

@@ -23,7 +23,7 @@ namespace LogicProject.Tests
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            return new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            return StartTests.StartBuiltCafe();
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace LogicProject.Tests
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<MetaManager>();
-            return new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            return StartTests.StartBuiltCafe();
         }
 
         [Fact]
@@ -207,8 +207,8 @@ namespace LogicProject.Tests
             Assert.True(scene.game.IsDecorSetReadyToBeClaimed(setId));
 
             string farmSetId = "CafeFarmDecorSetTemplateData";
-            // The start has two: the farm table and menu the first tutorials build.
-            List<string> farmDecorIds = new List<string> { "CafeTable2FarmDecorData", "CafeMenuFarmDecorData" };
+            // The start has four: the farm tables, menu and truck the tutorials build.
+            List<string> farmDecorIds = new List<string> { "CafeTable2FarmDecorData", "CafeMenuFarmDecorData", "CafeTable3FarmDecorData", "CafeTruckFarmDecorData" };
             foreach (string slotId in RoomData.GetRoomByTemplateId(settings.cafeRoomId).decorSlotTemplateIds)
             {
                 DecorSlotData slot = DecorSlotData.GetDecorSlotByTemplateId(slotId);

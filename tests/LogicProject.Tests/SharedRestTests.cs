@@ -75,7 +75,7 @@ namespace LogicProject.Tests
         public void SH_24_DecorAcornCostsScaledAndFloored()
         {
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            CoreGame game = new GameObject("CoreGameScene").AddComponent<CoreGameScene>().game;
+            CoreGame game = StartTests.StartBuiltCafe().game;
             CoreGameSettings settings = CoreGameSettings.GetSettings();
             DecorData perkDecor = new DecorData("SH24PerkDecor", settings.cafeEntranceDecorSlotId, true);
             perkDecor.perks.Add(new Chest(SpecType.Cus_IncomeMulDecorCost, -0.13, settings.cafeRoomId));
@@ -111,7 +111,7 @@ namespace LogicProject.Tests
         public void SH_29_FixedSetDealsEachSpecialOncePerCycle()
         {
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            CoreGame game = new GameObject("CoreGameScene").AddComponent<CoreGameScene>().game;
+            CoreGame game = StartTests.StartBuiltCafe().game;
             DecorSlot slot = game.GetDecorSlot(CoreGameSettings.GetSettings().cafeEntranceDecorSlotId);
             FixedSetLootTable table = new FixedSetLootTable("SH29", FixedSetLootTable.GetRepeatedChar('a', 10), new[] { 'X', 'Y', 'Z' }, 1);
             Generator rng = new Generator(3);
@@ -151,7 +151,7 @@ namespace LogicProject.Tests
         public void SH_26_DecorInALockedRoomMissesTheRoomRequirement()
         {
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            CoreGame game = new GameObject("CoreGameScene").AddComponent<CoreGameScene>().game;
+            CoreGame game = StartTests.StartBuiltCafe().game;
             CoreGameSettings settings = CoreGameSettings.GetSettings();
             foreach (string slotId in RoomData.GetRoomByTemplateId(settings.sanctuaryRoomId).decorSlotTemplateIds)
             {

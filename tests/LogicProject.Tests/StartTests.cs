@@ -33,6 +33,25 @@ namespace LogicProject.Tests
             return manager;
         }
 
+        /// <summary>
+        /// Starts the cafe as the program does, with what a player holds later on built: the first decor of every slot,
+        /// so every room is open.
+        /// </summary>
+        internal static global::Miraren.TravellersCafe.Core.CoreGameScene StartBuiltCafe()
+        {
+            global::Miraren.TravellersCafe.Core.CoreGameScene scene = new UnityEngine.GameObject("CoreGameScene").AddComponent<global::Miraren.TravellersCafe.Core.CoreGameScene>();
+            foreach (global::Miraren.TravellersCafe.Template.DecorSlotData slotData in global::Miraren.TravellersCafe.Template.DecorSlotData.GetAll())
+            {
+                global::Miraren.TravellersCafe.Model.DecorSlot slot = scene.game.GetDecorSlot(slotData.templateId);
+                if (slot.curDecorId == null)
+                {
+                    slot.UnlockDecor(slotData.decorTemplateIds[0]);
+                    scene.view.GetSubView<global::Miraren.TravellersCafe.View.RoomsSubView>().GetRoomViewByTemplateId(slotData.roomTemplateId).UpdateDecorView(scene.game, scene.view, slot);
+                }
+            }
+            return scene;
+        }
+
         internal static string Run(Action action)
         {
             TextWriter original = Console.Out;

@@ -14,7 +14,7 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.Core
 {
     /// <summary>
-    /// The cafe scene's root: it makes the cafe's model (a new player's cafe: each slot's first decor built), its
+    /// The cafe scene's root: it makes the cafe's model (a new player's cafe: the cafe room's first decors built, and its first dish), its
     /// view (a view per room) and its AI, and ticks the AI every frame.
     /// </summary>
     public partial class CoreGameScene : MonoBehaviour
@@ -30,8 +30,15 @@ namespace Miraren.TravellersCafe.Core
             game = new CoreGame(UnityEngine.Random.Range(0, int.MaxValue));
             foreach (DecorSlotData slotData in DecorSlotData.GetAll())
             {
-                game.GetDecorSlot(slotData.templateId).UnlockDecor(slotData.decorTemplateIds[0]);
+                // Only the cafe room opens, without the tables and the slots its tutorials have the player build; the
+                // other rooms stay locked until the player unlocks them.
+                if (slotData.roomTemplateId == CoreGameSettings.GetSettings().cafeRoomId && !slotData.isUpgradeable && !slotData.templateId.StartsWith("CafeTable"))
+                {
+                    game.GetDecorSlot(slotData.templateId).UnlockDecor(slotData.decorTemplateIds[0]);
+                }
             }
+            // The dish the first guest orders.
+            game.UnlockRecipe(CafeRecipeData.GetAllRecipes()[0].templateId);
             AddWalkGrid();
             view = new GameObject("CoreGameView").AddComponent<CoreGameView>();
             view.transform.SetParent(transform, false);

@@ -3,15 +3,15 @@ using System.Linq;
 namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
-    /// What the first tutorials build: the second table's and the menu's slots are listed in the decor upgrade view, and
-    /// their farm decors are the player's first (free) builds; the menu and the guest of the recipe tutorial; and the skin the
+    /// What the tutorials build: the second and third tables', the menu's, the truck's and the first hatchery's slots are
+    /// listed in the decor upgrade view, and their farm decors are the player's first (free) builds; the menu and the guest of the recipe tutorial; and the skin the
     /// promoter starts in.
     /// </summary>
     public static class CafeTutorialStartTemplates
     {
         public static void Register()
         {
-            foreach (string slotName in new[] { "CafeTable2", "CafeMenu" })
+            foreach (string slotName in new[] { "CafeTable2", "CafeMenu", "CafeTable3", "CafeTruck", "SanctuaryHatchery1" })
             {
                 DecorSlotData slot = DecorSlotData.GetDecorSlotByTemplateId(slotName + "DecorSlotData");
                 slot.isUpgradeable = true;
