@@ -662,7 +662,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_71_FromTheStartTheChainBuildsTableAndMenuPromotesThenUseOliverSetsThePromoterDancing()
+        public void TC_71_ANewPlayerTapsThroughTheChainToUseOliverAndTheTruckEndsTheBasicTutorials()
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<MetaManager>();
@@ -743,6 +743,29 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.IsType<UnitStatePromoterDance>(promoter.unit.unitState);
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("UseOliver"));
+
+            // The table guide's hand leads to the third table; then the player builds the farm truck, whose tutorial has its
+            // tips claimed and ends the basic tutorials.
+            TapTutorialTarget(() => scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("CafeTable3DecorSlotData")?.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorPurchaseView)?.buyButton);
+            Assert.Equal("CafeTable3FarmDecorData", scene.game.GetDecorSlot("CafeTable3DecorSlotData").curDecorId);
+            EngineLoop.RunFrame(0.1f);
+            scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay()).ScrollTo("CafeTruckDecorSlotData").button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            purchaseView = Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay());
+            purchaseView.SelectDecor("CafeTruckFarmDecorData");
+            purchaseView.buyButton.onClick.Invoke();
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetDecorSlotView("CafeTruckDecorSlotData").selectableObj);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as CafeTipsClaimView)?.claimWithAdsButton);
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData");
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("FirstClaimTruck"));
+            Assert.False(TutorialSubViewController.IsInputLocked());
+            Assert.True(MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerDataSubManager>().GetDbPlayerData().playerDataManager.IsBasicTutorialDone());
             EngineLoop.Reset();
         }
 

@@ -39,6 +39,11 @@ namespace Miraren.TravellersCafe.AI
 					context.game.SetTutorialFTUEDone();
 				}
 			}
+			// The account records that the basic tutorials are behind the player (the rate-us prompt waits for it).
+			if (CoreGameSettings.GetSettings().lastBasicTutorialId == GetTutorialId())
+			{
+				MetaManager.instance.GetSubManager<Miraren.Account.PlayerDataSubManager>().GetDbPlayerData().playerDataManager.isBasicTutorialDone = true;
+			}
 			// Advancing must come last so the next controller's default trigger sees its own id.
 			context.game.tutorialManager.SetCurTutorial(GetNextTutorialId());
 		}
