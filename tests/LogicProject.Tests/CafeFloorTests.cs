@@ -9,6 +9,7 @@ using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
+using Miraren.UI.MetaUI;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -116,14 +117,21 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_17_StaffButtonLockedBelowStarsAndAutoUnlockSpawnsWithNoDialog()
+        public void TC_17_StaffButtonLockedBelowStarsOpensTheStaffListAndAutoUnlockSpawnsWithNoDialog()
         {
-            CoreGameScene scene = StartCafe();
-            StaffManageButtonView button = new GameObject("StaffManageButtonView").AddComponent<StaffManageButtonView>();
-            button.lockedIcon = new GameObject("LockedIcon");
-            button.Initialize(scene.game, scene.view);
-            Assert.True(scene.game.CountPerkValue(SpecType.StarPoint).RoundToInt() < CoreGameSettings.GetSettings().staffButtonUnlockStarLvl);
+            CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
+            StaffManageButtonView button = scene.view.GetSubView<HeadsUpDisplaySubView>().staffManageButton;
             Assert.True(button.lockedIcon.activeSelf);
+            button.button.onClick.Invoke();
+            Assert.Null(UIOverlayController.instance.GetFrontOverlay());
+
+            CafeStoreHudTests.AddPerk(scene, SpecType.StarPoint, CoreGameSettings.GetSettings().staffButtonUnlockStarLvl);
+            EngineLoop.RunFrame(0.3f);
+            Assert.False(button.lockedIcon.activeSelf);
+            button.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            StaffManageView staffList = Assert.IsType<StaffManageView>(UIOverlayController.instance.GetFrontOverlay());
+            Assert.NotNull(staffList.ScrollTo(CoreGameSettings.GetSettings().staffTemplateIds[0]));
 
             scene.game.UnlockStaff("ChefStaffUnitData");
             EngineLoop.RunFrame(0.1f);
@@ -242,10 +250,25 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_23_EnergyRefillsEvery120SecondsKeepingTheRest()
+        public void TC_23_APromoteTapFillsTheBarAtZeroEnergyTheCooldownDialogsAdStartsTheAutoPromoteAndEnergyRefillsEvery120Seconds()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
+            PromoteButtonView promote = scene.view.GetSubView<HeadsUpDisplaySubView>().promoteButton;
+            promote.button.onClick.Invoke();
+            Assert.True(scene.game.GetResourceCount(SpecType.Promote) > 0);
+
+            Staff promoter = scene.game.UnlockStaff("PromoterStaffUnitData");
+            EngineLoop.RunFrame(0.1f);
             DecorSlot entrance = scene.game.GetDecorSlot(CoreGameSettings.GetSettings().cafeEntranceDecorSlotId);
+            entrance.SetDataStoreValue("PROMOTE_CUR_ENERGY", 0);
+            entrance.SetDataStoreValue("PROMOTE_LAST_USED_ENERGY_AT", ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds());
+            promote.button.onClick.Invoke();
+            PromoteCooldownDialog dialog = Assert.IsType<PromoteCooldownDialog>(UIOverlayController.instance.GetFrontOverlay());
+            dialog.watchAdsButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.False(dialog.IsOpen);
+            Assert.True(((BuffPromoter)BuffLibrary.GetBuffById("BuffPromoter")).GetWatchAdAutoPromoteSecLeft(promoter) > 0);
+
             entrance.SetDataStoreValue("PROMOTE_CUR_ENERGY", 0);
             entrance.SetDataStoreValue("PROMOTE_LAST_USED_ENERGY_AT", ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds() - 300);
             Assert.Equal(2, PromoteSubControllerExtension.GetCurEnergy(scene.game));

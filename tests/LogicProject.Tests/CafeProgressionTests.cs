@@ -10,6 +10,7 @@ using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
+using Miraren.UI.MetaUI;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -178,7 +179,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_29_ADecorIsListedOnlyForThePlayerAndWhenPurchasableUnlockedOrSharded()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
             DecorData upgrade = new DecorData("CafeTable1UpgradeDecor", "CafeTable1DecorSlotData", true);
             DecorData.Add(upgrade);
             DecorData placeholder = new DecorData("CafeTable1PlaceholderDecor", "CafeTable1DecorSlotData", false) { isPurchaseList = true };
@@ -193,6 +194,23 @@ namespace LogicProject.Tests
             upgrade.isPurchaseList = false;
             scene.game.GrantLoot(new LootData.Chest(SpecType.UPGRADE_DECOR, 1, upgrade.templateId));
             Assert.True(DecorViewUtil.IsShowDecorInList(scene.game, upgrade.templateId));
+
+            // A decor with a cost opens on its cell's tap and the buy button takes the cost and builds it.
+            DecorData farmTable = DecorData.GetDecorById("CafeTable2FarmDecorData");
+            farmTable.costs = new[] { LootData.Chest.ChestAcorn(5) };
+            farmTable.isPurchaseList = true;
+            scene.game.ModifyResourceCount(SpecType.ACORNS, 5 - scene.game.GetResourceCount(SpecType.ACORNS));
+            EngineLoop.RunFrame(0.1f);
+            scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            DecorUpgradeView upgradeView = Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay());
+            upgradeView.ScrollTo(farmTable.decorSlotId).button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            DecorPurchaseView purchaseView = Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay());
+            purchaseView.ScrollTo(farmTable.templateId).button.onClick.Invoke();
+            purchaseView.buyButton.onClick.Invoke();
+            Assert.True(scene.game.GetDecorSlot(farmTable.decorSlotId).IsUnlocked(farmTable.templateId));
+            Assert.Equal(0, scene.game.GetResourceCount(SpecType.ACORNS));
             EngineLoop.Reset();
         }
 

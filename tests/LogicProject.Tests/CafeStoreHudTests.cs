@@ -32,7 +32,7 @@ namespace LogicProject.Tests
         /// <summary>
         /// The start with the basic tutorials behind the player, so the monitor runs none of the chained ones.
         /// </summary>
-        static CoreGameScene StartCafeAfterTutorials()
+        internal static CoreGameScene StartCafeAfterTutorials()
         {
             CoreGameScene scene = StartCafe();
             scene.game.tutorialManager.SetCurTutorial("None");
@@ -45,7 +45,7 @@ namespace LogicProject.Tests
             return scene.ai.GetSubController<T>();
         }
 
-        static void AddPerk(CoreGameScene scene, SpecType specType, double value)
+        internal static void AddPerk(CoreGameScene scene, SpecType specType, double value)
         {
             DecorSlot slot = scene.game.GetDecorSlot("CafeTable1DecorSlotData");
             string decorId = "TestPerk" + specType + value;

@@ -1,3 +1,4 @@
+using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using UnityEngine;
@@ -8,7 +9,8 @@ namespace Miraren.TravellersCafe.Core
     {
         /// <summary>
         /// The parts the HUD's prefab holds: its buttons, the top-bar counters and the alerts at the room's left
-        /// and right edges (its prefab's parts, blank), then the HUD initialized.
+        /// and right edges (its prefab's parts, blank), then the HUD initialized. A promote tap raises the promote view
+        /// event and a staff tap goes to the staff button's click, as the prefab wires them.
         /// </summary>
         void InitializeHeadsUpDisplay()
         {
@@ -19,6 +21,8 @@ namespace Miraren.TravellersCafe.Core
             hud.guestManageButton = BlankPrefabParts.Add(AddChild<GuestManageButtonView>(hud.transform, "GuestManageButton"));
             hud.battlePassButton = BlankPrefabParts.Add(AddChild<BattlePassButtonView>(hud.transform, "BattlePassButton"));
             hud.storeButton = BlankPrefabParts.Add(AddChild<StoreButtonView>(hud.transform, "StoreButton"));
+            hud.promoteButton.button.onClick.AddListener(() => view.OnViewEvent(new ViewEventPromoteClickedData()));
+            hud.staffManageButton.button.onClick.AddListener(hud.staffManageButton.OnButtonClick);
             foreach (SpecType specType in new[] { SpecType.ACORNS, SpecType.GEMS, SpecType.STARS })
             {
                 UIResourceView counter = BlankPrefabParts.Add(AddChild<UIResourceView>(hud.transform, specType + "Counter"));

@@ -61,11 +61,14 @@ namespace Miraren.TravellersCafe.View
     public partial class DecorPurchaseView
     {
         /// <summary>
-        /// A blank prefab has no parts: they are made here (the decor details' own, a line of one decor cell), and the
-        /// use and buy buttons run their click handlers as the prefab wires them.
+        /// A blank prefab has no parts: they are made here (the decor details' own, a line of one decor cell, the costs'
+        /// pool the prefab places as a GameObjectPool), and the use and buy buttons run their click handlers as the
+        /// prefab wires them.
         /// </summary>
         void Awake()
         {
+            uiCostPool ??= new GameObject("uiCostPool", typeof(RectTransform)).AddComponent<GameObjectPool>();
+            uiCostPool.transform.SetParent(transform, false);
             BlankPrefabParts.Add(this);
             BlankPrefabParts.Add(decorInfo);
             linePrefab.anchorCellViews = new[] { new GameObject("AnchorCellView").AddComponent<UIAnchor>() };

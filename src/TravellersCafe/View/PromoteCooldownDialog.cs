@@ -19,6 +19,17 @@ namespace Miraren.TravellersCafe.View
 
         public GameLogicContext Context { get; private set; }
 
+        /// <summary>
+        /// A blank prefab has no parts: they are made here, and the watch-ad and iap buttons run their click handlers
+        /// as the prefab wires them.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+            watchAdsButton.onClick.AddListener(OnWatchAdsButtonClick);
+            iapButton.onClick.AddListener(OnIapButtonClick);
+        }
+
         public void Initialize(GameLogicContext context)
         {
             Context = context;

@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The staff list in settings order, several staff a line; a selected staff is passed on through OnStaffSelected.
     /// </summary>
-    public class StaffManageScroller : DelayScroller
+    public partial class StaffManageScroller : DelayScroller
     {
         public Action<string> OnStaffSelected;
 

@@ -14,6 +14,14 @@ namespace Miraren.TravellersCafe.View
         public CoreGameView GameView { get; private set; }
 
         /// <summary>
+        /// A blank prefab has no parts: the staff list is made here.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+        }
+
+        /// <summary>
         /// Lists the staff.
         /// </summary>
         public void Initialize(CoreGame game, CoreGameView gameView)
