@@ -82,12 +82,24 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_07_BathPaysWholeFlourAndKeepsTheRest()
+        public void TC_07_KioskPaysItsAcornsAndBathPaysWholeFlourAndKeepsTheRest()
         {
             CoreGameScene scene = StartCafe();
+            // A guest the routing sends to a kiosk (free once the first tick has found its slot) uses it and pays its five acorns.
+            EngineLoop.RunFrame(0.1f);
+            AIUnit kioskGuest = scene.ai.GetAIUnit(scene.ai.CreateNewGuest("Rabbit01GuestUnitData", AIDispatchCoreGame.ID_ANY_KIOSK, CoreGameSettings.GetSettings().bakeryRoomId, "BakeryKiosk1Idle", true));
+            for (int i = 0; i < 600 && kioskGuest.GetAIActionIndexByType<AIActionPay>() < 0; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            var kioskPay = (AIActionPay)kioskGuest.GetAIActionByIndex(kioskGuest.GetAIActionIndexByType<AIActionPay>());
+            Assert.Equal(SpecType.ACORN, kioskPay.rewards[0].specType);
+            Assert.Equal(5, kioskPay.rewards[0].dropCount.RoundToInt());
+
             string campId = CoreGameSettings.GetSettings().campRoomId;
             DecorSlot bath = scene.game.GetDecorSlot("CampBathDecorSlotData");
-            bath.SetDataStoreValue("AIDispatchPassiveUseFlour", new SkyNum(2.7));
+            // 2.2 stored and the bath's half a flour a use make 2.7.
+            bath.SetDataStoreValue("AIDispatchPassiveUseFlour", new SkyNum(2.2));
             var use = new AIDispatchPassiveUse("BathUse", null, bath.templateId, true, typeof(UnitStateUsingBath), typeof(UnitViewCompCampBath));
             Unit unit = scene.game.CreateUnit("Rabbit01GuestUnitData");
             scene.game.GetRoomByTemplateId(campId).UnitEnterRoom(unit, "CampBathPay");

@@ -65,6 +65,13 @@ namespace Miraren.TravellersCafe.Template
             {
                 CafeStartTemplates.AddSlot(sanctuary, slotId, slotId.Replace("SlotData", ""));
             }
+            // What a guest's use pays (AIDispatchPassiveUse): half a flour at the bath and outhouse, five acorns at the others.
+            DecorData.GetDecorById("CampBathDecor").perks.Add(new LootData.Chest(SpecType.IngredientsFromUseOnsen, 0.5d));
+            DecorData.GetDecorById("CampOuthouseDecor").perks.Add(new LootData.Chest(SpecType.IngredientsFromUseOnsen, 0.5d));
+            foreach (string use in new[] { "CafeDessert", "CafeBeverage", "BakeryBoat", "BakeryKiosk1", "BakeryKiosk2", "SanctuaryMaker1", "SanctuaryMaker2" })
+            {
+                DecorData.GetDecorById(use + "Decor").perks.Add(new LootData.Chest(SpecType.AcornsFromUseOnsen, 5));
+            }
             // Where the hatcheries' eggs sit (their egg cost icon faces the way the egg does).
             DecorSlotData.GetDecorSlotByTemplateId(settings.sanctuaryHatchery1DecorSlotId).placements.Add(new PlacementData("SanctuaryHatchery1Egg", PlacementType.Normal, new UnityEngine.Vector2(12f, 7f)));
             DecorSlotData.GetDecorSlotByTemplateId(settings.sanctuaryHatchery2DecorSlotId).placements.Add(new PlacementData("SanctuaryHatchery2Egg", PlacementType.Normal, new UnityEngine.Vector2(15f, 7f)));
