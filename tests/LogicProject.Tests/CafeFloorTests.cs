@@ -535,12 +535,8 @@ namespace LogicProject.Tests
             CoreGameSettings settings = CoreGameSettings.GetSettings();
             scene.game.tutorialManager.SetTutorialComplete(settings.lastBasicTutorialId);
             DecorSlot truck = scene.game.GetDecorSlot(settings.cafeTruckDecorSlotId);
-            DecorData truckDecor = DecorData.GetDecorById(truck.curDecorId);
-            truckDecor.perks.Add(new LootData.Chest(SpecType.INCREASE_ACORNS_PER_SEC, 5));
-            truckDecor.perks.Add(new LootData.Chest(SpecType.INCREASE_ACORNS_MAX_REDEEM, 1000));
-            scene.game.partialPerkCache.Clear();
 
-            // 150 s at 5 a minute: two whole minutes give 10, the other 30 s carry over.
+            // The shipped truck gathers 5 acorns a minute: 150 s: two whole minutes give 10, the other 30 s carry over.
             truck.lastActivateAt = ServerTimeSubManager.serverTimeUtc.AddSeconds(-150);
             Assert.Equal(10, scene.game.GetTotalTips(SpecType.ACORN));
             Assert.InRange((ServerTimeSubManager.serverTimeUtc - truck.lastActivateAt).TotalSeconds, 29.5, 31);

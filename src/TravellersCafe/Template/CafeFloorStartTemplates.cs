@@ -86,6 +86,9 @@ namespace Miraren.TravellersCafe.Template
             // The oven's flour a bake and its bake quality (FLOUR_BONUS): quality 20 rolls the three breads around 10 hearts.
             DecorData.GetDecorById("BakeryOvenHayDecorData").perks.AddRange(new[] { new LootData.Chest(SpecType.Perk_Bakery_BakeCost, 10), new LootData.Chest(SpecType.FLOUR_BONUS, 20) });
             CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(settings.bakeryRoomId), settings.bakeryWindmillDecorSlotId, "BakeryWindmillDecor");
+            // The tips the truck (acorns) and the windmill (flour) gather a minute, and the most each holds (CoreGameAIExtension.UpdateTipsCache).
+            DecorData.GetDecorById("CafeTruckDecor").perks.AddRange(new[] { new LootData.Chest(SpecType.INCREASE_ACORNS_PER_SEC, 5), new LootData.Chest(SpecType.INCREASE_ACORNS_MAX_REDEEM, 1000) });
+            DecorData.GetDecorById("BakeryWindmillDecor").perks.AddRange(new[] { new LootData.Chest(SpecType.INCREASE_FLOUR_PER_SEC, 5), new LootData.Chest(SpecType.INCREASE_FLOUR_MAX_REDEEM, 1000) });
             // The slots' second decors, the pets and the legendary staff skins the store's permanent offers sell.
             foreach (string[] slotAndDecor in new[] { new[] { settings.cafeTruckDecorSlotId, "CafeTruckLegoDecorData" }, new[] { settings.sanctuaryBarnDecorSlotId, "SanctuaryBarnCinderellaDecorData" }, new[] { settings.campLodgeDecorSlotId, "CampLodgeCakeDecorData" }, new[] { settings.bakeryOvenDecorSlotId, "BakeryOvenSpaceDecorData" }, new[] { settings.bakeryWindmillDecorSlotId, "BakeryWindmillSpaceDecorData" } })
             {
