@@ -1,6 +1,7 @@
 using System;
 using Miraren.AdorableGarden.View;
 using Miraren.UI.MetaUI;
+using BlankPrefabParts = Miraren.TravellersCafe.View.BlankPrefabParts;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -37,6 +38,22 @@ namespace Miraren.CrossPromo
             {
                 closeButton.onClick.RemoveListener(OnCloseButtonClick);
                 closeButton.onClick.AddListener(OnCloseButtonClick);
+            }
+        }
+
+        /// <summary>
+        /// A blank prefab has no parts: the states, the poster (drawn by its sprite renderer), the install anchor and
+        /// the close button (its Image the fill that holds the close back) are made here. The prefab is saved hidden,
+        /// so the view hides until OpenCritical shows it, once Initialize has given it its app.
+        /// </summary>
+        void Awake()
+        {
+            if (posterImage == null)
+            {
+                BlankPrefabParts.Add(this);
+                posterImage.gameObject.AddComponent<SkyAssetSpriteRenderer>();
+                closeButton.gameObject.AddComponent<Image>();
+                gameObject.SetActive(false);
             }
         }
 

@@ -11,9 +11,13 @@ namespace Miraren.CrossPromo
 
         public readonly string appId;
 
+        /// <summary>
+        /// Made again (a restarted game's start data), the def replaces the one of its app.
+        /// </summary>
         public CrossPromoAppDef(string appId)
         {
             this.appId = appId;
+            all.RemoveAll(def => def.appId == appId);
             all.Add(this);
         }
 

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using BlankPrefabParts = Miraren.TravellersCafe.View.BlankPrefabParts;
 
 namespace Miraren.CrossPromo
 {
@@ -13,6 +14,11 @@ namespace Miraren.CrossPromo
         public event Action<string> onClick;
 
         public string AppId { get; private set; }
+
+        /// <summary>
+        /// A blank prefab has no parts: the install button is made here.
+        /// </summary>
+        void Awake() => BlankPrefabParts.Add(this);
 
         public void Initialize(string appId)
         {

@@ -293,9 +293,14 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void SH_01_ShowAdSkipsOrFallsBackToTheNextWorker()
+        public void SH_01_ShowAdSkipsOrFallsBackToTheNextWorkerThenToCrossPromo()
         {
-            MetaManager meta = Start();
+            MetaManager meta = new GameObject("MetaManager").AddComponent<MetaManager>();
+            new GameObject("CoreGameScene").AddComponent<global::Miraren.TravellersCafe.Core.CoreGameScene>();
+            for (int i = 0; i < 3; i++)
+            {
+                Frame();
+            }
             SkyAdsSubManager ads = meta.GetSubManager<SkyAdsSubManager>();
             ads.hasNoAdsPerk = true;
             AdViewState? result = null;
@@ -319,22 +324,64 @@ namespace LogicProject.Tests
             Assert.Contains("Attempt 1/2 worker: Miraren.Ads.SkyAdsApplovinSubWorker", log.ToString());
             Assert.Contains("Attempt 2/2 worker: Miraren.Ads.SkyAdsIronSourceSubWorker State: Success", log.ToString());
             Assert.Equal(1, Stats(meta).GetPlayerStat<int>(PlayerStat.AdWatches));
+
+            // Neither network shows an ad: the cafe's promo of the studio's other app stands in, and reports the ad
+            // watched once its close button has filled (5 s) and is tapped.
+            IronSource.Agent.NoFill = true;
+            ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.Monetize2CrossPromo;
+            result = null;
+            ads.ShowAd("Shop", s => result = s);
+            for (int i = 0; i < 10; i++)
+            {
+                Frame();
+            }
+            CrossPromoAdView view = MetaManager.MetaView.GetComponentInChildren<CrossPromoAdView>();
+            Assert.Equal(view.AppId, view.installButtonAnchor.GetChild<CrossPromoAppInfo>().AppId);
+            for (int i = 0; i < 6; i++)
+            {
+                EngineLoop.RunFrame(1f);
+            }
+            Assert.Null(result);
+            view.closeButton.onClick.Invoke();
+            Frame();
+            Assert.Equal(AdViewState.WatchAdsSuccess, result);
+            Assert.True(view == null);
         }
 
         [Fact]
         public void SH_03_CrossPromoTakesOverByViewCount()
         {
-            MetaManager meta = Start();
+            global::Miraren.AdorableGarden.Core.GardenGameManager manager = StartTests.StartGardenAfterGuides();
             ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.Monetize2CrossPromo;
-            new CrossPromoAppDef("app.other");
-            SkyAdsCrossPromoSubWorker worker = (SkyAdsCrossPromoSubWorker)meta.GetSubManager<SkyAdsSubManager>().GetSubWorkerByType(typeof(SkyAdsCrossPromoSubWorker));
-            AdsManager adsManager = meta.GetSubManager<PlayerDataSubManager>().GetDbPlayer().playerData.metaSave.adsManager;
+            SkyAdsCrossPromoSubWorker worker = (SkyAdsCrossPromoSubWorker)MetaManager.instance.GetSubManager<SkyAdsSubManager>().GetSubWorkerByType(typeof(SkyAdsCrossPromoSubWorker));
+            AdsManager adsManager = MetaManager.instance.GetSubManager<PlayerDataSubManager>().GetDbPlayer().playerData.metaSave.adsManager;
             adsManager.countSinceLastCrossPromo = 7;
             Assert.All(Enumerable.Range(0, 50), i => Assert.True(worker.IsShowCrossPromoTakeOver("Shop")));
             Assert.False(worker.IsShowCrossPromoTakeOver("ForcedInter"));
             adsManager.countSinceLastCrossPromo = 5;
             int takeOvers = Enumerable.Range(0, 1000).Count(i => worker.IsShowCrossPromoTakeOver("Shop"));
             Assert.InRange(takeOvers, 450, 610);
+
+            // Taken over, the ad-boost button's ad is the promo of the studio's other app; it closes once its close
+            // button has filled (5 s), and the boost is granted.
+            adsManager.countSinceLastCrossPromo = 7;
+            manager.context.View.GetSubView<global::Miraren.AdorableGarden.View.HeadsUpDisplaySubView>().GetButton<global::Miraren.AdorableGarden.View.AdBoostHudButton>().button.onClick.Invoke();
+            Frame();
+            CrossPromoAdView view = MetaManager.MetaView.GetComponentInChildren<CrossPromoAdView>();
+            Assert.Equal(view.AppId, view.installButtonAnchor.GetChild<CrossPromoAppInfo>().AppId);
+            Assert.True(view.closeButton.gameObject.activeSelf);
+            view.closeButton.onClick.Invoke();
+            Assert.Equal(0, manager.context.Game.playerStatsManager.GetPlayerStat(PlayerStat.TotalRewardedAdViews, 0));
+            for (int i = 0; i < 6; i++)
+            {
+                EngineLoop.RunFrame(1f);
+            }
+            view.closeButton.onClick.Invoke();
+            Frame();
+            Assert.True(view == null);
+            Assert.Equal(1, manager.context.Game.playerStatsManager.GetPlayerStat(PlayerStat.TotalRewardedAdViews, 0));
+            Assert.Equal(0, adsManager.countSinceLastCrossPromo);
+            Assert.DoesNotContain("Exception", log.ToString());
         }
     }
 }

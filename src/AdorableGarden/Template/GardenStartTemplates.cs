@@ -3,7 +3,8 @@ namespace Miraren.AdorableGarden.Template
     /// <summary>
     /// The garden the start plays: a lounge with two crop floors above it, each floor with its coin
     /// box (the carrot floor with one harvest-speed perk), the common, rare and epic gardeners a floor is offered, Mama Bear, the investor, the two
-    /// boost guests, the decor-shop keeper, the dropped gold coin and the avatars.
+    /// boost guests, the decor-shop keeper, the dropped gold coin, the avatars and the
+    /// studio app that cross-promo ads promote.
     /// </summary>
     public static class GardenStartTemplates
     {
@@ -43,6 +44,7 @@ namespace Miraren.AdorableGarden.Template
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarPartnerUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborYouUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborPartnerUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });
+            new CrossPromo.CrossPromoAppDef("CafeApp") { appPosters = new[] { new SkyAssetSprite("meta/crosspromo/textures", "CafeAppPoster01") }, appUrlAdView = "market://details?id=CafeApp" };
             ItemTemplate.Register(new ItemTemplate { templateId = "GoldItemTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/items/prefabs", "GoldItemView") });
             AvatarSettingsTemplate.Register(new AvatarSettingsTemplate
             {

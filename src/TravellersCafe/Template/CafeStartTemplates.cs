@@ -7,7 +7,8 @@ namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
     /// The cafe's layout as the AI code names it: camp, cafe, bakery and sanctuary side by side, the cafe entrance
-    /// with its queue, and six tables with a seat and a pickup point each (each slot offers one decor); plus the guests.
+    /// with its queue, and six tables with a seat and a pickup point each (each slot offers one decor); plus the guests
+    /// and the studio app that cross-promo ads promote.
     /// </summary>
     public static class CafeStartTemplates
     {
@@ -47,6 +48,7 @@ namespace Miraren.TravellersCafe.Template
             {
                 UnitData.Add(new UnitData(guestId, 2f, true));
             }
+            new CrossPromo.CrossPromoAppDef("GardenApp") { appPosters = new[] { new SkyAssetSprite("meta/crosspromo/textures", "GardenAppPoster01") }, appUrlAdView = "market://details?id=GardenApp" };
             CafeFloorStartTemplates.Register();
             CafeProgressionStartTemplates.Register();
             CafeEventsStartTemplates.Register();
