@@ -74,6 +74,19 @@ namespace Miraren
 
         public void LogPurchase(string productId, decimal price, string currencyCode, string transactionId, string receipt, double usdValue) => SkyAnalyticsExt.LogPurchase(this, productId, price, currencyCode, transactionId, receipt, usdValue);
 
-        public void LogAdImpression(SkyAnalyticsAdImpression impression) => SkyAnalyticsExt.LogAdImpression(this, impression);
+        /// <summary>
+        /// Every provider gets the impression, then the player's ad LTV grows by its revenue.
+        /// </summary>
+        public void LogAdImpression(SkyAnalyticsAdImpression impression)
+        {
+            if (IsInit())
+            {
+                foreach (SkyMMPProvider mmp in mmps)
+                {
+                    mmp.LogAdImpression(impression);
+                }
+            }
+            SkyAnalyticsExt.LogAdImpression(this, impression);
+        }
     }
 }

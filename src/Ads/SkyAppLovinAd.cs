@@ -72,7 +72,15 @@ namespace Miraren.Ads
                 adType = adType,
                 adViewContext = adViewContext
             };
-            MetaManager.instance?.GetSubManager<SkyAnalyticsSubManager>()?.LogAdImpression(impression);
+            // The running game's analytics manager reports it: the cafe's (its scene has a load state), else the garden's.
+            if (MetaManager.instance?.gameStateManager != null)
+            {
+                MetaManager.instance.GetSubManager<SkyAnalytics>()?.LogAdImpression(impression);
+            }
+            else
+            {
+                MetaManager.instance?.GetSubManager<SkyAnalyticsSubManager>()?.LogAdImpression(impression);
+            }
             Action<AdViewState> callback = this.doneCallback;
             this.doneCallback = null;
             callback?.Invoke(AdViewState.WatchAdsSuccess);

@@ -40,13 +40,30 @@ namespace LogicProject.Tests
         public void Dispose() => fixture.Dispose();
 
         [Fact]
-        public void SH_08_TenjinImpressionRevenue()
+        public void SH_08_ACafeAdImpressionReachesItsProvidersAndLtv()
         {
-            MetaManager meta = Start();
+            MetaManager meta = new GameObject("MetaManager").AddComponent<MetaManager>();
+            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            for (int i = 0; i < 3; i++)
+            {
+                Frame();
+            }
             BaseTenjin tenjin = SkyMMPProviderTenjin.GetTenjinInstance();
             tenjin.Events.Clear();
-            meta.GetSubManager<SkyAnalytics>().mmps.OfType<SkyMMPProviderTenjin>().First().LogAdImpression(new SkyAnalyticsAdImpression { revenue = 0.00123, guid = "g1" });
-            Assert.Equal(new BaseTenjin.SentEvent("rv_finish_x10000", "12"), Assert.Single(tenjin.Events));
+            SingularSDK.AdRevenues.Clear();
+            // Only AppLovin fills, at an eCPM of 1.23 (0.00123 an impression).
+            IronSource.Agent.NoFill = true;
+            ((SkyAdsApplovinSubWorker)meta.GetSubManager<SkyAdsSubManager>().GetSubWorkerByType(typeof(SkyAdsApplovinSubWorker))).skyAppLovinAds.ForEach(ad => ad.loadedEcpm = 1.23);
+            bool watched = false;
+            scene.ai.WatchAd("Shop_Daily", SkyAdsCategory.None, isWatched => watched = isWatched);
+            for (int i = 0; i < 10 && !watched; i++)
+            {
+                Frame();
+            }
+            Assert.True(watched);
+            Assert.Equal(new BaseTenjin.SentEvent("rv_finish_x10000", "12"), Assert.Single(tenjin.Events, e => e.Name == "rv_finish_x10000"));
+            Assert.Single(SingularSDK.AdRevenues);
+            Assert.Equal(1, meta.GetSubManager<global::Miraren.Account.PlayerDataSubManager>().GetDbPlayerData().playerDataManager.playerStatsManager.GetStats(PlayStats.LTV_AD_USD));
         }
 
         [Fact]
