@@ -567,7 +567,7 @@ namespace LogicProject.Tests
                 Assert.Equal(5, boxView.ItemViews.Count);
                 Assert.True(boxView.UiItemBoxView.gameObject.activeSelf);
 
-                boxView.UiItemBoxView.OnButtonPress();
+                boxView.UiItemBoxView.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 Assert.Equal(5, sender.lootSpritePool.inUseCount);
                 Assert.Equal((double)gold + 50, (double)game.GetResourceCount(SpecType.Gold));
                 Assert.Equal(0, game.floorManager.GetFloor("LoungeFloorDef").itemBoxManager.GetOrAddItemBox("MamaBearItemBox").numItems);

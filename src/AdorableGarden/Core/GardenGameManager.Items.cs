@@ -11,9 +11,10 @@ namespace Miraren.AdorableGarden.Core
         /// <summary>
         /// Once the floors have their placement points, each floor's coin box as its prefab would hold
         /// it (FloorViewExt.InitializeItemBox makes none without a view prefab): a grid item box at its
-        /// placement point, with its items' pool and its tap label, kept by the items sub view under its
-        /// box id, its views following the box's model events; the camera the labels place through, the
-        /// pool the dropped items' views come from, and the HUD's coin counter the claimed coins fly to.
+        /// placement point, with its items' pool and its tap label (a tap on the label presses it), kept by
+        /// the items sub view under its box id, its views following the box's model events; the camera the
+        /// labels place through, the pool the dropped items' views come from, and the HUD's coin counter the
+        /// claimed coins fly to.
         /// </summary>
         void AddGardenItemBoxes(GardenView gardenView, GardenTemplate gardenTemplate)
         {
@@ -53,6 +54,7 @@ namespace Miraren.AdorableGarden.Core
                 itemBoxView.stackDelta = new Vector2(0f, 0.1f);
                 UIItemBoxMultiView uiItemBoxView = AddPart<UIItemBoxMultiView>(context.View.roomUiParent ?? context.View.transform, "UIItemBoxView");
                 uiItemBoxView.button = AddPart<UnityEngine.UI.Button>(uiItemBoxView.transform, "Button").gameObject.AddComponent<UIButton>();
+                uiItemBoxView.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(uiItemBoxView.OnButtonPress);
                 uiItemBoxView.onPress += itemBoxView.OnClicked;
                 itemBoxView.UiItemBoxView = uiItemBoxView;
                 itemBoxView.Initialize(context.Game, context.View, floorView, itemBoxDef, placementPt.ToPlacementSettings());
