@@ -394,7 +394,7 @@ namespace LogicProject.Tests
                 game.GrantLoot(LootChest.ChestGold(new IdleNum(10000)));
                 void BuyCheapestPerk()
                 {
-                    context.View.ViewEventManualPerkPurchaseRequested(EventDataPool.instance.GetViewEventManualPerkPurchaseRequestedData(game.GetManualPerkList()[0]));
+                    ((UIGardenPerkCell)perksView.scroller.GetActiveCellByDataIndex(0)).buyButton.button.onClick.Invoke();
                     EngineLoop.RunFrame(0.25f);
                 }
                 for (int i = 0; i < 3; i++)

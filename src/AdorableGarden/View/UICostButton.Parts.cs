@@ -8,7 +8,8 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: the price panel (its chest info and text) and the ad panel
-        /// (its ad info) are made here, as the prefab's children.
+        /// (its ad info) are made here, as the prefab's children, and the button, whose click reaches
+        /// OnButtonClick.
         /// </summary>
         void Awake()
         {
@@ -21,7 +22,11 @@ namespace Miraren.AdorableGarden.View
             altCostPanel = altCostPanel != null ? altCostPanel : Part<Transform>("AltCostPanel").gameObject;
             altCostInfo = altCostInfo != null ? altCostInfo : Part<UIChestInfo>("AltCostInfo");
             altCostText = altCostText != null ? altCostText : Part<TextMeshProUGUI>("AltCostText");
-            button = button != null ? button : Part<UIButton>("Button");
+            if (button == null)
+            {
+                button = Part<UnityEngine.UI.Button>("Button").gameObject.AddComponent<UIButton>();
+                button.onClick.AddListener(OnButtonClick);
+            }
             button.buttonText = button.buttonText != null ? button.buttonText : Part<TextMeshProUGUI>("ButtonText");
         }
 

@@ -122,14 +122,15 @@ namespace Miraren.AdorableGarden.View
         }
 
         /// <summary>
-        /// An inactive UI cell the grid copies for each row.
+        /// An inactive UI cell the grid copies for each row (it never wakes, as a prefab does not: each copy
+        /// wakes and makes its own parts).
         /// </summary>
         internal static T CellPrefab<T>(Transform parent, string partName) where T : Component
         {
             GameObject prefab = new GameObject(partName, typeof(RectTransform));
             prefab.transform.SetParent(parent, false);
-            T cell = prefab.AddComponent<T>();
             prefab.SetActive(false);
+            T cell = prefab.AddComponent<T>();
             return cell;
         }
     }
