@@ -45,6 +45,7 @@ namespace Miraren.AdorableGarden.Core
             BuildGardenRoom();
             CreateYardAndHouse();
             ConnectGameViewStateChanges();
+            MetaManager.instance.skySceneManager.SkySceneChanged += OnSkySceneChanged;
         }
 
         /// <summary>

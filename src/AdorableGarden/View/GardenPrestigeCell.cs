@@ -12,7 +12,7 @@ namespace Miraren.AdorableGarden.View
     /// One sub-chapter of the garden's chapter in the prestige view: done, current (with its
     /// requirement or prestige button) or ahead.
     /// </summary>
-    public class GardenPrestigeCell : EnhancedGridCell
+    public partial class GardenPrestigeCell : EnhancedGridCell
     {
         public RectTransform floorTrans;
         public float floorStartX;

@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// The prestige reward ceremony: the renovated or new garden and the rewards granted.
     /// </summary>
-    public class GardenPrestigeCeremonyView : UIOverlay
+    public partial class GardenPrestigeCeremonyView : UIOverlay
     {
         public GameObject renovatePanel;
         public GameObject movePanel;

@@ -6,7 +6,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// The prestige overlay: the chapter's sub-chapters, from which the garden is renovated or moved.
     /// </summary>
-    public class GardenPrestigeView : UIOverlay
+    public partial class GardenPrestigeView : UIOverlay
     {
         public GardenPrestigeScroller scroller;
 
