@@ -39,7 +39,8 @@ namespace Miraren.AdorableGarden.Core
             adBoost.OnInitialize(game, view);
             game.ModelEventHeartLvlUp += adBoost.OnModelEventHeartLvlUp;
             HeartLvlHudButton heartLvl = AddPart<HeartLvlHudButton>(hud.transform, nameof(HeartLvlHudButton));
-            heartLvl.viewPrefab = UIHouseDecorFilterView.CellPrefab<HeartLvlView>(heartLvl.transform, "ViewPrefab");
+            heartLvl.viewPrefab = AddPart<HeartLvlView>(heartLvl.transform, "ViewPrefab");
+            heartLvl.viewPrefab.gameObject.SetActive(false);
             hud.AddButton(BlankPrefabParts.Add(heartLvl));
             heartLvl.gameObject.AddComponent<Button>().onClick.AddListener(heartLvl.OnButtonClick);
             heartLvl.OnInitialize(game, view);

@@ -1,3 +1,4 @@
+using UnityEngine;
 using BlankPrefabParts = Miraren.TravellersCafe.View.BlankPrefabParts;
 
 namespace Miraren.AdorableGarden.View
@@ -10,7 +11,13 @@ namespace Miraren.AdorableGarden.View
         void Awake()
         {
             HeartLvlScroller levels = BlankPrefabParts.Add(this).scroller;
-            levels.minorCellPrefab = levels.minorCellPrefab != null ? levels.minorCellPrefab : UIHouseDecorFilterView.CellPrefab<HeartLvlCell>(levels.transform, "MinorCellPrefab");
+            if (levels.minorCellPrefab == null)
+            {
+                // Woken here, so that a view set up before it opens copies a cell with its parts.
+                levels.minorCellPrefab = new GameObject("MinorCellPrefab", typeof(RectTransform)).AddComponent<HeartLvlCell>();
+                levels.minorCellPrefab.transform.SetParent(levels.transform, false);
+                levels.minorCellPrefab.gameObject.SetActive(false);
+            }
             BlankPrefabParts.Add(levels);
         }
     }
