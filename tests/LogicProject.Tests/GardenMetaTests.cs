@@ -589,6 +589,15 @@ namespace LogicProject.Tests
                 StoreOfferScroller scroller = (StoreOfferScroller)store.tabWidget.GetTab(SkySpecialOfferType.Permanent).scroller;
                 Assert.NotEmpty(scroller.CellDatas);
 
+                // A gem cell asks for confirmation; accepting it with no gems opens the store at an offer selling gems.
+                store.tabWidget.SetTab(SkySpecialOfferType.Paygo);
+                EngineLoop.RunFrame(1f / 30f);
+                System.Array.Find(store.GetComponentsInChildren<StoreItemCell>(), cell => cell.Offer.id == "PermanentCashSmall").purchaseButton.onClick.Invoke();
+                OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
+                overlays.GetOpenedOverlay<StoreBuyConfirmDialog>().buyButton.onClick();
+                Assert.Same(store, overlays.GetFrontOverlay());
+                Assert.Equal(StoreTabWidgetExt.OfferTypeToTabIndex(SkySpecialOfferType.Permanent), store.tabWidget.tabWidget.CurTabIndex);
+
                 // A(sold), B, C(sold), D shows as B, D, A, C.
                 string[] ids = { SkyOfferNoAdsGenerator.OFFER_ID, SkyOfferX2GoldGenerator.OFFER_ID, SkyOfferDailyBGenerator.OFFER_ID, SkyOfferDailyCGenerator.OFFER_ID };
                 SkySpecialOffer[] offers = System.Array.ConvertAll(ids, id => new SkySpecialOffer { id = id, maxPurchaseCount = 1, cost = LootChest.ChestGems(10), buy = new LootChest[0] });

@@ -15,6 +15,15 @@ namespace Miraren.AdorableGarden.View
         public string BuyId { get; set; }
         public Action AcceptCallback { get; set; }
 
+        /// <summary>
+        /// A blank prefab has no parts: the cost button (running the accept) and the pool of item
+        /// infos are blank children.
+        /// </summary>
+        void Awake()
+        {
+            Miraren.TravellersCafe.View.BlankPrefabParts.Add(this).buyButton.onClick = OnAcceptButtonClick;
+        }
+
         public void OnAcceptButtonClick()
         {
             AcceptCallback?.Invoke();

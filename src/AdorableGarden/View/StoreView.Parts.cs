@@ -84,11 +84,13 @@ namespace Miraren.AdorableGarden.View
     public partial class StoreItemCell
     {
         /// <summary>
-        /// A blank prefab has no parts: the purchase button and the cost button are made here.
+        /// A blank prefab has no parts: the purchase button (its click asks for the purchase) and
+        /// the cost button are made here.
         /// </summary>
         void Awake()
         {
-            purchaseButton = purchaseButton != null ? purchaseButton : GardenView.Part<UIButton>(transform, "PurchaseButton");
+            purchaseButton = purchaseButton != null ? purchaseButton : GardenView.Part<UnityEngine.UI.Button>(transform, "PurchaseButton").gameObject.AddComponent<UIButton>();
+            purchaseButton.onClick.AddListener(OnPurchaseButtonClick);
             costButton = costButton != null ? costButton : GardenView.Part<UICostButton>(transform, "CostButton");
         }
     }

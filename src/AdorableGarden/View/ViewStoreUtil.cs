@@ -301,7 +301,7 @@ namespace Miraren.AdorableGarden.View
         }
         /// <summary>
         /// Returns the id of the first offer of this type whose buy list contains the spec type,
-        /// skipping null entries. Returns null when store data is missing.
+        /// skipping null entries. Returns null when store data is missing or the type lists no offers.
         /// </summary>
         private static string FindOfferInOfferType(BaseGame game, SkySpecialOfferType offerType, SpecType specType)
         {
@@ -309,7 +309,7 @@ namespace Miraren.AdorableGarden.View
                 return null;
             }
 
-            var typeOffers = game.storeManager.skyStoreData.GetOffersByType(offerType);
+            var typeOffers = game.storeManager.skyStoreData.GetOffersByType(offerType) ?? new List<SkySpecialOfferSetBase[]>();
             foreach (var typeOffer in typeOffers) {
                 if (typeOffer == null) {
                     continue;
