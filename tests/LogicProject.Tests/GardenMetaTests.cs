@@ -35,7 +35,7 @@ namespace LogicProject.Tests
         {
             StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 DailyStreakGardenAISubController streak = context.Ai.GetAISubController<DailyStreakGardenAISubController>();
                 DailyStreakManager manager = context.Game.dailyStreakManager;
                 long today = DailyStreakGardenAISubControllerExt.GetTodayDayStart();
@@ -61,6 +61,26 @@ namespace LogicProject.Tests
                 Assert.Equal(8, manager.curStreakDay);
                 Assert.Equal(today, manager.lastOpenDayStart);
                 Assert.Equal(0, manager.repairCharges);
+
+                // A break shows the streak screen: repairing wants gems the player lacks, starting over resets the streak.
+                ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.September2026DailyStreakFast;
+                try
+                {
+                    context.Game.SetPlayerStat(PlayerStat.NumGardenClicks, 1);
+                    manager.lastOpenDayStart = today - 3 * Day;
+                    streak.ResolveDayRollOver(context);
+                    EngineLoop.RunFrame(1f / 30f);
+                    UIDailyStreakView view = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIDailyStreakView>();
+                    view.repairButton.onClick.Invoke();
+                    Assert.True(view.IsOpen);
+                    view.startOverButton.onClick.Invoke();
+                    Assert.False(view.IsOpen);
+                    Assert.Equal(1, manager.curStreakDay);
+                }
+                finally
+                {
+                    ClientConfig.config.abTestOverride = 0;
+                }
             });
         }
     
@@ -231,6 +251,18 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(1f / 30f);
                 Assert.Empty(context.Game.mailboxManager.mails);
 
+                // At the second mission of the first garden the rate-us guide asks once; its rate button closes it.
+                context.Game.guideManager.completedGuideIds.Remove("GuideRateUs");
+                context.Game.SetPlayerStat(PlayerStat.PLAYERSTATS_AVATAR_PROGRESS, 2);
+                string floorId = GardenTemplate.GetGardenTemplateById(context.Game.gardenTemplateId).GetFloorDefByIndex(1).defId;
+                if (context.Game.floorManager.GetFloor(floorId) == null)
+                    context.Game.UnlockFloorOnly(floorId);
+                context.Game.floorManager.GetFloor(floorId).lvl = 25;
+                EngineLoop.RunFrame(1f / 30f);
+                overlays.GetOpenedOverlay<RateUsView>().rateButton.onClick.Invoke();
+                EngineLoop.RunFrame(1f / 30f);
+                Assert.Contains("GuideRateUs", context.Game.guideManager.completedGuideIds);
+
                 DeepLinkGardenGameAISubController deepLinks = context.Ai.GetAISubController<DeepLinkGardenGameAISubController>();
                 Dictionary<string, string> query = DeepLinkGardenGameAISubControllerExt.ParseQuery("?a=1&b&a=x%3D2");
                 Assert.Equal("x=2", query["a"]);
@@ -292,6 +324,14 @@ namespace LogicProject.Tests
                     Assert.Equal(last, DecorSeriesOfferGardenAISubControllerExt.GetNextStepIndex(game));
                     data.boughtStepIndex = last;
                     Assert.Equal(-1, DecorSeriesOfferGardenAISubControllerExt.GetNextStepIndex(game));
+
+                    // The series' screen (the popup guide opens it) buys the free first step from its card.
+                    data.boughtStepIndex = -1;
+                    game.OpenDecorSeriesView(context.View);
+                    DecorSeriesView view = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<DecorSeriesView>();
+                    Assert.Equal(DecorSeriesBalance.StepCount, view.slots.Length);
+                    view.slots[0].costButton.onClick();
+                    Assert.Equal(0, data.boughtStepIndex);
                 }
                 finally
                 {
@@ -363,6 +403,21 @@ namespace LogicProject.Tests
                     Assert.Equal(manager.tasks.GetRange(0, 3), view.questView.Tasks);
                     context.Game.BattlePassProgressTask(manager.tasks[0].taskType, 1);
                     Assert.Equal(1, view.questView.anchorQuestCellViews[0].GetChild<BattlePassTaskCellView>().progressBar.GetValue());
+
+                    // The premium purchase opens its dialog, whose purchase waits on the store (unpaid: it stays open);
+                    // unlocking a tier with no gems is refused.
+                    OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                    view.battlePassWidget.battlePassPurchaseButton.onClick.Invoke();
+                    BattlePassPurchaseDialog purchase = overlays.GetOpenedOverlay<BattlePassPurchaseDialog>();
+                    purchase.purchaseButton.onClick();
+                    Assert.True(purchase.IsOpen);
+                    purchase.RequestClose();
+                    int pointsBefore = manager.points;
+                    season.tierUnlockCost = LootChest.ChestGems(50);
+                    context.Game.ModifyResourceCount(SpecType.Gem, IdleNum.zero - context.Game.GetResourceCount(SpecType.Gem), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                    view.GetComponentsInChildren<BattlePassItemCellView>()[1].uiUnlockCost.onClick();
+                    overlays.GetOpenedOverlay<CostConfirmDialog>().costButton.onClick();
+                    Assert.Equal(pointsBefore, manager.points);
 
                     season.endAt = now - 1;
                     manager.points = 500;

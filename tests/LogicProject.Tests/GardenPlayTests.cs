@@ -133,7 +133,7 @@ namespace LogicProject.Tests
         {
             StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
                 if (!game.IsHaveFloorUnlocked())
                     game.UnlockFloorOnly("Carrot001CropTemplate");
@@ -146,6 +146,15 @@ namespace LogicProject.Tests
                 IdleNum expected = IdleNumUtil.RoundBelow1K(AFKGardenAISubControllerExt.CalcBaseAfkGoldPerMin(context) * (maxSec / 60f) * game.GetHeartLvlPerkValue(SpecType.Mgf_Afk_Gold_Up));
                 Assert.Equal((double)expected, (double)afk.cachedAfkGold);
                 Assert.True((double)afk.cachedAfkGold > 0);
+
+                // The AFK guide offers the gold: x3 wants 20 gems the player lacks; closing collects it as is.
+                EngineLoop.RunFrame(1f / 30f);
+                AfkRewardsClaimView claimView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<AfkRewardsClaimView>();
+                claimView.gemClaimButton.onClick();
+                Assert.True(claimView.IsOpen);
+                IdleNum coins = game.GetResourceCount(SpecType.Coin);
+                claimView.RequestClose();
+                Assert.Equal((double)(coins + expected), (double)game.GetResourceCount(SpecType.Coin));
 
                 afk.cachedAfkSec = -1;
                 game.persistVarsManager.SetVar("GARDEN_AFK_SINEC_UNIX", ServerTimeSubManager.serverTimeNow.ToUnixTimeSeconds() - 298);

@@ -30,6 +30,16 @@ namespace Miraren.AdorableGarden.View
         GardenGame game;
         GardenGameView gameView;
 
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child, the ad and gem claim buttons running
+        /// their clicks.
+        /// </summary>
+        void Awake()
+        {
+            Miraren.TravellersCafe.View.BlankPrefabParts.Add(this).claimButton.onClick = OnClaimButtonClick;
+            gemClaimButton.onClick = OnPremiumClaimButtonClick;
+        }
+
         public void Initialize(GardenGame game, GardenGameView gameView, long rewardSec, IdleNum rewardCount)
         {
             this.game = game;

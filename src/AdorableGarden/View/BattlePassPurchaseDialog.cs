@@ -29,6 +29,16 @@ namespace Miraren.AdorableGarden.View
         GardenGame game;
         GardenGameView gameView;
 
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child, the two pass buttons running their
+        /// purchases.
+        /// </summary>
+        void Awake()
+        {
+            Miraren.TravellersCafe.View.BlankPrefabParts.Add(this).purchaseButton.onClick = OnPurchaseButtonClick;
+            elitePurchaseButton.onClick = OnElitePurchaseButtonClick;
+        }
+
         public void Initialize(GardenGame game, GardenGameView gameView, string battlePassId)
         {
             this.game = game;

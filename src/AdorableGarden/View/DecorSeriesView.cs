@@ -26,6 +26,24 @@ namespace Miraren.AdorableGarden.View
         public TMP_Text titleText;
         GardenGame game;
         GardenGameView gameView;
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child, with one card a step, whose cost
+        /// button taps the card.
+        /// </summary>
+        void Awake()
+        {
+            if (Miraren.TravellersCafe.View.BlankPrefabParts.Add(this).slots.Length == 0)
+            {
+                slots = new DecorSeriesCardView[Miraren.AdorableGarden.AI.DecorSeriesBalance.StepCount];
+                for (int i = 0; i < slots.Length; i++)
+                {
+                    DecorSeriesCardView card = Miraren.TravellersCafe.View.BlankPrefabParts.Add(GardenView.Part<DecorSeriesCardView>(transform, "Slot" + i));
+                    card.costButton.onClick = () => card.onClick?.Invoke(card.Index);
+                    slots[i] = card;
+                }
+            }
+        }
+
         public void Initialize(GardenGame game, GardenGameView gameView)
         {
             this.game = game;

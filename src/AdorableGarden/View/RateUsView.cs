@@ -32,6 +32,16 @@ namespace Miraren.AdorableGarden.View
         BaseGame game;
         BaseGameView gameView;
 
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child (no stars: the rate button goes to
+        /// the store), the rate and low-rating buttons running their clicks.
+        /// </summary>
+        void Awake()
+        {
+            Miraren.TravellersCafe.View.BlankPrefabParts.Add(this).rateButton.onClick.AddListener(OnRateButtonClick);
+            lowRatingButton.onClick.AddListener(OnFeedbackButtonClick);
+        }
+
         public void Initialize(BaseGame game, BaseGameView gameView)
         {
             this.game = game;

@@ -40,6 +40,18 @@ namespace Miraren.AdorableGarden.View
         BaseGame game;
         BaseGameView gameView;
 
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child, the continue, start-over, repair and
+        /// use-charge buttons running their clicks.
+        /// </summary>
+        void Awake()
+        {
+            Miraren.TravellersCafe.View.BlankPrefabParts.Add(this).continueButton.onClick.AddListener(OnContinueButtonClick);
+            startOverButton.onClick.AddListener(OnStartOverButtonClick);
+            repairButton.onClick.AddListener(OnRepairButtonClick);
+            useChargeButton.onClick.AddListener(OnUseChargeButtonClick);
+        }
+
         public void Initialize(BaseGame game, BaseGameView gameView)
         {
             this.game = game;
