@@ -40,7 +40,7 @@ namespace Miraren.UI
         public int CurMessageIndex { get; set; }
 
         /// <summary>
-        /// Makes the parts its prefab would hold and does not.
+        /// Makes the parts its prefab would hold and does not (the next button moving to the next message).
         /// </summary>
         void Awake()
         {
@@ -49,7 +49,11 @@ namespace Miraren.UI
             widget = widget != null ? widget : Part<UIWidget>("Widget");
             dialogText = dialogText != null ? dialogText : Part<TextMeshProUGUI>("Text");
             anchorIcon = anchorIcon != null ? anchorIcon : Part<UIAnchor>("AnchorIcon");
-            nextButton = nextButton != null ? nextButton : Part<UIButton>("NextButton");
+            if (nextButton == null)
+            {
+                nextButton = Part<UnityEngine.UI.Button>("NextButton").gameObject.AddComponent<UIButton>();
+                nextButton.onClick.AddListener(MoveToNext);
+            }
             readyToNextIcon = readyToNextIcon != null ? readyToNextIcon : Part<Transform>("ReadyToNextIcon").gameObject;
         }
 
@@ -64,7 +68,7 @@ namespace Miraren.UI
 
         public void Hide() => UISpeechDialogExt.Hide(this);
 
-        public void MoveToNext() => UISpeechDialogExt.MoveToNext(this);
+        public virtual void MoveToNext() => UISpeechDialogExt.MoveToNext(this);
 
         public void SetIcon(Action<UIAnchor> setIconAction) => UISpeechDialogExt.SetIcon(this, setIconAction);
 

@@ -5,7 +5,12 @@ namespace TMPro
 {
     public class TMP_InputField : Selectable
     {
-        public string text { get; set; } = string.Empty;
+        string value = string.Empty;
+
+        /// <summary>
+        /// The text typed; set to null it holds an empty text, as TextMesh Pro's field does.
+        /// </summary>
+        public string text { get => value; set => this.value = value ?? string.Empty; }
         public bool isFocused { get; private set; }
 
         public void ActivateInputField()

@@ -443,6 +443,27 @@ namespace LogicProject.Tests
             Assert.Equal(0, game.lteCardsManager.GetCardById("StaffA").count);
             Assert.Equal(new[] { 2, 0 }, changes[1]);
             Assert.Throws<UnityException>(() => LiveEventTypeExtension.ToLTEGardenTemplateId(LiveEventType.RACE_PUNK));
+
+            // The garden HUD shows the running live event's button; its tap opens the store at the live events tab.
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+                LiveEventDef race = new LiveEventDef { templateId = "lte_ag64", eventType = LiveEventType.RACE_PUNK, startAt = now - 10, endAt = now + 86400 };
+                LiveEventDef.Register(race);
+                try
+                {
+                    context.Game.SetPlayerStat(PlayerStat.VisitCount, 3);
+                    EngineLoop.RunFrame(0.25f);
+                    context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<LteHudButtons>().EventIdToButtons["lte_ag64"].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    StoreView store = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreView>();
+                    Assert.Equal(StoreTabWidgetExt.OfferTypeToTabIndex(SkySpecialOfferType.LiveEvents), store.tabWidget.tabWidget.CurTabIndex);
+                }
+                finally
+                {
+                    race.endAt = 0;
+                }
+            });
         }
 
         [Fact]

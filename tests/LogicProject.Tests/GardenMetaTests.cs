@@ -124,13 +124,33 @@ namespace LogicProject.Tests
                 dialog.OnInputChanged(dialog.inputField.text);
                 Assert.Equal(ButtonState.Disabled, dialog.confirmButton.buttonState);
                 Assert.True(dialog.warningText.gameObject.activeSelf);
-                dialog.OnConfirmButtonClick();
+                dialog.confirmButton.onClick.Invoke();
 
                 dialog.inputField.text = "  Rose   Bud ";
                 dialog.OnInputChanged(dialog.inputField.text);
                 Assert.Equal(ButtonState.Normal, dialog.confirmButton.buttonState);
-                dialog.OnConfirmButtonClick();
+                dialog.confirmButton.onClick.Invoke();
                 Assert.Equal(new[] { "Rose Bud" }, sent);
+                Assert.False(dialog.IsOpen);
+            });
+        }
+
+        [Fact]
+        public void AG_32_TheAccountChooserListsNewestFirstAndConfirmsTheTappedOne()
+        {
+            StartTests.Run(() =>
+            {
+                ChooseAccountView chooser = new GameObject("ChooseAccountView").AddComponent<ChooseAccountView>();
+                List<string> confirmed = new List<string>();
+                chooser.onConfirm = confirmed.Add;
+                chooser.Initialize(new List<dbPlayer> { new dbPlayer { pid = "old", updatedAt = System.DateTimeOffset.FromUnixTimeSeconds(1) }, new dbPlayer { pid = "new", updatedAt = System.DateTimeOffset.FromUnixTimeSeconds(5) } }, null);
+                EngineLoop.RunFrame(1f / 30f);
+                ChooseAccountCell[] cells = chooser.GetComponentsInChildren<ChooseAccountCell>();
+                Assert.Equal(new[] { "new", "old" }, System.Array.ConvertAll(cells, cell => cell.Player.pid));
+                Assert.False(chooser.confirmButton.gameObject.activeSelf);
+                cells[1].selectButton.onClick.Invoke();
+                chooser.confirmButton.onClick.Invoke();
+                Assert.Equal(new[] { "old" }, confirmed);
             });
         }
 
@@ -143,8 +163,13 @@ namespace LogicProject.Tests
                 OverlaySubView overlays = global::MetaManager.MetaView.GetSubView<OverlaySubView>();
                 List<bool> sent = new List<bool>();
                 context.View.ViewEventCCPAOptOutChanged += data => sent.Add(data.isOptOut);
-                UILegalView legal = overlays.Create<UILegalView>(new SkyAssetPrefab(AssetLoadType.Bundled, "bundled/meta/settings/prefabs", "UILegalView"));
-                legal.Initialize(context.Game, context.View);
+                UISettingsView settings = overlays.Create<UISettingsView>(new SkyAssetPrefab(AssetLoadType.Bundled, "bundled/meta/settings/prefabs", "UISettingsView"));
+                settings.Initialize(context.Game, context.View);
+                overlays.Open(settings);
+                settings.toggleVibrate.isOn = false;
+                Assert.False(context.Game.settingsManager.isVibrate);
+                settings.OnLegalButtonClick();
+                UILegalView legal = overlays.GetOpenedOverlay<UILegalView>();
 
                 legal.OnCcpaButtonClick();
                 CCPADialog dialog = overlays.GetComponentInChildren<CCPADialog>();

@@ -379,13 +379,13 @@ namespace LogicProject.Tests
                 Assert.Equal("Hello Bee", dialog.dialogText.text);
                 Assert.True(dialog.IsDisplayed && dialog.widget.IsDisplayed);
 
-                dialog.MoveToNext();
+                dialog.nextButton.onClick.Invoke();
                 RunFrames(1);
                 Assert.Equal("Bye", dialog.dialogText.text);
                 dialog.SetIsInteractable(false);
                 Assert.Equal(ButtonState.DISABLED, dialog.nextButton.buttonState);
 
-                dialog.MoveToNext();
+                dialog.nextButton.onClick.Invoke();
                 RunFrames(2);
                 Assert.False(dialog.IsDisplayed || dialog.widget.IsDisplayed);
                 Assert.Null(dialog.DisplayCoroutine);

@@ -10,8 +10,9 @@ namespace Miraren.AdorableGarden.Core
     {
         /// <summary>
         /// The garden HUD's other buttons as its prefab would hold them (where the guides find them):
-        /// quest, auto upgrade, watch-ad boost, perks, gear, neighbours, loot boxes, prestige, race and
-        /// battle pass, each with its parts, its tap and its model events; the to-house button set up
+        /// quest, auto upgrade, watch-ad boost, perks, gear, neighbours, loot boxes, prestige, race,
+        /// battle pass and the live event's button (rebuilt with each tick), each with its parts, its
+        /// tap and its model events; the to-house button set up
         /// over the garden; the camera control the auto upgrade scrolls back. The HUD refreshes the
         /// buttons with a timer (pet, festival, ...) four times a second.
         /// </summary>
@@ -67,10 +68,12 @@ namespace Miraren.AdorableGarden.Core
             battlePass.gameObject.AddComponent<ObjectData>();
             battlePass.gameObject.AddComponent<Button>().onClick.AddListener(battlePass.OnButtonClick);
             battlePass.OnInitialize(game, view);
+            LteHudButtons lteButtons = HudButton<LteHudButtons>(hud);
+            lteButtons.OnInitialize(game, view);
             ToHouseHudButton toHouse = BlankPrefabParts.Add(hud.GetButton<ToHouseHudButton>());
             toHouse.button.onClick.AddListener(toHouse.OnButtonClick);
             toHouse.Initialize(game, view);
-            hud.fourFPSUpdates.AddRange(new System.Action[] { adBoost.OnUpdateFourFPS, neighbor.OnUpdateFourFPS, race.OnUpdateFourFPS, battlePass.OnUpdateFourFPS, hud.GetButton<PetHudButton>().OnUpdateFourFPS, hud.GetButton<FestivalHudButtons>().OnUpdateFourFPS });
+            hud.fourFPSUpdates.AddRange(new System.Action[] { adBoost.OnUpdateFourFPS, neighbor.OnUpdateFourFPS, race.OnUpdateFourFPS, battlePass.OnUpdateFourFPS, hud.GetButton<PetHudButton>().OnUpdateFourFPS, hud.GetButton<FestivalHudButtons>().OnUpdateFourFPS, () => lteButtons.OnInitialize(game, view) });
         }
 
         /// <summary>

@@ -22,6 +22,14 @@ namespace Miraren.AdorableGarden.View
         public dbPlayer Player;
         public Action<string> onSelected;
 
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child, the select button running its click.
+        /// </summary>
+        void Awake()
+        {
+            Miraren.TravellersCafe.View.BlankPrefabParts.Add(this).selectButton.onClick.AddListener(OnSelectButtonClick);
+        }
+
         public void Initialize(dbPlayer player, string curPid)
         {
             Player = player;

@@ -15,6 +15,17 @@ namespace Miraren.AdorableGarden.View
         public string SelectedPid;
         public Action<string> onConfirm;
 
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child, the confirm button running its click,
+        /// the scroller's grid copying a blank account cell.
+        /// </summary>
+        void Awake()
+        {
+            Miraren.TravellersCafe.View.BlankPrefabParts.Add(this).confirmButton.onClick.AddListener(OnConfirmButtonClick);
+            scroller.cellPrefab = scroller.cellPrefab != null ? scroller.cellPrefab : UIHouseDecorFilterView.CellPrefab<ChooseAccountCell>(scroller.transform, "CellPrefab");
+            Miraren.TravellersCafe.View.BlankPrefabParts.Add(scroller);
+        }
+
         public void Start() => ChooseAccountViewExt.Start(this);
         public void Initialize(List<dbPlayer> players, string curPid) => ChooseAccountViewExt.Initialize(this, players, curPid);
         public void OnConfirmButtonClick() => ChooseAccountViewExt.OnConfirmButtonClick(this);

@@ -20,12 +20,29 @@ namespace Miraren.AdorableGarden.View
         GardenGame game;
         GardenGameView gameView;
 
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child, the open buttons (with their labels)
+        /// running their clicks.
+        /// </summary>
+        void Awake()
+        {
+            Miraren.TravellersCafe.View.BlankPrefabParts.Add(Miraren.TravellersCafe.View.BlankPrefabParts.Add(this).multiOpenButton).onClick.AddListener(OnMultiOpenButtonClick);
+            Miraren.TravellersCafe.View.BlankPrefabParts.Add(singleOpenButton).onClick.AddListener(OnSingleOpenButtonClick);
+        }
+
         public void Initialize(GardenGame game, GardenGameView gameView)
         {
             this.game = game;
             this.gameView = gameView;
+            game.ModelEventLootBoxOpened -= OnModelEventLootBoxOpened;
+            game.ModelEventLootBoxOpened += OnModelEventLootBoxOpened;
             LootBoxSelectViewExt.Initialize(game, gameView, this);
         }
+
+        /// <summary>
+        /// Closed, the screen no longer hears the boxes opened.
+        /// </summary>
+        public override void OnClose() => game.ModelEventLootBoxOpened -= OnModelEventLootBoxOpened;
 
         public void OnMultiOpenButtonClick() => LootBoxSelectViewExt.OnMultiOpenButtonClick(game, gameView, this);
 

@@ -29,10 +29,19 @@ namespace Miraren.AdorableGarden.View
         BaseGame game;
         BaseGameView gameView;
 
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child, and the button's tap runs its click.
+        /// </summary>
+        void Awake()
+        {
+            Miraren.TravellersCafe.View.BlankPrefabParts.Add(this).gameObject.AddComponent<Button>().onClick.AddListener(OnButtonClick);
+        }
+
         public void Initialize(BaseGame game, BaseGameView gameView, string liveEventId)
         {
             this.game = game;
             this.gameView = gameView;
+            LiveEventId = liveEventId;
             LteHudButtonExt.Initialize(game, gameView, this, liveEventId);
         }
 

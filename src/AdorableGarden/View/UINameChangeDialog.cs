@@ -22,14 +22,18 @@ namespace Miraren.AdorableGarden.View
         BaseGameView gameView;
 
         /// <summary>
-        /// Makes the parts its prefab would hold and does not.
+        /// Makes the parts its prefab would hold and does not (the confirm button running its click).
         /// </summary>
         void Awake()
         {
             inputField = inputField != null ? inputField : Part<TMP_InputField>("InputField");
             creditsText = creditsText != null ? creditsText : Part<TextMeshProUGUI>("CreditsText");
             warningText = warningText != null ? warningText : Part<TextMeshProUGUI>("WarningText");
-            confirmButton = confirmButton != null ? confirmButton : Part<UIButton>("ConfirmButton");
+            if (confirmButton == null)
+            {
+                confirmButton = Part<UnityEngine.UI.Button>("ConfirmButton").gameObject.AddComponent<UIButton>();
+                confirmButton.onClick.AddListener(OnConfirmButtonClick);
+            }
         }
 
         T Part<T>(string partName) where T : Component
@@ -43,8 +47,14 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            ((GardenGame)game).ModelEventNameChanged += OnModelEventNameChanged;
             UINameChangeDialogExt.Initialize(game, gameView, this);
         }
+
+        /// <summary>
+        /// Closed, the dialog no longer hears the name changes.
+        /// </summary>
+        public override void OnClose() => ((GardenGame)game).ModelEventNameChanged -= OnModelEventNameChanged;
 
         public void OnInputChanged(string input) => UINameChangeDialogExt.OnInputChanged(game, gameView, this, input);
 

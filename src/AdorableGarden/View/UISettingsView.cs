@@ -23,6 +23,16 @@ namespace Miraren.AdorableGarden.View
 
         public static void GUIUtilityCopyClipboard(string text) => GUIUtility.systemCopyBuffer = text;
 
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child, the toggles running their changes.
+        /// </summary>
+        void Awake()
+        {
+            Miraren.TravellersCafe.View.BlankPrefabParts.Add(this).toggleMusic.onValueChanged.AddListener(OnToggleMusicValueChanged);
+            toggleSfx.onValueChanged.AddListener(OnToggleSfxValueChanged);
+            toggleVibrate.onValueChanged.AddListener(OnToggleVibrationChanged);
+        }
+
         public void Initialize(GardenGame game, GardenGameView gameView)
         {
             this.game = game;

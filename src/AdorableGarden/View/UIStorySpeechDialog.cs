@@ -20,6 +20,6 @@ namespace Miraren.AdorableGarden.View
         public void SetName(StringParamLoc name, VoiceConfig voice) => UIStorySpeechDialogExt.SetName(this, name, voice);
         public void SetEmotion(DialogEmotions emotion) => UIStorySpeechDialogExt.SetEmotion(this, emotion);
         public new void Show(StringParamLoc[] messages) => UIStorySpeechDialogExt.Show(this, messages);
-        public new void MoveToNext() => UIStorySpeechDialogExt.MoveToNext(this);
+        public override void MoveToNext() => UIStorySpeechDialogExt.MoveToNext(this);
     }
 }
