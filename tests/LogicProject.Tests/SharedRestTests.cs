@@ -194,6 +194,15 @@ namespace LogicProject.Tests
             context.Game.GrantLoot(LootChest.ChestLootBoxKey(keys[keys.Length - 1], 200));
             context.Game.GrantLoot(LootChest.ChestLootBoxKey(keys[keys.Length - 2], 80));
             Assert.Equal(new[] { 200.0, 50.0 }, LootboxUtil.GetMaxKeysToOpen(context.Game).Select(key => (double)key.dropCount));
+
+            // The loot-box HUD tap lists the keys held; opening one box closes the list and plays the box's ceremony.
+            context.View.GetSubView<global::Miraren.AdorableGarden.View.HeadsUpDisplaySubView>().GetButton<global::Miraren.AdorableGarden.View.LootBoxHudButton>().button.onClick.Invoke();
+            global::Miraren.View.OverlaySubView overlays = MetaManager.MetaView.GetSubView<global::Miraren.View.OverlaySubView>();
+            global::Miraren.AdorableGarden.View.LootBoxSelectView select = overlays.GetOpenedOverlay<global::Miraren.AdorableGarden.View.LootBoxSelectView>();
+            select.singleOpenButton.onClick.Invoke();
+            Assert.False(select.IsOpen);
+            Assert.NotNull(overlays.GetOpenedOverlay<global::Miraren.AdorableGarden.View.UIChestOpeningView>());
+            Assert.Equal(279.0, keys.Sum(key => (double)context.Game.GetResourceCount(key)));
         }
 
         [Fact]

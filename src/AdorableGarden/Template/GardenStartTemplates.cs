@@ -3,7 +3,8 @@ namespace Miraren.AdorableGarden.Template
     /// <summary>
     /// The garden the start plays: a lounge with two crop floors above it, each floor with its coin
     /// box (the carrot floor with one harvest-speed perk), the common, rare and epic gardeners a floor is offered, Mama Bear, the investor, the two
-    /// boost guests, the decor-shop keeper, the dropped gold coin and the avatars.
+    /// boost guests, the decor-shop keeper, the dropped gold coin, the avatars, and the small and big outfit loot boxes
+    /// (one and three rolls of a common outfit: the ribbon hat, which a first opening gives).
     /// </summary>
     public static class GardenStartTemplates
     {
@@ -43,6 +44,9 @@ namespace Miraren.AdorableGarden.Template
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarPartnerUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborYouUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborPartnerUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });
+            OutfitTemplate.Register(new OutfitTemplate { templateId = "HdBabyRibbonOutfitTemplate", name = "Baby Ribbon", slot = GearSlot.HAT, rarity = GearRarity.COMMON });
+            LootboxTemplate.Register(new LootboxTemplate { templateId = "SmallOutfitLootboxTemplate", numLootRolls = 1, lootDef = new[] { new Loot.LootChest(Loot.SpecType.OutfitBoxOpen, 1) { dropType = nameof(GearRarity.COMMON) } } });
+            LootboxTemplate.Register(new LootboxTemplate { templateId = "BigOutfitLootboxTemplate", numLootRolls = 3, lootDef = new[] { new Loot.LootChest(Loot.SpecType.OutfitBoxOpen, 1) { dropType = nameof(GearRarity.COMMON) } } });
             ItemTemplate.Register(new ItemTemplate { templateId = "GoldItemTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/items/prefabs", "GoldItemView") });
             AvatarSettingsTemplate.Register(new AvatarSettingsTemplate
             {
