@@ -148,16 +148,24 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_56_AVoteThanksPays3GemsDoubledWhenTheAdPlaysAndNotWhenCollected()
+        public void AG_56_AVoteThanksPays3GemsDoubledWhenTheAdPlaysAndNotWhenCollectedOrNoAdFills()
         {
             string output = StartTests.Run(() =>
             {
                 GardenGameManager manager = StartGarden();
                 GardenLogicContext garden = manager.context;
                 MailboxGardenAISubController mailbox = garden.Ai.GetAISubController<MailboxGardenAISubController>();
+                List<global::Miraren.Ads.SkyAppLovinAd> ads = ((global::Miraren.Ads.SkyAdsApplovinSubWorker)MetaManager.instance.GetSubManager<global::Miraren.Ads.SkyAdsSubManager>().GetSubWorkerByType(typeof(global::Miraren.Ads.SkyAdsApplovinSubWorker))).skyAppLovinAds;
                 List<double> paid = new List<double>();
-                foreach (bool isWatchAd in new[] { true, false })
+                foreach (bool isWatchAd in new[] { true, true, false })
                 {
+                    // No network fills the first ad; the others load again after their retry wait.
+                    IronSource.Agent.NoFill = paid.Count == 0;
+                    ads.ForEach(ad => ad.isNoFill = paid.Count == 0);
+                    for (int frame = 0; frame < 30; frame++)
+                    {
+                        EngineLoop.RunFrame(0.5f);
+                    }
                     double gems = (double)garden.Game.GetResourceCount(SpecType.Gem);
                     garden.Game.mailboxManager.mails.Add(new MailChallengeHouseVoted { instanceId = 7, eventId = "GYEvent", challengeHouseDefId = "GYChallenge" });
                     garden.View.StartCoroutine(mailbox.ClaimMailbox(garden, manager.houseContext, 7));
@@ -186,7 +194,7 @@ namespace LogicProject.Tests
                     }
                     paid.Add((double)garden.Game.GetResourceCount(SpecType.Gem) - gems);
                 }
-                Assert.Equal(new[] { 6d, 3d }, paid);
+                Assert.Equal(new[] { 3d, 6d, 3d }, paid);
                 Assert.Empty(garden.Game.mailboxManager.mails);
             });
             Assert.DoesNotContain("Exception", output);
