@@ -267,12 +267,8 @@ namespace LogicProject.Tests
                     game.SetPlayerStat(PlayerStat.OurHouseChapter, 1);
                     game.guideManager.completedGuideIds.Add("OurHouseTutorial");
                     DecorSeriesOfferData data = game.storeManager.decorSeriesOfferData;
-                    data.windowId = DailyDecorShopController.GetCurrentWindowId();
-                    data.offerDecorIds = new List<string>();
-                    for (int i = 0; i < DecorSeriesBalance.ItemCount; i++)
-                    {
-                        data.offerDecorIds.Add("decor" + i);
-                    }
+                    EngineLoop.RunFrame(0.25f);
+                    Assert.Equal(DecorSeriesBalance.ItemCount, data.offerDecorIds.Count);
 
                     int last = DecorSeriesBalance.StepCount - 1;
                     data.boughtStepIndex = last - 1;
@@ -689,7 +685,15 @@ namespace LogicProject.Tests
                     }
                     context.View.GetSubView<UnitsSubView>().GetUnitView(guest).UnitSprite.OnPointerClick(null);
                     EngineLoop.RunFrame(0.1f);
-                    Assert.NotNull(UIDailyDecorShopOverlayExt.GetOpenedOverlay());
+                    UIDailyDecorShopStoreView store = UIDailyDecorShopOverlayExt.GetOpenedOverlay().storeView;
+                    Assert.Equal(20, store.slotWidget.scroller.DecorIds.Count);
+                    UIHouseDecorCell cell = System.Array.Find(store.slotWidget.scroller.GetComponentsInChildren<UIHouseDecorCell>(), c => HouseDecorTemplate.GetById(c.TemplateId).cost.specType == SpecType.Honey);
+                    game.ModifyResourceCount(SpecType.Honey, new IdleNum(1000), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                    cell.button.onClick.Invoke();
+                    Assert.Equal(cell.TemplateId, store.buyWidget.DecorId);
+                    store.buyWidget.buyButton.onClick.Invoke();
+                    EngineLoop.RunFrame(0.1f);
+                    Assert.Equal(1, game.houseManager.GetHouseDecorOwnedCount(cell.TemplateId));
 
                     game.floorManager.GetFloor("LoungeFloorDef").unitsManager.units.Remove(guest);
                     shop.OnUpdateFourFPS(context, 0.25f);

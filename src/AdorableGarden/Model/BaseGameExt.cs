@@ -70,7 +70,7 @@ namespace Miraren.AdorableGarden.Model
                 // For shared perks the perk level is returned, not a count.
                 return new IdleNum(perk.lvl);
             }
-            else if (chest.specType == SpecType.HouseDecorIngredient)
+            else if (chest.specType == SpecType.HouseDecorIngredient || chest.specType == SpecType.HouseDecor)
             {
                 return new IdleNum(game.houseManager.GetHouseDecorOwnedCount(chest.dropType));
             }

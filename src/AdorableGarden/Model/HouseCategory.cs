@@ -28,7 +28,6 @@ namespace Miraren.AdorableGarden.Model
         Character,
         Furniture,
         Gift,
-        HouseTheme,
         NUB,
         Storage,
         Our = Ours,
@@ -39,5 +38,6 @@ namespace Miraren.AdorableGarden.Model
         REQUEST = Request,
         ChallengeHouse = Challenge,
         DecorShopInteractHouse = DecorShop,
+        HouseTheme = DecorShop,
     }
 }

@@ -1,4 +1,5 @@
 using Miraren.AdorableGarden.Loot;
+using Miraren.AdorableGarden.Model;
 using Miraren.Numeric;
 
 namespace Miraren.AdorableGarden.Template
@@ -6,7 +7,8 @@ namespace Miraren.AdorableGarden.Template
     /// <summary>
     /// The yard and houses the garden start makes beside the garden: one yard with four decor slots
     /// (the tutorial's stone house first), each with two tiers of one decor pick, and a honey box;
-    /// the decor catalog house (empty: the decor comes with the asset bundles), the two
+    /// the decor catalog house (a featured and a festival set of ten decor and three premium sets
+    /// of two: the daily decor shop's twenty offers and the decor series' set), the two
     /// apartments every first house request offers, the player's own house (one room, open
     /// from the start) and the daily decor shop's preview house; each house shows its view prefab.
     /// </summary>
@@ -35,7 +37,19 @@ namespace Miraren.AdorableGarden.Template
                 }
                 DecorSlotTemplate.Register(decorSlotTemplate);
             }
-            HouseTemplate.Register(new CatalogBaseHouseTemplate { templateId = "CatalogHouseTemplate", approxGardenLvl = -1 });
+            HouseTemplate.Register(new CatalogBaseHouseTemplate
+            {
+                templateId = "CatalogHouseTemplate",
+                approxGardenLvl = -1,
+                groups = new[]
+                {
+                    CatalogGroup("FestivalSpringFeatured", CatalogGroupType.FestivalFeatured, 10),
+                    CatalogGroup("FestivalSpringSet", CatalogGroupType.FestivalSet, 10),
+                    CatalogGroup("CatalogLighting01", CatalogGroupType.DecorSet, 2),
+                    CatalogGroup("CatalogPlants01", CatalogGroupType.DecorSet, 2),
+                    CatalogGroup("CatalogSeating01", CatalogGroupType.DecorSet, 2),
+                },
+            });
             HouseTemplate.Register(new HouseTemplate { templateId = "AptPinkHouseTemplate", approxGardenLvl = 0 });
             HouseTemplate.Register(new HouseTemplate { templateId = "AptBlueHouseTemplate", approxGardenLvl = 0 });
             OurHouseDef.Register(new OurHouseDef { templateId = "OurHouse01", roomDefs = new[] { new OurRoomDef { roomName = "Room01" } } });
@@ -46,6 +60,21 @@ namespace Miraren.AdorableGarden.Template
             {
                 houseTemplate.viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "housegame/houses/prefabs", houseTemplate.templateId);
             }
+        }
+
+        /// <summary>
+        /// A catalog group of the given size: its decor (toppers priced 50 honey more each) are
+        /// registered with it.
+        /// </summary>
+        static CatalogGroup CatalogGroup(string groupId, CatalogGroupType type, int decorCount)
+        {
+            CatalogGroup group = new CatalogGroup { id = groupId, type = type, decorIds = new string[decorCount] };
+            for (int i = 0; i < decorCount; i++)
+            {
+                group.decorIds[i] = groupId + "Decor" + i;
+                HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = group.decorIds[i], decorType = HouseDecorType.Topper, cost = LootChest.ChestHoney(new IdleNum(50 * (i + 1))) });
+            }
+            return group;
         }
     }
 }

@@ -84,11 +84,13 @@ namespace Miraren.AdorableGarden.View
     public partial class UIHouseDecorCell
     {
         /// <summary>
-        /// A blank prefab has no parts: the alert and animated anchors and the cost button its
-        /// alert reads.
+        /// A blank prefab has no parts: the alert and animated anchors, the cost button its
+        /// alert reads and the button (its click hands the cell's decor to onClick).
         /// </summary>
         void Awake()
         {
+            button = button != null ? button : GardenView.Part<Button>(transform, "Button").gameObject.AddComponent<UIButton>();
+            button.onClick.AddListener(() => onClick?.Invoke(TemplateId));
             anchorAlert = anchorAlert != null ? anchorAlert : GardenView.Part<UIAnchor>(transform, "AnchorAlert");
             anchorAnimated = anchorAnimated != null ? anchorAnimated : GardenView.Part<UIAnchor>(transform, "AnchorAnimated");
             costButton = costButton != null ? costButton : GardenView.Part<UICostButton>(transform, "CostButton");

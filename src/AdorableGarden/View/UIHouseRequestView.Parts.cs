@@ -59,7 +59,7 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: its lists, the grid, its canvas group, the no-decor panel
-        /// and the cell prefabs.
+        /// and the cell prefabs (the header's with its text).
         /// </summary>
         void Awake()
         {
@@ -73,7 +73,7 @@ namespace Miraren.AdorableGarden.View
             decorCellPrefab = decorCellPrefab != null ? decorCellPrefab : UIHouseDecorFilterView.CellPrefab<UIHouseDecorCell>(transform, "DecorCellPrefab");
             decorCellWithCostPrefab = decorCellWithCostPrefab != null ? decorCellWithCostPrefab : UIHouseDecorFilterView.CellPrefab<UIHouseDecorCell>(transform, "DecorCellWithCostPrefab");
             getMorePrefab = getMorePrefab != null ? getMorePrefab : UIHouseDecorFilterView.CellPrefab<UIHouseDecorGetMoreCell>(transform, "GetMorePrefab");
-            headerPrefab = headerPrefab != null ? headerPrefab : UIHouseDecorFilterView.CellPrefab<EnhancedGridCell>(transform, "HeaderPrefab");
+            headerPrefab = headerPrefab != null ? headerPrefab : UIHouseDecorFilterView.CellPrefab<UIText>(transform, "HeaderPrefab").gameObject.AddComponent<EnhancedGridCell>();
         }
     }
 }
