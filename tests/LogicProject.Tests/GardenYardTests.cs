@@ -366,12 +366,14 @@ namespace LogicProject.Tests
                 Assert.Equal(HouseCategory.Request, house.View.CurHouseCategory);
                 Assert.Equal("Guide/HouseIntro/D_WhichRoom", tutorial.SpeechDialog.dialogText.text);
                 tutorial.SpeechDialog.MoveToNext();
-                house.View.ViewEventHouseChosen(EventDataPool.instance.GetViewEventHouseChosenData(house.Ai.GetOrGenHouseRequests()[0]));
+                UIHouseRequestView requestView = (UIHouseRequestView)house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Request);
+                UIHouseSelectWidget roomCard = requestView.anchorHouseSelectView.GetChild<UIHouseSelectView>().selectWidgets[0];
+                roomCard.selectButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 for (int frame = 0; frame < 30; frame++)
                 {
                     EngineLoop.RunFrame(0.1f);
                 }
-                UIHouseRequestView requestView = (UIHouseRequestView)house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Request);
+                Assert.Equal(roomCard.HouseTemplateId, house.Game.houseManager.GetHouse(HouseType.Request).houseTemplateId);
                 Assert.True(requestView.anchorDecorSelectView.GetChild<UIHouseRequestDecorSelectView>().slotWidget.scroller.IsInitialized);
                 Assert.Equal("Guide/HouseIntro/F_LoveIt", tutorial.SpeechDialog.dialogText.text);
             });

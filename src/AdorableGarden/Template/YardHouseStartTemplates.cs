@@ -9,8 +9,9 @@ namespace Miraren.AdorableGarden.Template
     /// (the tutorial's stone house first), each with two tiers of one decor pick, and a honey box;
     /// the decor catalog house (a featured and a festival set of ten decor and three premium sets
     /// of two: the daily decor shop's twenty offers and the decor series' set), the two
-    /// apartments every first house request offers, the player's own house (one room, open
-    /// from the start) and the daily decor shop's preview house; each house shows its view prefab.
+    /// apartments every first house request offers (each with the guest who asks for it), the
+    /// player's own house (one room, open from the start) and the daily decor shop's preview
+    /// house; each house shows its view prefab.
     /// </summary>
     public static class YardHouseStartTemplates
     {
@@ -50,8 +51,11 @@ namespace Miraren.AdorableGarden.Template
                     CatalogGroup("CatalogSeating01", CatalogGroupType.DecorSet, 2),
                 },
             });
-            HouseTemplate.Register(new HouseTemplate { templateId = "AptPinkHouseTemplate", approxGardenLvl = 0 });
-            HouseTemplate.Register(new HouseTemplate { templateId = "AptBlueHouseTemplate", approxGardenLvl = 0 });
+            foreach (string apartment in new[] { "AptPink", "AptBlue" })
+            {
+                UnitTemplate.Register(new GuestUnitTemplate { templateId = apartment + "GuestUnitTemplate" });
+                HouseTemplate.Register(new HouseTemplate { templateId = apartment + "HouseTemplate", approxGardenLvl = 0, unitIds = new[] { apartment + "GuestUnitTemplate" }, reqDes = "House/Request/" + apartment });
+            }
             OurHouseDef.Register(new OurHouseDef { templateId = "OurHouse01", roomDefs = new[] { new OurRoomDef { roomName = "Room01" } } });
             HouseTemplate.Register(new HouseTemplate { templateId = "Player01HouseTemplate", approxGardenLvl = -1 });
             HouseTemplate.Register(new HouseTemplate { templateId = "DecorShopHouseTemplate", approxGardenLvl = -1 });

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using echo17.EnhancedUI.EnhancedGrid;
 using Miraren.UI;
 using UnityEngine;
+using UnityEngine.UI;
+using BlankPrefabParts = Miraren.TravellersCafe.View.BlankPrefabParts;
 
 namespace Miraren.AdorableGarden.View
 {
@@ -22,12 +24,40 @@ namespace Miraren.AdorableGarden.View
     public partial class UIHouseSelectView
     {
         /// <summary>
-        /// A blank prefab has no parts: its animator; it holds no select widgets.
+        /// A blank prefab has no parts: its animator and a select widget for each of the two
+        /// house options a request offers.
         /// </summary>
         void Awake()
         {
-            selectWidgets = selectWidgets ?? new UIHouseSelectWidget[0];
+            selectWidgets = selectWidgets ?? new[] { GardenView.Part<UIHouseSelectWidget>(transform, "SelectWidget0"), GardenView.Part<UIHouseSelectWidget>(transform, "SelectWidget1") };
             anim = anim != null ? anim : gameObject.AddComponent<Animator>();
+        }
+    }
+
+    public partial class UIHouseSelectWidget
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the description, the house render, the unit icon and the
+        /// select button (its click selects the widget's house).
+        /// </summary>
+        void Awake()
+        {
+            if (selectButton == null)
+            {
+                BlankPrefabParts.Add(this);
+                selectButton.gameObject.AddComponent<Button>().onClick.AddListener(OnSelectButtonClick);
+            }
+        }
+    }
+
+    public partial class UIHouseRender
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the anchor the house renders into.
+        /// </summary>
+        void Awake()
+        {
+            anchorRender = anchorRender != null ? anchorRender : GardenView.Part<RenderToUITargetAnchor>(transform, "AnchorRender");
         }
     }
 

@@ -33,6 +33,7 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            HouseTemplateId = houseTemplateId;
             UIHouseSelectWidgetExt.Initialize(game, gameView, this, houseTemplateId);
         }
 
