@@ -367,37 +367,49 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_29_EliteOwnersInviteTheLegendaryGuestWithAHalfHourCooldown()
+        public void AG_29_TheElitePassBringsItsLegendaryGuestWhomAnInviteSendsToWork()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 BattlePassGardenAISubController battlePass = context.Ai.GetAISubController<BattlePassGardenAISubController>();
                 long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
                 BattlePassDef season = RegisterSeason("bp_ag29", now - Day, now + Day);
                 try
                 {
-                    season.eliteGuestUnitTemplateId = "legend_ag29";
+                    season.elitePassBonus = new[] { new LootChest(SpecType.UnlockBPGardens, 1) { dropType = "legend_ag29" } };
                     UnitTemplate.Register(new LegendaryStaffUnitTemplate { templateId = "legend_ag29" });
-                    UnitTemplate.Register(new StaffUnitTemplate { templateId = "staff_ag29" });
                     context.Game.battlePassManager.battlePassId = "bp_ag29";
                     context.Game.battlePassManager.premiumLvl = 1;
                     Assert.Throws<UnityException>(() => battlePass.HandleBattlePassGuestInvite(context));
+                    EngineLoop.RunFrame(0.25f);
+                    Assert.True(context.Game.GetUnitIdByTemplateId("legend_ag29") < 0);
 
                     context.Game.battlePassManager.premiumLvl = 2;
-                    battlePass.HandleBattlePassGuestInvite(context);
+                    Unit guest = null;
+                    for (int frame = 0; frame < 600 && !(guest?.unitState is UnitStateBattlePassWaitForClick); frame++)
+                    {
+                        EngineLoop.RunFrame(1f / 30f);
+                        guest = context.Game.GetUnit(context.Game.GetUnitIdByTemplateId("legend_ag29"));
+                    }
+                    AIDispatchBattlePassGuest dispatch = context.Ai.aiDispatchCore.aiDispatchBattlePassGuest;
+                    Assert.Equal(new[] { guest.instanceId }, dispatch.unitIds);
+                    Assert.IsType<UnitStateBattlePassWaitForClick>(guest.unitState);
+
+                    context.View.ViewEventBattlePassGuestInvite(EventDataPool.instance.GetViewEventBattlePassGuestInviteData());
+                    MetaManager.instance.view.GetSubView<OverlaySubView>().GetComponentInChildren<UIOverlayDialog>().dialog.OnAcceptButtonClick();
                     Assert.Equal("legend_ag29", context.Game.avatarManager.bpGuestId);
                     Assert.InRange(context.Game.avatarManager.bpGuestInvCD - now, 1800, 1801);
-
-                    AIDispatchBattlePassGuest dispatch = context.Ai.aiDispatchCore.aiDispatchBattlePassGuest;
-                    Assert.True(dispatch.IsCanAccept(context, new Unit(1, "legend_ag29")));
-                    Assert.False(dispatch.IsCanAccept(context, new Unit(2, "staff_ag29")));
+                    EngineLoop.RunFrame(0.25f);
+                    Assert.Empty(dispatch.unitIds);
+                    Assert.Equal(guest, context.Game.GetUnit(guest.instanceId));
                 }
                 finally
                 {
                     season.endAt = 0;
                 }
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

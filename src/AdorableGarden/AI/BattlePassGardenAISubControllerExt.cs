@@ -38,6 +38,19 @@ namespace Miraren.AdorableGarden.AI
         {
             OnUpdateFourFPS_CheckNew(subController, context);
             UpdateFourFPS_UpdateTask(subController, context);
+            OnUpdateFourFPS_SpawnGuest(context as GardenLogicContext);
+        }
+
+        /// <summary>
+        /// The legendary gardener of the elite pass comes to the garden while the pass offers it and it is not there.
+        /// </summary>
+        static void OnUpdateFourFPS_SpawnGuest(GardenLogicContext gContext)
+        {
+            string guestId = gContext.Game.GetAvailableLegendaryGardeners();
+            if (guestId != null && gContext.Game.GetUnitIdByTemplateId(guestId) < 0)
+            {
+                gContext.Ai.CreateNewBattlePassSpecialGuest(guestId, LoungeFloorDef.GetExitPlacementId());
+            }
         }
 
         static void OnUpdateFourFPS_CheckNew(BattlePassGardenAISubController subController, LogicContext context)

@@ -60,5 +60,6 @@ namespace Miraren.AdorableGarden.AI
         public long CreateNewStaff(string floorId, string unitTemplateId, string spawnPlacementId, string defaultAIDispatcherId = null) => GardenGameAIExt.CreateNewStaff(context, floorId, unitTemplateId, spawnPlacementId, defaultAIDispatcherId);
         public long CreateNewAvatar(string unitTemplateId, string spawnPlacementId, string defaultAIDispatcherId = null) => GardenGameAIExt.CreateNewAvatar(context, unitTemplateId, spawnPlacementId, defaultAIDispatcherId);
         public long CreateNewPet(string petUnitTemplateId, string spawnPlacementId, string defaultAIDispatcherId = null) => GardenGameAIExt.CreateNewPet(context, petUnitTemplateId, spawnPlacementId, defaultAIDispatcherId);
+        public long CreateNewBattlePassSpecialGuest(string unitTemplateId, string spawnPlacementId, string defaultAIDispatcherId = null) => GardenGameAIExt.CreateNewBattlePassSpecialGuest(context, unitTemplateId, spawnPlacementId, defaultAIDispatcherId);
     }
 }

@@ -32,7 +32,7 @@ namespace Miraren.AdorableGarden.Core
         /// Once GardenView.Initialize has built the floors from the template, each gets the
         /// placement points its prefab would hold, that the AI looks up (ladder ends, fly point,
         /// staff spots; in the lounge Mama Bear's table, the sleep spots, the exit, the investor,
-        /// the avatars, the honey line and the wander area).
+        /// the avatars and the battle-pass guest's seat after them, the honey line and the wander area).
         /// </summary>
         static void AddGardenRoomPlacements(GardenView gardenView, GardenTemplate gardenTemplate)
         {
@@ -66,7 +66,7 @@ namespace Miraren.AdorableGarden.Core
                     wanderArea.AddComponent<BoxCollider2D>().size = new Vector2(12f, 2f);
                     AddPlacementPt<PlacementPt>(floorView, LoungeFloorDef.GetMamaBearCoinSourcePlacementId(), new Vector2(0f, 1.5f));
                     AddPlacementPt<PlacementRect>(floorView, LoungeFloorDef.GetOverflowCoinPlacementId(), new Vector2(1f, 0.2f)).size = new Vector2(2f, 0.4f);
-                    for (int avatarIndex = 0; avatarIndex <= (int)GreetingType.partyPartner; avatarIndex++)
+                    for (int avatarIndex = 0; avatarIndex <= (int)GreetingType.partyPartner + 1; avatarIndex++)
                         AddPlacementPt<PlacementPt>(floorView, LoungeFloorDef.GetAvatarPlacementId(avatarIndex), new Vector2(-3f + avatarIndex, 0.5f));
                 }
                 else

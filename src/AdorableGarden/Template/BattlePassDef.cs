@@ -12,7 +12,6 @@ namespace Miraren.AdorableGarden.Template
         public BattlePassRewardTier[] _cachedRewardTiers;
         public long startAt;
         public long endAt;
-        public string eliteGuestUnitTemplateId;
 
         public static BattlePassDef GetById(string templateId)
         {
@@ -31,11 +30,11 @@ namespace Miraren.AdorableGarden.Template
         }
 
         /// <summary>
-        /// The legendary gardener that elite pass owners can invite.
+        /// The legendary gardener that elite pass owners can invite: the one the elite pass's bonus unlocks.
         /// </summary>
         public string GetBattlePassEliteGuest()
         {
-            return eliteGuestUnitTemplateId;
+            return System.Array.Find(elitePassBonus, bonus => bonus.specType == SpecType.UnlockBPGardens)?.dropType;
         }
     }
 
