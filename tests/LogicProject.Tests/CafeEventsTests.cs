@@ -661,8 +661,11 @@ namespace LogicProject.Tests
             }
         }
 
-        [Fact]
-        public void TC_71_ANewPlayerTapsThroughTheChainToUseOliverAndTheTruckEndsTheBasicTutorials()
+        /// <summary>
+        /// Starts a new player's cafe and taps what each tutorial points at, from the intro to the farm truck's tutorial
+        /// (the last basic one).
+        /// </summary>
+        static CoreGameScene TapThroughTheBasicTutorials()
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<MetaManager>();
@@ -765,7 +768,39 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("FirstClaimTruck"));
             Assert.False(TutorialSubViewController.IsInputLocked());
+            return scene;
+        }
+
+        [Fact]
+        public void TC_71_ANewPlayerTapsThroughTheChainToUseOliverAndTheTruckEndsTheBasicTutorials()
+        {
+            TapThroughTheBasicTutorials();
             Assert.True(MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerDataSubManager>().GetDbPlayerData().playerDataManager.IsBasicTutorialDone());
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_74_ThePlayerUnlocksTheSanctuaryAndItsTutorialHasTheFirstHatcheryBuilt()
+        {
+            CoreGameScene scene = TapThroughTheBasicTutorials();
+            global::Miraren.CoreGameSettings settings = global::Miraren.CoreGameSettings.GetSettings();
+            RoomsSubView rooms = scene.view.GetSubView<RoomsSubView>();
+            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.RIGHT);
+            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.RIGHT);
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal(settings.sanctuaryRoomId, scene.game.CurRoomId);
+            rooms.GetRoomViewByTemplateId(settings.sanctuaryRoomId).roomLockView.unlockButton.onClick.Invoke();
+            Assert.True(scene.game.IsRoomUnlocked(settings.sanctuaryRoomId));
+            TapSpeechBubble(scene.view.GetSubView<TutorialSubView>(), "GodmotherStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData", "ChefStaffUnitData",
+                "GodmotherStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData", "ChefStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("SanctuaryHatchery1DecorSlotData")?.button);
+            TapSpeechBubble(scene.view.GetSubView<TutorialSubView>(), "GodmotherStaffUnitData");
+            Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay()).buyButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal("SanctuaryHatchery1FarmDecorData", scene.game.GetDecorSlot(settings.sanctuaryHatchery1DecorSlotId).curDecorId);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("UnlockSanctuary"));
+            Assert.False(TutorialSubViewController.IsInputLocked());
             EngineLoop.Reset();
         }
 

@@ -58,8 +58,8 @@ namespace Miraren.TravellersCafe.Core
         }
 
         /// <summary>
-        /// Charges the room's unlock costs and builds the first player decor of its slots (a room is unlocked once
-        /// it has one), then tells the game the room is unlocked.
+        /// Charges the room's unlock costs and unlocks it, its slots empty for the player to build (the room's tutorial
+        /// has the first built), then tells the game the room is unlocked.
         /// </summary>
         public void UnlockRoom(string roomTemplateId)
         {
@@ -76,16 +76,7 @@ namespace Miraren.TravellersCafe.Core
                     ConsumeCost(cost);
                 }
             }
-            foreach (string slotId in room.decorSlotTemplateIds)
-            {
-                DecorSlotData slotData = DecorSlotData.GetDecorSlotByTemplateId(slotId);
-                string decorId = slotData == null ? null : Array.Find(slotData.decorTemplateIds, id => DecorData.GetDecorById(id)?.isForPlayer == true);
-                if (decorId != null)
-                {
-                    room.UnlockDecor(slotId, decorId);
-                    break;
-                }
-            }
+            room.isUnlocked = true;
             ModelEventRoomUnlocked?.Invoke(EventDataPool.instance.GetModelEventRoomUnlockedData(roomTemplateId));
         }
 

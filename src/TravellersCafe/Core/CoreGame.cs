@@ -129,7 +129,7 @@ namespace Miraren.TravellersCafe.Core
         }
 
         /// <summary>
-        /// A room counts as unlocked once one of its slots has a decor the player built.
+        /// A room counts as unlocked once the player unlocked it or one of its slots has a decor the player built.
         /// </summary>
         public bool IsRoomUnlocked(string roomTemplateId)
         {
@@ -137,6 +137,10 @@ namespace Miraren.TravellersCafe.Core
             if (room == null)
             {
                 return false;
+            }
+            if (room.isUnlocked)
+            {
+                return true;
             }
             foreach (string slotId in room.decorSlotTemplateIds)
             {

@@ -15,8 +15,9 @@ namespace Miraren.TravellersCafe.View
         public bool IsFocused { get; private set; }
 
         /// <summary>
-        /// The lock panel over the room while it is locked; made with the room's view when the prefab has none. Its
-        /// unlock request goes to the game view as a view event, which the AI's handler answers.
+        /// The lock panel over the room while it is locked; made with the room's view when the prefab has none (with its
+        /// blank parts). Its unlock button asks to unlock the room, a request that goes to the game view as a view event,
+        /// which the AI's handler answers.
         /// </summary>
         public RoomLockView roomLockView
         {
@@ -32,11 +33,22 @@ namespace Miraren.TravellersCafe.View
                         lockView.panel = new GameObject("Panel");
                         lockView.panel.transform.SetParent(lockView.transform, false);
                         lockView.panel.SetActive(Room != null && Room.GetCoreGame?.Invoke()?.IsRoomUnlocked(Room.templateId) == false);
+                        BlankPrefabParts.Add(lockView);
+                        new GameObject("AnchorAlert").AddComponent<UIAnchor>().transform.SetParent(lockView.unlockButton.transform, false);
                     }
                     lockView.ViewEventUnlockRoomClicked += eventData => GetComponentInParent<CoreGameView>()?.OnViewEvent(eventData);
+                    lockView.unlockButton.onClick.AddListener(() => lockView.OnUnlockButtonClick(Room.templateId));
                 }
                 return lockView;
             }
+        }
+
+        /// <summary>
+        /// The lock panel of the room in view follows what unlocking it takes.
+        /// </summary>
+        void Update()
+        {
+            roomLockView.OnUpdate(this, Time.deltaTime);
         }
 
         public void OnFocus(CoreGameView gameView)

@@ -44,6 +44,7 @@ namespace Miraren.TravellersCafe.View
                 decorView.AddParts();
                 decorView.SetComps(game, GetComponentInParent<CoreGameView>(), DecorData.GetDecorById(game.GetDecorSlot(slotId)?.curDecorId)?.decorViewComps ?? new System.Type[0]);
             }
+            roomLockView.Initialize(game, GetComponentInParent<CoreGameView>(), room.templateId);
         }
 
         Collider2D AddArea(string name, string layerName)
