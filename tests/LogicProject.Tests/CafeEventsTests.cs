@@ -780,6 +780,48 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void TC_72_ThePlayerUnlocksTheBakeryBuildsTheHayOvenItsTutorialShowsAndBakesTheFirstBreads()
+        {
+            CoreGameScene scene = TapThroughTheBasicTutorials();
+            TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
+            RoomsSubView rooms = scene.view.GetSubView<RoomsSubView>();
+            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.RIGHT);
+            EngineLoop.RunFrame(0.1f);
+            rooms.GetRoomViewByTemplateId("BakeryRoomData").roomLockView.unlockButton.onClick.Invoke();
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData", "ChefStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("BakeryOvenDecorSlotData")?.button);
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "PromoterStaffUnitData", "PromoterStaffUnitData", "ChefStaffUnitData");
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("ShowOven"));
+
+            // The player builds the hay oven; the bake tutorial has three breads baked, tapped and stored.
+            scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay()).ScrollTo("BakeryOvenDecorSlotData").button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            DecorPurchaseView purchaseView = Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay());
+            purchaseView.SelectDecor("BakeryOvenHayDecorData");
+            purchaseView.buyButton.onClick.Invoke();
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData", "PromoterStaffUnitData", "ChefStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetDecorSlotView("BakeryOvenDecorSlotData").selectableObj);
+            BakeryBakeBreadView oven = Assert.IsType<BakeryBakeBreadView>(UIOverlayController.instance.GetFrontOverlay());
+            for (int i = 0; i < 3; i++)
+            {
+                // The player taps once the stored bread has flown into storage.
+                EngineLoop.RunFrame(1f);
+                TapTutorialTarget(() => oven.bakeButton.gameObject.activeSelf ? oven.bakeButton : null);
+                while (oven.tapButton.gameObject.activeSelf)
+                {
+                    TapTutorialTarget(() => oven.tapButton);
+                }
+                TapTutorialTarget(() => oven.collectBreadButton.gameObject.activeSelf ? oven.collectBreadButton : null);
+            }
+            TapTutorialTarget(() => oven.closeButton);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("OvenBakeBread"));
+            EngineLoop.Reset();
+        }
+
+        [Fact]
         public void TC_74_ThePlayerUnlocksTheSanctuaryAndItsTutorialHasTheFirstHatcheryBuilt()
         {
             CoreGameScene scene = TapThroughTheBasicTutorials();

@@ -4,7 +4,7 @@ namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
     /// What the tutorials build: the second and third tables', the menu's, the truck's and the first hatchery's slots are
-    /// listed in the decor upgrade view, and their farm decors are the player's first (free) builds; the menu and the guest of the recipe tutorial; and the skin the
+    /// listed in the decor upgrade view, and their farm decors are the player's first (free) builds; the oven's slot listed too; the menu and the guest of the recipe tutorial; and the skin the
     /// promoter starts in.
     /// </summary>
     public static class CafeTutorialStartTemplates
@@ -18,6 +18,8 @@ namespace Miraren.TravellersCafe.Template
                 slot.decorTemplateIds = slot.decorTemplateIds.Append(slotName + "FarmDecorData").ToArray();
                 DecorData.Add(new DecorData(slotName + "FarmDecorData", slot.templateId, true));
             }
+            // The oven, whose hay oven the player builds once the bakery's tutorial has shown it.
+            DecorSlotData.GetDecorSlotByTemplateId(CoreGameSettings.GetSettings().bakeryOvenDecorSlotId).isUpgradeable = true;
             // The menu a tap on the cafe's menu opens (the recipe tutorial's).
             DecorSlotData.GetDecorSlotByTemplateId("CafeMenuDecorSlotData").skyAssetPrefabs["menuOverlayPrefab"] = new SkyAssetPrefab(AssetLoadType.AssetBundle, "ui/prefabs", "CafeMenuView") { component = typeof(View.CafeMenuView) };
             // The guest the recipe tutorial brings in.
