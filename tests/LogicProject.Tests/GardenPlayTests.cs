@@ -254,27 +254,38 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_16_HeartLvlUpNeedsHeartsAndReturnsTheNextLevelsPerk()
+        public void AG_16_HeartLvlUpNeedsHeartsAndTheLevelUpReachesTheHud()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 HeartLvlAISubController controller = context.Ai.GetAISubController<HeartLvlAISubController>();
                 GardenGame game = context.Game;
+                HeadsUpDisplaySubView hud = context.View.GetSubView<HeadsUpDisplaySubView>();
                 int cost = HeartLvlTemplate.GetHeartLvlTemplate().GetHeartsToNextLvl(0);
                 game.GrantLoot(LootChest.ChestHeart(new IdleNum(cost - 1)));
 
                 Assert.Throws<UnityException>(() => controller.ConsumeCostAndLvlUp());
                 Assert.Equal(0, game.playerStatsManager.GetPlayerStat(PlayerStat.HeartLvl, 0));
                 Assert.Equal(cost - 1, (double)game.GetResourceCount(SpecType.Heart));
+                Assert.Equal("1", hud.GetButton<ResourceHeartLvlView>().heartLvlText.text);
+                hud.GetButton<AdBoostHudButton>().boostText.SetText("");
+                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                hud.GetButton<HeartLvlHudButton>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                overlays.Close(Assert.IsType<HeartLvlView>(overlays.GetFrontOverlay()));
 
                 game.GrantLoot(LootChest.ChestHeart(new IdleNum(1)));
-                LootChest[] unlocks = controller.ConsumeCostAndLvlUp();
+                Assert.NotEmpty(hud.GetButton<HeartLvlHudButton>().anchorAlert.GetComponentsInChildren<Transform>(true).Skip(1));
+                for (int frame = 0; frame < 30; frame++)
+                    EngineLoop.RunFrame(1f / 30f);
 
-                Assert.Equal(new[] { HeartLvlTemplate.GetHeartLvlTemplate().GetPerkAtLvl(1) }, unlocks);
                 Assert.Equal(1, game.playerStatsManager.GetPlayerStat(PlayerStat.HeartLvl, 0));
                 Assert.Equal(0.0, (double)game.GetResourceCount(SpecType.Heart));
+                Assert.Equal("2", hud.GetButton<ResourceHeartLvlView>().heartLvlText.text);
+                Assert.NotEmpty(hud.GetButton<AdBoostHudButton>().boostText.text);
+                Assert.Empty(hud.GetButton<HeartLvlHudButton>().anchorAlert.GetComponentsInChildren<Transform>(true).Skip(1));
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]
@@ -394,7 +405,7 @@ namespace LogicProject.Tests
                 game.GrantLoot(LootChest.ChestGold(new IdleNum(10000)));
                 void BuyCheapestPerk()
                 {
-                    context.View.ViewEventManualPerkPurchaseRequested(EventDataPool.instance.GetViewEventManualPerkPurchaseRequestedData(game.GetManualPerkList()[0]));
+                    ((UIGardenPerkCell)perksView.scroller.GetActiveCellByDataIndex(0)).buyButton.button.onClick.Invoke();
                     EngineLoop.RunFrame(0.25f);
                 }
                 for (int i = 0; i < 3; i++)
@@ -443,9 +454,9 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_14_APrestigeFromChapterTwoSubChapterOneCountsThreePlusFourPlusOne()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
                 int[] numSubChaps = { 3, 4, 3 };
                 for (int i = 0; i < numSubChaps.Length; i++)
@@ -460,12 +471,27 @@ namespace LogicProject.Tests
                 game.SetPlayerStat(PlayerStat.SubchapterNum, 1);
                 AdjustSdk.Adjust.TrackedEvents.Clear();
 
-                context.View.ViewEventGardenPrestigeRequested(EventDataPool.instance.GetViewEventPrestigeRequestedData());
+                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<GardenPrestigeHudButton>().button.onClick.Invoke();
+                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                GardenPrestigeCell cell = (GardenPrestigeCell)overlays.GetOpenedOverlay<GardenPrestigeView>().scroller.GetActiveCellByDataIndex(2);
+                cell.prestigePanel.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
 
                 AdjustSdk.AdjustEvent snapshot = Assert.Single(AdjustSdk.Adjust.TrackedEvents, e => e.CallbackParameters.GetValueOrDefault("event_name") == "PrestigeSnapshot");
                 Assert.Equal(("8", "2", "1"), (snapshot.CallbackParameters["prestigeCount"], snapshot.CallbackParameters["oldChapter"], snapshot.CallbackParameters["oldSubChapter"]));
                 Assert.Equal((2, 2), (game.playerStatsManager.GetPlayerStat<int>(PlayerStat.ChapterNum), game.playerStatsManager.GetPlayerStat<int>(PlayerStat.SubchapterNum)));
+                LootChest[] rewards = game.GetPrestigeRewardCache();
+                IdleNum owned = game.GetResourceCount(rewards[0].specType);
+                for (int frame = 0; frame < 30 && overlays.GetOpenedOverlay<GardenPrestigeCeremonyView>() == null; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                GardenPrestigeCeremonyView ceremony = overlays.GetOpenedOverlay<GardenPrestigeCeremonyView>();
+                Assert.Equal(rewards.Length, ceremony.RewardViews.Count);
+                ceremony.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                for (int frame = 0; frame < 30 && game.GetPrestigeRewardCache() != null; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                Assert.Null(game.GetPrestigeRewardCache());
+                Assert.Equal((double)owned + (double)rewards[0].dropCount, (double)game.GetResourceCount(rewards[0].specType));
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]
@@ -567,7 +593,7 @@ namespace LogicProject.Tests
                 Assert.Equal(5, boxView.ItemViews.Count);
                 Assert.True(boxView.UiItemBoxView.gameObject.activeSelf);
 
-                boxView.UiItemBoxView.OnButtonPress();
+                boxView.UiItemBoxView.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 Assert.Equal(5, sender.lootSpritePool.inUseCount);
                 Assert.Equal((double)gold + 50, (double)game.GetResourceCount(SpecType.Gold));
                 Assert.Equal(0, game.floorManager.GetFloor("LoungeFloorDef").itemBoxManager.GetOrAddItemBox("MamaBearItemBox").numItems);

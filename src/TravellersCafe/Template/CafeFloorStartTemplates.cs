@@ -65,6 +65,13 @@ namespace Miraren.TravellersCafe.Template
             {
                 CafeStartTemplates.AddSlot(sanctuary, slotId, slotId.Replace("SlotData", ""));
             }
+            // What a guest's use pays (AIDispatchPassiveUse): half a flour at the bath and outhouse, five acorns at the others.
+            DecorData.GetDecorById("CampBathDecor").perks.Add(new LootData.Chest(SpecType.IngredientsFromUseOnsen, 0.5d));
+            DecorData.GetDecorById("CampOuthouseDecor").perks.Add(new LootData.Chest(SpecType.IngredientsFromUseOnsen, 0.5d));
+            foreach (string use in new[] { "CafeDessert", "CafeBeverage", "BakeryBoat", "BakeryKiosk1", "BakeryKiosk2", "SanctuaryMaker1", "SanctuaryMaker2" })
+            {
+                DecorData.GetDecorById(use + "Decor").perks.Add(new LootData.Chest(SpecType.AcornsFromUseOnsen, 5));
+            }
             // Where the hatcheries' eggs sit (their egg cost icon faces the way the egg does).
             DecorSlotData.GetDecorSlotByTemplateId(settings.sanctuaryHatchery1DecorSlotId).placements.Add(new PlacementData("SanctuaryHatchery1Egg", PlacementType.Normal, new UnityEngine.Vector2(12f, 7f)));
             DecorSlotData.GetDecorSlotByTemplateId(settings.sanctuaryHatchery2DecorSlotId).placements.Add(new PlacementData("SanctuaryHatchery2Egg", PlacementType.Normal, new UnityEngine.Vector2(15f, 7f)));
@@ -79,6 +86,9 @@ namespace Miraren.TravellersCafe.Template
             // The oven's flour a bake and its bake quality (FLOUR_BONUS): quality 20 rolls the three breads around 10 hearts.
             DecorData.GetDecorById("BakeryOvenHayDecorData").perks.AddRange(new[] { new LootData.Chest(SpecType.Perk_Bakery_BakeCost, 10), new LootData.Chest(SpecType.FLOUR_BONUS, 20) });
             CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(settings.bakeryRoomId), settings.bakeryWindmillDecorSlotId, "BakeryWindmillDecor");
+            // The tips the truck (acorns) and the windmill (flour) gather a minute, and the most each holds (CoreGameAIExtension.UpdateTipsCache).
+            DecorData.GetDecorById("CafeTruckDecor").perks.AddRange(new[] { new LootData.Chest(SpecType.INCREASE_ACORNS_PER_SEC, 5), new LootData.Chest(SpecType.INCREASE_ACORNS_MAX_REDEEM, 1000) });
+            DecorData.GetDecorById("BakeryWindmillDecor").perks.AddRange(new[] { new LootData.Chest(SpecType.INCREASE_FLOUR_PER_SEC, 5), new LootData.Chest(SpecType.INCREASE_FLOUR_MAX_REDEEM, 1000) });
             // The slots' second decors, the pets and the legendary staff skins the store's permanent offers sell.
             foreach (string[] slotAndDecor in new[] { new[] { settings.cafeTruckDecorSlotId, "CafeTruckLegoDecorData" }, new[] { settings.sanctuaryBarnDecorSlotId, "SanctuaryBarnCinderellaDecorData" }, new[] { settings.campLodgeDecorSlotId, "CampLodgeCakeDecorData" }, new[] { settings.bakeryOvenDecorSlotId, "BakeryOvenSpaceDecorData" }, new[] { settings.bakeryWindmillDecorSlotId, "BakeryWindmillSpaceDecorData" } })
             {
