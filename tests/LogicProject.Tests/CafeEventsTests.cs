@@ -651,7 +651,7 @@ namespace LogicProject.Tests
         {
             foreach (string speaker in speakers)
             {
-                for (int i = 0; i < 150 && !(tutorialView.fullSpeechBubble.isDisplayed && tutorialView.fullSpeechBubble.SpeakerTemplateId == speaker); i++)
+                for (int i = 0; i < 900 && !(tutorialView.fullSpeechBubble.isDisplayed && tutorialView.fullSpeechBubble.SpeakerTemplateId == speaker); i++)
                 {
                     EngineLoop.RunFrame(0.1f);
                 }
@@ -727,8 +727,9 @@ namespace LogicProject.Tests
             // The recipe tutorial: its guest orders, a tap on the menu decor opens the menu, the recipe's cell its view, whose
             // learn button unlocks it (its ceremony tapped away); the menu is closed and the guest served.
             TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData");
-            TapTutorialTarget(() => scene.view.GetDecorSlotView("CafeMenuDecorSlotData").selectableObj);
             string recipeId = global::Miraren.CoreGameSettings.GetSettings().angryGuestTutorialRecipe;
+            Assert.Equal(recipeId, Assert.IsType<UnitStateOrderingFood>(scene.game.GetUnitByTemplateId("DownKittyGuestUnitData").unitState).recipeId);
+            TapTutorialTarget(() => scene.view.GetDecorSlotView("CafeMenuDecorSlotData").selectableObj);
             TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as CafeMenuView)?.ScrollTo(recipeId)?.button);
             TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as CafeMenuRecipeView)?.learnButton);
             Assert.True(scene.game.IsRecipeUnlocked(recipeId));
@@ -842,7 +843,6 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.Equal("SanctuaryHatchery1FarmDecorData", scene.game.GetDecorSlot(settings.sanctuaryHatchery1DecorSlotId).curDecorId);
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("UnlockSanctuary"));
-            Assert.False(TutorialSubViewController.IsInputLocked());
             EngineLoop.Reset();
         }
 

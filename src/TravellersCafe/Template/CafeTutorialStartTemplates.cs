@@ -22,8 +22,8 @@ namespace Miraren.TravellersCafe.Template
             DecorSlotData.GetDecorSlotByTemplateId(CoreGameSettings.GetSettings().bakeryOvenDecorSlotId).isUpgradeable = true;
             // The menu a tap on the cafe's menu opens (the recipe tutorial's).
             DecorSlotData.GetDecorSlotByTemplateId("CafeMenuDecorSlotData").skyAssetPrefabs["menuOverlayPrefab"] = new SkyAssetPrefab(AssetLoadType.AssetBundle, "ui/prefabs", "CafeMenuView") { component = typeof(View.CafeMenuView) };
-            // The guest the recipe tutorial brings in.
-            UnitData.Add(new GuestUnitData("DownKittyGuestUnitData", 2f, 11));
+            // The guest the recipe tutorial brings in (the first the promote tutorial brings), who wants the recipe it teaches.
+            UnitData.Add(new GuestUnitData("DownKittyGuestUnitData", 2f, 11) { unlockRequirements = new[] { new LootData.Chest(SpecType.RecipeID, 1, CoreGameSettings.GetSettings().angryGuestTutorialRecipe) } });
             // The promoter's base skin, with the dance its auto-promote offer (the Oliver tutorial's) shows.
             SkinData promoterSkin = new SkinData("PromoterBaseSkinData", CoreGameSettings.GetSettings().staffPromoterTemplateId, SkinData.Rarity.Basic);
             promoterSkin.customPrefabs["UnitViewAutoPromote"] = new SkyAssetPrefab(AssetLoadType.AssetBundle, "units/staff/prefabs", "UnitViewAutoPromote") { component = typeof(View.UISpriteSheetAnim) };
