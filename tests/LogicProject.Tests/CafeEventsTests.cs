@@ -651,7 +651,7 @@ namespace LogicProject.Tests
         {
             foreach (string speaker in speakers)
             {
-                for (int i = 0; i < 150 && !(tutorialView.fullSpeechBubble.isDisplayed && tutorialView.fullSpeechBubble.SpeakerTemplateId == speaker); i++)
+                for (int i = 0; i < 900 && !(tutorialView.fullSpeechBubble.isDisplayed && tutorialView.fullSpeechBubble.SpeakerTemplateId == speaker); i++)
                 {
                     EngineLoop.RunFrame(0.1f);
                 }
@@ -661,8 +661,11 @@ namespace LogicProject.Tests
             }
         }
 
-        [Fact]
-        public void TC_71_ANewPlayerTapsThroughTheChainToUseOliverAndTheTruckEndsTheBasicTutorials()
+        /// <summary>
+        /// Starts a new player's cafe and taps what each tutorial points at, from the intro to the farm truck's tutorial
+        /// (the last basic one).
+        /// </summary>
+        static CoreGameScene TapThroughTheBasicTutorials()
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<MetaManager>();
@@ -724,8 +727,9 @@ namespace LogicProject.Tests
             // The recipe tutorial: its guest orders, a tap on the menu decor opens the menu, the recipe's cell its view, whose
             // learn button unlocks it (its ceremony tapped away); the menu is closed and the guest served.
             TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData");
-            TapTutorialTarget(() => scene.view.GetDecorSlotView("CafeMenuDecorSlotData").selectableObj);
             string recipeId = global::Miraren.CoreGameSettings.GetSettings().angryGuestTutorialRecipe;
+            Assert.Equal(recipeId, Assert.IsType<UnitStateOrderingFood>(scene.game.GetUnitByTemplateId("DownKittyGuestUnitData").unitState).recipeId);
+            TapTutorialTarget(() => scene.view.GetDecorSlotView("CafeMenuDecorSlotData").selectableObj);
             TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as CafeMenuView)?.ScrollTo(recipeId)?.button);
             TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as CafeMenuRecipeView)?.learnButton);
             Assert.True(scene.game.IsRecipeUnlocked(recipeId));
@@ -765,7 +769,80 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("FirstClaimTruck"));
             Assert.False(TutorialSubViewController.IsInputLocked());
+            return scene;
+        }
+
+        [Fact]
+        public void TC_71_ANewPlayerTapsThroughTheChainToUseOliverAndTheTruckEndsTheBasicTutorials()
+        {
+            TapThroughTheBasicTutorials();
             Assert.True(MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerDataSubManager>().GetDbPlayerData().playerDataManager.IsBasicTutorialDone());
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_72_ThePlayerUnlocksTheBakeryBuildsTheHayOvenItsTutorialShowsAndBakesTheFirstBreads()
+        {
+            CoreGameScene scene = TapThroughTheBasicTutorials();
+            TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
+            RoomsSubView rooms = scene.view.GetSubView<RoomsSubView>();
+            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.RIGHT);
+            EngineLoop.RunFrame(0.1f);
+            rooms.GetRoomViewByTemplateId("BakeryRoomData").roomLockView.unlockButton.onClick.Invoke();
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData", "ChefStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("BakeryOvenDecorSlotData")?.button);
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "PromoterStaffUnitData", "PromoterStaffUnitData", "ChefStaffUnitData");
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("ShowOven"));
+
+            // The player builds the hay oven; the bake tutorial has three breads baked, tapped and stored.
+            scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay()).ScrollTo("BakeryOvenDecorSlotData").button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            DecorPurchaseView purchaseView = Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay());
+            purchaseView.SelectDecor("BakeryOvenHayDecorData");
+            purchaseView.buyButton.onClick.Invoke();
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData", "PromoterStaffUnitData", "ChefStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetDecorSlotView("BakeryOvenDecorSlotData").selectableObj);
+            BakeryBakeBreadView oven = Assert.IsType<BakeryBakeBreadView>(UIOverlayController.instance.GetFrontOverlay());
+            for (int i = 0; i < 3; i++)
+            {
+                // The player taps once the stored bread has flown into storage.
+                EngineLoop.RunFrame(1f);
+                TapTutorialTarget(() => oven.bakeButton.gameObject.activeSelf ? oven.bakeButton : null);
+                while (oven.tapButton.gameObject.activeSelf)
+                {
+                    TapTutorialTarget(() => oven.tapButton);
+                }
+                TapTutorialTarget(() => oven.collectBreadButton.gameObject.activeSelf ? oven.collectBreadButton : null);
+            }
+            TapTutorialTarget(() => oven.closeButton);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("OvenBakeBread"));
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_74_ThePlayerUnlocksTheSanctuaryAndItsTutorialHasTheFirstHatcheryBuilt()
+        {
+            CoreGameScene scene = TapThroughTheBasicTutorials();
+            global::Miraren.CoreGameSettings settings = global::Miraren.CoreGameSettings.GetSettings();
+            RoomsSubView rooms = scene.view.GetSubView<RoomsSubView>();
+            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.RIGHT);
+            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.RIGHT);
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal(settings.sanctuaryRoomId, scene.game.CurRoomId);
+            rooms.GetRoomViewByTemplateId(settings.sanctuaryRoomId).roomLockView.unlockButton.onClick.Invoke();
+            Assert.True(scene.game.IsRoomUnlocked(settings.sanctuaryRoomId));
+            TapSpeechBubble(scene.view.GetSubView<TutorialSubView>(), "GodmotherStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData", "ChefStaffUnitData",
+                "GodmotherStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData", "ChefStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("SanctuaryHatchery1DecorSlotData")?.button);
+            TapSpeechBubble(scene.view.GetSubView<TutorialSubView>(), "GodmotherStaffUnitData");
+            Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay()).buyButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal("SanctuaryHatchery1FarmDecorData", scene.game.GetDecorSlot(settings.sanctuaryHatchery1DecorSlotId).curDecorId);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("UnlockSanctuary"));
             EngineLoop.Reset();
         }
 
