@@ -26,6 +26,36 @@ namespace LogicProject.Tests
             return new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
         }
 
+        /// <summary>
+        /// The start after the tutorials with the sanctuary bought, its first frames run.
+        /// </summary>
+        static CoreGameScene StartSanctuary()
+        {
+            CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
+            EngineLoop.RunFrame(0.1f);
+            scene.game.UnlockRoom(CoreGameSettings.GetSettings().sanctuaryRoomId);
+            for (int i = 0; i < 5; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            return scene;
+        }
+
+        /// <summary>
+        /// The player's tap on a decor; returns the screen it opens.
+        /// </summary>
+        static T TapDecor<T>(CoreGameScene scene, string decorSlotId) where T : UIOverlay
+        {
+            SelectableObject target = scene.view.GetDecorSlotView(decorSlotId).selectableObj;
+            target.OnPointerDown();
+            target.OnPointerUp();
+            for (int i = 0; i < 5; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            return Assert.IsType<T>(UIOverlayController.instance.GetFrontOverlay());
+        }
+
         static AIUnit AddGuest(CoreGameScene scene)
         {
             Unit unit = scene.game.CreateUnit("Rabbit01GuestUnitData");
@@ -192,13 +222,19 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_13_CraftSpeedUpCostsOneGemPerStartedFiftySeconds()
+        public void TC_13_TheCraftTapWithIngredientsMissingOpensTheirRefillAndASpeedUpCostsOneGemPerStartedFiftySeconds()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = StartSanctuary();
             var sanctuary = scene.ai.GetSubController<SanctuaryAISubController>();
             string maker = CoreGameSettings.GetSettings().sanctuaryMaker1DecorSlotId;
+            CandyItemMenuOverlay menu = TapDecor<CandyItemMenuOverlay>(scene, maker);
+            menu.craftButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<SanctuaryMissingIngredientsDialog>(UIOverlayController.instance.GetFrontOverlay());
             CraftSlot slot = sanctuary.GetCandyMakerCraftSlots()[0];
-            slot.SetCraftItemId("LollipopCandyItemData");
+            Assert.Null(slot.craftItemId);
+
+            slot.SetCraftItemId(menu.SelectedItemId);
             slot.SetCraftState(1);
             slot.SetCraftEndAt(ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds() + 125);
             Assert.Equal(3, sanctuary.GetInstantCraftGemCost(maker, 0));
@@ -221,7 +257,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_15_ThreeItemsAtFiveSellForFifteenAndBadCountsAreRejected()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = StartSanctuary();
             scene.game.ModifyBarnItemCount("CloverGrowItemData", 3);
             long acorns = scene.game.GetResourceCount(SpecType.ACORN);
             EventDataPool pool = EventDataPool.instance;
@@ -230,7 +266,11 @@ namespace LogicProject.Tests
             scene.view.OnViewEventSanctuaryBarnSellItemRequested(pool.GetViewEventSanctuaryBarnSellItemRequestedData("CloverGrowItemData", 4));
             Assert.Equal(3, scene.game.GetBarnItemCount("CloverGrowItemData"));
 
-            scene.view.OnViewEventSanctuaryBarnSellItemRequested(pool.GetViewEventSanctuaryBarnSellItemRequestedData("CloverGrowItemData", 3));
+            BarnItemManageOverlay barn = TapDecor<BarnItemManageOverlay>(scene, CoreGameSettings.GetSettings().sanctuaryBarnDecorSlotId);
+            barn.GetComponentInChildren<BarnItemMenuCellView>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            barn.itemSellView.plusButton.onClick.Invoke();
+            barn.itemSellView.plusButton.onClick.Invoke();
+            barn.itemSellView.uiSellPrice.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.Equal(0, scene.game.GetBarnItemCount("CloverGrowItemData"));
             for (int i = 0; i < 100; i++)
             {
@@ -240,9 +280,16 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_16_EggRarityQueueIsFourBundlesWithOneRareEachAndOneEpic()
+        public void TC_16_TheHatchTapWithItemsMissingHatchesNothingAndTheRarityQueueIsFourBundlesWithOneRareEachAndOneEpic()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = StartSanctuary();
+            SanctuaryHatchEggOverlay overlay = TapDecor<SanctuaryHatchEggOverlay>(scene, CoreGameSettings.GetSettings().sanctuaryHatchery1DecorSlotId);
+            int hatched = 0;
+            scene.game.ModelEventFairyEggHatched += data => hatched++;
+            overlay.hatchButton.onClick.Invoke();
+            Assert.Equal(0, hatched);
+            Assert.True(overlay.IsOpen);
+
             string queue = scene.ai.GetSubController<SanctuaryEggAISubController>().GenerateNewLootString();
             Assert.InRange(queue.Count(c => c == 'C'), 16, 20);
             Assert.Equal(4, queue.Count(c => c == 'R'));
@@ -318,14 +365,15 @@ namespace LogicProject.Tests
             Assert.True(alert.anchorAlert.IsHaveChild);
         }
             [Fact]
-        public void TC_12_TwoHundredFiftySecondsLeftCostFiveGemsAndAFullPotRefusesSeeds()
+        public void TC_12_TheGrowButtonPlantsTheSeedTwoHundredFiftySecondsLeftCostFiveGemsAndAFullPotRefusesSeeds()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = StartSanctuary();
             string pot = CoreGameSettings.GetSettings().sanctuaryPot1DecorSlotId;
-            scene.game.GetRoomByDecorSlot(pot).UnlockDecor(pot, "SanctuaryPot1Decor");
             scene.game.ModifyResourceCount(SpecType.ACORN, 100);
+            GrowItemMenuOverlay menu = TapDecor<GrowItemMenuOverlay>(scene, pot);
+            Assert.Equal("CloverGrowItemData", menu.SelectedItemId);
+            menu.growButton.onClick.Invoke();
             var pots = scene.ai.GetSubController<SanctuaryPotAISubController>();
-            pots.GrowItem(pot, "CloverGrowItemData");
             SanctuaryPotAISubControllerExtension.SetPotGrowingStartAt(scene.game.GetDecorSlot(pot), ServerTimeSubManager.serverTimeUtc.AddSeconds(-50));
             Assert.Equal(5, pots.GetInstantGrowGemCost(pot));
             Assert.Throws<UnityException>(() => pots.GrowItem(pot, "CloverGrowItemData"));
@@ -345,11 +393,10 @@ namespace LogicProject.Tests
             Assert.Equal(2, state.spadeCount);
         }
             [Fact]
-        public void TC_11_UnlockableFairySetsTheFenceAlertAndTwoUnlocksTakeTheShardsOnce()
+        public void TC_11_UnlockableFairySetsTheFenceAlertAndTwoUnlockTapsTakeTheShardsOnce()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = StartSanctuary();
             CoreGameSettings settings = CoreGameSettings.GetSettings();
-            scene.game.UnlockRoom(settings.sanctuaryRoomId);
             int need = settings.fairyShardsToNextLvlCommon[0];
             scene.game.ModifyFairyShardCount("YangFairyUnitData", need + 1);
             for (int i = 0; i < 5; i++)
@@ -358,8 +405,12 @@ namespace LogicProject.Tests
             }
             Assert.IsType<DecorSlotStateFairyAlert>(scene.game.GetDecorSlot(settings.sanctuaryFenceDecorSlotId).decorSlotState);
 
-            scene.game.UnlockFairy("YangFairyUnitData");
-            scene.game.UnlockFairy("YangFairyUnitData");
+            FairyManageOverlay roster = TapDecor<FairyManageOverlay>(scene, settings.sanctuaryFenceDecorSlotId);
+            roster.scroller.ScrollTo("YangFairyUnitData").button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            FairyInfoView info = Assert.IsType<FairyInfoView>(UIOverlayController.instance.GetFrontOverlay());
+            info.upgradeButton.onClick.Invoke();
+            info.upgradeButton.onClick.Invoke();
             Assert.NotNull(scene.game.fairyManager.GetFairy("YangFairyUnitData"));
             Assert.Equal(1, scene.game.CountFairyShards("YangFairyUnitData"));
         }

@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// The info panel of a barn item: its parts (icon, name, count in the barn, craft or grow time, craft cost)
     /// are children found with Find and filled from the item's data.
     /// </summary>
-    public class BarnItemInfo : MonoBehaviour
+    public partial class BarnItemInfo : MonoBehaviour
     {
         /// <summary>
         /// Takes the shown icons off.

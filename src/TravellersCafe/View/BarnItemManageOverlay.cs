@@ -8,7 +8,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The sanctuary barn: the items it holds, how full it is, and selling.
     /// </summary>
-    public class BarnItemManageOverlay : UIOverlay
+    public partial class BarnItemManageOverlay : UIOverlay
     {
         public UITextInt curCountText;
         public Color fullCountColor;

@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The barn's item list, one item a line; a click on an item is passed on through onBarnItemClicked.
     /// </summary>
-    public class BarnItemMenuScroller : DelayScroller
+    public partial class BarnItemMenuScroller : DelayScroller
     {
         public Action<string> onBarnItemClicked;
 

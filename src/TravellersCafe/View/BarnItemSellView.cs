@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// Sells some of a barn item: how many, for how much.
     /// </summary>
-    public class BarnItemSellView : MonoBehaviour
+    public partial class BarnItemSellView : MonoBehaviour
     {
         public UIAnchor anchorIcon;
         public UITextInt countText;

@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A sanctuary maker's craft menu: the items it makes, the chosen one's info and cost, and the queue slots.
     /// </summary>
-    public abstract class CraftItemMenuOverlay : UIOverlay
+    public abstract partial class CraftItemMenuOverlay : UIOverlay
     {
         public UIButton craftButton;
         public SkyAssetSpriteRenderer craftButtonBg;
@@ -33,6 +33,7 @@ namespace Miraren.TravellersCafe.View
         {
             Game = game;
             GameView = gameView;
+            DecorSlotId = decorSlotId;
             CraftItemMenuOverlayController.OnInitialize(game, gameView, this, decorSlotId, selectedItemId, isAnimated);
         }
 

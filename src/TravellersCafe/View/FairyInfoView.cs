@@ -8,7 +8,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A fairy's info overlay: the fairy, its unlock requirements and bonuses, and the upgrade button.
     /// </summary>
-    public class FairyInfoView : UIOverlay
+    public partial class FairyInfoView : UIOverlay
     {
         public UIAnchor anchorUpgradeAlert;
         public UIObjectPool bonusTextPool;
@@ -27,6 +27,7 @@ namespace Miraren.TravellersCafe.View
         {
             Game = game;
             GameView = gameView;
+            FairyId = fairyId;
             FairyInfoViewController.OnInitialize(game, gameView, this, fairyId);
         }
 

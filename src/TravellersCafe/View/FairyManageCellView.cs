@@ -25,6 +25,8 @@ namespace Miraren.TravellersCafe.View
         {
             Game = game;
             GameView = gameView;
+            button.onClick.RemoveAllListeners();
+            button.onClick.AddListener(() => OnButtonClick(fairyId));
             FairyManageCellViewController.OnInitialize(game, gameView, this, fairyId);
         }
 

@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The fairy list and the info of the fairy picked.
     /// </summary>
-    public class FairyManageOverlay : UIOverlay
+    public partial class FairyManageOverlay : UIOverlay
     {
         public SkyAssetPrefab fairyInfoViewPrefab;
         public bool isInFocus;

@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe.View
     /// The fairy list of the fairy overlay, in the order FairyManageScrollerController sorts it; a selected
     /// fairy is passed on through OnFairySelected. While the overlay is not in front, updates only mark it dirty.
     /// </summary>
-    public class FairyManageScroller : DelayScroller
+    public partial class FairyManageScroller : DelayScroller
     {
         public Action<string> OnFairySelected;
 

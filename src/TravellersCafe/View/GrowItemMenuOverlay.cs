@@ -31,6 +31,7 @@ namespace Miraren.TravellersCafe.View
         {
             Game = game;
             GameView = gameView;
+            DecorSlotId = decorSlotId;
             GrowItemMenuOverlayController.OnInitialize(game, gameView, this, decorSlotId, selectedItemId);
         }
 

@@ -23,6 +23,8 @@ namespace Miraren.TravellersCafe.View
         {
             Game = game;
             GameView = gameView;
+            hatchButton.onClick.RemoveAllListeners();
+            hatchButton.onClick.AddListener(() => OnHatchButtonClick(decorSlotId));
             SanctuaryHatchEggOverlayController.OnInitialize(game, gameView, this, decorSlotId);
         }
 

@@ -15,10 +15,20 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
+        /// <summary>
+        /// A blank prefab has no parts: they are made here.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+        }
+
         public void Initialize(CoreGame game, CoreGameView gameView, MissingItemResult missingItemResult)
         {
             Game = game;
             GameView = gameView;
+            refillButton.onClick.RemoveAllListeners();
+            refillButton.onClick.AddListener(() => OnRefillButtonClick(missingItemResult));
             SanctuaryMissingIngredientsDialogController.OnInitialize(game, gameView, this, missingItemResult);
         }
 
