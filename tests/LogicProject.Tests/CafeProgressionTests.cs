@@ -272,18 +272,25 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_35_TiersAreClaimedInOrderAndGemsFillTheGapToTheNextTier()
+        public void TC_35_TheBattlePassTapOpensTheTiersTiersAreClaimedInOrderAndGemsFillTheGapToTheNextTier()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
             DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.Star, ConfigUtil.GetBattlePassUnlockStars()));
             scene.game.partialPerkCache.Clear();
             BattlePassAISubController pass = scene.ai.GetSubController<BattlePassAISubController>();
+            EngineLoop.RunFrame(0.1f);
             pass.OnUpdateFourFPS();
             Assert.Equal(BattlePassSeasonData.GetActive().id, scene.game.battlePassManager.battlePassId);
             scene.game.ModifyBattlePassPoints(420, "Test");
 
             Assert.Throws<UnityException>(() => pass.ClaimTierRewards(1, false));
-            pass.ClaimTierRewards(0, false);
+            scene.view.GetSubView<HeadsUpDisplaySubView>().battlePassButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            for (int i = 0; i < 3; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            BattlePassOverlay overlay = Assert.IsType<BattlePassOverlay>(UIOverlayController.instance.GetFrontOverlay());
+            overlay.GetComponentsInChildren<BattlePassItemCellView>().First(cell => cell.RewardTierIndex == 0).freeClaimButton.onClick.Invoke();
             Assert.Equal(0, scene.game.battlePassManager.GetFreeClaimed());
             scene.game.ModifyResourceCount(SpecType.GEMS, 20);
             pass.UnlockTierWithGems(4);

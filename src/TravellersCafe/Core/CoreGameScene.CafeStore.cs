@@ -2,6 +2,7 @@ using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Miraren.TravellersCafe.Core
 {
@@ -10,7 +11,8 @@ namespace Miraren.TravellersCafe.Core
         /// <summary>
         /// The parts the HUD's prefab holds: its buttons, the top-bar counters and the alerts at the room's left
         /// and right edges (its prefab's parts, blank), then the HUD initialized. A promote tap raises the promote view
-        /// event and a staff tap goes to the staff button's click, as the prefab wires them.
+        /// event, a staff tap goes to the staff button's click and a tap on the battle pass button (its own Button)
+        /// to its click, as the prefab wires them.
         /// </summary>
         void InitializeHeadsUpDisplay()
         {
@@ -23,6 +25,7 @@ namespace Miraren.TravellersCafe.Core
             hud.storeButton = BlankPrefabParts.Add(AddChild<StoreButtonView>(hud.transform, "StoreButton"));
             hud.promoteButton.button.onClick.AddListener(() => view.OnViewEvent(new ViewEventPromoteClickedData()));
             hud.staffManageButton.button.onClick.AddListener(hud.staffManageButton.OnButtonClick);
+            hud.battlePassButton.gameObject.AddComponent<Button>().onClick.AddListener(hud.battlePassButton.OnButtonClick);
             foreach (SpecType specType in new[] { SpecType.ACORNS, SpecType.GEMS, SpecType.STARS })
             {
                 UIResourceView counter = BlankPrefabParts.Add(AddChild<UIResourceView>(hud.transform, specType + "Counter"));

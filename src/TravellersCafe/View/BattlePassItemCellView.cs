@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// One reward tier of the battle pass: its free and premium rewards with their claim buttons,
     /// the unlock button and the progress bars; the requests go out through the on... actions.
     /// </summary>
-    public class BattlePassItemCellView : MonoBehaviour
+    public partial class BattlePassItemCellView : MonoBehaviour
     {
         public UITextInt tierNumText;
         public UITextInt progressText;

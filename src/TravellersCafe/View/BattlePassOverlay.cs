@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The battle pass screen: the quest panel beside the tier list; ticks both while open.
     /// </summary>
-    public class BattlePassOverlay : UIOverlay
+    public partial class BattlePassOverlay : UIOverlay
     {
         const float FOUR_FPS_INTERVAL = 0.25f;
 

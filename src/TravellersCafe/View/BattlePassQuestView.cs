@@ -11,7 +11,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The quest panel of the battle pass: one anchor per quest shown, and the refresh countdown.
     /// </summary>
-    public class BattlePassQuestView : MonoBehaviour
+    public partial class BattlePassQuestView : MonoBehaviour
     {
         public UIAnchor[] anchorQuestViews;
         public TMP_Text timerText;

@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// The battle pass tier list, one line per reward tier; the tier requests of its cells are passed
     /// on through the on... actions.
     /// </summary>
-    public class BattlePassScroller : DelayScroller
+    public partial class BattlePassScroller : DelayScroller
     {
         public Action<int> onUnlockTierRequested;
         public Action<int> onFreeRewardClaimRequested;

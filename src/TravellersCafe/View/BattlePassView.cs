@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// The tier list of the battle pass, its timer and purchase button; the shown points count up
     /// smoothly to the target points.
     /// </summary>
-    public class BattlePassView : MonoBehaviour
+    public partial class BattlePassView : MonoBehaviour
     {
         public BattlePassScroller scroller;
         public LootGainReceiver pointReceiver;

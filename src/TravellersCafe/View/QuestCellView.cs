@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// One quest in the quest list: its task, progress, reward and claim button.
     /// </summary>
-    public class QuestCellView : EnhancedScrollerCellView
+    public partial class QuestCellView : EnhancedScrollerCellView
     {
         public GameObject claimedPanel;
         public GameObject[] completedPanels;

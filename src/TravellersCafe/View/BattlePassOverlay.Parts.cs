@@ -1,0 +1,79 @@
+using Miraren.UI;
+using UnityEngine;
+
+namespace Miraren.TravellersCafe.View
+{
+    public partial class BattlePassOverlay
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the quest panel and the tier list are made here.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+        }
+    }
+
+    public partial class BattlePassQuestView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the countdown and an anchor for each of the three quests shown are made here.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+            anchorQuestViews = new UIAnchor[3];
+            for (int i = 0; i < anchorQuestViews.Length; i++)
+            {
+                anchorQuestViews[i] = new GameObject("AnchorQuestView" + i, typeof(RectTransform)).AddComponent<UIAnchor>();
+                anchorQuestViews[i].transform.SetParent(transform, false);
+            }
+        }
+    }
+
+    public partial class QuestCellView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: they are made here.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+        }
+    }
+
+    public partial class BattlePassView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: they are made here (the purchase button's own, with its image's animator and
+        /// sprite), and the purchase button opens the purchase.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(BlankPrefabParts.Add(this).battlePassPurchaseButton);
+            battlePassPurchaseButton.buttonImage.gameObject.AddComponent<Animator>();
+            battlePassPurchaseButton.buttonImage.gameObject.AddComponent<SkyAssetSpriteRenderer>();
+            battlePassPurchaseButton.onClick.AddListener(OnBattlePassPurchaseButtonClick);
+        }
+    }
+
+    public partial class BattlePassScroller
+    {
+        void Awake() => AddBlankParts<DelayLineCellView, BattlePassItemCellView>();
+    }
+
+    public partial class BattlePassItemCellView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: they are made here, and the unlock and the two claim buttons ask for their
+        /// tier.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+            unlockTierButton.onClick.AddListener(OnUnlockTierButtonClick);
+            freeClaimButton.onClick.AddListener(OnFreeClaimButtonClick);
+            premClaimButton.onClick.AddListener(OnPremiumClaimButtonClick);
+        }
+    }
+}
