@@ -68,10 +68,16 @@ namespace Miraren.UI.MetaUI
         /// <summary>
         /// Makes a closed overlay of this prefab under convertTransform (the overlay layer for null), active as its prefab
         /// is, so that what its Initialize starts runs; the caller opens it. pushPop and addingVariant are how the real prefab is stacked and dressed, which a blank one ignores.
+        /// The overlay is the prefab's own kind of T where its asset names one (SkyAssetPrefab.componentsByAsset).
         /// </summary>
         public T CreateOverlay<T>(SkyAssetPrefab prefab, Transform convertTransform = null, bool pushPop = false, string addingVariant = null) where T : UIOverlay
         {
-            T overlay = new GameObject(prefab?.prefabAssetName ?? typeof(T).Name).AddComponent<T>();
+            System.Type type = typeof(T);
+            if (prefab?.prefabAssetName != null && SkyAssetPrefab.componentsByAsset.TryGetValue(prefab.prefabAssetName, out System.Type[] named))
+            {
+                type = System.Array.Find(named, typeof(T).IsAssignableFrom) ?? type;
+            }
+            T overlay = (T)new GameObject(prefab?.prefabAssetName ?? typeof(T).Name).AddComponent(type);
             overlay.transform.SetParent(convertTransform ?? MetaManager.MetaView.GetSubView<View.OverlaySubView>().transform, false);
             return overlay;
         }

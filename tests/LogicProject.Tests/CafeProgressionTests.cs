@@ -3,6 +3,7 @@ using System.Linq;
 using Miraren.TravellersCafe;
 using Miraren;
 using Miraren.Ads;
+using Miraren.Numeric;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
@@ -526,7 +527,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_41_EachMoonRabbitQuestionOffersThreeDishesAndOnlyTheAnswerMatches()
+        public void TC_41_EachMoonRabbitQuestionOffersThreeDishesOnlyTheAnswerMatchesAndAnsweringThemAllEndsTheQuiz()
         {
             CoreGameScene scene = StartCafeForSpecialGuests(30);
             DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.Stars, 30));
@@ -549,11 +550,34 @@ namespace LogicProject.Tests
                 kinds.Add(kind);
             }
             Assert.Equal(3, kinds.Count);
+
+            // Each question answered by switching its dish's toggle on and tapping select, then collected.
+            SpecialGuestMoonRabbitRequestDialog dialog = MetaManager.MetaView.GetComponentInChildren<SpecialGuestMoonRabbitRequestDialog>();
+            foreach (UnitStateMoonRabbit.FoodRequest request in quiz.foodRequests)
+            {
+                for (int i = 0; i < 20; i++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                dialog.selectTogglePool.GetActiveObjects<SpecialGuestMoonRabbitSelectToggle>().Single(toggle => toggle.RecipeIndex == request.answerIndex).toggle.isOn = true;
+                dialog.selectButton.onClick.Invoke();
+            }
+            for (int i = 0; i < 20; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Equal(3, quiz.curRequestIndex);
+            dialog.quitButton.onClick.Invoke();
+            for (int i = 0; i < 30; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.False(dialog.isOpen);
             EngineLoop.Reset();
         }
 
         [Fact]
-        public void TC_39_TheBubbleMouseGameStartsAtOneOfFourSpeedsWithThreeAttempts()
+        public void TC_39_TheBubbleMouseGameStartsAtOneOfFourSpeedsAndThreeStopTapsWinTheReward()
         {
             CoreGameScene scene = StartCafeForSpecialGuests(30);
             Unit mouse = BringSpecialGuest(scene, "BubbleMouseSpecialUnitData");
@@ -574,6 +598,24 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.1f);
             }
             Assert.Equal(50 + 10 * (double)game.speed, overlay.barSlider.value, 3);
+
+            // Three stop taps, then the reward dialog's decline takes the reward.
+            SpecialGuestBubbleMouseCollectRewardsDialog rewardDialog = null;
+            for (int i = 0; i < 300 && rewardDialog == null; i++)
+            {
+                overlay.stopButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                rewardDialog = MetaManager.MetaView.GetComponentInChildren<SpecialGuestBubbleMouseCollectRewardsDialog>();
+            }
+            Assert.Equal(4, game.curAttempt);
+            SkyNum reward = game.curRewards.dropCount;
+            long before = scene.game.GetResourceCount(game.curRewards.specType);
+            rewardDialog.OnRejectButtonClick();
+            for (int i = 0; i < 50; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Equal(before + reward.RoundToLong(), scene.game.GetResourceCount(game.curRewards.specType));
             EngineLoop.Reset();
         }
 

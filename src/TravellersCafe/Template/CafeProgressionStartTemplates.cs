@@ -16,6 +16,7 @@ namespace Miraren.TravellersCafe.Template
         {
             Miraren.CoreGameSettings settings = CoreGameSettings.GetSettings();
             SkyAssetPrefab.componentsByAsset["VFX_UnitUnlock"] = new[] { typeof(FollowObject) };
+            SkyAssetPrefab.componentsByAsset["BubbleMouseCollectRewardsDialog"] = new[] { typeof(View.SpecialGuestBubbleMouseCollectRewardsDialog) };
             foreach (string staffId in settings.staffTemplateIds)
             {
                 if (UnitData.GetUnitById(staffId) == null)

@@ -9,5 +9,14 @@ namespace Miraren.TravellersCafe.View
     {
         public Transform bubbleTrans;
         public UIChest uiReward;
+
+        /// <summary>
+        /// A blank prefab has no parts: they are made here (the confirm dialog's, the ad cost, the bubble and the
+        /// reward).
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+        }
     }
 }

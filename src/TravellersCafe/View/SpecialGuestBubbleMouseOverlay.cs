@@ -39,8 +39,8 @@ namespace Miraren.TravellersCafe.View
 
         /// <summary>
         /// Without its prefab the overlay makes its own parts: the reward and its bubble, the bar (a fill per
-        /// slot with its colour, count and shine) with the slider, the stop button, the three attempt marks, and the
-        /// loot sender and receiver; four tiers, each a colour and a bubble growth.
+        /// slot with its colour, count and shine) with the slider, the stop button (its tap stops the slider), the
+        /// three attempt marks, and the loot sender and receiver; four tiers, each a colour and a bubble growth.
         /// </summary>
         void Awake()
         {
@@ -68,7 +68,8 @@ namespace Miraren.TravellersCafe.View
             barSlider = AddPart<Slider>("BarSlider");
             barSlider.handleRect = new GameObject("Handle", typeof(RectTransform)).transform as RectTransform;
             barSlider.handleRect.SetParent(barSlider.transform, false);
-            stopButton = AddPart<UIButton>("StopButton");
+            stopButton = AddPart<Button>("StopButton").gameObject.AddComponent<UIButton>();
+            stopButton.onClick.AddListener(OnStopButtonClick);
             stopButton.gameObject.AddComponent<Animator>();
             stopButton.buttonText = stopButton.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
             attemptsData = new[] { AddPart<ObjectData>("Attempt1"), AddPart<ObjectData>("Attempt2"), AddPart<ObjectData>("Attempt3") };

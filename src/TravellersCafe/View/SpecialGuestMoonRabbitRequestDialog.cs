@@ -12,7 +12,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The moon rabbit's guessing game: pick the recipe it asks for; right answers reveal rewards.
     /// </summary>
-    public class SpecialGuestMoonRabbitRequestDialog : UIOverlay
+    public partial class SpecialGuestMoonRabbitRequestDialog : UIOverlay
     {
         public TMP_Text actionText;
         public Animator anim;

@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// One of the moon rabbit's rewards, revealed for a right answer.
     /// </summary>
-    public class SpecialGuestMoonRabbitRewardView : MonoBehaviour
+    public partial class SpecialGuestMoonRabbitRewardView : MonoBehaviour
     {
         public UIChestInfo chestInfo;
     }

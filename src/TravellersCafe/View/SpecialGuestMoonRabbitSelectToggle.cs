@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// One recipe the moon rabbit may have asked for; selecting it reports (recipe index, selected) through
     /// onSelectedChanged. The panels show selection and, once chosen, whether it was right.
     /// </summary>
-    public class SpecialGuestMoonRabbitSelectToggle : MonoBehaviour
+    public partial class SpecialGuestMoonRabbitSelectToggle : MonoBehaviour
     {
         public UIToggle toggle;
         public UIAnimCycleOffset animOffset;
