@@ -412,7 +412,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_53_ALanternGuestsDishPaymentBuriesLanternsAndWithTwoChargesLeftWaitsEightToTenMinutes()
+        public void TC_53_ALanternGuestsDishPaymentBuriesLanternsTheirTapsPayAndWithTwoChargesLeftWaitsEightToTenMinutes()
         {
             using CafeAt cafe = new CafeAt(2026, 1, 20, 600);
             Item[] lanterns = GuestPaysAtTable(cafe, "TimeLimitedLanternGuestUnitData", Item.ItemProperty.RECIPE, "BuriedLantern");
@@ -421,6 +421,20 @@ namespace LogicProject.Tests
             BuffLanterns buff = (BuffLanterns)BuffLibrary.GetBuffById("BuffLanterns");
             Assert.Equal(2, buff.RefreshAndGetVisitCharges(cafe.scene.game));
             Assert.InRange(buff.GetCDUntil(cafe.scene.game) - global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds(), 480, 600);
+
+            // Each lantern tapped pays its tokens; a special one's overlay is accepted, and the cafe's locks are let go.
+            CoreGame game = cafe.scene.game;
+            game.ModifyResourceCount(SpecType.GEMS, 60 * lanterns.Length);
+            long tokens = game.liveEventManager.GetTokenCount(SpecType.LiveEventTokenLantern);
+            foreach (Item lantern in lanterns)
+            {
+                cafe.scene.view.GetComponentsInChildren<ItemView>().First(view => view.item == lantern).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                (UIOverlayController.instance.GetFrontOverlay() as global::Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern.LiveEventLanternCollectOverlay)?.acceptButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.True(game.liveEventManager.GetTokenCount(SpecType.LiveEventTokenLantern) > tokens);
+            Assert.False(cafe.scene.ai.tutorialAI.IsHaveTutorialLockByType("SkyLiveEventLanternGachaController.HandlePickedUpLantern"));
         }
 
         [Fact]

@@ -19,6 +19,17 @@ namespace Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern
         public System.Action AcceptedCallback { get; set; }
         public System.Action RejectedCallback { get; set; }
 
+        /// <summary>
+        /// A blank prefab has no parts: they are made here (the accept button's own, and the named parts a letter's
+        /// overlay fills), and the accept button accepts.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(BlankPrefabParts.Add(this).acceptButton);
+            gameObject.AddComponent<ObjectData>();
+            acceptButton.onClick.AddListener(OnAcceptButtonClick);
+        }
+
         public void OnAcceptButtonClick() => LiveEventLanternCollectOverlayController.OnAcceptButtonClick(Game, GameView, this);
         public void OnRejectButtonClick() => LiveEventLanternCollectOverlayController.OnRejectButtonClick(Game, GameView, this);
     }
