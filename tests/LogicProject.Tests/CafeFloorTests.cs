@@ -220,6 +220,15 @@ namespace LogicProject.Tests
             MissingItemResult result = SanctuaryAISubControllerExtension.GetMissingIngredientsAndRefillCost(scene.game, cost, CoreGameSettings.GetSettings().sanctuaryMaker1DecorSlotId);
             Assert.Empty(result.missingItems);
             Assert.Equal(0, result.refillCost.dropCount.RoundToInt());
+
+            // The refill dialog's tap buys a truffle's missing lollipop into the barn for its gems.
+            string chocMaker = CoreGameSettings.GetSettings().sanctuaryMaker2DecorSlotId;
+            var truffleCost = ((CraftItemData)ItemData.GetItemById("TruffleChocItemData")).cost;
+            long refillGems = SanctuaryAISubControllerExtension.GetMissingIngredientsAndRefillCost(scene.game, truffleCost, chocMaker).refillCost.dropCount.RoundToLong();
+            scene.game.ModifyResourceCount(SpecType.GEMS, refillGems);
+            scene.view.OnViewEventSanctuaryRefillIngredientsRequested(EventDataPool.instance.GetViewEventSanctuaryRefillIngredientsRequestedData(truffleCost, chocMaker));
+            Assert.Equal(1, scene.game.GetBarnItemCount("LollipopCandyItemData"));
+            Assert.Equal(0, scene.game.GetResourceCount(SpecType.GEMS));
         }
 
         [Fact]

@@ -283,7 +283,9 @@ namespace Miraren.TravellersCafe.Core {
         }
 
         case SpecType.ITEM:
-        case SpecType.PURCHASABLE_ITEM: {
+        case SpecType.PURCHASABLE_ITEM:
+        case SpecType.GROW_ITEM:
+        case SpecType.CRAFT_ITEM: {
           game.ModifyBarnItemCount(loot.dropType, loot.dropCount.RoundToInt(), from, fromWorldPos,fromContext);
           break;
         }
@@ -389,7 +391,9 @@ namespace Miraren.TravellersCafe.Core {
         }
 
         case SpecType.ITEM:
-        case SpecType.PURCHASABLE_ITEM: {
+        case SpecType.PURCHASABLE_ITEM:
+        case SpecType.GROW_ITEM:
+        case SpecType.CRAFT_ITEM: {
           game.ModifyBarnItemCount(cost.dropType, -cost.dropCount.RoundToInt(),null);
           break;
         }
@@ -945,7 +949,7 @@ namespace Miraren.TravellersCafe.Core {
       if (item.specType == SpecType.UNLOCK_DECOR) {
         return game.IsDecorUnlocked(item.dropType);
       }
-      if (item.specType == SpecType.ITEM || item.specType == SpecType.PURCHASABLE_ITEM) {
+      if (item.specType == SpecType.ITEM || item.specType == SpecType.PURCHASABLE_ITEM || item.specType == SpecType.GROW_ITEM || item.specType == SpecType.CRAFT_ITEM) {
         return game.GetBarnItemCount(item.dropType) >= item.dropCount.RoundToInt();
       }
       if (item.specType == SpecType.UPGRADE_DECOR) {
