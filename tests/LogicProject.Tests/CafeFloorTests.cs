@@ -327,6 +327,13 @@ namespace LogicProject.Tests
             SanctuaryPotAISubControllerExtension.SetPotGrowingStartAt(scene.game.GetDecorSlot(pot), ServerTimeSubManager.serverTimeUtc.AddSeconds(-50));
             Assert.Equal(5, pots.GetInstantGrowGemCost(pot));
             Assert.Throws<UnityException>(() => pots.GrowItem(pot, "CloverGrowItemData"));
+
+            // Grown, the pot's tap harvests one to three clovers into the barn.
+            SanctuaryPotAISubControllerExtension.SetPotGrowingStartAt(scene.game.GetDecorSlot(pot), ServerTimeSubManager.serverTimeUtc.AddSeconds(-300));
+            EngineLoop.RunFrame(0.3f);
+            scene.view.GetDecorSlotView(pot).selectableObj.onClick.Invoke();
+            EngineLoop.RunFrame(0.3f);
+            Assert.InRange(scene.game.GetBarnItemCount("CloverGrowItemData"), 1, 3);
         }
 
         [Fact]

@@ -72,6 +72,8 @@ namespace Miraren.TravellersCafe.Template
             {
                 DecorData.GetDecorById(use + "Decor").perks.Add(new LootData.Chest(SpecType.AcornsFromUseOnsen, 5));
             }
+            // How many items the barn holds: the pots' harvests and the makers' claims each read it under their own name.
+            DecorData.GetDecorById("SanctuaryBarnDecor").perks.AddRange(new[] { new LootData.Chest(SpecType.Miraren_Sanctuary_BarnStorageCount, 50), new LootData.Chest(SpecType.BarnCapacity, 50) });
             // Where the hatcheries' eggs sit (their egg cost icon faces the way the egg does).
             DecorSlotData.GetDecorSlotByTemplateId(settings.sanctuaryHatchery1DecorSlotId).placements.Add(new PlacementData("SanctuaryHatchery1Egg", PlacementType.Normal, new UnityEngine.Vector2(12f, 7f)));
             DecorSlotData.GetDecorSlotByTemplateId(settings.sanctuaryHatchery2DecorSlotId).placements.Add(new PlacementData("SanctuaryHatchery2Egg", PlacementType.Normal, new UnityEngine.Vector2(15f, 7f)));
