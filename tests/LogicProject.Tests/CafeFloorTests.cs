@@ -260,6 +260,19 @@ namespace LogicProject.Tests
             Assert.InRange(queue.Count(c => c == 'C'), 16, 20);
             Assert.Equal(4, queue.Count(c => c == 'R'));
             Assert.Equal(1, queue.Count(c => c == 'E'));
+
+            // With the egg's candy in the barn, the hatch button's request hatches it: the first egg gives Yang's shards.
+            string hatchery = CoreGameSettings.GetSettings().sanctuaryHatchery1DecorSlotId;
+            EngineLoop.RunFrame(0.3f);
+            LootData.Chest[] req = Assert.IsType<DecorSlotStateEgg>(scene.game.GetDecorSlot(hatchery).decorSlotState).req;
+            System.Array.ForEach(req, chest => scene.game.ModifyBarnItemCount(chest.dropType, chest.dropCount.RoundToInt()));
+            scene.view.OnViewEventSanctuaryHatchEggRequested(EventDataPool.instance.GetViewEventSanctuaryHatchEggRequestedData(hatchery));
+            for (int i = 0; i < 50; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Equal(0, scene.game.GetAllBarnItemCount());
+            Assert.Equal(CoreGameSettings.GetSettings().GetFairyShardsToUnlock(FairyUnitData.Rarity.Common), scene.game.CountFairyShards("YangFairyUnitData"));
         }
 
         [Fact]

@@ -60,11 +60,11 @@ namespace Miraren.TravellersCafe.View
             listPool = listPool ?? itemListPage.gameObject.AddComponent<UIObjectPool>();
             remainingCountPanel = remainingCountPanel ?? AddPart<UIWidget>("RemainingCount");
             remainItemCountText = remainItemCountText ?? remainingCountPanel.gameObject.AddComponent<UITextInt>();
-            // One page for event tokens, for decor and skin shards (the gacha's and the event guests' rewards) and for a decor
-            // a live-event store buy unlocks.
+            // One page for event tokens, for decor and skin shards (the gacha's and the event guests' rewards), for a decor
+            // a live-event store buy unlocks and for what a hatched egg gives (fairy shards, acorns, flour).
             if (pagePrefabs.Count == 0)
             {
-                pagePrefabs.Add(new PagePrefabData { specTypes = new List<SpecType> { SpecType.EVENT_ITEM, SpecType.UPGRADE_DECOR, SpecType.UPGRADE_SKIN, SpecType.UNLOCK_DECOR }, pagePrefab = AddPart<UIChestOpeningItemPage>("ItemPage") });
+                pagePrefabs.Add(new PagePrefabData { specTypes = new List<SpecType> { SpecType.EVENT_ITEM, SpecType.UPGRADE_DECOR, SpecType.UPGRADE_SKIN, SpecType.UNLOCK_DECOR, SpecType.UPGRADE_FAIRY, SpecType.ACORN, SpecType.FLOUR }, pagePrefab = AddPart<UIChestOpeningItemPage>("ItemPage") });
             }
         }
 
