@@ -380,6 +380,14 @@ namespace LogicProject.Tests
             scene.game.UnlockFairy("YangFairyUnitData");
             Assert.NotNull(scene.game.fairyManager.GetFairy("YangFairyUnitData"));
             Assert.Equal(1, scene.game.CountFairyShards("YangFairyUnitData"));
+
+            // The unlocked fairy flies about the sanctuary: it gets a wander leg to the fairies' wander point.
+            for (int i = 0; i < 10; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            AIUnit fairy = scene.ai.GetAIUnit(scene.game.GetUnitByTemplateId("YangFairyUnitData").instanceId);
+            Assert.True(fairy.GetAIActionIndexByType<AIActionWait>() >= 0);
         }
 
         [Fact]

@@ -61,6 +61,7 @@ namespace Miraren.TravellersCafe.Template
             RoomData sanctuary = RoomData.GetRoomByTemplateId(settings.sanctuaryRoomId);
             sanctuary.placements.Add(new PlacementData("SancutaryFairySpawn", PlacementType.Idle, new UnityEngine.Vector2(6f, 6f)));
             sanctuary.placements.Add(new PlacementData("SancutaryFairyDrops", PlacementType.Pay, new UnityEngine.Vector2(8f, 5f)));
+            sanctuary.placements.Add(new PlacementData("SancutaryFairyWander", PlacementType.Idle, new UnityEngine.Vector2(10f, 6f)));
             foreach (string slotId in new[] { settings.sanctuaryPot1DecorSlotId, settings.sanctuaryPot2DecorSlotId, settings.sanctuaryPot3DecorSlotId, settings.sanctuaryPot4DecorSlotId, settings.sanctuaryMaker1DecorSlotId, settings.sanctuaryMaker2DecorSlotId, settings.sanctuaryHatchery1DecorSlotId, settings.sanctuaryHatchery2DecorSlotId, settings.sanctuaryBarnDecorSlotId, settings.sanctuaryFenceDecorSlotId })
             {
                 CafeStartTemplates.AddSlot(sanctuary, slotId, slotId.Replace("SlotData", ""));
