@@ -237,6 +237,12 @@ namespace LogicProject.Tests
             SkinData.Add(new SkinData("ChefRare", "SH37StaffUnitData", SkinData.Rarity.Rare));
             SkinData.Add(new SkinData("ChefBasic", "SH37StaffUnitData", SkinData.Rarity.Basic));
             Assert.Equal("ChefBasic", StaffUtil.GetBaseSkinForStaff("SH37StaffUnitData"));
+
+            // The cafe's starting staff are hired in their Basic skins.
+            new GameObject("MetaManager").AddComponent<global::MetaManager>();
+            CoreGame game = new GameObject("CoreGameScene").AddComponent<CoreGameScene>().game;
+            Assert.Equal("ChefBaseSkinData", game.staffManager.Get("ChefStaffUnitData").skinId);
+            Assert.Equal("PromoterBaseSkinData", game.staffManager.Get(CoreGameSettings.GetSettings().staffPromoterTemplateId).skinId);
         }
 
         [Fact]

@@ -104,6 +104,8 @@ namespace Miraren.TravellersCafe.Template
             {
                 UnitData.Add(new PetUnitData(petAndRoom[0], 1f, null, petAndRoom[1], PetUnitData.PetMoveMode.Walk) { bonus = new LootData.Chest(SpecType.PetCafe9, -0.25d, petAndRoom[1]) });
             }
+            // The skin the chef is hired in (the promoter's is the tutorials').
+            SkinData.Add(new SkinData("ChefBaseSkinData", "ChefStaffUnitData", SkinData.Rarity.Basic));
             SkinData.Add(new SkinData("ChefGentlemanSkinData", "ChefStaffUnitData", SkinData.Rarity.Legendary));
             SkinData.Add(new SkinData("PromoterDJSkinData", settings.staffPromoterTemplateId, SkinData.Rarity.Legendary));
             // The legendary skins the permanent offers sell.
