@@ -494,6 +494,13 @@ namespace LogicProject.Tests
                 stayedAwake += pet.GetAIActionIndexByType<AIActionFairyAwake>() >= 0 ? 1 : 0;
             }
             Assert.InRange(stayedAwake / 3000.0, 0.82, 0.88);
+
+            // During its event, each pet pop-up offer is built from its pet's data.
+            foreach (var offer in SkyOfferController.GetAllControllers().OfType<SkyOfferEventPopupController>().Where(offer => offer.GetType().Name.Contains("Pet0")))
+            {
+                scene.game.liveEventManager.liveEventSeasonData = new LiveEventSeasonData(new LiveEventDefData { id = "TestEvent", eventType = offer.GetSupportedEventType(), startAt = 0, endAt = 2000000000 });
+                Assert.NotNull(offer.Generate(scene.game));
+            }
         }
             [Fact]
         public void TC_10_FairyVisitDropStartsAt11PercentAndRisesByPoint9PerMiss()

@@ -76,6 +76,18 @@ namespace Miraren.TravellersCafe.Template
             UnitData.Add(new SpecialUnitData(SummerSpecialUnitData.k_key, 1f, "BuffSummer") { guestIndex = 111 });
             // The summer pet the event's first pop-up offer sells; it drops summer tokens while the event runs.
             UnitData.Add(new PetUnitData("SummerAxolotlPetUnitData", 1f, "BuffPetSummerAxolotl", settings.cafeRoomId, PetUnitData.PetMoveMode.Walk));
+            // The other events' pets their pop-up offers sell for a time (a quarter their bonus the offers show); those with a token buff drop it.
+            string[][] petsAndBuffs =
+            {
+                new[] { "SpookyGhostPetUnitData", "BuffPetSpookyGhost" }, new[] { "SpookyZombiePetUnitData", null }, new[] { "EasterCarrotPetUnitData", "BuffPetEasterCarrot" }, new[] { "EasterChocoBunnyPetUnitData", null },
+                new[] { "PrideCakePetUnitData", "BuffPetPrideCake" }, new[] { "PrideUnicornPetUnitData", null }, new[] { "ValentineCowPetUnitData", "BuffPetValentineCow" }, new[] { "ValentineBeePetUnitData", null },
+                new[] { "EarthPlantPetUnitData", null }, new[] { "EarthOctopusPetUnitData", null }, new[] { "HarvestButterflyPetUnitData", null }, new[] { "HarvestSprinklesPetUnitData", null },
+                new[] { "WinterDuckPetUnitData", null }, new[] { "WinterReindeerPetUnitData", null }, new[] { "SummerFrogPetUnitData", null },
+            };
+            foreach (string[] petAndBuff in petsAndBuffs)
+            {
+                UnitData.Add(new TimeLimitedPetUnitData(petAndBuff[0], 1f, petAndBuff[1], settings.cafeRoomId, PetUnitData.PetMoveMode.Walk) { bonus = new Chest(SpecType.PetCafe9, 0.25d, settings.cafeRoomId) });
+            }
             foreach (string[] skinAndStaff in new[] { new[] { "ChefSantaSkinData", "Chef" }, new[] { "WaiterSnowmanSkinData", "Waiter" }, new[] { "PromoterRedNoseSkinData", "Promoter" } })
             {
                 SkinData.Add(new SkinData(skinAndStaff[0], skinAndStaff[1] + "StaffUnitData", SkinData.Rarity.Epic));
