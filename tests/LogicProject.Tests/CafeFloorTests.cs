@@ -264,6 +264,15 @@ namespace LogicProject.Tests
             MissingItemResult result = SanctuaryAISubControllerExtension.GetMissingIngredientsAndRefillCost(scene.game, cost, CoreGameSettings.GetSettings().sanctuaryMaker1DecorSlotId);
             Assert.Empty(result.missingItems);
             Assert.Equal(0, result.refillCost.dropCount.RoundToInt());
+
+            // The refill dialog's tap buys a truffle's missing lollipop into the barn for its gems.
+            string chocMaker = CoreGameSettings.GetSettings().sanctuaryMaker2DecorSlotId;
+            var truffleCost = ((CraftItemData)ItemData.GetItemById("TruffleChocItemData")).cost;
+            long refillGems = SanctuaryAISubControllerExtension.GetMissingIngredientsAndRefillCost(scene.game, truffleCost, chocMaker).refillCost.dropCount.RoundToLong();
+            scene.game.ModifyResourceCount(SpecType.GEMS, refillGems);
+            scene.view.OnViewEventSanctuaryRefillIngredientsRequested(EventDataPool.instance.GetViewEventSanctuaryRefillIngredientsRequestedData(truffleCost, chocMaker));
+            Assert.Equal(1, scene.game.GetBarnItemCount("LollipopCandyItemData"));
+            Assert.Equal(0, scene.game.GetResourceCount(SpecType.GEMS));
         }
 
         [Fact]
@@ -306,6 +315,19 @@ namespace LogicProject.Tests
             Assert.InRange(queue.Count(c => c == 'C'), 16, 20);
             Assert.Equal(4, queue.Count(c => c == 'R'));
             Assert.Equal(1, queue.Count(c => c == 'E'));
+
+            // With the egg's candy in the barn, the hatch button's request hatches it: the first egg gives Yang's shards.
+            string hatchery = CoreGameSettings.GetSettings().sanctuaryHatchery1DecorSlotId;
+            EngineLoop.RunFrame(0.3f);
+            LootData.Chest[] req = Assert.IsType<DecorSlotStateEgg>(scene.game.GetDecorSlot(hatchery).decorSlotState).req;
+            System.Array.ForEach(req, chest => scene.game.ModifyBarnItemCount(chest.dropType, chest.dropCount.RoundToInt()));
+            scene.view.OnViewEventSanctuaryHatchEggRequested(EventDataPool.instance.GetViewEventSanctuaryHatchEggRequestedData(hatchery));
+            for (int i = 0; i < 50; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Equal(0, scene.game.GetAllBarnItemCount());
+            Assert.Equal(CoreGameSettings.GetSettings().GetFairyShardsToUnlock(FairyUnitData.Rarity.Common), scene.game.CountFairyShards("YangFairyUnitData"));
         }
 
         [Fact]
@@ -391,6 +413,13 @@ namespace LogicProject.Tests
             SanctuaryPotAISubControllerExtension.SetPotGrowingStartAt(scene.game.GetDecorSlot(pot), ServerTimeSubManager.serverTimeUtc.AddSeconds(-50));
             Assert.Equal(5, pots.GetInstantGrowGemCost(pot));
             Assert.Throws<UnityException>(() => pots.GrowItem(pot, "CloverGrowItemData"));
+
+            // Grown, the pot's tap harvests one to three clovers into the barn.
+            SanctuaryPotAISubControllerExtension.SetPotGrowingStartAt(scene.game.GetDecorSlot(pot), ServerTimeSubManager.serverTimeUtc.AddSeconds(-300));
+            EngineLoop.RunFrame(0.3f);
+            scene.view.GetDecorSlotView(pot).selectableObj.onClick.Invoke();
+            EngineLoop.RunFrame(0.3f);
+            Assert.InRange(scene.game.GetBarnItemCount("CloverGrowItemData"), 1, 3);
         }
 
         [Fact]
@@ -427,6 +456,14 @@ namespace LogicProject.Tests
             info.upgradeButton.onClick.Invoke();
             Assert.NotNull(scene.game.fairyManager.GetFairy("YangFairyUnitData"));
             Assert.Equal(1, scene.game.CountFairyShards("YangFairyUnitData"));
+
+            // The unlocked fairy flies about the sanctuary: it gets a wander leg to the fairies' wander point.
+            for (int i = 0; i < 10; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            AIUnit fairy = scene.ai.GetAIUnit(scene.game.GetUnitByTemplateId("YangFairyUnitData").instanceId);
+            Assert.True(fairy.GetAIActionIndexByType<AIActionWait>() >= 0);
         }
 
         [Fact]
@@ -533,6 +570,13 @@ namespace LogicProject.Tests
                 stayedAwake += pet.GetAIActionIndexByType<AIActionFairyAwake>() >= 0 ? 1 : 0;
             }
             Assert.InRange(stayedAwake / 3000.0, 0.82, 0.88);
+
+            // During its event, each pet pop-up offer is built from its pet's data.
+            foreach (var offer in SkyOfferController.GetAllControllers().OfType<SkyOfferEventPopupController>().Where(offer => offer.GetType().Name.Contains("Pet0")))
+            {
+                scene.game.liveEventManager.liveEventSeasonData = new LiveEventSeasonData(new LiveEventDefData { id = "TestEvent", eventType = offer.GetSupportedEventType(), startAt = 0, endAt = 2000000000 });
+                Assert.NotNull(offer.Generate(scene.game));
+            }
         }
             [Fact]
         public void TC_10_FairyVisitDropStartsAt11PercentAndRisesByPoint9PerMiss()
