@@ -72,7 +72,50 @@ namespace Miraren
             }
         }
 
-        public void LogPurchase(string productId, decimal price, string currencyCode, string transactionId, string receipt, double usdValue) => SkyAnalyticsExt.LogPurchase(this, productId, price, currencyCode, transactionId, receipt, usdValue);
+        /// <summary>
+        /// Singular, Tenjin, Firebase and Tapjoy get the purchase (and, while the player has no IAP LTV yet, the first
+        /// purchase), then the player's IAP LTV grows.
+        /// </summary>
+        public void LogPurchase(string productId, decimal price, string currencyCode, string transactionId, string receipt, double usdValue)
+        {
+            if (IsInit())
+            {
+                bool isFirstPurchase = MetaManager.instance.GetSubManager<PlayerDataSubManager>().GetDbPlayerData().playerDataManager.playerStatsManager.GetStats(TravellersCafe.Model.PlayStats.LTV_PULL_USD) <= 0;
+                foreach (SkyMMPProviderSingular mmp in mmps.OfType<SkyMMPProviderSingular>())
+                {
+                    if (isFirstPurchase)
+                    {
+                        mmp.LogFirstPurchase();
+                    }
+                    mmp.LogPurchase(productId, price, currencyCode, transactionId, receipt);
+                }
+                foreach (SkyMMPProviderTenjin mmp in mmps.OfType<SkyMMPProviderTenjin>())
+                {
+                    if (isFirstPurchase)
+                    {
+                        mmp.LogFirstPurchase();
+                    }
+                    mmp.LogPurchase(productId, price, currencyCode, transactionId, receipt);
+                }
+                foreach (SkyMMPProviderFirebase mmp in mmps.OfType<SkyMMPProviderFirebase>())
+                {
+                    if (isFirstPurchase)
+                    {
+                        mmp.LogFirstPurchase();
+                    }
+                    mmp.LogPurchase(productId, price, currencyCode, transactionId, receipt);
+                }
+                foreach (SkyMMPProviderTapjoy mmp in mmps.OfType<SkyMMPProviderTapjoy>())
+                {
+                    if (isFirstPurchase)
+                    {
+                        mmp.LogFirstPurchase();
+                    }
+                    mmp.LogPurchase(productId, currencyCode, (double)price);
+                }
+            }
+            SkyAnalyticsExt.LogPurchase(this, productId, price, currencyCode, transactionId, receipt, usdValue);
+        }
 
         /// <summary>
         /// Every provider gets the impression, then the player's ad LTV grows by its revenue.

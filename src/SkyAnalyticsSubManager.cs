@@ -113,7 +113,36 @@ namespace Miraren
             }
         }
 
-        public void LogPurchase(string productId, decimal price, string currencyCode, string transactionId, string receipt, double usdValue) => SkyAnalyticsSubManagerExt.LogPurchase(this, productId, price, currencyCode, transactionId, receipt, usdValue);
+        /// <summary>
+        /// Adjust and GameAnalytics get the purchase (and, while the player has no IAP revenue yet, the first
+        /// purchase), then the player's IAP revenue grows.
+        /// </summary>
+        public void LogPurchase(string productId, decimal price, string currencyCode, string transactionId, string receipt, double usdValue)
+        {
+            if (IsInit())
+            {
+                bool isFirstPurchase = MetaManager.instance.GetSubManager<PlayerDataSubManager>().GetDbPlayer().playerData.metaSave.playerStatsManager.GetPlayerStat<double>(PlayerStat.LifetimeIAPRev) <= 0;
+                foreach (SkyAdjustMMPProvider mmp in mmps.OfType<SkyAdjustMMPProvider>())
+                {
+                    if (isFirstPurchase)
+                    {
+                        mmp.LogFirstPurchase(currencyCode, price, productId, transactionId, receipt);
+                    }
+                    mmp.LogPurchase(currencyCode, price, productId, transactionId, receipt, usdValue);
+                }
+                // GameAnalytics is given the store's own payload inside the receipt (none without a receipt).
+                string payload = string.IsNullOrEmpty(receipt) ? null : (MiniJSON.Json.Deserialize(receipt) as Dictionary<string, object>)["Payload"] as string;
+                foreach (SkyGameAnalyticsMMPProvider mmp in mmps.OfType<SkyGameAnalyticsMMPProvider>())
+                {
+                    if (isFirstPurchase)
+                    {
+                        mmp.LogFirstPurchase(currencyCode, price, productId, transactionId, payload);
+                    }
+                    mmp.LogPurchase(currencyCode, price, productId, transactionId, payload);
+                }
+            }
+            SkyAnalyticsSubManagerExt.LogPurchase(this, productId, price, currencyCode, transactionId, receipt, usdValue);
+        }
 
         public void LogAdImpression(SkyAnalyticsAdImpression impression) => SkyAnalyticsSubManagerExt.LogAdImpression(this, impression);
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Miraren.AdorableGarden.Model;
 using UnityEngine.Purchasing;
 
 namespace Miraren.AdorableGarden
@@ -29,6 +30,11 @@ namespace Miraren.AdorableGarden
     {
         readonly List<PendingOrder> ordersAwaitingRestore = new List<PendingOrder>();
 
+        /// <summary>
+        /// The player's garden, whose confirmed products the game's server (its stand-in here) adds to.
+        /// </summary>
+        public GardenGame Game { get; set; }
+
         protected override void OnInit()
         {
             SkyDebug.Log("[SkyStoreSubManager].OnInit");
@@ -36,8 +42,9 @@ namespace Miraren.AdorableGarden
 
         /// <summary>
         /// Buys the product. The store takes the order; the game's server confirms it and puts the
-        /// product in the player's confirmed products. There is no such server in this layer, so
-        /// the order waits for a restore and onDone gets an error.
+        /// product in the player's confirmed products (whoever offered it grants it), and the
+        /// purchase is logged. With no garden to confirm for, the order waits for a restore and
+        /// onDone gets an error.
         /// </summary>
         public void Purchase(string productId, Action<SkyStorePurchaseResult> onDone)
         {
@@ -45,6 +52,16 @@ namespace Miraren.AdorableGarden
             StoreController.InitiatePurchase(productId,
                 pendingOrder =>
                 {
+                    if (Game != null)
+                    {
+                        Product product = pendingOrder.CartOrdered.Items()[0].Product;
+                        Game.storeManager.confirmedProductIds.Add(productId);
+                        // Unconverted (non-USD) prices add no USD value.
+                        double usdValue = product.metadata.isoCurrencyCode == "USD" ? (double)product.metadata.localizedPrice : 0;
+                        MetaManager.instance.GetSubManager<SkyAnalyticsSubManager>().LogPurchase(productId, product.metadata.localizedPrice, product.metadata.isoCurrencyCode, product.transactionID, product.receipt, usdValue);
+                        onDone?.Invoke(new SkyStorePurchaseResult());
+                        return;
+                    }
                     SkyDebug.LogWarning("[SkyStoreSubManager].Purchase no server to confirm " + productId);
                     ordersAwaitingRestore.Add(pendingOrder);
                     onDone?.Invoke(new SkyStorePurchaseResult { error = "ServerUnavailable" });

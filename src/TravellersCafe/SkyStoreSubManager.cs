@@ -25,7 +25,8 @@ namespace Miraren.TravellersCafe
 
         /// <summary>
         /// Buys the product. onDone gets a result whose error is empty once the store took the order and it was
-        /// confirmed; the player's resources and store (the product among the confirmed ones) then come with it.
+        /// confirmed (and logged); the player's resources and store (the product among the confirmed ones) then come
+        /// with it.
         /// </summary>
         public void Purchase(string productId, Action<GeneralStorePurchaseResult> onDone)
         {
@@ -39,6 +40,10 @@ namespace Miraren.TravellersCafe
                         onDone?.Invoke(new GeneralStorePurchaseResult { error = "ServerUnavailable" });
                         return;
                     }
+                    Product product = pendingOrder.CartOrdered.Items()[0].Product;
+                    // Unconverted (non-USD) prices add no USD value.
+                    double usdValue = product.metadata.isoCurrencyCode == "USD" ? (double)product.metadata.localizedPrice : 0;
+                    MetaManager.instance.GetSubManager<SkyAnalytics>().LogPurchase(productId, product.metadata.localizedPrice, product.metadata.isoCurrencyCode, product.transactionID, product.receipt, usdValue);
                     onDone?.Invoke(ConfirmOrder(productId));
                 },
                 (failedProductId, reason) =>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Miraren;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
@@ -547,6 +548,29 @@ namespace LogicProject.Tests
                     chosen.Add(game.storeManager.nextPopupOfferId);
                 }
                 Assert.Equal(new[] { dailyA, dailyB }, chosen);
+
+                // An IAP offer the store approves: the server stand-in confirms it, the store's next update grants
+                // it, and Adjust logs the purchase, the first one.
+                game.storeManager.skyStoreData = null;
+                store.ForceGenerateStore();
+                SkySpecialOffer iap = game.storeManager.skyStoreData.GetAllOfferSets().Where(sets => sets != null).SelectMany(sets => sets).SelectMany(set => set.offers).First(offer => offer.cost.specType == SpecType.IAPPurchase);
+                string productId = iap.cost.GetIAPProductId();
+                UnityEngine.Purchasing.StoreController.localizedPrices[productId] = 4.99m;
+                UnityEngine.Purchasing.StoreController.testApprovePurchase = id => id == productId;
+                AdjustSdk.Adjust.TrackedEvents.Clear();
+                try
+                {
+                    context.View.ViewEventSkyStorePurchaseRequested(EventDataPool.instance.GetViewEventSkyStorePurchaseRequestedData(iap.id));
+                    EngineLoop.RunFrame(1f / 30f);
+                }
+                finally
+                {
+                    UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
+                }
+                Assert.Equal(1, game.storeManager.GetPurchaseCount(iap.id));
+                Assert.Empty(game.storeManager.confirmedProductIds);
+                Assert.Contains(AdjustSdk.Adjust.TrackedEvents, e => e.EventToken == global::Miraren.Analytics.SkyAdjustEventTokens.GetToken(global::Miraren.Analytics.SkyAdjustEvent.FirstPurchase));
+                Assert.Contains(AdjustSdk.Adjust.TrackedEvents, e => e.EventToken == global::Miraren.Analytics.SkyAdjustEventTokens.GetToken(global::Miraren.Analytics.SkyAdjustEvent.NetRevPurchase));
             });
         }
 

@@ -216,7 +216,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void SH_10_AdjustPurchaseEvents()
+        public void AdjustSendsANetRevenuePurchaseOnceAndItsAeoEstimatesEachTime()
         {
             MetaManager meta = Start();
             Adjuster(meta).LogPurchase("USD", 9.99m, "gems", "T1", "", 10);
@@ -226,6 +226,35 @@ namespace LogicProject.Tests
             Assert.Equal(2, Sent(SkyAdjustEvent.SdkPurchaseNoRev).Length);
             Assert.Equal(6, Sent(SkyAdjustEvent.SdkAeoPurchaseEst).Length);
             Assert.Equal(6, Sent(SkyAdjustEvent.SdkAeoPurchaseEst2x).Length);
+        }
+
+        [Fact]
+        public void SH_10_ACafeIapPurchaseTheStoreApprovesIsGrantedAndLogged()
+        {
+            MetaManager meta = new GameObject("MetaManager").AddComponent<MetaManager>();
+            global::Miraren.TravellersCafe.Core.CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<global::Miraren.TravellersCafe.Core.CoreGameScene>();
+            for (int i = 0; i < 3; i++)
+            {
+                Frame();
+            }
+            global::Miraren.TravellersCafe.SkySpecialOffer offer = scene.game.generalStoreManager.permanentOffers.SelectMany(set => set.offerRows).SelectMany(row => row.offers).First(o => o.cost.specType == global::Miraren.TravellersCafe.SpecType.IAP);
+            UnityEngine.Purchasing.StoreController.localizedPrices[offer.cost.prop2] = 4.99m;
+            UnityEngine.Purchasing.StoreController.testApprovePurchase = id => id == offer.cost.prop2;
+            SkyMMPProviderTenjin.GetTenjinInstance().Transactions.Clear();
+            SingularSDK.Events.Clear();
+            try
+            {
+                scene.view.OnViewEvent(global::Miraren.TravellersCafe.EventsData.EventDataPool.instance.GetViewEventGeneralStorePurchaseRequestedData(offer.id));
+                Frame();
+            }
+            finally
+            {
+                UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
+            }
+            Assert.Equal(1, scene.game.generalStoreManager.GetPurchaseCount(offer.id, long.MaxValue / 2));
+            Assert.Equal(4.99, Assert.Single(SkyMMPProviderTenjin.GetTenjinInstance().Transactions).UnitPrice, 6);
+            Assert.Contains(SingularSDK.Events, e => e.Name == "FirstPurchase");
+            Assert.Equal(3493, meta.GetSubManager<PlayerDataSubManager>().GetDbPlayerData().playerDataManager.playerStatsManager.GetStats(global::Miraren.TravellersCafe.Model.PlayStats.LTV_PULL_USD));
         }
 
         [Fact]

@@ -20,8 +20,12 @@ namespace Miraren.AdorableGarden.Core
             GameObject viewObject = new GameObject("GardenGameView");
             viewObject.transform.SetParent(transform, false);
             GardenStartTemplates.Register();
-            MetaManager.instance?.gameObject.AddComponent<SkyStoreSubManager>();
+            SkyStoreSubManager store = MetaManager.instance?.gameObject.AddComponent<SkyStoreSubManager>();
             GardenGame game = new GardenGame();
+            if (store != null)
+            {
+                store.Game = game;
+            }
             game.idleStatsManager.Init();
             game.InitFloors(GardenTemplate.GetGardenTemplateById(GardenStartTemplates.GARDEN_TEMPLATE_ID));
             GardenGameView gameView = viewObject.AddComponent<GardenGameView>();

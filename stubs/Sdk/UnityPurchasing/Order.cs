@@ -13,9 +13,20 @@ namespace UnityEngine.Purchasing
         }
     }
 
+    /// <summary>The product's price as the store sells it to the player.</summary>
+    public class ProductMetadata
+    {
+        public decimal localizedPrice;
+        public string isoCurrencyCode;
+    }
+
     public class Product
     {
         public readonly ProductDefinition definition;
+        public ProductMetadata metadata = new ProductMetadata();
+        /// <summary>Set on a product the store sold: its transaction and the receipt (JSON: Store, TransactionID, Payload).</summary>
+        public string transactionID;
+        public string receipt;
 
         public Product(ProductDefinition definition)
         {

@@ -11,6 +11,11 @@ namespace UnityEngine.Purchasing
         public static readonly Dictionary<string, string> localizedPriceStrings = new Dictionary<string, string>();
 
         /// <summary>
+        /// The store's price of each fetched product, by product id, in USD (a product a test gives none costs 0).
+        /// </summary>
+        public static readonly Dictionary<string, decimal> localizedPrices = new Dictionary<string, decimal>();
+
+        /// <summary>
         /// The product's price text, or null when the store has not fetched the product.
         /// </summary>
         public static string GetLocalizedPriceString(string productId)

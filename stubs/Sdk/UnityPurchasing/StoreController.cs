@@ -14,7 +14,18 @@ namespace UnityEngine.Purchasing
         {
             if (testApprovePurchase != null && testApprovePurchase(productId))
             {
-                onPending?.Invoke(new PendingOrder(new Cart(new CartItem(new Product(new ProductDefinition(productId))))));
+                string transactionId = "GPA." + Guid.NewGuid().ToString("N");
+                Product product = new Product(new ProductDefinition(productId)) { transactionID = transactionId };
+                product.metadata.localizedPrice = localizedPrices.TryGetValue(productId, out decimal price) ? price : 0m;
+                product.metadata.isoCurrencyCode = "USD";
+                // A Google Play receipt: its payload holds the purchase's JSON and signature (no signing key here).
+                product.receipt = Newtonsoft.Json.JsonConvert.SerializeObject(new
+                {
+                    Store = "GooglePlay",
+                    TransactionID = transactionId,
+                    Payload = Newtonsoft.Json.JsonConvert.SerializeObject(new { json = Newtonsoft.Json.JsonConvert.SerializeObject(new { orderId = transactionId, productId }), signature = "" }),
+                });
+                onPending?.Invoke(new PendingOrder(new Cart(new CartItem(product))));
                 return;
             }
             onFailed?.Invoke(productId, "PaymentDeclined");
