@@ -1,12 +1,13 @@
+using DarkTonic.MasterAudio;
 using UnityEngine;
 
 namespace Miraren.Audio
 {
     /// <summary>
-    /// The audio sub-view: owns the music and SFX controllers and the listener, and ticks the controllers
-    /// every frame and four times a second.
+    /// The audio sub-view: owns the music and SFX controllers and the listener, ticks the controllers
+    /// every frame and four times a second, and passes them the sound system's custom events.
     /// </summary>
-    public class AudioSubView : MonoBehaviour
+    public class AudioSubView : MonoBehaviour, ICustomEventReceiver
     {
         const float FourFPSInterval = 0.25f;
 
@@ -58,6 +59,16 @@ namespace Miraren.Audio
                 }
             }
             return null;
+        }
+
+        public bool SubscribesToEvent(string customEventName) => IsInitialized;
+
+        public void ReceiveEvent(string customEventName, Vector3 originPoint)
+        {
+            foreach (AudioController controller in Controllers)
+            {
+                controller?.ReceiveEvent(customEventName);
+            }
         }
 
         public void RegisterAudioListener(AudioListener audioListener) => AudioSubViewController.RegisterAudioListener(this, audioListener);

@@ -1,4 +1,4 @@
-// Stand-in for Master Audio (DarkTonic.MasterAudio): plays nothing, keeps bus, sound-group and playlist state and records each sound played.
+// Stand-in for Master Audio (DarkTonic.MasterAudio): plays nothing, keeps bus, sound-group and playlist state, records each sound played, and plays playlists' songs for their clips' length, firing their custom events to the receivers.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -30,6 +30,26 @@ namespace DarkTonic.MasterAudio
         public static readonly List<(string group, float volume, float? pitch)> PlayedSounds = new List<(string, float, float?)>();
 
         public static Component Listener { get; private set; }
+
+        static readonly List<(ICustomEventReceiver receiver, Transform trans)> s_receivers = new List<(ICustomEventReceiver, Transform)>();
+
+        /// <summary>The receiver gets the custom events it subscribes to while its object lives.</summary>
+        public static void AddCustomEventReceiver(ICustomEventReceiver receiver, Transform receiverTrans)
+        {
+            s_receivers.Add((receiver, receiverTrans));
+        }
+
+        public static void FireCustomEvent(string customEventName, Transform originObject)
+        {
+            s_receivers.RemoveAll(r => r.trans == null);
+            foreach ((ICustomEventReceiver receiver, Transform trans) in s_receivers.ToArray())
+            {
+                if (receiver.SubscribesToEvent(customEventName))
+                {
+                    receiver.ReceiveEvent(customEventName, originObject.position);
+                }
+            }
+        }
 
         /// <summary>Records the play and marks the group playing; every group exists, each with one variation object.</summary>
         public static PlaySoundResult PlaySound(string sType, float volumePercentage = 1f, float? pitch = null)
@@ -123,8 +143,16 @@ namespace DarkTonic.MasterAudio
         public float Value;
     }
 
+    public interface ICustomEventReceiver
+    {
+        bool SubscribesToEvent(string customEventName);
+
+        void ReceiveEvent(string customEventName, Vector3 originPoint);
+    }
+
     public class MusicSetting
     {
+        public AudioClip clip;
         public string songName;
         public bool isLoop;
         public List<SongMetadataBoolValue> metadataBoolValues;
@@ -132,14 +160,19 @@ namespace DarkTonic.MasterAudio
     }
 
     /// <summary>
-    /// Plays a playlist from MasterAudio.MusicPlaylists, found by its object's name. Songs never end here, so the current
-    /// song stays until one is queued while none plays; queued clips wait in ClipsQueued.
+    /// Plays a playlist from MasterAudio.MusicPlaylists, found by its object's name. A song with a clip ends after the
+    /// clip's length: the first queued clip (ClipsQueued) plays next, else a looped song plays again, else the playlist's
+    /// next song; a song starting fires songChangedCustomEvent and a song looping songLoopedCustomEvent. A song without
+    /// a clip never ends, so it stays until one is queued while none plays.
     /// </summary>
     public class PlaylistController : MonoBehaviour
     {
         internal static readonly List<PlaylistController> s_instances = new List<PlaylistController>();
 
         public string startPlaylistName;
+        public string songChangedCustomEvent;
+        public string songLoopedCustomEvent;
+        float songTime;
         public readonly List<MusicSetting> ClipsQueued = new List<MusicSetting>();
         MasterAudio.Playlist m_playlist;
 
@@ -167,7 +200,53 @@ namespace DarkTonic.MasterAudio
             if (!string.IsNullOrEmpty(startPlaylistName))
             {
                 m_playlist = MasterAudio.GrabPlaylist(startPlaylistName);
-                CurrentSong = m_playlist?.MusicSettings.FirstOrDefault();
+                PlaySong(m_playlist?.MusicSettings.FirstOrDefault());
+            }
+        }
+
+        void Update()
+        {
+            if (CurrentSong?.clip == null)
+            {
+                return;
+            }
+            songTime += Time.deltaTime;
+            if (songTime < CurrentSong.clip.length)
+            {
+                return;
+            }
+            songTime -= CurrentSong.clip.length;
+            if (ClipsQueued.Count > 0)
+            {
+                MusicSetting next = ClipsQueued[0];
+                ClipsQueued.RemoveAt(0);
+                PlaySong(next);
+            }
+            else if (CurrentSong.isLoop)
+            {
+                FireEvent(songLoopedCustomEvent);
+            }
+            else
+            {
+                PlaySong(m_playlist.MusicSettings[(m_playlist.MusicSettings.IndexOf(CurrentSong) + 1) % m_playlist.MusicSettings.Count]);
+            }
+        }
+
+        void PlaySong(MusicSetting song)
+        {
+            CurrentSong = song;
+            songTime = 0f;
+            if (song != null)
+            {
+                FireEvent(songChangedCustomEvent);
+            }
+        }
+
+        void FireEvent(string customEventName)
+        {
+            if (!string.IsNullOrEmpty(customEventName))
+            {
+                MasterAudio.FireCustomEvent(customEventName, transform);
             }
         }
 
@@ -180,7 +259,7 @@ namespace DarkTonic.MasterAudio
             }
             else if (CurrentSong == null)
             {
-                CurrentSong = song;
+                PlaySong(song);
             }
             else
             {

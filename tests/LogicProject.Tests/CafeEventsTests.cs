@@ -585,7 +585,26 @@ namespace LogicProject.Tests
         }
     
         [Fact]
-        public void TC_68_Music02MovesOnByCoinFlipAtLoopTwoAndAlwaysAtLoopThree()
+        public void TC_68_TheCafesMusic02PlaysTwoOrThreeTimesThenTheIntro()
+        {
+            EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            EngineLoop.RunFrame(1f / 30f);
+            System.Collections.Generic.List<(string song, int secs)> played = SharedMiscTests.PlayMusic(1000);
+            int[] music02 = played.Where(run => run.song == "Music_02").Select(run => run.secs).ToArray();
+            // The last may be cut off by the end of the run.
+            Assert.True(music02.Length >= 2);
+            Assert.All(music02.Take(music02.Length - 1), secs => Assert.Contains(secs, new[] { 120, 180 }));
+            for (int i = 0; i + 1 < played.Count; i++)
+            {
+                Assert.Equal(played[i].song == "Music_02", played[i + 1].song == "Music_01_Intro");
+            }
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void Music02MovesOnByCoinFlipAtLoopTwoAndAlwaysAtLoopThree()
         {
             EngineLoop.Reset();
             MasterAudio.MusicPlaylists.Clear();

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
@@ -188,29 +190,41 @@ namespace LogicProject.Tests
         [Fact]
         public void SH_20_RotateMusicTracksByLoopCount()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
-                MasterAudio.MusicPlaylists.Clear();
-                MasterAudio.MusicPlaylists.Add(new MasterAudio.Playlist { playlistName = "Music" });
-                foreach (string song in new[] { "Music_01", "Music_01_Intro", "Music_02" })
-                {
-                    MasterAudio.MusicPlaylists[0].MusicSettings.Add(new DarkTonic.MasterAudio.MusicSetting { songName = song, isLoop = song != "Music_01_Intro" });
-                }
-                DarkTonic.MasterAudio.PlaylistController playlist = new GameObject("PlaylistCtrl_Music").AddComponent<DarkTonic.MasterAudio.PlaylistController>();
-                playlist.startPlaylistName = "Music";
-                MusicController music = StartAudio().GetController<MusicController>();
-                Assert.Equal(1, music.loopTimes["Music_01"]);
-                Assert.Empty(playlist.ClipsQueued);
-
-                for (int i = 0; i < 3; i++)
-                {
-                    music.ReceiveEvent("PlaylistSongLooped_Music");
-                }
-                Assert.Equal(4, music.loopTimes["Music_01"]);
-                Assert.NotEmpty(playlist.ClipsQueued);
-                Assert.All(playlist.ClipsQueued, clip => Assert.Equal("Music_02", clip.songName));
-                MasterAudio.MusicPlaylists.Clear();
+                StartTests.StartGardenAfterGuides();
+                // The start's playlist: the intro (5 s), Music_01 (60 s a play) 2 to 4 times, Music_02 2 to 3 times, the
+                // intro again.
+                List<(string song, int secs)> played = PlayMusic(440);
+                Assert.Equal(new[] { "Music_01_Intro", "Music_01", "Music_02", "Music_01_Intro" }, played.Take(4).Select(run => run.song));
+                Assert.Equal(5, played[0].secs);
+                Assert.Contains(played[1].secs, new[] { 120, 180, 240 });
+                Assert.Contains(played[2].secs, new[] { 120, 180 });
             });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        /// <summary>
+        /// Runs the scene a second a frame and lists the songs the music playlist played in turn, each with its seconds.
+        /// </summary>
+        internal static List<(string song, int secs)> PlayMusic(int seconds)
+        {
+            DarkTonic.MasterAudio.PlaylistController playlist = DarkTonic.MasterAudio.PlaylistController.InstanceByName("PlaylistCtrl_Music");
+            List<(string song, int secs)> played = new List<(string song, int secs)>();
+            for (int i = 0; i < seconds; i++)
+            {
+                string song = playlist.CurrentSong.songName;
+                if (played.Count > 0 && played[played.Count - 1].song == song)
+                {
+                    played[played.Count - 1] = (song, played[played.Count - 1].secs + 1);
+                }
+                else
+                {
+                    played.Add((song, 1));
+                }
+                EngineLoop.RunFrame(1f);
+            }
+            return played;
         }
 
         [Fact]

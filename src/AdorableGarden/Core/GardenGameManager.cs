@@ -37,6 +37,10 @@ namespace Miraren.AdorableGarden.Core
             toHouseObject.transform.SetParent(hudObject.transform, false);
             toHouseObject.AddComponent<ToHouseHudButton>();
             GardenMetaSubViews.Create(global::MetaManager.MetaView);
+            if (global::MetaManager.MetaView != null)
+            {
+                Miraren.Audio.MusicPlaylistStart.Create(transform, global::MetaManager.MetaView.GetSubView<Miraren.Audio.AudioSubView>());
+            }
             context = new GardenLogicContext(game, gameView, new GardenGameAI());
             context.Ai.Initialize(context);
             gameView.gameModel = game;

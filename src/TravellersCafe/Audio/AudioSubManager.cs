@@ -1,4 +1,5 @@
 using System;
+using DarkTonic.MasterAudio;
 using Miraren.Account;
 using UnityEngine;
 
@@ -6,9 +7,10 @@ namespace Miraren.TravellersCafe.Audio
 {
     /// <summary>
     /// The cafe's audio sub-manager on MetaManager's object: once the account is loaded it makes the music and
-    /// sound-effect controllers, ticks them, and keeps which audio listener is live.
+    /// sound-effect controllers, ticks them, passes them the sound system's custom events, and keeps which audio
+    /// listener is live.
     /// </summary>
-    public class AudioSubManager : MetaSubManager
+    public class AudioSubManager : MetaSubManager, ICustomEventReceiver
     {
         public AudioListener defaultAudioListener;
         public AudioListener currentAudioListener;
@@ -19,6 +21,16 @@ namespace Miraren.TravellersCafe.Audio
         public T GetController<T>() where T : AudioController
         {
             return Array.Find(controllers, controller => controller is T) as T;
+        }
+
+        public bool SubscribesToEvent(string customEventName) => IsInit();
+
+        public void ReceiveEvent(string customEventName, Vector3 originPoint)
+        {
+            foreach (AudioController controller in controllers)
+            {
+                controller.ReceiveEvent(customEventName);
+            }
         }
 
         public void RegisterAudioListener(AudioListener audioListener) => AudioSubManagerController.RegisterAudioListener(this, audioListener);

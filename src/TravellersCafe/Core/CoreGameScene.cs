@@ -26,7 +26,11 @@ namespace Miraren.TravellersCafe.Core
         void Awake()
         {
             CafeStartTemplates.Register();
-            MetaManager.instance?.gameObject.AddComponent<AudioSubManager>();
+            AudioSubManager audio = MetaManager.instance?.gameObject.AddComponent<AudioSubManager>();
+            if (audio != null)
+            {
+                Miraren.Audio.MusicPlaylistStart.Create(transform, audio);
+            }
             game = new CoreGame(UnityEngine.Random.Range(0, int.MaxValue));
             foreach (DecorSlotData slotData in DecorSlotData.GetAll())
             {
