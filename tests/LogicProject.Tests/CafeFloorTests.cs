@@ -9,6 +9,7 @@ using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
+using Miraren.UI.MetaUI;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -22,7 +23,7 @@ namespace LogicProject.Tests
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            return new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            return StartTests.StartBuiltCafe();
         }
 
         static AIUnit AddGuest(CoreGameScene scene)
@@ -82,12 +83,24 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_07_BathPaysWholeFlourAndKeepsTheRest()
+        public void TC_07_KioskPaysItsAcornsAndBathPaysWholeFlourAndKeepsTheRest()
         {
             CoreGameScene scene = StartCafe();
+            // A guest the routing sends to a kiosk (free once the first tick has found its slot) uses it and pays its five acorns.
+            EngineLoop.RunFrame(0.1f);
+            AIUnit kioskGuest = scene.ai.GetAIUnit(scene.ai.CreateNewGuest("Rabbit01GuestUnitData", AIDispatchCoreGame.ID_ANY_KIOSK, CoreGameSettings.GetSettings().bakeryRoomId, "BakeryKiosk1Idle", true));
+            for (int i = 0; i < 600 && kioskGuest.GetAIActionIndexByType<AIActionPay>() < 0; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            var kioskPay = (AIActionPay)kioskGuest.GetAIActionByIndex(kioskGuest.GetAIActionIndexByType<AIActionPay>());
+            Assert.Equal(SpecType.ACORN, kioskPay.rewards[0].specType);
+            Assert.Equal(5, kioskPay.rewards[0].dropCount.RoundToInt());
+
             string campId = CoreGameSettings.GetSettings().campRoomId;
             DecorSlot bath = scene.game.GetDecorSlot("CampBathDecorSlotData");
-            bath.SetDataStoreValue("AIDispatchPassiveUseFlour", new SkyNum(2.7));
+            // 2.2 stored and the bath's half a flour a use make 2.7.
+            bath.SetDataStoreValue("AIDispatchPassiveUseFlour", new SkyNum(2.2));
             var use = new AIDispatchPassiveUse("BathUse", null, bath.templateId, true, typeof(UnitStateUsingBath), typeof(UnitViewCompCampBath));
             Unit unit = scene.game.CreateUnit("Rabbit01GuestUnitData");
             scene.game.GetRoomByTemplateId(campId).UnitEnterRoom(unit, "CampBathPay");
@@ -116,14 +129,21 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_17_StaffButtonLockedBelowStarsAndAutoUnlockSpawnsWithNoDialog()
+        public void TC_17_StaffButtonLockedBelowStarsOpensTheStaffListAndAutoUnlockSpawnsWithNoDialog()
         {
-            CoreGameScene scene = StartCafe();
-            StaffManageButtonView button = new GameObject("StaffManageButtonView").AddComponent<StaffManageButtonView>();
-            button.lockedIcon = new GameObject("LockedIcon");
-            button.Initialize(scene.game, scene.view);
-            Assert.True(scene.game.CountPerkValue(SpecType.StarPoint).RoundToInt() < CoreGameSettings.GetSettings().staffButtonUnlockStarLvl);
+            CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
+            StaffManageButtonView button = scene.view.GetSubView<HeadsUpDisplaySubView>().staffManageButton;
             Assert.True(button.lockedIcon.activeSelf);
+            button.button.onClick.Invoke();
+            Assert.Null(UIOverlayController.instance.GetFrontOverlay());
+
+            CafeStoreHudTests.AddPerk(scene, SpecType.StarPoint, CoreGameSettings.GetSettings().staffButtonUnlockStarLvl);
+            EngineLoop.RunFrame(0.3f);
+            Assert.False(button.lockedIcon.activeSelf);
+            button.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            StaffManageView staffList = Assert.IsType<StaffManageView>(UIOverlayController.instance.GetFrontOverlay());
+            Assert.NotNull(staffList.ScrollTo(CoreGameSettings.GetSettings().staffTemplateIds[0]));
 
             scene.game.UnlockStaff("ChefStaffUnitData");
             EngineLoop.RunFrame(0.1f);
@@ -242,10 +262,25 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_23_EnergyRefillsEvery120SecondsKeepingTheRest()
+        public void TC_23_APromoteTapFillsTheBarAtZeroEnergyTheCooldownDialogsAdStartsTheAutoPromoteAndEnergyRefillsEvery120Seconds()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
+            PromoteButtonView promote = scene.view.GetSubView<HeadsUpDisplaySubView>().promoteButton;
+            promote.button.onClick.Invoke();
+            Assert.True(scene.game.GetResourceCount(SpecType.Promote) > 0);
+
+            Staff promoter = scene.game.UnlockStaff("PromoterStaffUnitData");
+            EngineLoop.RunFrame(0.1f);
             DecorSlot entrance = scene.game.GetDecorSlot(CoreGameSettings.GetSettings().cafeEntranceDecorSlotId);
+            entrance.SetDataStoreValue("PROMOTE_CUR_ENERGY", 0);
+            entrance.SetDataStoreValue("PROMOTE_LAST_USED_ENERGY_AT", ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds());
+            promote.button.onClick.Invoke();
+            PromoteCooldownDialog dialog = Assert.IsType<PromoteCooldownDialog>(UIOverlayController.instance.GetFrontOverlay());
+            dialog.watchAdsButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.False(dialog.IsOpen);
+            Assert.True(((BuffPromoter)BuffLibrary.GetBuffById("BuffPromoter")).GetWatchAdAutoPromoteSecLeft(promoter) > 0);
+
             entrance.SetDataStoreValue("PROMOTE_CUR_ENERGY", 0);
             entrance.SetDataStoreValue("PROMOTE_LAST_USED_ENERGY_AT", ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds() - 300);
             Assert.Equal(2, PromoteSubControllerExtension.GetCurEnergy(scene.game));
@@ -279,7 +314,9 @@ namespace LogicProject.Tests
             Assert.True(expected > 0);
             Assert.Equal(expected, scene.game.GetRecipeSellPrice(pancake.templateId).dropCount.RoundToLong());
 
-            // The menu's alert (a recipe can be unlocked) stays hidden until the basic tutorial is done.
+            // The menu's alert (a recipe can be unlocked, with ten stars from a table) stays hidden until the basic tutorial is done.
+            DecorData.Add(new DecorData("TestTenStarPointsDecor", "CafeTable1DecorSlotData", true) { perks = { new LootData.Chest(SpecType.StarPoint, 10) } });
+            scene.game.GetDecorSlot("CafeTable1DecorSlotData").UnlockDecor("TestTenStarPointsDecor");
             Assert.Contains(CafeRecipeData.GetAllRecipes(), recipe => scene.game.IsCanUnlockRecipe(recipe.templateId));
             DecorViewCompCafeMenuAlert alert = scene.view.GetDecorSlotView(CoreGameSettings.GetSettings().cafeMenuDecorSlotId).GetDecorViewComp<DecorViewCompCafeMenuAlert>();
             for (int i = 0; i < 12; i++)
@@ -523,12 +560,8 @@ namespace LogicProject.Tests
             CoreGameSettings settings = CoreGameSettings.GetSettings();
             scene.game.tutorialManager.SetTutorialComplete(settings.lastBasicTutorialId);
             DecorSlot truck = scene.game.GetDecorSlot(settings.cafeTruckDecorSlotId);
-            DecorData truckDecor = DecorData.GetDecorById(truck.curDecorId);
-            truckDecor.perks.Add(new LootData.Chest(SpecType.INCREASE_ACORNS_PER_SEC, 5));
-            truckDecor.perks.Add(new LootData.Chest(SpecType.INCREASE_ACORNS_MAX_REDEEM, 1000));
-            scene.game.partialPerkCache.Clear();
 
-            // 150 s at 5 a minute: two whole minutes give 10, the other 30 s carry over.
+            // The shipped truck gathers 5 acorns a minute: 150 s: two whole minutes give 10, the other 30 s carry over.
             truck.lastActivateAt = ServerTimeSubManager.serverTimeUtc.AddSeconds(-150);
             Assert.Equal(10, scene.game.GetTotalTips(SpecType.ACORN));
             Assert.InRange((ServerTimeSubManager.serverTimeUtc - truck.lastActivateAt).TotalSeconds, 29.5, 31);
@@ -597,7 +630,7 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.1f);
             }
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            CoreGameScene scene = StartTests.StartBuiltCafe();
             UnitData.Add(new StaffUnitData("SeerStaffUnitData", 2f, "BuffSeer", CoreGameSettings.GetSettings().campRoomId, "CampSeerPickup"));
             scene.game.UnlockStaff("SeerStaffUnitData");
             EngineLoop.RunFrame(0.1f);

@@ -218,7 +218,20 @@ namespace LogicProject.Tests
         {
             string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+
+                // The mail guide claims a promo-code mail: the player accepts its dialog and closes the chest ceremony.
+                PromoCodeDef.Register(new PromoCodeDef { templateId = "promo_ag31", promoCode = "TULIP", rewards = new[] { LootChest.ChestGems(30) } });
+                context.Game.mailboxManager.mails.Add(new MailPromoCode { instanceId = 7, promoCode = "TULIP" });
+                EngineLoop.RunFrame(1f / 30f);
+                OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
+                overlays.GetOpenedOverlay<UIOverlayDialog>().dialog.OnAcceptButtonClick();
+                for (int i = 0; i < 60; i++)
+                    EngineLoop.RunFrame(1f / 30f);
+                overlays.GetOpenedOverlay<UIChestOpeningView>().closeButton.onClick.Invoke();
+                EngineLoop.RunFrame(1f / 30f);
+                Assert.Empty(context.Game.mailboxManager.mails);
+
                 DeepLinkGardenGameAISubController deepLinks = context.Ai.GetAISubController<DeepLinkGardenGameAISubController>();
                 Dictionary<string, string> query = DeepLinkGardenGameAISubControllerExt.ParseQuery("?a=1&b&a=x%3D2");
                 Assert.Equal("x=2", query["a"]);
@@ -579,15 +592,20 @@ namespace LogicProject.Tests
         {
             StartTests.Run(() =>
             {
-                new GameObject("MetaManager").AddComponent<global::MetaManager>();
-                GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
-                game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
-                game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
-                EngineLoop.RunFrame(1f / 30f);
-
-                // The HUD's store button opens the store at its first tab with offers: the generated Permanent offers.
                 StoreHudButton hudButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<StoreHudButton>();
+                Assert.False(hudButton.button.gameObject.activeSelf);
+
+                // Once the store unlocks, the popup-offer guide shows the chosen offer; the player closes it.
+                game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
+                for (int i = 0; i < 300; i++)
+                    EngineLoop.RunFrame(1f / 30f);
+                MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreOfferPopupView>().RequestClose();
+                EngineLoop.RunFrame(1f / 30f);
+                Assert.Null(game.storeManager.nextPopupOfferId);
+
+                // The HUD's store button, shown now, opens the store at its first tab with offers: the generated Permanent offers.
                 Assert.True(hudButton.button.gameObject.activeSelf);
                 hudButton.button.onClick.Invoke();
                 StoreView store = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreView>();
@@ -684,9 +702,9 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_41_OneDecorShopGuestVisitsOnceTwoFloorsAreOpenAndAVanishedOneIsRetried()
+        public void AG_41_OneDecorShopGuestVisitsOnceTwoFloorsAreOpenItsTapOpensTheShopAndAVanishedOneIsRetried()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
                 // A player past the onboarding guides, so no tutorial holds the input.
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
@@ -706,6 +724,14 @@ namespace LogicProject.Tests
                     Assert.NotEqual(0, guest);
                     shop.OnUpdateFourFPS(context, 0.25f);
                     Assert.Equal(guest, shop.liveGuestInstanceId);
+                    Unit guestUnit = game.GetUnit(guest);
+                    for (int frame = 0; frame < 300 && !(guestUnit.unitState is UnitStateDecorShopGuestWaitForClick); frame++)
+                    {
+                        EngineLoop.RunFrame(0.1f);
+                    }
+                    context.View.GetSubView<UnitsSubView>().GetUnitView(guest).UnitSprite.OnPointerClick(null);
+                    EngineLoop.RunFrame(0.1f);
+                    Assert.NotNull(UIDailyDecorShopOverlayExt.GetOpenedOverlay());
 
                     game.floorManager.GetFloor("LoungeFloorDef").unitsManager.units.Remove(guest);
                     shop.OnUpdateFourFPS(context, 0.25f);
@@ -717,6 +743,7 @@ namespace LogicProject.Tests
                     ClientConfig.config.abTestOverride = 0;
                 }
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

@@ -92,7 +92,7 @@ namespace LogicProject.Tests
         public void SH_24_DecorAcornCostsScaledAndFloored()
         {
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            CoreGame game = new GameObject("CoreGameScene").AddComponent<CoreGameScene>().game;
+            CoreGame game = StartTests.StartBuiltCafe().game;
             CoreGameSettings settings = CoreGameSettings.GetSettings();
             DecorData perkDecor = new DecorData("SH24PerkDecor", settings.cafeEntranceDecorSlotId, true);
             perkDecor.perks.Add(new Chest(SpecType.Cus_IncomeMulDecorCost, -0.13, settings.cafeRoomId));
@@ -128,7 +128,7 @@ namespace LogicProject.Tests
         public void SH_29_FixedSetDealsEachSpecialOncePerCycle()
         {
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            CoreGame game = new GameObject("CoreGameScene").AddComponent<CoreGameScene>().game;
+            CoreGame game = StartTests.StartBuiltCafe().game;
             DecorSlot slot = game.GetDecorSlot(CoreGameSettings.GetSettings().cafeEntranceDecorSlotId);
             FixedSetLootTable table = new FixedSetLootTable("SH29", FixedSetLootTable.GetRepeatedChar('a', 10), new[] { 'X', 'Y', 'Z' }, 1);
             Generator rng = new Generator(3);
@@ -168,7 +168,7 @@ namespace LogicProject.Tests
         public void SH_26_DecorInALockedRoomMissesTheRoomRequirement()
         {
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            CoreGame game = new GameObject("CoreGameScene").AddComponent<CoreGameScene>().game;
+            CoreGame game = StartTests.StartBuiltCafe().game;
             CoreGameSettings settings = CoreGameSettings.GetSettings();
             foreach (string slotId in RoomData.GetRoomByTemplateId(settings.sanctuaryRoomId).decorSlotTemplateIds)
             {
@@ -235,6 +235,20 @@ namespace LogicProject.Tests
             }
             Assert.Equal(new[] { 0.03, 0.07, 0.05 }, gears.GetGidsBySlot(GearSlot.weapon).Select(gid => Math.Round((double)GearUtil.GetGearScore(gears.GetGear(gid)), 4)));
             Assert.Equal(0.12, (double)GearUtil.GetGearScore(gears), 4);
+        }
+
+        [Fact]
+        public void SH_34_AnEquippedHalosWorkerSpeedPerkCounts()
+        {
+            StartTests.Run(() =>
+            {
+                GardenGame game = StartTests.StartGardenAfterGuides().context.Game;
+                GearTemplate.Register(new GearTemplate { templateId = "SH34HaloGearTemplate", slot = GearSlot.halo, rarity = GearRarity.COMMON, secondaryEfx = new[] { new LootChest(GardenSpecType.GEAR_GLOBAL_SPEED, 0.5) { prop1 = "Worker" } } });
+                Assert.Equal(1.0, (double)GearUtil.GetGearPerkValue(game, GardenSpecType.GEAR_GLOBAL_SPEED, "Worker"));
+
+                game.EquipGear(0, game.CreateNewGear("SH34HaloGearTemplate").gid, GearSlot.halo);
+                Assert.Equal(1.5, (double)GearUtil.GetGearPerkValue(game, GardenSpecType.GEAR_GLOBAL_SPEED, "Worker"));
+            });
         }
 
         [Fact]
