@@ -20,8 +20,12 @@ namespace Miraren.AdorableGarden.Core
             GameObject viewObject = new GameObject("GardenGameView");
             viewObject.transform.SetParent(transform, false);
             GardenStartTemplates.Register();
-            MetaManager.instance?.gameObject.AddComponent<SkyStoreSubManager>();
+            SkyStoreSubManager store = MetaManager.instance?.gameObject.AddComponent<SkyStoreSubManager>();
             GardenGame game = new GardenGame();
+            if (store != null)
+            {
+                store.Game = game;
+            }
             game.idleStatsManager.Init();
             game.InitFloors(GardenTemplate.GetGardenTemplateById(GardenStartTemplates.GARDEN_TEMPLATE_ID));
             GardenGameView gameView = viewObject.AddComponent<GardenGameView>();
@@ -33,6 +37,10 @@ namespace Miraren.AdorableGarden.Core
             toHouseObject.transform.SetParent(hudObject.transform, false);
             toHouseObject.AddComponent<ToHouseHudButton>();
             GardenMetaSubViews.Create(global::MetaManager.MetaView);
+            if (global::MetaManager.MetaView != null)
+            {
+                Miraren.Audio.MusicPlaylistStart.Create(transform, global::MetaManager.MetaView.GetSubView<Miraren.Audio.AudioSubView>());
+            }
             context = new GardenLogicContext(game, gameView, new GardenGameAI());
             context.Ai.Initialize(context);
             gameView.gameModel = game;
