@@ -50,9 +50,15 @@ namespace Miraren
             return instance;
         }
 
+        /// <summary>
+        /// A blank instance carrying the further components, then T (a unit view and its ctrls).
+        /// </summary>
         public T Instantiate<T>() where T : Component
         {
-            return new GameObject(prefabAssetName).AddComponent<T>();
+            GameObject instance = new GameObject(prefabAssetName);
+            foreach (System.Type type in components)
+                instance.AddComponent(type);
+            return instance.GetComponent<T>() ?? instance.AddComponent<T>();
         }
     }
 }

@@ -486,9 +486,9 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_18_ADismissedBoostBacksOffByHalfAnInvestorCooldownAndAClaimResetsTo180Seconds()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
                 InvestorGardenAISubController investor = context.Ai.GetAISubController<InvestorGardenAISubController>();
                 game.SetPlayerStat(PlayerStat.CurrentSubChapStage, 2);
@@ -500,13 +500,17 @@ namespace LogicProject.Tests
                         EngineLoop.RunFrame(0.1f);
                     return game.GetUnit(investor.mvSpdUnitInstanceId);
                 }
+                BoostConfirmDialog TapBoost(Unit boost)
+                {
+                    for (int frame = 0; frame < 100 && !(boost.unitState is UnitStateBoostMvSpd); frame++)
+                        EngineLoop.RunFrame(0.1f);
+                    context.View.GetSubView<UnitsSubView>().GetUnitView(boost.instanceId).UnitSprite.OnPointerClick(null);
+                    return MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<BoostConfirmDialog>();
+                }
                 List<float> cooldowns = new List<float>();
                 for (int n = 1; n <= 2; n++)
                 {
-                    Unit boost = SpawnBoost();
-                    for (int frame = 0; frame < 100 && !(boost.unitState is UnitStateBoostMvSpd); frame++)
-                        EngineLoop.RunFrame(0.1f);
-                    context.View.ViewEventMvSpdBoostRequested(EventDataPool.instance.GetViewEventMvSpdBoostRequestedData(0));
+                    TapBoost(SpawnBoost()).OnCloseButtonClick();
                     for (int frame = 0; frame < 200 && investor.mvSpdUnitInstanceId > 0; frame++)
                         EngineLoop.RunFrame(0.1f);
                     cooldowns.Add(game.persistVarsManager.GetVar<IdleTimer>(cdKey).durationSec);
@@ -514,14 +518,13 @@ namespace LogicProject.Tests
                 Assert.Equal(new[] { 120f, 150f }, cooldowns);
 
                 Unit claimed = SpawnBoost();
-                for (int frame = 0; frame < 100 && !(claimed.unitState is UnitStateBoostMvSpd); frame++)
-                    EngineLoop.RunFrame(0.1f);
                 game.UpdateMetaPerk("WatchAdMvSpdSharedPerkTemplate", PerkStatus.Equipped, 0, KeyValueGeneric.Create("unlockTillIdleTimer", IdleTimer.Create(0, 100f)));
-                context.View.ViewEventMvSpdBoostRequested(EventDataPool.instance.GetViewEventMvSpdBoostRequestedData(1));
+                TapBoost(claimed).adClaimButton.button.onClick.Invoke();
                 for (int frame = 0; frame < 30 && InvestorGardenAISubControllerExt.GetPerkSecLeft("WatchAdMvSpdSharedPerkTemplate", context) < 150f; frame++)
                     EngineLoop.RunFrame(0.001f);
                 Assert.Equal(180f, InvestorGardenAISubControllerExt.GetPerkSecLeft("WatchAdMvSpdSharedPerkTemplate", context));
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

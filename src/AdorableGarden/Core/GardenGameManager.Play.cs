@@ -7,7 +7,8 @@ namespace Miraren.AdorableGarden.Core
         /// <summary>
         /// Once the garden is built (Awake), the view gets the sub-view that keeps the units' views, and the
         /// floors' unit events (entered, moved, exited...) play their view handlers, which make and move
-        /// those views (the A* seeker a unit paths with is on its view).
+        /// those views (the A* seeker a unit paths with is on its view); a tap on a unit's view reaches
+        /// its ctrls.
         /// </summary>
         void OnEnable()
         {
@@ -19,6 +20,14 @@ namespace Miraren.AdorableGarden.Core
             unitsSubView.unitViewPool = AddPart<GameObjectPool>(unitsSubView.transform, "UnitViewPool");
             unitsSubView.guestViewPool = AddPart<GameObjectPool>(unitsSubView.transform, "GuestViewPool");
             unitsSubView.staffViewPool = AddPart<GameObjectPool>(unitsSubView.transform, "StaffViewPool");
+            unitsSubView.ViewEventUnitClicked = instanceId =>
+            {
+                UnitView unitView = unitsSubView.GetUnitView(instanceId);
+                foreach (UnitViewCtrl ctrl in unitView.ctrls)
+                {
+                    ctrl.OnUnitClicked(context.Game, context.View, unitView);
+                }
+            };
             context.Game.ModelEventUnit += eventData =>
             {
                 if (GardenModelEventViewHandler.IsHandled(eventData.GetType()))

@@ -36,8 +36,8 @@ namespace Miraren.AdorableGarden.Template
             UnitTemplate.Register(new EpicStaffUnitTemplate { templateId = "Gardener005StaffUnitTemplate", category = StaffCategory.Worker });
             UnitTemplate.Register(new GuestUnitTemplate { templateId = "MamaBear001GuestUnitTemplate" });
             UnitTemplate.Register(new InvestorUnitTemplate { templateId = "Investor001UnitTemplate" });
-            UnitTemplate.Register(new BoostUnitTemplate { templateId = "MvSpdBoostUnitTemplate" });
-            UnitTemplate.Register(new BoostUnitTemplate { templateId = "HarvestSpdBoostUnitTemplate" });
+            UnitTemplate.Register(new BoostUnitTemplate { templateId = "MvSpdBoostUnitTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/units/prefabs", "MvSpdBoostUnitView") { components = new[] { typeof(View.UnitViewCtrlBoostMvSpd) } } });
+            UnitTemplate.Register(new BoostUnitTemplate { templateId = "HarvestSpdBoostUnitTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/units/prefabs", "HarvestSpdBoostUnitView") { components = new[] { typeof(View.UnitViewCtrlBoostHarvestSpd) } } });
             UnitTemplate.Register(new DailyDecorShopGuestUnitTemplate { templateId = "DailyDecorShopGuestUnitTemplate" });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarYouUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarPartnerUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });

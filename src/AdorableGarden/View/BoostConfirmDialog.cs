@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// Offers a lounge speed boost for an ad or for gems; closing sends the chosen BoostStatus.
     /// </summary>
-    public class BoostConfirmDialog : UIOverlay
+    public partial class BoostConfirmDialog : UIOverlay
     {
         public enum BoostType
         {

@@ -13,10 +13,14 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// Makes the parts its prefab would hold and does not: the seeker its paths are searched with
-        /// and the anchor its sprite goes in.
+        /// and the anchor its sprite goes in; a blank prefab lists the ctrls it carries.
         /// </summary>
         void Awake()
         {
+            if (ctrls.Count == 0)
+            {
+                ctrls.AddRange(GetComponents<UnitViewCtrl>());
+            }
             if (seeker == null)
             {
                 seeker = gameObject.AddComponent<Pathfinding.Seeker>();
