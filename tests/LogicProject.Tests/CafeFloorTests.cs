@@ -311,15 +311,29 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_21_IcebreakerMakesTwoShovelsIn400Minutes()
         {
-            CoreGameScene scene = StartCafe();
-            string cafe = CoreGameSettings.GetSettings().cafeRoomId;
-            UnitData.Add(new StaffUnitData("IcebreakerStaffUnitData", 2f, "BuffIcebreaker", cafe, CoreGameSettings.GetSettings().cafeEntrancePlacementId));
-            Staff icebreaker = scene.game.UnlockStaff("IcebreakerStaffUnitData");
-            EngineLoop.RunFrame(0.1f);
-            icebreaker.SetDataValue("BuffIcebreaker.lastUsedUnix", ServerTimeSubManager.serverTimeUtc.AddMinutes(-400).ToUnixTimeSeconds());
-            EngineLoop.RunFrame(0.1f);
-            var state = Assert.IsType<UnitStateIcebreakerWaitToPay>(scene.game.GetUnitByTemplateId("IcebreakerStaffUnitData").unitState);
-            Assert.Equal(2, state.spadeCount);
+            string output = StartTests.Run(() =>
+            {
+                CoreGameScene scene = StartCafe();
+                CoreGameSettings settings = CoreGameSettings.GetSettings();
+                scene.game.UnlockRoom(settings.sanctuaryRoomId);
+                Staff icebreaker = scene.game.UnlockStaff("IcebreakerStaffUnitData");
+                scene.game.UnlockStaff("GardenerStaffUnitData");
+                EngineLoop.RunFrame(0.1f);
+                icebreaker.SetDataValue("BuffIcebreaker.lastUsedUnix", ServerTimeSubManager.serverTimeUtc.AddMinutes(-400).ToUnixTimeSeconds());
+                EngineLoop.RunFrame(0.1f);
+                Unit unit = scene.game.GetUnitByTemplateId("IcebreakerStaffUnitData");
+                var state = Assert.IsType<UnitStateIcebreakerWaitToPay>(unit.unitState);
+                Assert.Equal(2, state.spadeCount);
+
+                scene.view.GetUnitView(unit.GetInstanceId()).GetSelectButton().onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.IsType<CampTipsClaimView>(global::Miraren.UI.MetaUI.UIOverlayController.instance.GetFrontOverlay());
+                for (int frame = 0; frame < 60; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                Assert.Equal(settings.sanctuaryRoomId, scene.game.GetRoomByUnit(scene.game.GetUnitByTemplateId("GardenerStaffUnitData")).templateId);
+            });
+            Assert.Contains("Creating Buff: Miraren.TravellersCafe.Buff.BuffGardener", output);
+            Assert.DoesNotContain("Exception", output);
         }
             [Fact]
         public void TC_11_UnlockableFairySetsTheFenceAlertAndTwoUnlocksTakeTheShardsOnce()

@@ -96,6 +96,8 @@ namespace Miraren.TravellersCafe.Template
             // The legendary skins the permanent offers sell.
             SkinData.Add(new SkinData("AccountantFrenchSkinData", "AccountantStaffUnitData", SkinData.Rarity.Legendary));
             SkinData.Add(new SkinData("IcebreakerFlowerSkinData", settings.staffIcebreakerTemplateId, SkinData.Rarity.Legendary));
+            // The icebreaker's own look, which a newly hired icebreaker wears.
+            SkinData.Add(new SkinData("IcebreakerBaseSkinData", settings.staffIcebreakerTemplateId, SkinData.Rarity.Basic));
             SkinData.Add(new SkinData("WaiterNutcrackerSkinData", "WaiterStaffUnitData", SkinData.Rarity.Legendary));
             UnitData.Add(new FairyUnitData("YangFairyUnitData", 1f, null, FairyUnitData.Rarity.Common, 0));
             FairyEggData.Add(new FairyEggData("FairyEggCommonData", FairyUnitData.Rarity.Common));

@@ -4,7 +4,8 @@ namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
     /// What the cafe's progression and special guests start with: a template for each staff member the settings
-    /// list (not yet hired or required), the cafe's campfire slot and the lodge's starter decor the early stories
+    /// list (not yet hired or required; the camp's and sanctuary's with their buffs, the sanctuary's wandering there,
+    /// the attendant's tips dropped at the camp), the cafe's campfire slot and the lodge's starter decor the early stories
     /// name, the pickup points beside the special guests' wait points at the cafe, the special guests (each visiting
     /// guest with its own guest index and buff; the story guests with none), what each dish is made of, where it is
     /// from and how it tastes (each dish its own, for the moon rabbit's quiz), and the items acorns and flour drop as
@@ -16,13 +17,32 @@ namespace Miraren.TravellersCafe.Template
         {
             Miraren.CoreGameSettings settings = CoreGameSettings.GetSettings();
             SkyAssetPrefab.componentsByAsset["VFX_UnitUnlock"] = new[] { typeof(FollowObject) };
+            // The camp's and the sanctuary's staff run their buffs (Buff + name); the sanctuary's spawn at their first
+            // wander point there, where they wander (the gardener's extra loot drops beside its points).
+            string[] buffStaff = { "Attendant", "Icebreaker", "Gardener", "Godmother" };
             foreach (string staffId in settings.staffTemplateIds)
             {
                 if (UnitData.GetUnitById(staffId) == null)
                 {
-                    UnitData.Add(new StaffUnitData(staffId, 2f, null, settings.cafeRoomId, settings.cafeEntrancePlacementId));
+                    string name = staffId.Replace("StaffUnitData", "");
+                    UnitData.Add(new StaffUnitData(staffId, 2f, buffStaff.Contains(name) ? "Buff" + name : null, settings.cafeRoomId, settings.cafeEntrancePlacementId));
                 }
             }
+            RoomData sanctuary = RoomData.GetRoomByTemplateId(settings.sanctuaryRoomId);
+            string[][] wanderPoints = { new[] { "SanctuaryGardenerWander", "SanctuaryGardenerWander2", "SanctuaryGardenerWander3" }, new[] { "SanctuaryGodmotherWander1", "SanctuaryGodmotherWander2", "SanctuaryGodmotherWander3" } };
+            for (int i = 0; i < 3; i++)
+            {
+                sanctuary.placements.Add(new PlacementData(wanderPoints[0][i], PlacementType.Normal, new UnityEngine.Vector2(4f + 6f * i, 3f)));
+                sanctuary.placements.Add(new PlacementData("SanctuaryGardenerDrop" + (i + 1), PlacementType.Pay, new UnityEngine.Vector2(5f + 6f * i, 3f)));
+                sanctuary.placements.Add(new PlacementData(wanderPoints[1][i], PlacementType.Normal, new UnityEngine.Vector2(4f + 6f * i, 9f)));
+            }
+            foreach (string[] staffAndPoint in new[] { new[] { "GardenerStaffUnitData", wanderPoints[0][0] }, new[] { "GodmotherStaffUnitData", wanderPoints[1][0] } })
+            {
+                StaffUnitData staff = (StaffUnitData)UnitData.GetUnitById(staffAndPoint[0]);
+                staff.spawnRoomId = settings.sanctuaryRoomId;
+                staff.spawnPlacementId = staffAndPoint[1];
+            }
+            RoomData.GetRoomByTemplateId(settings.campRoomId).placements.Add(new PlacementData("CampAttendantPickup", PlacementType.Pay, new UnityEngine.Vector2(10f, 3f)));
             RoomData cafe = RoomData.GetRoomByTemplateId(settings.cafeRoomId);
             CafeCampfireDecorSlotData campfire = new CafeCampfireDecorSlotData(cafe.templateId) { decorTemplateIds = new[] { "CafeCampfireDecor" } };
             DecorSlotData.Add(campfire);
