@@ -297,7 +297,7 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_08_CropLevelUpDropsACrateForEachNewSlotAndPricesByLevel()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
                 GardenLogicContext context = StartGarden();
                 RoomTemplate.Register(new RoomTemplate
@@ -318,20 +318,23 @@ namespace LogicProject.Tests
                 }).ToArray();
                 List<long> crateSlots = new List<long>();
                 context.game.room.ModelEventItemDropped += data => crateSlots.Add(context.game.itemsManager.Get(data.itemInstanceId).chest.dropLvl);
-                CropAISubController crops = context.Ai.GetAISubController<CropAISubController>();
                 context.game.GrantLoot(LootChest.ChestGold(new IdleNum(1000000)));
 
-                crops.ConsumeCostAndUnlockCrop("CropA");
-                crops.ConsumeCostToLvlUpCrop("CropA");
+                // Nothing in the garden view raises the crop requests: their handlers take them.
+                ViewEventAIHandler.GetAndExecute(context, EventDataPool.instance.GetViewEventCropUnlockRequestedData("CropA"));
+                ViewEventAIHandler.GetAndExecute(context, EventDataPool.instance.GetViewEventCropLevelUpRequestedData("CropA"));
                 Assert.Equal(new long[] { 0, 2, 3 }, crateSlots);
                 Assert.All(context.game.itemsManager.items.Values, item => Assert.Equal(SpecType.CROP_SLOT, item.chest.specType));
 
-                crops.ConsumeCostToLvlUpCrop("CropA");
+                ViewEventAIHandler.GetAndExecute(context, EventDataPool.instance.GetViewEventCropLevelUpRequestedData("CropA"));
                 Assert.Equal(3, context.game.cropManager.GetCropSetById("CropA").lvl);
                 Assert.Equal(3, crateSlots.Count);
                 double expected = 100 * 1.5 * 1.5 * (double)CoreGameExt.GetCostDifficultyMul(context.game);
                 Assert.Equal(expected, (double)context.game.GetCropLvlUpCost("CropA").dropCount, 0);
+
+                context.View.ViewEventMamaBearRewardSelected(EventDataPool.instance.GetViewEventMamaBearRewardSelectedData(0, 0));
             });
+            Assert.Contains("[ViewEventMamaBearRewardSelectedAIHandler] ExecuteInternal: Selected 0", output);
         }
 
         [Fact]

@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.Core
         /// <summary>
         /// Each model event the garden game raises runs its AI handler and plays its view handler, and
         /// each view event the garden view raises runs its AI handler, where the dispatch tables list
-        /// the event's type.
+        /// the event's type (the garden's table first, then the shared view table of View.cs).
         /// </summary>
         void ConnectEvents()
         {
@@ -42,6 +42,10 @@ namespace Miraren.AdorableGarden.Core
             if (owner == context.View && GardenViewEventAIHandler.IsHandled(typeof(T)))
             {
                 onEvent = eventData => GardenViewEventAIHandler.GetAndExecute(context, eventData);
+            }
+            else if (owner == context.View && ViewEventAIHandler.IsHandled(typeof(T)))
+            {
+                onEvent = eventData => ViewEventAIHandler.GetAndExecute(context, eventData);
             }
             if (owner == context.Game && ModelEventGardenAIHandler.IsHandled(typeof(T)))
             {

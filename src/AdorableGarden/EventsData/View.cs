@@ -489,6 +489,14 @@ namespace Miraren.AdorableGarden.EventsData
             GetViewEventAIHandler(eventData).Execute(context, eventData);
         }
 
+        /// <summary>
+        /// Whether the table below lists the event data type.
+        /// </summary>
+        public static bool IsHandled(Type eventDataType)
+        {
+            return dataTypeToHandlerType.ContainsKey(eventDataType);
+        }
+
         public void Execute(AI.GameLogicContext context, EventData eventData)
         {
             // The use count is raised before ExecuteInternal and lowered after it returns,
