@@ -32,6 +32,8 @@ namespace LogicProject.Tests
         static CoreGameScene StartSanctuary()
         {
             CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
+            // A returning player, past the tutorials that a built cafe and its sanctuary would trigger.
+            TutorialAISubController.controllers.ForEach(tutorial => scene.game.tutorialManager.SetTutorialComplete(tutorial.GetTutorialId()));
             EngineLoop.RunFrame(0.1f);
             scene.game.UnlockRoom(CoreGameSettings.GetSettings().sanctuaryRoomId);
             for (int i = 0; i < 5; i++)
