@@ -68,16 +68,21 @@ namespace Miraren.UI.MetaUI
         /// <summary>
         /// Makes a closed overlay of this prefab under convertTransform (the overlay layer for null), active as its prefab
         /// is, so that what its Initialize starts runs; the caller opens it. pushPop and addingVariant are how the real prefab is stacked and dressed, which a blank one ignores.
-        /// The overlay is the prefab's own kind of T where its asset names one (SkyAssetPrefab.componentsByAsset).
+        /// The overlay is the prefab's own kind of T where its asset names one (SkyAssetPrefab.componentsByAsset), beside the
+        /// other components the asset names.
         /// </summary>
         public T CreateOverlay<T>(SkyAssetPrefab prefab, Transform convertTransform = null, bool pushPop = false, string addingVariant = null) where T : UIOverlay
         {
-            System.Type type = typeof(T);
-            if (prefab?.prefabAssetName != null && SkyAssetPrefab.componentsByAsset.TryGetValue(prefab.prefabAssetName, out System.Type[] named))
-            {
-                type = System.Array.Find(named, typeof(T).IsAssignableFrom) ?? type;
-            }
+            System.Type[] named = prefab?.prefabAssetName != null && SkyAssetPrefab.componentsByAsset.TryGetValue(prefab.prefabAssetName, out System.Type[] found) ? found : new System.Type[0];
+            System.Type type = System.Array.Find(named, typeof(T).IsAssignableFrom) ?? typeof(T);
             T overlay = (T)new GameObject(prefab?.prefabAssetName ?? typeof(T).Name).AddComponent(type);
+            foreach (System.Type other in named)
+            {
+                if (other != type)
+                {
+                    overlay.gameObject.AddComponent(other);
+                }
+            }
             overlay.transform.SetParent(convertTransform ?? MetaManager.MetaView.GetSubView<View.OverlaySubView>().transform, false);
             return overlay;
         }

@@ -408,7 +408,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void SH_44_ChestInfoShowsTimersHidesSingleCountsAndOpensGuestInfo()
+        public void SH_44_ChestInfoShowsTimersHidesSingleCountsAndOpensGuestInfoResourceTooltipsAndDecorInfo()
         {
             StartTests.Run(() =>
             {
@@ -431,6 +431,14 @@ namespace LogicProject.Tests
                 info.SetChest(scene.game, scene.view, new LootData.Chest(global::Miraren.TravellersCafe.SpecType.Cus_Guest, 1, "Rabbit01GuestUnitData"));
                 tooltip.button.onClick.Invoke();
                 Assert.NotNull(UIOverlayController.instance.GetOpenedOverlay<global::Miraren.TravellersCafe.View.GuestInfoView>());
+
+                // A resource's tap shows its tooltip on the cafe's tooltip layer; a decor's opens its info.
+                info.SetChest(scene.game, scene.view, new LootData.Chest(global::Miraren.TravellersCafe.SpecType.ACORN, 5));
+                tooltip.button.onClick.Invoke();
+                Assert.NotNull(scene.view.GetSubView<TooltipSubView>().CurTooltip);
+                info.SetChest(scene.game, scene.view, new LootData.Chest(global::Miraren.TravellersCafe.SpecType.Decor, 1, "CafeTable1Decor"));
+                tooltip.button.onClick.Invoke();
+                Assert.Equal("CafeTable1Decor", UIOverlayController.instance.GetFrontOverlay().GetComponent<global::Miraren.TravellersCafe.View.DecorInfo>().DecorTemplateId);
             });
         }
 

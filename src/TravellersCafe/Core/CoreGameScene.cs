@@ -8,6 +8,7 @@ using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.View.Tutorial;
 using Miraren.UI;
+using Miraren.UI.MetaUI;
 using Pathfinding;
 using UnityEngine;
 
@@ -40,6 +41,7 @@ namespace Miraren.TravellersCafe.Core
             view.uiParent.SetParent(view.transform, false);
             new GameObject("TutorialSubView").AddComponent<TutorialSubView>().transform.SetParent(view.uiParent, false);
             new GameObject("LootGainSubView").AddComponent<LootGainSubView>().transform.SetParent(view.uiParent, false);
+            new GameObject("TooltipSubView").AddComponent<TooltipSubView>().transform.SetParent(view.uiParent, false);
             AddHeadsUpDisplay();
             RoomsSubView roomsSubView = new GameObject("RoomsSubView").AddComponent<RoomsSubView>();
             roomsSubView.transform.SetParent(view.transform, false);

@@ -17,6 +17,7 @@ namespace Miraren.TravellersCafe.Template
             Miraren.CoreGameSettings settings = CoreGameSettings.GetSettings();
             SkyAssetPrefab.componentsByAsset["VFX_UnitUnlock"] = new[] { typeof(FollowObject) };
             SkyAssetPrefab.componentsByAsset["BubbleMouseCollectRewardsDialog"] = new[] { typeof(View.SpecialGuestBubbleMouseCollectRewardsDialog) };
+            SkyAssetPrefab.componentsByAsset["DecorPurchaseView_Tooltip"] = new[] { typeof(View.DecorInfo) };
             foreach (string staffId in settings.staffTemplateIds)
             {
                 if (UnitData.GetUnitById(staffId) == null)
