@@ -301,20 +301,33 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_37_AutoDigTakesTheSmallestOfPerkCookiesAndDigsLeft()
+        public void TC_37_TheLodgeTapOpensTheMapADigSpotTapDigsItAndAutoDigTakesTheSmallestOfPerkCookiesAndDigsLeft()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
             DecorData table = DecorData.GetDecorById("CafeTable1Decor");
             table.perks.Add(new LootData.Chest(SpecType.TreasureHuntAutoDigCount, 3));
             scene.game.partialPerkCache.Clear();
             scene.game.ModifyResourceCount(SpecType.Cookie, 10);
             scene.game.ModifyPlayStats(PlayStats.TreasureHuntDigCounts, 1, "EarlierMap");
-            scene.ai.GetSubController<TreasureHuntSubController>().GenerateTreasureHuntMap();
+            EngineLoop.RunFrame(0.1f);
+            SelectableObject lodge = scene.view.GetDecorSlotView(CoreGameSettings.GetSettings().campLodgeDecorSlotId).selectableObj;
+            lodge.OnPointerDown();
+            lodge.OnPointerUp();
+            for (int i = 0; i < 5; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            TreasureHuntOverlay overlay = Assert.IsType<TreasureHuntOverlay>(UIOverlayController.instance.GetFrontOverlay());
             TreasureHuntMap map = scene.game.treasureHuntManager.treasureHuntMap;
             Assert.Equal(3, TreasureHuntMapController.CalcAutoDigCount(scene.ai.context));
             TreasureHuntDigSpot spot = map.digSpots[0];
             spot.specType = SpecType.Gem;
-            TreasureHuntMapController.DigSpot(scene.ai.context, spot.instanceId);
+            overlay.mapView.digSpotViews.First(view => view.digSpot == spot).button.onClick.Invoke();
+            for (int i = 0; i < 30; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.NotNull(spot.digResult);
 
             Assert.Equal(2, TreasureHuntMapController.CalcAutoDigCount(scene.ai.context));
             EngineLoop.Reset();

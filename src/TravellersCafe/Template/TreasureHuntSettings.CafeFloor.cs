@@ -5,7 +5,7 @@ namespace Miraren.TravellersCafe.Template
         /// <summary>
         /// The look of a dig spot on a map, and what the tutorial's first dig always finds.
         /// </summary>
-        public SkyAssetPrefab digSpotPrefab;
+        public SkyAssetPrefab digSpotPrefab = new SkyAssetPrefab(AssetLoadType.AssetBundle, "treasurehunt/prefabs", "TreasureHuntDigSpot");
         public LootData.Chest tutorialFirstReward = LootData.Chest.ChestSkin("AccountantFrenchSkinData");
     }
 

@@ -20,7 +20,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A map's background art: its origin point and where decors go.
     /// </summary>
-    public class TreasureHuntBackgroundView : MonoBehaviour
+    public partial class TreasureHuntBackgroundView : MonoBehaviour
     {
         public Transform origin;
         public Transform decorParent;
@@ -49,7 +49,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A dig-count marker: its animator's "IsDug" shows whether that dig was used.
     /// </summary>
-    public class TreasureHuntDigStatusView : MonoBehaviour
+    public partial class TreasureHuntDigStatusView : MonoBehaviour
     {
         public Animator anim;
 

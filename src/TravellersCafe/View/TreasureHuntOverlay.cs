@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The treasure hunt: the map to dig on, auto dig and the bonus rewards.
     /// </summary>
-    public class TreasureHuntOverlay : UIOverlay
+    public partial class TreasureHuntOverlay : UIOverlay
     {
         public GameObject autoDigPanel;
         public Animation autoDigPanelAnim;
@@ -23,6 +23,7 @@ namespace Miraren.TravellersCafe.View
         public void Initialize(GameLogicContext context)
         {
             Context = context;
+            this.context = context;
             TreasureHuntOverlayController.Initialize(context, this);
         }
 
