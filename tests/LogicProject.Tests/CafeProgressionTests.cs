@@ -216,9 +216,9 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_30_ASetWithNoMatchingDecorIsReadyAtOnceAndAPartlyBuiltSetCountsItsUnlockedItems()
+        public void TC_30_ASetWithNoMatchingDecorIsReadyAtOnceAPartlyBuiltSetCountsItsUnlockedItemsAndTheHudButtonOpensTheSets()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
             CoreGameSettings settings = CoreGameSettings.GetSettings();
             string setId = scene.game.GetCurDecorSetByRoomId(settings.cafeRoomId);
             Assert.Equal("CafeStarterDecorSetTemplateData", setId);
@@ -249,6 +249,15 @@ namespace LogicProject.Tests
             Assert.Equal(farmDecorIds.Count, items.Length);
             Assert.Equal(3, items.Count(item => scene.game.IsDecorUnlocked(item.decorId)));
             Assert.False(scene.game.IsDecorSetReadyToBeClaimed(farmSetId));
+
+            // Back in the cafe (the sanctuary's guide leaves the player there), the HUD's decor set button opens the sets
+            // on the cafe's tab and its set.
+            EngineLoop.RunFrame(0.1f);
+            scene.game.SetCurRoomId(settings.cafeRoomId);
+            scene.view.GetSubView<HeadsUpDisplaySubView>().GetComponentInChildren<DecorSetButtonView>().button.onClick.Invoke();
+            DecorSetOverlay overlay = Assert.IsType<DecorSetOverlay>(UIOverlayController.instance.GetFrontOverlay());
+            Assert.Equal(settings.cafeRoomId, overlay.roomTemplateIds[overlay.CurTabIndex]);
+            Assert.Empty(overlay.GetComponentInChildren<DecorSetView>().DecorSetItems);
             EngineLoop.Reset();
         }
 

@@ -31,6 +31,7 @@ namespace Miraren.TravellersCafe.Template
             name = templateId;
             this.decorSlotId = decorSlotId;
             this.isForPlayer = isForPlayer;
+            decorSetPrefab = new SkyAssetPrefab(AssetLoadType.AssetBundle, "decorset/prefabs", templateId);
         }
 
         public static void Add(DecorData decor)

@@ -6,7 +6,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// One decor of a decor set as shown in the set's view.
     /// </summary>
-    public class DecorSetItemView : MonoBehaviour
+    public partial class DecorSetItemView : MonoBehaviour
     {
         /// <summary>
         /// Which way the drawing faces, the parts tinted while the decor is not built, and the built mark.

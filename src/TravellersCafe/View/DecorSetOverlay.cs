@@ -7,7 +7,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The decor sets: one tab a room, its set's view and the reward for completing it.
     /// </summary>
-    public class DecorSetOverlay : UIOverlay
+    public partial class DecorSetOverlay : UIOverlay
     {
         public UIAnchor anchorCompleteReward;
         public UIAnchor anchorDecorSetView;

@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A decor set: its decors at their places, the ones built shown, and the set's progress.
     /// </summary>
-    public class DecorSetView : MonoBehaviour
+    public partial class DecorSetView : MonoBehaviour
     {
         public PlacementPoint[] placementPoints;
         public TMP_Text setNameText;
