@@ -282,6 +282,7 @@ namespace LogicProject.Tests
             table.perks.Add(new LootData.Chest(SpecType.TreasureHuntAutoDigCount, 3));
             scene.game.partialPerkCache.Clear();
             scene.game.ModifyResourceCount(SpecType.Cookie, 10);
+            scene.game.ModifyResourceCount(SpecType.SPADE, 1);
             scene.game.ModifyPlayStats(PlayStats.TreasureHuntDigCounts, 1, "EarlierMap");
             scene.ai.GetSubController<TreasureHuntSubController>().GenerateTreasureHuntMap();
             TreasureHuntMap map = scene.game.treasureHuntManager.treasureHuntMap;
@@ -291,6 +292,8 @@ namespace LogicProject.Tests
             TreasureHuntMapController.DigSpot(scene.ai.context, spot.instanceId);
 
             Assert.Equal(2, TreasureHuntMapController.CalcAutoDigCount(scene.ai.context));
+            // The dig took the lodge's one spade.
+            Assert.Equal(0, scene.game.GetResourceCount(SpecType.SPADE));
             EngineLoop.Reset();
         }
 
