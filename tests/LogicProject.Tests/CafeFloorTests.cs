@@ -206,6 +206,14 @@ namespace LogicProject.Tests
             slot.SetCraftState(1);
             slot.SetCraftEndAt(ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds() + 125);
             Assert.Equal(3, sanctuary.GetInstantCraftGemCost(maker, 0));
+
+            // The choc maker's craft request, with its lollipop in the barn, takes the lollipop and starts the truffle.
+            string chocMaker = CoreGameSettings.GetSettings().sanctuaryMaker2DecorSlotId;
+            scene.game.ModifyBarnItemCount("LollipopCandyItemData", 1);
+            EngineLoop.RunFrame(0.3f);
+            scene.view.OnViewEventSanctuaryMakerQueueItemRequested(EventDataPool.instance.GetViewEventSanctuaryMakerQueueItemRequestedData(chocMaker, "TruffleChocItemData"));
+            Assert.Equal(0, scene.game.GetBarnItemCount("LollipopCandyItemData"));
+            Assert.Equal("TruffleChocItemData", Assert.IsType<DecorSlotStateCraft>(scene.game.GetDecorSlot(chocMaker).decorSlotState).craftSlots[0].craftItemId);
         }
 
         [Fact]
