@@ -72,13 +72,26 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_06_GuestDialogDataFoundByGuestId()
+        public void TC_06_AGuestServedAfterItsOrderTapIsUnlockedAndDialogDataFoundByGuestId()
         {
             GuestDialogData shark = GuestDialogData.GetDataByGuestId("SharkGuestUnitData");
             Assert.IsType<SharkGuestDialogData>(shark);
             Assert.NotEmpty(shark.GetUnlockDialogSequence().dialogSequence);
             Assert.Null(GuestDialogData.GetDataByGuestId("NoSuchGuestUnitData"));
             Assert.Null(GuestDialogData.GetDataByGuestId(null));
+
+            // A guest let in (once the first tick has found the tables) sits at a table and orders the cafe's dish; a tap on its order has it cooked and served, which unlocks it.
+            CoreGameScene scene = StartCafe();
+            TutorialAISubController.controllers.ForEach(c => scene.game.tutorialManager.SetTutorialComplete(c.GetTutorialId()));
+            scene.game.UnlockRecipe("PancakeRecipeData");
+            EngineLoop.RunFrame(0.1f);
+            scene.ai.CreateNewGuest("Beaver01GuestUnitData");
+            for (int i = 0; i < 600 && !scene.game.IsGuestUnlocked("Beaver01GuestUnitData"); i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+                System.Array.ForEach(scene.view.GetComponentsInChildren<UnitViewCompCafeOrderFood>(), order => order.orderFoodButton?.button.onClick.Invoke());
+            }
+            Assert.True(scene.game.IsGuestUnlocked("Beaver01GuestUnitData"));
         }
 
         [Fact]
