@@ -185,6 +185,7 @@ namespace LogicProject.Tests
             DecorData.Add(placeholder);
 
             Assert.True(DecorViewUtil.IsShowDecorInList(scene.game, "CafeTable1Decor"));
+            Assert.Equal(100, Assert.Single(DecorData.GetDecorById("CafeTable1Decor").GetCosts(scene.game)).dropCount.RoundToInt());
             Assert.False(DecorViewUtil.IsShowDecorInList(scene.game, upgrade.templateId));
             Assert.False(DecorViewUtil.IsShowDecorInList(scene.game, placeholder.templateId));
             Assert.False(DecorViewUtil.IsShowDecorInList(scene.game, "NoSuchDecor"));

@@ -110,7 +110,7 @@ namespace Miraren.TravellersCafe.Template
         }
 
         /// <summary>
-        /// A slot with one decor the player has built from the start.
+        /// A slot with one decor the player has built from the start (its build costs 100 acorns).
         /// </summary>
         internal static DecorSlotData AddSlot(RoomData room, string slotId, string decorId)
         {
@@ -118,7 +118,7 @@ namespace Miraren.TravellersCafe.Template
             slot.decorTemplateIds = new[] { decorId };
             DecorSlotData.Add(slot);
             room.decorSlotTemplateIds.Add(slotId);
-            DecorData.Add(new DecorData(decorId, slotId, true));
+            DecorData.Add(new DecorData(decorId, slotId, true) { costs = new[] { LootData.Chest.ChestAcorn(100) } });
             return slot;
         }
     }
