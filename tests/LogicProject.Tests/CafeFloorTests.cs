@@ -441,6 +441,13 @@ namespace LogicProject.Tests
         {
             CoreGameScene scene = StartCafe();
             GuestsManager guests = scene.game.guestsManager;
+            // From the start, a guest asked for comes in as the next of the initial list.
+            EngineLoop.RunFrame(0.1f);
+            int summoned = guests.numGuestsSummoned;
+            scene.ai.QueueGuest();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal(summoned + 1, guests.numGuestsSummoned);
+            Assert.NotNull(scene.game.GetUnitByTemplateId(CoreGameSettings.GetSettings().initialGuestList[summoned]));
             guests.numGuestsSummoned = CoreGameSettings.GetSettings().initialGuestList.Length;
             UnitData.Add(new LimitedTimeGuestUnitData("SailorRheaGuestUnitData", 2f, 5));
             // Four unlocked guests: n = 1.25, so one skipped 3 times weighs 0.1 + 1.25^3 - 1 = 1.053 and the others 0.1.
