@@ -294,6 +294,8 @@ namespace LogicProject.Tests
             }
             Assert.Equal(0, scene.game.GetAllBarnItemCount());
             Assert.Equal(CoreGameSettings.GetSettings().GetFairyShardsToUnlock(FairyUnitData.Rarity.Common), scene.game.CountFairyShards("YangFairyUnitData"));
+            // The hatch ceremony shows the shards on its page.
+            Assert.NotNull(global::Miraren.UI.MetaUI.UIOverlayController.instance.GetOpenedOverlay<UIChestOpeningView>().CurPage);
         }
 
         [Fact]
