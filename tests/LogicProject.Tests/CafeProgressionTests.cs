@@ -187,6 +187,7 @@ namespace LogicProject.Tests
             DecorData.Add(placeholder);
 
             Assert.True(DecorViewUtil.IsShowDecorInList(scene.game, "CafeTable1Decor"));
+            Assert.Equal(100, Assert.Single(DecorData.GetDecorById("CafeTable1Decor").GetCosts(scene.game)).dropCount.RoundToInt());
             Assert.False(DecorViewUtil.IsShowDecorInList(scene.game, upgrade.templateId));
             Assert.False(DecorViewUtil.IsShowDecorInList(scene.game, placeholder.templateId));
             Assert.False(DecorViewUtil.IsShowDecorInList(scene.game, "NoSuchDecor"));
@@ -317,6 +318,7 @@ namespace LogicProject.Tests
             table.perks.Add(new LootData.Chest(SpecType.TreasureHuntAutoDigCount, 3));
             scene.game.partialPerkCache.Clear();
             scene.game.ModifyResourceCount(SpecType.Cookie, 10);
+            scene.game.ModifyResourceCount(SpecType.SPADE, 1);
             scene.game.ModifyPlayStats(PlayStats.TreasureHuntDigCounts, 1, "EarlierMap");
             EngineLoop.RunFrame(0.1f);
             SelectableObject lodge = scene.view.GetDecorSlotView(CoreGameSettings.GetSettings().campLodgeDecorSlotId).selectableObj;
@@ -339,6 +341,8 @@ namespace LogicProject.Tests
             Assert.NotNull(spot.digResult);
 
             Assert.Equal(2, TreasureHuntMapController.CalcAutoDigCount(scene.ai.context));
+            // The dig took the lodge's one spade.
+            Assert.Equal(0, scene.game.GetResourceCount(SpecType.SPADE));
             EngineLoop.Reset();
         }
 
