@@ -18,8 +18,9 @@ namespace Miraren.TravellersCafe.Template
                 slot.decorTemplateIds = slot.decorTemplateIds.Append(slotName + "FarmDecorData").ToArray();
                 DecorData.Add(new DecorData(slotName + "FarmDecorData", slot.templateId, true));
             }
-            // The oven, whose hay oven the player builds once the bakery's tutorial has shown it.
+            // The oven, whose hay oven the player builds (free, as the tutorials' other builds) once the bakery's tutorial has shown it.
             DecorSlotData.GetDecorSlotByTemplateId(CoreGameSettings.GetSettings().bakeryOvenDecorSlotId).isUpgradeable = true;
+            DecorData.GetDecorById("BakeryOvenHayDecorData").costs = new LootData.Chest[0];
             // The menu a tap on the cafe's menu opens (the recipe tutorial's).
             DecorSlotData.GetDecorSlotByTemplateId("CafeMenuDecorSlotData").skyAssetPrefabs["menuOverlayPrefab"] = new SkyAssetPrefab(AssetLoadType.AssetBundle, "ui/prefabs", "CafeMenuView") { component = typeof(View.CafeMenuView) };
             // The guest the recipe tutorial brings in (the first the promote tutorial brings), who wants the recipe it teaches.
