@@ -226,6 +226,10 @@ namespace LogicProject.Tests
                 Assert.Equal(3, house.Game.storeManager.challengeHStoreData.reRollTimes);
                 Assert.Throws<UnityException>(() => drawView.OnRerollButtonClick());
 
+                // With no gems the buy is refused (the player is told), then with enough it goes through.
+                house.Game.ModifyResourceCount(SpecType.Gem, IdleNum.zero - house.Game.GetResourceCount(SpecType.Gem));
+                drawView.OnBuyButtonClick();
+                Assert.Equal(0, house.Game.GetChallengeGachaPurchaseCount());
                 house.Game.ModifyResourceCount(SpecType.Gem, new IdleNum(230));
                 drawView.OnBuyButtonClick();
                 Assert.Equal(1, house.Game.GetChallengeGachaPurchaseCount());
