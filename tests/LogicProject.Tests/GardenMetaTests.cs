@@ -308,14 +308,20 @@ namespace LogicProject.Tests
         {
             StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 Assert.NotNull(context.Ai.GetAISubController<SkipItPassGardenAISubController>());
                 Assert.Throws<UnityException>(() => SkipItPassGardenAISubControllerExt.ClaimNext(context));
 
+                // The store's offer popup shows first; once the player closes it, the pass's guide claims the day.
+                context.Game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
+                for (int i = 0; i < 300; i++)
+                    EngineLoop.RunFrame(1f / 30f);
                 Perk perk = context.Game.metaPerksManager.GetOrAddPerk(SkipItPassGardenAISubControllerExt.PERK_ID);
                 perk.lvl = 1;
                 long dayStart = global::Miraren.ServerTimeSubManager.startOfDayInLA.ToUnixTimeSeconds();
-                SkipItPassGardenAISubControllerExt.ClaimNext(context);
+                MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreOfferPopupView>().RequestClose();
+                for (int i = 0; i < 30; i++)
+                    EngineLoop.RunFrame(1f / 30f);
 
                 Assert.Equal(dayStart, perk.GetVar<long>(SkipItPassGardenAISubControllerExt.PERK_START_AT, 0));
                 Assert.Equal(9, SkipItPassGardenAISubControllerExt.GetClaimsLeft(context.Game));
