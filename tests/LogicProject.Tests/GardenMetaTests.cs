@@ -62,7 +62,8 @@ namespace LogicProject.Tests
                 Assert.Equal(today, manager.lastOpenDayStart);
                 Assert.Equal(0, manager.repairCharges);
 
-                // A break shows the streak screen: repairing wants gems the player lacks, starting over resets the streak.
+                // A break shows the streak screen: repairing wants gems the player lacks, starting over resets the streak
+                // (the screen shows it), continuing closes it.
                 ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.September2026DailyStreakFast;
                 try
                 {
@@ -74,8 +75,9 @@ namespace LogicProject.Tests
                     view.repairButton.onClick.Invoke();
                     Assert.True(view.IsOpen);
                     view.startOverButton.onClick.Invoke();
-                    Assert.False(view.IsOpen);
                     Assert.Equal(1, manager.curStreakDay);
+                    view.continueButton.onClick.Invoke();
+                    Assert.False(view.IsOpen);
                 }
                 finally
                 {

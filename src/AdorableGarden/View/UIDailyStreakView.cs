@@ -56,10 +56,16 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            ((GardenGame)game).ModelEventDailyStreakChanged += OnModelEventDailyStreakChanged;
             UIDailyStreakViewExt.Initialize(game, gameView, this);
         }
 
         public override void OnOpen() => UIDailyStreakViewExt.OnOpen(game, gameView, this);
+
+        /// <summary>
+        /// Closed, the screen no longer hears the streak's changes.
+        /// </summary>
+        public override void OnClose() => ((GardenGame)game).ModelEventDailyStreakChanged -= OnModelEventDailyStreakChanged;
 
         public void OnContinueButtonClick() => UIDailyStreakViewExt.OnContinueButtonClick(game, gameView, this);
 
