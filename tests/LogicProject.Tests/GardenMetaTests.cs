@@ -358,13 +358,14 @@ namespace LogicProject.Tests
                     data.boughtStepIndex = last;
                     Assert.Equal(-1, DecorSeriesOfferGardenAISubControllerExt.GetNextStepIndex(game));
 
-                    // The series' screen (the popup guide opens it) buys the free first step from its card.
+                    // The series' screen (the popup guide opens it) buys the free first step from its card and shows its chests.
                     data.boughtStepIndex = -1;
                     game.OpenDecorSeriesView(context.View);
                     DecorSeriesView view = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<DecorSeriesView>();
                     Assert.Equal(DecorSeriesBalance.StepCount, view.slots.Length);
                     view.slots[0].costButton.onClick();
                     Assert.Equal(0, data.boughtStepIndex);
+                    Assert.NotNull(MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChestOpeningView>());
                 }
                 finally
                 {

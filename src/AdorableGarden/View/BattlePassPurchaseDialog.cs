@@ -44,8 +44,14 @@ namespace Miraren.AdorableGarden.View
             this.game = game;
             this.gameView = gameView;
             BattlePassId = battlePassId;
+            game.ModelEventSkyStorePurchased += OnModelEventSkyStorePurchased;
             BattlePassPurchaseDialogExt.Initialize(game, gameView, this, battlePassId);
         }
+
+        /// <summary>
+        /// Closed, the dialog no longer hears the store's purchases.
+        /// </summary>
+        public override void OnClose() => game.ModelEventSkyStorePurchased -= OnModelEventSkyStorePurchased;
 
         public void OnUpdateFourFPS() => BattlePassPurchaseDialogExt.OnUpdateFourFPS(game, gameView, this);
 

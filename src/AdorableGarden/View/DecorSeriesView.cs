@@ -48,7 +48,18 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            game.ModelEventDecorSeriesChanged += OnModelEventDecorSeriesChanged;
+            game.ModelEventDecorSeriesPurchased += OnModelEventDecorSeriesPurchased;
             DecorSeriesViewExt.Initialize(game, gameView, this);
+        }
+
+        /// <summary>
+        /// Closed, the screen no longer hears the series' changes and purchases.
+        /// </summary>
+        public override void OnClose()
+        {
+            game.ModelEventDecorSeriesChanged -= OnModelEventDecorSeriesChanged;
+            game.ModelEventDecorSeriesPurchased -= OnModelEventDecorSeriesPurchased;
         }
 
         public void OnUnload() => DecorSeriesViewExt.OnUnload(game, gameView, this);
