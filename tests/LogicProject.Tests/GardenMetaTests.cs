@@ -63,7 +63,8 @@ namespace LogicProject.Tests
                 Assert.Equal(today, manager.lastOpenDayStart);
                 Assert.Equal(0, manager.repairCharges);
 
-                // A break shows the streak screen: repairing wants gems the player lacks, starting over resets the streak.
+                // A break shows the streak screen: repairing wants gems the player lacks, starting over resets the streak
+                // (the screen shows it), continuing closes it.
                 ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.September2026DailyStreakFast;
                 try
                 {
@@ -75,8 +76,9 @@ namespace LogicProject.Tests
                     view.repairButton.onClick.Invoke();
                     Assert.True(view.IsOpen);
                     view.startOverButton.onClick.Invoke();
-                    Assert.False(view.IsOpen);
                     Assert.Equal(1, manager.curStreakDay);
+                    view.continueButton.onClick.Invoke();
+                    Assert.False(view.IsOpen);
                 }
                 finally
                 {
@@ -309,14 +311,20 @@ namespace LogicProject.Tests
         {
             StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 Assert.NotNull(context.Ai.GetAISubController<SkipItPassGardenAISubController>());
                 Assert.Throws<UnityException>(() => SkipItPassGardenAISubControllerExt.ClaimNext(context));
 
+                // The store's offer popup shows first; once the player closes it, the pass's guide claims the day.
+                context.Game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
+                for (int i = 0; i < 300; i++)
+                    EngineLoop.RunFrame(1f / 30f);
                 Perk perk = context.Game.metaPerksManager.GetOrAddPerk(SkipItPassGardenAISubControllerExt.PERK_ID);
                 perk.lvl = 1;
                 long dayStart = global::Miraren.ServerTimeSubManager.startOfDayInLA.ToUnixTimeSeconds();
-                SkipItPassGardenAISubControllerExt.ClaimNext(context);
+                MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreOfferPopupView>().RequestClose();
+                for (int i = 0; i < 30; i++)
+                    EngineLoop.RunFrame(1f / 30f);
 
                 Assert.Equal(dayStart, perk.GetVar<long>(SkipItPassGardenAISubControllerExt.PERK_START_AT, 0));
                 Assert.Equal(9, SkipItPassGardenAISubControllerExt.GetClaimsLeft(context.Game));
@@ -347,13 +355,14 @@ namespace LogicProject.Tests
                     data.boughtStepIndex = last;
                     Assert.Equal(-1, DecorSeriesOfferGardenAISubControllerExt.GetNextStepIndex(game));
 
-                    // The series' screen (the popup guide opens it) buys the free first step from its card.
+                    // The series' screen (the popup guide opens it) buys the free first step from its card and shows its chests.
                     data.boughtStepIndex = -1;
                     game.OpenDecorSeriesView(context.View);
                     DecorSeriesView view = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<DecorSeriesView>();
                     Assert.Equal(DecorSeriesBalance.StepCount, view.slots.Length);
                     view.slots[0].costButton.onClick();
                     Assert.Equal(0, data.boughtStepIndex);
+                    Assert.NotNull(MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChestOpeningView>());
                 }
                 finally
                 {
