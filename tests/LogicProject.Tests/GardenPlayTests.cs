@@ -72,23 +72,37 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_03_AHoneyCarrierGoesToTheYardAndAGuestStaysAwake180Seconds()
+        public void AG_03_LittleBearsComeWanderNapAndWithHoneyInStockHarvestAndCarryItToTheYard()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
-                UnitTemplate.Register(new GuestUnitTemplate { templateId = "LittleBear001GuestUnitTemplate" });
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                GardenGame game = context.Game;
                 AIDispatchCoreGarden core = context.Ai.aiDispatchCore;
-                long carrierId = context.Ai.CreateNewGuest("LoungeFloorDef", "LittleBear001GuestUnitTemplate", LoungeFloorDef.GetExitPlacementId(), -1f, null);
-                Unit carrier = context.Game.GetUnit(carrierId);
-                Assert.Equal(180f, carrier.ai.awakeSecLeft);
-                carrier.SetUnitState(new UnitStateCarryHoney(new IdleNum(10)));
+                List<Unit> bears = game.floorManager.GetFloor("LoungeFloorDef").unitsManager.units.Values.Where(unit => unit.templateId == "LittleBear001GuestUnitTemplate").ToList();
+                Assert.Equal(3, bears.Count);
+                Assert.Equal(180f, bears[0].ai.awakeSecLeft);
+                Floor carrot = game.floorManager.GetFloor("Carrot001CropTemplate");
+                game.GrantLoot(LootChest.ChestGold(GardenGameExt.GetFloorUnlockCost(game.gardenTemplateId, carrot.floorId, game.gardenLvl)));
+                context.View.ViewEventFloorUnlockRequested(EventDataPool.instance.GetViewEventFloorUnlockRequestedData(carrot.floorId));
 
-                EngineLoop.RunFrame(0.1f);
-                Assert.Contains(carrierId, core.aiDispatchTransferToYard.unitIds);
-                Assert.DoesNotContain(carrierId, core.aiDispatchWander.unitIds);
-                Assert.DoesNotContain(carrierId, core.aiDispatchHarvestHoney.unitIds);
+                HashSet<string> seen = new HashSet<string>();
+                for (int frame = 0; frame < 3000; frame++)
+                {
+                    if (frame == 2000)
+                    {
+                        Assert.Equal(new[] { "AIDispatchHibernate", "AIDispatchWander" }, seen.OrderBy(name => name));
+                        game.GrantLoot(LootChest.ChestHoney(new IdleNum(1000)));
+                    }
+                    EngineLoop.RunFrame(0.1f);
+                    foreach (AIDispatch dispatch in new AIDispatch[] { core.aiDispatchWander, core.aiDispatchHarvestHoney, core.aiDispatchTransferToYard }.Concat(core.aiDispatchHibernates))
+                        if (dispatch.unitIds.Any(id => game.GetUnit(id)?.templateId == "LittleBear001GuestUnitTemplate"))
+                            seen.Add(dispatch.GetType().Name);
+                }
+                Assert.Equal(new[] { "AIDispatchHarvestHoney", "AIDispatchHibernate", "AIDispatchTransferToYard", "AIDispatchWander" }, seen.OrderBy(name => name));
+                Assert.Equal(3, CoreGameExt.CountGuests(game));
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

@@ -37,6 +37,7 @@ namespace Miraren.AdorableGarden.AI
 		public static void OnUpdateFourFPS(BearAISubController subController, LogicContext context, float deltaTime)
 		{
 			OnUpdateFourFPS_GrantMamaBearHoney(context as GardenLogicContext, deltaTime);
+			EnsureBearSpawn(subController, context as GardenLogicContext, false);
 		}
 
 		/// <summary>
@@ -173,8 +174,18 @@ namespace Miraren.AdorableGarden.AI
 			return baseBearRate * chapterBonus * floorBonus;
 		}
 
+		/// <summary>
+		/// Brings the lounge's little bears until as many as it holds are in the garden: at the start
+		/// on the lounge's sleep spots, later through the exit.
+		/// </summary>
 		public static void EnsureBearSpawn(BearAISubController subController, GardenLogicContext context, bool isSpawnInLounge)
 		{
+			LoungeFloorDef loungeFloorDef = GardenTemplate.GetGardenTemplateById(context.Game.gardenTemplateId).loungeFloorDef;
+			for (int numBears = CoreGameExt.CountGuests(context.Game); numBears < loungeFloorDef.maxLittleBears; numBears++)
+			{
+				string spawnPlacementId = isSpawnInLounge ? LoungeFloorDef.GetHibernatePlacementId(numBears) : LoungeFloorDef.GetExitPlacementId();
+				context.Ai.CreateNewGuest("LoungeFloorDef", loungeFloorDef.littleBearId, spawnPlacementId, -1f, null);
+			}
 		}
 	}
 }

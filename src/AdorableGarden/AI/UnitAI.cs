@@ -24,10 +24,11 @@ namespace Miraren.AdorableGarden.AI
 
         /// <summary>
         /// Runs the first action not yet completed: a dispatcher may queue several (find a path,
-        /// move, face, wait) and they run one after another.
+        /// move, face, wait) and they run one after another. The unit's awake time runs down.
         /// </summary>
         public void OnUpdate(LogicContext context, float deltaTime, Unit unit)
         {
+            awakeSecLeft -= deltaTime;
             aiActions.Find(aiAction => !aiAction.isCompleted)?.OnUpdate(context, deltaTime, unit);
         }
 

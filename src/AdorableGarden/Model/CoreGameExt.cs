@@ -5,6 +5,7 @@ using Miraren.Util;
 using Miraren.Util.Config;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Miraren.AdorableGarden.Model
@@ -533,7 +534,9 @@ namespace Miraren.AdorableGarden.Model
         public static int CountGuests(CoreGame game)
         {
             int ret = 0;
-            foreach (KeyValuePair<long, Unit> u in game.unitsManager.units)
+            // The garden keeps its units on its floors.
+            IEnumerable<KeyValuePair<long, Unit>> units = game is GardenGame garden ? garden.floorManager.floors.Values.SelectMany(floor => floor.unitsManager.units) : game.unitsManager.units;
+            foreach (KeyValuePair<long, Unit> u in units)
             {
                 UnitTemplate tmpl = UnitTemplate.GetUnitById(u.Value.templateId);
                 if (tmpl is BearGuestUnitTemplate)

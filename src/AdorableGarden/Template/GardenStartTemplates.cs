@@ -2,7 +2,7 @@ namespace Miraren.AdorableGarden.Template
 {
     /// <summary>
     /// The garden the start plays: a lounge with two crop floors above it, each floor with its coin
-    /// box (the carrot floor with one harvest-speed perk), the common, rare and epic gardeners a floor is offered, Mama Bear, the investor, the two
+    /// box (the carrot floor with one harvest-speed perk), the common, rare and epic gardeners a floor is offered, Mama Bear and three little bears, the investor, the two
     /// boost guests, the decor-shop keeper, the dropped gold coin and the avatars.
     /// </summary>
     public static class GardenStartTemplates
@@ -16,7 +16,7 @@ namespace Miraren.AdorableGarden.Template
                 templateId = GARDEN_TEMPLATE_ID,
                 roomPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/rooms/prefabs", "Garden001Room"),
                 planterPrefabs = new[] { new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/shared/prefabs", "Planter01"), new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/shared/prefabs", "Planter02") },
-                loungeFloorDef = new LoungeFloorDef { floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "LoungeFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "MamaBearItemBox", specType = Loot.SpecType.Coin, startCapacity = 30 } },
+                loungeFloorDef = new LoungeFloorDef { floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "LoungeFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "MamaBearItemBox", specType = Loot.SpecType.Coin, startCapacity = 30 }, littleBearId = "LittleBear001GuestUnitTemplate", maxLittleBears = 3 },
                 cropFloorDefs = new[]
                 {
                     new CropFloorDef { defId = "Carrot001CropTemplate", floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "CropFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "Carrot001CropTemplateItemBox", specType = Loot.SpecType.Coin, startCapacity = 10 },
@@ -35,6 +35,7 @@ namespace Miraren.AdorableGarden.Template
             UnitTemplate.Register(new RareStaffUnitTemplate { templateId = "Gardener004StaffUnitTemplate", category = StaffCategory.Worker });
             UnitTemplate.Register(new EpicStaffUnitTemplate { templateId = "Gardener005StaffUnitTemplate", category = StaffCategory.Worker });
             UnitTemplate.Register(new GuestUnitTemplate { templateId = "MamaBear001GuestUnitTemplate" });
+            UnitTemplate.Register(new BearGuestUnitTemplate { templateId = "LittleBear001GuestUnitTemplate" });
             UnitTemplate.Register(new InvestorUnitTemplate { templateId = "Investor001UnitTemplate" });
             UnitTemplate.Register(new BoostUnitTemplate { templateId = "MvSpdBoostUnitTemplate" });
             UnitTemplate.Register(new BoostUnitTemplate { templateId = "HarvestSpdBoostUnitTemplate" });

@@ -173,6 +173,11 @@ namespace Miraren.AdorableGarden.Template
     {
         public PerkDef[] perkDefsMvSpd = new PerkDef[0];
         public PerkDef[] perkDefMaxCoins = new PerkDef[0];
+        /// <summary>
+        /// The little bear that visits the garden, and how many visit at once.
+        /// </summary>
+        public string littleBearId;
+        public int maxLittleBears;
 
         public override PerkDef[] GetAllPerkDefs() => Concat(perkDefsMvSpd, perkDefMaxCoins);
 
