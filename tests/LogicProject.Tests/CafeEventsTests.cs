@@ -40,7 +40,7 @@ namespace LogicProject.Tests
                 EngineLoop.Reset();
                 SetTime(new System.DateTimeOffset(year, month, day, 0, 0, 0, System.TimeSpan.Zero));
                 new GameObject("MetaManager").AddComponent<MetaManager>();
-                scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+                scene = StartTests.StartBuiltCafe();
                 stars = new LootData.Chest(SpecType.Star, starCount);
                 DecorData.GetDecorById("CafeTable1Decor").perks.Add(stars);
                 scene.game.partialPerkCache.Clear();
@@ -412,7 +412,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_53_ALanternGuestsDishPaymentBuriesLanternsAndWithTwoChargesLeftWaitsEightToTenMinutes()
+        public void TC_53_ALanternGuestsDishPaymentBuriesLanternsTheirTapsPayAndWithTwoChargesLeftWaitsEightToTenMinutes()
         {
             using CafeAt cafe = new CafeAt(2026, 1, 20, 600);
             Item[] lanterns = GuestPaysAtTable(cafe, "TimeLimitedLanternGuestUnitData", Item.ItemProperty.RECIPE, "BuriedLantern");
@@ -421,6 +421,20 @@ namespace LogicProject.Tests
             BuffLanterns buff = (BuffLanterns)BuffLibrary.GetBuffById("BuffLanterns");
             Assert.Equal(2, buff.RefreshAndGetVisitCharges(cafe.scene.game));
             Assert.InRange(buff.GetCDUntil(cafe.scene.game) - global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds(), 480, 600);
+
+            // Each lantern tapped pays its tokens; a special one's overlay is accepted, and the cafe's locks are let go.
+            CoreGame game = cafe.scene.game;
+            game.ModifyResourceCount(SpecType.GEMS, 60 * lanterns.Length);
+            long tokens = game.liveEventManager.GetTokenCount(SpecType.LiveEventTokenLantern);
+            foreach (Item lantern in lanterns)
+            {
+                cafe.scene.view.GetComponentsInChildren<ItemView>().First(view => view.item == lantern).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                (UIOverlayController.instance.GetFrontOverlay() as global::Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern.LiveEventLanternCollectOverlay)?.acceptButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.True(game.liveEventManager.GetTokenCount(SpecType.LiveEventTokenLantern) > tokens);
+            Assert.False(cafe.scene.ai.tutorialAI.IsHaveTutorialLockByType("SkyLiveEventLanternGachaController.HandlePickedUpLantern"));
         }
 
         [Fact]
@@ -546,7 +560,7 @@ namespace LogicProject.Tests
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            CoreGameScene scene = StartTests.StartBuiltCafe();
             TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
             UnityEngine.UI.Button button = new GameObject("Target").AddComponent<UnityEngine.UI.Button>();
             bool done = false;
@@ -585,7 +599,26 @@ namespace LogicProject.Tests
         }
     
         [Fact]
-        public void TC_68_Music02MovesOnByCoinFlipAtLoopTwoAndAlwaysAtLoopThree()
+        public void TC_68_TheCafesMusic02PlaysTwoOrThreeTimesThenTheIntro()
+        {
+            EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            EngineLoop.RunFrame(1f / 30f);
+            System.Collections.Generic.List<(string song, int secs)> played = SharedMiscTests.PlayMusic(1000);
+            int[] music02 = played.Where(run => run.song == "Music_02").Select(run => run.secs).ToArray();
+            // The last may be cut off by the end of the run.
+            Assert.True(music02.Length >= 2);
+            Assert.All(music02.Take(music02.Length - 1), secs => Assert.Contains(secs, new[] { 120, 180 }));
+            for (int i = 0; i + 1 < played.Count; i++)
+            {
+                Assert.Equal(played[i].song == "Music_02", played[i + 1].song == "Music_01_Intro");
+            }
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void Music02MovesOnByCoinFlipAtLoopTwoAndAlwaysAtLoopThree()
         {
             EngineLoop.Reset();
             MasterAudio.MusicPlaylists.Clear();
@@ -644,13 +677,14 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
-        /// Taps the tutorial's full-figure speech bubble once for each message, once it shows the speaker's.
+        /// Taps the tutorial's full-figure speech bubble once for each message, once it shows the speaker's (waiting up to
+        /// 15 s, a dish's cooking).
         /// </summary>
         static void TapSpeechBubble(TutorialSubView tutorialView, params string[] speakers)
         {
             foreach (string speaker in speakers)
             {
-                for (int i = 0; i < 60 && !(tutorialView.fullSpeechBubble.isDisplayed && tutorialView.fullSpeechBubble.SpeakerTemplateId == speaker); i++)
+                for (int i = 0; i < 900 && !(tutorialView.fullSpeechBubble.isDisplayed && tutorialView.fullSpeechBubble.SpeakerTemplateId == speaker); i++)
                 {
                     EngineLoop.RunFrame(0.1f);
                 }
@@ -660,8 +694,11 @@ namespace LogicProject.Tests
             }
         }
 
-        [Fact]
-        public void TC_71_FromTheStartTheChainBuildsTableAndMenuPromotesThenUseOliverSetsThePromoterDancing()
+        /// <summary>
+        /// Starts a new player's cafe and taps what each tutorial points at, from the intro to the farm truck's tutorial
+        /// (the last basic one).
+        /// </summary>
+        static CoreGameScene TapThroughTheBasicTutorials()
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<MetaManager>();
@@ -695,12 +732,19 @@ namespace LogicProject.Tests
             TapTutorialTarget(() => purchaseView.buyButton);
             Assert.Equal("CafeTable2FarmDecorData", scene.game.GetDecorSlot("CafeTable2DecorSlotData").curDecorId);
 
-            // The start builds every table, so the guest sits at the first and the tutorial waits on the second: it is
-            // stopped and the chain stepped on. BuildMenu builds the farm menu the same way, and Promote has the promote
-            // button tapped twice.
-            scene.view.StopCoroutine(scene.ai.tutorialAI.tutorialCoroutine);
-            scene.ai.tutorialAI.tutorialCoroutine = null;
-            TutorialAISubController.controllers.Find(c => c.GetTutorialId() == "FirstGuest").OnDone(scene.ai.context);
+            // The guest sits at the new table; its order is taken, and once it has eaten, its acorn is picked up.
+            for (int i = 0; i < 100 && scene.game.GetDecorSlot("CafeTable2DecorSlotData").childUnitId <= 0; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            string guestId = scene.game.GetUnitByInstanceId(scene.game.GetDecorSlot("CafeTable2DecorSlotData").childUnitId).GetInstanceId();
+            TapTutorialTarget(() => scene.view.GetUnitView(guestId).GetSelectButton());
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetItemView(scene.game.itemsManager.GetItemsByGroupId("CafeTablePickup1-ACORN")[0].GetInstanceId()).GetSelectButton());
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("FirstGuest"));
+
+            // BuildMenu builds the farm menu the same way, and Promote has the promote button tapped twice.
             Assert.Equal("BuildMenu", scene.game.tutorialManager.curTutorial);
             TapSpeechBubble(tutorialView, "ChefStaffUnitData");
             TapTutorialTarget(() => scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button);
@@ -716,8 +760,9 @@ namespace LogicProject.Tests
             // The recipe tutorial: its guest orders, a tap on the menu decor opens the menu, the recipe's cell its view, whose
             // learn button unlocks it (its ceremony tapped away); the menu is closed and the guest served.
             TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData");
-            TapTutorialTarget(() => scene.view.GetDecorSlotView("CafeMenuDecorSlotData").selectableObj);
             string recipeId = global::Miraren.CoreGameSettings.GetSettings().angryGuestTutorialRecipe;
+            Assert.Equal(recipeId, Assert.IsType<UnitStateOrderingFood>(scene.game.GetUnitByTemplateId("DownKittyGuestUnitData").unitState).recipeId);
+            TapTutorialTarget(() => scene.view.GetDecorSlotView("CafeMenuDecorSlotData").selectableObj);
             TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as CafeMenuView)?.ScrollTo(recipeId)?.button);
             TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as CafeMenuRecipeView)?.learnButton);
             Assert.True(scene.game.IsRecipeUnlocked(recipeId));
@@ -735,6 +780,102 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.IsType<UnitStatePromoterDance>(promoter.unit.unitState);
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("UseOliver"));
+
+            // The table guide's hand leads to the third table; then the player builds the farm truck, whose tutorial has its
+            // tips claimed and ends the basic tutorials.
+            TapTutorialTarget(() => scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("CafeTable3DecorSlotData")?.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorPurchaseView)?.buyButton);
+            Assert.Equal("CafeTable3FarmDecorData", scene.game.GetDecorSlot("CafeTable3DecorSlotData").curDecorId);
+            EngineLoop.RunFrame(0.1f);
+            scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay()).ScrollTo("CafeTruckDecorSlotData").button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            purchaseView = Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay());
+            purchaseView.SelectDecor("CafeTruckFarmDecorData");
+            purchaseView.buyButton.onClick.Invoke();
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetDecorSlotView("CafeTruckDecorSlotData").selectableObj);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as CafeTipsClaimView)?.claimWithAdsButton);
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData");
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("FirstClaimTruck"));
+            Assert.False(TutorialSubViewController.IsInputLocked());
+            return scene;
+        }
+
+        [Fact]
+        public void TC_71_ANewPlayerTapsThroughTheChainToUseOliverAndTheTruckEndsTheBasicTutorials()
+        {
+            TapThroughTheBasicTutorials();
+            Assert.True(MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerDataSubManager>().GetDbPlayerData().playerDataManager.IsBasicTutorialDone());
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_72_ThePlayerUnlocksTheBakeryBuildsTheHayOvenItsTutorialShowsAndBakesTheFirstBreads()
+        {
+            CoreGameScene scene = TapThroughTheBasicTutorials();
+            TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
+            RoomsSubView rooms = scene.view.GetSubView<RoomsSubView>();
+            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.RIGHT);
+            EngineLoop.RunFrame(0.1f);
+            rooms.GetRoomViewByTemplateId("BakeryRoomData").roomLockView.unlockButton.onClick.Invoke();
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData", "ChefStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("BakeryOvenDecorSlotData")?.button);
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "PromoterStaffUnitData", "PromoterStaffUnitData", "ChefStaffUnitData");
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("ShowOven"));
+
+            // The player builds the hay oven; the bake tutorial has three breads baked, tapped and stored.
+            scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay()).ScrollTo("BakeryOvenDecorSlotData").button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            DecorPurchaseView purchaseView = Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay());
+            purchaseView.SelectDecor("BakeryOvenHayDecorData");
+            purchaseView.buyButton.onClick.Invoke();
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData", "PromoterStaffUnitData", "ChefStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetDecorSlotView("BakeryOvenDecorSlotData").selectableObj);
+            BakeryBakeBreadView oven = Assert.IsType<BakeryBakeBreadView>(UIOverlayController.instance.GetFrontOverlay());
+            for (int i = 0; i < 3; i++)
+            {
+                // The player taps once the stored bread has flown into storage.
+                EngineLoop.RunFrame(1f);
+                TapTutorialTarget(() => oven.bakeButton.gameObject.activeSelf ? oven.bakeButton : null);
+                while (oven.tapButton.gameObject.activeSelf)
+                {
+                    TapTutorialTarget(() => oven.tapButton);
+                }
+                TapTutorialTarget(() => oven.collectBreadButton.gameObject.activeSelf ? oven.collectBreadButton : null);
+            }
+            TapTutorialTarget(() => oven.closeButton);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("OvenBakeBread"));
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_74_ThePlayerUnlocksTheSanctuaryAndItsTutorialHasTheFirstHatcheryBuilt()
+        {
+            CoreGameScene scene = TapThroughTheBasicTutorials();
+            global::Miraren.CoreGameSettings settings = global::Miraren.CoreGameSettings.GetSettings();
+            RoomsSubView rooms = scene.view.GetSubView<RoomsSubView>();
+            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.RIGHT);
+            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.RIGHT);
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal(settings.sanctuaryRoomId, scene.game.CurRoomId);
+            rooms.GetRoomViewByTemplateId(settings.sanctuaryRoomId).roomLockView.unlockButton.onClick.Invoke();
+            Assert.True(scene.game.IsRoomUnlocked(settings.sanctuaryRoomId));
+            TapSpeechBubble(scene.view.GetSubView<TutorialSubView>(), "GodmotherStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData", "ChefStaffUnitData",
+                "GodmotherStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData", "ChefStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("SanctuaryHatchery1DecorSlotData")?.button);
+            TapSpeechBubble(scene.view.GetSubView<TutorialSubView>(), "GodmotherStaffUnitData");
+            Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay()).buyButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal("SanctuaryHatchery1FarmDecorData", scene.game.GetDecorSlot(settings.sanctuaryHatchery1DecorSlotId).curDecorId);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("UnlockSanctuary"));
             EngineLoop.Reset();
         }
 
@@ -743,7 +884,7 @@ namespace LogicProject.Tests
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<MetaManager>();
-            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            CoreGameScene scene = StartTests.StartBuiltCafe();
             CoreGame game = scene.game;
             long start = game.GetResourceCount(global::Miraren.TravellersCafe.SpecType.ACORNS);
             game.GrantLoot(LootData.Chest.ChestAcorn(30));
@@ -763,7 +904,7 @@ namespace LogicProject.Tests
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<MetaManager>();
-            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            CoreGameScene scene = StartTests.StartBuiltCafe();
             System.TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
             try
             {

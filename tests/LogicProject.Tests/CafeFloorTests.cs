@@ -9,6 +9,7 @@ using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
+using Miraren.UI.MetaUI;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -22,7 +23,37 @@ namespace LogicProject.Tests
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            return new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            return StartTests.StartBuiltCafe();
+        }
+
+        /// <summary>
+        /// The start after the tutorials with the sanctuary bought, its first frames run.
+        /// </summary>
+        static CoreGameScene StartSanctuary()
+        {
+            CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
+            EngineLoop.RunFrame(0.1f);
+            scene.game.UnlockRoom(CoreGameSettings.GetSettings().sanctuaryRoomId);
+            for (int i = 0; i < 5; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            return scene;
+        }
+
+        /// <summary>
+        /// The player's tap on a decor; returns the screen it opens.
+        /// </summary>
+        static T TapDecor<T>(CoreGameScene scene, string decorSlotId) where T : UIOverlay
+        {
+            SelectableObject target = scene.view.GetDecorSlotView(decorSlotId).selectableObj;
+            target.OnPointerDown();
+            target.OnPointerUp();
+            for (int i = 0; i < 5; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            return Assert.IsType<T>(UIOverlayController.instance.GetFrontOverlay());
         }
 
         static AIUnit AddGuest(CoreGameScene scene)
@@ -82,12 +113,24 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_07_BathPaysWholeFlourAndKeepsTheRest()
+        public void TC_07_KioskPaysItsAcornsAndBathPaysWholeFlourAndKeepsTheRest()
         {
             CoreGameScene scene = StartCafe();
+            // A guest the routing sends to a kiosk (free once the first tick has found its slot) uses it and pays its five acorns.
+            EngineLoop.RunFrame(0.1f);
+            AIUnit kioskGuest = scene.ai.GetAIUnit(scene.ai.CreateNewGuest("Rabbit01GuestUnitData", AIDispatchCoreGame.ID_ANY_KIOSK, CoreGameSettings.GetSettings().bakeryRoomId, "BakeryKiosk1Idle", true));
+            for (int i = 0; i < 600 && kioskGuest.GetAIActionIndexByType<AIActionPay>() < 0; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            var kioskPay = (AIActionPay)kioskGuest.GetAIActionByIndex(kioskGuest.GetAIActionIndexByType<AIActionPay>());
+            Assert.Equal(SpecType.ACORN, kioskPay.rewards[0].specType);
+            Assert.Equal(5, kioskPay.rewards[0].dropCount.RoundToInt());
+
             string campId = CoreGameSettings.GetSettings().campRoomId;
             DecorSlot bath = scene.game.GetDecorSlot("CampBathDecorSlotData");
-            bath.SetDataStoreValue("AIDispatchPassiveUseFlour", new SkyNum(2.7));
+            // 2.2 stored and the bath's half a flour a use make 2.7.
+            bath.SetDataStoreValue("AIDispatchPassiveUseFlour", new SkyNum(2.2));
             var use = new AIDispatchPassiveUse("BathUse", null, bath.templateId, true, typeof(UnitStateUsingBath), typeof(UnitViewCompCampBath));
             Unit unit = scene.game.CreateUnit("Rabbit01GuestUnitData");
             scene.game.GetRoomByTemplateId(campId).UnitEnterRoom(unit, "CampBathPay");
@@ -116,14 +159,21 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_17_StaffButtonLockedBelowStarsAndAutoUnlockSpawnsWithNoDialog()
+        public void TC_17_StaffButtonLockedBelowStarsOpensTheStaffListAndAutoUnlockSpawnsWithNoDialog()
         {
-            CoreGameScene scene = StartCafe();
-            StaffManageButtonView button = new GameObject("StaffManageButtonView").AddComponent<StaffManageButtonView>();
-            button.lockedIcon = new GameObject("LockedIcon");
-            button.Initialize(scene.game, scene.view);
-            Assert.True(scene.game.CountPerkValue(SpecType.StarPoint).RoundToInt() < CoreGameSettings.GetSettings().staffButtonUnlockStarLvl);
+            CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
+            StaffManageButtonView button = scene.view.GetSubView<HeadsUpDisplaySubView>().staffManageButton;
             Assert.True(button.lockedIcon.activeSelf);
+            button.button.onClick.Invoke();
+            Assert.Null(UIOverlayController.instance.GetFrontOverlay());
+
+            CafeStoreHudTests.AddPerk(scene, SpecType.StarPoint, CoreGameSettings.GetSettings().staffButtonUnlockStarLvl);
+            EngineLoop.RunFrame(0.3f);
+            Assert.False(button.lockedIcon.activeSelf);
+            button.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            StaffManageView staffList = Assert.IsType<StaffManageView>(UIOverlayController.instance.GetFrontOverlay());
+            Assert.NotNull(staffList.ScrollTo(CoreGameSettings.GetSettings().staffTemplateIds[0]));
 
             scene.game.UnlockStaff("ChefStaffUnitData");
             EngineLoop.RunFrame(0.1f);
@@ -184,13 +234,19 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_13_CraftSpeedUpCostsOneGemPerStartedFiftySeconds()
+        public void TC_13_TheCraftTapWithIngredientsMissingOpensTheirRefillAndASpeedUpCostsOneGemPerStartedFiftySeconds()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = StartSanctuary();
             var sanctuary = scene.ai.GetSubController<SanctuaryAISubController>();
             string maker = CoreGameSettings.GetSettings().sanctuaryMaker1DecorSlotId;
+            CandyItemMenuOverlay menu = TapDecor<CandyItemMenuOverlay>(scene, maker);
+            menu.craftButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<SanctuaryMissingIngredientsDialog>(UIOverlayController.instance.GetFrontOverlay());
             CraftSlot slot = sanctuary.GetCandyMakerCraftSlots()[0];
-            slot.SetCraftItemId("LollipopCandyItemData");
+            Assert.Null(slot.craftItemId);
+
+            slot.SetCraftItemId(menu.SelectedItemId);
             slot.SetCraftState(1);
             slot.SetCraftEndAt(ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds() + 125);
             Assert.Equal(3, sanctuary.GetInstantCraftGemCost(maker, 0));
@@ -208,12 +264,21 @@ namespace LogicProject.Tests
             MissingItemResult result = SanctuaryAISubControllerExtension.GetMissingIngredientsAndRefillCost(scene.game, cost, CoreGameSettings.GetSettings().sanctuaryMaker1DecorSlotId);
             Assert.Empty(result.missingItems);
             Assert.Equal(0, result.refillCost.dropCount.RoundToInt());
+
+            // The refill dialog's tap buys a truffle's missing lollipop into the barn for its gems.
+            string chocMaker = CoreGameSettings.GetSettings().sanctuaryMaker2DecorSlotId;
+            var truffleCost = ((CraftItemData)ItemData.GetItemById("TruffleChocItemData")).cost;
+            long refillGems = SanctuaryAISubControllerExtension.GetMissingIngredientsAndRefillCost(scene.game, truffleCost, chocMaker).refillCost.dropCount.RoundToLong();
+            scene.game.ModifyResourceCount(SpecType.GEMS, refillGems);
+            scene.view.OnViewEventSanctuaryRefillIngredientsRequested(EventDataPool.instance.GetViewEventSanctuaryRefillIngredientsRequestedData(truffleCost, chocMaker));
+            Assert.Equal(1, scene.game.GetBarnItemCount("LollipopCandyItemData"));
+            Assert.Equal(0, scene.game.GetResourceCount(SpecType.GEMS));
         }
 
         [Fact]
         public void TC_15_ThreeItemsAtFiveSellForFifteenAndBadCountsAreRejected()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = StartSanctuary();
             scene.game.ModifyBarnItemCount("CloverGrowItemData", 3);
             long acorns = scene.game.GetResourceCount(SpecType.ACORN);
             EventDataPool pool = EventDataPool.instance;
@@ -222,7 +287,11 @@ namespace LogicProject.Tests
             scene.view.OnViewEventSanctuaryBarnSellItemRequested(pool.GetViewEventSanctuaryBarnSellItemRequestedData("CloverGrowItemData", 4));
             Assert.Equal(3, scene.game.GetBarnItemCount("CloverGrowItemData"));
 
-            scene.view.OnViewEventSanctuaryBarnSellItemRequested(pool.GetViewEventSanctuaryBarnSellItemRequestedData("CloverGrowItemData", 3));
+            BarnItemManageOverlay barn = TapDecor<BarnItemManageOverlay>(scene, CoreGameSettings.GetSettings().sanctuaryBarnDecorSlotId);
+            barn.GetComponentInChildren<BarnItemMenuCellView>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            barn.itemSellView.plusButton.onClick.Invoke();
+            barn.itemSellView.plusButton.onClick.Invoke();
+            barn.itemSellView.uiSellPrice.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.Equal(0, scene.game.GetBarnItemCount("CloverGrowItemData"));
             for (int i = 0; i < 100; i++)
             {
@@ -232,20 +301,55 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_16_EggRarityQueueIsFourBundlesWithOneRareEachAndOneEpic()
+        public void TC_16_TheHatchTapWithItemsMissingHatchesNothingAndTheRarityQueueIsFourBundlesWithOneRareEachAndOneEpic()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = StartSanctuary();
+            SanctuaryHatchEggOverlay overlay = TapDecor<SanctuaryHatchEggOverlay>(scene, CoreGameSettings.GetSettings().sanctuaryHatchery1DecorSlotId);
+            int hatched = 0;
+            scene.game.ModelEventFairyEggHatched += data => hatched++;
+            overlay.hatchButton.onClick.Invoke();
+            Assert.Equal(0, hatched);
+            Assert.True(overlay.IsOpen);
+
             string queue = scene.ai.GetSubController<SanctuaryEggAISubController>().GenerateNewLootString();
             Assert.InRange(queue.Count(c => c == 'C'), 16, 20);
             Assert.Equal(4, queue.Count(c => c == 'R'));
             Assert.Equal(1, queue.Count(c => c == 'E'));
+
+            // With the egg's candy in the barn, the hatch button's request hatches it: the first egg gives Yang's shards.
+            string hatchery = CoreGameSettings.GetSettings().sanctuaryHatchery1DecorSlotId;
+            EngineLoop.RunFrame(0.3f);
+            LootData.Chest[] req = Assert.IsType<DecorSlotStateEgg>(scene.game.GetDecorSlot(hatchery).decorSlotState).req;
+            System.Array.ForEach(req, chest => scene.game.ModifyBarnItemCount(chest.dropType, chest.dropCount.RoundToInt()));
+            scene.view.OnViewEventSanctuaryHatchEggRequested(EventDataPool.instance.GetViewEventSanctuaryHatchEggRequestedData(hatchery));
+            for (int i = 0; i < 50; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Equal(0, scene.game.GetAllBarnItemCount());
+            Assert.Equal(CoreGameSettings.GetSettings().GetFairyShardsToUnlock(FairyUnitData.Rarity.Common), scene.game.CountFairyShards("YangFairyUnitData"));
         }
 
         [Fact]
-        public void TC_23_EnergyRefillsEvery120SecondsKeepingTheRest()
+        public void TC_23_APromoteTapFillsTheBarAtZeroEnergyTheCooldownDialogsAdStartsTheAutoPromoteAndEnergyRefillsEvery120Seconds()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
+            PromoteButtonView promote = scene.view.GetSubView<HeadsUpDisplaySubView>().promoteButton;
+            promote.button.onClick.Invoke();
+            Assert.True(scene.game.GetResourceCount(SpecType.Promote) > 0);
+
+            Staff promoter = scene.game.UnlockStaff("PromoterStaffUnitData");
+            EngineLoop.RunFrame(0.1f);
             DecorSlot entrance = scene.game.GetDecorSlot(CoreGameSettings.GetSettings().cafeEntranceDecorSlotId);
+            entrance.SetDataStoreValue("PROMOTE_CUR_ENERGY", 0);
+            entrance.SetDataStoreValue("PROMOTE_LAST_USED_ENERGY_AT", ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds());
+            promote.button.onClick.Invoke();
+            PromoteCooldownDialog dialog = Assert.IsType<PromoteCooldownDialog>(UIOverlayController.instance.GetFrontOverlay());
+            dialog.watchAdsButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.False(dialog.IsOpen);
+            Assert.True(((BuffPromoter)BuffLibrary.GetBuffById("BuffPromoter")).GetWatchAdAutoPromoteSecLeft(promoter) > 0);
+
             entrance.SetDataStoreValue("PROMOTE_CUR_ENERGY", 0);
             entrance.SetDataStoreValue("PROMOTE_LAST_USED_ENERGY_AT", ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds() - 300);
             Assert.Equal(2, PromoteSubControllerExtension.GetCurEnergy(scene.game));
@@ -279,7 +383,9 @@ namespace LogicProject.Tests
             Assert.True(expected > 0);
             Assert.Equal(expected, scene.game.GetRecipeSellPrice(pancake.templateId).dropCount.RoundToLong());
 
-            // The menu's alert (a recipe can be unlocked) stays hidden until the basic tutorial is done.
+            // The menu's alert (a recipe can be unlocked, with ten stars from a table) stays hidden until the basic tutorial is done.
+            DecorData.Add(new DecorData("TestTenStarPointsDecor", "CafeTable1DecorSlotData", true) { perks = { new LootData.Chest(SpecType.StarPoint, 10) } });
+            scene.game.GetDecorSlot("CafeTable1DecorSlotData").UnlockDecor("TestTenStarPointsDecor");
             Assert.Contains(CafeRecipeData.GetAllRecipes(), recipe => scene.game.IsCanUnlockRecipe(recipe.templateId));
             DecorViewCompCafeMenuAlert alert = scene.view.GetDecorSlotView(CoreGameSettings.GetSettings().cafeMenuDecorSlotId).GetDecorViewComp<DecorViewCompCafeMenuAlert>();
             for (int i = 0; i < 12; i++)
@@ -295,38 +401,59 @@ namespace LogicProject.Tests
             Assert.True(alert.anchorAlert.IsHaveChild);
         }
             [Fact]
-        public void TC_12_TwoHundredFiftySecondsLeftCostFiveGemsAndAFullPotRefusesSeeds()
+        public void TC_12_TheGrowButtonPlantsTheSeedTwoHundredFiftySecondsLeftCostFiveGemsAndAFullPotRefusesSeeds()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = StartSanctuary();
             string pot = CoreGameSettings.GetSettings().sanctuaryPot1DecorSlotId;
-            scene.game.GetRoomByDecorSlot(pot).UnlockDecor(pot, "SanctuaryPot1Decor");
             scene.game.ModifyResourceCount(SpecType.ACORN, 100);
+            GrowItemMenuOverlay menu = TapDecor<GrowItemMenuOverlay>(scene, pot);
+            Assert.Equal("CloverGrowItemData", menu.SelectedItemId);
+            menu.growButton.onClick.Invoke();
             var pots = scene.ai.GetSubController<SanctuaryPotAISubController>();
-            pots.GrowItem(pot, "CloverGrowItemData");
             SanctuaryPotAISubControllerExtension.SetPotGrowingStartAt(scene.game.GetDecorSlot(pot), ServerTimeSubManager.serverTimeUtc.AddSeconds(-50));
             Assert.Equal(5, pots.GetInstantGrowGemCost(pot));
             Assert.Throws<UnityException>(() => pots.GrowItem(pot, "CloverGrowItemData"));
+
+            // Grown, the pot's tap harvests one to three clovers into the barn.
+            SanctuaryPotAISubControllerExtension.SetPotGrowingStartAt(scene.game.GetDecorSlot(pot), ServerTimeSubManager.serverTimeUtc.AddSeconds(-300));
+            EngineLoop.RunFrame(0.3f);
+            scene.view.GetDecorSlotView(pot).selectableObj.onClick.Invoke();
+            EngineLoop.RunFrame(0.3f);
+            Assert.InRange(scene.game.GetBarnItemCount("CloverGrowItemData"), 1, 3);
         }
 
         [Fact]
         public void TC_21_IcebreakerMakesTwoShovelsIn400Minutes()
         {
-            CoreGameScene scene = StartCafe();
-            string cafe = CoreGameSettings.GetSettings().cafeRoomId;
-            UnitData.Add(new StaffUnitData("IcebreakerStaffUnitData", 2f, "BuffIcebreaker", cafe, CoreGameSettings.GetSettings().cafeEntrancePlacementId));
-            Staff icebreaker = scene.game.UnlockStaff("IcebreakerStaffUnitData");
-            EngineLoop.RunFrame(0.1f);
-            icebreaker.SetDataValue("BuffIcebreaker.lastUsedUnix", ServerTimeSubManager.serverTimeUtc.AddMinutes(-400).ToUnixTimeSeconds());
-            EngineLoop.RunFrame(0.1f);
-            var state = Assert.IsType<UnitStateIcebreakerWaitToPay>(scene.game.GetUnitByTemplateId("IcebreakerStaffUnitData").unitState);
-            Assert.Equal(2, state.spadeCount);
+            string output = StartTests.Run(() =>
+            {
+                CoreGameScene scene = StartCafe();
+                CoreGameSettings settings = CoreGameSettings.GetSettings();
+                scene.game.UnlockRoom(settings.sanctuaryRoomId);
+                Staff icebreaker = scene.game.UnlockStaff("IcebreakerStaffUnitData");
+                scene.game.UnlockStaff("GardenerStaffUnitData");
+                EngineLoop.RunFrame(0.1f);
+                icebreaker.SetDataValue("BuffIcebreaker.lastUsedUnix", ServerTimeSubManager.serverTimeUtc.AddMinutes(-400).ToUnixTimeSeconds());
+                EngineLoop.RunFrame(0.1f);
+                Unit unit = scene.game.GetUnitByTemplateId("IcebreakerStaffUnitData");
+                var state = Assert.IsType<UnitStateIcebreakerWaitToPay>(unit.unitState);
+                Assert.Equal(2, state.spadeCount);
+
+                scene.view.GetUnitView(unit.GetInstanceId()).GetSelectButton().onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.IsType<CampTipsClaimView>(global::Miraren.UI.MetaUI.UIOverlayController.instance.GetFrontOverlay());
+                for (int frame = 0; frame < 60; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                Assert.Equal(settings.sanctuaryRoomId, scene.game.GetRoomByUnit(scene.game.GetUnitByTemplateId("GardenerStaffUnitData")).templateId);
+            });
+            Assert.Contains("Creating Buff: Miraren.TravellersCafe.Buff.BuffGardener", output);
+            Assert.DoesNotContain("Exception", output);
         }
             [Fact]
-        public void TC_11_UnlockableFairySetsTheFenceAlertAndTwoUnlocksTakeTheShardsOnce()
+        public void TC_11_UnlockableFairySetsTheFenceAlertAndTwoUnlockTapsTakeTheShardsOnce()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = StartSanctuary();
             CoreGameSettings settings = CoreGameSettings.GetSettings();
-            scene.game.UnlockRoom(settings.sanctuaryRoomId);
             int need = settings.fairyShardsToNextLvlCommon[0];
             scene.game.ModifyFairyShardCount("YangFairyUnitData", need + 1);
             for (int i = 0; i < 5; i++)
@@ -335,10 +462,22 @@ namespace LogicProject.Tests
             }
             Assert.IsType<DecorSlotStateFairyAlert>(scene.game.GetDecorSlot(settings.sanctuaryFenceDecorSlotId).decorSlotState);
 
-            scene.game.UnlockFairy("YangFairyUnitData");
-            scene.game.UnlockFairy("YangFairyUnitData");
+            FairyManageOverlay roster = TapDecor<FairyManageOverlay>(scene, settings.sanctuaryFenceDecorSlotId);
+            roster.scroller.ScrollTo("YangFairyUnitData").button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            FairyInfoView info = Assert.IsType<FairyInfoView>(UIOverlayController.instance.GetFrontOverlay());
+            info.upgradeButton.onClick.Invoke();
+            info.upgradeButton.onClick.Invoke();
             Assert.NotNull(scene.game.fairyManager.GetFairy("YangFairyUnitData"));
             Assert.Equal(1, scene.game.CountFairyShards("YangFairyUnitData"));
+
+            // The unlocked fairy flies about the sanctuary: it gets a wander leg to the fairies' wander point.
+            for (int i = 0; i < 10; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            AIUnit fairy = scene.ai.GetAIUnit(scene.game.GetUnitByTemplateId("YangFairyUnitData").instanceId);
+            Assert.True(fairy.GetAIActionIndexByType<AIActionWait>() >= 0);
         }
 
         [Fact]
@@ -445,6 +584,13 @@ namespace LogicProject.Tests
                 stayedAwake += pet.GetAIActionIndexByType<AIActionFairyAwake>() >= 0 ? 1 : 0;
             }
             Assert.InRange(stayedAwake / 3000.0, 0.82, 0.88);
+
+            // During its event, each pet pop-up offer is built from its pet's data.
+            foreach (var offer in SkyOfferController.GetAllControllers().OfType<SkyOfferEventPopupController>().Where(offer => offer.GetType().Name.Contains("Pet0")))
+            {
+                scene.game.liveEventManager.liveEventSeasonData = new LiveEventSeasonData(new LiveEventDefData { id = "TestEvent", eventType = offer.GetSupportedEventType(), startAt = 0, endAt = 2000000000 });
+                Assert.NotNull(offer.Generate(scene.game));
+            }
         }
             [Fact]
         public void TC_10_FairyVisitDropStartsAt11PercentAndRisesByPoint9PerMiss()
@@ -523,12 +669,8 @@ namespace LogicProject.Tests
             CoreGameSettings settings = CoreGameSettings.GetSettings();
             scene.game.tutorialManager.SetTutorialComplete(settings.lastBasicTutorialId);
             DecorSlot truck = scene.game.GetDecorSlot(settings.cafeTruckDecorSlotId);
-            DecorData truckDecor = DecorData.GetDecorById(truck.curDecorId);
-            truckDecor.perks.Add(new LootData.Chest(SpecType.INCREASE_ACORNS_PER_SEC, 5));
-            truckDecor.perks.Add(new LootData.Chest(SpecType.INCREASE_ACORNS_MAX_REDEEM, 1000));
-            scene.game.partialPerkCache.Clear();
 
-            // 150 s at 5 a minute: two whole minutes give 10, the other 30 s carry over.
+            // The shipped truck gathers 5 acorns a minute: 150 s: two whole minutes give 10, the other 30 s carry over.
             truck.lastActivateAt = ServerTimeSubManager.serverTimeUtc.AddSeconds(-150);
             Assert.Equal(10, scene.game.GetTotalTips(SpecType.ACORN));
             Assert.InRange((ServerTimeSubManager.serverTimeUtc - truck.lastActivateAt).TotalSeconds, 29.5, 31);
@@ -597,7 +739,7 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.1f);
             }
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            CoreGameScene scene = StartTests.StartBuiltCafe();
             UnitData.Add(new StaffUnitData("SeerStaffUnitData", 2f, "BuffSeer", CoreGameSettings.GetSettings().campRoomId, "CampSeerPickup"));
             scene.game.UnlockStaff("SeerStaffUnitData");
             EngineLoop.RunFrame(0.1f);

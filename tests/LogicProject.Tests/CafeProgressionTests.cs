@@ -3,6 +3,7 @@ using System.Linq;
 using Miraren.TravellersCafe;
 using Miraren;
 using Miraren.Ads;
+using Miraren.Numeric;
 using Miraren.TravellersCafe.AI;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Core;
@@ -10,6 +11,7 @@ using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
+using Miraren.UI.MetaUI;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -23,7 +25,7 @@ namespace LogicProject.Tests
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            return new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            return StartTests.StartBuiltCafe();
         }
 
         /// <summary>
@@ -33,7 +35,7 @@ namespace LogicProject.Tests
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<MetaManager>();
-            return new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            return StartTests.StartBuiltCafe();
         }
 
         [Fact]
@@ -178,7 +180,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_29_ADecorIsListedOnlyForThePlayerAndWhenPurchasableUnlockedOrSharded()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
             DecorData upgrade = new DecorData("CafeTable1UpgradeDecor", "CafeTable1DecorSlotData", true);
             DecorData.Add(upgrade);
             DecorData placeholder = new DecorData("CafeTable1PlaceholderDecor", "CafeTable1DecorSlotData", false) { isPurchaseList = true };
@@ -193,6 +195,23 @@ namespace LogicProject.Tests
             upgrade.isPurchaseList = false;
             scene.game.GrantLoot(new LootData.Chest(SpecType.UPGRADE_DECOR, 1, upgrade.templateId));
             Assert.True(DecorViewUtil.IsShowDecorInList(scene.game, upgrade.templateId));
+
+            // A decor with a cost opens on its cell's tap and the buy button takes the cost and builds it.
+            DecorData farmTable = DecorData.GetDecorById("CafeTable2FarmDecorData");
+            farmTable.costs = new[] { LootData.Chest.ChestAcorn(5) };
+            farmTable.isPurchaseList = true;
+            scene.game.ModifyResourceCount(SpecType.ACORNS, 5 - scene.game.GetResourceCount(SpecType.ACORNS));
+            EngineLoop.RunFrame(0.1f);
+            scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            DecorUpgradeView upgradeView = Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay());
+            upgradeView.ScrollTo(farmTable.decorSlotId).button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            DecorPurchaseView purchaseView = Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay());
+            purchaseView.ScrollTo(farmTable.templateId).button.onClick.Invoke();
+            purchaseView.buyButton.onClick.Invoke();
+            Assert.True(scene.game.GetDecorSlot(farmTable.decorSlotId).IsUnlocked(farmTable.templateId));
+            Assert.Equal(0, scene.game.GetResourceCount(SpecType.ACORNS));
             EngineLoop.Reset();
         }
 
@@ -207,8 +226,8 @@ namespace LogicProject.Tests
             Assert.True(scene.game.IsDecorSetReadyToBeClaimed(setId));
 
             string farmSetId = "CafeFarmDecorSetTemplateData";
-            // The start has two: the farm table and menu the first tutorials build.
-            List<string> farmDecorIds = new List<string> { "CafeTable2FarmDecorData", "CafeMenuFarmDecorData" };
+            // The start has four: the farm tables, menu and truck the tutorials build.
+            List<string> farmDecorIds = new List<string> { "CafeTable2FarmDecorData", "CafeMenuFarmDecorData", "CafeTable3FarmDecorData", "CafeTruckFarmDecorData" };
             foreach (string slotId in RoomData.GetRoomByTemplateId(settings.cafeRoomId).decorSlotTemplateIds)
             {
                 DecorSlotData slot = DecorSlotData.GetDecorSlotByTemplateId(slotId);
@@ -254,18 +273,25 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_35_TiersAreClaimedInOrderAndGemsFillTheGapToTheNextTier()
+        public void TC_35_TheBattlePassTapOpensTheTiersTiersAreClaimedInOrderAndGemsFillTheGapToTheNextTier()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
             DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.Star, ConfigUtil.GetBattlePassUnlockStars()));
             scene.game.partialPerkCache.Clear();
             BattlePassAISubController pass = scene.ai.GetSubController<BattlePassAISubController>();
+            EngineLoop.RunFrame(0.1f);
             pass.OnUpdateFourFPS();
             Assert.Equal(BattlePassSeasonData.GetActive().id, scene.game.battlePassManager.battlePassId);
             scene.game.ModifyBattlePassPoints(420, "Test");
 
             Assert.Throws<UnityException>(() => pass.ClaimTierRewards(1, false));
-            pass.ClaimTierRewards(0, false);
+            scene.view.GetSubView<HeadsUpDisplaySubView>().battlePassButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            for (int i = 0; i < 3; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            BattlePassOverlay overlay = Assert.IsType<BattlePassOverlay>(UIOverlayController.instance.GetFrontOverlay());
+            overlay.GetComponentsInChildren<BattlePassItemCellView>().First(cell => cell.RewardTierIndex == 0).freeClaimButton.onClick.Invoke();
             Assert.Equal(0, scene.game.battlePassManager.GetFreeClaimed());
             scene.game.ModifyResourceCount(SpecType.GEMS, 20);
             pass.UnlockTierWithGems(4);
@@ -501,7 +527,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_41_EachMoonRabbitQuestionOffersThreeDishesAndOnlyTheAnswerMatches()
+        public void TC_41_EachMoonRabbitQuestionOffersThreeDishesOnlyTheAnswerMatchesAndAnsweringThemAllEndsTheQuiz()
         {
             CoreGameScene scene = StartCafeForSpecialGuests(30);
             DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.Stars, 30));
@@ -524,11 +550,34 @@ namespace LogicProject.Tests
                 kinds.Add(kind);
             }
             Assert.Equal(3, kinds.Count);
+
+            // Each question answered by switching its dish's toggle on and tapping select, then collected.
+            SpecialGuestMoonRabbitRequestDialog dialog = MetaManager.MetaView.GetComponentInChildren<SpecialGuestMoonRabbitRequestDialog>();
+            foreach (UnitStateMoonRabbit.FoodRequest request in quiz.foodRequests)
+            {
+                for (int i = 0; i < 20; i++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                dialog.selectTogglePool.GetActiveObjects<SpecialGuestMoonRabbitSelectToggle>().Single(toggle => toggle.RecipeIndex == request.answerIndex).toggle.isOn = true;
+                dialog.selectButton.onClick.Invoke();
+            }
+            for (int i = 0; i < 20; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Equal(3, quiz.curRequestIndex);
+            dialog.quitButton.onClick.Invoke();
+            for (int i = 0; i < 30; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.False(dialog.isOpen);
             EngineLoop.Reset();
         }
 
         [Fact]
-        public void TC_39_TheBubbleMouseGameStartsAtOneOfFourSpeedsWithThreeAttempts()
+        public void TC_39_TheBubbleMouseGameStartsAtOneOfFourSpeedsAndThreeStopTapsWinTheReward()
         {
             CoreGameScene scene = StartCafeForSpecialGuests(30);
             Unit mouse = BringSpecialGuest(scene, "BubbleMouseSpecialUnitData");
@@ -549,6 +598,24 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.1f);
             }
             Assert.Equal(50 + 10 * (double)game.speed, overlay.barSlider.value, 3);
+
+            // Three stop taps, then the reward dialog's decline takes the reward.
+            SpecialGuestBubbleMouseCollectRewardsDialog rewardDialog = null;
+            for (int i = 0; i < 300 && rewardDialog == null; i++)
+            {
+                overlay.stopButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                rewardDialog = MetaManager.MetaView.GetComponentInChildren<SpecialGuestBubbleMouseCollectRewardsDialog>();
+            }
+            Assert.Equal(4, game.curAttempt);
+            SkyNum reward = game.curRewards.dropCount;
+            long before = scene.game.GetResourceCount(game.curRewards.specType);
+            rewardDialog.OnRejectButtonClick();
+            for (int i = 0; i < 50; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Equal(before + reward.RoundToLong(), scene.game.GetResourceCount(game.curRewards.specType));
             EngineLoop.Reset();
         }
 

@@ -124,11 +124,20 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_62_RaceRanksTiesTogetherFromTheClientPrediction()
+        public void AG_62_RaceInTheCalendarStartsShowsItsHudButtonAndRanksTiesTogether()
         {
-            StartTests.Run(() =>
+            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                context.Game.SetPlayerStat(PlayerStat.FarmerLevel, 1);
+                LiveEventDef.Register(new LiveEventDef { templateId = "RaceInCalendar", eventType = LiveEventType.RACE_ALICE, startAt = now - 60, endAt = now + 3600 });
+                for (int frame = 0; frame < 10; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Assert.Equal("RaceInCalendar", context.Game.liveEventManager.eventId);
+                Assert.True(context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<RaceHudButton>().gameObject.activeSelf);
                 context.Game.auxRaceManager.leaderboardEntries = new[]
                 {
                     new dbLeaderboardEntry<Avatar> { pid = "a", score = 50 },
@@ -139,6 +148,9 @@ namespace LogicProject.Tests
                 Assert.Equal(0, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "b"));
                 Assert.Equal(1, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "me"));
             });
+            Assert.Contains("ServerGeneric race-start", output);
+            Assert.DoesNotContain("Exception", output);
+            LiveEventDef.GetById("RaceInCalendar").endAt = now - 1;
         }
 
         [Fact]
@@ -443,6 +455,27 @@ namespace LogicProject.Tests
             Assert.Equal(0, game.lteCardsManager.GetCardById("StaffA").count);
             Assert.Equal(new[] { 2, 0 }, changes[1]);
             Assert.Throws<UnityException>(() => LiveEventTypeExtension.ToLTEGardenTemplateId(LiveEventType.RACE_PUNK));
+
+            // The garden HUD shows the running live event's button; its tap opens the store at the live events tab.
+            StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+                LiveEventDef race = new LiveEventDef { templateId = "lte_ag64", eventType = LiveEventType.RACE_PUNK, startAt = now - 10, endAt = now + 86400 };
+                LiveEventDef.Register(race);
+                try
+                {
+                    context.Game.SetPlayerStat(PlayerStat.VisitCount, 3);
+                    EngineLoop.RunFrame(0.25f);
+                    context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<LteHudButtons>().EventIdToButtons["lte_ag64"].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    StoreView store = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreView>();
+                    Assert.Equal(StoreTabWidgetExt.OfferTypeToTabIndex(SkySpecialOfferType.LiveEvents), store.tabWidget.tabWidget.CurTabIndex);
+                }
+                finally
+                {
+                    race.endAt = 0;
+                }
+            });
         }
 
         [Fact]

@@ -40,13 +40,30 @@ namespace LogicProject.Tests
         public void Dispose() => fixture.Dispose();
 
         [Fact]
-        public void SH_08_TenjinImpressionRevenue()
+        public void SH_08_ACafeAdImpressionReachesItsProvidersAndLtv()
         {
-            MetaManager meta = Start();
+            MetaManager meta = new GameObject("MetaManager").AddComponent<MetaManager>();
+            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            for (int i = 0; i < 3; i++)
+            {
+                Frame();
+            }
             BaseTenjin tenjin = SkyMMPProviderTenjin.GetTenjinInstance();
             tenjin.Events.Clear();
-            meta.GetSubManager<SkyAnalytics>().mmps.OfType<SkyMMPProviderTenjin>().First().LogAdImpression(new SkyAnalyticsAdImpression { revenue = 0.00123, guid = "g1" });
-            Assert.Equal(new BaseTenjin.SentEvent("rv_finish_x10000", "12"), Assert.Single(tenjin.Events));
+            SingularSDK.AdRevenues.Clear();
+            // Only AppLovin fills, at an eCPM of 1.23 (0.00123 an impression).
+            IronSource.Agent.NoFill = true;
+            ((SkyAdsApplovinSubWorker)meta.GetSubManager<SkyAdsSubManager>().GetSubWorkerByType(typeof(SkyAdsApplovinSubWorker))).skyAppLovinAds.ForEach(ad => ad.loadedEcpm = 1.23);
+            bool watched = false;
+            scene.ai.WatchAd("Shop_Daily", SkyAdsCategory.None, isWatched => watched = isWatched);
+            for (int i = 0; i < 10 && !watched; i++)
+            {
+                Frame();
+            }
+            Assert.True(watched);
+            Assert.Equal(new BaseTenjin.SentEvent("rv_finish_x10000", "12"), Assert.Single(tenjin.Events, e => e.Name == "rv_finish_x10000"));
+            Assert.Single(SingularSDK.AdRevenues);
+            Assert.Equal(1, meta.GetSubManager<global::Miraren.Account.PlayerDataSubManager>().GetDbPlayerData().playerDataManager.playerStatsManager.GetStats(PlayStats.LTV_AD_USD));
         }
 
         [Fact]
@@ -75,7 +92,7 @@ namespace LogicProject.Tests
         public void SH_24_DecorAcornCostsScaledAndFloored()
         {
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            CoreGame game = new GameObject("CoreGameScene").AddComponent<CoreGameScene>().game;
+            CoreGame game = StartTests.StartBuiltCafe().game;
             CoreGameSettings settings = CoreGameSettings.GetSettings();
             DecorData perkDecor = new DecorData("SH24PerkDecor", settings.cafeEntranceDecorSlotId, true);
             perkDecor.perks.Add(new Chest(SpecType.Cus_IncomeMulDecorCost, -0.13, settings.cafeRoomId));
@@ -111,7 +128,7 @@ namespace LogicProject.Tests
         public void SH_29_FixedSetDealsEachSpecialOncePerCycle()
         {
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            CoreGame game = new GameObject("CoreGameScene").AddComponent<CoreGameScene>().game;
+            CoreGame game = StartTests.StartBuiltCafe().game;
             DecorSlot slot = game.GetDecorSlot(CoreGameSettings.GetSettings().cafeEntranceDecorSlotId);
             FixedSetLootTable table = new FixedSetLootTable("SH29", FixedSetLootTable.GetRepeatedChar('a', 10), new[] { 'X', 'Y', 'Z' }, 1);
             Generator rng = new Generator(3);
@@ -151,7 +168,7 @@ namespace LogicProject.Tests
         public void SH_26_DecorInALockedRoomMissesTheRoomRequirement()
         {
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            CoreGame game = new GameObject("CoreGameScene").AddComponent<CoreGameScene>().game;
+            CoreGame game = StartTests.StartBuiltCafe().game;
             CoreGameSettings settings = CoreGameSettings.GetSettings();
             foreach (string slotId in RoomData.GetRoomByTemplateId(settings.sanctuaryRoomId).decorSlotTemplateIds)
             {
@@ -194,6 +211,15 @@ namespace LogicProject.Tests
             context.Game.GrantLoot(LootChest.ChestLootBoxKey(keys[keys.Length - 1], 200));
             context.Game.GrantLoot(LootChest.ChestLootBoxKey(keys[keys.Length - 2], 80));
             Assert.Equal(new[] { 200.0, 50.0 }, LootboxUtil.GetMaxKeysToOpen(context.Game).Select(key => (double)key.dropCount));
+
+            // The loot-box HUD tap lists the keys held; opening one box closes the list and plays the box's ceremony.
+            context.View.GetSubView<global::Miraren.AdorableGarden.View.HeadsUpDisplaySubView>().GetButton<global::Miraren.AdorableGarden.View.LootBoxHudButton>().button.onClick.Invoke();
+            global::Miraren.View.OverlaySubView overlays = MetaManager.MetaView.GetSubView<global::Miraren.View.OverlaySubView>();
+            global::Miraren.AdorableGarden.View.LootBoxSelectView select = overlays.GetOpenedOverlay<global::Miraren.AdorableGarden.View.LootBoxSelectView>();
+            select.singleOpenButton.onClick.Invoke();
+            Assert.False(select.IsOpen);
+            Assert.NotNull(overlays.GetOpenedOverlay<global::Miraren.AdorableGarden.View.UIChestOpeningView>());
+            Assert.Equal(279.0, keys.Sum(key => (double)context.Game.GetResourceCount(key)));
         }
 
         [Fact]
@@ -251,6 +277,12 @@ namespace LogicProject.Tests
             SkinData.Add(new SkinData("ChefRare", "SH37StaffUnitData", SkinData.Rarity.Rare));
             SkinData.Add(new SkinData("ChefBasic", "SH37StaffUnitData", SkinData.Rarity.Basic));
             Assert.Equal("ChefBasic", StaffUtil.GetBaseSkinForStaff("SH37StaffUnitData"));
+
+            // The cafe's starting staff are hired in their Basic skins.
+            new GameObject("MetaManager").AddComponent<global::MetaManager>();
+            CoreGame game = new GameObject("CoreGameScene").AddComponent<CoreGameScene>().game;
+            Assert.Equal("ChefBaseSkinData", game.staffManager.Get("ChefStaffUnitData").skinId);
+            Assert.Equal("PromoterBaseSkinData", game.staffManager.Get(CoreGameSettings.GetSettings().staffPromoterTemplateId).skinId);
         }
 
         [Fact]

@@ -61,10 +61,20 @@ namespace Miraren.TravellersCafe.Template
             RoomData sanctuary = RoomData.GetRoomByTemplateId(settings.sanctuaryRoomId);
             sanctuary.placements.Add(new PlacementData("SancutaryFairySpawn", PlacementType.Idle, new UnityEngine.Vector2(6f, 6f)));
             sanctuary.placements.Add(new PlacementData("SancutaryFairyDrops", PlacementType.Pay, new UnityEngine.Vector2(8f, 5f)));
+            sanctuary.placements.Add(new PlacementData("SancutaryFairyWander", PlacementType.Idle, new UnityEngine.Vector2(10f, 6f)));
             foreach (string slotId in new[] { settings.sanctuaryPot1DecorSlotId, settings.sanctuaryPot2DecorSlotId, settings.sanctuaryPot3DecorSlotId, settings.sanctuaryPot4DecorSlotId, settings.sanctuaryMaker1DecorSlotId, settings.sanctuaryMaker2DecorSlotId, settings.sanctuaryHatchery1DecorSlotId, settings.sanctuaryHatchery2DecorSlotId, settings.sanctuaryBarnDecorSlotId, settings.sanctuaryFenceDecorSlotId })
             {
                 CafeStartTemplates.AddSlot(sanctuary, slotId, slotId.Replace("SlotData", ""));
             }
+            // What a guest's use pays (AIDispatchPassiveUse): half a flour at the bath and outhouse, five acorns at the others.
+            DecorData.GetDecorById("CampBathDecor").perks.Add(new LootData.Chest(SpecType.IngredientsFromUseOnsen, 0.5d));
+            DecorData.GetDecorById("CampOuthouseDecor").perks.Add(new LootData.Chest(SpecType.IngredientsFromUseOnsen, 0.5d));
+            foreach (string use in new[] { "CafeDessert", "CafeBeverage", "BakeryBoat", "BakeryKiosk1", "BakeryKiosk2", "SanctuaryMaker1", "SanctuaryMaker2" })
+            {
+                DecorData.GetDecorById(use + "Decor").perks.Add(new LootData.Chest(SpecType.AcornsFromUseOnsen, 5));
+            }
+            // How many items the barn holds: the pots' harvests and the makers' claims each read it under their own name.
+            DecorData.GetDecorById("SanctuaryBarnDecor").perks.AddRange(new[] { new LootData.Chest(SpecType.Miraren_Sanctuary_BarnStorageCount, 50), new LootData.Chest(SpecType.BarnCapacity, 50) });
             // Where the hatcheries' eggs sit (their egg cost icon faces the way the egg does).
             DecorSlotData.GetDecorSlotByTemplateId(settings.sanctuaryHatchery1DecorSlotId).placements.Add(new PlacementData("SanctuaryHatchery1Egg", PlacementType.Normal, new UnityEngine.Vector2(12f, 7f)));
             DecorSlotData.GetDecorSlotByTemplateId(settings.sanctuaryHatchery2DecorSlotId).placements.Add(new PlacementData("SanctuaryHatchery2Egg", PlacementType.Normal, new UnityEngine.Vector2(15f, 7f)));
@@ -79,6 +89,9 @@ namespace Miraren.TravellersCafe.Template
             // The oven's flour a bake and its bake quality (FLOUR_BONUS): quality 20 rolls the three breads around 10 hearts.
             DecorData.GetDecorById("BakeryOvenHayDecorData").perks.AddRange(new[] { new LootData.Chest(SpecType.Perk_Bakery_BakeCost, 10), new LootData.Chest(SpecType.FLOUR_BONUS, 20) });
             CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(settings.bakeryRoomId), settings.bakeryWindmillDecorSlotId, "BakeryWindmillDecor");
+            // The tips the truck (acorns) and the windmill (flour) gather a minute, and the most each holds (CoreGameAIExtension.UpdateTipsCache).
+            DecorData.GetDecorById("CafeTruckDecor").perks.AddRange(new[] { new LootData.Chest(SpecType.INCREASE_ACORNS_PER_SEC, 5), new LootData.Chest(SpecType.INCREASE_ACORNS_MAX_REDEEM, 1000) });
+            DecorData.GetDecorById("BakeryWindmillDecor").perks.AddRange(new[] { new LootData.Chest(SpecType.INCREASE_FLOUR_PER_SEC, 5), new LootData.Chest(SpecType.INCREASE_FLOUR_MAX_REDEEM, 1000) });
             // The slots' second decors, the pets and the legendary staff skins the store's permanent offers sell.
             foreach (string[] slotAndDecor in new[] { new[] { settings.cafeTruckDecorSlotId, "CafeTruckLegoDecorData" }, new[] { settings.sanctuaryBarnDecorSlotId, "SanctuaryBarnCinderellaDecorData" }, new[] { settings.campLodgeDecorSlotId, "CampLodgeCakeDecorData" }, new[] { settings.bakeryOvenDecorSlotId, "BakeryOvenSpaceDecorData" }, new[] { settings.bakeryWindmillDecorSlotId, "BakeryWindmillSpaceDecorData" } })
             {
@@ -91,11 +104,15 @@ namespace Miraren.TravellersCafe.Template
             {
                 UnitData.Add(new PetUnitData(petAndRoom[0], 1f, null, petAndRoom[1], PetUnitData.PetMoveMode.Walk) { bonus = new LootData.Chest(SpecType.PetCafe9, -0.25d, petAndRoom[1]) });
             }
+            // The skin the chef is hired in (the promoter's is the tutorials').
+            SkinData.Add(new SkinData("ChefBaseSkinData", "ChefStaffUnitData", SkinData.Rarity.Basic));
             SkinData.Add(new SkinData("ChefGentlemanSkinData", "ChefStaffUnitData", SkinData.Rarity.Legendary));
             SkinData.Add(new SkinData("PromoterDJSkinData", settings.staffPromoterTemplateId, SkinData.Rarity.Legendary));
             // The legendary skins the permanent offers sell.
             SkinData.Add(new SkinData("AccountantFrenchSkinData", "AccountantStaffUnitData", SkinData.Rarity.Legendary));
             SkinData.Add(new SkinData("IcebreakerFlowerSkinData", settings.staffIcebreakerTemplateId, SkinData.Rarity.Legendary));
+            // The icebreaker's own look, which a newly hired icebreaker wears.
+            SkinData.Add(new SkinData("IcebreakerBaseSkinData", settings.staffIcebreakerTemplateId, SkinData.Rarity.Basic));
             SkinData.Add(new SkinData("WaiterNutcrackerSkinData", "WaiterStaffUnitData", SkinData.Rarity.Legendary));
             UnitData.Add(new FairyUnitData("YangFairyUnitData", 1f, null, FairyUnitData.Rarity.Common, 0));
             FairyEggData.Add(new FairyEggData("FairyEggCommonData", FairyUnitData.Rarity.Common));
