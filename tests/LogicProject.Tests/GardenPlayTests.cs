@@ -449,9 +449,9 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_11_FiveGardenerDrawsOfferTwoEpicAndThreeRareAndTheChosenGardenerSpawns()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
                 Floor floor = game.floorManager.GetFloor("Carrot001CropTemplate");
                 game.GrantLoot(LootChest.ChestGold(GardenGameExt.GetFloorUnlockCost(game.gardenTemplateId, floor.floorId, game.gardenLvl)));
@@ -468,13 +468,23 @@ namespace LogicProject.Tests
                 }
                 Assert.Equal(new[] { 2, 3 }, new[] { typeof(EpicStaffUnitTemplate), typeof(RareStaffUnitTemplate) }.Select(type => offered.Count(o => UnitTemplate.GetUnitById(o).GetType() == type)));
 
+                // No code sets the player level, the guide's gate; the test opens it.
+                game.SetPlayerStat(PlayerStat.PlayerLevel, 1);
+                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                for (int frame = 0; frame < 300 && !(overlays.GetFrontOverlay() is GardenerLootChoiceSelectView); frame++)
+                    EngineLoop.RunFrame(1f / 30f);
+                GardenerLootChoiceSelectView select = Assert.IsType<GardenerLootChoiceSelectView>(overlays.GetFrontOverlay());
+
                 string common = floor.staffChoice[0].rewards[0].dropType;
-                context.Ai.GetAISubController<FloorAISubController>().ChooseGardener(floor.floorId, 0, 0, null);
-                Assert.IsType<CommonStaffUnitTemplate>(UnitTemplate.GetUnitById(floor.staffId));
+                select.lootChoiceViews[0].freeButtonPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                for (int frame = 0; frame < 30 && select.IsOpen; frame++)
+                    EngineLoop.RunFrame(1f / 30f);
+                Assert.False(select.IsOpen);
                 Assert.Equal(common, floor.staffId);
                 Assert.True(game.CalcNumGardenersForFloor(floor.floorId) >= 1);
                 Assert.Equal(game.CalcNumGardenersForFloor(floor.floorId), floor.unitsManager.units.Values.Count(unit => unit.templateId == floor.staffId));
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.View
     /// The gardeners offered for a floor; picking one reports (choice, cost) through onSelected, and
     /// an ad rerolls the offer.
     /// </summary>
-    public class GardenerLootChoiceSelectView : UIOverlay
+    public partial class GardenerLootChoiceSelectView : UIOverlay
     {
         public LootChoiceView[] lootChoiceViews;
         public UICostButton rerollButton;

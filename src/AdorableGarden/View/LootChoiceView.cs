@@ -11,7 +11,7 @@ namespace Miraren.AdorableGarden.View
     /// One offered choice: its rewards and its free or paid take buttons; a take reports
     /// (ChoiceIndex, cost index) through onSelected.
     /// </summary>
-    public class LootChoiceView : MonoBehaviour
+    public partial class LootChoiceView : MonoBehaviour
     {
         public UIAnchor anchorIcon;
         public UIObjectPool rewardsPool;
