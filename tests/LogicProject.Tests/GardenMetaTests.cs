@@ -468,7 +468,7 @@ namespace LogicProject.Tests
                 try
                 {
                     season.elitePassBonus = new[] { new LootChest(SpecType.UnlockBPGardens, 1) { dropType = "legend_ag29" } };
-                    UnitTemplate.Register(new LegendaryStaffUnitTemplate { templateId = "legend_ag29" });
+                    UnitTemplate.Register(new LegendaryStaffUnitTemplate { templateId = "legend_ag29", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/units/prefabs", "LegendAg29UnitView") { components = new[] { typeof(UnitViewCtrlBattlePassWait) } } });
                     context.Game.battlePassManager.battlePassId = "bp_ag29";
                     context.Game.battlePassManager.premiumLvl = 1;
                     Assert.Throws<UnityException>(() => battlePass.HandleBattlePassGuestInvite(context));
@@ -486,7 +486,7 @@ namespace LogicProject.Tests
                     Assert.Equal(new[] { guest.instanceId }, dispatch.unitIds);
                     Assert.IsType<UnitStateBattlePassWaitForClick>(guest.unitState);
 
-                    context.View.ViewEventBattlePassGuestInvite(EventDataPool.instance.GetViewEventBattlePassGuestInviteData());
+                    context.View.GetSubView<UnitsSubView>().GetUnitView(guest.instanceId).UnitSprite.OnPointerClick(null);
                     MetaManager.instance.view.GetSubView<OverlaySubView>().GetComponentInChildren<UIOverlayDialog>().dialog.OnAcceptButtonClick();
                     Assert.Equal("legend_ag29", context.Game.avatarManager.bpGuestId);
                     Assert.InRange(context.Game.avatarManager.bpGuestInvCD - now, 1800, 1801);
