@@ -32,10 +32,14 @@ namespace LogicProject.Tests
         static CoreGameScene StartSanctuary()
         {
             CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
-            // A returning player, past the tutorials that a built cafe and its sanctuary would trigger.
-            TutorialAISubController.controllers.ForEach(tutorial => scene.game.tutorialManager.SetTutorialComplete(tutorial.GetTutorialId()));
+            // A returning player, past the tutorials that a built cafe and its sanctuary would trigger, who has baked
+            // the bakery's first bread and looks at the sanctuary; Erika's login reward tutorial is not done, so no soft
+            // guide opens its overlay over the sanctuary's and pauses the units.
+            TutorialAISubController.controllers.FindAll(tutorial => tutorial.GetTutorialId() != TutorialAILoginRewardSubController.TUTORIAL_ID).ForEach(tutorial => scene.game.tutorialManager.SetTutorialComplete(tutorial.GetTutorialId()));
+            scene.game.ModifyPlayStats(PlayStats.TOTAL_BREADS_BAKED, 1);
             EngineLoop.RunFrame(0.1f);
             scene.game.UnlockRoom(CoreGameSettings.GetSettings().sanctuaryRoomId);
+            scene.game.SetCurRoomId(CoreGameSettings.GetSettings().sanctuaryRoomId);
             for (int i = 0; i < 5; i++)
             {
                 EngineLoop.RunFrame(0.1f);
