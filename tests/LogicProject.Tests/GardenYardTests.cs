@@ -273,40 +273,60 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_51_ARequestOfTwelveDecorAllPlacedPays40And10AndOneOfTwoPays30()
+        public void AG_51_TappedThroughARequestOfTwelveDecorAllPlacedPays40And10AndOneOfTwoPlacedPays30And5()
         {
             string output = StartTests.Run(() =>
             {
-                HouseLogicContext house = StartGarden().houseContext;
+                GardenGameManager manager = StartTests.StartGardenAfterGuides();
+                HouseLogicContext house = manager.houseContext;
                 HouseTemplate pink = HouseTemplate.GetById("AptPinkHouseTemplate"), blue = HouseTemplate.GetById("AptBlueHouseTemplate");
-                pink.decorCount = new StringIntPair[12];
-                for (int i = 0; i < pink.decorCount.Length; i++)
+                StringIntPair[] decorCount = new StringIntPair[14];
+                for (int i = 0; i < decorCount.Length; i++)
                 {
-                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "GYReqDecor" + i, decorType = HouseDecorType.Topper });
-                    pink.decorCount[i] = StringIntPair.Create("GYReqDecor" + i, 1);
+                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "GYReqDecor" + i, decorType = HouseDecorType.Topper, cost = LootChest.ChestHoney(new IdleNum(10)) });
+                    decorCount[i] = StringIntPair.Create("GYReqDecor" + i, 1);
+                    pink.decorPlacementIds["GYReqDecor" + i] = blue.decorPlacementIds["GYReqDecor" + i] = new[] { "PlacementGYReqDecor" + i };
                 }
-                blue.decorCount = new[] { pink.decorCount[0], pink.decorCount[1] };
+                pink.decorCount = decorCount.Take(12).ToArray();
+                blue.decorCount = decorCount.Skip(12).ToArray();
+                house.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(1000), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                UIHouseRequestView requestView = (UIHouseRequestView)house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Request);
                 List<double> paid = new List<double>();
                 foreach (HouseTemplate request in new[] { blue, pink })
                 {
-                    Assert.Contains(request.templateId, house.Ai.GetOrGenHouseRequests());
-                    house.View.ViewEventHouseChosen(EventDataPool.instance.GetViewEventHouseChosenData(request.templateId));
-                    House chosen = house.Game.houseManager.GetHouse(HouseType.Request);
-                    for (int i = 0; request == pink && i < pink.decorCount.Length; i++)
+                    UIHouseSelectWidget roomCard = System.Array.Find(requestView.anchorHouseSelectView.GetChild<UIHouseSelectView>().selectWidgets, widget => widget.HouseTemplateId == request.templateId);
+                    roomCard.selectButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    for (int frame = 0; frame < 30; frame++)
                     {
-                        chosen.AddHouseDecor(new HouseDecor(100 + i, "GYReqDecor" + i, Vector2.zero, Vector2.one, true, true));
+                        EngineLoop.RunFrame(0.1f);
+                    }
+                    UIHouseRequestDecorSelectView decorSelect = requestView.anchorDecorSelectView.GetChild<UIHouseRequestDecorSelectView>();
+                    foreach (StringIntPair decor in request == pink ? pink.decorCount : blue.decorCount.Take(1))
+                    {
+                        System.Array.Find(decorSelect.slotWidget.scroller.GetComponentsInChildren<UIHouseDecorCell>(), cell => cell.TemplateId == decor.key).button.onClick.Invoke();
+                        decorSelect.BuyWidget.buyButton.onClick.Invoke();
+                        EngineLoop.RunFrame(0.1f);
                     }
                     double gems = (double)house.Game.GetResourceCount(SpecType.Gem);
-                    house.View.ViewEventHouseRequestCompleted(EventDataPool.instance.GetViewEventHouseRequestCompletedData());
+                    decorSelect.completeButton.onClick.Invoke();
+                    EngineLoop.RunFrame(0.1f);
+                    HouseCompleteConfirmDialog confirm = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<HouseCompleteConfirmDialog>();
+                    Assert.Equal(request == blue, confirm != null);
+                    confirm?.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                     EngineLoop.RunFrame(0.1f);
                     MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<HouseCompleteCeremony>().OnClaimButtonClick();
-                    EngineLoop.RunFrame(0.1f);
-                    EngineLoop.RunFrame(0.1f);
+                    for (int frame = 0; frame < 30; frame++)
+                    {
+                        EngineLoop.RunFrame(0.1f);
+                    }
                     paid.Add((double)house.Game.GetResourceCount(SpecType.Gem) - gems);
                 }
                 pink.decorCount = blue.decorCount = new StringIntPair[0];
-                Assert.Equal(new[] { 30d, 50d }, paid);
+                Assert.Equal(new[] { 35d, 50d }, paid);
                 Assert.Null(house.Game.houseManager.GetHouse(HouseType.Request));
+                Assert.NotNull(requestView.anchorHouseSelectView.GetChild<UIHouseSelectView>());
             });
             Assert.DoesNotContain("Exception", output);
         }
@@ -321,7 +341,7 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(1f / 30f);
                 GardenLogicContext context = manager.context;
                 HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "GYAdLamp", decorType = HouseDecorType.Topper, unlockHeart = 5, cost = LootChest.ChestVoucher(new IdleNum(3)) });
-                HouseTemplate.Register(new HouseTemplate { templateId = "CatalogGYHouse", decorCount = new[] { StringIntPair.Create("GYAdLamp", 1) } });
+                HouseTemplate.Register(new HouseTemplate { templateId = "CatalogGYHouse", approxGardenLvl = -1, decorCount = new[] { StringIntPair.Create("GYAdLamp", 1) } });
                 double hearts = (double)context.Game.GetResourceCount(SpecType.Heart);
 
                 List<int> watched = new List<int>(), owned = new List<int>();
@@ -431,10 +451,7 @@ namespace LogicProject.Tests
                 house.View.SetDisplayHouseType(HouseType.Ours(0), true);
                 HouseSubView subView = house.View.GetSubView<HouseSubView>();
                 HouseView houseView = subView.GetHouseView(HouseType.Ours(0));
-                PlacementPt paperPlacement = new GameObject("PlacementGYEditPaper").AddComponent<PlacementPt>();
-                paperPlacement.placementId = paperPlacement.name;
-                paperPlacement.transform.SetParent(houseView.transform, false);
-                paperPlacement.transform.localPosition = new Vector3(0f, 2f, 0f);
+                houseView.GetPlacementPoint("PlacementGYEditPaper").transform.localPosition = new Vector3(0f, 2f, 0f);
                 foreach (string decorId in new[] { "GYEditPaper", "GYEditRug" })
                 {
                     house.Game.houseManager.ModifyDecorOwnedCount(decorId, 1);

@@ -12,7 +12,8 @@ namespace Miraren.AdorableGarden.Core
         /// views, the anchor of its UI and the camera that shows them; the HUD with the category
         /// switch (request, our house and the challenge event) and the button back to the garden;
         /// the resource counters that decor editing fades. A decor placed in a house, or its
-        /// layering changed, reaches the house view showing it; a change of the category shown
+        /// layering changed, reaches the house view showing it; new request options reach the
+        /// request screen and the switch; a change of the category shown
         /// reaches the sub view, which shows that category's house, the camera control and the
         /// switch.
         /// </summary>
@@ -47,6 +48,8 @@ namespace Miraren.AdorableGarden.Core
             AddPart<ObjectPoolSubView>(houseView.transform, "ObjectPoolSubView");
             houseView.Game.ModelEventHouseDecorInstanceCreated += houseSubView.OnModelEventHouseDecorInstanceCreated;
             houseView.Game.ModelEventHouseDecorSortingChanged += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseDecorSortingChanged(eventData);
+            houseView.Game.ModelEventHouseOptionsChanged += eventData => (houseSubView.GetUIHouseView(HouseCategory.Request) as UIHouseRequestView)?.OnModelEventHouseOptionsChanged(eventData);
+            houseView.Game.ModelEventHouseOptionsChanged += switchButton.OnModelEventHouseOptionsChanged;
             houseView.ViewEventHouseDisplayCategoryChanged += houseSubView.OnViewEventHouseDisplayCategoryChanged;
             houseView.ViewEventHouseDisplayCategoryChanged += cameraCtrl.OnViewEventHouseDisplayCategoryChanged;
             houseView.ViewEventHouseDisplayCategoryChanged += switchButton.OnViewEventHouseDisplayCategoryChanged;

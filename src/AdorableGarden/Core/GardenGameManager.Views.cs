@@ -6,7 +6,8 @@ namespace Miraren.AdorableGarden.Core
     {
         /// <summary>
         /// A request from any of the three views to change the game view shows the view it names (the
-        /// garden; the house with its rooms and edit mode; the yard with its field) and hides the others.
+        /// garden; the house with its rooms and edit mode; the yard with its field) and hides the others; the
+        /// house, shown or hidden, shows or hides its houses and their screens.
         /// </summary>
         void ConnectGameViewStateChanges()
         {
@@ -26,9 +27,15 @@ namespace Miraren.AdorableGarden.Core
             {
                 return;
             }
+            bool wasHouseDisplayed = houseContext.View.IsViewDisplayed;
             foreach (BaseGameView view in new BaseGameView[] { context.View, yardContext.View, houseContext.View })
             {
                 view.IsViewDisplayed = view == shown;
+            }
+            if (houseContext.View.IsViewDisplayed != wasHouseDisplayed)
+            {
+                houseContext.View.OnViewDisplayChanged(houseContext.View.IsViewDisplayed);
+                houseContext.View.GetSubView<HouseSubView>().OnViewDisplayChanged(houseContext.View.IsViewDisplayed);
             }
         }
     }

@@ -18,11 +18,6 @@ namespace Miraren.AdorableGarden.Model
         Tatami,
         Accessory,
         Accesories = Accessory,
-        /// <summary>
-        /// No one type: the decor filters show every type.
-        /// </summary>
-        NUB,
-        Unknown = NUB,
         LEFT_WALL,
         CatHouse,
         Topper,
@@ -31,5 +26,10 @@ namespace Miraren.AdorableGarden.Model
         DecoWallItem = WallItem,
         DecoFloorItem = FloorItem,
         Rug = Carpet,
+        /// <summary>
+        /// No one type (a filter of 0): the decor filters show every type.
+        /// </summary>
+        NUB = None,
+        Unknown = NUB,
     }
 }

@@ -30,6 +30,7 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            OnConfirm = onConfirm;
             HouseCompleteConfirmDialogExt.Initialize(game, gameView, this, onConfirm);
         }
 

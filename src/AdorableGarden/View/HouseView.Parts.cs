@@ -1,3 +1,5 @@
+using System.Linq;
+using Miraren.AdorableGarden.Template;
 using Miraren.Util;
 using UnityEngine;
 
@@ -22,6 +24,25 @@ namespace Miraren.AdorableGarden.View
             {
                 unitParent = new GameObject("UnitParent").transform;
                 unitParent.SetParent(transform, false);
+            }
+        }
+
+        /// <summary>
+        /// Makes the placements of the house template's decor that the prefab would hold and does
+        /// not, one a step apart along the wall.
+        /// </summary>
+        void AddDecorPlacements()
+        {
+            HouseTemplate houseTemplate = HouseTemplate.GetById(HouseTemplateId);
+            foreach (string placementId in houseTemplate == null ? new string[0] : houseTemplate.decorPlacementIds.Values.SelectMany(ids => ids))
+            {
+                if (GetPlacementPoint(placementId) == null)
+                {
+                    GameObject placement = new GameObject(placementId);
+                    placement.transform.SetParent(transform, false);
+                    placement.transform.localPosition = new Vector3(GetComponentsInChildren<PlacementPt>().Length, 2f, 0f);
+                    placement.AddComponent<PlacementPt>().placementId = placementId;
+                }
             }
         }
     }

@@ -68,6 +68,7 @@ namespace Miraren.AdorableGarden.View
         {
             HouseTemplateId = houseTemplateId;
             HouseType = houseType;
+            AddDecorPlacements();
             OnInitialize(game, gameView);
         }
 

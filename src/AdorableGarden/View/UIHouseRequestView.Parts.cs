@@ -64,13 +64,39 @@ namespace Miraren.AdorableGarden.View
     public partial class UIHouseRequestDecorSelectView
     {
         /// <summary>
-        /// A blank prefab has no parts: its widget, the buy widget's anchor and the slot widget.
+        /// A blank prefab has no parts: its widget, the buy widget's anchor, the slot widget, the
+        /// description panel and text and the complete button (its click completes the request).
         /// </summary>
         void Awake()
         {
             widget = widget != null ? widget : gameObject.AddComponent<UIWidget>();
             anchorBuyWidget = anchorBuyWidget != null ? anchorBuyWidget : GardenView.Part<UIAnchor>(transform, "AnchorBuyWidget");
             slotWidget = slotWidget != null ? slotWidget : GardenView.Part<UIHouseDecorSlotWidget>(transform, "SlotWidget");
+            descPanel = descPanel != null ? descPanel : GardenView.Part<Transform>(transform, "DescPanel").gameObject;
+            descText = descText != null ? descText : GardenView.Part<TMPro.TextMeshProUGUI>(descPanel.transform, "DescText");
+            if (completeButton == null)
+            {
+                completeButton = GardenView.Part<Button>(transform, "CompleteButton");
+                completeButton.onClick.AddListener(OnCompleteButtonClick);
+            }
+        }
+    }
+
+    public partial class HouseCompleteConfirmDialog
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the dialog's animator, the unit info and the confirm and
+        /// cancel buttons.
+        /// </summary>
+        void Awake()
+        {
+            if (dialogAnim == null)
+            {
+                dialogAnim = gameObject.AddComponent<Animator>();
+                unitInfo = unitInfo != null ? unitInfo : GardenView.Part<UIUnitInfo>(transform, "UnitInfo");
+                GardenView.Part<Button>(transform, "ConfirmButton").onClick.AddListener(OnConfirmButtonClick);
+                GardenView.Part<Button>(transform, "CancelButton").onClick.AddListener(OnCancelButtonClick);
+            }
         }
     }
 

@@ -39,5 +39,10 @@ namespace Miraren.AdorableGarden.View
         public override void OnHouseDecorEditEnd() => UIHouseRequestViewExt.OnHouseDecorEditEnd(game, gameView, this);
         public override void OnModelEventHouseChanged(ModelEventHouseChangedData eventData) => UIHouseRequestViewExt.OnModelEventHouseChanged(game, gameView, this, eventData);
         public void OnModelEventHouseOptionsChanged(ModelEventHouseOptionsChangedData eventData) => UIHouseRequestViewExt.OnModelEventHouseOptionsChanged(game, gameView, this, eventData);
+
+        /// <summary>
+        /// A decor placed in the request house reaches the decor select view showing it.
+        /// </summary>
+        public override void OnModelEventHouseDecorInstanceCreated(ModelEventHouseDecorInstanceCreatedData eventData) => DecorSelectView?.OnModelEventHouseDecorInstanceCreated(eventData);
     }
 }
