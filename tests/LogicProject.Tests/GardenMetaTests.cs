@@ -687,7 +687,7 @@ namespace LogicProject.Tests
                     EngineLoop.RunFrame(0.1f);
                     UIDailyDecorShopStoreView store = UIDailyDecorShopOverlayExt.GetOpenedOverlay().storeView;
                     Assert.Equal(20, store.slotWidget.scroller.DecorIds.Count);
-                    UIHouseDecorCell cell = System.Array.Find(store.slotWidget.scroller.GetComponentsInChildren<UIHouseDecorCell>(), c => HouseDecorTemplate.GetById(c.TemplateId).cost.specType == SpecType.Honey);
+                    UIHouseDecorCell cell = System.Array.Find(store.slotWidget.scroller.GetComponentsInChildren<UIHouseDecorCell>(), c => DailyDecorShopController.GetShopCost(game, HouseDecorTemplate.GetById(c.TemplateId)).specType == SpecType.Honey);
                     game.ModifyResourceCount(SpecType.Honey, new IdleNum(1000), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
                     cell.button.onClick.Invoke();
                     Assert.Equal(cell.TemplateId, store.buyWidget.DecorId);

@@ -245,7 +245,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_49_ThePrestigeButtonIsDisabledUntilEverySlotIsAtItsTopTier()
+        public void AG_49_ThePrestigeButtonIsDisabledUntilEverySlotIsAtItsTopTierThenItsPrestigeRenovatesAndPaysBackInTheGarden()
         {
             string output = StartTests.Run(() =>
             {
@@ -268,6 +268,24 @@ namespace LogicProject.Tests
                 isEnabled.Add(MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<YardPrestigeView>().prestigeButton.buttonState != global::Miraren.UI.ButtonState.DISABLED);
                 Assert.Equal(new[] { false, false, false, false, false, false, false, false, true }, isEnabled);
                 Assert.Empty(decorSlots.GetOrGenNextDecorUnlocks());
+
+                double gems = (double)yard.Game.GetResourceCount(SpecType.Gem);
+                MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<YardPrestigeView>().prestigeButton.onClick.Invoke();
+                YardPrestigeCeremonyView ceremony = null;
+                for (int frame = 0; frame < 60 && ceremony == null; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                    ceremony = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<YardPrestigeCeremonyView>();
+                }
+                Assert.Equal(SkyScene.Garden, MetaManager.instance.skySceneManager.curSkyScene);
+                Assert.False(MetaManager.instance.skySceneManager.isLoading);
+                ceremony.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                for (int frame = 0; frame < 10; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Assert.Equal(gems + 40, (double)yard.Game.GetResourceCount(SpecType.Gem));
+                Assert.Null(yard.Game.GetPrestigeRewardCache());
             });
             Assert.DoesNotContain("Exception", output);
         }

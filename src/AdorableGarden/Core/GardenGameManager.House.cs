@@ -19,7 +19,8 @@ namespace Miraren.AdorableGarden.Core
         /// <summary>
         /// Once the garden is built, the yard and the house beside it: each with its model (holding the
         /// player's state the garden holds, BaseGame's "shared by every game scene"), its view, AI and
-        /// context, linked to the garden both ways; their events reach their handlers.
+        /// context, linked to the garden both ways; their events reach their handlers; the yard prestige's
+        /// scene changes run its scene.
         /// </summary>
         void CreateYardAndHouse()
         {
@@ -50,6 +51,7 @@ namespace Miraren.AdorableGarden.Core
             CreateHudButtons(context.View.GetSubView<HeadsUpDisplaySubView>());
             yardContext.Ai.FirstUpdate();
             houseContext.Ai.FirstUpdate();
+            MetaManager.instance.skySceneManager.SkySceneChanged += OnYardPrestigeSceneChanged;
         }
 
         void LateUpdate()

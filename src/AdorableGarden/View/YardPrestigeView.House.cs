@@ -8,14 +8,18 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// Makes the parts its prefab would hold and does not: the title, thumbnail, hint, prestige
-        /// button and the pool its rewards are listed in.
+        /// button (its click asks for the prestige) and the pool its rewards are listed in.
         /// </summary>
         void Awake()
         {
             titleText = titleText != null ? titleText : Part<TextMeshProUGUI>("TitleText");
             thumbnailRndr = thumbnailRndr != null ? thumbnailRndr : Part<SkyAssetSpriteRenderer>("ThumbnailRndr");
             hintText = hintText != null ? hintText : Part<TextMeshProUGUI>("HintText");
-            prestigeButton = prestigeButton != null ? prestigeButton : Part<UIButton>("PrestigeButton");
+            if (prestigeButton == null)
+            {
+                prestigeButton = Part<UIButton>("PrestigeButton");
+                prestigeButton.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(OnPrestigeButtonClick);
+            }
             rewardsPool = rewardsPool != null ? rewardsPool : Part<UIObjectPool>("RewardsPool");
         }
 

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+namespace Miraren.AdorableGarden.Core
+{
+    public partial class GardenGameManager
+    {
+        /// <summary>
+        /// The yard prestige's scenes (PrestigeYardAISubControllerExt.PlayPrestige): the move to the
+        /// yard scene starts the yard prestige scene's root, which renovates the yard under its own
+        /// loading screen and comes back to the garden; back in the garden the move's loading screen
+        /// ends, and the yard's prestige ceremony plays once nothing loads.
+        /// </summary>
+        void OnYardPrestigeSceneChanged(SkyScene skyScene)
+        {
+            if (skyScene == SkyScene.Yard)
+            {
+                new GameObject("YardPrestigeGameManager").AddComponent<YardPrestigeGameManager>();
+            }
+            else if (skyScene == SkyScene.Garden)
+            {
+                MetaManager.instance.skySceneManager.LoadingEnd("YARD-PRESTIGE-MOVE");
+            }
+        }
+    }
+}
