@@ -843,6 +843,28 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.Equal("SanctuaryHatchery1FarmDecorData", scene.game.GetDecorSlot(settings.sanctuaryHatchery1DecorSlotId).curDecorId);
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("UnlockSanctuary"));
+
+            // The egg now in the hatchery asks for sweets: the egg tutorial has the first pot built.
+            TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
+            // The godmother's bubbles (and the guide's small one on the egg's cost, where it shows) are tapped away until the
+            // hand is on the upgrade button.
+            HeadsUpDisplaySubView hud = scene.view.GetSubView<HeadsUpDisplaySubView>();
+            for (int i = 0; i < 100 && hud.upgradeButton.button.GetComponent<SelectiveInputTarget>() == null; i++)
+            {
+                SpeechBubble bubble = tutorialView.fullSpeechBubble.isDisplayed ? tutorialView.fullSpeechBubble : tutorialView.smallSpeechBubble;
+                if (bubble.isDisplayed)
+                {
+                    bubble.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                }
+                EngineLoop.RunFrame(0.1f);
+            }
+            TapTutorialTarget(() => hud.upgradeButton.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("SanctuaryPot1DecorSlotData")?.button);
+            TapSpeechBubble(tutorialView, "GodmotherStaffUnitData", "GodmotherStaffUnitData");
+            Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay()).buyButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal("SanctuaryPot1FarmDecorData", scene.game.GetDecorSlot(settings.sanctuaryPot1DecorSlotId).curDecorId);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("FirstEgg"));
             EngineLoop.Reset();
         }
 
