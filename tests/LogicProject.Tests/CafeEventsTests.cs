@@ -662,6 +662,24 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
+        /// Taps whichever of the tutorial's speech bubbles shows until the condition holds (a long dialog, or one whose
+        /// bubbles depend on what shows).
+        /// </summary>
+        static void TapBubblesUntil(TutorialSubView tutorialView, System.Func<bool> condition)
+        {
+            for (int i = 0; i < 300 && !condition(); i++)
+            {
+                SpeechBubble bubble = tutorialView.fullSpeechBubble.isDisplayed ? tutorialView.fullSpeechBubble : tutorialView.smallSpeechBubble;
+                if (bubble.isDisplayed)
+                {
+                    bubble.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                }
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.True(condition());
+        }
+
+        /// <summary>
         /// Starts a new player's cafe and taps what each tutorial points at, from the intro to the farm truck's tutorial
         /// (the last basic one).
         /// </summary>
@@ -823,6 +841,28 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void TC_73_ThePlayerUnlocksTheCampWhoseTutorialsShowTheTentAndBringTheFirstCamper()
+        {
+            CoreGameScene scene = TapThroughTheBasicTutorials();
+            TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
+            HeadsUpDisplaySubView hud = scene.view.GetSubView<HeadsUpDisplaySubView>();
+            RoomsSubView rooms = scene.view.GetSubView<RoomsSubView>();
+            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.LEFT);
+            EngineLoop.RunFrame(0.1f);
+            rooms.GetRoomViewByTemplateId("CampRoomData").roomLockView.unlockButton.onClick.Invoke();
+            TapBubblesUntil(tutorialView, () => hud.upgradeButton.button.GetComponent<SelectiveInputTarget>() != null);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("UnlockCamp"));
+            TapTutorialTarget(() => hud.upgradeButton.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("CampTent2DecorSlotData")?.button);
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData");
+            Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay()).buyButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("ShowTent"));
+            Assert.Equal("CampTent2StarterDecorData", scene.game.GetDecorSlot("CampTent2DecorSlotData").curDecorId);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
         public void TC_74_ThePlayerUnlocksTheSanctuaryAndItsTutorialHasTheFirstHatcheryBuilt()
         {
             CoreGameScene scene = TapThroughTheBasicTutorials();
@@ -849,15 +889,7 @@ namespace LogicProject.Tests
             // The godmother's bubbles (and the guide's small one on the egg's cost, where it shows) are tapped away until the
             // hand is on the upgrade button.
             HeadsUpDisplaySubView hud = scene.view.GetSubView<HeadsUpDisplaySubView>();
-            for (int i = 0; i < 100 && hud.upgradeButton.button.GetComponent<SelectiveInputTarget>() == null; i++)
-            {
-                SpeechBubble bubble = tutorialView.fullSpeechBubble.isDisplayed ? tutorialView.fullSpeechBubble : tutorialView.smallSpeechBubble;
-                if (bubble.isDisplayed)
-                {
-                    bubble.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                }
-                EngineLoop.RunFrame(0.1f);
-            }
+            TapBubblesUntil(tutorialView, () => hud.upgradeButton.button.GetComponent<SelectiveInputTarget>() != null);
             TapTutorialTarget(() => hud.upgradeButton.button);
             TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("SanctuaryPot1DecorSlotData")?.button);
             TapSpeechBubble(tutorialView, "GodmotherStaffUnitData", "GodmotherStaffUnitData");

@@ -4,7 +4,7 @@ namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
     /// What the tutorials build: the second and third tables', the menu's, the truck's, the first hatchery's and the first pot's slots are
-    /// listed in the decor upgrade view, and their farm decors are the player's first (free) builds; the oven's slot listed too; the menu and the guest of the recipe tutorial; and the skin the
+    /// listed in the decor upgrade view, and their farm decors are the player's first (free) builds; the oven's, the second tent's (with its starter) and the lodge's slots listed too; the menu and the guest of the recipe tutorial; and the skin the
     /// promoter starts in.
     /// </summary>
     public static class CafeTutorialStartTemplates
@@ -18,8 +18,14 @@ namespace Miraren.TravellersCafe.Template
                 slot.decorTemplateIds = slot.decorTemplateIds.Append(slotName + "FarmDecorData").ToArray();
                 DecorData.Add(new DecorData(slotName + "FarmDecorData", slot.templateId, true));
             }
-            // The oven, whose hay oven the player builds once the bakery's tutorial has shown it.
+            // The oven, whose hay oven the player builds once the bakery's tutorial has shown it; the second tent's starter and the
+            // lodge's, which the camp's tutorials show.
             DecorSlotData.GetDecorSlotByTemplateId(CoreGameSettings.GetSettings().bakeryOvenDecorSlotId).isUpgradeable = true;
+            DecorSlotData tent = DecorSlotData.GetDecorSlotByTemplateId("CampTent2DecorSlotData");
+            tent.isUpgradeable = true;
+            tent.decorTemplateIds = tent.decorTemplateIds.Append("CampTent2StarterDecorData").ToArray();
+            DecorData.Add(new DecorData("CampTent2StarterDecorData", tent.templateId, true));
+            DecorSlotData.GetDecorSlotByTemplateId(CoreGameSettings.GetSettings().campLodgeDecorSlotId).isUpgradeable = true;
             // The menu a tap on the cafe's menu opens (the recipe tutorial's).
             DecorSlotData.GetDecorSlotByTemplateId("CafeMenuDecorSlotData").skyAssetPrefabs["menuOverlayPrefab"] = new SkyAssetPrefab(AssetLoadType.AssetBundle, "ui/prefabs", "CafeMenuView") { component = typeof(View.CafeMenuView) };
             // The guest the recipe tutorial brings in (the first the promote tutorial brings), who wants the recipe it teaches.
