@@ -859,6 +859,25 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("ShowTent"));
             Assert.Equal("CampTent2StarterDecorData", scene.game.GetDecorSlot("CampTent2DecorSlotData").curDecorId);
+
+            // The first camper comes to the tent and is let in; once its stay is over (the clock moved on) it pays.
+            System.Func<Component> camper = () => scene.game.unitsManager.units.Values.Where(unit => unit.templateId == "CampingRabbitGuestUnitData")
+                .Select(unit => scene.view.GetUnitView(unit.GetInstanceId())?.GetSelectButton()).FirstOrDefault(button => button?.GetComponent<SelectiveInputTarget>() != null);
+            System.TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
+            try
+            {
+                TapBubblesUntil(tutorialView, () => camper() != null);
+                TapTutorialTarget(camper);
+                EngineLoop.RunFrame(0.1f);
+                global::Miraren.ServerTimeSubManager.serverOffset += System.TimeSpan.FromDays(1);
+                TapBubblesUntil(tutorialView, () => camper() != null);
+                TapTutorialTarget(camper);
+                TapBubblesUntil(tutorialView, () => scene.game.tutorialManager.IsTutorialComplete("FirstCamper"));
+            }
+            finally
+            {
+                global::Miraren.ServerTimeSubManager.serverOffset = offset;
+            }
             EngineLoop.Reset();
         }
 

@@ -4,7 +4,7 @@ namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
     /// What the tutorials build: the second and third tables', the menu's, the truck's, the first hatchery's and the first pot's slots are
-    /// listed in the decor upgrade view, and their farm decors are the player's first (free) builds; the oven's, the second tent's (with its starter) and the lodge's slots listed too; the menu and the guest of the recipe tutorial; and the skin the
+    /// listed in the decor upgrade view, and their farm decors are the player's first (free) builds; the oven's, the second tent's (with its starter) and the lodge's slots listed too, and the camp's gate; the menu and the guest of the recipe tutorial; and the skin the
     /// promoter starts in.
     /// </summary>
     public static class CafeTutorialStartTemplates
@@ -26,6 +26,10 @@ namespace Miraren.TravellersCafe.Template
             tent.decorTemplateIds = tent.decorTemplateIds.Append("CampTent2StarterDecorData").ToArray();
             DecorData.Add(new DecorData("CampTent2StarterDecorData", tent.templateId, true));
             DecorSlotData.GetDecorSlotByTemplateId(CoreGameSettings.GetSettings().campLodgeDecorSlotId).isUpgradeable = true;
+            // The camp's gate, a door into the camp itself, where the first camper walks in.
+            RoomData camp = RoomData.GetRoomByTemplateId(CoreGameSettings.GetSettings().campRoomId);
+            camp.placements.Add(new PlacementData("CampGate", PlacementType.Normal, new UnityEngine.Vector2(1f, 4f)));
+            camp.sideRooms = camp.sideRooms.Append(new RoomData.SideRoom(camp.templateId, "CampGate", RoomData.RoomDir.inside)).ToArray();
             // The menu a tap on the cafe's menu opens (the recipe tutorial's).
             DecorSlotData.GetDecorSlotByTemplateId("CafeMenuDecorSlotData").skyAssetPrefabs["menuOverlayPrefab"] = new SkyAssetPrefab(AssetLoadType.AssetBundle, "ui/prefabs", "CafeMenuView") { component = typeof(View.CafeMenuView) };
             // The guest the recipe tutorial brings in (the first the promote tutorial brings), who wants the recipe it teaches.
