@@ -412,7 +412,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_53_ALanternGuestsDishPaymentBuriesLanternsAndWithTwoChargesLeftWaitsEightToTenMinutes()
+        public void TC_53_ALanternGuestsDishPaymentBuriesLanternsTheirTapsPayAndWithTwoChargesLeftWaitsEightToTenMinutes()
         {
             using CafeAt cafe = new CafeAt(2026, 1, 20, 600);
             Item[] lanterns = GuestPaysAtTable(cafe, "TimeLimitedLanternGuestUnitData", Item.ItemProperty.RECIPE, "BuriedLantern");
@@ -421,6 +421,20 @@ namespace LogicProject.Tests
             BuffLanterns buff = (BuffLanterns)BuffLibrary.GetBuffById("BuffLanterns");
             Assert.Equal(2, buff.RefreshAndGetVisitCharges(cafe.scene.game));
             Assert.InRange(buff.GetCDUntil(cafe.scene.game) - global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds(), 480, 600);
+
+            // Each lantern tapped pays its tokens; a special one's overlay is accepted, and the cafe's locks are let go.
+            CoreGame game = cafe.scene.game;
+            game.ModifyResourceCount(SpecType.GEMS, 60 * lanterns.Length);
+            long tokens = game.liveEventManager.GetTokenCount(SpecType.LiveEventTokenLantern);
+            foreach (Item lantern in lanterns)
+            {
+                cafe.scene.view.GetComponentsInChildren<ItemView>().First(view => view.item == lantern).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                (UIOverlayController.instance.GetFrontOverlay() as global::Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern.LiveEventLanternCollectOverlay)?.acceptButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.True(game.liveEventManager.GetTokenCount(SpecType.LiveEventTokenLantern) > tokens);
+            Assert.False(cafe.scene.ai.tutorialAI.IsHaveTutorialLockByType("SkyLiveEventLanternGachaController.HandlePickedUpLantern"));
         }
 
         [Fact]
@@ -585,7 +599,26 @@ namespace LogicProject.Tests
         }
     
         [Fact]
-        public void TC_68_Music02MovesOnByCoinFlipAtLoopTwoAndAlwaysAtLoopThree()
+        public void TC_68_TheCafesMusic02PlaysTwoOrThreeTimesThenTheIntro()
+        {
+            EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            EngineLoop.RunFrame(1f / 30f);
+            System.Collections.Generic.List<(string song, int secs)> played = SharedMiscTests.PlayMusic(1000);
+            int[] music02 = played.Where(run => run.song == "Music_02").Select(run => run.secs).ToArray();
+            // The last may be cut off by the end of the run.
+            Assert.True(music02.Length >= 2);
+            Assert.All(music02.Take(music02.Length - 1), secs => Assert.Contains(secs, new[] { 120, 180 }));
+            for (int i = 0; i + 1 < played.Count; i++)
+            {
+                Assert.Equal(played[i].song == "Music_02", played[i + 1].song == "Music_01_Intro");
+            }
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void Music02MovesOnByCoinFlipAtLoopTwoAndAlwaysAtLoopThree()
         {
             EngineLoop.Reset();
             MasterAudio.MusicPlaylists.Clear();

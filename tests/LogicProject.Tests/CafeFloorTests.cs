@@ -26,6 +26,38 @@ namespace LogicProject.Tests
             return StartTests.StartBuiltCafe();
         }
 
+        /// <summary>
+        /// The start after the tutorials with the sanctuary bought, its first frames run.
+        /// </summary>
+        static CoreGameScene StartSanctuary()
+        {
+            CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
+            // A returning player, past the tutorials that a built cafe and its sanctuary would trigger.
+            TutorialAISubController.controllers.ForEach(tutorial => scene.game.tutorialManager.SetTutorialComplete(tutorial.GetTutorialId()));
+            EngineLoop.RunFrame(0.1f);
+            scene.game.UnlockRoom(CoreGameSettings.GetSettings().sanctuaryRoomId);
+            for (int i = 0; i < 5; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            return scene;
+        }
+
+        /// <summary>
+        /// The player's tap on a decor; returns the screen it opens.
+        /// </summary>
+        static T TapDecor<T>(CoreGameScene scene, string decorSlotId) where T : UIOverlay
+        {
+            SelectableObject target = scene.view.GetDecorSlotView(decorSlotId).selectableObj;
+            target.OnPointerDown();
+            target.OnPointerUp();
+            for (int i = 0; i < 5; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            return Assert.IsType<T>(UIOverlayController.instance.GetFrontOverlay());
+        }
+
         static AIUnit AddGuest(CoreGameScene scene)
         {
             Unit unit = scene.game.CreateUnit("Rabbit01GuestUnitData");
@@ -204,13 +236,19 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_13_CraftSpeedUpCostsOneGemPerStartedFiftySeconds()
+        public void TC_13_TheCraftTapWithIngredientsMissingOpensTheirRefillAndASpeedUpCostsOneGemPerStartedFiftySeconds()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = StartSanctuary();
             var sanctuary = scene.ai.GetSubController<SanctuaryAISubController>();
             string maker = CoreGameSettings.GetSettings().sanctuaryMaker1DecorSlotId;
+            CandyItemMenuOverlay menu = TapDecor<CandyItemMenuOverlay>(scene, maker);
+            menu.craftButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<SanctuaryMissingIngredientsDialog>(UIOverlayController.instance.GetFrontOverlay());
             CraftSlot slot = sanctuary.GetCandyMakerCraftSlots()[0];
-            slot.SetCraftItemId("LollipopCandyItemData");
+            Assert.Null(slot.craftItemId);
+
+            slot.SetCraftItemId(menu.SelectedItemId);
             slot.SetCraftState(1);
             slot.SetCraftEndAt(ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds() + 125);
             Assert.Equal(3, sanctuary.GetInstantCraftGemCost(maker, 0));
@@ -228,12 +266,21 @@ namespace LogicProject.Tests
             MissingItemResult result = SanctuaryAISubControllerExtension.GetMissingIngredientsAndRefillCost(scene.game, cost, CoreGameSettings.GetSettings().sanctuaryMaker1DecorSlotId);
             Assert.Empty(result.missingItems);
             Assert.Equal(0, result.refillCost.dropCount.RoundToInt());
+
+            // The refill dialog's tap buys a truffle's missing lollipop into the barn for its gems.
+            string chocMaker = CoreGameSettings.GetSettings().sanctuaryMaker2DecorSlotId;
+            var truffleCost = ((CraftItemData)ItemData.GetItemById("TruffleChocItemData")).cost;
+            long refillGems = SanctuaryAISubControllerExtension.GetMissingIngredientsAndRefillCost(scene.game, truffleCost, chocMaker).refillCost.dropCount.RoundToLong();
+            scene.game.ModifyResourceCount(SpecType.GEMS, refillGems);
+            scene.view.OnViewEventSanctuaryRefillIngredientsRequested(EventDataPool.instance.GetViewEventSanctuaryRefillIngredientsRequestedData(truffleCost, chocMaker));
+            Assert.Equal(1, scene.game.GetBarnItemCount("LollipopCandyItemData"));
+            Assert.Equal(0, scene.game.GetResourceCount(SpecType.GEMS));
         }
 
         [Fact]
         public void TC_15_ThreeItemsAtFiveSellForFifteenAndBadCountsAreRejected()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = StartSanctuary();
             scene.game.ModifyBarnItemCount("CloverGrowItemData", 3);
             long acorns = scene.game.GetResourceCount(SpecType.ACORN);
             EventDataPool pool = EventDataPool.instance;
@@ -242,7 +289,11 @@ namespace LogicProject.Tests
             scene.view.OnViewEventSanctuaryBarnSellItemRequested(pool.GetViewEventSanctuaryBarnSellItemRequestedData("CloverGrowItemData", 4));
             Assert.Equal(3, scene.game.GetBarnItemCount("CloverGrowItemData"));
 
-            scene.view.OnViewEventSanctuaryBarnSellItemRequested(pool.GetViewEventSanctuaryBarnSellItemRequestedData("CloverGrowItemData", 3));
+            BarnItemManageOverlay barn = TapDecor<BarnItemManageOverlay>(scene, CoreGameSettings.GetSettings().sanctuaryBarnDecorSlotId);
+            barn.GetComponentInChildren<BarnItemMenuCellView>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            barn.itemSellView.plusButton.onClick.Invoke();
+            barn.itemSellView.plusButton.onClick.Invoke();
+            barn.itemSellView.uiSellPrice.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.Equal(0, scene.game.GetBarnItemCount("CloverGrowItemData"));
             for (int i = 0; i < 100; i++)
             {
@@ -252,13 +303,33 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_16_EggRarityQueueIsFourBundlesWithOneRareEachAndOneEpic()
+        public void TC_16_TheHatchTapWithItemsMissingHatchesNothingAndTheRarityQueueIsFourBundlesWithOneRareEachAndOneEpic()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = StartSanctuary();
+            SanctuaryHatchEggOverlay overlay = TapDecor<SanctuaryHatchEggOverlay>(scene, CoreGameSettings.GetSettings().sanctuaryHatchery1DecorSlotId);
+            int hatched = 0;
+            scene.game.ModelEventFairyEggHatched += data => hatched++;
+            overlay.hatchButton.onClick.Invoke();
+            Assert.Equal(0, hatched);
+            Assert.True(overlay.IsOpen);
+
             string queue = scene.ai.GetSubController<SanctuaryEggAISubController>().GenerateNewLootString();
             Assert.InRange(queue.Count(c => c == 'C'), 16, 20);
             Assert.Equal(4, queue.Count(c => c == 'R'));
             Assert.Equal(1, queue.Count(c => c == 'E'));
+
+            // With the egg's candy in the barn, the hatch button's request hatches it: the first egg gives Yang's shards.
+            string hatchery = CoreGameSettings.GetSettings().sanctuaryHatchery1DecorSlotId;
+            EngineLoop.RunFrame(0.3f);
+            LootData.Chest[] req = Assert.IsType<DecorSlotStateEgg>(scene.game.GetDecorSlot(hatchery).decorSlotState).req;
+            System.Array.ForEach(req, chest => scene.game.ModifyBarnItemCount(chest.dropType, chest.dropCount.RoundToInt()));
+            scene.view.OnViewEventSanctuaryHatchEggRequested(EventDataPool.instance.GetViewEventSanctuaryHatchEggRequestedData(hatchery));
+            for (int i = 0; i < 50; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Equal(0, scene.game.GetAllBarnItemCount());
+            Assert.Equal(CoreGameSettings.GetSettings().GetFairyShardsToUnlock(FairyUnitData.Rarity.Common), scene.game.CountFairyShards("YangFairyUnitData"));
         }
 
         [Fact]
@@ -332,38 +403,59 @@ namespace LogicProject.Tests
             Assert.True(alert.anchorAlert.IsHaveChild);
         }
             [Fact]
-        public void TC_12_TwoHundredFiftySecondsLeftCostFiveGemsAndAFullPotRefusesSeeds()
+        public void TC_12_TheGrowButtonPlantsTheSeedTwoHundredFiftySecondsLeftCostFiveGemsAndAFullPotRefusesSeeds()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = StartSanctuary();
             string pot = CoreGameSettings.GetSettings().sanctuaryPot1DecorSlotId;
-            scene.game.GetRoomByDecorSlot(pot).UnlockDecor(pot, "SanctuaryPot1Decor");
             scene.game.ModifyResourceCount(SpecType.ACORN, 100);
+            GrowItemMenuOverlay menu = TapDecor<GrowItemMenuOverlay>(scene, pot);
+            Assert.Equal("CloverGrowItemData", menu.SelectedItemId);
+            menu.growButton.onClick.Invoke();
             var pots = scene.ai.GetSubController<SanctuaryPotAISubController>();
-            pots.GrowItem(pot, "CloverGrowItemData");
             SanctuaryPotAISubControllerExtension.SetPotGrowingStartAt(scene.game.GetDecorSlot(pot), ServerTimeSubManager.serverTimeUtc.AddSeconds(-50));
             Assert.Equal(5, pots.GetInstantGrowGemCost(pot));
             Assert.Throws<UnityException>(() => pots.GrowItem(pot, "CloverGrowItemData"));
+
+            // Grown, the pot's tap harvests one to three clovers into the barn.
+            SanctuaryPotAISubControllerExtension.SetPotGrowingStartAt(scene.game.GetDecorSlot(pot), ServerTimeSubManager.serverTimeUtc.AddSeconds(-300));
+            EngineLoop.RunFrame(0.3f);
+            scene.view.GetDecorSlotView(pot).selectableObj.onClick.Invoke();
+            EngineLoop.RunFrame(0.3f);
+            Assert.InRange(scene.game.GetBarnItemCount("CloverGrowItemData"), 1, 3);
         }
 
         [Fact]
         public void TC_21_IcebreakerMakesTwoShovelsIn400Minutes()
         {
-            CoreGameScene scene = StartCafe();
-            string cafe = CoreGameSettings.GetSettings().cafeRoomId;
-            UnitData.Add(new StaffUnitData("IcebreakerStaffUnitData", 2f, "BuffIcebreaker", cafe, CoreGameSettings.GetSettings().cafeEntrancePlacementId));
-            Staff icebreaker = scene.game.UnlockStaff("IcebreakerStaffUnitData");
-            EngineLoop.RunFrame(0.1f);
-            icebreaker.SetDataValue("BuffIcebreaker.lastUsedUnix", ServerTimeSubManager.serverTimeUtc.AddMinutes(-400).ToUnixTimeSeconds());
-            EngineLoop.RunFrame(0.1f);
-            var state = Assert.IsType<UnitStateIcebreakerWaitToPay>(scene.game.GetUnitByTemplateId("IcebreakerStaffUnitData").unitState);
-            Assert.Equal(2, state.spadeCount);
+            string output = StartTests.Run(() =>
+            {
+                CoreGameScene scene = StartCafe();
+                CoreGameSettings settings = CoreGameSettings.GetSettings();
+                scene.game.UnlockRoom(settings.sanctuaryRoomId);
+                Staff icebreaker = scene.game.UnlockStaff("IcebreakerStaffUnitData");
+                scene.game.UnlockStaff("GardenerStaffUnitData");
+                EngineLoop.RunFrame(0.1f);
+                icebreaker.SetDataValue("BuffIcebreaker.lastUsedUnix", ServerTimeSubManager.serverTimeUtc.AddMinutes(-400).ToUnixTimeSeconds());
+                EngineLoop.RunFrame(0.1f);
+                Unit unit = scene.game.GetUnitByTemplateId("IcebreakerStaffUnitData");
+                var state = Assert.IsType<UnitStateIcebreakerWaitToPay>(unit.unitState);
+                Assert.Equal(2, state.spadeCount);
+
+                scene.view.GetUnitView(unit.GetInstanceId()).GetSelectButton().onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.IsType<CampTipsClaimView>(global::Miraren.UI.MetaUI.UIOverlayController.instance.GetFrontOverlay());
+                for (int frame = 0; frame < 60; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                Assert.Equal(settings.sanctuaryRoomId, scene.game.GetRoomByUnit(scene.game.GetUnitByTemplateId("GardenerStaffUnitData")).templateId);
+            });
+            Assert.Contains("Creating Buff: Miraren.TravellersCafe.Buff.BuffGardener", output);
+            Assert.DoesNotContain("Exception", output);
         }
             [Fact]
-        public void TC_11_UnlockableFairySetsTheFenceAlertAndTwoUnlocksTakeTheShardsOnce()
+        public void TC_11_UnlockableFairySetsTheFenceAlertAndTwoUnlockTapsTakeTheShardsOnce()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = StartSanctuary();
             CoreGameSettings settings = CoreGameSettings.GetSettings();
-            scene.game.UnlockRoom(settings.sanctuaryRoomId);
             int need = settings.fairyShardsToNextLvlCommon[0];
             scene.game.ModifyFairyShardCount("YangFairyUnitData", need + 1);
             for (int i = 0; i < 5; i++)
@@ -372,10 +464,22 @@ namespace LogicProject.Tests
             }
             Assert.IsType<DecorSlotStateFairyAlert>(scene.game.GetDecorSlot(settings.sanctuaryFenceDecorSlotId).decorSlotState);
 
-            scene.game.UnlockFairy("YangFairyUnitData");
-            scene.game.UnlockFairy("YangFairyUnitData");
+            FairyManageOverlay roster = TapDecor<FairyManageOverlay>(scene, settings.sanctuaryFenceDecorSlotId);
+            roster.scroller.ScrollTo("YangFairyUnitData").button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            FairyInfoView info = Assert.IsType<FairyInfoView>(UIOverlayController.instance.GetFrontOverlay());
+            info.upgradeButton.onClick.Invoke();
+            info.upgradeButton.onClick.Invoke();
             Assert.NotNull(scene.game.fairyManager.GetFairy("YangFairyUnitData"));
             Assert.Equal(1, scene.game.CountFairyShards("YangFairyUnitData"));
+
+            // The unlocked fairy flies about the sanctuary: it gets a wander leg to the fairies' wander point.
+            for (int i = 0; i < 10; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            AIUnit fairy = scene.ai.GetAIUnit(scene.game.GetUnitByTemplateId("YangFairyUnitData").instanceId);
+            Assert.True(fairy.GetAIActionIndexByType<AIActionWait>() >= 0);
         }
 
         [Fact]
@@ -482,6 +586,13 @@ namespace LogicProject.Tests
                 stayedAwake += pet.GetAIActionIndexByType<AIActionFairyAwake>() >= 0 ? 1 : 0;
             }
             Assert.InRange(stayedAwake / 3000.0, 0.82, 0.88);
+
+            // During its event, each pet pop-up offer is built from its pet's data.
+            foreach (var offer in SkyOfferController.GetAllControllers().OfType<SkyOfferEventPopupController>().Where(offer => offer.GetType().Name.Contains("Pet0")))
+            {
+                scene.game.liveEventManager.liveEventSeasonData = new LiveEventSeasonData(new LiveEventDefData { id = "TestEvent", eventType = offer.GetSupportedEventType(), startAt = 0, endAt = 2000000000 });
+                Assert.NotNull(offer.Generate(scene.game));
+            }
         }
             [Fact]
         public void TC_10_FairyVisitDropStartsAt11PercentAndRisesByPoint9PerMiss()

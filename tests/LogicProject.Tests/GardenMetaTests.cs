@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Miraren;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.Core;
@@ -35,7 +36,7 @@ namespace LogicProject.Tests
         {
             StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 DailyStreakGardenAISubController streak = context.Ai.GetAISubController<DailyStreakGardenAISubController>();
                 DailyStreakManager manager = context.Game.dailyStreakManager;
                 long today = DailyStreakGardenAISubControllerExt.GetTodayDayStart();
@@ -61,6 +62,26 @@ namespace LogicProject.Tests
                 Assert.Equal(8, manager.curStreakDay);
                 Assert.Equal(today, manager.lastOpenDayStart);
                 Assert.Equal(0, manager.repairCharges);
+
+                // A break shows the streak screen: repairing wants gems the player lacks, starting over resets the streak.
+                ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.September2026DailyStreakFast;
+                try
+                {
+                    context.Game.SetPlayerStat(PlayerStat.NumGardenClicks, 1);
+                    manager.lastOpenDayStart = today - 3 * Day;
+                    streak.ResolveDayRollOver(context);
+                    EngineLoop.RunFrame(1f / 30f);
+                    UIDailyStreakView view = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIDailyStreakView>();
+                    view.repairButton.onClick.Invoke();
+                    Assert.True(view.IsOpen);
+                    view.startOverButton.onClick.Invoke();
+                    Assert.False(view.IsOpen);
+                    Assert.Equal(1, manager.curStreakDay);
+                }
+                finally
+                {
+                    ClientConfig.config.abTestOverride = 0;
+                }
             });
         }
     
@@ -104,13 +125,33 @@ namespace LogicProject.Tests
                 dialog.OnInputChanged(dialog.inputField.text);
                 Assert.Equal(ButtonState.Disabled, dialog.confirmButton.buttonState);
                 Assert.True(dialog.warningText.gameObject.activeSelf);
-                dialog.OnConfirmButtonClick();
+                dialog.confirmButton.onClick.Invoke();
 
                 dialog.inputField.text = "  Rose   Bud ";
                 dialog.OnInputChanged(dialog.inputField.text);
                 Assert.Equal(ButtonState.Normal, dialog.confirmButton.buttonState);
-                dialog.OnConfirmButtonClick();
+                dialog.confirmButton.onClick.Invoke();
                 Assert.Equal(new[] { "Rose Bud" }, sent);
+                Assert.False(dialog.IsOpen);
+            });
+        }
+
+        [Fact]
+        public void AG_32_TheAccountChooserListsNewestFirstAndConfirmsTheTappedOne()
+        {
+            StartTests.Run(() =>
+            {
+                ChooseAccountView chooser = new GameObject("ChooseAccountView").AddComponent<ChooseAccountView>();
+                List<string> confirmed = new List<string>();
+                chooser.onConfirm = confirmed.Add;
+                chooser.Initialize(new List<dbPlayer> { new dbPlayer { pid = "old", updatedAt = System.DateTimeOffset.FromUnixTimeSeconds(1) }, new dbPlayer { pid = "new", updatedAt = System.DateTimeOffset.FromUnixTimeSeconds(5) } }, null);
+                EngineLoop.RunFrame(1f / 30f);
+                ChooseAccountCell[] cells = chooser.GetComponentsInChildren<ChooseAccountCell>();
+                Assert.Equal(new[] { "new", "old" }, System.Array.ConvertAll(cells, cell => cell.Player.pid));
+                Assert.False(chooser.confirmButton.gameObject.activeSelf);
+                cells[1].selectButton.onClick.Invoke();
+                chooser.confirmButton.onClick.Invoke();
+                Assert.Equal(new[] { "old" }, confirmed);
             });
         }
 
@@ -123,8 +164,13 @@ namespace LogicProject.Tests
                 OverlaySubView overlays = global::MetaManager.MetaView.GetSubView<OverlaySubView>();
                 List<bool> sent = new List<bool>();
                 context.View.ViewEventCCPAOptOutChanged += data => sent.Add(data.isOptOut);
-                UILegalView legal = overlays.Create<UILegalView>(new SkyAssetPrefab(AssetLoadType.Bundled, "bundled/meta/settings/prefabs", "UILegalView"));
-                legal.Initialize(context.Game, context.View);
+                UISettingsView settings = overlays.Create<UISettingsView>(new SkyAssetPrefab(AssetLoadType.Bundled, "bundled/meta/settings/prefabs", "UISettingsView"));
+                settings.Initialize(context.Game, context.View);
+                overlays.Open(settings);
+                settings.toggleVibrate.isOn = false;
+                Assert.False(context.Game.settingsManager.isVibrate);
+                settings.OnLegalButtonClick();
+                UILegalView legal = overlays.GetOpenedOverlay<UILegalView>();
 
                 legal.OnCcpaButtonClick();
                 CCPADialog dialog = overlays.GetComponentInChildren<CCPADialog>();
@@ -231,6 +277,18 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(1f / 30f);
                 Assert.Empty(context.Game.mailboxManager.mails);
 
+                // At the second mission of the first garden the rate-us guide asks once; its rate button closes it.
+                context.Game.guideManager.completedGuideIds.Remove("GuideRateUs");
+                context.Game.SetPlayerStat(PlayerStat.PLAYERSTATS_AVATAR_PROGRESS, 2);
+                string floorId = GardenTemplate.GetGardenTemplateById(context.Game.gardenTemplateId).GetFloorDefByIndex(1).defId;
+                if (context.Game.floorManager.GetFloor(floorId) == null)
+                    context.Game.UnlockFloorOnly(floorId);
+                context.Game.floorManager.GetFloor(floorId).lvl = 25;
+                EngineLoop.RunFrame(1f / 30f);
+                overlays.GetOpenedOverlay<RateUsView>().rateButton.onClick.Invoke();
+                EngineLoop.RunFrame(1f / 30f);
+                Assert.Contains("GuideRateUs", context.Game.guideManager.completedGuideIds);
+
                 DeepLinkGardenGameAISubController deepLinks = context.Ai.GetAISubController<DeepLinkGardenGameAISubController>();
                 Dictionary<string, string> query = DeepLinkGardenGameAISubControllerExt.ParseQuery("?a=1&b&a=x%3D2");
                 Assert.Equal("x=2", query["a"]);
@@ -280,18 +338,22 @@ namespace LogicProject.Tests
                     game.SetPlayerStat(PlayerStat.OurHouseChapter, 1);
                     game.guideManager.completedGuideIds.Add("OurHouseTutorial");
                     DecorSeriesOfferData data = game.storeManager.decorSeriesOfferData;
-                    data.windowId = DailyDecorShopController.GetCurrentWindowId();
-                    data.offerDecorIds = new List<string>();
-                    for (int i = 0; i < DecorSeriesBalance.ItemCount; i++)
-                    {
-                        data.offerDecorIds.Add("decor" + i);
-                    }
+                    EngineLoop.RunFrame(0.25f);
+                    Assert.Equal(DecorSeriesBalance.ItemCount, data.offerDecorIds.Count);
 
                     int last = DecorSeriesBalance.StepCount - 1;
                     data.boughtStepIndex = last - 1;
                     Assert.Equal(last, DecorSeriesOfferGardenAISubControllerExt.GetNextStepIndex(game));
                     data.boughtStepIndex = last;
                     Assert.Equal(-1, DecorSeriesOfferGardenAISubControllerExt.GetNextStepIndex(game));
+
+                    // The series' screen (the popup guide opens it) buys the free first step from its card.
+                    data.boughtStepIndex = -1;
+                    game.OpenDecorSeriesView(context.View);
+                    DecorSeriesView view = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<DecorSeriesView>();
+                    Assert.Equal(DecorSeriesBalance.StepCount, view.slots.Length);
+                    view.slots[0].costButton.onClick();
+                    Assert.Equal(0, data.boughtStepIndex);
                 }
                 finally
                 {
@@ -364,6 +426,21 @@ namespace LogicProject.Tests
                     context.Game.BattlePassProgressTask(manager.tasks[0].taskType, 1);
                     Assert.Equal(1, view.questView.anchorQuestCellViews[0].GetChild<BattlePassTaskCellView>().progressBar.GetValue());
 
+                    // The premium purchase opens its dialog, whose purchase waits on the store (unpaid: it stays open);
+                    // unlocking a tier with no gems is refused.
+                    OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                    view.battlePassWidget.battlePassPurchaseButton.onClick.Invoke();
+                    BattlePassPurchaseDialog purchase = overlays.GetOpenedOverlay<BattlePassPurchaseDialog>();
+                    purchase.purchaseButton.onClick();
+                    Assert.True(purchase.IsOpen);
+                    purchase.RequestClose();
+                    int pointsBefore = manager.points;
+                    season.tierUnlockCost = LootChest.ChestGems(50);
+                    context.Game.ModifyResourceCount(SpecType.Gem, IdleNum.zero - context.Game.GetResourceCount(SpecType.Gem), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                    view.GetComponentsInChildren<BattlePassItemCellView>()[1].uiUnlockCost.onClick();
+                    overlays.GetOpenedOverlay<CostConfirmDialog>().costButton.onClick();
+                    Assert.Equal(pointsBefore, manager.points);
+
                     season.endAt = now - 1;
                     manager.points = 500;
                     manager.freeClaimed = 2;
@@ -380,37 +457,49 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_29_EliteOwnersInviteTheLegendaryGuestWithAHalfHourCooldown()
+        public void AG_29_TheElitePassBringsItsLegendaryGuestWhomAnInviteSendsToWork()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 BattlePassGardenAISubController battlePass = context.Ai.GetAISubController<BattlePassGardenAISubController>();
                 long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
                 BattlePassDef season = RegisterSeason("bp_ag29", now - Day, now + Day);
                 try
                 {
-                    season.eliteGuestUnitTemplateId = "legend_ag29";
+                    season.elitePassBonus = new[] { new LootChest(SpecType.UnlockBPGardens, 1) { dropType = "legend_ag29" } };
                     UnitTemplate.Register(new LegendaryStaffUnitTemplate { templateId = "legend_ag29" });
-                    UnitTemplate.Register(new StaffUnitTemplate { templateId = "staff_ag29" });
                     context.Game.battlePassManager.battlePassId = "bp_ag29";
                     context.Game.battlePassManager.premiumLvl = 1;
                     Assert.Throws<UnityException>(() => battlePass.HandleBattlePassGuestInvite(context));
+                    EngineLoop.RunFrame(0.25f);
+                    Assert.True(context.Game.GetUnitIdByTemplateId("legend_ag29") < 0);
 
                     context.Game.battlePassManager.premiumLvl = 2;
-                    battlePass.HandleBattlePassGuestInvite(context);
+                    Unit guest = null;
+                    for (int frame = 0; frame < 600 && !(guest?.unitState is UnitStateBattlePassWaitForClick); frame++)
+                    {
+                        EngineLoop.RunFrame(1f / 30f);
+                        guest = context.Game.GetUnit(context.Game.GetUnitIdByTemplateId("legend_ag29"));
+                    }
+                    AIDispatchBattlePassGuest dispatch = context.Ai.aiDispatchCore.aiDispatchBattlePassGuest;
+                    Assert.Equal(new[] { guest.instanceId }, dispatch.unitIds);
+                    Assert.IsType<UnitStateBattlePassWaitForClick>(guest.unitState);
+
+                    context.View.ViewEventBattlePassGuestInvite(EventDataPool.instance.GetViewEventBattlePassGuestInviteData());
+                    MetaManager.instance.view.GetSubView<OverlaySubView>().GetComponentInChildren<UIOverlayDialog>().dialog.OnAcceptButtonClick();
                     Assert.Equal("legend_ag29", context.Game.avatarManager.bpGuestId);
                     Assert.InRange(context.Game.avatarManager.bpGuestInvCD - now, 1800, 1801);
-
-                    AIDispatchBattlePassGuest dispatch = context.Ai.aiDispatchCore.aiDispatchBattlePassGuest;
-                    Assert.True(dispatch.IsCanAccept(context, new Unit(1, "legend_ag29")));
-                    Assert.False(dispatch.IsCanAccept(context, new Unit(2, "staff_ag29")));
+                    EngineLoop.RunFrame(0.25f);
+                    Assert.Empty(dispatch.unitIds);
+                    Assert.Equal(guest, context.Game.GetUnit(guest.instanceId));
                 }
                 finally
                 {
                     season.endAt = 0;
                 }
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]
@@ -560,6 +649,29 @@ namespace LogicProject.Tests
                     chosen.Add(game.storeManager.nextPopupOfferId);
                 }
                 Assert.Equal(new[] { dailyA, dailyB }, chosen);
+
+                // An IAP offer the store approves: the server stand-in confirms it, the store's next update grants
+                // it, and Adjust logs the purchase, the first one.
+                game.storeManager.skyStoreData = null;
+                store.ForceGenerateStore();
+                SkySpecialOffer iap = game.storeManager.skyStoreData.GetAllOfferSets().Where(sets => sets != null).SelectMany(sets => sets).SelectMany(set => set.offers).First(offer => offer.cost.specType == SpecType.IAPPurchase);
+                string productId = iap.cost.GetIAPProductId();
+                UnityEngine.Purchasing.StoreController.localizedPrices[productId] = 4.99m;
+                UnityEngine.Purchasing.StoreController.testApprovePurchase = id => id == productId;
+                AdjustSdk.Adjust.TrackedEvents.Clear();
+                try
+                {
+                    context.View.ViewEventSkyStorePurchaseRequested(EventDataPool.instance.GetViewEventSkyStorePurchaseRequestedData(iap.id));
+                    EngineLoop.RunFrame(1f / 30f);
+                }
+                finally
+                {
+                    UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
+                }
+                Assert.Equal(1, game.storeManager.GetPurchaseCount(iap.id));
+                Assert.Empty(game.storeManager.confirmedProductIds);
+                Assert.Contains(AdjustSdk.Adjust.TrackedEvents, e => e.EventToken == global::Miraren.Analytics.SkyAdjustEventTokens.GetToken(global::Miraren.Analytics.SkyAdjustEvent.FirstPurchase));
+                Assert.Contains(AdjustSdk.Adjust.TrackedEvents, e => e.EventToken == global::Miraren.Analytics.SkyAdjustEventTokens.GetToken(global::Miraren.Analytics.SkyAdjustEvent.NetRevPurchase));
             });
         }
 
@@ -588,6 +700,15 @@ namespace LogicProject.Tests
                 Assert.Equal(StoreTabWidgetExt.OfferTypeToTabIndex(SkySpecialOfferType.Permanent), store.tabWidget.tabWidget.CurTabIndex);
                 StoreOfferScroller scroller = (StoreOfferScroller)store.tabWidget.GetTab(SkySpecialOfferType.Permanent).scroller;
                 Assert.NotEmpty(scroller.CellDatas);
+
+                // A gem cell asks for confirmation; accepting it with no gems opens the store at an offer selling gems.
+                store.tabWidget.SetTab(SkySpecialOfferType.Paygo);
+                EngineLoop.RunFrame(1f / 30f);
+                System.Array.Find(store.GetComponentsInChildren<StoreItemCell>(), cell => cell.Offer.id == "PermanentCashSmall").purchaseButton.onClick.Invoke();
+                OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
+                overlays.GetOpenedOverlay<StoreBuyConfirmDialog>().buyButton.onClick();
+                Assert.Same(store, overlays.GetFrontOverlay());
+                Assert.Equal(StoreTabWidgetExt.OfferTypeToTabIndex(SkySpecialOfferType.Permanent), store.tabWidget.tabWidget.CurTabIndex);
 
                 // A(sold), B, C(sold), D shows as B, D, A, C.
                 string[] ids = { SkyOfferNoAdsGenerator.OFFER_ID, SkyOfferX2GoldGenerator.OFFER_ID, SkyOfferDailyBGenerator.OFFER_ID, SkyOfferDailyCGenerator.OFFER_ID };
@@ -707,7 +828,15 @@ namespace LogicProject.Tests
                     }
                     context.View.GetSubView<UnitsSubView>().GetUnitView(guest).UnitSprite.OnPointerClick(null);
                     EngineLoop.RunFrame(0.1f);
-                    Assert.NotNull(UIDailyDecorShopOverlayExt.GetOpenedOverlay());
+                    UIDailyDecorShopStoreView store = UIDailyDecorShopOverlayExt.GetOpenedOverlay().storeView;
+                    Assert.Equal(20, store.slotWidget.scroller.DecorIds.Count);
+                    UIHouseDecorCell cell = System.Array.Find(store.slotWidget.scroller.GetComponentsInChildren<UIHouseDecorCell>(), c => HouseDecorTemplate.GetById(c.TemplateId).cost.specType == SpecType.Honey);
+                    game.ModifyResourceCount(SpecType.Honey, new IdleNum(1000), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                    cell.button.onClick.Invoke();
+                    Assert.Equal(cell.TemplateId, store.buyWidget.DecorId);
+                    store.buyWidget.buyButton.onClick.Invoke();
+                    EngineLoop.RunFrame(0.1f);
+                    Assert.Equal(1, game.houseManager.GetHouseDecorOwnedCount(cell.TemplateId));
 
                     game.floorManager.GetFloor("LoungeFloorDef").unitsManager.units.Remove(guest);
                     shop.OnUpdateFourFPS(context, 0.25f);

@@ -133,7 +133,7 @@ namespace LogicProject.Tests
         {
             StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
                 if (!game.IsHaveFloorUnlocked())
                     game.UnlockFloorOnly("Carrot001CropTemplate");
@@ -146,6 +146,15 @@ namespace LogicProject.Tests
                 IdleNum expected = IdleNumUtil.RoundBelow1K(AFKGardenAISubControllerExt.CalcBaseAfkGoldPerMin(context) * (maxSec / 60f) * game.GetHeartLvlPerkValue(SpecType.Mgf_Afk_Gold_Up));
                 Assert.Equal((double)expected, (double)afk.cachedAfkGold);
                 Assert.True((double)afk.cachedAfkGold > 0);
+
+                // The AFK guide offers the gold: x3 wants 20 gems the player lacks; closing collects it as is.
+                EngineLoop.RunFrame(1f / 30f);
+                AfkRewardsClaimView claimView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<AfkRewardsClaimView>();
+                claimView.gemClaimButton.onClick();
+                Assert.True(claimView.IsOpen);
+                IdleNum coins = game.GetResourceCount(SpecType.Coin);
+                claimView.RequestClose();
+                Assert.Equal((double)(coins + expected), (double)game.GetResourceCount(SpecType.Coin));
 
                 afk.cachedAfkSec = -1;
                 game.persistVarsManager.SetVar("GARDEN_AFK_SINEC_UNIX", ServerTimeSubManager.serverTimeNow.ToUnixTimeSeconds() - 298);
@@ -308,7 +317,7 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_08_CropLevelUpDropsACrateForEachNewSlotAndPricesByLevel()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
                 GardenLogicContext context = StartGarden();
                 RoomTemplate.Register(new RoomTemplate
@@ -329,20 +338,23 @@ namespace LogicProject.Tests
                 }).ToArray();
                 List<long> crateSlots = new List<long>();
                 context.game.room.ModelEventItemDropped += data => crateSlots.Add(context.game.itemsManager.Get(data.itemInstanceId).chest.dropLvl);
-                CropAISubController crops = context.Ai.GetAISubController<CropAISubController>();
                 context.game.GrantLoot(LootChest.ChestGold(new IdleNum(1000000)));
 
-                crops.ConsumeCostAndUnlockCrop("CropA");
-                crops.ConsumeCostToLvlUpCrop("CropA");
+                // Nothing in the garden view raises the crop requests: their handlers take them.
+                ViewEventAIHandler.GetAndExecute(context, EventDataPool.instance.GetViewEventCropUnlockRequestedData("CropA"));
+                ViewEventAIHandler.GetAndExecute(context, EventDataPool.instance.GetViewEventCropLevelUpRequestedData("CropA"));
                 Assert.Equal(new long[] { 0, 2, 3 }, crateSlots);
                 Assert.All(context.game.itemsManager.items.Values, item => Assert.Equal(SpecType.CROP_SLOT, item.chest.specType));
 
-                crops.ConsumeCostToLvlUpCrop("CropA");
+                ViewEventAIHandler.GetAndExecute(context, EventDataPool.instance.GetViewEventCropLevelUpRequestedData("CropA"));
                 Assert.Equal(3, context.game.cropManager.GetCropSetById("CropA").lvl);
                 Assert.Equal(3, crateSlots.Count);
                 double expected = 100 * 1.5 * 1.5 * (double)CoreGameExt.GetCostDifficultyMul(context.game);
                 Assert.Equal(expected, (double)context.game.GetCropLvlUpCost("CropA").dropCount, 0);
+
+                context.View.ViewEventMamaBearRewardSelected(EventDataPool.instance.GetViewEventMamaBearRewardSelectedData(0, 0));
             });
+            Assert.Contains("[ViewEventMamaBearRewardSelectedAIHandler] ExecuteInternal: Selected 0", output);
         }
 
         [Fact]
@@ -497,9 +509,9 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_18_ADismissedBoostBacksOffByHalfAnInvestorCooldownAndAClaimResetsTo180Seconds()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
                 InvestorGardenAISubController investor = context.Ai.GetAISubController<InvestorGardenAISubController>();
                 game.SetPlayerStat(PlayerStat.CurrentSubChapStage, 2);
@@ -511,13 +523,17 @@ namespace LogicProject.Tests
                         EngineLoop.RunFrame(0.1f);
                     return game.GetUnit(investor.mvSpdUnitInstanceId);
                 }
+                BoostConfirmDialog TapBoost(Unit boost)
+                {
+                    for (int frame = 0; frame < 100 && !(boost.unitState is UnitStateBoostMvSpd); frame++)
+                        EngineLoop.RunFrame(0.1f);
+                    context.View.GetSubView<UnitsSubView>().GetUnitView(boost.instanceId).UnitSprite.OnPointerClick(null);
+                    return MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<BoostConfirmDialog>();
+                }
                 List<float> cooldowns = new List<float>();
                 for (int n = 1; n <= 2; n++)
                 {
-                    Unit boost = SpawnBoost();
-                    for (int frame = 0; frame < 100 && !(boost.unitState is UnitStateBoostMvSpd); frame++)
-                        EngineLoop.RunFrame(0.1f);
-                    context.View.ViewEventMvSpdBoostRequested(EventDataPool.instance.GetViewEventMvSpdBoostRequestedData(0));
+                    TapBoost(SpawnBoost()).OnCloseButtonClick();
                     for (int frame = 0; frame < 200 && investor.mvSpdUnitInstanceId > 0; frame++)
                         EngineLoop.RunFrame(0.1f);
                     cooldowns.Add(game.persistVarsManager.GetVar<IdleTimer>(cdKey).durationSec);
@@ -525,14 +541,13 @@ namespace LogicProject.Tests
                 Assert.Equal(new[] { 120f, 150f }, cooldowns);
 
                 Unit claimed = SpawnBoost();
-                for (int frame = 0; frame < 100 && !(claimed.unitState is UnitStateBoostMvSpd); frame++)
-                    EngineLoop.RunFrame(0.1f);
                 game.UpdateMetaPerk("WatchAdMvSpdSharedPerkTemplate", PerkStatus.Equipped, 0, KeyValueGeneric.Create("unlockTillIdleTimer", IdleTimer.Create(0, 100f)));
-                context.View.ViewEventMvSpdBoostRequested(EventDataPool.instance.GetViewEventMvSpdBoostRequestedData(1));
+                TapBoost(claimed).adClaimButton.button.onClick.Invoke();
                 for (int frame = 0; frame < 30 && InvestorGardenAISubControllerExt.GetPerkSecLeft("WatchAdMvSpdSharedPerkTemplate", context) < 150f; frame++)
                     EngineLoop.RunFrame(0.001f);
                 Assert.Equal(180f, InvestorGardenAISubControllerExt.GetPerkSecLeft("WatchAdMvSpdSharedPerkTemplate", context));
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

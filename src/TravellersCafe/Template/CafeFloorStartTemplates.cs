@@ -61,6 +61,7 @@ namespace Miraren.TravellersCafe.Template
             RoomData sanctuary = RoomData.GetRoomByTemplateId(settings.sanctuaryRoomId);
             sanctuary.placements.Add(new PlacementData("SancutaryFairySpawn", PlacementType.Idle, new UnityEngine.Vector2(6f, 6f)));
             sanctuary.placements.Add(new PlacementData("SancutaryFairyDrops", PlacementType.Pay, new UnityEngine.Vector2(8f, 5f)));
+            sanctuary.placements.Add(new PlacementData("SancutaryFairyWander", PlacementType.Idle, new UnityEngine.Vector2(10f, 6f)));
             foreach (string slotId in new[] { settings.sanctuaryPot1DecorSlotId, settings.sanctuaryPot2DecorSlotId, settings.sanctuaryPot3DecorSlotId, settings.sanctuaryPot4DecorSlotId, settings.sanctuaryMaker1DecorSlotId, settings.sanctuaryMaker2DecorSlotId, settings.sanctuaryHatchery1DecorSlotId, settings.sanctuaryHatchery2DecorSlotId, settings.sanctuaryBarnDecorSlotId, settings.sanctuaryFenceDecorSlotId })
             {
                 CafeStartTemplates.AddSlot(sanctuary, slotId, slotId.Replace("SlotData", ""));
@@ -72,6 +73,8 @@ namespace Miraren.TravellersCafe.Template
             {
                 DecorData.GetDecorById(use + "Decor").perks.Add(new LootData.Chest(SpecType.AcornsFromUseOnsen, 5));
             }
+            // How many items the barn holds: the pots' harvests and the makers' claims each read it under their own name.
+            DecorData.GetDecorById("SanctuaryBarnDecor").perks.AddRange(new[] { new LootData.Chest(SpecType.Miraren_Sanctuary_BarnStorageCount, 50), new LootData.Chest(SpecType.BarnCapacity, 50) });
             // Where the hatcheries' eggs sit (their egg cost icon faces the way the egg does).
             DecorSlotData.GetDecorSlotByTemplateId(settings.sanctuaryHatchery1DecorSlotId).placements.Add(new PlacementData("SanctuaryHatchery1Egg", PlacementType.Normal, new UnityEngine.Vector2(12f, 7f)));
             DecorSlotData.GetDecorSlotByTemplateId(settings.sanctuaryHatchery2DecorSlotId).placements.Add(new PlacementData("SanctuaryHatchery2Egg", PlacementType.Normal, new UnityEngine.Vector2(15f, 7f)));
@@ -101,11 +104,15 @@ namespace Miraren.TravellersCafe.Template
             {
                 UnitData.Add(new PetUnitData(petAndRoom[0], 1f, null, petAndRoom[1], PetUnitData.PetMoveMode.Walk) { bonus = new LootData.Chest(SpecType.PetCafe9, -0.25d, petAndRoom[1]) });
             }
+            // The skin the chef is hired in (the promoter's is the tutorials').
+            SkinData.Add(new SkinData("ChefBaseSkinData", "ChefStaffUnitData", SkinData.Rarity.Basic));
             SkinData.Add(new SkinData("ChefGentlemanSkinData", "ChefStaffUnitData", SkinData.Rarity.Legendary));
             SkinData.Add(new SkinData("PromoterDJSkinData", settings.staffPromoterTemplateId, SkinData.Rarity.Legendary));
             // The legendary skins the permanent offers sell.
             SkinData.Add(new SkinData("AccountantFrenchSkinData", "AccountantStaffUnitData", SkinData.Rarity.Legendary));
             SkinData.Add(new SkinData("IcebreakerFlowerSkinData", settings.staffIcebreakerTemplateId, SkinData.Rarity.Legendary));
+            // The icebreaker's own look, which a newly hired icebreaker wears.
+            SkinData.Add(new SkinData("IcebreakerBaseSkinData", settings.staffIcebreakerTemplateId, SkinData.Rarity.Basic));
             SkinData.Add(new SkinData("WaiterNutcrackerSkinData", "WaiterStaffUnitData", SkinData.Rarity.Legendary));
             UnitData.Add(new FairyUnitData("YangFairyUnitData", 1f, null, FairyUnitData.Rarity.Common, 0));
             FairyEggData.Add(new FairyEggData("FairyEggCommonData", FairyUnitData.Rarity.Common));
