@@ -874,7 +874,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_73_ThePlayerUnlocksTheCampWhoseTutorialsShowTheTentAndBringTheFirstCamper()
+        public void TC_73_ThePlayerUnlocksTheCampWhoseTutorialsShowTheTentBringTheFirstCamperAndShowTheLodge()
         {
             CoreGameScene scene = TapThroughTheBasicTutorials();
             TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
@@ -906,6 +906,10 @@ namespace LogicProject.Tests
                 TapBubblesUntil(tutorialView, () => camper() != null);
                 TapTutorialTarget(camper);
                 TapBubblesUntil(tutorialView, () => scene.game.tutorialManager.IsTutorialComplete("FirstCamper"));
+                // The lodge's tutorial leads to the lodge, whose requirement the icebreaker explains.
+                TapTutorialTarget(() => hud.upgradeButton.button);
+                TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("CampLodgeDecorSlotData")?.button);
+                TapBubblesUntil(tutorialView, () => scene.game.tutorialManager.IsTutorialComplete("ShowLodge"));
             }
             finally
             {

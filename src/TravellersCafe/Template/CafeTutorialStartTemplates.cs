@@ -26,7 +26,8 @@ namespace Miraren.TravellersCafe.Template
             tent.decorTemplateIds = tent.decorTemplateIds.Append("CampTent2StarterDecorData").ToArray();
             DecorData.Add(new DecorData("CampTent2StarterDecorData", tent.templateId, true));
             DecorSlotData.GetDecorSlotByTemplateId(CoreGameSettings.GetSettings().campLodgeDecorSlotId).isUpgradeable = true;
-            // The camp's gate, a door into the camp itself, where the first camper walks in.
+            // The camp's gate, a door into the camp itself, where the first camper walks in; the spades it pays with.
+            ItemData.Add(new ItemData("SpadeItemData"));
             RoomData camp = RoomData.GetRoomByTemplateId(CoreGameSettings.GetSettings().campRoomId);
             camp.placements.Add(new PlacementData("CampGate", PlacementType.Normal, new UnityEngine.Vector2(1f, 4f)));
             camp.sideRooms = camp.sideRooms.Append(new RoomData.SideRoom(camp.templateId, "CampGate", RoomData.RoomDir.inside)).ToArray();
