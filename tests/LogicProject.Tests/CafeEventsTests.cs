@@ -870,6 +870,13 @@ namespace LogicProject.Tests
             }
             TapTutorialTarget(() => oven.closeButton);
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("OvenBakeBread"));
+
+            // The feed tutorial: the hand leads to the staff list (three stars open it), on to the promoter in it.
+            HeadsUpDisplaySubView hud = scene.view.GetSubView<HeadsUpDisplaySubView>();
+            TapBubblesUntil(tutorialView, () => hud.staffManageButton.button.GetComponent<SelectiveInputTarget>() != null);
+            TapTutorialTarget(() => hud.staffManageButton.button);
+            StaffManageView staffList = Assert.IsType<StaffManageView>(UIOverlayController.instance.GetFrontOverlay());
+            TapBubblesUntil(tutorialView, () => staffList.ScrollTo("PromoterStaffUnitData")?.button.GetComponent<SelectiveInputTarget>() != null);
             EngineLoop.Reset();
         }
 

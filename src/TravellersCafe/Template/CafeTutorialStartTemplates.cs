@@ -4,7 +4,7 @@ namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
     /// What the tutorials build: the second and third tables', the menu's, the truck's, the first hatchery's and the first pot's slots are
-    /// listed in the decor upgrade view, and their farm decors are the player's first (free) builds; the oven's, the second tent's (with its starter) and the lodge's slots listed too, and the camp's gate; the menu and the guest of the recipe tutorial; and the skin the
+    /// listed in the decor upgrade view, and their farm decors are the player's first (free) builds, a star each (three open the staff list the bread tutorial feeds from); the oven's, the second tent's (with its starter) and the lodge's slots listed too, and the camp's gate; the menu and the guest of the recipe tutorial; and the skin the
     /// promoter starts in.
     /// </summary>
     public static class CafeTutorialStartTemplates
@@ -16,7 +16,7 @@ namespace Miraren.TravellersCafe.Template
                 DecorSlotData slot = DecorSlotData.GetDecorSlotByTemplateId(slotName + "DecorSlotData");
                 slot.isUpgradeable = true;
                 slot.decorTemplateIds = slot.decorTemplateIds.Append(slotName + "FarmDecorData").ToArray();
-                DecorData.Add(new DecorData(slotName + "FarmDecorData", slot.templateId, true));
+                DecorData.Add(new DecorData(slotName + "FarmDecorData", slot.templateId, true) { perks = { new LootData.Chest(SpecType.StarPoint, 1) } });
             }
             // The oven, whose hay oven the player builds once the bakery's tutorial has shown it; the second tent's starter and the
             // lodge's, which the camp's tutorials show.
