@@ -695,6 +695,24 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
+        /// Taps whichever of the tutorial's speech bubbles shows until the condition holds (a long dialog, or one whose
+        /// bubbles depend on what shows).
+        /// </summary>
+        static void TapBubblesUntil(TutorialSubView tutorialView, System.Func<bool> condition)
+        {
+            for (int i = 0; i < 300 && !condition(); i++)
+            {
+                SpeechBubble bubble = tutorialView.fullSpeechBubble.isDisplayed ? tutorialView.fullSpeechBubble : tutorialView.smallSpeechBubble;
+                if (bubble.isDisplayed)
+                {
+                    bubble.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                }
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.True(condition());
+        }
+
+        /// <summary>
         /// Starts a new player's cafe and taps what each tutorial points at, from the intro to the farm truck's tutorial
         /// (the last basic one).
         /// </summary>
@@ -852,6 +870,58 @@ namespace LogicProject.Tests
             }
             TapTutorialTarget(() => oven.closeButton);
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("OvenBakeBread"));
+
+            // The feed tutorial: the hand leads to the staff list (three stars open it), on to the promoter in it.
+            HeadsUpDisplaySubView hud = scene.view.GetSubView<HeadsUpDisplaySubView>();
+            TapBubblesUntil(tutorialView, () => hud.staffManageButton.button.GetComponent<SelectiveInputTarget>() != null);
+            TapTutorialTarget(() => hud.staffManageButton.button);
+            StaffManageView staffList = Assert.IsType<StaffManageView>(UIOverlayController.instance.GetFrontOverlay());
+            TapBubblesUntil(tutorialView, () => staffList.ScrollTo("PromoterStaffUnitData")?.button.GetComponent<SelectiveInputTarget>() != null);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_73_ThePlayerUnlocksTheCampWhoseTutorialsShowTheTentBringTheFirstCamperAndShowTheLodge()
+        {
+            CoreGameScene scene = TapThroughTheBasicTutorials();
+            TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
+            HeadsUpDisplaySubView hud = scene.view.GetSubView<HeadsUpDisplaySubView>();
+            RoomsSubView rooms = scene.view.GetSubView<RoomsSubView>();
+            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.LEFT);
+            EngineLoop.RunFrame(0.1f);
+            rooms.GetRoomViewByTemplateId("CampRoomData").roomLockView.unlockButton.onClick.Invoke();
+            TapBubblesUntil(tutorialView, () => hud.upgradeButton.button.GetComponent<SelectiveInputTarget>() != null);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("UnlockCamp"));
+            TapTutorialTarget(() => hud.upgradeButton.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("CampTent2DecorSlotData")?.button);
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData");
+            Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay()).buyButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("ShowTent"));
+            Assert.Equal("CampTent2StarterDecorData", scene.game.GetDecorSlot("CampTent2DecorSlotData").curDecorId);
+
+            // The first camper comes to the tent and is let in; once its stay is over (the clock moved on) it pays.
+            System.Func<Component> camper = () => scene.game.unitsManager.units.Values.Where(unit => unit.templateId == "CampingRabbitGuestUnitData")
+                .Select(unit => scene.view.GetUnitView(unit.GetInstanceId())?.GetSelectButton()).FirstOrDefault(button => button?.GetComponent<SelectiveInputTarget>() != null);
+            System.TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
+            try
+            {
+                TapBubblesUntil(tutorialView, () => camper() != null);
+                TapTutorialTarget(camper);
+                EngineLoop.RunFrame(0.1f);
+                global::Miraren.ServerTimeSubManager.serverOffset += System.TimeSpan.FromDays(1);
+                TapBubblesUntil(tutorialView, () => camper() != null);
+                TapTutorialTarget(camper);
+                TapBubblesUntil(tutorialView, () => scene.game.tutorialManager.IsTutorialComplete("FirstCamper"));
+                // The lodge's tutorial leads to the lodge, whose requirement the icebreaker explains.
+                TapTutorialTarget(() => hud.upgradeButton.button);
+                TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("CampLodgeDecorSlotData")?.button);
+                TapBubblesUntil(tutorialView, () => scene.game.tutorialManager.IsTutorialComplete("ShowLodge"));
+            }
+            finally
+            {
+                global::Miraren.ServerTimeSubManager.serverOffset = offset;
+            }
             EngineLoop.Reset();
         }
 
@@ -876,6 +946,20 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.Equal("SanctuaryHatchery1FarmDecorData", scene.game.GetDecorSlot(settings.sanctuaryHatchery1DecorSlotId).curDecorId);
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("UnlockSanctuary"));
+
+            // The egg now in the hatchery asks for sweets: the egg tutorial has the first pot built.
+            TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
+            // The godmother's bubbles (and the guide's small one on the egg's cost, where it shows) are tapped away until the
+            // hand is on the upgrade button.
+            HeadsUpDisplaySubView hud = scene.view.GetSubView<HeadsUpDisplaySubView>();
+            TapBubblesUntil(tutorialView, () => hud.upgradeButton.button.GetComponent<SelectiveInputTarget>() != null);
+            TapTutorialTarget(() => hud.upgradeButton.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("SanctuaryPot1DecorSlotData")?.button);
+            TapSpeechBubble(tutorialView, "GodmotherStaffUnitData", "GodmotherStaffUnitData");
+            Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay()).buyButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal("SanctuaryPot1FarmDecorData", scene.game.GetDecorSlot(settings.sanctuaryPot1DecorSlotId).curDecorId);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("FirstEgg"));
             EngineLoop.Reset();
         }
 

@@ -3,24 +3,35 @@ using System.Linq;
 namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
-    /// What the tutorials build: the second and third tables', the menu's, the truck's and the first hatchery's slots are
-    /// listed in the decor upgrade view, and their farm decors are the player's first (free) builds; the oven's slot listed too; the menu and the guest of the recipe tutorial; and the skin the
+    /// What the tutorials build: the second and third tables', the menu's, the truck's, the first hatchery's and the first pot's slots are
+    /// listed in the decor upgrade view, and their farm decors are the player's first (free) builds, a star each (three open the staff list the bread tutorial feeds from); the oven's, the second tent's (with its starter) and the lodge's slots listed too, and the camp's gate; the menu and the guest of the recipe tutorial; and the skin the
     /// promoter starts in.
     /// </summary>
     public static class CafeTutorialStartTemplates
     {
         public static void Register()
         {
-            foreach (string slotName in new[] { "CafeTable2", "CafeMenu", "CafeTable3", "CafeTruck", "SanctuaryHatchery1" })
+            foreach (string slotName in new[] { "CafeTable2", "CafeMenu", "CafeTable3", "CafeTruck", "SanctuaryHatchery1", "SanctuaryPot1" })
             {
                 DecorSlotData slot = DecorSlotData.GetDecorSlotByTemplateId(slotName + "DecorSlotData");
                 slot.isUpgradeable = true;
                 slot.decorTemplateIds = slot.decorTemplateIds.Append(slotName + "FarmDecorData").ToArray();
-                DecorData.Add(new DecorData(slotName + "FarmDecorData", slot.templateId, true));
+                DecorData.Add(new DecorData(slotName + "FarmDecorData", slot.templateId, true) { perks = { new LootData.Chest(SpecType.StarPoint, 1) } });
             }
-            // The oven, whose hay oven the player builds (free, as the tutorials' other builds) once the bakery's tutorial has shown it.
+            // The oven, whose hay oven the player builds (free, as the tutorials' other builds) once the bakery's tutorial has
+            // shown it; the second tent's starter and the lodge's, which the camp's tutorials show.
             DecorSlotData.GetDecorSlotByTemplateId(CoreGameSettings.GetSettings().bakeryOvenDecorSlotId).isUpgradeable = true;
             DecorData.GetDecorById("BakeryOvenHayDecorData").costs = new LootData.Chest[0];
+            DecorSlotData tent = DecorSlotData.GetDecorSlotByTemplateId("CampTent2DecorSlotData");
+            tent.isUpgradeable = true;
+            tent.decorTemplateIds = tent.decorTemplateIds.Append("CampTent2StarterDecorData").ToArray();
+            DecorData.Add(new DecorData("CampTent2StarterDecorData", tent.templateId, true));
+            DecorSlotData.GetDecorSlotByTemplateId(CoreGameSettings.GetSettings().campLodgeDecorSlotId).isUpgradeable = true;
+            // The camp's gate, a door into the camp itself, where the first camper walks in; the spades it pays with.
+            ItemData.Add(new ItemData("SpadeItemData"));
+            RoomData camp = RoomData.GetRoomByTemplateId(CoreGameSettings.GetSettings().campRoomId);
+            camp.placements.Add(new PlacementData("CampGate", PlacementType.Normal, new UnityEngine.Vector2(1f, 4f)));
+            camp.sideRooms = camp.sideRooms.Append(new RoomData.SideRoom(camp.templateId, "CampGate", RoomData.RoomDir.inside)).ToArray();
             // The menu a tap on the cafe's menu opens (the recipe tutorial's).
             DecorSlotData.GetDecorSlotByTemplateId("CafeMenuDecorSlotData").skyAssetPrefabs["menuOverlayPrefab"] = new SkyAssetPrefab(AssetLoadType.AssetBundle, "ui/prefabs", "CafeMenuView") { component = typeof(View.CafeMenuView) };
             // The guest the recipe tutorial brings in (the first the promote tutorial brings), who wants the recipe it teaches.
