@@ -117,10 +117,10 @@ namespace LogicProject.Tests
             Assert.Null(GuestDialogData.GetDataByGuestId("NoSuchGuestUnitData"));
             Assert.Null(GuestDialogData.GetDataByGuestId(null));
 
-            // A guest let in (once the first tick has found the tables) sits at a table and orders the cafe's dish; a tap on its order has it cooked and served, which unlocks it.
+            // A guest let in (once the first tick has found the tables) sits at a table and orders its dish (the omelette, below its ten stars); a tap on its order has it cooked and served, which unlocks it.
             CoreGameScene scene = StartCafe();
             TutorialAISubController.controllers.ForEach(c => scene.game.tutorialManager.SetTutorialComplete(c.GetTutorialId()));
-            scene.game.UnlockRecipe("PancakeRecipeData");
+            scene.game.UnlockRecipe("OmeletteRecipeData");
             EngineLoop.RunFrame(0.1f);
             scene.ai.CreateNewGuest("Beaver01GuestUnitData");
             for (int i = 0; i < 600 && !scene.game.IsGuestUnlocked("Beaver01GuestUnitData"); i++)
@@ -404,7 +404,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_28_RecipePriceIsAcornsPerSecondTimesCookSecondsAndTheMenuAlertWaitsForTheTutorial()
+        public void TC_28_RecipePriceIsAcornsPerSecondTimesCookSecondsTheMenuAlertWaitsForTheTutorialAndTheLearnButtonForTheStars()
         {
             CoreGameScene scene = StartCafe();
             CafeRecipeData pancake = CafeRecipeData.GetRecipeById("PancakeRecipeData");
@@ -412,9 +412,7 @@ namespace LogicProject.Tests
             Assert.True(expected > 0);
             Assert.Equal(expected, scene.game.GetRecipeSellPrice(pancake.templateId).dropCount.RoundToLong());
 
-            // The menu's alert (a recipe can be unlocked, with ten stars from a table) stays hidden until the basic tutorial is done.
-            DecorData.Add(new DecorData("TestTenStarPointsDecor", "CafeTable1DecorSlotData", true) { perks = { new LootData.Chest(SpecType.StarPoint, 10) } });
-            scene.game.GetDecorSlot("CafeTable1DecorSlotData").UnlockDecor("TestTenStarPointsDecor");
+            // The menu's alert (a recipe can be unlocked: the omelette needs no stars) stays hidden until the basic tutorial is done.
             Assert.Contains(CafeRecipeData.GetAllRecipes(), recipe => scene.game.IsCanUnlockRecipe(recipe.templateId));
             DecorViewCompCafeMenuAlert alert = scene.view.GetDecorSlotView(CoreGameSettings.GetSettings().cafeMenuDecorSlotId).GetDecorViewComp<DecorViewCompCafeMenuAlert>();
             for (int i = 0; i < 12; i++)
@@ -428,6 +426,18 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.1f);
             }
             Assert.True(alert.anchorAlert.IsHaveChild);
+
+            // The stew's learn button learns nothing at 0 of 30 stars; with thirty stars from a table it learns the stew.
+            scene = CafeStoreHudTests.StartCafeAfterTutorials();
+            TutorialAISubController.controllers.ForEach(tutorial => scene.game.tutorialManager.SetTutorialComplete(tutorial.GetTutorialId()));
+            CafeMenuView menu = TapDecor<CafeMenuView>(scene, CoreGameSettings.GetSettings().cafeMenuDecorSlotId);
+            for (int stars = 0; stars <= 30; stars += 30)
+            {
+                CafeStoreHudTests.AddPerk(scene, SpecType.StarPoint, stars);
+                menu.ScrollTo("StewRecipeData").button.onClick.Invoke();
+                Assert.IsType<CafeMenuRecipeView>(UIOverlayController.instance.GetFrontOverlay()).learnButton.onClick.Invoke();
+                Assert.Equal(stars == 30, scene.game.IsRecipeUnlocked("StewRecipeData"));
+            }
         }
             [Fact]
         public void TC_12_TheGrowButtonPlantsTheSeedTwoHundredFiftySecondsLeftCostFiveGemsAndAFullPotRefusesSeeds()

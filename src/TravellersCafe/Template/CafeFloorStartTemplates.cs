@@ -21,7 +21,7 @@ namespace Miraren.TravellersCafe.Template
             // The guest the first-guest tutorial brings in (and the first camper), apart from the guests above.
             UnitData.Add(new GuestUnitData("CampingRabbitGuestUnitData", 2f, 10));
             CafeRecipeData.Add(new CafeRecipeData("PancakeRecipeData", 15, 0));
-            CafeRecipeData.Add(new CafeRecipeData("OmeletteRecipeData", 25, 10));
+            CafeRecipeData.Add(new CafeRecipeData("OmeletteRecipeData", 25, 0));
             CafeRecipeData.Add(new CafeRecipeData("StewRecipeData", 40, 30));
             UnitData.Add(new StaffUnitData(settings.staffPromoterTemplateId, 2f, "BuffPromoter", settings.cafeRoomId, settings.cafeEntrancePlacementId));
             UnitData.Add(new StaffUnitData("ChefStaffUnitData", 2f, null, settings.cafeRoomId, settings.cafeEntrancePlacementId));

@@ -30,14 +30,18 @@ namespace Miraren.TravellersCafe.View
     public partial class CafeMenuRecipeView
     {
         /// <summary>
-        /// A blank prefab has no parts: they are made here, and the learn button asks to unlock the recipe and closes the view.
+        /// A blank prefab has no parts: they are made here, and the learn button asks to unlock the recipe (when
+        /// it can be unlocked, as the menu alert reads it) and closes the view.
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(this);
             learnButton.onClick.AddListener(() =>
             {
-                gameView.OnViewEvent(new ViewEventRecipeUnlockRequestedData { recipeId = recipeId });
+                if (gameView.game.IsCanUnlockRecipe(recipeId))
+                {
+                    gameView.OnViewEvent(new ViewEventRecipeUnlockRequestedData { recipeId = recipeId });
+                }
                 Close();
             });
         }
