@@ -41,6 +41,7 @@ namespace LogicProject.Tests
         {
             Console.SetOut(original);
             EngineLoop.Reset();
+            ClientConfig.config = new ClientConfig();
         }
 
         internal static void Frame() => EngineLoop.RunFrame(1f / 30f);
