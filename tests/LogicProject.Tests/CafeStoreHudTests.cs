@@ -228,8 +228,9 @@ namespace LogicProject.Tests
             UnitViewCompCafeOrderFood order = scene.view.GetUnitView(guest.unit.GetInstanceId()).GetUnitViewComp<UnitViewCompCafeOrderFood>();
             Assert.True(TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuideTakeOrdersSubController).IsTrigger(scene.ai.context));
 
-            // The promoter brings guests too once the basic tutorials are done: every waiting guest's order is taken.
-            List<AIUnit> waiting = new List<AIUnit>(scene.ai.unitInstanceToAiUnit.Values).FindAll(u => u.GetCurAction() is AIActionOrderFood);
+            // The promoter brings guests too once the basic tutorials are done: every guest showing its order is taken
+            // (one whose order action has not run its first frame shows no button yet).
+            List<AIUnit> waiting = new List<AIUnit>(scene.ai.unitInstanceToAiUnit.Values).FindAll(u => u.unit.unitState is UnitStateOrderingFood);
             waiting.ForEach(u => scene.view.GetUnitView(u.unit.GetInstanceId()).GetUnitViewComp<UnitViewCompCafeOrderFood>().orderFoodButton.button.onClick.Invoke());
             EngineLoop.RunFrame(0.1f);
             EngineLoop.RunFrame(0.1f);
