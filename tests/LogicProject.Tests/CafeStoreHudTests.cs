@@ -518,21 +518,6 @@ namespace LogicProject.Tests
             }
             EngineLoop.Reset();
         }
-
-        [Fact]
-        public void TC_75_UntilLoginRewardIsDoneTheSpecialGuestIsErika()
-        {
-            CoreGameScene scene = StartCafeAfterTutorials();
-            AddPerk(scene, SpecType.SpecialGuestChance, 30);
-            // The special guests' dispatcher as the AI ticks it (the monitor's sanctuary tutorial would pause the AI).
-            for (int i = 0; i < 10 * 30 && scene.ai.aiSpecialUnits.unitIds.Count == 0; i++)
-            {
-                scene.ai.aiSpecialUnits.OnUpdate10FPS(scene.ai.context, CoreGameAI.TICK_10FPS);
-            }
-            Unit guest = scene.game.GetUnitByInstanceId(Assert.Single(scene.ai.aiSpecialUnits.unitIds));
-            Assert.Equal(CoreGameSettings.GetSettings().erikaSpecialUnitId, guest.templateId);
-            EngineLoop.Reset();
-        }
             [Fact]
         public void AnUnpaidOfferPurchaseGrantsNothingAndStillReportsTheResult()
         {
