@@ -32,10 +32,14 @@ namespace LogicProject.Tests
         static CoreGameScene StartSanctuary()
         {
             CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
-            // A returning player, past the tutorials that a built cafe and its sanctuary would trigger.
-            TutorialAISubController.controllers.ForEach(tutorial => scene.game.tutorialManager.SetTutorialComplete(tutorial.GetTutorialId()));
+            // A returning player, past the tutorials that a built cafe and its sanctuary would trigger, who has baked
+            // the bakery's first bread and looks at the sanctuary; Erika's login reward tutorial is not done, so no soft
+            // guide opens its overlay over the sanctuary's and pauses the units.
+            TutorialAISubController.controllers.FindAll(tutorial => tutorial.GetTutorialId() != TutorialAILoginRewardSubController.TUTORIAL_ID).ForEach(tutorial => scene.game.tutorialManager.SetTutorialComplete(tutorial.GetTutorialId()));
+            scene.game.ModifyPlayStats(PlayStats.TOTAL_BREADS_BAKED, 1);
             EngineLoop.RunFrame(0.1f);
             scene.game.UnlockRoom(CoreGameSettings.GetSettings().sanctuaryRoomId);
+            scene.game.SetCurRoomId(CoreGameSettings.GetSettings().sanctuaryRoomId);
             for (int i = 0; i < 5; i++)
             {
                 EngineLoop.RunFrame(0.1f);
@@ -105,13 +109,26 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_06_GuestDialogDataFoundByGuestId()
+        public void TC_06_AGuestServedAfterItsOrderTapIsUnlockedAndDialogDataFoundByGuestId()
         {
             GuestDialogData shark = GuestDialogData.GetDataByGuestId("SharkGuestUnitData");
             Assert.IsType<SharkGuestDialogData>(shark);
             Assert.NotEmpty(shark.GetUnlockDialogSequence().dialogSequence);
             Assert.Null(GuestDialogData.GetDataByGuestId("NoSuchGuestUnitData"));
             Assert.Null(GuestDialogData.GetDataByGuestId(null));
+
+            // A guest let in (once the first tick has found the tables) sits at a table and orders the cafe's dish; a tap on its order has it cooked and served, which unlocks it.
+            CoreGameScene scene = StartCafe();
+            TutorialAISubController.controllers.ForEach(c => scene.game.tutorialManager.SetTutorialComplete(c.GetTutorialId()));
+            scene.game.UnlockRecipe("PancakeRecipeData");
+            EngineLoop.RunFrame(0.1f);
+            scene.ai.CreateNewGuest("Beaver01GuestUnitData");
+            for (int i = 0; i < 600 && !scene.game.IsGuestUnlocked("Beaver01GuestUnitData"); i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+                System.Array.ForEach(scene.view.GetComponentsInChildren<UnitViewCompCafeOrderFood>(), order => order.orderFoodButton?.button.onClick.Invoke());
+            }
+            Assert.True(scene.game.IsGuestUnlocked("Beaver01GuestUnitData"));
         }
 
         [Fact]
@@ -252,6 +269,14 @@ namespace LogicProject.Tests
             slot.SetCraftState(1);
             slot.SetCraftEndAt(ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds() + 125);
             Assert.Equal(3, sanctuary.GetInstantCraftGemCost(maker, 0));
+
+            // The choc maker's craft request, with its lollipop in the barn, takes the lollipop and starts the truffle.
+            string chocMaker = CoreGameSettings.GetSettings().sanctuaryMaker2DecorSlotId;
+            scene.game.ModifyBarnItemCount("LollipopCandyItemData", 1);
+            EngineLoop.RunFrame(0.3f);
+            scene.view.OnViewEventSanctuaryMakerQueueItemRequested(EventDataPool.instance.GetViewEventSanctuaryMakerQueueItemRequestedData(chocMaker, "TruffleChocItemData"));
+            Assert.Equal(0, scene.game.GetBarnItemCount("LollipopCandyItemData"));
+            Assert.Equal("TruffleChocItemData", Assert.IsType<DecorSlotStateCraft>(scene.game.GetDecorSlot(chocMaker).decorSlotState).craftSlots[0].craftItemId);
         }
 
         [Fact]
@@ -330,6 +355,8 @@ namespace LogicProject.Tests
             }
             Assert.Equal(0, scene.game.GetAllBarnItemCount());
             Assert.Equal(CoreGameSettings.GetSettings().GetFairyShardsToUnlock(FairyUnitData.Rarity.Common), scene.game.CountFairyShards("YangFairyUnitData"));
+            // The hatch ceremony shows the shards on its page.
+            Assert.NotNull(global::Miraren.UI.MetaUI.UIOverlayController.instance.GetOpenedOverlay<UIChestOpeningView>().CurPage);
         }
 
         [Fact]
@@ -512,6 +539,13 @@ namespace LogicProject.Tests
         {
             CoreGameScene scene = StartCafe();
             GuestsManager guests = scene.game.guestsManager;
+            // From the start, a guest asked for comes in as the next of the initial list.
+            EngineLoop.RunFrame(0.1f);
+            int summoned = guests.numGuestsSummoned;
+            scene.ai.QueueGuest();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal(summoned + 1, guests.numGuestsSummoned);
+            Assert.NotNull(scene.game.GetUnitByTemplateId(CoreGameSettings.GetSettings().initialGuestList[summoned]));
             guests.numGuestsSummoned = CoreGameSettings.GetSettings().initialGuestList.Length;
             UnitData.Add(new LimitedTimeGuestUnitData("SailorRheaGuestUnitData", 2f, 5));
             // Four unlocked guests: n = 1.25, so one skipped 3 times weighs 0.1 + 1.25^3 - 1 = 1.053 and the others 0.1.

@@ -63,7 +63,8 @@ namespace LogicProject.Tests
                 Assert.Equal(today, manager.lastOpenDayStart);
                 Assert.Equal(0, manager.repairCharges);
 
-                // A break shows the streak screen: repairing wants gems the player lacks, starting over resets the streak.
+                // A break shows the streak screen: repairing wants gems the player lacks, starting over resets the streak
+                // (the screen shows it), continuing closes it.
                 ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.September2026DailyStreakFast;
                 try
                 {
@@ -75,8 +76,9 @@ namespace LogicProject.Tests
                     view.repairButton.onClick.Invoke();
                     Assert.True(view.IsOpen);
                     view.startOverButton.onClick.Invoke();
-                    Assert.False(view.IsOpen);
                     Assert.Equal(1, manager.curStreakDay);
+                    view.continueButton.onClick.Invoke();
+                    Assert.False(view.IsOpen);
                 }
                 finally
                 {
@@ -309,14 +311,20 @@ namespace LogicProject.Tests
         {
             StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 Assert.NotNull(context.Ai.GetAISubController<SkipItPassGardenAISubController>());
                 Assert.Throws<UnityException>(() => SkipItPassGardenAISubControllerExt.ClaimNext(context));
 
+                // The store's offer popup shows first; once the player closes it, the pass's guide claims the day.
+                context.Game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
+                for (int i = 0; i < 300; i++)
+                    EngineLoop.RunFrame(1f / 30f);
                 Perk perk = context.Game.metaPerksManager.GetOrAddPerk(SkipItPassGardenAISubControllerExt.PERK_ID);
                 perk.lvl = 1;
                 long dayStart = global::Miraren.ServerTimeSubManager.startOfDayInLA.ToUnixTimeSeconds();
-                SkipItPassGardenAISubControllerExt.ClaimNext(context);
+                MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreOfferPopupView>().RequestClose();
+                for (int i = 0; i < 30; i++)
+                    EngineLoop.RunFrame(1f / 30f);
 
                 Assert.Equal(dayStart, perk.GetVar<long>(SkipItPassGardenAISubControllerExt.PERK_START_AT, 0));
                 Assert.Equal(9, SkipItPassGardenAISubControllerExt.GetClaimsLeft(context.Game));
@@ -347,13 +355,14 @@ namespace LogicProject.Tests
                     data.boughtStepIndex = last;
                     Assert.Equal(-1, DecorSeriesOfferGardenAISubControllerExt.GetNextStepIndex(game));
 
-                    // The series' screen (the popup guide opens it) buys the free first step from its card.
+                    // The series' screen (the popup guide opens it) buys the free first step from its card and shows its chests.
                     data.boughtStepIndex = -1;
                     game.OpenDecorSeriesView(context.View);
                     DecorSeriesView view = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<DecorSeriesView>();
                     Assert.Equal(DecorSeriesBalance.StepCount, view.slots.Length);
                     view.slots[0].costButton.onClick();
                     Assert.Equal(0, data.boughtStepIndex);
+                    Assert.NotNull(MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChestOpeningView>());
                 }
                 finally
                 {
@@ -468,7 +477,7 @@ namespace LogicProject.Tests
                 try
                 {
                     season.elitePassBonus = new[] { new LootChest(SpecType.UnlockBPGardens, 1) { dropType = "legend_ag29" } };
-                    UnitTemplate.Register(new LegendaryStaffUnitTemplate { templateId = "legend_ag29" });
+                    UnitTemplate.Register(new LegendaryStaffUnitTemplate { templateId = "legend_ag29", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/units/prefabs", "LegendAg29UnitView") { components = new[] { typeof(UnitViewCtrlBattlePassWait) } } });
                     context.Game.battlePassManager.battlePassId = "bp_ag29";
                     context.Game.battlePassManager.premiumLvl = 1;
                     Assert.Throws<UnityException>(() => battlePass.HandleBattlePassGuestInvite(context));
@@ -486,7 +495,7 @@ namespace LogicProject.Tests
                     Assert.Equal(new[] { guest.instanceId }, dispatch.unitIds);
                     Assert.IsType<UnitStateBattlePassWaitForClick>(guest.unitState);
 
-                    context.View.ViewEventBattlePassGuestInvite(EventDataPool.instance.GetViewEventBattlePassGuestInviteData());
+                    context.View.GetSubView<UnitsSubView>().GetUnitView(guest.instanceId).UnitSprite.OnPointerClick(null);
                     MetaManager.instance.view.GetSubView<OverlaySubView>().GetComponentInChildren<UIOverlayDialog>().dialog.OnAcceptButtonClick();
                     Assert.Equal("legend_ag29", context.Game.avatarManager.bpGuestId);
                     Assert.InRange(context.Game.avatarManager.bpGuestInvCD - now, 1800, 1801);
@@ -830,7 +839,7 @@ namespace LogicProject.Tests
                     EngineLoop.RunFrame(0.1f);
                     UIDailyDecorShopStoreView store = UIDailyDecorShopOverlayExt.GetOpenedOverlay().storeView;
                     Assert.Equal(20, store.slotWidget.scroller.DecorIds.Count);
-                    UIHouseDecorCell cell = System.Array.Find(store.slotWidget.scroller.GetComponentsInChildren<UIHouseDecorCell>(), c => HouseDecorTemplate.GetById(c.TemplateId).cost.specType == SpecType.Honey);
+                    UIHouseDecorCell cell = System.Array.Find(store.slotWidget.scroller.GetComponentsInChildren<UIHouseDecorCell>(), c => DailyDecorShopController.GetShopCost(game, HouseDecorTemplate.GetById(c.TemplateId)).specType == SpecType.Honey);
                     game.ModifyResourceCount(SpecType.Honey, new IdleNum(1000), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
                     cell.button.onClick.Invoke();
                     Assert.Equal(cell.TemplateId, store.buyWidget.DecorId);

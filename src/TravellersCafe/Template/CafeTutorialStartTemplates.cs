@@ -18,9 +18,10 @@ namespace Miraren.TravellersCafe.Template
                 slot.decorTemplateIds = slot.decorTemplateIds.Append(slotName + "FarmDecorData").ToArray();
                 DecorData.Add(new DecorData(slotName + "FarmDecorData", slot.templateId, true) { perks = { new LootData.Chest(SpecType.StarPoint, 1) } });
             }
-            // The oven, whose hay oven the player builds once the bakery's tutorial has shown it; the second tent's starter and the
-            // lodge's, which the camp's tutorials show.
+            // The oven, whose hay oven the player builds (free, as the tutorials' other builds) once the bakery's tutorial has
+            // shown it; the second tent's starter and the lodge's, which the camp's tutorials show.
             DecorSlotData.GetDecorSlotByTemplateId(CoreGameSettings.GetSettings().bakeryOvenDecorSlotId).isUpgradeable = true;
+            DecorData.GetDecorById("BakeryOvenHayDecorData").costs = new LootData.Chest[0];
             DecorSlotData tent = DecorSlotData.GetDecorSlotByTemplateId("CampTent2DecorSlotData");
             tent.isUpgradeable = true;
             tent.decorTemplateIds = tent.decorTemplateIds.Append("CampTent2StarterDecorData").ToArray();
