@@ -24,11 +24,13 @@ namespace Pathfinding
 
     /// <summary>
     /// A width x depth grid of square nodes lying in the XY plane (the 2D layout), centred on center.
-    /// Scan makes every node walkable; callers mark nodes unwalkable or give them a penalty afterwards.
+    /// Scan makes every node walkable but those whose centre a 2D collider on collision.mask covers; callers mark
+    /// nodes unwalkable or give them a penalty afterwards.
     /// </summary>
     public class GridGraph : NavGraph
     {
         public Vector3 center;
+        public GraphCollision collision = new GraphCollision();
         public float nodeSize = 1f;
         public NumNeighbours neighbours = NumNeighbours.Eight;
         public GridNode[] nodes = new GridNode[0];
@@ -51,7 +53,8 @@ namespace Pathfinding
                 for (int x = 0; x < Width; x++)
                 {
                     Vector3 pos = center + new Vector3((x + 0.5f - Width * 0.5f) * nodeSize, (z + 0.5f - Depth * 0.5f) * nodeSize, 0f);
-                    nodes[z * Width + x] = new GridNode { graph = this, x = x, z = z, position = (Int3)pos };
+                    nodes[z * Width + x] = new GridNode { graph = this, x = x, z = z, position = (Int3)pos,
+                        Walkable = collision.mask == 0 || Physics2D.OverlapPoint(pos, new ContactFilter2D { useLayerMask = true, layerMask = collision.mask }, new List<Collider2D>()) == 0 };
                 }
             }
         }
@@ -80,6 +83,12 @@ namespace Pathfinding
             float h = nodeSize * 0.5f;
             return new Vector3(Mathf.Clamp(p.x, c.x - h, c.x + h), Mathf.Clamp(p.y, c.y - h, c.y + h), c.z);
         }
+    }
+
+    /// <summary>The grid's obstacle test at scan: the layers whose colliders make a node unwalkable (none by default).</summary>
+    public class GraphCollision
+    {
+        public LayerMask mask;
     }
 
     public class AstarData

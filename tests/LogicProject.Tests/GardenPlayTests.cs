@@ -54,12 +54,13 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_02_AThreeFloorGardenGetsLaddersBetweenNeighboursAndFlightsFromTheLounge()
+        public void AG_02_AThreeFloorGardenGetsLaddersBetweenNeighboursAndFlightsFromTheLoungeAndAGardenerClimbsDownToTheLounge()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
-                Assert.Equal(3, GardenTemplate.GetGardenTemplateById(context.Game.gardenTemplateId).GetNumFloors());
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                GardenGame game = context.Game;
+                Assert.Equal(3, GardenTemplate.GetGardenTemplateById(game.gardenTemplateId).GetNumFloors());
                 List<AIDispatchUseConnector> connectors = context.Ai.aiDispatchCore.aiDispatchUseConnectors;
                 Assert.Equal(new[]
                 {
@@ -68,7 +69,35 @@ namespace LogicProject.Tests
                     "UseConnector-FromLoungeFloorDef-ToCarrot001CropTemplate", "UseConnector-FromCarrot001CropTemplate-ToLoungeFloorDef",
                     "UseConnector-FromLoungeFloorDef-ToTomato001CropTemplate", "UseConnector-FromTomato001CropTemplate-ToLoungeFloorDef",
                 }, connectors.Select(connector => connector.dispatcherId));
+
+                Floor carrot = game.floorManager.GetFloor("Carrot001CropTemplate");
+                game.GrantLoot(LootChest.ChestGold(GardenGameExt.GetFloorUnlockCost(game.gardenTemplateId, carrot.floorId, game.gardenLvl)));
+                context.View.ViewEventFloorUnlockRequested(EventDataPool.instance.GetViewEventFloorUnlockRequestedData(carrot.floorId));
+                // No code sets the player level, the gardener choice's gate (AG-11); the test opens it.
+                game.SetPlayerStat(PlayerStat.PlayerLevel, 1);
+                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                for (int frame = 0; frame < 300 && !(overlays.GetFrontOverlay() is GardenerLootChoiceSelectView); frame++)
+                    EngineLoop.RunFrame(1f / 30f);
+                Assert.IsType<GardenerLootChoiceSelectView>(overlays.GetFrontOverlay()).lootChoiceViews[0].freeButtonPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+
+                // The gardener serves Mama Bear in the lounge: it stays on its floor until it climbs down the lounge's ladder.
+                Unit gardener = carrot.unitsManager.units.Values.Single(unit => unit.templateId == carrot.staffId);
+                for (int frame = 0; frame < 300 && gardener.moveState == null; frame++)
+                {
+                    Assert.True(gardener.pos.y >= 3f);
+                    EngineLoop.RunFrame(0.1f);
+                }
+                MoveStateClimbLadder climb = Assert.IsType<MoveStateClimbLadder>(gardener.moveState);
+                Assert.Equal((1, 0), (climb.fromFloorIndex, climb.toFloorIndex));
+                Assert.Equal(new Vector2(4f, 3f), gardener.pos);
+                Assert.Contains(gardener.instanceId, connectors.Single(connector => connector.dispatcherId == "UseConnector-LoungeFloorDef-PlacementLadderTop").unitIds);
+                for (int frame = 0; frame < 100 && gardener.moveState != null; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                Assert.Null(gardener.moveState);
+                Assert.Equal(new Vector2(4f, 0f), gardener.pos);
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

@@ -10,7 +10,8 @@ namespace Miraren.AdorableGarden.Core
         /// <summary>
         /// What the scene's prefab would hold around the garden room: the GardenSubView the room is
         /// built under (GardenSubView.OnInitialize, at Start), the world parent, the items sub view,
-        /// and the A* grid that the units path on (GardenView sizes it to the floors).
+        /// and the A* grid that the units path on (GardenView sizes it to the floors; nodes under an
+        /// Obstacle collider are unwalkable).
         /// </summary>
         static void CreateGardenRoom(GardenGameView gameView, GardenTemplate gardenTemplate)
         {
@@ -19,6 +20,7 @@ namespace Miraren.AdorableGarden.Core
             gridGraph.name = gameView.astarPathGraphName;
             gridGraph.center = new Vector3(0f, gardenTemplate.GetNumFloors() * 1.5f - 0.5f, 0f);
             gridGraph.SetDimensions(16, gardenTemplate.GetNumFloors() * 3 + 1, 1f);
+            gridGraph.collision.mask = LayerMask.GetMask("Obstacle");
             gridGraph.Scan();
             GameObject subViewObject = new GameObject("GardenSubView");
             subViewObject.transform.SetParent(gameView.transform, false);
@@ -33,17 +35,40 @@ namespace Miraren.AdorableGarden.Core
         /// placement points its prefab would hold, that the AI looks up (ladder ends, fly point,
         /// staff spots; in the lounge Mama Bear's table, the sleep spots, the exit, the investor,
         /// the avatars and the battle-pass guest's seat after them, the honey line and the wander area).
+        /// Each floor's ceiling is an obstacle, so the floors meet on the A* grid only through their
+        /// connectors: a ladder link each way up to the next floor, that walkers take (tag 1), and a
+        /// flight link each way between the lounge and each crop floor, that avatars and pets take (tag 2).
         /// </summary>
         static void AddGardenRoomPlacements(GardenView gardenView, GardenTemplate gardenTemplate)
         {
+            PlacementPt loungeFly = null;
             for (int i = 0; i < gardenTemplate.GetNumFloors(); i++)
             {
                 FloorDef floorDef = gardenTemplate.GetFloorByIndex(i);
                 FloorView floorView = i == 0 ? gardenView.LoungeFloorView : gardenView.CropFloorViews[i - 1];
-                AddPlacementPt<PlacementPt>(floorView, "PlacementLadderBot", new Vector2(4f, 0f));
-                AddPlacementPt<PlacementPt>(floorView, "PlacementLadderTop", new Vector2(4f, 3f));
+                PlacementPt ladderBot = AddPlacementPt<PlacementPt>(floorView, "PlacementLadderBot", new Vector2(4f, 0f));
+                PlacementPt ladderTop = AddPlacementPt<PlacementPt>(floorView, "PlacementLadderTop", new Vector2(4f, 3f));
                 AddPlacementPt<PlacementPt>(floorView, floorDef.GetLadderPlacementId(), new Vector2(4f, 0f));
-                AddPlacementPt<PlacementPt>(floorView, "PlacementFly", new Vector2(-4f, 0.5f));
+                PlacementPt fly = AddPlacementPt<PlacementPt>(floorView, "PlacementFly", new Vector2(-4f, 0.5f));
+                GameObject ceiling = new GameObject("FloorCeiling");
+                ceiling.layer = LayerMask.NameToLayer("Obstacle");
+                ceiling.transform.SetParent(floorView.transform, false);
+                ceiling.transform.localPosition = new Vector3(0f, 2.5f, 0f);
+                ceiling.AddComponent<BoxCollider2D>().size = new Vector2(16f, 1f);
+                if (i < gardenTemplate.GetNumFloors() - 1)
+                {
+                    AddNodeLink(ladderBot, ladderTop, 1);
+                    AddNodeLink(ladderTop, ladderBot, 1);
+                }
+                if (i == 0)
+                {
+                    loungeFly = fly;
+                }
+                else
+                {
+                    AddNodeLink(loungeFly, fly, 2);
+                    AddNodeLink(fly, loungeFly, 2);
+                }
                 for (int staffIndex = 0; staffIndex < 4; staffIndex++)
                     AddPlacementPt<PlacementPt>(floorView, floorDef.GetStaffPlacementId(staffIndex), new Vector2(-2f + staffIndex, 0.5f));
                 if (i == 0)
@@ -81,6 +106,13 @@ namespace Miraren.AdorableGarden.Core
                     AddPlacementPt<PlacementPt>(floorView, CropFloorDef.GetCropTipSourcePlacementId(), new Vector2(1f, 0.5f));
                 }
             }
+        }
+
+        static void AddNodeLink(PlacementPt from, PlacementPt to, uint tag)
+        {
+            NodeLink2 nodeLink = from.gameObject.AddComponent<NodeLink2>();
+            nodeLink.end = to.transform;
+            nodeLink.pathfindingTag = new PathfindingTag { value = tag };
         }
 
         static T AddPlacementPt<T>(FloorView floorView, string placementId, Vector2 position) where T : PlacementPt
