@@ -658,29 +658,6 @@ namespace LogicProject.Tests
                     chosen.Add(game.storeManager.nextPopupOfferId);
                 }
                 Assert.Equal(new[] { dailyA, dailyB }, chosen);
-
-                // An IAP offer the store approves: the server stand-in confirms it, the store's next update grants
-                // it, and Adjust logs the purchase, the first one.
-                game.storeManager.skyStoreData = null;
-                store.ForceGenerateStore();
-                SkySpecialOffer iap = game.storeManager.skyStoreData.GetAllOfferSets().Where(sets => sets != null).SelectMany(sets => sets).SelectMany(set => set.offers).First(offer => offer.cost.specType == SpecType.IAPPurchase);
-                string productId = iap.cost.GetIAPProductId();
-                UnityEngine.Purchasing.StoreController.localizedPrices[productId] = 4.99m;
-                UnityEngine.Purchasing.StoreController.testApprovePurchase = id => id == productId;
-                AdjustSdk.Adjust.TrackedEvents.Clear();
-                try
-                {
-                    context.View.ViewEventSkyStorePurchaseRequested(EventDataPool.instance.GetViewEventSkyStorePurchaseRequestedData(iap.id));
-                    EngineLoop.RunFrame(1f / 30f);
-                }
-                finally
-                {
-                    UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
-                }
-                Assert.Equal(1, game.storeManager.GetPurchaseCount(iap.id));
-                Assert.Empty(game.storeManager.confirmedProductIds);
-                Assert.Contains(AdjustSdk.Adjust.TrackedEvents, e => e.EventToken == global::Miraren.Analytics.SkyAdjustEventTokens.GetToken(global::Miraren.Analytics.SkyAdjustEvent.FirstPurchase));
-                Assert.Contains(AdjustSdk.Adjust.TrackedEvents, e => e.EventToken == global::Miraren.Analytics.SkyAdjustEventTokens.GetToken(global::Miraren.Analytics.SkyAdjustEvent.NetRevPurchase));
             });
         }
 
@@ -718,6 +695,30 @@ namespace LogicProject.Tests
                 overlays.GetOpenedOverlay<StoreBuyConfirmDialog>().buyButton.onClick();
                 Assert.Same(store, overlays.GetFrontOverlay());
                 Assert.Equal(StoreTabWidgetExt.OfferTypeToTabIndex(SkySpecialOfferType.Permanent), store.tabWidget.tabWidget.CurTabIndex);
+
+                // An IAP cell asks for confirmation; accepting it with the store's approval: the server stand-in confirms
+                // it, the store's next update grants it, and Adjust logs the purchase, the first one.
+                EngineLoop.RunFrame(1f / 30f);
+                StoreItemCell iapCell = System.Array.Find(store.GetComponentsInChildren<StoreItemCell>(), cell => cell.Offer.id == SkyOfferDailyAGenerator.OFFER_ID);
+                SkySpecialOffer iap = iapCell.Offer;
+                string productId = iap.cost.GetIAPProductId();
+                UnityEngine.Purchasing.StoreController.localizedPrices[productId] = 4.99m;
+                UnityEngine.Purchasing.StoreController.testApprovePurchase = id => id == productId;
+                AdjustSdk.Adjust.TrackedEvents.Clear();
+                try
+                {
+                    iapCell.purchaseButton.onClick.Invoke();
+                    overlays.GetOpenedOverlay<StoreBuyConfirmDialog>().buyButton.onClick();
+                    EngineLoop.RunFrame(1f / 30f);
+                }
+                finally
+                {
+                    UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
+                }
+                Assert.Equal(1, game.storeManager.GetPurchaseCount(iap.id));
+                Assert.Empty(game.storeManager.confirmedProductIds);
+                Assert.Contains(AdjustSdk.Adjust.TrackedEvents, e => e.EventToken == global::Miraren.Analytics.SkyAdjustEventTokens.GetToken(global::Miraren.Analytics.SkyAdjustEvent.FirstPurchase));
+                Assert.Contains(AdjustSdk.Adjust.TrackedEvents, e => e.EventToken == global::Miraren.Analytics.SkyAdjustEventTokens.GetToken(global::Miraren.Analytics.SkyAdjustEvent.NetRevPurchase));
 
                 // A(sold), B, C(sold), D shows as B, D, A, C.
                 string[] ids = { SkyOfferNoAdsGenerator.OFFER_ID, SkyOfferX2GoldGenerator.OFFER_ID, SkyOfferDailyBGenerator.OFFER_ID, SkyOfferDailyCGenerator.OFFER_ID };
