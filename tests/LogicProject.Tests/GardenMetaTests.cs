@@ -890,7 +890,8 @@ namespace LogicProject.Tests
                         EngineLoop.RunFrame(0.1f);
                     coins.Add(box.numItems);
                 }
-                Assert.Equal(new[] { 0, 1, 6 }, coins);
+                // The guide drops 1 then 5 more; your avatar and your partner, who work the garden, harvest 4 more.
+                Assert.Equal(new[] { 0, 1, 10 }, coins);
 
                 // The player presses the coins the hand points at, then levels the floor up from the widget its tap opens.
                 ItemBoxMultiView boxView = (ItemBoxMultiView)context.View.GetSubView<ItemsSubView>().GetItemBoxView("MamaBearItemBox");

@@ -235,25 +235,42 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_07_PetsSpawnForAvatarsHoldingOneAndANonPetIdIsIgnored()
+        public void AG_07_APetSwapThroughThePetScreenKeepsOnePetInTheGarden()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
-                new GameObject("MetaManager").AddComponent<MetaManager>();
-                GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
-                GardenLogicContext context = manager.context;
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                GardenGame game = context.Game;
                 UnitTemplate.Register(new PetUnitTemplate { templateId = "Pet001PetUnitTemplate" });
-                context.Game.avatarManager.GetByIndex(0).petId = "Pet001PetUnitTemplate";
-                context.Game.avatarManager.GetByIndex(1).petId = null;
-                int Pets() => context.Game.floorManager.GetFloor("LoungeFloorDef").unitsManager.units.Values.Count(unit => unit.templateId == "Pet001PetUnitTemplate");
+                game.petManager.AddPet(Pet.CreateNew("Pet001PetUnitTemplate", 0, -1));
+                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                UIPetInfoView PetScreen()
+                {
+                    // Opened as a tap on the pet's cell in the outfit screen opens it.
+                    UIPetInfoView view = overlays.Create<UIPetInfoView>(new SkyAssetPrefab(AssetLoadType.Asset_Preload, new string[2] { "units/pets/prefabs", "UIPetInfoView" }));
+                    view.Initialize(game, context.View, "Pet001PetUnitTemplate", false, game.petManager.GetPet("Pet001PetUnitTemplate"));
+                    overlays.Open(view);
+                    return view;
+                }
+                int Pets()
+                {
+                    for (int frame = 0; frame < 300; frame++)
+                        EngineLoop.RunFrame(0.1f);
+                    return game.floorManager.GetFloor("LoungeFloorDef").unitsManager.units.Values.Count(unit => unit.templateId == "Pet001PetUnitTemplate");
+                }
 
-                EngineLoop.RunFrame(1f / 30f);
+                PetScreen().equipPartnerButton.onClick.Invoke();
                 Assert.Equal(1, Pets());
-                context.Game.EquipPet(1, "MamaBear001GuestUnitTemplate");
+                // A held pet offers only its unequip: the swap is unequip from the partner, then equip on you.
+                UIPetInfoView screen = PetScreen();
+                Assert.False(screen.equipYouButton.gameObject.activeSelf);
+                screen.unequipButton.onClick.Invoke();
+                Assert.Equal(0, Pets());
+                PetScreen().equipYouButton.onClick.Invoke();
+                Assert.Equal(("Pet001PetUnitTemplate", (string)null), (game.avatarManager.you.petId, game.avatarManager.partner.petId));
                 Assert.Equal(1, Pets());
-                context.Game.EquipPet(1, "Pet001PetUnitTemplate");
-                Assert.Equal(2, Pets());
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]
@@ -683,7 +700,8 @@ namespace LogicProject.Tests
                 for (int frame = 0; frame < 300; frame++)
                     EngineLoop.RunFrame(0.1f);
                 ItemBoxMultiView boxView = (ItemBoxMultiView)context.View.GetSubView<ItemsSubView>().GetItemBoxView("MamaBearItemBox");
-                Assert.Equal(6, boxView.ItemViews.Count);
+                // The guide's 6 coins, and 6 more the two avatars, who work the garden, harvest.
+                Assert.Equal(12, boxView.ItemViews.Count);
                 Assert.Equal(boxView.UiItemBoxView.button, MetaManager.instance.view.GetSubView<TutorialSubView>().TutorialView.HandPointerTarget.GetComponent<UIButton>());
 
                 boxView.UiItemBoxView.OnButtonPress();

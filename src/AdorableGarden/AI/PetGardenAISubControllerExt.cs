@@ -9,8 +9,9 @@ namespace Miraren.AdorableGarden.AI
     public static class PetGardenAISubControllerExt
     {
         /// <summary>
-        /// Spawns pets for the first two avatar slots only; an avatar whose pet id is null gets no
-        /// pet. It then runs one four-FPS tick with a zero delta.
+        /// Spawns the two avatars (you and your partner) at their lounge spots and their pets beside
+        /// them; an avatar whose pet id is null gets no pet. It then runs one four-FPS tick with a
+        /// zero delta.
         /// </summary>
         public static void FirstUpdate(this PetGardenAISubController subController, LogicContext context)
         {
@@ -21,6 +22,7 @@ namespace Miraren.AdorableGarden.AI
             for (int i = 0; i < 2; i++)
             {
                 GardenAvatar avatar = gContext.Game.avatarManager.GetByIndex(i);
+                gContext.Ai.CreateNewAvatar(avatar.templateId, LoungeFloorDef.GetAvatarPlacementId(i));
                 string petId = avatar.GetPet();
                 if (petId != null)
                 {

@@ -42,6 +42,9 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            TemplateId = petTemplateId;
+            ShowTemplateInfoOnly = showTemplateInfoOnly;
+            Pet = pet;
             UIPetInfoViewExt.Initialize(game, gameView, this, petTemplateId, showTemplateInfoOnly, pet);
         }
 

@@ -1,0 +1,19 @@
+using BlankPrefabParts = Miraren.TravellersCafe.View.BlankPrefabParts;
+
+namespace Miraren.AdorableGarden.View
+{
+    public partial class UIPetInfoView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child, the equip and unequip buttons running
+        /// their clicks.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+            equipYouButton.onClick.AddListener(OnEquipYouButtonClick);
+            equipPartnerButton.onClick.AddListener(OnEquipPartnerButtonClick);
+            unequipButton.onClick.AddListener(OnUnequipButtonClick);
+        }
+    }
+}
