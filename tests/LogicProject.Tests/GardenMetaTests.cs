@@ -512,11 +512,18 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_26_LaunchSpeedGrowsWithRootDistanceAndRepeatsConsolidate()
+        public void AG_26_TheHudHoneyCounterShowsAClaimedQuestsHoneyLaunchSpeedGrowsWithRootDistanceAndRepeatsConsolidate()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
-                StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                TMPro.TMP_Text honeyCount = context.View.GetSubView<ResourcesSubView>().GetResourceView(SpecType.Honey).resourceInfo.GetComponentInChildren<TMPro.TMP_Text>();
+                Assert.Equal("0", honeyCount.text);
+                context.Game.questManager.quest.curProgress = context.Game.questManager.quest.tgtProgress;
+                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<QuestHudButton>().button.onClick.Invoke();
+                EngineLoop.RunFrame(0.25f);
+                Assert.Equal("30", honeyCount.text);
+
                 LootFlyUpIcon icon = new GameObject("LootFlyUpIcon").AddComponent<LootFlyUpIcon>();
                 icon.rndr = icon.gameObject.AddComponent<SkyAssetSpriteRenderer>();
                 icon.Initialize(null, Vector2.zero, new Vector2(0f, 16f), 2f, 100f, 1f, 1f);
@@ -526,6 +533,7 @@ namespace LogicProject.Tests
                 Assert.Equal(new[] { SpecType.Gem, SpecType.Honey }, merged.ConvertAll(c => c.specType));
                 Assert.Equal(new[] { 8.0, 2.0 }, merged.ConvertAll(c => (double)c.dropCount));
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

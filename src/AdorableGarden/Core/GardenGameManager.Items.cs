@@ -1,4 +1,3 @@
-using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.UI;
@@ -13,8 +12,8 @@ namespace Miraren.AdorableGarden.Core
         /// it (FloorViewExt.InitializeItemBox makes none without a view prefab): a grid item box at its
         /// placement point, with its items' pool and its tap label (a tap on the label presses it), kept by
         /// the items sub view under its box id, its views following the box's model events; the camera the
-        /// labels place through, the pool the dropped items' views come from, and the HUD's coin counter the
-        /// claimed coins fly to.
+        /// labels place through, the pool the dropped items' views come from, and the HUD's canvas the
+        /// claimed coins fly to (its coin counter is made with the resources).
         /// </summary>
         void AddGardenItemBoxes(GardenView gardenView, GardenTemplate gardenTemplate)
         {
@@ -28,13 +27,6 @@ namespace Miraren.AdorableGarden.Core
             }
             HeadsUpDisplaySubView hud = context.View.GetSubView<HeadsUpDisplaySubView>();
             (hud.GetComponent<Canvas>() ?? hud.gameObject.AddComponent<Canvas>()).worldCamera = context.View.GetSubView<CameraSubView>().targetCamera;
-            GameObject coinCounter = new GameObject("CoinFlyUpReceiver");
-            coinCounter.SetActive(false);
-            coinCounter.transform.SetParent(hud.transform, false);
-            LootFlyUpReceiver coinReceiver = coinCounter.AddComponent<LootFlyUpReceiver>();
-            coinReceiver.specType = SpecType.Coin;
-            coinReceiver.location = coinCounter.transform;
-            coinCounter.SetActive(true);
             ItemsSubView itemsSubView = context.View.GetSubView<ItemsSubView>();
             itemsSubView.dropCurvePool = AddPart<UIObjectPool>(itemsSubView.transform, "DropCurvePool");
             itemsSubView.dropMidPtHeight = 1f;

@@ -45,12 +45,15 @@ namespace Miraren.AdorableGarden.View
     public partial class UIFloorLevelUpWidget
     {
         /// <summary>
-        /// A blank prefab has no parts: each is made here, the level-up button with its button and
-        /// the star selectors with their five (blank) star counts.
+        /// A blank prefab has no parts: each is made here, the level-up button with its button, the
+        /// star selectors with their five (blank) star counts, and its canvas, drawn by a UI camera
+        /// (where a level-up's rewards fly up from).
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(BlankPrefabParts.Add(this).levelUpButton);
+            if (GetComponent<Canvas>() == null)
+                gameObject.AddComponent<Canvas>().worldCamera = GardenView.Part<Camera>(transform, "UICamera");
             foreach (SpriteSelector selector in new[] { starTotalSelector, starCurSelector })
             {
                 selector.sprites = selector.sprites ?? new Sprite[5];
