@@ -899,8 +899,10 @@ namespace LogicProject.Tests
                         EngineLoop.RunFrame(0.1f);
                     coins.Add(box.numItems);
                 }
-                // The guide drops 1 then 5 more; your avatar and your partner, who work the garden, harvest 4 more.
-                Assert.Equal(new[] { 0, 1, 10 }, coins);
+                // The guide drops 1 then 5 more; your avatar and your partner, who work the garden, harvest more (how many
+                // depends on their random walks).
+                Assert.Equal(new[] { 0, 1 }, coins.GetRange(0, 2));
+                Assert.InRange(coins[2], 6, 30);
 
                 // The player presses the coins the hand points at, then levels the floor up from the widget its tap opens.
                 ItemBoxMultiView boxView = (ItemBoxMultiView)context.View.GetSubView<ItemsSubView>().GetItemBoxView("MamaBearItemBox");

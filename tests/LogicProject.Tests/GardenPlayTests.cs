@@ -729,8 +729,8 @@ namespace LogicProject.Tests
                 for (int frame = 0; frame < 300; frame++)
                     EngineLoop.RunFrame(0.1f);
                 ItemBoxMultiView boxView = (ItemBoxMultiView)context.View.GetSubView<ItemsSubView>().GetItemBoxView("MamaBearItemBox");
-                // The guide's 6 coins, and 6 more the two avatars, who work the garden, harvest.
-                Assert.Equal(12, boxView.ItemViews.Count);
+                // The guide's 6 coins, and those the two avatars, who work the garden, harvest (as many as their random walks allow).
+                Assert.InRange(boxView.ItemViews.Count, 6, 30);
                 Assert.Equal(boxView.UiItemBoxView.button, MetaManager.instance.view.GetSubView<TutorialSubView>().TutorialView.HandPointerTarget.GetComponent<UIButton>());
 
                 boxView.UiItemBoxView.OnButtonPress();

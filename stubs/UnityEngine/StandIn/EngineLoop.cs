@@ -89,9 +89,11 @@ namespace UnityEngine.StandIn
             return s_behaviours.Where(b => b.isActiveAndEnabled).ToList();
         }
 
-        /// <summary>Destroys every object and restarts the clock, as a new scene would.</summary>
+        /// <summary>Destroys every object and restarts the clock, as a new scene would, and the random numbers from one seed, so
+        /// that a run from a reset repeats.</summary>
         public static void Reset()
         {
+            Random.InitState(0);
             foreach (GameObject go in GameObject.s_all.ToArray())
             {
                 Object.DestroyImmediate(go);
