@@ -51,12 +51,13 @@ namespace Miraren
         }
 
         /// <summary>
-        /// A blank instance carrying the further components, then T (a unit view and its ctrls).
+        /// A blank instance carrying the further components (or those listed by its asset name), then T (a unit
+        /// view and its ctrls).
         /// </summary>
         public T Instantiate<T>() where T : Component
         {
             GameObject instance = new GameObject(prefabAssetName);
-            foreach (System.Type type in components)
+            foreach (System.Type type in componentsByAsset.TryGetValue(prefabAssetName, out System.Type[] named) ? named : components)
                 instance.AddComponent(type);
             return instance.GetComponent<T>() ?? instance.AddComponent<T>();
         }

@@ -97,9 +97,38 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_60_CookieMapGridTranslatesOnOddOffsetHexes()
+        public void AG_60_CookieMapGridTranslatesOnOddOffsetHexesAndTheAcceptedFestivalGuestOpensItsGameForADig()
         {
             Assert.Equal(new Vector2Int(1, 2), CookieCrackerUtil.TranslateGrid(0, 1, 0, 1));
+            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            string output = StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                context.Game.SetPlayerStat(PlayerStat.Milestone, 4);
+                FestivalDef.Register(new FestivalDef { templateId = "FestPrideGuest", eventType = FestivalType.Pride, startAt = now, endAt = now + 3600 });
+                for (int frame = 0; frame < 10; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Unit unit = context.Game.floorManager.floors.Values.First().unitsManager.Create("FestGuest");
+                unit.SetUnitState(new UnitStateFestWaitForClick(90f) { isClicked = true });
+                AIActionFestMiniGame action = new AIActionFestMiniGame(unit.instanceId);
+                action.OnUpdate(context, 0.1f, unit);
+                MetaManager.instance.view.GetSubView<OverlaySubView>().GetComponentInChildren<global::Miraren.UI.UIOverlayDialog>().dialog.OnAcceptButtonClick();
+                action.OnUpdate(context, 0.1f, unit);
+                CookieCrackerGameView game = MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<CookieCrackerGameView>();
+                CookieCrackerMap map = ((UnitStateFestCookieCracker)unit.unitState).map;
+                int digs = map.numDigsLeft;
+                for (int frame = 0; frame < 30; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                game.mapView.gridParent.GetComponentInChildren<CookieCrackerGridView>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Equal(digs - 1, map.numDigsLeft);
+            });
+            FestivalDef.GetById("FestPrideGuest").endAt = now - 1;
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

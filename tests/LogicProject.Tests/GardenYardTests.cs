@@ -155,6 +155,8 @@ namespace LogicProject.Tests
                 GardenGameManager manager = StartGarden();
                 GardenLogicContext garden = manager.context;
                 MailboxGardenAISubController mailbox = garden.Ai.GetAISubController<MailboxGardenAISubController>();
+                // A cohort without cross promotion, which would stand in for an unfilled ad.
+                global::Miraren.ClientConfig.config.abTestOverride = (int)global::Miraren.Util.Config.ConfigUtilExt.ABModes.Monetize2Control;
                 List<global::Miraren.Ads.SkyAppLovinAd> ads = ((global::Miraren.Ads.SkyAdsApplovinSubWorker)MetaManager.instance.GetSubManager<global::Miraren.Ads.SkyAdsSubManager>().GetSubWorkerByType(typeof(global::Miraren.Ads.SkyAdsApplovinSubWorker))).skyAppLovinAds;
                 List<double> paid = new List<double>();
                 foreach (bool isWatchAd in new[] { true, true, false })
@@ -194,6 +196,7 @@ namespace LogicProject.Tests
                     }
                     paid.Add((double)garden.Game.GetResourceCount(SpecType.Gem) - gems);
                 }
+                global::Miraren.ClientConfig.config.abTestOverride = 0;
                 Assert.Equal(new[] { 3d, 6d, 3d }, paid);
                 Assert.Empty(garden.Game.mailboxManager.mails);
             });

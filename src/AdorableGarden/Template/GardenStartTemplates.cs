@@ -31,6 +31,7 @@ namespace Miraren.AdorableGarden.Template
             CropTemplate.Register(new CropTemplate { templateId = "Tomato001CropTemplate", name = "Tomato", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/prefabs", "Crop_Tomato001") });
             SkyAssetPrefab.componentsByAsset["UIFloorUnlockWidget_Manual"] = new[] { typeof(View.UIFloorUnlockWidget) };
             SkyAssetPrefab.componentsByAsset["UIFloorLevelUpWidget"] = new[] { typeof(View.UIFloorLevelUpWidget) };
+            SkyAssetPrefab.componentsByAsset["HowToPlayConfirmDialog_Pride"] = new[] { typeof(View.UIUnitInfo) };
             UnitTemplate.Register(new CommonStaffUnitTemplate { templateId = "Gardener001StaffUnitTemplate", category = StaffCategory.Worker });
             UnitTemplate.Register(new CommonStaffUnitTemplate { templateId = "Gardener002StaffUnitTemplate", category = StaffCategory.Worker });
             UnitTemplate.Register(new RareStaffUnitTemplate { templateId = "Gardener003StaffUnitTemplate", category = StaffCategory.Worker });

@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// The cookie-cracker overlay: holds the map view and re-raises its dig taps.
     /// </summary>
-    public class CookieCrackerGameView : UIOverlay
+    public partial class CookieCrackerGameView : UIOverlay
     {
         public CookieCrackerMapView mapView;
         public SkyAssetPrefab missedTreasuresDialogPrefab;

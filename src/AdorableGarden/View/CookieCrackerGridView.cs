@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// One cookie cell of the board: its sprites, crack mask and animator; a tap fires onButtonClick.
     /// </summary>
-    public class CookieCrackerGridView : MonoBehaviour
+    public partial class CookieCrackerGridView : MonoBehaviour
     {
         public SkyAssetSpriteRenderer cookieRndr;
         public SkyAssetSpriteRenderer crackRndr;

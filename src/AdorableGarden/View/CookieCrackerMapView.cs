@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// The hex cookie board: grid and treasure views, the dig counter and the VFX pools.
     /// </summary>
-    public class CookieCrackerMapView : MonoBehaviour
+    public partial class CookieCrackerMapView : MonoBehaviour
     {
         public CookieCrackerGridView gridViewPrefab;
         public Transform gridParent;
