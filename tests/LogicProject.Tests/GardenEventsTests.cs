@@ -529,6 +529,7 @@ namespace LogicProject.Tests
             FestivalDef.Register(new FestivalDef { templateId = "FestNow", startAt = now - 100, endAt = now + 900, eventType = FestivalType.Easter });
             Assert.Equal("FestNow", FestivalDef.GetActive().id);
             Assert.False(FestivalDef.GetById("FestOld").IsActive());
+            FestivalDef.GetById("FestNow").endAt = now - 1;
         }
 
         [Fact]

@@ -831,11 +831,8 @@ namespace LogicProject.Tests
                     shop.OnUpdateFourFPS(context, 0.25f);
                     Assert.Equal(guest, shop.liveGuestInstanceId);
                     Unit guestUnit = game.GetUnit(guest);
-                    // The guest takes off once no overlay is open: the player closes any popup of the live events
-                    // other tests left running.
                     for (int frame = 0; frame < 300 && !(guestUnit.unitState is UnitStateDecorShopGuestWaitForClick); frame++)
                     {
-                        MetaManager.instance.view.GetSubView<OverlaySubView>().CloseAllOverlays(false);
                         EngineLoop.RunFrame(0.1f);
                     }
                     Assert.IsType<UnitStateDecorShopGuestWaitForClick>(guestUnit.unitState);
