@@ -844,6 +844,7 @@ namespace LogicProject.Tests
                     {
                         EngineLoop.RunFrame(0.1f);
                     }
+                    Assert.IsType<UnitStateDecorShopGuestWaitForClick>(guestUnit.unitState);
                     context.View.GetSubView<UnitsSubView>().GetUnitView(guest).UnitSprite.OnPointerClick(null);
                     EngineLoop.RunFrame(0.1f);
                     UIDailyDecorShopStoreView store = UIDailyDecorShopOverlayExt.GetOpenedOverlay().storeView;
