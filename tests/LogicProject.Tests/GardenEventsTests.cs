@@ -160,7 +160,8 @@ namespace LogicProject.Tests
             {
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 context.Game.SetPlayerStat(PlayerStat.FarmerLevel, 1);
-                LiveEventDef.Register(new LiveEventDef { templateId = "RaceInCalendar", eventType = LiveEventType.RACE_ALICE, startAt = now - 60, endAt = now + 3600 });
+                RaceRewardDef.Register(new RaceRewardDef { templateId = "RaceRewards", tiers = new[] { new RaceRewardTier { minRank = 0, reward1 = LootChest.ChestGold(30) } } });
+                LiveEventDef.Register(new LiveEventDef { templateId = "RaceInCalendar", eventType = LiveEventType.RACE_ALICE, startAt = now - 60, endAt = now + 3600, rewardType = "RaceRewards" });
                 for (int frame = 0; frame < 10; frame++)
                 {
                     EngineLoop.RunFrame(0.1f);
@@ -169,13 +170,21 @@ namespace LogicProject.Tests
                 Assert.True(context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<RaceHudButton>().gameObject.activeSelf);
                 context.Game.auxRaceManager.leaderboardEntries = new[]
                 {
-                    new dbLeaderboardEntry<Avatar> { pid = "a", score = 50 },
-                    new dbLeaderboardEntry<Avatar> { pid = "b", score = 50 },
-                    new dbLeaderboardEntry<Avatar> { pid = "me", score = 40 }
+                    new dbLeaderboardEntry<Avatar> { pid = "a", score = 50, json = new Avatar("AvatarYouUnitTemplate") },
+                    new dbLeaderboardEntry<Avatar> { pid = "b", score = 50, json = new Avatar("AvatarYouUnitTemplate") },
+                    new dbLeaderboardEntry<Avatar> { pid = "me", score = 40, json = new Avatar("AvatarYouUnitTemplate") }
                 };
                 Assert.Equal(0, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "a"));
                 Assert.Equal(0, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "b"));
                 Assert.Equal(1, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "me"));
+
+                // The HUD button opens the race screen; its store button opens the store.
+                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<RaceHudButton>().button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                UIRaceEventView raceView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIRaceEventView>();
+                Assert.True(raceView.timerPanel.activeSelf);
+                raceView.transform.Find("StoreButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Assert.NotNull(MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreView>());
             });
             Assert.Contains("ServerGeneric race-start", output);
             Assert.DoesNotContain("Exception", output);

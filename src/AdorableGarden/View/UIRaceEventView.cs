@@ -24,7 +24,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIRaceEventViewExt holds its logic.
     /// </summary>
-    public class UIRaceEventView : UIOverlay
+    public partial class UIRaceEventView : UIOverlay
     {
         public string EventId { get; set; }
         public UIUnitInfo avatarInfo1;

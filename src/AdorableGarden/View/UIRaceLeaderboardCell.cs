@@ -25,9 +25,8 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIRaceLeaderboardCellExt holds its logic.
     /// </summary>
-    public class UIRaceLeaderboardCell : EnhancedScrollerCellView
+    public partial class UIRaceLeaderboardCell : EnhancedGridCell
     {
-        public int DataIndex { get; set; }
         public TMP_Text nameText;
         public SpriteSelector rankSpriteSelector;
         public TMP_Text rankText;

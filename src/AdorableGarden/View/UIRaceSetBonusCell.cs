@@ -25,7 +25,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIRaceSetBonusCellExt holds its logic.
     /// </summary>
-    public class UIRaceSetBonusCell : EnhancedScrollerCellView
+    public partial class UIRaceSetBonusCell : EnhancedGridCell
     {
         public Color activeColor;
         public GameObject activePanel;
