@@ -390,7 +390,7 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_71_TowerBombKeepsTheLineOpensDefuseAndAllowsOneAd()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
                 GardenLogicContext context = StartGarden();
                 long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
@@ -401,6 +401,11 @@ namespace LogicProject.Tests
                 UITowerGameView towerView = controller.OpenTowerMiniGame(context, state);
                 context.Game.GrantLoot(LootChest.ChestGems(20));
                 PetTowerData tower = state.towerData;
+                EngineLoop.RunFrame(1f / 30f);
+                towerView.UITowerGridView.Lines[0].Boxes[0].button.onClick.Invoke();
+                for (int i = 0; i < 30; i++)
+                    EngineLoop.RunFrame(1f / 30f);
+                Assert.Equal(1, tower.CurrentLine);
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
                 List<bool> adOffered = new List<bool>();
                 foreach (int line in new[] { 2, 3 })
@@ -427,6 +432,7 @@ namespace LogicProject.Tests
                 SkySpecialOfferSetBase daily = controller.GenerateEventDailyOffers(context)[0];
                 Assert.Equal(20.0, (double)daily.FindOfferById("DailyPetFoodAds").buy[0].dropCount);
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

@@ -26,7 +26,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UITowerGameViewExt holds its logic.
     /// </summary>
-    public class UITowerGameView : UIOverlay
+    public partial class UITowerGameView : UIOverlay
     {
         public Canvas Canvas;
         public Transform WorldContentRoot;

@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UITowerGridBoxViewExt holds its logic.
     /// </summary>
-    public class UITowerGridBoxView : MonoBehaviour
+    public partial class UITowerGridBoxView : MonoBehaviour
     {
         public Vector2Int Coord { get; private set; }
         public PetTowerGridItemData Data { get; private set; }

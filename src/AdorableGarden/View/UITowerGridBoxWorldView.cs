@@ -18,7 +18,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UITowerGridBoxWorldViewExt holds its logic.
     /// </summary>
-    public class UITowerGridBoxWorldView : MonoBehaviour
+    public partial class UITowerGridBoxWorldView : MonoBehaviour
     {
         /// <summary>
         /// Animator states of a box; PlayAnimation plays the state of the same name.

@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UITowerGridLineViewExt holds its logic.
     /// </summary>
-    public class UITowerGridLineView : EnhancedGridCell
+    public partial class UITowerGridLineView : EnhancedGridCell
     {
         public List<UITowerGridBoxView> Boxes { get; } = new List<UITowerGridBoxView>();
         public Coroutine BoxesHighlight { get; set; }

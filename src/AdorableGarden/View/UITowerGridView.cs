@@ -20,7 +20,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UITowerGridViewExt holds its logic.
     /// </summary>
-    public class UITowerGridView : MonoBehaviour
+    public partial class UITowerGridView : MonoBehaviour, IEnhancedGridDelegate
     {
         public EnhancedGrid enhancedGrid;
         public SkyAssetPrefab CellPrefab;
@@ -57,12 +57,15 @@ namespace Miraren.AdorableGarden.View
             Mediator = mediator;
             TowerSize = towerSize;
             UITowerGridViewExt.Initialize(game, gameView, this, towerView, mediator, towerSize);
+            enhancedGrid.InitializeGrid(this);
         }
 
         public void Refresh() => UITowerGridViewExt.Refresh(game, gameView, this, TowerView);
         public void OnUnload() => UITowerGridViewExt.OnUnload(game, gameView, this, TowerView);
         public EnhancedGridCell GetCellPrefab(int dataIndex) => UITowerGridViewExt.GetCellPrefab(game, gameView, this, dataIndex);
         public int GetCellCount(EnhancedGrid grid) => UITowerGridViewExt.GetCellCount(game, gameView, this, grid);
+        public GameObject GetCellPrefab(EnhancedGrid grid, int dataIndex) => GetCellPrefab(dataIndex).gameObject;
+        public void UpdateCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => UpdateChildCell(grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
         public void UpdateChildCell(EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) => UITowerGridViewExt.UpdateChildCell(game, gameView, this, grid, cell, dataIndex, repeatIndex, cellLayout, groupLayout);
     }
 }

@@ -17,7 +17,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UITowerItemViewExt holds its logic.
     /// </summary>
-    public class UITowerItemView : MonoBehaviour
+    public partial class UITowerItemView : MonoBehaviour
     {
         public GameObject BombGroup;
         public UIChestInfoIcon ChestIcon;

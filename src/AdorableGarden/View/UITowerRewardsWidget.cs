@@ -22,7 +22,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UITowerRewardsWidgetExt holds its logic.
     /// </summary>
-    public class UITowerRewardsWidget : MonoBehaviour
+    public partial class UITowerRewardsWidget : MonoBehaviour
     {
         public GameObject ClaimButton;
         public GameObject GiveUpButton;
