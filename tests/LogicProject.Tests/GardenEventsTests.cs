@@ -397,8 +397,15 @@ namespace LogicProject.Tests
                 PetEventDef.Register(new PetEventDef { templateId = "PetTowerEvent", type = PetEventType.Generic, petTemplateId = "PetA", startAt = now - 60, endAt = now + 3600 });
                 context.Game.petEventManager.ResetToNewEvent("PetTowerEvent");
                 PetEventGenericController controller = (PetEventGenericController)PetEventController.GetPetEventController(PetEventType.Generic);
-                UnitStatePetTrainerTower state = (UnitStatePetTrainerTower)controller.GenerateSpecialGuestState(context);
-                UITowerGameView towerView = controller.OpenTowerMiniGame(context, state);
+                Unit unit = context.Game.floorManager.floors.Values.First().unitsManager.Create("PetTrainerGuest");
+                unit.SetUnitState(new UnitStateFestWaitForClick(90f));
+                context.View.ViewEventUnitClicked(EventDataPool.instance.GetViewEventUnitClickedData(unit.instanceId));
+                AIActionPetMiniGame action = new AIActionPetMiniGame(unit.instanceId);
+                action.OnUpdate(context, 0.1f, unit);
+                MetaManager.instance.view.GetSubView<OverlaySubView>().GetComponentInChildren<global::Miraren.UI.UIOverlayDialog>().dialog.OnAcceptButtonClick();
+                action.OnUpdate(context, 0.1f, unit);
+                UnitStatePetTrainerTower state = (UnitStatePetTrainerTower)unit.unitState;
+                UITowerGameView towerView = MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<UITowerGameView>();
                 context.Game.GrantLoot(LootChest.ChestGems(20));
                 PetTowerData tower = state.towerData;
                 EngineLoop.RunFrame(1f / 30f);

@@ -32,6 +32,7 @@ namespace Miraren.AdorableGarden.Template
             SkyAssetPrefab.componentsByAsset["UIFloorUnlockWidget_Manual"] = new[] { typeof(View.UIFloorUnlockWidget) };
             SkyAssetPrefab.componentsByAsset["UIFloorLevelUpWidget"] = new[] { typeof(View.UIFloorLevelUpWidget) };
             SkyAssetPrefab.componentsByAsset["HowToPlayConfirmDialog_Pride"] = new[] { typeof(View.UIUnitInfo) };
+            SkyAssetPrefab.componentsByAsset["HowToPlayTowerDialog"] = new[] { typeof(View.UIUnitInfo) };
             UnitTemplate.Register(new CommonStaffUnitTemplate { templateId = "Gardener001StaffUnitTemplate", category = StaffCategory.Worker });
             UnitTemplate.Register(new CommonStaffUnitTemplate { templateId = "Gardener002StaffUnitTemplate", category = StaffCategory.Worker });
             UnitTemplate.Register(new RareStaffUnitTemplate { templateId = "Gardener003StaffUnitTemplate", category = StaffCategory.Worker });
