@@ -399,17 +399,29 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_71_TowerBombKeepsTheLineOpensDefuseAndAllowsOneAd()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
                 GardenLogicContext context = StartGarden();
                 long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
                 PetEventDef.Register(new PetEventDef { templateId = "PetTowerEvent", type = PetEventType.Generic, petTemplateId = "PetA", startAt = now - 60, endAt = now + 3600 });
                 context.Game.petEventManager.ResetToNewEvent("PetTowerEvent");
                 PetEventGenericController controller = (PetEventGenericController)PetEventController.GetPetEventController(PetEventType.Generic);
-                UnitStatePetTrainerTower state = (UnitStatePetTrainerTower)controller.GenerateSpecialGuestState(context);
-                UITowerGameView towerView = controller.OpenTowerMiniGame(context, state);
+                Unit unit = context.Game.floorManager.floors.Values.First().unitsManager.Create("PetTrainerGuest");
+                unit.SetUnitState(new UnitStateFestWaitForClick(90f));
+                context.View.ViewEventUnitClicked(EventDataPool.instance.GetViewEventUnitClickedData(unit.instanceId));
+                AIActionPetMiniGame action = new AIActionPetMiniGame(unit.instanceId);
+                action.OnUpdate(context, 0.1f, unit);
+                MetaManager.instance.view.GetSubView<OverlaySubView>().GetComponentInChildren<global::Miraren.UI.UIOverlayDialog>().dialog.OnAcceptButtonClick();
+                action.OnUpdate(context, 0.1f, unit);
+                UnitStatePetTrainerTower state = (UnitStatePetTrainerTower)unit.unitState;
+                UITowerGameView towerView = MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<UITowerGameView>();
                 context.Game.GrantLoot(LootChest.ChestGems(20));
                 PetTowerData tower = state.towerData;
+                EngineLoop.RunFrame(1f / 30f);
+                towerView.UITowerGridView.Lines[0].Boxes[0].button.onClick.Invoke();
+                for (int i = 0; i < 30; i++)
+                    EngineLoop.RunFrame(1f / 30f);
+                Assert.Equal(1, tower.CurrentLine);
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
                 List<bool> adOffered = new List<bool>();
                 foreach (int line in new[] { 2, 3 })
@@ -436,6 +448,7 @@ namespace LogicProject.Tests
                 SkySpecialOfferSetBase daily = controller.GenerateEventDailyOffers(context)[0];
                 Assert.Equal(20.0, (double)daily.FindOfferById("DailyPetFoodAds").buy[0].dropCount);
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]
