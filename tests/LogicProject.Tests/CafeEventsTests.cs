@@ -881,7 +881,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_73_ThePlayerUnlocksTheCampWhoseTutorialsShowTheTentBringTheFirstCamperAndShowTheLodge()
+        public void TC_73_ThePlayerUnlocksTheCampWhoseTutorialsShowTheTentBringTheFirstCamperShowTheLodgeAndDigTheFirstTreasure()
         {
             CoreGameScene scene = TapThroughTheBasicTutorials();
             TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
@@ -922,6 +922,42 @@ namespace LogicProject.Tests
             {
                 global::Miraren.ServerTimeSubManager.serverOffset = offset;
             }
+
+            // The chapter it starts shows its rewards, which a tap closes; then the player builds the lodge, as the tutorial showed.
+            Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+            EngineLoop.RunFrame(0.1f);
+            Input.touches = new Touch[0];
+            for (int i = 0; i < 12 && UIOverlayController.instance.GetFrontOverlay() != null; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            hud.upgradeButton.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay()).ScrollTo("CampLodgeDecorSlotData").button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay()).buyButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+
+            // The built lodge starts the treasure hunt's tutorial: the hand leads to the lodge and its first dig spot.
+            System.Func<Component> lodge = () => scene.view.GetDecorSlotView("CampLodgeDecorSlotData").selectableObj;
+            TapBubblesUntil(tutorialView, () => lodge().GetComponent<SelectiveInputTarget>() != null);
+            TapTutorialTarget(lodge);
+            TreasureHuntOverlay hunt = Assert.IsType<TreasureHuntOverlay>(UIOverlayController.instance.GetFrontOverlay());
+            System.Func<Component> digSpot = () => hunt.mapView.digSpotViews.Select(spot => spot.button).FirstOrDefault(button => button.GetComponent<SelectiveInputTarget>() != null);
+            TapBubblesUntil(tutorialView, () => digSpot() != null);
+            TapTutorialTarget(digSpot);
+            for (int i = 0; i < 10 && UIOverlayController.instance.GetFrontOverlay() != null; i++)
+            {
+                UIOverlayController.instance.GetFrontOverlay().OnCloseButtonClick();
+                EngineLoop.RunFrame(0.1f);
+            }
+            TapBubblesUntil(tutorialView, () => scene.game.tutorialManager.IsTutorialComplete("TreasureHunt"));
+
+            // The skin's tutorial leads through the staff list to the accountant (whose tap opens no staff info yet).
+            Assert.Equal("UnlockSkin", scene.game.tutorialManager.curTutorial);
+            TapTutorialTarget(() => hud.staffManageButton.button);
+            StaffManageView staffList = Assert.IsType<StaffManageView>(UIOverlayController.instance.GetFrontOverlay());
+            TapBubblesUntil(tutorialView, () => staffList.ScrollTo("AccountantStaffUnitData")?.button.GetComponent<SelectiveInputTarget>() != null);
             EngineLoop.Reset();
         }
 

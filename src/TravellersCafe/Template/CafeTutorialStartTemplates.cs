@@ -19,7 +19,8 @@ namespace Miraren.TravellersCafe.Template
                 DecorData.Add(new DecorData(slotName + "FarmDecorData", slot.templateId, true) { perks = { new LootData.Chest(SpecType.StarPoint, 1) } });
             }
             // The oven, whose hay oven the player builds (free, as the tutorials' other builds) once the bakery's tutorial has
-            // shown it; the second tent's starter and the lodge's, which the camp's tutorials show.
+            // shown it; the second tent's starter and the lodge's (sold in its list, the player's own build after the lodge's tutorial), which
+            // the camp's tutorials show.
             DecorSlotData.GetDecorSlotByTemplateId(CoreGameSettings.GetSettings().bakeryOvenDecorSlotId).isUpgradeable = true;
             DecorData.GetDecorById("BakeryOvenHayDecorData").costs = new LootData.Chest[0];
             DecorSlotData tent = DecorSlotData.GetDecorSlotByTemplateId("CampTent2DecorSlotData");
@@ -27,6 +28,7 @@ namespace Miraren.TravellersCafe.Template
             tent.decorTemplateIds = tent.decorTemplateIds.Append("CampTent2StarterDecorData").ToArray();
             DecorData.Add(new DecorData("CampTent2StarterDecorData", tent.templateId, true));
             DecorSlotData.GetDecorSlotByTemplateId(CoreGameSettings.GetSettings().campLodgeDecorSlotId).isUpgradeable = true;
+            DecorData.GetDecorById(CampLodgeStarterDecorData.Id).isPurchaseList = true;
             // The camp's gate, a door into the camp itself, where the first camper walks in; the spades it pays with.
             ItemData.Add(new ItemData("SpadeItemData"));
             RoomData camp = RoomData.GetRoomByTemplateId(CoreGameSettings.GetSettings().campRoomId);
