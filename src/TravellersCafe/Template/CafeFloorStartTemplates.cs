@@ -117,6 +117,8 @@ namespace Miraren.TravellersCafe.Template
             // The icebreaker's own look, which a newly hired icebreaker wears.
             SkinData.Add(new SkinData("IcebreakerBaseSkinData", settings.staffIcebreakerTemplateId, SkinData.Rarity.Basic));
             SkinData.Add(new SkinData("WaiterNutcrackerSkinData", "WaiterStaffUnitData", SkinData.Rarity.Legendary));
+            // A rare skin, which two thirds of a treasure dig's skin rolls draw from.
+            SkinData.Add(new SkinData("ChefRareSkinData", "ChefStaffUnitData", SkinData.Rarity.Rare));
             UnitData.Add(new FairyUnitData("YangFairyUnitData", 1f, null, FairyUnitData.Rarity.Common, 0));
             FairyEggData.Add(new FairyEggData("FairyEggCommonData", FairyUnitData.Rarity.Common));
             FairyEggData.Add(new FairyEggData("FairyEggRareButterflyData", FairyUnitData.Rarity.Rare));
