@@ -936,8 +936,43 @@ namespace LogicProject.Tests
             {
                 EngineLoop.RunFrame(0.1f);
             }
-            Assert.Equal(global::Miraren.CoreGameSettings.GetSettings().erikaSpecialUnitId, scene.game.GetUnitByInstanceId(Assert.Single(scene.ai.aiSpecialUnits.unitIds)).templateId);
+            Unit erika = scene.game.GetUnitByInstanceId(Assert.Single(scene.ai.aiSpecialUnits.unitIds));
+            Assert.Equal(global::Miraren.CoreGameSettings.GetSettings().erikaSpecialUnitId, erika.templateId);
             Assert.False(scene.game.tutorialManager.IsTutorialComplete("LoginReward"));
+            // Erika waits for her tap; it starts the login reward's tutorial, whose dialog leads to its confirm dialog and the reward screen.
+            for (int i = 0; i < 300 && !(erika.unitState is UnitStateSpecialWaitForClick); i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            scene.view.GetUnitView(erika.GetInstanceId()).GetSelectButton().onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
+            TapSpeechBubble(tutorialView, "ErikaSpecialUnitData", "PromoterStaffUnitData", "ErikaSpecialUnitData", "ErikaSpecialUnitData", "PromoterStaffUnitData",
+                "ErikaSpecialUnitData", "PromoterStaffUnitData", "PromoterStaffUnitData", "PromoterStaffUnitData");
+            UIOverlayController.instance.GetFrontOverlay().OnCloseButtonClick();
+            EngineLoop.RunFrame(0.1f);
+            LoginRewardOverlay rewards = Assert.IsType<LoginRewardOverlay>(UIOverlayController.instance.GetFrontOverlay());
+            for (int i = 0; i < 10; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            // The prequel's animation (Unity's) tells when its reward flies onto the first day.
+            rewards.OnAnimEvent("PrequelFlyStart");
+            for (int i = 0; i < 10; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
+            rewards.anchorDayViews[0].GetChild<LoginRewardDayView>().claimButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            for (int i = 0; i < 30; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Equal(acorns + 500, scene.game.GetResourceCount(SpecType.ACORNS));
+            Assert.True(rewards.closeButtonPanel.activeSelf);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("LoginReward"));
+            Assert.Null(erika.unitState);
+            rewards.OnCloseButtonClick();
             EngineLoop.Reset();
         }
 

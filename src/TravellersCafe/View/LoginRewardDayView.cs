@@ -31,6 +31,18 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
+        /// <summary>
+        /// A blank prefab has no parts: they are made here (the animator, the claimed icon's animation), and the claim
+        /// button runs its click handler as the prefab wires it.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+            gameObject.AddComponent<Animator>();
+            claimedIcon.AddComponent<AnimSimple>();
+            claimButton.GetComponent<Button>().onClick.AddListener(OnClaimButtonClick);
+        }
+
         public void Initialize(CoreGame game, CoreGameView gameView, string loginRewardId, int rewardIndex)
         {
             Game = game;

@@ -18,6 +18,8 @@ namespace Miraren.TravellersCafe.View {
 public static class LoginRewardDayViewController
 {
     public static void OnInitialize(CoreGame game, CoreGameView gameView, LoginRewardDayView view, string loginRewardId, int rewardIndex) {
+        view.LoginRewardId = loginRewardId;
+        view.RewardIndex = rewardIndex;
         LoginRewardItemData itemData = LoginRewardData.GetById(loginRewardId).items[rewardIndex];
         LoginReward loginReward = game.GetLoginReward(loginRewardId);
         // Days up to and including claimedIndex count as claimed; with no record the index is -1,

@@ -1,5 +1,7 @@
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.EventsData;
+using Miraren.TravellersCafe.Template;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 
@@ -23,9 +25,34 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
+        /// <summary>
+        /// A blank prefab has no parts: one day view anchor a day of the longest calendar, and the rest, are made here.
+        /// </summary>
         void Awake()
         {
+            if (anchorDayViews == null)
+            {
+                anchorDayViews = new UIAnchor[LoginRewardData.GetAll().Max(data => data.items.Length)];
+                for (int i = 0; i < anchorDayViews.Length; i++)
+                {
+                    anchorDayViews[i] = new GameObject("AnchorDayView" + i, typeof(RectTransform)).AddComponent<UIAnchor>();
+                    anchorDayViews[i].transform.SetParent(transform, false);
+                }
+            }
             BlankPrefabParts.Add(this);
+        }
+
+        /// <summary>
+        /// While open, the overlay shows each claim the game makes.
+        /// </summary>
+        public override void OnOpen()
+        {
+            Game.ModelEventLoginRewardClaimed += OnModelEventLoginRewardClaimed;
+        }
+
+        public override void OnClose()
+        {
+            Game.ModelEventLoginRewardClaimed -= OnModelEventLoginRewardClaimed;
         }
 
         public void Initialize(CoreGame game, CoreGameView gameView)
