@@ -877,6 +877,25 @@ namespace LogicProject.Tests
             TapTutorialTarget(() => hud.staffManageButton.button);
             StaffManageView staffList = Assert.IsType<StaffManageView>(UIOverlayController.instance.GetFrontOverlay());
             TapBubblesUntil(tutorialView, () => staffList.ScrollTo("PromoterStaffUnitData")?.button.GetComponent<SelectiveInputTarget>() != null);
+            TapTutorialTarget(() => staffList.ScrollTo("PromoterStaffUnitData")?.button);
+
+            // The promoter's info opens; the hand feeds it the breads, then shows its level and bonus and closes it.
+            StaffInfoView info = Assert.IsType<StaffInfoView>(UIOverlayController.instance.GetFrontOverlay());
+            for (int i = 0; i < 3 && scene.game.CountBreads() > 0; i++)
+            {
+                // The player taps once the bread fed before has flown to the staff (the screen takes no taps till then).
+                EngineLoop.RunFrame(1f);
+                TapTutorialTarget(() => (info.breadScroller.scroller.GetActiveCellView(info.breadScroller.scroller.StartDataIndex) as BreadLineCellView)?.anchorCellViews[0].GetChild<BreadCellView>()?.button);
+            }
+            TapSpeechBubble(tutorialView, "PromoterStaffUnitData", "PromoterStaffUnitData", "ChefStaffUnitData");
+            TapBubblesUntil(tutorialView, () => info.closeButton.GetComponent<SelectiveInputTarget>() != null);
+            TapTutorialTarget(() => info.closeButton);
+            // The how-to-play overlay is art only (no parts to tap): it is closed as the player would.
+            UIOverlayController.instance.GetFrontOverlay().Close();
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("OvenFeedBread"));
+            Assert.False(TutorialSubViewController.IsInputLocked());
+            Assert.Equal(0, scene.game.CountBreads());
             EngineLoop.Reset();
         }
 

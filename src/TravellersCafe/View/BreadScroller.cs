@@ -69,6 +69,7 @@ namespace Miraren.TravellersCafe.View
                 if (cellView == null)
                 {
                     cellView = cellViewPool.Get<BreadCellView>();
+                    cellView.button?.onClick.AddListener(cellView.OnButtonClick);
                     anchor.AddChild(cellView.transform);
                 }
                 cellView.Initialize(breadIndex, Game.GetBreadByIndex(breadIndex));

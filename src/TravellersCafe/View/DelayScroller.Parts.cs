@@ -34,4 +34,9 @@ namespace Miraren.TravellersCafe.View
     {
         void Awake() => AddBlankParts<StaffManageLineCellView, StaffManageCellView>();
     }
+
+    public partial class SkinManageScroller
+    {
+        void Awake() => AddBlankParts<DelayLineCellView, SkinManageCellView>();
+    }
 }

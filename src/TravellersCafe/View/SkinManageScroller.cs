@@ -10,7 +10,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// The skins of one staff, rarest last, several a line; a tapped skin goes out through onSkinSelected.
     /// </summary>
-    public class SkinManageScroller : DelayScroller
+    public partial class SkinManageScroller : DelayScroller
     {
         public Action<string> onSkinSelected;
 

@@ -5,7 +5,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A bread flying to a staff when fed.
     /// </summary>
-    public class StaffInfoFeedBreadAnim : MonoBehaviour
+    public partial class StaffInfoFeedBreadAnim : MonoBehaviour
     {
         public UIAnchor anchorBread;
         public Transform endPointTrans;

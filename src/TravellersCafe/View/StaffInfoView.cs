@@ -50,6 +50,7 @@ namespace Miraren.TravellersCafe.View
             Game = game;
             GameView = gameView;
             StaffId = staffId;
+            ViewEventStaffFeedBread = eventData => gameView.OnViewEvent(eventData);
             StaffInfoViewController.OnInitialize(game, gameView, this, staffId);
         }
 

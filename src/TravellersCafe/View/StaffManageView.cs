@@ -9,6 +9,7 @@ namespace Miraren.TravellersCafe.View
     public partial class StaffManageView : UIOverlay
     {
         public StaffManageScroller scroller;
+        public SkyAssetPrefab staffInfoViewPrefab;
 
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
@@ -28,7 +29,18 @@ namespace Miraren.TravellersCafe.View
         {
             Game = game;
             GameView = gameView;
+            scroller.OnStaffSelected = OpenStaffInfoView;
             scroller?.Initialize(game, gameView);
+        }
+
+        /// <summary>
+        /// A staff tapped in the list: shows its info.
+        /// </summary>
+        public void OpenStaffInfoView(string staffId)
+        {
+            StaffInfoView infoView = UIOverlayController.instance.CreateOverlay<StaffInfoView>(staffInfoViewPrefab);
+            infoView.Initialize(Game, GameView, staffId);
+            infoView.Open();
         }
 
         public void OnModelEventSkinEquipped(ModelEventSkinEquippedData eventData) => StaffManageViewController.OnModelEventSkinEquipped(Game, this, eventData);
