@@ -976,6 +976,32 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.Equal("SanctuaryPot1FarmDecorData", scene.game.GetDecorSlot(settings.sanctuaryPot1DecorSlotId).curDecorId);
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("FirstEgg"));
+            // The story after the egg shows its rewards, tapped away; then the pot tutorial has sugar grown, sped up and
+            // harvested.
+            for (int i = 0; i < 60 && !tutorialView.fullSpeechBubble.isDisplayed; i++)
+            {
+                Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+                EngineLoop.RunFrame(0.1f);
+                Input.touches = new Touch[0];
+                EngineLoop.RunFrame(0.1f);
+            }
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData",
+                "ChefStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetDecorSlotView(settings.sanctuaryPot1DecorSlotId).selectableObj);
+            GrowItemMenuOverlay grow = Assert.IsType<GrowItemMenuOverlay>(UIOverlayController.instance.GetFrontOverlay());
+            TapTutorialTarget(() => grow.scroller.ScrollTo("SugarGrowItemData")?.button);
+            TapTutorialTarget(() => grow.growButton);
+            TapSpeechBubble(tutorialView, "GodmotherStaffUnitData", "GodmotherStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetDecorSlotView(settings.sanctuaryPot1DecorSlotId).selectableObj);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as SpeedUpActionDialog)?.watchAdsButton);
+            TapTutorialTarget(() => scene.view.GetDecorSlotView(settings.sanctuaryPot1DecorSlotId).selectableObj);
+            TapSpeechBubble(tutorialView, "GodmotherStaffUnitData");
+            TapTutorialTarget(() => hud.upgradeButton.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("SanctuaryMaker1DecorSlotData")?.button);
+            TapSpeechBubble(tutorialView, "GodmotherStaffUnitData");
+            Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay()).buyButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal("SanctuaryMaker1FarmDecorData", scene.game.GetDecorSlot(settings.sanctuaryMaker1DecorSlotId).curDecorId);
             EngineLoop.Reset();
         }
 

@@ -25,6 +25,17 @@ namespace Miraren.TravellersCafe.View
         Action iapRequestedCallback;
         Action watchAdsRequestedCallback;
 
+        /// <summary>
+        /// A blank prefab has no parts: they are made here (the ad button's text with them), and the buttons ask for
+        /// their speed-up.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(BlankPrefabParts.Add(this).watchAdsButton);
+            watchAdsButton.onClick.AddListener(OnWatchAdsButtonClick);
+            iapButton.onClick.AddListener(OnIapButtonClick);
+        }
+
         public void Initialize(CoreGame game, CoreGameView gameView, DateTimeOffset actionEndAt, Func<LootData.Chest> iapCostFunc,
             Action iapRequestedCallback, Action watchAdsRequestedCallback)
         {
