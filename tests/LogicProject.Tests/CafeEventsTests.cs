@@ -1002,6 +1002,33 @@ namespace LogicProject.Tests
             Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay()).buyButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             Assert.Equal("SanctuaryMaker1FarmDecorData", scene.game.GetDecorSlot(settings.sanctuaryMaker1DecorSlotId).curDecorId);
+            // The candy tutorial has a ring candy made, sped up and collected, and the second maker built.
+            for (int i = 0; i < 60 && !tutorialView.fullSpeechBubble.isDisplayed; i++)
+            {
+                Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+                EngineLoop.RunFrame(0.1f);
+                Input.touches = new Touch[0];
+                EngineLoop.RunFrame(0.1f);
+            }
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData",
+                "GodmotherStaffUnitData", "ChefStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetDecorSlotView(settings.sanctuaryMaker1DecorSlotId).selectableObj);
+            CandyItemMenuOverlay candy = Assert.IsType<CandyItemMenuOverlay>(UIOverlayController.instance.GetFrontOverlay());
+            TapTutorialTarget(() => candy.scroller.ScrollTo("RingCandyItemData")?.button);
+            TapTutorialTarget(() => candy.craftButton);
+            TapTutorialTarget(() => candy.slotViews[0].itemButton);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as SpeedUpActionDialog)?.watchAdsButton);
+            TapTutorialTarget(() => candy.slotViews[0].collectButton.gameObject.activeSelf ? candy.slotViews[0].collectButton : null);
+            TapSpeechBubble(tutorialView, "GodmotherStaffUnitData");
+            TapTutorialTarget(() => hud.upgradeButton.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("SanctuaryMaker2DecorSlotData")?.button);
+            TapSpeechBubble(tutorialView, "GodmotherStaffUnitData");
+            Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay()).buyButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal("SanctuaryMaker2FarmDecorData", scene.game.GetDecorSlot(settings.sanctuaryMaker2DecorSlotId).curDecorId);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("FirstCandy"));
+            // The grow menu remembers the sugar for the process; a later test's new pot opens on its first seed.
+            GrowItemMenuOverlay.LastSelectedItemId = null;
             EngineLoop.Reset();
         }
 

@@ -3,7 +3,7 @@ using System.Linq;
 namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
-    /// What the tutorials build: the second and third tables', the menu's, the truck's, the first hatchery's, the first pot's and the first maker's slots are
+    /// What the tutorials build: the second and third tables', the menu's, the truck's, the first hatchery's, the first pot's and the two makers' slots are
     /// listed in the decor upgrade view, and their farm decors are the player's first (free) builds, a star each (three open the staff list the bread tutorial feeds from); the oven's, the second tent's (with its starter) and the lodge's slots listed too, and the camp's gate; the menu and the guest of the recipe tutorial; and the skin the
     /// promoter starts in.
     /// </summary>
@@ -11,7 +11,7 @@ namespace Miraren.TravellersCafe.Template
     {
         public static void Register()
         {
-            foreach (string slotName in new[] { "CafeTable2", "CafeMenu", "CafeTable3", "CafeTruck", "SanctuaryHatchery1", "SanctuaryPot1", "SanctuaryMaker1" })
+            foreach (string slotName in new[] { "CafeTable2", "CafeMenu", "CafeTable3", "CafeTruck", "SanctuaryHatchery1", "SanctuaryPot1", "SanctuaryMaker1", "SanctuaryMaker2" })
             {
                 DecorSlotData slot = DecorSlotData.GetDecorSlotByTemplateId(slotName + "DecorSlotData");
                 slot.isUpgradeable = true;

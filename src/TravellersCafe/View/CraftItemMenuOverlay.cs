@@ -43,6 +43,20 @@ namespace Miraren.TravellersCafe.View
         public void Initialize(CoreGame game, CoreGameView gameView, string decorSlotId)
         {
             OnInitialize(game, gameView, decorSlotId, null, true);
+            game.ModelEventDecorSlotStateChanged -= OnModelEventDecorSlotStateChanged;
+            game.ModelEventDecorSlotStateChanged += OnModelEventDecorSlotStateChanged;
+        }
+
+        /// <summary>
+        /// A closed menu no longer follows its slot's state.
+        /// </summary>
+        public override void OnClose()
+        {
+            base.OnClose();
+            if (Game != null)
+            {
+                Game.ModelEventDecorSlotStateChanged -= OnModelEventDecorSlotStateChanged;
+            }
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// One queue slot of a sanctuary maker: empty, queued, crafting (with its timer) or crafted, or locked for a cost.
     /// </summary>
-    public class CraftItemSlotView : MonoBehaviour
+    public partial class CraftItemSlotView : MonoBehaviour
     {
         public CanvasGroup canvasGroup;
 
@@ -34,6 +34,8 @@ namespace Miraren.TravellersCafe.View
         {
             Game = game;
             GameView = gameView;
+            DecorSlotId = decorSlotId;
+            SlotIndex = slotIndex;
             CraftItemSlotViewController.OnInitialize(game, gameView, this, decorSlotId, slotIndex, isInitializedBefore);
         }
 

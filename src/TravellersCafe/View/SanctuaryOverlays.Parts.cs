@@ -51,14 +51,34 @@ namespace Miraren.TravellersCafe.View
     public abstract partial class CraftItemMenuOverlay
     {
         /// <summary>
-        /// A blank prefab has no parts: they are made here (the craft button's own, no queue slot views), an item
-        /// picked in the list is chosen and the craft button queues it.
+        /// A blank prefab has no parts: they are made here (the craft button's own, a view for each of a maker's five
+        /// queue slots, MAX_CRAFT_SLOTS), an item picked in the list is chosen and the craft button queues it.
         /// </summary>
         void Awake()
         {
+            slotViews ??= new CraftItemSlotView[5];
+            for (int i = 0; i < slotViews.Length; i++)
+            {
+                slotViews[i] ??= new GameObject("SlotView" + i).AddComponent<CraftItemSlotView>();
+                slotViews[i].transform.SetParent(transform, false);
+            }
             BlankPrefabParts.Add(BlankPrefabParts.Add(this).craftButton);
             scroller.onBarnItemClicked += itemId => OnBarnItemClicked(itemId, true);
             craftButton.onClick.AddListener(OnCraftButtonClick);
+        }
+    }
+
+    public partial class CraftItemSlotView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: they are made here, the item button acts on the slot's state (speeds up or
+        /// collects) and the collect button collects.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+            itemButton.onClick.AddListener(OnItemButtonClicked);
+            collectButton.onClick.AddListener(OnCollectButtonClicked);
         }
     }
 
@@ -98,12 +118,14 @@ namespace Miraren.TravellersCafe.View
     public partial class BarnItemMenuCellView
     {
         /// <summary>
-        /// A blank prefab has no parts: they are made here, and the cell's tap (its Button) picks its item.
+        /// A blank prefab has no parts: they are made here, and the cell's tap (its Button, or its button's, which the
+        /// tutorials' hand points at) picks its item.
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(this);
             gameObject.AddComponent<Button>().onClick.AddListener(OnButtonClick);
+            button.onClick.AddListener(OnButtonClick);
         }
     }
 

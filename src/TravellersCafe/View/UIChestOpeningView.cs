@@ -61,10 +61,10 @@ namespace Miraren.TravellersCafe.View
             remainingCountPanel = remainingCountPanel ?? AddPart<UIWidget>("RemainingCount");
             remainItemCountText = remainItemCountText ?? remainingCountPanel.gameObject.AddComponent<UITextInt>();
             // One page for event tokens, for decor and skin shards (the gacha's and the event guests' rewards), for a decor
-            // a live-event store buy unlocks, for what a hatched egg gives (fairy shards, acorns, flour) and for the gems a story pays.
+            // a live-event store buy unlocks, for what a hatched egg gives (fairy shards, acorns, flour) and for the gems, acorns, nails and ad-skip tickets a story pays.
             if (pagePrefabs.Count == 0)
             {
-                pagePrefabs.Add(new PagePrefabData { specTypes = new List<SpecType> { SpecType.EVENT_ITEM, SpecType.UPGRADE_DECOR, SpecType.UPGRADE_SKIN, SpecType.UNLOCK_DECOR, SpecType.UPGRADE_FAIRY, SpecType.ACORN, SpecType.FLOUR, SpecType.GEMS }, pagePrefab = AddPart<UIChestOpeningItemPage>("ItemPage") });
+                pagePrefabs.Add(new PagePrefabData { specTypes = new List<SpecType> { SpecType.EVENT_ITEM, SpecType.UPGRADE_DECOR, SpecType.UPGRADE_SKIN, SpecType.UNLOCK_DECOR, SpecType.UPGRADE_FAIRY, SpecType.ACORN, SpecType.FLOUR, SpecType.GEMS, SpecType.ACORNS, SpecType.NAIL, SpecType.SKIP_AD_TICKET }, pagePrefab = AddPart<UIChestOpeningItemPage>("ItemPage") });
             }
         }
 
