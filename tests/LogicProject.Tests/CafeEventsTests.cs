@@ -1027,6 +1027,27 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.Equal("SanctuaryMaker2FarmDecorData", scene.game.GetDecorSlot(settings.sanctuaryMaker2DecorSlotId).curDecorId);
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("FirstCandy"));
+            // The choc tutorial has the missing clovers refilled, a dark chocolate made, sped up and collected.
+            for (int i = 0; i < 60 && !tutorialView.fullSpeechBubble.isDisplayed; i++)
+            {
+                Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+                EngineLoop.RunFrame(0.1f);
+                Input.touches = new Touch[0];
+                EngineLoop.RunFrame(0.1f);
+            }
+            TapSpeechBubble(tutorialView, "GodmotherStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetDecorSlotView(settings.sanctuaryMaker2DecorSlotId).selectableObj);
+            ChocItemMenuOverlay choc = Assert.IsType<ChocItemMenuOverlay>(UIOverlayController.instance.GetFrontOverlay());
+            TapTutorialTarget(() => choc.scroller.ScrollTo("DarkChocItemData")?.button);
+            TapTutorialTarget(() => choc.craftButton);
+            TapSpeechBubble(tutorialView, "GodmotherStaffUnitData", "GodmotherStaffUnitData");
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as SanctuaryMissingIngredientsDialog)?.refillButton);
+            TapTutorialTarget(() => choc.slotViews[0].itemButton);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as SpeedUpActionDialog)?.watchAdsButton);
+            TapTutorialTarget(() => choc.slotViews[0].collectButton.gameObject.activeSelf ? choc.slotViews[0].collectButton : null);
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal(1, scene.game.GetBarnItemCount("DarkChocItemData"));
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("FirstChoc"));
             // The grow menu remembers the sugar for the process; a later test's new pot opens on its first seed.
             GrowItemMenuOverlay.LastSelectedItemId = null;
             EngineLoop.Reset();
