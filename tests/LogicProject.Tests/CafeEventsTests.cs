@@ -1048,6 +1048,18 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(1, scene.game.GetBarnItemCount("DarkChocItemData"));
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("FirstChoc"));
+            // The egg, its sweets given, hatches: the hatch tutorial has it tapped and hatched, and its rewards tapped away.
+            TapSpeechBubble(tutorialView, "GodmotherStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetDecorSlotView(settings.sanctuaryHatchery1DecorSlotId).selectableObj);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as SanctuaryHatchEggOverlay)?.hatchButton);
+            for (int i = 0; i < 60 && !scene.game.tutorialManager.IsTutorialComplete("HatchEgg"); i++)
+            {
+                Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+                EngineLoop.RunFrame(0.1f);
+                Input.touches = new Touch[0];
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("HatchEgg"));
             // The grow menu remembers the sugar for the process; a later test's new pot opens on its first seed.
             GrowItemMenuOverlay.LastSelectedItemId = null;
             EngineLoop.Reset();
