@@ -1066,6 +1066,92 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.Equal("SanctuaryPot1FarmDecorData", scene.game.GetDecorSlot(settings.sanctuaryPot1DecorSlotId).curDecorId);
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("FirstEgg"));
+            // The story after the egg shows its rewards, tapped away; then the pot tutorial has sugar grown, sped up and
+            // harvested.
+            for (int i = 0; i < 60 && !tutorialView.fullSpeechBubble.isDisplayed; i++)
+            {
+                Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+                EngineLoop.RunFrame(0.1f);
+                Input.touches = new Touch[0];
+                EngineLoop.RunFrame(0.1f);
+            }
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData",
+                "ChefStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetDecorSlotView(settings.sanctuaryPot1DecorSlotId).selectableObj);
+            GrowItemMenuOverlay grow = Assert.IsType<GrowItemMenuOverlay>(UIOverlayController.instance.GetFrontOverlay());
+            TapTutorialTarget(() => grow.scroller.ScrollTo("SugarGrowItemData")?.button);
+            TapTutorialTarget(() => grow.growButton);
+            TapSpeechBubble(tutorialView, "GodmotherStaffUnitData", "GodmotherStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetDecorSlotView(settings.sanctuaryPot1DecorSlotId).selectableObj);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as SpeedUpActionDialog)?.watchAdsButton);
+            TapTutorialTarget(() => scene.view.GetDecorSlotView(settings.sanctuaryPot1DecorSlotId).selectableObj);
+            TapSpeechBubble(tutorialView, "GodmotherStaffUnitData");
+            TapTutorialTarget(() => hud.upgradeButton.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("SanctuaryMaker1DecorSlotData")?.button);
+            TapSpeechBubble(tutorialView, "GodmotherStaffUnitData");
+            Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay()).buyButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal("SanctuaryMaker1FarmDecorData", scene.game.GetDecorSlot(settings.sanctuaryMaker1DecorSlotId).curDecorId);
+            // The candy tutorial has a ring candy made, sped up and collected, and the second maker built.
+            for (int i = 0; i < 60 && !tutorialView.fullSpeechBubble.isDisplayed; i++)
+            {
+                Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+                EngineLoop.RunFrame(0.1f);
+                Input.touches = new Touch[0];
+                EngineLoop.RunFrame(0.1f);
+            }
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData",
+                "GodmotherStaffUnitData", "ChefStaffUnitData", "GodmotherStaffUnitData", "GodmotherStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetDecorSlotView(settings.sanctuaryMaker1DecorSlotId).selectableObj);
+            CandyItemMenuOverlay candy = Assert.IsType<CandyItemMenuOverlay>(UIOverlayController.instance.GetFrontOverlay());
+            TapTutorialTarget(() => candy.scroller.ScrollTo("RingCandyItemData")?.button);
+            TapTutorialTarget(() => candy.craftButton);
+            TapTutorialTarget(() => candy.slotViews[0].itemButton);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as SpeedUpActionDialog)?.watchAdsButton);
+            TapTutorialTarget(() => candy.slotViews[0].collectButton.gameObject.activeSelf ? candy.slotViews[0].collectButton : null);
+            TapSpeechBubble(tutorialView, "GodmotherStaffUnitData");
+            TapTutorialTarget(() => hud.upgradeButton.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("SanctuaryMaker2DecorSlotData")?.button);
+            TapSpeechBubble(tutorialView, "GodmotherStaffUnitData");
+            Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay()).buyButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal("SanctuaryMaker2FarmDecorData", scene.game.GetDecorSlot(settings.sanctuaryMaker2DecorSlotId).curDecorId);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("FirstCandy"));
+            // The choc tutorial has the missing clovers refilled, a dark chocolate made, sped up and collected.
+            for (int i = 0; i < 60 && !tutorialView.fullSpeechBubble.isDisplayed; i++)
+            {
+                Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+                EngineLoop.RunFrame(0.1f);
+                Input.touches = new Touch[0];
+                EngineLoop.RunFrame(0.1f);
+            }
+            TapSpeechBubble(tutorialView, "GodmotherStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetDecorSlotView(settings.sanctuaryMaker2DecorSlotId).selectableObj);
+            ChocItemMenuOverlay choc = Assert.IsType<ChocItemMenuOverlay>(UIOverlayController.instance.GetFrontOverlay());
+            TapTutorialTarget(() => choc.scroller.ScrollTo("DarkChocItemData")?.button);
+            TapTutorialTarget(() => choc.craftButton);
+            TapSpeechBubble(tutorialView, "GodmotherStaffUnitData", "GodmotherStaffUnitData");
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as SanctuaryMissingIngredientsDialog)?.refillButton);
+            TapTutorialTarget(() => choc.slotViews[0].itemButton);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as SpeedUpActionDialog)?.watchAdsButton);
+            TapTutorialTarget(() => choc.slotViews[0].collectButton.gameObject.activeSelf ? choc.slotViews[0].collectButton : null);
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal(1, scene.game.GetBarnItemCount("DarkChocItemData"));
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("FirstChoc"));
+            // The egg, its sweets given, hatches: the hatch tutorial has it tapped and hatched, and its rewards tapped away.
+            TapSpeechBubble(tutorialView, "GodmotherStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetDecorSlotView(settings.sanctuaryHatchery1DecorSlotId).selectableObj);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as SanctuaryHatchEggOverlay)?.hatchButton);
+            for (int i = 0; i < 60 && !scene.game.tutorialManager.IsTutorialComplete("HatchEgg"); i++)
+            {
+                Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+                EngineLoop.RunFrame(0.1f);
+                Input.touches = new Touch[0];
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("HatchEgg"));
+            // The grow menu remembers the sugar for the process; a later test's new pot opens on its first seed.
+            GrowItemMenuOverlay.LastSelectedItemId = null;
             EngineLoop.Reset();
         }
 
