@@ -1150,6 +1150,24 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.1f);
             }
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("HatchEgg"));
+            // The godmother summons the first fairy: the fence opens the roster, its cell the fairy's info, whose button
+            // unlocks it; the fairy's dialog is tapped away.
+            TapSpeechBubble(tutorialView, "GodmotherStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetDecorSlotView(settings.sanctuaryFenceDecorSlotId).selectableObj);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as FairyManageOverlay)?.scroller.ScrollTo("YangFairyUnitData")?.button);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as FairyInfoView)?.upgradeButton);
+            Assert.True(scene.game.fairyManager.IsFairyUnlocked("YangFairyUnitData"));
+            TapBubblesUntil(tutorialView, () => scene.game.tutorialManager.IsTutorialComplete("SummonFairy"));
+            // The chapter it starts shows its rewards, tapped away.
+            for (int i = 0; i < 60 && TutorialSubViewController.IsInputLocked(); i++)
+            {
+                Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+                EngineLoop.RunFrame(0.1f);
+                Input.touches = new Touch[0];
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.False(TutorialSubViewController.IsInputLocked());
+            Assert.Null(UIOverlayController.instance.GetFrontOverlay());
             // The grow menu remembers the sugar for the process; a later test's new pot opens on its first seed.
             GrowItemMenuOverlay.LastSelectedItemId = null;
             EngineLoop.Reset();

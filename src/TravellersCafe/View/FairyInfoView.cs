@@ -29,6 +29,20 @@ namespace Miraren.TravellersCafe.View
             GameView = gameView;
             FairyId = fairyId;
             FairyInfoViewController.OnInitialize(game, gameView, this, fairyId);
+            game.ModelEventFairyUnlocked -= OnModelEventFairyUnlocked;
+            game.ModelEventFairyUnlocked += OnModelEventFairyUnlocked;
+            game.ModelEventFairyUpgraded -= OnModelEventFairyUpgraded;
+            game.ModelEventFairyUpgraded += OnModelEventFairyUpgraded;
+        }
+
+        /// <summary>
+        /// A closed view no longer follows the fairies' unlocks and upgrades.
+        /// </summary>
+        public override void OnClose()
+        {
+            base.OnClose();
+            Game.ModelEventFairyUnlocked -= OnModelEventFairyUnlocked;
+            Game.ModelEventFairyUpgraded -= OnModelEventFairyUpgraded;
         }
 
         public void OnUpgradeButtonClick(string fairyId) => FairyInfoViewController.OnUpgradeButtonClick(Game, GameView, this, fairyId);

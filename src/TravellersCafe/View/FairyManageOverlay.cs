@@ -22,6 +22,20 @@ namespace Miraren.TravellersCafe.View
             Game = game;
             GameView = gameView;
             FairyManageOverlayController.OnInitialize(game, gameView, this);
+            game.ModelEventFairyUnlocked -= OnModelEventFairyUnlocked;
+            game.ModelEventFairyUnlocked += OnModelEventFairyUnlocked;
+            game.ModelEventFairyUpgraded -= OnModelEventFairyUpgraded;
+            game.ModelEventFairyUpgraded += OnModelEventFairyUpgraded;
+        }
+
+        /// <summary>
+        /// A closed roster no longer follows the fairies' unlocks and upgrades.
+        /// </summary>
+        public override void OnClose()
+        {
+            base.OnClose();
+            Game.ModelEventFairyUnlocked -= OnModelEventFairyUnlocked;
+            Game.ModelEventFairyUpgraded -= OnModelEventFairyUpgraded;
         }
 
         public void OnFocus() => FairyManageOverlayController.OnFocus(Game, GameView, this);
