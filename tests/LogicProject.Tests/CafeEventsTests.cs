@@ -832,7 +832,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_72_ThePlayerUnlocksTheBakeryBuildsTheHayOvenItsTutorialShowsAndBakesTheFirstBreads()
+        public void TC_72_ThePlayerUnlocksTheBakeryBuildsTheHayOvenAndWindmillWhoseTutorialsBakeFeedAndClaimTheFirstFlour()
         {
             CoreGameScene scene = TapThroughTheBasicTutorials();
             TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
@@ -896,6 +896,31 @@ namespace LogicProject.Tests
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("OvenFeedBread"));
             Assert.False(TutorialSubViewController.IsInputLocked());
             Assert.Equal(0, scene.game.CountBreads());
+
+            // The player builds the hay windmill; its tutorial's hand leads to the windmill and to its flour's claim.
+            long flour = scene.game.GetResourceCount(SpecType.Flour);
+            hud.upgradeButton.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay()).ScrollTo("BakeryWindmillDecorSlotData").button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            purchaseView = Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay());
+            purchaseView.SelectDecor("BakeryWindmillHayDecorData");
+            purchaseView.buyButton.onClick.Invoke();
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData");
+            TapTutorialTarget(() => scene.view.GetDecorSlotView("BakeryWindmillDecorSlotData").selectableObj);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as BakeryWindmillTipsClaimView)?.claimWithAdsButton);
+            TapSpeechBubble(tutorialView, "PromoterStaffUnitData", "ChefStaffUnitData");
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("FirstClaimWindmill"));
+            Assert.True(scene.game.GetResourceCount(SpecType.Flour) > flour);
+            // The player closes the build list; the windmill's soft guide opens no claim of the flour just claimed.
+            Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay()).OnCloseButtonClick();
+            for (int i = 0; i < 20; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Null(UIOverlayController.instance.GetFrontOverlay());
+            Assert.False(TutorialSubViewController.IsInputLocked());
             EngineLoop.Reset();
         }
 

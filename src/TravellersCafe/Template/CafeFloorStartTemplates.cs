@@ -93,10 +93,14 @@ namespace Miraren.TravellersCafe.Template
             CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(settings.bakeryRoomId), settings.bakeryOvenDecorSlotId, "BakeryOvenHayDecorData");
             // The oven's flour a bake and its bake quality (FLOUR_BONUS): quality 20 rolls the three breads around 10 hearts.
             DecorData.GetDecorById("BakeryOvenHayDecorData").perks.AddRange(new[] { new LootData.Chest(SpecType.Perk_Bakery_BakeCost, 10), new LootData.Chest(SpecType.FLOUR_BONUS, 20) });
-            CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(settings.bakeryRoomId), settings.bakeryWindmillDecorSlotId, "BakeryWindmillDecor");
+            DecorSlotData windmill = CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(settings.bakeryRoomId), settings.bakeryWindmillDecorSlotId, "BakeryWindmillHayDecorData");
+            // Where the windmill stands (its claimed flour flies from there).
+            windmill.placements.Add(new PlacementData("BakeryWindmill", PlacementType.Normal, new UnityEngine.Vector2(4f, 9f)));
             // The tips the truck (acorns) and the windmill (flour) gather a minute, and the most each holds (CoreGameAIExtension.UpdateTipsCache).
             DecorData.GetDecorById("CafeTruckDecor").perks.AddRange(new[] { new LootData.Chest(SpecType.INCREASE_ACORNS_PER_SEC, 5), new LootData.Chest(SpecType.INCREASE_ACORNS_MAX_REDEEM, 1000) });
-            DecorData.GetDecorById("BakeryWindmillDecor").perks.AddRange(new[] { new LootData.Chest(SpecType.INCREASE_FLOUR_PER_SEC, 5), new LootData.Chest(SpecType.INCREASE_FLOUR_MAX_REDEEM, 1000) });
+            DecorData.GetDecorById("BakeryWindmillHayDecorData").perks.AddRange(new[] { new LootData.Chest(SpecType.INCREASE_FLOUR_PER_SEC, 5), new LootData.Chest(SpecType.INCREASE_FLOUR_MAX_REDEEM, 1000) });
+            // The windmill's 4 claimable hours (its tutorial's), half of which its soft guide waits for before it opens the claim.
+            DecorData.GetDecorById("BakeryWindmillHayDecorData").perks.Add(new LootData.Chest(SpecType.PerkMaxTipsClaimableHoursBakeryWindmill, 4));
             // The slots' second decors, the pets and the legendary staff skins the store's permanent offers sell.
             foreach (string[] slotAndDecor in new[] { new[] { settings.cafeTruckDecorSlotId, "CafeTruckLegoDecorData" }, new[] { settings.sanctuaryBarnDecorSlotId, "SanctuaryBarnCinderellaDecorData" }, new[] { settings.campLodgeDecorSlotId, "CampLodgeCakeDecorData" }, new[] { settings.bakeryOvenDecorSlotId, "BakeryOvenSpaceDecorData" }, new[] { settings.bakeryWindmillDecorSlotId, "BakeryWindmillSpaceDecorData" } })
             {

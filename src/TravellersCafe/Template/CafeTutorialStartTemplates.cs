@@ -4,7 +4,7 @@ namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
     /// What the tutorials build: the second and third tables', the menu's, the truck's, the first hatchery's, the first pot's and the two makers' slots are
-    /// listed in the decor upgrade view, and their farm decors are the player's first (free) builds, a star each (three open the staff list the bread tutorial feeds from); the oven's, the second tent's (with its starter) and the lodge's slots listed too, and the camp's gate; the menu and the guest of the recipe tutorial; and the skin the
+    /// listed in the decor upgrade view, and their farm decors are the player's first (free) builds, a star each (three open the staff list the bread tutorial feeds from); the oven's and the windmill's (its hay windmill free, a star), the second tent's (with its starter) and the lodge's slots listed too, and the camp's gate; the menu and the guest of the recipe tutorial; and the skin the
     /// promoter starts in.
     /// </summary>
     public static class CafeTutorialStartTemplates
@@ -23,6 +23,12 @@ namespace Miraren.TravellersCafe.Template
             // the camp's tutorials show.
             DecorSlotData.GetDecorSlotByTemplateId(CoreGameSettings.GetSettings().bakeryOvenDecorSlotId).isUpgradeable = true;
             DecorData.GetDecorById("BakeryOvenHayDecorData").costs = new LootData.Chest[0];
+            // The windmill, whose hay windmill (free, a star) the player builds after the bakery's tutorials; the windmill's tutorial
+            // has its flour claimed.
+            DecorSlotData.GetDecorSlotByTemplateId(CoreGameSettings.GetSettings().bakeryWindmillDecorSlotId).isUpgradeable = true;
+            DecorData hayWindmill = DecorData.GetDecorById("BakeryWindmillHayDecorData");
+            hayWindmill.costs = new LootData.Chest[0];
+            hayWindmill.perks.Add(new LootData.Chest(SpecType.StarPoint, 1));
             DecorSlotData tent = DecorSlotData.GetDecorSlotByTemplateId("CampTent2DecorSlotData");
             tent.isUpgradeable = true;
             tent.decorTemplateIds = tent.decorTemplateIds.Append("CampTent2StarterDecorData").ToArray();
