@@ -1028,6 +1028,51 @@ namespace LogicProject.Tests
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("LoginReward"));
             Assert.Null(erika.unitState);
             rewards.OnCloseButtonClick();
+
+            // A day on, the next day's reward is due: the soft guide opens the reward screen, whose claim the player taps.
+            System.TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
+            try
+            {
+                global::Miraren.ServerTimeSubManager.serverOffset += System.TimeSpan.FromDays(1);
+                // The take-orders guide, running, points at waiting guests: the player takes their orders until the nudge comes.
+                for (int i = 0; i < 300 && !(UIOverlayController.instance.GetFrontOverlay() is LoginRewardOverlay); i++)
+                {
+                    Component guest = scene.game.unitsManager.units.Values.Select(unit => scene.view.GetUnitView(unit.GetInstanceId())?.GetSelectButton())
+                        .FirstOrDefault(button => button?.GetComponent<SelectiveInputTarget>() != null);
+                    guest?.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    EngineLoop.RunFrame(0.1f);
+                }
+                rewards = Assert.IsType<LoginRewardOverlay>(UIOverlayController.instance.GetFrontOverlay());
+                for (int i = 0; i < 10; i++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                rewards.OnAnimEvent("PrequelFlyStart");
+                for (int i = 0; i < 10; i++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                rewards.anchorDayViews[1].GetChild<LoginRewardDayView>().claimButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                for (int i = 0; i < 30; i++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Assert.Equal(1, scene.game.GetLoginReward(rewards.LoginRewardId, false).claimedIndex);
+                Assert.True(rewards.closeButtonPanel.activeSelf);
+                rewards.OnCloseButtonClick();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Null(UIOverlayController.instance.GetFrontOverlay());
+                // The nudge has ended: the units run again (a guest's wait for its order grows).
+                AIActionOrderFood order = scene.ai.unitInstanceToAiUnit.Values.Select(unit => unit.GetCurAction()).OfType<AIActionOrderFood>().First();
+                float waited = order.waitingForOrderSec;
+                EngineLoop.RunFrame(0.1f);
+                Assert.True(order.waitingForOrderSec > waited);
+                Assert.False(TutorialSubViewController.IsInputLocked());
+            }
+            finally
+            {
+                global::Miraren.ServerTimeSubManager.serverOffset = offset;
+            }
             EngineLoop.Reset();
         }
 
