@@ -111,7 +111,7 @@ namespace Miraren.TravellersCafe.Template
             }
             // The skin the chef is hired in (the promoter's is the tutorials').
             SkinData.Add(new SkinData("ChefBaseSkinData", "ChefStaffUnitData", SkinData.Rarity.Basic));
-            SkinData.Add(new SkinData("ChefGentlemanSkinData", "ChefStaffUnitData", SkinData.Rarity.Legendary));
+            SkinData.Add(new SkinData("ChefGentlemanSkinData", "ChefStaffUnitData", SkinData.Rarity.Legendary) { starsReq = 0 });
             SkinData.Add(new SkinData("PromoterDJSkinData", settings.staffPromoterTemplateId, SkinData.Rarity.Legendary));
             // The legendary skins the permanent offers sell.
             SkinData.Add(new SkinData("AccountantFrenchSkinData", "AccountantStaffUnitData", SkinData.Rarity.Legendary));
@@ -119,8 +119,10 @@ namespace Miraren.TravellersCafe.Template
             // The icebreaker's own look, which a newly hired icebreaker wears.
             SkinData.Add(new SkinData("IcebreakerBaseSkinData", settings.staffIcebreakerTemplateId, SkinData.Rarity.Basic));
             SkinData.Add(new SkinData("WaiterNutcrackerSkinData", "WaiterStaffUnitData", SkinData.Rarity.Legendary));
-            // A rare skin, which two thirds of a treasure dig's skin rolls draw from.
-            SkinData.Add(new SkinData("ChefRareSkinData", "ChefStaffUnitData", SkinData.Rarity.Rare));
+            // A rare and an epic skin, which a treasure dig's skin rolls draw from (rare two thirds of the time, epic about a
+            // quarter, legendary the rest: the chef's gentleman skin); they need no stars.
+            SkinData.Add(new SkinData("ChefRareSkinData", "ChefStaffUnitData", SkinData.Rarity.Rare) { starsReq = 0 });
+            SkinData.Add(new SkinData("ChefEpicSkinData", "ChefStaffUnitData", SkinData.Rarity.Epic) { starsReq = 0 });
             UnitData.Add(new FairyUnitData("YangFairyUnitData", 1f, null, FairyUnitData.Rarity.Common, 0));
             FairyEggData.Add(new FairyEggData("FairyEggCommonData", FairyUnitData.Rarity.Common));
             FairyEggData.Add(new FairyEggData("FairyEggRareButterflyData", FairyUnitData.Rarity.Rare));
