@@ -900,7 +900,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_73_ThePlayerUnlocksTheCampWhoseTutorialsShowTheTentBringTheFirstCamperShowTheLodgeAndDigTheFirstTreasure()
+        public void TC_73_ThePlayerUnlocksTheCampWhoseTutorialsShowTheTentBringTheFirstCamperShowTheLodgeDigTheFirstTreasureAndMakeTheAccountantsSkin()
         {
             CoreGameScene scene = TapThroughTheBasicTutorials();
             TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
@@ -972,11 +972,28 @@ namespace LogicProject.Tests
             }
             TapBubblesUntil(tutorialView, () => scene.game.tutorialManager.IsTutorialComplete("TreasureHunt"));
 
-            // The skin's tutorial leads through the staff list to the accountant (whose tap opens no staff info yet).
+            // The skin's tutorial leads through the staff list to the accountant, its skins tab and the skin whose shards
+            // the dig gave.
             Assert.Equal("UnlockSkin", scene.game.tutorialManager.curTutorial);
             TapTutorialTarget(() => hud.staffManageButton.button);
             StaffManageView staffList = Assert.IsType<StaffManageView>(UIOverlayController.instance.GetFrontOverlay());
             TapBubblesUntil(tutorialView, () => staffList.ScrollTo("AccountantStaffUnitData")?.button.GetComponent<SelectiveInputTarget>() != null);
+            TapTutorialTarget(() => staffList.ScrollTo("AccountantStaffUnitData")?.button);
+            StaffInfoView info = Assert.IsType<StaffInfoView>(UIOverlayController.instance.GetFrontOverlay());
+            TapBubblesUntil(tutorialView, () => info.tabWidget.tabBar.GetTabToggle((int)StaffInfoView.TabType.Skin).GetComponent<SelectiveInputTarget>() != null);
+            TapTutorialTarget(() => info.tabWidget.tabBar.GetTabToggle((int)StaffInfoView.TabType.Skin));
+            TapTutorialTarget(() => info.skinScroller.ScrollTo("AccountantFrenchSkinData")?.button);
+            Assert.Equal(80, scene.game.CountSkinShards("AccountantFrenchSkinData"));
+
+            // The shards make the skin, which the accountant wears; the lists close, the skin's ceremony shows (the player
+            // closes it) and the icebreaker speaks.
+            TapTutorialTarget(() => Assert.IsType<SkinInfoView>(UIOverlayController.instance.GetFrontOverlay()).upgradeButton);
+            Assert.Equal("AccountantFrenchSkinData", scene.game.staffManager.Get("AccountantStaffUnitData").skinId);
+            Assert.Equal(0, scene.game.CountSkinShards("AccountantFrenchSkinData"));
+            Assert.IsType<SkinUnlockCeremony>(UIOverlayController.instance.GetFrontOverlay()).OnCloseButtonClick();
+            TapSpeechBubble(tutorialView, "IcebreakerStaffUnitData", "IcebreakerStaffUnitData");
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("UnlockSkin"));
+            Assert.False(TutorialSubViewController.IsInputLocked());
             EngineLoop.Reset();
         }
 

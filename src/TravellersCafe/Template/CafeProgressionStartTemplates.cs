@@ -19,9 +19,9 @@ namespace Miraren.TravellersCafe.Template
             SkyAssetPrefab.componentsByAsset["VFX_UnitUnlock"] = new[] { typeof(FollowObject) };
             SkyAssetPrefab.componentsByAsset["BubbleMouseCollectRewardsDialog"] = new[] { typeof(View.SpecialGuestBubbleMouseCollectRewardsDialog) };
             SkyAssetPrefab.componentsByAsset["DecorPurchaseView_Tooltip"] = new[] { typeof(View.DecorInfo) };
-            // The camp's and the sanctuary's staff run their buffs (Buff + name); the sanctuary's spawn at their first
-            // wander point there, where they wander (the gardener's extra loot drops beside its points).
-            string[] buffStaff = { "Attendant", "Icebreaker", "Gardener", "Godmother" };
+            // The camp's and the sanctuary's staff and the accountant run their buffs (Buff + name); the sanctuary's spawn
+            // at their first wander point there, where they wander (the gardener's extra loot drops beside its points).
+            string[] buffStaff = { "Attendant", "Icebreaker", "Gardener", "Godmother", "Accountant" };
             foreach (string staffId in settings.staffTemplateIds)
             {
                 if (UnitData.GetUnitById(staffId) == null)

@@ -7,7 +7,7 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// A staff skin's info overlay: the skin, its level and shards, and the upgrade and equip buttons.
     /// </summary>
-    public class SkinInfoView : UIOverlay
+    public partial class SkinInfoView : UIOverlay
     {
         public UIAnchor anchorUpgradeAlert;
         public UIButton equipButton;
@@ -24,6 +24,7 @@ namespace Miraren.TravellersCafe.View
         {
             Game = game;
             GameView = gameView;
+            SkinId = skinId;
             SkinInfoViewController.OnInitialize(game, gameView, this, skinId);
         }
 

@@ -31,8 +31,10 @@ namespace Miraren.TravellersCafe.View
             UnitSprite = new GameObject("UnitSprite").AddComponent<UnitSprite>();
             UnitSprite.transform.SetParent(transform, false);
             UnitSprite.spriteRenderer = UnitSprite.gameObject.AddComponent<SpriteRenderer>();
-            // The sprite's collider (a blank prefab has none): the unlock effects are sized by its radius.
+            // The sprite's colliders (a blank prefab has none): the unlock effects are sized by the circle's radius (a pet's,
+            // a fairy's) or the box's width (a staff's new skin).
             UnitSprite.gameObject.AddComponent<CircleCollider2D>();
+            UnitSprite.gameObject.AddComponent<BoxCollider2D>();
             transform.position = roomView.RoomToWorldPosition(unit.pos);
             // A tap on the unit (its prefab's selectable) tells the AI, which lets a unit waiting for one go on.
             GetSelectButton().onClick.AddListener(() => GetComponentInParent<CoreGameView>().ViewEventUnitClicked?.Invoke(EventDataPool.instance.GetViewEventUnitClickedData(unit)));
