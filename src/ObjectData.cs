@@ -24,7 +24,7 @@ namespace Miraren
 
         /// <summary>
         /// The entry under the key as T (the component T of an entry that is an object or another component).
-        /// An entry the prefab lacks is a blank child named after the key, carrying T.
+        /// An entry the prefab lacks is a blank child named after the key, carrying T (a text part a TextMeshProUGUI).
         /// </summary>
         public T GetData<T>(string key) where T : Component
         {
@@ -42,6 +42,10 @@ namespace Miraren
                 values.Add(obj);
             }
             T found = obj.GetComponent<T>();
+            if (found == null && typeof(T) == typeof(TMPro.TMP_Text))
+            {
+                return obj.AddComponent<TMPro.TextMeshProUGUI>() as T;
+            }
             return found != null || typeof(T).IsAbstract ? found : obj.AddComponent<T>();
         }
     }

@@ -56,7 +56,7 @@ namespace Miraren.UI.MetaUI
             T overlay = overlayRoot.Find(overlayName)?.GetComponent<T>();
             if (overlay == null)
             {
-                overlay = new GameObject(overlayName).AddComponent<T>();
+                overlay = new GameObject(overlayName, typeof(ObjectData)).AddComponent<T>();
                 if (typeof(T) == typeof(UIOverlay))
                     overlay.gameObject.AddComponent<UIOverlayHideAnim>();
                 overlay.transform.SetParent(overlayRoot, false);

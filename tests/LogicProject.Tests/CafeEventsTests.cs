@@ -716,7 +716,7 @@ namespace LogicProject.Tests
         /// Starts a new player's cafe and taps what each tutorial points at, from the intro to the farm truck's tutorial
         /// (the last basic one).
         /// </summary>
-        static CoreGameScene TapThroughTheBasicTutorials()
+        internal static CoreGameScene TapThroughTheBasicTutorials()
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<MetaManager>();

@@ -13,6 +13,9 @@ using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Model;
 using Miraren.TravellersCafe.Template;
 using Miraren.TravellersCafe.View;
+using Miraren.TravellersCafe.View.Tutorial;
+using Miraren.UI;
+using Miraren.UI.MetaUI;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -193,19 +196,142 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_76_TakeOrdersNudgesUnderSixOrdersAfterFourSecondsAndAPopupOfferAgainOnlyAfterSevenDays()
+        public void TC_76_AfterTheBasicTutorialsTheTruckTipsTakeOrdersAndPopupOfferGuidesEndFromThePlayersTaps()
+        {
+            CoreGameScene scene = CafeEventsTests.TapThroughTheBasicTutorials();
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete(TutorialAISoftGuideBuildTableSubController.TUTORIAL_ID));
+            // The truck-tips guide shows once an app run (the guides are made once a process): a new player's app has it unspent.
+            int truckTips = TutorialAISubController.controllers.FindIndex(c => c is TutorialAISoftGuideClaimTruckTipsSubController);
+            TutorialAISubController.controllers[truckTips] = new TutorialAISoftGuideClaimTruckTipsSubController();
+            StringWriter log = new StringWriter();
+            TextWriter stdout = Console.Out;
+            Console.SetOut(log);
+            TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
+            try
+            {
+                // The player closes the two build screens; the guide opens the truck's tips dialog, whose claim ends it.
+                while (UIOverlayController.instance.GetFrontOverlay() != null)
+                {
+                    UIOverlayController.instance.GetFrontOverlay().OnCloseButtonClick();
+                }
+                EngineLoop.RunFrame(0.1f);
+                Assert.IsType<CafeTipsClaimView>(UIOverlayController.instance.GetFrontOverlay()).claimButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Null(UIOverlayController.instance.GetFrontOverlay());
+
+                // Guests come (the AI runs again); the take-orders guide's hand shows on a guest that has waited over 4 s,
+                // and its tap takes the order, until 6 are taken. A new guest's bubbles and screens are tapped away.
+                int hands = 0;
+                for (int i = 0; i < 3000 && scene.game.playerStatsManager.GetStats(PlayStats.OrdersTaken) < 6; i++)
+                {
+                    PlayOn(scene, typeof(UIOverlay));
+                    AIUnit pointed = new List<AIUnit>(scene.ai.unitInstanceToAiUnit.Values).Find(u => scene.view.GetUnitView(u.unit.GetInstanceId())?.GetSelectButton().GetComponent<SelectiveInputTarget>() != null);
+                    if (pointed != null)
+                    {
+                        Assert.True(Assert.IsType<AIActionOrderFood>(pointed.GetCurAction()).waitingForOrderSec > 4f);
+                        scene.view.GetUnitView(pointed.unit.GetInstanceId()).GetSelectButton().onClick.Invoke();
+                        hands++;
+                    }
+                }
+                Assert.Equal(4, hands);
+                // With 6 orders taken, a guest left waiting gets no hand.
+                AIUnit waiting = null;
+                for (int i = 0; i < 600 && waiting == null; i++)
+                {
+                    PlayOn(scene, typeof(UIOverlay));
+                    waiting = new List<AIUnit>(scene.ai.unitInstanceToAiUnit.Values).Find(u => (u.GetCurAction() as AIActionOrderFood)?.waitingForOrderSec > 5f);
+                }
+                Assert.Null(scene.view.GetUnitView(waiting.unit.GetInstanceId()).GetSelectButton().GetComponent<SelectiveInputTarget>());
+
+                // Once the player's perks reach the popup's, the popup-offer guide shows the starter offer; closed, it stays
+                // closed.
+                AddPerk(scene, SpecType.SpecTypeBuyCoins, 25);
+                SkyOfferPopupOverlay popup = PlayUntilPopup(scene);
+                Assert.False(popup.IsLastChance);
+                Assert.Equal(SkyOfferPopupStarter01Controller.OFFER_ID, popup.OfferSet.id);
+                popup.OnCloseButtonClick();
+                for (int i = 0; i < 50; i++)
+                {
+                    PlayOn(scene, typeof(GuestInfoView));
+                    Assert.IsNotType<SkyOfferPopupOverlay>(UIOverlayController.instance.GetFrontOverlay());
+                }
+                // 12 h on, the offer has run out: the last-chance guide shows it once more, and once it is closed the next
+                // popup offer shows.
+                global::Miraren.ServerTimeSubManager.serverOffset += TimeSpan.FromHours(12);
+                popup = PlayUntilPopup(scene);
+                Assert.True(popup.IsLastChance);
+                Assert.Equal(SkyOfferPopupStarter01Controller.OFFER_ID, popup.OfferSet.id);
+                popup.OnCloseButtonClick();
+                popup = PlayUntilPopup(scene);
+                Assert.False(popup.IsLastChance);
+                Assert.Equal(SkyOfferPopupStarter02Controller.OFFER_ID, popup.OfferSet.id);
+                popup.OnCloseButtonClick();
+                EngineLoop.RunFrame(0.1f);
+                Assert.False(scene.ai.tutorialAI.IsHaveTutorialLock());
+                Assert.False(TutorialSubViewController.IsInputLocked());
+            }
+            finally
+            {
+                global::Miraren.ServerTimeSubManager.serverOffset = offset;
+                Console.SetOut(stdout);
+            }
+            Assert.DoesNotContain("Exception", log.ToString());
+            EngineLoop.Reset();
+        }
+
+        /// <summary>
+        /// Plays on (a new guest's bubbles and info tapped away) until a popup offer shows.
+        /// </summary>
+        static SkyOfferPopupOverlay PlayUntilPopup(CoreGameScene scene)
+        {
+            for (int i = 0; i < 600 && !(UIOverlayController.instance.GetFrontOverlay() is SkyOfferPopupOverlay); i++)
+            {
+                PlayOn(scene, typeof(GuestInfoView));
+            }
+            return Assert.IsType<SkyOfferPopupOverlay>(UIOverlayController.instance.GetFrontOverlay());
+        }
+
+        /// <summary>
+        /// Runs a frame as a player plays on: a speech bubble that shows is tapped, and a screen of that kind closed.
+        /// </summary>
+        static void PlayOn(CoreGameScene scene, Type closed)
+        {
+            TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
+            SpeechBubble bubble = tutorialView.fullSpeechBubble.isDisplayed ? tutorialView.fullSpeechBubble : tutorialView.smallSpeechBubble;
+            if (bubble.isDisplayed)
+            {
+                bubble.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            }
+            else if (closed.IsInstanceOfType(UIOverlayController.instance.GetFrontOverlay()))
+            {
+                UIOverlayController.instance.GetFrontOverlay().OnCloseButtonClick();
+            }
+            EngineLoop.RunFrame(0.1f);
+        }
+
+        [Fact]
+        public void AValentineGuestServedFirstHasItsCeremonyItsInfoAndItsHowToPlayThenTheGuidesRunOn()
         {
             CoreGameScene scene = StartCafeAfterTutorials();
-            TutorialAISubController takeOrders = TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuideTakeOrdersSubController);
-            LetAGuestOrder(scene, 3.9f);
-            Assert.False(takeOrders.IsTrigger(scene.ai.context));
-            EngineLoop.RunFrame(0.2f);
-            Assert.True(takeOrders.IsTrigger(scene.ai.context));
-            scene.game.ModifyPlayStats(PlayStats.OrdersTaken, 5);
-            Assert.True(takeOrders.IsTrigger(scene.ai.context));
-            scene.game.ModifyPlayStats(PlayStats.OrdersTaken, 1);
-            Assert.False(takeOrders.IsTrigger(scene.ai.context));
+            scene.game.ServedGuest(scene.game.CreateUnit("TimeLimitedValentineGuestUnitData"));
+            UIOverlay howToPlay = null;
+            for (int i = 0; i < 300 && howToPlay == null; i++)
+            {
+                PlayOn(scene, typeof(GuestInfoView));
+                howToPlay = Array.Find(MetaManager.MetaView.GetComponentsInChildren<UIOverlay>(), o => o.isOpen && o.name == "HowToPlayValentineOverlay");
+            }
+            Assert.True(scene.ai.tutorialAI.IsHaveTutorialLock());
+            Assert.NotEmpty(howToPlay.GetComponent<ObjectData>().GetData<TMPro.TMP_Text>("UseTokenText").text);
+            howToPlay.OnCloseButtonClick();
+            EngineLoop.RunFrame(0.1f);
+            Assert.False(scene.ai.tutorialAI.IsHaveTutorialLock());
+            EngineLoop.Reset();
+        }
 
+        [Fact]
+        public void APopupOfferGuideShowsTheSameOfferAgainOnlyAfterSevenDays()
+        {
+            CoreGameScene scene = StartCafeAfterTutorials();
             AddPerk(scene, SpecType.SpecTypeBuyCoins, 25);
             GetSubController<SpecialOffersAISubController>(scene).OnUpdateFourFPS();
             TutorialAISubController popupGuide = TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuidePopupOfferSubController);
@@ -249,21 +375,6 @@ namespace LogicProject.Tests
             scene.game.ModifyPlayStats(PlayStats.TOTAL_BREADS_BAKED, 1);
             EngineLoop.RunFrame(0.1f);
             Assert.Null(scene.ai.tutorialAI.tutorialCoroutine);
-            EngineLoop.Reset();
-        }
-
-        [Fact]
-        public void TheTruckTipsGuideOpensTheTipsDialogWhichItsClaimCloses()
-        {
-            CoreGameScene scene = StartCafeAfterTutorials();
-            scene.ai.tutorialAI.IncTutorialLock("Test");
-            EngineLoop.RunFrame(0.1f);
-            scene.view.StartCoroutine(TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuideClaimTruckTipsSubController).ExecuteTutorial(scene.ai.context));
-            CafeTipsClaimView dialog = Assert.IsType<CafeTipsClaimView>(global::Miraren.UI.MetaUI.UIOverlayController.instance.GetFrontOverlay());
-
-            dialog.claimButton.onClick.Invoke();
-            EngineLoop.RunFrame(0.1f);
-            Assert.Null(global::Miraren.UI.MetaUI.UIOverlayController.instance.GetFrontOverlay());
             EngineLoop.Reset();
         }
 

@@ -211,6 +211,7 @@ namespace Miraren.TravellersCafe.AI
 				return false;
 			});
 			DecorSlot decorSlot = context.game.GetDecorSlot(decorSlotId);
+			isTutorialSuccess = decorSlot.IsUnlocked(decorId);
 		}
 
 		/// <summary>

@@ -18,6 +18,11 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
+        /// <summary>
+        /// A blank prefab has no parts: the info view's parts are made here.
+        /// </summary>
+        void Awake() => BlankPrefabParts.Add(this);
+
         public void Initialize(CoreGame game, CoreGameView gameView, string guestId)
         {
             Game = game;
