@@ -734,10 +734,11 @@ namespace LogicProject.Tests
                 Assert.Equal(boxView.UiItemBoxView.button, MetaManager.instance.view.GetSubView<TutorialSubView>().TutorialView.HandPointerTarget.GetComponent<UIButton>());
 
                 boxView.UiItemBoxView.OnButtonPress();
+                // Checked before the next frame, in which an avatar may already drop a new coin into the box.
+                Assert.Equal(0, game.floorManager.GetFloor("LoungeFloorDef").itemBoxManager.GetOrAddItemBox("MamaBearItemBox").numItems);
                 EngineLoop.RunFrame(0.1f);
                 Assert.Contains("GardenPickUpCoin", game.guideManager.completedGuideIds);
                 Assert.Contains("GardenDropFirstCoins", game.guideManager.completedGuideIds);
-                Assert.Equal(0, game.floorManager.GetFloor("LoungeFloorDef").itemBoxManager.GetOrAddItemBox("MamaBearItemBox").numItems);
             });
             Assert.DoesNotContain("Exception", output);
         }
