@@ -192,7 +192,6 @@ namespace LogicProject.Tests
             button.button.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             StaffManageView staffList = Assert.IsType<StaffManageView>(UIOverlayController.instance.GetFrontOverlay());
-            Assert.NotNull(staffList.ScrollTo(CoreGameSettings.GetSettings().staffTemplateIds[0]));
 
             scene.game.UnlockStaff("ChefStaffUnitData");
             EngineLoop.RunFrame(0.1f);
@@ -200,6 +199,26 @@ namespace LogicProject.Tests
             Assert.NotNull(chef);
             Assert.Contains(chef.instanceId, scene.ai.aiStaff.aiDispatchMoveToSpawn.unitIds);
             Assert.False(scene.ai.tutorialAI.IsHaveTutorialLockByType("StaffUnlockChat"));
+
+            // Each listed staff's cell (the chef's hired now) opens its info with its buffs, and no exception is logged.
+            System.IO.StringWriter log = new System.IO.StringWriter();
+            System.IO.TextWriter stdout = System.Console.Out;
+            System.Console.SetOut(log);
+            try
+            {
+                foreach (string staffId in CoreGameSettings.GetSettings().staffTemplateIds)
+                {
+                    staffList.ScrollTo(staffId).button.onClick.Invoke();
+                    Assert.Equal(staffId, Assert.IsType<StaffInfoView>(UIOverlayController.instance.GetFrontOverlay()).StaffId);
+                    UIOverlayController.instance.GetFrontOverlay().Close();
+                    EngineLoop.RunFrame(0.1f);
+                }
+            }
+            finally
+            {
+                System.Console.SetOut(stdout);
+            }
+            Assert.DoesNotContain("Exception", log.ToString());
         }
 
         [Fact]

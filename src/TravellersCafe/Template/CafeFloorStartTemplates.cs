@@ -24,7 +24,7 @@ namespace Miraren.TravellersCafe.Template
             CafeRecipeData.Add(new CafeRecipeData("OmeletteRecipeData", 25, 0));
             CafeRecipeData.Add(new CafeRecipeData("StewRecipeData", 40, 30));
             UnitData.Add(new StaffUnitData(settings.staffPromoterTemplateId, 2f, "BuffPromoter", settings.cafeRoomId, settings.cafeEntrancePlacementId));
-            UnitData.Add(new StaffUnitData("ChefStaffUnitData", 2f, null, settings.cafeRoomId, settings.cafeEntrancePlacementId));
+            UnitData.Add(new StaffUnitData("ChefStaffUnitData", 2f, "BuffChef", settings.cafeRoomId, settings.cafeEntrancePlacementId));
             BreadData.Add(new BreadData("RollBreadData", 1));
             BreadData.Add(new BreadData("LoafBreadData", 5));
             BreadData.Add(new BreadData("CakeBreadData", 20));

@@ -4,8 +4,8 @@ namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
     /// What the cafe's progression and special guests start with: a template for each staff member the settings
-    /// list (not yet hired or required; the camp's and sanctuary's with their buffs, the sanctuary's wandering there,
-    /// the attendant's tips dropped at the camp), the cafe's campfire slot and the lodge's starter decor the early stories
+    /// list (not yet hired or required; each with its buff, the sanctuary's, bakery's and treasure hunter's wandering in
+    /// their rooms, the attendant's tips dropped at the camp, the chef cooking at the truck), the cafe's campfire slot and the lodge's starter decor the early stories
     /// name, the pickup points beside the special guests' wait points at the cafe, the special guests (each visiting
     /// guest with its own guest index and buff; the story guests with none), what each dish is made of, where it is
     /// from and how it tastes (each dish its own, for the moon rabbit's quiz), and the items acorns and flour drop as
@@ -19,15 +19,14 @@ namespace Miraren.TravellersCafe.Template
             SkyAssetPrefab.componentsByAsset["VFX_UnitUnlock"] = new[] { typeof(FollowObject) };
             SkyAssetPrefab.componentsByAsset["BubbleMouseCollectRewardsDialog"] = new[] { typeof(View.SpecialGuestBubbleMouseCollectRewardsDialog) };
             SkyAssetPrefab.componentsByAsset["DecorPurchaseView_Tooltip"] = new[] { typeof(View.DecorInfo) };
-            // The camp's and the sanctuary's staff and the accountant run their buffs (Buff + name); the sanctuary's spawn
-            // at their first wander point there, where they wander (the gardener's extra loot drops beside its points).
-            string[] buffStaff = { "Attendant", "Icebreaker", "Gardener", "Godmother", "Accountant" };
+            // Each staff runs its buff (Buff + name); the gardener and godmother spawn at their first wander point in the
+            // sanctuary, where they wander (the gardener's extra loot drops beside its points).
             foreach (string staffId in settings.staffTemplateIds)
             {
                 if (UnitData.GetUnitById(staffId) == null)
                 {
                     string name = staffId.Replace("StaffUnitData", "");
-                    UnitData.Add(new StaffUnitData(staffId, 2f, buffStaff.Contains(name) ? "Buff" + name : null, settings.cafeRoomId, settings.cafeEntrancePlacementId));
+                    UnitData.Add(new StaffUnitData(staffId, 2f, "Buff" + name, settings.cafeRoomId, settings.cafeEntrancePlacementId));
                 }
             }
             RoomData sanctuary = RoomData.GetRoomByTemplateId(settings.sanctuaryRoomId);
@@ -45,6 +44,19 @@ namespace Miraren.TravellersCafe.Template
                 staff.spawnPlacementId = staffAndPoint[1];
             }
             RoomData.GetRoomByTemplateId(settings.campRoomId).placements.Add(new PlacementData("CampAttendantPickup", PlacementType.Pay, new UnityEngine.Vector2(10f, 3f)));
+            // The bakery's staff, the treasure hunter (whose buff moves it at the camp) and the sanctuary's makers spawn at
+            // their wander point in the room their buff moves them in; the salesman also wanders by the kiosks.
+            string[][] posts = { new[] { "Baker", settings.bakeryRoomId, "BakeryBakerWander" }, new[] { "Salesman", settings.bakeryRoomId, "BakerySalesmanWander" }, new[] { "Sailor", settings.bakeryRoomId, "BakerySailorWander" }, new[] { "TreasureHunter", settings.campRoomId, "BakeryTreasureHunterWander" }, new[] { "Chocolatier", settings.sanctuaryRoomId, "SanctuaryChocolatierWander" }, new[] { "Confectioner", settings.sanctuaryRoomId, "SanctuaryConfectionerWander" } };
+            for (int i = 0; i < posts.Length; i++)
+            {
+                RoomData.GetRoomByTemplateId(posts[i][1]).placements.Add(new PlacementData(posts[i][2], PlacementType.Normal, new UnityEngine.Vector2(4f + 2.5f * i, 5f)));
+                StaffUnitData staff = (StaffUnitData)UnitData.GetUnitById(posts[i][0] + "StaffUnitData");
+                staff.spawnRoomId = posts[i][1];
+                staff.spawnPlacementId = posts[i][2];
+            }
+            RoomData bakery = RoomData.GetRoomByTemplateId(settings.bakeryRoomId);
+            bakery.placements.Add(new PlacementData("BakerySalesmanWanderKiosk0", PlacementType.Normal, new UnityEngine.Vector2(14f, 8f)));
+            bakery.placements.Add(new PlacementData("BakerySalesmanWanderKiosk1", PlacementType.Normal, new UnityEngine.Vector2(17f, 8f)));
             RoomData cafe = RoomData.GetRoomByTemplateId(settings.cafeRoomId);
             CafeCampfireDecorSlotData campfire = new CafeCampfireDecorSlotData(cafe.templateId) { decorTemplateIds = new[] { "CafeCampfireDecor" } };
             DecorSlotData.Add(campfire);
@@ -55,6 +67,10 @@ namespace Miraren.TravellersCafe.Template
             DecorData.Add(new CampLodgeStarterDecorData(true));
             cafe.placements.Add(new PlacementData("CafeSpecialUnitPickup0", PlacementType.Normal, new UnityEngine.Vector2(6f, 3f)));
             cafe.placements.Add(new PlacementData("CafeSpecialUnitPickup1", PlacementType.Normal, new UnityEngine.Vector2(14f, 3f)));
+            // The chef cooks at the truck; the musician's tips drop at its pickup.
+            cafe.placements.Add(new PlacementData("CafeChefTruckEnter", PlacementType.Normal, new UnityEngine.Vector2(17f, 10f)));
+            cafe.placements.Add(new PlacementData("CafeChefCooking", PlacementType.Normal, new UnityEngine.Vector2(18f, 10f)));
+            cafe.placements.Add(new PlacementData("CafeMusicianPickup", PlacementType.Pay, new UnityEngine.Vector2(10f, 5f)));
             string[] guests = { settings.erikaSpecialUnitId, "BubbleMouseSpecialUnitData", "StarAlpacaSpecialUnitData", "MoonRabbitSpecialUnitData", "StorkSpecialUnitData", "GreedSpecialUnitData", "WheatLionSpecialUnitData" };
             string[] buffs = { "BuffErika", "BuffBubbleMouse", "BuffStarAlpaca", "BuffMoonRabbit", "BuffStork", "BuffGreed", "BuffWheatLion" };
             // The view comp each guest's view carries (its tap icon, timer or gift request), where it has one.
