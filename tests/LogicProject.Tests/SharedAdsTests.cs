@@ -42,6 +42,8 @@ namespace LogicProject.Tests
             Console.SetOut(original);
             EngineLoop.Reset();
             ClientConfig.config = new ClientConfig();
+            // A no-fill SDK a test set would leave a later test's ads to AppLovin alone.
+            IronSource.Agent.NoFill = false;
         }
 
         internal static void Frame() => EngineLoop.RunFrame(1f / 30f);

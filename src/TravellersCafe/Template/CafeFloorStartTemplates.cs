@@ -54,7 +54,9 @@ namespace Miraren.TravellersCafe.Template
                 string use = roomAndUse[1];
                 DecorSlotData slot = CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(roomAndUse[0]), use + "DecorSlotData", use + "Decor");
                 slot.placements.Add(new PlacementData(use + "Idle", PlacementType.Idle, new UnityEngine.Vector2(15f, 9f)));
-                slot.placements.Add(new PlacementData(use + "Pay", PlacementType.Pay, new UnityEngine.Vector2(16f, 9f)));
+                // The bakery's pay spots carry the names the salesman's and sailor's tips look for (BakeryKioskPickup*, BakeryBoatPickup*).
+                string payId = use.StartsWith("Bakery") ? use.Replace("Kiosk", "KioskPickup").Replace("Boat", "BoatPickup") : use + "Pay";
+                slot.placements.Add(new PlacementData(payId, PlacementType.Pay, new UnityEngine.Vector2(16f, 9f)));
                 slot.useSecMin = 10;
                 slot.useSecMax = 26;
             }
