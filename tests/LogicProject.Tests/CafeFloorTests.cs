@@ -728,6 +728,22 @@ namespace LogicProject.Tests
             Assert.InRange(hits[1] / 20000.0, 0.060, 0.071);
         }
             [Fact]
+        public void TC_20_TheSailorDropsAFlourTipWhenAGuestPaysAtTheBoat()
+        {
+            CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            scene.game.UnlockRoom(settings.bakeryRoomId);
+            scene.game.UnlockStaff("SailorStaffUnitData");
+            // The sailor's first tick ends his rest: his boost runs; then a guest the routing sends to the boat uses it and pays there.
+            EngineLoop.RunFrame(0.1f);
+            AIUnit guest = scene.ai.GetAIUnit(scene.ai.CreateNewGuest("Rabbit01GuestUnitData", AIDispatchCoreGame.ID_QUEUE_TO_BAKERY_BOAT, settings.bakeryRoomId, "BakeryBoatIdle", true));
+            for (int i = 0; i < 600 && scene.game.itemsManager.GetItemsByGroupId("SailorTips-" + SpecType.FLOUR).Count == 0; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Equal(SpecType.FLOUR, Assert.Single(scene.game.itemsManager.GetItemsByGroupId("SailorTips-" + SpecType.FLOUR)).reward.specType);
+        }
+            [Fact]
         public void TC_26_TipsCountWholeMinutesAndAnAdClaimMultiplies()
         {
             CoreGameScene scene = StartCafe();

@@ -57,6 +57,11 @@ namespace Miraren.TravellersCafe.Template
                 // The bakery's pay spots carry the names the salesman's and sailor's tips look for (BakeryKioskPickup*, BakeryBoatPickup*).
                 string payId = use.StartsWith("Bakery") ? use.Replace("Kiosk", "KioskPickup").Replace("Boat", "BoatPickup") : use + "Pay";
                 slot.placements.Add(new PlacementData(payId, PlacementType.Pay, new UnityEngine.Vector2(16f, 9f)));
+                if (use == "BakeryBoat")
+                {
+                    // The boat's guests queue first (AIDispatchCoreGame's queue to the boat).
+                    slot.placements.Add(new PlacementData("BakeryBoatQueue0", PlacementType.Queue, new UnityEngine.Vector2(13f, 9f)));
+                }
                 slot.useSecMin = 10;
                 slot.useSecMax = 26;
             }

@@ -57,6 +57,9 @@ namespace Miraren.TravellersCafe.Template
             RoomData bakery = RoomData.GetRoomByTemplateId(settings.bakeryRoomId);
             bakery.placements.Add(new PlacementData("BakerySalesmanWanderKiosk0", PlacementType.Normal, new UnityEngine.Vector2(14f, 8f)));
             bakery.placements.Add(new PlacementData("BakerySalesmanWanderKiosk1", PlacementType.Normal, new UnityEngine.Vector2(17f, 8f)));
+            // Where the salesman's and the sailor's flour tips drop.
+            bakery.placements.Add(new PlacementData("BakerySalesmanPickup", PlacementType.Pay, new UnityEngine.Vector2(15f, 7f)));
+            bakery.placements.Add(new PlacementData("BakerySailorPickup", PlacementType.Pay, new UnityEngine.Vector2(16f, 7f)));
             RoomData cafe = RoomData.GetRoomByTemplateId(settings.cafeRoomId);
             CafeCampfireDecorSlotData campfire = new CafeCampfireDecorSlotData(cafe.templateId) { decorTemplateIds = new[] { "CafeCampfireDecor" } };
             DecorSlotData.Add(campfire);
