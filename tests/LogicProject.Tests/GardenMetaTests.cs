@@ -607,7 +607,7 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_25_KeyEntriesAreSummedAndBonusChestsLowerTheCountersStart()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
                 GardenLogicContext context = StartGarden();
                 GardenGame game = context.Game;
@@ -618,11 +618,21 @@ namespace LogicProject.Tests
                 Assert.EndsWith("need 5", shortfall.Message);
                 Assert.Equal(4.0, (double)game.GetResourceCount(SpecType.Key_SmallGearLootbox));
 
+                // The loot-box HUD tap lists the keys held; "open one" spends a key and plays the box's ceremony.
+                game.GrantLoot(LootChest.ChestLootboxKeyOutfitSmall(new IdleNum(2)));
+                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<LootBoxHudButton>().button.onClick.Invoke();
+                OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
+                overlays.GetOpenedOverlay<LootBoxSelectView>().singleOpenButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.NotNull(overlays.GetOpenedOverlay<UIChestOpeningView>());
+                Assert.Equal(1.0, (double)game.GetResourceCount(SpecType.Key_SmallOutfitLootbox));
+
                 game.ModifyResourceCount(SpecType.Gem, new IdleNum(150) - game.GetResourceCount(SpecType.Gem), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
                 UIChestOpeningView chestView = UIChestOpeningViewExt.PlayChestOpening(game, context.View, new[] { LootChest.ChestGems(30) });
                 chestView.SetBonusChests(0, new[] { LootChest.ChestGems(10), LootChest.ChestHoney(5) });
                 Assert.Equal(110.0, (double)chestView.itemPages_[0].StartCount);
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

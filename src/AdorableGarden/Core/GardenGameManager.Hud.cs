@@ -11,8 +11,8 @@ namespace Miraren.AdorableGarden.Core
         /// <summary>
         /// The garden HUD's other buttons as its prefab would hold them (where the guides find them):
         /// quest, auto upgrade, watch-ad boost, heart level, perks, gear, neighbours, loot boxes, prestige, race,
-        /// battle pass and the live event's button (rebuilt with each tick), each with its parts, its
-        /// tap and its model events; the to-house button set up
+        /// battle pass, the decor-shop guest's shortcut (shown while the guest waits) and the live event's button
+        /// (rebuilt with each tick), each with its parts, its tap and its model events; the to-house button set up
         /// over the garden; the camera control the auto upgrade scrolls back. The HUD refreshes the
         /// buttons with a timer (pet, festival, ...) four times a second.
         /// </summary>
@@ -80,12 +80,18 @@ namespace Miraren.AdorableGarden.Core
             battlePass.gameObject.AddComponent<ObjectData>();
             battlePass.gameObject.AddComponent<Button>().onClick.AddListener(battlePass.OnButtonClick);
             battlePass.OnInitialize(game, view);
+            DecorShopGuestHudButtonAnchor decorShopGuest = HudButton<DecorShopGuestHudButtonAnchor>(hud);
+            decorShopGuest.hudButton.gameObject.AddComponent<Button>().onClick.AddListener(decorShopGuest.hudButton.OnButtonClick);
+            decorShopGuest.hudButton.Initialize(game, view);
+            decorShopGuest.Initialize(game, view);
+            game.ModelEventUnitEntered += decorShopGuest.OnModelEventUnitEntered;
+            game.ModelEventUnitExited += decorShopGuest.OnModelEventUnitExited;
             LteHudButtons lteButtons = HudButton<LteHudButtons>(hud);
             lteButtons.OnInitialize(game, view);
             ToHouseHudButton toHouse = BlankPrefabParts.Add(hud.GetButton<ToHouseHudButton>());
             toHouse.button.onClick.AddListener(toHouse.OnButtonClick);
             toHouse.Initialize(game, view);
-            hud.fourFPSUpdates.AddRange(new System.Action[] { adBoost.OnUpdateFourFPS, neighbor.OnUpdateFourFPS, race.OnUpdateFourFPS, battlePass.OnUpdateFourFPS, hud.GetButton<PetHudButton>().OnUpdateFourFPS, hud.GetButton<FestivalHudButtons>().OnUpdateFourFPS, () => lteButtons.OnInitialize(game, view) });
+            hud.fourFPSUpdates.AddRange(new System.Action[] { adBoost.OnUpdateFourFPS, neighbor.OnUpdateFourFPS, race.OnUpdateFourFPS, battlePass.OnUpdateFourFPS, hud.GetButton<PetHudButton>().OnUpdateFourFPS, hud.GetButton<FestivalHudButtons>().OnUpdateFourFPS, decorShopGuest.CheckAndUpdateButtonDisplay, () => lteButtons.OnInitialize(game, view) });
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace Miraren.AdorableGarden.Model
             ModelEventSkyStoreUpdated?.Invoke(EventDataPool.instance.GetModelEventSkyStoreUpdatedData());
         }
 
-        public IdleNum GetPlayerOwnCount(LootChest chest) => BaseGameExt.GetPlayerOwnCount(this, chest);
+        public virtual IdleNum GetPlayerOwnCount(LootChest chest) => BaseGameExt.GetPlayerOwnCount(this, chest);
 
         public virtual bool IsHaveEnough(LootChest chest) => BaseGameExt.IsHaveEnough(this, chest);
 

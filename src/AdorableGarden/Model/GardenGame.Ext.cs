@@ -21,7 +21,7 @@ namespace Miraren.AdorableGarden.Model
         public int GetCurrentMaxTotalCropsLevel() => GardenGameExt.GetCurrentMaxTotalCropsLevel(this);
         public float GetCropHarvestSec(string cropTemplateId) => GardenGameExt.GetCropHarvestSec(this, cropTemplateId);
         public IdleNum GetCropHarvestValue(string cropTemplateId) => GardenGameExt.GetCropHarvestValue(this, cropTemplateId);
-        public IdleNum GetPlayerOwnCount(LootChest chest) => GardenGameExt.GetPlayerOwnCount(this, chest);
+        public override IdleNum GetPlayerOwnCount(LootChest chest) => GardenGameExt.GetPlayerOwnCount(this, chest);
         public bool IsHaveFloorUnlocked() => GardenGameExt.IsHaveFloorUnlocked(this);
         public bool IsCanUnlockFloor(string floorId, bool checkCost) => GardenGameExt.IsCanUnlockFloor(this, floorId, checkCost);
         public void UnlockFloorOnly(string floorId) => GardenGameExt.UnlockFloorOnly(this, floorId);

@@ -32,12 +32,13 @@ namespace Miraren.AdorableGarden.View
 
         /// <summary>
         /// A blank prefab has no parts: each is a blank child, the ad and gem claim buttons running
-        /// their clicks.
+        /// their clicks, and its canvas, drawn by a UI camera (where the claimed gold flies up from).
         /// </summary>
         void Awake()
         {
             Miraren.TravellersCafe.View.BlankPrefabParts.Add(this).claimButton.onClick = OnClaimButtonClick;
             gemClaimButton.onClick = OnPremiumClaimButtonClick;
+            gameObject.AddComponent<UnityEngine.Canvas>().worldCamera = GardenView.Part<UnityEngine.Camera>(transform, "UICamera");
         }
 
         public void Initialize(GardenGame game, GardenGameView gameView, long rewardSec, IdleNum rewardCount)

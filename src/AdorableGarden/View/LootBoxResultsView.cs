@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// The popup listing what several loot boxes gave at once.
     /// </summary>
-    public class LootBoxResultsView : UIOverlay
+    public partial class LootBoxResultsView : UIOverlay
     {
         public LootScroller lootScroller;
 

@@ -10,10 +10,12 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: the resource bar's anchor, the tab bar and one alert anchor
-        /// per tab are made here, as the prefab's children.
+        /// per tab are made here, as the prefab's children, and its canvas, drawn by a UI camera
+        /// (where a bought offer's loot flies up from).
         /// </summary>
         void Awake()
         {
+            (GetComponent<Canvas>() ?? gameObject.AddComponent<Canvas>()).worldCamera = GardenView.Part<Camera>(transform, "UICamera");
             anchorResourceView = anchorResourceView != null ? anchorResourceView : GardenView.Part<UIAnchor>(transform, "AnchorResourceView");
             tabWidget = tabWidget != null ? tabWidget : GardenView.Part<StoreTabWidget>(transform, "StoreTabWidget");
             tabAlerts = tabAlerts ?? Array.ConvertAll(StoreTabWidget.TabOfferTypes(), type => GardenView.Part<UIAnchor>(transform, "TabAlert" + type));
