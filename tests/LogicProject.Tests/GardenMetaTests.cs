@@ -638,20 +638,27 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_34_BigLvlsUnlocksTheStoreAtQuest4AndA30HourOldPopupWeighs5_5()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
                 SkyStoreGardenAISubController store = context.Ai.GetAISubController<SkyStoreGardenAISubController>();
+                HeadsUpDisplaySubView hud = context.View.GetSubView<HeadsUpDisplaySubView>();
                 ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.Retention1BigLvls;
                 try
                 {
+                    // In BigLvls the store and its HUD button stay shut after three quests; the player's claim of the fourth opens them.
                     game.questManager.questsCompleted = 3;
-                    store.OnFirstUpdateInit();
+                    EngineLoop.RunFrame(0.25f);
                     Assert.False(store.isInit);
-                    game.questManager.questsCompleted = 4;
-                    store.OnFirstUpdateInit();
+                    Assert.False(hud.GetButton<StoreHudButton>().button.gameObject.activeSelf);
+                    game.questManager.quest.curProgress = game.questManager.quest.tgtProgress;
+                    hud.GetButton<QuestHudButton>().button.onClick.Invoke();
+                    EngineLoop.RunFrame(0.25f);
+                    EngineLoop.RunFrame(0.25f);
+                    Assert.Equal(4, game.questManager.questsCompleted);
                     Assert.True(store.isInit);
+                    Assert.True(hud.GetButton<StoreHudButton>().button.gameObject.activeSelf);
                 }
                 finally
                 {
@@ -677,12 +684,13 @@ namespace LogicProject.Tests
                 }
                 Assert.Equal(new[] { dailyA, dailyB }, chosen);
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]
         public void AG_35_StoreButtonOpensTheStoreWithSoldOffersLastAndEmptyOfferAmmoRefillsOneCharge()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
@@ -714,10 +722,23 @@ namespace LogicProject.Tests
                 Assert.Same(store, overlays.GetFrontOverlay());
                 Assert.Equal(StoreTabWidgetExt.OfferTypeToTabIndex(SkySpecialOfferType.Permanent), store.tabWidget.tabWidget.CurTabIndex);
 
+                // With the gems, accepting buys it: its ceremony, closed, gives the honey.
+                game.ModifyResourceCount(SpecType.Gem, new IdleNum(50), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                double honey = (double)game.GetResourceCount(SpecType.Honey);
+                store.tabWidget.SetTab(SkySpecialOfferType.Paygo);
+                EngineLoop.RunFrame(1f / 30f);
+                System.Array.Find(store.GetComponentsInChildren<StoreItemCell>(), cell => cell.Offer.id == "PermanentCashSmall").purchaseButton.onClick.Invoke();
+                overlays.GetOpenedOverlay<StoreBuyConfirmDialog>().buyButton.onClick();
+                EngineLoop.RunFrame(1f / 30f);
+                overlays.GetOpenedOverlay<UIChestOpeningView>().closeButton.onClick.Invoke();
+                EngineLoop.RunFrame(1f / 30f);
+                Assert.Equal(honey + 55, (double)game.GetResourceCount(SpecType.Honey));
+
                 // An IAP cell asks for confirmation; accepting it with the store's approval: the server stand-in confirms
                 // it, the store's next update grants it, and Adjust logs the purchase, the first one.
+                store.tabWidget.SetTab(SkySpecialOfferType.Permanent);
                 EngineLoop.RunFrame(1f / 30f);
-                StoreItemCell iapCell = System.Array.Find(store.GetComponentsInChildren<StoreItemCell>(), cell => cell.Offer.id == SkyOfferDailyAGenerator.OFFER_ID);
+                StoreItemCell iapCell = System.Array.Find(store.GetComponentsInChildren<StoreItemCell>(), cell => cell.Offer.id == SkyOfferDailyBGenerator.OFFER_ID);
                 SkySpecialOffer iap = iapCell.Offer;
                 string productId = iap.cost.GetIAPProductId();
                 UnityEngine.Purchasing.StoreController.localizedPrices[productId] = 4.99m;
@@ -733,6 +754,9 @@ namespace LogicProject.Tests
                 {
                     UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
                 }
+                EngineLoop.RunFrame(1f / 30f);
+                overlays.GetOpenedOverlay<UIChestOpeningView>().closeButton.onClick.Invoke();
+                EngineLoop.RunFrame(1f / 30f);
                 Assert.Equal(1, game.storeManager.GetPurchaseCount(iap.id));
                 Assert.Empty(game.storeManager.confirmedProductIds);
                 Assert.Contains(AdjustSdk.Adjust.TrackedEvents, e => e.EventToken == global::Miraren.Analytics.SkyAdjustEventTokens.GetToken(global::Miraren.Analytics.SkyAdjustEvent.FirstPurchase));
@@ -759,6 +783,7 @@ namespace LogicProject.Tests
                     ClientConfig.config.abTestOverride = 0;
                 }
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]
@@ -855,8 +880,13 @@ namespace LogicProject.Tests
                         EngineLoop.RunFrame(0.1f);
                     }
                     Assert.IsType<UnitStateDecorShopGuestWaitForClick>(guestUnit.unitState);
-                    context.View.GetSubView<UnitsSubView>().GetUnitView(guest).UnitSprite.OnPointerClick(null);
-                    EngineLoop.RunFrame(0.1f);
+                    // The waiting guest's HUD shortcut shows; its tap brings the camera to the guest and opens the shop.
+                    EngineLoop.RunFrame(0.25f);
+                    DecorShopGuestHudButton shortcut = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<DecorShopGuestHudButton>();
+                    Assert.True(shortcut.gameObject.activeSelf);
+                    shortcut.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    for (int frame = 0; frame < 30 && UIDailyDecorShopOverlayExt.GetOpenedOverlay() == null; frame++)
+                        EngineLoop.RunFrame(0.1f);
                     UIDailyDecorShopStoreView store = UIDailyDecorShopOverlayExt.GetOpenedOverlay().storeView;
                     Assert.Equal(20, store.slotWidget.scroller.DecorIds.Count);
                     UIHouseDecorCell cell = System.Array.Find(store.slotWidget.scroller.GetComponentsInChildren<UIHouseDecorCell>(), c => DailyDecorShopController.GetShopCost(game, HouseDecorTemplate.GetById(c.TemplateId)).specType == SpecType.Honey);
@@ -866,6 +896,8 @@ namespace LogicProject.Tests
                     store.buyWidget.buyButton.onClick.Invoke();
                     EngineLoop.RunFrame(0.1f);
                     Assert.Equal(1, game.houseManager.GetHouseDecorOwnedCount(cell.TemplateId));
+                    EngineLoop.RunFrame(0.25f);
+                    Assert.False(shortcut.gameObject.activeSelf);
 
                     game.floorManager.GetFloor("LoungeFloorDef").unitsManager.units.Remove(guest);
                     shop.OnUpdateFourFPS(context, 0.25f);

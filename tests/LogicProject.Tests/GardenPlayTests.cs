@@ -174,7 +174,7 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_13_TimeAwayIsCappedAndUnderFiveMinutesPaysNothing()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
@@ -190,20 +190,36 @@ namespace LogicProject.Tests
                 Assert.Equal((double)expected, (double)afk.cachedAfkGold);
                 Assert.True((double)afk.cachedAfkGold > 0);
 
-                // The AFK guide offers the gold: x3 wants 20 gems the player lacks; closing collects it as is.
+                // The AFK guide offers the gold: x3 wants 20 gems the player lacks; with them it pays x3 and closes.
                 EngineLoop.RunFrame(1f / 30f);
                 AfkRewardsClaimView claimView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<AfkRewardsClaimView>();
+                game.ModifyResourceCount(SpecType.Gem, IdleNum.zero - game.GetResourceCount(SpecType.Gem), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
                 claimView.gemClaimButton.onClick();
                 Assert.True(claimView.IsOpen);
                 IdleNum coins = game.GetResourceCount(SpecType.Coin);
-                claimView.RequestClose();
-                Assert.Equal((double)(coins + expected), (double)game.GetResourceCount(SpecType.Coin));
+                game.ModifyResourceCount(SpecType.Gem, new IdleNum(20), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                claimView.gemClaimButton.onClick();
+                Assert.False(claimView.IsOpen);
+                Assert.Equal((double)(coins + expected * new IdleNum(3)), (double)game.GetResourceCount(SpecType.Coin));
+
+                // Away as long again, x2 plays an ad, pays x2 and closes.
+                game.persistVarsManager.SetVar("GARDEN_AFK_SINEC_UNIX", ServerTimeSubManager.serverTimeNow.ToUnixTimeSeconds() - maxSec - 2800);
+                context.Ai.OnApplicationResume();
+                EngineLoop.RunFrame(1f / 30f);
+                claimView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<AfkRewardsClaimView>();
+                coins = game.GetResourceCount(SpecType.Coin);
+                claimView.claimButton.onClick();
+                for (int frame = 0; frame < 30 && claimView.IsOpen; frame++)
+                    EngineLoop.RunFrame(1f / 30f);
+                Assert.False(claimView.IsOpen);
+                Assert.Equal((double)(coins + expected * new IdleNum(2)), (double)game.GetResourceCount(SpecType.Coin));
 
                 afk.cachedAfkSec = -1;
                 game.persistVarsManager.SetVar("GARDEN_AFK_SINEC_UNIX", ServerTimeSubManager.serverTimeNow.ToUnixTimeSeconds() - 298);
                 context.Ai.OnApplicationResume();
                 Assert.Equal(-1, afk.cachedAfkSec);
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]
