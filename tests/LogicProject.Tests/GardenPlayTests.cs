@@ -193,7 +193,6 @@ namespace LogicProject.Tests
                 // The AFK guide offers the gold: x3 wants 20 gems the player lacks; with them it pays x3 and closes.
                 EngineLoop.RunFrame(1f / 30f);
                 AfkRewardsClaimView claimView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<AfkRewardsClaimView>();
-                game.ModifyResourceCount(SpecType.Gem, IdleNum.zero - game.GetResourceCount(SpecType.Gem), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
                 claimView.gemClaimButton.onClick();
                 Assert.True(claimView.IsOpen);
                 IdleNum coins = game.GetResourceCount(SpecType.Coin);

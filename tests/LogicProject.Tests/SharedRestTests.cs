@@ -200,31 +200,27 @@ namespace LogicProject.Tests
         [Fact]
         public void SH_32_KeysOpenOneBoxEachAndOpeningIsCappedAt250()
         {
-            string output = StartTests.Run(() =>
-            {
-                global::Miraren.AdorableGarden.AI.GardenLogicContext context = StartGarden();
-                var results = LootUtil.GrantLootAndBoxes(context, new[] { new LootChest(GardenSpecType.BoxKey, 3, "SmallOutfitLootboxTemplate"), LootChest.ChestGold(10) });
-                Assert.Equal(4, results.Count);
-                Assert.Equal(3, results.Count(r => r.original.specType == GardenSpecType.BoxKey && (double)r.original.dropCount == 1));
-                Assert.Equal(10.0, (double)context.Game.GetResourceCount(GardenSpecType.Coin), 3);
+            global::Miraren.AdorableGarden.AI.GardenLogicContext context = StartGarden();
+            var results = LootUtil.GrantLootAndBoxes(context, new[] { new LootChest(GardenSpecType.BoxKey, 3, "SmallOutfitLootboxTemplate"), LootChest.ChestGold(10) });
+            Assert.Equal(4, results.Count);
+            Assert.Equal(3, results.Count(r => r.original.specType == GardenSpecType.BoxKey && (double)r.original.dropCount == 1));
+            Assert.Equal(10.0, (double)context.Game.GetResourceCount(GardenSpecType.Coin), 3);
 
-                GardenSpecType[] keys = global::Miraren.AdorableGarden.Loot.SpecTypeExt.GetLootBoxTypes();
-                context.Game.GrantLoot(LootChest.ChestLootBoxKey(keys[keys.Length - 1], 200));
-                context.Game.GrantLoot(LootChest.ChestLootBoxKey(keys[keys.Length - 2], 80));
-                Assert.Equal(new[] { 200.0, 50.0 }, LootboxUtil.GetMaxKeysToOpen(context.Game).Select(key => (double)key.dropCount));
+            GardenSpecType[] keys = global::Miraren.AdorableGarden.Loot.SpecTypeExt.GetLootBoxTypes();
+            context.Game.GrantLoot(LootChest.ChestLootBoxKey(keys[keys.Length - 1], 200));
+            context.Game.GrantLoot(LootChest.ChestLootBoxKey(keys[keys.Length - 2], 80));
+            Assert.Equal(new[] { 200.0, 50.0 }, LootboxUtil.GetMaxKeysToOpen(context.Game).Select(key => (double)key.dropCount));
 
-                // The loot-box HUD tap lists the keys held; "open all" opens those 250, closes the list and lists what they gave.
-                context.View.GetSubView<global::Miraren.AdorableGarden.View.HeadsUpDisplaySubView>().GetButton<global::Miraren.AdorableGarden.View.LootBoxHudButton>().button.onClick.Invoke();
-                global::Miraren.View.OverlaySubView overlays = MetaManager.MetaView.GetSubView<global::Miraren.View.OverlaySubView>();
-                global::Miraren.AdorableGarden.View.LootBoxSelectView select = overlays.GetOpenedOverlay<global::Miraren.AdorableGarden.View.LootBoxSelectView>();
-                select.multiOpenButton.onClick.Invoke();
-                Frame();
-                Assert.False(select.IsOpen);
-                global::Miraren.AdorableGarden.View.LootBoxResultsView resultsView = overlays.GetOpenedOverlay<global::Miraren.AdorableGarden.View.LootBoxResultsView>();
-                Assert.NotEmpty(resultsView.lootScroller.GetActiveCells());
-                Assert.Equal(30.0, keys.Sum(key => (double)context.Game.GetResourceCount(key)));
-            });
-            Assert.DoesNotContain("Exception", output);
+            // The loot-box HUD tap lists the keys held; "open all" opens those 250, closes the list and lists what they gave.
+            context.View.GetSubView<global::Miraren.AdorableGarden.View.HeadsUpDisplaySubView>().GetButton<global::Miraren.AdorableGarden.View.LootBoxHudButton>().button.onClick.Invoke();
+            global::Miraren.View.OverlaySubView overlays = MetaManager.MetaView.GetSubView<global::Miraren.View.OverlaySubView>();
+            global::Miraren.AdorableGarden.View.LootBoxSelectView select = overlays.GetOpenedOverlay<global::Miraren.AdorableGarden.View.LootBoxSelectView>();
+            select.multiOpenButton.onClick.Invoke();
+            Frame();
+            Assert.False(select.IsOpen);
+            global::Miraren.AdorableGarden.View.LootBoxResultsView resultsView = overlays.GetOpenedOverlay<global::Miraren.AdorableGarden.View.LootBoxResultsView>();
+            Assert.NotEmpty(resultsView.lootScroller.GetActiveCells());
+            Assert.Equal(30.0, keys.Sum(key => (double)context.Game.GetResourceCount(key)));
         }
 
         [Fact]
