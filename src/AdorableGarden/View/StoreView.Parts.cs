@@ -15,7 +15,7 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         void Awake()
         {
-            (GetComponent<Canvas>() ?? gameObject.AddComponent<Canvas>()).worldCamera = GardenView.Part<Camera>(transform, "UICamera");
+            gameObject.AddComponent<Canvas>().worldCamera = GardenView.Part<Camera>(transform, "UICamera");
             anchorResourceView = anchorResourceView != null ? anchorResourceView : GardenView.Part<UIAnchor>(transform, "AnchorResourceView");
             tabWidget = tabWidget != null ? tabWidget : GardenView.Part<StoreTabWidget>(transform, "StoreTabWidget");
             tabAlerts = tabAlerts ?? Array.ConvertAll(StoreTabWidget.TabOfferTypes(), type => GardenView.Part<UIAnchor>(transform, "TabAlert" + type));
