@@ -466,46 +466,60 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_29_TheElitePassBringsItsLegendaryGuestWhomAnInviteSendsToWork()
+        public void AG_29_TheElitePassBringsItsLegendaryGuestWhoseVisitEndsForTheReinviteAfter1800Seconds()
         {
+            System.TimeSpan original = global::Miraren.ServerTimeSubManager.serverOffset;
             string output = StartTests.Run(() =>
             {
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 BattlePassGardenAISubController battlePass = context.Ai.GetAISubController<BattlePassGardenAISubController>();
                 long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
                 BattlePassDef season = RegisterSeason("bp_ag29", now - Day, now + Day);
+                string legend = global::Miraren.Util.UnitUtil.UNIT_ID_BATTLEPASS_CELESTE;
                 try
                 {
-                    season.elitePassBonus = new[] { new LootChest(SpecType.UnlockBPGardens, 1) { dropType = "legend_ag29" } };
-                    UnitTemplate.Register(new LegendaryStaffUnitTemplate { templateId = "legend_ag29", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/units/prefabs", "LegendAg29UnitView") { components = new[] { typeof(UnitViewCtrlBattlePassWait) } } });
+                    season.elitePassBonus = new[] { new LootChest(SpecType.UnlockBPGardens, 1) { dropType = legend } };
                     context.Game.battlePassManager.battlePassId = "bp_ag29";
                     context.Game.battlePassManager.premiumLvl = 1;
                     Assert.Throws<UnityException>(() => battlePass.HandleBattlePassGuestInvite(context));
                     EngineLoop.RunFrame(0.25f);
-                    Assert.True(context.Game.GetUnitIdByTemplateId("legend_ag29") < 0);
+                    Assert.True(context.Game.GetUnitIdByTemplateId(legend) < 0);
 
                     context.Game.battlePassManager.premiumLvl = 2;
                     Unit guest = null;
-                    for (int frame = 0; frame < 600 && !(guest?.unitState is UnitStateBattlePassWaitForClick); frame++)
-                    {
-                        EngineLoop.RunFrame(1f / 30f);
-                        guest = context.Game.GetUnit(context.Game.GetUnitIdByTemplateId("legend_ag29"));
-                    }
                     AIDispatchBattlePassGuest dispatch = context.Ai.aiDispatchCore.aiDispatchBattlePassGuest;
-                    Assert.Equal(new[] { guest.instanceId }, dispatch.unitIds);
-                    Assert.IsType<UnitStateBattlePassWaitForClick>(guest.unitState);
+                    void Invite()
+                    {
+                        for (int frame = 0; frame < 600 && !(guest?.unitState is UnitStateBattlePassWaitForClick); frame++)
+                        {
+                            EngineLoop.RunFrame(1f / 30f);
+                            guest = context.Game.GetUnit(context.Game.GetUnitIdByTemplateId(legend));
+                        }
+                        Assert.Equal(new[] { guest.instanceId }, dispatch.unitIds);
+                        Assert.IsType<UnitStateBattlePassWaitForClick>(guest.unitState);
+                        context.View.GetSubView<UnitsSubView>().GetUnitView(guest.instanceId).UnitSprite.OnPointerClick(null);
+                        MetaManager.instance.view.GetSubView<OverlaySubView>().GetComponentInChildren<UIOverlayDialog>().dialog.OnAcceptButtonClick();
+                        Assert.Equal(legend, context.Game.avatarManager.bpGuestId);
+                        now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+                        Assert.InRange(context.Game.avatarManager.bpGuestInvCD - now, 1800, 1801);
+                        EngineLoop.RunFrame(0.25f);
+                        Assert.Empty(dispatch.unitIds);
+                        Assert.Equal(guest, context.Game.GetUnit(guest.instanceId));
+                    }
+                    Invite();
 
-                    context.View.GetSubView<UnitsSubView>().GetUnitView(guest.instanceId).UnitSprite.OnPointerClick(null);
-                    MetaManager.instance.view.GetSubView<OverlaySubView>().GetComponentInChildren<UIOverlayDialog>().dialog.OnAcceptButtonClick();
-                    Assert.Equal("legend_ag29", context.Game.avatarManager.bpGuestId);
-                    Assert.InRange(context.Game.avatarManager.bpGuestInvCD - now, 1800, 1801);
-                    EngineLoop.RunFrame(0.25f);
-                    Assert.Empty(dispatch.unitIds);
-                    Assert.Equal(guest, context.Game.GetUnit(guest.instanceId));
+                    // The 240 s visit ends: the guest goes back to its seat and waits out the 1800 s, then is invited again.
+                    for (int frame = 0; frame < 1100 && !(guest.unitState is UnitStateBattlePassCDWait); frame++)
+                        EngineLoop.RunFrame(0.25f);
+                    Assert.IsType<UnitStateBattlePassCDWait>(guest.unitState);
+                    Assert.Equal(new[] { guest.instanceId }, dispatch.unitIds);
+                    global::Miraren.ServerTimeSubManager.serverOffset += System.TimeSpan.FromSeconds(1800);
+                    Invite();
                 }
                 finally
                 {
                     season.endAt = 0;
+                    global::Miraren.ServerTimeSubManager.serverOffset = original;
                 }
             });
             Assert.DoesNotContain("Exception", output);

@@ -37,13 +37,17 @@ namespace Miraren.AdorableGarden.AI
         }
 
         /// <summary>
-        /// Counts the visit and the wait down; a visit that runs out starts the wait, a wait that
-        /// runs out lets the couple go. With no couple around, none on offer and the cooldown
-        /// passed, fresh couples are rolled.
+        /// Counts the battle-pass guest's visit down, and the couple's visit and wait; a visit that
+        /// runs out starts the wait, a wait that runs out lets the couple go. With no couple around,
+        /// none on offer and the cooldown passed, fresh couples are rolled.
         /// </summary>
         public static void OnUpdateFourFPS(AvatarGardenAISubController controller, GardenLogicContext context, float deltaTime)
         {
             AvatarManager avatarManager = context.Game.avatarManager;
+            if (avatarManager.invBPGuestUntil.GetSecLeft() > 0f)
+            {
+                avatarManager.invBPGuestUntil.TickDown(deltaTime);
+            }
             if (avatarManager.invNeighbor != null)
             {
                 avatarManager.invNeighborUntil.TickDown(deltaTime);
