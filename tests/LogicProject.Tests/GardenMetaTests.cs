@@ -335,15 +335,16 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_39_DecorSeriesNextStepFollowsTheLastBoughtOne()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 Assert.NotNull(context.Ai.GetAISubController<DecorSeriesOfferGardenAISubController>());
                 ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.October2026DecorSeries;
                 try
                 {
                     GardenGame game = context.Game;
                     game.SetPlayerStat(PlayerStat.OurHouseChapter, 1);
+                    game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 1);
                     game.guideManager.completedGuideIds.Add("OurHouseTutorial");
                     DecorSeriesOfferData data = game.storeManager.decorSeriesOfferData;
                     EngineLoop.RunFrame(0.25f);
@@ -355,20 +356,49 @@ namespace LogicProject.Tests
                     data.boughtStepIndex = last;
                     Assert.Equal(-1, DecorSeriesOfferGardenAISubControllerExt.GetNextStepIndex(game));
 
-                    // The series' screen (the popup guide opens it) buys the free first step from its card and shows its chests.
+                    // The popup guide opens the series' screen once the player closes the store's offer popup; it buys the
+                    // free first step from its card and shows its chests.
                     data.boughtStepIndex = -1;
-                    game.OpenDecorSeriesView(context.View);
-                    DecorSeriesView view = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<DecorSeriesView>();
+                    OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
+                    for (int frame = 0; frame < 300 && overlays.GetOpenedOverlay<DecorSeriesView>() == null; frame++)
+                    {
+                        EngineLoop.RunFrame(1f / 30f);
+                        overlays.GetOpenedOverlay<StoreOfferPopupView>()?.RequestClose();
+                    }
+                    DecorSeriesView view = overlays.GetOpenedOverlay<DecorSeriesView>();
                     Assert.Equal(DecorSeriesBalance.StepCount, view.slots.Length);
                     view.slots[0].costButton.onClick();
                     Assert.Equal(0, data.boughtStepIndex);
-                    Assert.NotNull(MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChestOpeningView>());
+                    for (int frame = 0; frame < 60; frame++)
+                        EngineLoop.RunFrame(1f / 30f);
+                    overlays.GetOpenedOverlay<UIChestOpeningView>().closeButton.onClick.Invoke();
+                    EngineLoop.RunFrame(1f / 30f);
+
+                    // The paid second step, which the store approves, is granted as that step (its decor owned, not paid out as compensation).
+                    string productId = DecorSeriesOfferGardenAISubControllerExt.GetStepCost(1).GetIAPProductId();
+                    UnityEngine.Purchasing.StoreController.testApprovePurchase = id => id == productId;
+                    try
+                    {
+                        view.slots[1].costButton.onClick();
+                        overlays.GetOpenedOverlay<StoreBuyConfirmDialog>().buyButton.onClick();
+                        for (int frame = 0; frame < 30 && data.boughtStepIndex < 1; frame++)
+                            EngineLoop.RunFrame(1f / 30f);
+                    }
+                    finally
+                    {
+                        UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
+                    }
+                    Assert.Equal(1, data.boughtStepIndex);
+                    string decor = DecorSeriesOfferGardenAISubControllerExt.GetStepRewards(game, 1)[0].dropType;
+                    Assert.Equal(1, game.houseManager.GetHouseDecorOwnedCount(decor));
                 }
                 finally
                 {
                     ClientConfig.config.abTestOverride = 0;
                 }
             });
+            Assert.DoesNotContain("compensation", output);
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]
