@@ -534,44 +534,41 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_14_APrestigeFromChapterTwoSubChapterOneCountsThreePlusFourPlusOne()
+        public void AG_14_EachPrestigeMovesToTheNextShippedChapterAndCountsTheSubChaptersBehind()
         {
             string output = StartTests.Run(() =>
             {
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
-                int[] numSubChaps = { 3, 4, 3 };
-                for (int i = 0; i < numSubChaps.Length; i++)
-                {
-                    if (ChapterTemplate.GetChapterByIndex(i) == null)
-                        ChapterTemplate.Register(new ChapterTemplate { templateId = "PlayChapter00" + i, chapterIndex = i });
-                    ChapterTemplate.GetChapterByIndex(i).subChapterGardenTemplateIds = Enumerable.Repeat(game.gardenTemplateId, numSubChaps[i]).ToArray();
-                }
-                EngineLoop.RunFrame(0.25f);
-                game.questManager.questsCompleted = game.cachedQuests.Length;
-                game.SetPlayerStat(PlayerStat.ChapterNum, 2);
-                game.SetPlayerStat(PlayerStat.SubchapterNum, 1);
-                AdjustSdk.Adjust.TrackedEvents.Clear();
-
-                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<GardenPrestigeHudButton>().button.onClick.Invoke();
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
-                GardenPrestigeCell cell = (GardenPrestigeCell)overlays.GetOpenedOverlay<GardenPrestigeView>().scroller.GetActiveCellByDataIndex(2);
-                cell.prestigePanel.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+                // Chapter 0 and each shipped chapter after it hold one sub-chapter, so each prestige moves on.
+                for (int chapter = 0; chapter < 2; chapter++)
+                {
+                    EngineLoop.RunFrame(0.25f);
+                    game.questManager.questsCompleted = game.cachedQuests.Length;
+                    AdjustSdk.Adjust.TrackedEvents.Clear();
 
-                AdjustSdk.AdjustEvent snapshot = Assert.Single(AdjustSdk.Adjust.TrackedEvents, e => e.CallbackParameters.GetValueOrDefault("event_name") == "PrestigeSnapshot");
-                Assert.Equal(("8", "2", "1"), (snapshot.CallbackParameters["prestigeCount"], snapshot.CallbackParameters["oldChapter"], snapshot.CallbackParameters["oldSubChapter"]));
-                Assert.Equal((2, 2), (game.playerStatsManager.GetPlayerStat<int>(PlayerStat.ChapterNum), game.playerStatsManager.GetPlayerStat<int>(PlayerStat.SubchapterNum)));
-                LootChest[] rewards = game.GetPrestigeRewardCache();
-                IdleNum owned = game.GetResourceCount(rewards[0].specType);
-                for (int frame = 0; frame < 30 && overlays.GetOpenedOverlay<GardenPrestigeCeremonyView>() == null; frame++)
-                    EngineLoop.RunFrame(0.1f);
-                GardenPrestigeCeremonyView ceremony = overlays.GetOpenedOverlay<GardenPrestigeCeremonyView>();
-                Assert.Equal(rewards.Length, ceremony.RewardViews.Count);
-                ceremony.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                for (int frame = 0; frame < 30 && game.GetPrestigeRewardCache() != null; frame++)
-                    EngineLoop.RunFrame(0.1f);
-                Assert.Null(game.GetPrestigeRewardCache());
-                Assert.Equal((double)owned + (double)rewards[0].dropCount, (double)game.GetResourceCount(rewards[0].specType));
+                    context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<GardenPrestigeHudButton>().button.onClick.Invoke();
+                    GardenPrestigeView view = overlays.GetOpenedOverlay<GardenPrestigeView>();
+                    Assert.Equal(2, view.scroller.GetCellCount(view.scroller.enhancedGrid));
+                    GardenPrestigeCell cell = (GardenPrestigeCell)view.scroller.GetActiveCellByDataIndex(1);
+                    cell.prestigePanel.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+
+                    AdjustSdk.AdjustEvent snapshot = Assert.Single(AdjustSdk.Adjust.TrackedEvents, e => e.CallbackParameters.GetValueOrDefault("event_name") == "PrestigeSnapshot");
+                    Assert.Equal((chapter.ToString(), chapter.ToString(), "0"), (snapshot.CallbackParameters["prestigeCount"], snapshot.CallbackParameters["oldChapter"], snapshot.CallbackParameters["oldSubChapter"]));
+                    Assert.Equal((chapter + 1, 0), (game.playerStatsManager.GetPlayerStat<int>(PlayerStat.ChapterNum), game.playerStatsManager.GetPlayerStat<int>(PlayerStat.SubchapterNum)));
+                    LootChest[] rewards = game.GetPrestigeRewardCache();
+                    IdleNum owned = game.GetResourceCount(rewards[0].specType);
+                    for (int frame = 0; frame < 30 && overlays.GetOpenedOverlay<GardenPrestigeCeremonyView>() == null; frame++)
+                        EngineLoop.RunFrame(0.1f);
+                    GardenPrestigeCeremonyView ceremony = overlays.GetOpenedOverlay<GardenPrestigeCeremonyView>();
+                    Assert.Equal(rewards.Length, ceremony.RewardViews.Count);
+                    ceremony.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    for (int frame = 0; frame < 30 && game.GetPrestigeRewardCache() != null; frame++)
+                        EngineLoop.RunFrame(0.1f);
+                    Assert.Null(game.GetPrestigeRewardCache());
+                    Assert.Equal((double)owned + (double)rewards[0].dropCount, (double)game.GetResourceCount(rewards[0].specType));
+                }
             });
             Assert.DoesNotContain("Exception", output);
         }

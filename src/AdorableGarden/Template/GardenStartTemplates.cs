@@ -1,7 +1,7 @@
 namespace Miraren.AdorableGarden.Template
 {
     /// <summary>
-    /// The garden the start plays: a lounge with two crop floors above it, each floor with its coin
+    /// The garden the start plays, in chapter 0 and in the chapters a prestige moves on to: a lounge with two crop floors above it, each floor with its coin
     /// box (the carrot floor with one harvest-speed perk), the common, rare and epic gardeners a floor is offered, the legendary
     /// gardener an elite battle pass brings (its view waits for the invite tap), Mama Bear and three little bears, the investor, the two
     /// boost guests, the decor-shop keeper, the dropped gold coin, the avatars, the small and big outfit loot boxes
@@ -11,6 +11,11 @@ namespace Miraren.AdorableGarden.Template
     public static class GardenStartTemplates
     {
         public const string GARDEN_TEMPLATE_ID = "GardenCoffeeShop01Template";
+
+        /// <summary>
+        /// The chapters a player moves through: each after chapter 0 plays the same garden in one sub-chapter.
+        /// </summary>
+        public const int CHAPTER_COUNT = 4;
 
         public static void Register()
         {
@@ -28,6 +33,10 @@ namespace Miraren.AdorableGarden.Template
                 },
             });
             ChapterTemplate.Register(new ChapterTemplate { templateId = "Chapter00Template", chapterIndex = 0, name = "Coffee Shop", subChapterGardenTemplateIds = new[] { GARDEN_TEMPLATE_ID } });
+            for (int chapterIndex = 1; chapterIndex < CHAPTER_COUNT; chapterIndex++)
+            {
+                ChapterTemplate.Register(new ChapterTemplate { templateId = "Chapter0" + chapterIndex + "Template", chapterIndex = chapterIndex, subChapterGardenTemplateIds = new[] { GARDEN_TEMPLATE_ID } });
+            }
             CropTemplate.Register(new CropTemplate { templateId = "Carrot001CropTemplate", name = "Carrot", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/prefabs", "Crop_Carrot001") });
             CropTemplate.Register(new CropTemplate { templateId = "Tomato001CropTemplate", name = "Tomato", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/prefabs", "Crop_Tomato001") });
             SkyAssetPrefab.componentsByAsset["UIFloorUnlockWidget_Manual"] = new[] { typeof(View.UIFloorUnlockWidget) };
