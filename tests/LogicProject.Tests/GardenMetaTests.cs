@@ -409,13 +409,14 @@ namespace LogicProject.Tests
         {
             string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 BattlePassGardenAISubController battlePass = context.Ai.GetAISubController<BattlePassGardenAISubController>();
                 long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
                 BattlePassDef season = RegisterSeason("bp_ag28", now - Day, now + Day);
                 try
                 {
                     context.Game.SetPlayerStat(PlayerStat.PlayerLevel, 3);
+                    context.Game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
                     battlePass.OnUpdateFourFPS(context, 0.25f);
                     BattlePassManager manager = context.Game.battlePassManager;
                     Assert.Equal("bp_ag28", manager.battlePassId);
@@ -442,7 +443,29 @@ namespace LogicProject.Tests
                     BattlePassPurchaseDialog purchase = overlays.GetOpenedOverlay<BattlePassPurchaseDialog>();
                     purchase.purchaseButton.onClick();
                     Assert.True(purchase.IsOpen);
-                    purchase.RequestClose();
+
+                    // The elite pass the store approves: premium 2, its bonus granted, the dialog closed.
+                    season.elitePassBonus = new[] { LootChest.ChestGems(30), new LootChest(SpecType.UnlockBPGardens, 1) { dropType = "Gardener006StaffUnitTemplate" } };
+                    double gems = (double)context.Game.GetResourceCount(SpecType.Gem);
+                    UnityEngine.Purchasing.StoreController.testApprovePurchase = id => id == "battlePassHigh";
+                    try
+                    {
+                        purchase.elitePurchaseButton.onClick();
+                        for (int frame = 0; frame < 5; frame++)
+                        {
+                            EngineLoop.RunFrame(0.25f);
+                        }
+                    }
+                    finally
+                    {
+                        UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
+                    }
+                    Assert.Equal(2, manager.premiumLvl);
+                    Assert.False(purchase.IsOpen);
+                    Assert.Equal(gems + 30, (double)context.Game.GetResourceCount(SpecType.Gem));
+                    Assert.Equal("Gardener006StaffUnitTemplate", BattlePassGardenAISubControllerExt.GetAvailableLegendaryGardeners(context.Game));
+                    Assert.Empty(context.Game.storeManager.confirmedProductIds);
+                    manager.premiumLvl = 0;
                     int pointsBefore = manager.points;
                     season.tierUnlockCost = LootChest.ChestGems(50);
                     context.Game.ModifyResourceCount(SpecType.Gem, IdleNum.zero - context.Game.GetResourceCount(SpecType.Gem), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);

@@ -344,7 +344,6 @@ namespace Miraren.AdorableGarden.Loot
         UNLOCK_HOUSE_BY_CARD,
         UPGRADE_MEGA_DECOR_SLOT,
         UPGRADE_STANDARD_DECOR_SLOT,
-        UnlockBPGardens,
         WatchAdBoostPowerFlatLvPerkValue,
         WatchAdBoostTimeFlatLvPerkValue,
         Free,
@@ -375,6 +374,8 @@ namespace Miraren.AdorableGarden.Loot
         PERK_LAST = Perk_End,
         OUTFIT_SHARD = SkinShard,
         MERGE_ITEM = MergeItem,
+        // The elite pass's legendary gardener: a battle-pass unit, owned while the pass is premium.
+        UnlockBPGardens = BATTLEPASS_UNIT,
         NONE = None,
         HEART = Heart,
         DECOR = YardDecor,

@@ -566,7 +566,7 @@ namespace Miraren.AdorableGarden.Model {
                 game.mergeEventManager.QueueAddItem(chest.dropType);
             } else if (SpecType.PET_FOOD == chest.specType) {
                 game.petEventManager.ModPetFood(Miraren.Util.IdleNumUtil.RoundToInt(chest.dropCount));
-            } else if (SpecType.BATTLEPASS_PACK == chest.specType) {
+            } else if (SpecType.BATTLEPASS_PACK == chest.specType || SpecType.BATTLEPASS_UNIT == chest.specType) {
 				// do nothing!!!
 			} else {
                 // Unknown spec types throw rather than being silently dropped.

@@ -2,7 +2,7 @@ namespace Miraren.AdorableGarden.Template
 {
     /// <summary>
     /// The garden the start plays: a lounge with two crop floors above it, each floor with its coin
-    /// box (the carrot floor with one harvest-speed perk), the common, rare and epic gardeners a floor is offered, Mama Bear and three little bears, the investor, the two
+    /// box (the carrot floor with one harvest-speed perk), the common, rare and epic gardeners a floor is offered, the legendary one an elite battle pass brings, Mama Bear and three little bears, the investor, the two
     /// boost guests, the decor-shop keeper, the dropped gold coin, the avatars, the small and big outfit loot boxes
     /// (one and three rolls of a common outfit: the ribbon hat, which a first opening gives) and the
     /// studio app that cross-promo ads promote.
@@ -38,6 +38,7 @@ namespace Miraren.AdorableGarden.Template
             UnitTemplate.Register(new RareStaffUnitTemplate { templateId = "Gardener003StaffUnitTemplate", category = StaffCategory.Worker });
             UnitTemplate.Register(new RareStaffUnitTemplate { templateId = "Gardener004StaffUnitTemplate", category = StaffCategory.Worker });
             UnitTemplate.Register(new EpicStaffUnitTemplate { templateId = "Gardener005StaffUnitTemplate", category = StaffCategory.Worker });
+            UnitTemplate.Register(new LegendaryStaffUnitTemplate { templateId = "Gardener006StaffUnitTemplate", category = StaffCategory.Worker, viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/units/prefabs", "Gardener006UnitView") { components = new[] { typeof(View.UnitViewCtrlBattlePassWait) } } });
             UnitTemplate.Register(new GuestUnitTemplate { templateId = "MamaBear001GuestUnitTemplate" });
             UnitTemplate.Register(new BearGuestUnitTemplate { templateId = "LittleBear001GuestUnitTemplate" });
             UnitTemplate.Register(new InvestorUnitTemplate { templateId = "Investor001UnitTemplate" });
