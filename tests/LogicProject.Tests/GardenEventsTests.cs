@@ -97,7 +97,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_60_CookieMapGridTranslatesOnOddOffsetHexesAndTheAcceptedFestivalGuestOpensItsGameForADig()
+        public void AG_60_CookieMapGridTranslatesOnOddOffsetHexesAndTheSummonedFestivalGuestsGameDigsContinuesAndPays()
         {
             Assert.Equal(new Vector2Int(1, 2), CookieCrackerUtil.TranslateGrid(0, 1, 0, 1));
             long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
@@ -105,27 +105,88 @@ namespace LogicProject.Tests
             {
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 context.Game.SetPlayerStat(PlayerStat.Milestone, 4);
+                context.Game.SetPlayerStat(PlayerStat.CurrentSubChapStage, 2);
+                if (!context.Game.IsHaveFloorUnlocked())
+                    context.Game.UnlockFloorOnly("Carrot001CropTemplate");
                 FestivalDef.Register(new FestivalDef { templateId = "FestPrideGuest", eventType = FestivalType.Pride, startAt = now, endAt = now + 3600 });
                 for (int frame = 0; frame < 10; frame++)
                 {
                     EngineLoop.RunFrame(0.1f);
                 }
-                Unit unit = context.Game.floorManager.floors.Values.First().unitsManager.Create("FestGuest");
-                unit.SetUnitState(new UnitStateFestWaitForClick(90f) { isClicked = true });
-                AIActionFestMiniGame action = new AIActionFestMiniGame(unit.instanceId);
-                action.OnUpdate(context, 0.1f, unit);
-                MetaManager.instance.view.GetSubView<OverlaySubView>().GetComponentInChildren<global::Miraren.UI.UIOverlayDialog>().dialog.OnAcceptButtonClick();
-                action.OnUpdate(context, 0.1f, unit);
-                CookieCrackerGameView game = MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<CookieCrackerGameView>();
-                CookieCrackerMap map = ((UnitStateFestCookieCracker)unit.unitState).map;
-                int digs = map.numDigsLeft;
+                context.Game.festivalManager.specialGuest.countSinceLastSummon = 11;
+                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+
+                // The investor's turn brings the festival guest; a tap on it and the accept open its game.
+                Unit guest = null;
+                for (int frame = 0; frame < 900 && !(guest?.unitState is UnitStateFestWaitForClick); frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                    guest = context.Game.GetUnit(context.Game.GetUnitIdByTemplateId("FestPrideUnitTemplate"));
+                }
+                context.View.GetSubView<UnitsSubView>().GetUnitView(guest.instanceId).UnitSprite.OnPointerClick(null);
+                EngineLoop.RunFrame(0.1f);
+                overlays.GetComponentInChildren<global::Miraren.UI.UIOverlayDialog>().dialog.OnAcceptButtonClick();
+                CookieCrackerGameView game = null;
+                for (int frame = 0; frame < 30 && game == null; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                    game = overlays.GetOpenedOverlay<CookieCrackerGameView>();
+                }
                 for (int frame = 0; frame < 30; frame++)
                 {
                     EngineLoop.RunFrame(0.1f);
                 }
-                game.mapView.gridParent.GetComponentInChildren<CookieCrackerGridView>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                EngineLoop.RunFrame(0.1f);
-                Assert.Equal(digs - 1, map.numDigsLeft);
+                CookieCrackerMap map = ((UnitStateFestCookieCracker)guest.unitState).map;
+                Assert.Equal(10, map.numDigsLeft);
+
+                // Each dig is a tap on a cell; when the digs run out the continue dialog offers more for an ad or gems.
+                CookieCrackerMissedTreasuresDialog Dig()
+                {
+                    foreach (CookieCrackerGridView cell in game.mapView.gridParent.GetComponentsInChildren<CookieCrackerGridView>())
+                    {
+                        if (map.numDigsLeft <= 0 || map.hiddenTreasures.Count == 0)
+                        {
+                            break;
+                        }
+                        cell.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                        for (int frame = 0; frame < 20; frame++)
+                        {
+                            EngineLoop.RunFrame(0.1f);
+                        }
+                    }
+                    return overlays.GetOpenedOverlay<CookieCrackerMissedTreasuresDialog>();
+                }
+                CookieCrackerMissedTreasuresDialog continueDialog = Dig();
+                Assert.Equal(new[] { true, true, false }, new[] { continueDialog.adsButton.gameObject.activeSelf, continueDialog.gemsButton.gameObject.activeSelf, continueDialog.cancelButton.gameObject.activeSelf });
+                for (int play = 0; continueDialog != null; play++)
+                {
+                    continueDialog.adsButton.button.onClick.Invoke();
+                    EngineLoop.RunFrame(0.1f);
+                    Assert.False(continueDialog.IsOpen);
+                    Assert.Equal(5, map.numDigsLeft);
+                    continueDialog = Dig();
+                }
+
+                // Every treasure found, the collect pays them and the guest leaves.
+                Assert.Empty(map.hiddenTreasures);
+                IdleNum currency = context.Game.GetResourceCount(SpecType.FestPride);
+                CostConfirmDialog claim = overlays.GetOpenedOverlay<CostConfirmDialog>();
+                claim.costButton.onClick();
+                for (int frame = 0; frame < 300 && context.Game.GetUnit(guest.instanceId) != null; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                    UIChestOpeningView chestOpening = overlays.GetOpenedOverlay<UIChestOpeningView>();
+                    if (chestOpening != null && chestOpening.IsPlaying)
+                    {
+                        chestOpening.OnScreenButtonClick();
+                    }
+                    else
+                    {
+                        chestOpening?.RequestClose();
+                    }
+                }
+                Assert.Equal(map.foundTreasures.Sum(treasure => treasure.value), (double)(context.Game.GetResourceCount(SpecType.FestPride) - currency));
+                Assert.Null(context.Game.GetUnit(guest.instanceId));
             });
             FestivalDef.GetById("FestPrideGuest").endAt = now - 1;
             Assert.DoesNotContain("Exception", output);

@@ -72,8 +72,6 @@ namespace Miraren.AdorableGarden.Loot
         Merge_Currency_Start,
         SpecType_Merge4,
         Merge_Currency_End,
-        WORKSHOP_CURRENCY_FIRST,
-        WORKSHOP_CURRENCY_LAST,
 
         Perk_Start,
         Perk_Gear_Start,
@@ -370,6 +368,9 @@ namespace Miraren.AdorableGarden.Loot
         MERGE_ENERGY = Merge_Gas,
         MERGE_CURRENCY_FIRST = Merge_Currency_Start,
         MERGE_CURRENCY_LAST = Merge_Currency_End,
+        // The festival currencies, which a festival's games pay.
+        WORKSHOP_CURRENCY_FIRST = Festival_Resource_Start,
+        WORKSHOP_CURRENCY_LAST = Festival_Resource_End,
         PERK_FIRST = Perk_Start,
         PERK_LAST = Perk_End,
         OUTFIT_SHARD = SkinShard,

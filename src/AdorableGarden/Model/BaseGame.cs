@@ -64,6 +64,10 @@ namespace Miraren.AdorableGarden.Model
             {
                 return mergeEventManager.resourceManager;
             }
+            if (specType.IsFestivalResource())
+            {
+                return festivalManager.resourceManager;
+            }
             return null;
         }
 

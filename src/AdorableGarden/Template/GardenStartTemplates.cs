@@ -3,7 +3,7 @@ namespace Miraren.AdorableGarden.Template
     /// <summary>
     /// The garden the start plays: a lounge with two crop floors above it, each floor with its coin
     /// box (the carrot floor with one harvest-speed perk), the common, rare and epic gardeners a floor is offered, the legendary one an elite battle pass brings, Mama Bear and three little bears, the investor, the two
-    /// boost guests, the decor-shop keeper, the dropped gold coin, the avatars, the small and big outfit loot boxes
+    /// boost guests, the pride festival's guest (its cookie cracker), the decor-shop keeper, the dropped gold coin, the avatars, the small and big outfit loot boxes
     /// (one and three rolls of a common outfit: the ribbon hat, which a first opening gives) and the
     /// studio app that cross-promo ads promote.
     /// </summary>
@@ -32,6 +32,7 @@ namespace Miraren.AdorableGarden.Template
             SkyAssetPrefab.componentsByAsset["UIFloorUnlockWidget_Manual"] = new[] { typeof(View.UIFloorUnlockWidget) };
             SkyAssetPrefab.componentsByAsset["UIFloorLevelUpWidget"] = new[] { typeof(View.UIFloorLevelUpWidget) };
             SkyAssetPrefab.componentsByAsset["HowToPlayConfirmDialog_Pride"] = new[] { typeof(View.UIUnitInfo) };
+            SkyAssetPrefab.componentsByAsset["CookieCrackerRewardClaimDialog"] = new[] { typeof(View.UIUnitInfo), typeof(View.UIChestInfo) };
             SkyAssetPrefab.componentsByAsset["HowToPlayTowerDialog"] = new[] { typeof(View.UIUnitInfo) };
             UnitTemplate.Register(new CommonStaffUnitTemplate { templateId = "Gardener001StaffUnitTemplate", category = StaffCategory.Worker });
             UnitTemplate.Register(new CommonStaffUnitTemplate { templateId = "Gardener002StaffUnitTemplate", category = StaffCategory.Worker });
@@ -44,6 +45,7 @@ namespace Miraren.AdorableGarden.Template
             UnitTemplate.Register(new InvestorUnitTemplate { templateId = "Investor001UnitTemplate" });
             UnitTemplate.Register(new BoostUnitTemplate { templateId = "MvSpdBoostUnitTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/units/prefabs", "MvSpdBoostUnitView") { components = new[] { typeof(View.UnitViewCtrlBoostMvSpd) } } });
             UnitTemplate.Register(new BoostUnitTemplate { templateId = "HarvestSpdBoostUnitTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/units/prefabs", "HarvestSpdBoostUnitView") { components = new[] { typeof(View.UnitViewCtrlBoostHarvestSpd) } } });
+            UnitTemplate.Register(new FestUnitTemplate { templateId = "FestPrideUnitTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "festival/pride/prefabs", "FestPrideUnitView") { components = new[] { typeof(View.UnitViewCtrlFestivalWait) } } });
             UnitTemplate.Register(new DailyDecorShopGuestUnitTemplate { templateId = "DailyDecorShopGuestUnitTemplate" });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarYouUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarPartnerUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });

@@ -6,7 +6,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// One slot of the collected-treasure row: the candy, its value and the festival currency.
     /// </summary>
-    public class CookieCrackerCollectedTreasureView : MonoBehaviour
+    public partial class CookieCrackerCollectedTreasureView : MonoBehaviour
     {
         public SkyAssetSpriteRenderer candyRndr;
         public TMP_Text valueText;

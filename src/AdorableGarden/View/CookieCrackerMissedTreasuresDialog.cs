@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// Shown when the digs run out: lists the found treasures and offers more digs for an ad or gems.
     /// </summary>
-    public class CookieCrackerMissedTreasuresDialog : UIOverlay
+    public partial class CookieCrackerMissedTreasuresDialog : UIOverlay
     {
         public CookieCrackerCollectedTreasureListView treasureListView;
         public Button cancelButton;

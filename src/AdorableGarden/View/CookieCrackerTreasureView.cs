@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// A treasure hidden under the cookies; on reveal it glows and flies to its collected slot.
     /// </summary>
-    public class CookieCrackerTreasureView : MonoBehaviour
+    public partial class CookieCrackerTreasureView : MonoBehaviour
     {
         public Transform treasureTrans;
         public SkyAssetSpriteRenderer candyRndr;
