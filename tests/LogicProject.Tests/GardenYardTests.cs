@@ -210,42 +210,52 @@ namespace LogicProject.Tests
             HouseChallengeEventDef challengeEvent = new HouseChallengeEventDef { templateId = "GYChallengeEvent", startAt = now - 3600, endAt = now + 3600 };
             string output = StartTests.Run(() =>
             {
-                HouseLogicContext house = StartGarden().houseContext;
-                HouseTemplate.Register(new ChallengeHTemplate { templateId = "GYChallengeHouse", approxGardenLvl = -1, possibleTags = new[] { HouseDecorTags.Train } });
-                HouseTemplate gachaHouse = new HouseTemplate { templateId = "GYGachaHouse", approxGardenLvl = -1, releaseDate = 1, decorCount = new StringIntPair[6] };
-                for (int i = 0; i < gachaHouse.decorCount.Length; i++)
-                {
-                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "GYTrain" + i, decorTag = HouseDecorTags.Train, decorType = HouseDecorType.Topper });
-                    gachaHouse.decorCount[i] = StringIntPair.Create("GYTrain" + i, 1);
-                }
-                HouseTemplate.Register(gachaHouse);
-                LootboxTemplate.Register(new DecorLootboxTemplate { templateId = "GYTrainLootbox", tag = HouseDecorTags.Train });
-                challengeEvent.houseChallengeDefs = new[] { new HouseChallengeDef { houseTemplateId = "GYChallengeHouse", tagIndex = 0, submitStart = now - 3600, submitEnd = now + 3600 } };
+                GardenGameManager manager = StartTests.StartGardenAfterGuides();
+                HouseLogicContext house = manager.houseContext;
+                challengeEvent.houseChallengeDefs = new[] { new HouseChallengeDef { houseTemplateId = "Challenge01HouseTemplate", tagIndex = 0, submitStart = now - 3600, submitEnd = now + 3600 } };
                 HouseChallengeEventDef.Register(challengeEvent);
+                // The player's entry in the event, as the game's server answers it.
+                ChallengeHouseManager[] entries = { new ChallengeHouseManager { challengeId = challengeEvent.id, isReady = true } };
+                house.Game.auxChallengeHouseManagers = entries;
+                MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerAuxSubManager>().GetDbPlayerAux().playerAuxData.challengeHouseManagers = entries;
+                OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
 
-                house.View.ViewEventChallengeGachaRoll(EventDataPool.instance.GetViewEventChallengeGachaRollData());
-                UIChallengeGachaOpeningView drawView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChallengeGachaOpeningView>();
+                // The house's Event tab shows the draw widget; its open button rolls four train decor.
+                manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
+                house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons[2].button.onClick.Invoke();
+                EngineLoop.RunFrame(0.5f);
+                UIChallengeEventView eventView = (house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView).EventView;
+                eventView.GachaWidget.openButton.onClick.Invoke();
+                UIChallengeGachaOpeningView drawView = overlays.GetOpenedOverlay<UIChallengeGachaOpeningView>();
                 Assert.Equal(4, house.Game.GetChallengeGachaRolledResult().Length);
+                Assert.All(house.Game.GetChallengeGachaRolledResult(), item => Assert.StartsWith("Train01Decor", item.dropType));
+
+                // Three rerolls for an ad, each showing new items, then the reroll button is disabled.
                 for (int reroll = 0; reroll < 3; reroll++)
                 {
-                    drawView.OnRerollButtonClick();
+                    LootChest[] before = house.Game.GetChallengeGachaRolledResult();
+                    drawView.rerollButton.button.onClick.Invoke();
                     for (int frame = 0; frame < 10; frame++)
                     {
                         EngineLoop.RunFrame(0.5f);
                     }
+                    Assert.NotSame(before, house.Game.GetChallengeGachaRolledResult());
                 }
                 Assert.Equal(3, house.Game.storeManager.challengeHStoreData.reRollTimes);
-                Assert.Throws<UnityException>(() => drawView.OnRerollButtonClick());
+                Assert.Equal(global::Miraren.UI.ButtonState.Disabled, drawView.rerollButton.button.buttonState);
 
-                // With no gems the buy is refused (the player is told), then with enough it goes through.
+                // With no gems the buy is refused (the player is told), then with enough it goes through: the
+                // decor are granted, the draw closes and the widget leaves the Event tab.
                 house.Game.ModifyResourceCount(SpecType.Gem, IdleNum.zero - house.Game.GetResourceCount(SpecType.Gem));
-                drawView.OnBuyButtonClick();
+                drawView.buyButton.button.onClick.Invoke();
                 Assert.Equal(0, house.Game.GetChallengeGachaPurchaseCount());
                 house.Game.ModifyResourceCount(SpecType.Gem, new IdleNum(230));
-                drawView.OnBuyButtonClick();
+                drawView.buyButton.button.onClick.Invoke();
+                EngineLoop.RunFrame(0.5f);
                 Assert.Equal(1, house.Game.GetChallengeGachaPurchaseCount());
-                Assert.Equal(4, Enumerable.Range(0, 6).Sum(i => house.Game.houseManager.GetHouseDecorOwnedCount("GYTrain" + i)));
-                Assert.Throws<UnityException>(() => house.View.ViewEventChallengeGachaRoll(EventDataPool.instance.GetViewEventChallengeGachaRollData()));
+                Assert.Equal(4, Enumerable.Range(0, 6).Sum(i => house.Game.houseManager.GetHouseDecorOwnedCount("Train01Decor" + i)));
+                Assert.False(drawView.IsOpen);
+                Assert.Null(eventView.GachaWidget);
             });
             challengeEvent.endAt = now - 1;
             Assert.DoesNotContain("Exception", output);

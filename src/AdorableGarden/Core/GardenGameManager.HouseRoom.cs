@@ -13,7 +13,8 @@ namespace Miraren.AdorableGarden.Core
         /// switch (request, our house and the challenge event) and the button back to the garden;
         /// the resource counters that decor editing fades. A decor placed in a house, or its
         /// layering changed, reaches the house view showing it; new request options reach the
-        /// request screen and the switch; a change of the category shown
+        /// request screen and the switch, a change of the draw's items the challenge screen's draw
+        /// widget; a change of the category shown
         /// reaches the sub view, which shows that category's house, the camera control and the
         /// switch.
         /// </summary>
@@ -50,6 +51,7 @@ namespace Miraren.AdorableGarden.Core
             houseView.Game.ModelEventHouseDecorSortingChanged += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseDecorSortingChanged(eventData);
             houseView.Game.ModelEventHouseOptionsChanged += eventData => (houseSubView.GetUIHouseView(HouseCategory.Request) as UIHouseRequestView)?.OnModelEventHouseOptionsChanged(eventData);
             houseView.Game.ModelEventHouseOptionsChanged += switchButton.OnModelEventHouseOptionsChanged;
+            houseView.Game.ModelEventChallengeGachaItemsUpdated += eventData => (houseSubView.GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView)?.EventView?.OnModelEventChallengeGachaItemsUpdated(eventData);
             houseView.ViewEventHouseDisplayCategoryChanged += houseSubView.OnViewEventHouseDisplayCategoryChanged;
             houseView.ViewEventHouseDisplayCategoryChanged += cameraCtrl.OnViewEventHouseDisplayCategoryChanged;
             houseView.ViewEventHouseDisplayCategoryChanged += switchButton.OnViewEventHouseDisplayCategoryChanged;

@@ -1,6 +1,7 @@
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.Numeric;
+using Miraren.Util;
 
 namespace Miraren.AdorableGarden.Template
 {
@@ -10,8 +11,10 @@ namespace Miraren.AdorableGarden.Template
     /// the decor catalog house (a featured and a festival set of ten decor and three premium sets
     /// of two: the daily decor shop's twenty offers and the decor series' set), the two
     /// apartments every first house request offers (each with the guest who asks for it), the
-    /// player's own house (one room, open from the start) and the daily decor shop's preview
-    /// house; each house shows its view prefab.
+    /// player's own house (one room, open from the start), the daily decor shop's preview
+    /// house, a challenge house of the train tag and a long-released house of six train decor
+    /// with the train decor lootbox (what a challenge's prize draw rolls); each house shows its
+    /// view prefab.
     /// </summary>
     public static class YardHouseStartTemplates
     {
@@ -59,6 +62,15 @@ namespace Miraren.AdorableGarden.Template
             OurHouseDef.Register(new OurHouseDef { templateId = "OurHouse01", roomDefs = new[] { new OurRoomDef { roomName = "Room01" } } });
             HouseTemplate.Register(new HouseTemplate { templateId = "Player01HouseTemplate", approxGardenLvl = -1 });
             HouseTemplate.Register(new HouseTemplate { templateId = "DecorShopHouseTemplate", approxGardenLvl = -1 });
+            HouseTemplate.Register(new ChallengeHTemplate { templateId = "Challenge01HouseTemplate", approxGardenLvl = -1, possibleTags = new[] { HouseDecorTags.Train }, tagUnitIds = new[] { "" } });
+            HouseTemplate trainHouse = new HouseTemplate { templateId = "Train01HouseTemplate", approxGardenLvl = -1, releaseDate = 1, decorCount = new StringIntPair[6] };
+            for (int i = 0; i < trainHouse.decorCount.Length; i++)
+            {
+                HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "Train01Decor" + i, decorTag = HouseDecorTags.Train, decorType = HouseDecorType.Topper });
+                trainHouse.decorCount[i] = StringIntPair.Create("Train01Decor" + i, 1);
+            }
+            HouseTemplate.Register(trainHouse);
+            LootboxTemplate.Register(new DecorLootboxTemplate { templateId = "TrainDecorLootboxTemplate", tag = HouseDecorTags.Train });
             MergeStartTemplates.Register();
             foreach (HouseTemplate houseTemplate in HouseTemplate.GetAll())
             {
