@@ -105,6 +105,7 @@ namespace LogicProject.Tests
             {
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 context.Game.SetPlayerStat(PlayerStat.Milestone, 4);
+                context.Game.rng = new RandomUtil.Generator(60);
                 context.Game.SetPlayerStat(PlayerStat.CurrentSubChapStage, 2);
                 if (!context.Game.IsHaveFloorUnlocked())
                     context.Game.UnlockFloorOnly("Carrot001CropTemplate");
@@ -142,13 +143,9 @@ namespace LogicProject.Tests
                 // Each dig is a tap on a cell; when the digs run out the continue dialog offers more for an ad or gems.
                 CookieCrackerMissedTreasuresDialog Dig()
                 {
-                    foreach (CookieCrackerGridView cell in game.mapView.gridParent.GetComponentsInChildren<CookieCrackerGridView>())
+                    for (int tap = 0; tap < 100 && map.numDigsLeft > 0 && map.hiddenTreasures.Count > 0; tap++)
                     {
-                        if (map.numDigsLeft <= 0 || map.hiddenTreasures.Count == 0)
-                        {
-                            break;
-                        }
-                        cell.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                        game.mapView.gridParent.GetComponentInChildren<CookieCrackerGridView>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                         for (int frame = 0; frame < 20; frame++)
                         {
                             EngineLoop.RunFrame(0.1f);
@@ -167,11 +164,12 @@ namespace LogicProject.Tests
                     continueDialog = Dig();
                 }
 
-                // Every treasure found, the collect pays them and the guest leaves.
+                // Every treasure found, the first play's claim pays them x1.5 for an ad, and the guest leaves.
                 Assert.Empty(map.hiddenTreasures);
                 IdleNum currency = context.Game.GetResourceCount(SpecType.FestPride);
                 CostConfirmDialog claim = overlays.GetOpenedOverlay<CostConfirmDialog>();
-                claim.costButton.onClick();
+                Assert.Equal(1.5f, map.finalTokenMul);
+                claim.altCostButton.button.onClick.Invoke();
                 for (int frame = 0; frame < 300 && context.Game.GetUnit(guest.instanceId) != null; frame++)
                 {
                     EngineLoop.RunFrame(0.1f);
@@ -185,7 +183,7 @@ namespace LogicProject.Tests
                         chestOpening?.RequestClose();
                     }
                 }
-                Assert.Equal(map.foundTreasures.Sum(treasure => treasure.value), (double)(context.Game.GetResourceCount(SpecType.FestPride) - currency));
+                Assert.Equal(System.Math.Round(map.foundTreasures.Sum(treasure => treasure.value) * 1.5), (double)(context.Game.GetResourceCount(SpecType.FestPride) - currency));
                 Assert.Null(context.Game.GetUnit(guest.instanceId));
             });
             FestivalDef.GetById("FestPrideGuest").endAt = now - 1;
