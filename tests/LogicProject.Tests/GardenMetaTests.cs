@@ -447,10 +447,11 @@ namespace LogicProject.Tests
                     // The elite pass the store approves: premium 2, its bonus granted, the dialog closed.
                     season.elitePassBonus = new[] { LootChest.ChestGems(30), new LootChest(SpecType.UnlockBPGardens, 1) { dropType = "Gardener006StaffUnitTemplate" } };
                     double gems = (double)context.Game.GetResourceCount(SpecType.Gem);
+                    UnityEngine.Purchasing.StoreController.localizedPriceStrings["battlePassHigh"] = "$19.99";
                     UnityEngine.Purchasing.StoreController.testApprovePurchase = id => id == "battlePassHigh";
                     try
                     {
-                        purchase.elitePurchaseButton.onClick();
+                        purchase.elitePurchaseButton.button.onClick.Invoke();
                         for (int frame = 0; frame < 5; frame++)
                         {
                             EngineLoop.RunFrame(0.25f);
@@ -459,13 +460,13 @@ namespace LogicProject.Tests
                     finally
                     {
                         UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
+                        UnityEngine.Purchasing.StoreController.localizedPriceStrings.Remove("battlePassHigh");
                     }
                     Assert.Equal(2, manager.premiumLvl);
                     Assert.False(purchase.IsOpen);
                     Assert.Equal(gems + 30, (double)context.Game.GetResourceCount(SpecType.Gem));
                     Assert.Equal("Gardener006StaffUnitTemplate", BattlePassGardenAISubControllerExt.GetAvailableLegendaryGardeners(context.Game));
                     Assert.Empty(context.Game.storeManager.confirmedProductIds);
-                    manager.premiumLvl = 0;
                     int pointsBefore = manager.points;
                     season.tierUnlockCost = LootChest.ChestGems(50);
                     context.Game.ModifyResourceCount(SpecType.Gem, IdleNum.zero - context.Game.GetResourceCount(SpecType.Gem), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
