@@ -6,19 +6,20 @@ using UnityEngine;
 namespace Miraren.TravellersCafe
 {
     /// <summary>
-    /// Where an offer set is sold: a popup, the permanent or seasonal store shelves, an event's shop ...
+    /// Where an offer set is sold: the store's tabs in their order (the seasonal sets, the IAP shelves, the permanent
+    /// sets) or a popup. The callers name each tab several ways: the names are aliases of one member.
     /// </summary>
     public enum SkySpecialOfferType
     {
         Event,
         IAP,
-        Info,
         Permanent,
-        PERMANENT,
-        Permanent_Set,
         PopUpOffer,
-        SEASON,
-        Seasonal_Set,
+        SEASON = Event,
+        Seasonal_Set = Event,
+        Info = IAP,
+        PERMANENT = Permanent,
+        Permanent_Set = Permanent,
     }
 
     /// <summary>

@@ -414,54 +414,44 @@ namespace LogicProject.Tests
         public void TC_61_ATipsPriceTimesTwoAtMaxProfit500Is1000AcornsAndAnUnknownOfferPlaysNoAd()
         {
             CoreGameScene scene = StartCafeAfterTutorials();
-            CoreGameSettings settings = CoreGameSettings.GetSettings();
-            SkySpecialOfferSetBase acornShelf = settings.offersAcorn;
-            settings.offersAcorn = new SkySpecialOfferSet("offersAcorn", "offersAcorn", default, default, new SkySpecialOfferRow(
-                new SkySpecialOffer { id = "TestTipsAcorns", cost = LootData.Chest.ChestGems(10), buy = new[] { new LootData.Chest(SpecType.SOFT_CURRENCY_BY_TIPS, 2) } }));
-            try
-            {
-                AddPerk(scene, SpecType.MAX_TRUCK_PROFIT, 500);
-                SkySpecialOfferSetBase shelf = CoreGameExtension.GetStoreOffersByType(scene.game, SkySpecialOfferType.IAP).Find(set => set.id == "offersAcorn");
-                LootData.Chest price = shelf.FindOfferById("TestTipsAcorns").buy[0];
-                Assert.Equal(LootData.Chest.ChestAcorn(1).specType, price.specType);
-                Assert.Equal(1000L, price.dropCount.RoundToLong());
+            AddPerk(scene, SpecType.MAX_TRUCK_PROFIT, 500);
 
-                // The offer's cell in the store the HUD opens buys it through its dialog.
-                SkySpecialOfferView cell = OpenStoreAtOffer(scene, "TestTipsAcorns");
-                scene.game.ModifyResourceCount(SpecType.GEMS, 10);
-                long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
-                cell.OnButtonClick();
-                EngineLoop.RunFrame(0.1f);
-                Array.Find(MetaManager.MetaView.GetComponentsInChildren<StoreBuyConfirmDialog>(), dialog => dialog.isOpen).OnAcceptButtonClick();
-                EngineLoop.RunFrame(0.1f);
-                Assert.Equal(acorns + 1000, scene.game.GetResourceCount(SpecType.ACORNS));
+            // The acorn shelf's offer of two tips, tapped in the store the HUD opens, buys 1000 acorns for its gems.
+            SkySpecialOfferView cell = OpenStoreAtOffer(scene, SkySpecialOfferType.IAP, "AcornsForTips2");
+            Assert.Equal(LootData.Chest.ChestAcorn(1).specType, cell.Offer.buy[0].specType);
+            Assert.Equal(1000L, cell.Offer.buy[0].dropCount.RoundToLong());
+            scene.game.ModifyResourceCount(SpecType.GEMS, 10);
+            long gems = scene.game.GetResourceCount(SpecType.GEMS);
+            long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
+            cell.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Array.Find(MetaManager.MetaView.GetComponentsInChildren<StoreBuyConfirmDialog>(), dialog => dialog.isOpen).acceptButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal(acorns + 1000, scene.game.GetResourceCount(SpecType.ACORNS));
+            Assert.Equal(gems - 10, scene.game.GetResourceCount(SpecType.GEMS));
 
-                scene.view.OnViewEvent(EventDataPool.instance.GetViewEventGeneralStorePurchaseRequestedData("NoSuchOffer", true));
-                for (int i = 0; i < 5; i++)
-                {
-                    EngineLoop.RunFrame(0.1f);
-                }
-                Assert.Equal(0, MetaManager.instance.GetSubManager<PlayerDataSubManager>().GetDbPlayer().playerData.metaSave.playerStatsManager.GetPlayerStat<int>(PlayerStat.AdWatches));
-            }
-            finally
+            scene.view.OnViewEvent(EventDataPool.instance.GetViewEventGeneralStorePurchaseRequestedData("NoSuchOffer", true));
+            for (int i = 0; i < 5; i++)
             {
-                settings.offersAcorn = acornShelf;
-                EngineLoop.Reset();
+                EngineLoop.RunFrame(0.1f);
             }
+            Assert.Equal(0, MetaManager.instance.GetSubManager<PlayerDataSubManager>().GetDbPlayer().playerData.metaSave.playerStatsManager.GetPlayerStat<int>(PlayerStat.AdWatches));
+            EngineLoop.Reset();
         }
 
         /// <summary>
-        /// Opens the store from the HUD's store button, turns to its IAP page and finds the offer's cell there.
+        /// Taps the HUD's store button, then the tab's toggle, and finds the offer's cell on that page.
         /// </summary>
-        static SkySpecialOfferView OpenStoreAtOffer(CoreGameScene scene, string offerId)
+        internal static SkySpecialOfferView OpenStoreAtOffer(CoreGameScene scene, SkySpecialOfferType tab, string offerId)
         {
             EngineLoop.RunFrame(0.1f);
-            scene.view.GetSubView<HeadsUpDisplaySubView>().storeButton.OnButtonClick();
+            scene.view.GetSubView<HeadsUpDisplaySubView>().storeButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             StoreOverlay store = MetaManager.MetaView.GetComponentInChildren<StoreOverlay>();
             Assert.True(store.isOpen);
-            store.SetTab(SkySpecialOfferType.IAP);
-            return Array.Find(store.GetComponentsInChildren<SkySpecialOfferView>(), view => view.Offer.id == offerId);
+            store.tabWidget.tabBar.tabToggles[(int)tab].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            return Array.Find(store.tabWidget.GetTabWidget((int)tab).GetComponentsInChildren<SkySpecialOfferView>(), view => view.Offer.id == offerId);
         }
 
         [Fact]
@@ -474,13 +464,13 @@ namespace LogicProject.Tests
                 { id = "TestAdGems", cost = LootData.Chest.ChestAcorn(50), buy = new[] { LootData.Chest.ChestGems(5) }, buyWithAds = new[] { LootData.Chest.ChestGems(2) } }));
             try
             {
-                SkySpecialOfferView cell = OpenStoreAtOffer(scene, "TestAdGems");
+                SkySpecialOfferView cell = OpenStoreAtOffer(scene, SkySpecialOfferType.IAP, "TestAdGems");
                 long gems = scene.game.GetResourceCount(SpecType.GEMS);
                 long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
-                cell.OnButtonClick();
+                cell.button.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
                 StoreBuyWithAdsDialog dialog = MetaManager.MetaView.GetComponentInChildren<StoreBuyWithAdsDialog>();
-                dialog.OnAdsButtonClick();
+                dialog.adsButton.onClick.Invoke();
                 for (int i = 0; i < 5; i++)
                 {
                     EngineLoop.RunFrame(0.1f);

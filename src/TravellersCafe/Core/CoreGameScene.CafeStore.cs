@@ -11,7 +11,7 @@ namespace Miraren.TravellersCafe.Core
         /// <summary>
         /// The parts the HUD's prefab holds: its buttons, the top-bar counters and the alerts at the room's left
         /// and right edges (its prefab's parts, blank), then the HUD initialized. A promote tap raises the promote view
-        /// event, a staff tap goes to the staff button's click and a tap on the battle pass button (its own Button)
+        /// event, a staff tap goes to the staff button's click and a tap on the battle pass or store button (its own Button)
         /// to its click, as the prefab wires them; the decor set button (its tap opens the decor sets) beside them.
         /// </summary>
         void InitializeHeadsUpDisplay()
@@ -26,6 +26,7 @@ namespace Miraren.TravellersCafe.Core
             hud.promoteButton.button.onClick.AddListener(() => view.OnViewEvent(new ViewEventPromoteClickedData()));
             hud.staffManageButton.button.onClick.AddListener(hud.staffManageButton.OnButtonClick);
             hud.battlePassButton.gameObject.AddComponent<Button>().onClick.AddListener(hud.battlePassButton.OnButtonClick);
+            hud.storeButton.gameObject.AddComponent<Button>().onClick.AddListener(hud.storeButton.OnButtonClick);
             DecorSetButtonView decorSetButton = BlankPrefabParts.Add(AddChild<DecorSetButtonView>(hud.transform, "DecorSetButton"));
             decorSetButton.button.onClick.AddListener(decorSetButton.OnButtonClick);
             foreach (SpecType specType in new[] { SpecType.ACORNS, SpecType.GEMS, SpecType.STARS })

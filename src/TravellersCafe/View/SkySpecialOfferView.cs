@@ -49,15 +49,16 @@ namespace Miraren.TravellersCafe.View
         float fourFpsDelta;
 
         /// <summary>
-        /// A blank prefab has no parts: the button, the cost and the alert anchor are made here, as the prefab's
-        /// children; its item and panel lists stay empty.
+        /// A blank prefab has no parts: the button (its tap selects the offer), the cost and the alert anchor are made
+        /// here, as the prefab's children; its item and panel lists stay empty.
         /// </summary>
         void Awake()
         {
             uiBuyItems ??= new UIChest[0];
             notPurchasedPanels ??= new GameObject[0];
             purchasedPanels ??= new GameObject[0];
-            button ??= gameObject.AddComponent<UIButton>();
+            button ??= gameObject.AddComponent<Button>().gameObject.AddComponent<UIButton>();
+            button.onClick.AddListener(OnButtonClick);
             uiCost ??= AddPart<UIChest>("Cost");
             anchorAlert ??= AddPart<UIAnchor>("AnchorAlert");
         }

@@ -2,6 +2,7 @@ using System;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Miraren.TravellersCafe.View
 {
@@ -18,11 +19,13 @@ namespace Miraren.TravellersCafe.View
         public TMP_Text itemText;
         public UIObjectPool offerItemInfoPool;
         public UIObjectPool offerItemNameCountPool;
+        public UIButton acceptButton;
 
         public Action AcceptCallback { get; set; }
 
         /// <summary>
-        /// A blank prefab has no cost view: it is made here, as the prefab's child.
+        /// A blank prefab has no cost view and no accept button: they are made here, as the prefab's children, and
+        /// the accept button accepts.
         /// </summary>
         void Awake()
         {
@@ -31,6 +34,12 @@ namespace Miraren.TravellersCafe.View
                 buyCost = new GameObject("BuyCost").AddComponent<UIChest>();
                 buyCost.transform.SetParent(transform, false);
             }
+            if (acceptButton == null)
+            {
+                acceptButton = new GameObject("AcceptButton").AddComponent<Button>().gameObject.AddComponent<UIButton>();
+                acceptButton.transform.SetParent(transform, false);
+            }
+            acceptButton.onClick.AddListener(OnAcceptButtonClick);
         }
 
         public void OnAcceptButtonClick()

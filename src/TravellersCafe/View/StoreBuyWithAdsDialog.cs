@@ -16,16 +16,21 @@ namespace Miraren.TravellersCafe.View
         public Transform adsItemsParent;
         public UIChest buyCost;
         public UIChest adsCost;
+        public UIButton buyButton;
+        public UIButton adsButton;
 
         public Action BuyCallback { get; set; }
         public Action AdsCallback { get; set; }
 
         /// <summary>
-        /// A blank prefab has no parts: the item pool, the two item parents and the two costs are made here.
+        /// A blank prefab has no parts: the item pool, the two item parents, the two costs and the buy and ads buttons
+        /// (each runs its click) are made here.
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(this);
+            buyButton.onClick.AddListener(OnBuyButtonClick);
+            adsButton.onClick.AddListener(OnAdsButtonClick);
         }
 
         public void Initialize(CoreGame game, CoreGameView gameView, SkySpecialOffer offer) => StoreBuyWithAdsDialogController.OnInitialize(game, gameView, this, offer);

@@ -5,6 +5,7 @@ using Miraren.UI;
 using Miraren.Util;
 using Miraren.View;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Miraren.TravellersCafe.View
 {
@@ -33,8 +34,9 @@ namespace Miraren.TravellersCafe.View
         float fourFpsDelta;
 
         /// <summary>
-        /// A blank prefab has no parts: the tab bar with a toggle and a StoreScroller page per offer type, in the
-        /// enum's order (the controller reads tab index as offer type), are made here; its alert list stays empty.
+        /// A blank prefab has no parts: the tab bar with a toggle (its tap shows its page) and a StoreScroller page per
+        /// offer type, in the enum's order (the controller reads tab index as offer type), are made here; its alert list
+        /// stays empty.
         /// </summary>
         void Awake()
         {
@@ -43,7 +45,9 @@ namespace Miraren.TravellersCafe.View
             {
                 foreach (SkySpecialOfferType offerType in EnumUtil.GetValues<SkySpecialOfferType>())
                 {
-                    tabWidget.tabBar.tabToggles.Add(AddPart<UIToggle>(tabWidget.tabBar.transform, offerType + "Tab"));
+                    UIToggle tabToggle = AddPart<UIToggle>(tabWidget.tabBar.transform, offerType + "Tab");
+                    tabToggle.gameObject.AddComponent<Button>().onClick.AddListener(() => SetTab(offerType));
+                    tabWidget.tabBar.tabToggles.Add(tabToggle);
                     tabWidget.tabWidgets.Add(AddPart<StoreScroller>(tabWidget.transform, offerType + "Page"));
                 }
             }
