@@ -301,10 +301,23 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.1f);
             }
             BattlePassOverlay overlay = Assert.IsType<BattlePassOverlay>(UIOverlayController.instance.GetFrontOverlay());
-            overlay.GetComponentsInChildren<BattlePassItemCellView>().First(cell => cell.RewardTierIndex == 0).freeClaimButton.onClick.Invoke();
+            BattlePassItemCellView[] cells = overlay.GetComponentsInChildren<BattlePassItemCellView>();
+            BattlePassItemCellView first = cells.First(cell => cell.RewardTierIndex == 0);
+            // Without the pass the premium claim button is not shown; the free one is, and its tap claims the tier.
+            Assert.False(first.premClaimButton.gameObject.activeInHierarchy);
+            Assert.True(first.freeClaimButton.gameObject.activeInHierarchy);
+            first.freeClaimButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
             Assert.Equal(0, scene.game.battlePassManager.GetFreeClaimed());
+            Assert.Equal(-1, scene.game.battlePassManager.GetPremClaimed());
+
+            // The unlock button of the tier in progress asks, and the answer buys the 80 points left with gems.
             scene.game.ModifyResourceCount(SpecType.GEMS, 20);
-            pass.UnlockTierWithGems(4);
+            BattlePassItemCellView inProgress = overlay.GetComponentsInChildren<BattlePassItemCellView>().First(cell => cell.RewardTierIndex == 4);
+            Assert.True(inProgress.unlockTierButton.gameObject.activeInHierarchy);
+            inProgress.unlockTierButton.onClick.Invoke();
+            PopupMessageManager.instance.Accept(PopupMessageManager.instance.openMessages.Last());
+            EngineLoop.RunFrame(0.1f);
             Assert.Equal(500, scene.game.battlePassManager.GetBattlePassPoints());
 
             EngineLoop.Reset();
