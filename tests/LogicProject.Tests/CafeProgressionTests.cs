@@ -327,11 +327,8 @@ namespace LogicProject.Tests
         public void TC_37_TheLodgeTapOpensTheMapADigSpotTapDigsItAndAutoDigTakesTheSmallestOfPerkCookiesAndDigsLeft()
         {
             CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
-            DecorData table = DecorData.GetDecorById("CafeTable1Decor");
-            table.perks.Add(new LootData.Chest(SpecType.TreasureHuntAutoDigCount, 3));
-            scene.game.partialPerkCache.Clear();
             scene.game.ModifyResourceCount(SpecType.Cookie, 10);
-            scene.game.ModifyResourceCount(SpecType.SPADE, 1);
+            scene.game.ModifyResourceCount(SpecType.SPADE, 3);
             scene.game.ModifyPlayStats(PlayStats.TreasureHuntDigCounts, 1, "EarlierMap");
             EngineLoop.RunFrame(0.1f);
             SelectableObject lodge = scene.view.GetDecorSlotView(CoreGameSettings.GetSettings().campLodgeDecorSlotId).selectableObj;
@@ -354,9 +351,37 @@ namespace LogicProject.Tests
             Assert.NotNull(spot.digResult);
 
             Assert.Equal(2, TreasureHuntMapController.CalcAutoDigCount(scene.ai.context));
-            // The dig took the lodge's one spade.
-            Assert.Equal(0, scene.game.GetResourceCount(SpecType.SPADE));
+            // The dig took one spade (the lodge's perk).
+            Assert.Equal(2, scene.game.GetResourceCount(SpecType.SPADE));
+
+            // The auto dig panel's tap digs the map's last two spots; the claim-all dialog's claim plays the ad, claims
+            // what the map revealed and makes a new map, and the map takes taps again.
+            overlay.autoDigPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            TapScreenUntil(() => UIOverlayController.instance.GetFrontOverlay() is TreasureHuntClaimAllDialog);
+            Assert.False(overlay.inputBlocker.activeSelf);
+            TreasureHuntClaimAllDialog claimAll = (TreasureHuntClaimAllDialog)UIOverlayController.instance.GetFrontOverlay();
+            claimAll.claimButton.onClick.Invoke();
+            TapScreenUntil(() => scene.game.treasureHuntManager.treasureHuntMap != map);
+            Assert.True(map.digSpots.All(digSpot => digSpot.isClaimed));
+            Assert.NotSame(map, scene.game.treasureHuntManager.treasureHuntMap);
+            Assert.False(claimAll.isOpen);
             EngineLoop.Reset();
+        }
+
+        /// <summary>
+        /// Taps the screen (a touch, then none) frame by frame until the condition holds, as a player taps through the
+        /// loot that opens.
+        /// </summary>
+        static void TapScreenUntil(System.Func<bool> condition)
+        {
+            for (int i = 0; i < 60 && !condition(); i++)
+            {
+                Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+                EngineLoop.RunFrame(0.1f);
+                Input.touches = new Touch[0];
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.True(condition());
         }
 
         [Fact]

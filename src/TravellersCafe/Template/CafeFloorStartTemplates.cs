@@ -94,8 +94,9 @@ namespace Miraren.TravellersCafe.Template
             ItemData.Add(new CandyItemData("RingCandyItemData", new LootData.Chest(SpecType.Acorn, 12), 0, 60, new[] { new LootData.Chest(SpecType.GrowItem, 2, "CloverGrowItemData") }));
             ItemData.Add(new ChocItemData("DarkChocItemData", new LootData.Chest(SpecType.Acorn, 20), 0, 120, new[] { new LootData.Chest(SpecType.GrowItem, 2, "CloverGrowItemData") }));
             CafeStartTemplates.AddSlot(camp, settings.campLodgeDecorSlotId, "CampLodgeDecor");
-            // A treasure-hunt dig takes one spade (the lodge's); the quests' and the stork's acorn rewards are shares of 1000.
-            DecorData.GetDecorById("CampLodgeDecor").perks.Add(new LootData.Chest(SpecType.SpadePerDig, 1));
+            // A treasure-hunt dig takes one spade and an auto dig digs up to three spots (the lodge's); the quests' and the
+            // stork's acorn rewards are shares of 1000.
+            DecorData.GetDecorById("CampLodgeDecor").perks.AddRange(new[] { new LootData.Chest(SpecType.SpadePerDig, 1), new LootData.Chest(SpecType.TreasureHuntAutoDigCount, 3) });
             DecorData.GetDecorById("CafeEntranceDecor").perks.AddRange(new[] { new LootData.Chest(SpecType.ChestAcornDiscount, 1000), new LootData.Chest(SpecType.CookingSkillPercentage, 1000) });
             CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(settings.bakeryRoomId), settings.bakeryOvenDecorSlotId, "BakeryOvenHayDecorData");
             // The oven's flour a bake and its bake quality (FLOUR_BONUS): quality 20 rolls the three breads around 10 hearts.

@@ -7,10 +7,12 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// Claims all the loot a fully dug treasure map revealed, for its cost.
     /// </summary>
-    public class TreasureHuntClaimAllDialog : UIOverlay
+    public partial class TreasureHuntClaimAllDialog : UIOverlay
     {
         public UIObjectPool itemChestPool;
         public UIChest uiCost;
+        public UIButton claimButton;
+        public UIButton cancelButton;
 
         public GameLogicContext Context { get; set; }
 

@@ -7,12 +7,27 @@ namespace Miraren.TravellersCafe.View
     public partial class TreasureHuntOverlay
     {
         /// <summary>
-        /// A blank prefab has no parts: the auto dig panel, the input blocker, the map and the auto dig cost are made
-        /// here.
+        /// A blank prefab has no parts: the auto dig panel (its tap auto digs), the input blocker, the map and the auto
+        /// dig cost are made here.
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(this);
+            autoDigPanel.AddComponent<Button>().onClick.AddListener(OnAutoDigButtonClick);
+        }
+    }
+
+    public partial class TreasureHuntClaimAllDialog
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the item list's pool, the cost and the claim and cancel buttons (each runs its
+        /// click) are made here.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+            claimButton.onClick.AddListener(OnClaimButtonClick);
+            cancelButton.onClick.AddListener(OnCancelButtonClick);
         }
     }
 
