@@ -422,17 +422,25 @@ namespace LogicProject.Tests
             Assert.Equal(2, buff.RefreshAndGetVisitCharges(cafe.scene.game));
             Assert.InRange(buff.GetCDUntil(cafe.scene.game) - global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds(), 480, 600);
 
-            // Each lantern tapped pays its tokens; a special one's overlay is accepted, and the cafe's locks are let go.
+            // Each lantern tapped pays its tokens; a special one's overlay is declined (the player has no gems), and the
+            // cafe's locks are let go.
             CoreGame game = cafe.scene.game;
-            game.ModifyResourceCount(SpecType.GEMS, 60 * lanterns.Length);
+            game.ModifyResourceCount(SpecType.GEMS, -game.GetResourceCount(SpecType.GEMS));
             long tokens = game.liveEventManager.GetTokenCount(SpecType.LiveEventTokenLantern);
+            int declined = 0;
             foreach (Item lantern in lanterns)
             {
                 cafe.scene.view.GetComponentsInChildren<ItemView>().First(view => view.item == lantern).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
-                (UIOverlayController.instance.GetFrontOverlay() as global::Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern.LiveEventLanternCollectOverlay)?.acceptButton.onClick.Invoke();
+                if (UIOverlayController.instance.GetFrontOverlay() is global::Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern.LiveEventLanternCollectOverlay overlay)
+                {
+                    overlay.rejectButton.onClick.Invoke();
+                    declined++;
+                    Assert.False(overlay.isOpen);
+                }
                 EngineLoop.RunFrame(0.1f);
             }
+            Assert.NotEqual(0, declined);
             Assert.True(game.liveEventManager.GetTokenCount(SpecType.LiveEventTokenLantern) > tokens);
             Assert.False(cafe.scene.ai.tutorialAI.IsHaveTutorialLockByType("SkyLiveEventLanternGachaController.HandlePickedUpLantern"));
         }

@@ -12,6 +12,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern
         public UITextInt collectedCountText;
         public UIAnchor anchorLantern;
         public UIButton acceptButton;
+        public UIButton rejectButton;
 
         public CoreGame Game { get; set; }
         public CoreGameView GameView { get; set; }
@@ -21,13 +22,14 @@ namespace Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern
 
         /// <summary>
         /// A blank prefab has no parts: they are made here (the accept button's own, and the named parts a letter's
-        /// overlay fills), and the accept button accepts.
+        /// overlay fills), the accept button accepts and the reject button declines.
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(BlankPrefabParts.Add(this).acceptButton);
             gameObject.AddComponent<ObjectData>();
             acceptButton.onClick.AddListener(OnAcceptButtonClick);
+            rejectButton.onClick.AddListener(OnRejectButtonClick);
         }
 
         public void OnAcceptButtonClick() => LiveEventLanternCollectOverlayController.OnAcceptButtonClick(Game, GameView, this);
