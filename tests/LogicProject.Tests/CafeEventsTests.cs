@@ -492,7 +492,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_54_RotatingSixTimesSixtyDegreesGivesTheCellBack()
+        public void TC_54_RotatingSixTimesSixtyDegreesGivesTheCellBackAndTappingATreasuresCellsRevealsIt()
         {
             for (int x = -3; x <= 3; x++)
             {
@@ -502,6 +502,32 @@ namespace LogicProject.Tests
                 }
             }
             Assert.NotEqual(new Vector2Int(2, 1), HarvestSpiceUtil.RotateGrid(2, 1, 1));
+
+            // The Earth guest's board: once the board is laid, taps on a treasure's cookies dig them, and the treasure
+            // is revealed when all its cells are at 0 hp.
+            UnityEngine.Random.InitState(1);
+            using CafeAt cafe = new CafeAt(2026, 4, 20, 600);
+            Unit guest = AddSpecialGuest(cafe.scene, "EarthSpecialUnitData");
+            TapGuestAndAnswer(cafe.scene, guest, true);
+            HarvestSpiceMap map = ((UnitStateEarthGame)guest.unitState).map;
+            HarvestSpiceMapView mapView = MetaManager.MetaView.GetComponentInChildren<HarvestSpiceGameOverlay>().mapView;
+            for (int i = 0; i < 100 && mapView.IsInputLocked; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            HarvestSpiceTreasure treasure = map.hiddenTreasures.OrderBy(t => t.pos.Sum(pos => map.GetGrid(pos.x, pos.y).hp)).First();
+            for (int i = 0; i < 10 && map.hiddenTreasures.Contains(treasure); i++)
+            {
+                Vector2Int cell = treasure.pos.First(pos => map.GetGrid(pos.x, pos.y).hp > 0);
+                mapView.GridViews[cell.y, cell.x].button.onClick.Invoke();
+                for (int frame = 0; frame < 10; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+            }
+            Assert.Contains(treasure, map.foundTreasures);
+            Assert.All(treasure.pos, pos => Assert.Equal(0, map.GetGrid(pos.x, pos.y).hp));
+            Assert.Null(mapView.GetTreasureView(treasure.treasureUUID));
         }
 
         [Fact]

@@ -20,6 +20,11 @@ namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice
         CoreGame game;
         CoreGameView gameView;
 
+        /// <summary>
+        /// A blank prefab has no parts: the entries' pool and the reveal vfx pool are made here.
+        /// </summary>
+        void Awake() => BlankPrefabParts.Add(this);
+
         public void Initialize(CoreGame game, CoreGameView gameView, List<HarvestSpiceTreasure> foundTreasures, List<HarvestSpiceTreasure> hiddenTreasures)
         {
             this.game = game;

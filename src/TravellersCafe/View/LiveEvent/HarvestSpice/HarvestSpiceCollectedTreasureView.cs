@@ -12,5 +12,10 @@ namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice
         public UITextInt valueText;
         public UIChest uiResource;
         public Animator anim;
+
+        /// <summary>
+        /// A blank prefab has no parts: the candy's sprite, the value, the reward and the animator are made here.
+        /// </summary>
+        void Awake() => BlankPrefabParts.Add(this);
     }
 }

@@ -1,6 +1,8 @@
 using System.Collections;
 using Miraren.TravellersCafe.Model;
+using Miraren.UI;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice
 {
@@ -13,6 +15,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice
         public SkyAssetSpriteRenderer crackRndr;
         public SoftMask crackSoftMask;
         public Animator anim;
+        public UIButton button;
         public System.Action onButtonClick;
 
         public HarvestSpiceMapView MapView { get; set; }
@@ -20,9 +23,16 @@ namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice
         public AssetData CrackMaskAsset { get; set; }
 
         /// <summary>
-        /// A blank prefab has no parts: the sprites, crack mask and animator are made here.
+        /// A blank prefab has no parts: the sprites, crack mask and animator are made here, and the button (made for
+        /// each copy, its tap asks for a dig here).
         /// </summary>
-        void Awake() => BlankPrefabParts.Add(this);
+        void Awake()
+        {
+            button = new GameObject("Button", typeof(RectTransform), typeof(Button)).AddComponent<UIButton>();
+            button.transform.SetParent(transform, false);
+            button.onClick.AddListener(OnButtonClick);
+            BlankPrefabParts.Add(this);
+        }
 
         public void OnButtonClick() => onButtonClick?.Invoke();
 
