@@ -62,6 +62,15 @@ namespace Miraren.TravellersCafe.View
             LoginRewardOverlayController.OnInitialize(game, gameView, this);
         }
 
+        void Update()
+        {
+            if (Game == null)
+            {
+                return;
+            }
+            OnUpdate();
+        }
+
         public void OnUpdate() => LoginRewardOverlayController.OnUpdate(Game, GameView, this);
         public void OnUnload() => LoginRewardOverlayController.OnUnload(this);
         public void OnAnimEvent(string eventName) => LoginRewardOverlayController.OnAnimEvent(Game, GameView, this, eventName);
