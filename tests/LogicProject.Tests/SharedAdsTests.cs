@@ -247,7 +247,8 @@ namespace LogicProject.Tests
             SingularSDK.Events.Clear();
             try
             {
-                scene.view.OnViewEvent(global::Miraren.TravellersCafe.EventsData.EventDataPool.instance.GetViewEventGeneralStorePurchaseRequestedData(offer.id));
+                // The offer's cell on the Permanent page of the store the HUD opens: its tap asks the store for the product.
+                CafeStoreHudTests.OpenStoreAtOffer(scene, global::Miraren.TravellersCafe.SkySpecialOfferType.Permanent, offer.id).button.onClick.Invoke();
                 Frame();
             }
             finally
