@@ -313,7 +313,7 @@ namespace LogicProject.Tests
 
             // The unlock button of the tier in progress asks, and the answer buys the 80 points left with gems.
             scene.game.ModifyResourceCount(SpecType.GEMS, 20);
-            BattlePassItemCellView inProgress = overlay.GetComponentsInChildren<BattlePassItemCellView>().First(cell => cell.RewardTierIndex == 4);
+            BattlePassItemCellView inProgress = cells.First(cell => cell.RewardTierIndex == 4);
             Assert.True(inProgress.unlockTierButton.gameObject.activeInHierarchy);
             inProgress.unlockTierButton.onClick.Invoke();
             PopupMessageManager.instance.Accept(PopupMessageManager.instance.openMessages.Last());
@@ -363,7 +363,6 @@ namespace LogicProject.Tests
             claimAll.claimButton.onClick.Invoke();
             TapScreenUntil(() => scene.game.treasureHuntManager.treasureHuntMap != map);
             Assert.True(map.digSpots.All(digSpot => digSpot.isClaimed));
-            Assert.NotSame(map, scene.game.treasureHuntManager.treasureHuntMap);
             Assert.False(claimAll.isOpen);
             EngineLoop.Reset();
         }

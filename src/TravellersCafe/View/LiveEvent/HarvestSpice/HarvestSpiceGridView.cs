@@ -23,8 +23,8 @@ namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice
         public AssetData CrackMaskAsset { get; set; }
 
         /// <summary>
-        /// A blank prefab has no parts: the sprites, crack mask and animator are made here, and the button (made for
-        /// each copy, its tap asks for a dig here).
+        /// A blank prefab has no parts: the sprites, crack mask and animator are made here, and the button, made anew on
+        /// each copy, whose tap asks for a dig.
         /// </summary>
         void Awake()
         {
