@@ -301,10 +301,23 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.1f);
             }
             BattlePassOverlay overlay = Assert.IsType<BattlePassOverlay>(UIOverlayController.instance.GetFrontOverlay());
-            overlay.GetComponentsInChildren<BattlePassItemCellView>().First(cell => cell.RewardTierIndex == 0).freeClaimButton.onClick.Invoke();
+            BattlePassItemCellView[] cells = overlay.GetComponentsInChildren<BattlePassItemCellView>();
+            BattlePassItemCellView first = cells.First(cell => cell.RewardTierIndex == 0);
+            // Without the pass the premium claim button is not shown; the free one is, and its tap claims the tier.
+            Assert.False(first.premClaimButton.gameObject.activeInHierarchy);
+            Assert.True(first.freeClaimButton.gameObject.activeInHierarchy);
+            first.freeClaimButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
             Assert.Equal(0, scene.game.battlePassManager.GetFreeClaimed());
+            Assert.Equal(-1, scene.game.battlePassManager.GetPremClaimed());
+
+            // The unlock button of the tier in progress asks, and the answer buys the 80 points left with gems.
             scene.game.ModifyResourceCount(SpecType.GEMS, 20);
-            pass.UnlockTierWithGems(4);
+            BattlePassItemCellView inProgress = cells.First(cell => cell.RewardTierIndex == 4);
+            Assert.True(inProgress.unlockTierButton.gameObject.activeInHierarchy);
+            inProgress.unlockTierButton.onClick.Invoke();
+            PopupMessageManager.instance.Accept(PopupMessageManager.instance.openMessages.Last());
+            EngineLoop.RunFrame(0.1f);
             Assert.Equal(500, scene.game.battlePassManager.GetBattlePassPoints());
 
             EngineLoop.Reset();
@@ -314,11 +327,8 @@ namespace LogicProject.Tests
         public void TC_37_TheLodgeTapOpensTheMapADigSpotTapDigsItAndAutoDigTakesTheSmallestOfPerkCookiesAndDigsLeft()
         {
             CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
-            DecorData table = DecorData.GetDecorById("CafeTable1Decor");
-            table.perks.Add(new LootData.Chest(SpecType.TreasureHuntAutoDigCount, 3));
-            scene.game.partialPerkCache.Clear();
             scene.game.ModifyResourceCount(SpecType.Cookie, 10);
-            scene.game.ModifyResourceCount(SpecType.SPADE, 1);
+            scene.game.ModifyResourceCount(SpecType.SPADE, 3);
             scene.game.ModifyPlayStats(PlayStats.TreasureHuntDigCounts, 1, "EarlierMap");
             EngineLoop.RunFrame(0.1f);
             SelectableObject lodge = scene.view.GetDecorSlotView(CoreGameSettings.GetSettings().campLodgeDecorSlotId).selectableObj;
@@ -341,9 +351,36 @@ namespace LogicProject.Tests
             Assert.NotNull(spot.digResult);
 
             Assert.Equal(2, TreasureHuntMapController.CalcAutoDigCount(scene.ai.context));
-            // The dig took the lodge's one spade.
-            Assert.Equal(0, scene.game.GetResourceCount(SpecType.SPADE));
+            // The dig took one spade (the lodge's perk).
+            Assert.Equal(2, scene.game.GetResourceCount(SpecType.SPADE));
+
+            // The auto dig panel's tap digs the map's last two spots; the claim-all dialog's claim plays the ad, claims
+            // what the map revealed and makes a new map, and the map takes taps again.
+            overlay.autoDigPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            TapScreenUntil(() => UIOverlayController.instance.GetFrontOverlay() is TreasureHuntClaimAllDialog);
+            Assert.False(overlay.inputBlocker.activeSelf);
+            TreasureHuntClaimAllDialog claimAll = (TreasureHuntClaimAllDialog)UIOverlayController.instance.GetFrontOverlay();
+            claimAll.claimButton.onClick.Invoke();
+            TapScreenUntil(() => scene.game.treasureHuntManager.treasureHuntMap != map);
+            Assert.True(map.digSpots.All(digSpot => digSpot.isClaimed));
+            Assert.False(claimAll.isOpen);
             EngineLoop.Reset();
+        }
+
+        /// <summary>
+        /// Taps the screen (a touch, then none) frame by frame until the condition holds, as a player taps through the
+        /// loot that opens.
+        /// </summary>
+        static void TapScreenUntil(System.Func<bool> condition)
+        {
+            for (int i = 0; i < 60 && !condition(); i++)
+            {
+                Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+                EngineLoop.RunFrame(0.1f);
+                Input.touches = new Touch[0];
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.True(condition());
         }
 
         [Fact]
