@@ -501,27 +501,31 @@ namespace LogicProject.Tests
                 GardenGame game = context.Game;
                 Floor floor = game.floorManager.GetFloor("Carrot001CropTemplate");
                 game.GrantLoot(LootChest.ChestGold(GardenGameExt.GetFloorUnlockCost(game.gardenTemplateId, floor.floorId, game.gardenLvl)));
-
-                context.View.ViewEventFloorUnlockRequested(EventDataPool.instance.GetViewEventFloorUnlockRequestedData(floor.floorId));
-                List<string> offered = new List<string> { floor.staffChoice[1].rewards[0].dropType };
-                for (int i = 0; i < 4; i++)
-                {
-                    LootChoice[] before = floor.staffChoice;
-                    context.View.ViewEventFloorRerollGardener(EventDataPool.instance.GetViewEventFloorRerollGardenerData(floor.floorId));
-                    for (int frame = 0; frame < 30 && floor.staffChoice == before; frame++)
-                        EngineLoop.RunFrame(0.001f);
-                    offered.Add(floor.staffChoice[1].rewards[0].dropType);
-                }
-                Assert.Equal(new[] { 2, 3 }, new[] { typeof(EpicStaffUnitTemplate), typeof(RareStaffUnitTemplate) }.Select(type => offered.Count(o => UnitTemplate.GetUnitById(o).GetType() == type)));
-
                 // No code sets the player level, the guide's gate; the test opens it.
                 game.SetPlayerStat(PlayerStat.PlayerLevel, 1);
+                GardenSubView gardenSubView = context.View.GetSubView<GardenSubView>();
+                SelectableObject floorTap = gardenSubView.GardenView.GetFloorView(floor.floorId).selectableObj;
+                floorTap.OnPointerDown();
+                floorTap.OnPointerUp();
+                gardenSubView.FloorUnlockHoverWidget.unlockButton.onClick.Invoke();
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
                 for (int frame = 0; frame < 300 && !(overlays.GetFrontOverlay() is GardenerLootChoiceSelectView); frame++)
                     EngineLoop.RunFrame(1f / 30f);
                 GardenerLootChoiceSelectView select = Assert.IsType<GardenerLootChoiceSelectView>(overlays.GetFrontOverlay());
 
-                string common = floor.staffChoice[0].rewards[0].dropType;
+                List<string> offered = new List<string> { select.lootChoiceViews[1].LootChoice.rewards[0].dropType };
+                for (int i = 0; i < 4; i++)
+                {
+                    LootChoice before = select.lootChoiceViews[1].LootChoice;
+                    select.rerollButton.button.onClick.Invoke();
+                    for (int frame = 0; frame < 30 && select.lootChoiceViews[1].LootChoice == before; frame++)
+                        EngineLoop.RunFrame(0.001f);
+                    Assert.Same(floor.staffChoice[1], select.lootChoiceViews[1].LootChoice);
+                    offered.Add(select.lootChoiceViews[1].LootChoice.rewards[0].dropType);
+                }
+                Assert.Equal(new[] { 2, 3 }, new[] { typeof(EpicStaffUnitTemplate), typeof(RareStaffUnitTemplate) }.Select(type => offered.Count(o => UnitTemplate.GetUnitById(o).GetType() == type)));
+
+                string common = select.lootChoiceViews[0].LootChoice.rewards[0].dropType;
                 select.lootChoiceViews[0].freeButtonPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 for (int frame = 0; frame < 30 && select.IsOpen; frame++)
                     EngineLoop.RunFrame(1f / 30f);

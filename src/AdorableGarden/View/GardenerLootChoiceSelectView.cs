@@ -24,7 +24,14 @@ namespace Miraren.AdorableGarden.View
             this.game = game;
             this.gameView = gameView;
             FloorId = floorId;
+            game.ModelEventFloorStaffChoicesChanged -= OnModelEventFloorStaffChoicesChanged;
+            game.ModelEventFloorStaffChoicesChanged += OnModelEventFloorStaffChoicesChanged;
             GardenerLootChoiceSelectViewExt.Initialize(game, gameView, this, floorId, choices);
+        }
+
+        public override void OnClose()
+        {
+            game.ModelEventFloorStaffChoicesChanged -= OnModelEventFloorStaffChoicesChanged;
         }
 
         public void OnRerollButtonClick() => GardenerLootChoiceSelectViewExt.OnRerollButtonClick(game, gameView, this);

@@ -10,9 +10,7 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         public void Initialize(BaseGame game, BaseGameView gameView, string petTemplateId, bool showTemplateInfoOnly, Pet pet)
         {
-            this.game = game as GardenGame;
-            this.gameView = gameView as GardenGameView;
-            UIPetInfoViewExt.Initialize(game, gameView, this, petTemplateId, showTemplateInfoOnly, pet);
+            Initialize(game as GardenGame, gameView as GardenGameView, petTemplateId, showTemplateInfoOnly, pet);
         }
     }
 }

@@ -45,7 +45,27 @@ namespace Miraren.AdorableGarden.View
             TemplateId = petTemplateId;
             ShowTemplateInfoOnly = showTemplateInfoOnly;
             Pet = pet;
+            Subscribe(false);
+            Subscribe(true);
             UIPetInfoViewExt.Initialize(game, gameView, this, petTemplateId, showTemplateInfoOnly, pet);
+        }
+
+        public override void OnClose()
+        {
+            Subscribe(false);
+        }
+
+        void Subscribe(bool isOn)
+        {
+            game.ModelEventOwnedPetUpdated -= OnModelEventOwnedPetUpdated;
+            game.ModelEventEquippedPetChanged -= OnModelEventEquippedPetChanged;
+            game.ModelEventPetNameChanged -= OnModelEventPetNameChanged;
+            if (isOn)
+            {
+                game.ModelEventOwnedPetUpdated += OnModelEventOwnedPetUpdated;
+                game.ModelEventEquippedPetChanged += OnModelEventEquippedPetChanged;
+                game.ModelEventPetNameChanged += OnModelEventPetNameChanged;
+            }
         }
 
         public void OnModelEventOwnedPetUpdated(ModelEventOwnedPetUpdatedData eventData) => UIPetInfoViewExt.OnModelEventOwnedPetUpdated(game, gameView, this, eventData);
