@@ -270,16 +270,18 @@ namespace LogicProject.Tests
             {
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
-                UnitTemplate.Register(new PetUnitTemplate { templateId = "Pet001PetUnitTemplate" });
                 game.petManager.AddPet(Pet.CreateNew("Pet001PetUnitTemplate", 0, -1));
+                // Pets open at chapter 2.
+                game.SetPlayerStat(PlayerStat.MainChapter, 2);
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<GearHudButton>().button.onClick.Invoke();
+                OutfitCustomizeView outfits = overlays.GetOpenedOverlay<OutfitCustomizeView>();
+                outfits.outfitTabWidget.tabWidget.GetTabToggle((int)GearSlot.Pet - 1).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
                 UIPetInfoView PetScreen()
                 {
-                    // Opened as a tap on the pet's cell in the outfit screen opens it.
-                    UIPetInfoView view = overlays.Create<UIPetInfoView>(new SkyAssetPrefab(AssetLoadType.Asset_Preload, new string[2] { "units/pets/prefabs", "UIPetInfoView" }));
-                    view.Initialize(game, context.View, "Pet001PetUnitTemplate", false, game.petManager.GetPet("Pet001PetUnitTemplate"));
-                    overlays.Open(view);
-                    return view;
+                    outfits.outfitTabWidget.GetTab(GearSlot.Pet).scroller.GetOutfitCellByOutfitTemplateId("Pet001PetUnitTemplate").button.onClick.Invoke();
+                    return overlays.GetOpenedOverlay<UIPetInfoView>();
                 }
                 int Pets()
                 {
@@ -288,10 +290,11 @@ namespace LogicProject.Tests
                     return game.floorManager.GetFloor("LoungeFloorDef").unitsManager.units.Values.Count(unit => unit.templateId == "Pet001PetUnitTemplate");
                 }
 
-                PetScreen().equipPartnerButton.onClick.Invoke();
-                Assert.Equal(1, Pets());
-                // A held pet offers only its unequip: the swap is unequip from the partner, then equip on you.
                 UIPetInfoView screen = PetScreen();
+                screen.equipPartnerButton.onClick.Invoke();
+                Assert.Equal(1, Pets());
+                // The open screen follows the equip: a held pet offers only its unequip. The swap is unequip
+                // from the partner, then equip on you.
                 Assert.False(screen.equipYouButton.gameObject.activeSelf);
                 screen.unequipButton.onClick.Invoke();
                 Assert.Equal(0, Pets());

@@ -44,10 +44,11 @@ namespace Miraren.AdorableGarden.Template
             UnitTemplate.Register(new BoostUnitTemplate { templateId = "MvSpdBoostUnitTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/units/prefabs", "MvSpdBoostUnitView") { components = new[] { typeof(View.UnitViewCtrlBoostMvSpd) } } });
             UnitTemplate.Register(new BoostUnitTemplate { templateId = "HarvestSpdBoostUnitTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/units/prefabs", "HarvestSpdBoostUnitView") { components = new[] { typeof(View.UnitViewCtrlBoostHarvestSpd) } } });
             UnitTemplate.Register(new DailyDecorShopGuestUnitTemplate { templateId = "DailyDecorShopGuestUnitTemplate" });
-            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarYouUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });
-            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarPartnerUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });
-            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborYouUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });
-            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborPartnerUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") });
+            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarYouUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") { component = typeof(View.AvatarSprite) } });
+            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarPartnerUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") { component = typeof(View.AvatarSprite) } });
+            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborYouUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") { component = typeof(View.AvatarSprite) } });
+            UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborPartnerUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") { component = typeof(View.AvatarSprite) } });
+            UnitTemplate.Register(new PetUnitTemplate { templateId = "Pet001PetUnitTemplate" });
             new CrossPromo.CrossPromoAppDef("CafeApp") { appPosters = new[] { new SkyAssetSprite("meta/crosspromo/textures", "CafeAppPoster01") }, appUrlAdView = "market://details?id=CafeApp" };
             OutfitTemplate.Register(new OutfitTemplate { templateId = "HdBabyRibbonOutfitTemplate", name = "Baby Ribbon", slot = GearSlot.HAT, rarity = GearRarity.COMMON });
             LootboxTemplate.Register(new LootboxTemplate { templateId = "SmallOutfitLootboxTemplate", numLootRolls = 1, lootDef = new[] { new Loot.LootChest(Loot.SpecType.OutfitBoxOpen, 1) { dropType = nameof(GearRarity.COMMON) } } });

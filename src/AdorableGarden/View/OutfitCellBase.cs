@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.View
     /// A cell of the outfit grid showing one template (an outfit or a pet); a click reports the
     /// template id.
     /// </summary>
-    public abstract class OutfitCellBase : EnhancedGridCell
+    public abstract partial class OutfitCellBase : EnhancedGridCell
     {
         public UIButton button;
         public string TemplateId;

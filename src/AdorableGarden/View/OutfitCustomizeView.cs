@@ -11,7 +11,7 @@ namespace Miraren.AdorableGarden.View
     /// The outfit screen: both avatars in the dressing room, the outfit grids by slot and the
     /// name change. Slots changed by model events are refreshed while the view is in front.
     /// </summary>
-    public class OutfitCustomizeView : UIOverlay
+    public partial class OutfitCustomizeView : UIOverlay
     {
         public OutfitDressingRoomView dressingRoom;
         public OutfitTabWidget outfitTabWidget;

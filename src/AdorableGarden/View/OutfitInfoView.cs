@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// One outfit's info, with buttons to put it on either avatar, take it off or level it up.
     /// </summary>
-    public class OutfitInfoView : UIOverlay
+    public partial class OutfitInfoView : UIOverlay
     {
         public UIOutfitInfo outfitInfo;
         public Animator anim;

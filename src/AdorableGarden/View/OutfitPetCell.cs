@@ -17,25 +17,15 @@ using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// OutfitPetCellExt holds its logic.
+    /// A pet in the outfit grid's pet page (OutfitPetCellExt holds its logic); a click reports the pet's template id.
     /// </summary>
-    public class OutfitPetCell : EnhancedScrollerCellView
+    public class OutfitPetCell : OutfitCellBase
     {
-        public string TemplateId { get; set; }
         public UIUnitInfo equippedAvatarIcon;
         public GameObject equippedPanel;
         public UIPetInfo petInfo;
 
-        BaseGame game;
-        BaseGameView gameView;
-
-        public void OnInitialize(BaseGame game, BaseGameView gameView)
-        {
-            this.game = game;
-            this.gameView = gameView;
-            OutfitPetCellExt.OnInitialize(game, gameView, this);
-        }
-
+        public override void OnInitialize() => OutfitPetCellExt.OnInitialize(game, gameView, this);
         public void Refresh(string petId) => OutfitPetCellExt.Refresh(game, gameView, this, petId);
     }
 }

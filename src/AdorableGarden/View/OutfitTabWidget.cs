@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// The outfit customize view's tabs, one OutfitSlotWidget a slot, each with its alert and lock
     /// panel.
     /// </summary>
-    public class OutfitTabWidget : MonoBehaviour
+    public partial class OutfitTabWidget : MonoBehaviour
     {
         public UITabWidget tabWidget;
         public UIAnchor[] anchorAlerts;

@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.View
     /// The pet part of a unit info: which pet it shows. Initialize hands the pet to the UIPetInfoIcon
     /// and UIPetInfoTier below it, which read it back through Pet.
     /// </summary>
-    public class UIPetInfo : MonoBehaviour
+    public partial class UIPetInfo : MonoBehaviour
     {
         public Pet Pet { get; private set; }
 

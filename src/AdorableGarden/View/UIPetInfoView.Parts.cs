@@ -16,4 +16,18 @@ namespace Miraren.AdorableGarden.View
             unequipButton.onClick.AddListener(OnUnequipButtonClick);
         }
     }
+
+    public partial class UIPetInfo
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the pet's icon is made here.
+        /// </summary>
+        void Awake()
+        {
+            if (Find<UIPetInfoIcon>() == null)
+            {
+                GardenView.Part<UIPetInfoIcon>(transform, "PetInfoIcon");
+            }
+        }
+    }
 }
