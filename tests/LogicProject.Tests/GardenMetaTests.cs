@@ -191,30 +191,75 @@ namespace LogicProject.Tests
             });
         }
 
-        [Fact]
-        public void AG_24_RareOutfitLevelsFromShardsUpToLevel19()
+        /// <summary>
+        /// The gear HUD button's tap opens the outfit screen (its grid loads a frame later, its avatars render in
+        /// 0.4 s); a tap on the outfit's cell in the hats page opens its info.
+        /// </summary>
+        static OutfitInfoView OpenOutfitInfo(GardenLogicContext context, string outfitId)
         {
-            StartTests.Run(() =>
+            OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+            if (overlays.GetOpenedOverlay<OutfitCustomizeView>() == null)
+                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<GearHudButton>().button.onClick.Invoke();
+            for (int frame = 0; frame < 15; frame++)
+                EngineLoop.RunFrame(1f / 30f);
+            overlays.GetOpenedOverlay<OutfitCustomizeView>().outfitTabWidget.GetTab(GearSlot.Hat).scroller.GetOutfitCellByOutfitTemplateId(outfitId).button.onClick.Invoke();
+            return overlays.GetOpenedOverlay<OutfitInfoView>();
+        }
+
+        [Fact]
+        public void AG_24_AnOutfitLevelsFromShardsInItsInfoAndGoesOnUpToLevel19()
+        {
+            string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
-                OutfitTemplate.Register(new OutfitTemplate { templateId = "outfit_rare", rarity = GearRarity.RARE });
-                OutfitGardenAISubController outfits = context.Ai.GetAISubController<OutfitGardenAISubController>();
-                OutfitManager manager = context.Game.outfitManager;
-                manager.outfits["outfit_rare"] = new Outfit { templateId = "outfit_rare", lvl = 3, shards = 60 };
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                GardenGame game = context.Game;
+                OutfitManager manager = game.outfitManager;
+                const string ribbon = "HdBabyRibbonOutfitTemplate";
+                manager.outfits[ribbon] = new Outfit { templateId = ribbon, lvl = 3, shards = 50 };
+                OutfitInfoView info = OpenOutfitInfo(context, ribbon);
 
-                outfits.LvlUpOutfit("outfit_rare");
-                Assert.Equal(4, manager.GetLvl("outfit_rare"));
-                Assert.Equal(60 - (3 + 2) * 12, manager.GetShardCount("outfit_rare"));
-                Assert.Throws<UnityException>(() => outfits.LvlUpOutfit("outfit_rare"));
+                info.upgradeButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Equal(4, manager.GetLvl(ribbon));
+                Assert.Equal(50 - (3 + 2) * 10, manager.GetShardCount(ribbon));
+                // The open info follows the level-up: too few shards for the next one.
+                Assert.Equal(ButtonState.ConditionNotMet, info.upgradeButton.buttonState);
+                info.equipYouButton.onClick.Invoke();
+                Assert.Equal(ribbon, game.avatarManager.you.GetOutfitBySlot(GearSlot.Hat));
+                Assert.True(info.removeOutfitButton.gameObject.activeSelf);
 
-                manager.outfits["outfit_rare"] = new Outfit { templateId = "outfit_rare", lvl = 19, shards = 1000 };
-                Assert.Throws<UnityException>(() => outfits.LvlUpOutfit("outfit_rare"));
-                Assert.Equal(1000, manager.GetShardCount("outfit_rare"));
+                info.OnCloseButtonClick();
+                manager.outfits[ribbon] = new Outfit { templateId = ribbon, lvl = 19, shards = 1000 };
+                Assert.False(OpenOutfitInfo(context, ribbon).upgradeButton.gameObject.activeSelf);
+                Assert.Equal(1000, manager.GetShardCount(ribbon));
             });
+            Assert.DoesNotContain("Exception", output);
         }
     
         [Fact]
-        public void AG_23_EmptyFeedersAddNoXpAndABadFeederThrowsBeforeAnyChange()
+        public void AG_23_TheGearButtonsScreenPutsAnOutfitOnThePartnerAndTakesItOff()
+        {
+            string output = StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                GardenGame game = context.Game;
+                const string ribbon = "HdBabyRibbonOutfitTemplate";
+                game.outfitManager.outfits[ribbon] = new Outfit { templateId = ribbon, lvl = 0 };
+                OutfitInfoView info = OpenOutfitInfo(context, ribbon);
+                OutfitDressingRoomView dressingRoom = MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<OutfitCustomizeView>().dressingRoom;
+
+                info.equipPartnerButton.onClick.Invoke();
+                Assert.Equal((null, ribbon), (game.avatarManager.you.GetOutfitBySlot(GearSlot.Hat), game.avatarManager.partner.GetOutfitBySlot(GearSlot.Hat)));
+                Assert.True(dressingRoom.avatarOutfitViews[1].equippedPanel.activeSelf);
+                info.removeOutfitButton.onClick.Invoke();
+                Assert.Null(game.avatarManager.partner.GetOutfitBySlot(GearSlot.Hat));
+                Assert.False(dressingRoom.avatarOutfitViews[1].equippedPanel.activeSelf);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void GearFeedWithNoFeederAddsNoXpAndABadFeederThrowsBeforeAnyChange()
         {
             StartTests.Run(() =>
             {
