@@ -56,7 +56,7 @@ namespace Miraren.AdorableGarden.Template
                 UnitTemplate.Register(new GuestUnitTemplate { templateId = apartment + "GuestUnitTemplate" });
                 HouseTemplate.Register(new HouseTemplate { templateId = apartment + "HouseTemplate", approxGardenLvl = 0, unitIds = new[] { apartment + "GuestUnitTemplate" }, reqDes = "House/Request/" + apartment });
             }
-            OurHouseDef.Register(new OurHouseDef { templateId = "OurHouse01", roomDefs = new[] { new OurRoomDef { roomName = "Room01" } } });
+            OurHouseDef.Register(new OurHouseDef { templateId = "OurHouse01", roomDefs = new[] { new OurRoomDef { roomName = "Room01" }, new OurRoomDef { index = 1, mainChap = 1, roomName = "Room02" } } });
             HouseTemplate.Register(new HouseTemplate { templateId = "Player01HouseTemplate", approxGardenLvl = -1 });
             HouseTemplate.Register(new HouseTemplate { templateId = "DecorShopHouseTemplate", approxGardenLvl = -1 });
             MergeStartTemplates.Register();

@@ -4,6 +4,7 @@ using Miraren.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using BlankPrefabParts = Miraren.TravellersCafe.View.BlankPrefabParts;
 
 namespace Miraren.AdorableGarden.View
 {
@@ -46,7 +47,9 @@ namespace Miraren.AdorableGarden.View
     public partial class UIHouseRoomSelectView
     {
         /// <summary>
-        /// A blank prefab has no parts: the house and room names (each with its name animation).
+        /// A blank prefab has no parts: the house and room names (each with its name animation), the
+        /// anchors of the house list (a hidden widget with its scroller) and of the room dropdown (a hidden
+        /// widget with the pool of its room buttons), the unlocked panel's anchor and the hover detection.
         /// </summary>
         void Awake()
         {
@@ -57,6 +60,50 @@ namespace Miraren.AdorableGarden.View
                 if (text.GetComponent<AnimSimple>() == null)
                     text.gameObject.AddComponent<AnimSimple>();
             }
+            if (anchorSelectScroller == null)
+            {
+                anchorSelectScroller = GardenView.Part<UIAnchor>(transform, "AnchorSelectScroller");
+                anchorSelectScroller.SetPrefab(new SkyAssetPrefab(AssetLoadType.AssetBundle, "housegame/ui/prefabs", "UIHouseOursHouseSelectScroller") { component = typeof(UIWidget), components = new[] { typeof(UIHouseOursHouseSelectScroller) } });
+                anchorRoomDropdown = GardenView.Part<UIAnchor>(transform, "AnchorRoomDropdown");
+                anchorRoomDropdown.SetPrefab(new SkyAssetPrefab(AssetLoadType.AssetBundle, "housegame/ui/prefabs", "UIHouseRoomDropdown") { component = typeof(UIWidget), components = new[] { typeof(UIObjectPool) } });
+                anchorSelectScroller.AddOrGetChild<UIWidget>().Hide();
+                UIObjectPool roomButtons = anchorRoomDropdown.AddOrGetChild<UIObjectPool>();
+                roomButtons.prefab = BlankPrefabParts.Add(UIHouseDecorFilterView.CellPrefab<UIHouseRoomSelectButton>(roomButtons.transform, "RoomButtonPrefab")).gameObject;
+                roomButtons.GetComponent<UIWidget>().Hide();
+                anchorUnlockedPanel = GardenView.Part<UIAnchor>(transform, "AnchorUnlockedPanel");
+                anchorUnlockedPanel.SetPrefab(new SkyAssetPrefab(AssetLoadType.AssetBundle, "housegame/ui/prefabs", "UIHouseUnlockedPanel"));
+                uiHover = gameObject.AddComponent<UIHover>();
+            }
+        }
+    }
+
+    public partial class UIHouseOursHouseSelectScroller
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the grid and its house button cell (with its parts, as its copies
+        /// are filled before they wake).
+        /// </summary>
+        void Awake()
+        {
+            if (enhancedGrid == null)
+            {
+                enhancedGrid = GardenView.Part<EnhancedGrid>(transform, "EnhancedGrid");
+                UIHouseRoomSelectButton houseButton = BlankPrefabParts.Add(UIHouseDecorFilterView.CellPrefab<UIHouseRoomSelectButton>(transform, "HouseButtonPrefab"));
+                houseButton.isHouse = true;
+                cellPrefab = houseButton;
+            }
+        }
+    }
+
+    public partial class UIHouseRoomSelectButton
+    {
+        /// <summary>
+        /// A blank prefab has no parts (a list's button gets them with its prefab): its Button, whose tap
+        /// reports its house (a house card's select button also selects its card).
+        /// </summary>
+        void Awake()
+        {
+            gameObject.AddComponent<Button>().onClick.AddListener(OnButtonClick);
         }
     }
 

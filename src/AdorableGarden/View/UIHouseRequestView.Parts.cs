@@ -45,7 +45,7 @@ namespace Miraren.AdorableGarden.View
             if (selectButton == null)
             {
                 BlankPrefabParts.Add(this);
-                selectButton.gameObject.AddComponent<Button>().onClick.AddListener(OnSelectButtonClick);
+                selectButton.GetComponent<Button>().onClick.AddListener(OnSelectButtonClick);
             }
         }
     }

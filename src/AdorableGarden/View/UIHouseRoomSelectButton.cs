@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIHouseRoomSelectButton; UIHouseRoomSelectButtonExt holds its logic.
     /// </summary>
-    public partial class UIHouseRoomSelectButton : MonoBehaviour
+    public partial class UIHouseRoomSelectButton : EnhancedGridCell
     {
         public Color unlockedTextColor = Color.white;
         public Color lockedTextColor = Color.white;
@@ -36,6 +36,7 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            HouseType = houseType;
             UIHouseRoomSelectButtonExt.Initialize(game, gameView, this, houseType, isSelected);
         }
 
