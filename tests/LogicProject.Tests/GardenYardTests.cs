@@ -466,38 +466,56 @@ namespace LogicProject.Tests
             {
                 GardenGameManager manager = StartTests.StartGardenAfterGuides();
                 HouseLogicContext house = manager.houseContext;
-                HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "GYEditPaper", decorType = HouseDecorType.Wallpaper });
-                HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "GYEditRug", decorType = HouseDecorType.Carpet });
-                HouseTemplate room = new HouseTemplate { templateId = "GYEditHouse", approxGardenLvl = -1, viewPrefab = HouseTemplate.GetById("Player01HouseTemplate").viewPrefab, defaultDecorCount = new[] { StringIntPair.Create("GYEditPaper", 1) } };
-                room.decorPlacementIds["GYEditPaper"] = new[] { "PlacementGYEditPaper" };
-                HouseTemplate.Register(room);
-                house.View.ViewEventGameViewStateChangeRequested(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.House));
-                house.Game.SetHouse(HouseType.Ours(0), new House(HouseType.Ours(0), "GYEditHouse"));
-                house.View.SetDisplayHouseType(HouseType.Ours(0), true);
+                // A done house request opens our house, and story chapter 1 (which no code sets) its second room.
+                house.Game.houseManager.AddCompletedHouseId("AptPinkHouseTemplate");
+                house.Game.SetPlayerStat(PlayerStat.MainStoryProgress, 1);
+                house.Game.houseManager.ModifyDecorOwnedCount("Rug01HouseDecorTemplate", 1);
+                house.Game.houseManager.ModifyDecorOwnedCount("Wallpaper01HouseDecorTemplate", 1);
+                manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
+                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                for (int frame = 0; frame < 60 && overlays.GetOpenedOverlay<UIHouseUnlockedCeremony>() == null; frame++)
+                    EngineLoop.RunFrame(1f / 30f);
+                UIHouseUnlockedCeremony ceremony = overlays.GetOpenedOverlay<UIHouseUnlockedCeremony>();
+                Assert.Contains("Room02", ceremony.unlockedNamePool.GetActiveObjects<TMPro.TMP_Text>().Single().text);
+                ceremony.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                for (int frame = 0; frame < 30; frame++)
+                    EngineLoop.RunFrame(1f / 30f);
+                Assert.True(house.Game.houseManager.GetHouse(HouseType.Ours(1)).isSeen);
                 HouseSubView subView = house.View.GetSubView<HouseSubView>();
+                UIHouseOursView uiView = (UIHouseOursView)subView.GetUIHouseView(HouseCategory.Ours);
+                Assert.NotNull(uiView.roomSelectView.GetRoomSelectButton(1));
+                uiView.roomSelectView.transform.Find("DropdownButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+
                 HouseView houseView = subView.GetHouseView(HouseType.Ours(0));
-                houseView.GetPlacementPoint("PlacementGYEditPaper").transform.localPosition = new Vector3(0f, 2f, 0f);
-                foreach (string decorId in new[] { "GYEditPaper", "GYEditRug" })
-                {
-                    house.Game.houseManager.ModifyDecorOwnedCount(decorId, 1);
-                    house.View.ViewEventHouseDecorInstanceCreateRequested(EventDataPool.instance.GetViewEventHouseDecorInstanceCreateRequestedData(HouseType.Ours(0), decorId, Vector2.zero, Vector2.one));
-                }
                 House model = house.Game.houseManager.GetHouse(HouseType.Ours(0));
                 HouseDecor Placed(string decorId) => model.decorsInUse.Values.SelectMany(decors => decors).Single(decor => decor.templateId == decorId);
-                long paperId = Placed("GYEditPaper").instanceId;
-                UIHouseView uiView = subView.GetUIHouseView(HouseCategory.Ours);
-
+                void Place(string decorId)
+                {
+                    System.Array.Find(uiView.scroller.GetComponentsInChildren<UIHouseDecorCell>(), cell => cell.TemplateId == decorId).button.onClick.Invoke();
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Place("Rug01HouseDecorTemplate");
                 List<int> requestedOrders = new List<int>();
                 house.View.ViewEventHouseDecorSortingChangeRequested += eventData => requestedOrders.Add(eventData.sortOrder);
-                uiView.RequestEditStart(Placed("GYEditRug").instanceId);
-                int order = houseView.EditingObj.GetSortingGroup().sortingOrder;
-                uiView.OnDecorLayerChangeRequested(new Vector2(0f, -1f));
-                uiView.OnDecorLayerChangeRequested(new Vector2(0f, 0.7f));
-                Assert.Equal(new[] { order - 1, order }, requestedOrders);
+                List<int> orderPlusY = new List<int>();
+                foreach ((string layerButton, int y) in new[] { ("LayerBackButton", -1), ("LayerFrontButton", 1) })
+                {
+                    orderPlusY.Add(houseView.EditingObj.GetSortingGroup().sortingOrder + y);
+                    uiView.EditWidget.moveButtons.transform.Find(layerButton).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Assert.Equal(orderPlusY, requestedOrders);
+                uiView.EditWidget.removeButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
 
-                uiView.OnObjectRemoveRequested(paperId);
-                Assert.NotEqual(paperId, Placed("GYEditPaper").instanceId);
-                Assert.Equal(new Vector2(0f, 2f), Placed("GYEditPaper").pos);
+                Place("Wallpaper01HouseDecorTemplate");
+                long paperId = Placed("Wallpaper01HouseDecorTemplate").instanceId;
+                houseView.GetDecorSprite(paperId).EventPressed.Invoke();
+                uiView.EditWidget.removeButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.NotEqual(paperId, Placed("Wallpaper01HouseDecorTemplate").instanceId);
+                Assert.Equal((Vector2)houseView.GetPlacementPoint("PlacementWallpaper01").GetPositionInRoomSpace(), Placed("Wallpaper01HouseDecorTemplate").pos);
             });
             Assert.DoesNotContain("Exception", output);
         }

@@ -3,7 +3,7 @@ namespace Miraren.AdorableGarden.Template
     /// <summary>
     /// The garden the start plays: a lounge with two crop floors above it, each floor with its coin
     /// box (the carrot floor with one harvest-speed perk), the common, rare and epic gardeners a floor is offered, Mama Bear and three little bears, the investor, the two
-    /// boost guests, the decor-shop keeper, the dropped gold coin, the avatars, the small and big outfit loot boxes
+    /// boost guests, the decor-shop keeper, the dropped gold coin, the avatars (their sprite carrying its AvatarSprite), a pet, the small and big outfit loot boxes
     /// (one and three rolls of a common outfit: the ribbon hat, which a first opening gives) and the
     /// studio app that cross-promo ads promote.
     /// </summary>

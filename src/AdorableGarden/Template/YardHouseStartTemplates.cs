@@ -1,6 +1,7 @@
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.Numeric;
+using Miraren.Util;
 
 namespace Miraren.AdorableGarden.Template
 {
@@ -10,8 +11,9 @@ namespace Miraren.AdorableGarden.Template
     /// the decor catalog house (a featured and a festival set of ten decor and three premium sets
     /// of two: the daily decor shop's twenty offers and the decor series' set), the two
     /// apartments every first house request offers (each with the guest who asks for it), the
-    /// player's own house (one room, open from the start) and the daily decor shop's preview
-    /// house; each house shows its view prefab.
+    /// player's own house (one room open from the start, a second at story chapter 1; a wallpaper
+    /// its rooms fall back to, and a rug) and the daily decor shop's preview house; each house
+    /// shows its view prefab.
     /// </summary>
     public static class YardHouseStartTemplates
     {
@@ -57,7 +59,11 @@ namespace Miraren.AdorableGarden.Template
                 HouseTemplate.Register(new HouseTemplate { templateId = apartment + "HouseTemplate", approxGardenLvl = 0, unitIds = new[] { apartment + "GuestUnitTemplate" }, reqDes = "House/Request/" + apartment });
             }
             OurHouseDef.Register(new OurHouseDef { templateId = "OurHouse01", roomDefs = new[] { new OurRoomDef { roomName = "Room01" }, new OurRoomDef { index = 1, mainChap = 1, roomName = "Room02" } } });
-            HouseTemplate.Register(new HouseTemplate { templateId = "Player01HouseTemplate", approxGardenLvl = -1 });
+            HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "Wallpaper01HouseDecorTemplate", decorType = HouseDecorType.Wallpaper, cost = LootChest.ChestHoney(new IdleNum(50)) });
+            HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "Rug01HouseDecorTemplate", decorType = HouseDecorType.Carpet, decorSprite = new SkyAssetSprite("housegame/decors/textures", "Rug01"), cost = LootChest.ChestHoney(new IdleNum(50)) });
+            HouseTemplate ourRoom = new HouseTemplate { templateId = "Player01HouseTemplate", approxGardenLvl = -1, defaultDecorCount = new[] { StringIntPair.Create("Wallpaper01HouseDecorTemplate", 1) } };
+            ourRoom.decorPlacementIds["Wallpaper01HouseDecorTemplate"] = new[] { "PlacementWallpaper01" };
+            HouseTemplate.Register(ourRoom);
             HouseTemplate.Register(new HouseTemplate { templateId = "DecorShopHouseTemplate", approxGardenLvl = -1 });
             MergeStartTemplates.Register();
             foreach (HouseTemplate houseTemplate in HouseTemplate.GetAll())

@@ -29,7 +29,8 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: its widget, the decor, pet and unit panels, the owned
-        /// count, the move buttons and the remove buttons.
+        /// count, the move buttons (the layer front and back buttons running their clicks) and the
+        /// remove buttons (the remove button running its click).
         /// </summary>
         void Awake()
         {
@@ -39,7 +40,13 @@ namespace Miraren.AdorableGarden.View
             unitInfo = unitInfo != null ? unitInfo : GardenView.Part<UIUnitInfo>(transform, "UnitInfo");
             ownedCountText = ownedCountText != null ? ownedCountText : GardenView.Part<TextMeshProUGUI>(transform, "OwnedCountText");
             moveButtons = moveButtons != null ? moveButtons : GardenView.Part<Transform>(transform, "MoveButtons").gameObject;
-            removeButton = removeButton != null ? removeButton : GardenView.Part<Button>(transform, "RemoveButton");
+            if (removeButton == null)
+            {
+                removeButton = GardenView.Part<Button>(transform, "RemoveButton");
+                removeButton.onClick.AddListener(OnRemoveButtonClick);
+                GardenView.Part<Button>(moveButtons.transform, "LayerFrontButton").onClick.AddListener(OnLayerFrontButtonClick);
+                GardenView.Part<Button>(moveButtons.transform, "LayerBackButton").onClick.AddListener(OnLayerBackButtonClick);
+            }
             removeAllButton = removeAllButton != null ? removeAllButton : GardenView.Part<Button>(transform, "RemoveAllButton");
         }
     }
@@ -49,7 +56,8 @@ namespace Miraren.AdorableGarden.View
         /// <summary>
         /// A blank prefab has no parts: the house and room names (each with its name animation), the
         /// anchors of the house list (a hidden widget with its scroller) and of the room dropdown (a hidden
-        /// widget with the pool of its room buttons), the unlocked panel's anchor and the hover detection.
+        /// widget with the pool of its room buttons), the unlocked panel's anchor, the hover detection and
+        /// the dropdown button (its tap opens or closes the lists).
         /// </summary>
         void Awake()
         {
@@ -73,6 +81,7 @@ namespace Miraren.AdorableGarden.View
                 anchorUnlockedPanel = GardenView.Part<UIAnchor>(transform, "AnchorUnlockedPanel");
                 anchorUnlockedPanel.SetPrefab(new SkyAssetPrefab(AssetLoadType.AssetBundle, "housegame/ui/prefabs", "UIHouseUnlockedPanel"));
                 uiHover = gameObject.AddComponent<UIHover>();
+                GardenView.Part<Button>(transform, "DropdownButton").onClick.AddListener(OnDropdownButtonClick);
             }
         }
     }
