@@ -112,7 +112,7 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         void Awake()
         {
-            gameObject.AddComponent<Button>().onClick.AddListener(OnButtonClick);
+            (GetComponent<Button>() ?? gameObject.AddComponent<Button>()).onClick.AddListener(OnButtonClick);
         }
     }
 
