@@ -11,11 +11,18 @@ namespace Miraren.AdorableGarden.View
     public partial class OutfitCustomizeView
     {
         /// <summary>
-        /// A blank prefab has no parts: the dressing room, the tab widget and the name view are made here.
+        /// A blank prefab has no parts: the dressing room (a tap on an avatar's slot picks its tab), the tab
+        /// widget and the name view are made here.
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(this);
+            for (int i = 0; i < dressingRoom.avatarOutfitViews.Length; i++)
+            {
+                int avatarIndex = i;
+                AvatarOutfitSlotView slotView = dressingRoom.avatarOutfitViews[i];
+                slotView.gameObject.AddComponent<Button>().onClick.AddListener(() => OnAvatarOutfitSlotClick(avatarIndex, slotView.outfitSlot));
+            }
         }
     }
 
