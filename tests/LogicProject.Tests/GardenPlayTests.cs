@@ -285,16 +285,18 @@ namespace LogicProject.Tests
             {
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
-                UnitTemplate.Register(new PetUnitTemplate { templateId = "Pet001PetUnitTemplate" });
                 game.petManager.AddPet(Pet.CreateNew("Pet001PetUnitTemplate", 0, -1));
+                // Pets open at chapter 2.
+                game.SetPlayerStat(PlayerStat.MainChapter, 2);
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<GearHudButton>().button.onClick.Invoke();
+                OutfitCustomizeView outfits = overlays.GetOpenedOverlay<OutfitCustomizeView>();
+                outfits.outfitTabWidget.tabWidget.GetTabToggle((int)GearSlot.Pet - 1).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
                 UIPetInfoView PetScreen()
                 {
-                    // Opened as a tap on the pet's cell in the outfit screen opens it.
-                    UIPetInfoView view = overlays.Create<UIPetInfoView>(new SkyAssetPrefab(AssetLoadType.Asset_Preload, new string[2] { "units/pets/prefabs", "UIPetInfoView" }));
-                    view.Initialize(game, context.View, "Pet001PetUnitTemplate", false, game.petManager.GetPet("Pet001PetUnitTemplate"));
-                    overlays.Open(view);
-                    return view;
+                    outfits.outfitTabWidget.GetTab(GearSlot.Pet).scroller.GetOutfitCellByOutfitTemplateId("Pet001PetUnitTemplate").button.onClick.Invoke();
+                    return overlays.GetOpenedOverlay<UIPetInfoView>();
                 }
                 int Pets()
                 {
@@ -303,10 +305,11 @@ namespace LogicProject.Tests
                     return game.floorManager.GetFloor("LoungeFloorDef").unitsManager.units.Values.Count(unit => unit.templateId == "Pet001PetUnitTemplate");
                 }
 
-                PetScreen().equipPartnerButton.onClick.Invoke();
-                Assert.Equal(1, Pets());
-                // A held pet offers only its unequip: the swap is unequip from the partner, then equip on you.
                 UIPetInfoView screen = PetScreen();
+                screen.equipPartnerButton.onClick.Invoke();
+                Assert.Equal(1, Pets());
+                // The open screen follows the equip: a held pet offers only its unequip. The swap is unequip
+                // from the partner, then equip on you.
                 Assert.False(screen.equipYouButton.gameObject.activeSelf);
                 screen.unequipButton.onClick.Invoke();
                 Assert.Equal(0, Pets());
@@ -516,27 +519,31 @@ namespace LogicProject.Tests
                 GardenGame game = context.Game;
                 Floor floor = game.floorManager.GetFloor("Carrot001CropTemplate");
                 game.GrantLoot(LootChest.ChestGold(GardenGameExt.GetFloorUnlockCost(game.gardenTemplateId, floor.floorId, game.gardenLvl)));
-
-                context.View.ViewEventFloorUnlockRequested(EventDataPool.instance.GetViewEventFloorUnlockRequestedData(floor.floorId));
-                List<string> offered = new List<string> { floor.staffChoice[1].rewards[0].dropType };
-                for (int i = 0; i < 4; i++)
-                {
-                    LootChoice[] before = floor.staffChoice;
-                    context.View.ViewEventFloorRerollGardener(EventDataPool.instance.GetViewEventFloorRerollGardenerData(floor.floorId));
-                    for (int frame = 0; frame < 30 && floor.staffChoice == before; frame++)
-                        EngineLoop.RunFrame(0.001f);
-                    offered.Add(floor.staffChoice[1].rewards[0].dropType);
-                }
-                Assert.Equal(new[] { 2, 3 }, new[] { typeof(EpicStaffUnitTemplate), typeof(RareStaffUnitTemplate) }.Select(type => offered.Count(o => UnitTemplate.GetUnitById(o).GetType() == type)));
-
                 // No code sets the player level, the guide's gate; the test opens it.
                 game.SetPlayerStat(PlayerStat.PlayerLevel, 1);
+                GardenSubView gardenSubView = context.View.GetSubView<GardenSubView>();
+                SelectableObject floorTap = gardenSubView.GardenView.GetFloorView(floor.floorId).selectableObj;
+                floorTap.OnPointerDown();
+                floorTap.OnPointerUp();
+                gardenSubView.FloorUnlockHoverWidget.unlockButton.onClick.Invoke();
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
                 for (int frame = 0; frame < 300 && !(overlays.GetFrontOverlay() is GardenerLootChoiceSelectView); frame++)
                     EngineLoop.RunFrame(1f / 30f);
                 GardenerLootChoiceSelectView select = Assert.IsType<GardenerLootChoiceSelectView>(overlays.GetFrontOverlay());
 
-                string common = floor.staffChoice[0].rewards[0].dropType;
+                List<string> offered = new List<string> { select.lootChoiceViews[1].LootChoice.rewards[0].dropType };
+                for (int i = 0; i < 4; i++)
+                {
+                    LootChoice before = select.lootChoiceViews[1].LootChoice;
+                    select.rerollButton.button.onClick.Invoke();
+                    for (int frame = 0; frame < 30 && select.lootChoiceViews[1].LootChoice == before; frame++)
+                        EngineLoop.RunFrame(0.001f);
+                    Assert.Same(floor.staffChoice[1], select.lootChoiceViews[1].LootChoice);
+                    offered.Add(select.lootChoiceViews[1].LootChoice.rewards[0].dropType);
+                }
+                Assert.Equal(new[] { 2, 3 }, new[] { typeof(EpicStaffUnitTemplate), typeof(RareStaffUnitTemplate) }.Select(type => offered.Count(o => UnitTemplate.GetUnitById(o).GetType() == type)));
+
+                string common = select.lootChoiceViews[0].LootChoice.rewards[0].dropType;
                 select.lootChoiceViews[0].freeButtonPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 for (int frame = 0; frame < 30 && select.IsOpen; frame++)
                     EngineLoop.RunFrame(1f / 30f);

@@ -11,7 +11,8 @@ namespace Miraren.AdorableGarden.Template
     /// the decor catalog house (a featured and a festival set of ten decor and three premium sets
     /// of two: the daily decor shop's twenty offers and the decor series' set), the two
     /// apartments every first house request offers (each with the guest who asks for it), the
-    /// player's own house (one room, open from the start), the daily decor shop's preview
+    /// player's own house (one room open from the start, a second at story chapter 1; a wallpaper
+    /// its rooms fall back to, and a rug), the daily decor shop's preview
     /// house, a challenge house of the train tag and a long-released house of six train decor
     /// with the train decor lootbox (what a challenge's prize draw rolls); each house shows its
     /// view prefab.
@@ -59,8 +60,12 @@ namespace Miraren.AdorableGarden.Template
                 UnitTemplate.Register(new GuestUnitTemplate { templateId = apartment + "GuestUnitTemplate" });
                 HouseTemplate.Register(new HouseTemplate { templateId = apartment + "HouseTemplate", approxGardenLvl = 0, unitIds = new[] { apartment + "GuestUnitTemplate" }, reqDes = "House/Request/" + apartment });
             }
-            OurHouseDef.Register(new OurHouseDef { templateId = "OurHouse01", roomDefs = new[] { new OurRoomDef { roomName = "Room01" } } });
-            HouseTemplate.Register(new HouseTemplate { templateId = "Player01HouseTemplate", approxGardenLvl = -1 });
+            OurHouseDef.Register(new OurHouseDef { templateId = "OurHouse01", roomDefs = new[] { new OurRoomDef { roomName = "Room01" }, new OurRoomDef { index = 1, mainChap = 1, roomName = "Room02" } } });
+            HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "Wallpaper01HouseDecorTemplate", decorType = HouseDecorType.Wallpaper, cost = LootChest.ChestHoney(new IdleNum(50)) });
+            HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "Rug01HouseDecorTemplate", decorType = HouseDecorType.Carpet, decorSprite = new SkyAssetSprite("housegame/decors/textures", "Rug01"), cost = LootChest.ChestHoney(new IdleNum(50)) });
+            HouseTemplate ourRoom = new HouseTemplate { templateId = "Player01HouseTemplate", approxGardenLvl = -1, defaultDecorCount = new[] { StringIntPair.Create("Wallpaper01HouseDecorTemplate", 1) } };
+            ourRoom.decorPlacementIds["Wallpaper01HouseDecorTemplate"] = new[] { "PlacementWallpaper01" };
+            HouseTemplate.Register(ourRoom);
             HouseTemplate.Register(new HouseTemplate { templateId = "DecorShopHouseTemplate", approxGardenLvl = -1 });
             HouseTemplate.Register(new ChallengeHTemplate { templateId = "Challenge01HouseTemplate", approxGardenLvl = -1, possibleTags = new[] { HouseDecorTags.Train }, tagUnitIds = new[] { "" } });
             HouseTemplate trainHouse = new HouseTemplate { templateId = "Train01HouseTemplate", approxGardenLvl = -1, releaseDate = 1, decorCount = new StringIntPair[6] };

@@ -4,6 +4,7 @@ using Miraren.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using BlankPrefabParts = Miraren.TravellersCafe.View.BlankPrefabParts;
 
 namespace Miraren.AdorableGarden.View
 {
@@ -28,7 +29,8 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: its widget, the decor, pet and unit panels, the owned
-        /// count, the move buttons and the remove buttons.
+        /// count, the move buttons (the layer front and back buttons running their clicks) and the
+        /// remove buttons (the remove button running its click).
         /// </summary>
         void Awake()
         {
@@ -38,7 +40,13 @@ namespace Miraren.AdorableGarden.View
             unitInfo = unitInfo != null ? unitInfo : GardenView.Part<UIUnitInfo>(transform, "UnitInfo");
             ownedCountText = ownedCountText != null ? ownedCountText : GardenView.Part<TextMeshProUGUI>(transform, "OwnedCountText");
             moveButtons = moveButtons != null ? moveButtons : GardenView.Part<Transform>(transform, "MoveButtons").gameObject;
-            removeButton = removeButton != null ? removeButton : GardenView.Part<Button>(transform, "RemoveButton");
+            if (removeButton == null)
+            {
+                removeButton = GardenView.Part<Button>(transform, "RemoveButton");
+                removeButton.onClick.AddListener(OnRemoveButtonClick);
+                GardenView.Part<Button>(moveButtons.transform, "LayerFrontButton").onClick.AddListener(OnLayerFrontButtonClick);
+                GardenView.Part<Button>(moveButtons.transform, "LayerBackButton").onClick.AddListener(OnLayerBackButtonClick);
+            }
             removeAllButton = removeAllButton != null ? removeAllButton : GardenView.Part<Button>(transform, "RemoveAllButton");
         }
     }
@@ -46,7 +54,10 @@ namespace Miraren.AdorableGarden.View
     public partial class UIHouseRoomSelectView
     {
         /// <summary>
-        /// A blank prefab has no parts: the house and room names (each with its name animation).
+        /// A blank prefab has no parts: the house and room names (each with its name animation), the
+        /// anchors of the house list (a hidden widget with its scroller) and of the room dropdown (a hidden
+        /// widget with the pool of its room buttons), the unlocked panel's anchor, the hover detection and
+        /// the dropdown button (its tap opens or closes the lists).
         /// </summary>
         void Awake()
         {
@@ -57,6 +68,51 @@ namespace Miraren.AdorableGarden.View
                 if (text.GetComponent<AnimSimple>() == null)
                     text.gameObject.AddComponent<AnimSimple>();
             }
+            if (anchorSelectScroller == null)
+            {
+                anchorSelectScroller = GardenView.Part<UIAnchor>(transform, "AnchorSelectScroller");
+                anchorSelectScroller.SetPrefab(new SkyAssetPrefab(AssetLoadType.AssetBundle, "housegame/ui/prefabs", "UIHouseOursHouseSelectScroller") { component = typeof(UIWidget), components = new[] { typeof(UIHouseOursHouseSelectScroller) } });
+                anchorRoomDropdown = GardenView.Part<UIAnchor>(transform, "AnchorRoomDropdown");
+                anchorRoomDropdown.SetPrefab(new SkyAssetPrefab(AssetLoadType.AssetBundle, "housegame/ui/prefabs", "UIHouseRoomDropdown") { component = typeof(UIWidget), components = new[] { typeof(UIObjectPool) } });
+                anchorSelectScroller.AddOrGetChild<UIWidget>().Hide();
+                UIObjectPool roomButtons = anchorRoomDropdown.AddOrGetChild<UIObjectPool>();
+                roomButtons.prefab = BlankPrefabParts.Add(UIHouseDecorFilterView.CellPrefab<UIHouseRoomSelectButton>(roomButtons.transform, "RoomButtonPrefab")).gameObject;
+                roomButtons.GetComponent<UIWidget>().Hide();
+                anchorUnlockedPanel = GardenView.Part<UIAnchor>(transform, "AnchorUnlockedPanel");
+                anchorUnlockedPanel.SetPrefab(new SkyAssetPrefab(AssetLoadType.AssetBundle, "housegame/ui/prefabs", "UIHouseUnlockedPanel"));
+                uiHover = gameObject.AddComponent<UIHover>();
+                GardenView.Part<Button>(transform, "DropdownButton").onClick.AddListener(OnDropdownButtonClick);
+            }
+        }
+    }
+
+    public partial class UIHouseOursHouseSelectScroller
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the grid and its house button cell (with its parts, as its copies
+        /// are filled before they wake).
+        /// </summary>
+        void Awake()
+        {
+            if (enhancedGrid == null)
+            {
+                enhancedGrid = GardenView.Part<EnhancedGrid>(transform, "EnhancedGrid");
+                UIHouseRoomSelectButton houseButton = BlankPrefabParts.Add(UIHouseDecorFilterView.CellPrefab<UIHouseRoomSelectButton>(transform, "HouseButtonPrefab"));
+                houseButton.isHouse = true;
+                cellPrefab = houseButton;
+            }
+        }
+    }
+
+    public partial class UIHouseRoomSelectButton
+    {
+        /// <summary>
+        /// A blank prefab has no parts (a list's button gets them with its prefab): its Button, whose tap
+        /// reports its house (a house card's select button also selects its card).
+        /// </summary>
+        void Awake()
+        {
+            (GetComponent<Button>() ?? gameObject.AddComponent<Button>()).onClick.AddListener(OnButtonClick);
         }
     }
 
