@@ -202,6 +202,10 @@ namespace UnityEngine
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject clone = CopyObjects(source, map);
             clone.name = source.name + "(Clone)";
+            foreach (KeyValuePair<Object, Object> pair in map.Where(p => p.Key is Component).ToList())
+            {
+                CopyScriptFields(pair.Key, pair.Value, Activator.CreateInstance(pair.Key.GetType(), true), map);
+            }
             foreach (Object copy in map.Values)
             {
                 RemapReferences(copy, map);
@@ -242,6 +246,77 @@ namespace UnityEngine
                 copy.transform.m_children.Add(childCopy.transform);
             }
             return copy;
+        }
+
+        /// <summary>
+        /// Unity builds a copied script anew, so its field initializers run, and copies its serialized fields (public, not
+        /// readonly or [NonSerialized], of a type Unity serializes) by value: a list, an array or a [Serializable] class is
+        /// the copy's own, an object in the copied hierarchy is its copy, and a UnityEvent keeps its persistent calls (a
+        /// stand-in has none), not the listeners added at runtime. The fields of the engine's own classes (the stand-ins)
+        /// are its state, copied whole.
+        /// </summary>
+        static void CopyScriptFields(object source, object copy, object fresh, Dictionary<Object, Object> map)
+        {
+            for (Type type = source.GetType(); type != null && type.Assembly != typeof(Object).Assembly; type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+                {
+                    bool serialized = field.IsPublic && !field.IsInitOnly && !field.IsNotSerialized && IsSerializedType(field.FieldType);
+                    field.SetValue(copy, serialized ? CopyValue(field.GetValue(source), map) : field.GetValue(fresh));
+                }
+            }
+        }
+
+        static bool IsSerializedType(Type type)
+        {
+            if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
+            {
+                Type item = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+                return !item.IsArray && !(item.IsGenericType && item.GetGenericTypeDefinition() == typeof(List<>)) && IsSerializedType(item);
+            }
+            if (type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type) || typeof(Events.UnityEventBase).IsAssignableFrom(type))
+            {
+                return true;
+            }
+            return !type.IsAbstract && !typeof(Delegate).IsAssignableFrom(type) && (type.Namespace == null || !type.Namespace.StartsWith("System"))
+                && (type.IsValueType && type.Assembly == typeof(Object).Assembly || type.IsDefined(typeof(SerializableAttribute), false));
+        }
+
+        static object CopyValue(object value, Dictionary<Object, Object> map)
+        {
+            if (value is Object obj)
+            {
+                return map.TryGetValue(obj, out Object mapped) ? mapped : obj;
+            }
+            if (value is Events.UnityEventBase)
+            {
+                return Activator.CreateInstance(value.GetType(), true);
+            }
+            if (value is Array array)
+            {
+                Array copied = (Array)array.Clone();
+                for (int i = 0; i < copied.Length; i++)
+                {
+                    copied.SetValue(CopyValue(array.GetValue(i), map), i);
+                }
+                return copied;
+            }
+            if (value is System.Collections.IList list)
+            {
+                System.Collections.IList copied = (System.Collections.IList)Activator.CreateInstance(value.GetType());
+                foreach (object item in list)
+                {
+                    copied.Add(CopyValue(item, map));
+                }
+                return copied;
+            }
+            if (value == null || value is string || value.GetType().IsValueType || value.GetType().Assembly == typeof(Object).Assembly)
+            {
+                return value;
+            }
+            object fresh = Activator.CreateInstance(value.GetType(), true);
+            CopyScriptFields(value, fresh, fresh, map);
+            return fresh;
         }
 
         static void RemapReferences(Object copy, Dictionary<Object, Object> map)
