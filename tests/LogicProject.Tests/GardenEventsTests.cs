@@ -399,55 +399,71 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_71_TowerBombKeepsTheLineOpensDefuseAndAllowsOneAd()
         {
+            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
             string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
-                long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
-                PetEventDef.Register(new PetEventDef { templateId = "PetTowerEvent", type = PetEventType.Generic, petTemplateId = "PetA", startAt = now - 60, endAt = now + 3600 });
-                context.Game.petEventManager.ResetToNewEvent("PetTowerEvent");
-                PetEventGenericController controller = (PetEventGenericController)PetEventController.GetPetEventController(PetEventType.Generic);
-                Unit unit = context.Game.floorManager.floors.Values.First().unitsManager.Create("PetTrainerGuest");
-                unit.SetUnitState(new UnitStateFestWaitForClick(90f));
-                context.View.ViewEventUnitClicked(EventDataPool.instance.GetViewEventUnitClickedData(unit.instanceId));
-                AIActionPetMiniGame action = new AIActionPetMiniGame(unit.instanceId);
-                action.OnUpdate(context, 0.1f, unit);
-                MetaManager.instance.view.GetSubView<OverlaySubView>().GetComponentInChildren<global::Miraren.UI.UIOverlayDialog>().dialog.OnAcceptButtonClick();
-                action.OnUpdate(context, 0.1f, unit);
-                UnitStatePetTrainerTower state = (UnitStatePetTrainerTower)unit.unitState;
-                UITowerGameView towerView = MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<UITowerGameView>();
-                context.Game.GrantLoot(LootChest.ChestGems(20));
-                PetTowerData tower = state.towerData;
-                EngineLoop.RunFrame(1f / 30f);
-                towerView.UITowerGridView.Lines[0].Boxes[0].button.onClick.Invoke();
-                for (int i = 0; i < 30; i++)
-                    EngineLoop.RunFrame(1f / 30f);
-                Assert.Equal(1, tower.CurrentLine);
-                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
-                List<bool> adOffered = new List<bool>();
-                foreach (int line in new[] { 2, 3 })
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                GardenGame game = context.Game;
+                game.SetPlayerStat(PlayerStat.MainChapter, 2);
+                game.SetPlayerStat(PlayerStat.CurrentSubChapStage, 2);
+                game.UnlockFloorOnly("Carrot001CropTemplate");
+                PetEventDef.Register(new PetEventDef { templateId = "PetTowerEvent", type = PetEventType.Generic, petTemplateId = "Pet001PetUnitTemplate", startAt = now - 60, endAt = now + 3600 });
+                for (int frame = 0; frame < 10 && game.petEventManager.eventId != "PetTowerEvent"; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                // Investors came without the trainer until his chance reached one.
+                game.petEventManager.specialGuestManager.countSinceLastSummon = 9;
+                long trainerId = -1;
+                for (int frame = 0; frame < 3000 && game.GetUnit(trainerId) == null; frame++)
                 {
-                    tower.CurrentLine = line;
-                    PetTowerGridLineData lineData = controller.GenerateLineData(context.Game, line);
-                    int bomb = lineData.Boxes.FindIndex(box => box.IsBomb);
-                    lineData.Boxes[bomb].State = PetTowerGridItemData.States.PICKED;
-                    tower.Lines[line] = lineData;
-                    towerView.Mediator.Publish(EventDataPool.instance.GetViewEventLineRevealedData(new Vector2Int(bomb, line)));
-                    Assert.Equal(line, tower.CurrentLine);
+                    EngineLoop.RunFrame(0.1f);
+                    trainerId = game.GetUnitIdByTemplateId("PetTrainerTowerUnitTemplate");
+                }
+                Unit trainer = (Unit)game.GetUnit(trainerId);
+                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                for (int frame = 0; frame < 300 && overlays.GetComponentInChildren<global::Miraren.UI.UIOverlayDialog>() == null; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                    context.View.GetSubView<UnitsSubView>().GetUnitView(trainerId).UnitSprite.OnPointerClick(null);
+                }
+                overlays.GetComponentInChildren<global::Miraren.UI.UIOverlayDialog>().dialog.OnAcceptButtonClick();
+                for (int frame = 0; frame < 30 && !(trainer.unitState is UnitStatePetTrainerTower); frame++)
+                    EngineLoop.RunFrame(1f / 30f);
+                PetTowerData tower = ((UnitStatePetTrainerTower)trainer.unitState).towerData;
+                UITowerGameView towerView = overlays.GetOpenedOverlay<UITowerGameView>();
+                game.GrantLoot(LootChest.ChestGems(20));
+                List<bool> adOffered = new List<bool>();
+                while (adOffered.Count < 2 && tower.CurrentLine < tower.LinesCount)
+                {
+                    int line = tower.CurrentLine;
+                    // A line is drawn as its first box is tapped; a fixed seed draws the same line each time.
+                    game.rng = new RandomUtil.Generator(71);
+                    towerView.UITowerGridView.Lines[line].Boxes[0].button.onClick.Invoke();
+                    for (int frame = 0; frame < 30; frame++)
+                        EngineLoop.RunFrame(1f / 30f);
                     UITowerBombDialog dialog = overlays.GetOpenedOverlay<UITowerBombDialog>();
+                    if (dialog == null)
+                    {
+                        Assert.Equal(line + 1, tower.CurrentLine);
+                        continue;
+                    }
+                    Assert.Equal(line, tower.CurrentLine);
                     adOffered.Add(dialog.AdsButton.gameObject.activeSelf);
                     if (dialog.AdsButton.gameObject.activeSelf)
                         dialog.OnDefuseAdsButtonClick();
                     else
                         dialog.OnDefuseGemsButtonClick();
-                    EngineLoop.RunFrame(1f / 30f);
+                    for (int frame = 0; frame < 30; frame++)
+                        EngineLoop.RunFrame(1f / 30f);
+                    Assert.Equal(line + 1, tower.CurrentLine);
                 }
                 Assert.Equal(new[] { true, false }, adOffered);
                 Assert.Equal(1, tower.AdsWatched);
-                Assert.Equal(4, tower.CurrentLine);
-                Assert.Equal(5.0, (double)context.Game.GetResourceCount(SpecType.Gem));
+                Assert.Equal(5.0, (double)game.GetResourceCount(SpecType.Gem));
+                PetEventGenericController controller = (PetEventGenericController)PetEventController.GetPetEventController(PetEventType.Generic);
                 SkySpecialOfferSetBase daily = controller.GenerateEventDailyOffers(context)[0];
                 Assert.Equal(20.0, (double)daily.FindOfferById("DailyPetFoodAds").buy[0].dropCount);
             });
+            PetEventDef.GetById("PetTowerEvent").endAt = now - 1;
             Assert.DoesNotContain("Exception", output);
         }
 

@@ -2,7 +2,7 @@ namespace Miraren.AdorableGarden.Template
 {
     /// <summary>
     /// The garden the start plays: a lounge with two crop floors above it, each floor with its coin
-    /// box (the carrot floor with one harvest-speed perk), the common, rare and epic gardeners a floor is offered, Mama Bear and three little bears, the investor, the two
+    /// box (the carrot floor with one harvest-speed perk), the common, rare and epic gardeners a floor is offered, Mama Bear and three little bears, the investor, a pet and the pet tower's trainer, the two
     /// boost guests, the decor-shop keeper, the dropped gold coin, the avatars, the small and big outfit loot boxes
     /// (one and three rolls of a common outfit: the ribbon hat, which a first opening gives) and the
     /// studio app that cross-promo ads promote.
@@ -41,6 +41,8 @@ namespace Miraren.AdorableGarden.Template
             UnitTemplate.Register(new GuestUnitTemplate { templateId = "MamaBear001GuestUnitTemplate" });
             UnitTemplate.Register(new BearGuestUnitTemplate { templateId = "LittleBear001GuestUnitTemplate" });
             UnitTemplate.Register(new InvestorUnitTemplate { templateId = "Investor001UnitTemplate" });
+            UnitTemplate.Register(new PetUnitTemplate { templateId = "Pet001PetUnitTemplate" });
+            UnitTemplate.Register(new PetTrainerUnitTemplate { templateId = "PetTrainerTowerUnitTemplate" });
             UnitTemplate.Register(new BoostUnitTemplate { templateId = "MvSpdBoostUnitTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/units/prefabs", "MvSpdBoostUnitView") { components = new[] { typeof(View.UnitViewCtrlBoostMvSpd) } } });
             UnitTemplate.Register(new BoostUnitTemplate { templateId = "HarvestSpdBoostUnitTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/units/prefabs", "HarvestSpdBoostUnitView") { components = new[] { typeof(View.UnitViewCtrlBoostHarvestSpd) } } });
             UnitTemplate.Register(new DailyDecorShopGuestUnitTemplate { templateId = "DailyDecorShopGuestUnitTemplate" });
