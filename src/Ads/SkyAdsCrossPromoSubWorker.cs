@@ -27,5 +27,7 @@ namespace Miraren.Ads
         public void ShowAdWithMode(string adViewContext, Action doneCallback) => SkyAdsCrossPromoSubWorkerExt.ShowAdWithMode(this, adViewContext, doneCallback);
 
         public override void OnUpdate() => SkyAdsCrossPromoSubWorkerExt.OnUpdate(this);
+
+        public void OnShowedOtherAd() => SkyAdsCrossPromoSubWorkerExt.OnShowedOtherAd(this);
     }
 }

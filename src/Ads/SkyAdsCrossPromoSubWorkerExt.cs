@@ -289,7 +289,7 @@ namespace Miraren.Ads
             playerAdsManager.crossPromoTimes = playerAdsManager.crossPromoTimes + 1;
         }
 
-        private static void OnShowedOtherAd(SkyAdsCrossPromoSubWorker subWorker)
+        public static void OnShowedOtherAd(SkyAdsCrossPromoSubWorker subWorker)
         {
             RefreshCrossPromoMetrics(subWorker);
             dbPlayer dbPlayer = MetaManager.instance.GetSubManager<PlayerDataSubManager>().GetDbPlayer();

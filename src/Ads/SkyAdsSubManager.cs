@@ -25,7 +25,10 @@ namespace Miraren.Ads
         {
             subWorkers.Add(new SkyAdsApplovinSubWorker());
             subWorkers.Add(new SkyAdsIronSourceSubWorker());
-            subWorkers.Add(new SkyAdsCrossPromoSubWorker());
+            SkyAdsCrossPromoSubWorker crossPromoSubWorker = new SkyAdsCrossPromoSubWorker();
+            subWorkers.Add(crossPromoSubWorker);
+            // A network ad shown brings the cross-promo takeover nearer.
+            onNetworkAdShowed += crossPromoSubWorker.OnShowedOtherAd;
         }
 
         void Update()

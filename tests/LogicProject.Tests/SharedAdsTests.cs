@@ -385,25 +385,28 @@ namespace LogicProject.Tests
         {
             global::Miraren.AdorableGarden.Core.GardenGameManager manager = StartTests.StartGardenAfterGuides();
             ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.Monetize2CrossPromo;
-            SkyAdsCrossPromoSubWorker worker = (SkyAdsCrossPromoSubWorker)MetaManager.instance.GetSubManager<SkyAdsSubManager>().GetSubWorkerByType(typeof(SkyAdsCrossPromoSubWorker));
             AdsManager adsManager = MetaManager.instance.GetSubManager<PlayerDataSubManager>().GetDbPlayer().playerData.metaSave.adsManager;
-            adsManager.countSinceLastCrossPromo = 7;
-            Assert.All(Enumerable.Range(0, 50), i => Assert.True(worker.IsShowCrossPromoTakeOver("Shop")));
-            Assert.False(worker.IsShowCrossPromoTakeOver("ForcedInter"));
-            adsManager.countSinceLastCrossPromo = 5;
-            int takeOvers = Enumerable.Range(0, 1000).Count(i => worker.IsShowCrossPromoTakeOver("Shop"));
-            Assert.InRange(takeOvers, 450, 610);
+            PlayerStatsManager stats = manager.context.Game.playerStatsManager;
 
-            // Taken over, the ad-boost button's ad is the promo of the studio's other app; it closes once its close
-            // button has filled (5 s), and the boost is granted.
-            adsManager.countSinceLastCrossPromo = 7;
-            manager.context.View.GetSubView<global::Miraren.AdorableGarden.View.HeadsUpDisplaySubView>().GetButton<global::Miraren.AdorableGarden.View.AdBoostHudButton>().button.onClick.Invoke();
-            Frame();
-            CrossPromoAdView view = MetaManager.MetaView.GetComponentInChildren<CrossPromoAdView>();
+            // A new player's ad-boost taps show network ads, each of which brings the cross-promo nearer, until one is
+            // taken over by the promo of the studio's other app; it closes once its close button has filled (5 s), and
+            // the boost is granted.
+            List<int> counts = new List<int>();
+            CrossPromoAdView view = null;
+            for (int ad = 0; ad < 10 && view == null; ad++)
+            {
+                counts.Add(adsManager.countSinceLastCrossPromo);
+                manager.context.View.GetSubView<global::Miraren.AdorableGarden.View.HeadsUpDisplaySubView>().GetButton<global::Miraren.AdorableGarden.View.AdBoostHudButton>().button.onClick.Invoke();
+                Frame();
+                view = MetaManager.MetaView.GetComponentInChildren<CrossPromoAdView>();
+            }
+            Assert.Equal(Enumerable.Range(0, counts.Count), counts);
+            Assert.InRange(counts.Count, 3, 8);
             Assert.Equal(view.AppId, view.installButtonAnchor.GetChild<CrossPromoAppInfo>().AppId);
             Assert.True(view.closeButton.gameObject.activeSelf);
+            int rewardedViews = stats.GetPlayerStat(PlayerStat.TotalRewardedAdViews, 0);
             view.closeButton.onClick.Invoke();
-            Assert.Equal(0, manager.context.Game.playerStatsManager.GetPlayerStat(PlayerStat.TotalRewardedAdViews, 0));
+            Assert.Equal(rewardedViews, stats.GetPlayerStat(PlayerStat.TotalRewardedAdViews, 0));
             for (int i = 0; i < 6; i++)
             {
                 EngineLoop.RunFrame(1f);
@@ -411,8 +414,17 @@ namespace LogicProject.Tests
             view.closeButton.onClick.Invoke();
             Frame();
             Assert.True(view == null);
-            Assert.Equal(1, manager.context.Game.playerStatsManager.GetPlayerStat(PlayerStat.TotalRewardedAdViews, 0));
+            Assert.Equal(rewardedViews + 1, stats.GetPlayerStat(PlayerStat.TotalRewardedAdViews, 0));
             Assert.Equal(0, adsManager.countSinceLastCrossPromo);
+
+            SkyAdsCrossPromoSubWorker worker = (SkyAdsCrossPromoSubWorker)MetaManager.instance.GetSubManager<SkyAdsSubManager>().GetSubWorkerByType(typeof(SkyAdsCrossPromoSubWorker));
+            adsManager.crossPromoTimes = 0;
+            adsManager.countSinceLastCrossPromo = 7;
+            Assert.All(Enumerable.Range(0, 50), i => Assert.True(worker.IsShowCrossPromoTakeOver("Shop")));
+            Assert.False(worker.IsShowCrossPromoTakeOver("ForcedInter"));
+            adsManager.countSinceLastCrossPromo = 5;
+            int takeOvers = Enumerable.Range(0, 1000).Count(i => worker.IsShowCrossPromoTakeOver("Shop"));
+            Assert.InRange(takeOvers, 450, 610);
             Assert.DoesNotContain("Exception", log.ToString());
         }
     }
