@@ -253,14 +253,22 @@ namespace UnityEngine
         /// readonly or [NonSerialized], of a type Unity serializes) by value: a list, an array or a [Serializable] class is
         /// the copy's own, an object in the copied hierarchy is its copy, and a UnityEvent keeps its persistent calls (a
         /// stand-in has none), not the listeners added at runtime. The fields of the engine's own classes (the stand-ins)
-        /// are its state, copied whole.
+        /// are its state, copied whole, save their readonly runtime lists (a scroller's cells), which are the copy's own.
         /// </summary>
         static void CopyScriptFields(object source, object copy, object fresh, Dictionary<Object, Object> map)
         {
-            for (Type type = source.GetType(); type != null && type.Assembly != typeof(Object).Assembly; type = type.BaseType)
+            for (Type type = source.GetType(); type != null && type != typeof(Object); type = type.BaseType)
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
                 {
+                    if (type.Assembly == typeof(Object).Assembly)
+                    {
+                        if (field.IsInitOnly)
+                        {
+                            field.SetValue(copy, field.GetValue(fresh));
+                        }
+                        continue;
+                    }
                     bool serialized = field.IsPublic && !field.IsInitOnly && !field.IsNotSerialized && IsSerializedType(field.FieldType);
                     field.SetValue(copy, serialized ? CopyValue(field.GetValue(source), map) : field.GetValue(fresh));
                 }
