@@ -3,7 +3,7 @@ namespace Miraren.AdorableGarden.Template
     /// <summary>
     /// The garden the start plays, in chapter 0 and in the chapters a prestige moves on to: a lounge with two crop floors above it, each floor with its coin
     /// box (the carrot floor with one harvest-speed perk), the common, rare and epic gardeners a floor is offered, the legendary
-    /// gardener an elite battle pass brings (its view waits for the invite tap), Mama Bear and three little bears, the investor, the two
+    /// gardener an elite battle pass brings (its view waits for the invite tap), Mama Bear and three little bears, the investor, the pet tower's trainer, the two
     /// boost guests, the pride festival's guest (its cookie cracker), the decor-shop keeper, the dropped gold coin, the avatars (their sprite carrying its AvatarSprite), a pet, the small and big outfit loot boxes
     /// (one and three rolls of a common outfit: the ribbon hat, which a first opening gives) and the
     /// studio app that cross-promo ads promote.
@@ -53,6 +53,8 @@ namespace Miraren.AdorableGarden.Template
             UnitTemplate.Register(new GuestUnitTemplate { templateId = "MamaBear001GuestUnitTemplate" });
             UnitTemplate.Register(new BearGuestUnitTemplate { templateId = "LittleBear001GuestUnitTemplate" });
             UnitTemplate.Register(new InvestorUnitTemplate { templateId = "Investor001UnitTemplate" });
+            UnitTemplate.Register(new PetUnitTemplate { templateId = "Pet001PetUnitTemplate" });
+            UnitTemplate.Register(new PetTrainerUnitTemplate { templateId = "PetTrainerTowerUnitTemplate" });
             UnitTemplate.Register(new BoostUnitTemplate { templateId = "MvSpdBoostUnitTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/units/prefabs", "MvSpdBoostUnitView") { components = new[] { typeof(View.UnitViewCtrlBoostMvSpd) } } });
             UnitTemplate.Register(new BoostUnitTemplate { templateId = "HarvestSpdBoostUnitTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/units/prefabs", "HarvestSpdBoostUnitView") { components = new[] { typeof(View.UnitViewCtrlBoostHarvestSpd) } } });
             UnitTemplate.Register(new FestUnitTemplate { templateId = "FestPrideUnitTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "festival/pride/prefabs", "FestPrideUnitView") { components = new[] { typeof(View.UnitViewCtrlFestivalWait) } } });
@@ -61,7 +63,6 @@ namespace Miraren.AdorableGarden.Template
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarPartnerUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") { component = typeof(View.AvatarSprite) } });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborYouUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") { component = typeof(View.AvatarSprite) } });
             UnitTemplate.Register(new AvatarUnitTemplate { templateId = "AvatarNeighborPartnerUnitTemplate", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "avatar/prefabs", "AvatarSprite") { component = typeof(View.AvatarSprite) } });
-            UnitTemplate.Register(new PetUnitTemplate { templateId = "Pet001PetUnitTemplate" });
             new CrossPromo.CrossPromoAppDef("CafeApp") { appPosters = new[] { new SkyAssetSprite("meta/crosspromo/textures", "CafeAppPoster01") }, appUrlAdView = "market://details?id=CafeApp" };
             OutfitTemplate.Register(new OutfitTemplate { templateId = "HdBabyRibbonOutfitTemplate", name = "Baby Ribbon", slot = GearSlot.HAT, rarity = GearRarity.COMMON });
             LootboxTemplate.Register(new LootboxTemplate { templateId = "SmallOutfitLootboxTemplate", numLootRolls = 1, lootDef = new[] { new Loot.LootChest(Loot.SpecType.OutfitBoxOpen, 1) { dropType = nameof(GearRarity.COMMON) } } });
