@@ -34,6 +34,7 @@ namespace LogicProject.Tests
 
         static GardenLogicContext StartGarden()
         {
+            StartTests.SetGardenTestDay();
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
             GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
             EngineLoop.RunFrame(1f / 30f);

@@ -22,6 +22,7 @@ namespace LogicProject.Tests
     {
         static GardenLogicContext StartGarden()
         {
+            StartTests.SetGardenTestDay();
             new GameObject("MetaManager").AddComponent<MetaManager>();
             GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
             EngineLoop.RunFrame(1f / 30f);
@@ -31,24 +32,23 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_58_FestivalFromTheTickShowsHudAndScreenBearAccruesAndDropPaysFifteenPerCoin()
         {
-            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
             string output = StartTests.Run(() =>
             {
+                StartTests.SetClock(2027, 6, 2);
                 new GameObject("MetaManager").AddComponent<MetaManager>();
                 GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
                 GardenLogicContext context = manager.context;
                 context.Game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
                 context.Game.SetPlayerStat(PlayerStat.Milestone, 4);
-                FestivalDef.Register(new FestivalDef { templateId = "FestBearDrop", eventType = FestivalType.Easter, startAt = now, endAt = now + 3600 });
                 for (int frame = 0; frame < 10; frame++)
                 {
                     EngineLoop.RunFrame(0.1f);
                 }
-                Assert.Equal("FestBearDrop", context.Game.festivalManager.eventId);
+                Assert.Equal("FestPride_2027", context.Game.festivalManager.eventId);
                 FestivalHudButton festivalButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<FestivalHudButtons>().FestivalButton;
-                Assert.Equal("FestBearDrop", festivalButton.FestivalId);
+                Assert.Equal("FestPride_2027", festivalButton.FestivalId);
                 festivalButton.button.onClick.Invoke();
-                Assert.Equal("FestBearDrop", MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<UIFestivalEventView>().FestivalId);
+                Assert.Equal("FestPride_2027", MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<UIFestivalEventView>().FestivalId);
                 FestivalController controller = FestivalController.GetCurFestivalController(context.Game);
                 Assert.NotNull(context.View.GetSubView<ResourcesSubView>().GetResourceView(controller.GetFestivalCurrency()));
                 long bearStart = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds() - 150;
@@ -56,7 +56,6 @@ namespace LogicProject.Tests
                 controller.RefreshBearCurrency(manager.houseContext);
                 Assert.Equal(2.0, (double)context.Game.festivalManager.bearCurrency.cachedValue);
                 Assert.Equal(bearStart + 120, context.Game.festivalManager.bearCurrency.cdStartAt);
-                ItemTemplate.Register(new ItemTemplate { templateId = controller.GetFestivalItemTemplateId(), viewPrefab = ItemTemplate.GetItemById("GoldItemTemplate").viewPrefab });
                 List<ModelEventItemBoxMultiDropData> drops = new List<ModelEventItemBoxMultiDropData>();
                 context.Game.ModelEventItemBoxMultiDrop += drops.Add;
 
@@ -69,7 +68,6 @@ namespace LogicProject.Tests
                 Assert.Equal(15.0 * coins.Count, (double)reward.dropCount);
             });
             Assert.DoesNotContain("Exception", output);
-            FestivalDef.GetById("FestBearDrop").endAt = now - 1;
         }
 
         [Fact]
@@ -100,16 +98,15 @@ namespace LogicProject.Tests
         public void AG_60_CookieMapGridTranslatesOnOddOffsetHexesAndTheSummonedFestivalGuestsGameDigsContinuesAndPays()
         {
             Assert.Equal(new Vector2Int(1, 2), CookieCrackerUtil.TranslateGrid(0, 1, 0, 1));
-            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
             string output = StartTests.Run(() =>
             {
+                StartTests.SetClock(2027, 6, 2);
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 context.Game.SetPlayerStat(PlayerStat.Milestone, 4);
                 context.Game.rng = new RandomUtil.Generator(60);
                 context.Game.SetPlayerStat(PlayerStat.CurrentSubChapStage, 2);
                 if (!context.Game.IsHaveFloorUnlocked())
                     context.Game.UnlockFloorOnly("Carrot001CropTemplate");
-                FestivalDef.Register(new FestivalDef { templateId = "FestPrideGuest", eventType = FestivalType.Pride, startAt = now, endAt = now + 3600 });
                 for (int frame = 0; frame < 10; frame++)
                 {
                     EngineLoop.RunFrame(0.1f);
@@ -186,7 +183,6 @@ namespace LogicProject.Tests
                 Assert.Equal(System.Math.Round(map.foundTreasures.Sum(treasure => treasure.value) * 1.5), (double)(context.Game.GetResourceCount(SpecType.FestPride) - currency));
                 Assert.Null(context.Game.GetUnit(guest.instanceId));
             });
-            FestivalDef.GetById("FestPrideGuest").endAt = now - 1;
             Assert.DoesNotContain("Exception", output);
         }
 
@@ -214,18 +210,16 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_62_RaceInTheCalendarStartsShowsItsHudButtonAndRanksTiesTogether()
         {
-            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
             string output = StartTests.Run(() =>
             {
+                StartTests.SetClock(2027, 1, 16);
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 context.Game.SetPlayerStat(PlayerStat.FarmerLevel, 1);
-                RaceRewardDef.Register(new RaceRewardDef { templateId = "RaceRewards", tiers = new[] { new RaceRewardTier { minRank = 0, reward1 = LootChest.ChestGold(30) } } });
-                LiveEventDef.Register(new LiveEventDef { templateId = "RaceInCalendar", eventType = LiveEventType.RACE_ALICE, startAt = now - 60, endAt = now + 3600, rewardType = "RaceRewards" });
                 for (int frame = 0; frame < 10; frame++)
                 {
                     EngineLoop.RunFrame(0.1f);
                 }
-                Assert.Equal("RaceInCalendar", context.Game.liveEventManager.eventId);
+                Assert.Equal("RaceAlice_2027", context.Game.liveEventManager.eventId);
                 Assert.True(context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<RaceHudButton>().gameObject.activeSelf);
                 context.Game.auxRaceManager.leaderboardEntries = new[]
                 {
@@ -247,7 +241,6 @@ namespace LogicProject.Tests
             });
             Assert.Contains("ServerGeneric race-start", output);
             Assert.DoesNotContain("Exception", output);
-            LiveEventDef.GetById("RaceInCalendar").endAt = now - 1;
         }
 
         [Fact]
@@ -256,12 +249,10 @@ namespace LogicProject.Tests
             string output = StartTests.Run(() =>
             {
                 GardenLogicContext context = StartGarden();
-                MBItemSeriesTemplate.Register(new MBItemSeriesTemplate { templateId = "BubbleSeries", mbItemIds = new[] { "BubbleItem0", "BubbleItem1" } });
-                MBItemTemplate.Register(new MBItemTemplate { templateId = "BubbleItem0", mbSeriesId = "BubbleSeries", bubbleCost = 5 });
                 foreach (int merges in new[] { 5, 6, 8, 9 })
                 {
                     context.Game.mergeEventManager.bubbles.mergesSinceLastBubble = merges;
-                    MergeHouseBubbleAISubController.IsOnMergeCreateBubble(context.Game, "BubbleItem0");
+                    MergeHouseBubbleAISubController.IsOnMergeCreateBubble(context.Game, "MBItemMagicTome_00Template");
                 }
             });
             string[] scores = output.Split('\n').Where(line => line.Contains("IsOnMergeCreateBubble cdScore: "))
@@ -281,13 +272,16 @@ namespace LogicProject.Tests
             Assert.Equal(0, generator.GetGenResetCost());
         }
 
-        static HouseLogicContext StartMergeEvent(long now)
+        /// <summary>
+        /// Starts the garden in the shipped Magic School event's March window.
+        /// </summary>
+        static HouseLogicContext StartMergeEvent()
         {
+            StartTests.SetClock(2027, 3, 2);
             new GameObject("MetaManager").AddComponent<MetaManager>();
             GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
             manager.context.Game.guideManager.completedGuideIds.AddRange(GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
             manager.context.Game.SetPlayerStat(PlayerStat.StarCount, 2);
-            MergeEventDef.Register(new MergeEventDef { templateId = "GEMagicSchool", eventType = MergeEventType.MagicSchool, startAt = now - 60, endAt = now + 3600 });
             for (int frame = 0; frame < 10; frame++)
             {
                 EngineLoop.RunFrame(0.1f);
@@ -307,27 +301,25 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_65_DeletingABubblePopsItIntoTheEventCoin()
         {
-            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
             StartTests.Run(() =>
             {
-                HouseLogicContext house = StartMergeEvent(now);
+                HouseLogicContext house = StartMergeEvent();
                 Vector2Int cell = house.Game.mergeEventManager.board.FindClosestVacantLoc(house.Game, new Vector2Int(0, 0));
                 MergeItem bubble = house.Game.MergeBoardCreateItem("MBItemMagicTome_01Template", new MergeSpawnContextBoard(cell), MergeItemStatus.Bubble, false);
                 house.View.ViewEventMergeDeleteItemDataRequested(EventDataPool.instance.GetViewEventMergeDeleteItemRequestedData(cell.x, cell.y, bubble));
                 Assert.Null(house.Game.mergeEventManager.board.GetBoardItemByUuid(bubble.uuid));
                 Assert.Equal("MBLootItemMagicCoins_00Template", house.Game.mergeEventManager.board.GetBoardItem(cell.x, cell.y).templateId);
             });
-            MergeEventDef.GetById("GEMagicSchool").endAt = now - 1;
         }
 
         [Fact]
         public void AG_67_ChargesTake295sAtThreeSetsAndMOrdersAtFourSetsTarget21To27()
         {
-            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
             int[] chargesAtComplete = new int[2];
             string output = StartTests.Run(() =>
             {
-                HouseLogicContext house = StartMergeEvent(now);
+                HouseLogicContext house = StartMergeEvent();
+                long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
                 MergeOrders orders = house.Game.mergeEventManager.orders;
                 Assert.Equal("T", orders.orders.Single().orderSymbol);
                 orders.orderSize.numOrderSets = 3;
@@ -349,31 +341,27 @@ namespace LogicProject.Tests
             });
             string target = output.Split('\n').Last(line => line.Contains("GenerateNextOrder Target Value: ")).Split("Target Value: ")[1].Trim();
             Assert.InRange(int.Parse(target), 21, 27);
-            MergeEventDef.GetById("GEMagicSchool").endAt = now - 1;
         }
 
         [Fact]
         public void MergeOrderWithItemsMissingFromTheBoardThrowsAndStaysOpen()
         {
-            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
             StartTests.Run(() =>
             {
-                HouseLogicContext house = StartMergeEvent(now);
+                HouseLogicContext house = StartMergeEvent();
                 MergeOrder order = house.Game.mergeEventManager.orders.orders.Single();
                 UnityException missing = Assert.Throws<UnityException>(() => house.View.ViewEventMergeOrderCompleteRequested(EventDataPool.instance.GetViewEventMergeOrderCompleteRequestedData(order.orderId)));
                 Assert.Contains("failed to find all order items", missing.Message);
                 Assert.Same(order, house.Game.mergeEventManager.orders.orders.Single());
             });
-            MergeEventDef.GetById("GEMagicSchool").endAt = now - 1;
         }
 
         [Fact]
         public void AG_68_TheEventStartsItsBoardAndStorePricesRiseWithTodaysPurchases()
         {
-            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
             string output = StartTests.Run(() =>
             {
-                HouseLogicContext house = StartMergeEvent(now);
+                HouseLogicContext house = StartMergeEvent();
                 Assert.Equal("MergeMagicSchClassPotionsHouseTemplate", house.Game.houseManager.GetHouse(HouseType.Merge).houseTemplateId);
                 Assert.Contains(house.Game.mergeEventManager.board.GetAll(), item => item.templateId == "MBGenItemMagicGenTree_00Template");
                 house.View.ViewEventSkyStoreUpdateRequested(EventDataPool.instance.GetViewEventSkyStoreUpdateRequestedData());
@@ -392,7 +380,6 @@ namespace LogicProject.Tests
                 Assert.Equal(0d, (double)house.Game.GetResourceCount(SpecType.SpecType_Merge4));
             });
             Assert.DoesNotContain("Exception", output);
-            MergeEventDef.GetById("GEMagicSchool").endAt = now - 1;
         }
 
         [Fact]
@@ -423,17 +410,15 @@ namespace LogicProject.Tests
         {
             string output = StartTests.Run(() =>
             {
+                StartTests.SetClock(2027, 4, 2);
                 GardenLogicContext context = StartGarden();
-                long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
-                UnitTemplate.Register(new PetUnitTemplate { templateId = "PetA" });
-                PetEventDef.Register(new PetEventDef { templateId = "PetFeedEvent", type = PetEventType.Generic, petTemplateId = "PetA", startAt = now, endAt = now + 3600 });
                 context.Game.guideManager.completedGuideIds.Add(GuideAIPetEventTutorialSubController.FULL_TUTORIAL_ID);
                 context.Game.SetPlayerStat(PlayerStat.MainChapter, 2);
                 for (int frame = 0; frame < 10; frame++)
                     EngineLoop.RunFrame(0.1f);
                 PetEventManager pets = context.Game.petEventManager;
-                Assert.Equal("PetFeedEvent", pets.eventId);
-                Assert.Equal("PetA", pets.eventPet.templateId);
+                Assert.Equal("PetGeneric_2027_04", pets.eventId);
+                Assert.Equal("Pet001PetUnitTemplate", pets.eventPet.templateId);
                 pets.petXp = 20;
                 pets.petRewardsClaimed = 3;
                 pets.ModPetFood(100);
@@ -458,16 +443,15 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_71_TowerBombKeepsTheLineOpensDefuseAndAllowsOneAd()
         {
-            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
             string output = StartTests.Run(() =>
             {
+                StartTests.SetClock(2027, 4, 2);
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
                 game.SetPlayerStat(PlayerStat.MainChapter, 2);
                 game.SetPlayerStat(PlayerStat.CurrentSubChapStage, 2);
                 game.UnlockFloorOnly("Carrot001CropTemplate");
-                PetEventDef.Register(new PetEventDef { templateId = "PetTowerEvent", type = PetEventType.Generic, petTemplateId = "Pet001PetUnitTemplate", startAt = now - 60, endAt = now + 3600 });
-                for (int frame = 0; frame < 10 && game.petEventManager.eventId != "PetTowerEvent"; frame++)
+                for (int frame = 0; frame < 10 && game.petEventManager.eventId != "PetGeneric_2027_04"; frame++)
                     EngineLoop.RunFrame(0.1f);
                 // Investors came without the trainer until his chance reached one.
                 game.petEventManager.specialGuestManager.countSinceLastSummon = 9;
@@ -522,7 +506,6 @@ namespace LogicProject.Tests
                 SkySpecialOfferSetBase daily = controller.GenerateEventDailyOffers(context)[0];
                 Assert.Equal(20.0, (double)daily.FindOfferById("DailyPetFoodAds").buy[0].dropCount);
             });
-            PetEventDef.GetById("PetTowerEvent").endAt = now - 1;
             Assert.DoesNotContain("Exception", output);
         }
 
@@ -585,22 +568,13 @@ namespace LogicProject.Tests
             // The garden HUD shows the running live event's button; its tap opens the store at the live events tab.
             StartTests.Run(() =>
             {
+                StartTests.SetClock(2027, 8, 2);
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
-                long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
-                LiveEventDef race = new LiveEventDef { templateId = "lte_ag64", eventType = LiveEventType.RACE_PUNK, startAt = now - 10, endAt = now + 86400 };
-                LiveEventDef.Register(race);
-                try
-                {
-                    context.Game.SetPlayerStat(PlayerStat.VisitCount, 3);
-                    EngineLoop.RunFrame(0.25f);
-                    context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<LteHudButtons>().EventIdToButtons["lte_ag64"].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                    StoreView store = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreView>();
-                    Assert.Equal(StoreTabWidgetExt.OfferTypeToTabIndex(SkySpecialOfferType.LiveEvents), store.tabWidget.tabWidget.CurTabIndex);
-                }
-                finally
-                {
-                    race.endAt = 0;
-                }
+                context.Game.SetPlayerStat(PlayerStat.VisitCount, 3);
+                EngineLoop.RunFrame(0.25f);
+                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<LteHudButtons>().EventIdToButtons["RacePunk_2027"].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                StoreView store = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreView>();
+                Assert.Equal(StoreTabWidgetExt.OfferTypeToTabIndex(SkySpecialOfferType.LiveEvents), store.tabWidget.tabWidget.CurTabIndex);
             });
         }
 
@@ -621,12 +595,15 @@ namespace LogicProject.Tests
         [Fact]
         public void FestivalDefActiveIsTheOneRunningNow()
         {
-            long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
-            FestivalDef.Register(new FestivalDef { templateId = "FestOld", startAt = now - 900, endAt = now - 100 });
-            FestivalDef.Register(new FestivalDef { templateId = "FestNow", startAt = now - 100, endAt = now + 900, eventType = FestivalType.Easter });
-            Assert.Equal("FestNow", FestivalDef.GetActive().id);
-            Assert.False(FestivalDef.GetById("FestOld").IsActive());
-            FestivalDef.GetById("FestNow").endAt = now - 1;
+            StartTests.Run(() =>
+            {
+                GardenStartTemplates.Register();
+                StartTests.SetClock(2027, 6, 2);
+                Assert.Equal("FestPride_2027", FestivalDef.GetActive().id);
+                Assert.False(FestivalDef.GetById("FestPride_2026").IsActive());
+                StartTests.SetClock(StartTests.GardenTestDay);
+                Assert.Null(FestivalDef.GetActive());
+            });
         }
 
         [Fact]
@@ -646,9 +623,9 @@ namespace LogicProject.Tests
         /// Starts the garden with the Magic School event running, puts a Tome (tier 3) on the board as a
         /// bubble and as a plain item, and opens the merge event screen from the garden HUD's button.
         /// </summary>
-        static UIMergeEventView OpenMergeScreen(long now, out HouseGame house, out MergeItem bubble, out MergeItem item)
+        static UIMergeEventView OpenMergeScreen(out HouseGame house, out MergeItem bubble, out MergeItem item)
         {
-            house = StartMergeEvent(now).Game;
+            house = StartMergeEvent().Game;
             GardenGameManager manager = GameObject.Find("GardenGameManager").GetComponent<GardenGameManager>();
             MergeBoard board = house.mergeEventManager.board;
             bubble = house.MergeBoardCreateItem("MBItemMagicTome_03Template", new MergeSpawnContextBoard(board.FindClosestVacantLoc(house, new Vector2Int(0, 0))), MergeItemStatus.Bubble, false);
@@ -664,10 +641,9 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_65_SelectingABubbleShowsNoSellAndAPlainItemShowsSell()
         {
-            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
             StartTests.Run(() =>
             {
-                UIMergeEventView mergeView = OpenMergeScreen(now, out HouseGame house, out MergeItem bubble, out MergeItem item);
+                UIMergeEventView mergeView = OpenMergeScreen(out HouseGame house, out MergeItem bubble, out MergeItem item);
                 Assert.True(mergeView.IsInitialized);
                 UIMergeItemContextButtonSell sell = mergeView.itemDescriptionView.contextButtons.OfType<UIMergeItemContextButtonSell>().Single();
 
@@ -680,16 +656,14 @@ namespace LogicProject.Tests
                 Assert.True(sell.gameObject.activeSelf);
                 Assert.Equal("+1", sell.lootAmountText.text);
             });
-            MergeEventDef.GetById("GEMagicSchool").endAt = now - 1;
         }
 
         [Fact]
         public void SellingTheSelectedItemTakesItOffTheBoardForItsValueInEventCurrency()
         {
-            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
             StartTests.Run(() =>
             {
-                UIMergeEventView mergeView = OpenMergeScreen(now, out HouseGame house, out MergeItem bubble, out MergeItem item);
+                UIMergeEventView mergeView = OpenMergeScreen(out HouseGame house, out MergeItem bubble, out MergeItem item);
                 double coins = (double)house.mergeEventManager.resourceManager.Get(SpecType.SpecType_Merge4);
                 mergeView.boardView.GetItemView(item.uuid).OnButtonPress();
                 mergeView.itemDescriptionView.contextButtons.OfType<UIMergeItemContextButtonSell>().Single().OnClick();
@@ -697,7 +671,6 @@ namespace LogicProject.Tests
                 Assert.Null(mergeView.boardView.GetItemView(item.uuid));
                 Assert.Equal(coins + 1, (double)house.mergeEventManager.resourceManager.Get(SpecType.SpecType_Merge4));
             });
-            MergeEventDef.GetById("GEMagicSchool").endAt = now - 1;
         }
 
         [Fact]
@@ -720,10 +693,8 @@ namespace LogicProject.Tests
         {
             string output = StartTests.Run(() =>
             {
+                StartTests.SetClock(2027, 4, 2);
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
-                long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
-                UnitTemplate.Register(new PetUnitTemplate { templateId = "PetIntroPet" });
-                PetEventDef.Register(new PetEventDef { templateId = "PetIntroEvent", type = PetEventType.Generic, petTemplateId = "PetIntroPet", startAt = now, endAt = now + 3600 });
                 context.Game.SetPlayerStat(PlayerStat.MainChapter, 2);
                 TutorialView tutorial = MetaManager.MetaView.GetSubView<TutorialSubView>().TutorialView;
                 for (int frame = 0; frame < 30; frame++)

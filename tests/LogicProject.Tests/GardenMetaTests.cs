@@ -25,6 +25,7 @@ namespace LogicProject.Tests
 
         static GardenLogicContext StartGarden()
         {
+            StartTests.SetGardenTestDay();
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
             GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
             EngineLoop.RunFrame(1f / 30f);
@@ -919,48 +920,37 @@ namespace LogicProject.Tests
             {
                 GardenLogicContext context = StartGarden();
                 GardenGame game = context.Game;
-                long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
-                FestivalDef festival = new FestivalDef { templateId = "fest_ag37", startAt = now - 1, endAt = now - 1 + 900000, eventType = FestivalType.Easter };
-                PetEventDef pet = new PetEventDef { templateId = "pet_ag37", type = PetEventType.Generic, petTemplateId = "PetA", startAt = now - 1, endAt = now - 1 + 400000 };
-                MergeEventDef merge = new MergeEventDef { templateId = "merge_ag37", eventType = MergeEventType.Magic, startAt = now - 1, endAt = now - 1 + 1000 };
-                FestivalDef.Register(festival);
-                PetEventDef.Register(pet);
-                MergeEventDef.Register(merge);
-                foreach (string series in new[] { "MBItemSeriesMagicGenTreeTemplate", "MBItemSeriesMagicGenCauldronTemplate", "MBItemSeriesMagicGenFairyTemplate" })
-                {
-                    MBItemSeriesTemplate.Register(new MBItemSeriesTemplate { templateId = series, mbItemIds = new[] { series + "0", series + "1", series + "2", series + "3" } });
-                    MBItemTemplate.Register(new MBGenItemTemplate { templateId = series + "3", mbSeriesId = series });
-                }
-                try
-                {
-                    game.SetPlayerStat(PlayerStat.UnlockLevel, 1);
-                    game.SetPlayerStat(PlayerStat.MainChapter, 2);
-                    game.festivalManager.eventId = "fest_ag37";
-                    game.petEventManager.ResetToNewEvent("pet_ag37");
-                    game.SetPlayerStat(PlayerStat.StarCount, 2);
-                    game.mergeEventManager.ResetToNewEvent("merge_ag37");
-                    context.Ai.GetAISubController<SkyStoreGardenAISubController>().ForceGenerateStore();
-                    global::Miraren.SkyStore.SkyStoreData store = game.storeManager.skyStoreData;
+                SkyStoreGardenAISubController store = context.Ai.GetAISubController<SkyStoreGardenAISubController>();
+                game.SetPlayerStat(PlayerStat.UnlockLevel, 1);
+                game.SetPlayerStat(PlayerStat.MainChapter, 2);
+                game.SetPlayerStat(PlayerStat.StarCount, 2);
 
-                    global::Miraren.SkyStore.SkySpecialOfferSet skin = (global::Miraren.SkyStore.SkySpecialOfferSet)System.Array.Find(store.festOfferSets, set => set.offers[0].id == SkyOfferFestivalBearSkinGenerator.GetOfferIdByFestivalType(FestivalType.Easter));
-                    Assert.Equal(new[] { now - 1, now - 1 + 300000 }, new[] { skin.start.ToUnixTimeSeconds(), skin.end.ToUnixTimeSeconds() });
-                    global::Miraren.SkyStore.SkySpecialOfferSet petSkin = (global::Miraren.SkyStore.SkySpecialOfferSet)System.Array.Find(store.petOfferSets, set => set.offers[0].id == SkyOfferPetBearSkinGenerator.OFFER_ID);
-                    Assert.Equal(now - 1 + 100000, petSkin.end.ToUnixTimeSeconds());
-                    global::Miraren.SkyStore.SkySpecialOfferSet starter = (global::Miraren.SkyStore.SkySpecialOfferSet)System.Array.Find(store.mergeOfferSets, set => set.id == "MergeStarter");
-                    Assert.Equal(new[] { now - 1, now - 1 + 250 }, new[] { starter.start.ToUnixTimeSeconds(), starter.end.ToUnixTimeSeconds() });
+                // The shipped merge event runs from 1 to 15 March: its starter sells in the first quarter, its catch-up in the last.
+                long march = new System.DateTimeOffset(2027, 3, 1, 0, 0, 0, System.TimeSpan.Zero).ToUnixTimeSeconds();
+                StartTests.SetClock(2027, 3, 2);
+                game.mergeEventManager.ResetToNewEvent("MergeMagicSchool_2027_03");
+                store.ForceGenerateStore();
+                global::Miraren.SkyStore.SkySpecialOfferSet starter = (global::Miraren.SkyStore.SkySpecialOfferSet)System.Array.Find(game.storeManager.skyStoreData.mergeOfferSets, set => set.id == "MergeStarter");
+                Assert.Equal(new[] { march, march + 302400 }, new[] { starter.start.ToUnixTimeSeconds(), starter.end.ToUnixTimeSeconds() });
+                StartTests.SetClock(2027, 3, 13);
+                store.ForceGenerateStore();
+                global::Miraren.SkyStore.SkySpecialOfferSetBase catchUp = System.Array.Find(game.storeManager.skyStoreData.mergeOfferSets, set => set.id == "MergeCatchUp");
+                Assert.Equal(1200.0, (double)catchUp.offers[0].buy[0].dropCount);
 
-                    merge.startAt = now - 800;
-                    merge.endAt = now + 200;
-                    context.Ai.GetAISubController<SkyStoreGardenAISubController>().ForceGenerateStore();
-                    global::Miraren.SkyStore.SkySpecialOfferSetBase catchUp = System.Array.Find(game.storeManager.skyStoreData.mergeOfferSets, set => set.id == "MergeCatchUp");
-                    Assert.Equal(1200.0, (double)catchUp.offers[0].buy[0].dropCount);
-                }
-                finally
-                {
-                    festival.endAt = 0;
-                    pet.endAt = 0;
-                    merge.endAt = 0;
-                }
+                // The pet event, 1 to 15 April, sells its bear skin for the first quarter.
+                StartTests.SetClock(2027, 4, 2);
+                game.petEventManager.ResetToNewEvent("PetGeneric_2027_04");
+                store.ForceGenerateStore();
+                global::Miraren.SkyStore.SkySpecialOfferSet petSkin = (global::Miraren.SkyStore.SkySpecialOfferSet)System.Array.Find(game.storeManager.skyStoreData.petOfferSets, set => set.offers[0].id == SkyOfferPetBearSkinGenerator.OFFER_ID);
+                Assert.Equal(new System.DateTimeOffset(2027, 4, 1, 0, 0, 0, System.TimeSpan.Zero).ToUnixTimeSeconds() + 302400, petSkin.end.ToUnixTimeSeconds());
+
+                // The pride festival, 1 to 22 June, sells its bear skin for the first third.
+                long june = new System.DateTimeOffset(2027, 6, 1, 0, 0, 0, System.TimeSpan.Zero).ToUnixTimeSeconds();
+                StartTests.SetClock(2027, 6, 2);
+                game.festivalManager.eventId = "FestPride_2027";
+                store.ForceGenerateStore();
+                global::Miraren.SkyStore.SkySpecialOfferSet skin = (global::Miraren.SkyStore.SkySpecialOfferSet)System.Array.Find(game.storeManager.skyStoreData.festOfferSets, set => set.offers[0].id == SkyOfferFestivalBearSkinGenerator.GetOfferIdByFestivalType(FestivalType.Pride));
+                Assert.Equal(new[] { june, june + 7 * Day }, new[] { skin.start.ToUnixTimeSeconds(), skin.end.ToUnixTimeSeconds() });
             });
         }
 
@@ -1032,6 +1022,7 @@ namespace LogicProject.Tests
             {
                 // A new player past the house intro: the first-crop guide's hand is on the floor; its tap opens
                 // the unlock widget, and once it unlocks the floor the drop-coin guide runs.
+                StartTests.SetGardenTestDay();
                 new GameObject("MetaManager").AddComponent<global::MetaManager>();
                 GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
                 GardenGame game = context.Game;

@@ -23,6 +23,7 @@ namespace LogicProject.Tests
     {
         static GardenLogicContext StartGarden()
         {
+            StartTests.SetGardenTestDay();
             new GameObject("MetaManager").AddComponent<MetaManager>();
             GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
             EngineLoop.RunFrame(1f / 30f);
@@ -473,6 +474,7 @@ namespace LogicProject.Tests
         {
             string output = StartTests.Run(() =>
             {
+                StartTests.SetGardenTestDay();
                 new GameObject("MetaManager").AddComponent<MetaManager>();
                 GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
                 GardenGame game = context.Game;
@@ -714,12 +716,10 @@ namespace LogicProject.Tests
         {
             string output = StartTests.Run(() =>
             {
+                StartTests.SetClock(2027, 4, 2);
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
-                long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
-                UnitTemplate.Register(new PetUnitTemplate { templateId = "Pet001PetUnitTemplate" });
-                PetEventDef.Register(new PetEventDef { templateId = "PetFoodStackEvent", type = PetEventType.Generic, petTemplateId = "Pet001PetUnitTemplate", startAt = now - 60, endAt = now + 3600 });
-                game.petEventManager.ResetToNewEvent("PetFoodStackEvent");
+                game.petEventManager.ResetToNewEvent("PetGeneric_2027_04");
                 game.petEventManager.eventPet = Pet.CreateNew("Pet001PetUnitTemplate", 0, -1);
                 game.petEventManager.ModPetFood(120);
 
@@ -739,6 +739,7 @@ namespace LogicProject.Tests
         {
             string output = StartTests.Run(() =>
             {
+                StartTests.SetGardenTestDay();
                 new GameObject("MetaManager").AddComponent<MetaManager>();
                 GardenLogicContext context = new GameObject("GardenGameManager").AddComponent<GardenGameManager>().context;
                 GardenGame game = context.Game;

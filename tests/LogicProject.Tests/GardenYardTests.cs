@@ -22,6 +22,7 @@ namespace LogicProject.Tests
     {
         static GardenGameManager StartGarden()
         {
+            StartTests.SetGardenTestDay();
             new GameObject("MetaManager").AddComponent<MetaManager>();
             GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
             EngineLoop.RunFrame(1f / 30f);
@@ -206,7 +207,7 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_57_TheDrawRollsFourTaggedDecorAllowsThreeAdRerollsAndOneBuy()
         {
-            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            long now = StartTests.GardenTestDay.ToUnixTimeSeconds();
             HouseChallengeEventDef challengeEvent = new HouseChallengeEventDef { templateId = "GYChallengeEvent", startAt = now - 3600, endAt = now + 3600 };
             string output = StartTests.Run(() =>
             {
@@ -371,6 +372,7 @@ namespace LogicProject.Tests
         {
             StartTests.Run(() =>
             {
+                StartTests.SetGardenTestDay();
                 new GameObject("MetaManager").AddComponent<MetaManager>();
                 GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
                 EngineLoop.RunFrame(1f / 30f);
@@ -438,7 +440,7 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_50_AChallengeHouseSpawnsOnlyItsReadyTagsUnitAndOtherHousesSpawnAllTheirUnits()
         {
-            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            long now = StartTests.GardenTestDay.ToUnixTimeSeconds();
             HouseChallengeEventDef challengeEvent = new HouseChallengeEventDef { templateId = "GYUnitsChallengeEvent", startAt = now - 3600, endAt = now + 3600 };
             string output = StartTests.Run(() =>
             {
@@ -583,7 +585,7 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_55_TheChallengeScreenShowsACompletedRatingTo2PlacesAndOpensTheDesignViewOnlyBeforeSubmitEnd()
         {
-            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            long now = StartTests.GardenTestDay.ToUnixTimeSeconds();
             HouseChallengeEventDef challengeEvent = new HouseChallengeEventDef { templateId = "GYEnterChallengeEvent", startAt = now - 3600, endAt = now + 3600 };
             string output = StartTests.Run(() =>
             {

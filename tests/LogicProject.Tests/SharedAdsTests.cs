@@ -21,6 +21,7 @@ namespace LogicProject.Tests
     {
         internal readonly StringWriter log = new StringWriter();
         readonly TextWriter original = Console.Out;
+        readonly TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
 
         public SharedAdsTests()
         {
@@ -40,6 +41,7 @@ namespace LogicProject.Tests
         public void Dispose()
         {
             Console.SetOut(original);
+            global::Miraren.ServerTimeSubManager.serverOffset = offset;
             EngineLoop.Reset();
             ClientConfig.config = new ClientConfig();
             // A no-fill SDK a test set would leave a later test's ads to AppLovin alone.

@@ -191,6 +191,7 @@ namespace LogicProject.Tests
 
         static global::Miraren.AdorableGarden.AI.GardenLogicContext StartGarden()
         {
+            StartTests.SetGardenTestDay();
             new GameObject("MetaManager").AddComponent<MetaManager>();
             global::Miraren.AdorableGarden.Core.GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<global::Miraren.AdorableGarden.Core.GardenGameManager>();
             Frame();

@@ -21,11 +21,39 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
+        /// The day the garden tests start on unless they set their own clock: none of the garden's shipped live events
+        /// (`GardenEventsStartTemplates`) runs on it.
+        /// </summary>
+        internal static readonly DateTimeOffset GardenTestDay = new DateTimeOffset(2026, 11, 10, 0, 0, 0, TimeSpan.Zero);
+
+        /// <summary>
+        /// Sets the server clock to that time; Run and the shared tests' fixture put it back.
+        /// </summary>
+        internal static void SetClock(DateTimeOffset now) => global::Miraren.ServerTimeSubManager.serverOffset = now - DateTimeOffset.UtcNow;
+
+        /// <summary>
+        /// Sets the server clock to midnight UTC of that day (in a shipped live event's window, say).
+        /// </summary>
+        internal static void SetClock(int year, int month, int day) => SetClock(new DateTimeOffset(year, month, day, 0, 0, 0, TimeSpan.Zero));
+
+        /// <summary>
+        /// Puts the server clock on GardenTestDay unless the test has set its own; the garden starts call it first.
+        /// </summary>
+        internal static void SetGardenTestDay()
+        {
+            if (global::Miraren.ServerTimeSubManager.serverOffset == TimeSpan.Zero)
+            {
+                SetClock(GardenTestDay);
+            }
+        }
+
+        /// <summary>
         /// Starts the garden as the program does, with every guide marked completed before the first frame, and runs
         /// that frame.
         /// </summary>
         internal static global::Miraren.AdorableGarden.Core.GardenGameManager StartGardenAfterGuides()
         {
+            SetGardenTestDay();
             new UnityEngine.GameObject("MetaManager").AddComponent<global::MetaManager>();
             global::Miraren.AdorableGarden.Core.GardenGameManager manager = new UnityEngine.GameObject("GardenGameManager").AddComponent<global::Miraren.AdorableGarden.Core.GardenGameManager>();
             manager.context.Game.guideManager.completedGuideIds.AddRange(global::Miraren.AdorableGarden.AI.GuideAISubController.controllers.ConvertAll(guide => guide.GetGuideId()));
@@ -55,6 +83,7 @@ namespace LogicProject.Tests
         internal static string Run(Action action)
         {
             TextWriter original = Console.Out;
+            TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
             StringWriter writer = new StringWriter();
             Console.SetOut(writer);
             try
@@ -65,6 +94,7 @@ namespace LogicProject.Tests
             finally
             {
                 Console.SetOut(original);
+                global::Miraren.ServerTimeSubManager.serverOffset = offset;
                 EngineLoop.Reset();
             }
             return writer.ToString();

@@ -68,6 +68,7 @@ namespace Miraren.AdorableGarden.Template
             LootboxTemplate.Register(new LootboxTemplate { templateId = "SmallOutfitLootboxTemplate", numLootRolls = 1, lootDef = new[] { new Loot.LootChest(Loot.SpecType.OutfitBoxOpen, 1) { dropType = nameof(GearRarity.COMMON) } } });
             LootboxTemplate.Register(new LootboxTemplate { templateId = "BigOutfitLootboxTemplate", numLootRolls = 3, lootDef = new[] { new Loot.LootChest(Loot.SpecType.OutfitBoxOpen, 1) { dropType = nameof(GearRarity.COMMON) } } });
             ItemTemplate.Register(new ItemTemplate { templateId = "GoldItemTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/items/prefabs", "GoldItemView") });
+            GardenEventsStartTemplates.Register();
             AvatarSettingsTemplate.Register(new AvatarSettingsTemplate
             {
                 templateId = AvatarSettingsTemplate.TEMPLATE_ID,

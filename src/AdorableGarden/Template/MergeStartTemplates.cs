@@ -1,10 +1,11 @@
 namespace Miraren.AdorableGarden.Template
 {
     /// <summary>
-    /// The Magic School merge board the start ships (the event itself comes dated, as a MergeEventDef):
-    /// the tree, cauldron and fairy generators its orders name (two tiers each for the tree and the
-    /// cauldron, one for the fairy), the phoenix fire and chest generators, and the item series they
-    /// spawn, each worth twice its tier below in orders, and the staff who place the orders.
+    /// The Magic School merge board the start ships (the event itself runs in the windows of
+    /// GardenEventsStartTemplates' calendar): the tree, cauldron and fairy generators its orders name
+    /// (two tiers each for the tree and the cauldron, one for the fairy), the phoenix fire and chest
+    /// generators, and the item series they spawn, each worth twice its tier below in orders and
+    /// freed for 5 gems as a bubble, and the staff who place the orders.
     /// </summary>
     public static class MergeStartTemplates
     {
@@ -50,7 +51,7 @@ namespace Miraren.AdorableGarden.Template
             for (int tier = 0; tier < tiers; tier++)
             {
                 itemIds[tier] = "MBItem" + name + "_0" + tier + "Template";
-                MBItemTemplate.Register(new MBItemTemplate { templateId = itemIds[tier], mbSeriesId = "MBItemSeries" + name + "Template", orderValue = 2 << tier, isCanDel = true });
+                MBItemTemplate.Register(new MBItemTemplate { templateId = itemIds[tier], mbSeriesId = "MBItemSeries" + name + "Template", orderValue = 2 << tier, bubbleCost = 5, isCanDel = true });
             }
             MBItemSeriesTemplate.Register(new MBItemSeriesTemplate { templateId = "MBItemSeries" + name + "Template", mbItemIds = itemIds });
         }
