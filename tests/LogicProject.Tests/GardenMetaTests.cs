@@ -467,34 +467,31 @@ namespace LogicProject.Tests
             });
         }
 
-        static BattlePassDef RegisterSeason(string id, long startAt, long endAt)
+        /// <summary>
+        /// Sets the server clock to the time (tests restore serverOffset after).
+        /// </summary>
+        internal static void SetClock(System.DateTimeOffset now)
         {
-            BattlePassRewardTier[] tiers = new BattlePassRewardTier[8];
-            for (int i = 0; i < tiers.Length; i++)
-            {
-                tiers[i] = new BattlePassRewardTier(i * 100, LootChest.ChestGems(i + 1), LootChest.ChestGems(10 * (i + 1)));
-            }
-            BattlePassDef season = new BattlePassDef { templateId = id, startAt = startAt, endAt = endAt, _rewardTiers = tiers };
-            BattlePassDef.Register(season);
-            return season;
+            global::Miraren.ServerTimeSubManager.serverOffset = now - System.DateTimeOffset.UtcNow;
         }
 
         [Fact]
         public void AG_28_DailyTasksGiveTenPointsAQuestPointAndExpiredTiersAreListed()
         {
+            System.TimeSpan original = global::Miraren.ServerTimeSubManager.serverOffset;
             string output = StartTests.Run(() =>
             {
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 BattlePassGardenAISubController battlePass = context.Ai.GetAISubController<BattlePassGardenAISubController>();
-                long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
-                BattlePassDef season = RegisterSeason("bp_ag28", now - Day, now + Day);
+                BattlePassDef season = BattlePassDef.GetById(GardenStartTemplates.BATTLE_PASS_ID);
                 try
                 {
+                    SetClock(new System.DateTimeOffset(2025, 6, 1, 12, 0, 0, System.TimeSpan.Zero));
                     context.Game.SetPlayerStat(PlayerStat.PlayerLevel, 3);
                     context.Game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
                     battlePass.OnUpdateFourFPS(context, 0.25f);
                     BattlePassManager manager = context.Game.battlePassManager;
-                    Assert.Equal("bp_ag28", manager.battlePassId);
+                    Assert.Equal(GardenStartTemplates.BATTLE_PASS_ID, manager.battlePassId);
                     double points = 0;
                     foreach (BPTask task in manager.tasks)
                     {
@@ -520,7 +517,6 @@ namespace LogicProject.Tests
                     Assert.True(purchase.IsOpen);
 
                     // The elite pass the store approves: premium 2, its bonus granted, the dialog closed.
-                    season.elitePassBonus = new[] { LootChest.ChestGems(30), new LootChest(SpecType.UnlockBPGardens, 1) { dropType = global::Miraren.Util.UnitUtil.UNIT_ID_BATTLEPASS_CELESTE } };
                     double gems = (double)context.Game.GetResourceCount(SpecType.Gem);
                     UnityEngine.Purchasing.StoreController.localizedPriceStrings["battlePassHigh"] = "$19.99";
                     UnityEngine.Purchasing.StoreController.testApprovePurchase = id => id == "battlePassHigh";
@@ -543,14 +539,13 @@ namespace LogicProject.Tests
                     Assert.Equal(global::Miraren.Util.UnitUtil.UNIT_ID_BATTLEPASS_CELESTE, BattlePassGardenAISubControllerExt.GetAvailableLegendaryGardeners(context.Game));
                     Assert.Empty(context.Game.storeManager.confirmedProductIds);
                     int pointsBefore = manager.points;
-                    season.tierUnlockCost = LootChest.ChestGems(50);
                     context.Game.ModifyResourceCount(SpecType.Gem, IdleNum.zero - context.Game.GetResourceCount(SpecType.Gem), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
                     view.GetComponentsInChildren<BattlePassItemCellView>()[1].uiUnlockCost.onClick();
                     overlays.GetOpenedOverlay<CostConfirmDialog>().costButton.onClick();
                     Assert.Equal(pointsBefore, manager.points);
 
-                    season.endAt = now - 1;
-                    manager.points = 500;
+                    SetClock(System.DateTimeOffset.FromUnixTimeSeconds(season.endAt + 1));
+                    manager.points = 600;
                     manager.freeClaimed = 2;
                     manager.premiumLvl = 1;
                     manager.premClaimed = -1;
@@ -558,7 +553,7 @@ namespace LogicProject.Tests
                 }
                 finally
                 {
-                    season.endAt = 0;
+                    global::Miraren.ServerTimeSubManager.serverOffset = original;
                 }
             });
             Assert.DoesNotContain("Exception", output);
@@ -572,13 +567,11 @@ namespace LogicProject.Tests
             {
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 BattlePassGardenAISubController battlePass = context.Ai.GetAISubController<BattlePassGardenAISubController>();
-                long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
-                BattlePassDef season = RegisterSeason("bp_ag29", now - Day, now + Day);
                 string legend = global::Miraren.Util.UnitUtil.UNIT_ID_BATTLEPASS_CELESTE;
                 try
                 {
-                    season.elitePassBonus = new[] { new LootChest(SpecType.UnlockBPGardens, 1) { dropType = legend } };
-                    context.Game.battlePassManager.battlePassId = "bp_ag29";
+                    SetClock(new System.DateTimeOffset(2025, 6, 1, 12, 0, 0, System.TimeSpan.Zero));
+                    context.Game.battlePassManager.battlePassId = GardenStartTemplates.BATTLE_PASS_ID;
                     context.Game.battlePassManager.premiumLvl = 1;
                     Assert.Throws<UnityException>(() => battlePass.HandleBattlePassGuestInvite(context));
                     EngineLoop.RunFrame(0.25f);
@@ -599,7 +592,7 @@ namespace LogicProject.Tests
                         context.View.GetSubView<UnitsSubView>().GetUnitView(guest.instanceId).UnitSprite.OnPointerClick(null);
                         MetaManager.instance.view.GetSubView<OverlaySubView>().GetComponentInChildren<UIOverlayDialog>().dialog.OnAcceptButtonClick();
                         Assert.Equal(legend, context.Game.avatarManager.bpGuestId);
-                        now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+                        long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
                         Assert.InRange(context.Game.avatarManager.bpGuestInvCD - now, 1800, 1801);
                         EngineLoop.RunFrame(0.25f);
                         Assert.Empty(dispatch.unitIds);
@@ -617,7 +610,6 @@ namespace LogicProject.Tests
                 }
                 finally
                 {
-                    season.endAt = 0;
                     global::Miraren.ServerTimeSubManager.serverOffset = original;
                 }
             });
@@ -656,12 +648,11 @@ namespace LogicProject.Tests
             {
                 GardenLogicContext context = StartGarden();
                 Assert.NotNull(context.Ai.GetAISubController<EndlessOfferGardenAISubController>());
-                long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
-                global::Miraren.AdorableGarden.HouseChallengeEventDef challenge = new global::Miraren.AdorableGarden.HouseChallengeEventDef { templateId = "challenge_ag38", startAt = now - Day, endAt = now + Day };
-                global::Miraren.AdorableGarden.HouseChallengeEventDef.Register(challenge);
+                System.TimeSpan original = global::Miraren.ServerTimeSubManager.serverOffset;
                 try
                 {
-                    context.Game.storeManager.endlessOfferData.eventId = "challenge_ag38";
+                    SetClock(new System.DateTimeOffset(2025, 6, 2, 0, 0, 0, System.TimeSpan.Zero));
+                    context.Game.storeManager.endlessOfferData.eventId = global::Miraren.AdorableGarden.HouseChallengeEventDef.GetCurActive().id;
                     global::Miraren.SkyStore.SkyEndlessOffer priced = EndlessOfferGardenAISubControllerExt.GetEndlessOffer(context.Game, 7);
                     Assert.Equal(SpecType.MonetizationIAP, priced.cost.specType);
                     Assert.Equal(global::Miraren.AdorableGarden.IapProductGardenExt.ToLootChest(global::Miraren.SkyStore.SkyStoreTemplate.GetTemplate().endless4).prop1, priced.cost.prop1);
@@ -670,7 +661,7 @@ namespace LogicProject.Tests
                 }
                 finally
                 {
-                    challenge.endAt = 0;
+                    global::Miraren.ServerTimeSubManager.serverOffset = original;
                 }
             });
         }
@@ -1160,20 +1151,25 @@ namespace LogicProject.Tests
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 BattlePassHudButton hudButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<BattlePassHudButton>();
                 Assert.False(hudButton.gameObject.activeSelf);
-                long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
-                BattlePassDef season = new BattlePassDef { templateId = "bp_hud", startAt = now - 60, endAt = now + 3600, _rewardTiers = new[] { new BattlePassRewardTier(100, LootChest.ChestGems(1), LootChest.ChestGems(10)) } };
-                BattlePassDef.Register(season);
+                BattlePassDef season = BattlePassDef.GetById(GardenStartTemplates.BATTLE_PASS_ID);
+                System.TimeSpan original = global::Miraren.ServerTimeSubManager.serverOffset;
                 try
                 {
+                    // A minute before the season starts the unlocked pass has no season; at its start the button shows.
+                    SetClock(System.DateTimeOffset.FromUnixTimeSeconds(season.startAt - 60));
                     context.Game.SetPlayerStat(PlayerStat.PlayerLevel, 3);
                     for (int frame = 0; frame < 10; frame++)
                         EngineLoop.RunFrame(0.1f);
-                    Assert.Equal("bp_hud", hudButton.BattlePassId);
+                    Assert.False(hudButton.gameObject.activeSelf);
+                    SetClock(System.DateTimeOffset.FromUnixTimeSeconds(season.startAt));
+                    for (int frame = 0; frame < 10; frame++)
+                        EngineLoop.RunFrame(0.1f);
+                    Assert.Equal(GardenStartTemplates.BATTLE_PASS_ID, hudButton.BattlePassId);
                     Assert.True(hudButton.gameObject.activeSelf);
                 }
                 finally
                 {
-                    season.endAt = 0;
+                    global::Miraren.ServerTimeSubManager.serverOffset = original;
                 }
             });
         }

@@ -206,14 +206,14 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_57_TheDrawRollsFourTaggedDecorAllowsThreeAdRerollsAndOneBuy()
         {
-            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
-            HouseChallengeEventDef challengeEvent = new HouseChallengeEventDef { templateId = "GYChallengeEvent", startAt = now - 3600, endAt = now + 3600 };
+            System.TimeSpan original = global::Miraren.ServerTimeSubManager.serverOffset;
             string output = StartTests.Run(() =>
             {
                 GardenGameManager manager = StartTests.StartGardenAfterGuides();
                 HouseLogicContext house = manager.houseContext;
-                challengeEvent.houseChallengeDefs = new[] { new HouseChallengeDef { houseTemplateId = "Challenge01HouseTemplate", tagIndex = 0, submitStart = now - 3600, submitEnd = now + 3600 } };
-                HouseChallengeEventDef.Register(challengeEvent);
+                // May's challenge, in its first day: the train tag's.
+                GardenMetaTests.SetClock(new System.DateTimeOffset(2025, 5, 1, 12, 0, 0, System.TimeSpan.Zero));
+                HouseChallengeEventDef challengeEvent = HouseChallengeEventDef.GetCurActive();
                 // The player's entry in the event, as the game's server answers it.
                 ChallengeHouseManager[] entries = { new ChallengeHouseManager { challengeId = challengeEvent.id, isReady = true } };
                 house.Game.auxChallengeHouseManagers = entries;
@@ -257,7 +257,7 @@ namespace LogicProject.Tests
                 Assert.False(drawView.IsOpen);
                 Assert.Null(eventView.GachaWidget);
             });
-            challengeEvent.endAt = now - 1;
+            global::Miraren.ServerTimeSubManager.serverOffset = original;
             Assert.DoesNotContain("Exception", output);
         }
 
@@ -315,15 +315,6 @@ namespace LogicProject.Tests
                 GardenGameManager manager = StartTests.StartGardenAfterGuides();
                 HouseLogicContext house = manager.houseContext;
                 HouseTemplate pink = HouseTemplate.GetById("AptPinkHouseTemplate"), blue = HouseTemplate.GetById("AptBlueHouseTemplate");
-                StringIntPair[] decorCount = new StringIntPair[14];
-                for (int i = 0; i < decorCount.Length; i++)
-                {
-                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "GYReqDecor" + i, decorType = HouseDecorType.Topper, cost = LootChest.ChestHoney(new IdleNum(10)) });
-                    decorCount[i] = StringIntPair.Create("GYReqDecor" + i, 1);
-                    pink.decorPlacementIds["GYReqDecor" + i] = blue.decorPlacementIds["GYReqDecor" + i] = new[] { "PlacementGYReqDecor" + i };
-                }
-                pink.decorCount = decorCount.Take(12).ToArray();
-                blue.decorCount = decorCount.Skip(12).ToArray();
                 house.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(1000), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
                 manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
@@ -358,7 +349,6 @@ namespace LogicProject.Tests
                     }
                     paid.Add((double)house.Game.GetResourceCount(SpecType.Gem) - gems);
                 }
-                pink.decorCount = blue.decorCount = new StringIntPair[0];
                 Assert.Equal(new[] { 35d, 50d }, paid);
                 Assert.Null(house.Game.houseManager.GetHouse(HouseType.Request));
                 Assert.NotNull(requestView.anchorHouseSelectView.GetChild<UIHouseSelectView>());
@@ -375,20 +365,19 @@ namespace LogicProject.Tests
                 GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
                 EngineLoop.RunFrame(1f / 30f);
                 GardenLogicContext context = manager.context;
-                HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "GYAdLamp", decorType = HouseDecorType.Topper, unlockHeart = 5, cost = LootChest.ChestVoucher(new IdleNum(3)) });
-                HouseTemplate.Register(new HouseTemplate { templateId = "CatalogGYHouse", approxGardenLvl = -1, decorCount = new[] { StringIntPair.Create("GYAdLamp", 1) } });
+                string lamp = YardHouseStartTemplates.AD_LAMP_ID;
                 double hearts = (double)context.Game.GetResourceCount(SpecType.Heart);
 
                 List<int> watched = new List<int>(), owned = new List<int>();
                 for (int ad = 0; ad < 3; ad++)
                 {
-                    context.View.ViewEventHouseDecorCatalogUnlockRequested?.Invoke(EventDataPool.instance.GetViewEventHouseDecorCatalogUnlockRequestedData("GYAdLamp"));
+                    context.View.ViewEventHouseDecorCatalogUnlockRequested?.Invoke(EventDataPool.instance.GetViewEventHouseDecorCatalogUnlockRequestedData(lamp));
                     for (int frame = 0; frame < 10; frame++)
                     {
                         EngineLoop.RunFrame(0.5f);
                     }
-                    watched.Add(context.Game.houseManager.GetUnlockDecorWatchAdCount("GYAdLamp"));
-                    owned.Add(context.Game.houseManager.GetHouseDecorOwnedCount("GYAdLamp"));
+                    watched.Add(context.Game.houseManager.GetUnlockDecorWatchAdCount(lamp));
+                    owned.Add(context.Game.houseManager.GetHouseDecorOwnedCount(lamp));
                 }
                 Assert.Equal(new[] { 1, 2, 0 }, watched);
                 Assert.Equal(new[] { 0, 0, 1 }, owned);
@@ -438,34 +427,25 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_50_AChallengeHouseSpawnsOnlyItsReadyTagsUnitAndOtherHousesSpawnAllTheirUnits()
         {
-            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
-            HouseChallengeEventDef challengeEvent = new HouseChallengeEventDef { templateId = "GYUnitsChallengeEvent", startAt = now - 3600, endAt = now + 3600 };
+            System.TimeSpan original = global::Miraren.ServerTimeSubManager.serverOffset;
             string output = StartTests.Run(() =>
             {
                 GardenGameManager manager = StartTests.StartGardenAfterGuides();
                 HouseLogicContext house = manager.houseContext;
-                foreach (string unitId in new[] { "GYHouseUnit0", "GYHouseUnit1", "GYTagUnit0", "GYTagUnit1" })
-                {
-                    UnitTemplate.Register(new GuestUnitTemplate { templateId = unitId });
-                }
-                SkyAssetPrefab housePrefab = HouseTemplate.GetById("AptPinkHouseTemplate").viewPrefab;
-                HouseTemplate.GetById("AptPinkHouseTemplate").unitIds = new[] { "GYHouseUnit0", "GYHouseUnit1" };
-                HouseTemplate.Register(new ChallengeHTemplate { templateId = "GYUnitsChallengeHouse", approxGardenLvl = -1, viewPrefab = housePrefab, unitIds = new[] { "GYHouseUnit0" }, tagUnitIds = new[] { "GYTagUnit0", "GYTagUnit1" } });
-                challengeEvent.houseChallengeDefs = new[] { new HouseChallengeDef { houseTemplateId = "GYUnitsChallengeHouse", tagIndex = 1, submitStart = now - 3600, submitEnd = now + 3600 } };
-                HouseChallengeEventDef.Register(challengeEvent);
+                // June's challenge: the sky tag's, the challenge house's second.
+                GardenMetaTests.SetClock(new System.DateTimeOffset(2025, 6, 1, 12, 0, 0, System.TimeSpan.Zero));
                 manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
                 Assert.True(house.View.IsViewDisplayed && !manager.context.View.IsViewDisplayed);
 
                 house.Ai.GetOrGenHouseRequests();
                 house.View.ViewEventHouseChosen(EventDataPool.instance.GetViewEventHouseChosenData("AptPinkHouseTemplate"));
-                house.Game.SetHouse(HouseType.Event, new House(HouseType.Event, "GYUnitsChallengeHouse"));
+                house.Game.SetHouse(HouseType.Event, new House(HouseType.Event, YardHouseStartTemplates.CHALLENGE_HOUSE_ID));
                 house.View.SetDisplayHouseType(HouseType.Event, true);
-                HouseTemplate.GetById("AptPinkHouseTemplate").unitIds = new string[0];
                 string[] Units(HouseType houseType) => house.Game.houseManager.GetHouse(houseType).unitsManager.units.Values.Select(unit => unit.templateId).OrderBy(id => id).ToArray();
-                Assert.Equal(new[] { "GYHouseUnit0", "GYHouseUnit1" }, Units(HouseType.Request));
-                Assert.Equal(new[] { "GYTagUnit1" }, Units(HouseType.Event));
+                Assert.Equal(new[] { "AptPinkGuestUnitTemplate" }, Units(HouseType.Request));
+                Assert.Equal(new[] { "ChallengeSkyGuestUnitTemplate" }, Units(HouseType.Event));
             });
-            challengeEvent.endAt = now - 1;
+            global::Miraren.ServerTimeSubManager.serverOffset = original;
             Assert.DoesNotContain("Exception", output);
         }
 
@@ -553,28 +533,25 @@ namespace LogicProject.Tests
             {
                 GardenGameManager manager = StartTests.StartGardenAfterGuides();
                 HouseLogicContext house = manager.houseContext;
-                string[] ids = { "GYSpareRug", "GYUsedRug", "GYSpareLamp" };
-                foreach (string decorId in ids)
-                {
-                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = decorId, decorType = HouseDecorType.Carpet, cost = new LootChest(SpecType.Gem, new IdleNum(5)), decorSubType = decorId.EndsWith("Rug") ? HouseDecorSubType.HouseDecorTypeRug : HouseDecorSubType.HouseDecorTypeLighting });
-                }
-                house.Game.houseManager.ModifyDecorOwnedCount("GYSpareRug", 3);
-                house.Game.houseManager.ModifyDecorUsedCount("GYSpareRug", 2, false);
-                house.Game.houseManager.ModifyDecorOwnedCount("GYUsedRug", 2);
-                house.Game.houseManager.ModifyDecorUsedCount("GYUsedRug", 2, false);
-                house.Game.houseManager.ModifyDecorOwnedCount("GYSpareLamp", 1);
+                // A rug with a spare copy, a lamp with none, and a lamp.
+                string[] ids = { "Rug01HouseDecorTemplate", "CatalogLighting01Decor0", "CatalogLighting01Decor1" };
+                house.Game.houseManager.ModifyDecorOwnedCount(ids[0], 3);
+                house.Game.houseManager.ModifyDecorUsedCount(ids[0], 2, false);
+                house.Game.houseManager.ModifyDecorOwnedCount(ids[1], 2);
+                house.Game.houseManager.ModifyDecorUsedCount(ids[1], 2, false);
+                house.Game.houseManager.ModifyDecorOwnedCount(ids[2], 1);
                 house.Game.houseManager.AddCompletedHouseId("AptPinkHouseTemplate");
                 house.View.ViewEventGameViewStateChangeRequested(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.House));
                 house.View.SetDisplayHouseType(HouseType.Ours(0));
                 UIHouseOursView oursView = house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Ours) as UIHouseOursView;
                 string[] Listed() => oursView.scroller.GetActiveCells().OfType<UIHouseDecorCell>().Select(cell => cell.TemplateId).Where(ids.Contains).ToArray();
-                Assert.Equal(new[] { "GYSpareLamp", "GYSpareRug" }, Listed().OrderBy(id => id));
+                Assert.Equal(new[] { ids[2], ids[0] }, Listed().OrderBy(id => id));
 
                 UIHouseDecorFilterView filterView = oursView.scroller.FilterView;
                 HouseDecorFilterNode rugNode = Enumerable.Range(0, filterView.FilterModel.Root.GetChildCount()).Select(filterView.FilterModel.Root.GetChild)
                     .Single(node => (node as HouseDecorFilterSubTypeNode)?.DecorType == HouseDecorSubType.HouseDecorTypeRug);
                 filterView.dropdownView.onFilterAddRequested(rugNode);
-                Assert.Equal(new[] { "GYSpareRug" }, Listed());
+                Assert.Equal(new[] { ids[0] }, Listed());
                 Assert.Equal(2, filterView.selectedScroller.GetCellCount(filterView.selectedScroller.enhancedGrid));
             });
             Assert.DoesNotContain("Exception", output);
@@ -583,18 +560,14 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_55_TheChallengeScreenShowsACompletedRatingTo2PlacesAndOpensTheDesignViewOnlyBeforeSubmitEnd()
         {
-            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
-            HouseChallengeEventDef challengeEvent = new HouseChallengeEventDef { templateId = "GYEnterChallengeEvent", startAt = now - 3600, endAt = now + 3600 };
+            System.TimeSpan original = global::Miraren.ServerTimeSubManager.serverOffset;
             string output = StartTests.Run(() =>
             {
                 GardenGameManager manager = StartTests.StartGardenAfterGuides();
                 HouseLogicContext house = manager.houseContext;
-                HouseTemplate.Register(new ChallengeHTemplate { templateId = "GYEnterChallengeHouse", approxGardenLvl = -1, possibleTags = new[] { HouseDecorTags.Sky }, tagUnitIds = new[] { "GYEnterTagUnit" }, viewPrefab = HouseTemplate.GetById("AptPinkHouseTemplate").viewPrefab });
-                UnitTemplate.Register(new GuestUnitTemplate { templateId = "GYEnterTagUnit" });
-                LootboxTemplate.Register(new DecorLootboxTemplate { templateId = "GYSkyLootbox", tag = HouseDecorTags.Sky });
-                HouseChallengeDef challenge = new HouseChallengeDef { houseTemplateId = "GYEnterChallengeHouse", tagIndex = 0, submitStart = now - 3600, submitEnd = now + 3600, hDecorReq = new[] { new LootChest(SpecType.DecorTag, new IdleNum(3), "Sky") } };
-                challengeEvent.houseChallengeDefs = new[] { challenge };
-                HouseChallengeEventDef.Register(challengeEvent);
+                GardenMetaTests.SetClock(new System.DateTimeOffset(2025, 5, 1, 12, 0, 0, System.TimeSpan.Zero));
+                HouseChallengeEventDef challengeEvent = HouseChallengeEventDef.GetCurActive();
+                HouseChallengeDef challenge = challengeEvent.GetHouseChallengeDefReadyForEntry();
                 ChallengeHouseManager[] entries = { new ChallengeHouseManager { challengeId = challengeEvent.id, isReady = true } };
                 entries[0].houses[challenge.GetChallengeHouseId()] = new ChallengeHouse { status = ChallengeHouseStatus.Completed, normalizedRating = 3.456f };
                 house.Game.auxChallengeHouseManagers = entries;
@@ -611,16 +584,16 @@ namespace LogicProject.Tests
                 entries[0].houses.Clear();
                 EngineLoop.RunFrame(0.5f);
                 Assert.True(enterWidget.enterButton.gameObject.activeSelf);
-                challenge.submitEnd = now;
+                GardenMetaTests.SetClock(System.DateTimeOffset.FromUnixTimeSeconds(challenge.submitEnd));
                 enterWidget.OnEnterButtonClick();
                 Assert.Null(challengeView.DesignView);
-                challenge.submitEnd = now + 3600;
+                GardenMetaTests.SetClock(System.DateTimeOffset.FromUnixTimeSeconds(challenge.submitEnd - 3600));
                 enterWidget.OnEnterButtonClick();
                 EngineLoop.RunFrame(0.5f);
                 Assert.True(challengeView.DesignView.gameObject.activeInHierarchy);
                 Assert.Same(challenge, challengeView.DesignView.ChallengeDef);
             });
-            challengeEvent.endAt = now - 1;
+            global::Miraren.ServerTimeSubManager.serverOffset = original;
             Assert.DoesNotContain("Exception", output);
             Assert.DoesNotContain("mismatch", output);
         }

@@ -5,8 +5,8 @@ namespace Miraren.AdorableGarden.Template
     /// box (the carrot floor with one harvest-speed perk), the common, rare and epic gardeners a floor is offered, the legendary
     /// gardener an elite battle pass brings (its view waits for the invite tap), Mama Bear and three little bears, the investor, the pet tower's trainer, the two
     /// boost guests, the pride festival's guest (its cookie cracker), the decor-shop keeper, the dropped gold coin, the avatars (their sprite carrying its AvatarSprite), a pet, the small and big outfit loot boxes
-    /// (one and three rolls of a common outfit: the ribbon hat, which a first opening gives) and the
-    /// studio app that cross-promo ads promote.
+    /// (one and three rolls of a common outfit: the ribbon hat, which a first opening gives), the
+    /// studio app that cross-promo ads promote and the battle-pass season.
     /// </summary>
     public static class GardenStartTemplates
     {
@@ -76,6 +76,31 @@ namespace Miraren.AdorableGarden.Template
                 hairDefs = new[] { AvatarLook("Hair01", "avatar/hair/prefabs"), AvatarLook("Hair02", "avatar/hair/prefabs") },
                 hairColorDefs = new[] { new AvatarDef { defId = "HairBrown", color = new UnityEngine.Color(0.4f, 0.26f, 0.13f) }, new AvatarDef { defId = "HairBlond", color = new UnityEngine.Color(0.98f, 0.86f, 0.5f) } },
             });
+            BattlePassDef.Register(BattlePassSeason(BATTLE_PASS_ID, 30));
+        }
+
+        public const string BATTLE_PASS_ID = "BattlePassSeason01";
+
+        /// <summary>
+        /// A season running from 2024 to 2036 whose tier i needs (i + 1) * 100 points and pays honey (free) and
+        /// gems (premium); a tier unlocks for 20 gems, and the elite pass adds 30 gems and the legendary gardener.
+        /// </summary>
+        static BattlePassDef BattlePassSeason(string id, int numTiers)
+        {
+            BattlePassDef season = new BattlePassDef
+            {
+                templateId = id,
+                startAt = new System.DateTimeOffset(2024, 1, 1, 0, 0, 0, System.TimeSpan.Zero).ToUnixTimeSeconds(),
+                endAt = new System.DateTimeOffset(2036, 1, 1, 0, 0, 0, System.TimeSpan.Zero).ToUnixTimeSeconds(),
+                _rewardTiers = new BattlePassRewardTier[numTiers],
+                tierUnlockCost = Loot.LootChest.ChestGems(20),
+                elitePassBonus = new[] { Loot.LootChest.ChestGems(30), new Loot.LootChest(Loot.SpecType.UnlockBPGardens, 1) { dropType = Miraren.Util.UnitUtil.UNIT_ID_BATTLEPASS_CELESTE } },
+            };
+            for (int i = 0; i < numTiers; i++)
+            {
+                season._rewardTiers[i] = new BattlePassRewardTier((i + 1) * 100, Loot.LootChest.ChestHoney(10 * (i + 1)), Loot.LootChest.ChestGems(5 + i / 5 * 5));
+            }
+            return season;
         }
 
         /// <summary>

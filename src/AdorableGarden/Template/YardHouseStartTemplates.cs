@@ -1,3 +1,4 @@
+using System;
 using Miraren.AdorableGarden.Loot;
 using Miraren.AdorableGarden.Model;
 using Miraren.Numeric;
@@ -9,19 +10,23 @@ namespace Miraren.AdorableGarden.Template
     /// The yard and houses the garden start makes beside the garden: one yard with four decor slots
     /// (the tutorial's stone house first), each with two tiers of one decor pick, and a honey box;
     /// the decor catalog house (a featured and a festival set of ten decor and three premium sets
-    /// of two: the daily decor shop's twenty offers and the decor series' set), the two
-    /// apartments every first house request offers (each with the guest who asks for it), the
+    /// of two, lighting, plants and seating: the daily decor shop's twenty offers and the decor
+    /// series' set; and a lamp that three ads unlock), the two apartments every first house request
+    /// offers (each with the guest who asks for it and its decor to place: twelve and two), the
     /// player's own house (one room open from the start, a second at story chapter 1; a wallpaper
     /// its rooms fall back to, and a rug), the daily decor shop's preview
-    /// house, a challenge house of the train tag and a long-released house of six train decor
-    /// with the train decor lootbox (what a challenge's prize draw rolls); each house shows its
-    /// view prefab.
+    /// house, a challenge house of the train and sky tags (each with its guest), for each tag a
+    /// long-released house of six decor with its decor lootbox (what a challenge's prize draw
+    /// rolls), and the monthly design challenges; each house shows its view prefab.
     /// </summary>
     public static class YardHouseStartTemplates
     {
         public const string YARD_TEMPLATE_ID = "Yard001YardTemplate";
         public const string HONEY_BOX_ID = "PlacementHoneyBox01";
         public static readonly string[] DECOR_SLOT_IDS = { "StoneHouseDecorSlotTemplate", "FenceDecorSlotTemplate", "TreeDecorSlotTemplate", "PondDecorSlotTemplate" };
+        public const string CHALLENGE_HOUSE_ID = "Challenge01HouseTemplate";
+        public static readonly HouseDecorTags[] CHALLENGE_TAGS = { HouseDecorTags.Train, HouseDecorTags.Sky };
+        public const string AD_LAMP_ID = "CatalogAdLamp01HouseDecorTemplate";
 
         public static void Register()
         {
@@ -50,32 +55,47 @@ namespace Miraren.AdorableGarden.Template
                 {
                     CatalogGroup("FestivalSpringFeatured", CatalogGroupType.FestivalFeatured, 10),
                     CatalogGroup("FestivalSpringSet", CatalogGroupType.FestivalSet, 10),
-                    CatalogGroup("CatalogLighting01", CatalogGroupType.DecorSet, 2),
-                    CatalogGroup("CatalogPlants01", CatalogGroupType.DecorSet, 2),
-                    CatalogGroup("CatalogSeating01", CatalogGroupType.DecorSet, 2),
+                    CatalogGroup("CatalogLighting01", CatalogGroupType.DecorSet, 2, HouseDecorSubType.HouseDecorTypeLighting),
+                    CatalogGroup("CatalogPlants01", CatalogGroupType.DecorSet, 2, HouseDecorSubType.HouseDecorTypePlant),
+                    CatalogGroup("CatalogSeating01", CatalogGroupType.DecorSet, 2, HouseDecorSubType.HouseDecorTypeSeating),
                 },
+                decorCount = new[] { StringIntPair.Create(AD_LAMP_ID, 1) },
             });
-            foreach (string apartment in new[] { "AptPink", "AptBlue" })
+            HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = AD_LAMP_ID, decorType = HouseDecorType.Topper, decorSubType = HouseDecorSubType.HouseDecorTypeLighting, unlockHeart = 5, cost = LootChest.ChestVoucher(new IdleNum(3)) });
+            foreach ((string apartment, int decorCount) in new[] { ("AptPink", 12), ("AptBlue", 2) })
             {
                 UnitTemplate.Register(new GuestUnitTemplate { templateId = apartment + "GuestUnitTemplate" });
-                HouseTemplate.Register(new HouseTemplate { templateId = apartment + "HouseTemplate", approxGardenLvl = 0, unitIds = new[] { apartment + "GuestUnitTemplate" }, reqDes = "House/Request/" + apartment });
+                HouseTemplate apartmentHouse = new HouseTemplate { templateId = apartment + "HouseTemplate", approxGardenLvl = 0, unitIds = new[] { apartment + "GuestUnitTemplate" }, reqDes = "House/Request/" + apartment, decorCount = new StringIntPair[decorCount] };
+                for (int i = 0; i < decorCount; i++)
+                {
+                    string decorId = apartment + "Decor" + i;
+                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = decorId, decorType = HouseDecorType.Topper, cost = LootChest.ChestHoney(new IdleNum(10)) });
+                    apartmentHouse.decorCount[i] = StringIntPair.Create(decorId, 1);
+                    apartmentHouse.decorPlacementIds[decorId] = new[] { "Placement" + decorId };
+                }
+                HouseTemplate.Register(apartmentHouse);
             }
             OurHouseDef.Register(new OurHouseDef { templateId = "OurHouse01", roomDefs = new[] { new OurRoomDef { roomName = "Room01" }, new OurRoomDef { index = 1, mainChap = 1, roomName = "Room02" } } });
             HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "Wallpaper01HouseDecorTemplate", decorType = HouseDecorType.Wallpaper, cost = LootChest.ChestHoney(new IdleNum(50)) });
-            HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "Rug01HouseDecorTemplate", decorType = HouseDecorType.Carpet, decorSprite = new SkyAssetSprite("housegame/decors/textures", "Rug01"), cost = LootChest.ChestHoney(new IdleNum(50)) });
+            HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "Rug01HouseDecorTemplate", decorType = HouseDecorType.Carpet, decorSubType = HouseDecorSubType.HouseDecorTypeRug, decorSprite = new SkyAssetSprite("housegame/decors/textures", "Rug01"), cost = LootChest.ChestHoney(new IdleNum(50)) });
             HouseTemplate ourRoom = new HouseTemplate { templateId = "Player01HouseTemplate", approxGardenLvl = -1, defaultDecorCount = new[] { StringIntPair.Create("Wallpaper01HouseDecorTemplate", 1) } };
             ourRoom.decorPlacementIds["Wallpaper01HouseDecorTemplate"] = new[] { "PlacementWallpaper01" };
             HouseTemplate.Register(ourRoom);
             HouseTemplate.Register(new HouseTemplate { templateId = "DecorShopHouseTemplate", approxGardenLvl = -1 });
-            HouseTemplate.Register(new ChallengeHTemplate { templateId = "Challenge01HouseTemplate", approxGardenLvl = -1, possibleTags = new[] { HouseDecorTags.Train }, tagUnitIds = new[] { "" } });
-            HouseTemplate trainHouse = new HouseTemplate { templateId = "Train01HouseTemplate", approxGardenLvl = -1, releaseDate = 1, decorCount = new StringIntPair[6] };
-            for (int i = 0; i < trainHouse.decorCount.Length; i++)
+            HouseTemplate.Register(new ChallengeHTemplate { templateId = CHALLENGE_HOUSE_ID, approxGardenLvl = -1, possibleTags = CHALLENGE_TAGS, tagUnitIds = Array.ConvertAll(CHALLENGE_TAGS, tag => "Challenge" + tag + "GuestUnitTemplate") });
+            foreach (HouseDecorTags tag in CHALLENGE_TAGS)
             {
-                HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = "Train01Decor" + i, decorTag = HouseDecorTags.Train, decorType = HouseDecorType.Topper });
-                trainHouse.decorCount[i] = StringIntPair.Create("Train01Decor" + i, 1);
+                UnitTemplate.Register(new GuestUnitTemplate { templateId = "Challenge" + tag + "GuestUnitTemplate" });
+                HouseTemplate tagHouse = new HouseTemplate { templateId = tag + "01HouseTemplate", approxGardenLvl = -1, releaseDate = 1, decorCount = new StringIntPair[6] };
+                for (int i = 0; i < tagHouse.decorCount.Length; i++)
+                {
+                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = tag + "01Decor" + i, decorTag = tag, decorType = HouseDecorType.Topper });
+                    tagHouse.decorCount[i] = StringIntPair.Create(tag + "01Decor" + i, 1);
+                }
+                HouseTemplate.Register(tagHouse);
+                LootboxTemplate.Register(new DecorLootboxTemplate { templateId = tag + "DecorLootboxTemplate", tag = tag });
             }
-            HouseTemplate.Register(trainHouse);
-            LootboxTemplate.Register(new DecorLootboxTemplate { templateId = "TrainDecorLootboxTemplate", tag = HouseDecorTags.Train });
+            RegisterChallengeCalendar();
             MergeStartTemplates.Register();
             foreach (HouseTemplate houseTemplate in HouseTemplate.GetAll())
             {
@@ -84,16 +104,54 @@ namespace Miraren.AdorableGarden.Template
         }
 
         /// <summary>
-        /// A catalog group of the given size: its decor (toppers priced 50 honey more each) are
-        /// registered with it.
+        /// The design challenges: one a month from 2024 to 2035, from the 1st for seven days, in the
+        /// challenge house under its tags in turn; entry the first five days (three decor of the tag
+        /// required; 10 gems for submitting, 20 and 50 for a four and five star rating), voting to the end.
         /// </summary>
-        static CatalogGroup CatalogGroup(string groupId, CatalogGroupType type, int decorCount)
+        static void RegisterChallengeCalendar()
+        {
+            for (int year = 2024; year < 2036; year++)
+            {
+                for (int month = 1; month <= 12; month++)
+                {
+                    DateTimeOffset start = new DateTimeOffset(year, month, 1, 0, 0, 0, TimeSpan.Zero);
+                    int tagIndex = (month - 1) % CHALLENGE_TAGS.Length;
+                    HouseChallengeEventDef.Register(new HouseChallengeEventDef
+                    {
+                        templateId = "HouseChallenge_" + year + "_" + month,
+                        startAt = start.ToUnixTimeSeconds(),
+                        endAt = start.AddDays(7).ToUnixTimeSeconds(),
+                        houseChallengeDefs = new[]
+                        {
+                            new HouseChallengeDef
+                            {
+                                houseTemplateId = CHALLENGE_HOUSE_ID,
+                                tagIndex = tagIndex,
+                                submitStart = start.ToUnixTimeSeconds(),
+                                submitEnd = start.AddDays(5).ToUnixTimeSeconds(),
+                                voteEnd = start.AddDays(7).ToUnixTimeSeconds(),
+                                hDecorReq = new[] { new LootChest(SpecType.DecorTag, new IdleNum(3), CHALLENGE_TAGS[tagIndex].ToString()) },
+                                rewardSubmit = LootChest.ChestGems(new IdleNum(10)),
+                                rewardFourStar = new[] { LootChest.ChestGems(new IdleNum(20)) },
+                                rewardFiveStar = new[] { LootChest.ChestGems(new IdleNum(50)) },
+                            },
+                        },
+                    });
+                }
+            }
+        }
+
+        /// <summary>
+        /// A catalog group of the given size: its decor (toppers of the sub type priced 50 honey more
+        /// each) are registered with it.
+        /// </summary>
+        static CatalogGroup CatalogGroup(string groupId, CatalogGroupType type, int decorCount, HouseDecorSubType subType = HouseDecorSubType.Unknown)
         {
             CatalogGroup group = new CatalogGroup { id = groupId, type = type, decorIds = new string[decorCount] };
             for (int i = 0; i < decorCount; i++)
             {
                 group.decorIds[i] = groupId + "Decor" + i;
-                HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = group.decorIds[i], decorType = HouseDecorType.Topper, cost = LootChest.ChestHoney(new IdleNum(50 * (i + 1))) });
+                HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = group.decorIds[i], decorType = HouseDecorType.Topper, decorSubType = subType, cost = LootChest.ChestHoney(new IdleNum(50 * (i + 1))) });
             }
             return group;
         }
