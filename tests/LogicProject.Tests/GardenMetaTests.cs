@@ -644,7 +644,7 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_38_EndlessChainPricesEveryThirdStepFromTheStoreTemplate()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
                 GardenLogicContext context = StartGarden();
                 Assert.NotNull(context.Ai.GetAISubController<EndlessOfferGardenAISubController>());
@@ -664,6 +664,7 @@ namespace LogicProject.Tests
                     global::Miraren.ServerTimeSubManager.serverOffset = original;
                 }
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]
@@ -1146,7 +1147,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TheHudTickShowsTheBattlePassButtonOnceASeasonStarts()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 BattlePassHudButton hudButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<BattlePassHudButton>();
@@ -1172,6 +1173,7 @@ namespace LogicProject.Tests
                     global::Miraren.ServerTimeSubManager.serverOffset = original;
                 }
             });
+            Assert.DoesNotContain("Exception", output);
         }
     }
 }
