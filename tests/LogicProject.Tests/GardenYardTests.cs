@@ -28,6 +28,28 @@ namespace LogicProject.Tests
             return manager;
         }
 
+        /// <summary>
+        /// Starts the garden after its guides, sets the server clock to the time and runs the test's part; the clock is
+        /// restored after.
+        /// </summary>
+        static string RunGardenAt(System.DateTimeOffset now, System.Action<GardenGameManager> action)
+        {
+            System.TimeSpan original = global::Miraren.ServerTimeSubManager.serverOffset;
+            try
+            {
+                return StartTests.Run(() =>
+                {
+                    GardenGameManager manager = StartTests.StartGardenAfterGuides();
+                    GardenMetaTests.SetClock(now);
+                    action(manager);
+                });
+            }
+            finally
+            {
+                global::Miraren.ServerTimeSubManager.serverOffset = original;
+            }
+        }
+
         [Fact]
         public void AG_47_AVisitorTemplateInTheYardIsNotSpawnedAgainAndCarriedHoneyIsAddedToTheBox()
         {
@@ -206,65 +228,54 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_57_TheDrawRollsFourTaggedDecorAllowsThreeAdRerollsAndOneBuy()
         {
-            System.TimeSpan original = global::Miraren.ServerTimeSubManager.serverOffset;
-            string output;
-            try
+            // May's challenge, in its first day: the train tag's.
+            string output = RunGardenAt(new System.DateTimeOffset(2025, 5, 1, 12, 0, 0, System.TimeSpan.Zero), manager =>
             {
-                output = StartTests.Run(() =>
+                HouseLogicContext house = manager.houseContext;
+                HouseChallengeEventDef challengeEvent = HouseChallengeEventDef.GetCurActive();
+                // The player's entry in the event, as the game's server answers it.
+                ChallengeHouseManager[] entries = { new ChallengeHouseManager { challengeId = challengeEvent.id, isReady = true } };
+                house.Game.auxChallengeHouseManagers = entries;
+                MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerAuxSubManager>().GetDbPlayerAux().playerAuxData.challengeHouseManagers = entries;
+                OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
+
+                // The house's Event tab shows the draw widget; its open button rolls four train decor.
+                manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
+                house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons[2].button.onClick.Invoke();
+                EngineLoop.RunFrame(0.5f);
+                UIChallengeEventView eventView = (house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView).EventView;
+                eventView.GachaWidget.openButton.onClick.Invoke();
+                UIChallengeGachaOpeningView drawView = overlays.GetOpenedOverlay<UIChallengeGachaOpeningView>();
+                Assert.Equal(4, house.Game.GetChallengeGachaRolledResult().Length);
+                Assert.All(house.Game.GetChallengeGachaRolledResult(), item => Assert.StartsWith("Train01Decor", item.dropType));
+
+                // Three rerolls for an ad, each showing new items, then the reroll button is disabled.
+                for (int reroll = 0; reroll < 3; reroll++)
                 {
-                    GardenGameManager manager = StartTests.StartGardenAfterGuides();
-                    HouseLogicContext house = manager.houseContext;
-                    // May's challenge, in its first day: the train tag's.
-                    GardenMetaTests.SetClock(new System.DateTimeOffset(2025, 5, 1, 12, 0, 0, System.TimeSpan.Zero));
-                    HouseChallengeEventDef challengeEvent = HouseChallengeEventDef.GetCurActive();
-                    // The player's entry in the event, as the game's server answers it.
-                    ChallengeHouseManager[] entries = { new ChallengeHouseManager { challengeId = challengeEvent.id, isReady = true } };
-                    house.Game.auxChallengeHouseManagers = entries;
-                    MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerAuxSubManager>().GetDbPlayerAux().playerAuxData.challengeHouseManagers = entries;
-                    OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
-
-                    // The house's Event tab shows the draw widget; its open button rolls four train decor.
-                    manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
-                    house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons[2].button.onClick.Invoke();
-                    EngineLoop.RunFrame(0.5f);
-                    UIChallengeEventView eventView = (house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView).EventView;
-                    eventView.GachaWidget.openButton.onClick.Invoke();
-                    UIChallengeGachaOpeningView drawView = overlays.GetOpenedOverlay<UIChallengeGachaOpeningView>();
-                    Assert.Equal(4, house.Game.GetChallengeGachaRolledResult().Length);
-                    Assert.All(house.Game.GetChallengeGachaRolledResult(), item => Assert.StartsWith("Train01Decor", item.dropType));
-
-                    // Three rerolls for an ad, each showing new items, then the reroll button is disabled.
-                    for (int reroll = 0; reroll < 3; reroll++)
+                    LootChest[] before = house.Game.GetChallengeGachaRolledResult();
+                    drawView.rerollButton.button.onClick.Invoke();
+                    for (int frame = 0; frame < 10; frame++)
                     {
-                        LootChest[] before = house.Game.GetChallengeGachaRolledResult();
-                        drawView.rerollButton.button.onClick.Invoke();
-                        for (int frame = 0; frame < 10; frame++)
-                        {
-                            EngineLoop.RunFrame(0.5f);
-                        }
-                        Assert.NotSame(before, house.Game.GetChallengeGachaRolledResult());
+                        EngineLoop.RunFrame(0.5f);
                     }
-                    Assert.Equal(3, house.Game.storeManager.challengeHStoreData.reRollTimes);
-                    Assert.Equal(global::Miraren.UI.ButtonState.Disabled, drawView.rerollButton.button.buttonState);
+                    Assert.NotSame(before, house.Game.GetChallengeGachaRolledResult());
+                }
+                Assert.Equal(3, house.Game.storeManager.challengeHStoreData.reRollTimes);
+                Assert.Equal(global::Miraren.UI.ButtonState.Disabled, drawView.rerollButton.button.buttonState);
 
-                    // With no gems the buy is refused (the player is told), then with enough it goes through: the
-                    // decor are granted, the draw closes and the widget leaves the Event tab.
-                    house.Game.ModifyResourceCount(SpecType.Gem, IdleNum.zero - house.Game.GetResourceCount(SpecType.Gem));
-                    drawView.buyButton.button.onClick.Invoke();
-                    Assert.Equal(0, house.Game.GetChallengeGachaPurchaseCount());
-                    house.Game.ModifyResourceCount(SpecType.Gem, new IdleNum(230));
-                    drawView.buyButton.button.onClick.Invoke();
-                    EngineLoop.RunFrame(0.5f);
-                    Assert.Equal(1, house.Game.GetChallengeGachaPurchaseCount());
-                    Assert.Equal(4, Enumerable.Range(0, 6).Sum(i => house.Game.houseManager.GetHouseDecorOwnedCount("Train01Decor" + i)));
-                    Assert.False(drawView.IsOpen);
-                    Assert.Null(eventView.GachaWidget);
-                });
-            }
-            finally
-            {
-                global::Miraren.ServerTimeSubManager.serverOffset = original;
-            }
+                // With no gems the buy is refused (the player is told), then with enough it goes through: the
+                // decor are granted, the draw closes and the widget leaves the Event tab.
+                house.Game.ModifyResourceCount(SpecType.Gem, IdleNum.zero - house.Game.GetResourceCount(SpecType.Gem));
+                drawView.buyButton.button.onClick.Invoke();
+                Assert.Equal(0, house.Game.GetChallengeGachaPurchaseCount());
+                house.Game.ModifyResourceCount(SpecType.Gem, new IdleNum(230));
+                drawView.buyButton.button.onClick.Invoke();
+                EngineLoop.RunFrame(0.5f);
+                Assert.Equal(1, house.Game.GetChallengeGachaPurchaseCount());
+                Assert.Equal(4, Enumerable.Range(0, 6).Sum(i => house.Game.houseManager.GetHouseDecorOwnedCount("Train01Decor" + i)));
+                Assert.False(drawView.IsOpen);
+                Assert.Null(eventView.GachaWidget);
+            });
             Assert.DoesNotContain("Exception", output);
         }
 
@@ -435,32 +446,21 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_50_AChallengeHouseSpawnsOnlyItsReadyTagsUnitAndOtherHousesSpawnAllTheirUnits()
         {
-            System.TimeSpan original = global::Miraren.ServerTimeSubManager.serverOffset;
-            string output;
-            try
+            // June's challenge: the sky tag's, the challenge house's second.
+            string output = RunGardenAt(new System.DateTimeOffset(2025, 6, 1, 12, 0, 0, System.TimeSpan.Zero), manager =>
             {
-                output = StartTests.Run(() =>
-                {
-                    GardenGameManager manager = StartTests.StartGardenAfterGuides();
-                    HouseLogicContext house = manager.houseContext;
-                    // June's challenge: the sky tag's, the challenge house's second.
-                    GardenMetaTests.SetClock(new System.DateTimeOffset(2025, 6, 1, 12, 0, 0, System.TimeSpan.Zero));
-                    manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
-                    Assert.True(house.View.IsViewDisplayed && !manager.context.View.IsViewDisplayed);
+                HouseLogicContext house = manager.houseContext;
+                manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
+                Assert.True(house.View.IsViewDisplayed && !manager.context.View.IsViewDisplayed);
 
-                    house.Ai.GetOrGenHouseRequests();
-                    house.View.ViewEventHouseChosen(EventDataPool.instance.GetViewEventHouseChosenData("AptPinkHouseTemplate"));
-                    house.Game.SetHouse(HouseType.Event, new House(HouseType.Event, YardHouseStartTemplates.CHALLENGE_HOUSE_ID));
-                    house.View.SetDisplayHouseType(HouseType.Event, true);
-                    string[] Units(HouseType houseType) => house.Game.houseManager.GetHouse(houseType).unitsManager.units.Values.Select(unit => unit.templateId).OrderBy(id => id).ToArray();
-                    Assert.Equal(new[] { "AptPinkGuestUnitTemplate" }, Units(HouseType.Request));
-                    Assert.Equal(new[] { "ChallengeSkyGuestUnitTemplate" }, Units(HouseType.Event));
-                });
-            }
-            finally
-            {
-                global::Miraren.ServerTimeSubManager.serverOffset = original;
-            }
+                house.Ai.GetOrGenHouseRequests();
+                house.View.ViewEventHouseChosen(EventDataPool.instance.GetViewEventHouseChosenData("AptPinkHouseTemplate"));
+                house.Game.SetHouse(HouseType.Event, new House(HouseType.Event, YardHouseStartTemplates.CHALLENGE_HOUSE_ID));
+                house.View.SetDisplayHouseType(HouseType.Event, true);
+                string[] Units(HouseType houseType) => house.Game.houseManager.GetHouse(houseType).unitsManager.units.Values.Select(unit => unit.templateId).OrderBy(id => id).ToArray();
+                Assert.Equal(new[] { "AptPinkGuestUnitTemplate" }, Units(HouseType.Request));
+                Assert.Equal(new[] { "ChallengeSkyGuestUnitTemplate" }, Units(HouseType.Event));
+            });
             Assert.DoesNotContain("Exception", output);
         }
 
@@ -575,47 +575,36 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_55_TheChallengeScreenShowsACompletedRatingTo2PlacesAndOpensTheDesignViewOnlyBeforeSubmitEnd()
         {
-            System.TimeSpan original = global::Miraren.ServerTimeSubManager.serverOffset;
-            string output;
-            try
+            string output = RunGardenAt(new System.DateTimeOffset(2025, 5, 1, 12, 0, 0, System.TimeSpan.Zero), manager =>
             {
-                output = StartTests.Run(() =>
-                {
-                    GardenGameManager manager = StartTests.StartGardenAfterGuides();
-                    HouseLogicContext house = manager.houseContext;
-                    GardenMetaTests.SetClock(new System.DateTimeOffset(2025, 5, 1, 12, 0, 0, System.TimeSpan.Zero));
-                    HouseChallengeEventDef challengeEvent = HouseChallengeEventDef.GetCurActive();
-                    HouseChallengeDef challenge = challengeEvent.GetHouseChallengeDefReadyForEntry();
-                    ChallengeHouseManager[] entries = { new ChallengeHouseManager { challengeId = challengeEvent.id, isReady = true } };
-                    entries[0].houses[challenge.GetChallengeHouseId()] = new ChallengeHouse { status = ChallengeHouseStatus.Completed, normalizedRating = 3.456f };
-                    house.Game.auxChallengeHouseManagers = entries;
-                    MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerAuxSubManager>().GetDbPlayerAux().playerAuxData.challengeHouseManagers = entries;
-                    house.View.ViewEventGameViewStateChangeRequested(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.House));
-                    EngineLoop.RunFrame(0.5f);
-                    house.View.SetDisplayHouseType(HouseType.Event, true);
-                    UIHouseChallengeView challengeView = house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView;
-                    EngineLoop.RunFrame(0.5f);
-                    UIChallengeEnterWidget enterWidget = challengeView.EventView.EnterWidget;
-                    Assert.Equal("<sprite name=\"Star\" tint=1>3.46", enterWidget.ratingText.text);
-                    Assert.False(ChallengeHudButtonExt.IsShowChallengeHudBtn(house.Game));
+                HouseLogicContext house = manager.houseContext;
+                HouseChallengeEventDef challengeEvent = HouseChallengeEventDef.GetCurActive();
+                HouseChallengeDef challenge = challengeEvent.GetHouseChallengeDefReadyForEntry();
+                ChallengeHouseManager[] entries = { new ChallengeHouseManager { challengeId = challengeEvent.id, isReady = true } };
+                entries[0].houses[challenge.GetChallengeHouseId()] = new ChallengeHouse { status = ChallengeHouseStatus.Completed, normalizedRating = 3.456f };
+                house.Game.auxChallengeHouseManagers = entries;
+                MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerAuxSubManager>().GetDbPlayerAux().playerAuxData.challengeHouseManagers = entries;
+                house.View.ViewEventGameViewStateChangeRequested(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.House));
+                EngineLoop.RunFrame(0.5f);
+                house.View.SetDisplayHouseType(HouseType.Event, true);
+                UIHouseChallengeView challengeView = house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView;
+                EngineLoop.RunFrame(0.5f);
+                UIChallengeEnterWidget enterWidget = challengeView.EventView.EnterWidget;
+                Assert.Equal("<sprite name=\"Star\" tint=1>3.46", enterWidget.ratingText.text);
+                Assert.False(ChallengeHudButtonExt.IsShowChallengeHudBtn(house.Game));
 
-                    entries[0].houses.Clear();
-                    EngineLoop.RunFrame(0.5f);
-                    Assert.True(enterWidget.enterButton.gameObject.activeSelf);
-                    GardenMetaTests.SetClock(System.DateTimeOffset.FromUnixTimeSeconds(challenge.submitEnd));
-                    enterWidget.OnEnterButtonClick();
-                    Assert.Null(challengeView.DesignView);
-                    GardenMetaTests.SetClock(System.DateTimeOffset.FromUnixTimeSeconds(challenge.submitEnd - 3600));
-                    enterWidget.OnEnterButtonClick();
-                    EngineLoop.RunFrame(0.5f);
-                    Assert.True(challengeView.DesignView.gameObject.activeInHierarchy);
-                    Assert.Same(challenge, challengeView.DesignView.ChallengeDef);
-                });
-            }
-            finally
-            {
-                global::Miraren.ServerTimeSubManager.serverOffset = original;
-            }
+                entries[0].houses.Clear();
+                EngineLoop.RunFrame(0.5f);
+                Assert.True(enterWidget.enterButton.gameObject.activeSelf);
+                GardenMetaTests.SetClock(System.DateTimeOffset.FromUnixTimeSeconds(challenge.submitEnd));
+                enterWidget.OnEnterButtonClick();
+                Assert.Null(challengeView.DesignView);
+                GardenMetaTests.SetClock(System.DateTimeOffset.FromUnixTimeSeconds(challenge.submitEnd - 3600));
+                enterWidget.OnEnterButtonClick();
+                EngineLoop.RunFrame(0.5f);
+                Assert.True(challengeView.DesignView.gameObject.activeInHierarchy);
+                Assert.Same(challenge, challengeView.DesignView.ChallengeDef);
+            });
             Assert.DoesNotContain("Exception", output);
             Assert.DoesNotContain("mismatch", output);
         }
