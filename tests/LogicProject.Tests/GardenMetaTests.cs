@@ -312,8 +312,9 @@ namespace LogicProject.Tests
             {
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
 
-                // The mail guide claims a promo-code mail: the player accepts its dialog and closes the chest ceremony.
-                PromoCodeDef.Register(new PromoCodeDef { templateId = "promo_ag31", promoCode = "TULIP", rewards = new[] { LootChest.ChestGems(30) } });
+                // The server's mailbox sync brings a mail of the shipped TULIP code; the mail guide claims it: the player accepts
+                // its dialog and closes the chest ceremony.
+                double gems = (double)context.Game.GetResourceCount(SpecType.Gem);
                 context.Game.mailboxManager.mails.Add(new MailPromoCode { instanceId = 7, promoCode = "TULIP" });
                 EngineLoop.RunFrame(1f / 30f);
                 OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
@@ -323,6 +324,7 @@ namespace LogicProject.Tests
                 overlays.GetOpenedOverlay<UIChestOpeningView>().closeButton.onClick.Invoke();
                 EngineLoop.RunFrame(1f / 30f);
                 Assert.Empty(context.Game.mailboxManager.mails);
+                Assert.Equal(gems + 30, (double)context.Game.GetResourceCount(SpecType.Gem));
 
                 // At the second mission of the first garden the rate-us guide asks once; its rate button closes it.
                 context.Game.guideManager.completedGuideIds.Remove("GuideRateUs");

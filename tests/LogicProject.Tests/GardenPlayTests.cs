@@ -640,44 +640,28 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_04_AGardenersHarvestTakesEveryMultiplierAndAPerfectTipPaysTenTimesAtTheHeartBoost()
+        public void AG_04_AGardenersHarvestTakesEveryMultiplierAndAPerfectTipPaysTenTimesTheHarvest()
         {
-            HeartLvlTemplate hearts = HeartLvlTemplate.GetHeartLvlTemplate();
-            hearts.GetPerkAtLvl(2);
-            LootChest[] heartPerks = { hearts.runtimePerksCache[1], hearts.runtimePerksCache[2] };
-            try
+            string output = StartTests.Run(() =>
             {
-                StartTests.Run(() =>
-                {
-                    GardenLogicContext context = StartGarden();
-                    GardenGame game = context.Game;
-                    CropFloorDef carrot = GardenTemplate.GetGardenTemplateById(game.gardenTemplateId).cropFloorDefs[0];
-                    carrot.valueCoeff = new IdleNum(100);
-                    game.UnlockFloorOnly(carrot.defId);
-                    Assert.Equal(100.0, (double)game.GetCropHarvestValue(carrot.defId));
-                    hearts.runtimePerksCache[1] = new LootChest(SpecType.HeartInvestorHarvestBoost, new IdleNum(1.5));
-                    hearts.runtimePerksCache[2] = new LootChest(SpecType.HeartInvestorTipBiggerBoost, new IdleNum(1.2));
-                    game.SetHeartLvl(2);
-                    OutfitTemplate.Register(new OutfitTemplate { templateId = "Outfit001OutfitTemplate", rarity = GearRarity.COMMON });
-                    game.outfitManager.GetOrAdd("Outfit001OutfitTemplate").lvl = 19;
-                    UnitTemplate.Register(new StaffUnitTemplate
-                    {
-                        templateId = "Gardener009StaffUnitTemplate", category = StaffCategory.Worker,
-                        staffBonuses = new[] { new LootChest(SpecType.PerksUnitProfitMul, new IdleNum(2)), new LootChest(SpecType.UnitPerfectTipChance, IdleNum.one) },
-                    });
+                GardenLogicContext context = StartGarden();
+                GardenGame game = context.Game;
+                CropFloorDef carrot = GardenTemplate.GetGardenTemplateById(game.gardenTemplateId).cropFloorDefs[0];
+                game.UnlockFloorOnly(carrot.defId);
+                // A carrot floor at level 350 has ten stars: 2^10 times the shipped harvest of 1.
+                game.floorManager.GetFloor(carrot.defId).lvl = 349;
+                Assert.Equal(1024.0, (double)game.GetCropHarvestValue(carrot.defId));
+                // The ribbon hat a first outfit box gives, levelled to 19: outfit profit 0.2. No heart level gives a harvest or tip boost (both 1).
+                game.outfitManager.GetOrAdd("HdBabyRibbonOutfitTemplate").lvl = 19;
 
-                    Unit gardener = game.GetUnit(context.Ai.CreateNewStaff(carrot.defId, "Gardener009StaffUnitTemplate", carrot.GetStaffPlacementId(0)));
-                    for (int frame = 0; frame < 600 && !(gardener.unitState is UnitStateCarryCrop); frame++)
-                        EngineLoop.RunFrame(1f / 30f);
-                    Assert.Equal(360.0, (double)((UnitStateCarryCrop)gardener.unitState).value.dropCount);
-                    Assert.Equal(360.0 * 10 * 1.2, (double)game.floorManager.GetFloor(carrot.defId).itemBoxManager.GetOrAddItemBox(carrot.GetItemBoxId()).totalItemValue);
-                });
-            }
-            finally
-            {
-                hearts.runtimePerksCache[1] = heartPerks[0];
-                hearts.runtimePerksCache[2] = heartPerks[1];
-            }
+                // The shipped epic gardener: profit x2 and a Perfect tip on each harvest.
+                Unit gardener = game.GetUnit(context.Ai.CreateNewStaff(carrot.defId, "Gardener006StaffUnitTemplate", carrot.GetStaffPlacementId(0)));
+                for (int frame = 0; frame < 600 && !(gardener.unitState is UnitStateCarryCrop); frame++)
+                    EngineLoop.RunFrame(1f / 30f);
+                Assert.Equal(1024 * 2 * 1.2, (double)((UnitStateCarryCrop)gardener.unitState).value.dropCount, 2);
+                Assert.Equal(1024 * 2 * 1.2 * 10, (double)game.floorManager.GetFloor(carrot.defId).itemBoxManager.GetOrAddItemBox(carrot.GetItemBoxId()).totalItemValue, 2);
+            });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

@@ -355,19 +355,13 @@ namespace LogicProject.Tests
         {
             Assert.Equal(3, UnitUtil.GetAvatarIndexFromTemplateId("AvatarNeighborPartnerUnitTemplate"));
             Assert.Equal(-1, UnitUtil.GetAvatarIndexFromTemplateId("Investor001UnitTemplate"));
-            UnitTemplate.Register(new StaffUnitTemplate
-            {
-                templateId = "SH36StaffUnitTemplate",
-                staffBonuses = new[]
-                {
-                    new LootChest(GardenSpecType.PerksUnitHarvestSpd, 0.1), new LootChest(GardenSpecType.PerksUnitHarvestSpd, 0.2),
-                    new LootChest(GardenSpecType.PerksUnitProfitMul, 2), new LootChest(GardenSpecType.PerksUnitProfitMul, 2.5),
-                },
-            });
-            Unit unit = new Unit(1, "SH36StaffUnitTemplate");
+            // The shipped epic gardener's bonuses: harvest speed 0.3 and profit x2; a common gardener has none.
+            GardenStartTemplates.Register();
+            Unit unit = new Unit(1, "Gardener006StaffUnitTemplate");
             Assert.Equal(1.3f, UnitUtil.GetUnitHarvestSpd(unit), 4);
-            Assert.Equal(2.5f, UnitUtil.GetUnitProfitMul(unit));
+            Assert.Equal(2f, UnitUtil.GetUnitProfitMul(unit));
             Assert.Equal(1f, UnitUtil.GetUnitBaseMoveSpeed(unit));
+            Assert.Equal(1f, UnitUtil.GetUnitProfitMul(new Unit(2, "Gardener001StaffUnitTemplate")));
             Assert.Throws<UnityException>(() => UnitUtil.GetUnitBonusTipChance(unit, GardenSpecType.PerksUnitProfitMul));
             Assert.Equal("LimitedTimeGuest/SailorRheaTip", UnitUtil.GetUnitBattlePassDialogTip(UnitUtil.LIMITED_TIME_GUEST_ID_SAILOR_RHEA));
             Assert.Null(UnitUtil.GetUnitBattlePassDialogTip(UnitUtil.GUEST_ID_CAMPING_RABBIT));

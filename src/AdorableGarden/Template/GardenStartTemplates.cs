@@ -67,6 +67,10 @@ namespace Miraren.AdorableGarden.Template
             OutfitTemplate.Register(new OutfitTemplate { templateId = "HdBabyRibbonOutfitTemplate", name = "Baby Ribbon", slot = GearSlot.HAT, rarity = GearRarity.COMMON });
             LootboxTemplate.Register(new LootboxTemplate { templateId = "SmallOutfitLootboxTemplate", numLootRolls = 1, lootDef = new[] { new Loot.LootChest(Loot.SpecType.OutfitBoxOpen, 1) { dropType = nameof(GearRarity.COMMON) } } });
             LootboxTemplate.Register(new LootboxTemplate { templateId = "BigOutfitLootboxTemplate", numLootRolls = 3, lootDef = new[] { new Loot.LootChest(Loot.SpecType.OutfitBoxOpen, 1) { dropType = nameof(GearRarity.COMMON) } } });
+            // An epic gardener with special perks (a floor's gardener choice offers it): faster harvests, twice the profit and a Perfect tip on each harvest;
+            // and the promo code a promo-code mail from the server claims.
+            UnitTemplate.Register(new EpicStaffUnitTemplate { templateId = "Gardener006StaffUnitTemplate", category = StaffCategory.Worker, staffBonuses = new[] { new Loot.LootChest(Loot.SpecType.PerksUnitHarvestSpd, 0.3), new Loot.LootChest(Loot.SpecType.PerksUnitProfitMul, 2), new Loot.LootChest(Loot.SpecType.UnitPerfectTipChance, 1) } });
+            PromoCodeDef.Register(new PromoCodeDef { templateId = "TulipPromoCodeDef", promoCode = "TULIP", rewards = new[] { Loot.LootChest.ChestGems(30) } });
             ItemTemplate.Register(new ItemTemplate { templateId = "GoldItemTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/items/prefabs", "GoldItemView") });
             AvatarSettingsTemplate.Register(new AvatarSettingsTemplate
             {
