@@ -1026,9 +1026,6 @@ namespace LogicProject.Tests
         public void TC_75_AfterTheBasicTutorialsTheFirstSpecialGuestIsErika()
         {
             CoreGameScene scene = TapThroughTheBasicTutorials();
-            // A decor of the player's that brings special guests.
-            DecorData.Add(new DecorData("TestSpecialGuestChanceDecor", "CafeTable1DecorSlotData", true) { perks = { new LootData.Chest(SpecType.SpecialGuestChance, 30) } });
-            scene.game.GetDecorSlot("CafeTable1DecorSlotData").UnlockDecor("TestSpecialGuestChanceDecor");
             for (int i = 0; i < 600 && scene.ai.aiSpecialUnits.unitIds.Count == 0; i++)
             {
                 EngineLoop.RunFrame(0.1f);

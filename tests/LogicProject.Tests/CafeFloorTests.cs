@@ -148,8 +148,8 @@ namespace LogicProject.Tests
 
             string campId = CoreGameSettings.GetSettings().campRoomId;
             DecorSlot bath = scene.game.GetDecorSlot("CampBathDecorSlotData");
-            // 2.2 stored and the bath's half a flour a use make 2.7.
-            bath.SetDataStoreValue("AIDispatchPassiveUseFlour", new SkyNum(2.2));
+            // 1.2 stored and the bath's flour and a half a use make 2.7.
+            bath.SetDataStoreValue("AIDispatchPassiveUseFlour", new SkyNum(1.2));
             var use = new AIDispatchPassiveUse("BathUse", null, bath.templateId, true, typeof(UnitStateUsingBath), typeof(UnitViewCompCampBath));
             Unit unit = scene.game.CreateUnit("Rabbit01GuestUnitData");
             scene.game.GetRoomByTemplateId(campId).UnitEnterRoom(unit, "CampBathPay");

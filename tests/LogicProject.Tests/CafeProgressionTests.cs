@@ -420,13 +420,11 @@ namespace LogicProject.Tests
         /// The cafe started as the Player starts it, past its basic tutorials and the login-reward one, with a
         /// special-guest chance perk of chance.
         /// </summary>
-        static CoreGameScene StartCafeForSpecialGuests(double chance)
+        static CoreGameScene StartCafeForSpecialGuests()
         {
             CoreGameScene scene = StartCafeWithMeta();
             scene.game.SetTutorialComplete(CoreGameSettings.GetSettings().lastBasicTutorialId);
             scene.game.SetTutorialComplete("LoginReward");
-            DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.SpecialGuestChance, chance));
-            scene.game.partialPerkCache.Clear();
             return scene;
         }
 
@@ -441,12 +439,15 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_38_GuestsComeOnlyAboveTheChancePerkWithACooldownOfMinutesAndOneStoryGuestAtATime()
         {
-            CoreGameScene scene = StartCafeForSpecialGuests(25);
+            // The entrance's chance (30) lowered to 25 brings none.
+            CoreGameScene scene = StartCafeForSpecialGuests();
+            DecorData.GetDecorById("CafeEntranceDecor").perks.Find(perk => perk.specType == SpecType.SpecialGuestChance).dropCount = 25;
+            scene.game.partialPerkCache.Clear();
             AIDispatchSpecialUnit dispatcher = scene.ai.aiSpecialUnits;
             RunSeconds(25f);
             Assert.Empty(dispatcher.unitIds);
 
-            scene = StartCafeForSpecialGuests(30);
+            scene = StartCafeForSpecialGuests();
             dispatcher = scene.ai.aiSpecialUnits;
             RunSeconds(25f);
             Unit guest = scene.game.GetUnitByInstanceId(Assert.Single(dispatcher.unitIds));
@@ -495,7 +496,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_42_TheStorkHidesThreeGiftsAndClaimingAllWithNoneLeftGivesNothing()
         {
-            CoreGameScene scene = StartCafeForSpecialGuests(30);
+            CoreGameScene scene = StartCafeForSpecialGuests();
             Unit stork = BringSpecialGuest(scene, "StorkSpecialUnitData");
             Tap(scene, stork);
 
@@ -516,7 +517,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_43_AFailedAdStartsNothingAndTheWheatLionDrops54FlourIn32Pays()
         {
-            CoreGameScene scene = StartCafeForSpecialGuests(30);
+            CoreGameScene scene = StartCafeForSpecialGuests();
             Unit lion = BringSpecialGuest(scene, "WheatLionSpecialUnitData");
             IronSource.Agent.NoFill = true;
             SkyAdsApplovinSubWorker appLovin = (SkyAdsApplovinSubWorker)MetaManager.instance.GetSubManager<SkyAdsSubManager>().GetSubWorkerByType(typeof(SkyAdsApplovinSubWorker));
@@ -555,7 +556,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_41_EachMoonRabbitQuestionOffersThreeDishesOnlyTheAnswerMatchesAndAnsweringThemAllEndsTheQuiz()
         {
-            CoreGameScene scene = StartCafeForSpecialGuests(30);
+            CoreGameScene scene = StartCafeForSpecialGuests();
             DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.Stars, 30));
             Unit rabbit = BringSpecialGuest(scene, "MoonRabbitSpecialUnitData");
             Tap(scene, rabbit);
@@ -605,7 +606,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_39_TheBubbleMouseGameStartsAtOneOfFourSpeedsAndThreeStopTapsWinTheReward()
         {
-            CoreGameScene scene = StartCafeForSpecialGuests(30);
+            CoreGameScene scene = StartCafeForSpecialGuests();
             Unit mouse = BringSpecialGuest(scene, "BubbleMouseSpecialUnitData");
             Tap(scene, mouse);
             MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().OnAcceptButtonClick();
@@ -677,7 +678,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_40_TheStarAlpacaBuriesTwoBombsBesideItsChestsTheFirstPickPaysAndALossGrantsNothing()
         {
-            CoreGameScene scene = StartCafeForSpecialGuests(30);
+            CoreGameScene scene = StartCafeForSpecialGuests();
             List<BuffStarAlpaca.BuriedStar> stars = StartStarHunt(scene, out Unit alpaca);
             Assert.IsType<UnitStateStarAlpacaFindTreasures>(alpaca.unitState);
             Assert.Equal(2 + 3, stars.Count);
@@ -703,7 +704,7 @@ namespace LogicProject.Tests
         [Fact]
         public void AStarHuntThatRunsOutOfTimePaysTheRewardsFoundAndTheAlpacaLeaves()
         {
-            CoreGameScene scene = StartCafeForSpecialGuests(30);
+            CoreGameScene scene = StartCafeForSpecialGuests();
             List<BuffStarAlpaca.BuriedStar> stars = StartStarHunt(scene, out Unit alpaca);
             PickStar(scene, stars[0]);
             MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaCollectItemOverlay>().Close();
@@ -736,7 +737,7 @@ namespace LogicProject.Tests
         [Fact]
         public void APerformingWheatLionsTimerCountsDownOnTheViewsTickAndLeavesWithItsView()
         {
-            CoreGameScene scene = StartCafeForSpecialGuests(30);
+            CoreGameScene scene = StartCafeForSpecialGuests();
             Unit lion = BringSpecialGuest(scene, "WheatLionSpecialUnitData");
             scene.view.ViewEventUnitClicked(EventDataPool.instance.GetViewEventUnitClickedData(lion));
             EngineLoop.RunFrame(0.1f);

@@ -37,6 +37,8 @@ namespace Miraren.TravellersCafe.Template
                 slot.placements.Add(new PlacementData(use + "Idle", PlacementType.Idle, new UnityEngine.Vector2(x, 6f)));
                 slot.placements.Add(new PlacementData(use + "Service", PlacementType.Service, new UnityEngine.Vector2(x, 7f)));
                 slot.placements.Add(new PlacementData(use + "Pay", PlacementType.Pay, new UnityEngine.Vector2(x + 1f, 6f)));
+                // Where its guests queue first (AIDispatchCoreGame's queue to it).
+                slot.placements.Add(new PlacementData(use + "Queue0", PlacementType.Queue, new UnityEngine.Vector2(x, 4f)));
                 slot.useSecMin = 10;
                 slot.useSecMax = 26;
             }
@@ -57,10 +59,10 @@ namespace Miraren.TravellersCafe.Template
                 // The bakery's pay spots carry the names the salesman's and sailor's tips look for (BakeryKioskPickup*, BakeryBoatPickup*).
                 string payId = use.StartsWith("Bakery") ? use.Replace("Kiosk", "KioskPickup").Replace("Boat", "BoatPickup") : use + "Pay";
                 slot.placements.Add(new PlacementData(payId, PlacementType.Pay, new UnityEngine.Vector2(16f, 9f)));
-                if (use == "BakeryBoat")
+                if (use == "BakeryBoat" || use == "CafeDessert" || use == "CafeBeverage")
                 {
-                    // The boat's guests queue first (AIDispatchCoreGame's queue to the boat).
-                    slot.placements.Add(new PlacementData("BakeryBoatQueue0", PlacementType.Queue, new UnityEngine.Vector2(13f, 9f)));
+                    // The boat's, the dessert's and the beverage's guests queue first (AIDispatchCoreGame's queues to them).
+                    slot.placements.Add(new PlacementData(use + "Queue0", PlacementType.Queue, new UnityEngine.Vector2(13f, 9f)));
                 }
                 slot.useSecMin = 10;
                 slot.useSecMax = 26;
@@ -73,9 +75,21 @@ namespace Miraren.TravellersCafe.Template
             {
                 CafeStartTemplates.AddSlot(sanctuary, slotId, slotId.Replace("SlotData", ""));
             }
-            // What a guest's use pays (AIDispatchPassiveUse): half a flour at the bath and outhouse, five acorns at the others.
-            DecorData.GetDecorById("CampBathDecor").perks.Add(new LootData.Chest(SpecType.IngredientsFromUseOnsen, 0.5d));
-            DecorData.GetDecorById("CampOuthouseDecor").perks.Add(new LootData.Chest(SpecType.IngredientsFromUseOnsen, 0.5d));
+            // The makers' guests queue, then use them as the other facilities (AIDispatchCoreGame's queues to the candy and choc makers).
+            foreach (string use in new[] { "SanctuaryMaker1", "SanctuaryMaker2" })
+            {
+                DecorSlotData slot = DecorSlotData.GetDecorSlotByTemplateId(use + "DecorSlotData");
+                float x = use == "SanctuaryMaker1" ? 12f : 16f;
+                slot.placements.Add(new PlacementData(use + "Idle", PlacementType.Idle, new UnityEngine.Vector2(x, 9f)));
+                slot.placements.Add(new PlacementData(use + "Pay", PlacementType.Pay, new UnityEngine.Vector2(x + 1f, 9f)));
+                slot.placements.Add(new PlacementData(use + "Queue0", PlacementType.Queue, new UnityEngine.Vector2(x - 2f, 9f)));
+                slot.useSecMin = 10;
+                slot.useSecMax = 26;
+            }
+            // What a guest's use pays (AIDispatchPassiveUse): a flour and a half at the bath and outhouse (a whole one each use,
+            // the halves kept for the next), five acorns at the others.
+            DecorData.GetDecorById("CampBathDecor").perks.Add(new LootData.Chest(SpecType.IngredientsFromUseOnsen, 1.5d));
+            DecorData.GetDecorById("CampOuthouseDecor").perks.Add(new LootData.Chest(SpecType.IngredientsFromUseOnsen, 1.5d));
             foreach (string use in new[] { "CafeDessert", "CafeBeverage", "BakeryBoat", "BakeryKiosk1", "BakeryKiosk2", "SanctuaryMaker1", "SanctuaryMaker2" })
             {
                 DecorData.GetDecorById(use + "Decor").perks.Add(new LootData.Chest(SpecType.AcornsFromUseOnsen, 5));
@@ -94,9 +108,11 @@ namespace Miraren.TravellersCafe.Template
             ItemData.Add(new CandyItemData("RingCandyItemData", new LootData.Chest(SpecType.Acorn, 12), 0, 60, new[] { new LootData.Chest(SpecType.GrowItem, 2, "CloverGrowItemData") }));
             ItemData.Add(new ChocItemData("DarkChocItemData", new LootData.Chest(SpecType.Acorn, 20), 0, 120, new[] { new LootData.Chest(SpecType.GrowItem, 2, "CloverGrowItemData") }));
             CafeStartTemplates.AddSlot(camp, settings.campLodgeDecorSlotId, "CampLodgeDecor");
-            // A treasure-hunt dig takes one spade (the lodge's); the quests' and the stork's acorn rewards are shares of 1000.
+            // A treasure-hunt dig takes one spade (the lodge's); the quests' and the stork's acorn rewards are shares of 1000, and
+            // the moon rabbit's of 250 acorns a second. The entrance, whose slot the special guests' dispatcher keeps, brings
+            // them (a chance above 25).
             DecorData.GetDecorById("CampLodgeDecor").perks.Add(new LootData.Chest(SpecType.SpadePerDig, 1));
-            DecorData.GetDecorById("CafeEntranceDecor").perks.AddRange(new[] { new LootData.Chest(SpecType.ChestAcornDiscount, 1000), new LootData.Chest(SpecType.CookingSkillPercentage, 1000) });
+            DecorData.GetDecorById("CafeEntranceDecor").perks.AddRange(new[] { new LootData.Chest(SpecType.ChestAcornDiscount, 1000), new LootData.Chest(SpecType.CookingSkillPercentage, 1000), new LootData.Chest(SpecType.AcornsPerSecond, 250), new LootData.Chest(SpecType.SpecialGuestChance, 30) });
             CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(settings.bakeryRoomId), settings.bakeryOvenDecorSlotId, "BakeryOvenHayDecorData");
             // The oven's flour a bake and its bake quality (FLOUR_BONUS): quality 20 rolls the three breads around 10 hearts.
             DecorData.GetDecorById("BakeryOvenHayDecorData").perks.AddRange(new[] { new LootData.Chest(SpecType.Perk_Bakery_BakeCost, 10), new LootData.Chest(SpecType.FLOUR_BONUS, 20) });
@@ -130,6 +146,8 @@ namespace Miraren.TravellersCafe.Template
             // The icebreaker's own look, which a newly hired icebreaker wears.
             SkinData.Add(new SkinData("IcebreakerBaseSkinData", settings.staffIcebreakerTemplateId, SkinData.Rarity.Basic));
             SkinData.Add(new SkinData("WaiterNutcrackerSkinData", "WaiterStaffUnitData", SkinData.Rarity.Legendary));
+            // The waiter's own look, which a newly hired waiter wears.
+            SkinData.Add(new SkinData("WaiterBaseSkinData", "WaiterStaffUnitData", SkinData.Rarity.Basic));
             // A rare and an epic skin, which a treasure dig's skin rolls draw from (rare two thirds of the time, epic about a
             // quarter, legendary the rest: the chef's gentleman skin); they need no stars.
             SkinData.Add(new SkinData("ChefRareSkinData", "ChefStaffUnitData", SkinData.Rarity.Rare) { starsReq = 0 });

@@ -90,6 +90,11 @@ namespace Miraren.TravellersCafe.Template
             {
                 decor.decorViewComps = slotComps.TryGetValue(decor.decorSlotId ?? "", out System.Type[] comps) ? comps : decor.decorViewComps;
             }
+            // Where each slot's decor stands, at its first spot or the room's middle (a decor set's view shows its decors there).
+            foreach (DecorSlotData slot in DecorSlotData.GetAll())
+            {
+                slot.placements.Add(new PlacementData(slot.templateId.Replace("SlotData", ""), PlacementType.Decor, slot.placements.Count > 0 ? slot.placements[0].pos : RoomData.GetRoomByTemplateId(slot.roomTemplateId).wanderCenter));
+            }
         }
 
         static RoomData AddRoom(string roomId, int index)
@@ -112,7 +117,7 @@ namespace Miraren.TravellersCafe.Template
         }
 
         /// <summary>
-        /// A slot with one decor the player has built from the start (its build costs 100 acorns).
+        /// A slot with one decor, which the player buys from the slot's list for 100 acorns.
         /// </summary>
         internal static DecorSlotData AddSlot(RoomData room, string slotId, string decorId)
         {
@@ -120,7 +125,7 @@ namespace Miraren.TravellersCafe.Template
             slot.decorTemplateIds = new[] { decorId };
             DecorSlotData.Add(slot);
             room.decorSlotTemplateIds.Add(slotId);
-            DecorData.Add(new DecorData(decorId, slotId, true) { costs = new[] { LootData.Chest.ChestAcorn(100) } });
+            DecorData.Add(new DecorData(decorId, slotId, true) { costs = new[] { LootData.Chest.ChestAcorn(100) }, isPurchaseList = true });
             return slot;
         }
     }
