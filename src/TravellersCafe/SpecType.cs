@@ -223,7 +223,6 @@ namespace Miraren.TravellersCafe
         RANDOM_DROP,
         REAL_MONEY,
         RECIPE,
-        RecipeID,
         ResourceBread,
         ResourcePromote,
         ResourceSource,
@@ -345,6 +344,8 @@ namespace Miraren.TravellersCafe
         ACORNS = ACORN,
         Acorn = ACORN,
         Gem = GEMS,
+        // A recipe requirement, as the guests' unlocks and the recipe picker name it.
+        RecipeID = RECIPE,
         IngredientFlour = FLOUR,
         Spade = SPADE,
         GrowItem = GROW_ITEM,

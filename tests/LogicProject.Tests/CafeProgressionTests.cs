@@ -180,38 +180,35 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_29_ADecorIsListedOnlyForThePlayerAndWhenPurchasableUnlockedOrSharded()
         {
-            CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
-            DecorData upgrade = new DecorData("CafeTable1UpgradeDecor", "CafeTable1DecorSlotData", true);
-            DecorData.Add(upgrade);
-            DecorData placeholder = new DecorData("CafeTable1PlaceholderDecor", "CafeTable1DecorSlotData", false) { isPurchaseList = true };
-            DecorData.Add(placeholder);
+            // A new player's cafe (its tables not built yet) with the tutorials behind the player.
+            EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<global::MetaManager>();
+            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            scene.game.tutorialManager.SetCurTutorial("None");
+            TutorialAISubController.controllers.ForEach(c => scene.game.tutorialManager.SetTutorialComplete(c.GetTutorialId()));
+            EngineLoop.RunFrame(0.1f);
 
-            Assert.True(DecorViewUtil.IsShowDecorInList(scene.game, "CafeTable1Decor"));
-            Assert.Equal(100, Assert.Single(DecorData.GetDecorById("CafeTable1Decor").GetCosts(scene.game)).dropCount.RoundToInt());
-            Assert.False(DecorViewUtil.IsShowDecorInList(scene.game, upgrade.templateId));
-            Assert.False(DecorViewUtil.IsShowDecorInList(scene.game, placeholder.templateId));
+            // The slot's own decor is sold in its list; the farm one, not sold there, is listed once a shard of it is owned.
+            DecorData table = DecorData.GetDecorById("CafeTable2Decor");
+            Assert.True(DecorViewUtil.IsShowDecorInList(scene.game, table.templateId));
+            Assert.False(DecorViewUtil.IsShowDecorInList(scene.game, "CafeTable2FarmDecorData"));
             Assert.False(DecorViewUtil.IsShowDecorInList(scene.game, "NoSuchDecor"));
-            upgrade.isPurchaseList = true;
-            Assert.True(DecorViewUtil.IsShowDecorInList(scene.game, upgrade.templateId));
-            upgrade.isPurchaseList = false;
-            scene.game.GrantLoot(new LootData.Chest(SpecType.UPGRADE_DECOR, 1, upgrade.templateId));
-            Assert.True(DecorViewUtil.IsShowDecorInList(scene.game, upgrade.templateId));
+            scene.game.GrantLoot(new LootData.Chest(SpecType.UPGRADE_DECOR, 1, "CafeTable2FarmDecorData"));
+            Assert.True(DecorViewUtil.IsShowDecorInList(scene.game, "CafeTable2FarmDecorData"));
 
-            // A decor with a cost opens on its cell's tap and the buy button takes the cost and builds it.
-            DecorData farmTable = DecorData.GetDecorById("CafeTable2FarmDecorData");
-            farmTable.costs = new[] { LootData.Chest.ChestAcorn(5) };
-            farmTable.isPurchaseList = true;
-            scene.game.ModifyResourceCount(SpecType.ACORNS, 5 - scene.game.GetResourceCount(SpecType.ACORNS));
+            // The empty slot's list opens on its cell's tap, the decor's cell selects it and the buy button takes its cost and builds it.
+            Assert.Equal(100, Assert.Single(table.GetCosts(scene.game)).dropCount.RoundToInt());
+            scene.game.ModifyResourceCount(SpecType.ACORNS, 100 - scene.game.GetResourceCount(SpecType.ACORNS));
             EngineLoop.RunFrame(0.1f);
             scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             DecorUpgradeView upgradeView = Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay());
-            upgradeView.ScrollTo(farmTable.decorSlotId).button.onClick.Invoke();
+            upgradeView.ScrollTo(table.decorSlotId).button.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             DecorPurchaseView purchaseView = Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay());
-            purchaseView.ScrollTo(farmTable.templateId).button.onClick.Invoke();
+            purchaseView.ScrollTo(table.templateId).button.onClick.Invoke();
             purchaseView.buyButton.onClick.Invoke();
-            Assert.True(scene.game.GetDecorSlot(farmTable.decorSlotId).IsUnlocked(farmTable.templateId));
+            Assert.True(scene.game.GetDecorSlot(table.decorSlotId).IsUnlocked(table.templateId));
             Assert.Equal(0, scene.game.GetResourceCount(SpecType.ACORNS));
             EngineLoop.Reset();
         }
@@ -227,38 +224,30 @@ namespace LogicProject.Tests
             Assert.True(scene.game.IsDecorSetReadyToBeClaimed(setId));
 
             string farmSetId = "CafeFarmDecorSetTemplateData";
-            // The start has four: the farm tables, menu and truck the tutorials build.
+            // The farm set: the farm tables, menu and truck the tutorials build.
             List<string> farmDecorIds = new List<string> { "CafeTable2FarmDecorData", "CafeMenuFarmDecorData", "CafeTable3FarmDecorData", "CafeTruckFarmDecorData" };
-            foreach (string slotId in RoomData.GetRoomByTemplateId(settings.cafeRoomId).decorSlotTemplateIds)
-            {
-                DecorSlotData slot = DecorSlotData.GetDecorSlotByTemplateId(slotId);
-                string decorId = slotId.Replace("DecorSlotData", "") + "FarmDecor";
-                if (farmDecorIds.Count == 8 || slot.decorTemplateIds.Contains(decorId))
-                {
-                    continue;
-                }
-                slot.decorTemplateIds = slot.decorTemplateIds.Append(decorId).ToArray();
-                DecorData.Add(new DecorData(decorId, slotId, true));
-                farmDecorIds.Add(decorId);
-            }
             for (int i = 0; i < 3; i++)
             {
                 scene.game.GetDecorSlot(DecorData.GetDecorById(farmDecorIds[i]).decorSlotId).UnlockDecor(farmDecorIds[i]);
             }
-
             DecorSetItem[] items = scene.game.GetDecorSetItems(farmSetId);
-            Assert.Equal(farmDecorIds.Count, items.Length);
+            Assert.Equal(farmDecorIds.OrderBy(id => id), items.Select(item => item.decorId).OrderBy(id => id));
             Assert.Equal(3, items.Count(item => scene.game.IsDecorUnlocked(item.decorId)));
             Assert.False(scene.game.IsDecorSetReadyToBeClaimed(farmSetId));
 
-            // Back in the cafe (the sanctuary's guide leaves the player there), the HUD's decor set button opens the sets
-            // on the cafe's tab and its set.
+            // Back in the cafe (the sanctuary's guide leaves the player there), the HUD's decor set button opens the sets on the
+            // cafe's tab and its set; shown the farm set, each of its decors stands at its place, 3 of 4 built.
             EngineLoop.RunFrame(0.1f);
             scene.game.SetCurRoomId(settings.cafeRoomId);
             scene.view.GetSubView<HeadsUpDisplaySubView>().GetComponentInChildren<DecorSetButtonView>().button.onClick.Invoke();
             DecorSetOverlay overlay = Assert.IsType<DecorSetOverlay>(UIOverlayController.instance.GetFrontOverlay());
             Assert.Equal(settings.cafeRoomId, overlay.roomTemplateIds[overlay.CurTabIndex]);
             Assert.Empty(overlay.GetComponentInChildren<DecorSetView>().DecorSetItems);
+            overlay.Initialize(scene.game, scene.view, settings.cafeRoomId, farmSetId);
+            DecorSetView setView = overlay.GetComponentInChildren<DecorSetView>();
+            Assert.Equal(4, setView.DecorSetItems.Count);
+            Assert.All(setView.DecorSetItems, item => Assert.NotNull(item.GetComponentInParent<PlacementPoint>()));
+            Assert.Equal(3, setView.setProgressBar.GetValue());
             EngineLoop.Reset();
         }
 
