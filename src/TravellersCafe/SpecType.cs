@@ -9,7 +9,7 @@ namespace Miraren.TravellersCafe
         None = 0,
         ACCOUNTANT_NUM_ITEMS_PICK_UP,
         ACCOUNTANT_PICK_UP_MOVEMENT,
-        ACORN,
+        acorn,
         ACORN_CONVERSION_RATE,
         ACORN_TIX_A,
         ACORN_TIX_B,
@@ -312,7 +312,6 @@ namespace Miraren.TravellersCafe
         WaiterStaffUnitData_Mutiplier,
         WaiterStaffUnitData_VariableRestSecBonus,
         WatchAdMul,
-        acorn,
         acornCap,
         acornIncome,
         challenge_gear_d_drop,
@@ -327,7 +326,6 @@ namespace Miraren.TravellersCafe
         global_resource_bonus,
         global_train_bonus,
         gold_general_bonus,
-        poi_GrantGems,
         season_gear_a_drop,
         season_gear_b_drop,
         season_gear_c_drop,
@@ -389,5 +387,10 @@ namespace Miraren.TravellersCafe
         Flour = FLOUR,
         COUPLING = FLOUR,
         Room = FLOUR,
+        // The Bubble Mouse's gem reward.
+        poi_GrantGems = GEMS,
+        // The player's acorns, as the Bubble Mouse's reward names them (acorn) and as their value prints (the first guest's
+        // acorn drop is looked for as CafeTablePickup1-ACORN): the last of their names.
+        ACORN = acorn,
     }
 }

@@ -626,9 +626,14 @@ namespace LogicProject.Tests
             Assert.Equal(4, game.curAttempt);
             SkyNum reward = game.curRewards.dropCount;
             long before = scene.game.GetResourceCount(game.curRewards.specType);
+            Assert.True(reward > SkyNum.Zero);
             rewardDialog.OnRejectButtonClick();
-            for (int i = 0; i < 50; i++)
+            // The reward's screen shows it till the player taps; then it flies to the counter.
+            for (int i = 0; i < 300 && scene.game.GetResourceCount(game.curRewards.specType) == before; i++)
             {
+                Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+                EngineLoop.RunFrame(0.1f);
+                Input.touches = new Touch[0];
                 EngineLoop.RunFrame(0.1f);
             }
             Assert.Equal(before + reward.RoundToLong(), scene.game.GetResourceCount(game.curRewards.specType));

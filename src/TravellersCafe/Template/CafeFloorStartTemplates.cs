@@ -108,11 +108,11 @@ namespace Miraren.TravellersCafe.Template
             ItemData.Add(new CandyItemData("RingCandyItemData", new LootData.Chest(SpecType.Acorn, 12), 0, 60, new[] { new LootData.Chest(SpecType.GrowItem, 2, "CloverGrowItemData") }));
             ItemData.Add(new ChocItemData("DarkChocItemData", new LootData.Chest(SpecType.Acorn, 20), 0, 120, new[] { new LootData.Chest(SpecType.GrowItem, 2, "CloverGrowItemData") }));
             CafeStartTemplates.AddSlot(camp, settings.campLodgeDecorSlotId, "CampLodgeDecor");
-            // A treasure-hunt dig takes one spade (the lodge's); the quests' and the stork's acorn rewards are shares of 1000, and
-            // the moon rabbit's of 250 acorns a second. The entrance, whose slot the special guests' dispatcher keeps, brings
-            // them (a chance above 25).
+            // A treasure-hunt dig takes one spade (the lodge's); the quests', the stork's and the Bubble Mouse's (acornIncome) acorn
+            // rewards are shares of 1000, and the moon rabbit's of 250 acorns a second. The entrance, whose slot the special
+            // guests' dispatcher keeps, brings them (a chance above 25).
             DecorData.GetDecorById("CampLodgeDecor").perks.Add(new LootData.Chest(SpecType.SpadePerDig, 1));
-            DecorData.GetDecorById("CafeEntranceDecor").perks.AddRange(new[] { new LootData.Chest(SpecType.ChestAcornDiscount, 1000), new LootData.Chest(SpecType.CookingSkillPercentage, 1000), new LootData.Chest(SpecType.AcornsPerSecond, 250), new LootData.Chest(SpecType.SpecialGuestChance, 30) });
+            DecorData.GetDecorById("CafeEntranceDecor").perks.AddRange(new[] { new LootData.Chest(SpecType.ChestAcornDiscount, 1000), new LootData.Chest(SpecType.CookingSkillPercentage, 1000), new LootData.Chest(SpecType.acornIncome, 1000), new LootData.Chest(SpecType.AcornsPerSecond, 250), new LootData.Chest(SpecType.SpecialGuestChance, 30) });
             CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(settings.bakeryRoomId), settings.bakeryOvenDecorSlotId, "BakeryOvenHayDecorData");
             // The oven's flour a bake and its bake quality (FLOUR_BONUS): quality 20 rolls the three breads around 10 hearts.
             DecorData.GetDecorById("BakeryOvenHayDecorData").perks.AddRange(new[] { new LootData.Chest(SpecType.Perk_Bakery_BakeCost, 10), new LootData.Chest(SpecType.FLOUR_BONUS, 20) });
