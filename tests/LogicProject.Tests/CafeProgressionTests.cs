@@ -546,7 +546,6 @@ namespace LogicProject.Tests
         public void TC_41_EachMoonRabbitQuestionOffersThreeDishesOnlyTheAnswerMatchesAndAnsweringThemAllEndsTheQuiz()
         {
             CoreGameScene scene = StartCafeForSpecialGuests();
-            DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.Stars, 30));
             Unit rabbit = BringSpecialGuest(scene, "MoonRabbitSpecialUnitData");
             Tap(scene, rabbit);
             MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().OnAcceptButtonClick();
@@ -583,6 +582,7 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.1f);
             }
             Assert.Equal(3, quiz.curRequestIndex);
+            Assert.True(quiz.totalRewards.dropCount > SkyNum.Zero);
             dialog.quitButton.onClick.Invoke();
             for (int i = 0; i < 30; i++)
             {

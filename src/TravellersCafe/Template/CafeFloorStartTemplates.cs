@@ -4,7 +4,7 @@ namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
     /// What the cafe floor, staff and sanctuary start with: the guests (each with its own guest book index, from 1: 0 is no guest),
-    /// three dishes (fast, average, slow), the promoter and chef, three breads, the camp's bath, outhouse and tents, the cafe's, bakery's and truck's facilities, the
+    /// four dishes (fast, two average, slow), the promoter and chef, three breads, the camp's bath, outhouse and tents, the cafe's, bakery's and truck's facilities, the
     /// sanctuary's decor slots
     /// (pots, makers, hatcheries, barn, fence) and one seed, sweet, chocolate, fairy and egg; the pets and skins the permanent offers sell.
     /// </summary>
@@ -21,6 +21,8 @@ namespace Miraren.TravellersCafe.Template
             // The guest the first-guest tutorial brings in (and the first camper), apart from the guests above.
             UnitData.Add(new GuestUnitData("CampingRabbitGuestUnitData", 2f, 10));
             CafeRecipeData.Add(new CafeRecipeData("PancakeRecipeData", 15, 0));
+            // A third dish that needs no stars, so the moon rabbit's quiz has three to offer a new player.
+            CafeRecipeData.Add(new CafeRecipeData("SpaghettiBologneseRecipeData", 20, 0));
             CafeRecipeData.Add(new CafeRecipeData("OmeletteRecipeData", 25, 0));
             CafeRecipeData.Add(new CafeRecipeData("StewRecipeData", 40, 30));
             UnitData.Add(new StaffUnitData(settings.staffPromoterTemplateId, 2f, "BuffPromoter", settings.cafeRoomId, settings.cafeEntrancePlacementId));
