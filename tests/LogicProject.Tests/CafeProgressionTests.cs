@@ -262,6 +262,15 @@ namespace LogicProject.Tests
             long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
             scene.view.OnViewEvent(EventDataPool.instance.GetViewEventUnlockRoomClickedData(settings.cafeRoomId));
             Assert.Equal(acorns, scene.game.GetResourceCount(SpecType.ACORNS));
+            // The camp's lock asks 10 acorns; its unlock button takes them.
+            foreach (string slotId in scene.game.GetRoomByTemplateId(settings.campRoomId).decorSlotTemplateIds)
+            {
+                scene.game.GetDecorSlot(slotId).unlockedDecorIds.Clear();
+            }
+            scene.game.ModifyResourceCount(SpecType.ACORNS, 10 - acorns);
+            rooms.GetRoomViewByTemplateId(settings.campRoomId).roomLockView.unlockButton.onClick.Invoke();
+            Assert.True(scene.game.IsRoomUnlocked(settings.campRoomId));
+            Assert.Equal(0, scene.game.GetResourceCount(SpecType.ACORNS));
 
             scene.game.SetCurRoomId(settings.campRoomId);
             rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.LEFT);

@@ -562,6 +562,8 @@ namespace LogicProject.Tests
             {
                 scene.game.GetDecorSlot(slotId).unlockedDecorIds.Clear();
             }
+            // Its unlock charges 10 acorns, which the player has.
+            scene.game.ModifyResourceCount(SpecType.ACORNS, 10 - scene.game.GetResourceCount(SpecType.ACORNS));
             Assert.True(scene.game.IsCanUnlockRoom(settings.bakeryRoomId));
             for (int i = 0; i < 4; i++)
             {

@@ -25,6 +25,11 @@ namespace Miraren.TravellersCafe.Template
             Connect(camp, cafe, new Vector2(19f, 2f), new Vector2(1f, 2f));
             Connect(cafe, bakery, new Vector2(19f, 2f), new Vector2(1f, 2f));
             Connect(bakery, sanctuary, new Vector2(19f, 4f), new Vector2(1f, 4f));
+            // What the other rooms' unlocks charge: 10 acorns each, which a new player has after the basic tutorials.
+            foreach (RoomData room in new[] { camp, bakery, sanctuary })
+            {
+                room.unlockCosts = new[] { LootData.Chest.ChestAcorn(10) };
+            }
 
             cafe.placements.Add(new PlacementData("CafeEntrance_1", PlacementType.Normal, new Vector2(10f, 0.5f)));
             cafe.placements.Add(new PlacementData("CafeEntrance_2", PlacementType.Normal, new Vector2(12f, 0.5f)));
