@@ -146,35 +146,25 @@ namespace LogicProject.Tests
             Assert.Equal(SpecType.ACORN, kioskPay.rewards[0].specType);
             Assert.Equal(5, kioskPay.rewards[0].dropCount.RoundToInt());
 
+            // A guest the routing sends to the bath queues, uses it and pays: 1.2 stored and the bath's flour and a half a use
+            // make 2.7, of which 2 are paid and 0.7 kept.
             string campId = CoreGameSettings.GetSettings().campRoomId;
             DecorSlot bath = scene.game.GetDecorSlot("CampBathDecorSlotData");
-            // 1.2 stored and the bath's flour and a half a use make 2.7.
             bath.SetDataStoreValue("AIDispatchPassiveUseFlour", new SkyNum(1.2));
-            var use = new AIDispatchPassiveUse("BathUse", null, bath.templateId, true, typeof(UnitStateUsingBath), typeof(UnitViewCompCampBath));
-            Unit unit = scene.game.CreateUnit("Rabbit01GuestUnitData");
-            scene.game.GetRoomByTemplateId(campId).UnitEnterRoom(unit, "CampBathPay");
-            AIUnit guest = new AIUnit(unit);
-            scene.ai.unitInstanceToAiUnit.Add(unit.instanceId, guest);
-            scene.view.GetRoomViewByRoomId(campId).CreateUnitView(scene.game, scene.view, unit, null);
-            // The slot is looked up on the first tick; until then the bath counts as full.
-            Assert.True(use.IsMaxCapacity(scene.ai.context));
-            use.OnUpdate10FPS(scene.ai.context, 0.1f);
-            Assert.False(use.IsMaxCapacity(scene.ai.context));
-            use.AcceptUnit(scene.ai.context, guest);
-            Assert.True(use.IsMaxCapacity(scene.ai.context));
-
-            int payIndex = -1;
-            for (int i = 0; i < 600 && payIndex < 0; i++)
+            AIUnit guest = scene.ai.GetAIUnit(scene.ai.CreateNewGuest("Rabbit01GuestUnitData", AIDispatchCoreGame.ID_QUEUE_TO_BATH, campId, "CampBathQueue0", true));
+            for (int i = 0; i < 600 && guest.GetAIActionIndexByType<AIActionPay>() < 0; i++)
             {
                 EngineLoop.RunFrame(0.1f);
-                use.OnUpdate10FPS(scene.ai.context, 0.1f);
-                payIndex = guest.GetAIActionIndexByType<AIActionPay>();
             }
-
-            var pay = (AIActionPay)guest.GetAIActionByIndex(payIndex);
+            var pay = (AIActionPay)guest.GetAIActionByIndex(guest.GetAIActionIndexByType<AIActionPay>());
             Assert.Equal(SpecType.FLOUR, pay.rewards[0].specType);
             Assert.Equal(2, pay.rewards[0].dropCount.RoundToInt());
             Assert.Equal(0.7, bath.GetDataStoreValue("AIDispatchPassiveUseFlour", SkyNum.Zero).ToDouble(), 3);
+            for (int i = 0; i < 300 && scene.game.itemsManager.GetItemsByGroupId("CampBathPay-" + SpecType.FLOUR).Count == 0; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.NotEmpty(scene.game.itemsManager.GetItemsByGroupId("CampBathPay-" + SpecType.FLOUR));
         }
 
         [Fact]
