@@ -283,6 +283,8 @@ namespace LogicProject.Tests
             CoreGame game = new GameObject("CoreGameScene").AddComponent<CoreGameScene>().game;
             Assert.Equal("ChefBaseSkinData", game.staffManager.Get("ChefStaffUnitData").skinId);
             Assert.Equal("PromoterBaseSkinData", game.staffManager.Get(CoreGameSettings.GetSettings().staffPromoterTemplateId).skinId);
+            // A waiter hired later wears its own.
+            Assert.Equal("WaiterBaseSkinData", game.UnlockStaff("WaiterStaffUnitData").skinId);
         }
 
         [Fact]
