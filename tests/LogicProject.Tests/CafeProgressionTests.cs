@@ -423,6 +423,8 @@ namespace LogicProject.Tests
             CoreGameScene scene = StartCafeWithMeta();
             scene.game.SetTutorialComplete(CoreGameSettings.GetSettings().lastBasicTutorialId);
             scene.game.SetTutorialComplete("LoginReward");
+            // The guest the first tutorial served (without one the guests' pick has none to choose from).
+            scene.game.guestsManager.UnlockGuest("Rabbit01GuestUnitData");
             return scene;
         }
 
