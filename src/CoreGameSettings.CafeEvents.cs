@@ -2,11 +2,11 @@ namespace Miraren
 {
     /// <summary>
     /// The fixed settings the cafe tutorials, notifications and HUD read: the decor slots they point at,
-    /// the recipe the angry-guest tutorial teaches, and the rooms in their order.
+    /// the recipe the recipe tutorial teaches (the angry-guest tutorial's when its guest names none), and the rooms in their order.
     /// </summary>
     public partial class CoreGameSettings
     {
-        public string angryGuestTutorialRecipe = "OmeletteRecipeData";
+        public string angryGuestTutorialRecipe = "SpaghettiBologneseRecipeData";
         public string cafeMenuDecorSlotId = "CafeMenuDecorSlotData";
         public string cafeTableSoftGuideDecorSlotId = "CafeTable2DecorSlotData";
         public string cafeTableSoftGuideStarterDecorId = "CafeTable2FarmDecorData";

@@ -857,11 +857,62 @@ namespace LogicProject.Tests
             return scene;
         }
 
+        /// <summary>
+        /// Taps through the angry-guest tutorial once its chef speaks (a guest stomped off over a dish not learned): the
+        /// chef's words, the menu decor and that dish's cell, whose view is left open.
+        /// </summary>
+        internal static void TapThroughTheAngryGuest(CoreGameScene scene)
+        {
+            TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
+            UnitStateAngry angry = Assert.IsType<UnitStateAngry>(scene.game.GetAllUnits().Single(u => u.unitState is UnitStateAngry).unitState);
+            Assert.False(scene.game.IsRecipeUnlocked(angry.recipeId));
+            // The chef's first words take no tap in the frame they open (a tap of play under way).
+            tutorialView.fullSpeechBubble.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData");
+            Assert.False(tutorialView.fullSpeechBubble.isDisplayed);
+            TapTutorialTarget(() => scene.view.GetDecorSlotView("CafeMenuDecorSlotData").selectableObj);
+            TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as CafeMenuView)?.ScrollTo(angry.recipeId)?.button);
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<CafeMenuRecipeView>(UIOverlayController.instance.GetFrontOverlay());
+            Assert.True(scene.game.tutorialManager.IsTutorialComplete("AngryGuest"));
+            Assert.False(TutorialSubViewController.IsInputLocked());
+        }
+
         [Fact]
         public void TC_71_ANewPlayerTapsThroughTheChainToUseOliverAndTheTruckEndsTheBasicTutorials()
         {
-            TapThroughTheBasicTutorials();
+            CoreGameScene scene = TapThroughTheBasicTutorials();
             Assert.True(MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerDataSubManager>().GetDbPlayerData().playerDataManager.IsBasicTutorialDone());
+
+            // Played on, a guest orders a dish not learned yet (the recipe tutorial taught the spaghetti) and stomps off
+            // angry; the angry-guest tutorial's chef speaks, its hand leads to the menu and to that dish's cell.
+            System.IO.StringWriter log = new System.IO.StringWriter();
+            System.IO.TextWriter stdout = System.Console.Out;
+            System.Console.SetOut(log);
+            try
+            {
+                TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
+                for (int i = 0; i < 3000 && !tutorialView.fullSpeechBubble.isDisplayed; i++)
+                {
+                    AIUnit ordering = new System.Collections.Generic.List<AIUnit>(scene.ai.unitInstanceToAiUnit.Values).Find(u => u.GetCurAction() is AIActionOrderFood);
+                    if (UIOverlayController.instance.GetFrontOverlay() != null)
+                    {
+                        UIOverlayController.instance.GetFrontOverlay().OnCloseButtonClick();
+                    }
+                    else if (ordering != null)
+                    {
+                        scene.view.GetUnitView(ordering.unit.GetInstanceId()).GetSelectButton().onClick.Invoke();
+                    }
+                    EngineLoop.RunFrame(0.1f);
+                }
+                TapThroughTheAngryGuest(scene);
+            }
+            finally
+            {
+                System.Console.SetOut(stdout);
+            }
+            Assert.DoesNotContain("Exception", log.ToString());
             EngineLoop.Reset();
         }
 

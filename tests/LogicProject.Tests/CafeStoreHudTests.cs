@@ -220,10 +220,15 @@ namespace LogicProject.Tests
                 Assert.Null(UIOverlayController.instance.GetFrontOverlay());
 
                 // Guests come (the AI runs again); the take-orders guide's hand shows on a guest that has waited over 4 s,
-                // and its tap takes the order, until 6 are taken. A new guest's bubbles and screens are tapped away.
+                // and its tap takes the order, until 6 are taken. A new guest's bubbles and screens are tapped away, and the
+                // angry-guest tutorial tapped through when a guest stomps off over a dish not learned.
                 int hands = 0;
                 for (int i = 0; i < 3000 && scene.game.playerStatsManager.GetStats(PlayStats.OrdersTaken) < 6; i++)
                 {
+                    if (scene.view.GetSubView<TutorialSubView>().fullSpeechBubble.isDisplayed && scene.game.GetAllUnits().Exists(u => u.unitState is UnitStateAngry) && !scene.game.tutorialManager.IsTutorialComplete(TutorialAIAngryGuestSubController.TUTORIAL_ID))
+                    {
+                        CafeEventsTests.TapThroughTheAngryGuest(scene);
+                    }
                     PlayOn(scene, typeof(UIOverlay));
                     AIUnit pointed = new List<AIUnit>(scene.ai.unitInstanceToAiUnit.Values).Find(u => scene.view.GetUnitView(u.unit.GetInstanceId())?.GetSelectButton().GetComponent<SelectiveInputTarget>() != null);
                     if (pointed != null)

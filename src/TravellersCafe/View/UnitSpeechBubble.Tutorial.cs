@@ -1,3 +1,4 @@
+using System.Collections;
 using Miraren.TravellersCafe.Core;
 
 namespace Miraren.TravellersCafe.View
@@ -10,7 +11,8 @@ namespace Miraren.TravellersCafe.View
 
         /// <summary>
         /// Who speaks (a unit template, or the sprite shown instead), where the bubble sits, and whether the first
-        /// message can be tapped away.
+        /// message can be tapped away at its start (if not, taps move it on from the next frame: the tap under way as a
+        /// dialog opens in the middle of play does not skip it).
         /// </summary>
         public void Initialize(CoreGame game, CoreGameView gameView, string unitTemplateId, SkyAssetSprite overrideSprite, Position position, bool isStartInterruptable)
         {
@@ -18,6 +20,20 @@ namespace Miraren.TravellersCafe.View
             SpeakerSprite = overrideSprite;
             BubblePosition = position;
             SetIsInterruptable(isStartInterruptable);
+            if (!isStartInterruptable)
+            {
+                StartCoroutine(InterruptableAfterStart());
+            }
+        }
+
+        IEnumerator InterruptableAfterStart()
+        {
+            int startFrame = UnityEngine.Time.frameCount;
+            while (UnityEngine.Time.frameCount == startFrame)
+            {
+                yield return null;
+            }
+            SetIsInterruptable(true);
         }
     }
 }
