@@ -1,3 +1,4 @@
+using BlankPrefabParts = Miraren.TravellersCafe.View.BlankPrefabParts;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -10,6 +11,18 @@ namespace Miraren.UI
     {
         public UnityEvent<UIDialog> onDialogAccepted = new UnityEvent<UIDialog>();
         public UnityEvent<UIDialog> onDialogRejected = new UnityEvent<UIDialog>();
+        public UIButton acceptButton;
+        public UIButton rejectButton;
+
+        /// <summary>
+        /// A blank prefab has no parts: they are made here, the accept button accepting and the reject button rejecting.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+            acceptButton.onClick.AddListener(OnAcceptButtonClick);
+            rejectButton.onClick.AddListener(OnRejectButtonClick);
+        }
 
         public void OnAcceptButtonClick()
         {

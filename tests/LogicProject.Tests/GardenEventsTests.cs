@@ -123,7 +123,7 @@ namespace LogicProject.Tests
                 }
                 context.View.GetSubView<UnitsSubView>().GetUnitView(guest.instanceId).UnitSprite.OnPointerClick(null);
                 EngineLoop.RunFrame(0.1f);
-                overlays.GetComponentInChildren<global::Miraren.UI.UIOverlayDialog>().dialog.OnAcceptButtonClick();
+                overlays.GetComponentInChildren<global::Miraren.UI.UIOverlayDialog>().dialog.acceptButton.onClick.Invoke();
                 CookieCrackerGameView game = null;
                 for (int frame = 0; frame < 30 && game == null; frame++)
                 {
@@ -468,7 +468,7 @@ namespace LogicProject.Tests
                     EngineLoop.RunFrame(0.1f);
                     context.View.GetSubView<UnitsSubView>().GetUnitView(trainerId).UnitSprite.OnPointerClick(null);
                 }
-                overlays.GetComponentInChildren<global::Miraren.UI.UIOverlayDialog>().dialog.OnAcceptButtonClick();
+                overlays.GetComponentInChildren<global::Miraren.UI.UIOverlayDialog>().dialog.acceptButton.onClick.Invoke();
                 for (int frame = 0; frame < 30 && !(trainer.unitState is UnitStatePetTrainerTower); frame++)
                     EngineLoop.RunFrame(1f / 30f);
                 PetTowerData tower = ((UnitStatePetTrainerTower)trainer.unitState).towerData;
@@ -492,9 +492,9 @@ namespace LogicProject.Tests
                     Assert.Equal(line, tower.CurrentLine);
                     adOffered.Add(dialog.AdsButton.gameObject.activeSelf);
                     if (dialog.AdsButton.gameObject.activeSelf)
-                        dialog.OnDefuseAdsButtonClick();
+                        dialog.AdsButton.button.onClick.Invoke();
                     else
-                        dialog.OnDefuseGemsButtonClick();
+                        dialog.GemsButton.button.onClick.Invoke();
                     for (int frame = 0; frame < 30; frame++)
                         EngineLoop.RunFrame(1f / 30f);
                     Assert.Equal(line + 1, tower.CurrentLine);

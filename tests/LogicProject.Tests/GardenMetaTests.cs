@@ -319,7 +319,7 @@ namespace LogicProject.Tests
                 context.Game.mailboxManager.mails.Add(new MailPromoCode { instanceId = 7, promoCode = "TULIP" });
                 EngineLoop.RunFrame(1f / 30f);
                 OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
-                overlays.GetOpenedOverlay<UIOverlayDialog>().dialog.OnAcceptButtonClick();
+                overlays.GetOpenedOverlay<UIOverlayDialog>().dialog.acceptButton.onClick.Invoke();
                 for (int i = 0; i < 60; i++)
                     EngineLoop.RunFrame(1f / 30f);
                 overlays.GetOpenedOverlay<UIChestOpeningView>().closeButton.onClick.Invoke();
@@ -585,7 +585,7 @@ namespace LogicProject.Tests
                         Assert.Equal(new[] { guest.instanceId }, dispatch.unitIds);
                         Assert.IsType<UnitStateBattlePassWaitForClick>(guest.unitState);
                         context.View.GetSubView<UnitsSubView>().GetUnitView(guest.instanceId).UnitSprite.OnPointerClick(null);
-                        MetaManager.instance.view.GetSubView<OverlaySubView>().GetComponentInChildren<UIOverlayDialog>().dialog.OnAcceptButtonClick();
+                        MetaManager.instance.view.GetSubView<OverlaySubView>().GetComponentInChildren<UIOverlayDialog>().dialog.acceptButton.onClick.Invoke();
                         Assert.Equal(legend, context.Game.avatarManager.bpGuestId);
                         long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
                         Assert.InRange(context.Game.avatarManager.bpGuestInvCD - now, 1800, 1801);

@@ -367,7 +367,7 @@ namespace LogicProject.Tests
                 RunFrames(1);
                 UIOverlayDialog overlay = MetaManager.MetaView.GetSubView<UIOverlayDialog>();
                 Assert.True(overlay.IsOpen);
-                overlay.dialog.OnRejectButtonClick();
+                overlay.dialog.rejectButton.onClick.Invoke();
                 RunFrames(1);
                 Assert.Null(rateUs.executingCoroutine);
                 Assert.Equal(200, rateUs.GetTargetActions());
@@ -375,7 +375,7 @@ namespace LogicProject.Tests
                 ABTestManager.instance.GetData().rateLinkAndroid = "market://details?id=rate.test";
                 MetaPopupRateUsBaseExt.OnPerformTargetAction(200);
                 RunFrames(1);
-                overlay.dialog.OnAcceptButtonClick();
+                overlay.dialog.acceptButton.onClick.Invoke();
                 Assert.True(MetaPopupRateUsBaseExt.GetIsRated());
                 PlayerPrefs.DeleteAll();
             });

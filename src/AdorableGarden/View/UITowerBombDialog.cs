@@ -25,21 +25,26 @@ namespace Miraren.AdorableGarden.View
         public Func<bool> CloseBtnCallback { get; set; }
         public UIObjectPool DiscoveredRewardsPool;
         public UICostButton GemsButton;
+        public Button GiveUpButton;
         public Func<bool> GemsDefuseBtnCallback { get; set; }
 
         GardenGame game;
         GardenGameView gameView;
 
         /// <summary>
-        /// A blank prefab has no parts: the two defuse buttons, the resource list anchor and the
-        /// rewards pool are made here, as the prefab's children.
+        /// A blank prefab has no parts: the two defuse buttons, the give-up button, the resource list anchor and the
+        /// rewards pool are made here, as the prefab's children; each button's click reaches its handler.
         /// </summary>
         void Awake()
         {
             AdsButton = AdsButton != null ? AdsButton : Part<UICostButton>("AdsButton");
             GemsButton = GemsButton != null ? GemsButton : Part<UICostButton>("GemsButton");
+            GiveUpButton = GiveUpButton != null ? GiveUpButton : Part<Button>("GiveUpButton");
             AnchorResourceList = AnchorResourceList != null ? AnchorResourceList : Part<UIAnchor>("AnchorResourceList");
             DiscoveredRewardsPool = DiscoveredRewardsPool != null ? DiscoveredRewardsPool : Part<UIObjectPool>("DiscoveredRewardsPool");
+            AdsButton.onClick = OnDefuseAdsButtonClick;
+            GemsButton.onClick = OnDefuseGemsButtonClick;
+            GiveUpButton.onClick.AddListener(OnGiveUpButtonClick);
         }
 
         T Part<T>(string partName) where T : Component
