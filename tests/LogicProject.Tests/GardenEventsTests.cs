@@ -173,7 +173,7 @@ namespace LogicProject.Tests
                     UIChestOpeningView chestOpening = overlays.GetOpenedOverlay<UIChestOpeningView>();
                     if (chestOpening != null && chestOpening.IsPlaying)
                     {
-                        chestOpening.OnScreenButtonClick();
+                        chestOpening.transform.Find("ScreenButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                     }
                     else
                     {
@@ -666,7 +666,7 @@ namespace LogicProject.Tests
                 UIMergeEventView mergeView = OpenMergeScreen(out HouseGame house, out MergeItem bubble, out MergeItem item);
                 double coins = (double)house.mergeEventManager.resourceManager.Get(SpecType.SpecType_Merge4);
                 mergeView.boardView.GetItemView(item.uuid).OnButtonPress();
-                mergeView.itemDescriptionView.contextButtons.OfType<UIMergeItemContextButtonSell>().Single().OnClick();
+                mergeView.itemDescriptionView.contextButtons.OfType<UIMergeItemContextButtonSell>().Single().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 Assert.Null(house.mergeEventManager.board.GetBoardItemByUuid(item.uuid));
                 Assert.Null(mergeView.boardView.GetItemView(item.uuid));
                 Assert.Equal(coins + 1, (double)house.mergeEventManager.resourceManager.Get(SpecType.SpecType_Merge4));

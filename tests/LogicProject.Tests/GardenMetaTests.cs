@@ -1040,7 +1040,7 @@ namespace LogicProject.Tests
                 // The player presses the coins the hand points at, then levels the floor up from the widget its tap opens.
                 ItemBoxMultiView boxView = (ItemBoxMultiView)context.View.GetSubView<ItemsSubView>().GetItemBoxView("MamaBearItemBox");
                 Assert.Same(boxView.UiItemBoxView.button.gameObject, tutorial.HandPointerTarget.gameObject);
-                boxView.UiItemBoxView.OnButtonPress();
+                boxView.UiItemBoxView.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
                 Assert.Same(floorTap.gameObject, tutorial.HandPointerTarget.gameObject);
                 floorTap.OnPointerDown();
@@ -1119,7 +1119,7 @@ namespace LogicProject.Tests
                 Assert.Contains(GuideAIGardenFirstQuestTutorialSubController.TUTORIAL_ID, game.guideManager.completedGuideIds);
 
                 // The quest's chest is closed; levelling the carrot floor to 17 runs the watch-ad-boost guide, which shows the ad-boost button.
-                for (int i = 0; i < 5; i++) { EngineLoop.RunFrame(0.1f); global::MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChestOpeningView>()?.OnCloseButtonClick(); }
+                for (int i = 0; i < 5; i++) { EngineLoop.RunFrame(0.1f); global::MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChestOpeningView>()?.closeButton.onClick.Invoke(); }
                 LevelCarrotTo(17);
                 for (int i = 0; i < 10; i++)
                     EngineLoop.RunFrame(0.1f);

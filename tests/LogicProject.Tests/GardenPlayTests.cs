@@ -624,7 +624,7 @@ namespace LogicProject.Tests
                 List<float> cooldowns = new List<float>();
                 for (int n = 1; n <= 2; n++)
                 {
-                    TapBoost(SpawnBoost()).OnCloseButtonClick();
+                    TapBoost(SpawnBoost()).transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                     for (int frame = 0; frame < 200 && investor.mvSpdUnitInstanceId > 0; frame++)
                         EngineLoop.RunFrame(0.1f);
                     cooldowns.Add(game.persistVarsManager.GetVar<IdleTimer>(cdKey).durationSec);
@@ -737,7 +737,7 @@ namespace LogicProject.Tests
                 Assert.InRange(boxView.ItemViews.Count, 6, 30);
                 Assert.Equal(boxView.UiItemBoxView.button, MetaManager.instance.view.GetSubView<TutorialSubView>().TutorialView.HandPointerTarget.GetComponent<UIButton>());
 
-                boxView.UiItemBoxView.OnButtonPress();
+                boxView.UiItemBoxView.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 // Checked before the next frame, in which an avatar may already drop a new coin into the box.
                 Assert.Equal(0, game.floorManager.GetFloor("LoungeFloorDef").itemBoxManager.GetOrAddItemBox("MamaBearItemBox").numItems);
                 EngineLoop.RunFrame(0.1f);

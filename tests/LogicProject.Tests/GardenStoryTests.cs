@@ -95,7 +95,7 @@ namespace LogicProject.Tests
                 NeighborCell cell = (NeighborCell)selectView.scroller.enhancedGrid.GetActiveCells()[1];
                 Assert.Equal(new[] { false, false, true }, new[] { cell.buttonFree.gameObject.activeSelf, cell.buttonCost.gameObject.activeSelf, cell.buttonAds.gameObject.activeSelf });
 
-                cell.buttonAds.OnButtonClick();
+                cell.buttonAds.button.onClick.Invoke();
                 for (int i = 0; i < 10; i++)
                 {
                     EngineLoop.RunFrame(1f / 30f);

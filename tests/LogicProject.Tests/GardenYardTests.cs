@@ -190,11 +190,11 @@ namespace LogicProject.Tests
                     CostConfirmDialog dialog = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<CostConfirmDialog>();
                     if (isWatchAd)
                     {
-                        dialog.OnAltCostButtonClick();
+                        dialog.altCostButton.button.onClick.Invoke();
                     }
                     else
                     {
-                        dialog.OnCostButtonClick();
+                        dialog.costButton.button.onClick.Invoke();
                     }
                     for (int frame = 0; frame < 10; frame++)
                     {
@@ -202,7 +202,7 @@ namespace LogicProject.Tests
                         UIChestOpeningView chestOpening = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChestOpeningView>();
                         if (chestOpening != null && chestOpening.IsPlaying)
                         {
-                            chestOpening.OnScreenButtonClick();
+                            chestOpening.transform.Find("ScreenButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                         }
                         else
                         {
@@ -353,7 +353,7 @@ namespace LogicProject.Tests
                     Assert.Equal(request == blue, confirm != null);
                     confirm?.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                     EngineLoop.RunFrame(0.1f);
-                    MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<HouseCompleteCeremony>().OnClaimButtonClick();
+                    MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<HouseCompleteCeremony>().transform.Find("ClaimButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                     for (int frame = 0; frame < 30; frame++)
                     {
                         EngineLoop.RunFrame(0.1f);
@@ -591,10 +591,10 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.5f);
                 Assert.True(enterWidget.enterButton.gameObject.activeSelf);
                 StartTests.SetClock(System.DateTimeOffset.FromUnixTimeSeconds(challenge.submitEnd));
-                enterWidget.OnEnterButtonClick();
+                enterWidget.enterButton.onClick.Invoke();
                 Assert.Null(challengeView.DesignView);
                 StartTests.SetClock(System.DateTimeOffset.FromUnixTimeSeconds(challenge.submitEnd - 3600));
-                enterWidget.OnEnterButtonClick();
+                enterWidget.enterButton.onClick.Invoke();
                 EngineLoop.RunFrame(0.5f);
                 Assert.True(challengeView.DesignView.gameObject.activeInHierarchy);
                 Assert.Same(challenge, challengeView.DesignView.ChallengeDef);

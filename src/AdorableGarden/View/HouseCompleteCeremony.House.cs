@@ -8,7 +8,8 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// Makes the parts its prefab would hold and does not: its canvas and the camera it is seen
-        /// by, the dialog's animator, the house render, the message, the reward pool and the unit info.
+        /// by, the dialog's animator, the house render, the message, the reward pool, the unit info and the
+        /// claim button, whose click claims.
         /// </summary>
         void Awake()
         {
@@ -21,6 +22,7 @@ namespace Miraren.AdorableGarden.View
             msgText = msgText != null ? msgText : Part<TextMeshProUGUI>("MsgText");
             rewardPool = rewardPool != null ? rewardPool : Part<UIObjectPool>("RewardPool");
             unitInfo = unitInfo != null ? unitInfo : Part<UIUnitInfo>("UnitInfo");
+            Part<UnityEngine.UI.Button>("ClaimButton").onClick.AddListener(OnClaimButtonClick);
         }
 
         T Part<T>(string partName) where T : Component

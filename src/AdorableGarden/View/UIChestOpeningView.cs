@@ -85,6 +85,7 @@ namespace Miraren.AdorableGarden.View
             {
                 closeButton = Part<UnityEngine.UI.Button>("CloseButton").gameObject.AddComponent<UIButton>();
                 closeButton.onClick.AddListener(OnCloseButtonClick);
+                Part<UnityEngine.UI.Button>("ScreenButton").onClick.AddListener(OnScreenButtonClick);
             }
             tapToContinueText = tapToContinueText != null ? tapToContinueText : Part<Transform>("TapToContinueText").gameObject;
         }

@@ -25,8 +25,8 @@ namespace Miraren.AdorableGarden.View
             if (button == null)
             {
                 button = Part<UnityEngine.UI.Button>("Button").gameObject.AddComponent<UIButton>();
-                button.onClick.AddListener(OnButtonClick);
             }
+            button.onClick.AddListener(OnButtonClick);
             button.buttonText = button.buttonText != null ? button.buttonText : Part<TextMeshProUGUI>("ButtonText");
         }
 

@@ -37,14 +37,15 @@ namespace Miraren.AdorableGarden.View
     public partial class UIChallengeEnterWidget
     {
         /// <summary>
-        /// A blank prefab has no parts: the challenge info, the enter panel with its button and
-        /// rating, and the vote panel.
+        /// A blank prefab has no parts: the challenge info, the enter panel with its button (its click
+        /// enters) and rating, and the vote panel.
         /// </summary>
         void Awake()
         {
             challengeInfo = challengeInfo != null ? challengeInfo : GardenView.Part<UIChallengeInfo>(transform, "ChallengeInfo");
             enterPanel = enterPanel != null ? enterPanel : GardenView.Part<Transform>(transform, "EnterPanel").gameObject;
             enterButton = enterButton != null ? enterButton : GardenView.Part<Button>(enterPanel.transform, "EnterButton");
+            enterButton.onClick.AddListener(OnEnterButtonClick);
             ratingText = ratingText != null ? ratingText : GardenView.Part<TextMeshProUGUI>(enterPanel.transform, "RatingText");
             votePanel = votePanel != null ? votePanel : GardenView.Part<Transform>(transform, "VotePanel").gameObject;
         }

@@ -110,11 +110,13 @@ namespace Miraren.AdorableGarden.View
     public partial class UIMergeItemContextButton
     {
         /// <summary>
-        /// A blank prefab has no parts: each kind's texts, loot info, cost button and icon are blank children.
+        /// A blank prefab has no parts: each kind's texts, loot info, cost button and icon are blank children,
+        /// and its Button's click runs the kind's action.
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(this);
+            (GetComponent<UnityEngine.UI.Button>() ?? gameObject.AddComponent<UnityEngine.UI.Button>()).onClick.AddListener(OnClick);
         }
     }
 
