@@ -119,7 +119,7 @@ namespace LogicProject.Tests
                 UINameChangeView nameRow = new GameObject("UINameChangeView").AddComponent<UINameChangeView>();
                 nameRow.Initialize(context.Game, context.View);
                 Assert.Equal("Rose", nameRow.nameText.text);
-                nameRow.OnEditButtonClick();
+                nameRow.transform.Find("EditButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 UINameChangeDialog dialog = global::MetaManager.MetaView.GetSubView<OverlaySubView>().GetComponentInChildren<UINameChangeDialog>();
                 Assert.True(dialog.IsOpen);
                 Assert.Equal("Rose", dialog.inputField.text);
@@ -172,21 +172,21 @@ namespace LogicProject.Tests
                 overlays.Open(settings);
                 settings.toggleVibrate.isOn = false;
                 Assert.False(context.Game.settingsManager.isVibrate);
-                settings.OnLegalButtonClick();
+                settings.transform.Find("LegalButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 UILegalView legal = overlays.GetOpenedOverlay<UILegalView>();
 
-                legal.OnCcpaButtonClick();
+                legal.transform.Find("CcpaButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 CCPADialog dialog = overlays.GetComponentInChildren<CCPADialog>();
                 dialog.optInOutToggle.isOn = true;
-                dialog.OnConfirmButtonClick();
+                dialog.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 Assert.False(dialog.IsOpen);
                 UIOverlayDialog quitPopup = overlays.GetComponentInChildren<UIOverlayDialog>();
                 Assert.True(quitPopup != null && overlays.IsFrontOverlay(quitPopup));
 
                 context.Game.settingsManager.isCCPAOptOut = true;
                 quitPopup.Close();
-                legal.OnCcpaButtonClick();
-                overlays.GetComponentInChildren<CCPADialog>().OnConfirmButtonClick();
+                legal.transform.Find("CcpaButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                overlays.GetComponentInChildren<CCPADialog>().transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 Assert.Null(overlays.GetComponentInChildren<UIOverlayDialog>());
                 Assert.Equal(new[] { true, true }, sent);
             });
@@ -229,7 +229,7 @@ namespace LogicProject.Tests
                 Assert.Equal(ribbon, game.avatarManager.you.GetOutfitBySlot(GearSlot.Hat));
                 Assert.True(info.removeOutfitButton.gameObject.activeSelf);
 
-                info.OnCloseButtonClick();
+                info.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 manager.outfits[ribbon] = new Outfit { templateId = ribbon, lvl = 19, shards = 1000 };
                 Assert.False(OpenOutfitInfo(context, ribbon).upgradeButton.gameObject.activeSelf);
                 Assert.Equal(1000, manager.GetShardCount(ribbon));

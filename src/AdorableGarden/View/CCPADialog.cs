@@ -16,7 +16,7 @@ namespace Miraren.AdorableGarden.View
         GardenGameView gameView;
 
         /// <summary>
-        /// Makes the toggle its prefab would hold and does not.
+        /// Makes the toggle and the confirm button (its click confirms) its prefab would hold and does not.
         /// </summary>
         void Awake()
         {
@@ -25,6 +25,7 @@ namespace Miraren.AdorableGarden.View
                 optInOutToggle = new GameObject("OptInOutToggle").AddComponent<UIToggle>();
                 optInOutToggle.transform.SetParent(transform, false);
                 optInOutToggle.text = optInOutToggle.gameObject.AddComponent<TextMeshProUGUI>();
+                GardenView.Part<UnityEngine.UI.Button>(transform, "ConfirmButton").onClick.AddListener(OnConfirmButtonClick);
             }
             optInOutToggle.onValueChanged += OnToggleValueChanged;
         }

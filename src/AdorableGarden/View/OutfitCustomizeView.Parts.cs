@@ -106,8 +106,8 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: each is a blank child, the outfit info with the icon, level and perks
-        /// its level-up plays on (the perks' texts copying a blank text), and the upgrade, equip and remove
-        /// buttons running their clicks.
+        /// its level-up plays on (the perks' texts copying a blank text), and the upgrade, equip, remove and
+        /// close buttons running their clicks.
         /// </summary>
         void Awake()
         {
@@ -120,6 +120,7 @@ namespace Miraren.AdorableGarden.View
             equipYouButton.onClick.AddListener(OnEquipYouButtonClick);
             equipPartnerButton.onClick.AddListener(OnEquipPartnerButtonClick);
             removeOutfitButton.onClick.AddListener(OnRemoveOutfitButtonClick);
+            GardenView.Part<Button>(transform, "CloseButton").onClick.AddListener(OnCloseButtonClick);
         }
     }
 }

@@ -13,6 +13,16 @@ namespace Miraren.AdorableGarden.View
         GardenGame game;
         GardenGameView gameView;
 
+        /// <summary>
+        /// A blank prefab has no parts: the terms, privacy and CCPA buttons are blank children running their clicks.
+        /// </summary>
+        void Awake()
+        {
+            GardenView.Part<UnityEngine.UI.Button>(transform, "TermsButton").onClick.AddListener(OnTermsButtonClick);
+            GardenView.Part<UnityEngine.UI.Button>(transform, "PrivacyButton").onClick.AddListener(OnPrivacyButtonClick);
+            GardenView.Part<UnityEngine.UI.Button>(transform, "CcpaButton").onClick.AddListener(OnCcpaButtonClick);
+        }
+
         public void Initialize(GardenGame game, GardenGameView gameView)
         {
             this.game = game;

@@ -16,7 +16,7 @@ namespace Miraren.AdorableGarden.View
         BaseGameView gameView;
 
         /// <summary>
-        /// Makes the name text its prefab would hold and does not.
+        /// Makes the name text and the edit button (its click edits) its prefab would hold and does not.
         /// </summary>
         void Awake()
         {
@@ -24,6 +24,7 @@ namespace Miraren.AdorableGarden.View
             {
                 nameText = new GameObject("NameText").AddComponent<TextMeshProUGUI>();
                 nameText.transform.SetParent(transform, false);
+                GardenView.Part<UnityEngine.UI.Button>(transform, "EditButton").onClick.AddListener(OnEditButtonClick);
             }
         }
 

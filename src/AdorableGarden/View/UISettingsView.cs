@@ -24,13 +24,19 @@ namespace Miraren.AdorableGarden.View
         public static void GUIUtilityCopyClipboard(string text) => GUIUtility.systemCopyBuffer = text;
 
         /// <summary>
-        /// A blank prefab has no parts: each is a blank child, the toggles running their changes.
+        /// A blank prefab has no parts: each is a blank child, the toggles running their changes and the
+        /// player id, Reddit, language, support and legal buttons their clicks.
         /// </summary>
         void Awake()
         {
             Miraren.TravellersCafe.View.BlankPrefabParts.Add(this).toggleMusic.onValueChanged.AddListener(OnToggleMusicValueChanged);
             toggleSfx.onValueChanged.AddListener(OnToggleSfxValueChanged);
             toggleVibrate.onValueChanged.AddListener(OnToggleVibrationChanged);
+            GardenView.Part<Button>(transform, "PlayerIdButton").onClick.AddListener(OnPlayerIdButtonClick);
+            GardenView.Part<Button>(transform, "RedditButton").onClick.AddListener(OnRedditButtonClick);
+            GardenView.Part<Button>(transform, "LanguageButton").onClick.AddListener(OnLanguageButtonClick);
+            GardenView.Part<Button>(transform, "SupportButton").onClick.AddListener(OnSupportButtonClick);
+            GardenView.Part<Button>(transform, "LegalButton").onClick.AddListener(OnLegalButtonClick);
         }
 
         public void Initialize(GardenGame game, GardenGameView gameView)
