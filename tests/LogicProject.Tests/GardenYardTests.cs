@@ -284,7 +284,7 @@ namespace LogicProject.Tests
                 yard.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(1000));
                 for (int purchase = 0; purchase < 8; purchase++)
                 {
-                    hudButton.OnButtonClick();
+                    hudButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                     YardPrestigeView prestigeView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<YardPrestigeView>();
                     isEnabled.Add(prestigeView.prestigeButton.buttonState != global::Miraren.UI.ButtonState.DISABLED);
                     prestigeView.RequestClose();
@@ -292,7 +292,7 @@ namespace LogicProject.Tests
                     yard.View.ViewEventDecorSlotUpgradeRequested(EventDataPool.instance.GetViewEventDecorSlotUpgradeRequestedData(choice.rewards[0].dropType, choice));
                     EngineLoop.RunFrame(0.1f);
                 }
-                hudButton.OnButtonClick();
+                hudButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 isEnabled.Add(MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<YardPrestigeView>().prestigeButton.buttonState != global::Miraren.UI.ButtonState.DISABLED);
                 Assert.Equal(new[] { false, false, false, false, false, false, false, false, true }, isEnabled);
                 Assert.Empty(decorSlots.GetOrGenNextDecorUnlocks());
