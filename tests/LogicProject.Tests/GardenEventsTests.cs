@@ -502,6 +502,15 @@ namespace LogicProject.Tests
                 Assert.Equal(new[] { true, false }, adOffered);
                 Assert.Equal(1, tower.AdsWatched);
                 Assert.Equal(5.0, (double)game.GetResourceCount(SpecType.Gem));
+
+                // The rewards widget's claim, shown once loot has dropped, asks to exit; the exit dialog's exit ends the run
+                // and closes the tower.
+                Assert.True(towerView.RewardsWidget.ClaimButton.activeSelf);
+                towerView.RewardsWidget.ClaimButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                overlays.GetOpenedOverlay<UITowerExitDialog>().transform.Find("ExitButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                for (int frame = 0; frame < 30; frame++)
+                    EngineLoop.RunFrame(1f / 30f);
+                Assert.False(towerView.IsOpen);
                 PetEventGenericController controller = (PetEventGenericController)PetEventController.GetPetEventController(PetEventType.Generic);
                 SkySpecialOfferSetBase daily = controller.GenerateEventDailyOffers(context)[0];
                 Assert.Equal(20.0, (double)daily.FindOfferById("DailyPetFoodAds").buy[0].dropCount);

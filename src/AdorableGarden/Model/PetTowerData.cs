@@ -75,7 +75,8 @@ namespace Miraren.AdorableGarden.Model
         {
             NEUTRAL,
             PICKED,
-            Loot,
+            /// <summary>Revealed by the player's pick: the view's name for PICKED.</summary>
+            Loot = PICKED,
             /// <summary>Not revealed yet: the view's name for NEUTRAL.</summary>
             Closed = NEUTRAL,
         }

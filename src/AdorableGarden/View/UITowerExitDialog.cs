@@ -31,6 +31,17 @@ namespace Miraren.AdorableGarden.View
         GardenGame game;
         GardenGameView gameView;
 
+        /// <summary>
+        /// A blank prefab has no parts: the reward groups and pools, the zero-reward view and the resource
+        /// list anchor are blank children, and the exit and continue buttons run their clicks.
+        /// </summary>
+        void Awake()
+        {
+            Miraren.TravellersCafe.View.BlankPrefabParts.Add(this);
+            GardenView.Part<Button>(transform, "ExitButton").onClick.AddListener(OnExitButtonClick);
+            GardenView.Part<Button>(transform, "ContinueButton").onClick.AddListener(OnContinueButtonClick);
+        }
+
         public void Initialize(BaseGame game, BaseGameView gameView, PetTowerData gridData, List<LootChest> potentialLoot)
         {
             this.game = game as GardenGame;

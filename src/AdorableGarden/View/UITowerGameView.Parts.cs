@@ -6,14 +6,15 @@ namespace Miraren.AdorableGarden.View
     public partial class UITowerGameView
     {
         /// <summary>
-        /// A blank prefab has no parts: the grid, the rewards widget, the pet's place, the camera,
-        /// the canvas group and the screen transition are made here.
+        /// A blank prefab has no parts: the grid, the rewards widget, the pet's place, the camera (which
+        /// the canvas is seen by), the canvas group and the screen transition are made here.
         /// </summary>
         void Awake()
         {
             if (UITowerGridView == null)
             {
                 BlankPrefabParts.Add(this);
+                Canvas.worldCamera = eventCamera;
             }
         }
     }
@@ -86,13 +87,16 @@ namespace Miraren.AdorableGarden.View
     public partial class UITowerRewardsWidget
     {
         /// <summary>
-        /// A blank prefab has no parts: the claim and give-up buttons and the loot items' pool are made here.
+        /// A blank prefab has no parts: the claim and give-up buttons (each click asks to exit) and the loot
+        /// items' pool are made here.
         /// </summary>
         void Awake()
         {
             if (LootItemsPool == null)
             {
                 BlankPrefabParts.Add(this);
+                ClaimButton.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(OnExitButtonClick);
+                GiveUpButton.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(OnExitButtonClick);
             }
         }
     }
