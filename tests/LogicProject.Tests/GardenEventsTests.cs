@@ -123,7 +123,7 @@ namespace LogicProject.Tests
                 }
                 context.View.GetSubView<UnitsSubView>().GetUnitView(guest.instanceId).UnitSprite.OnPointerClick(null);
                 EngineLoop.RunFrame(0.1f);
-                overlays.GetComponentInChildren<global::Miraren.UI.UIOverlayDialog>().dialog.OnAcceptButtonClick();
+                overlays.GetComponentInChildren<global::Miraren.UI.UIOverlayDialog>().dialog.acceptButton.onClick.Invoke();
                 CookieCrackerGameView game = null;
                 for (int frame = 0; frame < 30 && game == null; frame++)
                 {
@@ -173,7 +173,7 @@ namespace LogicProject.Tests
                     UIChestOpeningView chestOpening = overlays.GetOpenedOverlay<UIChestOpeningView>();
                     if (chestOpening != null && chestOpening.IsPlaying)
                     {
-                        chestOpening.OnScreenButtonClick();
+                        chestOpening.transform.Find("ScreenButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                     }
                     else
                     {
@@ -468,7 +468,7 @@ namespace LogicProject.Tests
                     EngineLoop.RunFrame(0.1f);
                     context.View.GetSubView<UnitsSubView>().GetUnitView(trainerId).UnitSprite.OnPointerClick(null);
                 }
-                overlays.GetComponentInChildren<global::Miraren.UI.UIOverlayDialog>().dialog.OnAcceptButtonClick();
+                overlays.GetComponentInChildren<global::Miraren.UI.UIOverlayDialog>().dialog.acceptButton.onClick.Invoke();
                 for (int frame = 0; frame < 30 && !(trainer.unitState is UnitStatePetTrainerTower); frame++)
                     EngineLoop.RunFrame(1f / 30f);
                 PetTowerData tower = ((UnitStatePetTrainerTower)trainer.unitState).towerData;
@@ -492,9 +492,9 @@ namespace LogicProject.Tests
                     Assert.Equal(line, tower.CurrentLine);
                     adOffered.Add(dialog.AdsButton.gameObject.activeSelf);
                     if (dialog.AdsButton.gameObject.activeSelf)
-                        dialog.OnDefuseAdsButtonClick();
+                        dialog.AdsButton.button.onClick.Invoke();
                     else
-                        dialog.OnDefuseGemsButtonClick();
+                        dialog.GemsButton.button.onClick.Invoke();
                     for (int frame = 0; frame < 30; frame++)
                         EngineLoop.RunFrame(1f / 30f);
                     Assert.Equal(line + 1, tower.CurrentLine);
@@ -502,6 +502,15 @@ namespace LogicProject.Tests
                 Assert.Equal(new[] { true, false }, adOffered);
                 Assert.Equal(1, tower.AdsWatched);
                 Assert.Equal(5.0, (double)game.GetResourceCount(SpecType.Gem));
+
+                // The rewards widget's claim, shown once loot has dropped, asks to exit; the exit dialog's exit ends the run
+                // and closes the tower.
+                Assert.True(towerView.RewardsWidget.ClaimButton.activeSelf);
+                towerView.RewardsWidget.ClaimButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                overlays.GetOpenedOverlay<UITowerExitDialog>().transform.Find("ExitButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                for (int frame = 0; frame < 30; frame++)
+                    EngineLoop.RunFrame(1f / 30f);
+                Assert.False(towerView.IsOpen);
                 PetEventGenericController controller = (PetEventGenericController)PetEventController.GetPetEventController(PetEventType.Generic);
                 SkySpecialOfferSetBase daily = controller.GenerateEventDailyOffers(context)[0];
                 Assert.Equal(20.0, (double)daily.FindOfferById("DailyPetFoodAds").buy[0].dropCount);
@@ -666,7 +675,7 @@ namespace LogicProject.Tests
                 UIMergeEventView mergeView = OpenMergeScreen(out HouseGame house, out MergeItem bubble, out MergeItem item);
                 double coins = (double)house.mergeEventManager.resourceManager.Get(SpecType.SpecType_Merge4);
                 mergeView.boardView.GetItemView(item.uuid).OnButtonPress();
-                mergeView.itemDescriptionView.contextButtons.OfType<UIMergeItemContextButtonSell>().Single().OnClick();
+                mergeView.itemDescriptionView.contextButtons.OfType<UIMergeItemContextButtonSell>().Single().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 Assert.Null(house.mergeEventManager.board.GetBoardItemByUuid(item.uuid));
                 Assert.Null(mergeView.boardView.GetItemView(item.uuid));
                 Assert.Equal(coins + 1, (double)house.mergeEventManager.resourceManager.Get(SpecType.SpecType_Merge4));

@@ -119,7 +119,7 @@ namespace LogicProject.Tests
                 UINameChangeView nameRow = new GameObject("UINameChangeView").AddComponent<UINameChangeView>();
                 nameRow.Initialize(context.Game, context.View);
                 Assert.Equal("Rose", nameRow.nameText.text);
-                nameRow.OnEditButtonClick();
+                nameRow.transform.Find("EditButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 UINameChangeDialog dialog = global::MetaManager.MetaView.GetSubView<OverlaySubView>().GetComponentInChildren<UINameChangeDialog>();
                 Assert.True(dialog.IsOpen);
                 Assert.Equal("Rose", dialog.inputField.text);
@@ -172,21 +172,21 @@ namespace LogicProject.Tests
                 overlays.Open(settings);
                 settings.toggleVibrate.isOn = false;
                 Assert.False(context.Game.settingsManager.isVibrate);
-                settings.OnLegalButtonClick();
+                settings.transform.Find("LegalButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 UILegalView legal = overlays.GetOpenedOverlay<UILegalView>();
 
-                legal.OnCcpaButtonClick();
+                legal.transform.Find("CcpaButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 CCPADialog dialog = overlays.GetComponentInChildren<CCPADialog>();
                 dialog.optInOutToggle.isOn = true;
-                dialog.OnConfirmButtonClick();
+                dialog.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 Assert.False(dialog.IsOpen);
                 UIOverlayDialog quitPopup = overlays.GetComponentInChildren<UIOverlayDialog>();
                 Assert.True(quitPopup != null && overlays.IsFrontOverlay(quitPopup));
 
                 context.Game.settingsManager.isCCPAOptOut = true;
                 quitPopup.Close();
-                legal.OnCcpaButtonClick();
-                overlays.GetComponentInChildren<CCPADialog>().OnConfirmButtonClick();
+                legal.transform.Find("CcpaButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                overlays.GetComponentInChildren<CCPADialog>().transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 Assert.Null(overlays.GetComponentInChildren<UIOverlayDialog>());
                 Assert.Equal(new[] { true, true }, sent);
             });
@@ -229,7 +229,7 @@ namespace LogicProject.Tests
                 Assert.Equal(ribbon, game.avatarManager.you.GetOutfitBySlot(GearSlot.Hat));
                 Assert.True(info.removeOutfitButton.gameObject.activeSelf);
 
-                info.OnCloseButtonClick();
+                info.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 manager.outfits[ribbon] = new Outfit { templateId = ribbon, lvl = 19, shards = 1000 };
                 Assert.False(OpenOutfitInfo(context, ribbon).upgradeButton.gameObject.activeSelf);
                 Assert.Equal(1000, manager.GetShardCount(ribbon));
@@ -319,7 +319,7 @@ namespace LogicProject.Tests
                 context.Game.mailboxManager.mails.Add(new MailPromoCode { instanceId = 7, promoCode = "TULIP" });
                 EngineLoop.RunFrame(1f / 30f);
                 OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
-                overlays.GetOpenedOverlay<UIOverlayDialog>().dialog.OnAcceptButtonClick();
+                overlays.GetOpenedOverlay<UIOverlayDialog>().dialog.acceptButton.onClick.Invoke();
                 for (int i = 0; i < 60; i++)
                     EngineLoop.RunFrame(1f / 30f);
                 overlays.GetOpenedOverlay<UIChestOpeningView>().closeButton.onClick.Invoke();
@@ -585,7 +585,7 @@ namespace LogicProject.Tests
                         Assert.Equal(new[] { guest.instanceId }, dispatch.unitIds);
                         Assert.IsType<UnitStateBattlePassWaitForClick>(guest.unitState);
                         context.View.GetSubView<UnitsSubView>().GetUnitView(guest.instanceId).UnitSprite.OnPointerClick(null);
-                        MetaManager.instance.view.GetSubView<OverlaySubView>().GetComponentInChildren<UIOverlayDialog>().dialog.OnAcceptButtonClick();
+                        MetaManager.instance.view.GetSubView<OverlaySubView>().GetComponentInChildren<UIOverlayDialog>().dialog.acceptButton.onClick.Invoke();
                         Assert.Equal(legend, context.Game.avatarManager.bpGuestId);
                         long now = global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
                         Assert.InRange(context.Game.avatarManager.bpGuestInvCD - now, 1800, 1801);
@@ -1040,7 +1040,7 @@ namespace LogicProject.Tests
                 // The player presses the coins the hand points at, then levels the floor up from the widget its tap opens.
                 ItemBoxMultiView boxView = (ItemBoxMultiView)context.View.GetSubView<ItemsSubView>().GetItemBoxView("MamaBearItemBox");
                 Assert.Same(boxView.UiItemBoxView.button.gameObject, tutorial.HandPointerTarget.gameObject);
-                boxView.UiItemBoxView.OnButtonPress();
+                boxView.UiItemBoxView.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
                 Assert.Same(floorTap.gameObject, tutorial.HandPointerTarget.gameObject);
                 floorTap.OnPointerDown();
@@ -1119,7 +1119,7 @@ namespace LogicProject.Tests
                 Assert.Contains(GuideAIGardenFirstQuestTutorialSubController.TUTORIAL_ID, game.guideManager.completedGuideIds);
 
                 // The quest's chest is closed; levelling the carrot floor to 17 runs the watch-ad-boost guide, which shows the ad-boost button.
-                for (int i = 0; i < 5; i++) { EngineLoop.RunFrame(0.1f); global::MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChestOpeningView>()?.OnCloseButtonClick(); }
+                for (int i = 0; i < 5; i++) { EngineLoop.RunFrame(0.1f); global::MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChestOpeningView>()?.closeButton.onClick.Invoke(); }
                 LevelCarrotTo(17);
                 for (int i = 0; i < 10; i++)
                     EngineLoop.RunFrame(0.1f);
