@@ -511,6 +511,10 @@ namespace LogicProject.Tests
                 for (int frame = 0; frame < 30; frame++)
                     EngineLoop.RunFrame(1f / 30f);
                 Assert.False(towerView.IsOpen);
+                // The run's loot, the tower's food, is pet food once its ceremony closes.
+                double food = tower.Loot.Sum(loot => (double)loot.dropCount) + (double)game.petEventManager.resourceManager.Get(SpecType.PetFood);
+                for (int i = 0; i < 5; i++) { EngineLoop.RunFrame(0.1f); overlays.GetOpenedOverlay<UIChestOpeningView>()?.closeButton.onClick.Invoke(); }
+                Assert.Equal(food, (double)game.petEventManager.resourceManager.Get(SpecType.PetFood));
                 PetEventGenericController controller = (PetEventGenericController)PetEventController.GetPetEventController(PetEventType.Generic);
                 SkySpecialOfferSetBase daily = controller.GenerateEventDailyOffers(context)[0];
                 Assert.Equal(20.0, (double)daily.FindOfferById("DailyPetFoodAds").buy[0].dropCount);

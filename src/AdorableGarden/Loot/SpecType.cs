@@ -224,7 +224,6 @@ namespace Miraren.AdorableGarden.Loot
         DecorSlotUpgrade,
         AdRefresh,
         GatedContent,
-        AccessoryShadow,
         Acorn,
         AdCouponBoard,
         AdForSwarm,
@@ -450,6 +449,7 @@ namespace Miraren.AdorableGarden.Loot
         gems = Gem,
         cash = CASH,
         xp = HouseGardenExp,
-        voucher = Voucher
+        voucher = Voucher,
+        AccessoryShadow = PetFood
     }
 }
