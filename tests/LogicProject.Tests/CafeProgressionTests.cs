@@ -460,8 +460,6 @@ namespace LogicProject.Tests
             CoreGameScene scene = StartCafeWithMeta();
             scene.game.SetTutorialComplete(CoreGameSettings.GetSettings().lastBasicTutorialId);
             scene.game.SetTutorialComplete("LoginReward");
-            // The guest the first tutorial served (without one the guests' pick has none to choose from).
-            scene.game.guestsManager.UnlockGuest("Rabbit01GuestUnitData");
             return scene;
         }
 
@@ -511,7 +509,7 @@ namespace LogicProject.Tests
                     special.unlockRequirements = new[] { new LootData.Chest(SpecType.GEMS, int.MaxValue) };
                 }
             }
-            scene.game.guestsManager.unlockedGuests.Add(UnitData.GetUnitById(guestId).guestIndex);
+            scene.game.guestsManager.UnlockGuest(guestId);
             for (int i = 0; i < 600; i++)
             {
                 EngineLoop.RunFrame(0.1f);

@@ -63,7 +63,8 @@ namespace LogicProject.Tests
 
         /// <summary>
         /// Starts the cafe as the program does, with what a player holds later on built: the first decor of every slot,
-        /// so every room is open.
+        /// so every room is open, and the first tutorial's guest met (once the tutorial guests have come, the guests'
+        /// pick chooses among the guests met).
         /// </summary>
         internal static global::Miraren.TravellersCafe.Core.CoreGameScene StartBuiltCafe()
         {
@@ -77,6 +78,7 @@ namespace LogicProject.Tests
                     scene.view.GetSubView<global::Miraren.TravellersCafe.View.RoomsSubView>().GetRoomViewByTemplateId(slotData.roomTemplateId).UpdateDecorView(scene.game, scene.view, slot);
                 }
             }
+            scene.game.guestsManager.UnlockGuest("CampingRabbitGuestUnitData");
             return scene;
         }
 

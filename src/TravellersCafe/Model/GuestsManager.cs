@@ -5,7 +5,8 @@ namespace Miraren.TravellersCafe.Model
 {
     /// <summary>
     /// The guests known to the cafe, by guest index: unlocked ones, ones served once and ready to unlock,
-    /// limited-time guests (template id to end unix sec) and when each guest was last picked.
+    /// limited-time guests (template id to end unix sec), special guests met (kept out of the plain guests' pick)
+    /// and when each guest was last picked.
     /// </summary>
     public partial class GuestsManager
     {
@@ -13,6 +14,7 @@ namespace Miraren.TravellersCafe.Model
         public HashSet<int> readyToUnlockGuests = new HashSet<int>();
         public HashSet<int> unlockedLimitedTimeGuests = new HashSet<int>();
         public HashSet<int> unlockedLiveEventLimitedTimeGuests = new HashSet<int>();
+        public HashSet<int> unlockedSpecialGuests = new HashSet<int>();
         public Dictionary<string, long> availableLimitedTimeGuests = new Dictionary<string, long>();
         public Dictionary<string, long> availableLiveEventLimitedTimeGuests = new Dictionary<string, long>();
         public Dictionary<int, int> guestLastPicked = new Dictionary<int, int>();
@@ -21,11 +23,11 @@ namespace Miraren.TravellersCafe.Model
 
         public bool IsUnlocked(int guestIndex)
         {
-            return unlockedGuests.Contains(guestIndex) || unlockedLimitedTimeGuests.Contains(guestIndex) || unlockedLiveEventLimitedTimeGuests.Contains(guestIndex);
+            return unlockedGuests.Contains(guestIndex) || unlockedLimitedTimeGuests.Contains(guestIndex) || unlockedLiveEventLimitedTimeGuests.Contains(guestIndex) || unlockedSpecialGuests.Contains(guestIndex);
         }
 
         /// <summary>
-        /// Unlocks the guest of the template: a limited-time guest goes to its own list.
+        /// Unlocks the guest of the template: a limited-time or special guest goes to its own list.
         /// </summary>
         public void UnlockGuest(string guestTemplateId)
         {
@@ -42,6 +44,10 @@ namespace Miraren.TravellersCafe.Model
             else if (availableLimitedTimeGuests.ContainsKey(guestTemplateId))
             {
                 unlockedLimitedTimeGuests.Add(data.guestIndex);
+            }
+            else if (data is SpecialUnitData)
+            {
+                unlockedSpecialGuests.Add(data.guestIndex);
             }
             else
             {
