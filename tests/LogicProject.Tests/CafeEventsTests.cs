@@ -637,7 +637,7 @@ namespace LogicProject.Tests
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<MetaManager>();
-            new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            StartTests.NewCafeScene();
             EngineLoop.RunFrame(1f / 30f);
             System.Collections.Generic.List<(string song, int secs)> played = SharedMiscTests.PlayMusic(1000);
             int[] music02 = played.Where(run => run.song == "Music_02").Select(run => run.secs).ToArray();
@@ -754,7 +754,7 @@ namespace LogicProject.Tests
         {
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<MetaManager>();
-            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            CoreGameScene scene = StartTests.NewCafeScene();
             CutscenesOverlay overlay = null;
             for (int i = 0; i < 30 && overlay == null; i++)
             {

@@ -183,7 +183,7 @@ namespace LogicProject.Tests
             // A new player's cafe (its tables not built yet) with the tutorials behind the player.
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            CoreGameScene scene = StartTests.NewCafeScene();
             scene.game.tutorialManager.SetCurTutorial("None");
             TutorialAISubController.controllers.ForEach(c => scene.game.tutorialManager.SetTutorialComplete(c.GetTutorialId()));
             EngineLoop.RunFrame(0.1f);

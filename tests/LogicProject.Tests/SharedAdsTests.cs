@@ -237,7 +237,7 @@ namespace LogicProject.Tests
         public void SH_10_ACafeIapPurchaseTheStoreApprovesIsGrantedAndLogged()
         {
             MetaManager meta = new GameObject("MetaManager").AddComponent<MetaManager>();
-            global::Miraren.TravellersCafe.Core.CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<global::Miraren.TravellersCafe.Core.CoreGameScene>();
+            global::Miraren.TravellersCafe.Core.CoreGameScene scene = StartTests.NewCafeScene();
             for (int i = 0; i < 3; i++)
             {
                 Frame();
@@ -331,7 +331,7 @@ namespace LogicProject.Tests
         public void SH_01_ShowAdSkipsOrFallsBackToTheNextWorkerThenToCrossPromo()
         {
             MetaManager meta = new GameObject("MetaManager").AddComponent<MetaManager>();
-            new GameObject("CoreGameScene").AddComponent<global::Miraren.TravellersCafe.Core.CoreGameScene>();
+            StartTests.NewCafeScene();
             for (int i = 0; i < 3; i++)
             {
                 Frame();

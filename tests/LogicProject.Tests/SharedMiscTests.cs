@@ -418,7 +418,7 @@ namespace LogicProject.Tests
             IronSource.Agent.NoFill = isAdNoFill;
             ((global::Miraren.Ads.SkyAdsApplovinSubWorker)ads.GetSubWorkerByType(typeof(global::Miraren.Ads.SkyAdsApplovinSubWorker))).skyAppLovinAds.ForEach(ad => ad.isNoFill = isAdNoFill);
             RunFrames(3);
-            return new GameObject("CoreGameScene").AddComponent<global::Miraren.TravellersCafe.Core.CoreGameScene>();
+            return StartTests.NewCafeScene();
         }
 
         [Fact]

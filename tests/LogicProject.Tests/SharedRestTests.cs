@@ -43,7 +43,7 @@ namespace LogicProject.Tests
         public void SH_08_ACafeAdImpressionReachesItsProvidersAndLtv()
         {
             MetaManager meta = new GameObject("MetaManager").AddComponent<MetaManager>();
-            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            CoreGameScene scene = StartTests.NewCafeScene();
             for (int i = 0; i < 3; i++)
             {
                 Frame();
@@ -282,7 +282,7 @@ namespace LogicProject.Tests
 
             // The cafe's starting staff are hired in their Basic skins.
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            CoreGame game = new GameObject("CoreGameScene").AddComponent<CoreGameScene>().game;
+            CoreGame game = StartTests.NewCafeScene().game;
             Assert.Equal("ChefBaseSkinData", game.staffManager.Get("ChefStaffUnitData").skinId);
             Assert.Equal("PromoterBaseSkinData", game.staffManager.Get(CoreGameSettings.GetSettings().staffPromoterTemplateId).skinId);
             // A waiter hired later wears its own.

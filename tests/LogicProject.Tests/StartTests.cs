@@ -68,7 +68,7 @@ namespace LogicProject.Tests
         /// </summary>
         internal static global::Miraren.TravellersCafe.Core.CoreGameScene StartBuiltCafe()
         {
-            global::Miraren.TravellersCafe.Core.CoreGameScene scene = new UnityEngine.GameObject("CoreGameScene").AddComponent<global::Miraren.TravellersCafe.Core.CoreGameScene>();
+            global::Miraren.TravellersCafe.Core.CoreGameScene scene = NewCafeScene();
             foreach (global::Miraren.TravellersCafe.Template.DecorSlotData slotData in global::Miraren.TravellersCafe.Template.DecorSlotData.GetAll())
             {
                 global::Miraren.TravellersCafe.Model.DecorSlot slot = scene.game.GetDecorSlot(slotData.templateId);
@@ -80,6 +80,16 @@ namespace LogicProject.Tests
             }
             scene.game.guestsManager.UnlockGuest("CampingRabbitGuestUnitData");
             return scene;
+        }
+
+        /// <summary>
+        /// The cafe's scene root, made as the Player makes it in a new process: the buff library keeps one buff an id
+        /// with its state (the chef's cooking step) for the process, so an earlier test's buffs are dropped first.
+        /// </summary>
+        internal static global::Miraren.TravellersCafe.Core.CoreGameScene NewCafeScene()
+        {
+            ((System.Collections.IDictionary)typeof(global::Miraren.TravellersCafe.Buff.BuffLibrary).GetField("buffCollection", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+            return new UnityEngine.GameObject("CoreGameScene").AddComponent<global::Miraren.TravellersCafe.Core.CoreGameScene>();
         }
 
         internal static string Run(Action action)
