@@ -754,10 +754,14 @@ namespace LogicProject.Tests
             Assert.Equal(120, jar.tipsButton.uiTips.Chest.dropCount.RoundToInt());
             jar.tipsButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.IsType<CafeTipsClaimView>(global::Miraren.UI.MetaUI.UIOverlayController.instance.GetFrontOverlay()).claimWithAdsButton.onClick.Invoke();
-            for (int i = 0; i < 100; i++)
+            string log = StartTests.Log(() =>
             {
-                EngineLoop.RunFrame(0.1f);
-            }
+                for (int i = 0; i < 100; i++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+            });
+            Assert.DoesNotContain("Exception", log);
             Assert.Equal(acorns + 300, scene.game.GetResourceCount(SpecType.ACORN));
             Assert.Equal(0, scene.game.GetTotalTips(SpecType.ACORN));
         }

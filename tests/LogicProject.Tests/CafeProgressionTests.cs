@@ -510,16 +510,18 @@ namespace LogicProject.Tests
                 }
             }
             scene.game.guestsManager.UnlockGuest(guestId);
-            for (int i = 0; i < 600; i++)
+            Unit guest = null;
+            string log = StartTests.Log(() =>
             {
-                EngineLoop.RunFrame(0.1f);
-                Unit guest = scene.game.GetUnitByTemplateId(guestId);
-                if (guest?.unitState is UnitStateSpecialWaitForClick)
+                for (int i = 0; i < 600 && !(guest?.unitState is UnitStateSpecialWaitForClick); i++)
                 {
-                    return guest;
+                    EngineLoop.RunFrame(0.1f);
+                    guest = scene.game.GetUnitByTemplateId(guestId);
                 }
-            }
-            return null;
+            });
+            // Meanwhile the plain guests come, each pick finding one.
+            Assert.DoesNotContain("Exception", log);
+            return guest?.unitState is UnitStateSpecialWaitForClick ? guest : null;
         }
 
         static void Tap(CoreGameScene scene, Unit unit)

@@ -92,6 +92,25 @@ namespace LogicProject.Tests
             return new UnityEngine.GameObject("CoreGameScene").AddComponent<global::Miraren.TravellersCafe.Core.CoreGameScene>();
         }
 
+        /// <summary>
+        /// What the action logs, the engine's frames and clock going on as they were.
+        /// </summary>
+        internal static string Log(Action action)
+        {
+            TextWriter original = Console.Out;
+            StringWriter writer = new StringWriter();
+            Console.SetOut(writer);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(original);
+            }
+            return writer.ToString();
+        }
+
         internal static string Run(Action action)
         {
             TextWriter original = Console.Out;
