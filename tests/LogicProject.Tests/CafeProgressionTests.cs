@@ -183,7 +183,7 @@ namespace LogicProject.Tests
             // A new player's cafe (its tables not built yet) with the tutorials behind the player.
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
-            CoreGameScene scene = new GameObject("CoreGameScene").AddComponent<CoreGameScene>();
+            CoreGameScene scene = StartTests.NewCafeScene();
             scene.game.tutorialManager.SetCurTutorial("None");
             TutorialAISubController.controllers.ForEach(c => scene.game.tutorialManager.SetTutorialComplete(c.GetTutorialId()));
             EngineLoop.RunFrame(0.1f);
@@ -460,8 +460,6 @@ namespace LogicProject.Tests
             CoreGameScene scene = StartCafeWithMeta();
             scene.game.SetTutorialComplete(CoreGameSettings.GetSettings().lastBasicTutorialId);
             scene.game.SetTutorialComplete("LoginReward");
-            // The guest the first tutorial served (without one the guests' pick has none to choose from).
-            scene.game.guestsManager.UnlockGuest("Rabbit01GuestUnitData");
             return scene;
         }
 
@@ -511,17 +509,19 @@ namespace LogicProject.Tests
                     special.unlockRequirements = new[] { new LootData.Chest(SpecType.GEMS, int.MaxValue) };
                 }
             }
-            scene.game.guestsManager.unlockedGuests.Add(UnitData.GetUnitById(guestId).guestIndex);
-            for (int i = 0; i < 600; i++)
+            scene.game.guestsManager.UnlockGuest(guestId);
+            Unit guest = null;
+            string log = StartTests.Log(() =>
             {
-                EngineLoop.RunFrame(0.1f);
-                Unit guest = scene.game.GetUnitByTemplateId(guestId);
-                if (guest?.unitState is UnitStateSpecialWaitForClick)
+                for (int i = 0; i < 600 && !(guest?.unitState is UnitStateSpecialWaitForClick); i++)
                 {
-                    return guest;
+                    EngineLoop.RunFrame(0.1f);
+                    guest = scene.game.GetUnitByTemplateId(guestId);
                 }
-            }
-            return null;
+            });
+            // Meanwhile the plain guests come, each pick finding one.
+            Assert.DoesNotContain("Exception", log);
+            return guest?.unitState is UnitStateSpecialWaitForClick ? guest : null;
         }
 
         static void Tap(CoreGameScene scene, Unit unit)

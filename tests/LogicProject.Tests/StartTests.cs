@@ -63,11 +63,12 @@ namespace LogicProject.Tests
 
         /// <summary>
         /// Starts the cafe as the program does, with what a player holds later on built: the first decor of every slot,
-        /// so every room is open.
+        /// so every room is open, and the first tutorial's guest met (once the tutorial guests have come, the guests'
+        /// pick chooses among the guests met).
         /// </summary>
         internal static global::Miraren.TravellersCafe.Core.CoreGameScene StartBuiltCafe()
         {
-            global::Miraren.TravellersCafe.Core.CoreGameScene scene = new UnityEngine.GameObject("CoreGameScene").AddComponent<global::Miraren.TravellersCafe.Core.CoreGameScene>();
+            global::Miraren.TravellersCafe.Core.CoreGameScene scene = NewCafeScene();
             foreach (global::Miraren.TravellersCafe.Template.DecorSlotData slotData in global::Miraren.TravellersCafe.Template.DecorSlotData.GetAll())
             {
                 global::Miraren.TravellersCafe.Model.DecorSlot slot = scene.game.GetDecorSlot(slotData.templateId);
@@ -77,7 +78,37 @@ namespace LogicProject.Tests
                     scene.view.GetSubView<global::Miraren.TravellersCafe.View.RoomsSubView>().GetRoomViewByTemplateId(slotData.roomTemplateId).UpdateDecorView(scene.game, scene.view, slot);
                 }
             }
+            scene.game.guestsManager.UnlockGuest("CampingRabbitGuestUnitData");
             return scene;
+        }
+
+        /// <summary>
+        /// The cafe's scene root, made as the Player makes it in a new process: the buff library keeps one buff an id
+        /// with its state (the chef's cooking step) for the process, so an earlier test's buffs are dropped first.
+        /// </summary>
+        internal static global::Miraren.TravellersCafe.Core.CoreGameScene NewCafeScene()
+        {
+            ((System.Collections.IDictionary)typeof(global::Miraren.TravellersCafe.Buff.BuffLibrary).GetField("buffCollection", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+            return new UnityEngine.GameObject("CoreGameScene").AddComponent<global::Miraren.TravellersCafe.Core.CoreGameScene>();
+        }
+
+        /// <summary>
+        /// What the action logs, the engine's frames and clock going on as they were.
+        /// </summary>
+        internal static string Log(Action action)
+        {
+            TextWriter original = Console.Out;
+            StringWriter writer = new StringWriter();
+            Console.SetOut(writer);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(original);
+            }
+            return writer.ToString();
         }
 
         internal static string Run(Action action)
