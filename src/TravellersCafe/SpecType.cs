@@ -280,8 +280,6 @@ namespace Miraren.TravellersCafe
         StarAmount,
         StarCount,
         StarJar,
-        StarPoint,
-        StarsPerk,
         StoryResource,
         Swagger,
         TIP_PER_MIN,
@@ -363,6 +361,8 @@ namespace Miraren.TravellersCafe
         PP_STARS = STAR,
         COMMODITY_STARS = STAR,
         GameRating = STAR,
+        StarPoint = STAR,
+        StarsPerk = STAR,
         // A decor or skin reward and their shards, as the event stores and the gacha name them.
         DecorId = UNLOCK_DECOR,
         SkinId = UNLOCK_SKIN,

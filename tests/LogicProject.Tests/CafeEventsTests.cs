@@ -27,12 +27,14 @@ namespace LogicProject.Tests
     public class CafeEventsTests
     {
         /// <summary>
-        /// The cafe start at that server time, with that many stars from the first table's perks (taken off again by Dispose).
+        /// The cafe start at that server time, with that many stars: the built decors' and the rest from the first table's perks
+        /// (taken off again by Dispose).
         /// </summary>
         sealed class CafeAt : System.IDisposable
         {
             readonly System.TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
             readonly LootData.Chest stars;
+            readonly int builtStars;
             public readonly CoreGameScene scene;
 
             public CafeAt(int year, int month, int day, int starCount)
@@ -41,7 +43,8 @@ namespace LogicProject.Tests
                 SetTime(new System.DateTimeOffset(year, month, day, 0, 0, 0, System.TimeSpan.Zero));
                 new GameObject("MetaManager").AddComponent<MetaManager>();
                 scene = StartTests.StartBuiltCafe();
-                stars = new LootData.Chest(SpecType.Star, starCount);
+                builtStars = scene.game.CountPerkValue(SpecType.Star).RoundToInt();
+                stars = new LootData.Chest(SpecType.Star, starCount - builtStars);
                 DecorData.GetDecorById("CafeTable1Decor").perks.Add(stars);
                 scene.game.partialPerkCache.Clear();
                 EngineLoop.RunFrame(0.3f);
@@ -49,7 +52,7 @@ namespace LogicProject.Tests
 
             public void SetStars(int starCount)
             {
-                stars.dropCount = starCount;
+                stars.dropCount = starCount - builtStars;
                 scene.game.partialPerkCache.Clear();
             }
 
