@@ -254,29 +254,24 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_31_RoomsWithAnUnlockedDecorAreUnlockedAndScrollingStopsAtTheLastRoom()
         {
-            CoreGameScene scene = StartCafe();
+            CoreGameScene scene = CafeEventsTests.TapThroughTheBasicTutorials();
             CoreGameSettings settings = CoreGameSettings.GetSettings();
             RoomsSubView rooms = scene.view.GetSubView<RoomsSubView>();
             Assert.True(scene.game.IsRoomUnlocked(settings.cafeRoomId));
-            Assert.True(scene.game.GetDecorSlot("CafeTable1DecorSlotData").CountNumPlayerDecorsUnlocked() > 0);
+            Assert.True(scene.game.GetDecorSlot("CafeTable2DecorSlotData").CountNumPlayerDecorsUnlocked() > 0);
             long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
             scene.view.OnViewEvent(EventDataPool.instance.GetViewEventUnlockRoomClickedData(settings.cafeRoomId));
             Assert.Equal(acorns, scene.game.GetResourceCount(SpecType.ACORNS));
-            // The camp's lock asks 10 acorns; its unlock button takes them.
-            foreach (string slotId in scene.game.GetRoomByTemplateId(settings.campRoomId).decorSlotTemplateIds)
-            {
-                scene.game.GetDecorSlot(slotId).unlockedDecorIds.Clear();
-            }
-            scene.game.ModifyResourceCount(SpecType.ACORNS, 10 - acorns);
-            rooms.GetRoomViewByTemplateId(settings.campRoomId).roomLockView.unlockButton.onClick.Invoke();
-            Assert.True(scene.game.IsRoomUnlocked(settings.campRoomId));
-            Assert.Equal(0, scene.game.GetResourceCount(SpecType.ACORNS));
 
-            scene.game.SetCurRoomId(settings.campRoomId);
             rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.LEFT);
             Assert.Equal(settings.campRoomId, scene.game.CurRoomId);
-            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.RIGHT);
-            Assert.Equal(settings.cafeRoomId, scene.game.CurRoomId);
+            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.LEFT);
+            Assert.Equal(settings.campRoomId, scene.game.CurRoomId);
+            // The camp's lock asks for 4 stars, which the basic tutorials' four farm builds give; its unlock button unlocks it.
+            Assert.Equal(4, scene.game.CountPerkValue(SpecType.Stars).RoundToInt());
+            Assert.False(scene.game.IsRoomUnlocked(settings.campRoomId));
+            rooms.GetRoomViewByTemplateId(settings.campRoomId).roomLockView.unlockButton.onClick.Invoke();
+            Assert.True(scene.game.IsRoomUnlocked(settings.campRoomId));
             EngineLoop.Reset();
         }
 

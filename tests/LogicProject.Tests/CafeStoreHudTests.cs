@@ -546,14 +546,9 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_66_ALockedNeighbourRoomThatCanBeUnlockedShowsTheGenericAlert()
         {
-            CoreGameScene scene = StartCafe();
+            // A new player past the basic tutorials has the 4 stars the bakery's unlock asks for.
+            CoreGameScene scene = CafeEventsTests.TapThroughTheBasicTutorials();
             CoreGameSettings settings = CoreGameSettings.GetSettings();
-            foreach (string slotId in scene.game.GetRoomByTemplateId(settings.bakeryRoomId).decorSlotTemplateIds)
-            {
-                scene.game.GetDecorSlot(slotId).unlockedDecorIds.Clear();
-            }
-            // Its unlock charges 10 acorns, which the player has.
-            scene.game.ModifyResourceCount(SpecType.ACORNS, 10 - scene.game.GetResourceCount(SpecType.ACORNS));
             Assert.True(scene.game.IsCanUnlockRoom(settings.bakeryRoomId));
             for (int i = 0; i < 4; i++)
             {

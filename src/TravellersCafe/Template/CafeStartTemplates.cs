@@ -25,10 +25,10 @@ namespace Miraren.TravellersCafe.Template
             Connect(camp, cafe, new Vector2(19f, 2f), new Vector2(1f, 2f));
             Connect(cafe, bakery, new Vector2(19f, 2f), new Vector2(1f, 2f));
             Connect(bakery, sanctuary, new Vector2(19f, 4f), new Vector2(1f, 4f));
-            // What the other rooms' unlocks charge: 10 acorns each, which a new player has after the basic tutorials.
+            // What the other rooms' unlocks ask for: 4 stars each, the basic tutorials' four farm builds (UseOliver's next goal).
             foreach (RoomData room in new[] { camp, bakery, sanctuary })
             {
-                room.unlockCosts = new[] { LootData.Chest.ChestAcorn(10) };
+                room.unlockRequirement = LootData.Chest.ChestStars(4);
             }
 
             cafe.placements.Add(new PlacementData("CafeEntrance_1", PlacementType.Normal, new Vector2(10f, 0.5f)));
