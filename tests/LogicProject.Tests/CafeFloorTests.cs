@@ -171,13 +171,19 @@ namespace LogicProject.Tests
         public void TC_17_StaffButtonLockedBelowStarsOpensTheStaffListAndAutoUnlockSpawnsWithNoDialog()
         {
             CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
+            TutorialAISubController.controllers.ForEach(tutorial => scene.game.tutorialManager.SetTutorialComplete(tutorial.GetTutorialId()));
             StaffManageButtonView button = scene.view.GetSubView<HeadsUpDisplaySubView>().staffManageButton;
             Assert.True(button.lockedIcon.activeSelf);
             button.button.onClick.Invoke();
             Assert.Null(UIOverlayController.instance.GetFrontOverlay());
 
-            CafeStoreHudTests.AddPerk(scene, SpecType.StarPoint, CoreGameSettings.GetSettings().staffButtonUnlockStarLvl);
+            // The hay windmill's star and the farm table's make two; the farm menu's makes the three that open the list.
+            CafeStoreHudTests.BuildDecor(scene, "CafeTable2FarmDecorData");
             EngineLoop.RunFrame(0.3f);
+            Assert.True(button.lockedIcon.activeSelf);
+            CafeStoreHudTests.BuildDecor(scene, "CafeMenuFarmDecorData");
+            EngineLoop.RunFrame(0.3f);
+            Assert.Equal(CoreGameSettings.GetSettings().staffButtonUnlockStarLvl, scene.game.CountPerkValue(SpecType.Stars).RoundToInt());
             Assert.False(button.lockedIcon.activeSelf);
             button.button.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
@@ -436,13 +442,14 @@ namespace LogicProject.Tests
             }
             Assert.True(alert.anchorAlert.IsHaveChild);
 
-            // The stew's learn button learns nothing at 0 of 30 stars; with thirty stars from a table it learns the stew.
+            // The stew's learn button learns nothing below its 30 stars (more than the shipped decors give); with thirty more, a saved
+            // player's, it learns the stew.
             scene = CafeStoreHudTests.StartCafeAfterTutorials();
             TutorialAISubController.controllers.ForEach(tutorial => scene.game.tutorialManager.SetTutorialComplete(tutorial.GetTutorialId()));
             CafeMenuView menu = TapDecor<CafeMenuView>(scene, CoreGameSettings.GetSettings().cafeMenuDecorSlotId);
             for (int stars = 0; stars <= 30; stars += 30)
             {
-                CafeStoreHudTests.AddPerk(scene, SpecType.StarPoint, stars);
+                CafeStoreHudTests.AddPerk(scene, SpecType.Stars, stars);
                 menu.ScrollTo("StewRecipeData").button.onClick.Invoke();
                 Assert.IsType<CafeMenuRecipeView>(UIOverlayController.instance.GetFrontOverlay()).learnButton.onClick.Invoke();
                 Assert.Equal(stars == 30, scene.game.IsRecipeUnlocked("StewRecipeData"));

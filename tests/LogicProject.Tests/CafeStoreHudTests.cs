@@ -56,6 +56,25 @@ namespace LogicProject.Tests
             slot.UnlockDecor(decorId);
         }
 
+        /// <summary>
+        /// Builds the decor as the player does: the HUD's build button, its slot's cell, the decor picked, the buy button and the
+        /// build list closed.
+        /// </summary>
+        internal static void BuildDecor(CoreGameScene scene, string decorId)
+        {
+            scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay()).ScrollTo(DecorData.GetDecorById(decorId).decorSlotId).button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            DecorPurchaseView purchaseView = Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay());
+            purchaseView.SelectDecor(decorId);
+            purchaseView.buyButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(scene.game.IsDecorUnlocked(decorId));
+            Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay()).OnCloseButtonClick();
+            EngineLoop.RunFrame(0.1f);
+        }
+
         static TutorialAISubController GetTutorial(string tutorialId)
         {
             return TutorialAISubController.controllers.Find(c => c.GetTutorialId() == tutorialId);
@@ -607,7 +626,7 @@ namespace LogicProject.Tests
                 analytics.lastStars = -1;
                 analytics.OnUpdateFourFPS();
                 Assert.DoesNotContain("LogStars", log.ToString());
-                AddPerk(scene, SpecType.Stars, 5);
+                BuildDecor(scene, "CafeTable2FarmDecorData");
                 analytics.OnUpdateFourFPS();
                 Assert.Contains("LogStars", log.ToString());
             }
