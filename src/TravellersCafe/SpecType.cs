@@ -151,7 +151,6 @@ namespace Miraren.TravellersCafe
         MANAGER,
         MANAGER_PACK,
         MAX_TEAM_EXP,
-        MAX_TRUCK_PROFIT,
         MAX_WINDMILL_PROFIT,
         MILK,
         MISC_BUFFING,
@@ -378,6 +377,7 @@ namespace Miraren.TravellersCafe
         LiveEventTokenLantern = LIVE_EVENT_TOKEN_LANTERN,
         COMMODITY_EVENT_TOKEN_6 = LIVE_EVENT_TOKEN_PLANES,
         // The truck's acorn tips and the windmill's flour tips, under the names their callers use.
+        MAX_TRUCK_PROFIT = INCREASE_ACORNS_MAX_REDEEM,
         SOFT_CURRENCY = ACORN,
         Gold = ACORN,
         ProductionAndTips = ACORN,

@@ -430,15 +430,15 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_61_ATipsPriceTimesTwoAtMaxProfit500Is1000AcornsAndAnUnknownOfferPlaysNoAd()
+        public void TC_61_ATipsPriceTimesTwoAtMaxProfit1000Is2000AcornsAndAnUnknownOfferPlaysNoAd()
         {
             CoreGameScene scene = StartCafeAfterTutorials();
-            AddPerk(scene, SpecType.MAX_TRUCK_PROFIT, 500);
+            Assert.Equal(1000, scene.game.CountPerkValue(SpecType.MAX_TRUCK_PROFIT).RoundToLong());
 
-            // The acorn shelf's offer of two tips, tapped in the store the HUD opens, buys 1000 acorns for its gems.
+            // The acorn shelf's offer of two tips (the truck's cap of 1000), tapped in the store the HUD opens, buys 2000 acorns for its gems.
             SkySpecialOfferView cell = OpenStoreAtOffer(scene, SkySpecialOfferType.IAP, "AcornsForTips2");
             Assert.Equal(LootData.Chest.ChestAcorn(1).specType, cell.Offer.buy[0].specType);
-            Assert.Equal(1000L, cell.Offer.buy[0].dropCount.RoundToLong());
+            Assert.Equal(2000L, cell.Offer.buy[0].dropCount.RoundToLong());
             scene.game.ModifyResourceCount(SpecType.GEMS, 10);
             long gems = scene.game.GetResourceCount(SpecType.GEMS);
             long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
@@ -446,7 +446,7 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Array.Find(MetaManager.MetaView.GetComponentsInChildren<StoreBuyConfirmDialog>(), dialog => dialog.isOpen).acceptButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
-            Assert.Equal(acorns + 1000, scene.game.GetResourceCount(SpecType.ACORNS));
+            Assert.Equal(acorns + 2000, scene.game.GetResourceCount(SpecType.ACORNS));
             Assert.Equal(gems - 10, scene.game.GetResourceCount(SpecType.GEMS));
 
             scene.view.OnViewEvent(EventDataPool.instance.GetViewEventGeneralStorePurchaseRequestedData("NoSuchOffer", true));
