@@ -56,6 +56,25 @@ namespace LogicProject.Tests
             slot.UnlockDecor(decorId);
         }
 
+        /// <summary>
+        /// Builds the decor as the player does: the HUD's build button, its slot's cell, the decor picked, the buy button and the
+        /// build list closed.
+        /// </summary>
+        internal static void BuildDecor(CoreGameScene scene, string decorId)
+        {
+            scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay()).ScrollTo(DecorData.GetDecorById(decorId).decorSlotId).button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            DecorPurchaseView purchaseView = Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay());
+            purchaseView.SelectDecor(decorId);
+            purchaseView.buyButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(scene.game.IsDecorUnlocked(decorId));
+            Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay()).OnCloseButtonClick();
+            EngineLoop.RunFrame(0.1f);
+        }
+
         static TutorialAISubController GetTutorial(string tutorialId)
         {
             return TutorialAISubController.controllers.Find(c => c.GetTutorialId() == tutorialId);
@@ -416,15 +435,15 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_61_ATipsPriceTimesTwoAtMaxProfit500Is1000AcornsAndAnUnknownOfferPlaysNoAd()
+        public void TC_61_ATipsPriceTimesTwoAtMaxProfit1000Is2000AcornsAndAnUnknownOfferPlaysNoAd()
         {
             CoreGameScene scene = StartCafeAfterTutorials();
-            AddPerk(scene, SpecType.MAX_TRUCK_PROFIT, 500);
+            Assert.Equal(1000, scene.game.CountPerkValue(SpecType.MAX_TRUCK_PROFIT).RoundToLong());
 
-            // The acorn shelf's offer of two tips, tapped in the store the HUD opens, buys 1000 acorns for its gems.
+            // The acorn shelf's offer of two tips (the truck's cap of 1000), tapped in the store the HUD opens, buys 2000 acorns for its gems.
             SkySpecialOfferView cell = OpenStoreAtOffer(scene, SkySpecialOfferType.IAP, "AcornsForTips2");
             Assert.Equal(LootData.Chest.ChestAcorn(1).specType, cell.Offer.buy[0].specType);
-            Assert.Equal(1000L, cell.Offer.buy[0].dropCount.RoundToLong());
+            Assert.Equal(2000L, cell.Offer.buy[0].dropCount.RoundToLong());
             scene.game.ModifyResourceCount(SpecType.GEMS, 10);
             long gems = scene.game.GetResourceCount(SpecType.GEMS);
             long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
@@ -432,7 +451,7 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Array.Find(MetaManager.MetaView.GetComponentsInChildren<StoreBuyConfirmDialog>(), dialog => dialog.isOpen).acceptButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
-            Assert.Equal(acorns + 1000, scene.game.GetResourceCount(SpecType.ACORNS));
+            Assert.Equal(acorns + 2000, scene.game.GetResourceCount(SpecType.ACORNS));
             Assert.Equal(gems - 10, scene.game.GetResourceCount(SpecType.GEMS));
 
             scene.view.OnViewEvent(EventDataPool.instance.GetViewEventGeneralStorePurchaseRequestedData("NoSuchOffer", true));
@@ -551,14 +570,9 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_66_ALockedNeighbourRoomThatCanBeUnlockedShowsTheGenericAlert()
         {
-            CoreGameScene scene = StartCafe();
+            // A new player past the basic tutorials has the 4 stars the bakery's unlock asks for.
+            CoreGameScene scene = CafeEventsTests.TapThroughTheBasicTutorials();
             CoreGameSettings settings = CoreGameSettings.GetSettings();
-            foreach (string slotId in scene.game.GetRoomByTemplateId(settings.bakeryRoomId).decorSlotTemplateIds)
-            {
-                scene.game.GetDecorSlot(slotId).unlockedDecorIds.Clear();
-            }
-            // Its unlock charges 10 acorns, which the player has.
-            scene.game.ModifyResourceCount(SpecType.ACORNS, 10 - scene.game.GetResourceCount(SpecType.ACORNS));
             Assert.True(scene.game.IsCanUnlockRoom(settings.bakeryRoomId));
             for (int i = 0; i < 4; i++)
             {
@@ -617,7 +631,7 @@ namespace LogicProject.Tests
                 analytics.lastStars = -1;
                 analytics.OnUpdateFourFPS();
                 Assert.DoesNotContain("LogStars", log.ToString());
-                AddPerk(scene, SpecType.Stars, 5);
+                BuildDecor(scene, "CafeTable2FarmDecorData");
                 analytics.OnUpdateFourFPS();
                 Assert.Contains("LogStars", log.ToString());
             }
