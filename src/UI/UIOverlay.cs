@@ -1,5 +1,6 @@
 using Miraren.View;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Miraren.UI
 {
@@ -55,6 +56,26 @@ namespace Miraren.UI.MetaUI
         public void OnCloseButtonClick()
         {
             Close();
+        }
+
+        Button closeButtonPart;
+
+        /// <summary>
+        /// The button the player closes the overlay with, calling OnCloseButtonClick: the prefab's CloseButton part (a blank
+        /// prefab's is made here, the first time it is asked for).
+        /// </summary>
+        public Button CloseButton
+        {
+            get
+            {
+                if (closeButtonPart == null)
+                {
+                    closeButtonPart = transform.Find("CloseButton")?.GetComponent<Button>() ?? new GameObject("CloseButton", typeof(RectTransform)).AddComponent<Button>();
+                    closeButtonPart.transform.SetParent(transform, false);
+                    closeButtonPart.onClick.AddListener(OnCloseButtonClick);
+                }
+                return closeButtonPart;
+            }
         }
 
         public virtual void OnOpen()

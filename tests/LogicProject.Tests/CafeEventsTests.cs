@@ -821,7 +821,7 @@ namespace LogicProject.Tests
             TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as CafeMenuView)?.ScrollTo(recipeId)?.button);
             TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as CafeMenuRecipeView)?.learnButton);
             Assert.True(scene.game.IsRecipeUnlocked(recipeId));
-            Assert.IsType<RecipeUnlockCeremony>(UIOverlayController.instance.GetFrontOverlay()).OnCloseButtonClick();
+            Assert.IsType<RecipeUnlockCeremony>(UIOverlayController.instance.GetFrontOverlay()).CloseButton.onClick.Invoke();
             TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as CafeMenuView)?.closeButton);
             TapSpeechBubble(tutorialView, "ChefStaffUnitData");
             TapTutorialTarget(() => scene.view.GetUnitView(scene.game.GetUnitByTemplateId("DownKittyGuestUnitData").GetInstanceId()).GetSelectButton());
@@ -901,7 +901,7 @@ namespace LogicProject.Tests
                     AIUnit ordering = new System.Collections.Generic.List<AIUnit>(scene.ai.unitInstanceToAiUnit.Values).Find(u => u.GetCurAction() is AIActionOrderFood);
                     if (UIOverlayController.instance.GetFrontOverlay() != null)
                     {
-                        UIOverlayController.instance.GetFrontOverlay().OnCloseButtonClick();
+                        UIOverlayController.instance.GetFrontOverlay().CloseButton.onClick.Invoke();
                     }
                     else if (ordering != null)
                     {
@@ -978,8 +978,8 @@ namespace LogicProject.Tests
             TapSpeechBubble(tutorialView, "PromoterStaffUnitData", "PromoterStaffUnitData", "ChefStaffUnitData");
             TapBubblesUntil(tutorialView, () => info.closeButton.GetComponent<SelectiveInputTarget>() != null);
             TapTutorialTarget(() => info.closeButton);
-            // The how-to-play overlay is art only (no parts to tap): it is closed as the player would.
-            UIOverlayController.instance.GetFrontOverlay().Close();
+            // The player closes the how-to-play overlay.
+            UIOverlayController.instance.GetFrontOverlay().CloseButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("OvenFeedBread"));
             Assert.False(TutorialSubViewController.IsInputLocked());
@@ -1002,7 +1002,7 @@ namespace LogicProject.Tests
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("FirstClaimWindmill"));
             Assert.True(scene.game.GetResourceCount(SpecType.Flour) > flour);
             // The player closes the build list; the windmill's soft guide opens no claim of the flour just claimed.
-            Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay()).OnCloseButtonClick();
+            Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay()).CloseButton.onClick.Invoke();
             for (int i = 0; i < 20; i++)
             {
                 EngineLoop.RunFrame(0.1f);
@@ -1080,7 +1080,7 @@ namespace LogicProject.Tests
             TapTutorialTarget(digSpot);
             for (int i = 0; i < 10 && UIOverlayController.instance.GetFrontOverlay() != null; i++)
             {
-                UIOverlayController.instance.GetFrontOverlay().OnCloseButtonClick();
+                UIOverlayController.instance.GetFrontOverlay().CloseButton.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
             }
             TapBubblesUntil(tutorialView, () => scene.game.tutorialManager.IsTutorialComplete("TreasureHunt"));
@@ -1103,7 +1103,7 @@ namespace LogicProject.Tests
             TapTutorialTarget(() => Assert.IsType<SkinInfoView>(UIOverlayController.instance.GetFrontOverlay()).upgradeButton);
             Assert.Equal("AccountantFrenchSkinData", scene.game.staffManager.Get("AccountantStaffUnitData").skinId);
             Assert.Equal(0, scene.game.CountSkinShards("AccountantFrenchSkinData"));
-            Assert.IsType<SkinUnlockCeremony>(UIOverlayController.instance.GetFrontOverlay()).OnCloseButtonClick();
+            Assert.IsType<SkinUnlockCeremony>(UIOverlayController.instance.GetFrontOverlay()).CloseButton.onClick.Invoke();
             TapSpeechBubble(tutorialView, "IcebreakerStaffUnitData", "IcebreakerStaffUnitData");
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("UnlockSkin"));
             Assert.False(TutorialSubViewController.IsInputLocked());
@@ -1131,7 +1131,7 @@ namespace LogicProject.Tests
             TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
             TapSpeechBubble(tutorialView, "ErikaSpecialUnitData", "PromoterStaffUnitData", "ErikaSpecialUnitData", "ErikaSpecialUnitData", "PromoterStaffUnitData",
                 "ErikaSpecialUnitData", "PromoterStaffUnitData", "PromoterStaffUnitData", "PromoterStaffUnitData");
-            UIOverlayController.instance.GetFrontOverlay().OnCloseButtonClick();
+            UIOverlayController.instance.GetFrontOverlay().CloseButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             LoginRewardOverlay rewards = Assert.IsType<LoginRewardOverlay>(UIOverlayController.instance.GetFrontOverlay());
             for (int i = 0; i < 10; i++)
@@ -1154,7 +1154,7 @@ namespace LogicProject.Tests
             Assert.True(rewards.closeButtonPanel.activeSelf);
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("LoginReward"));
             Assert.Null(erika.unitState);
-            rewards.OnCloseButtonClick();
+            rewards.CloseButton.onClick.Invoke();
 
             // A day on, the next day's reward is due: the soft guide opens the reward screen, whose claim the player taps.
             System.TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
@@ -1186,7 +1186,7 @@ namespace LogicProject.Tests
                 }
                 Assert.Equal(1, scene.game.GetLoginReward(rewards.LoginRewardId, false).claimedIndex);
                 Assert.True(rewards.closeButtonPanel.activeSelf);
-                rewards.OnCloseButtonClick();
+                rewards.CloseButton.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
                 Assert.Null(UIOverlayController.instance.GetFrontOverlay());
                 // The nudge has ended: the units run again (a guest's wait for its order grows).

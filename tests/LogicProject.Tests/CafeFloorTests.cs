@@ -205,8 +205,9 @@ namespace LogicProject.Tests
                 foreach (string staffId in CoreGameSettings.GetSettings().staffTemplateIds)
                 {
                     staffList.ScrollTo(staffId).button.onClick.Invoke();
-                    Assert.Equal(staffId, Assert.IsType<StaffInfoView>(UIOverlayController.instance.GetFrontOverlay()).StaffId);
-                    UIOverlayController.instance.GetFrontOverlay().Close();
+                    StaffInfoView info = Assert.IsType<StaffInfoView>(UIOverlayController.instance.GetFrontOverlay());
+                    Assert.Equal(staffId, info.StaffId);
+                    info.closeButton.onClick.Invoke();
                     EngineLoop.RunFrame(0.1f);
                 }
             }

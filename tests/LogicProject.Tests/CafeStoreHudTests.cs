@@ -71,7 +71,7 @@ namespace LogicProject.Tests
             purchaseView.buyButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             Assert.True(scene.game.IsDecorUnlocked(decorId));
-            Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay()).OnCloseButtonClick();
+            Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay()).CloseButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
         }
 
@@ -231,7 +231,7 @@ namespace LogicProject.Tests
                 // The player closes the two build screens; the guide opens the truck's tips dialog, whose claim ends it.
                 while (UIOverlayController.instance.GetFrontOverlay() != null)
                 {
-                    UIOverlayController.instance.GetFrontOverlay().OnCloseButtonClick();
+                    UIOverlayController.instance.GetFrontOverlay().CloseButton.onClick.Invoke();
                 }
                 EngineLoop.RunFrame(0.1f);
                 Assert.IsType<CafeTipsClaimView>(UIOverlayController.instance.GetFrontOverlay()).claimButton.onClick.Invoke();
@@ -273,7 +273,7 @@ namespace LogicProject.Tests
                 SkyOfferPopupOverlay popup = PlayUntilPopup(scene);
                 Assert.False(popup.IsLastChance);
                 Assert.Equal(SkyOfferPopupStarter01Controller.OFFER_ID, popup.OfferSet.id);
-                popup.OnCloseButtonClick();
+                popup.CloseButton.onClick.Invoke();
                 for (int i = 0; i < 50; i++)
                 {
                     PlayOn(scene, typeof(GuestInfoView));
@@ -285,11 +285,11 @@ namespace LogicProject.Tests
                 popup = PlayUntilPopup(scene);
                 Assert.True(popup.IsLastChance);
                 Assert.Equal(SkyOfferPopupStarter01Controller.OFFER_ID, popup.OfferSet.id);
-                popup.OnCloseButtonClick();
+                popup.CloseButton.onClick.Invoke();
                 popup = PlayUntilPopup(scene);
                 Assert.False(popup.IsLastChance);
                 Assert.Equal(SkyOfferPopupStarter02Controller.OFFER_ID, popup.OfferSet.id);
-                popup.OnCloseButtonClick();
+                popup.CloseButton.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
                 Assert.False(scene.ai.tutorialAI.IsHaveTutorialLock());
                 Assert.False(TutorialSubViewController.IsInputLocked());
@@ -328,7 +328,7 @@ namespace LogicProject.Tests
             }
             else if (closed.IsInstanceOfType(UIOverlayController.instance.GetFrontOverlay()))
             {
-                UIOverlayController.instance.GetFrontOverlay().OnCloseButtonClick();
+                UIOverlayController.instance.GetFrontOverlay().CloseButton.onClick.Invoke();
             }
             EngineLoop.RunFrame(0.1f);
         }
@@ -346,7 +346,7 @@ namespace LogicProject.Tests
             }
             Assert.True(scene.ai.tutorialAI.IsHaveTutorialLock());
             Assert.NotEmpty(howToPlay.GetComponent<ObjectData>().GetData<TMPro.TMP_Text>("UseTokenText").text);
-            howToPlay.OnCloseButtonClick();
+            howToPlay.CloseButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             Assert.False(scene.ai.tutorialAI.IsHaveTutorialLock());
             EngineLoop.Reset();

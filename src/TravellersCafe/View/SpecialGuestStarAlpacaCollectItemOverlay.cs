@@ -17,6 +17,7 @@ namespace Miraren.TravellersCafe.View
         void Awake()
         {
             BlankPrefabParts.Add(this);
+            closeButton.onClick.AddListener(OnCloseButtonClick);
         }
 
         public void Initialize(CoreGame game, CoreGameView gameView, SpecialGuestStarAlpacaButtonView buttonView, LootData.Chest item, int itemIndex)

@@ -20,6 +20,7 @@ namespace Miraren.TravellersCafe.View
         void Awake()
         {
             BlankPrefabParts.Add(this);
+            closeButton.onClick.AddListener(OnCloseButtonClick);
         }
 
         public void Initialize(CoreGame game, CoreGameView gameView, List<LootData.Chest> foundRewards, int totalRewardCount)
