@@ -61,13 +61,15 @@ namespace Miraren.UI.MetaUI
         Button closeButtonPart;
 
         /// <summary>
-        /// The button the player closes the overlay with, calling OnCloseButtonClick: the prefab's CloseButton part (a blank
-        /// prefab's is made here, the first time it is asked for).
+        /// The button the player closes the overlay with: the overlay's own closeButton part, which the overlay joins, else
+        /// the prefab's CloseButton part (a blank prefab's is made here, the first time it is asked for), calling
+        /// OnCloseButtonClick.
         /// </summary>
         public Button CloseButton
         {
             get
             {
+                closeButtonPart ??= transform.Find("closeButton")?.GetComponent<Button>();
                 if (closeButtonPart == null)
                 {
                     closeButtonPart = transform.Find("CloseButton")?.GetComponent<Button>() ?? new GameObject("CloseButton", typeof(RectTransform)).AddComponent<Button>();
