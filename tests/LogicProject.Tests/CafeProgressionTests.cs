@@ -386,8 +386,11 @@ namespace LogicProject.Tests
             {
                 scene.game.GetDecorSlot(slotId).unlockedDecorIds.Clear();
             }
-            sanctuary.unlockRequirement = new LootData.Chest(SpecType.Stars, 150);
-            DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.Stars, 150));
+            // The player has built the cafe's farm decors, a star each: enough for the sanctuary's 4 stars.
+            foreach (string slotName in new[] { "CafeTable2", "CafeMenu", "CafeTable3", "CafeTruck" })
+            {
+                scene.game.GetDecorSlot(slotName + "DecorSlotData").UnlockDecor(slotName + "FarmDecorData");
+            }
             scene.game.partialPerkCache.Clear();
             scene.game.SetLastCompletedStoryChapter(7, StoryData.GetStoriesByChapter(7).Length);
             settings.guidedTasks = new GuidedTask[] { new GuidedTaskUnlockRoom(settings.cafeRoomId, LootData.Chest.ChestGems(1)) { uid = "ScriptedCafeTask" } };
@@ -411,7 +414,7 @@ namespace LogicProject.Tests
                 GuidedTaskUnlockRoom roomTask = Assert.IsType<GuidedTaskUnlockRoom>(overlay.GuidedTask);
                 Assert.Same(scene.game.questManager.guidedTask, roomTask);
                 Assert.Equal(settings.sanctuaryRoomId, roomTask.roomId);
-                Assert.Equal(300, roomTask.reward.dropCount.RoundToInt());
+                Assert.Equal(8, roomTask.reward.dropCount.RoundToInt());
             }
             finally
             {
