@@ -30,6 +30,7 @@ namespace Miraren.UI.MetaUI
 
         public void Open()
         {
+            JoinCloseButton();
             MetaManager.MetaView.GetSubView<OverlaySubView>().Open(this);
         }
 
@@ -58,25 +59,23 @@ namespace Miraren.UI.MetaUI
             Close();
         }
 
-        Button closeButtonPart;
+        /// <summary>
+        /// The button the player closes the overlay with (joined as the overlay opens).
+        /// </summary>
+        public Button CloseButton { get; private set; }
 
         /// <summary>
-        /// The button the player closes the overlay with: the overlay's own closeButton part, which the overlay joins, else
-        /// the prefab's CloseButton part (a blank prefab's is made here, the first time it is asked for), calling
-        /// OnCloseButtonClick.
+        /// The overlay's own closeButton part, which the overlay joins itself, else the prefab's CloseButton part (a blank
+        /// prefab's is made here), calling OnCloseButtonClick.
         /// </summary>
-        public Button CloseButton
+        void JoinCloseButton()
         {
-            get
+            CloseButton ??= transform.Find("closeButton")?.GetComponent<Button>();
+            if (CloseButton == null)
             {
-                closeButtonPart ??= transform.Find("closeButton")?.GetComponent<Button>();
-                if (closeButtonPart == null)
-                {
-                    closeButtonPart = transform.Find("CloseButton")?.GetComponent<Button>() ?? new GameObject("CloseButton", typeof(RectTransform)).AddComponent<Button>();
-                    closeButtonPart.transform.SetParent(transform, false);
-                    closeButtonPart.onClick.AddListener(OnCloseButtonClick);
-                }
-                return closeButtonPart;
+                CloseButton = transform.Find("CloseButton")?.GetComponent<Button>() ?? new GameObject("CloseButton", typeof(RectTransform)).AddComponent<Button>();
+                CloseButton.transform.SetParent(transform, false);
+                CloseButton.onClick.AddListener(OnCloseButtonClick);
             }
         }
 
