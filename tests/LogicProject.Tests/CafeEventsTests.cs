@@ -103,9 +103,9 @@ namespace LogicProject.Tests
         /// </summary>
         static void BuyStoreItem(LiveEventStaticStoreOverlay overlay, string offerId)
         {
-            overlay.storeScroller.GetActiveCellView(offerId).OnButtonClick();
+            overlay.storeScroller.GetActiveCellView(offerId).button.onClick.Invoke();
             EngineLoop.RunFrame(0.3f);
-            MetaManager.MetaView.GetComponentsInChildren<StoreBuyConfirmDialog>().First(dialog => dialog.isOpen).OnAcceptButtonClick();
+            MetaManager.MetaView.GetComponentsInChildren<StoreBuyConfirmDialog>().First(dialog => dialog.isOpen).acceptButton.onClick.Invoke();
             EngineLoop.RunFrame(0.3f);
         }
 
@@ -148,9 +148,9 @@ namespace LogicProject.Tests
             game.ModelEventLiveEventPurchased += data => draws.Add(data.rewards);
             LiveEventGachaOverlay overlay = OpenEventOverlay<LiveEventGachaOverlay>(cafe);
 
-            overlay.OnRollMultiButtonClick();
+            overlay.rollMultiButton.onClick.Invoke();
             EngineLoop.RunFrame(0.3f);
-            overlay.OnRollMultiButtonClick();
+            overlay.rollMultiButton.onClick.Invoke();
             EngineLoop.RunFrame(0.3f);
             Assert.Equal(2, draws.Count);
             Assert.All(draws, rewards => Assert.Equal(10, rewards.Length));
@@ -204,11 +204,11 @@ namespace LogicProject.Tests
             SpecialGuestConfirmDialog dialog = MetaManager.MetaView.GetComponentsInChildren<SpecialGuestConfirmDialog>().First(d => d.isOpen);
             if (accept)
             {
-                dialog.OnAcceptButtonClick();
+                dialog.acceptButton.onClick.Invoke();
             }
             else
             {
-                dialog.OnRejectButtonClick();
+                dialog.rejectButton.onClick.Invoke();
             }
             EngineLoop.RunFrame(0.1f);
         }
@@ -300,7 +300,7 @@ namespace LogicProject.Tests
             }
             int score = overlay.Score;
             Assert.InRange(score, 10, 14);
-            rewardDialog.OnRejectButtonClick();
+            rewardDialog.rejectButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             Assert.True(MetaManager.MetaView.GetSubView<UIChestOpeningView>().isOpen);
             Assert.Equal(0, game.liveEventManager.GetTokenCount(SpecType.TokenEaster));
@@ -537,10 +537,10 @@ namespace LogicProject.Tests
         public void TC_77_TapWhileTypingCompletesTheTextThenMovesToTheNext()
         {
             EngineLoop.Reset();
-            CutsceneView view = new GameObject("Cutscene").AddComponent<CutsceneView>();
-            view.textTyper = view.gameObject.AddComponent<TextTyper>();
-            view.anim = view.gameObject.AddComponent<Animator>();
-            view.nextArrow = new GameObject("NextArrow");
+            CutscenesOverlay overlay = new GameObject("Cutscenes").AddComponent<CutscenesOverlay>();
+            CutsceneView view = overlay.cutscenes[0];
+            view.gameObject.SetActive(true);
+            overlay.CurCutsceneIndex = 0;
             view.textSequence = new[] { new LocalizedString { mTerm = "Cutscene/First line" }, new LocalizedString { mTerm = "Cutscene/Second" } };
 
             CutsceneViewController.ShowNextText(view);
@@ -548,16 +548,16 @@ namespace LogicProject.Tests
             Assert.True(view.textTyper.IsTyping);
             Assert.False(view.nextArrow.activeSelf);
 
-            view.OnSkipOrNext();
+            overlay.bgButton.onClick.Invoke();
             Assert.False(view.textTyper.IsTyping);
             Assert.Equal(0, view.CurTextIndex);
             EngineLoop.RunFrame(0.01f);
             Assert.True(view.nextArrow.activeSelf);
 
-            view.OnSkipOrNext();
+            overlay.bgButton.onClick.Invoke();
             Assert.Equal(1, view.CurTextIndex);
             Assert.True(view.textTyper.IsTyping);
-            view.OnSkipOrNext();
+            overlay.bgButton.onClick.Invoke();
             Assert.True(CutsceneViewController.IsDone(view));
             EngineLoop.Reset();
         }
@@ -767,7 +767,7 @@ namespace LogicProject.Tests
             Assert.True(overlay.isOpen);
             Assert.Equal("IntroCutscenes", scene.game.tutorialManager.curTutorial);
 
-            overlay.OnSkipButtonClick();
+            overlay.skipButton.onClick.Invoke();
             for (int i = 0; i < 5; i++)
             {
                 EngineLoop.RunFrame(0.1f);
@@ -925,7 +925,7 @@ namespace LogicProject.Tests
             CoreGameScene scene = TapThroughTheBasicTutorials();
             TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
             RoomsSubView rooms = scene.view.GetSubView<RoomsSubView>();
-            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.RIGHT);
+            rooms.roomScroller.rightButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             rooms.GetRoomViewByTemplateId("BakeryRoomData").roomLockView.unlockButton.onClick.Invoke();
             TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData", "ChefStaffUnitData");
@@ -1019,7 +1019,7 @@ namespace LogicProject.Tests
             TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
             HeadsUpDisplaySubView hud = scene.view.GetSubView<HeadsUpDisplaySubView>();
             RoomsSubView rooms = scene.view.GetSubView<RoomsSubView>();
-            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.LEFT);
+            rooms.roomScroller.leftButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             rooms.GetRoomViewByTemplateId("CampRoomData").roomLockView.unlockButton.onClick.Invoke();
             TapBubblesUntil(tutorialView, () => hud.upgradeButton.button.GetComponent<SelectiveInputTarget>() != null);
@@ -1209,8 +1209,8 @@ namespace LogicProject.Tests
             CoreGameScene scene = TapThroughTheBasicTutorials();
             global::Miraren.CoreGameSettings settings = global::Miraren.CoreGameSettings.GetSettings();
             RoomsSubView rooms = scene.view.GetSubView<RoomsSubView>();
-            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.RIGHT);
-            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.RIGHT);
+            rooms.roomScroller.rightButton.onClick.Invoke();
+            rooms.roomScroller.rightButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(settings.sanctuaryRoomId, scene.game.CurRoomId);
             rooms.GetRoomViewByTemplateId(settings.sanctuaryRoomId).roomLockView.unlockButton.onClick.Invoke();

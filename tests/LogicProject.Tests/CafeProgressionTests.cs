@@ -263,10 +263,9 @@ namespace LogicProject.Tests
             scene.view.OnViewEvent(EventDataPool.instance.GetViewEventUnlockRoomClickedData(settings.cafeRoomId));
             Assert.Equal(acorns, scene.game.GetResourceCount(SpecType.ACORNS));
 
-            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.LEFT);
+            rooms.roomScroller.leftButton.onClick.Invoke();
             Assert.Equal(settings.campRoomId, scene.game.CurRoomId);
-            rooms.roomScroller.OnDirectionButtonClick(RoomData.RoomDir.LEFT);
-            Assert.Equal(settings.campRoomId, scene.game.CurRoomId);
+            Assert.False(rooms.roomScroller.leftButton.gameObject.activeSelf);
             // The camp's lock asks for 4 stars, which the basic tutorials' four farm builds give; its unlock button unlocks it.
             Assert.Equal(4, scene.game.CountPerkValue(SpecType.Stars).RoundToInt());
             Assert.False(scene.game.IsRoomUnlocked(settings.campRoomId));
@@ -401,10 +400,10 @@ namespace LogicProject.Tests
                 Assert.Equal(1, scripted.reward.dropCount.RoundToInt());
                 Assert.True(scripted.IsComplete(scene.game));
 
-                button.OnButtonClick();
+                button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 GuidedTaskOverlay overlay = MetaManager.MetaView.GetComponentInChildren<GuidedTaskOverlay>();
                 RunSeconds(2f);
-                overlay.OnButtonClick();
+                overlay.button.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
 
                 Assert.Contains("ScriptedCafeTask", scene.game.questManager.completedTasks);
@@ -536,10 +535,10 @@ namespace LogicProject.Tests
             Assert.Equal(3, gifts.loots.Length);
             // The stork's view comp asks for the gift dialog: a pick claims that gift, claim-all (after an ad) the rest.
             SpecialGuestStorkGiftDialog dialog = MetaManager.MetaView.GetComponentInChildren<SpecialGuestStorkGiftDialog>();
-            dialog.buttonAnchors[1].GetChild<SpecialGuestStorkGiftButton>().onClick();
+            dialog.buttonAnchors[1].GetChild<SpecialGuestStorkGiftButton>().buttonPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             RunSeconds(3f);
             Assert.Equal(new[] { false, true, false }, gifts.isClaimed);
-            dialog.onClaimAllButtonClick();
+            dialog.watchAdButtons.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             RunSeconds(3f);
             Assert.Equal(new[] { true, true, true }, gifts.isClaimed);
             Assert.Empty(scene.ai.GetSubController<SpecialUnitSubController>().StorkClaimAll());
@@ -558,7 +557,7 @@ namespace LogicProject.Tests
             try
             {
                 Tap(scene, lion);
-                MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().OnAcceptButtonClick();
+                MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().acceptButton.onClick.Invoke();
                 RunSeconds(1f);
                 Assert.IsNotType<UnitStateWheatLionPerform>(lion.unitState);
             }
@@ -568,7 +567,7 @@ namespace LogicProject.Tests
                 appLovin.weight = appLovinWeight;
             }
             Tap(scene, lion);
-            MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().OnAcceptButtonClick();
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().acceptButton.onClick.Invoke();
             RunSeconds(0.5f);
             Assert.IsType<UnitStateWheatLionPerform>(lion.unitState);
 
@@ -591,7 +590,7 @@ namespace LogicProject.Tests
             CoreGameScene scene = StartCafeForSpecialGuests();
             Unit rabbit = BringSpecialGuest(scene, "MoonRabbitSpecialUnitData");
             Tap(scene, rabbit);
-            MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().OnAcceptButtonClick();
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().acceptButton.onClick.Invoke();
 
             UnitStateMoonRabbit quiz = Assert.IsType<UnitStateMoonRabbit>(rabbit.unitState);
             Assert.Equal(3, quiz.foodRequests.Length);
@@ -641,7 +640,7 @@ namespace LogicProject.Tests
             CoreGameScene scene = StartCafeForSpecialGuests();
             Unit mouse = BringSpecialGuest(scene, "BubbleMouseSpecialUnitData");
             Tap(scene, mouse);
-            MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().OnAcceptButtonClick();
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().acceptButton.onClick.Invoke();
 
             UnitStateBubbleMouseGame game = Assert.IsType<UnitStateBubbleMouseGame>(mouse.unitState);
             Assert.Contains(System.Math.Round((double)game.speed, 2), new[] { 0.9, 1.0, 1.1, 1.2 });
@@ -670,7 +669,7 @@ namespace LogicProject.Tests
             SkyNum reward = game.curRewards.dropCount;
             long before = scene.game.GetResourceCount(game.curRewards.specType);
             Assert.True(reward > SkyNum.Zero);
-            rewardDialog.OnRejectButtonClick();
+            rewardDialog.rejectButton.onClick.Invoke();
             // The reward's screen shows it till the player taps; then it flies to the counter.
             for (int i = 0; i < 300 && scene.game.GetResourceCount(game.curRewards.specType) == before; i++)
             {
@@ -690,7 +689,7 @@ namespace LogicProject.Tests
         {
             alpaca = BringSpecialGuest(scene, "StarAlpacaSpecialUnitData");
             Tap(scene, alpaca);
-            MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaConfirmDialog>().OnAcceptButtonClick();
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaConfirmDialog>().acceptButton.onClick.Invoke();
             RunSeconds(2f);
             return (List<BuffStarAlpaca.BuriedStar>)typeof(BuffStarAlpaca).GetField("stars", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(BuffLibrary.GetBuffById("BuffStarAlpaca"));
         }
@@ -730,7 +729,7 @@ namespace LogicProject.Tests
 
             PickStar(scene, bombs[1]);
             System.Func<int> grants = CountStarAlpacaGrants(scene);
-            MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaCollectBombOverlay>().OnQuitButtonClick();
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaCollectBombOverlay>().quitButton.onClick.Invoke();
             RunSeconds(1f);
             Assert.Equal(0, grants());
             Assert.Empty(stars);
@@ -778,7 +777,7 @@ namespace LogicProject.Tests
             Unit lion = BringSpecialGuest(scene, "WheatLionSpecialUnitData");
             scene.view.ViewEventUnitClicked(EventDataPool.instance.GetViewEventUnitClickedData(lion));
             EngineLoop.RunFrame(0.1f);
-            MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().OnAcceptButtonClick();
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().acceptButton.onClick.Invoke();
             RunSeconds(3f);
 
             UnitStateWheatLionPerform perform = Assert.IsType<UnitStateWheatLionPerform>(lion.unitState);

@@ -11,12 +11,13 @@ using Miraren.UI;
 using Miraren.UI.MetaUI;
 using Pathfinding;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Miraren.TravellersCafe.Core
 {
     /// <summary>
     /// The cafe scene's root: it makes the cafe's model (a new player's cafe: the cafe room's first decors built, and its first dish), its
-    /// view (a view per room) and its AI, and ticks the AI every frame.
+    /// view (a view per room, the room camera with its direction buttons) and its AI, and ticks the AI every frame.
     /// </summary>
     public partial class CoreGameScene : MonoBehaviour
     {
@@ -67,6 +68,7 @@ namespace Miraren.TravellersCafe.Core
             roomScroller.transform.SetParent(view.transform, false);
             roomScroller.roomCamera = roomScroller.gameObject.AddComponent<Camera>();
             roomScroller.gameObject.tag = "MainCamera";
+            BlankPrefabParts.Add(roomScroller);
             roomsSubView.roomScroller = roomScroller;
             roomScroller.Initialize(game, view);
             ai = new CoreGameAI(game, view, new AIActionManagerCore());
@@ -149,7 +151,8 @@ namespace Miraren.TravellersCafe.Core
         }
 
         /// <summary>
-        /// The HUD under the UI, with its notice anchors and the parent of its hidden loot receivers.
+        /// The HUD under the UI, with its notice anchors, the parent of its hidden loot receivers and the guided task
+        /// button (its own Button, whose tap goes to its click).
         /// </summary>
         void AddHeadsUpDisplay()
         {
@@ -162,6 +165,7 @@ namespace Miraren.TravellersCafe.Core
             hud.anchorNotification = AddChild<UIAnchor>(hud.transform, "AnchorNotification");
             hud.hiddenResourcesParent = AddChild<Transform>(hud.transform, "HiddenResources");
             hud.guidedTaskButton = AddChild<GuidedTaskButtonView>(hud.transform, "GuidedTaskButton");
+            hud.guidedTaskButton.gameObject.AddComponent<Button>().onClick.AddListener(hud.guidedTaskButton.OnButtonClick);
         }
 
         static T AddChild<T>(Transform parent, string name) where T : Component

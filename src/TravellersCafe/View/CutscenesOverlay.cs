@@ -10,11 +10,14 @@ namespace Miraren.TravellersCafe.View
     {
         public CutsceneView[] cutscenes;
         public CanvasGroup fadeCanvasGroup;
+        public UIButton bgButton;
+        public UIButton skipButton;
 
         public int CurCutsceneIndex { get; set; } = -1;
 
         /// <summary>
-        /// A blank prefab has no parts: the fade and one cutscene are made here, as the prefab's children.
+        /// A blank prefab has no parts: the fade, one cutscene and the background and skip buttons (each runs its click)
+        /// are made here, as the prefab's children.
         /// </summary>
         void Awake()
         {
@@ -26,6 +29,9 @@ namespace Miraren.TravellersCafe.View
                 cutscenes = new[] { cutscene.AddComponent<CutsceneView>() };
                 cutscene.SetActive(false);
             }
+            BlankPrefabParts.Add(this);
+            bgButton.onClick.AddListener(OnBgButtonClick);
+            skipButton.onClick.AddListener(OnSkipButtonClick);
         }
 
         public override void OnOpen() => CutscenesOverlayController.OnOpened(this);

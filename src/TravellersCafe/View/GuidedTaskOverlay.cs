@@ -5,6 +5,7 @@ using Miraren.TravellersCafe.Model;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Miraren.TravellersCafe.View
 {
@@ -33,7 +34,7 @@ namespace Miraren.TravellersCafe.View
 
         /// <summary>
         /// Without its prefab the overlay makes its own parts: the task's icon, text and progress, its reward, and
-        /// the go/claim button over its two backgrounds.
+        /// the go/claim button (its tap runs its click) over its two backgrounds.
         /// </summary>
         void Awake()
         {
@@ -51,7 +52,8 @@ namespace Miraren.TravellersCafe.View
             anchorReward.transform.SetParent(rewardPanel.transform, false);
             goBackground = AddPart<Transform>("GoBackground").gameObject;
             claimBackground = AddPart<Transform>("ClaimBackground").gameObject;
-            button = AddPart<UIButton>("Button");
+            button = AddPart<Button>("Button").gameObject.AddComponent<UIButton>();
+            button.onClick.AddListener(OnButtonClick);
             button.buttonText = button.gameObject.AddComponent<TextMeshProUGUI>();
             taskInfoButton = AddPart<UIButton>("TaskInfoButton");
             anim = gameObject.AddComponent<Animator>();

@@ -2,6 +2,7 @@ using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Template;
 using Miraren.UI;
 using TMPro;
+using UnityEngine.UI;
 
 namespace Miraren.TravellersCafe.View
 {
@@ -19,19 +20,24 @@ namespace Miraren.TravellersCafe.View
         public UIAnchor anchorAlertMulti;
         public SkyAssetPrefab chestOpenBonusPrefab;
 
+        /// <summary>
+        /// A blank prefab has no parts: they are made here, and the roll buttons roll.
+        /// </summary>
         protected override void Awake()
         {
             base.Awake();
             descText ??= AddPart<TextMeshProUGUI>("DescText");
             uiCostSingle ??= AddPart<UIChest>("CostSingle");
-            rollSingleButton ??= AddPart<UIButton>("RollSingleButton");
+            rollSingleButton ??= AddPart<Button>("RollSingleButton").gameObject.AddComponent<UIButton>();
             rollSingleButton.buttonText ??= AddPart<TextMeshProUGUI>("RollSingleText");
             anchorAlertSingle ??= AddPart<UIAnchor>("AnchorAlertSingle");
             uiCostMulti ??= AddPart<UIChest>("CostMulti");
-            rollMultiButton ??= AddPart<UIButton>("RollMultiButton");
+            rollMultiButton ??= AddPart<Button>("RollMultiButton").gameObject.AddComponent<UIButton>();
             rollMultiButton.buttonText ??= AddPart<TextMeshProUGUI>("RollMultiText");
             anchorAlertMulti ??= AddPart<UIAnchor>("AnchorAlertMulti");
             chestOpenBonusPrefab ??= new SkyAssetPrefab(AssetLoadType.Assetbundle, "ui/prefabs", "UIChestOpeningBonusRewardsView");
+            rollSingleButton.onClick.AddListener(OnRollSingleButtonClick);
+            rollMultiButton.onClick.AddListener(OnRollMultiButtonClick);
         }
 
         public override void OnInitialize(LiveEventSeasonData seasonData, bool isLastChance) => LiveEventGachaOverlayController.OnInitialize(Game, GameView, this, seasonData, isLastChance);

@@ -3,6 +3,7 @@ using Miraren.TravellersCafe.Core;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Miraren.TravellersCafe.View
 {
@@ -19,12 +20,22 @@ namespace Miraren.TravellersCafe.View
         public GameObject lockedPanel;
         public CanvasGroup lockedCanvasGroup;
         public GameObject[] canUnlockPanels;
+        public UIButton button;
 
         public Action<string> onItemSelected;
 
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
         public SkySpecialOffer Offer { get; private set; }
+
+        /// <summary>
+        /// A blank prefab has no button: it is made here, on the cell, and its tap selects the offer.
+        /// </summary>
+        void Awake()
+        {
+            button ??= gameObject.AddComponent<Button>().gameObject.AddComponent<UIButton>();
+            button.onClick.AddListener(OnButtonClick);
+        }
 
         public void Initialize(CoreGame game, CoreGameView gameView, SkySpecialOffer offer, UIObjectPool itemChestPool)
         {

@@ -12,11 +12,12 @@ namespace Miraren.TravellersCafe.View
 
         /// <summary>
         /// A blank prefab has no parts: they are made here (the confirm dialog's, the ad cost, the bubble and the
-        /// reward).
+        /// reward), and the confirm dialog's buttons run their clicks.
         /// </summary>
-        void Awake()
+        protected override void Awake()
         {
             BlankPrefabParts.Add(this);
+            base.Awake();
         }
     }
 }

@@ -12,20 +12,26 @@ namespace Miraren.TravellersCafe.View
         public UIChest uiCost;
         public TMP_Text flavorText;
         public TMP_Text descText;
+        public UIButton acceptButton;
+        public UIButton rejectButton;
 
         public System.Action AcceptedCallback { get; set; }
         public System.Action RejectedCallback { get; set; }
 
         /// <summary>
-        /// Without its prefab the dialog makes its own parts: the cost (the dialog's own chest view) and the two texts.
+        /// Without its prefab the dialog makes its own parts: the cost (the dialog's own chest view), the two texts and
+        /// the accept and reject buttons (each runs its click).
         /// </summary>
-        void Awake()
+        protected virtual void Awake()
         {
             uiCost = uiCost ?? gameObject.AddComponent<UIChest>();
             flavorText = flavorText ?? new UnityEngine.GameObject("FlavorText").AddComponent<TextMeshProUGUI>();
             flavorText.transform.SetParent(transform, false);
             descText = descText ?? new UnityEngine.GameObject("DescText").AddComponent<TextMeshProUGUI>();
             descText.transform.SetParent(transform, false);
+            BlankPrefabParts.Add(this);
+            acceptButton.onClick.AddListener(OnAcceptButtonClick);
+            rejectButton.onClick.AddListener(OnRejectButtonClick);
         }
 
         public void OnAcceptButtonClick()

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System;
 using Miraren.TravellersCafe.Core;
+using Miraren.UI;
 
 namespace Miraren.TravellersCafe.View
 {
@@ -13,6 +14,7 @@ namespace Miraren.TravellersCafe.View
         public Action RejectedCallback;
         public SpecialGuestStarAlpacaItemPreviews itemPreviews;
         public UIResource uiAdsCost;
+        public UIButton quitButton;
 
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
@@ -20,6 +22,7 @@ namespace Miraren.TravellersCafe.View
         void Awake()
         {
             BlankPrefabParts.Add(this);
+            quitButton.onClick.AddListener(OnQuitButtonClick);
         }
 
         public void Initialize(CoreGame game, CoreGameView gameView, List<LootData.Chest> foundRewards)

@@ -1,4 +1,5 @@
 using System;
+using Miraren.UI;
 
 namespace Miraren.TravellersCafe.View
 {
@@ -9,6 +10,7 @@ namespace Miraren.TravellersCafe.View
     public class SpecialGuestStarAlpacaConfirmDialog : UIOverlay
     {
         public SpecialGuestStarAlpacaHowToPlayView howToPlayView;
+        public UIButton acceptButton;
 
         public Action onAccepted;
         public Action onRejected;
@@ -16,6 +18,7 @@ namespace Miraren.TravellersCafe.View
         void Awake()
         {
             BlankPrefabParts.Add(this);
+            acceptButton.onClick.AddListener(OnAcceptButtonClick);
         }
 
         public void OnAcceptButtonClick() => onAccepted?.Invoke();

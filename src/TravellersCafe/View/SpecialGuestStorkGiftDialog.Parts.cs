@@ -1,5 +1,6 @@
 using Miraren.UI.MetaUI;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Miraren.TravellersCafe.View
 {
@@ -7,7 +8,7 @@ namespace Miraren.TravellersCafe.View
     {
         /// <summary>
         /// A blank prefab has no parts: the three gift anchors with their gift button prefabs, the speech text, the
-        /// watch-ad buttons and their cost are made here.
+        /// watch-ad buttons and their cost are made here, and a tap on the watch-ad buttons claims all.
         /// </summary>
         void Awake()
         {
@@ -23,17 +24,20 @@ namespace Miraren.TravellersCafe.View
                 }
             }
             BlankPrefabParts.Add(this);
+            watchAdButtons.AddComponent<Button>().onClick.AddListener(() => onClaimAllButtonClick?.Invoke());
         }
     }
 
     public partial class SpecialGuestStorkGiftButton
     {
         /// <summary>
-        /// A blank prefab has no parts: the button, chest and claimed panels and the chest's info are made here.
+        /// A blank prefab has no parts: the button, chest and claimed panels and the chest's info are made here, and a
+        /// tap on the button panel picks the gift.
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(this);
+            (buttonPanel.GetComponent<Button>() ?? buttonPanel.AddComponent<Button>()).onClick.AddListener(() => onClick?.Invoke());
         }
     }
 }

@@ -7,7 +7,6 @@ namespace Miraren.TravellersCafe.View
     /// </summary>
     public class SpecialGuestWatchAdsOrAltCostDialog : SpecialGuestWatchAdsDialog
     {
-        public UIButton acceptButton;
         public UIButton altCostAcceptButton;
         public UIChest uiAltCost;
 
