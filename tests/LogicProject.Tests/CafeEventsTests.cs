@@ -10,7 +10,6 @@ using Miraren.TravellersCafe.Audio;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.View;
 using Miraren.TravellersCafe.Template;
-using RedBlueGames.Tools.TextTyper;
 using UnityEngine;
 using UnityEngine.StandIn;
 using System.Linq;
