@@ -114,10 +114,12 @@ namespace LogicProject.Tests
                 context.Game.festivalManager.specialGuest.countSinceLastSummon = 11;
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
 
-                // The investor's turn brings the festival guest; a tap on it and the accept open its game.
+                // The investor's turn brings the festival guest; a tap on it and the accept open its game. The guest's map
+                // is drawn as it comes, from a seed set each frame (what else draws before it hangs on the wall clock).
                 Unit guest = null;
                 for (int frame = 0; frame < 900 && !(guest?.unitState is UnitStateFestWaitForClick); frame++)
                 {
+                    context.Game.rng = new RandomUtil.Generator(60);
                     EngineLoop.RunFrame(0.1f);
                     guest = context.Game.GetUnit(context.Game.GetUnitIdByTemplateId("FestPrideUnitTemplate"));
                 }
