@@ -506,13 +506,15 @@ namespace LogicProject.Tests
             }
             Assert.NotEqual(new Vector2Int(2, 1), HarvestSpiceUtil.RotateGrid(2, 1, 1));
 
-            // The Earth guest's board: once the board is laid, taps on a treasure's cookies dig them, and the treasure
-            // is revealed when all its cells are at 0 hp.
+            // The Harvest guest's board while the Harvest event runs: once the board is laid, taps on a treasure's cookies
+            // dig them, and the treasure is revealed when all its cells are at 0 hp.
             UnityEngine.Random.InitState(1);
-            using CafeAt cafe = new CafeAt(2026, 4, 20, 600);
-            Unit guest = AddSpecialGuest(cafe.scene, "EarthSpecialUnitData");
+            using CafeAt cafe = new CafeAt(2026, 9, 15, 600);
+            SkyLiveEventController harvest = SkyLiveEventController.GetControllerByEventType(cafe.scene.game.liveEventManager.liveEventSeasonData.eventType);
+            Assert.Equal(new[] { "HarvestSpecialUnitData" }, harvest.GetEligibileSpecialUnits(cafe.scene.game));
+            Unit guest = AddSpecialGuest(cafe.scene, "HarvestSpecialUnitData");
             TapGuestAndAnswer(cafe.scene, guest, true);
-            HarvestSpiceMap map = ((UnitStateEarthGame)guest.unitState).map;
+            HarvestSpiceMap map = ((UnitStateHarvestSpiceGame)guest.unitState).map;
             HarvestSpiceMapView mapView = MetaManager.MetaView.GetComponentInChildren<HarvestSpiceGameOverlay>().mapView;
             for (int i = 0; i < 100 && mapView.IsInputLocked; i++)
             {

@@ -1,4 +1,7 @@
+using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using Miraren.Numeric;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
@@ -9,8 +12,8 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.AI
 {
     /// <summary>
-    /// The harvest event: its guest runs the harvest-spice board (BuffHarvest) for harvest tokens; the popup
-    /// offers Pet01, Pet02 and Catchup each get a slice of the season.
+    /// The harvest event: its guest runs the harvest-spice board (BuffHarvest) for harvest tokens, which its store
+    /// takes; the popup offers Pet01, Pet02 and Catchup each get a slice of the season.
     /// </summary>
     public class SkyLiveEventHarvestController : SkyLiveEventController
     {
@@ -28,7 +31,39 @@ namespace Miraren.TravellersCafe.AI
 
         public override LiveEventSeasonData Generate(CoreGame game, LiveEventDefData defData)
         {
-            return new LiveEventSeasonData(defData) { eventTokenType = GetEventTokenType() };
+            var startAt = DateTimeOffset.FromUnixTimeSeconds(defData.startAt);
+            var endAt = DateTimeOffset.FromUnixTimeSeconds(defData.endAt);
+            // The event overlay's daily specials: none.
+            var offerSet = new SkySpecialOfferSet(GetEventId(startAt) + "_EVENT_SPECIALS", string.Empty, startAt, endAt, new SkySpecialOfferRow());
+            return new LiveEventSeasonData(defData) { eventTokenType = GetEventTokenType(), eventStore = GenerateEventStore(game, startAt, endAt), eventOfferSet = offerSet };
+        }
+
+        /// <summary>
+        /// The store sells each decor priced in harvest tokens once, at its price, named by its slot.
+        /// </summary>
+        SkySpecialOfferSet GenerateEventStore(CoreGame game, DateTimeOffset startAt, DateTimeOffset endAt)
+        {
+            string eventId = GetEventId(startAt);
+            var offers = new List<SkySpecialOffer>();
+            foreach (DecorData decor in DecorData.GetAll())
+            {
+                LootData.Chest cost = decor.costs?.FirstOrDefault(chest => chest.specType == GetEventTokenType());
+                if (cost != null)
+                {
+                    offers.Add(new SkySpecialOffer
+                    {
+                        id = eventId + "_" + decor.templateId,
+                        name = string.Empty,
+                        desc = DecorSlotData.GetDecorSlotByTemplateId(decor.decorSlotId).name,
+                        cost = LootData.Chest.ChestEventTokenHarvest(cost.dropCount),
+                        buy = new[] { LootData.Chest.ChestDecor(decor.templateId) },
+                        boughtCount = game.IsDecorUnlocked(decor.templateId) ? 1 : 0,
+                        maxPurchaseCount = 1,
+                        offerPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "liveevent/staticstore/shared/prefabs", "LiveEventStaticStoreItemCellView"),
+                    });
+                }
+            }
+            return new SkySpecialOfferSet(eventId + "_Store", string.Empty, startAt, endAt, new SkySpecialOfferRow(offers));
         }
 
         /// <summary>

@@ -29,6 +29,7 @@ namespace Miraren.TravellersCafe.Template
             {
                 ("Pride", SpecType.BP3, 1000), ("Spooky", SpecType.TokenEventSpooky, 1000), ("Summer", SpecType.EventToken600, 1000), ("Winter", SpecType.PROGRESS_EVENT_DECOY_WINTER_TOKEN, 1000),
                 ("Easter", SpecType.TokenEaster, 1000), ("Earth", SpecType.LIVE_EVENT_TOKEN_EARTH, 1000), ("Valentine", SpecType.EventTokenValentine, 1000),
+                ("Harvest", SpecType.LIVE_EVENT_TOKEN_HARVEST, 1000),
                 ("Space", SpecType.DECOR_SHARD, 10), ("Lego", SpecType.DECOR_SHARD, 10),
             };
             for (int i = 0; i < slotNames.Length; i++)
@@ -56,7 +57,7 @@ namespace Miraren.TravellersCafe.Template
                 }
             }
             // The events' special guests, each with the buff that runs its visit.
-            string[][] guestsAndBuffs = { new[] { "SpookySpecialUnitData", "BuffSpooky" }, new[] { "PlaneFoxSpecialUnitData", "BuffPlanes" }, new[] { "WinterSpecialUnitData", "BuffWinter" }, new[] { "EarthSpecialUnitData", "BuffEarth" }, new[] { "PrideSpecialUnitData", "BuffPride" } };
+            string[][] guestsAndBuffs = { new[] { "SpookySpecialUnitData", "BuffSpooky" }, new[] { "PlaneFoxSpecialUnitData", "BuffPlanes" }, new[] { "WinterSpecialUnitData", "BuffWinter" }, new[] { "EarthSpecialUnitData", "BuffEarth" }, new[] { "PrideSpecialUnitData", "BuffPride" }, new[] { "HarvestSpecialUnitData", "BuffHarvest" } };
             for (int i = 0; i < guestsAndBuffs.Length; i++)
             {
                 UnitData.Add(new SpecialUnitData(guestsAndBuffs[i][0], 1f, guestsAndBuffs[i][1]) { guestIndex = 100 + i });
