@@ -533,6 +533,20 @@ namespace LogicProject.Tests
             Assert.Contains(treasure, map.foundTreasures);
             Assert.All(treasure.pos, pos => Assert.Equal(0, map.GetGrid(pos.x, pos.y).hp));
             Assert.Null(mapView.GetTreasureView(treasure.treasureUUID));
+
+            // Out of digs with candies still hidden: the continue dialog's ad button gives three more digs.
+            for (int i = 0; i < 10 && map.numDigsLeft > 0; i++)
+            {
+                Vector2Int cell = map.grids.SelectMany(column => column).First(grid => grid.hp > 0 && !map.IsHasHiddenTreasureOnGrid(grid.pos.x, grid.pos.y)).pos;
+                mapView.GridViews[cell.y, cell.x].button.onClick.Invoke();
+                for (int frame = 0; frame < 10; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+            }
+            MetaManager.MetaView.GetComponentsInChildren<HarvestSpiceMissedCandiesDialog>().First(dialog => dialog.isOpen).adsButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal(3, map.numDigsLeft);
         }
 
         [Fact]

@@ -56,6 +56,11 @@ namespace Miraren.TravellersCafe.Template
                     SkinData.Add(new SkinData(staffName + liveEvent.name + "SkinData", staffName + "StaffUnitData", SkinData.Rarity.Epic));
                 }
             }
+            // The hex boards' reward dialogs, whose multiplier an ad or gems pay.
+            foreach (string dialog in new[] { "HarvestSpiceCollectRewardsDialog", "EarthCollectRewardsDialog", "WinterCollectRewardsDialog" })
+            {
+                SkyAssetPrefab.componentsByAsset[dialog] = new[] { typeof(View.SpecialGuestWatchAdsOrAltCostDialog) };
+            }
             // The events' special guests, each with the buff that runs its visit.
             string[][] guestsAndBuffs = { new[] { "SpookySpecialUnitData", "BuffSpooky" }, new[] { "PlaneFoxSpecialUnitData", "BuffPlanes" }, new[] { "WinterSpecialUnitData", "BuffWinter" }, new[] { "EarthSpecialUnitData", "BuffEarth" }, new[] { "PrideSpecialUnitData", "BuffPride" }, new[] { "HarvestSpecialUnitData", "BuffHarvest" } };
             for (int i = 0; i < guestsAndBuffs.Length; i++)

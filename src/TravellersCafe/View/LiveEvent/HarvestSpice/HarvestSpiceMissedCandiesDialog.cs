@@ -27,6 +27,20 @@ namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice
         CoreGame game;
         CoreGameView gameView;
 
+        /// <summary>
+        /// A blank prefab has no parts: they are made here, the cancel button closing the dialog and the ads and gems
+        /// buttons asking for more digs.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+            BlankPrefabParts.Add(adsButton);
+            BlankPrefabParts.Add(gemsButton);
+            cancelButton.onClick.AddListener(Close);
+            adsButton.onClick.AddListener(OnWatchAdsButtonClick);
+            gemsButton.onClick.AddListener(OnUseGemsButtonClick);
+        }
+
         public void Initialize(CoreGame game, CoreGameView gameView, List<HarvestSpiceTreasure> foundTreasures, List<HarvestSpiceTreasure> hiddenTreasures,
             int adsMovesCount, int gemsMovesCount, LootData.Chest gemsCost)
         {
