@@ -505,13 +505,15 @@ namespace LogicProject.Tests
             }
             Assert.NotEqual(new Vector2Int(2, 1), HarvestSpiceUtil.RotateGrid(2, 1, 1));
 
-            // The Earth guest's board: once the board is laid, taps on a treasure's cookies dig them, and the treasure
-            // is revealed when all its cells are at 0 hp.
+            // The Harvest guest's board while the Harvest event runs: once the board is laid, taps on a treasure's cookies
+            // dig them, and the treasure is revealed when all its cells are at 0 hp.
             UnityEngine.Random.InitState(1);
-            using CafeAt cafe = new CafeAt(2026, 4, 20, 600);
-            Unit guest = AddSpecialGuest(cafe.scene, "EarthSpecialUnitData");
+            using CafeAt cafe = new CafeAt(2026, 9, 15, 600);
+            SkyLiveEventController harvest = SkyLiveEventController.GetControllerByEventType(cafe.scene.game.liveEventManager.liveEventSeasonData.eventType);
+            Assert.Equal(new[] { "HarvestSpecialUnitData" }, harvest.GetEligibileSpecialUnits(cafe.scene.game));
+            Unit guest = AddSpecialGuest(cafe.scene, "HarvestSpecialUnitData");
             TapGuestAndAnswer(cafe.scene, guest, true);
-            HarvestSpiceMap map = ((UnitStateEarthGame)guest.unitState).map;
+            HarvestSpiceMap map = ((UnitStateHarvestSpiceGame)guest.unitState).map;
             HarvestSpiceMapView mapView = MetaManager.MetaView.GetComponentInChildren<HarvestSpiceGameOverlay>().mapView;
             for (int i = 0; i < 100 && mapView.IsInputLocked; i++)
             {
@@ -530,6 +532,20 @@ namespace LogicProject.Tests
             Assert.Contains(treasure, map.foundTreasures);
             Assert.All(treasure.pos, pos => Assert.Equal(0, map.GetGrid(pos.x, pos.y).hp));
             Assert.Null(mapView.GetTreasureView(treasure.treasureUUID));
+
+            // Out of digs with candies still hidden: the continue dialog's ad button gives three more digs.
+            for (int i = 0; i < 10 && map.numDigsLeft > 0; i++)
+            {
+                Vector2Int cell = map.grids.SelectMany(column => column).First(grid => grid.hp > 0 && !map.IsHasHiddenTreasureOnGrid(grid.pos.x, grid.pos.y)).pos;
+                mapView.GridViews[cell.y, cell.x].button.onClick.Invoke();
+                for (int frame = 0; frame < 10; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+            }
+            MetaManager.MetaView.GetComponentsInChildren<HarvestSpiceMissedCandiesDialog>().First(dialog => dialog.isOpen).adsButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal(3, map.numDigsLeft);
         }
 
         [Fact]
