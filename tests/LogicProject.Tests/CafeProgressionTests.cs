@@ -189,7 +189,8 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
 
             // The slot's own decor is sold in its list; the farm one, not sold there, is listed once a shard of it is owned.
-            DecorData table = DecorData.GetDecorById("CafeTable2Decor");
+            // The fourth table, which no tutorial builds, is the player's own build from the list.
+            DecorData table = DecorData.GetDecorById("CafeTable4Decor");
             Assert.True(DecorViewUtil.IsShowDecorInList(scene.game, table.templateId));
             Assert.False(DecorViewUtil.IsShowDecorInList(scene.game, "CafeTable2FarmDecorData"));
             Assert.False(DecorViewUtil.IsShowDecorInList(scene.game, "NoSuchDecor"));

@@ -122,11 +122,13 @@ namespace Miraren.TravellersCafe.Template
         }
 
         /// <summary>
-        /// A slot with one decor, which the player buys from the slot's list for 100 acorns.
+        /// A slot with one decor, which the player buys from the slot's list for 100 acorns: the build list lists it (the
+        /// cafe's slots other than its tables stand built from the start, CoreGameScene's, so they are not listed).
         /// </summary>
         internal static DecorSlotData AddSlot(RoomData room, string slotId, string decorId)
         {
             DecorSlotData slot = new DecorSlotData(slotId, room.templateId);
+            slot.isUpgradeable = room.templateId != CoreGameSettings.GetSettings().cafeRoomId || slotId.StartsWith("CafeTable");
             slot.decorTemplateIds = new[] { decorId };
             DecorSlotData.Add(slot);
             room.decorSlotTemplateIds.Add(slotId);
