@@ -546,6 +546,31 @@ namespace LogicProject.Tests
             MetaManager.MetaView.GetComponentsInChildren<HarvestSpiceMissedCandiesDialog>().First(dialog => dialog.isOpen).adsButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(3, map.numDigsLeft);
+
+            // The three digs spent and the continue dialog cancelled, the board ends: taking the reward dialog's plain
+            // reward grants the candies' tokens, and the guest leaves with its pause and tutorial locks.
+            for (int i = 0; i < 10 && map.numDigsLeft > 0; i++)
+            {
+                Vector2Int cell = map.grids.SelectMany(column => column).First(grid => grid.hp > 0 && !map.IsHasHiddenTreasureOnGrid(grid.pos.x, grid.pos.y)).pos;
+                mapView.GridViews[cell.y, cell.x].button.onClick.Invoke();
+                for (int frame = 0; frame < 10; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+            }
+            for (int frame = 0; frame < 50 && !MetaManager.MetaView.GetComponentsInChildren<HarvestSpiceMissedCandiesDialog>().Any(dialog => dialog.isOpen); frame++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            MetaManager.MetaView.GetComponentsInChildren<HarvestSpiceMissedCandiesDialog>().First(dialog => dialog.isOpen).cancelButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            SpecialGuestWatchAdsOrAltCostDialog rewardDialog = MetaManager.MetaView.GetComponentsInChildren<SpecialGuestWatchAdsOrAltCostDialog>().First(dialog => dialog.isOpen);
+            long tokens = cafe.scene.game.liveEventManager.GetTokenCount(SpecType.LIVE_EVENT_TOKEN_HARVEST);
+            rewardDialog.rejectButton.onClick.Invoke();
+            CafeProgressionTests.TapScreenUntil(() => cafe.scene.game.liveEventManager.GetTokenCount(SpecType.LIVE_EVENT_TOKEN_HARVEST) > tokens);
+            Assert.Equal(tokens + map.foundTreasures.Sum(t => t.value), cafe.scene.game.liveEventManager.GetTokenCount(SpecType.LIVE_EVENT_TOKEN_HARVEST));
+            Assert.Null(guest.unitState);
+            Assert.False(cafe.scene.ai.tutorialAI.IsHaveTutorialLockByType("BuffHarvest.Game"));
         }
 
         [Fact]

@@ -363,7 +363,7 @@ namespace LogicProject.Tests
         /// Taps the screen (a touch, then none) frame by frame until the condition holds, as a player taps through the
         /// loot that opens.
         /// </summary>
-        static void TapScreenUntil(System.Func<bool> condition)
+        internal static void TapScreenUntil(System.Func<bool> condition)
         {
             for (int i = 0; i < 60 && !condition(); i++)
             {
