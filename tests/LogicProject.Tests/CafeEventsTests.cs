@@ -491,6 +491,23 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(0, map.GetGrid(digPos.x, digPos.y).hp);
             Assert.Null(overlay.mapView.GridViews[digPos.y, digPos.x]);
+
+            // Dug to its end (the continue dialog declined), the board's reward dialog takes the plain reward, and the
+            // tokens are granted once the loot is tapped away.
+            for (int i = 0; i < 300 && !MetaManager.MetaView.GetComponentsInChildren<SpecialGuestWatchAdsOrAltCostDialog>().Any(dialog => dialog.isOpen); i++)
+            {
+                HarvestSpiceMissedCandiesDialog continueDialog = MetaManager.MetaView.GetComponentsInChildren<HarvestSpiceMissedCandiesDialog>().FirstOrDefault(dialog => dialog.isOpen);
+                continueDialog?.cancelButton.onClick.Invoke();
+                if (continueDialog == null && map.numDigsLeft > 0 && !overlay.mapView.IsInputLocked)
+                {
+                    overlay.OnViewDigRequested(map.grids.SelectMany(column => column).Where(grid => grid.hp > 0).OrderBy(grid => !map.IsHasHiddenTreasureOnGrid(grid.pos.x, grid.pos.y)).First().pos);
+                }
+                EngineLoop.RunFrame(0.1f);
+            }
+            MetaManager.MetaView.GetComponentsInChildren<SpecialGuestWatchAdsOrAltCostDialog>().First(dialog => dialog.isOpen).rejectButton.onClick.Invoke();
+            CafeProgressionTests.TapScreenUntil(() => cafe.scene.game.liveEventManager.GetTokenCount(cafe.scene.game.liveEventManager.liveEventSeasonData.eventTokenType) > 0);
+            Assert.Equal(map.foundTreasures.Sum(t => t.value), cafe.scene.game.liveEventManager.GetTokenCount(cafe.scene.game.liveEventManager.liveEventSeasonData.eventTokenType));
+            Assert.False(cafe.scene.ai.tutorialAI.IsHaveTutorialLockByType("BuffEarth.Game"));
         }
 
         [Fact]
