@@ -491,6 +491,23 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(0, map.GetGrid(digPos.x, digPos.y).hp);
             Assert.Null(overlay.mapView.GridViews[digPos.y, digPos.x]);
+
+            // Dug to its end (the continue dialog declined), the board's reward dialog takes the plain reward, and the
+            // tokens are granted once the loot is tapped away.
+            for (int i = 0; i < 300 && !MetaManager.MetaView.GetComponentsInChildren<SpecialGuestWatchAdsOrAltCostDialog>().Any(dialog => dialog.isOpen); i++)
+            {
+                HarvestSpiceMissedCandiesDialog continueDialog = MetaManager.MetaView.GetComponentsInChildren<HarvestSpiceMissedCandiesDialog>().FirstOrDefault(dialog => dialog.isOpen);
+                continueDialog?.cancelButton.onClick.Invoke();
+                if (continueDialog == null && map.numDigsLeft > 0 && !overlay.mapView.IsInputLocked)
+                {
+                    overlay.OnViewDigRequested(map.grids.SelectMany(column => column).Where(grid => grid.hp > 0).OrderBy(grid => !map.IsHasHiddenTreasureOnGrid(grid.pos.x, grid.pos.y)).First().pos);
+                }
+                EngineLoop.RunFrame(0.1f);
+            }
+            MetaManager.MetaView.GetComponentsInChildren<SpecialGuestWatchAdsOrAltCostDialog>().First(dialog => dialog.isOpen).rejectButton.onClick.Invoke();
+            CafeProgressionTests.TapScreenUntil(() => cafe.scene.game.liveEventManager.GetTokenCount(cafe.scene.game.liveEventManager.liveEventSeasonData.eventTokenType) > 0);
+            Assert.Equal(map.foundTreasures.Sum(t => t.value), cafe.scene.game.liveEventManager.GetTokenCount(cafe.scene.game.liveEventManager.liveEventSeasonData.eventTokenType));
+            Assert.False(cafe.scene.ai.tutorialAI.IsHaveTutorialLockByType("BuffEarth.Game"));
         }
 
         [Fact]
@@ -546,6 +563,31 @@ namespace LogicProject.Tests
             MetaManager.MetaView.GetComponentsInChildren<HarvestSpiceMissedCandiesDialog>().First(dialog => dialog.isOpen).adsButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(3, map.numDigsLeft);
+
+            // The three digs spent and the continue dialog cancelled, the board ends: taking the reward dialog's plain
+            // reward grants the candies' tokens, and the guest leaves with its pause and tutorial locks.
+            for (int i = 0; i < 10 && map.numDigsLeft > 0; i++)
+            {
+                Vector2Int cell = map.grids.SelectMany(column => column).First(grid => grid.hp > 0 && !map.IsHasHiddenTreasureOnGrid(grid.pos.x, grid.pos.y)).pos;
+                mapView.GridViews[cell.y, cell.x].button.onClick.Invoke();
+                for (int frame = 0; frame < 10; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+            }
+            for (int frame = 0; frame < 50 && !MetaManager.MetaView.GetComponentsInChildren<HarvestSpiceMissedCandiesDialog>().Any(dialog => dialog.isOpen); frame++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            MetaManager.MetaView.GetComponentsInChildren<HarvestSpiceMissedCandiesDialog>().First(dialog => dialog.isOpen).cancelButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            SpecialGuestWatchAdsOrAltCostDialog rewardDialog = MetaManager.MetaView.GetComponentsInChildren<SpecialGuestWatchAdsOrAltCostDialog>().First(dialog => dialog.isOpen);
+            long tokens = cafe.scene.game.liveEventManager.GetTokenCount(SpecType.LIVE_EVENT_TOKEN_HARVEST);
+            rewardDialog.rejectButton.onClick.Invoke();
+            CafeProgressionTests.TapScreenUntil(() => cafe.scene.game.liveEventManager.GetTokenCount(SpecType.LIVE_EVENT_TOKEN_HARVEST) > tokens);
+            Assert.Equal(tokens + map.foundTreasures.Sum(t => t.value), cafe.scene.game.liveEventManager.GetTokenCount(SpecType.LIVE_EVENT_TOKEN_HARVEST));
+            Assert.Null(guest.unitState);
+            Assert.False(cafe.scene.ai.tutorialAI.IsHaveTutorialLockByType("BuffHarvest.Game"));
         }
 
         [Fact]
