@@ -8,13 +8,14 @@ namespace Miraren.TravellersCafe
         NULL = 0,
         None = 0,
         ACCOUNTANT_NUM_ITEMS_PICK_UP,
+        // The gems, which the harvest board's gem check names by their number (2).
+        GEMS = 2,
         ACCOUNTANT_PICK_UP_MOVEMENT,
         acorn,
         ACORN_CONVERSION_RATE,
         ACORN_TIX_A,
         ACORN_TIX_B,
         ACORN_TIX_C,
-        AD_PURCHASE,
         AcornCurrency,
         AcornPerBake,
         AcornTipsPercent,
@@ -54,11 +55,9 @@ namespace Miraren.TravellersCafe
         COIN_MULTI,
         COMMON,
         CONSUMABLE_EARTH_HAMMER,
-        CONSUMABLE_SUPER_FORK,
         COUPLING_TIP,
         CRAFT_ITEM,
         CURRENCY,
-        CURRENCY_GEM,
         CURRENCY_TOKEN_WINTER,
         CafeTipsCollectMultiplier,
         Cafe_RecipeBreadUnlock,
@@ -100,14 +99,12 @@ namespace Miraren.TravellersCafe
         FOOD,
         FOOD_L2,
         FREEBIE,
-        FREE_OR_LIMITED_SKIP,
         Fairy_Shard,
         FlourPerBake,
         FlourTipsPercent,
         FlourTipsPercentMax,
         GARDEN_STARS,
         GEM,
-        GEMS,
         GEM_PAID,
         GOODIE_POINT,
         GROW_ITEM,
@@ -164,8 +161,6 @@ namespace Miraren.TravellersCafe
         PBOO,
         PERK_BAKE_MULTIPLE_TIMES_UNLOCK,
         PERK_END,
-        PERK_HARVEST_SPICE_EXTRA_DIG,
-        PERK_WINTER_DIGS,
         PLANK,
         PREMIUM_CURRENCY,
         PURCHASABLE_ITEM,
@@ -332,6 +327,10 @@ namespace Miraren.TravellersCafe
         worker_fun_bonus,
         worker_kind_bonus,
         worker_wise_bonus,
+        // Kinds the harvest board's code (BuffHarvest, HarvestSpiceGameOverlayController) names by their numbers.
+        CONSUMABLE_SUPER_FORK = 851,
+        PERK_HARVEST_SPICE_EXTRA_DIG = 4004,
+        AD_PURCHASE = 100000,
         // Other names the cafe's code uses for the same resources.
         ACORNS = ACORN,
         Acorn = ACORN,
@@ -346,6 +345,9 @@ namespace Miraren.TravellersCafe
         W_Aticket = SKIP_AD_TICKET,
         T_Ad = AD_PURCHASE,
         WATCH_AD = AD_PURCHASE,
+        FREE_OR_LIMITED_SKIP = AD_PURCHASE,
+        CURRENCY_GEM = GEMS,
+        PERK_WINTER_DIGS = PERK_HARVEST_SPICE_EXTRA_DIG,
         // Fairy shards, as the chest names and the loot grant read them.
         UPGRADE_FAIRY = Fairy_Shard,
         Iap = IAP,
@@ -379,6 +381,9 @@ namespace Miraren.TravellersCafe
         MAX_WINDMILL_PROFIT = INCREASE_FLOUR_MAX_REDEEM,
         WINDMILL_PROFIT_SCALE = INCREASE_FLOUR_PER_SEC,
         SOFT_CURRENCY = ACORN,
+        // The player's acorns, as the Bubble Mouse's reward names them (acorn) and as their value prints (the first guest's
+        // acorn drop is looked for as CafeTablePickup1-ACORN): declared where the runtime's name lookup lands on it.
+        ACORN = acorn,
         Gold = ACORN,
         ProductionAndTips = ACORN,
         Resource = ACORN,
@@ -389,8 +394,5 @@ namespace Miraren.TravellersCafe
         Room = FLOUR,
         // The Bubble Mouse's gem reward.
         poi_GrantGems = GEMS,
-        // The player's acorns, as the Bubble Mouse's reward names them (acorn) and as their value prints (the first guest's
-        // acorn drop is looked for as CafeTablePickup1-ACORN): the last of their names.
-        ACORN = acorn,
     }
 }

@@ -45,6 +45,7 @@ namespace FixMath.NET
         public static explicit operator Fix64(double value) => Saturate((Int128)Math.Round(value * OneRaw));
         public static explicit operator long(Fix64 value) => value.RawValue >> FractionalBits;
         public static explicit operator double(Fix64 value) => (double)value.RawValue / OneRaw;
+        public static explicit operator float(Fix64 value) => (float)((double)value.RawValue / OneRaw);
 
         /// <summary>Largest whole number not above x.</summary>
         public static Fix64 Floor(Fix64 x) => new Fix64(x.RawValue & ~(OneRaw - 1));

@@ -583,9 +583,11 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             SpecialGuestWatchAdsOrAltCostDialog rewardDialog = MetaManager.MetaView.GetComponentsInChildren<SpecialGuestWatchAdsOrAltCostDialog>().First(dialog => dialog.isOpen);
             long tokens = cafe.scene.game.liveEventManager.GetTokenCount(SpecType.LIVE_EVENT_TOKEN_HARVEST);
-            rewardDialog.rejectButton.onClick.Invoke();
+            // The first board's multiplier is paid with an ad: its button is the plain accept.
+            Assert.True(rewardDialog.acceptButton.gameObject.activeSelf);
+            rewardDialog.acceptButton.onClick.Invoke();
             CafeProgressionTests.TapScreenUntil(() => cafe.scene.game.liveEventManager.GetTokenCount(SpecType.LIVE_EVENT_TOKEN_HARVEST) > tokens);
-            Assert.Equal(tokens + map.foundTreasures.Sum(t => t.value), cafe.scene.game.liveEventManager.GetTokenCount(SpecType.LIVE_EVENT_TOKEN_HARVEST));
+            Assert.Equal(tokens + (long)(map.foundTreasures.Sum(t => t.value) * 1.5), cafe.scene.game.liveEventManager.GetTokenCount(SpecType.LIVE_EVENT_TOKEN_HARVEST));
             Assert.Null(guest.unitState);
             Assert.False(cafe.scene.ai.tutorialAI.IsHaveTutorialLockByType("BuffHarvest.Game"));
         }
