@@ -28,11 +28,7 @@ namespace Miraren.TravellersCafe.View
 
         IEnumerator InterruptableAfterStart()
         {
-            int startFrame = UnityEngine.Time.frameCount;
-            while (UnityEngine.Time.frameCount == startFrame)
-            {
-                yield return null;
-            }
+            yield return null;
             SetIsInterruptable(true);
         }
     }

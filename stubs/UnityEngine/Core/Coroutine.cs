@@ -86,6 +86,7 @@ namespace UnityEngine
         readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         object m_waitingOn;
         float m_resumeAt;
+        int m_yieldFrame = -1;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -110,6 +111,9 @@ namespace UnityEngine
                     return Time.time < m_resumeAt;
                 case Coroutine other:
                     return !other.IsDone;
+                case null:
+                    // As in the engine: a yield of null resumes in a later frame, not again in the one it yielded in.
+                    return Time.frameCount == m_yieldFrame;
                 default:
                     return false;
             }
@@ -156,6 +160,7 @@ namespace UnityEngine
                     m_resumeAt = Time.time + wait.m_seconds;
                 }
                 m_waitingOn = current;
+                m_yieldFrame = Time.frameCount;
                 return;
             }
             IsDone = true;
