@@ -450,6 +450,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_55_TheWinterGuestComesFrom200StarsUntilTheTokensCoverTheRestOfTheDecoyStore()
         {
+            UnityEngine.Random.InitState(1);
             using CafeAt cafe = new CafeAt(2026, 12, 5, 200);
             CoreGame game = cafe.scene.game;
             LiveEventSeasonData season = game.liveEventManager.liveEventSeasonData;
@@ -466,6 +467,21 @@ namespace LogicProject.Tests
             Assert.Equal(new[] { "WinterSpecialUnitData" }, winter.GetEligibileSpecialUnits(game));
             game.GrantLoot(LootData.Chest.ChestEventTokenWinter(1));
             Assert.Null(winter.GetEligibileSpecialUnits(game));
+
+            // The Winter guest's board dug to its end by taps (the continue dialog declined): the reward dialog's
+            // multiplier, paid with an ad on the first board, is its plain accept.
+            Unit guest = AddSpecialGuest(cafe.scene, "WinterSpecialUnitData");
+            TapGuestAndAnswer(cafe.scene, guest, true);
+            HarvestSpiceMap map = ((UnitStateWinterGame)guest.unitState).map;
+            SpecialGuestWatchAdsOrAltCostDialog rewardDialog = DigToTheRewardDialog(map, MetaManager.MetaView.GetComponentInChildren<HarvestSpiceGameOverlay>().mapView);
+            long tokens = game.liveEventManager.GetTokenCount(season.eventTokenType);
+            Assert.True(rewardDialog.acceptButton.gameObject.activeSelf);
+            rewardDialog.acceptButton.onClick.Invoke();
+            CafeProgressionTests.TapScreenUntil(() => game.liveEventManager.GetTokenCount(season.eventTokenType) > tokens);
+            // The grant rounds the multiplied count (an odd sum at x1.5 gains its half).
+            Assert.Equal(tokens + new global::Miraren.Numeric.SkyNum(map.foundTreasures.Sum(t => t.value) * (double)(float)map.finalTokenMul).RoundToLong(), game.liveEventManager.GetTokenCount(season.eventTokenType));
+            Assert.Null(guest.unitState);
+            Assert.False(cafe.scene.ai.tutorialAI.IsHaveTutorialLockByType("BuffWinter.Game"));
         }
 
         [Fact]
@@ -494,17 +510,7 @@ namespace LogicProject.Tests
 
             // Dug to its end (the continue dialog declined), the board's reward dialog takes the plain reward, and the
             // tokens are granted once the loot is tapped away.
-            for (int i = 0; i < 300 && !MetaManager.MetaView.GetComponentsInChildren<SpecialGuestWatchAdsOrAltCostDialog>().Any(dialog => dialog.isOpen); i++)
-            {
-                HarvestSpiceMissedCandiesDialog continueDialog = MetaManager.MetaView.GetComponentsInChildren<HarvestSpiceMissedCandiesDialog>().FirstOrDefault(dialog => dialog.isOpen);
-                continueDialog?.cancelButton.onClick.Invoke();
-                if (continueDialog == null && map.numDigsLeft > 0 && !overlay.mapView.IsInputLocked)
-                {
-                    overlay.OnViewDigRequested(map.grids.SelectMany(column => column).Where(grid => grid.hp > 0).OrderBy(grid => !map.IsHasHiddenTreasureOnGrid(grid.pos.x, grid.pos.y)).First().pos);
-                }
-                EngineLoop.RunFrame(0.1f);
-            }
-            MetaManager.MetaView.GetComponentsInChildren<SpecialGuestWatchAdsOrAltCostDialog>().First(dialog => dialog.isOpen).rejectButton.onClick.Invoke();
+            DigToTheRewardDialog(map, overlay.mapView).rejectButton.onClick.Invoke();
             CafeProgressionTests.TapScreenUntil(() => cafe.scene.game.liveEventManager.GetTokenCount(cafe.scene.game.liveEventManager.liveEventSeasonData.eventTokenType) > 0);
             Assert.Equal(map.foundTreasures.Sum(t => t.value), cafe.scene.game.liveEventManager.GetTokenCount(cafe.scene.game.liveEventManager.liveEventSeasonData.eventTokenType));
             Assert.False(cafe.scene.ai.tutorialAI.IsHaveTutorialLockByType("BuffEarth.Game"));
@@ -749,6 +755,26 @@ namespace LogicProject.Tests
             Assert.InRange(movedOnAtTwo, 10, 30);
             MasterAudio.MusicPlaylists.Clear();
             EngineLoop.Reset();
+        }
+
+        /// <summary>
+        /// Taps a board's cells (treasures' first) until its reward dialog opens, declining the continue dialog, and returns
+        /// that dialog.
+        /// </summary>
+        static SpecialGuestWatchAdsOrAltCostDialog DigToTheRewardDialog(HarvestSpiceMap map, HarvestSpiceMapView mapView)
+        {
+            for (int i = 0; i < 300 && !MetaManager.MetaView.GetComponentsInChildren<SpecialGuestWatchAdsOrAltCostDialog>().Any(dialog => dialog.isOpen); i++)
+            {
+                HarvestSpiceMissedCandiesDialog continueDialog = MetaManager.MetaView.GetComponentsInChildren<HarvestSpiceMissedCandiesDialog>().FirstOrDefault(dialog => dialog.isOpen);
+                continueDialog?.cancelButton.onClick.Invoke();
+                if (continueDialog == null && map.numDigsLeft > 0 && !mapView.IsInputLocked)
+                {
+                    Vector2Int cell = map.grids.SelectMany(column => column).Where(grid => grid.hp > 0).OrderBy(grid => !map.IsHasHiddenTreasureOnGrid(grid.pos.x, grid.pos.y)).First().pos;
+                    mapView.GridViews[cell.y, cell.x].button.onClick.Invoke();
+                }
+                EngineLoop.RunFrame(0.1f);
+            }
+            return MetaManager.MetaView.GetComponentsInChildren<SpecialGuestWatchAdsOrAltCostDialog>().First(dialog => dialog.isOpen);
         }
 
         /// <summary>
