@@ -593,7 +593,7 @@ namespace LogicProject.Tests
             Assert.True(rewardDialog.acceptButton.gameObject.activeSelf);
             rewardDialog.acceptButton.onClick.Invoke();
             CafeProgressionTests.TapScreenUntil(() => cafe.scene.game.liveEventManager.GetTokenCount(SpecType.LIVE_EVENT_TOKEN_HARVEST) > tokens);
-            Assert.Equal(tokens + (long)(map.foundTreasures.Sum(t => t.value) * 1.5), cafe.scene.game.liveEventManager.GetTokenCount(SpecType.LIVE_EVENT_TOKEN_HARVEST));
+            Assert.Equal(tokens + new global::Miraren.Numeric.SkyNum(map.foundTreasures.Sum(t => t.value) * 1.5).RoundToLong(), cafe.scene.game.liveEventManager.GetTokenCount(SpecType.LIVE_EVENT_TOKEN_HARVEST));
             Assert.Null(guest.unitState);
             Assert.False(cafe.scene.ai.tutorialAI.IsHaveTutorialLockByType("BuffHarvest.Game"));
         }
