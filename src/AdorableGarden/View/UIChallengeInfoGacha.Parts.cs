@@ -15,11 +15,8 @@ namespace Miraren.AdorableGarden.View
             lootboxInfo = lootboxInfo != null ? lootboxInfo : GardenView.Part<StoreItemInfoLootbox>(transform, "LootboxInfo");
             itemCountText = itemCountText != null ? itemCountText : GardenView.Part<TextMeshProUGUI>(transform, "ItemCountText");
             availableText = availableText != null ? availableText : GardenView.Part<TextMeshProUGUI>(transform, "AvailableText");
-            if (openButton == null)
-            {
-                openButton = GardenView.Part<Button>(transform, "OpenButton");
-                openButton.onClick.AddListener(OnOpenButtonClick);
-            }
+            openButton = openButton != null ? openButton : GardenView.Part<Button>(transform, "OpenButton");
+            openButton.onClick.AddListener(OnOpenButtonClick);
             timerPanel = timerPanel != null ? timerPanel : GardenView.Part<Transform>(transform, "TimerPanel").gameObject;
             timerText = timerText != null ? timerText : GardenView.Part<TextMeshProUGUI>(timerPanel.transform, "TimerText");
         }
