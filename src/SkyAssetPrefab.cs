@@ -52,13 +52,11 @@ namespace Miraren
 
         /// <summary>
         /// A blank instance carrying the further components (or those listed by its asset name), then T (a unit
-        /// view and its ctrls).
+        /// view and its ctrls); a UI prefab that lists RectTransform is made with one (a store cell).
         /// </summary>
         public T Instantiate<T>() where T : Component
         {
-            GameObject instance = new GameObject(prefabAssetName);
-            foreach (System.Type type in componentsByAsset.TryGetValue(prefabAssetName, out System.Type[] named) ? named : components)
-                instance.AddComponent(type);
+            GameObject instance = new GameObject(prefabAssetName, componentsByAsset.TryGetValue(prefabAssetName, out System.Type[] named) ? named : components);
             return instance.GetComponent<T>() ?? instance.AddComponent<T>();
         }
     }

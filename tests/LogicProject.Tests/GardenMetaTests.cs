@@ -357,27 +357,58 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_33_SkipItPassFirstClaimLeavesNineAndTheNextIsDueADayLater()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
-                Assert.NotNull(context.Ai.GetAISubController<SkipItPassGardenAISubController>());
-                Assert.Throws<UnityException>(() => SkipItPassGardenAISubControllerExt.ClaimNext(context));
+                // The offer's gate is open on an iPhone, for an account made before forced ads (its server record's time).
+                Application.platform = RuntimePlatform.IPhonePlayer;
+                try
+                {
+                    GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                    MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerDataSubManager>().GetDbPlayer().createdAt = new System.DateTimeOffset(2024, 6, 1, 0, 0, 0, System.TimeSpan.Zero);
+                    Assert.Throws<UnityException>(() => SkipItPassGardenAISubControllerExt.ClaimNext(context));
 
-                // The store's offer popup shows first; once the player closes it, the pass's guide claims the day.
-                context.Game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
-                for (int i = 0; i < 300; i++)
+                    // Once the store unlocks, the popup-offer guide shows an offer; the player closes it and opens the store.
+                    context.Game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
+                    for (int i = 0; i < 300; i++)
+                        EngineLoop.RunFrame(1f / 30f);
+                    OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
+                    overlays.GetOpenedOverlay<StoreOfferPopupView>().RequestClose();
                     EngineLoop.RunFrame(1f / 30f);
-                Perk perk = context.Game.metaPerksManager.GetOrAddPerk(SkipItPassGardenAISubControllerExt.PERK_ID);
-                perk.lvl = 1;
-                long dayStart = global::Miraren.ServerTimeSubManager.startOfDayInLA.ToUnixTimeSeconds();
-                MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreOfferPopupView>().RequestClose();
-                for (int i = 0; i < 30; i++)
+                    context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<StoreHudButton>().button.onClick.Invoke();
                     EngineLoop.RunFrame(1f / 30f);
+                    StoreView store = overlays.GetOpenedOverlay<StoreView>();
+                    StoreItemCell cell = System.Array.Find(store.GetComponentsInChildren<StoreItemCell>(), c => c.Offer.id == SkyOfferSkipItPassGenerator.OFFER_ID);
+                    Assert.IsType<StoreItemInfoSkipItPass>(cell.itemInfo);
 
-                Assert.Equal(dayStart, perk.GetVar<long>(SkipItPassGardenAISubControllerExt.PERK_START_AT, 0));
-                Assert.Equal(9, SkipItPassGardenAISubControllerExt.GetClaimsLeft(context.Game));
-                Assert.Equal(dayStart + 86400, SkipItPassGardenAISubControllerExt.GetNextClaimAt(context.Game));
+                    // Bought with the store's approval, the pass's guide claims the day once the player closes the ceremony.
+                    string productId = cell.Offer.cost.GetIAPProductId();
+                    UnityEngine.Purchasing.StoreController.testApprovePurchase = id => id == productId;
+                    try
+                    {
+                        cell.purchaseButton.onClick.Invoke();
+                        EngineLoop.RunFrame(1f / 30f);
+                    }
+                    finally
+                    {
+                        UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
+                    }
+                    EngineLoop.RunFrame(1f / 30f);
+                    long dayStart = global::Miraren.ServerTimeSubManager.startOfDayInLA.ToUnixTimeSeconds();
+                    overlays.GetOpenedOverlay<UIChestOpeningView>().closeButton.onClick.Invoke();
+                    for (int i = 0; i < 30; i++)
+                        EngineLoop.RunFrame(1f / 30f);
+
+                    Perk perk = context.Game.metaPerksManager.GetPerk(SkipItPassGardenAISubControllerExt.PERK_ID);
+                    Assert.Equal(dayStart, perk.GetVar<long>(SkipItPassGardenAISubControllerExt.PERK_START_AT, 0));
+                    Assert.Equal(9, SkipItPassGardenAISubControllerExt.GetClaimsLeft(context.Game));
+                    Assert.Equal(dayStart + 86400, SkipItPassGardenAISubControllerExt.GetNextClaimAt(context.Game));
+                }
+                finally
+                {
+                    Application.platform = RuntimePlatform.Android;
+                }
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

@@ -25,9 +25,9 @@ namespace Miraren.AdorableGarden.Loot
         /// </summary>
         public static LootChest ChestBattlePass(bool isElite) => new LootChest(SpecType.BATTLEPASS_PACK, Numeric.IdleNum.one) { dropLvl = isElite ? 2 : 1 };
         /// <summary>
-        /// A permanent shared perk at the given level, its template in dropType.
+        /// A permanent shared perk at the given level (dropLvl), its template in dropType.
         /// </summary>
-        public static LootChest ChestPerkSharedPerma(string perkTemplateId, int lvl) => new LootChest(SpecType.Perk, lvl, perkTemplateId);
+        public static LootChest ChestPerkSharedPerma(string perkTemplateId, int lvl) => new LootChest(SpecType.Perk, lvl, perkTemplateId) { dropLvl = lvl };
         public static LootChest ChestGearBlueprintInstance(long gid, string gearTemplateId) => new LootChest(SpecType.BluePrint, Numeric.IdleNum.one, gearTemplateId) { dropLvl = gid };
 
         public string GetLootName() => LootChestExt.GetLootName(this);

@@ -117,6 +117,8 @@ namespace Miraren.AdorableGarden.Loot
         HeartInvestorTipBoost,
         HeartInvestorTipBiggerBoost,
         HeartWatchAdSleeperBoost,
+        // A shared perk by its template (dropType) at a level (dropLvl): the store's permanent perks.
+        Perk,
         Perk_Shared_End,
         PRE_ABSTRACT_PERKS,
         OUTFIT_AVATAR_MV_SPD,
@@ -197,7 +199,6 @@ namespace Miraren.AdorableGarden.Loot
         storyline_gear_d_drop,
         challenge_gear_d_drop,
         MergeItem,
-        Perk,
         Unit,
         PetTreat,
         Bunting,

@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.View
     /// The skip-it pass offer: the claims left and the time to the next one
     /// (StoreItemInfoSkipItPassExt).
     /// </summary>
-    public class StoreItemInfoSkipItPass : StoreItemInfo
+    public partial class StoreItemInfoSkipItPass : StoreItemInfo
     {
         public GameObject claimsLeftPanel;
         public TMP_Text claimsLeftText;

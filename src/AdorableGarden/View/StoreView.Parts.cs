@@ -87,13 +87,29 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: the purchase button (its click asks for the purchase) and
-        /// the cost button are made here.
+        /// the cost button are made here; its info is the one the prefab carries (the Skip-It Pass cell's).
         /// </summary>
         void Awake()
         {
+            itemInfo = itemInfo != null ? itemInfo : GetComponent<StoreItemInfo>();
             purchaseButton = purchaseButton != null ? purchaseButton : GardenView.Part<UnityEngine.UI.Button>(transform, "PurchaseButton").gameObject.AddComponent<UIButton>();
             purchaseButton.onClick.AddListener(OnPurchaseButtonClick);
             costButton = costButton != null ? costButton : GardenView.Part<UICostButton>(transform, "CostButton");
+        }
+    }
+
+    public partial class StoreItemInfoSkipItPass
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the claims-left panel with its text and the next claim's
+        /// timer panel with its text are made here.
+        /// </summary>
+        void Awake()
+        {
+            claimsLeftPanel = claimsLeftPanel != null ? claimsLeftPanel : GardenView.Part<Transform>(transform, "ClaimsLeftPanel").gameObject;
+            claimsLeftText = claimsLeftText != null ? claimsLeftText : GardenView.Part<TMPro.TextMeshProUGUI>(claimsLeftPanel.transform, "ClaimsLeftText");
+            nextTimerPanel = nextTimerPanel != null ? nextTimerPanel : GardenView.Part<Transform>(transform, "NextTimerPanel").gameObject;
+            nextTimer = nextTimer != null ? nextTimer : GardenView.Part<TMPro.TextMeshProUGUI>(nextTimerPanel.transform, "NextTimer");
         }
     }
 }
