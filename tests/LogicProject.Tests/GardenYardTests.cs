@@ -228,7 +228,6 @@ namespace LogicProject.Tests
                 HouseChallengeEventDef challengeEvent = HouseChallengeEventDef.GetCurActive();
                 // The player's entry in the event, as the game's server answers it.
                 ChallengeHouseManager[] entries = { new ChallengeHouseManager { challengeId = challengeEvent.id, isReady = true } };
-                house.Game.auxChallengeHouseManagers = entries;
                 MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerAuxSubManager>().GetDbPlayerAux().playerAuxData.challengeHouseManagers = entries;
                 OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
 
@@ -576,7 +575,6 @@ namespace LogicProject.Tests
                 HouseChallengeDef challenge = challengeEvent.GetHouseChallengeDefReadyForEntry();
                 ChallengeHouseManager[] entries = { new ChallengeHouseManager { challengeId = challengeEvent.id, isReady = true } };
                 entries[0].houses[challenge.GetChallengeHouseId()] = new ChallengeHouse { status = ChallengeHouseStatus.Completed, normalizedRating = 3.456f };
-                house.Game.auxChallengeHouseManagers = entries;
                 MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerAuxSubManager>().GetDbPlayerAux().playerAuxData.challengeHouseManagers = entries;
                 house.View.ViewEventGameViewStateChangeRequested(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.House));
                 EngineLoop.RunFrame(0.5f);

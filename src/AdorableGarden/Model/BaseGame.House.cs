@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Miraren.Account;
 using Miraren.AdorableGarden.AI;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Loot;
@@ -15,9 +16,14 @@ namespace Miraren.AdorableGarden.Model
         public DailyDecorShopManager dailyDecorShopManager = new DailyDecorShopManager();
 
         /// <summary>
-        /// The player's challenge events as the server sent them, oldest first.
+        /// The player's challenge events as the server sent them, oldest first: kept in the player's aux record,
+        /// where the challenge poll reads them.
         /// </summary>
-        public ChallengeHouseManager[] auxChallengeHouseManagers;
+        public ChallengeHouseManager[] auxChallengeHouseManagers
+        {
+            get { return MetaManager.instance.GetSubManager<PlayerAuxSubManager>().GetDbPlayerAux()?.playerAuxData?.challengeHouseManagers; }
+            set { MetaManager.instance.GetSubManager<PlayerAuxSubManager>().GetDbPlayerAux().playerAuxData.challengeHouseManagers = value; }
+        }
 
         /// <summary>
         /// The newest challenge event's state.
