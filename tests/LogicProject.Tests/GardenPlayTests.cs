@@ -558,29 +558,33 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_14_EachPrestigeMovesToTheNextShippedChapterAndCountsTheSubChaptersBehind()
+        public void AG_14_FivePrestigesRenovateChapter0sFourSubChaptersMoveOnAndLeaveThePrestigeHudWorking()
         {
             string output = StartTests.Run(() =>
             {
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
-                // Chapter 0 and each shipped chapter after it hold one sub-chapter, so each prestige moves on.
-                for (int chapter = 0; chapter < 2; chapter++)
+                GardenPrestigeView Open()
+                {
+                    context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<GardenPrestigeHudButton>().button.onClick.Invoke();
+                    return overlays.GetOpenedOverlay<GardenPrestigeView>();
+                }
+                // Each shipped chapter holds four sub-chapters (five cells): four renovations, then a move to chapter 1.
+                for (int prestige = 0; prestige < 5; prestige++)
                 {
                     EngineLoop.RunFrame(0.25f);
                     game.questManager.questsCompleted = game.cachedQuests.Length;
                     AdjustSdk.Adjust.TrackedEvents.Clear();
 
-                    context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<GardenPrestigeHudButton>().button.onClick.Invoke();
-                    GardenPrestigeView view = overlays.GetOpenedOverlay<GardenPrestigeView>();
-                    Assert.Equal(2, view.scroller.GetCellCount(view.scroller.enhancedGrid));
-                    GardenPrestigeCell cell = (GardenPrestigeCell)view.scroller.GetActiveCellByDataIndex(1);
+                    GardenPrestigeView view = Open();
+                    Assert.Equal(5, view.scroller.GetCellCount(view.scroller.enhancedGrid));
+                    GardenPrestigeCell cell = (GardenPrestigeCell)view.scroller.GetActiveCellByDataIndex(4 - prestige % 4);
                     cell.prestigePanel.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
 
                     AdjustSdk.AdjustEvent snapshot = Assert.Single(AdjustSdk.Adjust.TrackedEvents, e => e.CallbackParameters.GetValueOrDefault("event_name") == "PrestigeSnapshot");
-                    Assert.Equal((chapter.ToString(), chapter.ToString(), "0"), (snapshot.CallbackParameters["prestigeCount"], snapshot.CallbackParameters["oldChapter"], snapshot.CallbackParameters["oldSubChapter"]));
-                    Assert.Equal((chapter + 1, 0), (game.playerStatsManager.GetPlayerStat<int>(PlayerStat.ChapterNum), game.playerStatsManager.GetPlayerStat<int>(PlayerStat.SubchapterNum)));
+                    Assert.Equal((prestige.ToString(), (prestige / 4).ToString(), (prestige % 4).ToString()), (snapshot.CallbackParameters["prestigeCount"], snapshot.CallbackParameters["oldChapter"], snapshot.CallbackParameters["oldSubChapter"]));
+                    Assert.Equal(((prestige + 1) / 4, (prestige + 1) % 4), (game.playerStatsManager.GetPlayerStat<int>(PlayerStat.ChapterNum), game.playerStatsManager.GetPlayerStat<int>(PlayerStat.SubchapterNum)));
                     LootChest[] rewards = game.GetPrestigeRewardCache();
                     IdleNum owned = game.GetResourceCount(rewards[0].specType);
                     for (int frame = 0; frame < 30 && overlays.GetOpenedOverlay<GardenPrestigeCeremonyView>() == null; frame++)
@@ -593,6 +597,8 @@ namespace LogicProject.Tests
                     Assert.Null(game.GetPrestigeRewardCache());
                     Assert.Equal((double)owned + (double)rewards[0].dropCount, (double)game.GetResourceCount(rewards[0].specType));
                 }
+                GardenPrestigeView after = Open();
+                Assert.Equal(5, after.scroller.GetCellCount(after.scroller.enhancedGrid));
             });
             Assert.DoesNotContain("Exception", output);
         }

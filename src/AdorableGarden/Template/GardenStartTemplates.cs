@@ -1,7 +1,7 @@
 namespace Miraren.AdorableGarden.Template
 {
     /// <summary>
-    /// The garden the start plays, in chapter 0 and in the chapters a prestige moves on to: a lounge with two crop floors above it, each floor with its coin
+    /// The garden the start plays, in every sub-chapter of the five chapters a prestige moves through: a lounge with two crop floors above it, each floor with its coin
     /// box (the carrot floor with one harvest-speed perk), the common, rare and epic gardeners a floor is offered, the legendary
     /// gardener an elite battle pass brings (its view waits for the invite tap), Mama Bear and three little bears, the investor, the pet tower's trainer, the two
     /// boost guests, the pride festival's guest (its cookie cracker), the decor-shop keeper, the dropped gold coin, the avatars (their sprite carrying its AvatarSprite), a pet, the small and big outfit loot boxes
@@ -13,29 +13,24 @@ namespace Miraren.AdorableGarden.Template
         public const string GARDEN_TEMPLATE_ID = "GardenCoffeeShop01Template";
 
         /// <summary>
-        /// The chapters a player moves through: each after chapter 0 plays the same garden in one sub-chapter.
+        /// The chapters a player moves through, as the store's garden offers name them (SkyOfferGardenM0S0A to M4S3B), and
+        /// their gardens' names: chapter i's sub-chapter j plays the garden Garden + CHAPTER_GARDENS[i] + 0(j + 1) + Template.
         /// </summary>
-        public const int CHAPTER_COUNT = 4;
+        static readonly string[] CHAPTER_NAMES = { "Coffee Shop", "Farm", "City", "Hawaii", "Winter Lodge" };
+        static readonly string[] CHAPTER_GARDENS = { "CoffeeShop", "Farm", "City", "Hawaii", "WinterLodge" };
+        public const int SUB_CHAPTER_COUNT = 4;
 
         public static void Register()
         {
-            GardenTemplate.Register(new GardenTemplate
+            for (int chapterIndex = 0; chapterIndex < CHAPTER_NAMES.Length; chapterIndex++)
             {
-                templateId = GARDEN_TEMPLATE_ID,
-                roomPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/rooms/prefabs", "Garden001Room"),
-                planterPrefabs = new[] { new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/shared/prefabs", "Planter01"), new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/shared/prefabs", "Planter02") },
-                loungeFloorDef = new LoungeFloorDef { floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "LoungeFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "MamaBearItemBox", specType = Loot.SpecType.Coin, startCapacity = 30 }, littleBearId = "LittleBear001GuestUnitTemplate", maxLittleBears = 3 },
-                cropFloorDefs = new[]
+                string[] gardenIds = new string[SUB_CHAPTER_COUNT];
+                for (int subChapter = 0; subChapter < SUB_CHAPTER_COUNT; subChapter++)
                 {
-                    new CropFloorDef { defId = "Carrot001CropTemplate", floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "CropFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "Carrot001CropTemplateItemBox", specType = Loot.SpecType.Coin, startCapacity = 10 },
-                        perkDefsHarvestSpd = new[] { new PerkDef { perk = new Loot.LootChest(Loot.SpecType.GardenPerk_Crop_HarvestSpd, 0.25), cost = Loot.LootChest.ChestGold(1000), term = "Carrot001_HarvestSpd_Perk1" } } },
-                    new CropFloorDef { defId = "Tomato001CropTemplate", floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "CropFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "Tomato001CropTemplateItemBox", specType = Loot.SpecType.Coin, startCapacity = 10 } },
-                },
-            });
-            ChapterTemplate.Register(new ChapterTemplate { templateId = "Chapter00Template", chapterIndex = 0, name = "Coffee Shop", subChapterGardenTemplateIds = new[] { GARDEN_TEMPLATE_ID } });
-            for (int chapterIndex = 1; chapterIndex < CHAPTER_COUNT; chapterIndex++)
-            {
-                ChapterTemplate.Register(new ChapterTemplate { templateId = "Chapter0" + chapterIndex + "Template", chapterIndex = chapterIndex, subChapterGardenTemplateIds = new[] { GARDEN_TEMPLATE_ID } });
+                    gardenIds[subChapter] = "Garden" + CHAPTER_GARDENS[chapterIndex] + "0" + (subChapter + 1) + "Template";
+                    GardenTemplate.Register(Garden(gardenIds[subChapter]));
+                }
+                ChapterTemplate.Register(new ChapterTemplate { templateId = "Chapter0" + chapterIndex + "Template", chapterIndex = chapterIndex, name = CHAPTER_NAMES[chapterIndex], subChapterGardenTemplateIds = gardenIds });
             }
             CropTemplate.Register(new CropTemplate { templateId = "Carrot001CropTemplate", name = "Carrot", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/prefabs", "Crop_Carrot001") });
             CropTemplate.Register(new CropTemplate { templateId = "Tomato001CropTemplate", name = "Tomato", spritePrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/prefabs", "Crop_Tomato001") });
@@ -107,6 +102,26 @@ namespace Miraren.AdorableGarden.Template
                 season._rewardTiers[i] = new BattlePassRewardTier((i + 1) * 100, Loot.LootChest.ChestHoney(10 * (i + 1)), Loot.LootChest.ChestGems(5 + i / 5 * 5));
             }
             return season;
+        }
+
+        /// <summary>
+        /// The garden every sub-chapter plays, under its own id: a lounge with two crop floors above it.
+        /// </summary>
+        static GardenTemplate Garden(string templateId)
+        {
+            return new GardenTemplate
+            {
+                templateId = templateId,
+                roomPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/rooms/prefabs", "Garden001Room"),
+                planterPrefabs = new[] { new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/shared/prefabs", "Planter01"), new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/shared/prefabs", "Planter02") },
+                loungeFloorDef = new LoungeFloorDef { floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "LoungeFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "MamaBearItemBox", specType = Loot.SpecType.Coin, startCapacity = 30 }, littleBearId = "LittleBear001GuestUnitTemplate", maxLittleBears = 3 },
+                cropFloorDefs = new[]
+                {
+                    new CropFloorDef { defId = "Carrot001CropTemplate", floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "CropFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "Carrot001CropTemplateItemBox", specType = Loot.SpecType.Coin, startCapacity = 10 },
+                        perkDefsHarvestSpd = new[] { new PerkDef { perk = new Loot.LootChest(Loot.SpecType.GardenPerk_Crop_HarvestSpd, 0.25), cost = Loot.LootChest.ChestGold(1000), term = "Carrot001_HarvestSpd_Perk1" } } },
+                    new CropFloorDef { defId = "Tomato001CropTemplate", floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "CropFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "Tomato001CropTemplateItemBox", specType = Loot.SpecType.Coin, startCapacity = 10 } },
+                },
+            };
         }
 
         /// <summary>
