@@ -30,7 +30,6 @@ namespace Miraren.UI.MetaUI
 
         public void Open()
         {
-            JoinCloseButton();
             MetaManager.MetaView.GetSubView<OverlaySubView>().Open(this);
         }
 
@@ -65,15 +64,15 @@ namespace Miraren.UI.MetaUI
         public Button CloseButton { get; private set; }
 
         /// <summary>
-        /// The overlay's own closeButton part, which the overlay joins itself, else the prefab's CloseButton part (a blank
-        /// prefab's is made here), calling OnCloseButtonClick.
+        /// The overlay's own closeButton or CloseButton part, which the overlay's parts join themselves, else one made here
+        /// calling OnCloseButtonClick (a blank prefab's); the OverlaySubView joins it as it opens the overlay.
         /// </summary>
-        void JoinCloseButton()
+        internal void JoinCloseButton()
         {
-            CloseButton ??= transform.Find("closeButton")?.GetComponent<Button>();
+            CloseButton ??= (transform.Find("closeButton") ?? transform.Find("CloseButton"))?.GetComponent<Button>();
             if (CloseButton == null)
             {
-                CloseButton = transform.Find("CloseButton")?.GetComponent<Button>() ?? new GameObject("CloseButton", typeof(RectTransform)).AddComponent<Button>();
+                CloseButton = new GameObject("CloseButton", typeof(RectTransform)).AddComponent<Button>();
                 CloseButton.transform.SetParent(transform, false);
                 CloseButton.onClick.AddListener(OnCloseButtonClick);
             }

@@ -34,7 +34,7 @@ namespace Miraren.View
         }
 
         /// <summary>
-        /// Shows the overlay in front of the others (moving it there if it is already open).
+        /// Shows the overlay in front of the others (moving it there if it is already open), its close button joined.
         /// </summary>
         public void Open(UIOverlay overlay)
         {
@@ -42,6 +42,7 @@ namespace Miraren.View
             openedOverlays.Add(overlay);
             overlay.IsOpen = true;
             overlay.gameObject.SetActive(true);
+            overlay.JoinCloseButton();
             overlay.OnOpen();
             GetComponent<OverlayTapToClose>()?.OnOverlayOpened(overlay);
         }

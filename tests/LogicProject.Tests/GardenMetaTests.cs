@@ -247,7 +247,8 @@ namespace LogicProject.Tests
                 const string ribbon = "HdBabyRibbonOutfitTemplate";
                 game.outfitManager.outfits[ribbon] = new Outfit { templateId = ribbon, lvl = 0 };
                 OutfitInfoView info = OpenOutfitInfo(context, ribbon);
-                OutfitDressingRoomView dressingRoom = MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<OutfitCustomizeView>().dressingRoom;
+                OutfitCustomizeView customize = MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<OutfitCustomizeView>();
+                OutfitDressingRoomView dressingRoom = customize.dressingRoom;
 
                 info.equipPartnerButton.onClick.Invoke();
                 Assert.Equal((null, ribbon), (game.avatarManager.you.GetOutfitBySlot(GearSlot.Hat), game.avatarManager.partner.GetOutfitBySlot(GearSlot.Hat)));
@@ -255,6 +256,10 @@ namespace LogicProject.Tests
                 info.removeOutfitButton.onClick.Invoke();
                 Assert.Null(game.avatarManager.partner.GetOutfitBySlot(GearSlot.Hat));
                 Assert.False(dressingRoom.avatarOutfitViews[1].equippedPanel.activeSelf);
+                // The info's close button, then the screen's, leave the gear screen.
+                info.CloseButton.onClick.Invoke();
+                customize.CloseButton.onClick.Invoke();
+                Assert.False(info.IsOpen || customize.IsOpen);
             });
             Assert.DoesNotContain("Exception", output);
         }
@@ -718,10 +723,14 @@ namespace LogicProject.Tests
                 Assert.EndsWith("need 5", shortfall.Message);
                 Assert.Equal(4.0, (double)game.GetResourceCount(SpecType.Key_SmallGearLootbox));
 
-                // The loot-box HUD tap lists the keys held; "open one" spends a key and plays the box's ceremony.
+                // The loot-box HUD tap lists the keys held; its close button shuts it, and tapped again "open one" spends a key and plays the box's ceremony.
                 game.GrantLoot(LootChest.ChestLootboxKeyOutfitSmall(new IdleNum(2)));
-                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<LootBoxHudButton>().button.onClick.Invoke();
+                UIButton hudButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<LootBoxHudButton>().button;
+                hudButton.onClick.Invoke();
                 OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
+                overlays.GetOpenedOverlay<LootBoxSelectView>().CloseButton.onClick.Invoke();
+                Assert.Null(overlays.GetOpenedOverlay<LootBoxSelectView>());
+                hudButton.onClick.Invoke();
                 overlays.GetOpenedOverlay<LootBoxSelectView>().singleOpenButton.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
                 Assert.NotNull(overlays.GetOpenedOverlay<UIChestOpeningView>());

@@ -202,17 +202,23 @@ namespace LogicProject.Tests
                 Assert.False(claimView.IsOpen);
                 Assert.Equal((double)(coins + expected * new IdleNum(3)), (double)game.GetResourceCount(SpecType.Coin));
 
-                // Away as long again, x2 plays an ad, pays x2 and closes.
-                game.persistVarsManager.SetVar("GARDEN_AFK_SINEC_UNIX", ServerTimeSubManager.serverTimeNow.ToUnixTimeSeconds() - maxSec - 2800);
-                context.Ai.OnApplicationResume();
-                EngineLoop.RunFrame(1f / 30f);
-                claimView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<AfkRewardsClaimView>();
-                coins = game.GetResourceCount(SpecType.Coin);
-                claimView.claimButton.onClick();
-                for (int frame = 0; frame < 30 && claimView.IsOpen; frame++)
+                // Away as long again, x2 plays an ad, pays x2 and closes; once more, the close button pays x1, once.
+                foreach (int mul in new[] { 2, 1 })
+                {
+                    game.persistVarsManager.SetVar("GARDEN_AFK_SINEC_UNIX", ServerTimeSubManager.serverTimeNow.ToUnixTimeSeconds() - maxSec - 2800);
+                    context.Ai.OnApplicationResume();
                     EngineLoop.RunFrame(1f / 30f);
-                Assert.False(claimView.IsOpen);
-                Assert.Equal((double)(coins + expected * new IdleNum(2)), (double)game.GetResourceCount(SpecType.Coin));
+                    claimView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<AfkRewardsClaimView>();
+                    coins = game.GetResourceCount(SpecType.Coin);
+                    if (mul == 2)
+                        claimView.claimButton.onClick();
+                    else
+                        claimView.CloseButton.onClick.Invoke();
+                    for (int frame = 0; frame < 30; frame++)
+                        EngineLoop.RunFrame(1f / 30f);
+                    Assert.False(claimView.IsOpen);
+                    Assert.Equal((double)(coins + expected * new IdleNum(mul)), (double)game.GetResourceCount(SpecType.Coin));
+                }
 
                 afk.cachedAfkSec = -1;
                 game.persistVarsManager.SetVar("GARDEN_AFK_SINEC_UNIX", ServerTimeSubManager.serverTimeNow.ToUnixTimeSeconds() - 298);

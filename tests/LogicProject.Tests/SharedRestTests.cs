@@ -213,15 +213,21 @@ namespace LogicProject.Tests
             Assert.Equal(new[] { 200.0, 50.0 }, LootboxUtil.GetMaxKeysToOpen(context.Game).Select(key => (double)key.dropCount));
 
             // The loot-box HUD tap lists the keys held; "open all" opens those 250, closes the list and lists what they gave.
-            context.View.GetSubView<global::Miraren.AdorableGarden.View.HeadsUpDisplaySubView>().GetButton<global::Miraren.AdorableGarden.View.LootBoxHudButton>().button.onClick.Invoke();
+            // Its close button shuts that list; a second "open all" opens the 30 left and lists them alone.
             global::Miraren.View.OverlaySubView overlays = MetaManager.MetaView.GetSubView<global::Miraren.View.OverlaySubView>();
-            global::Miraren.AdorableGarden.View.LootBoxSelectView select = overlays.GetOpenedOverlay<global::Miraren.AdorableGarden.View.LootBoxSelectView>();
-            select.multiOpenButton.onClick.Invoke();
-            Frame();
-            Assert.False(select.IsOpen);
-            global::Miraren.AdorableGarden.View.LootBoxResultsView resultsView = overlays.GetOpenedOverlay<global::Miraren.AdorableGarden.View.LootBoxResultsView>();
-            Assert.NotEmpty(resultsView.lootScroller.GetActiveCells());
-            Assert.Equal(30.0, keys.Sum(key => (double)context.Game.GetResourceCount(key)));
+            global::Miraren.AdorableGarden.View.LootBoxResultsView resultsView = null;
+            foreach (double left in new[] { 30.0, 0 })
+            {
+                resultsView?.CloseButton.onClick.Invoke();
+                context.View.GetSubView<global::Miraren.AdorableGarden.View.HeadsUpDisplaySubView>().GetButton<global::Miraren.AdorableGarden.View.LootBoxHudButton>().button.onClick.Invoke();
+                global::Miraren.AdorableGarden.View.LootBoxSelectView select = overlays.GetOpenedOverlay<global::Miraren.AdorableGarden.View.LootBoxSelectView>();
+                select.multiOpenButton.onClick.Invoke();
+                Frame();
+                Assert.False(select.IsOpen);
+                resultsView = Assert.Single(overlays.GetAllOpenedOverlays().OfType<global::Miraren.AdorableGarden.View.LootBoxResultsView>());
+                Assert.NotEmpty(resultsView.lootScroller.GetActiveCells());
+                Assert.Equal(left, keys.Sum(key => (double)context.Game.GetResourceCount(key)));
+            }
         }
 
         [Fact]

@@ -7,8 +7,8 @@ namespace Miraren.AdorableGarden.View
         UIButton closeButtonPart;
 
         /// <summary>
-        /// The button that closes the dialog unchanged; made when the prefab holds none (the
-        /// first name's guide hides it).
+        /// The button that closes the dialog unchanged: the overlay's close button, joined as it
+        /// opens (the first name's guide hides it).
         /// </summary>
         public UIButton closeButton
         {
@@ -16,7 +16,7 @@ namespace Miraren.AdorableGarden.View
             {
                 if (closeButtonPart == null)
                 {
-                    closeButtonPart = Part<UIButton>("CloseButton");
+                    closeButtonPart = CloseButton.GetComponent<UIButton>() ?? CloseButton.gameObject.AddComponent<UIButton>();
                 }
                 return closeButtonPart;
             }
