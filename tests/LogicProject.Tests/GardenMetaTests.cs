@@ -501,16 +501,19 @@ namespace LogicProject.Tests
                         }
                     }
                     Assert.Equal(120 + 30, points);
-                    context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<BattlePassHudButton>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                    EngineLoop.RunFrame(0.25f);
-                    BattlePassView view = (BattlePassView)MetaManager.instance.view.GetSubView<OverlaySubView>().GetFrontOverlay();
+                    OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                    BattlePassView OpenPass()
+                    {
+                        context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<BattlePassHudButton>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                        EngineLoop.RunFrame(0.25f);
+                        return (BattlePassView)overlays.GetFrontOverlay();
+                    }
+                    BattlePassView view = OpenPass();
                     Assert.Equal(manager.tasks.GetRange(0, 3), view.questView.Tasks);
                     context.Game.BattlePassProgressTask(manager.tasks[0].taskType, 1);
                     Assert.Equal(1, view.questView.anchorQuestCellViews[0].GetChild<BattlePassTaskCellView>().progressBar.GetValue());
 
-                    // The premium purchase opens its dialog, whose purchase waits on the store (unpaid: it stays open);
-                    // unlocking a tier with no gems is refused.
-                    OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                    // The premium purchase opens its dialog, whose purchase waits on the store (unpaid: it stays open).
                     view.battlePassWidget.battlePassPurchaseButton.onClick.Invoke();
                     BattlePassPurchaseDialog purchase = overlays.GetOpenedOverlay<BattlePassPurchaseDialog>();
                     purchase.purchaseButton.onClick();
@@ -538,9 +541,39 @@ namespace LogicProject.Tests
                     Assert.Equal(gems + 30, (double)context.Game.GetResourceCount(SpecType.Gem));
                     Assert.Equal(global::Miraren.Util.UnitUtil.UNIT_ID_BATTLEPASS_CELESTE, BattlePassGardenAISubControllerExt.GetAvailableLegendaryGardeners(context.Game));
                     Assert.Empty(context.Game.storeManager.confirmedProductIds);
+
+                    // The shown tasks done, each claims by its button once the pass reopens (closed by its close button) and pays
+                    // its points; 20 gems unlock tier 1, whose free reward claims by its button.
+                    List<BPTask> shown = view.questView.Tasks;
+                    foreach (BPTask task in shown)
+                        context.Game.BattlePassProgressTask(task.taskType, task.target);
+                    view.CloseButton.onClick.Invoke();
+                    view = OpenPass();
+                    foreach (var anchor in view.questView.anchorQuestCellViews)
+                    {
+                        GameObject claim = anchor.GetChild<BattlePassTaskCellView>().notClaimedPanel;
+                        Assert.True(claim.activeInHierarchy);
+                        claim.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                        Assert.False(claim.activeInHierarchy);
+                        for (int frame = 0; frame < 8; frame++)
+                            EngineLoop.RunFrame(0.25f);
+                    }
+                    Assert.All(shown, task => Assert.True(task.isRewardClaimed));
+                    Assert.Equal(shown.Sum(task => task.rewards.Where(reward => reward.specType == SpecType.BattlePassPt).Sum(reward => (double)reward.dropCount)), manager.points);
+                    BattlePassItemCellView Tier(int index) => System.Array.Find(view.GetComponentsInChildren<BattlePassItemCellView>(), cell => cell.gameObject.activeInHierarchy && cell.RewardTierIndex == index);
+                    Tier(0).uiUnlockCost.onClick();
+                    overlays.GetOpenedOverlay<CostConfirmDialog>().costButton.onClick();
+                    EngineLoop.RunFrame(0.25f);
+                    double honey = (double)context.Game.GetResourceCount(SpecType.Honey);
+                    Assert.True(Tier(0).freeCompletePanel.activeInHierarchy);
+                    Tier(0).freeCompletePanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    EngineLoop.RunFrame(0.25f);
+                    Assert.Equal((0, honey + 10), (manager.freeClaimed, (double)context.Game.GetResourceCount(SpecType.Honey)));
+
+                    // With no gems, unlocking the next tier is refused.
                     int pointsBefore = manager.points;
                     context.Game.ModifyResourceCount(SpecType.Gem, IdleNum.zero - context.Game.GetResourceCount(SpecType.Gem), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
-                    view.GetComponentsInChildren<BattlePassItemCellView>()[1].uiUnlockCost.onClick();
+                    Tier(1).uiUnlockCost.onClick();
                     overlays.GetOpenedOverlay<CostConfirmDialog>().costButton.onClick();
                     Assert.Equal(pointsBefore, manager.points);
 

@@ -1,5 +1,6 @@
 using Miraren.UI;
 using UnityEngine;
+using UnityEngine.UI;
 using BlankPrefabParts = Miraren.TravellersCafe.View.BlankPrefabParts;
 
 namespace Miraren.AdorableGarden.View
@@ -7,7 +8,8 @@ namespace Miraren.AdorableGarden.View
     public partial class BattlePassView
     {
         /// <summary>
-        /// A blank prefab has no parts: the task widget (its three task anchors, on a canvas), the tier
+        /// A blank prefab has no parts: the task widget (its three task anchors, on a canvas drawn by a UI camera,
+        /// where a claimed task's rewards fly up from), the tier
         /// widget (its purchase button running its click) and its scroller, whose grid copies a blank tier cell.
         /// </summary>
         void Awake()
@@ -15,7 +17,7 @@ namespace Miraren.AdorableGarden.View
             BattlePassTaskWidget tasks = BlankPrefabParts.Add(this).questView;
             tasks.anchorQuestCellViews ??= new[] { GardenView.Part<UIAnchor>(tasks.transform, "AnchorQuestCellView0"), GardenView.Part<UIAnchor>(tasks.transform, "AnchorQuestCellView1"), GardenView.Part<UIAnchor>(tasks.transform, "AnchorQuestCellView2") };
             if (GetComponent<Canvas>() == null)
-                gameObject.AddComponent<Canvas>();
+                gameObject.AddComponent<Canvas>().worldCamera = GardenView.Part<Camera>(transform, "UICamera");
             BlankPrefabParts.Add(tasks);
             BattlePassScroller scroller = BlankPrefabParts.Add(battlePassWidget).scroller;
             battlePassWidget.battlePassPurchaseButton.onClick.AddListener(battlePassWidget.OnBattlePassPurchaseButtonClick);
@@ -27,11 +29,13 @@ namespace Miraren.AdorableGarden.View
     public partial class BattlePassTaskCellView
     {
         /// <summary>
-        /// A blank prefab has no parts: each is a blank child (the reward pool among them).
+        /// A blank prefab has no parts: each is a blank child (the reward pool among them), the not-claimed panel
+        /// the claim button (running its click), shown as the completed panel while the task waits for its claim.
         /// </summary>
         void Awake()
         {
-            BlankPrefabParts.Add(this);
+            BlankPrefabParts.Add(this).notClaimedPanel.AddComponent<Button>().onClick.AddListener(OnClaimButtonClick);
+            completedPanels = new[] { notClaimedPanel };
         }
     }
 
@@ -39,13 +43,15 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: each is a blank child, the premium claim button (running its
-        /// click) with its sprite renderer, the unlock cost running the unlock.
+        /// click) with its sprite renderer, the free complete panel (shown while the free tier can be
+        /// claimed) the free claim button, the unlock cost running the unlock.
         /// </summary>
         void Awake()
         {
             if (BlankPrefabParts.Add(this).premClaimButton.GetComponent<SkyAssetSpriteRenderer>() == null)
                 premClaimButton.gameObject.AddComponent<SkyAssetSpriteRenderer>();
             premClaimButton.onClick.AddListener(OnPremiumClaimButtonClick);
+            freeCompletePanel.AddComponent<Button>().onClick.AddListener(OnFreeClaimButtonClick);
             uiUnlockCost.onClick = OnUnlockTierButtonClick;
         }
     }
