@@ -416,7 +416,7 @@ namespace LogicProject.Tests
                     for (int frame = 0; frame < 300 && overlays.GetOpenedOverlay<DecorSeriesView>() == null; frame++)
                     {
                         EngineLoop.RunFrame(1f / 30f);
-                        overlays.GetOpenedOverlay<StoreOfferPopupView>()?.RequestClose();
+                        overlays.GetOpenedOverlay<StoreOfferPopupView>()?.CloseButton.onClick.Invoke();
                     }
                     DecorSeriesView view = overlays.GetOpenedOverlay<DecorSeriesView>();
                     Assert.Equal(DecorSeriesBalance.StepCount, view.slots.Length);
@@ -444,6 +444,14 @@ namespace LogicProject.Tests
                     Assert.Equal(1, data.boughtStepIndex);
                     string decor = DecorSeriesOfferGardenAISubControllerExt.GetStepRewards(game, 1)[0].dropType;
                     Assert.Equal(1, game.houseManager.GetHouseDecorOwnedCount(decor));
+
+                    // Closed by its close button, the series reopens from its HUD button.
+                    view.CloseButton.onClick.Invoke();
+                    EngineLoop.RunFrame(0.25f);
+                    DecorSeriesHudButton hudButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<DecorSeriesHudButtonAnchor>().hudButton;
+                    Assert.True(hudButton.gameObject.activeInHierarchy);
+                    hudButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    Assert.NotNull(overlays.GetOpenedOverlay<DecorSeriesView>());
                 }
                 finally
                 {

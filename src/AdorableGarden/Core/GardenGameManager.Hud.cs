@@ -11,7 +11,8 @@ namespace Miraren.AdorableGarden.Core
         /// <summary>
         /// The garden HUD's other buttons as its prefab would hold them (where the guides find them):
         /// quest, auto upgrade, watch-ad boost, heart level, perks, gear, neighbours, loot boxes, prestige, race,
-        /// battle pass, the decor-shop guest's shortcut (shown while the guest waits) and the live event's button
+        /// battle pass, the decor-shop guest's shortcut (shown while the guest waits), the decor series' (shown while
+        /// a step of the series is on sale) and the live event's button
         /// (rebuilt with each tick), each with its parts, its tap and its model events; the to-house button set up
         /// over the garden; the camera control the auto upgrade scrolls back. The HUD refreshes the
         /// buttons with a timer (pet, festival, ...) four times a second.
@@ -86,12 +87,20 @@ namespace Miraren.AdorableGarden.Core
             decorShopGuest.Initialize(game, view);
             game.ModelEventUnitEntered += decorShopGuest.OnModelEventUnitEntered;
             game.ModelEventUnitExited += decorShopGuest.OnModelEventUnitExited;
+            DecorSeriesHudButtonAnchor decorSeries = HudButton<DecorSeriesHudButtonAnchor>(hud);
+            BlankPrefabParts.Add(decorSeries.hudButton).gameObject.AddComponent<Button>().onClick.AddListener(decorSeries.hudButton.OnButtonClick);
+            decorSeries.hudButton.OnInitialize(game, view);
+            decorSeries.OnInitialize(game, view);
+            game.ModelEventDecorSeriesChanged += decorSeries.OnModelEventDecorSeriesChanged;
+            game.ModelEventDecorSeriesChanged += decorSeries.hudButton.OnModelEventDecorSeriesChanged;
+            game.ModelEventDecorSeriesPurchased += decorSeries.OnModelEventDecorSeriesPurchased;
+            game.ModelEventDecorSeriesPurchased += decorSeries.hudButton.OnModelEventDecorSeriesPurchased;
             LteHudButtons lteButtons = HudButton<LteHudButtons>(hud);
             lteButtons.OnInitialize(game, view);
             ToHouseHudButton toHouse = BlankPrefabParts.Add(hud.GetButton<ToHouseHudButton>());
             toHouse.button.onClick.AddListener(toHouse.OnButtonClick);
             toHouse.Initialize(game, view);
-            hud.fourFPSUpdates.AddRange(new System.Action[] { adBoost.OnUpdateFourFPS, neighbor.OnUpdateFourFPS, race.OnUpdateFourFPS, battlePass.OnUpdateFourFPS, hud.GetButton<PetHudButton>().OnUpdateFourFPS, hud.GetButton<FestivalHudButtons>().OnUpdateFourFPS, decorShopGuest.CheckAndUpdateButtonDisplay, () => lteButtons.OnInitialize(game, view) });
+            hud.fourFPSUpdates.AddRange(new System.Action[] { adBoost.OnUpdateFourFPS, neighbor.OnUpdateFourFPS, race.OnUpdateFourFPS, battlePass.OnUpdateFourFPS, hud.GetButton<PetHudButton>().OnUpdateFourFPS, hud.GetButton<FestivalHudButtons>().OnUpdateFourFPS, decorShopGuest.CheckAndUpdateButtonDisplay, decorSeries.hudButton.OnUpdateFourFPS, () => lteButtons.OnInitialize(game, view) });
         }
 
         /// <summary>
