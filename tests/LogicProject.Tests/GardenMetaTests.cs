@@ -247,7 +247,8 @@ namespace LogicProject.Tests
                 const string ribbon = "HdBabyRibbonOutfitTemplate";
                 game.outfitManager.outfits[ribbon] = new Outfit { templateId = ribbon, lvl = 0 };
                 OutfitInfoView info = OpenOutfitInfo(context, ribbon);
-                OutfitDressingRoomView dressingRoom = MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<OutfitCustomizeView>().dressingRoom;
+                OutfitCustomizeView customize = MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<OutfitCustomizeView>();
+                OutfitDressingRoomView dressingRoom = customize.dressingRoom;
 
                 info.equipPartnerButton.onClick.Invoke();
                 Assert.Equal((null, ribbon), (game.avatarManager.you.GetOutfitBySlot(GearSlot.Hat), game.avatarManager.partner.GetOutfitBySlot(GearSlot.Hat)));
@@ -255,6 +256,10 @@ namespace LogicProject.Tests
                 info.removeOutfitButton.onClick.Invoke();
                 Assert.Null(game.avatarManager.partner.GetOutfitBySlot(GearSlot.Hat));
                 Assert.False(dressingRoom.avatarOutfitViews[1].equippedPanel.activeSelf);
+                // The info's close button, then the screen's, leave the gear screen.
+                info.CloseButton.onClick.Invoke();
+                customize.CloseButton.onClick.Invoke();
+                Assert.False(info.IsOpen || customize.IsOpen);
             });
             Assert.DoesNotContain("Exception", output);
         }
@@ -442,7 +447,7 @@ namespace LogicProject.Tests
                     for (int frame = 0; frame < 300 && overlays.GetOpenedOverlay<DecorSeriesView>() == null; frame++)
                     {
                         EngineLoop.RunFrame(1f / 30f);
-                        overlays.GetOpenedOverlay<StoreOfferPopupView>()?.RequestClose();
+                        overlays.GetOpenedOverlay<StoreOfferPopupView>()?.CloseButton.onClick.Invoke();
                     }
                     DecorSeriesView view = overlays.GetOpenedOverlay<DecorSeriesView>();
                     Assert.Equal(DecorSeriesBalance.StepCount, view.slots.Length);
@@ -470,6 +475,14 @@ namespace LogicProject.Tests
                     Assert.Equal(1, data.boughtStepIndex);
                     string decor = DecorSeriesOfferGardenAISubControllerExt.GetStepRewards(game, 1)[0].dropType;
                     Assert.Equal(1, game.houseManager.GetHouseDecorOwnedCount(decor));
+
+                    // Closed by its close button, the series reopens from its HUD button.
+                    view.CloseButton.onClick.Invoke();
+                    EngineLoop.RunFrame(0.25f);
+                    DecorSeriesHudButton hudButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<DecorSeriesHudButtonAnchor>().hudButton;
+                    Assert.True(hudButton.gameObject.activeInHierarchy);
+                    hudButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    Assert.NotNull(overlays.GetOpenedOverlay<DecorSeriesView>());
                 }
                 finally
                 {
@@ -527,16 +540,19 @@ namespace LogicProject.Tests
                         }
                     }
                     Assert.Equal(120 + 30, points);
-                    context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<BattlePassHudButton>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                    EngineLoop.RunFrame(0.25f);
-                    BattlePassView view = (BattlePassView)MetaManager.instance.view.GetSubView<OverlaySubView>().GetFrontOverlay();
+                    OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                    BattlePassView OpenPass()
+                    {
+                        context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<BattlePassHudButton>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                        EngineLoop.RunFrame(0.25f);
+                        return (BattlePassView)overlays.GetFrontOverlay();
+                    }
+                    BattlePassView view = OpenPass();
                     Assert.Equal(manager.tasks.GetRange(0, 3), view.questView.Tasks);
                     context.Game.BattlePassProgressTask(manager.tasks[0].taskType, 1);
                     Assert.Equal(1, view.questView.anchorQuestCellViews[0].GetChild<BattlePassTaskCellView>().progressBar.GetValue());
 
-                    // The premium purchase opens its dialog, whose purchase waits on the store (unpaid: it stays open);
-                    // unlocking a tier with no gems is refused.
-                    OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                    // The premium purchase opens its dialog, whose purchase waits on the store (unpaid: it stays open).
                     view.battlePassWidget.battlePassPurchaseButton.onClick.Invoke();
                     BattlePassPurchaseDialog purchase = overlays.GetOpenedOverlay<BattlePassPurchaseDialog>();
                     purchase.purchaseButton.onClick();
@@ -564,9 +580,39 @@ namespace LogicProject.Tests
                     Assert.Equal(gems + 30, (double)context.Game.GetResourceCount(SpecType.Gem));
                     Assert.Equal(global::Miraren.Util.UnitUtil.UNIT_ID_BATTLEPASS_CELESTE, BattlePassGardenAISubControllerExt.GetAvailableLegendaryGardeners(context.Game));
                     Assert.Empty(context.Game.storeManager.confirmedProductIds);
+
+                    // The shown tasks done, each claims by its button once the pass reopens (closed by its close button) and pays
+                    // its points; 20 gems unlock tier 1, whose free reward claims by its button.
+                    List<BPTask> shown = view.questView.Tasks;
+                    foreach (BPTask task in shown)
+                        context.Game.BattlePassProgressTask(task.taskType, task.target);
+                    view.CloseButton.onClick.Invoke();
+                    view = OpenPass();
+                    foreach (var anchor in view.questView.anchorQuestCellViews)
+                    {
+                        GameObject claim = anchor.GetChild<BattlePassTaskCellView>().notClaimedPanel;
+                        Assert.True(claim.activeInHierarchy);
+                        claim.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                        Assert.False(claim.activeInHierarchy);
+                        for (int frame = 0; frame < 8; frame++)
+                            EngineLoop.RunFrame(0.25f);
+                    }
+                    Assert.All(shown, task => Assert.True(task.isRewardClaimed));
+                    Assert.Equal(shown.Sum(task => task.rewards.Where(reward => reward.specType == SpecType.BattlePassPt).Sum(reward => (double)reward.dropCount)), manager.points);
+                    BattlePassItemCellView Tier(int index) => System.Array.Find(view.GetComponentsInChildren<BattlePassItemCellView>(), cell => cell.gameObject.activeInHierarchy && cell.RewardTierIndex == index);
+                    Tier(0).uiUnlockCost.onClick();
+                    overlays.GetOpenedOverlay<CostConfirmDialog>().costButton.onClick();
+                    EngineLoop.RunFrame(0.25f);
+                    double honey = (double)context.Game.GetResourceCount(SpecType.Honey);
+                    Assert.True(Tier(0).freeCompletePanel.activeInHierarchy);
+                    Tier(0).freeCompletePanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    EngineLoop.RunFrame(0.25f);
+                    Assert.Equal((0, honey + 10), (manager.freeClaimed, (double)context.Game.GetResourceCount(SpecType.Honey)));
+
+                    // With no gems, unlocking the next tier is refused.
                     int pointsBefore = manager.points;
                     context.Game.ModifyResourceCount(SpecType.Gem, IdleNum.zero - context.Game.GetResourceCount(SpecType.Gem), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
-                    view.GetComponentsInChildren<BattlePassItemCellView>()[1].uiUnlockCost.onClick();
+                    Tier(1).uiUnlockCost.onClick();
                     overlays.GetOpenedOverlay<CostConfirmDialog>().costButton.onClick();
                     Assert.Equal(pointsBefore, manager.points);
 
@@ -749,10 +795,14 @@ namespace LogicProject.Tests
                 Assert.EndsWith("need 5", shortfall.Message);
                 Assert.Equal(4.0, (double)game.GetResourceCount(SpecType.Key_SmallGearLootbox));
 
-                // The loot-box HUD tap lists the keys held; "open one" spends a key and plays the box's ceremony.
+                // The loot-box HUD tap lists the keys held; its close button shuts it, and tapped again "open one" spends a key and plays the box's ceremony.
                 game.GrantLoot(LootChest.ChestLootboxKeyOutfitSmall(new IdleNum(2)));
-                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<LootBoxHudButton>().button.onClick.Invoke();
+                UIButton hudButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<LootBoxHudButton>().button;
+                hudButton.onClick.Invoke();
                 OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
+                overlays.GetOpenedOverlay<LootBoxSelectView>().CloseButton.onClick.Invoke();
+                Assert.Null(overlays.GetOpenedOverlay<LootBoxSelectView>());
+                hudButton.onClick.Invoke();
                 overlays.GetOpenedOverlay<LootBoxSelectView>().singleOpenButton.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
                 Assert.NotNull(overlays.GetOpenedOverlay<UIChestOpeningView>());
