@@ -884,6 +884,7 @@ namespace LogicProject.Tests
                 }
             });
             Assert.DoesNotContain("Exception", output);
+            Assert.DoesNotContain("Error:", output);
         }
 
         [Fact]

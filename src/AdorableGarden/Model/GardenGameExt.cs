@@ -448,6 +448,14 @@ namespace Miraren.AdorableGarden.Model {
                     }
                 } else if (chest.specType == SpecType.BATTLEPASS_PACK) {
                     ownCount = IdleNum.zero;
+                } else if (chest.specType == SpecType.LootBox) {
+                    // The player holds loot boxes as the keys that open them.
+                    ownCount = IdleNum.zero;
+                    foreach (SpecType keyType in SpecTypeExt.GetLootBoxTypes()) {
+                        if (keyType.KeyToLootboxTemplateId() == chest.dropType) {
+                            ownCount += game.GetResourceCount(keyType);
+                        }
+                    }
                 } else {
                     // Unsupported types are logged and count as zero.
                     global::SkyDebug.LogError($"[BaseGameExt].GetPlayerOwnCount Unsupported spec type: {chest.specType}");
