@@ -685,6 +685,7 @@ namespace LogicProject.Tests
 
                 boxView.UiItemBoxView.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 Assert.Equal(5, sender.lootSpritePool.inUseCount);
+                Assert.Equal("Icon_Coin", sender.lootSpritePool.GetActiveObject<LootFlyUpIcon>(0).rndr.sprite.spriteName);
                 Assert.Equal((double)gold + 50, (double)game.GetResourceCount(SpecType.Gold));
                 Assert.Equal(0, game.floorManager.GetFloor("LoungeFloorDef").itemBoxManager.GetOrAddItemBox("MamaBearItemBox").numItems);
                 Assert.Empty(boxView.ItemViews);
