@@ -820,7 +820,7 @@ namespace LogicProject.Tests
         /// Taps whichever of the tutorial's speech bubbles shows until the condition holds (a long dialog, or one whose
         /// bubbles depend on what shows).
         /// </summary>
-        static void TapBubblesUntil(TutorialSubView tutorialView, System.Func<bool> condition)
+        internal static void TapBubblesUntil(TutorialSubView tutorialView, System.Func<bool> condition)
         {
             for (int i = 0; i < 300 && !condition(); i++)
             {

@@ -168,7 +168,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_17_StaffButtonLockedBelowStarsOpensTheStaffListAndAutoUnlockSpawnsWithNoDialog()
+        public void TC_17_StaffButtonLockedBelowStarsOpensTheStaffListWhereAStaffIsHiredForItsAcorns()
         {
             CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
             TutorialAISubController.controllers.ForEach(tutorial => scene.game.tutorialManager.SetTutorialComplete(tutorial.GetTutorialId()));
@@ -189,14 +189,27 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             StaffManageView staffList = Assert.IsType<StaffManageView>(UIOverlayController.instance.GetFrontOverlay());
 
-            scene.game.UnlockStaff("ChefStaffUnitData");
+            // The musician's info shows it for hire: the panel's tap with too few acorns hires no one; with its 500 it takes
+            // them, and the musician, its hiring chat tapped through, joins the staff.
+            staffList.ScrollTo("MusicianStaffUnitData").button.onClick.Invoke();
+            StaffInfoView hire = Assert.IsType<StaffInfoView>(UIOverlayController.instance.GetFrontOverlay());
+            Assert.True(hire.actionPanel.activeSelf);
+            scene.game.ModifyResourceCount(SpecType.ACORNS, 499 - scene.game.GetResourceCount(SpecType.ACORNS));
+            hire.actionPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.Null(scene.game.staffManager.Get("MusicianStaffUnitData"));
+            Assert.Same(hire, UIOverlayController.instance.GetFrontOverlay());
+            scene.game.ModifyResourceCount(SpecType.ACORNS, 1);
+            hire.actionPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
-            Unit chef = scene.game.GetUnitByTemplateId("ChefStaffUnitData");
-            Assert.NotNull(chef);
-            Assert.Contains(chef.instanceId, scene.ai.aiStaff.aiDispatchMoveToSpawn.unitIds);
-            Assert.False(scene.ai.tutorialAI.IsHaveTutorialLockByType("StaffUnlockChat"));
+            Assert.Equal(0, scene.game.GetResourceCount(SpecType.ACORNS));
+            CafeEventsTests.TapBubblesUntil(scene.view.GetSubView<global::Miraren.TravellersCafe.View.Tutorial.TutorialSubView>(), () => !scene.ai.tutorialAI.IsHaveTutorialLockByType("StaffUnlockChat"));
+            Unit musician = scene.game.GetUnitByTemplateId("MusicianStaffUnitData");
+            Assert.Contains(musician.instanceId, scene.ai.aiStaff.unitIds);
+            button.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            staffList = Assert.IsType<StaffManageView>(UIOverlayController.instance.GetFrontOverlay());
 
-            // Each listed staff's cell (the chef's hired now) opens its info with its buffs, and no exception is logged.
+            // Each listed staff's cell (the musician's hired now) opens its info with its buffs, and no exception is logged.
             System.IO.StringWriter log = new System.IO.StringWriter();
             System.IO.TextWriter stdout = System.Console.Out;
             System.Console.SetOut(log);

@@ -4,7 +4,7 @@ namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
     /// What the cafe's progression and special guests start with: a template for each staff member the settings
-    /// list (not yet hired or required; each with its buff, the sanctuary's, bakery's and treasure hunter's wandering in
+    /// list (not yet hired or required; each with its buff and hire cost, the sanctuary's, bakery's and treasure hunter's wandering in
     /// their rooms, the attendant's tips dropped at the camp, the chef cooking at the truck), the cafe's campfire slot and the lodge's starter decor the early stories
     /// name, the pickup points beside the special guests' wait points at the cafe, the special guests (each visiting
     /// guest with its own guest index and buff; the story guests with none), what each dish is made of, where it is
@@ -19,14 +19,16 @@ namespace Miraren.TravellersCafe.Template
             SkyAssetPrefab.componentsByAsset["VFX_UnitUnlock"] = new[] { typeof(FollowObject) };
             SkyAssetPrefab.componentsByAsset["BubbleMouseCollectRewardsDialog"] = new[] { typeof(View.SpecialGuestBubbleMouseCollectRewardsDialog) };
             SkyAssetPrefab.componentsByAsset["DecorPurchaseView_Tooltip"] = new[] { typeof(View.DecorInfo) };
-            // Each staff runs its buff (Buff + name); the gardener and godmother spawn at their first wander point in the
-            // sanctuary, where they wander (the gardener's extra loot drops beside its points).
+            // Each staff runs its buff (Buff + name) and is hired for 500 acorns (the accountant, whom the skin tutorial hires,
+            // for nothing); the gardener and godmother spawn at their first wander point in the sanctuary, where they wander
+            // (the gardener's extra loot drops beside its points).
             foreach (string staffId in settings.staffTemplateIds)
             {
                 if (UnitData.GetUnitById(staffId) == null)
                 {
                     string name = staffId.Replace("StaffUnitData", "");
-                    UnitData.Add(new StaffUnitData(staffId, 2f, "Buff" + name, settings.cafeRoomId, settings.cafeEntrancePlacementId));
+                    UnitData.Add(new StaffUnitData(staffId, 2f, "Buff" + name, settings.cafeRoomId, settings.cafeEntrancePlacementId)
+                        { unlockCost = staffId != StaffUnitData.ACCOUNTANT_ID ? LootData.Chest.ChestAcorn(500) : null });
                 }
             }
             RoomData sanctuary = RoomData.GetRoomByTemplateId(settings.sanctuaryRoomId);

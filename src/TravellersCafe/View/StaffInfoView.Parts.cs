@@ -8,7 +8,8 @@ namespace Miraren.TravellersCafe.View
     public partial class StaffInfoView
     {
         /// <summary>
-        /// A blank prefab has no parts: the staff info's parts (the close button closing it), the buffs list's pool, the staff's
+        /// A blank prefab has no parts: the staff info's parts (the close button closing it, the For Hire panel's button
+        /// hiring the staff), the buffs list's pool, the staff's
         /// level panel (in its unit info) and the tab bar (a toggle a tab, whose tap shows its page: the buffs or the skin list)
         /// are made here.
         /// </summary>
@@ -16,6 +17,7 @@ namespace Miraren.TravellersCafe.View
         {
             BlankPrefabParts.Add(BlankPrefabParts.Add(this).buffsView);
             closeButton.onClick.AddListener(OnCloseButtonClick);
+            actionPanel.AddComponent<Button>().onClick.AddListener(OnActionPanelClick);
             BlankPrefabParts.Add(new GameObject("StaffUnitInfoXp", typeof(RectTransform)).AddComponent<StaffUnitInfoXp>()).transform.SetParent(staffInfo.transform, false);
             tabWidget.tabBar = new GameObject("TabBar", typeof(RectTransform)).AddComponent<UITabBar>();
             tabWidget.tabBar.transform.SetParent(tabWidget.transform, false);

@@ -71,6 +71,17 @@ namespace Miraren.TravellersCafe.View
             skinInfoView.Open();
         }
 
+        /// <summary>
+        /// The For Hire panel tapped: asks to hire the staff when it can be hired and its cost is had.
+        /// </summary>
+        public void OnActionPanelClick()
+        {
+            if (Game.IsCanUnlockStaff(StaffId, true))
+            {
+                GameView.OnViewEvent(new ViewEventUnlockStaffClickedData { staffId = StaffId });
+            }
+        }
+
         public void OnBreadSelected(int breadIndex, Bread bread, Vector2 breadWorldPos) => OnBreadSelected(StaffId, breadIndex, bread, breadWorldPos);
 
         public void OnBreadSelected(string staffId, int breadIndex, Bread bread, Vector2 breadWorldPos) => StaffInfoViewController.OnBreadSelected(Game, this, staffId, breadIndex, bread, breadWorldPos);
