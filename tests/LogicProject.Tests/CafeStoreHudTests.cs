@@ -453,6 +453,9 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(acorns + 2000, scene.game.GetResourceCount(SpecType.ACORNS));
             Assert.Equal(gems - 10, scene.game.GetResourceCount(SpecType.GEMS));
+            // Shown again after another tab, the IAP page shows its offer again.
+            TapStoreTab(SkySpecialOfferType.Permanent, null);
+            Assert.NotNull(TapStoreTab(SkySpecialOfferType.IAP, "AcornsForTips2"));
 
             scene.view.OnViewEvent(EventDataPool.instance.GetViewEventGeneralStorePurchaseRequestedData("NoSuchOffer", true));
             for (int i = 0; i < 5; i++)
@@ -471,8 +474,16 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             scene.view.GetSubView<HeadsUpDisplaySubView>().storeButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
+            Assert.True(MetaManager.MetaView.GetComponentInChildren<StoreOverlay>().isOpen);
+            return TapStoreTab(tab, offerId);
+        }
+
+        /// <summary>
+        /// Taps the open store's toggle of the tab and finds the offer's cell on that page.
+        /// </summary>
+        internal static SkySpecialOfferView TapStoreTab(SkySpecialOfferType tab, string offerId)
+        {
             StoreOverlay store = MetaManager.MetaView.GetComponentInChildren<StoreOverlay>();
-            Assert.True(store.isOpen);
             store.tabWidget.tabBar.tabToggles[(int)tab].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             return Array.Find(store.tabWidget.GetTabWidget((int)tab).GetComponentsInChildren<SkySpecialOfferView>(), view => view.Offer.id == offerId);

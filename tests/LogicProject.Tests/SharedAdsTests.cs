@@ -258,6 +258,9 @@ namespace LogicProject.Tests
                 UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
             }
             Assert.Equal(1, scene.game.generalStoreManager.GetPurchaseCount(offer.id, long.MaxValue / 2));
+            // Shown again after another tab, the Permanent page reads the offer bought.
+            CafeStoreHudTests.TapStoreTab(global::Miraren.TravellersCafe.SkySpecialOfferType.IAP, null);
+            Assert.Equal(global::Miraren.UI.ButtonState.Disabled, CafeStoreHudTests.TapStoreTab(global::Miraren.TravellersCafe.SkySpecialOfferType.Permanent, offer.id).button.buttonState);
             Assert.Equal(4.99, Assert.Single(SkyMMPProviderTenjin.GetTenjinInstance().Transactions).UnitPrice, 6);
             Assert.Contains(SingularSDK.Events, e => e.Name == "FirstPurchase");
             Assert.Equal(3493, meta.GetSubManager<PlayerDataSubManager>().GetDbPlayerData().playerDataManager.playerStatsManager.GetStats(global::Miraren.TravellersCafe.Model.PlayStats.LTV_PULL_USD));

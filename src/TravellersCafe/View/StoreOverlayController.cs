@@ -135,8 +135,8 @@ namespace Miraren.TravellersCafe.View
             overlay.CurTabIndex = pageIndex;
 
             var scroller = overlay.tabWidget.GetTabWidget(pageIndex).GetComponent<StoreScroller>();
-            // Each tab's scroller is built once, on its first visit; later visits keep its data
-            // until Refresh.
+            // Each tab's scroller is built on its first visit; a later visit refreshes it, as its
+            // lines unloaded when its page was hidden.
             if (scroller.IsInitialized == false)
             {
                 // Remove then add keeps one handler even if this block runs again.
@@ -149,6 +149,10 @@ namespace Miraren.TravellersCafe.View
                 // has no effect.
                 scroller.onOfferSetVisible -= (string offerSetId) => OnOfferSetVisible(game, gameView, overlay, offerSetId);
                 scroller.onOfferSetVisible += (string offerSetId) => OnOfferSetVisible(game, gameView, overlay, offerSetId);
+            }
+            else
+            {
+                StoreScrollerController.Refresh(game, gameView, scroller);
             }
         }
 
