@@ -215,7 +215,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_30_ASetWithNoMatchingDecorIsReadyAtOnceAPartlyBuiltSetCountsItsUnlockedItemsAndTheHudButtonOpensTheSets()
+        public void TC_30_ASetWithNoMatchingDecorIsReadyAtOnceAPartlyBuiltSetCountsItsUnlockedItemsAndTheHudButtonOpensAndNamesTheRoomsSet()
         {
             CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
             CoreGameSettings settings = CoreGameSettings.GetSettings();
@@ -249,6 +249,21 @@ namespace LogicProject.Tests
             Assert.Equal(4, setView.DecorSetItems.Count);
             Assert.All(setView.DecorSetItems, item => Assert.NotNull(item.GetComponentInParent<PlacementPoint>()));
             Assert.Equal(3, setView.setProgressBar.GetValue());
+
+            // The room camera's taps to the bakery, then past the cafe to the camp: the button names each room's set.
+            overlay.CloseButton.onClick.Invoke();
+            RoomCameraScroller roomCamera = scene.view.GetSubView<RoomsSubView>().roomScroller;
+            DecorSetButtonView setButton = scene.view.GetSubView<HeadsUpDisplaySubView>().GetComponentInChildren<DecorSetButtonView>();
+            foreach (UnityEngine.UI.Button tap in new[] { roomCamera.rightButton, roomCamera.leftButton, roomCamera.leftButton })
+            {
+                tap.onClick.Invoke();
+                for (int i = 0; i < 10; i++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Assert.Equal(DecorSetData.GetDecorSetDataById(scene.game.GetCurDecorSetByRoomId(scene.game.CurRoomId)).name, setButton.setNameText.text);
+            }
+            Assert.Equal(settings.campRoomId, scene.game.CurRoomId);
             EngineLoop.Reset();
         }
 

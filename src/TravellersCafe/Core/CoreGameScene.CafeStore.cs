@@ -12,7 +12,8 @@ namespace Miraren.TravellersCafe.Core
         /// The parts the HUD's prefab holds: its buttons, the top-bar counters and the alerts at the room's left
         /// and right edges (its prefab's parts, blank), then the HUD initialized. A promote tap raises the promote view
         /// event, a staff tap goes to the staff button's click and a tap on the battle pass or store button (its own Button)
-        /// to its click, as the prefab wires them; the decor set button (its tap opens the decor sets) beside them.
+        /// to its click, as the prefab wires them; the decor set button (its tap opens the decor sets; it shows the set of the room
+        /// shown) beside them.
         /// </summary>
         void InitializeHeadsUpDisplay()
         {
@@ -44,6 +45,7 @@ namespace Miraren.TravellersCafe.Core
             }
             hud.Initialize(view, game);
             decorSetButton.Initialize(game, view);
+            game.ModelEventCurRoomUpdated += decorSetButton.OnModelEventCurRoomUpdated;
         }
     }
 }
