@@ -511,13 +511,13 @@ namespace LogicProject.Tests
 
         /// <summary>
         /// Lets the special guest guestId (the only one whose requirements are met, and met before) visit, and
-        /// returns it once it waits at the cafe for a tap.
+        /// returns it once it waits at the cafe for a tap; the staff, which do not visit, keep their requirements.
         /// </summary>
         static Unit BringSpecialGuest(CoreGameScene scene, string guestId)
         {
             foreach (UnitData data in UnitData.GetAllUnitDatas())
             {
-                if (data is SpecialUnitData special && data.templateId != guestId)
+                if (data is SpecialUnitData special && !(data is StaffUnitData) && data.templateId != guestId)
                 {
                     special.unlockRequirements = new[] { new LootData.Chest(SpecType.GEMS, int.MaxValue) };
                 }
