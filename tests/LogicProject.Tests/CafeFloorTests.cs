@@ -44,6 +44,9 @@ namespace LogicProject.Tests
             {
                 EngineLoop.RunFrame(0.1f);
             }
+            // The built cafe's fourth table brings the popup offers: the player closes the one its guide shows.
+            Assert.IsType<SkyOfferPopupOverlay>(UIOverlayController.instance.GetFrontOverlay()).CloseButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
             return scene;
         }
 

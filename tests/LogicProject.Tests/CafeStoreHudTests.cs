@@ -80,44 +80,73 @@ namespace LogicProject.Tests
             return TutorialAISubController.controllers.Find(c => c.GetTutorialId() == tutorialId);
         }
 
-        [Fact]
-        public void TC_57_DailyOffersPutSoldOutLastAndTheStoreAlertWaitsForPerkFifty()
+        /// <summary>
+        /// Plays on after the basic tutorials as a new player does (bubbles tapped, screens closed, the angry-guest tutorial
+        /// tapped through, orders taken and pickups tapped) until the acorns are earned.
+        /// </summary>
+        internal static void EarnAcorns(CoreGameScene scene, long acorns)
         {
-            CoreGameScene scene = StartCafeAfterTutorials();
-            SpecialOffersAISubController offers = GetSubController<SpecialOffersAISubController>(scene);
-            SkyOfferController.GetControllerByOfferId(SkyOfferSeasonalChefController.OFFER_ID).OnOfferPurchased(scene.game);
-            SkyOfferController.GetControllerByOfferId(SkyOfferSeasonalIcebreakerController.OFFER_ID).OnOfferPurchased(scene.game);
-            EngineLoop.RunFrame(0.1f);
-            offers.OnUpdateFourFPS();
+            TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
+            for (int i = 0; i < 3000 && (scene.game.GetResourceCount(SpecType.ACORNS) < acorns || UIOverlayController.instance.GetFrontOverlay() != null); i++)
+            {
+                if (tutorialView.fullSpeechBubble.isDisplayed && scene.game.GetAllUnits().Exists(u => u.unitState is UnitStateAngry) && !scene.game.tutorialManager.IsTutorialComplete(TutorialAIAngryGuestSubController.TUTORIAL_ID))
+                {
+                    CafeEventsTests.TapThroughTheAngryGuest(scene);
+                }
+                PlayOn(scene, typeof(UIOverlay));
+                AIUnit ordering = new List<AIUnit>(scene.ai.unitInstanceToAiUnit.Values).Find(u => u.GetCurAction() is AIActionOrderFood);
+                if (ordering != null)
+                {
+                    scene.view.GetUnitView(ordering.unit.GetInstanceId()).GetSelectButton().onClick.Invoke();
+                }
+                foreach (Item item in new List<Item>(scene.game.itemsManager.items.Values))
+                {
+                    scene.view.GetItemView(item.GetInstanceId())?.GetSelectButton().onClick.Invoke();
+                }
+            }
+            Assert.True(scene.game.GetResourceCount(SpecType.ACORNS) >= acorns);
+        }
 
-            Assert.Equal(new[] { SkyOfferSeasonalBakerController.OFFER_ID, SkyOfferSeasonalChefController.OFFER_ID, SkyOfferSeasonalIcebreakerController.OFFER_ID },
-                scene.game.generalStoreManager.seasonalOffers.ConvertAll(s => s.id));
+        [Fact]
+        public void TC_57_PlayedOnTheStoreAlertWaitsForTheFourthTablesPerkOfFifty()
+        {
+            CoreGameScene scene = CafeEventsTests.TapThroughTheBasicTutorials();
             StoreButtonView storeButton = scene.view.GetSubView<HeadsUpDisplaySubView>().storeButton;
+            EarnAcorns(scene, 100);
             Assert.False(storeButton.anchorOfferAvailable.hasChild);
-
-            AddPerk(scene, SpecType.MAX_TEAM_EXP, 50);
-            offers.OnUpdateFourFPS();
+            BuildDecor(scene, "CafeTable4Decor");
+            for (int i = 0; i < 50 && !storeButton.anchorOfferAvailable.hasChild; i++)
+            {
+                PlayOn(scene, typeof(UIOverlay));
+            }
             Assert.True(storeButton.anchorOfferAvailable.hasChild);
             EngineLoop.Reset();
         }
 
         [Fact]
-        public void TC_58_NoPopupBelowBuyCoinsTwentyFiveThenAStarterPackForTwelveHours()
+        public void DailyOffersPutSoldOutLast()
         {
             CoreGameScene scene = StartCafeAfterTutorials();
-            SpecialOffersAISubController offers = GetSubController<SpecialOffersAISubController>(scene);
-            EngineLoop.RunFrame(0.1f);
-            offers.OnUpdateFourFPS();
+            SkyOfferController.GetControllerByOfferId(SkyOfferSeasonalChefController.OFFER_ID).OnOfferPurchased(scene.game);
+            SkyOfferController.GetControllerByOfferId(SkyOfferSeasonalIcebreakerController.OFFER_ID).OnOfferPurchased(scene.game);
+            GetSubController<SpecialOffersAISubController>(scene).OnUpdateFourFPS();
+            Assert.Equal(new[] { SkyOfferSeasonalBakerController.OFFER_ID, SkyOfferSeasonalChefController.OFFER_ID, SkyOfferSeasonalIcebreakerController.OFFER_ID },
+                scene.game.generalStoreManager.seasonalOffers.ConvertAll(s => s.id));
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void TC_58_NoPopupBeforeTheFourthTablesBuyCoinsPerkThenAStarterPackForTwelveHours()
+        {
+            CoreGameScene scene = CafeEventsTests.TapThroughTheBasicTutorials();
+            EarnAcorns(scene, 100);
             Assert.Null(scene.game.generalStoreManager.popupOffer);
 
-            AddPerk(scene, SpecType.SpecTypeBuyCoins, 25);
-            offers.OnUpdateFourFPS();
+            BuildDecor(scene, "CafeTable4Decor");
+            SkyOfferPopupOverlay overlay = PlayUntilPopup(scene);
             SkySpecialOfferSet popup = scene.game.generalStoreManager.popupOffer;
             Assert.Equal(SkyOfferPopupStarter01Controller.OFFER_ID, popup.id);
             Assert.Equal(TimeSpan.FromHours(12), popup.end - popup.start);
-
-            SkyOfferPopupOverlay overlay = SkyOfferPopupOverlayController.OpenOverlay(scene.game, scene.view, popup, false);
-            Assert.True(overlay.isOpen);
             Assert.Same(popup, overlay.OfferSet);
             EngineLoop.Reset();
         }
@@ -267,9 +296,10 @@ namespace LogicProject.Tests
                 }
                 Assert.Null(scene.view.GetUnitView(waiting.unit.GetInstanceId()).GetSelectButton().GetComponent<SelectiveInputTarget>());
 
-                // Once the player's perks reach the popup's, the popup-offer guide shows the starter offer; closed, it stays
-                // closed.
-                AddPerk(scene, SpecType.SpecTypeBuyCoins, 25);
+                // Once the player builds the fourth table, whose perk reaches the popup's, the popup-offer guide shows the
+                // starter offer; closed, it stays closed.
+                EarnAcorns(scene, 100);
+                BuildDecor(scene, "CafeTable4Decor");
                 SkyOfferPopupOverlay popup = PlayUntilPopup(scene);
                 Assert.False(popup.IsLastChance);
                 Assert.Equal(SkyOfferPopupStarter01Controller.OFFER_ID, popup.OfferSet.id);
@@ -356,7 +386,6 @@ namespace LogicProject.Tests
         public void APopupOfferGuideShowsTheSameOfferAgainOnlyAfterSevenDays()
         {
             CoreGameScene scene = StartCafeAfterTutorials();
-            AddPerk(scene, SpecType.SpecTypeBuyCoins, 25);
             GetSubController<SpecialOffersAISubController>(scene).OnUpdateFourFPS();
             TutorialAISubController popupGuide = TutorialAISubController.controllers.Find(c => c is TutorialAISoftGuidePopupOfferSubController);
             Assert.True(popupGuide.IsTrigger(scene.ai.context));
@@ -646,7 +675,6 @@ namespace LogicProject.Tests
         {
             CoreGameScene scene = StartCafeAfterTutorials();
             SpecialOffersAISubController offers = GetSubController<SpecialOffersAISubController>(scene);
-            AddPerk(scene, SpecType.SpecTypeBuyCoins, 25);
             EngineLoop.RunFrame(0.1f);
             offers.OnUpdateFourFPS();
             long gems = scene.game.GetResourceCount(SpecType.GEMS);

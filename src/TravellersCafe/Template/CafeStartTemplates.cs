@@ -49,6 +49,9 @@ namespace Miraren.TravellersCafe.Template
                 table.placements.Add(new PlacementData("CafeTableSeat" + i, PlacementType.Normal, tablePos));
                 table.placements.Add(new PlacementData("CafeTablePickup" + i, PlacementType.Service, tablePos + new Vector2(1f, 0f)));
             }
+            // The fourth table, which no tutorial builds (the player's own build from the list), brings the perks the store's
+            // alert (50) and the popup offers (25) wait for.
+            DecorData.GetDecorById("CafeTable4Decor").perks.AddRange(new[] { new LootData.Chest(SpecType.MAX_TEAM_EXP, 50), new LootData.Chest(SpecType.SpecTypeBuyCoins, 25) });
             foreach (string guestId in new[] { "Rabbit01GuestUnitData", "Beaver01GuestUnitData", "Lion01GuestUnitData", "SoloRabbitGuestUnitData" })
             {
                 UnitData.Add(new UnitData(guestId, 2f, true));
