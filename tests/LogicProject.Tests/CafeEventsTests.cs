@@ -517,6 +517,32 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AnEventsGuestComesInItsSeasonAndOutsideAnyOnlyTheGuestsThatNeedNoSeason()
+        {
+            // The entrance's first guest, all events open at 600 stars: the Harvest guest in the Harvest window, and outside
+            // any season one that needs none (the events' guests are from 100 on).
+            foreach (int month in new[] { 9, 11 })
+            {
+                using CafeAt cafe = new CafeAt(2026, month, 15, 600);
+                cafe.scene.game.SetTutorialComplete(global::Miraren.CoreGameSettings.GetSettings().lastBasicTutorialId);
+                cafe.scene.game.SetTutorialComplete("LoginReward");
+                for (int i = 0; i < 300 && cafe.scene.ai.aiSpecialUnits.unitIds.Count == 0; i++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Unit guest = cafe.scene.game.GetUnitByInstanceId(Assert.Single(cafe.scene.ai.aiSpecialUnits.unitIds));
+                if (month == 9)
+                {
+                    Assert.Equal("HarvestSpecialUnitData", guest.templateId);
+                }
+                else
+                {
+                    Assert.InRange(UnitData.GetUnitById(guest.templateId).guestIndex, 1, 99);
+                }
+            }
+        }
+
+        [Fact]
         public void TC_54_RotatingSixTimesSixtyDegreesGivesTheCellBackAndTappingATreasuresCellsRevealsIt()
         {
             for (int x = -3; x <= 3; x++)

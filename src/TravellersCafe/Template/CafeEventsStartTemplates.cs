@@ -61,14 +61,15 @@ namespace Miraren.TravellersCafe.Template
             {
                 SkyAssetPrefab.componentsByAsset[dialog] = new[] { typeof(View.SpecialGuestWatchAdsOrAltCostDialog) };
             }
-            // The events' special guests, each with the buff that runs its visit.
-            string[][] guestsAndBuffs = { new[] { "SpookySpecialUnitData", "BuffSpooky" }, new[] { "PlaneFoxSpecialUnitData", "BuffPlanes" }, new[] { "WinterSpecialUnitData", "BuffWinter" }, new[] { "EarthSpecialUnitData", "BuffEarth" }, new[] { "PrideSpecialUnitData", "BuffPride" }, new[] { "HarvestSpecialUnitData", "BuffHarvest" } };
+            // The events' special guests, each with the buff that runs its visit; each asks for its event's token, which only
+            // its running event holds, so it comes in its season only (the event's controller lets it in then).
+            (string guest, string buff, SpecType token)[] guestsAndBuffs = { ("SpookySpecialUnitData", "BuffSpooky", SpecType.TokenEventSpooky), ("PlaneFoxSpecialUnitData", "BuffPlanes", SpecType.COMMODITY_EVENT_TOKEN_6), ("WinterSpecialUnitData", "BuffWinter", SpecType.PROGRESS_EVENT_DECOY_WINTER_TOKEN), ("EarthSpecialUnitData", "BuffEarth", SpecType.LIVE_EVENT_TOKEN_EARTH), ("PrideSpecialUnitData", "BuffPride", SpecType.BP3), ("HarvestSpecialUnitData", "BuffHarvest", SpecType.LIVE_EVENT_TOKEN_HARVEST) };
             for (int i = 0; i < guestsAndBuffs.Length; i++)
             {
-                UnitData.Add(new SpecialUnitData(guestsAndBuffs[i][0], 1f, guestsAndBuffs[i][1]) { guestIndex = 100 + i });
+                UnitData.Add(new SpecialUnitData(guestsAndBuffs[i].guest, 1f, guestsAndBuffs[i].buff) { guestIndex = 100 + i, unlockRequirements = new[] { new Chest(guestsAndBuffs[i].token, 1) } });
             }
             UnitData.GetUnitById("PrideSpecialUnitData").unitViewComps = new[] { typeof(View.UnitViewCompSpecialGuestPride) };
-            UnitData.Add(new SpecialUnitData(EasterSpecialUnitData.k_key, 1f, "BuffEaster") { guestIndex = 110 });
+            UnitData.Add(new SpecialUnitData(EasterSpecialUnitData.k_key, 1f, "BuffEaster") { guestIndex = 110, unlockRequirements = new[] { new Chest(SpecType.TokenEaster, 1) } });
             // The time-limited guests whose table payments bury letters and lanterns about the rooms.
             UnitData.Add(new GuestUnitData("TimeLimitedValentineGuestUnitData", 2f, 120) { buffId = "BuffValentines" });
             UnitData.Add(new GuestUnitData("TimeLimitedLanternGuestUnitData", 2f, 121) { buffId = "BuffLanterns" });
@@ -79,7 +80,7 @@ namespace Miraren.TravellersCafe.Template
                 ItemData.Add(new ItemData("BuriedValentine" + i + "ItemData"));
                 ItemData.Add(new ItemData("BuriedLantern" + i + "ItemData"));
             }
-            UnitData.Add(new SpecialUnitData(SummerSpecialUnitData.k_key, 1f, "BuffSummer") { guestIndex = 111 });
+            UnitData.Add(new SpecialUnitData(SummerSpecialUnitData.k_key, 1f, "BuffSummer") { guestIndex = 111, unlockRequirements = new[] { new Chest(SpecType.EventToken600, 1) } });
             // The summer pet the event's first pop-up offer sells; it drops summer tokens while the event runs.
             UnitData.Add(new PetUnitData("SummerAxolotlPetUnitData", 1f, "BuffPetSummerAxolotl", settings.cafeRoomId, PetUnitData.PetMoveMode.Walk));
             // The other events' pets their pop-up offers sell for a time (a quarter their bonus the offers show); those with a token buff drop it.
