@@ -625,31 +625,39 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_77_TapWhileTypingCompletesTheTextThenMovesToTheNext()
+        public void TC_77_ANewPlayersIntroTypesItsLinesATapWhileTypingCompletesTheLineThenMovesToTheNext()
         {
             EngineLoop.Reset();
-            CutscenesOverlay overlay = new GameObject("Cutscenes").AddComponent<CutscenesOverlay>();
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            CoreGameScene scene = StartTests.NewCafeScene();
+            CutscenesOverlay overlay = null;
+            for (int i = 0; i < 30 && overlay == null; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+                overlay = MetaManager.MetaView.GetComponentInChildren<CutscenesOverlay>();
+            }
             CutsceneView view = overlay.cutscenes[0];
-            view.gameObject.SetActive(true);
-            overlay.CurCutsceneIndex = 0;
-            view.textSequence = new[] { new LocalizedString { mTerm = "Cutscene/First line" }, new LocalizedString { mTerm = "Cutscene/Second" } };
-
-            CutsceneViewController.ShowNextText(view);
-            EngineLoop.RunFrame(0.01f);
+            TMPro.TMP_Text text = view.GetComponent<TMPro.TMP_Text>();
             Assert.True(view.textTyper.IsTyping);
             Assert.False(view.nextArrow.activeSelf);
 
-            overlay.bgButton.onClick.Invoke();
-            Assert.False(view.textTyper.IsTyping);
-            Assert.Equal(0, view.CurTextIndex);
-            EngineLoop.RunFrame(0.01f);
-            Assert.True(view.nextArrow.activeSelf);
-
-            overlay.bgButton.onClick.Invoke();
-            Assert.Equal(1, view.CurTextIndex);
-            Assert.True(view.textTyper.IsTyping);
-            overlay.bgButton.onClick.Invoke();
-            Assert.True(CutsceneViewController.IsDone(view));
+            // Each line: a tap while it types completes it (the arrow shows), the next tap types the next; the last line's
+            // tap closes the intro, and the first guest's tutorial is next.
+            for (int line = 0; line < view.textSequence.Length; line++)
+            {
+                Assert.Equal(line, view.CurTextIndex);
+                Assert.True(view.textTyper.IsTyping);
+                overlay.bgButton.onClick.Invoke();
+                Assert.False(view.textTyper.IsTyping);
+                Assert.Equal(view.textSequence[line].ToString(), text.text);
+                EngineLoop.RunFrame(0.01f);
+                Assert.True(view.nextArrow.activeSelf);
+                overlay.bgButton.onClick.Invoke();
+            }
+            Assert.Equal(3, view.textSequence.Length);
+            Assert.False(overlay.isOpen);
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal("FirstGuest", scene.game.tutorialManager.curTutorial);
             EngineLoop.Reset();
         }
     

@@ -4,7 +4,7 @@ namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
     /// What the tutorials build: the second and third tables', the menu's, the truck's, the first hatchery's, the first pot's and the two makers' slots are
-    /// listed in the decor upgrade view, and their farm decors are the player's first (free) builds, a star each (three open the staff list the bread tutorial feeds from); the oven's and the windmill's (its hay windmill free, a star), the second tent's (with its starter) and the lodge's slots listed too, and the camp's gate; the menu and the guest of the recipe tutorial; and the skin the
+    /// listed in the decor upgrade view, and their farm decors are the player's first (free) builds, a star each (three open the staff list the bread tutorial feeds from); the oven's and the windmill's (its hay windmill free, a star), the second tent's (with its starter) and the lodge's slots listed too, and the camp's gate; the menu and the guest of the recipe tutorial; the intro cutscene's lines; and the skin the
     /// promoter starts in.
     /// </summary>
     public static class CafeTutorialStartTemplates
@@ -44,6 +44,8 @@ namespace Miraren.TravellersCafe.Template
             DecorSlotData.GetDecorSlotByTemplateId("CafeMenuDecorSlotData").skyAssetPrefabs["menuOverlayPrefab"] = new SkyAssetPrefab(AssetLoadType.AssetBundle, "ui/prefabs", "CafeMenuView") { component = typeof(View.CafeMenuView) };
             // The guest the recipe tutorial brings in (the first the promote tutorial brings), who wants the recipe it teaches.
             UnitData.Add(new GuestUnitData("DownKittyGuestUnitData", 2f, 11) { unlockRequirements = new[] { new LootData.Chest(SpecType.RecipeID, 1, CoreGameSettings.GetSettings().angryGuestTutorialRecipe) } });
+            // The intro cutscene's lines (the first tutorial's), which its cutscene types one after another.
+            View.CutscenesOverlay.textTermsByAsset["CutscenesIntroOverlay"] = new[] { "Cutscenes/Intro/A_Text", "Cutscenes/Intro/B_Text", "Cutscenes/Intro/C_Text" };
             // The promoter's base skin, with the dance its auto-promote offer (the Oliver tutorial's) shows.
             SkinData promoterSkin = new SkinData("PromoterBaseSkinData", CoreGameSettings.GetSettings().staffPromoterTemplateId, SkinData.Rarity.Basic);
             promoterSkin.customPrefabs["UnitViewAutoPromote"] = new SkyAssetPrefab(AssetLoadType.AssetBundle, "units/staff/prefabs", "UnitViewAutoPromote") { component = typeof(View.UISpriteSheetAnim) };

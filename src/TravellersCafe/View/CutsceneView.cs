@@ -18,11 +18,11 @@ namespace Miraren.TravellersCafe.View
         public float PrintDelay { get; set; } = -1f;
 
         /// <summary>
-        /// A blank prefab has no parts: the typer, animator and arrow are made here.
+        /// A blank prefab has no parts: the typer (with the text it types into), animator and arrow are made here.
         /// </summary>
         void Awake()
         {
-            textTyper = textTyper ?? gameObject.AddComponent<TextTyper>();
+            textTyper = textTyper ?? gameObject.AddComponent<TMPro.TextMeshProUGUI>().gameObject.AddComponent<TextTyper>();
             anim = anim ?? gameObject.AddComponent<Animator>();
             if (nextArrow == null)
             {

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using I2.Loc;
 using Miraren.UI;
 using UnityEngine;
 
@@ -16,8 +18,13 @@ namespace Miraren.TravellersCafe.View
         public int CurCutsceneIndex { get; set; } = -1;
 
         /// <summary>
-        /// A blank prefab has no parts: the fade, one cutscene and the background and skip buttons (each runs its click)
-        /// are made here, as the prefab's children.
+        /// The terms a blank prefab's cutscene types, by the prefab's asset name (the start data's).
+        /// </summary>
+        public static readonly Dictionary<string, string[]> textTermsByAsset = new Dictionary<string, string[]>();
+
+        /// <summary>
+        /// A blank prefab has no parts: the fade, one cutscene (typing the terms its asset lists) and the background and
+        /// skip buttons (each runs its click) are made here, as the prefab's children.
         /// </summary>
         void Awake()
         {
@@ -27,6 +34,10 @@ namespace Miraren.TravellersCafe.View
                 GameObject cutscene = new GameObject("Cutscene");
                 cutscene.transform.SetParent(transform, false);
                 cutscenes = new[] { cutscene.AddComponent<CutsceneView>() };
+                if (textTermsByAsset.TryGetValue(name, out string[] terms))
+                {
+                    cutscenes[0].textSequence = System.Array.ConvertAll(terms, term => new LocalizedString { mTerm = term });
+                }
                 cutscene.SetActive(false);
             }
             BlankPrefabParts.Add(this);
