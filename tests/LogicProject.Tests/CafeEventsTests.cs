@@ -517,6 +517,32 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AnEventsGuestComesInItsSeasonAndOutsideAnyOnlyTheGuestsThatNeedNoSeason()
+        {
+            // The entrance's first guest, all events open at 600 stars: the Harvest guest in the Harvest window, and outside
+            // any season one that needs none (the events' guests are from 100 on).
+            foreach (int month in new[] { 9, 11 })
+            {
+                using CafeAt cafe = new CafeAt(2026, month, 15, 600);
+                cafe.scene.game.SetTutorialComplete(global::Miraren.CoreGameSettings.GetSettings().lastBasicTutorialId);
+                cafe.scene.game.SetTutorialComplete("LoginReward");
+                for (int i = 0; i < 300 && cafe.scene.ai.aiSpecialUnits.unitIds.Count == 0; i++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Unit guest = cafe.scene.game.GetUnitByInstanceId(Assert.Single(cafe.scene.ai.aiSpecialUnits.unitIds));
+                if (month == 9)
+                {
+                    Assert.Equal("HarvestSpecialUnitData", guest.templateId);
+                }
+                else
+                {
+                    Assert.InRange(UnitData.GetUnitById(guest.templateId).guestIndex, 1, 99);
+                }
+            }
+        }
+
+        [Fact]
         public void TC_54_RotatingSixTimesSixtyDegreesGivesTheCellBackAndTappingATreasuresCellsRevealsIt()
         {
             for (int x = -3; x <= 3; x++)
@@ -599,31 +625,39 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_77_TapWhileTypingCompletesTheTextThenMovesToTheNext()
+        public void TC_77_ANewPlayersIntroTypesItsLinesATapWhileTypingCompletesTheLineThenMovesToTheNext()
         {
             EngineLoop.Reset();
-            CutscenesOverlay overlay = new GameObject("Cutscenes").AddComponent<CutscenesOverlay>();
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            CoreGameScene scene = StartTests.NewCafeScene();
+            CutscenesOverlay overlay = null;
+            for (int i = 0; i < 30 && overlay == null; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+                overlay = MetaManager.MetaView.GetComponentInChildren<CutscenesOverlay>();
+            }
             CutsceneView view = overlay.cutscenes[0];
-            view.gameObject.SetActive(true);
-            overlay.CurCutsceneIndex = 0;
-            view.textSequence = new[] { new LocalizedString { mTerm = "Cutscene/First line" }, new LocalizedString { mTerm = "Cutscene/Second" } };
-
-            CutsceneViewController.ShowNextText(view);
-            EngineLoop.RunFrame(0.01f);
+            TMPro.TMP_Text text = view.GetComponent<TMPro.TMP_Text>();
             Assert.True(view.textTyper.IsTyping);
             Assert.False(view.nextArrow.activeSelf);
 
-            overlay.bgButton.onClick.Invoke();
-            Assert.False(view.textTyper.IsTyping);
-            Assert.Equal(0, view.CurTextIndex);
-            EngineLoop.RunFrame(0.01f);
-            Assert.True(view.nextArrow.activeSelf);
-
-            overlay.bgButton.onClick.Invoke();
-            Assert.Equal(1, view.CurTextIndex);
-            Assert.True(view.textTyper.IsTyping);
-            overlay.bgButton.onClick.Invoke();
-            Assert.True(CutsceneViewController.IsDone(view));
+            // Each line: a tap while it types completes it (the arrow shows), the next tap types the next; the last line's
+            // tap closes the intro, and the first guest's tutorial is next.
+            for (int line = 0; line < view.textSequence.Length; line++)
+            {
+                Assert.Equal(line, view.CurTextIndex);
+                Assert.True(view.textTyper.IsTyping);
+                overlay.bgButton.onClick.Invoke();
+                Assert.False(view.textTyper.IsTyping);
+                Assert.Equal(view.textSequence[line].ToString(), text.text);
+                EngineLoop.RunFrame(0.01f);
+                Assert.True(view.nextArrow.activeSelf);
+                overlay.bgButton.onClick.Invoke();
+            }
+            Assert.Equal(3, view.textSequence.Length);
+            Assert.False(overlay.isOpen);
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal("FirstGuest", scene.game.tutorialManager.curTutorial);
             EngineLoop.Reset();
         }
     
