@@ -170,18 +170,18 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_17_StaffButtonLockedBelowStarsOpensTheStaffListAndAutoUnlockSpawnsWithNoDialog()
         {
-            CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
-            TutorialAISubController.controllers.ForEach(tutorial => scene.game.tutorialManager.SetTutorialComplete(tutorial.GetTutorialId()));
+            CoreGameScene scene = CafeStoreHudTests.StartNewCafeAfterTutorials();
             StaffManageButtonView button = scene.view.GetSubView<HeadsUpDisplaySubView>().staffManageButton;
             Assert.True(button.lockedIcon.activeSelf);
             button.button.onClick.Invoke();
             Assert.Null(UIOverlayController.instance.GetFrontOverlay());
 
-            // The hay windmill's star and the farm table's make two; the farm menu's makes the three that open the list.
+            // A new player's farm table and farm menu make two stars; the third table's makes the three that open the list.
             CafeStoreHudTests.BuildDecor(scene, "CafeTable2FarmDecorData");
+            CafeStoreHudTests.BuildDecor(scene, "CafeMenuFarmDecorData");
             EngineLoop.RunFrame(0.3f);
             Assert.True(button.lockedIcon.activeSelf);
-            CafeStoreHudTests.BuildDecor(scene, "CafeMenuFarmDecorData");
+            CafeStoreHudTests.BuildDecor(scene, "CafeTable3FarmDecorData");
             EngineLoop.RunFrame(0.3f);
             Assert.Equal(CoreGameSettings.GetSettings().staffButtonUnlockStarLvl, scene.game.CountPerkValue(SpecType.Stars).RoundToInt());
             Assert.False(button.lockedIcon.activeSelf);
@@ -189,14 +189,14 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             StaffManageView staffList = Assert.IsType<StaffManageView>(UIOverlayController.instance.GetFrontOverlay());
 
-            scene.game.UnlockStaff("ChefStaffUnitData");
+            scene.game.UnlockStaff("WaiterStaffUnitData");
             EngineLoop.RunFrame(0.1f);
-            Unit chef = scene.game.GetUnitByTemplateId("ChefStaffUnitData");
-            Assert.NotNull(chef);
-            Assert.Contains(chef.instanceId, scene.ai.aiStaff.aiDispatchMoveToSpawn.unitIds);
+            Unit waiter = scene.game.GetUnitByTemplateId("WaiterStaffUnitData");
+            Assert.NotNull(waiter);
+            Assert.Contains(waiter.instanceId, scene.ai.aiStaff.aiDispatchMoveToSpawn.unitIds);
             Assert.False(scene.ai.tutorialAI.IsHaveTutorialLockByType("StaffUnlockChat"));
 
-            // Each listed staff's cell (the chef's hired now) opens its info with its buffs, and no exception is logged.
+            // Each listed staff's cell (the waiter's hired now) opens its info with its buffs, and no exception is logged.
             System.IO.StringWriter log = new System.IO.StringWriter();
             System.IO.TextWriter stdout = System.Console.Out;
             System.Console.SetOut(log);
@@ -443,17 +443,19 @@ namespace LogicProject.Tests
             }
             Assert.True(alert.anchorAlert.IsHaveChild);
 
-            // The stew's learn button learns nothing below its 30 stars (more than the shipped decors give); with thirty more, a saved
-            // player's, it learns the stew.
-            scene = CafeStoreHudTests.StartCafeAfterTutorials();
-            TutorialAISubController.controllers.ForEach(tutorial => scene.game.tutorialManager.SetTutorialComplete(tutorial.GetTutorialId()));
-            CafeMenuView menu = TapDecor<CafeMenuView>(scene, CoreGameSettings.GetSettings().cafeMenuDecorSlotId);
-            for (int stars = 0; stars <= 30; stars += 30)
+            // The stew's learn button learns nothing below its 30 stars (a new player's farm menu gives one); in the built cafe, whose
+            // bought decors give 20 stars each, it learns the stew.
+            foreach (bool isBuilt in new[] { false, true })
             {
-                CafeStoreHudTests.AddPerk(scene, SpecType.Stars, stars);
-                menu.ScrollTo("StewRecipeData").button.onClick.Invoke();
+                scene = isBuilt ? CafeStoreHudTests.StartCafeAfterTutorials() : CafeStoreHudTests.StartNewCafeAfterTutorials();
+                TutorialAISubController.controllers.ForEach(tutorial => scene.game.tutorialManager.SetTutorialComplete(tutorial.GetTutorialId()));
+                if (!isBuilt)
+                {
+                    CafeStoreHudTests.BuildDecor(scene, "CafeMenuFarmDecorData");
+                }
+                TapDecor<CafeMenuView>(scene, CoreGameSettings.GetSettings().cafeMenuDecorSlotId).ScrollTo("StewRecipeData").button.onClick.Invoke();
                 Assert.IsType<CafeMenuRecipeView>(UIOverlayController.instance.GetFrontOverlay()).learnButton.onClick.Invoke();
-                Assert.Equal(stars == 30, scene.game.IsRecipeUnlocked("StewRecipeData"));
+                Assert.Equal(isBuilt, scene.game.IsRecipeUnlocked("StewRecipeData"));
             }
         }
             [Fact]

@@ -43,6 +43,19 @@ namespace LogicProject.Tests
             return scene;
         }
 
+        /// <summary>
+        /// A new player's cafe (no decor built, no stars) with every tutorial behind the player.
+        /// </summary>
+        internal static CoreGameScene StartNewCafeAfterTutorials()
+        {
+            EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            CoreGameScene scene = StartTests.NewCafeScene();
+            scene.game.tutorialManager.SetCurTutorial("None");
+            TutorialAISubController.controllers.ForEach(tutorial => scene.game.tutorialManager.SetTutorialComplete(tutorial.GetTutorialId()));
+            return scene;
+        }
+
         static T GetSubController<T>(CoreGameScene scene) where T : CoreGameAISubController
         {
             return scene.ai.GetSubController<T>();

@@ -21,8 +21,8 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
-        /// The day the garden tests start on unless they set their own clock: none of the garden's shipped live events
-        /// (`GardenEventsStartTemplates`) runs on it.
+        /// The day the garden tests and the built cafe start on unless they set their own clock: none of the garden's or the
+        /// cafe's shipped live events (`GardenEventsStartTemplates`, `LiveEventDefData`) runs on it.
         /// </summary>
         internal static readonly DateTimeOffset GardenTestDay = new DateTimeOffset(2026, 11, 10, 0, 0, 0, TimeSpan.Zero);
 
@@ -68,6 +68,7 @@ namespace LogicProject.Tests
         /// </summary>
         internal static global::Miraren.TravellersCafe.Core.CoreGameScene StartBuiltCafe()
         {
+            SetGardenTestDay();
             global::Miraren.TravellersCafe.Core.CoreGameScene scene = NewCafeScene();
             foreach (global::Miraren.TravellersCafe.Template.DecorSlotData slotData in global::Miraren.TravellersCafe.Template.DecorSlotData.GetAll())
             {

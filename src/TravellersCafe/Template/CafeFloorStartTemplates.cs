@@ -44,10 +44,12 @@ namespace Miraren.TravellersCafe.Template
                 slot.useSecMin = 10;
                 slot.useSecMax = 26;
             }
-            // The camp's three tents (AIDispatchCoreGame's campers): where the camper stays and where it pays; where the seer pays.
+            // The camp's three tents (AIDispatchCoreGame's campers): where the camper stays and where it pays (a spade a stay,
+            // AIDispatchCamp's); where the seer pays.
             for (int i = 0; i < 3; i++)
             {
                 DecorSlotData tent = CafeStartTemplates.AddSlot(camp, "CampTent" + (i + 1) + "DecorSlotData", "CampTent" + (i + 1) + "Decor");
+                DecorData.GetDecorById("CampTent" + (i + 1) + "Decor").perks.Add(new LootData.Chest(SpecType.CampSpadeAmtTimes1000, 1));
                 tent.placements.Add(new PlacementData("CampTentUse" + i, PlacementType.Normal, new UnityEngine.Vector2(12f + 2f * i, 8f)));
                 tent.placements.Add(new PlacementData("CampTentPickup" + i, PlacementType.Pay, new UnityEngine.Vector2(12f + 2f * i, 7f)));
             }

@@ -58,6 +58,16 @@ namespace Miraren.TravellersCafe.Template
             CafeProgressionStartTemplates.Register();
             CafeEventsStartTemplates.Register();
             CafeTutorialStartTemplates.Register();
+            // What each decor the build list sells for acorns gives: 20 stars (the battle pass opens at 50, the live events at
+            // 200, the gacha and harvest events' guests at 600).
+            foreach (DecorSlotData slot in DecorSlotData.GetAll())
+            {
+                DecorData decor = DecorData.GetDecorById(slot.decorTemplateIds[0]);
+                if (slot.isUpgradeable && decor.costs.Length > 0)
+                {
+                    decor.perks.Add(new LootData.Chest(SpecType.StarPoint, 20));
+                }
+            }
             // The view comps the slots' decor prefabs carry (tips, alerts, the food cooking on a table, what grows, is made or
             // hatched in the sanctuary, who camps in a tent, a story's start).
             Dictionary<string, System.Type[]> slotComps = new Dictionary<string, System.Type[]>

@@ -18,6 +18,10 @@ namespace Miraren.TravellersCafe.Template
                 slot.decorTemplateIds = slot.decorTemplateIds.Append(slotName + "FarmDecorData").ToArray();
                 DecorData.Add(new DecorData(slotName + "FarmDecorData", slot.templateId, true) { perks = { new LootData.Chest(SpecType.StarPoint, 1) } });
             }
+            // The farm truck's tips and cap and what a use of the farm makers pays, as their slots' own decors give (CafeFloorStartTemplates).
+            DecorData.GetDecorById("CafeTruckFarmDecorData").perks.AddRange(new[] { new LootData.Chest(SpecType.INCREASE_ACORNS_PER_SEC, 5), new LootData.Chest(SpecType.INCREASE_ACORNS_MAX_REDEEM, 1000) });
+            DecorData.GetDecorById("SanctuaryMaker1FarmDecorData").perks.Add(new LootData.Chest(SpecType.AcornsFromUseOnsen, 5));
+            DecorData.GetDecorById("SanctuaryMaker2FarmDecorData").perks.Add(new LootData.Chest(SpecType.AcornsFromUseOnsen, 5));
             // The oven, whose hay oven the player builds (free, as the tutorials' other builds) once the bakery's tutorial has
             // shown it; the second tent's starter and the lodge's (sold in its list, the player's own build after the lodge's tutorial), which
             // the camp's tutorials show.
@@ -32,7 +36,7 @@ namespace Miraren.TravellersCafe.Template
             DecorSlotData tent = DecorSlotData.GetDecorSlotByTemplateId("CampTent2DecorSlotData");
             tent.isUpgradeable = true;
             tent.decorTemplateIds = tent.decorTemplateIds.Append("CampTent2StarterDecorData").ToArray();
-            DecorData.Add(new DecorData("CampTent2StarterDecorData", tent.templateId, true));
+            DecorData.Add(new DecorData("CampTent2StarterDecorData", tent.templateId, true) { perks = { new LootData.Chest(SpecType.CampSpadeAmtTimes1000, 1) } });
             DecorSlotData.GetDecorSlotByTemplateId(CoreGameSettings.GetSettings().campLodgeDecorSlotId).isUpgradeable = true;
             DecorData.GetDecorById(CampLodgeStarterDecorData.Id).isPurchaseList = true;
             // The camp's gate, a door into the camp itself, where the first camper walks in; the spades it pays with.
