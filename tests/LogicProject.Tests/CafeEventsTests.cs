@@ -26,32 +26,31 @@ namespace LogicProject.Tests
     public class CafeEventsTests
     {
         /// <summary>
-        /// The cafe start at that server time, with that many stars: the built decors' and the rest from the first table's perks
-        /// (taken off again by Dispose).
+        /// The built cafe start at that server time, its built decors' stars past every event's gate; SetStars moves them to that
+        /// many from the first table's perks (taken off again by Dispose).
         /// </summary>
         sealed class CafeAt : System.IDisposable
         {
             readonly System.TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
-            readonly LootData.Chest stars;
+            readonly LootData.Chest stars = new LootData.Chest(SpecType.Star, 0);
             readonly int builtStars;
             public readonly CoreGameScene scene;
 
-            public CafeAt(int year, int month, int day, int starCount)
+            public CafeAt(int year, int month, int day)
             {
                 EngineLoop.Reset();
                 SetTime(new System.DateTimeOffset(year, month, day, 0, 0, 0, System.TimeSpan.Zero));
                 new GameObject("MetaManager").AddComponent<MetaManager>();
                 scene = StartTests.StartBuiltCafe();
                 builtStars = scene.game.CountPerkValue(SpecType.Star).RoundToInt();
-                stars = new LootData.Chest(SpecType.Star, starCount - builtStars);
-                DecorData.GetDecorById("CafeTable1Decor").perks.Add(stars);
-                scene.game.partialPerkCache.Clear();
                 EngineLoop.RunFrame(0.3f);
             }
 
             public void SetStars(int starCount)
             {
                 stars.dropCount = starCount - builtStars;
+                DecorData.GetDecorById("CafeTable1Decor").perks.Remove(stars);
+                DecorData.GetDecorById("CafeTable1Decor").perks.Add(stars);
                 scene.game.partialPerkCache.Clear();
             }
 
@@ -68,7 +67,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_44_AnEndedSeasonStaysForItsLastChanceAndIsReplacedAWeekAfterItEnds()
         {
-            using CafeAt cafe = new CafeAt(2026, 1, 20, 600);
+            using CafeAt cafe = new CafeAt(2026, 1, 20);
             CoreGame game = cafe.scene.game;
             Assert.Equal("GachaLantern_2026", game.liveEventManager.liveEventSeasonData?.id);
             HeadsUpDisplaySubView hud = cafe.scene.view.GetSubView<HeadsUpDisplaySubView>();
@@ -111,7 +110,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_45_ALastChanceStoreBuyIsRefusedWhileTheSeasonRunsAndTakenOnceItHasEnded()
         {
-            using CafeAt cafe = new CafeAt(2026, 2, 10, 600);
+            using CafeAt cafe = new CafeAt(2026, 2, 10);
             CoreGame game = cafe.scene.game;
             LiveEventSeasonData season = game.liveEventManager.liveEventSeasonData;
             game.GrantLoot(LootData.Chest.ChestEventTokenValentine(10000));
@@ -136,7 +135,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_46_TheMultiRollDrawsTenAndNeverAnUnlockedDecorAndItsUncappedOfferBuysAgain()
         {
-            using CafeAt cafe = new CafeAt(2026, 8, 5, 600);
+            using CafeAt cafe = new CafeAt(2026, 8, 5);
             CoreGame game = cafe.scene.game;
             game.GrantLoot(LootData.Chest.ChestEventTokenPlanes(18000));
             foreach (string slot in new[] { "CafeTable4", "CafeHangingLights", "CafeMenu", "CafeTable2", "CafeTable5", "CafeMat", "CafeDessert", "CafeTable3", "CafeTable6", "CafeBeverage", "CafeCampfire" })
@@ -162,7 +161,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_47_TheSpookyGuestComesFrom200StarsAtOnceWithThreeChargesOf14400Seconds()
         {
-            using CafeAt cafe = new CafeAt(2026, 10, 15, 200);
+            using CafeAt cafe = new CafeAt(2026, 10, 15);
             CoreGame game = cafe.scene.game;
             SkyLiveEventController spooky = SkyLiveEventController.GetControllerByEventType(game.liveEventManager.liveEventSeasonData.eventType);
             Assert.IsType<SkyLiveEventSpookyController>(spooky);
@@ -215,7 +214,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_48_ThePlaneFoxGamePaysTwelveTimesOnTheFirstVisitAndSixFromTheFifth()
         {
-            using CafeAt cafe = new CafeAt(2026, 8, 5, 600);
+            using CafeAt cafe = new CafeAt(2026, 8, 5);
             Unit fox = AddSpecialGuest(cafe.scene, "PlaneFoxSpecialUnitData");
             TapGuestAndAnswer(cafe.scene, fox, true);
             AssertRewardMultiplier(12, (UnitStatePlaneFoxGame)fox.unitState);
@@ -261,7 +260,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_49_TheSummerGuestPaysEventToken600ComesFrom200StarsAndAddsNoCooldownAfterAVisit()
         {
-            using CafeAt cafe = new CafeAt(2026, 7, 5, 200);
+            using CafeAt cafe = new CafeAt(2026, 7, 5);
             CoreGame game = cafe.scene.game;
             Assert.Equal(SpecType.EventToken600, game.liveEventManager.liveEventSeasonData.eventTokenType);
             SkyLiveEventController summer = SkyLiveEventController.GetControllerByEventType(game.liveEventManager.liveEventSeasonData.eventType);
@@ -279,7 +278,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_50_TheEasterTokensAreGrantedOnlyAfterTheLootAnimationAndAVisitUsesOneOfThreeCharges()
         {
-            using CafeAt cafe = new CafeAt(2026, 3, 20, 600);
+            using CafeAt cafe = new CafeAt(2026, 3, 20);
             CoreGame game = cafe.scene.game;
             Unit guest = AddSpecialGuest(cafe.scene, "EasterSpecialUnitData");
             TapGuestAndAnswer(cafe.scene, guest, true);
@@ -322,7 +321,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_47_TheSpookyGuestAnswersATapAndATurnedDownGameEndsItsVisitWithACharge()
         {
-            using CafeAt cafe = new CafeAt(2026, 10, 15, 200);
+            using CafeAt cafe = new CafeAt(2026, 10, 15);
             Unit ghost = AddSpecialGuest(cafe.scene, "SpookySpecialUnitData");
             TapGuestAndAnswer(cafe.scene, ghost, false);
             Assert.True(cafe.scene.ai.GetAIUnit(ghost.instanceId).IsActionsCompleted());
@@ -332,7 +331,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_49_WhileTheSummerEventRunsTheSpecialGuestDispatcherBringsTheSummerGuest()
         {
-            using CafeAt cafe = new CafeAt(2026, 7, 5, 200);
+            using CafeAt cafe = new CafeAt(2026, 7, 5);
             cafe.scene.game.SetTutorialComplete(global::Miraren.CoreGameSettings.GetSettings().lastBasicTutorialId);
             cafe.scene.game.SetTutorialComplete("LoginReward");
             LootData.Chest chance = new LootData.Chest(SpecType.SpecialGuestChance, 30);
@@ -366,7 +365,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_51_AcceptedPridePerformerTurnsATablePickupIntoABurstOfBp3Tokens()
         {
-            using CafeAt cafe = new CafeAt(2026, 6, 5, 600);
+            using CafeAt cafe = new CafeAt(2026, 6, 5);
             CoreGame game = cafe.scene.game;
             Assert.Equal(SpecType.BP3, game.liveEventManager.liveEventSeasonData.eventTokenType);
             Unit performer = AddSpecialGuest(cafe.scene, "PrideSpecialUnitData");
@@ -404,7 +403,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_52_AValentineGuestsTablePaymentBuriesLettersAndWithFourChargesLeftWaitsThreeToFiveMinutes()
         {
-            using CafeAt cafe = new CafeAt(2026, 2, 10, 600);
+            using CafeAt cafe = new CafeAt(2026, 2, 10);
             Item[] letters = GuestPaysAtTable(cafe, "TimeLimitedValentineGuestUnitData", Item.ItemProperty.SKY_CURRENCY, "BuriedValentine");
             Assert.InRange(letters.Length, 9, 12);
 
@@ -416,7 +415,7 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_53_ALanternGuestsDishPaymentBuriesLanternsTheirTapsPayAndWithTwoChargesLeftWaitsEightToTenMinutes()
         {
-            using CafeAt cafe = new CafeAt(2026, 1, 20, 600);
+            using CafeAt cafe = new CafeAt(2026, 1, 20);
             Item[] lanterns = GuestPaysAtTable(cafe, "TimeLimitedLanternGuestUnitData", Item.ItemProperty.RECIPE, "BuriedLantern");
             Assert.NotEmpty(lanterns);
 
@@ -451,7 +450,7 @@ namespace LogicProject.Tests
         public void TC_55_TheWinterGuestComesFrom200StarsUntilTheTokensCoverTheRestOfTheDecoyStore()
         {
             UnityEngine.Random.InitState(1);
-            using CafeAt cafe = new CafeAt(2026, 12, 5, 200);
+            using CafeAt cafe = new CafeAt(2026, 12, 5);
             CoreGame game = cafe.scene.game;
             LiveEventSeasonData season = game.liveEventManager.liveEventSeasonData;
             SkyLiveEventController winter = SkyLiveEventController.GetControllerByEventType(season.eventType);
@@ -489,7 +488,7 @@ namespace LogicProject.Tests
         {
             // A seed whose board has a single (3 hp) cookie.
             UnityEngine.Random.InitState(1);
-            using CafeAt cafe = new CafeAt(2026, 4, 20, 600);
+            using CafeAt cafe = new CafeAt(2026, 4, 20);
             Unit guest = AddSpecialGuest(cafe.scene, "EarthSpecialUnitData");
             TapGuestAndAnswer(cafe.scene, guest, true);
             HarvestSpiceMap map = ((UnitStateEarthGame)guest.unitState).map;
@@ -531,7 +530,7 @@ namespace LogicProject.Tests
             // The Harvest guest's board while the Harvest event runs: once the board is laid, taps on a treasure's cookies
             // dig them, and the treasure is revealed when all its cells are at 0 hp.
             UnityEngine.Random.InitState(1);
-            using CafeAt cafe = new CafeAt(2026, 9, 15, 600);
+            using CafeAt cafe = new CafeAt(2026, 9, 15);
             SkyLiveEventController harvest = SkyLiveEventController.GetControllerByEventType(cafe.scene.game.liveEventManager.liveEventSeasonData.eventType);
             Assert.Equal(new[] { "HarvestSpecialUnitData" }, harvest.GetEligibileSpecialUnits(cafe.scene.game));
             Unit guest = AddSpecialGuest(cafe.scene, "HarvestSpecialUnitData");

@@ -133,10 +133,9 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_34_DailyQuestsOpenWithAClaimQuestAndShareTwelveQuestPoints()
         {
+            // The built cafe's decors give more than the battle pass's 50 stars, which the quests wait for.
             CoreGameScene scene = StartCafe();
             CoreGameSettings settings = CoreGameSettings.GetSettings();
-            DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.Star, ConfigUtil.GetBattlePassUnlockStars()));
-            scene.game.partialPerkCache.Clear();
             scene.game.SetTutorialComplete(settings.lastBasicTutorialId);
 
             EngineLoop.RunFrame(0.3f);
@@ -278,9 +277,8 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_35_TheBattlePassTapOpensTheTiersTiersAreClaimedInOrderAndGemsFillTheGapToTheNextTier()
         {
+            // The built cafe's decors give more than the 50 stars that open the pass.
             CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
-            DecorData.GetDecorById("CafeTable1Decor").perks.Add(new LootData.Chest(SpecType.Star, ConfigUtil.GetBattlePassUnlockStars()));
-            scene.game.partialPerkCache.Clear();
             BattlePassAISubController pass = scene.ai.GetSubController<BattlePassAISubController>();
             EngineLoop.RunFrame(0.1f);
             pass.OnUpdateFourFPS();

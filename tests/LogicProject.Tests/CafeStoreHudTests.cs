@@ -418,8 +418,8 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_59_AnEventPopupNeedsANonNegativeWindowAndItsBoundsAreInclusive()
         {
+            // The built cafe's decors give more than the events' 200 stars.
             CoreGameScene scene = StartCafeAfterTutorials();
-            AddPerk(scene, SpecType.Stars, 200);
             TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
             SkyOfferController pet02 = SkyOfferController.GetControllerByOfferId(SkyOfferEventPopupSummerPet02Controller.OFFER_ID);
             long seasonStart = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 500000;
