@@ -599,7 +599,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_08_NoCamperBeforeFirstCamperAndAResumedStayKeepsTheEarlierEnd()
+        public void TC_08_NoCamperBeforeFirstCamperAResumedStayKeepsTheEarlierEndAndATapOnTheTentPaysItsSpade()
         {
             CoreGameScene scene = StartCafe();
             AIDispatchCamp tent = scene.ai.aiCoreGame.aiDispatchCamp1;
@@ -622,6 +622,23 @@ namespace LogicProject.Tests
             Assert.Equal("Rabbit01GuestUnitData", camper.unit.templateId);
             var camp = (AIActionCamp)camper.GetAIActionByIndex(camper.GetAIActionIndexByType<AIActionCamp>());
             Assert.Equal(storedEnd.ToUnixTimeSeconds(), camp.endAt.ToUnixTimeSeconds());
+
+            // Once the stay is over, a tap on the tent has the camper pay the shipped tent's spade.
+            long spades = scene.game.GetResourceCount(SpecType.SPADE);
+            global::Miraren.ServerTimeSubManager.serverOffset += System.TimeSpan.FromSeconds(101);
+            for (int i = 0; i < 30 && !(camper.unit.unitState is UnitStateCampWaitToPay); i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            SelectableObject tentView = scene.view.GetDecorSlotView(slot.templateId).selectableObj;
+            tentView.OnPointerDown();
+            tentView.OnPointerUp();
+            for (int i = 0; i < 10; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            global::Miraren.ServerTimeSubManager.serverOffset -= System.TimeSpan.FromSeconds(101);
+            Assert.Equal(spades + 1, scene.game.GetResourceCount(SpecType.SPADE));
         }
             [Fact]
         public void TC_09_UnlockedPetsWanderAndStayAwakeAfter15SecondsWithChance085()
