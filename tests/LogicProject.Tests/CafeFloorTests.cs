@@ -173,18 +173,18 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_17_StaffButtonLockedBelowStarsOpensTheStaffListWhereAStaffIsHiredForItsAcorns()
         {
-            CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
-            TutorialAISubController.controllers.ForEach(tutorial => scene.game.tutorialManager.SetTutorialComplete(tutorial.GetTutorialId()));
+            CoreGameScene scene = CafeStoreHudTests.StartNewCafeAfterTutorials();
             StaffManageButtonView button = scene.view.GetSubView<HeadsUpDisplaySubView>().staffManageButton;
             Assert.True(button.lockedIcon.activeSelf);
             button.button.onClick.Invoke();
             Assert.Null(UIOverlayController.instance.GetFrontOverlay());
 
-            // The hay windmill's star and the farm table's make two; the farm menu's makes the three that open the list.
+            // A new player's farm table and farm menu make two stars; the third table's makes the three that open the list.
             CafeStoreHudTests.BuildDecor(scene, "CafeTable2FarmDecorData");
+            CafeStoreHudTests.BuildDecor(scene, "CafeMenuFarmDecorData");
             EngineLoop.RunFrame(0.3f);
             Assert.True(button.lockedIcon.activeSelf);
-            CafeStoreHudTests.BuildDecor(scene, "CafeMenuFarmDecorData");
+            CafeStoreHudTests.BuildDecor(scene, "CafeTable3FarmDecorData");
             EngineLoop.RunFrame(0.3f);
             Assert.Equal(CoreGameSettings.GetSettings().staffButtonUnlockStarLvl, scene.game.CountPerkValue(SpecType.Stars).RoundToInt());
             Assert.False(button.lockedIcon.activeSelf);
@@ -459,17 +459,19 @@ namespace LogicProject.Tests
             }
             Assert.True(alert.anchorAlert.IsHaveChild);
 
-            // The stew's learn button learns nothing below its 30 stars (more than the shipped decors give); with thirty more, a saved
-            // player's, it learns the stew.
-            scene = CafeStoreHudTests.StartCafeAfterTutorials();
-            TutorialAISubController.controllers.ForEach(tutorial => scene.game.tutorialManager.SetTutorialComplete(tutorial.GetTutorialId()));
-            CafeMenuView menu = TapDecor<CafeMenuView>(scene, CoreGameSettings.GetSettings().cafeMenuDecorSlotId);
-            for (int stars = 0; stars <= 30; stars += 30)
+            // The stew's learn button learns nothing below its 30 stars (a new player's farm menu gives one); in the built cafe, whose
+            // bought decors give 20 stars each, it learns the stew.
+            foreach (bool isBuilt in new[] { false, true })
             {
-                CafeStoreHudTests.AddPerk(scene, SpecType.Stars, stars);
-                menu.ScrollTo("StewRecipeData").button.onClick.Invoke();
+                scene = isBuilt ? CafeStoreHudTests.StartCafeAfterTutorials() : CafeStoreHudTests.StartNewCafeAfterTutorials();
+                TutorialAISubController.controllers.ForEach(tutorial => scene.game.tutorialManager.SetTutorialComplete(tutorial.GetTutorialId()));
+                if (!isBuilt)
+                {
+                    CafeStoreHudTests.BuildDecor(scene, "CafeMenuFarmDecorData");
+                }
+                TapDecor<CafeMenuView>(scene, CoreGameSettings.GetSettings().cafeMenuDecorSlotId).ScrollTo("StewRecipeData").button.onClick.Invoke();
                 Assert.IsType<CafeMenuRecipeView>(UIOverlayController.instance.GetFrontOverlay()).learnButton.onClick.Invoke();
-                Assert.Equal(stars == 30, scene.game.IsRecipeUnlocked("StewRecipeData"));
+                Assert.Equal(isBuilt, scene.game.IsRecipeUnlocked("StewRecipeData"));
             }
         }
             [Fact]
@@ -613,7 +615,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_08_NoCamperBeforeFirstCamperAndAResumedStayKeepsTheEarlierEnd()
+        public void TC_08_NoCamperBeforeFirstCamperAResumedStayKeepsTheEarlierEndAndATapOnTheTentPaysItsSpade()
         {
             CoreGameScene scene = StartCafe();
             AIDispatchCamp tent = scene.ai.aiCoreGame.aiDispatchCamp1;
@@ -636,6 +638,23 @@ namespace LogicProject.Tests
             Assert.Equal("Rabbit01GuestUnitData", camper.unit.templateId);
             var camp = (AIActionCamp)camper.GetAIActionByIndex(camper.GetAIActionIndexByType<AIActionCamp>());
             Assert.Equal(storedEnd.ToUnixTimeSeconds(), camp.endAt.ToUnixTimeSeconds());
+
+            // Once the stay is over, a tap on the tent has the camper pay the shipped tent's spade.
+            long spades = scene.game.GetResourceCount(SpecType.SPADE);
+            global::Miraren.ServerTimeSubManager.serverOffset += System.TimeSpan.FromSeconds(101);
+            for (int i = 0; i < 30 && !(camper.unit.unitState is UnitStateCampWaitToPay); i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            SelectableObject tentView = scene.view.GetDecorSlotView(slot.templateId).selectableObj;
+            tentView.OnPointerDown();
+            tentView.OnPointerUp();
+            for (int i = 0; i < 10; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            global::Miraren.ServerTimeSubManager.serverOffset -= System.TimeSpan.FromSeconds(101);
+            Assert.Equal(spades + 1, scene.game.GetResourceCount(SpecType.SPADE));
         }
             [Fact]
         public void TC_09_UnlockedPetsWanderAndStayAwakeAfter15SecondsWithChance085()

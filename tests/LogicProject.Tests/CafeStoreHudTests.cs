@@ -43,17 +43,22 @@ namespace LogicProject.Tests
             return scene;
         }
 
+        /// <summary>
+        /// A new player's cafe (no decor built, no stars) with every tutorial behind the player.
+        /// </summary>
+        internal static CoreGameScene StartNewCafeAfterTutorials()
+        {
+            EngineLoop.Reset();
+            new GameObject("MetaManager").AddComponent<MetaManager>();
+            CoreGameScene scene = StartTests.NewCafeScene();
+            scene.game.tutorialManager.SetCurTutorial("None");
+            TutorialAISubController.controllers.ForEach(tutorial => scene.game.tutorialManager.SetTutorialComplete(tutorial.GetTutorialId()));
+            return scene;
+        }
+
         static T GetSubController<T>(CoreGameScene scene) where T : CoreGameAISubController
         {
             return scene.ai.GetSubController<T>();
-        }
-
-        internal static void AddPerk(CoreGameScene scene, SpecType specType, double value)
-        {
-            DecorSlot slot = scene.game.GetDecorSlot("CafeTable1DecorSlotData");
-            string decorId = "TestPerk" + specType + value;
-            DecorData.Add(new DecorData(decorId, slot.templateId, true) { perks = { new LootData.Chest(specType, value) } });
-            slot.UnlockDecor(decorId);
         }
 
         /// <summary>
@@ -434,8 +439,8 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_59_AnEventPopupNeedsANonNegativeWindowAndItsBoundsAreInclusive()
         {
+            // The built cafe's decors give more than the events' 200 stars.
             CoreGameScene scene = StartCafeAfterTutorials();
-            AddPerk(scene, SpecType.Stars, 200);
             TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
             SkyOfferController pet02 = SkyOfferController.GetControllerByOfferId(SkyOfferEventPopupSummerPet02Controller.OFFER_ID);
             long seasonStart = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 500000;
