@@ -602,9 +602,12 @@ namespace LogicProject.Tests
                         EngineLoop.RunFrame(0.1f);
                     Assert.Null(game.GetPrestigeRewardCache());
                     Assert.Equal((double)owned + (double)rewards[0].dropCount, (double)game.GetResourceCount(rewards[0].specType));
+                    view.CloseButton.onClick.Invoke();
                 }
                 GardenPrestigeView after = Open();
                 Assert.Equal(5, after.scroller.GetCellCount(after.scroller.enhancedGrid));
+                after.CloseButton.onClick.Invoke();
+                Assert.Null(overlays.GetOpenedOverlay<GardenPrestigeView>());
             });
             Assert.DoesNotContain("Exception", output);
         }
