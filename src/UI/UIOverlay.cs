@@ -65,7 +65,8 @@ namespace Miraren.UI.MetaUI
 
         /// <summary>
         /// The overlay's own closeButton or CloseButton part, which the overlay's parts join themselves, else one made here
-        /// calling OnCloseButtonClick (a blank prefab's); the OverlaySubView joins it as it opens the overlay.
+        /// calling OnCloseButtonClick by name, as a prefab's button names it (an overlay's own where it has one), for a blank
+        /// prefab; the OverlaySubView joins it as it opens the overlay.
         /// </summary>
         internal void JoinCloseButton()
         {
@@ -74,7 +75,8 @@ namespace Miraren.UI.MetaUI
             {
                 CloseButton = new GameObject("CloseButton", typeof(RectTransform)).AddComponent<Button>();
                 CloseButton.transform.SetParent(transform, false);
-                CloseButton.onClick.AddListener(OnCloseButtonClick);
+                System.Reflection.MethodInfo onCloseButtonClick = GetType().GetMethod(nameof(OnCloseButtonClick), System.Type.EmptyTypes);
+                CloseButton.onClick.AddListener(() => onCloseButtonClick.Invoke(this, null));
             }
         }
 
