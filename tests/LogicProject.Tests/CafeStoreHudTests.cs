@@ -44,7 +44,8 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
-        /// A new player's cafe (no decor built, no stars) with every tutorial behind the player.
+        /// A new player's cafe (no decor built, no stars) with every tutorial behind the player, and so the first tutorial's
+        /// guest met.
         /// </summary>
         internal static CoreGameScene StartNewCafeAfterTutorials()
         {
@@ -53,6 +54,7 @@ namespace LogicProject.Tests
             CoreGameScene scene = StartTests.NewCafeScene();
             scene.game.tutorialManager.SetCurTutorial("None");
             TutorialAISubController.controllers.ForEach(tutorial => scene.game.tutorialManager.SetTutorialComplete(tutorial.GetTutorialId()));
+            scene.game.guestsManager.UnlockGuest("CampingRabbitGuestUnitData");
             return scene;
         }
 
