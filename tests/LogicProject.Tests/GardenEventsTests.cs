@@ -413,11 +413,13 @@ namespace LogicProject.Tests
             string output = StartTests.Run(() =>
             {
                 StartTests.SetClock(2027, 4, 2);
-                GardenLogicContext context = StartGarden();
-                context.Game.guideManager.completedGuideIds.Add(GuideAIPetEventTutorialSubController.FULL_TUTORIAL_ID);
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 context.Game.SetPlayerStat(PlayerStat.MainChapter, 2);
+                context.Game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
+                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
                 for (int frame = 0; frame < 10; frame++)
                     EngineLoop.RunFrame(0.1f);
+                overlays.GetOpenedOverlay<StoreOfferPopupView>()?.CloseButton.onClick.Invoke();
                 PetEventManager pets = context.Game.petEventManager;
                 Assert.Equal("PetGeneric_2027_04", pets.eventId);
                 Assert.Equal("Pet001PetUnitTemplate", pets.eventPet.templateId);
@@ -438,8 +440,21 @@ namespace LogicProject.Tests
                 Assert.Equal(5, pets.petXp);
                 Assert.Equal(5f / controller.GetPetXpNeededToLvl(3), incubator.curLevelBar.GetFill());
                 Assert.Equal(100 - feed, pets.resourceManager.Get(SpecType.PetFood).RoundToInt());
+
+                // Once the event is over, its last chance reopens the incubator with its daily offers: the close button
+                // warns of them, and the warning's reject closes it.
+                incubator.CloseButton.onClick.Invoke();
+                StartTests.SetClock(2027, 4, 16);
+                for (int frame = 0; frame < 10; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                UIPetIncubatorView lastChance = overlays.GetOpenedOverlay<UIPetIncubatorView>();
+                Assert.True(lastChance.IsLastChance);
+                lastChance.CloseButton.onClick.Invoke();
+                overlays.GetOpenedOverlay<global::Miraren.UI.UIOverlayDialog>().dialog.rejectButton.onClick.Invoke();
+                Assert.False(lastChance.IsOpen);
             });
             Assert.DoesNotContain("Exception", output);
+            Assert.DoesNotContain("Error:", output);
         }
 
         [Fact]

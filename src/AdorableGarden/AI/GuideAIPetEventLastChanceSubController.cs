@@ -51,15 +51,16 @@ namespace Miraren.AdorableGarden.AI
             while (MetaManager.instance.view.GetSubView<Miraren.View.OverlaySubView>().GetOpenedOverlayCount() == 0) {
                 yield return null;
             }
-            // Repeats the evolution-naming guide for as long as any overlay is open. If that guide
-            // is not registered, this waits one frame per pass instead.
+            // Repeats the evolution-naming guide for as long as any overlay is open, when it triggers
+            // (a choice waits and the incubator is in front). Otherwise this waits one frame per pass
+            // (a guide that ends at once would spin here within one frame).
             while (true) {
                 if (MetaManager.instance.view.GetSubView<Miraren.View.OverlaySubView>().GetOpenedOverlayCount() == 0) {
                     break;
                 }
                 GuideAIPetEvoNameSubController guide = GuideAISubController.controllers.FirstOrDefault(guide => guide is GuideAIPetEvoNameSubController)
                     as GuideAIPetEvoNameSubController;
-                if (guide != null) {
+                if (guide != null && guide.IsTrigger(gardenContext, yardContext, houseContext)) {
                     yield return guide.ExecuteGuide(gardenContext, yardContext, houseContext);
                 }
                 else {

@@ -150,8 +150,9 @@ namespace Miraren.AdorableGarden.Model
                 return true;
             }
 
-            // Diamond and Heart always count as enough, without checking the balance.
-            if (chest.specType == SpecType.Diamond)
+            // Diamond, an ad (paid by watching it) and Heart always count as enough, without checking
+            // the balance.
+            if (chest.specType == SpecType.Diamond || chest.specType == SpecType.WatchAd)
             {
                 return true;
             }

@@ -7,11 +7,12 @@ namespace Miraren.AdorableGarden.View
     public partial class UIPetIncubatorView
     {
         /// <summary>
-        /// A blank prefab has no parts: each is a blank child made here (no offer cells), the
-        /// level markers' pool copies a blank widget, and the next pet's info takes a color override.
+        /// A blank prefab has no parts: each is a blank child made here (a cell for each of the three
+        /// daily offers), the level markers' pool copies a blank widget, and the next pet's info takes a color override.
         /// </summary>
         void Awake()
         {
+            offerCells = offerCells ?? new[] { GardenView.Part<StoreItemCell>(transform, "OfferCell1"), GardenView.Part<StoreItemCell>(transform, "OfferCell2"), GardenView.Part<StoreItemCell>(transform, "OfferCell3") };
             BlankPrefabParts.Add(BlankPrefabParts.Add(this).feedButton);
             BlankPrefabParts.Add(grandmaView);
             levelWidgetPool.prefab = levelWidgetPool.prefab != null ? levelWidgetPool.prefab : UIHouseDecorFilterView.CellPrefab<UIPetLevelWidget>(transform, "LevelWidgetPrefab").gameObject;
