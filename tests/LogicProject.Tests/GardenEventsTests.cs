@@ -30,7 +30,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_58_FestivalFromTheTickShowsHudAndScreenBearAccruesAndDropPaysFifteenPerCoin()
+        public void AG_58_FestivalFromTheTickShowsHudAndScreenSellsItsAdOfferBearAccruesAndDropPaysFifteenPerCoin()
         {
             string output = StartTests.Run(() =>
             {
@@ -48,7 +48,19 @@ namespace LogicProject.Tests
                 FestivalHudButton festivalButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<FestivalHudButtons>().FestivalButton;
                 Assert.Equal("FestPride_2027", festivalButton.FestivalId);
                 festivalButton.button.onClick.Invoke();
-                Assert.Equal("FestPride_2027", MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<UIFestivalEventView>().FestivalId);
+                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                UIFestivalEventView screen = overlays.GetOpenedOverlay<UIFestivalEventView>();
+                Assert.Equal("FestPride_2027", screen.FestivalId);
+                // The screen shows the day's offers: the ad offer's tap and accept play the ad, which grants its coins.
+                List<StoreItemCell> cells = screen.offerPool.GetActiveObjects<StoreItemCell>();
+                Assert.Equal(new[] { "DailyFestivalAds", "DailyFestivalGems", "DailyFestival5" }, cells.Select(cell => cell.Offer.id));
+                cells[0].purchaseButton.onClick.Invoke();
+                overlays.GetOpenedOverlay<StoreBuyConfirmDialog>().buyButton.onClick();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Equal(100.0, (double)context.Game.GetResourceCount(SpecType.FestPride));
+                Assert.Equal(1, screen.offerPool.GetActiveObjects<StoreItemCell>()[0].Offer.boughtCount);
+                screen.CloseButton.onClick.Invoke();
+                Assert.False(screen.IsOpen);
                 FestivalController controller = FestivalController.GetCurFestivalController(context.Game);
                 Assert.NotNull(context.View.GetSubView<ResourcesSubView>().GetResourceView(controller.GetFestivalCurrency()));
                 long bearStart = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds() - 150;

@@ -139,12 +139,15 @@ namespace Miraren.AdorableGarden.Core
         /// As ConnectEvents, for the yard's and the house's games and views and their dispatch tables.
         /// A house model event that only the garden's table lists (the festival the house switches)
         /// runs the garden's handler with the garden's context. The garden view's request for the decor
-        /// shop (its guest's tap), which only the house's table lists, goes on to the house view.
+        /// shop (its guest's tap), which only the house's table lists, goes on to the house view. The
+        /// house shows the garden's store, so the store's updates and purchases reach the house's views.
         /// </summary>
         void ConnectYardAndHouseEvents()
         {
             ConnectEventFields(nameof(ConnectYardOrHouseEvent), yardContext.Game, yardContext.View, houseContext.Game, houseContext.View);
             context.View.ViewEventDecorShopOverlayOpen += eventData => houseContext.View.ViewEventDecorShopOverlayOpen?.Invoke(eventData);
+            context.Game.ModelEventSkyStoreUpdated += eventData => houseContext.Game.ModelEventSkyStoreUpdated?.Invoke(eventData);
+            context.Game.ModelEventSkyStorePurchased += eventData => houseContext.Game.ModelEventSkyStorePurchased?.Invoke(eventData);
         }
 
         void ConnectYardOrHouseEvent<T>(object owner, FieldInfo field) where T : EventData

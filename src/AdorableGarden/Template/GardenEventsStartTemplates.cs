@@ -16,6 +16,7 @@ namespace Miraren.AdorableGarden.Template
         public static void Register()
         {
             ItemTemplate.Register(new ItemTemplate { templateId = "FestPrideItemTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "festival/pride/prefabs", "FestPrideItemView") });
+            HouseTemplate.Register(new HouseTemplate { templateId = "Pride2026HouseTemplate", approxGardenLvl = -1 });
             RaceRewardDef.Register(new RaceRewardDef
             {
                 templateId = RACE_REWARD_TYPE,

@@ -23,7 +23,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIFestivalEventViewExt holds its logic.
     /// </summary>
-    public class UIFestivalEventView : UIOverlay
+    public partial class UIFestivalEventView : UIOverlay
     {
         public Canvas Canvas;
         public int CurHouseIndex { get; set; }
@@ -72,7 +72,32 @@ namespace Miraren.AdorableGarden.View
             UIFestivalEventViewExt.OnOpen(game, gameView, this);
         }
 
-        public override void OnClose() => UIFestivalEventViewExt.OnClose(game, gameView, this);
+        /// <summary>
+        /// While open, the screen follows the festival, the resources and the store, and asks for the
+        /// store's update, which fills its daily offer cells.
+        /// </summary>
+        public override void OnOpen()
+        {
+            game.ModelEventResourceUpdated += OnModelEventResourceUpdated;
+            game.ModelEventFestivalChanged += OnModelEventFestivalChanged;
+            game.ModelEventSkyStoreUpdated += OnModelEventSkyStoreUpdated;
+            game.ModelEventSkyStorePurchased += OnModelEventSkyStorePurchased;
+            UIFestivalEventViewExt.OnOpen(game, gameView, this);
+            gameView.ViewEventSkyStoreUpdateRequested?.Invoke(EventDataPool.instance.GetViewEventSkyStoreUpdateRequestedData());
+        }
+
+        /// <summary>
+        /// Once closed it no longer follows them, and releases what it filled.
+        /// </summary>
+        public override void OnClose()
+        {
+            game.ModelEventResourceUpdated -= OnModelEventResourceUpdated;
+            game.ModelEventFestivalChanged -= OnModelEventFestivalChanged;
+            game.ModelEventSkyStoreUpdated -= OnModelEventSkyStoreUpdated;
+            game.ModelEventSkyStorePurchased -= OnModelEventSkyStorePurchased;
+            UIFestivalEventViewExt.OnClose(game, gameView, this);
+            OnUnload();
+        }
         public void OnCloseButtonClick() => UIFestivalEventViewExt.OnCloseButtonClick(game, gameView, this);
         public void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData) => UIFestivalEventViewExt.OnModelEventResourceUpdated(game, gameView, this, eventData);
         public void OnModelEventFestivalChanged(ModelEventFestivalChangedData eventData) => UIFestivalEventViewExt.OnModelEventFestivalChanged(game, gameView, this, eventData);
