@@ -7,6 +7,11 @@ namespace Miraren.AdorableGarden.AI
     /// </summary>
     public class BattlePassGardenAISubController : GardenAISubController
     {
+        /// <summary>
+        /// The tasks hear the player stats the game sets.
+        /// </summary>
+        public override void Initialize() => context.Game.ModelEventPlayerStatUpdated += OnModelEventPlayerStatUpdated;
+
         public override void OnUpdateFourFPS(GardenLogicContext context, float deltaTime) => BattlePassGardenAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
 
         public void Purchase(bool isElite) => BattlePassGardenAISubControllerExt.Purchase(this, context, isElite);
