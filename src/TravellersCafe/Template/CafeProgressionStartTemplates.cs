@@ -86,6 +86,8 @@ namespace Miraren.TravellersCafe.Template
             }
             UnitData.Add(new RichmondSpecialUnitData(2f, null));
             UnitData.Add(new SpecialUnitData("NinaSpecialUnitData", 2f, null));
+            // The guest the chapter 5 and 7 stories name (StoryDataExt's chapters), who speaks in them.
+            UnitData.Add(new SpecialUnitData("SilvertailSpecialUnitData", 2f, null));
             for (int i = 0; i < CafeRecipeData.GetAllRecipes().Count; i++)
             {
                 CafeRecipeData recipe = CafeRecipeData.GetAllRecipes()[i];
