@@ -87,11 +87,11 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
-        /// Clicks the HUD's event notice (its view event) and runs frames until the overlay it opens is found.
+        /// Taps the HUD's event notice and runs frames until the overlay it opens is found.
         /// </summary>
         static T OpenEventOverlay<T>(CafeAt cafe) where T : UIOverlay
         {
-            cafe.scene.view.ViewEventLiveEventNotificaitonClicked(EventDataPool.instance.GetViewEventLiveEventNotificationClickedData(cafe.scene.game.liveEventManager.liveEventSeasonData.id));
+            cafe.scene.view.GetSubView<HeadsUpDisplaySubView>().anchorLiveEventNotify.GetChild<HudNotificationView>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             EngineLoop.RunFrame(0.3f);
             return MetaManager.MetaView.GetComponentInChildren<T>();
         }

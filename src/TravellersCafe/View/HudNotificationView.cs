@@ -27,9 +27,12 @@ namespace Miraren.TravellersCafe.View
 
         public event Action onButtonClick;
 
+        /// <summary>
+        /// Its Button's tap raises onButtonClick (a blank prefab's Button is made here).
+        /// </summary>
         void Awake()
         {
-            GetComponent<Button>()?.onClick.AddListener(() => onButtonClick?.Invoke());
+            (GetComponent<Button>() ?? gameObject.AddComponent<Button>()).onClick.AddListener(() => onButtonClick?.Invoke());
         }
 
         public void Initialize(CoreGame game, CoreGameView gameView, string id, long endTime, bool isLocked)
