@@ -1225,6 +1225,18 @@ namespace LogicProject.Tests
             TapSpeechBubble(tutorialView, "IcebreakerStaffUnitData", "IcebreakerStaffUnitData");
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("UnlockSkin"));
             Assert.False(TutorialSubViewController.IsInputLocked());
+
+            // The accountant's info again: its skins tab, shown again after the buffs, still lists every skin.
+            hud.staffManageButton.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<StaffManageView>(UIOverlayController.instance.GetFrontOverlay()).ScrollTo("AccountantStaffUnitData").button.onClick.Invoke();
+            info = Assert.IsType<StaffInfoView>(UIOverlayController.instance.GetFrontOverlay());
+            foreach (StaffInfoView.TabType tab in new[] { StaffInfoView.TabType.Skin, StaffInfoView.TabType.Buffs, StaffInfoView.TabType.Skin })
+            {
+                info.tabWidget.tabBar.GetTabToggle((int)tab).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineLoop.RunFrame(1f);
+            }
+            Assert.Equal(info.skinScroller.SkinIds.Count, info.skinScroller.GetComponentsInChildren<SkinManageCellView>().Length);
             EngineLoop.Reset();
         }
 

@@ -59,7 +59,19 @@ namespace Miraren.TravellersCafe.View
         public void OnModelEventSkinUnlocked(string staffId, ModelEventSkinUnlockedData eventData) => StaffInfoViewController.OnModelEventSkinUnlocked(Game, this, staffId, eventData);
         public void OnModelEventSkinUpgraded(string staffId, ModelEventSkinUpgradedData eventData) => StaffInfoViewController.OnModelEventSkinUpgraded(Game, this, staffId, eventData);
         public void OnModelEventSkinEquipped(string staffId, ModelEventSkinEquippedData eventData) => StaffInfoViewController.OnModelEventSkinEquipped(Game, this, staffId, eventData);
-        public void SetTab(TabType tabType) => tabWidget.SetTabDisplay((int)tabType, true);
+        /// <summary>
+        /// Shows a tab's page; the skin list shown again after the buffs is built anew, as its lines unloaded when its
+        /// page was hidden.
+        /// </summary>
+        public void SetTab(TabType tabType)
+        {
+            bool isSkinShownAgain = tabType == TabType.Skin && tabWidget.currentIndex == (int)TabType.Buffs;
+            tabWidget.SetTabDisplay((int)tabType, true);
+            if (isSkinShownAgain)
+            {
+                skinScroller.Initialize(Game, GameView, StaffId);
+            }
+        }
 
         /// <summary>
         /// A skin tapped in the skin list: shows it.
