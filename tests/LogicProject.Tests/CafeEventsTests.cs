@@ -386,17 +386,19 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
-        /// The time-limited guest pays at a table (with the property its buff asks for) and the letters or lanterns
-        /// its buff buries in the other rooms are returned.
+        /// The time-limited guest let in sits at a table and orders; its order tapped, it is served and pays for its dish,
+        /// and the letters or lanterns its buff buries in the other rooms are returned.
         /// </summary>
-        static Item[] GuestPaysAtTable(CafeAt cafe, string guestId, Item.ItemProperty prop, string buriedPrefix)
+        static Item[] GuestPaysAtTable(CafeAt cafe, string guestId, string buriedPrefix)
         {
-            CoreGame game = cafe.scene.game;
-            Unit guest = game.CreateUnit(guestId);
-            game.GetRoomByTemplateId(global::Miraren.CoreGameSettings.GetSettings().cafeRoomId).UnitEnterRoom(guest);
             System.Collections.Generic.List<Item> dropped = new System.Collections.Generic.List<Item>();
-            game.ModelEventItemDropped += data => dropped.Add(data.item);
-            AIUtil.Pay(cafe.scene.ai.context, guest, "CafeTablePickup0", new[] { LootData.Chest.ChestAcorn(5) }, "Table", prop);
+            cafe.scene.game.ModelEventItemDropped += data => dropped.Add(data.item);
+            cafe.scene.ai.CreateNewGuest(guestId);
+            for (int i = 0; i < 900 && !dropped.Any(item => item.templateId.StartsWith(buriedPrefix)); i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+                System.Array.ForEach(cafe.scene.view.GetComponentsInChildren<UnitViewCompCafeOrderFood>(), order => order.orderFoodButton?.button.onClick.Invoke());
+            }
             return dropped.Where(item => item.templateId.StartsWith(buriedPrefix)).ToArray();
         }
 
@@ -404,7 +406,7 @@ namespace LogicProject.Tests
         public void TC_52_AValentineGuestsTablePaymentBuriesLettersAndWithFourChargesLeftWaitsThreeToFiveMinutes()
         {
             using CafeAt cafe = new CafeAt(2026, 2, 10);
-            Item[] letters = GuestPaysAtTable(cafe, "TimeLimitedValentineGuestUnitData", Item.ItemProperty.SKY_CURRENCY, "BuriedValentine");
+            Item[] letters = GuestPaysAtTable(cafe, "TimeLimitedValentineGuestUnitData", "BuriedValentine");
             Assert.InRange(letters.Length, 9, 12);
 
             BuffValentines buff = (BuffValentines)BuffLibrary.GetBuffById("BuffValentines");
@@ -416,7 +418,7 @@ namespace LogicProject.Tests
         public void TC_53_ALanternGuestsDishPaymentBuriesLanternsTheirTapsPayAndWithTwoChargesLeftWaitsEightToTenMinutes()
         {
             using CafeAt cafe = new CafeAt(2026, 1, 20);
-            Item[] lanterns = GuestPaysAtTable(cafe, "TimeLimitedLanternGuestUnitData", Item.ItemProperty.RECIPE, "BuriedLantern");
+            Item[] lanterns = GuestPaysAtTable(cafe, "TimeLimitedLanternGuestUnitData", "BuriedLantern");
             Assert.NotEmpty(lanterns);
 
             BuffLanterns buff = (BuffLanterns)BuffLibrary.GetBuffById("BuffLanterns");

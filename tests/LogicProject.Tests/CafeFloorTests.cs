@@ -761,20 +761,24 @@ namespace LogicProject.Tests
             Assert.InRange(hits[1] / 20000.0, 0.060, 0.071);
         }
             [Fact]
-        public void TC_20_TheSailorDropsAFlourTipWhenAGuestPaysAtTheBoat()
+        public void TC_20_TheSailorAndTheSalesmanDropFlourTipsWhenGuestsPayAtTheBoatAndAKiosk()
         {
             CoreGameScene scene = StartCafe();
             CoreGameSettings settings = CoreGameSettings.GetSettings();
             scene.game.UnlockRoom(settings.bakeryRoomId);
             scene.game.UnlockStaff("SailorStaffUnitData");
-            // The sailor's first tick ends his rest: his boost runs; then a guest the routing sends to the boat uses it and pays there.
+            scene.game.UnlockStaff("SalesmanStaffUnitData");
+            // Their first tick ends their rest: their boosts run; then guests the routing sends to the boat and a kiosk use them and pay there.
             EngineLoop.RunFrame(0.1f);
-            AIUnit guest = scene.ai.GetAIUnit(scene.ai.CreateNewGuest("Rabbit01GuestUnitData", AIDispatchCoreGame.ID_QUEUE_TO_BAKERY_BOAT, settings.bakeryRoomId, "BakeryBoatIdle", true));
-            for (int i = 0; i < 600 && scene.game.itemsManager.GetItemsByGroupId("SailorTips-" + SpecType.FLOUR).Count == 0; i++)
+            scene.ai.CreateNewGuest("Rabbit01GuestUnitData", AIDispatchCoreGame.ID_QUEUE_TO_BAKERY_BOAT, settings.bakeryRoomId, "BakeryBoatIdle", true);
+            scene.ai.CreateNewGuest("Beaver01GuestUnitData", AIDispatchCoreGame.ID_ANY_KIOSK, settings.bakeryRoomId, "BakeryKiosk1Idle", true);
+            for (int i = 0; i < 600 && (scene.game.itemsManager.GetItemsByGroupId("SailorTips-" + SpecType.FLOUR).Count == 0 || scene.game.itemsManager.GetItemsByGroupId("SalesmanTips-" + SpecType.FLOUR).Count == 0); i++)
             {
                 EngineLoop.RunFrame(0.1f);
             }
             Assert.Equal(SpecType.FLOUR, Assert.Single(scene.game.itemsManager.GetItemsByGroupId("SailorTips-" + SpecType.FLOUR)).reward.specType);
+            // The salesman's first level tips 5 flour.
+            Assert.Equal(5, Assert.Single(scene.game.itemsManager.GetItemsByGroupId("SalesmanTips-" + SpecType.FLOUR)).reward.dropCount.RoundToInt());
         }
             [Fact]
         public void TC_26_TipsCountWholeMinutesAndAnAdClaimMultiplies()

@@ -35,7 +35,8 @@ namespace Miraren.TravellersCafe.AI
     }
 
     /// <summary>
-    /// Drops rewards as items at placementId; with autoPickupSec &gt; 0 they are picked up after that delay.
+    /// Drops rewards as items at placementId, carrying prop (what kind of pay it is, which the buffs' pay hooks read);
+    /// with autoPickupSec &gt; 0 they are picked up after that delay.
     /// </summary>
     public class AIActionPay : AIAction
     {

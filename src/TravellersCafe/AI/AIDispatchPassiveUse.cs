@@ -268,8 +268,9 @@ namespace Miraren.TravellersCafe.AI
                 throw new UnityException("Did not pay after using: " + decorSlot.templateId);
             }
 
+            // The use is paid for as CanServe, which the salesman's tips at the kiosks look for.
             string payTo = slotData.GetPlacementIdByType ( PlacementType.Pay );
-            aiUnit.AddAiAction(new AIActionPay(drops.ToArray(), payTo, payTo, -1f));
+            aiUnit.AddAiAction(new AIActionPay(drops.ToArray(), payTo, payTo, -1f) { prop = Item.ItemProperty.CanServe });
         }
     }
 }

@@ -224,8 +224,8 @@ namespace Miraren.TravellersCafe.AI {
             Chest sellPrice = CoreGameExtension.GetRecipeSellPrice(game, aiAction.recipeId);
             Chest[] moneyRewards = { sellPrice };
 
-            // Pays the recipe sell price at the pickup point.
-            aiUnit.AddAiAction(new AIActionPay(moneyRewards, pickupPlacementId, pickupPlacementId, -1f));
+            // Pays the recipe sell price at the pickup point, as a recipe's pay (what the lanterns and extra tips look for).
+            aiUnit.AddAiAction(new AIActionPay(moneyRewards, pickupPlacementId, pickupPlacementId, -1f) { prop = Item.ItemProperty.RECIPE });
         }
     }
 }
