@@ -781,7 +781,7 @@ namespace LogicProject.Tests
             Assert.Equal(5, Assert.Single(scene.game.itemsManager.GetItemsByGroupId("SalesmanTips-" + SpecType.FLOUR)).reward.dropCount.RoundToInt());
         }
             [Fact]
-        public void TC_26_TipsCountWholeMinutesAndAnAdClaimMultiplies()
+        public void TC_26_TipsCountWholeMinutesAnAdClaimMultipliesAndTheFirstRabbitsFirstPayTipsThreeTimesMore()
         {
             CoreGameScene scene = StartCafe();
             CoreGameSettings settings = CoreGameSettings.GetSettings();
@@ -811,6 +811,20 @@ namespace LogicProject.Tests
             Assert.DoesNotContain("Exception", log);
             Assert.Equal(acorns + 300, scene.game.GetResourceCount(SpecType.ACORN));
             Assert.Equal(0, scene.game.GetTotalTips(SpecType.ACORN));
+
+            // The first rabbit's extra tips: the first of them served while it is not met yet (this one or one the cafe let in),
+            // its order tapped, tips its dish's pay three times more.
+            System.Collections.Generic.List<(TemplateObject payer, Item item)> paid = new System.Collections.Generic.List<(TemplateObject, Item)>();
+            scene.game.ModelEventItemDropped += data => paid.AddRange(data.originator?.templateId == "Rabbit01GuestUnitData" ? new[] { (data.originator, data.item) } : new (TemplateObject, Item)[0]);
+            scene.ai.CreateNewGuest("Rabbit01GuestUnitData");
+            for (int i = 0; i < 900 && paid.Count(pay => pay.item.prop == Item.ItemProperty.STAGING) < 3; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+                System.Array.ForEach(scene.view.GetComponentsInChildren<UnitViewCompCafeOrderFood>(), order => order.orderFoodButton?.button.onClick.Invoke());
+            }
+            var tips = paid.Where(pay => pay.item.prop == Item.ItemProperty.STAGING).ToArray();
+            Item dish = paid.First(pay => pay.payer == tips[0].payer && pay.item.prop == Item.ItemProperty.RECIPE).item;
+            Assert.Equal(3, tips.Count(tip => tip.payer == tips[0].payer && tip.item.reward.dropCount == dish.reward.dropCount));
         }
             [Fact]
         public void TC_27_TwentyFiveFlourAtTenBakeTwiceAndAnAdBakeMakesOneBread()

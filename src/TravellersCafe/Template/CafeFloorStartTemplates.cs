@@ -18,6 +18,8 @@ namespace Miraren.TravellersCafe.Template
             {
                 UnitData.Add(new GuestUnitData(guestIds[i], 2f, i + 1, i * 10));
             }
+            // The first rabbit tips more: now and then (always on its first visit) its dish's pay drops three times more.
+            UnitData.GetUnitById("Rabbit01GuestUnitData").buffId = "BuffAcornTipsTier01";
             // The guest the first-guest tutorial brings in (and the first camper), apart from the guests above.
             UnitData.Add(new GuestUnitData("CampingRabbitGuestUnitData", 2f, 10));
             CafeRecipeData.Add(new CafeRecipeData("PancakeRecipeData", 15, 0));
