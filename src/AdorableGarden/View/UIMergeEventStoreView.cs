@@ -23,7 +23,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIMergeEventStoreViewExt holds its logic.
     /// </summary>
-    public class UIMergeEventStoreView : UIOverlay
+    public partial class UIMergeEventStoreView : UIOverlay
     {
         public string EventId { get; set; }
         public HouseView HouseView { get; set; }
@@ -60,7 +60,32 @@ namespace Miraren.AdorableGarden.View
             UIMergeEventStoreViewExt.OnOpen(game, gameView, this);
         }
 
-        public override void OnClose() => UIMergeEventStoreViewExt.OnClose(game, gameView, this);
+        /// <summary>
+        /// While open, the store follows the event's currency, the event and the store, and asks for the
+        /// store's update, which fills its offer cells.
+        /// </summary>
+        public override void OnOpen()
+        {
+            game.ModelEventResourceUpdated += OnModelEventResourceUpdated;
+            game.ModelEventMergeEventIdChanged += OnModelEventMergeEventIdChanged;
+            game.ModelEventSkyStoreUpdated += OnModelEventSkyStoreUpdated;
+            game.ModelEventSkyStorePurchased += OnModelEventSkyStorePurchased;
+            UIMergeEventStoreViewExt.OnOpen(game, gameView, this);
+            gameView.ViewEventSkyStoreUpdateRequested?.Invoke(EventDataPool.instance.GetViewEventSkyStoreUpdateRequestedData());
+        }
+
+        /// <summary>
+        /// Once closed it no longer follows them, and releases what it filled.
+        /// </summary>
+        public override void OnClose()
+        {
+            game.ModelEventResourceUpdated -= OnModelEventResourceUpdated;
+            game.ModelEventMergeEventIdChanged -= OnModelEventMergeEventIdChanged;
+            game.ModelEventSkyStoreUpdated -= OnModelEventSkyStoreUpdated;
+            game.ModelEventSkyStorePurchased -= OnModelEventSkyStorePurchased;
+            UIMergeEventStoreViewExt.OnClose(game, gameView, this);
+            OnUnload();
+        }
         public void OnCloseButtonClick() => UIMergeEventStoreViewExt.OnCloseButtonClick(game, gameView, this);
         public void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData) => UIMergeEventStoreViewExt.OnModelEventResourceUpdated(game, gameView, this, eventData);
         public void OnModelEventMergeEventIdChanged(ModelEventMergeEventIdChangedData eventData) => UIMergeEventStoreViewExt.OnModelEventMergeEventIdChanged(game, gameView, this, eventData);
