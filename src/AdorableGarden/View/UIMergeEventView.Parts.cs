@@ -134,11 +134,16 @@ namespace Miraren.AdorableGarden.View
     public partial class UIMergeEventStoreButton
     {
         /// <summary>
-        /// A blank prefab has no parts: its button, alert anchor and timer are blank children.
+        /// A blank prefab has no parts: its button (its click opens the event's store), alert anchor and
+        /// timer are blank children.
         /// </summary>
         void Awake()
         {
-            BlankPrefabParts.Add(this);
+            if (button == null)
+            {
+                BlankPrefabParts.Add(this);
+                button.onClick.AddListener(OnButtonClick);
+            }
         }
     }
 
