@@ -752,6 +752,7 @@ namespace Miraren.AdorableGarden.AI
 			candleToCrownSetOffer.boughtCount = candleToCrownCurPurchaseCount;
 
 			var offerSetsList = new List<SkySpecialOfferSetBase>();
+			offerSetsList.Add(offerSets);
 			offerSetsList.Add(new SkySpecialOfferSetBase("MergeEventSpawnerSets", new StringParamLoc("Merge Event Spawners"), new SkySpecialOffer[]{offer1, offer2}, null, 1));
 			offerSetsList.Add(new SkySpecialOfferSetBase("MergeCandleToCrownSet", new StringParamLoc("Merge Candles Exchange"), new SkySpecialOffer[]{candleToCrownSetOffer}, null, 1));
 			return offerSetsList.ToArray();

@@ -5,7 +5,8 @@ namespace Miraren.AdorableGarden.Template
     /// GardenEventsStartTemplates' calendar): the tree, cauldron and fairy generators its orders name
     /// (two tiers each for the tree and the cauldron, one for the fairy), the phoenix fire and chest
     /// generators, and the item series they spawn, each worth twice its tier below in orders and
-    /// freed for 5 gems as a bubble, and the staff who place the orders.
+    /// freed for 5 gems as a bubble, the staff who place the orders, and the outfit boxes its store
+    /// sells (one and three rolls of a common outfit).
     /// </summary>
     public static class MergeStartTemplates
     {
@@ -28,6 +29,8 @@ namespace Miraren.AdorableGarden.Template
             }
             MBItemSeriesTemplate.Register(new MBItemSeriesTemplate { templateId = "MBItemSeriesMagicCoinsTemplate", mbItemIds = new[] { "MBLootItemMagicCoins_00Template" } });
             MBItemTemplate.Register(new MBLootItemTemplate { templateId = "MBLootItemMagicCoins_00Template", mbSeriesId = "MBItemSeriesMagicCoinsTemplate", drop = new Loot.LootChest(Loot.SpecType.SpecType_Merge4, new Numeric.IdleNum(1), null) });
+            LootboxTemplate.Register(new LootboxTemplate { templateId = "MagicSchoolLootboxTemplate", numLootRolls = 1, lootDef = new[] { new Loot.LootChest(Loot.SpecType.OutfitBoxOpen, 1) { dropType = nameof(GearRarity.COMMON) } } });
+            LootboxTemplate.Register(new LootboxTemplate { templateId = "MagicSchoolLegendaryLootboxTemplate", numLootRolls = 3, lootDef = new[] { new Loot.LootChest(Loot.SpecType.OutfitBoxOpen, 1) { dropType = nameof(GearRarity.COMMON) } } });
         }
 
         static void Generators(string name, string fillerItemId, string otherItemId, int tiers)
