@@ -456,6 +456,9 @@ namespace Miraren.AdorableGarden.Model {
                             ownCount += game.GetResourceCount(keyType);
                         }
                     }
+                } else if (chest.specType == SpecType.MERGE_ITEM) {
+                    // The player holds merge items on the event's board and in its queue, where a granted one goes.
+                    ownCount = new IdleNum(game.mergeEventManager.board.GetAll().Count(item => item.templateId == chest.dropType) + game.mergeEventManager.queuedItems.Count(id => id == chest.dropType));
                 } else {
                     // Unsupported types are logged and count as zero.
                     global::SkyDebug.LogError($"[BaseGameExt].GetPlayerOwnCount Unsupported spec type: {chest.specType}");
