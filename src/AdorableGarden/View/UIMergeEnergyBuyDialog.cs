@@ -20,7 +20,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIMergeEnergyBuyDialogExt holds its logic.
     /// </summary>
-    public class UIMergeEnergyBuyDialog : UIOverlay
+    public partial class UIMergeEnergyBuyDialog : UIOverlay
     {
         public SkySpecialOffer AdsOffer { get; set; }
         public SkySpecialOffer GemOffer { get; set; }
@@ -35,11 +35,29 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            // From here until it closes, the dialog follows the event, the energy and the store: the
+            // store's update it asks for fills its claim buttons.
+            game.ModelEventMergeEventIdChanged += OnModelEventMergeEventIdChanged;
+            game.ModelEventMergeEnergyChanged += OnModelEventMergeEnergyChanged;
+            game.ModelEventSkyStoreUpdated += OnModelEventSkyStoreUpdated;
+            game.ModelEventSkyStorePurchased += OnModelEventSkyStorePurchased;
             UIMergeEnergyBuyDialogExt.Initialize(game, gameView, this);
         }
 
         public void OnUnload() => UIMergeEnergyBuyDialogExt.OnUnload(game, gameView, this);
-        public override void OnClose() => UIMergeEnergyBuyDialogExt.OnClose(game, gameView, this);
+
+        /// <summary>
+        /// Once closed it no longer follows them, and releases what it filled.
+        /// </summary>
+        public override void OnClose()
+        {
+            game.ModelEventMergeEventIdChanged -= OnModelEventMergeEventIdChanged;
+            game.ModelEventMergeEnergyChanged -= OnModelEventMergeEnergyChanged;
+            game.ModelEventSkyStoreUpdated -= OnModelEventSkyStoreUpdated;
+            game.ModelEventSkyStorePurchased -= OnModelEventSkyStorePurchased;
+            UIMergeEnergyBuyDialogExt.OnClose(game, gameView, this);
+            OnUnload();
+        }
         public void OnClaimButtonClick() => UIMergeEnergyBuyDialogExt.OnClaimButtonClick(game, gameView, this);
         public void OnPremiumClaimButtonClick() => UIMergeEnergyBuyDialogExt.OnPremiumClaimButtonClick(game, gameView, this);
         public void OnModelEventMergeEventIdChanged(ModelEventMergeEventIdChangedData eventData) => UIMergeEnergyBuyDialogExt.OnModelEventMergeEventIdChanged(game, gameView, this, eventData);

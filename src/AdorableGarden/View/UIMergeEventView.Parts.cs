@@ -147,6 +147,23 @@ namespace Miraren.AdorableGarden.View
         }
     }
 
+    public partial class UIMergeEnergyBuyDialog
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the unit info and the ad and gem claim buttons are blank children,
+        /// each claim button's click claiming its offer.
+        /// </summary>
+        void Awake()
+        {
+            if (adClaimButton == null)
+            {
+                BlankPrefabParts.Add(this);
+                adClaimButton.button.onClick.AddListener(OnClaimButtonClick);
+                gemClaimButton.button.onClick.AddListener(OnPremiumClaimButtonClick);
+            }
+        }
+    }
+
     public partial class MergeHudButton
     {
         /// <summary>
