@@ -371,29 +371,65 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_68_TheEventStartsItsBoardAndStorePricesRiseWithTodaysPurchases()
+        public void AG_68_TheEventStartsItsBoardAndItsStoreSellsTheOutfitBoxAt100Then150Then200()
         {
             string output = StartTests.Run(() =>
             {
-                HouseLogicContext house = StartMergeEvent();
-                Assert.Equal("MergeMagicSchClassPotionsHouseTemplate", house.Game.houseManager.GetHouse(HouseType.Merge).houseTemplateId);
-                Assert.Contains(house.Game.mergeEventManager.board.GetAll(), item => item.templateId == "MBGenItemMagicGenTree_00Template");
-                house.View.ViewEventSkyStoreUpdateRequested(EventDataPool.instance.GetViewEventSkyStoreUpdateRequestedData());
-                house.Game.GrantLoot(LootChest.ChestGems(20));
-                house.Game.GrantLoot(new LootChest(SpecType.SpecType_Merge4, new IdleNum(500), null));
-                List<double> prices = new List<double>();
-                foreach (string offerId in new[] { "MergeEnergyGems", "MergeCandleToCrown" })
+                UIMergeEventView mergeView = OpenMergeScreen(out HouseGame house, out MergeItem bubble, out MergeItem item);
+                Assert.Equal("MergeMagicSchClassPotionsHouseTemplate", house.houseManager.GetHouse(HouseType.Merge).houseTemplateId);
+                MergeItem generator = house.mergeEventManager.board.GetAll().First(boardItem => boardItem.templateId == "MBGenItemMagicGenTree_00Template");
+                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                // With no energy, a tap on a generator offers energy: the ad offer's claim gives 15.
+                UIMergeBoardItemView generatorView = mergeView.boardView.GetItemView(generator.uuid);
+                generatorView.OnButtonPress();
+                generatorView.OnButtonRelease();
+                generatorView.OnButtonPress();
+                generatorView.OnButtonRelease();
+                overlays.GetOpenedOverlay<UIMergeEnergyBuyDialog>().adClaimButton.button.onClick.Invoke();
+                overlays.GetOpenedOverlay<StoreBuyConfirmDialog>().buyButton.onClick();
+                Assert.Equal(15, house.mergeEventManager.GetEnergy());
+                EngineLoop.RunFrame(0.1f);
+                overlays.GetOpenedOverlay<UIChestOpeningView>().closeButton.onClick.Invoke();
+
+                // The store (the screen's store button) sells the outfit box for the coins the second spawner
+                // offer brings (the store approves it, once the store is open to the player).
+                GameObject.Find("GardenGameManager").GetComponent<GardenGameManager>().context.Game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 1);
+                mergeView.StoreButton.button.onClick.Invoke();
+                UIMergeEventStoreView store = overlays.GetOpenedOverlay<UIMergeEventStoreView>();
+                System.Func<string, StoreItemCell> cell = offerId => store.offerSingleItemPool.GetActiveObjects<StoreItemCell>().Concat(store.offerMultiItemPool.GetActiveObjects<StoreItemCell>()).Single(c => c.Offer.id == offerId);
+                List<string> prices = new List<string>();
+                for (int bought = 0; bought < 2; bought++)
                 {
-                    prices.Add((double)house.Game.storeManager.skyStoreData.GetOfferById(offerId).cost.dropCount);
-                    house.View.ViewEventSkyStorePurchaseRequested(EventDataPool.instance.GetViewEventSkyStorePurchaseRequestedData(offerId));
-                    prices.Add((double)house.Game.storeManager.skyStoreData.GetOfferById(offerId).cost.dropCount);
+                    string productId = cell("MergeSpawnerOffer2").Offer.cost.GetIAPProductId();
+                    UnityEngine.Purchasing.StoreController.testApprovePurchase = id => id == productId;
+                    try
+                    {
+                        cell("MergeSpawnerOffer2").purchaseButton.onClick.Invoke();
+                        overlays.GetOpenedOverlay<StoreBuyConfirmDialog>().buyButton.onClick();
+                        EngineLoop.RunFrame(0.1f);
+                    }
+                    finally
+                    {
+                        UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
+                    }
+                    EngineLoop.RunFrame(0.1f);
+                    overlays.GetOpenedOverlay<UIChestOpeningView>().closeButton.onClick.Invoke();
+                    prices.Add(cell("MergeOutfitBox").costButton.costText.text);
+                    cell("MergeOutfitBox").purchaseButton.onClick.Invoke();
+                    overlays.GetOpenedOverlay<StoreBuyConfirmDialog>().buyButton.onClick();
+                    EngineLoop.RunFrame(0.1f);
+                    overlays.GetOpenedOverlay<UIChestOpeningView>().closeButton.onClick.Invoke();
                 }
-                Assert.Equal(new[] { 20d, 40d, 500d, 600d }, prices);
-                Assert.Equal(100, house.Game.mergeEventManager.GetEnergy());
-                Assert.Equal(100d, (double)house.Game.GetResourceCount(SpecType.Voucher));
-                Assert.Equal(0d, (double)house.Game.GetResourceCount(SpecType.SpecType_Merge4));
+                prices.Add(cell("MergeOutfitBox").costButton.costText.text);
+                Assert.Equal(new[] { "100", "150", "200" }, prices);
+                Assert.Equal(200 + 200 - 100 - 150, (double)house.GetResourceCount(SpecType.SpecType_Merge4));
+                store.CloseButton.onClick.Invoke();
+                Assert.False(store.IsOpen);
+                mergeView.CloseButton.onClick.Invoke();
+                Assert.False(mergeView.IsOpen);
             });
             Assert.DoesNotContain("Exception", output);
+            Assert.DoesNotContain("Error: [", output);
         }
 
         [Fact]
