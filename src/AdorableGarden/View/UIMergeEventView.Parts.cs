@@ -134,11 +134,33 @@ namespace Miraren.AdorableGarden.View
     public partial class UIMergeEventStoreButton
     {
         /// <summary>
-        /// A blank prefab has no parts: its button, alert anchor and timer are blank children.
+        /// A blank prefab has no parts: its button (its click opens the event's store), alert anchor and
+        /// timer are blank children.
         /// </summary>
         void Awake()
         {
-            BlankPrefabParts.Add(this);
+            if (button == null)
+            {
+                BlankPrefabParts.Add(this);
+                button.onClick.AddListener(OnButtonClick);
+            }
+        }
+    }
+
+    public partial class UIMergeEnergyBuyDialog
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the unit info and the ad and gem claim buttons are blank children,
+        /// each claim button's click claiming its offer.
+        /// </summary>
+        void Awake()
+        {
+            if (adClaimButton == null)
+            {
+                BlankPrefabParts.Add(this);
+                adClaimButton.button.onClick.AddListener(OnClaimButtonClick);
+                gemClaimButton.button.onClick.AddListener(OnPremiumClaimButtonClick);
+            }
         }
     }
 
