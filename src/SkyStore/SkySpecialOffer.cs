@@ -18,8 +18,8 @@ namespace Miraren.SkyStore
         Undefined,
         Majestic,
         LiveEvents,
-        RaceEventCandyPop,
-        house
+        house,
+        RaceEventCandyPop = Lootbox
     }
 
     /// <summary>

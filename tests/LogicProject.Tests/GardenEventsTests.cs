@@ -227,31 +227,71 @@ namespace LogicProject.Tests
             string output = StartTests.Run(() =>
             {
                 StartTests.SetClock(2027, 1, 16);
-                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
-                context.Game.SetPlayerStat(PlayerStat.FarmerLevel, 1);
-                for (int frame = 0; frame < 10; frame++)
+                // On an iPhone the race's featured boxes earn a guarantee; the store approves the purchases.
+                Application.platform = RuntimePlatform.IPhonePlayer;
+                UnityEngine.Purchasing.StoreController.testApprovePurchase = id => true;
+                try
                 {
-                    EngineLoop.RunFrame(0.1f);
-                }
-                Assert.Equal("RaceAlice_2027", context.Game.liveEventManager.eventId);
-                Assert.True(context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<RaceHudButton>().gameObject.activeSelf);
-                context.Game.auxRaceManager.leaderboardEntries = new[]
-                {
-                    new dbLeaderboardEntry<Avatar> { pid = "a", score = 50, json = new Avatar("AvatarYouUnitTemplate") },
-                    new dbLeaderboardEntry<Avatar> { pid = "b", score = 50, json = new Avatar("AvatarYouUnitTemplate") },
-                    new dbLeaderboardEntry<Avatar> { pid = "me", score = 40, json = new Avatar("AvatarYouUnitTemplate") }
-                };
-                Assert.Equal(0, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "a"));
-                Assert.Equal(0, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "b"));
-                Assert.Equal(1, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "me"));
+                    GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                    context.Game.SetPlayerStat(PlayerStat.FarmerLevel, 1);
+                    context.Game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
+                    for (int frame = 0; frame < 10; frame++)
+                    {
+                        EngineLoop.RunFrame(0.1f);
+                    }
+                    Assert.Equal("RaceAlice_2027", context.Game.liveEventManager.eventId);
+                    Assert.True(context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<RaceHudButton>().gameObject.activeSelf);
+                    context.Game.auxRaceManager.leaderboardEntries = new[]
+                    {
+                        new dbLeaderboardEntry<Avatar> { pid = "a", score = 50, json = new Avatar("AvatarYouUnitTemplate") },
+                        new dbLeaderboardEntry<Avatar> { pid = "b", score = 50, json = new Avatar("AvatarYouUnitTemplate") },
+                        new dbLeaderboardEntry<Avatar> { pid = "me", score = 40, json = new Avatar("AvatarYouUnitTemplate") }
+                    };
+                    Assert.Equal(0, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "a"));
+                    Assert.Equal(0, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "b"));
+                    Assert.Equal(1, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "me"));
 
-                // The HUD button opens the race screen; its store button opens the store.
-                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<RaceHudButton>().button.onClick.Invoke();
-                EngineLoop.RunFrame(0.1f);
-                UIRaceEventView raceView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIRaceEventView>();
-                Assert.True(raceView.timerPanel.activeSelf);
-                raceView.transform.Find("StoreButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                Assert.NotNull(MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreView>());
+                    // The HUD button opens the race screen; its store button opens the store at the race's boxes.
+                    context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<RaceHudButton>().button.onClick.Invoke();
+                    EngineLoop.RunFrame(0.1f);
+                    OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
+                    UIRaceEventView raceView = overlays.GetOpenedOverlay<UIRaceEventView>();
+                    Assert.True(raceView.timerPanel.activeSelf);
+                    raceView.transform.Find("StoreButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    StoreView store = overlays.GetOpenedOverlay<StoreView>();
+                    void Buy(string offerId)
+                    {
+                        System.Array.Find(store.GetComponentsInChildren<StoreItemCell>(), cell => cell.Offer?.id == offerId).purchaseButton.onClick.Invoke();
+                        overlays.GetOpenedOverlay<StoreBuyConfirmDialog>().buyButton.onClick();
+                        EngineLoop.RunFrame(0.1f);
+                    }
+
+                    // 13 featured boxes bought: the guarantee's claim pays 10 keys and leaves 3.
+                    foreach (string offerId in new[] { "AliceLootboxTemplateHigh", "AliceLootboxTemplateMid", "AliceLootboxTemplateSmall", "RaceAliceLootboxTemplate" })
+                    {
+                        Buy(offerId);
+                    }
+                    for (int frame = 0; frame < 10; frame++)
+                    {
+                        EngineLoop.RunFrame(0.1f);
+                    }
+                    store.GetComponentInChildren<StoreItemRaceSetCell>().ProgressbarView.ClaimKeysButton.onClick.Invoke();
+                    Assert.Equal(3, context.Game.lootboxManager.featuredBoxOpened);
+                    Assert.Equal(10.0, (double)context.Game.GetResourceCount(SpecType.Key_GuaranteedOutfitLootbox));
+
+                    // The boxes' hat, crafted and worn, earns race points for each box opened: the keys' legendary box.
+                    OutfitInfoView info = GardenMetaTests.OpenOutfitInfo(context, "HdAliceOutfitTemplate");
+                    info.upgradeButton.onClick.Invoke();
+                    info.equipYouButton.onClick.Invoke();
+                    int points = context.Game.liveEventManager.GetRacePtsDelta();
+                    Buy("RaceGuaranteedAliceLootboxTemplate");
+                    Assert.Equal(points + 5, context.Game.liveEventManager.GetRacePtsDelta());
+                }
+                finally
+                {
+                    Application.platform = RuntimePlatform.Android;
+                    UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
+                }
             });
             Assert.Contains("ServerGeneric race-start", output);
             Assert.DoesNotContain("Exception", output);

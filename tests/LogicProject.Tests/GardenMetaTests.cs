@@ -196,7 +196,7 @@ namespace LogicProject.Tests
         /// The gear HUD button's tap opens the outfit screen (its grid loads a frame later, its avatars render in
         /// 0.4 s); a tap on the outfit's cell in the hats page opens its info.
         /// </summary>
-        static OutfitInfoView OpenOutfitInfo(GardenLogicContext context, string outfitId)
+        internal static OutfitInfoView OpenOutfitInfo(GardenLogicContext context, string outfitId)
         {
             OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
             if (overlays.GetOpenedOverlay<OutfitCustomizeView>() == null)

@@ -32,6 +32,11 @@ namespace Miraren.AdorableGarden.AI
             return apiCalls.Count > 0;
         }
 
+        /// <summary>
+        /// The race hears the player stats the game sets (its points for loot boxes opened).
+        /// </summary>
+        public override void Initialize() => context.Game.ModelEventPlayerStatUpdated += OnModelEventPlayerStatUpdated;
+
         public override void OnUpdateFourFPS(GardenLogicContext context, float deltaTime) => RaceGardenAISubControllerExt.OnUpdateFourFPS(this, context, deltaTime);
 
         public void OnUpdateFourFPS_UpdateAux(float deltaTime) => RaceGardenAISubControllerExt.OnUpdateFourFPS_UpdateAux(this, context, deltaTime);

@@ -39,6 +39,8 @@ namespace Miraren.AdorableGarden.Template
             SkyAssetPrefab.componentsByAsset["HowToPlayConfirmDialog_Pride"] = new[] { typeof(View.UIUnitInfo) };
             SkyAssetPrefab.componentsByAsset["CookieCrackerRewardClaimDialog"] = new[] { typeof(View.UIUnitInfo), typeof(View.UIChestInfo) };
             SkyAssetPrefab.componentsByAsset["HowToPlayTowerDialog"] = new[] { typeof(View.UIUnitInfo) };
+            SkyAssetPrefab.componentsByAsset["StoreItemSetCell_Classic"] = new[] { typeof(UnityEngine.RectTransform), typeof(View.StoreItemRaceSetCell) };
+            SkyAssetPrefab.componentsByAsset["StoreItemSetCell_GuaranteedBox"] = new[] { typeof(UnityEngine.RectTransform), typeof(View.StoreItemRaceSetCell) };
             SkyAssetPrefab.componentsByAsset["StoreItemCell_Offer_SkipItPass"] = new[] { typeof(UnityEngine.RectTransform), typeof(View.StoreItemCell), typeof(View.StoreItemInfoSkipItPass) };
             UnitTemplate.Register(new CommonStaffUnitTemplate { templateId = "Gardener001StaffUnitTemplate", category = StaffCategory.Worker });
             UnitTemplate.Register(new CommonStaffUnitTemplate { templateId = "Gardener002StaffUnitTemplate", category = StaffCategory.Worker });

@@ -24,7 +24,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// StoreItemRaceGuaranteedBoxProgressbarExt holds its logic.
     /// </summary>
-    public class StoreItemRaceGuaranteedBoxProgressbar : MonoBehaviour
+    public partial class StoreItemRaceGuaranteedBoxProgressbar : MonoBehaviour
     {
         public Button ClaimKeysButton;
         public UIChestInfo KeyRewardsPanel;

@@ -17,9 +17,10 @@ using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// StoreItemRaceSetCellExt holds its logic.
+    /// StoreItemRaceSetCellExt holds its logic: the race's set of offers, one child cell each
+    /// (StoreItemSetCell), under the race's header, art and guaranteed-box progress bar.
     /// </summary>
-    public class StoreItemRaceSetCell : EnhancedScrollerCellView
+    public partial class StoreItemRaceSetCell : StoreItemSetCell
     {
         public SkyAssetSpriteRenderer CharacterL;
         public SkyAssetSpriteRenderer CharacterR;
@@ -27,15 +28,15 @@ namespace Miraren.AdorableGarden.View
         public TMP_Text HeaderLabel;
         public SkyAssetSpriteRenderer[] OpenBoxSpritesList;
         public StoreItemRaceGuaranteedBoxProgressbar ProgressbarView;
-        public Action<string> onPurchaseRequested;
 
         BaseGame game;
         BaseGameView gameView;
 
-        public void Initialize(BaseGame game, BaseGameView gameView, SkySpecialOfferSetBase offerSet)
+        public new void Initialize(BaseGame game, BaseGameView gameView, SkySpecialOfferSetBase offerSet)
         {
             this.game = game;
             this.gameView = gameView;
+            base.Initialize(game, gameView, offerSet);
             StoreItemRaceSetCellExt.Initialize(game, gameView, this, offerSet);
         }
 

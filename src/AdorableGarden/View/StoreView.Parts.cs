@@ -112,4 +112,40 @@ namespace Miraren.AdorableGarden.View
             nextTimer = nextTimer != null ? nextTimer : GardenView.Part<TMPro.TextMeshProUGUI>(nextTimerPanel.transform, "NextTimer");
         }
     }
+
+    public partial class StoreItemRaceSetCell
+    {
+        /// <summary>
+        /// A blank prefab has no parts: one offer cell for each offer of the race's set, five in the
+        /// guaranteed-box prefab (with its progress bar) and four in the classic one, are made here.
+        /// </summary>
+        void Awake()
+        {
+            if (offerCells == null)
+            {
+                bool isGuaranteedBox = name.StartsWith("StoreItemSetCell_GuaranteedBox");
+                offerCells = new StoreItemCell[isGuaranteedBox ? 5 : 4];
+                for (int i = 0; i < offerCells.Length; i++)
+                {
+                    offerCells[i] = GardenView.Part<StoreItemCell>(transform, "OfferCell" + i);
+                }
+                ProgressbarView = isGuaranteedBox ? GardenView.Part<StoreItemRaceGuaranteedBoxProgressbar>(transform, "ProgressbarView") : null;
+            }
+        }
+    }
+
+    public partial class StoreItemRaceGuaranteedBoxProgressbar
+    {
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child, the claim button's click claiming the keys.
+        /// </summary>
+        void Awake()
+        {
+            if (ClaimKeysButton == null)
+            {
+                Miraren.TravellersCafe.View.BlankPrefabParts.Add(this);
+            }
+            ClaimKeysButton.onClick.AddListener(OnClaimButtonClick);
+        }
+    }
 }

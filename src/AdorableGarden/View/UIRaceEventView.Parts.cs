@@ -49,4 +49,12 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         void Awake() => BlankPrefabParts.Add(this);
     }
+
+    public partial class UIRaceFeaturedOutfitView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child.
+        /// </summary>
+        void Awake() => BlankPrefabParts.Add(this);
+    }
 }

@@ -24,7 +24,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIRaceFeaturedOutfitViewExt holds its logic.
     /// </summary>
-    public class UIRaceFeaturedOutfitView : MonoBehaviour
+    public partial class UIRaceFeaturedOutfitView : MonoBehaviour
     {
         public string OutfitId { get; set; }
         public GameObject isEquippedPanel;
@@ -38,6 +38,7 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            OutfitId = outfitId;
             UIRaceFeaturedOutfitViewExt.Initialize(game, gameView, this, outfitId);
         }
 
