@@ -391,6 +391,17 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.1f);
                 overlays.GetOpenedOverlay<UIChestOpeningView>().closeButton.onClick.Invoke();
 
+                // AG-66: a tap on the generator spends a point, shown by the screen's energy counter, and when the
+                // next point is due it recharges and the counter's timer counts down to the one after (120 s).
+                generatorView.OnButtonPress();
+                generatorView.OnButtonRelease();
+                ResourceViewMergeEnergy counter = mergeView.anchorResourceList.GetChild<ResourceViewList>().resourceViews.OfType<ResourceViewMergeEnergy>().Single();
+                Assert.Equal("14", counter.GetComponentInChildren<UIResourceInfoCount>().text.text);
+                StartTests.SetClock(System.DateTimeOffset.FromUnixTimeSeconds(house.mergeEventManager.nextEnergyRechargeAt));
+                EngineLoop.RunFrame(0.3f);
+                Assert.Equal("15", counter.GetComponentInChildren<UIResourceInfoCount>().text.text);
+                Assert.Equal("00:02:00", counter.timerText.text);
+
                 // The store (the screen's store button) sells the outfit box for the coins the second spawner
                 // offer brings (the store approves it, once the store is open to the player).
                 GameObject.Find("GardenGameManager").GetComponent<GardenGameManager>().context.Game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 1);

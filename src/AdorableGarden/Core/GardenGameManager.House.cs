@@ -31,6 +31,7 @@ namespace Miraren.AdorableGarden.Core
             yardContext = new YardLogicContext(yardGame, CreateYardRoom(yardGame), new YardGameAI { gardenAi = context.Ai, WatchAd = context.Ai.WatchAd });
             context.Ai.yardContext = yardContext;
             HouseGame houseGame = ShareBaseGame(new HouseGame());
+            houseGame.Initialize(null);
             context.Game.LinkHouse(houseGame);
             HouseGameView houseView = AddPart<HouseGameView>(transform, "HouseGameView");
             HouseSubView houseSubView = AddPart<HouseSubView>(houseView.transform, "HouseSubView");

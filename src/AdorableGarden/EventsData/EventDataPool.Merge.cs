@@ -107,6 +107,18 @@ namespace Miraren.AdorableGarden.EventsData
             return data;
         }
 
+        public ModelEventMergeEnergyChangedData GetModelEventMergeEnergyChangedData()
+        {
+            ModelEventMergeEnergyChangedData data = Get<ModelEventMergeEnergyChangedData>();
+            return data;
+        }
+
+        public ModelEventMergeQueueUpdatedData GetModelEventMergeQueueUpdatedData()
+        {
+            ModelEventMergeQueueUpdatedData data = Get<ModelEventMergeQueueUpdatedData>();
+            return data;
+        }
+
         public ModelEventMergeEventIdChangedData GetModelEventMergeEventIdChangedData(string oldEventId, string newEventId)
         {
             ModelEventMergeEventIdChangedData data = Get<ModelEventMergeEventIdChangedData>();

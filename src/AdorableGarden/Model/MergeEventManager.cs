@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Template;
 using UnityEngine;
 
@@ -33,25 +34,62 @@ namespace Miraren.AdorableGarden.Model
             contextAdViewData = new MergeContextAdViewData();
             itemUUID = 0;
             energy = 0;
+            nextEnergyRechargeAt = 0;
             queuedItems.Clear();
             mergePurchaseCount.Clear();
             evoSeriesUseTimes.Clear();
             seenItems.Clear();
         }
 
+        /// <summary>
+        /// The energy, with the points recharged since the last read added first.
+        /// </summary>
         public int GetEnergy()
         {
+            RechargeEnergy();
             return energy;
         }
 
         public void ModifyEnergy(int delta)
         {
+            RechargeEnergy();
             energy = Mathf.Max(energy + delta, 0);
+            RechargeEnergy();
+            ModelEventMergeEnergy?.Invoke(EventDataPool.instance.GetModelEventMergeEnergyChangedData());
+        }
+
+        /// <summary>
+        /// Adds one point of energy for each secPerEnergy passed since the next point was due, up to
+        /// the max. Below the max with no countdown running (a new event, or energy just spent from
+        /// the max) the next point's countdown starts now; at or above the max none runs (0).
+        /// </summary>
+        void RechargeEnergy()
+        {
+            MergeEventDef def = MergeEventDef.GetById(eventId);
+            if (def == null || energy >= def.maxEnergy)
+            {
+                nextEnergyRechargeAt = 0;
+                return;
+            }
+            long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
+            if (nextEnergyRechargeAt == 0)
+            {
+                nextEnergyRechargeAt = now + def.secPerEnergy;
+            }
+            if (now < nextEnergyRechargeAt)
+            {
+                return;
+            }
+            int points = (int)System.Math.Min((now - nextEnergyRechargeAt) / def.secPerEnergy + 1, def.maxEnergy - energy);
+            energy += points;
+            nextEnergyRechargeAt = energy < def.maxEnergy ? nextEnergyRechargeAt + points * def.secPerEnergy : 0;
+            ModelEventMergeEnergy?.Invoke(EventDataPool.instance.GetModelEventMergeEnergyChangedData());
         }
 
         public void QueueAddItem(string itemId)
         {
             queuedItems.Add(itemId);
+            ModelEventMergeQueueUpdated?.Invoke(EventDataPool.instance.GetModelEventMergeQueueUpdatedData());
         }
 
         public string PeekFirstItem()
@@ -63,6 +101,7 @@ namespace Miraren.AdorableGarden.Model
         {
             string itemId = queuedItems[0];
             queuedItems.RemoveAt(0);
+            ModelEventMergeQueueUpdated?.Invoke(EventDataPool.instance.GetModelEventMergeQueueUpdatedData());
             return itemId;
         }
 

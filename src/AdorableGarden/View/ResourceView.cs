@@ -17,7 +17,7 @@ namespace Miraren.AdorableGarden.View
         BaseGame game;
         BaseGameView gameView;
 
-        public void Initialize(BaseGame game, BaseGameView gameView)
+        public virtual void Initialize(BaseGame game, BaseGameView gameView)
         {
             Unload();
             this.game = game;

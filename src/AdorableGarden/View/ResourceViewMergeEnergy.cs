@@ -15,9 +15,10 @@ using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
+    /// The energy counter: a resource view of the energy with the timer to the next point.
     /// ResourceViewMergeEnergyExt holds its logic.
     /// </summary>
-    public class ResourceViewMergeEnergy : MonoBehaviour
+    public partial class ResourceViewMergeEnergy : ResourceView
     {
         public GameObject timerPanel;
         public TMP_Text timerText;
@@ -32,7 +33,23 @@ namespace Miraren.AdorableGarden.View
             ResourceViewMergeEnergyExt.OnInitialize(game, gameView, this);
         }
 
-        public void Initialize(HouseGame game, HouseGameView gameView) => OnInitialize(game, gameView);
+        /// <summary>
+        /// Shows the energy (as any resource view) and its timer, and from here on follows the energy.
+        /// </summary>
+        public override void Initialize(BaseGame game, BaseGameView gameView)
+        {
+            if (this.game != null)
+                this.game.ModelEventMergeEnergyChanged -= OnModelEventMergeEnergyChanged;
+            base.Initialize(game, gameView);
+            OnInitialize((HouseGame)game, (HouseGameView)gameView);
+            this.game.ModelEventMergeEnergyChanged += OnModelEventMergeEnergyChanged;
+        }
+
+        void OnDestroy()
+        {
+            if (game != null)
+                game.ModelEventMergeEnergyChanged -= OnModelEventMergeEnergyChanged;
+        }
 
         public void OnUpdateFourFPS() => ResourceViewMergeEnergyExt.OnUpdateFourFPS(game, gameView, this);
         public void OnButtonClick() => ResourceViewMergeEnergyExt.OnButtonClick(game, gameView, this);

@@ -9,12 +9,23 @@ namespace Miraren.AdorableGarden.View
         /// <summary>
         /// A blank prefab has no parts: the anchors, camera, canvas group, board, item description,
         /// pools, order scroller, queue button and store button are blank children, under the screen's
-        /// canvas that its camera shows.
+        /// canvas that its camera shows. The resource list's anchor holds the list with the energy
+        /// counter (its count, multiplier, fly-up receiver, timer and the tap that offers energy).
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(this);
             gameObject.AddComponent<Canvas>().worldCamera = eventCamera;
+            ResourceViewList list = GardenView.Part<ResourceViewList>(anchorResourceList.transform, "ResourceViewList");
+            list.gameObject.SetActive(false);
+            ResourceViewMergeEnergy counter = BlankPrefabParts.Add(GardenView.Part<ResourceViewMergeEnergy>(list.transform, "EnergyCounter"));
+            counter.specType = counter.lootFlyUpReceiver.specType = Loot.SpecType.MergeEnergy;
+            counter.lootFlyUpReceiver.location = counter.transform;
+            BlankPrefabParts.Add(counter.multView);
+            BlankPrefabParts.Add(GardenView.Part<UIResourceInfoCount>(counter.resourceInfo.transform, "Count"));
+            counter.button.onClick.AddListener(counter.OnButtonClick);
+            list.resourceViews.Add(counter);
+            list.gameObject.SetActive(true);
         }
     }
 

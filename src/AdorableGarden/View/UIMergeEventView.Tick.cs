@@ -39,6 +39,26 @@ namespace Miraren.AdorableGarden.View
     }
 
     /// <summary>
+    /// Once initialized, the energy counter's timer refreshes four times a second.
+    /// </summary>
+    public partial class ResourceViewMergeEnergy
+    {
+        float fourFPSTimer;
+
+        void Update()
+        {
+            if (game == null)
+                return;
+            fourFPSTimer -= Time.deltaTime;
+            if (fourFPSTimer <= 0f)
+            {
+                fourFPSTimer = 0.25f;
+                OnUpdateFourFPS();
+            }
+        }
+    }
+
+    /// <summary>
     /// Once bound to its event, the HUD button's timer and alerts refresh four times a second.
     /// </summary>
     public partial class MergeHudButton
