@@ -1,16 +1,21 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Miraren.AdorableGarden.Model;
+using Miraren.Util;
 
 namespace Miraren.Account
 {
     /// <summary>
     /// Calls the game server's generic APIs. With no server, a call answers at once, from what it
-    /// was sent: the results hold the call's own arguments.
+    /// was sent: the results hold the call's own arguments, and a race call's answer comes from the
+    /// player's race record (AnswerRace).
     /// </summary>
     public class PlayerAuxSubManager : MetaSubManager
     {
         int numOngoingApiCalls;
         DbPlayerAux dbPlayerAux;
+        long lastMailInstanceId;
 
         protected override void OnInit()
         {
@@ -56,6 +61,10 @@ namespace Miraren.Account
             {
                 results[arg.Key] = arg.Value;
             }
+            if (api.StartsWith("race-"))
+            {
+                AnswerRace(api, (string)results["eventId"], results);
+            }
             numOngoingApiCalls++;
             try
             {
@@ -65,6 +74,40 @@ namespace Miraren.Account
             {
                 numOngoingApiCalls--;
             }
+        }
+
+        /// <summary>
+        /// The race calls answer from the player's race record (playerAuxData.raceAuxManager), whose
+        /// leaderboard holds the player's own entry: race-start opens it for the sent event,
+        /// race-update-points adds the sent journal's points to the player's score and answers the
+        /// entries it counted with the leaderboard, and race-claim-expired closes it, mailing the
+        /// player the race's result.
+        /// </summary>
+        void AnswerRace(string api, string eventId, Dictionary<string, object> results)
+        {
+            PlayerAuxData auxData = dbPlayerAux.playerAuxData;
+            string pid = MetaManager.instance.GetSubManager<PlayerDataSubManager>().GetDbPlayer()?.pid;
+            if (api == "race-start" && auxData.raceAuxManager?.liveEventId != eventId)
+            {
+                auxData.raceAuxManager = new RaceAuxManager { liveEventId = eventId, leaderboardEntries = new[] { new dbLeaderboardEntry<Avatar> { pid = pid } } };
+            }
+            else if (api == "race-update-points")
+            {
+                RacePointEntry[] journal = (RacePointEntry[])results["racePointsJournal"];
+                auxData.raceAuxManager.GetLeaderboardEntry(pid).score += journal.Sum(entry => entry.pts);
+                results["consumedRaceEntries"] = FullSerializerUtil.Serialize(journal.Select(entry => entry.uid).ToArray());
+                results["leaderboardEntries"] = FullSerializerUtil.Serialize(auxData.raceAuxManager.leaderboardEntries);
+                return;
+            }
+            else if (api == "race-claim-expired")
+            {
+                dbLeaderboardEntry<Avatar>[] entries = auxData.raceAuxManager.leaderboardEntries;
+                MailboxManager mailbox = new MailboxManager();
+                mailbox.mails.Add(new MailRaceResult { instanceId = ++lastMailInstanceId, eventId = eventId, leaderboardEntries = entries, rank = Array.FindIndex(entries, entry => entry.pid == pid) });
+                results["mailboxManager"] = FullSerializerUtil.Serialize(mailbox);
+                auxData.raceAuxManager = new RaceAuxManager();
+            }
+            results["raceAuxManager"] = FullSerializerUtil.Serialize(auxData.raceAuxManager);
         }
     }
 }

@@ -132,7 +132,7 @@ namespace Miraren.AdorableGarden.Model
         /// <summary>
         /// Notes race points earned, to be sent to the leaderboard server.
         /// </summary>
-        public void AddNewRaceEntry(int pts, int mainChap, int subChap, int floorIndex, int floorLvl)
+        public virtual void AddNewRaceEntry(int pts, int mainChap, int subChap, int floorIndex, int floorLvl)
         {
             liveEventManager.AddNewRaceEntry(pts, mainChap, subChap, floorIndex, floorLvl);
         }
@@ -140,7 +140,7 @@ namespace Miraren.AdorableGarden.Model
         /// <summary>
         /// Drops the race point entries the server has counted.
         /// </summary>
-        public void RemoveJournalEntries(ulong[] uids)
+        public virtual void RemoveJournalEntries(ulong[] uids)
         {
             liveEventManager.RemoveJournalEntries(uids);
         }

@@ -22,6 +22,8 @@ namespace Miraren.AdorableGarden.Model
         public float GetCropHarvestSec(string cropTemplateId) => GardenGameExt.GetCropHarvestSec(this, cropTemplateId);
         public IdleNum GetCropHarvestValue(string cropTemplateId) => GardenGameExt.GetCropHarvestValue(this, cropTemplateId);
         public override IdleNum GetPlayerOwnCount(LootChest chest) => GardenGameExt.GetPlayerOwnCount(this, chest);
+        public override void AddNewRaceEntry(int pts, int mainChap, int subChap, int floorIndex, int floorLvl) => GardenGameExt.AddNewRaceEntry(this, pts, mainChap, subChap, floorIndex, floorLvl);
+        public override void RemoveJournalEntries(ulong[] uids) => GardenGameExt.RemoveJournalEntries(this, uids);
         public bool IsHaveFloorUnlocked() => GardenGameExt.IsHaveFloorUnlocked(this);
         public bool IsCanUnlockFloor(string floorId, bool checkCost) => GardenGameExt.IsCanUnlockFloor(this, floorId, checkCost);
         public void UnlockFloorOnly(string floorId) => GardenGameExt.UnlockFloorOnly(this, floorId);

@@ -8,8 +8,8 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: each is a blank child, the leaderboard and set bonus scrollers
-        /// (their grids copying a blank cell), and the customize and store buttons (their clicks open
-        /// the customize view and the store).
+        /// (their grids copying a blank cell, the player's own leaderboard row another), and the
+        /// customize and store buttons (their clicks open the customize view and the store).
         /// </summary>
         void Awake()
         {
@@ -17,6 +17,7 @@ namespace Miraren.AdorableGarden.View
             {
                 BlankPrefabParts.Add(this);
                 leaderboardScroller.cellPrefab = UIHouseDecorFilterView.CellPrefab<UIRaceLeaderboardCell>(leaderboardScroller.transform, "CellPrefab");
+                leaderboardScroller.cellSelfPrefab = UIHouseDecorFilterView.CellPrefab<UIRaceLeaderboardCell>(leaderboardScroller.transform, "CellSelfPrefab");
                 BlankPrefabParts.Add(leaderboardScroller);
                 bonusScroller.cellPrefab = UIHouseDecorFilterView.CellPrefab<UIRaceSetBonusCell>(bonusScroller.transform, "CellPrefab");
                 BlankPrefabParts.Add(bonusScroller);
@@ -38,6 +39,42 @@ namespace Miraren.AdorableGarden.View
             {
                 rankSpriteSelector.sprites = new Sprite[4];
                 rankSpriteSelector.gameObject.AddComponent<SpriteRenderer>();
+            }
+        }
+    }
+
+    public partial class UIRaceLeaderboardView
+    {
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child, the leaderboard scroller's grid copying a blank cell
+        /// (the player's own row another).
+        /// </summary>
+        void Awake()
+        {
+            if (titleText == null)
+            {
+                BlankPrefabParts.Add(this);
+                leaderboardScroller.cellPrefab = UIHouseDecorFilterView.CellPrefab<UIRaceLeaderboardCell>(leaderboardScroller.transform, "CellPrefab");
+                leaderboardScroller.cellSelfPrefab = UIHouseDecorFilterView.CellPrefab<UIRaceLeaderboardCell>(leaderboardScroller.transform, "CellSelfPrefab");
+                BlankPrefabParts.Add(leaderboardScroller);
+            }
+        }
+    }
+
+    public partial class UIRaceRewardClaimDialog
+    {
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child, the rank's background selector with blank sprites for
+        /// four ranks on its sprite renderer, and the claim button (its click closes the dialog).
+        /// </summary>
+        void Awake()
+        {
+            if (rankText == null)
+            {
+                BlankPrefabParts.Add(this);
+                rankBg.sprites = new Sprite[4];
+                rankBg.gameObject.AddComponent<SpriteRenderer>();
+                GardenView.Part<Button>(transform, "ClaimButton").onClick.AddListener(OnClaimButtonClick);
             }
         }
     }

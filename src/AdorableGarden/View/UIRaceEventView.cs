@@ -45,6 +45,7 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            EventId = eventId;
             UIRaceEventViewExt.Initialize(game, gameView, this, eventId, leaderboardEntries);
         }
 
@@ -53,6 +54,22 @@ namespace Miraren.AdorableGarden.View
             this.game = game;
             this.gameView = gameView;
             UIRaceEventViewExt.OnOpen(game, gameView, this);
+        }
+
+        /// <summary>
+        /// While open, the screen follows the race's leaderboard and the player's points not yet sent.
+        /// </summary>
+        public override void OnOpen()
+        {
+            OnOpen(game, gameView);
+            game.ModelEventAuxRaceUpdated += OnModelEventAuxRaceUpdated;
+            ((GardenGame)game).ModelEventRaceJournalUpdated += OnModelEventRaceJournalUpdated;
+        }
+
+        public override void OnClose()
+        {
+            game.ModelEventAuxRaceUpdated -= OnModelEventAuxRaceUpdated;
+            ((GardenGame)game).ModelEventRaceJournalUpdated -= OnModelEventRaceJournalUpdated;
         }
 
         public void OnUpdateFourFPS() => UIRaceEventViewExt.OnUpdateFourFPS(game, gameView, this);

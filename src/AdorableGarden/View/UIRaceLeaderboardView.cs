@@ -24,7 +24,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIRaceLeaderboardViewExt holds its logic.
     /// </summary>
-    public class UIRaceLeaderboardView : UIOverlay
+    public partial class UIRaceLeaderboardView : UIOverlay
     {
         public UIRaceLeaderboardScroller leaderboardScroller;
         public TMP_Text titleText;

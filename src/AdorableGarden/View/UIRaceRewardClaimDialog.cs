@@ -25,7 +25,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIRaceRewardClaimDialogExt holds its logic.
     /// </summary>
-    public class UIRaceRewardClaimDialog : UIOverlay
+    public partial class UIRaceRewardClaimDialog : UIOverlay
     {
         public SpriteSelector rankBg;
         public TMP_Text rankText;
