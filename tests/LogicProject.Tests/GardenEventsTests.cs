@@ -286,6 +286,14 @@ namespace LogicProject.Tests
                     int points = context.Game.liveEventManager.GetRacePtsDelta();
                     Buy("RaceGuaranteedAliceLootboxTemplate");
                     Assert.Equal(points + 5, context.Game.liveEventManager.GetRacePtsDelta());
+
+                    // The leaderboard server counts them: the journal empties and the race screen shows the player's score.
+                    for (int frame = 0; frame < 10; frame++)
+                    {
+                        EngineLoop.RunFrame(0.1f);
+                    }
+                    Assert.Empty(context.Game.liveEventManager.raceJournal);
+                    Assert.Equal((points + 5).ToString(), raceView.selfLeaderboardCell.scoreText.text);
                 }
                 finally
                 {
@@ -293,7 +301,7 @@ namespace LogicProject.Tests
                     UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
                 }
             });
-            Assert.Contains("ServerGeneric race-start", output);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "ServerGeneric race-start"));
             Assert.DoesNotContain("Exception", output);
         }
 
