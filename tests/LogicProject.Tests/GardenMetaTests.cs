@@ -407,6 +407,15 @@ namespace LogicProject.Tests
                     Assert.Equal(dayStart, perk.GetVar<long>(SkipItPassGardenAISubControllerExt.PERK_START_AT, 0));
                     Assert.Equal(9, SkipItPassGardenAISubControllerExt.GetClaimsLeft(context.Game));
                     Assert.Equal(dayStart + 86400, SkipItPassGardenAISubControllerExt.GetNextClaimAt(context.Game));
+
+                    // While the store stays open, its cell's next-claim timer counts down as the clock moves.
+                    cell = System.Array.Find(store.GetComponentsInChildren<StoreItemCell>(), c => c.Offer.id == SkyOfferSkipItPassGenerator.OFFER_ID);
+                    TMPro.TMP_Text timer = ((StoreItemInfoSkipItPass)cell.itemInfo).nextTimer;
+                    string shown = timer.text;
+                    StartTests.SetClock(global::Miraren.ServerTimeSubManager.serverTimeUtc.AddSeconds(10));
+                    for (int i = 0; i < 8; i++)
+                        EngineLoop.RunFrame(1f / 30f);
+                    Assert.NotEqual(shown, timer.text);
                 }
                 finally
                 {

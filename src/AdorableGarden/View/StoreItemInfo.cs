@@ -15,6 +15,7 @@ namespace Miraren.AdorableGarden.View
 
         protected BaseGame game;
         protected BaseGameView gameView;
+        float fourFPSTimer;
 
         /// <summary>
         /// Shows offer on this info and on every info part below it.
@@ -35,6 +36,28 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         protected virtual void OnInitialize()
         {
+        }
+
+        /// <summary>
+        /// Refreshes this part's countdowns; the panel itself has none.
+        /// </summary>
+        public virtual void OnUpdateFourFPS()
+        {
+        }
+
+        /// <summary>
+        /// Once shown with its offer, a part refreshes four times a second while the store is open.
+        /// </summary>
+        void Update()
+        {
+            if (Offer == null)
+                return;
+            fourFPSTimer -= Time.deltaTime;
+            if (fourFPSTimer <= 0f)
+            {
+                fourFPSTimer = 0.25f;
+                OnUpdateFourFPS();
+            }
         }
     }
 }

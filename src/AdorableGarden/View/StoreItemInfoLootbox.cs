@@ -17,7 +17,7 @@ namespace Miraren.AdorableGarden.View
 
         protected override void OnInitialize() => StoreItemInfoLootboxExt.OnInitialize(game, gameView, this);
 
-        public void OnUpdateFourFPS() => StoreItemInfoLootboxExt.OnUpdateFourFPS(game, gameView, this);
+        public override void OnUpdateFourFPS() => StoreItemInfoLootboxExt.OnUpdateFourFPS(game, gameView, this);
 
         public void OnInfoButtonClick() => StoreItemInfoLootboxExt.OnInfoButtonClick(game, gameView, this);
     }

@@ -16,6 +16,6 @@ namespace Miraren.AdorableGarden.View
 
         protected override void OnInitialize() => StoreItemInfoSkipItPassExt.OnInitialize(game, gameView, this);
 
-        public void OnUpdateFourFPS() => StoreItemInfoSkipItPassExt.OnUpdateFourFPS(game, gameView, this);
+        public override void OnUpdateFourFPS() => StoreItemInfoSkipItPassExt.OnUpdateFourFPS(game, gameView, this);
     }
 }
