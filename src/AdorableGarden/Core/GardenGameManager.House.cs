@@ -44,6 +44,7 @@ namespace Miraren.AdorableGarden.Core
             houseContext.Ai.Initialize(houseContext);
             ConnectYardAndHouseEvents();
             yardGame.PostInitialize(null, null);
+            houseGame.PostInitialize(null);
             houseView.Initialize(houseGame);
             houseSubView.OnInitialize(houseGame, houseView);
             CreateHouseRoom(houseView, houseSubView);
