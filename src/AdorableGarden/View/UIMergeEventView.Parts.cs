@@ -73,10 +73,11 @@ namespace Miraren.AdorableGarden.View
         /// A blank prefab has no parts: its button, unit location and item and reward pools are blank
         /// children; each reward is a chest info with its count's text, each item an item info with its
         /// named parts (the completed mark), and the unit's anchor, with its named parts, holds a blank
-        /// unit sprite with its animator.
+        /// unit sprite with its animator; the pool it goes back to is the one that made it.
         /// </summary>
         void Awake()
         {
+            poolChild = poolChild != null ? poolChild : GetComponent<GameObjectPoolChild>();
             if (UnitSpriteAnchor == null)
             {
                 UnitSpriteAnchor = GardenView.Part<Anchor>(transform, "UnitSpriteAnchor");
