@@ -476,6 +476,11 @@ namespace LogicProject.Tests
                 Assert.Equal(200 + 200 - 100 - 150, (double)house.GetResourceCount(SpecType.SpecType_Merge4));
                 store.CloseButton.onClick.Invoke();
                 Assert.False(store.IsOpen);
+
+                // An order's coins fly to the screen's counter of the event's currency, which then shows the player's coins.
+                CompleteOrderFromTheBoard(GameObject.Find("GardenGameManager").GetComponent<GardenGameManager>().houseContext, house.mergeEventManager.orders.orders[0]);
+                EngineLoop.RunFrame(0.1f);
+                Assert.Equal(house.GetResourceCount(SpecType.SpecType_Merge4).ToString(), mergeView.anchorResourceList.GetChild<ResourceViewList>().resourceViews.OfType<ResourceViewMerge>().Single().GetComponentInChildren<UIResourceInfoCount>().text.text);
                 mergeView.CloseButton.onClick.Invoke();
                 Assert.False(mergeView.IsOpen);
             });

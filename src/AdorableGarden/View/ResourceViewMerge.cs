@@ -17,12 +17,11 @@ using echo17.EnhancedUI.EnhancedGrid;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
+    /// A resource view of the running merge event's currency.
     /// ResourceViewMergeExt holds its logic.
     /// </summary>
-    public class ResourceViewMerge : MonoBehaviour
+    public class ResourceViewMerge : ResourceView
     {
-        public SpecType specType;
-
         BaseGame game;
         BaseGameView gameView;
 
@@ -31,6 +30,15 @@ namespace Miraren.AdorableGarden.View
             this.game = game;
             this.gameView = gameView;
             ResourceViewMergeExt.OnInitialize(game, gameView, this);
+        }
+
+        /// <summary>
+        /// Points the view at the currency, then shows it (as any resource view).
+        /// </summary>
+        public override void Initialize(BaseGame game, BaseGameView gameView)
+        {
+            OnInitialize(game, gameView);
+            base.Initialize(game, gameView);
         }
 
     }

@@ -10,7 +10,9 @@ namespace Miraren.AdorableGarden.View
         /// A blank prefab has no parts: the anchors, camera, canvas group, board, item description,
         /// pools, order scroller, queue button and store button are blank children, under the screen's
         /// canvas that its camera shows. The resource list's anchor holds the list with the energy
-        /// counter (its count, multiplier, fly-up receiver, timer and the tap that offers energy).
+        /// counter (its count, multiplier, fly-up receiver, timer and the tap that offers energy) and
+        /// the counter of the event's currency (the one its prefab holds: the running event's), where
+        /// an order's coins fly.
         /// </summary>
         void Awake()
         {
@@ -25,6 +27,12 @@ namespace Miraren.AdorableGarden.View
             BlankPrefabParts.Add(GardenView.Part<UIResourceInfoCount>(counter.resourceInfo.transform, "Count"));
             counter.button.onClick.AddListener(counter.OnButtonClick);
             list.resourceViews.Add(counter);
+            ResourceViewMerge coins = BlankPrefabParts.Add(GardenView.Part<ResourceViewMerge>(list.transform, "CurrencyCounter"));
+            coins.specType = coins.lootFlyUpReceiver.specType = AI.MergeEventController.GetMergeEventController(Template.MergeEventDef.GetActive().eventType).GetMergeCurrency();
+            coins.lootFlyUpReceiver.location = coins.transform;
+            BlankPrefabParts.Add(coins.multView);
+            BlankPrefabParts.Add(GardenView.Part<UIResourceInfoCount>(coins.resourceInfo.transform, "Count"));
+            list.resourceViews.Add(coins);
             list.gameObject.SetActive(true);
         }
     }
