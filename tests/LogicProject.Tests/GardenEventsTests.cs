@@ -357,7 +357,8 @@ namespace LogicProject.Tests
             {
                 house.Game.MergeBoardCreateItem(itemId, new MergeSpawnContextBoard(house.Game.mergeEventManager.board.FindClosestVacantLoc(house.Game, new Vector2Int(0, 0))), MergeItemStatus.Static, false);
             }
-            house.View.ViewEventMergeOrderCompleteRequested(EventDataPool.instance.GetViewEventMergeOrderCompleteRequestedData(order.orderId));
+            EngineLoop.RunFrame(0.1f);
+            MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<UIMergeEventView>().orderScroller.GetOrderCell(order.orderId).button.onClick.Invoke();
         }
 
         [Fact]
@@ -380,7 +381,8 @@ namespace LogicProject.Tests
             int[] chargesAtComplete = new int[2];
             string output = StartTests.Run(() =>
             {
-                HouseLogicContext house = StartMergeEvent();
+                OpenMergeScreen(out _, out _, out _);
+                HouseLogicContext house = GameObject.Find("GardenGameManager").GetComponent<GardenGameManager>().houseContext;
                 long now = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
                 MergeOrders orders = house.Game.mergeEventManager.orders;
                 Assert.Equal("T", orders.orders.Single().orderSymbol);
@@ -388,7 +390,7 @@ namespace LogicProject.Tests
                 orders.IncNumOrdersCompleted('T');
                 orders.orderCharges.charges = 4;
                 orders.orderCharges.chargeCdStartAt = now - 700;
-                // Stands where the open merge screen listens: the order's items leave the board.
+                // The order's items leave the board.
                 List<string> deleted = new List<string>();
                 house.Game.ModelEventMergeDeleteItem += data => deleted.Add(data.item.templateId);
                 house.Game.ModelEventMergeOrderComplete += data => chargesAtComplete = new[] { orders.orderCharges.charges, (int)(orders.orderCharges.chargeCdStartAt - now) };

@@ -81,7 +81,8 @@ namespace Miraren.AdorableGarden.View
         /// A blank prefab has no parts: its button, unit location and item and reward pools are blank
         /// children; each reward is a chest info with its count's text, each item an item info with its
         /// named parts (the completed mark), and the unit's anchor, with its named parts, holds a blank
-        /// unit sprite with its animator; the pool it goes back to is the one that made it.
+        /// unit sprite with its animator; the pool it goes back to is the one that made it. Its button's
+        /// click claims the order.
         /// </summary>
         void Awake()
         {
@@ -93,6 +94,7 @@ namespace Miraren.AdorableGarden.View
                 GardenView.Part<UnitSprite>(UnitSpriteAnchor.transform, "UnitSprite").anim = UnitSpriteAnchor.child.gameObject.AddComponent<Animator>();
             }
             BlankPrefabParts.Add(this);
+            button.onClick.AddListener(OnButtonClick);
             if (rewardPool.prefab == null)
             {
                 rewardPool.prefab = UIHouseDecorFilterView.CellPrefab<UIChestInfo>(transform, "RewardPrefab").gameObject;

@@ -42,6 +42,7 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            OrderId = orderId;
             UIMergeOrderCellExt.Initialize(game, gameView, this, orderId, unitParent);
         }
 
