@@ -251,12 +251,16 @@ namespace LogicProject.Tests
                     Assert.Equal(0, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "b"));
                     Assert.Equal(1, RaceGardenAISubControllerExt.GetPlayerRank(context.Game, "me"));
 
-                    // The HUD button opens the race screen; its store button opens the store at the race's boxes.
+                    // The HUD button opens the race screen, whose timer counts down as the clock moves; its store button
+                    // opens the store at the race's boxes.
                     context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<RaceHudButton>().button.onClick.Invoke();
-                    EngineLoop.RunFrame(0.1f);
                     OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
                     UIRaceEventView raceView = overlays.GetOpenedOverlay<UIRaceEventView>();
+                    string timer = raceView.timerText.text;
+                    StartTests.SetClock(new System.DateTimeOffset(2027, 1, 16, 0, 0, 5, System.TimeSpan.Zero));
+                    EngineLoop.RunFrame(0.1f);
                     Assert.True(raceView.timerPanel.activeSelf);
+                    Assert.NotEqual(timer, raceView.timerText.text);
                     raceView.transform.Find("StoreButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                     StoreView store = overlays.GetOpenedOverlay<StoreView>();
                     void Buy(string offerId)
@@ -283,6 +287,7 @@ namespace LogicProject.Tests
                     OutfitInfoView info = GardenMetaTests.OpenOutfitInfo(context, "HdAliceOutfitTemplate");
                     info.upgradeButton.onClick.Invoke();
                     info.equipYouButton.onClick.Invoke();
+                    Assert.True(raceView.featuredOutfitsPool.GetActiveObjects<UIRaceFeaturedOutfitView>().Single(view => view.OutfitId == "HdAliceOutfitTemplate").isEquippedPanel.activeSelf);
                     int points = context.Game.liveEventManager.GetRacePtsDelta();
                     Buy("RaceGuaranteedAliceLootboxTemplate");
                     Assert.Equal(points + 5, context.Game.liveEventManager.GetRacePtsDelta());

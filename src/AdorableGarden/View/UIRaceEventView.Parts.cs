@@ -6,6 +6,8 @@ namespace Miraren.AdorableGarden.View
 {
     public partial class UIRaceEventView
     {
+        float fourFPSTimer;
+
         /// <summary>
         /// A blank prefab has no parts: each is a blank child, the leaderboard and set bonus scrollers
         /// (their grids copying a blank cell, the player's own leaderboard row another), and the
@@ -23,6 +25,21 @@ namespace Miraren.AdorableGarden.View
                 BlankPrefabParts.Add(bonusScroller);
                 GardenView.Part<Button>(transform, "CustomizeButton").onClick.AddListener(OnCustomizeButtonClick);
                 GardenView.Part<Button>(transform, "StoreButton").onClick.AddListener(OnStoreButtonClick);
+            }
+        }
+
+        /// <summary>
+        /// Once bound to its game, the race's timer refreshes four times a second.
+        /// </summary>
+        void Update()
+        {
+            if (game == null)
+                return;
+            fourFPSTimer -= Time.deltaTime;
+            if (fourFPSTimer <= 0f)
+            {
+                fourFPSTimer = 0.25f;
+                OnUpdateFourFPS();
             }
         }
     }

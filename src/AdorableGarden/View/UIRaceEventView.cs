@@ -57,19 +57,22 @@ namespace Miraren.AdorableGarden.View
         }
 
         /// <summary>
-        /// While open, the screen follows the race's leaderboard and the player's points not yet sent.
+        /// While open, the screen follows the race's leaderboard, the player's points not yet sent and
+        /// the outfits the player equips.
         /// </summary>
         public override void OnOpen()
         {
             OnOpen(game, gameView);
             game.ModelEventAuxRaceUpdated += OnModelEventAuxRaceUpdated;
             ((GardenGame)game).ModelEventRaceJournalUpdated += OnModelEventRaceJournalUpdated;
+            game.ModelEventOutfitEquipped += OnModelEventOutfitEquipped;
         }
 
         public override void OnClose()
         {
             game.ModelEventAuxRaceUpdated -= OnModelEventAuxRaceUpdated;
             ((GardenGame)game).ModelEventRaceJournalUpdated -= OnModelEventRaceJournalUpdated;
+            game.ModelEventOutfitEquipped -= OnModelEventOutfitEquipped;
         }
 
         public void OnUpdateFourFPS() => UIRaceEventViewExt.OnUpdateFourFPS(game, gameView, this);
