@@ -493,6 +493,8 @@ namespace LogicProject.Tests
                     System.Array.Find(uiView.scroller.GetComponentsInChildren<UIHouseDecorCell>(), cell => cell.TemplateId == decorId).button.onClick.Invoke();
                     EngineLoop.RunFrame(0.1f);
                 }
+                // The room opens with its default wallpaper at its placement.
+                Assert.Equal((Vector2)houseView.GetPlacementPoint("PlacementWallpaper01").GetPositionInRoomSpace(), Placed("Wallpaper01HouseDecorTemplate").pos);
                 Place("Rug01HouseDecorTemplate");
                 List<int> requestedOrders = new List<int>();
                 house.View.ViewEventHouseDecorSortingChangeRequested += eventData => requestedOrders.Add(eventData.sortOrder);

@@ -7,7 +7,8 @@ using Miraren.Util;
 namespace Miraren.AdorableGarden.EventsData;
 
 /// <summary>
-/// When a house view is made, the units its house shows are spawned at the view's unit placements.
+/// When a house view is made, the units its house shows are spawned at the view's unit placements, and
+/// the default decor its house lacks is placed at the view's decor placements.
 /// </summary>
 public partial class HouseViewEventHouseViewCreatedAIHandler
 {
@@ -24,6 +25,7 @@ public partial class HouseViewEventHouseViewCreatedAIHandler
 		HouseTemplate houseTemplate = HouseTemplate.GetById(house.houseTemplateId);
 		HouseView houseView = context.View.GetSubView<HouseSubView>().GetHouseView(eventData.houseType);
 		CreateHouseUnits(context, house, houseTemplate, houseView);
+		HouseGameAIExt.AddDefaultDecorsIfNeeded(context, house);
 	}
 
 	/// <summary>
