@@ -290,7 +290,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_35_TheBattlePassTapOpensTheTiersTiersAreClaimedInOrderAndGemsFillTheGapToTheNextTier()
+        public void TC_35_TheBattlePassTapOpensTheTiersTiersAreClaimedInOrderGemsFillTheGapToTheNextTierAndItsOfferAsksTheStore()
         {
             // The built cafe's decors give more than the 50 stars that open the pass.
             CoreGameScene scene = CafeStoreHudTests.StartCafeAfterTutorials();
@@ -316,6 +316,7 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(0, scene.game.battlePassManager.GetFreeClaimed());
             Assert.Equal(-1, scene.game.battlePassManager.GetPremClaimed());
+            Assert.True(cells.First(cell => cell.RewardTierIndex == 1).freeClaimButton.gameObject.activeInHierarchy);
 
             // The unlock button of the tier in progress asks, and the answer buys the 80 points left with gems.
             scene.game.ModifyResourceCount(SpecType.GEMS, 20);
@@ -325,6 +326,13 @@ namespace LogicProject.Tests
             PopupMessageManager.instance.Accept(PopupMessageManager.instance.openMessages.Last());
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(500, scene.game.battlePassManager.GetBattlePassPoints());
+
+            // The pass's purchase button opens its offer, whose buy button asks the store; it answers unpaid and the offer closes.
+            overlay.battlePassView.battlePassPurchaseButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<BattlePassPurchaseDialog>(UIOverlayController.instance.GetFrontOverlay()).purchaseButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Same(overlay, UIOverlayController.instance.GetFrontOverlay());
 
             EngineLoop.Reset();
         }

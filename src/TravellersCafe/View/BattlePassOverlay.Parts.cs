@@ -79,4 +79,20 @@ namespace Miraren.TravellersCafe.View
             premClaimButton.onClick.AddListener(OnPremiumClaimButtonClick);
         }
     }
+
+    public partial class BattlePassPurchaseDialog
+    {
+        /// <summary>
+        /// A blank prefab has no parts: they are made here (the two featured items beside the featured unit), and the two
+        /// purchase buttons buy the pass and the elite pass.
+        /// </summary>
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+            featuredItems = new[] { new GameObject("FeaturedItem0").AddComponent<UIChest>(), new GameObject("FeaturedItem1").AddComponent<UIChest>() };
+            System.Array.ForEach(featuredItems, item => item.transform.SetParent(transform, false));
+            purchaseButton.onClick.AddListener(OnPurchaseButtonClick);
+            elitePurchaseButton.onClick.AddListener(OnElitePurchaseButtonClick);
+        }
+    }
 }

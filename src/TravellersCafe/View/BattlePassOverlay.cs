@@ -7,7 +7,8 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.View
 {
     /// <summary>
-    /// The battle pass screen: the quest panel beside the tier list; ticks both while open.
+    /// The battle pass screen: the quest panel beside the tier list; ticks both while open, and both follow the game's
+    /// quest, pass point, tier claim and pass purchase events.
     /// </summary>
     public partial class BattlePassOverlay : UIOverlay
     {
@@ -28,6 +29,18 @@ namespace Miraren.TravellersCafe.View
             Game = game;
             GameView = gameView;
             OnInitialize();
+            game.ModelEventNewQuest -= OnModelEventNewQuest;
+            game.ModelEventNewQuest += OnModelEventNewQuest;
+            game.ModelEventQuestProgressed -= OnModelEventQuestProgressed;
+            game.ModelEventQuestProgressed += OnModelEventQuestProgressed;
+            game.ModelEventQuestCompleted -= OnModelEventQuestCompleted;
+            game.ModelEventQuestCompleted += OnModelEventQuestCompleted;
+            game.ModelEventGeneralStorePurchaseDone -= OnModelEventGeneralStorePurchaseDone;
+            game.ModelEventGeneralStorePurchaseDone += OnModelEventGeneralStorePurchaseDone;
+            game.ModelEventBattlePassTierRewardsClaimed -= OnModelEventBattlePassTierRewardsClaimed;
+            game.ModelEventBattlePassTierRewardsClaimed += OnModelEventBattlePassTierRewardsClaimed;
+            game.ModelEventBattlePassPointsUpdated -= OnModelEventBattlePassPointsUpdated;
+            game.ModelEventBattlePassPointsUpdated += OnModelEventBattlePassPointsUpdated;
         }
 
         void Update()
@@ -49,6 +62,12 @@ namespace Miraren.TravellersCafe.View
         {
             if (Game != null)
             {
+                Game.ModelEventNewQuest -= OnModelEventNewQuest;
+                Game.ModelEventQuestProgressed -= OnModelEventQuestProgressed;
+                Game.ModelEventQuestCompleted -= OnModelEventQuestCompleted;
+                Game.ModelEventGeneralStorePurchaseDone -= OnModelEventGeneralStorePurchaseDone;
+                Game.ModelEventBattlePassTierRewardsClaimed -= OnModelEventBattlePassTierRewardsClaimed;
+                Game.ModelEventBattlePassPointsUpdated -= OnModelEventBattlePassPointsUpdated;
                 OnUnload();
             }
         }

@@ -7,9 +7,9 @@ namespace Miraren.TravellersCafe.View
 {
     /// <summary>
     /// Offers the battle pass (and its elite version): featured rewards, the prices and the
-    /// purchased/not-purchased panels.
+    /// purchased/not-purchased panels; the pass's purchase done closes it.
     /// </summary>
-    public class BattlePassPurchaseDialog : UIOverlay
+    public partial class BattlePassPurchaseDialog : UIOverlay
     {
         const float FOUR_FPS_INTERVAL = 0.25f;
 
@@ -36,6 +36,8 @@ namespace Miraren.TravellersCafe.View
             Game = game;
             GameView = gameView;
             OnInitialize();
+            game.ModelEventGeneralStorePurchaseDone -= OnModelEventGeneralStorePurchaseDone;
+            game.ModelEventGeneralStorePurchaseDone += OnModelEventGeneralStorePurchaseDone;
         }
 
         void Update()
@@ -56,6 +58,7 @@ namespace Miraren.TravellersCafe.View
         {
             if (Game != null)
             {
+                Game.ModelEventGeneralStorePurchaseDone -= OnModelEventGeneralStorePurchaseDone;
                 OnUnload();
             }
         }
