@@ -273,6 +273,7 @@ namespace LogicProject.Tests
             CoreGameSettings settings = CoreGameSettings.GetSettings();
             RoomsSubView rooms = scene.view.GetSubView<RoomsSubView>();
             Assert.True(scene.game.IsRoomUnlocked(settings.cafeRoomId));
+            Assert.False(rooms.GetRoomViewByTemplateId(settings.cafeRoomId).roomLockView.unlockButton.gameObject.activeInHierarchy);
             Assert.True(scene.game.GetDecorSlot("CafeTable2DecorSlotData").CountNumPlayerDecorsUnlocked() > 0);
             long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
             scene.view.OnViewEvent(EventDataPool.instance.GetViewEventUnlockRoomClickedData(settings.cafeRoomId));

@@ -16,7 +16,8 @@ namespace Miraren.TravellersCafe.View
 
         /// <summary>
         /// The lock panel over the room while it is locked; made with the room's view when the prefab has none (with its
-        /// blank parts). Its unlock button asks to unlock the room, a request that goes to the game view as a view event,
+        /// blank parts, the unlock button inside the panel, as the prefab holds it, so it shows only while the room is
+        /// locked). Its unlock button asks to unlock the room, a request that goes to the game view as a view event,
         /// which the AI's handler answers.
         /// </summary>
         public RoomLockView roomLockView
@@ -33,7 +34,7 @@ namespace Miraren.TravellersCafe.View
                         lockView.panel = new GameObject("Panel");
                         lockView.panel.transform.SetParent(lockView.transform, false);
                         lockView.panel.SetActive(Room != null && Room.GetCoreGame?.Invoke()?.IsRoomUnlocked(Room.templateId) == false);
-                        BlankPrefabParts.Add(lockView);
+                        BlankPrefabParts.Add(lockView).unlockButton.transform.SetParent(lockView.panel.transform, false);
                         new GameObject("AnchorAlert").AddComponent<UIAnchor>().transform.SetParent(lockView.unlockButton.transform, false);
                     }
                     lockView.ViewEventUnlockRoomClicked += eventData => GetComponentInParent<CoreGameView>()?.OnViewEvent(eventData);
