@@ -260,6 +260,10 @@ namespace LogicProject.Tests
 
             Assert.Contains("Failed to find handler for: " + typeof(UnhandledEventData), log.ToString());
             Assert.ThrowsAny<Exception>(() => scene.view.OnViewEvent(new UnhandledEventData()));
+            // A decor whose slot has no click handler (a table) takes no tap.
+            SelectableObject table = scene.view.GetDecorSlotView("CafeTable1DecorSlotData").selectableObj;
+            table.OnPointerDown();
+            table.OnPointerUp();
             EngineLoop.Reset();
         }
     }

@@ -37,6 +37,12 @@ namespace Miraren.TravellersCafe.EventsData
         };
         //[Add Here]
         //////////////////////////////////////////////////////////////////////////
+
+        /// <summary>
+        /// Whether a tap on the slot's decor has a handler above (the decors whose prefab takes taps).
+        /// </summary>
+        public static bool IsHaveHandler(string decorSlotTemplateId) => constructors.ContainsKey(decorSlotTemplateId);
+
         public static Type GetViewEventDecorClickedAIHandlerType( ViewEventDecorClickedData eventData)
         {
             // Lookup is by exact template id string, so every new decor slot needs its own entry

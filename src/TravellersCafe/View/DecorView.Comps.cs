@@ -50,8 +50,8 @@ namespace Miraren.TravellersCafe.View
         }
 
         /// <summary>
-        /// A blank prefab has no parts: the part that takes the decor's taps is made here, a tap raising the decor's click,
-        /// and the decor's animator.
+        /// A blank prefab has no parts: the part that takes the decor's taps is made here, a tap raising the decor's click
+        /// where its slot has a click handler (the other decors' prefabs take no taps), and the decor's animator.
         /// </summary>
         public void AddParts()
         {
@@ -59,7 +59,10 @@ namespace Miraren.TravellersCafe.View
             selectableObj = new GameObject("SelectableObj").AddComponent<SelectableObject>();
             selectableObj.gameObject.AddComponent<BoxCollider2D>();
             selectableObj.transform.SetParent(transform, false);
-            selectableObj.onClick.AddListener(() => GetComponentInParent<CoreGameView>().ViewEventDecorClicked?.Invoke(EventDataPool.instance.GetViewEventDecorClickedData(TemplateObject as Model.DecorSlot)));
+            if (EventsData.ViewEventDecorClickedAIHandler.IsHaveHandler(instanceId))
+            {
+                selectableObj.onClick.AddListener(() => GetComponentInParent<CoreGameView>().ViewEventDecorClicked?.Invoke(EventDataPool.instance.GetViewEventDecorClickedData(TemplateObject as Model.DecorSlot)));
+            }
         }
     }
 }
