@@ -518,6 +518,9 @@ namespace LogicProject.Tests
                     Assert.Equal(PetEventGardenAISubControllerExt.PetsUnlockState.AtTargetGreenhouseQuesting, PetEventGardenAISubControllerExt.GetPetsUnlockState(context.Game));
                     context.Game.questManager.questsCompleted = 6;
                     Assert.Equal(PetEventGardenAISubControllerExt.PetsUnlockState.Unlocked, PetEventGardenAISubControllerExt.GetPetsUnlockState(context.Game));
+                    // Unlocked with no pet event running, the pet HUD's tap opens its tooltip.
+                    context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<PetHudButton>().button.onClick.Invoke();
+                    Assert.NotNull(MetaManager.instance.view.GetSubView<global::Miraren.UI.MetaUI.TooltipSubView>().CurTooltip);
                 }
                 finally
                 {

@@ -5,7 +5,7 @@ namespace Miraren.AdorableGarden.View
 {
     /// <summary>
     /// The garden's parts of the meta view: the tutorial overlay, the story view, the
-    /// render-to-UI sub view and the loot fly-up layer, made once under the meta view when the garden starts.
+    /// render-to-UI sub view, the loot fly-up layer and the tooltip layer, made once under the meta view when the garden starts.
     /// </summary>
     public static class GardenMetaSubViews
     {
@@ -19,6 +19,7 @@ namespace Miraren.AdorableGarden.View
             Add<StorySubView>(metaView);
             Add<RenderToUISubView>(metaView);
             Add<LootGainSubView>(metaView);
+            Add<Miraren.UI.MetaUI.TooltipSubView>(metaView);
         }
 
         static void Add<T>(MetaView metaView) where T : Component
