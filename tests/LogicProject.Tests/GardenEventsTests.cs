@@ -562,6 +562,12 @@ namespace LogicProject.Tests
                 Assert.Equal(5, pets.petXp);
                 Assert.Equal(5f / controller.GetPetXpNeededToLvl(3), incubator.curLevelBar.GetFill());
                 Assert.Equal(100 - feed, pets.resourceManager.Get(SpecType.PetFood).RoundToInt());
+                // A tap of the feed button feeds one more; the adopt button tells the level adoption needs.
+                incubator.feedButton.OnPointerDown();
+                incubator.feedButton.OnPointerUp();
+                Assert.Equal(99 - feed, pets.resourceManager.Get(SpecType.PetFood).RoundToInt());
+                incubator.adoptButton.onClick.Invoke();
+                Assert.True(MetaManager.instance.view.GetSubView<SystemTextSubView>().IsShowing());
 
                 // Once the event is over, its last chance reopens the incubator with its daily offers: the close button
                 // warns of them, and the warning's reject closes it.

@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.View
     /// One item of a stack (such as pet food) flying from the first point of its curve to the last
     /// over duration seconds; on arrival it calls onDone and goes back to the pool it came from.
     /// </summary>
-    public class ItemStackFlyUp : MonoBehaviour
+    public partial class ItemStackFlyUp : MonoBehaviour
     {
         public Transform[] curve;
         public CurveFollow curveFollow;

@@ -8,13 +8,21 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: each is a blank child made here (a cell for each of the three
-        /// daily offers), the level markers' pool copies a blank widget, and the next pet's info takes a color override.
+        /// daily offers), the adopt, name edit and feed (hold) buttons and grandma's button running their
+        /// clicks, the level markers' pool copies a blank widget, and the next pet's info takes a color override.
         /// </summary>
         void Awake()
         {
             offerCells = offerCells ?? new[] { GardenView.Part<StoreItemCell>(transform, "OfferCell1"), GardenView.Part<StoreItemCell>(transform, "OfferCell2"), GardenView.Part<StoreItemCell>(transform, "OfferCell3") };
             BlankPrefabParts.Add(BlankPrefabParts.Add(this).feedButton);
-            BlankPrefabParts.Add(grandmaView);
+            BlankPrefabParts.Add(grandmaView).button.onClick.AddListener(() => grandmaView.onButtonClick?.Invoke());
+            adoptButton.onClick.AddListener(OnAdoptButtonClick);
+            nameEditButton.onClick.AddListener(OnNameEditButtonClick);
+            feedButton.onPress = OnFeedButtonPress;
+            feedButton.onPressTick = OnFeedButtonPressTick;
+            feedButton.onRelease = OnFeedButtonRelease;
+            feedButton.onLongPressStart = OnFeedLongPressStart;
+            feedButton.onLongPressEnd = OnFeedLongPressEnd;
             levelWidgetPool.prefab = levelWidgetPool.prefab != null ? levelWidgetPool.prefab : UIHouseDecorFilterView.CellPrefab<UIPetLevelWidget>(transform, "LevelWidgetPrefab").gameObject;
             if (nextPetInfo.GetComponent<UIColorOverride>() == null)
                 nextPetInfo.gameObject.AddComponent<UIColorOverride>();
@@ -37,6 +45,22 @@ namespace Miraren.AdorableGarden.View
                 stacks = new[] { stack };
             }
             itemPool = itemPool != null ? itemPool : GardenView.Part<UIObjectPool>(transform, "ItemPool");
+        }
+    }
+
+    public partial class ItemStackFlyUp
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the start and end of its curve, and the item that follows it.
+        /// </summary>
+        void Awake()
+        {
+            if (curveFollow == null)
+            {
+                curve = new[] { GardenView.Part<Transform>(transform, "Start"), GardenView.Part<Transform>(transform, "End") };
+                curveFollow = GardenView.Part<CurveFollow>(transform, "Item");
+                curveFollow.curve = curve;
+            }
         }
     }
 
