@@ -563,6 +563,8 @@ namespace LogicProject.Tests
                 filterView.dropdownView.onFilterAddRequested(rugNode);
                 Assert.Equal(new[] { ids[0] }, Listed());
                 Assert.Equal(2, filterView.selectedScroller.GetCellCount(filterView.selectedScroller.enhancedGrid));
+                filterView.clearAllButton.onClick.Invoke();
+                Assert.Equal(new[] { ids[2], ids[0] }, Listed().OrderBy(id => id));
             });
             Assert.DoesNotContain("Exception", output);
         }

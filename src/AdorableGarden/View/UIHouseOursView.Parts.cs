@@ -157,7 +157,7 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: the selected filters' scroller (its grid and cells), the
-        /// dropdowns and the clear-all button.
+        /// dropdowns and the clear-all button (its click clears the filters).
         /// </summary>
         void Awake()
         {
@@ -176,7 +176,11 @@ namespace Miraren.AdorableGarden.View
                 dropdownView = GardenView.Part<UIHouseDecorFilterDropdownView>(transform, "DropdownView");
                 dropdownView.anchorDropdowns = new[] { GardenView.Part<UIAnchor>(dropdownView.transform, "AnchorDropdown0"), GardenView.Part<UIAnchor>(dropdownView.transform, "AnchorDropdown1") };
             }
-            clearAllButton = clearAllButton != null ? clearAllButton : GardenView.Part<Button>(transform, "ClearAllButton");
+            if (clearAllButton == null)
+            {
+                clearAllButton = GardenView.Part<Button>(transform, "ClearAllButton");
+                clearAllButton.onClick.AddListener(OnClearAllButtonClick);
+            }
         }
 
         /// <summary>
