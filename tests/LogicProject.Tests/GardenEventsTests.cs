@@ -51,6 +51,7 @@ namespace LogicProject.Tests
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
                 UIFestivalEventView screen = overlays.GetOpenedOverlay<UIFestivalEventView>();
                 Assert.Equal("FestPride_2027", screen.FestivalId);
+                Assert.False(screen.decorSelectView.completeButton.gameObject.activeSelf);
                 // The screen shows the day's offers: the ad offer's tap and accept play the ad, which grants its coins.
                 List<StoreItemCell> cells = screen.offerPool.GetActiveObjects<StoreItemCell>();
                 Assert.Equal(new[] { "DailyFestivalAds", "DailyFestivalGems", "DailyFestival5" }, cells.Select(cell => cell.Offer.id));

@@ -65,7 +65,8 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: its widget, the buy widget's anchor, the slot widget, the
-        /// description panel and text and the complete button (its click completes the request).
+        /// description panel and text and the complete button (its click completes the request; hidden
+        /// until the view finds its request completable).
         /// </summary>
         void Awake()
         {
@@ -78,6 +79,7 @@ namespace Miraren.AdorableGarden.View
             {
                 completeButton = GardenView.Part<Button>(transform, "CompleteButton");
                 completeButton.onClick.AddListener(OnCompleteButtonClick);
+                completeButton.gameObject.SetActive(false);
             }
         }
     }
