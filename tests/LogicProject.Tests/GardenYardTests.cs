@@ -326,6 +326,7 @@ namespace LogicProject.Tests
                 HouseLogicContext house = manager.houseContext;
                 HouseTemplate pink = HouseTemplate.GetById("AptPinkHouseTemplate"), blue = HouseTemplate.GetById("AptBlueHouseTemplate");
                 house.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(1000), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                house.Game.ModifyResourceCount(SpecType.HOUSE_IDEA, new IdleNum(30), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
                 manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
                 UIHouseRequestView requestView = (UIHouseRequestView)house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Request);
@@ -425,12 +426,17 @@ namespace LogicProject.Tests
                 UIHouseRequestView requestView = (UIHouseRequestView)house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Request);
                 UIHouseSelectWidget roomCard = requestView.anchorHouseSelectView.GetChild<UIHouseSelectView>().selectWidgets[0];
                 roomCard.selectButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                for (int frame = 0; frame < 30; frame++)
+                // The hand points at the two decor the intro buys with those ideas: each one's cell, then its buy button.
+                for (int frame = 0; frame < 60 && tutorial.SpeechDialog.dialogText.text != "Guide/HouseIntro/F_LoveIt"; frame++)
                 {
                     EngineLoop.RunFrame(0.1f);
+                    if (tutorial.IsHandDisplayed())
+                        tutorial.HandPointerTarget.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    else if (tutorial.SpeechDialog.dialogText.text == "Guide/HouseIntro/E_Charming")
+                        tutorial.SpeechDialog.MoveToNext();
                 }
                 Assert.Equal(roomCard.HouseTemplateId, house.Game.houseManager.GetHouse(HouseType.Request).houseTemplateId);
-                Assert.True(requestView.anchorDecorSelectView.GetChild<UIHouseRequestDecorSelectView>().slotWidget.scroller.IsInitialized);
+                Assert.Equal(10d, (double)house.Game.GetResourceCount(SpecType.HOUSE_IDEA));
                 Assert.Equal("Guide/HouseIntro/F_LoveIt", tutorial.SpeechDialog.dialogText.text);
             });
             Assert.DoesNotContain("Exception", output);

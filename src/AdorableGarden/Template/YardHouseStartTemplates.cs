@@ -12,7 +12,8 @@ namespace Miraren.AdorableGarden.Template
     /// the decor catalog house (a featured and a festival set of ten decor and three premium sets
     /// of two, lighting, plants and seating: the daily decor shop's twenty offers and the decor
     /// series' set; and a lamp that three ads unlock), the two apartments every first house request
-    /// offers (each with the guest who asks for it and its decor to place: twelve and two), the
+    /// offers (each with the guest who asks for it and its decor to place: twelve and two, the first
+    /// two of each the ones the house intro buys, named as it names them and priced in house ideas), the
     /// player's own house (one room open from the start, a second at story chapter 1; a wallpaper
     /// its rooms fall back to, and a rug), the daily decor shop's preview
     /// house, a challenge house of the train and sky tags (each with its guest), for each tag a
@@ -62,14 +63,14 @@ namespace Miraren.AdorableGarden.Template
                 decorCount = new[] { StringIntPair.Create(AD_LAMP_ID, 1) },
             });
             HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = AD_LAMP_ID, decorType = HouseDecorType.Topper, decorSubType = HouseDecorSubType.HouseDecorTypeLighting, unlockHeart = 5, cost = LootChest.ChestVoucher(new IdleNum(3)) });
-            foreach ((string apartment, int decorCount) in new[] { ("AptPink", 12), ("AptBlue", 2) })
+            foreach ((string apartment, int decorCount, string tint) in new[] { ("AptPink", 12, "White"), ("AptBlue", 2, "Black") })
             {
                 UnitTemplate.Register(new GuestUnitTemplate { templateId = apartment + "GuestUnitTemplate" });
                 HouseTemplate apartmentHouse = new HouseTemplate { templateId = apartment + "HouseTemplate", approxGardenLvl = 0, unitIds = new[] { apartment + "GuestUnitTemplate" }, reqDes = "House/Request/" + apartment, decorCount = new StringIntPair[decorCount] };
                 for (int i = 0; i < decorCount; i++)
                 {
-                    string decorId = apartment + "Decor" + i;
-                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = decorId, decorType = HouseDecorType.Topper, cost = LootChest.ChestHoney(new IdleNum(10)) });
+                    string decorId = i < 2 ? new[] { "LittleTable", "ShortBookshelf" }[i] + tint + "FItemHDecorTemplate" : apartment + "Decor" + i;
+                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = decorId, decorType = HouseDecorType.Topper, cost = i < 2 ? new LootChest(SpecType.HOUSE_IDEA, new IdleNum(10)) : LootChest.ChestHoney(new IdleNum(10)) });
                     apartmentHouse.decorCount[i] = StringIntPair.Create(decorId, 1);
                     apartmentHouse.decorPlacementIds[decorId] = new[] { "Placement" + decorId };
                 }
