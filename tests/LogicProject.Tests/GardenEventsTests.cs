@@ -51,6 +51,7 @@ namespace LogicProject.Tests
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
                 UIFestivalEventView screen = overlays.GetOpenedOverlay<UIFestivalEventView>();
                 Assert.Equal("FestPride_2027", screen.FestivalId);
+                Assert.False(screen.decorSelectView.completeButton.gameObject.activeSelf);
                 // The screen shows the day's offers: the ad offer's tap and accept play the ad, which grants its coins.
                 List<StoreItemCell> cells = screen.offerPool.GetActiveObjects<StoreItemCell>();
                 Assert.Equal(new[] { "DailyFestivalAds", "DailyFestivalGems", "DailyFestival5" }, cells.Select(cell => cell.Offer.id));
@@ -518,6 +519,9 @@ namespace LogicProject.Tests
                     Assert.Equal(PetEventGardenAISubControllerExt.PetsUnlockState.AtTargetGreenhouseQuesting, PetEventGardenAISubControllerExt.GetPetsUnlockState(context.Game));
                     context.Game.questManager.questsCompleted = 6;
                     Assert.Equal(PetEventGardenAISubControllerExt.PetsUnlockState.Unlocked, PetEventGardenAISubControllerExt.GetPetsUnlockState(context.Game));
+                    // Unlocked with no pet event running, the pet HUD's tap opens its tooltip.
+                    context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<PetHudButton>().button.onClick.Invoke();
+                    Assert.NotNull(MetaManager.instance.view.GetSubView<global::Miraren.UI.MetaUI.TooltipSubView>().CurTooltip);
                 }
                 finally
                 {
@@ -559,6 +563,12 @@ namespace LogicProject.Tests
                 Assert.Equal(5, pets.petXp);
                 Assert.Equal(5f / controller.GetPetXpNeededToLvl(3), incubator.curLevelBar.GetFill());
                 Assert.Equal(100 - feed, pets.resourceManager.Get(SpecType.PetFood).RoundToInt());
+                // A tap of the feed button feeds one more; the adopt button tells the level adoption needs.
+                incubator.feedButton.OnPointerDown();
+                incubator.feedButton.OnPointerUp();
+                Assert.Equal(99 - feed, pets.resourceManager.Get(SpecType.PetFood).RoundToInt());
+                incubator.adoptButton.onClick.Invoke();
+                Assert.True(MetaManager.instance.view.GetSubView<SystemTextSubView>().IsShowing());
 
                 // Once the event is over, its last chance reopens the incubator with its daily offers: the close button
                 // warns of them, and the warning's reject closes it.
