@@ -1266,17 +1266,14 @@ namespace LogicProject.Tests
             UIOverlayController.instance.GetFrontOverlay().CloseButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             LoginRewardOverlay rewards = Assert.IsType<LoginRewardOverlay>(UIOverlayController.instance.GetFrontOverlay());
-            for (int i = 0; i < 10; i++)
-            {
-                EngineLoop.RunFrame(0.1f);
-            }
-            // The prequel's animation (Unity's) tells when its reward flies onto the first day.
-            rewards.OnAnimEvent("PrequelFlyStart");
-            for (int i = 0; i < 10; i++)
+            // While its reward can be claimed the screen shows no close button; the reward flies onto the first day.
+            Assert.False(rewards.CloseButton.gameObject.activeInHierarchy);
+            for (int i = 0; i < 20; i++)
             {
                 EngineLoop.RunFrame(0.1f);
             }
             long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
+            Assert.True(rewards.anchorDayViews[0].GetChild<LoginRewardDayView>().claimButton.gameObject.activeInHierarchy);
             rewards.anchorDayViews[0].GetChild<LoginRewardDayView>().claimButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             for (int i = 0; i < 30; i++)
             {
@@ -1302,12 +1299,7 @@ namespace LogicProject.Tests
                     EngineLoop.RunFrame(0.1f);
                 }
                 rewards = Assert.IsType<LoginRewardOverlay>(UIOverlayController.instance.GetFrontOverlay());
-                for (int i = 0; i < 10; i++)
-                {
-                    EngineLoop.RunFrame(0.1f);
-                }
-                rewards.OnAnimEvent("PrequelFlyStart");
-                for (int i = 0; i < 10; i++)
+                for (int i = 0; i < 20; i++)
                 {
                     EngineLoop.RunFrame(0.1f);
                 }

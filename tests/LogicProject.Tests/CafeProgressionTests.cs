@@ -750,7 +750,9 @@ namespace LogicProject.Tests
             BuffStarAlpaca.BuriedStar[] bombs = stars.Where(star => star.reward == null).ToArray();
             PickStar(scene, bombs[0]);
             Assert.NotNull(bombs[0].reward);
-            MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaCollectItemOverlay>().Close();
+            global::Miraren.UI.UIButton collectClose = MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaCollectItemOverlay>().closeButton;
+            Assert.True(collectClose.gameObject.activeInHierarchy);
+            collectClose.onClick.Invoke();
             RunSeconds(0.5f);
 
             PickStar(scene, bombs[1]);
@@ -775,7 +777,9 @@ namespace LogicProject.Tests
             RunSeconds(BuffStarAlpaca.FIND_TREASURE_SECS);
             MetaManager.MetaView.GetComponentsInChildren<global::Miraren.UI.MetaUI.UIOverlay>().Single(overlay => overlay.name == "StarAlpacaTimeOutOverlay").Close();
             RunSeconds(0.5f);
-            MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaEndGameOverlay>().Close();
+            global::Miraren.UI.UIButton endClose = MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaEndGameOverlay>().closeButton;
+            Assert.True(endClose.gameObject.activeInHierarchy);
+            endClose.onClick.Invoke();
             RunSeconds(0.5f);
             Assert.Equal(1, grants());
             Assert.Empty(stars);

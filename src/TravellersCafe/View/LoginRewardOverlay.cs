@@ -25,13 +25,17 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
+        bool isBlankPrefab;
+
         /// <summary>
-        /// A blank prefab has no parts: one day view anchor a day of the longest calendar, and the rest, are made here.
+        /// A blank prefab has no parts: one day view anchor a day of the longest calendar, and the rest, are made here, the
+        /// close button inside its panel, as the prefab holds it (shown once nothing is left to claim).
         /// </summary>
         void Awake()
         {
             if (anchorDayViews == null)
             {
+                isBlankPrefab = true;
                 anchorDayViews = new UIAnchor[LoginRewardData.GetAll().Max(data => data.items.Length)];
                 for (int i = 0; i < anchorDayViews.Length; i++)
                 {
@@ -40,6 +44,11 @@ namespace Miraren.TravellersCafe.View
                 }
             }
             BlankPrefabParts.Add(this);
+            if (isBlankPrefab)
+            {
+                JoinCloseButton();
+                CloseButton.transform.SetParent(closeButtonPanel.transform, false);
+            }
         }
 
         /// <summary>
@@ -67,6 +76,14 @@ namespace Miraren.TravellersCafe.View
             if (Game == null)
             {
                 return;
+            }
+            // The blank prefab's prequel plays no clip: its events (the reward's flight onto its day, then its end) fire
+            // as it is shown.
+            if (isBlankPrefab && prequelAnim.GetBool("Display"))
+            {
+                prequelAnim.ResetTrigger("Display");
+                OnAnimEvent("PrequelFlyStart");
+                OnAnimEvent("PrequelDone");
             }
             OnUpdate();
         }

@@ -14,10 +14,25 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
+        bool isBlankPrefab;
+
+        /// <summary>
+        /// A blank prefab has no parts: they are made here, and its close button closes it. Its reveal plays no clip, so
+        /// the close button, which the clip's event shows, shows as it opens.
+        /// </summary>
         void Awake()
         {
+            isBlankPrefab = closeButton == null;
             BlankPrefabParts.Add(this);
             closeButton.onClick.AddListener(OnCloseButtonClick);
+        }
+
+        public override void OnOpen()
+        {
+            if (isBlankPrefab)
+            {
+                AnimTriggerIsCanClose();
+            }
         }
 
         public void Initialize(CoreGame game, CoreGameView gameView, SpecialGuestStarAlpacaButtonView buttonView, LootData.Chest item, int itemIndex)
