@@ -219,6 +219,7 @@ namespace LogicProject.Tests
             TapGuestAndAnswer(cafe.scene, fox, true);
             AssertRewardMultiplier(12, (UnitStatePlaneFoxGame)fox.unitState);
             Assert.True(MetaManager.MetaView.GetComponentInChildren<SpecialGuestPlaneFoxOverlay>().isOpen);
+            Assert.False(MetaManager.MetaView.GetComponentInChildren<SpecialGuestPlaneFoxOverlay>().CloseButton.gameObject.activeInHierarchy);
 
             // Three visits use the three charges; the fourth waits for a charge (14400 s).
             for (int visit = 0; visit < 4; visit++)
@@ -565,6 +566,7 @@ namespace LogicProject.Tests
             TapGuestAndAnswer(cafe.scene, guest, true);
             HarvestSpiceMap map = ((UnitStateHarvestSpiceGame)guest.unitState).map;
             HarvestSpiceMapView mapView = MetaManager.MetaView.GetComponentInChildren<HarvestSpiceGameOverlay>().mapView;
+            Assert.False(MetaManager.MetaView.GetComponentInChildren<HarvestSpiceGameOverlay>().CloseButton.gameObject.activeInHierarchy);
             for (int i = 0; i < 100 && mapView.IsInputLocked; i++)
             {
                 EngineLoop.RunFrame(0.1f);

@@ -46,7 +46,8 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
 
         /// <summary>
         /// A blank prefab has no parts: the countdowns, the score and a pool for each plane type (0 the bombs, then
-        /// the planes; each copies a blank flying item) are made here, as the prefab's children.
+        /// the planes; each copies a blank flying item) are made here, as the prefab's children, and its close button is
+        /// hidden (the game ends when its time is up; a close would leave the cafe paused).
         /// </summary>
         void Awake()
         {
@@ -57,6 +58,8 @@ namespace Miraren.TravellersCafe.View.LiveEvent.GachaPlanes
             finalCountDownAnim ??= finalCountDownText.gameObject.AddComponent<Animation>();
             if (planePools.Length == 0)
             {
+                JoinCloseButton();
+                CloseButton.gameObject.SetActive(false);
                 planePools = new PlanePool[4];
                 for (int planeType = 0; planeType < planePools.Length; planeType++)
                 {

@@ -21,12 +21,15 @@ namespace Miraren.TravellersCafe.View.LiveEvent.HarvestSpice
         CoreGameView gameView;
 
         /// <summary>
-        /// A blank prefab has no map view: it is made here, as the prefab's child, with its parts.
+        /// A blank prefab has no map view: it is made here, as the prefab's child, with its parts, and its close button is
+        /// hidden (the game ends when its digs are spent; a close would leave the cafe paused).
         /// </summary>
         void Awake()
         {
             if (mapView == null)
             {
+                JoinCloseButton();
+                CloseButton.gameObject.SetActive(false);
                 mapView = new GameObject("MapView").AddComponent<HarvestSpiceMapView>();
                 mapView.transform.SetParent(transform, false);
                 BlankPrefabParts.Add(mapView);
