@@ -291,6 +291,7 @@ namespace LogicProject.Tests
             var sanctuary = scene.ai.GetSubController<SanctuaryAISubController>();
             string maker = CoreGameSettings.GetSettings().sanctuaryMaker1DecorSlotId;
             CandyItemMenuOverlay menu = TapDecor<CandyItemMenuOverlay>(scene, maker);
+            Assert.DoesNotContain(menu.slotViews, slot => slot.collectButton.gameObject.activeInHierarchy);
             menu.craftButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             Assert.IsType<SanctuaryMissingIngredientsDialog>(UIOverlayController.instance.GetFrontOverlay());

@@ -52,7 +52,8 @@ namespace Miraren.TravellersCafe.View
     {
         /// <summary>
         /// A blank prefab has no parts: they are made here (the craft button's own, a view for each of a maker's five
-        /// queue slots, MAX_CRAFT_SLOTS), an item picked in the list is chosen and the craft button queues it.
+        /// queue slots, MAX_CRAFT_SLOTS, hidden till the menu shows the maker's slots in them), an item picked in the list
+        /// is chosen and the craft button queues it.
         /// </summary>
         void Awake()
         {
@@ -61,6 +62,7 @@ namespace Miraren.TravellersCafe.View
             {
                 slotViews[i] ??= new GameObject("SlotView" + i).AddComponent<CraftItemSlotView>();
                 slotViews[i].transform.SetParent(transform, false);
+                slotViews[i].gameObject.SetActive(false);
             }
             BlankPrefabParts.Add(BlankPrefabParts.Add(this).craftButton);
             scroller.onBarnItemClicked += itemId => OnBarnItemClicked(itemId, true);
