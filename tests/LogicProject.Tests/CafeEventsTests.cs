@@ -219,6 +219,7 @@ namespace LogicProject.Tests
             TapGuestAndAnswer(cafe.scene, fox, true);
             AssertRewardMultiplier(12, (UnitStatePlaneFoxGame)fox.unitState);
             Assert.True(MetaManager.MetaView.GetComponentInChildren<SpecialGuestPlaneFoxOverlay>().isOpen);
+            Assert.False(MetaManager.MetaView.GetComponentInChildren<SpecialGuestPlaneFoxOverlay>().CloseButton.gameObject.activeInHierarchy);
 
             // Three visits use the three charges; the fourth waits for a charge (14400 s).
             for (int visit = 0; visit < 4; visit++)
@@ -565,6 +566,7 @@ namespace LogicProject.Tests
             TapGuestAndAnswer(cafe.scene, guest, true);
             HarvestSpiceMap map = ((UnitStateHarvestSpiceGame)guest.unitState).map;
             HarvestSpiceMapView mapView = MetaManager.MetaView.GetComponentInChildren<HarvestSpiceGameOverlay>().mapView;
+            Assert.False(MetaManager.MetaView.GetComponentInChildren<HarvestSpiceGameOverlay>().CloseButton.gameObject.activeInHierarchy);
             for (int i = 0; i < 100 && mapView.IsInputLocked; i++)
             {
                 EngineLoop.RunFrame(0.1f);
@@ -1266,17 +1268,14 @@ namespace LogicProject.Tests
             UIOverlayController.instance.GetFrontOverlay().CloseButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             LoginRewardOverlay rewards = Assert.IsType<LoginRewardOverlay>(UIOverlayController.instance.GetFrontOverlay());
-            for (int i = 0; i < 10; i++)
-            {
-                EngineLoop.RunFrame(0.1f);
-            }
-            // The prequel's animation (Unity's) tells when its reward flies onto the first day.
-            rewards.OnAnimEvent("PrequelFlyStart");
-            for (int i = 0; i < 10; i++)
+            // While its reward can be claimed the screen shows no close button; the reward flies onto the first day.
+            Assert.False(rewards.CloseButton.gameObject.activeInHierarchy);
+            for (int i = 0; i < 20; i++)
             {
                 EngineLoop.RunFrame(0.1f);
             }
             long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
+            Assert.True(rewards.anchorDayViews[0].GetChild<LoginRewardDayView>().claimButton.gameObject.activeInHierarchy);
             rewards.anchorDayViews[0].GetChild<LoginRewardDayView>().claimButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             for (int i = 0; i < 30; i++)
             {
@@ -1302,12 +1301,7 @@ namespace LogicProject.Tests
                     EngineLoop.RunFrame(0.1f);
                 }
                 rewards = Assert.IsType<LoginRewardOverlay>(UIOverlayController.instance.GetFrontOverlay());
-                for (int i = 0; i < 10; i++)
-                {
-                    EngineLoop.RunFrame(0.1f);
-                }
-                rewards.OnAnimEvent("PrequelFlyStart");
-                for (int i = 0; i < 10; i++)
+                for (int i = 0; i < 20; i++)
                 {
                     EngineLoop.RunFrame(0.1f);
                 }
