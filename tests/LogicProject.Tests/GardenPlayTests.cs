@@ -564,12 +564,18 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_14_FivePrestigesRenovateChapter0sFourSubChaptersMoveOnAndLeaveThePrestigeHudWorking()
+        public void AG_14_FivePrestigesRenovateChapter0sFourSubChaptersMoveOnRestartTheGardenAndLeaveThePrestigeHudWorking()
         {
             string output = StartTests.Run(() =>
             {
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
+                GardenSubView gardenSubView = context.View.GetSubView<GardenSubView>();
+                SelectableObject floorTap = gardenSubView.GardenView.GetFloorView("Carrot001CropTemplate").selectableObj;
+                floorTap.OnPointerDown();
+                floorTap.OnPointerUp();
+                gardenSubView.FloorUnlockHoverWidget.unlockButton.onClick.Invoke();
+                Assert.True(game.IsFloorUnlocked("Carrot001CropTemplate"));
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
                 GardenPrestigeView Open()
                 {
@@ -602,6 +608,10 @@ namespace LogicProject.Tests
                         EngineLoop.RunFrame(0.1f);
                     Assert.Null(game.GetPrestigeRewardCache());
                     Assert.Equal((double)owned + (double)rewards[0].dropCount, (double)game.GetResourceCount(rewards[0].specType));
+                    // The reload restarts the new sub-chapter's garden: its room, its floors locked, no gold, its first quest.
+                    Assert.Equal(ChapterTemplate.GetChapterByIndex((prestige + 1) / 4).GetSubChapterByIndex((prestige + 1) % 4), gardenSubView.GardenView.GetFloorView("Carrot001CropTemplate").GardenTemplateId);
+                    Assert.Equal((false, 0.0, 0), (game.IsFloorUnlocked("Carrot001CropTemplate"), (double)game.GetResourceCount(SpecType.Coin), game.questManager.questsCompleted));
+                    Assert.Same(game.cachedQuests[0], game.questManager.quest);
                     view.CloseButton.onClick.Invoke();
                 }
                 GardenPrestigeView after = Open();

@@ -8,7 +8,8 @@ namespace Miraren.AdorableGarden.Core
         /// <summary>
         /// Before the first tick, the garden sub view builds the garden room from its template
         /// (lounge and crop floors, roof, path grid size, crop renders), the floors get their
-        /// placement points, and the path grid is scanned.
+        /// placement points, and the path grid is scanned. A garden reloaded after a prestige builds
+        /// its room again this way, its HUD's resource counters already made.
         /// </summary>
         void BuildGardenRoom()
         {
@@ -17,7 +18,10 @@ namespace Miraren.AdorableGarden.Core
             AddGardenRoomPlacements(gardenSubView.GardenView, GardenTemplate.GetGardenTemplateById(context.Game.gardenTemplateId));
             AddGardenItemBoxes(gardenSubView.GardenView, GardenTemplate.GetGardenTemplateById(context.Game.gardenTemplateId));
             AddCropFloorSubViews(gardenSubView.GardenView);
-            AddGardenResources(context.View.GetSubView<HeadsUpDisplaySubView>());
+            if (context.View.GetSubView<ResourcesSubView>() == null)
+            {
+                AddGardenResources(context.View.GetSubView<HeadsUpDisplaySubView>());
+            }
             gardenSubView.OnPostInitialize();
             context.Game.PostInitialize();
         }

@@ -13,7 +13,8 @@ namespace Miraren.AdorableGarden.Core
         /// placement point, with its items' pool and its tap label (a tap on the label presses it), kept by
         /// the items sub view under its box id, its views following the box's model events; the camera the
         /// labels place through, the pool the dropped items' views come from, and the HUD's canvas the
-        /// claimed coins fly to (its coin counter is made with the resources).
+        /// claimed coins fly to (its coin counter is made with the resources). In a garden reloaded after
+        /// a prestige, a box the items sub view already keeps unloads and follows its new floor.
         /// </summary>
         void AddGardenItemBoxes(GardenView gardenView, GardenTemplate gardenTemplate)
         {
@@ -28,7 +29,7 @@ namespace Miraren.AdorableGarden.Core
             HeadsUpDisplaySubView hud = context.View.GetSubView<HeadsUpDisplaySubView>();
             (hud.GetComponent<Canvas>() ?? hud.gameObject.AddComponent<Canvas>()).worldCamera = context.View.GetSubView<CameraSubView>().targetCamera;
             ItemsSubView itemsSubView = context.View.GetSubView<ItemsSubView>();
-            itemsSubView.dropCurvePool = AddPart<UIObjectPool>(itemsSubView.transform, "DropCurvePool");
+            itemsSubView.dropCurvePool = itemsSubView.dropCurvePool ?? AddPart<UIObjectPool>(itemsSubView.transform, "DropCurvePool");
             itemsSubView.dropMidPtHeight = 1f;
             itemsSubView.dropSpeedMult = 10f;
             for (int i = 0; i < gardenTemplate.GetNumFloors(); i++)
@@ -36,6 +37,12 @@ namespace Miraren.AdorableGarden.Core
                 ItemBoxDef itemBoxDef = gardenTemplate.GetFloorByIndex(i).itemBoxDef;
                 FloorView floorView = i == 0 ? gardenView.LoungeFloorView : gardenView.CropFloorViews[i - 1];
                 PlacementPt placementPt = AddPlacementPt<PlacementPt>(floorView, "Placement" + itemBoxDef.itemBoxId, new Vector2(2f, 0.2f));
+                if (itemsSubView.ItemBoxViews.TryGetValue(itemBoxDef.itemBoxId, out ItemBoxView reloadedBoxView))
+                {
+                    reloadedBoxView.OnUnload();
+                    reloadedBoxView.Initialize(context.Game, context.View, floorView, itemBoxDef, placementPt.ToPlacementSettings());
+                    continue;
+                }
                 ItemBoxMultiView itemBoxView = AddPart<ItemBoxMultiView>(itemsSubView.transform, itemBoxDef.itemBoxId);
                 itemBoxView.viewTransform = GardenView.Part<Transform>(itemBoxView.transform, "View");
                 itemBoxView.origin = itemBoxView.viewTransform;

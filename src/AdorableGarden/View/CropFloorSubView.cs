@@ -37,11 +37,23 @@ namespace Miraren.AdorableGarden.View
             }
         }
 
+        /// <summary>
+        /// The floor's level button and unlock cost, placed on the room's UI, go with it (a garden
+        /// reloaded after a prestige unloads its floors).
+        /// </summary>
         void OnDestroy()
         {
             if (game != null)
             {
                 game.ModelEventResourceUpdated -= OnModelEventResourceUpdated;
+            }
+            if (LevelButton != null)
+            {
+                Destroy(LevelButton.gameObject);
+            }
+            if (UnlockCostView != null)
+            {
+                Destroy(UnlockCostView.gameObject);
             }
         }
 
