@@ -849,6 +849,13 @@ namespace LogicProject.Tests
                     Assert.Equal(4, game.questManager.questsCompleted);
                     Assert.True(store.isInit);
                     Assert.True(hud.GetButton<StoreHudButton>().button.gameObject.activeSelf);
+
+                    // Its tap opens the store; the Paygo toggle's tap shows the gem-priced honey.
+                    hud.GetButton<StoreHudButton>().button.onClick.Invoke();
+                    StoreView storeView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreView>();
+                    storeView.tabWidget.tabWidget.GetTabToggle(StoreTabWidgetExt.OfferTypeToTabIndex(SkySpecialOfferType.Paygo)).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    EngineLoop.RunFrame(1f / 30f);
+                    Assert.Contains(storeView.GetComponentsInChildren<StoreItemCell>(), cell => cell.Offer.id == "PermanentCashSmall");
                 }
                 finally
                 {
@@ -903,9 +910,24 @@ namespace LogicProject.Tests
                 StoreOfferScroller scroller = (StoreOfferScroller)store.tabWidget.GetTab(SkySpecialOfferType.Permanent).scroller;
                 Assert.NotEmpty(scroller.CellDatas);
 
+                // Each toggle's tap shows its tab, save the house tab's, locked while no house is complete.
+                UITabWidget tabs = store.tabWidget.tabWidget;
+                void TapTab(SkySpecialOfferType type)
+                {
+                    tabs.GetTabToggle(StoreTabWidgetExt.OfferTypeToTabIndex(type)).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    EngineLoop.RunFrame(1f / 30f);
+                }
+                for (int i = tabs.GetTabCount() - 1; i >= 0; i--)
+                {
+                    tabs.GetTabToggle(i).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    EngineLoop.RunFrame(1f / 30f);
+                    int shown = i == StoreTabWidgetExt.OfferTypeToTabIndex(SkySpecialOfferType.Decoration) ? i + 1 : i;
+                    Assert.Equal(shown, tabs.CurTabIndex);
+                    Assert.True(tabs.GetTabWidget(shown).gameObject.activeSelf);
+                }
+
                 // A gem cell asks for confirmation; accepting it with no gems opens the store at an offer selling gems.
-                store.tabWidget.SetTab(SkySpecialOfferType.Paygo);
-                EngineLoop.RunFrame(1f / 30f);
+                TapTab(SkySpecialOfferType.Paygo);
                 System.Array.Find(store.GetComponentsInChildren<StoreItemCell>(), cell => cell.Offer.id == "PermanentCashSmall").purchaseButton.onClick.Invoke();
                 OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
                 overlays.GetOpenedOverlay<StoreBuyConfirmDialog>().buyButton.onClick();
@@ -915,8 +937,7 @@ namespace LogicProject.Tests
                 // With the gems, accepting buys it: its ceremony, closed, gives the honey.
                 game.ModifyResourceCount(SpecType.Gem, new IdleNum(50), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
                 double honey = (double)game.GetResourceCount(SpecType.Honey);
-                store.tabWidget.SetTab(SkySpecialOfferType.Paygo);
-                EngineLoop.RunFrame(1f / 30f);
+                TapTab(SkySpecialOfferType.Paygo);
                 System.Array.Find(store.GetComponentsInChildren<StoreItemCell>(), cell => cell.Offer.id == "PermanentCashSmall").purchaseButton.onClick.Invoke();
                 overlays.GetOpenedOverlay<StoreBuyConfirmDialog>().buyButton.onClick();
                 EngineLoop.RunFrame(1f / 30f);
@@ -926,8 +947,7 @@ namespace LogicProject.Tests
 
                 // An IAP cell asks for confirmation; accepting it with the store's approval: the server stand-in confirms
                 // it, the store's next update grants it, and Adjust logs the purchase, the first one.
-                store.tabWidget.SetTab(SkySpecialOfferType.Permanent);
-                EngineLoop.RunFrame(1f / 30f);
+                TapTab(SkySpecialOfferType.Permanent);
                 StoreItemCell iapCell = System.Array.Find(store.GetComponentsInChildren<StoreItemCell>(), cell => cell.Offer.id == SkyOfferDailyBGenerator.OFFER_ID);
                 SkySpecialOffer iap = iapCell.Offer;
                 string productId = iap.cost.GetIAPProductId();
@@ -981,14 +1001,28 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_36_NoAdsIsNeverGenerated()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 SkyOfferGenerator noAds = SkyOfferGenerator.GetGeneratorByOfferId(SkyOfferNoAdsGenerator.OFFER_ID);
                 Assert.False(noAds.IsCanGenerate(context, new List<global::Miraren.SkyStore.SkySpecialOfferSetBase>()));
                 context.Ai.GetAISubController<SkyStoreGardenAISubController>().ForceGenerateStore();
                 Assert.Null(context.Game.storeManager.skyStoreData.GetOfferById(SkyOfferNoAdsGenerator.OFFER_ID));
+
+                // The opened store's Permanent toggle shows the daily offers, and no NoAds.
+                context.Game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
+                EngineLoop.RunFrame(0.25f);
+                UIButton hudButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<StoreHudButton>().button;
+                Assert.True(hudButton.gameObject.activeSelf);
+                hudButton.onClick.Invoke();
+                StoreView store = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreView>();
+                store.tabWidget.tabWidget.GetTabToggle(StoreTabWidgetExt.OfferTypeToTabIndex(SkySpecialOfferType.Permanent)).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineLoop.RunFrame(1f / 30f);
+                List<string> shown = store.GetComponentsInChildren<StoreItemCell>().Select(cell => cell.Offer.id).ToList();
+                Assert.Contains(SkyOfferDailyAGenerator.OFFER_ID, shown);
+                Assert.DoesNotContain(SkyOfferNoAdsGenerator.OFFER_ID, shown);
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

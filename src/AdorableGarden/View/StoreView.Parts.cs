@@ -34,19 +34,31 @@ namespace Miraren.AdorableGarden.View
 
         /// <summary>
         /// A blank prefab has no parts: one page a tab, each with its offer list (the generated
-        /// offers of the Permanent tab in the offer grid), and the house tab's lock and label.
+        /// offers of the Permanent tab in the offer grid), the tab bar (a toggle a tab, whose tap
+        /// shows its page while it takes taps), and the house tab's lock and label.
         /// </summary>
         void Awake()
         {
             if (tabWidget == null)
             {
                 tabWidget = GardenView.Part<UITabWidget>(transform, "TabWidget");
+                tabWidget.tabBar = GardenView.Part<UITabBar>(tabWidget.transform, "TabBar");
                 foreach (SkySpecialOfferType type in TabOfferTypes())
                 {
+                    int tabIndex = tabWidget.tabWidgets.Count;
                     StoreTabSubWidget page = GardenView.Part<StoreTabSubWidget>(tabWidget.transform, type + "Tab");
                     page.scroller = type == SkySpecialOfferType.Permanent ? OfferScroller(page.transform) : ItemScroller(page.transform);
                     page.scroller.enhancedGrid = GardenView.Part<EnhancedGrid>(page.scroller.transform, "EnhancedGrid");
                     tabWidget.tabWidgets.Add(page);
+                    UIToggle toggle = GardenView.Part<UIToggle>(tabWidget.tabBar.transform, type + "Toggle");
+                    toggle.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
+                    {
+                        if (toggle.interactable)
+                        {
+                            tabWidget.SetTabDisplay(tabIndex, true);
+                        }
+                    });
+                    tabWidget.tabBar.tabToggles.Add(toggle);
                 }
             }
             houseTabLock = houseTabLock != null ? houseTabLock : GardenView.Part<Transform>(transform, "HouseTabLock").gameObject;
