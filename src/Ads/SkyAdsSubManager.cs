@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Miraren.Analytics;
 using UnityEngine;
 
 namespace Miraren.Ads
@@ -24,7 +26,13 @@ namespace Miraren.Ads
         void Awake()
         {
             subWorkers.Add(new SkyAdsApplovinSubWorker());
-            subWorkers.Add(new SkyAdsIronSourceSubWorker());
+            SkyAdsIronSourceSubWorker ironSourceSubWorker = new SkyAdsIronSourceSubWorker();
+            subWorkers.Add(ironSourceSubWorker);
+            // An ironSource ad that fails to show is logged to GameAnalytics.
+            foreach (SkyGameAnalyticsMMPProvider mmp in GetComponent<SkyAnalyticsSubManager>().mmps.OfType<SkyGameAnalyticsMMPProvider>())
+            {
+                ironSourceSubWorker.onAdViewFailed += mmp.LogAdShowFailed;
+            }
             SkyAdsCrossPromoSubWorker crossPromoSubWorker = new SkyAdsCrossPromoSubWorker();
             subWorkers.Add(crossPromoSubWorker);
             // A network ad shown brings the cross-promo takeover nearer.

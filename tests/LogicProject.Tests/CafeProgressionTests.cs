@@ -203,7 +203,9 @@ namespace LogicProject.Tests
             scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             DecorUpgradeView upgradeView = Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay());
-            upgradeView.ScrollTo(table.decorSlotId).button.onClick.Invoke();
+            DecorUpgradeCellView cell = upgradeView.ScrollTo(table.decorSlotId);
+            Assert.Equal("Cafe Table 4", cell.decorSlotNameText.text);
+            cell.button.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             DecorPurchaseView purchaseView = Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay());
             purchaseView.ScrollTo(table.templateId).button.onClick.Invoke();
@@ -561,6 +563,8 @@ namespace LogicProject.Tests
             Assert.Equal(3, gifts.loots.Length);
             // The stork's view comp asks for the gift dialog: a pick claims that gift, claim-all (after an ad) the rest.
             SpecialGuestStorkGiftDialog dialog = MetaManager.MetaView.GetComponentInChildren<SpecialGuestStorkGiftDialog>();
+            // No close before the pick: the dialog ends by its answers.
+            Assert.False(dialog.CloseButton.gameObject.activeSelf);
             dialog.buttonAnchors[1].GetChild<SpecialGuestStorkGiftButton>().buttonPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             RunSeconds(3f);
             Assert.Equal(new[] { false, true, false }, gifts.isClaimed);
@@ -568,6 +572,10 @@ namespace LogicProject.Tests
             RunSeconds(3f);
             Assert.Equal(new[] { true, true, true }, gifts.isClaimed);
             Assert.Empty(scene.ai.GetSubController<SpecialUnitSubController>().StorkClaimAll());
+            // Its close, shown once the gift is picked, ends the visit: the stork leaves the special guests' slot.
+            dialog.CloseButton.onClick.Invoke();
+            RunSeconds(1f);
+            Assert.False(scene.ai.aiSpecialUnits.IsAtMaxCapacityAuto());
             EngineLoop.Reset();
         }
 
@@ -762,6 +770,18 @@ namespace LogicProject.Tests
             Assert.Equal(0, grants());
             Assert.Empty(stars);
             Assert.Null(alpaca.unitState);
+            RunSeconds(1f);
+            Assert.False(scene.ai.aiSpecialUnits.IsAtMaxCapacityAuto());
+
+            // The confirm dialog has no close, only its answers: declined, the alpaca leaves the special guests' slot.
+            scene = StartCafeForSpecialGuests();
+            alpaca = BringSpecialGuest(scene, "StarAlpacaSpecialUnitData");
+            Tap(scene, alpaca);
+            SpecialGuestStarAlpacaConfirmDialog confirm = MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaConfirmDialog>();
+            Assert.False(confirm.CloseButton.gameObject.activeSelf);
+            confirm.rejectButton.onClick.Invoke();
+            RunSeconds(1f);
+            Assert.False(scene.ai.aiSpecialUnits.IsAtMaxCapacityAuto());
             EngineLoop.Reset();
         }
 

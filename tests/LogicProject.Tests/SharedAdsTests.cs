@@ -211,6 +211,18 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void SH_08_AnAdThatFailsToShowIsLoggedToGameAnalytics()
+        {
+            global::Miraren.AdorableGarden.Core.GardenGameManager manager = StartTests.StartGardenAfterGuides();
+            // ironSource, ready at the start, has no ad when the ad-boost tap shows one (AppLovin is not picked).
+            IronSource.Agent.NoFill = true;
+            MetaManager.instance.GetSubManager<SkyAdsSubManager>().GetSubWorkerByType(typeof(SkyAdsApplovinSubWorker)).weight = 0;
+            manager.context.View.GetSubView<global::Miraren.AdorableGarden.View.HeadsUpDisplaySubView>().GetButton<global::Miraren.AdorableGarden.View.AdBoostHudButton>().button.onClick.Invoke();
+            Frame();
+            Assert.Contains("Ad:FailedShow:ironsource:ironSource", MetaManager.instance.GetSubManager<SkyAnalyticsSubManager>().mmps.OfType<SkyGameAnalyticsMMPProvider>().Single().sentEvents);
+        }
+
+        [Fact]
         public void SH_09_AdjustRevenueMilestones()
         {
             Start();

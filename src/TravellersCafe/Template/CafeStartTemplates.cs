@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Miraren.TravellersCafe.Core;
 using UnityEngine;
 
@@ -136,11 +137,13 @@ namespace Miraren.TravellersCafe.Template
 
         /// <summary>
         /// A slot with one decor, which the player buys from the slot's list for 100 acorns: the build list lists it (the
-        /// cafe's slots other than its tables stand built from the start, CoreGameScene's, so they are not listed).
+        /// cafe's slots other than its tables stand built from the start, CoreGameScene's, so they are not listed). It is
+        /// named by its id's words ("CafeTable2DecorSlotData" is "Cafe Table 2").
         /// </summary>
         internal static DecorSlotData AddSlot(RoomData room, string slotId, string decorId)
         {
             DecorSlotData slot = new DecorSlotData(slotId, room.templateId);
+            slot.name = Regex.Replace(slotId.Replace("DecorSlotData", ""), "(?<=[a-z])(?=[A-Z0-9])", " ");
             slot.isUpgradeable = room.templateId != CoreGameSettings.GetSettings().cafeRoomId || slotId.StartsWith("CafeTable");
             slot.decorTemplateIds = new[] { decorId };
             DecorSlotData.Add(slot);

@@ -8,12 +8,15 @@ namespace Miraren.TravellersCafe.View
     {
         /// <summary>
         /// A blank prefab has no parts: the three gift anchors with their gift button prefabs, the speech text, the
-        /// watch-ad buttons and their cost are made here, and a tap on the watch-ad buttons claims all.
+        /// watch-ad buttons and their cost are made here, and a tap on the watch-ad buttons claims all. Its close button
+        /// is hidden until a gift is picked (a close before the pick left the stork waiting for good).
         /// </summary>
         void Awake()
         {
             if (buttonAnchors == null)
             {
+                JoinCloseButton();
+                CloseButton.gameObject.SetActive(false);
                 buttonAnchors = new UIAnchor[3];
                 buttonPrefabs = new SkyAssetPrefab[3];
                 for (int i = 0; i < 3; i++)

@@ -45,6 +45,8 @@ namespace Miraren.TravellersCafe.View
             giftDialog.speechText.SetText(ScriptLocalization.SpecialGuest_Stork.GiftSelected);
         
             giftDialog.watchAdButtons.SetActive(true);
+            // The gift picked, a close leaves the rest unclaimed (and ends the stork's visit).
+            giftDialog.CloseButton.gameObject.SetActive(true);
             giftDialog.watchAdCost.Initialize(game, gameView, LootData.Chest.ChestWatchAd(SkyAdsCategory.DailyBonus2));
         
             giftDialog.anim.SetTrigger("SpeechDisplay");
