@@ -17,6 +17,12 @@ namespace Miraren.Account
         DbPlayerAux dbPlayerAux;
         long lastMailInstanceId;
 
+        /// <summary>
+        /// The player's mails as the server holds them: the garden's mailbox, which its start hands
+        /// here (what the server sent, less the mails claimed).
+        /// </summary>
+        public MailboxManager playerMailbox;
+
         protected override void OnInit()
         {
             dbPlayerAux = new DbPlayerAux();
@@ -81,7 +87,7 @@ namespace Miraren.Account
         /// leaderboard holds the player's own entry: race-start opens it for the sent event,
         /// race-update-points adds the sent journal's points to the player's score and answers the
         /// entries it counted with the leaderboard, and race-claim-expired closes it, mailing the
-        /// player the race's result.
+        /// player the race's result: it answers the player's mailbox with the result added.
         /// </summary>
         void AnswerRace(string api, string eventId, Dictionary<string, object> results)
         {
@@ -103,6 +109,7 @@ namespace Miraren.Account
             {
                 dbLeaderboardEntry<Avatar>[] entries = auxData.raceAuxManager.leaderboardEntries;
                 MailboxManager mailbox = new MailboxManager();
+                mailbox.CopyFrom(playerMailbox);
                 mailbox.mails.Add(new MailRaceResult { instanceId = ++lastMailInstanceId, eventId = eventId, leaderboardEntries = entries, rank = Array.FindIndex(entries, entry => entry.pid == pid) });
                 results["mailboxManager"] = FullSerializerUtil.Serialize(mailbox);
                 auxData.raceAuxManager = new RaceAuxManager();

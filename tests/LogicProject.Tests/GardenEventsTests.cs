@@ -300,6 +300,13 @@ namespace LogicProject.Tests
                     }
                     Assert.Empty(context.Game.liveEventManager.raceJournal);
                     Assert.Equal((points + 5).ToString(), raceView.selfLeaderboardCell.scoreText.text);
+
+                    // The race's end mails its result beside a mail the server sent before, which stays.
+                    context.Game.mailboxManager.mails.Add(new MailPromoCode { instanceId = 7, promoCode = "TULIP" });
+                    StartTests.SetClock(2027, 1, 23);
+                    for (int frame = 0; frame < 10 && context.Game.mailboxManager.mails.Count < 2; frame++)
+                        EngineLoop.RunFrame(0.1f);
+                    Assert.Equal(new[] { typeof(MailPromoCode), typeof(MailRaceResult) }, context.Game.mailboxManager.mails.Select(mail => mail.GetType()));
                 }
                 finally
                 {

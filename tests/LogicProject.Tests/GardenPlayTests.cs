@@ -576,6 +576,10 @@ namespace LogicProject.Tests
                 floorTap.OnPointerUp();
                 gardenSubView.FloorUnlockHoverWidget.unlockButton.onClick.Invoke();
                 Assert.True(game.IsFloorUnlocked("Carrot001CropTemplate"));
+                // Played till Mama Bear's full box bounces a coin to the floor: the first reload ends that drop.
+                for (int frame = 0; frame < 600 && game.floorManager.GetFloor("LoungeFloorDef").itemsManager.items.Count == 0; frame++)
+                    EngineLoop.RunFrame(0.25f);
+                Assert.NotEmpty(game.floorManager.GetFloor("LoungeFloorDef").itemsManager.items);
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
                 GardenPrestigeView Open()
                 {
@@ -613,6 +617,11 @@ namespace LogicProject.Tests
                     Assert.Equal((false, 0.0, 0), (game.IsFloorUnlocked("Carrot001CropTemplate"), (double)game.GetResourceCount(SpecType.Coin), game.questManager.questsCompleted));
                     Assert.Same(game.cachedQuests[0], game.questManager.quest);
                     view.CloseButton.onClick.Invoke();
+                    // The first tap on the new garden's floor opens its widget (the old garden's, open or not, is gone).
+                    floorTap = gardenSubView.GardenView.GetFloorView("Carrot001CropTemplate").selectableObj;
+                    floorTap.OnPointerDown();
+                    floorTap.OnPointerUp();
+                    Assert.True(gardenSubView.FloorUnlockHoverWidget.IsDisplayed && gardenSubView.FloorUnlockHoverWidget.FloorId == "Carrot001CropTemplate");
                 }
                 GardenPrestigeView after = Open();
                 Assert.Equal(5, after.scroller.GetCellCount(after.scroller.enhancedGrid));

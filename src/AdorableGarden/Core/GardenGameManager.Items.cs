@@ -14,7 +14,8 @@ namespace Miraren.AdorableGarden.Core
         /// the items sub view under its box id, its views following the box's model events; the camera the
         /// labels place through, the pool the dropped items' views come from, and the HUD's canvas the
         /// claimed coins fly to (its coin counter is made with the resources). In a garden reloaded after
-        /// a prestige, a box the items sub view already keeps unloads and follows its new floor.
+        /// a prestige, a box the items sub view already keeps ends its drops under way (as a scene load
+        /// would), unloads and follows its new floor.
         /// </summary>
         void AddGardenItemBoxes(GardenView gardenView, GardenTemplate gardenTemplate)
         {
@@ -39,6 +40,7 @@ namespace Miraren.AdorableGarden.Core
                 PlacementPt placementPt = AddPlacementPt<PlacementPt>(floorView, "Placement" + itemBoxDef.itemBoxId, new Vector2(2f, 0.2f));
                 if (itemsSubView.ItemBoxViews.TryGetValue(itemBoxDef.itemBoxId, out ItemBoxView reloadedBoxView))
                 {
+                    reloadedBoxView.StopAllCoroutines();
                     reloadedBoxView.OnUnload();
                     reloadedBoxView.Initialize(context.Game, context.View, floorView, itemBoxDef, placementPt.ToPlacementSettings());
                     continue;

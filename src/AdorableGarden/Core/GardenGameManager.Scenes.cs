@@ -30,11 +30,12 @@ namespace Miraren.AdorableGarden.Core
 
         /// <summary>
         /// The garden as its scene loads it for the sub-chapter the prestige moved to: the old garden's
-        /// units and dropped items leave and its room unloads; the sub-chapter's garden (the one played
-        /// on when no data names the chapter) starts with fresh floors, no garden resources (gold, raw
-        /// honey) and its own quests, while the player's meta state (gems, honey, outfits, pets, stats,
-        /// house and yard) stays; its room is built again, and the AI's dispatchers and the
-        /// sub-controllers that seat the garden's units (gardeners, bears, avatars and pets) start again.
+        /// units and dropped items leave and its room unloads, with its floors' unlock and level-up
+        /// widgets and unlock screen; the sub-chapter's garden (the one played on when no data names the
+        /// chapter) starts with fresh floors, no garden resources (gold, raw honey) and its own quests,
+        /// while the player's meta state (gems, honey, outfits, pets, stats, house and yard) stays; its
+        /// room is built again, and the AI's dispatchers and the sub-controllers that seat the garden's
+        /// units (gardeners, bears, avatars and pets) start again.
         /// </summary>
         void ReloadGarden()
         {
@@ -53,6 +54,21 @@ namespace Miraren.AdorableGarden.Core
             }
             gardenSubView.GardenView.OnUnload();
             Destroy(gardenSubView.GardenView.gameObject);
+            if (gardenSubView.FloorUnlockHoverWidget != null)
+            {
+                Destroy(gardenSubView.FloorUnlockHoverWidget.gameObject);
+            }
+            if (gardenSubView.FloorLevelUpWidget != null)
+            {
+                Destroy(gardenSubView.FloorLevelUpWidget.gameObject);
+            }
+            if (gardenSubView.FloorUnlockView != null)
+            {
+                gardenSubView.FloorUnlockView.RequestClose();
+            }
+            gardenSubView.FloorUnlockHoverWidget = null;
+            gardenSubView.FloorLevelUpWidget = null;
+            gardenSubView.FloorUnlockView = null;
 
             ChapterTemplate chapterTemplate = ChapterTemplate.GetChapterByIndex(game.playerStatsManager.GetPlayerStat<int>(PlayerStat.ChapterNum));
             string gardenTemplateId = chapterTemplate?.GetSubChapterByIndex(game.playerStatsManager.GetPlayerStat<int>(PlayerStat.SubchapterNum)) ?? game.gardenTemplateId;

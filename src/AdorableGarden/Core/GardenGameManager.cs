@@ -25,6 +25,7 @@ namespace Miraren.AdorableGarden.Core
             if (store != null)
             {
                 store.Game = game;
+                MetaManager.instance.GetSubManager<Miraren.Account.PlayerAuxSubManager>().playerMailbox = game.mailboxManager;
             }
             game.idleStatsManager.Init();
             game.InitFloors(GardenTemplate.GetGardenTemplateById(GardenStartTemplates.GARDEN_TEMPLATE_ID));
