@@ -88,23 +88,31 @@ namespace LogicProject.Tests
             string output = StartTests.Run(() =>
             {
                 YardLogicContext yard = StartGarden().yardContext;
-                DecorSlotAISubController decorSlots = yard.Ai.GetAISubController<DecorSlotAISubController>();
-                yard.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(130));
+                global::Miraren.UI.UIObjectPool buttons = yard.View.GetSubView<YardSubView>().decorUpgradeButtonPool;
+                yard.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(10));
                 List<double> costs = new List<double>();
-                foreach (string slotId in new[] { "StoneHouseDecorSlotTemplate", "StoneHouseDecorSlotTemplate", "FenceDecorSlotTemplate", "PondDecorSlotTemplate", "PondDecorSlotTemplate" })
+                // The yard's upgrade buttons, tapped: the stone house's second tier is refused with too little honey.
+                foreach (string slotId in new[] { "StoneHouseDecorSlotTemplate", "StoneHouseDecorSlotTemplate", "StoneHouseDecorSlotTemplate", "FenceDecorSlotTemplate", "PondDecorSlotTemplate", "PondDecorSlotTemplate" })
                 {
-                    LootChoice choice = System.Array.Find(decorSlots.GetOrGenNextDecorUnlocks(), offer => offer.rewards[0].dropType == slotId);
-                    costs.Add((double)choice.costOptions[0].dropCount);
-                    if (costs.Count < 5)
+                    DecorSlotUpgradeButton button = buttons.GetActiveObjects<DecorSlotUpgradeButton>().Single(offer => offer.DecorSlotId == slotId);
+                    costs.Add((double)button.uiCost.Count);
+                    if (costs.Count < 6)
                     {
-                        yard.View.ViewEventDecorSlotUpgradeRequested(EventDataPool.instance.GetViewEventDecorSlotUpgradeRequestedData(slotId, choice));
+                        button.button.onClick.Invoke();
+                        EngineLoop.RunFrame(0.1f);
+                    }
+                    if (costs.Count == 2)
+                    {
+                        Assert.Equal(0, yard.Game.decorSlotsManager.GetDecorSlotById(slotId).curTier);
+                        yard.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(120));
                     }
                 }
-                Assert.Equal(new[] { 10d, 20d, 40d, 60d, 200d }, costs);
+                Assert.Equal(new[] { 10d, 20d, 20d, 40d, 60d, 200d }, costs);
                 Assert.Equal(0d, (double)yard.Game.GetResourceCount(SpecType.Honey));
                 Assert.Equal(1, yard.Game.decorSlotsManager.GetDecorSlotById("StoneHouseDecorSlotTemplate").curTier);
             });
             Assert.DoesNotContain("Exception", output);
+            Assert.Single(output.Split('\n'), line => line.Contains("ShowSystemText") && line.Contains("NotEnough"));
         }
         [Fact]
         public void YardPrestigeHoldsLoadingPast2_5SecondsThenSwitchesToGarden()
@@ -278,7 +286,7 @@ namespace LogicProject.Tests
             {
                 YardLogicContext yard = StartGarden().yardContext;
                 YardPrestigeHudButton hudButton = yard.View.GetSubView<HeadsUpDisplaySubView>().GetButton<YardPrestigeHudButton>();
-                DecorSlotAISubController decorSlots = yard.Ai.GetAISubController<DecorSlotAISubController>();
+                global::Miraren.UI.UIObjectPool buttons = yard.View.GetSubView<YardSubView>().decorUpgradeButtonPool;
                 List<bool> isEnabled = new List<bool>();
                 yard.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(1000));
                 for (int purchase = 0; purchase < 8; purchase++)
@@ -287,14 +295,13 @@ namespace LogicProject.Tests
                     YardPrestigeView prestigeView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<YardPrestigeView>();
                     isEnabled.Add(prestigeView.prestigeButton.buttonState != global::Miraren.UI.ButtonState.DISABLED);
                     prestigeView.RequestClose();
-                    LootChoice choice = decorSlots.GetOrGenNextDecorUnlocks()[0];
-                    yard.View.ViewEventDecorSlotUpgradeRequested(EventDataPool.instance.GetViewEventDecorSlotUpgradeRequestedData(choice.rewards[0].dropType, choice));
+                    buttons.GetActiveObject<DecorSlotUpgradeButton>(0).button.onClick.Invoke();
                     EngineLoop.RunFrame(0.1f);
                 }
                 hudButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 isEnabled.Add(MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<YardPrestigeView>().prestigeButton.buttonState != global::Miraren.UI.ButtonState.DISABLED);
                 Assert.Equal(new[] { false, false, false, false, false, false, false, false, true }, isEnabled);
-                Assert.Empty(decorSlots.GetOrGenNextDecorUnlocks());
+                Assert.Empty(buttons.GetActiveObjects<DecorSlotUpgradeButton>());
 
                 double gems = (double)yard.Game.GetResourceCount(SpecType.Gem);
                 MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<YardPrestigeView>().prestigeButton.onClick.Invoke();

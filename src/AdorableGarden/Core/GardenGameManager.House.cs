@@ -80,7 +80,8 @@ namespace Miraren.AdorableGarden.Core
         /// <summary>
         /// The yard room its prefab would hold: the yard view under the yard sub view, the avatar
         /// spawns, the entrances (from the garden and the four the visitors come and go by), each decor
-        /// slot's placement, the honey boxes visitors drop into, the wander area, and the yard's A* grid.
+        /// slot's placement, the honey boxes visitors drop into, the wander area, and the yard's A* grid;
+        /// the yard sub view's slot upgrade buttons follow the yard's upgrade choices.
         /// </summary>
         YardGameView CreateYardRoom(YardGame yardGame)
         {
@@ -127,6 +128,8 @@ namespace Miraren.AdorableGarden.Core
             yardView.Initialize(yardGame, gameView, yardGame.yardTemplateId);
             yardView.PostInitialize();
             hud.GetButton<YardPrestigeHudButton>().OnInitialize(yardGame, gameView);
+            subView.Join(yardGame, gameView);
+            yardGame.ModelEventDecorUpgradeChoiceChanged += subView.OnModelEventDecorUpgradeChoiceChanged;
             return gameView;
         }
 

@@ -1,3 +1,4 @@
+using Miraren.AdorableGarden.Loot;
 using Miraren.Numeric;
 using UnityEngine;
 
@@ -11,6 +12,13 @@ namespace Miraren.AdorableGarden.EventsData
             data.decorSlotId = decorSlotId;
             data.oldTier = oldTier;
             data.newTier = newTier;
+            return data;
+        }
+
+        public ModelEventDecorUpgradeChoiceChangedData GetModelEventDecorUpgradeChoiceChangedData(LootChoice[] newChoices)
+        {
+            ModelEventDecorUpgradeChoiceChangedData data = Get<ModelEventDecorUpgradeChoiceChangedData>();
+            data.newChoices = newChoices;
             return data;
         }
 

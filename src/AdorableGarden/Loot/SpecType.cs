@@ -221,8 +221,12 @@ namespace Miraren.AdorableGarden.Loot
         GOODIE_POINT,
         WATERING_LEVEL_CAP,
         YardDecor,
+        // A decor slot's unlock and upgrade, which the yard's upgrade buttons name UPGRADE_STANDARD_DECOR_SLOT
+        // and UPGRADE_MEGA_DECOR_SLOT: those names stand here, where every value prints as before.
         DecorSlotUnlock,
+        UPGRADE_STANDARD_DECOR_SLOT = DecorSlotUnlock,
         DecorSlotUpgrade,
+        UPGRADE_MEGA_DECOR_SLOT = DecorSlotUpgrade,
         AdRefresh,
         GatedContent,
         Acorn,
@@ -337,8 +341,6 @@ namespace Miraren.AdorableGarden.Loot
         TYPE_CATEGORY_RESOURCE_CHEST,
         UNLOCK,
         UNLOCK_HOUSE_BY_CARD,
-        UPGRADE_MEGA_DECOR_SLOT,
-        UPGRADE_STANDARD_DECOR_SLOT,
         WatchAdBoostPowerFlatLvPerkValue,
         WatchAdBoostTimeFlatLvPerkValue,
         Free,

@@ -22,6 +22,7 @@ namespace Miraren.AdorableGarden.Model
         public Action<ModelEventDecorSlotUpgradedData> ModelEventDecorSlotUpgraded;
         public Action<ModelEventDecorUpdatedData> ModelEventDecorUpdated;
         public Action<ModelEventItemBoxUpdatedData> ModelEventItemBoxUpdated;
+        public Action<ModelEventDecorUpgradeChoiceChangedData> ModelEventDecorUpgradeChoiceChanged;
 
         public Room yard { get { return room; } }
         public string yardTemplateId { get { return room.templateId; } }
@@ -29,6 +30,7 @@ namespace Miraren.AdorableGarden.Model
         public void SetDecorUpgradeChoices(LootChoice[] choices)
         {
             decorUpgradeChoices = choices;
+            ModelEventDecorUpgradeChoiceChanged?.Invoke(EventDataPool.instance.GetModelEventDecorUpgradeChoiceChangedData(choices));
         }
 
         public void SetPrestigeRewardCache(LootChest[] rewards)

@@ -8,7 +8,8 @@ namespace Miraren.AdorableGarden.Template
 {
     /// <summary>
     /// The yard and houses the garden start makes beside the garden: one yard with four decor slots
-    /// (the tutorial's stone house first), each with two tiers of one decor pick, and a honey box;
+    /// (the tutorial's stone house first), each with two tiers of one decor pick (its thumbnail
+    /// the slot's upgrade button shows), and a honey box;
     /// the decor catalog house (a featured and a festival set of ten decor and three premium sets
     /// of two, lighting, plants and seating: the daily decor shop's twenty offers and the decor
     /// series' set; and a lamp that three ads unlock), the two apartments every first house request
@@ -45,6 +46,7 @@ namespace Miraren.AdorableGarden.Template
                 {
                     LootChest decor = new LootChest(SpecType.DECOR, IdleNum.one, decorSlotId + "Decor" + tier) { prop1 = decorSlotId };
                     decorSlotTemplate.tiers.Add(new[] { new LootChoice(new[] { decor, LootChest.ChestHeart(new IdleNum(2)) }) });
+                    DecorTemplate.Register(new DecorTemplate { templateId = decor.dropType, thumbnailPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "yardgame/decors/thumbnails", decor.dropType) });
                 }
                 DecorSlotTemplate.Register(decorSlotTemplate);
             }

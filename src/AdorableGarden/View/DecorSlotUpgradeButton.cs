@@ -34,6 +34,8 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            DecorSlotId = decorSlotId;
+            UpgradeChoice = upgradeChoice;
             DecorSlotUpgradeButtonExt.Initialize(game, gameView, this, decorSlotId, upgradeChoice);
         }
 

@@ -32,6 +32,17 @@ namespace Miraren.AdorableGarden.View
             YardSubViewExt.OnInitialize(game, gameView, this);
         }
 
+        /// <summary>
+        /// For a yard view made as its prefab would hold it, outside OnInitialize (the start's yard
+        /// room): the game and view it serves, and the upgrade buttons of the choices already cached.
+        /// </summary>
+        public void Join(YardGame game, YardGameView gameView)
+        {
+            this.game = game;
+            this.gameView = gameView;
+            OnModelEventDecorUpgradeChoiceChanged(EventDataPool.instance.GetModelEventDecorUpgradeChoiceChangedData(game.decorUpgradeChoices));
+        }
+
         public void OnPostInitialize() => YardSubViewExt.OnPostInitialize(game, gameView, this);
         public void OnModelEventDecorUpgradeChoiceChanged(ModelEventDecorUpgradeChoiceChangedData eventData) => YardSubViewExt.OnModelEventDecorUpgradeChoiceChanged(game, gameView, this, eventData);
 
