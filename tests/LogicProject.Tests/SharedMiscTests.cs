@@ -14,6 +14,7 @@ using Miraren.Networking.Downloader;
 using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.UI.MetaUI;
+using Miraren.TravellersCafe.View;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -405,20 +406,27 @@ namespace LogicProject.Tests
                 Assert.Null(dialog.DisplayCoroutine);
             });
         }
-            static T Part<T>(Component parent, string name) where T : Component
-        {
-            GameObject part = new GameObject(name);
-            part.transform.SetParent(parent.transform, false);
-            return part.AddComponent<T>();
-        }
-
         static global::Miraren.TravellersCafe.Core.CoreGameScene StartCafe(bool isAdNoFill = false)
         {
             global::Miraren.Ads.SkyAdsSubManager ads = Start<global::Miraren.Ads.SkyAdsSubManager>();
             IronSource.Agent.NoFill = isAdNoFill;
             ((global::Miraren.Ads.SkyAdsApplovinSubWorker)ads.GetSubWorkerByType(typeof(global::Miraren.Ads.SkyAdsApplovinSubWorker))).skyAppLovinAds.ForEach(ad => ad.isNoFill = isAdNoFill);
             RunFrames(3);
-            return StartTests.NewCafeScene();
+            var scene = StartTests.StartBuiltCafe();
+            scene.game.tutorialManager.SetCurTutorial("None");
+            scene.game.tutorialManager.SetTutorialComplete(global::Miraren.TravellersCafe.Template.CoreGameSettings.GetSettings().lastBasicTutorialId);
+            return scene;
+        }
+
+        /// <summary>
+        /// The chest info's icon (the resource display its anchor places) and count show the reward.
+        /// </summary>
+        static UIResourceInfoIcon AssertShowsReward(UIChestInfo info, LootData.Chest reward)
+        {
+            UIResource display = info.GetChestInfoUI<UIChestInfoIcon>().anchorLoot.GetChild<UIResource>();
+            Assert.Equal(reward.specType, display.Chest.specType);
+            Assert.Equal(reward.dropCount.RoundToLong(), info.GetChestInfoUI<UIChestInfoCount>().countText.Value);
+            return display.info.Find<UIResourceInfoIcon>();
         }
 
         [Fact]
@@ -427,14 +435,30 @@ namespace LogicProject.Tests
             StartTests.Run(() =>
             {
                 var scene = StartCafe();
-                UIChestInfo info = new GameObject("ChestInfo").AddComponent<UIChestInfo>();
-                UIChestInfoCount count = Part<UIChestInfoCount>(info, "Count");
-                count.panelContainer = new GameObject("Panel");
-                count.countText = Part<UITextInt>(count, "Text");
+                // The lodge's map, dug by its auto dig panel's tap, offers to claim all: each reward shows its icon and count.
+                scene.game.ModifyResourceCount(global::Miraren.TravellersCafe.SpecType.Cookie, 10);
+                scene.game.ModifyResourceCount(global::Miraren.TravellersCafe.SpecType.SPADE, 3);
+                RunFrames(1);
+                var lodge = scene.view.GetDecorSlotView(global::Miraren.TravellersCafe.Template.CoreGameSettings.GetSettings().campLodgeDecorSlotId).selectableObj;
+                lodge.OnPointerDown();
+                lodge.OnPointerUp();
+                RunFrames(5);
+                UIOverlayController.instance.GetOpenedOverlay<TreasureHuntOverlay>().autoDigPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                CafeProgressionTests.TapScreenUntil(() => UIOverlayController.instance.GetFrontOverlay() is TreasureHuntClaimAllDialog);
+                var unclaimed = scene.game.treasureHuntManager.treasureHuntMap.digSpots.Where(spot => !spot.isClaimed).ToList();
+                List<UIChestInfo> rewards = UIOverlayController.instance.GetOpenedOverlay<TreasureHuntClaimAllDialog>().itemChestPool.GetActiveObjects<UIChestInfo>();
+                Assert.Equal(unclaimed.Count, rewards.Count);
+                Assert.All(rewards, reward => AssertShowsReward(reward, unclaimed[rewards.IndexOf(reward)].digResult.reward));
+
+                // An offer's tap in the store opens its buy-confirm dialog, whose item info shows the acorns bought.
+                SkySpecialOfferView cell = CafeStoreHudTests.OpenStoreAtOffer(scene, global::Miraren.TravellersCafe.SkySpecialOfferType.IAP, "AcornsForTips2");
+                cell.button.onClick.Invoke();
+                RunFrames(1);
+                UIChestInfo info = UIOverlayController.instance.GetOpenedOverlay<StoreBuyConfirmDialog>().offerItemInfoPool.GetActiveObject<UIChestInfo>(0);
+                Assert.Equal("Icon_Acorn", AssertShowsReward(info, cell.Offer.buy[0]).rndr.sprite.spriteName);
+                UIChestInfoCount count = info.GetChestInfoUI<UIChestInfoCount>();
+                UIChestInfoTooltip tooltip = info.GetChestInfoUI<UIChestInfoTooltip>();
                 count.hideOnSingleCount = true;
-                UIChestInfoTooltip tooltip = Part<UIChestInfoTooltip>(info, "Tooltip");
-                tooltip.gameObject.AddComponent<UnityEngine.UI.Button>();
-                tooltip.button = tooltip.gameObject.AddComponent<UIButton>();
 
                 info.SetChest(scene.game, scene.view, new LootData.Chest(global::Miraren.TravellersCafe.SpecType.Timer_UseBuy, 3700));
                 Assert.Equal(global::Miraren.Util.TextUtil.TextSprites.Timer + "01:01:40", count.countText.OverrideFormat);
@@ -463,29 +487,32 @@ namespace LogicProject.Tests
             {
                 // No network has an ad to show.
                 var scene = StartCafe(true);
-                var cost = new GameObject("AdsCost").AddComponent<global::Miraren.TravellersCafe.View.UIResource>();
-                UIResourceInfoCount label = Part<UIResourceInfoCount>(cost, "Count");
-                label.countText = Part<UITextInt>(label, "Text");
-                UIResourceInfoAds ads = Part<UIResourceInfoAds>(cost, "Ads");
-                ads.gameObject.AddComponent<UnityEngine.UI.Button>();
-                ads.watchAdButton = ads.gameObject.AddComponent<UIButton>();
-                // The skip-all-ads time the widgets check first is kept on the promoter.
-                scene.game.UnlockStaff("PromoterStaffUnitData");
-
                 // Tickets are granted as skip-ad tickets and the widgets count them as W_Aticket: one resource.
                 scene.game.GrantLoot(LootData.Chest.ChestAdSkipTix(2));
-                cost.SetChest(scene.game, scene.view, LootData.Chest.ChestWatchAd(global::Miraren.Ads.SkyAdsCategory.BakeBread));
-                Assert.Equal(ButtonState.Enabled, ads.watchAdButton.buttonState);
-                Assert.Equal(I2.Loc.ScriptLocalization.Common.UseTicket, label.countText.OverrideFormat);
+                // The oven's tap opens its bake view, whose ad cost spends a ticket.
+                var oven = scene.view.GetDecorSlotView(global::Miraren.TravellersCafe.Template.CoreGameSettings.GetSettings().bakeryOvenDecorSlotId).selectableObj;
+                oven.onClick.Invoke();
+                UIResourceInfo cost = UIOverlayController.instance.GetOpenedOverlay<BakeryBakeBreadView>().uiAdsCost.info;
+                Assert.Equal(ButtonState.Enabled, cost.Find<UIResourceInfoAds>().watchAdButton.buttonState);
+                Assert.Equal(I2.Loc.ScriptLocalization.Common.UseTicket, cost.Find<UIResourceInfoCount>().countText.OverrideFormat);
+                Assert.Equal("Icon_SkipAdsTicket", cost.Find<UIResourceInfoIcon>().rndr.sprite.spriteName);
 
+                // Without tickets, shown again, it waits for an ad.
                 scene.game.ModifyResourceCount(global::Miraren.TravellersCafe.SpecType.SKIP_AD_TICKET, -2);
-                cost.Refresh();
+                UIOverlayController.instance.GetOpenedOverlay<BakeryBakeBreadView>().closeButton.onClick.Invoke();
+                RunFrames(1);
+                oven.onClick.Invoke();
+                cost = UIOverlayController.instance.GetOpenedOverlay<BakeryBakeBreadView>().uiAdsCost.info;
                 IronSource.Agent.NoFill = false;
-                Assert.Equal(ButtonState.Disabled, ads.watchAdButton.buttonState);
-                Assert.Equal(I2.Loc.ScriptLocalization.Common.WatchAd, label.countText.OverrideFormat);
+                Assert.Equal(ButtonState.Disabled, cost.Find<UIResourceInfoAds>().watchAdButton.buttonState);
+                Assert.Equal(I2.Loc.ScriptLocalization.Common.WatchAd, cost.Find<UIResourceInfoCount>().countText.OverrideFormat);
 
-                cost.SetChest(scene.game, scene.view, LootData.Chest.ChestIAPProduct("ios.gems", "android.gems", "cn.gems"));
-                Assert.Equal(I2.Loc.ScriptLocalization.IAP.RegionUnavailable, label.countText.OverrideFormat);
+                // The store's cost buttons: a gem cost shows the gems' icon and count, a real-money one (no pricing here) its label.
+                cost = CafeStoreHudTests.OpenStoreAtOffer(scene, global::Miraren.TravellersCafe.SkySpecialOfferType.IAP, "AcornsForTips2").uiCost.info;
+                Assert.Equal("Icon_Gem", cost.Find<UIResourceInfoIcon>().rndr.sprite.spriteName);
+                Assert.Equal(10, cost.Find<UIResourceInfoCount>().countText.Value);
+                cost = CafeStoreHudTests.TapStoreTab(global::Miraren.TravellersCafe.SkySpecialOfferType.Permanent, "PermanentOvenSpace").uiCost.info;
+                Assert.Equal(I2.Loc.ScriptLocalization.IAP.RegionUnavailable, cost.Find<UIResourceInfoCount>().countText.OverrideFormat);
             });
         }
     }

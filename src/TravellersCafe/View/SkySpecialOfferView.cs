@@ -30,8 +30,8 @@ namespace Miraren.TravellersCafe.View
         public UIButton button;
         public CanvasGroup purchaseCanvasGroup;
         public TMP_Text purchasedText;
-        public UIChest uiCost;
-        public UIChest uiAltCost;
+        public UIResource uiCost;
+        public UIResource uiAltCost;
         public TMP_Text useAltCostText;
         public GameObject timerPanel;
         public UITimer uiTimer;
@@ -59,7 +59,7 @@ namespace Miraren.TravellersCafe.View
             purchasedPanels ??= new GameObject[0];
             button ??= gameObject.AddComponent<Button>().gameObject.AddComponent<UIButton>();
             button.onClick.AddListener(OnButtonClick);
-            uiCost ??= AddPart<UIChest>("Cost");
+            uiCost ??= AddPart<UIResource>("Cost");
             anchorAlert ??= AddPart<UIAnchor>("AnchorAlert");
         }
 

@@ -1,6 +1,5 @@
 using System.Linq;
 using Miraren.UI;
-using Miraren.UI.MetaUI;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -60,12 +59,12 @@ namespace Miraren.TravellersCafe.View
     public partial class SpecialGuestMoonRabbitRewardView
     {
         /// <summary>
-        /// A blank prefab has no parts: the chest info with its count and the reveal animator are made here.
+        /// A blank prefab has no parts: the chest info (which makes its own icon, count and tooltip) and the reveal
+        /// animator are made here.
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(this);
-            new GameObject("Count", typeof(RectTransform)).AddComponent<UIChestInfoCount>().transform.SetParent(chestInfo.transform, false);
             gameObject.AddComponent<Animator>();
         }
     }

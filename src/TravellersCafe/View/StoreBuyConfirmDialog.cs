@@ -13,8 +13,8 @@ namespace Miraren.TravellersCafe.View
     public class StoreBuyConfirmDialog : UIOverlay
     {
         public UIAnchor anchorOffer;
-        public UIChest buyCost;
-        public UIChest buyAltCost;
+        public UIResource buyCost;
+        public UIResource buyAltCost;
         public GameObject buyAltCostPanel;
         public TMP_Text itemText;
         public UIObjectPool offerItemInfoPool;
@@ -24,15 +24,20 @@ namespace Miraren.TravellersCafe.View
         public Action AcceptCallback { get; set; }
 
         /// <summary>
-        /// A blank prefab has no cost view and no accept button: they are made here, as the prefab's children, and
-        /// the accept button accepts.
+        /// A blank prefab has no cost view, no pool of the offer's item infos and no accept button: they are made here,
+        /// as the prefab's children, and the accept button accepts.
         /// </summary>
         void Awake()
         {
             if (buyCost == null)
             {
-                buyCost = new GameObject("BuyCost").AddComponent<UIChest>();
+                buyCost = new GameObject("BuyCost").AddComponent<UIResource>();
                 buyCost.transform.SetParent(transform, false);
+            }
+            if (offerItemInfoPool == null)
+            {
+                offerItemInfoPool = new GameObject("OfferItemInfoPool").AddComponent<UIObjectPool>();
+                offerItemInfoPool.transform.SetParent(transform, false);
             }
             if (acceptButton == null)
             {
