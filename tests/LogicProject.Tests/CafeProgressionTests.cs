@@ -212,6 +212,15 @@ namespace LogicProject.Tests
             purchaseView.buyButton.onClick.Invoke();
             Assert.True(scene.game.GetDecorSlot(table.decorSlotId).IsUnlocked(table.templateId));
             Assert.Equal(0, scene.game.GetResourceCount(SpecType.ACORNS));
+
+            // With every room open, a room's tab lists its slots by name.
+            scene = CafeStoreHudTests.StartCafeAfterTutorials();
+            EngineLoop.RunFrame(0.1f);
+            scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            upgradeView = Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay());
+            upgradeView.roomTabBar.tabBar.tabToggles[System.Array.IndexOf(upgradeView.roomTemplateIds, CoreGameSettings.GetSettings().campRoomId)].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.Contains("Camp Lodge", upgradeView.GetComponentsInChildren<DecorUpgradeCellView>().Select(c => c.decorSlotNameText.text));
             EngineLoop.Reset();
         }
 

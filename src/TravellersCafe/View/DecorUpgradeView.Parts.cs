@@ -9,7 +9,8 @@ namespace Miraren.TravellersCafe.View
     {
         /// <summary>
         /// A blank prefab has no parts: a tab (toggle, page, lock icon and badge anchor) a room, the room list and the
-        /// purchase view's prefab are made here, and a slot picked in the list opens its purchase view.
+        /// purchase view's prefab are made here; a tap on an unlocked room's toggle lists that room, and a slot picked in
+        /// the list opens its purchase view.
         /// </summary>
         void Awake()
         {
@@ -21,7 +22,17 @@ namespace Miraren.TravellersCafe.View
             roomTabBar.tabBar = new GameObject("TabBar").AddComponent<UITabBar>();
             foreach (string roomId in roomTemplateIds)
             {
-                roomTabBar.tabBar.tabToggles.Add(BlankPrefabParts.Add(new GameObject("Tab" + roomId).AddComponent<UIToggle>()));
+                int tabIndex = roomTabBar.tabBar.tabToggles.Count;
+                UIToggle tab = BlankPrefabParts.Add(new GameObject("Tab" + roomId).AddComponent<UIToggle>());
+                tab.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
+                {
+                    if (tab.interactable)
+                    {
+                        roomTabBar.SetTabDisplay(tabIndex, true);
+                        OnTabChanged(tabIndex, true, false);
+                    }
+                });
+                roomTabBar.tabBar.tabToggles.Add(tab);
                 roomTabBar.tabWidgets.Add(new GameObject("Page" + roomId).AddComponent<UIWidget>());
             }
             roomScroller.onDecorSlotSelected += decorSlotId => OpenDecorPurchaseView(decorSlotId, null);
