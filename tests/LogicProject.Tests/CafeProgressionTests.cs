@@ -260,6 +260,14 @@ namespace LogicProject.Tests
             Assert.All(setView.DecorSetItems, item => Assert.NotNull(item.GetComponentInParent<PlacementPoint>()));
             Assert.Equal(3, setView.setProgressBar.GetValue());
 
+            // The camp's tab shows the camp's set in its own view, with none of the cafe's decors.
+            int campTab = System.Array.IndexOf(overlay.roomTemplateIds, settings.campRoomId);
+            overlay.roomTabBar.tabToggles[campTab].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            setView = overlay.GetComponentInChildren<DecorSetView>();
+            Assert.Equal(campTab, overlay.CurTabIndex);
+            Assert.Equal(scene.game.GetCurDecorSetByRoomId(settings.campRoomId), setView.setNameText.text);
+            Assert.Equal(2, overlay.GetComponentsInChildren<DecorSetItemView>().Length);
+
             // The room camera's taps to the bakery, then past the cafe to the camp: the button names each room's set.
             overlay.CloseButton.onClick.Invoke();
             RoomCameraScroller roomCamera = scene.view.GetSubView<RoomsSubView>().roomScroller;

@@ -121,6 +121,7 @@ namespace Miraren.TravellersCafe.Template
             RoomData room = new RoomData(roomId, new Vector2(index * ROOM_WIDTH, 0f), new Vector2(ROOM_WIDTH, ROOM_HEIGHT));
             room.wanderCenter = new Vector2(ROOM_WIDTH * 0.5f, 4f);
             room.wanderSize = new Vector2(ROOM_WIDTH - 4f, 3f);
+            room.decorSetViewPrefab = new SkyAssetPrefab(AssetLoadType.AssetBundle, "ui/prefabs", roomId + "DecorSetView") { component = typeof(View.DecorSetView) };
             RoomData.Add(room);
             return room;
         }

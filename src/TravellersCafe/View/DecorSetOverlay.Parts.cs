@@ -9,12 +9,12 @@ namespace Miraren.TravellersCafe.View
     public partial class DecorSetOverlay
     {
         /// <summary>
-        /// A blank prefab has no parts: a tab (toggle with its label, lock icon) a room and the anchors are made here,
-        /// and a tab switched on shows its room.
+        /// A blank prefab has no parts: a tab (toggle with its label, lock icon) a room that has decor sets and the anchors
+        /// are made here, a tab switched on shows its room, and a tap on an unlocked room's toggle shows that room's set.
         /// </summary>
         void Awake()
         {
-            roomTemplateIds ??= RoomData.GetAll().Select(room => room.templateId).ToArray();
+            roomTemplateIds ??= RoomData.GetAll().Select(room => room.templateId).Where(roomId => DecorSetData.GetDecorSetDataByRoom(roomId) != null).ToArray();
             BlankPrefabParts.Add(this);
             lockIcons = roomTemplateIds.Select(id => new GameObject("LockIcon" + id)).ToArray();
             for (int i = 0; i < roomTemplateIds.Length; i++)
@@ -23,6 +23,13 @@ namespace Miraren.TravellersCafe.View
                 UIToggle tab = BlankPrefabParts.Add(new GameObject("Tab" + roomTemplateIds[i]).AddComponent<UIToggle>());
                 tab.transform.SetParent(roomTabBar.transform, false);
                 tab.onValueChanged += isOn => OnTabChanged(tabIndex, isOn);
+                tab.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
+                {
+                    if (tab.interactable)
+                    {
+                        Initialize(Game, GameView, roomTemplateIds[tabIndex]);
+                    }
+                });
                 roomTabBar.tabToggles.Add(tab);
             }
         }
