@@ -104,7 +104,10 @@ namespace LogicProject.Tests
                     if (costs.Count == 2)
                     {
                         Assert.Equal(0, yard.Game.decorSlotsManager.GetDecorSlotById(slotId).curTier);
-                        yard.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(120));
+                        Assert.False(button.anchorAlert.hasChild);
+                        // Honey earned in the garden lights the button's alert.
+                        yard.Game.gardenGame.ModifyResourceCount(SpecType.Honey, new IdleNum(120));
+                        Assert.True(button.anchorAlert.hasChild);
                     }
                 }
                 Assert.Equal(new[] { 10d, 20d, 20d, 40d, 60d, 200d }, costs);

@@ -81,7 +81,8 @@ namespace Miraren.AdorableGarden.Core
         /// The yard room its prefab would hold: the yard view under the yard sub view, the avatar
         /// spawns, the entrances (from the garden and the four the visitors come and go by), each decor
         /// slot's placement, the honey boxes visitors drop into, the wander area, and the yard's A* grid;
-        /// the yard sub view's slot upgrade buttons follow the yard's upgrade choices.
+        /// the yard sub view's slot upgrade buttons follow the yard's upgrade choices, and its prestige
+        /// button each slot upgrade.
         /// </summary>
         YardGameView CreateYardRoom(YardGame yardGame)
         {
@@ -128,6 +129,7 @@ namespace Miraren.AdorableGarden.Core
             yardView.Initialize(yardGame, gameView, yardGame.yardTemplateId);
             yardView.PostInitialize();
             hud.GetButton<YardPrestigeHudButton>().OnInitialize(yardGame, gameView);
+            yardGame.ModelEventDecorSlotUpgraded += hud.GetButton<YardPrestigeHudButton>().OnModelEventDecorSlotUpgraded;
             subView.Join(yardGame, gameView);
             yardGame.ModelEventDecorUpgradeChoiceChanged += subView.OnModelEventDecorUpgradeChoiceChanged;
             return gameView;
@@ -145,7 +147,8 @@ namespace Miraren.AdorableGarden.Core
         /// A house model event that only the garden's table lists (the festival the house switches)
         /// runs the garden's handler with the garden's context. The garden view's request for the decor
         /// shop (its guest's tap), which only the house's table lists, goes on to the house view. The
-        /// house shows the garden's store, so the store's updates and purchases reach the house's views.
+        /// house shows the garden's store, so the store's updates and purchases reach the house's views;
+        /// the yard spends the garden's resources, so their updates reach the yard's views.
         /// </summary>
         void ConnectYardAndHouseEvents()
         {
@@ -153,6 +156,7 @@ namespace Miraren.AdorableGarden.Core
             context.View.ViewEventDecorShopOverlayOpen += eventData => houseContext.View.ViewEventDecorShopOverlayOpen?.Invoke(eventData);
             context.Game.ModelEventSkyStoreUpdated += eventData => houseContext.Game.ModelEventSkyStoreUpdated?.Invoke(eventData);
             context.Game.ModelEventSkyStorePurchased += eventData => houseContext.Game.ModelEventSkyStorePurchased?.Invoke(eventData);
+            context.Game.ModelEventResourceUpdated += eventData => yardContext.Game.ModelEventResourceUpdated?.Invoke(eventData);
         }
 
         void ConnectYardOrHouseEvent<T>(object owner, FieldInfo field) where T : EventData

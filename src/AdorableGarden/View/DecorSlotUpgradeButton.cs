@@ -36,6 +36,8 @@ namespace Miraren.AdorableGarden.View
             this.gameView = gameView;
             DecorSlotId = decorSlotId;
             UpgradeChoice = upgradeChoice;
+            game.ModelEventResourceUpdated -= OnModelEventResourceUpdated;
+            game.ModelEventResourceUpdated += OnModelEventResourceUpdated;
             DecorSlotUpgradeButtonExt.Initialize(game, gameView, this, decorSlotId, upgradeChoice);
         }
 
