@@ -616,7 +616,7 @@ namespace LogicProject.Tests
                     Assert.Equal(ChapterTemplate.GetChapterByIndex((prestige + 1) / 4).GetSubChapterByIndex((prestige + 1) % 4), gardenSubView.GardenView.GetFloorView("Carrot001CropTemplate").GardenTemplateId);
                     Assert.Equal((false, 0.0, 0), (game.IsFloorUnlocked("Carrot001CropTemplate"), (double)game.GetResourceCount(SpecType.Coin), game.questManager.questsCompleted));
                     Assert.Same(game.cachedQuests[0], game.questManager.quest);
-                    view.CloseButton.onClick.Invoke();
+                    Assert.Null(overlays.GetOpenedOverlay<GardenPrestigeView>());
                     // The first tap on the new garden's floor opens its widget (the old garden's, open or not, is gone).
                     floorTap = gardenSubView.GardenView.GetFloorView("Carrot001CropTemplate").selectableObj;
                     floorTap.OnPointerDown();

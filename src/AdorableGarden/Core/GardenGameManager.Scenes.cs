@@ -31,8 +31,8 @@ namespace Miraren.AdorableGarden.Core
         /// <summary>
         /// The garden as its scene loads it for the sub-chapter the prestige moved to: the old garden's
         /// units and dropped items leave and its room unloads, with its floors' unlock and level-up
-        /// widgets and unlock screen; the sub-chapter's garden (the one played on when no data names the
-        /// chapter) starts with fresh floors, no garden resources (gold, raw honey) and its own quests,
+        /// widgets, its unlock screen and the prestige screen that led here; the sub-chapter's garden
+        /// (the one played on when no data names the chapter) starts with fresh floors, no garden resources (gold, raw honey) and its own quests,
         /// while the player's meta state (gems, honey, outfits, pets, stats, house and yard) stays; its
         /// room is built again, and the AI's dispatchers and the sub-controllers that seat the garden's
         /// units (gardeners, bears, avatars and pets) start again.
@@ -66,6 +66,7 @@ namespace Miraren.AdorableGarden.Core
             {
                 gardenSubView.FloorUnlockView.RequestClose();
             }
+            MetaManager.instance.view.GetSubView<Miraren.View.OverlaySubView>().GetOpenedOverlay<GardenPrestigeView>()?.RequestClose();
             gardenSubView.FloorUnlockHoverWidget = null;
             gardenSubView.FloorLevelUpWidget = null;
             gardenSubView.FloorUnlockView = null;
