@@ -872,11 +872,12 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
-        /// Starts a new player's cafe and taps what each tutorial points at, from the intro to the farm truck's tutorial
-        /// (the last basic one).
+        /// Starts a new player's cafe (on the test day unless the test has set its clock, so no live event runs) and taps
+        /// what each tutorial points at, from the intro to the farm truck's tutorial (the last basic one).
         /// </summary>
         internal static CoreGameScene TapThroughTheBasicTutorials()
         {
+            StartTests.SetGardenTestDay();
             EngineLoop.Reset();
             new GameObject("MetaManager").AddComponent<MetaManager>();
             CoreGameScene scene = StartTests.NewCafeScene();

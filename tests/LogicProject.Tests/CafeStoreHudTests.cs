@@ -151,6 +151,8 @@ namespace LogicProject.Tests
 
             BuildDecor(scene, "CafeTable4Decor");
             SkyOfferPopupOverlay overlay = PlayUntilPopup(scene);
+            // No event runs, so its time-limited guests did not come among the new guests (their how-to-play in front).
+            Assert.DoesNotContain(scene.game.GetAllUnits(), unit => unit.templateId.StartsWith("TimeLimited"));
             SkySpecialOfferSet popup = scene.game.generalStoreManager.popupOffer;
             Assert.Equal(SkyOfferPopupStarter01Controller.OFFER_ID, popup.id);
             Assert.Equal(TimeSpan.FromHours(12), popup.end - popup.start);

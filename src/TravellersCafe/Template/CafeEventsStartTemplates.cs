@@ -70,9 +70,10 @@ namespace Miraren.TravellersCafe.Template
             }
             UnitData.GetUnitById("PrideSpecialUnitData").unitViewComps = new[] { typeof(View.UnitViewCompSpecialGuestPride) };
             UnitData.Add(new SpecialUnitData(EasterSpecialUnitData.k_key, 1f, "BuffEaster") { guestIndex = 110, unlockRequirements = new[] { new Chest(SpecType.TokenEaster, 1) } });
-            // The time-limited guests whose table payments bury letters and lanterns about the rooms.
-            UnitData.Add(new GuestUnitData("TimeLimitedValentineGuestUnitData", 2f, 120) { buffId = "BuffValentines" });
-            UnitData.Add(new GuestUnitData("TimeLimitedLanternGuestUnitData", 2f, 121) { buffId = "BuffLanterns" });
+            // The time-limited guests whose table payments bury letters and lanterns about the rooms; each asks for its event's
+            // token too, so it comes in its event only (not as a new guest on other days, its how-to-play in front).
+            UnitData.Add(new GuestUnitData("TimeLimitedValentineGuestUnitData", 2f, 120) { buffId = "BuffValentines", unlockRequirements = new[] { new Chest(SpecType.EventTokenValentine, 1) } });
+            UnitData.Add(new GuestUnitData("TimeLimitedLanternGuestUnitData", 2f, 121) { buffId = "BuffLanterns", unlockRequirements = new[] { new Chest(SpecType.LiveEventTokenLantern, 1) } });
             // The Pride token the performer's bursts drop on the floor, and the buried letters and lanterns.
             ItemData.Add(new ItemData("EventTokenPrideItemData"));
             for (int i = 1; i <= 6; i++)
