@@ -203,7 +203,7 @@ namespace LogicProject.Tests
                 context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<GearHudButton>().button.onClick.Invoke();
             for (int frame = 0; frame < 15; frame++)
                 EngineLoop.RunFrame(1f / 30f);
-            overlays.GetOpenedOverlay<OutfitCustomizeView>().outfitTabWidget.GetTab(GearSlot.Hat).scroller.GetOutfitCellByOutfitTemplateId(outfitId).button.onClick.Invoke();
+            overlays.GetOpenedOverlay<OutfitCustomizeView>().outfitTabWidget.GetTab(GearSlot.Hat).scroller.GetActiveCells().Cast<OutfitCellBase>().First(cell => cell.TemplateId == outfitId).button.onClick.Invoke();
             return overlays.GetOpenedOverlay<OutfitInfoView>();
         }
 
@@ -216,8 +216,12 @@ namespace LogicProject.Tests
                 GardenGame game = context.Game;
                 OutfitManager manager = game.outfitManager;
                 const string ribbon = "HdBabyRibbonOutfitTemplate";
-                manager.outfits[ribbon] = new Outfit { templateId = ribbon, lvl = 3, shards = 50 };
+                // A locked outfit's info offers no equip button.
                 OutfitInfoView info = OpenOutfitInfo(context, ribbon);
+                Assert.False(info.equipYouButton.gameObject.activeInHierarchy);
+                info.CloseButton.onClick.Invoke();
+                manager.outfits[ribbon] = new Outfit { templateId = ribbon, lvl = 3, shards = 50 };
+                info = OpenOutfitInfo(context, ribbon);
 
                 info.upgradeButton.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);

@@ -107,11 +107,13 @@ namespace Miraren.AdorableGarden.View
         /// <summary>
         /// A blank prefab has no parts: each is a blank child, the outfit info with the icon, level and perks
         /// its level-up plays on (the perks' texts copying a blank text), and the upgrade, equip, remove and
-        /// close buttons running their clicks.
+        /// close buttons running their clicks, the equip and remove buttons in the buttons panel that a locked outfit hides.
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(this);
+            foreach (UIButton button in new[] { equipYouButton, equipPartnerButton, removeOutfitButton })
+                button.transform.SetParent(buttonsPanel.transform, false);
             GardenView.Part<UIOutfitInfoIcon>(outfitInfo.transform, "Icon");
             BlankPrefabParts.Add(GardenView.Part<UIOutfitInfoLevel>(outfitInfo.transform, "Level"));
             UIOutfitInfoPerks perks = BlankPrefabParts.Add(GardenView.Part<UIOutfitInfoPerks>(outfitInfo.transform, "Perks"));
