@@ -192,13 +192,15 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
-        /// Taps the guest and answers its confirm dialog.
+        /// Taps the guest and answers its confirm dialog; with tapBackgroundFirst, a tap on the dimmed background (in the
+        /// dim-tap-to-close cohort) comes first and leaves the dialog open.
         /// </summary>
-        static void TapGuestAndAnswer(CoreGameScene scene, Unit unit, bool accept)
+        static void TapGuestAndAnswer(CoreGameScene scene, Unit unit, bool accept, bool tapBackgroundFirst = false)
         {
             scene.ai.GetAIUnit(unit.instanceId).GetAIActionByIndex(0).status = AIActionStatus.Running;
             unit.SetUnitState(new UnitStateSpecialWaitForClick { isClicked = true });
-            SpecialUnitsBuffManager.OnBuffUpdate(scene.ai.context, 0.1f);
+            System.Action tap = () => SpecialUnitsBuffManager.OnBuffUpdate(scene.ai.context, 0.1f);
+            (tapBackgroundFirst ? () => StartTests.TapDimmedBackground(tap) : tap)();
             SpecialGuestConfirmDialog dialog = MetaManager.MetaView.GetComponentsInChildren<SpecialGuestConfirmDialog>().First(d => d.isOpen);
             if (accept)
             {
@@ -282,7 +284,7 @@ namespace LogicProject.Tests
             using CafeAt cafe = new CafeAt(2026, 3, 20);
             CoreGame game = cafe.scene.game;
             Unit guest = AddSpecialGuest(cafe.scene, "EasterSpecialUnitData");
-            TapGuestAndAnswer(cafe.scene, guest, true);
+            TapGuestAndAnswer(cafe.scene, guest, true, true);
             EasterGameOverlay overlay = MetaManager.MetaView.GetComponentInChildren<EasterGameOverlay>();
             Assert.True(overlay.isOpen);
 

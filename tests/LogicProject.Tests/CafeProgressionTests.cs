@@ -574,14 +574,15 @@ namespace LogicProject.Tests
         {
             CoreGameScene scene = StartCafeForSpecialGuests();
             Unit stork = BringSpecialGuest(scene, "StorkSpecialUnitData");
-            Tap(scene, stork);
+            StartTests.TapDimmedBackground(() => Tap(scene, stork));
 
             UnitStateStorkGift gifts = Assert.IsType<UnitStateStorkGift>(stork.unitState);
             Assert.Equal(3, gifts.loots.Length);
             // The stork's view comp asks for the gift dialog: a pick claims that gift, claim-all (after an ad) the rest.
             SpecialGuestStorkGiftDialog dialog = MetaManager.MetaView.GetComponentInChildren<SpecialGuestStorkGiftDialog>();
-            // No close before the pick: the dialog ends by its answers.
+            // No close before the pick, nor by a tap on the dimmed background: the dialog ends by its answers.
             Assert.False(dialog.CloseButton.gameObject.activeSelf);
+            Assert.True(dialog.IsOpen);
             dialog.buttonAnchors[1].GetChild<SpecialGuestStorkGiftButton>().buttonPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             RunSeconds(3f);
             Assert.Equal(new[] { false, true, false }, gifts.isClaimed);
@@ -790,12 +791,14 @@ namespace LogicProject.Tests
             RunSeconds(1f);
             Assert.False(scene.ai.aiSpecialUnits.IsAtMaxCapacityAuto());
 
-            // The confirm dialog has no close, only its answers: declined, the alpaca leaves the special guests' slot.
+            // The confirm dialog has no close, only its answers (a tap on the dimmed background leaves it open): declined,
+            // the alpaca leaves the special guests' slot.
             scene = StartCafeForSpecialGuests();
             alpaca = BringSpecialGuest(scene, "StarAlpacaSpecialUnitData");
-            Tap(scene, alpaca);
+            StartTests.TapDimmedBackground(() => Tap(scene, alpaca));
             SpecialGuestStarAlpacaConfirmDialog confirm = MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaConfirmDialog>();
             Assert.False(confirm.CloseButton.gameObject.activeSelf);
+            Assert.True(confirm.IsOpen);
             confirm.rejectButton.onClick.Invoke();
             RunSeconds(1f);
             Assert.False(scene.ai.aiSpecialUnits.IsAtMaxCapacityAuto());

@@ -94,6 +94,28 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
+        /// Runs the player's tap that opens an overlay with the account in the dim-tap-to-close cohort (a server's A/B
+        /// answer), then, past the overlay's tap lock, taps the dimmed background behind it.
+        /// </summary>
+        internal static void TapDimmedBackground(Action open)
+        {
+            global::Miraren.ClientConfig.config.abTestOverride = (int)global::Miraren.Util.Config.ConfigUtilExt.ABModes.DimTapToClose;
+            try
+            {
+                open();
+            }
+            finally
+            {
+                global::Miraren.ClientConfig.config.abTestOverride = 0;
+            }
+            for (int i = 0; i < 10; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            global::MetaManager.MetaView.GetSubView<global::Miraren.UI.OverlayTapToClose>().tapCatcher.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        }
+
+        /// <summary>
         /// What the action logs, the engine's frames and clock going on as they were.
         /// </summary>
         internal static string Log(Action action)

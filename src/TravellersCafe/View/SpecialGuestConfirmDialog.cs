@@ -20,10 +20,16 @@ namespace Miraren.TravellersCafe.View
 
         /// <summary>
         /// Without its prefab the dialog makes its own parts: the cost (the dialog's own chest view), the two texts and
-        /// the accept and reject buttons (each runs its click).
+        /// the accept and reject buttons (each runs its click), and hides its close button: the dialog ends by its answer
+        /// (a close alone left the guest's locks taken for good).
         /// </summary>
         protected virtual void Awake()
         {
+            if (acceptButton == null)
+            {
+                JoinCloseButton();
+                CloseButton.gameObject.SetActive(false);
+            }
             uiCost = uiCost ?? gameObject.AddComponent<UIChest>();
             flavorText = flavorText ?? new UnityEngine.GameObject("FlavorText").AddComponent<TextMeshProUGUI>();
             flavorText.transform.SetParent(transform, false);
@@ -33,6 +39,11 @@ namespace Miraren.TravellersCafe.View
             acceptButton.onClick.AddListener(OnAcceptButtonClick);
             rejectButton.onClick.AddListener(OnRejectButtonClick);
         }
+
+        /// <summary>
+        /// While its close is hidden a close asked otherwise, a tap on the dimmed background, is refused.
+        /// </summary>
+        public override bool IsCanClose() => CloseButton.gameObject.activeSelf;
 
         public void OnAcceptButtonClick()
         {

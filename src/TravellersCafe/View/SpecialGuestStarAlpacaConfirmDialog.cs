@@ -6,7 +6,8 @@ namespace Miraren.TravellersCafe.View
     /// <summary>
     /// Asks whether to play the star alpaca's game, with its rules shown; the answer goes to onAccepted or
     /// onRejected, which close the dialog. A blank prefab makes its parts, the accept and reject buttons among them, and
-    /// hides its close button: the dialog ends by its answer (a close alone left the alpaca waiting for good).
+    /// hides its close button: the dialog ends by its answer (a close alone left the alpaca waiting for good), and while
+    /// its close is hidden it refuses a close asked otherwise (a tap on the dimmed background).
     /// </summary>
     public class SpecialGuestStarAlpacaConfirmDialog : UIOverlay
     {
@@ -28,6 +29,8 @@ namespace Miraren.TravellersCafe.View
             acceptButton.onClick.AddListener(OnAcceptButtonClick);
             rejectButton.onClick.AddListener(OnRejectButtonClick);
         }
+
+        public override bool IsCanClose() => CloseButton.gameObject.activeSelf;
 
         public void OnAcceptButtonClick() => onAccepted?.Invoke();
 
