@@ -23,6 +23,7 @@ namespace Miraren.TravellersCafe
         public IapProduct iapDecorOven01 = new IapProduct("cafe.decor_oven01");
         public IapProduct iapDecorTruck01 = new IapProduct("cafe.decor_truck01");
         public IapProduct iapDecorWindmill01 = new IapProduct("cafe.decor_windmill01");
+        public IapProduct iapGems100 = new IapProduct("cafe.gems100");
         public IapProduct iapLiveEvent5 = new IapProduct("cafe.live_event5");
         public IapProduct iapLiveEventPopup10 = new IapProduct("cafe.live_event_popup10");
         public IapProduct iapLiveEventPopup15 = new IapProduct("cafe.live_event_popup15");

@@ -473,7 +473,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_61_ATipsPriceTimesTwoAtMaxProfit1000Is2000AcornsAndAnUnknownOfferPlaysNoAd()
+        public void TC_61_TheStoreShelvesSellTipsAcornsAdGemsAndPaidGemsAndAnUnknownOfferPlaysNoAd()
         {
             CoreGameScene scene = StartCafeAfterTutorials();
             Assert.Equal(1000, scene.game.CountPerkValue(SpecType.MAX_TRUCK_PROFIT).RoundToLong());
@@ -491,16 +491,51 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(acorns + 2000, scene.game.GetResourceCount(SpecType.ACORNS));
             Assert.Equal(gems - 10, scene.game.GetResourceCount(SpecType.GEMS));
-            // Shown again after another tab, the IAP page shows its offer again.
+            // Shown again after another tab, the IAP page shows its six shelves again.
             TapStoreTab(SkySpecialOfferType.Permanent, null);
-            Assert.NotNull(TapStoreTab(SkySpecialOfferType.IAP, "AcornsForTips2"));
+            StoreOverlay store = MetaManager.MetaView.GetComponentInChildren<StoreOverlay>();
+            Assert.Equal(new[] { "SkipAdTix5", "GemsForAd2", "Gems100", "AcornsForTips2", "Flour500", "Spades5" },
+                Array.ConvertAll(TapStoreTab(SkySpecialOfferType.IAP, "AcornsForTips2").GetComponentInParent<StoreScroller>().GetComponentsInChildren<SkySpecialOfferView>(), view => view.Offer.id));
+
+            // The free-gem shelf's offer, taken for an ad in its ads dialog, gives its 2 gems and charges nothing.
+            gems = scene.game.GetResourceCount(SpecType.GEMS);
+            acorns = scene.game.GetResourceCount(SpecType.ACORNS);
+            TapStoreTab(SkySpecialOfferType.IAP, "GemsForAd2").button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            StoreBuyWithAdsDialog dialog = MetaManager.MetaView.GetComponentInChildren<StoreBuyWithAdsDialog>();
+            dialog.adsButton.onClick.Invoke();
+            for (int i = 0; i < 5; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Equal(gems + 2, scene.game.GetResourceCount(SpecType.GEMS));
+            Assert.Equal(acorns, scene.game.GetResourceCount(SpecType.ACORNS));
+            Assert.False(dialog.isOpen);
+            var stats = MetaManager.instance.GetSubManager<PlayerDataSubManager>().GetDbPlayer().playerData.metaSave.playerStatsManager;
+            Assert.Equal(1, stats.GetPlayerStat<int>(PlayerStat.AdWatches));
+
+            // The gem shelf's 100 gems are paid for in the app store: unpaid they give nothing, approved they are granted.
+            try
+            {
+                for (int paid = 0; paid < 2; paid++)
+                {
+                    UnityEngine.Purchasing.StoreController.testApprovePurchase = id => paid == 1 && id == "cafe.gems100";
+                    TapStoreTab(SkySpecialOfferType.IAP, "Gems100").button.onClick.Invoke();
+                    EngineLoop.RunFrame(0.1f);
+                    Assert.Equal(gems + 2 + 100 * paid, scene.game.GetResourceCount(SpecType.GEMS));
+                }
+            }
+            finally
+            {
+                UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
+            }
 
             scene.view.OnViewEvent(EventDataPool.instance.GetViewEventGeneralStorePurchaseRequestedData("NoSuchOffer", true));
             for (int i = 0; i < 5; i++)
             {
                 EngineLoop.RunFrame(0.1f);
             }
-            Assert.Equal(0, MetaManager.instance.GetSubManager<PlayerDataSubManager>().GetDbPlayer().playerData.metaSave.playerStatsManager.GetPlayerStat<int>(PlayerStat.AdWatches));
+            Assert.Equal(1, stats.GetPlayerStat<int>(PlayerStat.AdWatches));
             EngineLoop.Reset();
         }
 
@@ -525,38 +560,6 @@ namespace LogicProject.Tests
             store.tabWidget.tabBar.tabToggles[(int)tab].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             return Array.Find(store.tabWidget.GetTabWidget((int)tab).GetComponentsInChildren<SkySpecialOfferView>(), view => view.Offer.id == offerId);
-        }
-
-        [Fact]
-        public void AStoreOfferWithAnAdRewardGrantsThatRewardAfterTheAdAndChargesNothing()
-        {
-            CoreGameScene scene = StartCafeAfterTutorials();
-            CoreGameSettings settings = CoreGameSettings.GetSettings();
-            SkySpecialOfferSetBase gemShelf = settings.offersGemFree;
-            settings.offersGemFree = new SkySpecialOfferSet("offersGemFree", "offersGemFree", default, default, new SkySpecialOfferRow(new SkySpecialOffer
-                { id = "TestAdGems", cost = LootData.Chest.ChestAcorn(50), buy = new[] { LootData.Chest.ChestGems(5) }, buyWithAds = new[] { LootData.Chest.ChestGems(2) } }));
-            try
-            {
-                SkySpecialOfferView cell = OpenStoreAtOffer(scene, SkySpecialOfferType.IAP, "TestAdGems");
-                long gems = scene.game.GetResourceCount(SpecType.GEMS);
-                long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
-                cell.button.onClick.Invoke();
-                EngineLoop.RunFrame(0.1f);
-                StoreBuyWithAdsDialog dialog = MetaManager.MetaView.GetComponentInChildren<StoreBuyWithAdsDialog>();
-                dialog.adsButton.onClick.Invoke();
-                for (int i = 0; i < 5; i++)
-                {
-                    EngineLoop.RunFrame(0.1f);
-                }
-                Assert.Equal(gems + 2, scene.game.GetResourceCount(SpecType.GEMS));
-                Assert.Equal(acorns, scene.game.GetResourceCount(SpecType.ACORNS));
-                Assert.False(dialog.isOpen);
-            }
-            finally
-            {
-                settings.offersGemFree = gemShelf;
-                EngineLoop.Reset();
-            }
         }
 
         [Fact]

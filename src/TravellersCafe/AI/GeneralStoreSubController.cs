@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using LootData;
 using Miraren.BundleVersion;
 using Miraren.TravellersCafe.EventsData;
@@ -6,9 +7,10 @@ using UnityEngine;
 namespace Miraren.TravellersCafe.AI
 {
     /// <summary>
-    /// Buys the store's offers. A real-money offer goes through the app store (SkyStoreSubManager), which grants
-    /// what it confirmed; any other offer is paid from the player's resources (nothing for a free offer or one
-    /// taken for an ad) and granted here. Either way ModelEventGeneralStorePurchaseDone tells how it went.
+    /// Buys the store's offers. A real-money offer goes through the app store (SkyStoreSubManager); what it confirmed
+    /// is granted by the offer's controller, or here for a shelf's offer. Any other offer is paid from the player's
+    /// resources (nothing for a free offer or one taken for an ad) and granted here. Either way
+    /// ModelEventGeneralStorePurchaseDone tells how it went.
     /// </summary>
     public class GeneralStoreSubController : CoreGameAISubController
     {
@@ -87,7 +89,17 @@ namespace Miraren.TravellersCafe.AI
                     context.game.CopyFromResourceManager(result.postResourceManager, "IAP_PURCHASE");
                     context.game.CopyFromGeneralStoreManager(result.postGeneralStoreManager);
                 }
-                result.rewards = context.ai.OnServerPurchaseComplete(false).ToArray();
+                List<Chest> rewards = context.ai.OnServerPurchaseComplete(false);
+                // A store shelf's offer has no offer controller to grant its product, so a confirmed one is granted here.
+                if (context.game.generalStoreManager.confirmedProductIds.Remove(productId))
+                {
+                    foreach (Chest reward in offer.buy)
+                    {
+                        context.game.GrantLoot(reward, null, null, true, "Store");
+                        rewards.Add(reward);
+                    }
+                }
+                result.rewards = rewards.ToArray();
                 OnPurchaseDone(offer.id, result);
             });
         }
