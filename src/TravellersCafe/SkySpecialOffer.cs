@@ -6,13 +6,13 @@ using UnityEngine;
 namespace Miraren.TravellersCafe
 {
     /// <summary>
-    /// Where an offer set is sold: the store's tabs in their order (the seasonal sets, the IAP shelves, the permanent
-    /// sets) or a popup. The callers name each tab several ways: the names are aliases of one member.
+    /// Where an offer set is sold: the store's tabs in their order (the IAP shelves, the seasonal sets, the permanent
+    /// sets, as CoreGameExtension lists them) or a popup. The callers name each tab several ways: the names are aliases of one member.
     /// </summary>
     public enum SkySpecialOfferType
     {
-        Event,
         IAP,
+        Event,
         Permanent,
         PopUpOffer,
         SEASON = Event,

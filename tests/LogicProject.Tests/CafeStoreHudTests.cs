@@ -530,6 +530,15 @@ namespace LogicProject.Tests
                 UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
             }
 
+            // With too few gems the acorn offer's tap opens the store at the gem shelves.
+            scene.game.ModifyResourceCount(SpecType.GEMS, -scene.game.GetResourceCount(SpecType.GEMS));
+            TapStoreTab(SkySpecialOfferType.Permanent, null);
+            TapStoreTab(SkySpecialOfferType.IAP, "AcornsForTips2").button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Array.Find(MetaManager.MetaView.GetComponentsInChildren<StoreBuyConfirmDialog>(), dialog => dialog.isOpen)?.acceptButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal((int)SkySpecialOfferType.IAP, Array.FindLast(MetaManager.MetaView.GetComponentsInChildren<StoreOverlay>(), overlay => overlay.isOpen).CurTabIndex);
+
             scene.view.OnViewEvent(EventDataPool.instance.GetViewEventGeneralStorePurchaseRequestedData("NoSuchOffer", true));
             for (int i = 0; i < 5; i++)
             {
