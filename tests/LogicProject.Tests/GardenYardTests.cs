@@ -100,6 +100,8 @@ namespace LogicProject.Tests
                     {
                         button.button.onClick.Invoke();
                         EngineLoop.RunFrame(0.1f);
+                        // Each tier bought offers its decor, taken by its button.
+                        MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<DecorSlotSelectView>()?.lootChoiceViews[0].takeButton.onClick.Invoke();
                     }
                     if (costs.Count == 2)
                     {
@@ -113,6 +115,8 @@ namespace LogicProject.Tests
                 Assert.Equal(new[] { 10d, 20d, 20d, 40d, 60d, 200d }, costs);
                 Assert.Equal(0d, (double)yard.Game.GetResourceCount(SpecType.Honey));
                 Assert.Equal(1, yard.Game.decorSlotsManager.GetDecorSlotById("StoneHouseDecorSlotTemplate").curTier);
+                Assert.Equal(new[] { 1, 0, -1, 0 }, YardHouseStartTemplates.DECOR_SLOT_IDS.Select(slotId => yard.Game.decorSlotsManager.GetDecorSlotById(slotId)?.choosenTier ?? -1));
+                Assert.Equal("FenceDecorSlotTemplateDecor0", yard.View.GetSubView<YardSubView>().YardView.GetDecorSlotView("FenceDecorSlotTemplate").DisplayDecorId);
             });
             Assert.DoesNotContain("Exception", output);
             Assert.Single(output.Split('\n'), line => line.Contains("ShowSystemText") && line.Contains("NotEnough"));
@@ -290,7 +294,7 @@ namespace LogicProject.Tests
                 YardLogicContext yard = StartGarden().yardContext;
                 YardPrestigeHudButton hudButton = yard.View.GetSubView<HeadsUpDisplaySubView>().GetButton<YardPrestigeHudButton>();
                 global::Miraren.UI.UIObjectPool buttons = yard.View.GetSubView<YardSubView>().decorUpgradeButtonPool;
-                List<bool> isEnabled = new List<bool>();
+                List<bool> isEnabled = new List<bool>(), hudCanPrestige = new List<bool>();
                 yard.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(1000));
                 for (int purchase = 0; purchase < 8; purchase++)
                 {
@@ -300,10 +304,13 @@ namespace LogicProject.Tests
                     prestigeView.RequestClose();
                     buttons.GetActiveObject<DecorSlotUpgradeButton>(0).button.onClick.Invoke();
                     EngineLoop.RunFrame(0.1f);
+                    MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<DecorSlotSelectView>().lootChoiceViews[0].takeButton.onClick.Invoke();
+                    hudCanPrestige.Add(hudButton.anchorCanPrestige.hasChild);
                 }
                 hudButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 isEnabled.Add(MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<YardPrestigeView>().prestigeButton.buttonState != global::Miraren.UI.ButtonState.DISABLED);
                 Assert.Equal(new[] { false, false, false, false, false, false, false, false, true }, isEnabled);
+                Assert.Equal(new[] { false, false, false, false, false, false, false, true }, hudCanPrestige);
                 Assert.Empty(buttons.GetActiveObjects<DecorSlotUpgradeButton>());
 
                 double gems = (double)yard.Game.GetResourceCount(SpecType.Gem);
@@ -323,6 +330,7 @@ namespace LogicProject.Tests
                 }
                 Assert.Equal(gems + 40, (double)yard.Game.GetResourceCount(SpecType.Gem));
                 Assert.Null(yard.Game.GetPrestigeRewardCache());
+                Assert.Null(MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<YardPrestigeView>());
             });
             Assert.DoesNotContain("Exception", output);
         }

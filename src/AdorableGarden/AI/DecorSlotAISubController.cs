@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Miraren.AdorableGarden.Loot;
 
 namespace Miraren.AdorableGarden.AI
@@ -8,6 +9,10 @@ namespace Miraren.AdorableGarden.AI
     /// </summary>
     public class DecorSlotAISubController : YardAISubController
     {
+        /// <summary>
+        /// The tutorial stone house's picks, made once from each tier's choices (GetSecondaryChoices).
+        /// </summary>
+        public Dictionary<LootChoice[], LootChoice[]> tutorialChoices = new Dictionary<LootChoice[], LootChoice[]>();
         public override void FirstUpdate() => this.FirstUpdate(context);
         public LootChoice[] GetOrGenNextDecorUnlocks() => this.GetOrGenNextDecorUnlocks(context);
         public string PurchaseDecor(LootChoice primaryChoice) => this.PurchaseDecor(context, primaryChoice);

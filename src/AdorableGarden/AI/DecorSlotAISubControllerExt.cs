@@ -319,8 +319,13 @@ namespace Miraren.AdorableGarden.AI
             if ((context.Game.yardLvl == 0) &&
                 (decorSlotId == "StoneHouseDecorSlotTemplate"))
             { 
-                // The tutorial stone house gets adjusted heart rewards.
-                return DecorSlotAISubControllerExt.ModifyChoiceForTutorial(decorTemplate.tiers[nextTier], nextTier);
+                // The tutorial stone house gets adjusted heart rewards, made once a tier so that
+                // ChooseDecor finds the pick among them with ==.
+                if (!subController.tutorialChoices.TryGetValue(decorTemplate.tiers[nextTier], out LootChoice[] tutorialChoices))
+                {
+                    tutorialChoices = subController.tutorialChoices[decorTemplate.tiers[nextTier]] = DecorSlotAISubControllerExt.ModifyChoiceForTutorial(decorTemplate.tiers[nextTier], nextTier);
+                }
+                return tutorialChoices;
             }
             
             return decorTemplate.tiers[nextTier];

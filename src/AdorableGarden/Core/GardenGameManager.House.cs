@@ -78,11 +78,11 @@ namespace Miraren.AdorableGarden.Core
         }
 
         /// <summary>
-        /// The yard room its prefab would hold: the yard view under the yard sub view, the avatar
+        /// The yard room its prefab would hold: the camera, the yard view under the yard sub view, the avatar
         /// spawns, the entrances (from the garden and the four the visitors come and go by), each decor
         /// slot's placement, the honey boxes visitors drop into, the wander area, and the yard's A* grid;
-        /// the yard sub view's slot upgrade buttons follow the yard's upgrade choices, and its prestige
-        /// button each slot upgrade.
+        /// the yard sub view's slot upgrade buttons follow the yard's upgrade choices, its prestige
+        /// button each slot upgrade and decor change, and the yard view each decor change.
         /// </summary>
         YardGameView CreateYardRoom(YardGame yardGame)
         {
@@ -90,6 +90,7 @@ namespace Miraren.AdorableGarden.Core
             HeadsUpDisplaySubView hud = AddPart<HeadsUpDisplaySubView>(gameView.transform, "HeadsUpDisplaySubView");
             hud.AddButton(AddPart<ToGardenHudButton>(gameView.transform, "ToGardenHudButton"));
             hud.AddButton(AddPart<YardPrestigeHudButton>(gameView.transform, "YardPrestigeHudButton"));
+            AddPart<CameraSubView>(gameView.transform, "CameraSubView").targetCamera = AddPart<Camera>(gameView.transform, "Camera");
             UnitsSubView unitsSubView = AddPart<UnitsSubView>(gameView.transform, "UnitsSubView");
             unitsSubView.unitViewPool = AddPart<GameObjectPool>(unitsSubView.transform, "UnitViewPool");
             unitsSubView.guestViewPool = AddPart<GameObjectPool>(unitsSubView.transform, "GuestViewPool");
@@ -130,6 +131,8 @@ namespace Miraren.AdorableGarden.Core
             yardView.PostInitialize();
             hud.GetButton<YardPrestigeHudButton>().OnInitialize(yardGame, gameView);
             yardGame.ModelEventDecorSlotUpgraded += hud.GetButton<YardPrestigeHudButton>().OnModelEventDecorSlotUpgraded;
+            yardGame.ModelEventDecorUpdated += yardView.OnModelEventDecorUpdated;
+            yardGame.ModelEventDecorUpdated += hud.GetButton<YardPrestigeHudButton>().OnModelEventDecorUpdated;
             subView.Join(yardGame, gameView);
             yardGame.ModelEventDecorUpgradeChoiceChanged += subView.OnModelEventDecorUpgradeChoiceChanged;
             return gameView;
