@@ -426,8 +426,8 @@ namespace LogicProject.Tests
             Assert.Equal(2, buff.RefreshAndGetVisitCharges(cafe.scene.game));
             Assert.InRange(buff.GetCDUntil(cafe.scene.game) - global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds(), 480, 600);
 
-            // Each lantern tapped pays its tokens; a special one's overlay is declined (the player has no gems), and the
-            // cafe's locks are let go.
+            // Each lantern tapped pays its tokens; a special one's overlay, its x4 for 60 gems shown, is declined (the player
+            // has no gems), and the cafe's locks are let go.
             CoreGame game = cafe.scene.game;
             game.ModifyResourceCount(SpecType.GEMS, -game.GetResourceCount(SpecType.GEMS));
             long tokens = game.liveEventManager.GetTokenCount(SpecType.LiveEventTokenLantern);
@@ -438,6 +438,7 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.1f);
                 if (UIOverlayController.instance.GetFrontOverlay() is global::Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern.LiveEventLanternCollectOverlay overlay)
                 {
+                    Assert.Equal("Icon_Gem", SharedMiscTests.AssertShowsReward(overlay.uiCost.GetComponentInChildren<UIChestInfo>(), LootData.Chest.ChestGems(60)).rndr.sprite.spriteName);
                     overlay.rejectButton.onClick.Invoke();
                     declined++;
                     Assert.False(overlay.isOpen);

@@ -852,6 +852,8 @@ namespace LogicProject.Tests
             Assert.True(scene.game.GetNumWatchAdsToBake() > 0);
             Assert.Single(scene.ai.BakeBread(true));
             Assert.Equal(3, scene.game.CountBreads());
+            // The bake view's cost shows the flour's icon and the two bakes' 20 flour.
+            Assert.Equal("Icon_Flour", SharedMiscTests.AssertShowsReward(oven.uiBakeCost.GetComponentInChildren<UIChestInfo>(), new LootData.Chest(SpecType.FLOUR, 20)).rndr.sprite.spriteName);
             EngineLoop.Reset();
         }
             [Fact]

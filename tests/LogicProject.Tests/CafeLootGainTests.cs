@@ -48,7 +48,7 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             UIChestOpeningView overlay = MetaManager.MetaView.GetSubView<UIChestOpeningView>();
             Assert.True(overlay.isOpen);
-            Assert.Equal(2, overlay.listPool.GetActiveObjects<UIChest>().Count);
+            Assert.Equal(2, overlay.listPool.GetActiveObjects<global::Miraren.UI.MetaUI.UIChest>().Count);
             Assert.Equal(0, done);
 
             Input.touches = new[] { new Touch { phase = TouchPhase.Began } };

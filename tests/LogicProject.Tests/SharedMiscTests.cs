@@ -421,7 +421,7 @@ namespace LogicProject.Tests
         /// <summary>
         /// The chest info's icon (the resource display its anchor places) and count show the reward.
         /// </summary>
-        static UIResourceInfoIcon AssertShowsReward(UIChestInfo info, LootData.Chest reward)
+        internal static UIResourceInfoIcon AssertShowsReward(UIChestInfo info, LootData.Chest reward)
         {
             UIResource display = info.GetChestInfoUI<UIChestInfoIcon>().anchorLoot.GetChild<UIResource>();
             Assert.Equal(reward.specType, display.Chest.specType);

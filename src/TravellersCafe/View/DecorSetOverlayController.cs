@@ -81,7 +81,7 @@ namespace Miraren.TravellersCafe.View {
             overlay.anchorDecorSetView.SetPrefab(roomData.decorSetViewPrefab);
             overlay.anchorDecorSetView.AddOrGetChild<Miraren.TravellersCafe.View.DecorSetView>().Initialize(game, gameView, decorSetId, true);
 
-            overlay.anchorCompleteReward.AddOrGetChild<UIChest>().Initialize(game, gameView, decorSetData.reward, null);
+            overlay.anchorCompleteReward.AddOrGetChild<Miraren.UI.MetaUI.UIChest>().Initialize(game, gameView, decorSetData.reward, null);
         }
 
         #region Helper

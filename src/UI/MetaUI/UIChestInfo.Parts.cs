@@ -22,7 +22,7 @@ namespace Miraren.UI.MetaUI
             BlankPrefabParts.Add(AddPart<UIChestInfoTooltip>(transform, "Tooltip"));
         }
 
-        static T AddPart<T>(Transform parent, string partName) where T : Component
+        internal static T AddPart<T>(Transform parent, string partName) where T : Component
         {
             T part = new GameObject(partName, typeof(RectTransform)).AddComponent<T>();
             part.transform.SetParent(parent, false);

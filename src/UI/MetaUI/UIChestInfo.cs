@@ -17,18 +17,26 @@ namespace Miraren.UI.MetaUI
         public void SetChest(CoreGame game, CoreGameView gameView, LootData.Chest chest, Dictionary<string, object> options = null)
         {
             Chest = chest;
-            foreach (UIChestInfoIcon icon in GetComponentsInChildren<UIChestInfoIcon>(true))
+            foreach (UIChestInfoIcon icon in GetParts<UIChestInfoIcon>())
             {
                 icon.SetChest(game, gameView, chest, options);
             }
-            foreach (UIChestInfoCount count in GetComponentsInChildren<UIChestInfoCount>(true))
+            foreach (UIChestInfoCount count in GetParts<UIChestInfoCount>())
             {
                 count.SetChest(game, gameView, chest, options);
             }
-            foreach (UIChestInfoTooltip tooltip in GetComponentsInChildren<UIChestInfoTooltip>(true))
+            foreach (UIChestInfoTooltip tooltip in GetParts<UIChestInfoTooltip>())
             {
                 tooltip.SetChest(game, gameView, chest, options);
             }
+        }
+
+        /// <summary>
+        /// Its parts of kind T; those under a chest info nested in it (an ad cost's ticket count ...) are that one's.
+        /// </summary>
+        T[] GetParts<T>() where T : Component
+        {
+            return System.Array.FindAll(GetComponentsInChildren<T>(true), part => part.GetComponentInParent<UIChestInfo>(true) == this);
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Miraren.TravellersCafe.View.LiveEvent.Easter
             // The dialog is created by SpecialGuestViewUtil from this bundle path; both strings
             // must match the bundle contents or nothing can be instantiated.
             var dialog = SpecialGuestViewUtil.InstantiateWatchAdsDialog(game, gameView, new SkyAssetPrefab(AssetLoadType.AssetBundle, new string[] { "liveevent/staticstore/easter/prefabs", "EasterGameCollectRewardsDialog" }));
-            dialog.GetComponent<UIChest>().Initialize(game, gameView, reward, null);
+            dialog.GetComponent<UI.MetaUI.UIChest>().Initialize(game, gameView, reward, null);
             dialog.descText.SetText(ScriptLocalization.LiveEvent_Easter_MiniGame.RewardDesc, true);
             // Callbacks are assigned before Open so a choice made right away still reaches them.
             dialog.AcceptedCallback = watchAdsCallback;

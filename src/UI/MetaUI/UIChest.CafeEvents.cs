@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using Miraren.TravellersCafe;
 using Miraren.TravellersCafe.Core;
+using Miraren.TravellersCafe.View;
 
-namespace Miraren.TravellersCafe.View
+namespace Miraren.UI.MetaUI
 {
     /// <summary>
     /// UIChest as a chest handler: the options-taking Initialize/SetChest of costs, rewards and
