@@ -13,9 +13,14 @@ namespace Miraren.Account
     /// </summary>
     public class PlayerAuxSubManager : MetaSubManager
     {
+        /// <summary>
+        /// The other players a race's group holds beside the player.
+        /// </summary>
+        const int RACE_RIVALS = 11;
+
         int numOngoingApiCalls;
         DbPlayerAux dbPlayerAux;
-        long lastMailInstanceId;
+        RandomUtil.Generator raceRng = new RandomUtil.Generator(Environment.TickCount);
 
         /// <summary>
         /// The player's mails as the server holds them: the garden's mailbox, which its start hands
@@ -84,10 +89,12 @@ namespace Miraren.Account
 
         /// <summary>
         /// The race calls answer from the player's race record (playerAuxData.raceAuxManager), whose
-        /// leaderboard holds the player's own entry: race-start opens it for the sent event,
-        /// race-update-points adds the sent journal's points to the player's score and answers the
-        /// entries it counted with the leaderboard, and race-claim-expired closes it, mailing the
-        /// player the race's result: it answers the player's mailbox with the result added.
+        /// leaderboard holds the player's group: race-start opens it for the sent event with the
+        /// player's entry and RACE_RIVALS rivals of random looks at no points, race-update-points adds
+        /// the sent journal's points to the player's score, and to each rival's a random share of up to
+        /// twice as many, and answers the entries it counted with the leaderboard, and
+        /// race-claim-expired closes it, mailing the player the race's result: it answers the player's
+        /// mailbox with the result added, under the id after the highest the mailbox holds.
         /// </summary>
         void AnswerRace(string api, string eventId, Dictionary<string, object> results)
         {
@@ -95,12 +102,21 @@ namespace Miraren.Account
             string pid = MetaManager.instance.GetSubManager<PlayerDataSubManager>().GetDbPlayer()?.pid;
             if (api == "race-start" && auxData.raceAuxManager?.liveEventId != eventId)
             {
-                auxData.raceAuxManager = new RaceAuxManager { liveEventId = eventId, leaderboardEntries = new[] { new dbLeaderboardEntry<Avatar> { pid = pid } } };
+                List<dbLeaderboardEntry<Avatar>> entries = new List<dbLeaderboardEntry<Avatar>> { new dbLeaderboardEntry<Avatar> { pid = pid } };
+                for (int rival = 0; rival < RACE_RIVALS; rival++)
+                {
+                    entries.Add(new dbLeaderboardEntry<Avatar> { pid = Guid.NewGuid().ToString("N"), json = Avatar.CreateRandom(UnitUtil.UNIT_ID_AVATAR_YOU) });
+                }
+                auxData.raceAuxManager = new RaceAuxManager { liveEventId = eventId, leaderboardEntries = entries.ToArray() };
             }
             else if (api == "race-update-points")
             {
                 RacePointEntry[] journal = (RacePointEntry[])results["racePointsJournal"];
-                auxData.raceAuxManager.GetLeaderboardEntry(pid).score += journal.Sum(entry => entry.pts);
+                int points = journal.Sum(entry => entry.pts);
+                foreach (dbLeaderboardEntry<Avatar> entry in auxData.raceAuxManager.leaderboardEntries)
+                {
+                    entry.score += entry.pid == pid ? points : raceRng.Range(0, 2 * points + 1);
+                }
                 results["consumedRaceEntries"] = FullSerializerUtil.Serialize(journal.Select(entry => entry.uid).ToArray());
                 results["leaderboardEntries"] = FullSerializerUtil.Serialize(auxData.raceAuxManager.leaderboardEntries);
                 return;
@@ -110,7 +126,7 @@ namespace Miraren.Account
                 dbLeaderboardEntry<Avatar>[] entries = auxData.raceAuxManager.leaderboardEntries;
                 MailboxManager mailbox = new MailboxManager();
                 mailbox.CopyFrom(playerMailbox);
-                mailbox.mails.Add(new MailRaceResult { instanceId = ++lastMailInstanceId, eventId = eventId, leaderboardEntries = entries, rank = Array.FindIndex(entries, entry => entry.pid == pid) });
+                mailbox.mails.Add(new MailRaceResult { instanceId = playerMailbox.mails.Select(mail => mail.instanceId).DefaultIfEmpty().Max() + 1, eventId = eventId, leaderboardEntries = entries, rank = Array.FindIndex(entries, entry => entry.pid == pid) });
                 results["mailboxManager"] = FullSerializerUtil.Serialize(mailbox);
                 auxData.raceAuxManager = new RaceAuxManager();
             }

@@ -301,12 +301,54 @@ namespace LogicProject.Tests
                     Assert.Empty(context.Game.liveEventManager.raceJournal);
                     Assert.Equal((points + 5).ToString(), raceView.selfLeaderboardCell.scoreText.text);
 
-                    // The race's end mails its result beside a mail the server sent before, which stays.
-                    context.Game.mailboxManager.mails.Add(new MailPromoCode { instanceId = 7, promoCode = "TULIP" });
+                    // The race screen shows the player's eleven rivals beside the player's own row.
+                    Assert.Equal(12, raceView.leaderboardScroller.GetComponentsInChildren<UIRaceLeaderboardCell>().Length);
+
+                    // Five rivals finish ahead, each on its own score, as the race server answers: the player ends 6th.
+                    dbLeaderboardEntry<Avatar>[] group = MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerAuxSubManager>().GetDbPlayerAux().playerAuxData.raceAuxManager.leaderboardEntries;
+                    for (int entry = 1; entry < group.Length; entry++)
+                        group[entry].score = entry <= 5 ? 1000 + entry : 0;
+
+                    // The player closes the offer the start showed and the boxes' chests, so the mail guide runs; the
+                    // race's end mails its result beside a mail the server sent before (id 1), whose dialog is up.
+                    overlays.GetOpenedOverlay<StoreOfferPopupView>().CloseButton.onClick.Invoke();
+                    overlays.GetOpenedOverlay<UIChestOpeningView>().closeButton.onClick.Invoke();
+                    context.Game.mailboxManager.mails.Add(new MailPromoCode { instanceId = 1, promoCode = "TULIP" });
                     StartTests.SetClock(2027, 1, 23);
                     for (int frame = 0; frame < 10 && context.Game.mailboxManager.mails.Count < 2; frame++)
                         EngineLoop.RunFrame(0.1f);
                     Assert.Equal(new[] { typeof(MailPromoCode), typeof(MailRaceResult) }, context.Game.mailboxManager.mails.Select(mail => mail.GetType()));
+
+                    // The player collects the waiting mail, then the result: 6th is paid the tier from 4th (50 gems), and
+                    // the claim ends, so a later mail (a vote's thanks) is claimed too.
+                    T Opened<T>() where T : global::Miraren.UI.MetaUI.UIOverlay
+                    {
+                        for (int frame = 0; frame < 40 && overlays.GetOpenedOverlay<T>() == null; frame++)
+                            EngineLoop.RunFrame(0.1f);
+                        return overlays.GetOpenedOverlay<T>();
+                    }
+                    void CloseChests()
+                    {
+                        UIChestOpeningView chests = Opened<UIChestOpeningView>();
+                        for (int frame = 0; frame < 40 && chests.IsPlaying; frame++)
+                            EngineLoop.RunFrame(0.1f);
+                        chests.closeButton.onClick.Invoke();
+                    }
+                    Opened<global::Miraren.UI.UIOverlayDialog>().dialog.acceptButton.onClick.Invoke();
+                    CloseChests();
+                    double gems = (double)context.Game.GetResourceCount(SpecType.Gem);
+                    UIRaceRewardClaimDialog claimDialog = Opened<UIRaceRewardClaimDialog>();
+                    Assert.Equal("6", claimDialog.rankText.text);
+                    Assert.Equal(gems + 50, (double)context.Game.GetResourceCount(SpecType.Gem));
+                    claimDialog.transform.Find("ClaimButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    CloseChests();
+                    Opened<UIRaceLeaderboardView>().CloseButton.onClick.Invoke();
+                    context.Game.mailboxManager.mails.Add(new MailChallengeHouseVoted { instanceId = 3, eventId = "GYEvent", challengeHouseDefId = "GYChallenge" });
+                    Opened<CostConfirmDialog>().costButton.button.onClick.Invoke();
+                    CloseChests();
+                    EngineLoop.RunFrame(0.1f);
+                    Assert.Empty(context.Game.mailboxManager.mails);
+                    Assert.Equal(gems + 53, (double)context.Game.GetResourceCount(SpecType.Gem));
                 }
                 finally
                 {

@@ -24,7 +24,7 @@ namespace Miraren.AdorableGarden.Model
 
         /// <summary>
         /// Shows each entry at its server score, the player's raised by the unsent points, and
-        /// orders the entries by the shown score, highest first.
+        /// orders the entries in place by the shown score, highest first.
         /// </summary>
         public static dbLeaderboardEntry<Avatar>[] ClientPredictLeaderboardScores(string pid, int racePtsDelta, string eventId, dbLeaderboardEntry<Avatar>[] entries)
         {
@@ -36,7 +36,8 @@ namespace Miraren.AdorableGarden.Model
             {
                 entry.aiScore = entry.pid == pid ? entry.score + racePtsDelta : entry.score;
             }
-            return entries.OrderByDescending(entry => entry.aiScore).ToArray();
+            entries.OrderByDescending(entry => entry.aiScore).ToArray().CopyTo(entries, 0);
+            return entries;
         }
     }
 

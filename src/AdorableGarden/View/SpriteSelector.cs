@@ -3,7 +3,8 @@ using UnityEngine;
 namespace Miraren.AdorableGarden.View
 {
     /// <summary>
-    /// Shows one of several sprites on the SpriteRenderer beside it; selectedIndex picks which.
+    /// Shows one of several sprites on the SpriteRenderer beside it; selectedIndex picks which, an index past the
+    /// last sprite showing the last.
     /// </summary>
     public partial class SpriteSelector : MonoBehaviour
     {
@@ -16,7 +17,7 @@ namespace Miraren.AdorableGarden.View
             set
             {
                 index = value;
-                GetComponent<SpriteRenderer>().sprite = sprites[value];
+                GetComponent<SpriteRenderer>().sprite = sprites[Mathf.Min(value, sprites.Length - 1)];
             }
         }
     }
