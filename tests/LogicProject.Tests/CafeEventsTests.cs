@@ -817,7 +817,7 @@ namespace LogicProject.Tests
         /// <summary>
         /// Taps as the player does: target once the tutorial has routed input to it (its hand is on it).
         /// </summary>
-        static void TapTutorialTarget(System.Func<Component> target)
+        internal static void TapTutorialTarget(System.Func<Component> target)
         {
             for (int i = 0; i < 60 && target()?.GetComponent<SelectiveInputTarget>() == null; i++)
             {

@@ -830,6 +830,20 @@ namespace LogicProject.Tests
             [Fact]
         public void TC_27_TwentyFiveFlourAtTenBakeTwiceAndAnAdBakeMakesOneBread()
         {
+            // From the start: past the basic tutorials, the bakery unlocked and its tutorial, which shows the oven's slot in the
+            // build list, done, a tap on the oven's spot, no oven built, does nothing.
+            CoreGameScene fresh = CafeEventsTests.TapThroughTheBasicTutorials();
+            var tutorialView = fresh.view.GetSubView<global::Miraren.TravellersCafe.View.Tutorial.TutorialSubView>();
+            fresh.view.GetSubView<RoomsSubView>().roomScroller.rightButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            fresh.view.GetSubView<RoomsSubView>().GetRoomViewByTemplateId(CoreGameSettings.GetSettings().bakeryRoomId).roomLockView.unlockButton.onClick.Invoke();
+            CafeEventsTests.TapBubblesUntil(tutorialView, () => fresh.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button.GetComponent<global::Miraren.UI.SelectiveInputTarget>() != null);
+            CafeEventsTests.TapTutorialTarget(() => fresh.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button);
+            CafeEventsTests.TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("BakeryOvenDecorSlotData")?.button);
+            CafeEventsTests.TapBubblesUntil(tutorialView, () => fresh.game.tutorialManager.IsTutorialComplete("ShowOven"));
+            CafeEventsTests.TapTutorialTarget(() => fresh.view.GetDecorSlotView(CoreGameSettings.GetSettings().bakeryOvenDecorSlotId).selectableObj);
+            Assert.Null(UIOverlayController.instance.GetFrontOverlay());
+
             CoreGameScene scene = StartCafe();
             TutorialAISubController.controllers.ForEach(c => scene.game.tutorialManager.SetTutorialComplete(c.GetTutorialId()));
             DecorSlot ovenSlot = scene.game.GetDecorSlot(CoreGameSettings.GetSettings().bakeryOvenDecorSlotId);

@@ -59,7 +59,8 @@ namespace Miraren.TravellersCafe.Core
 
         /// <summary>
         /// Charges the room's unlock costs and unlocks it, its slots empty for the player to build (the room's tutorial
-        /// has the first built), then tells the game the room is unlocked.
+        /// has the first built) but its fixtures (the slots not in the build list: the sanctuary's fence) built, then tells
+        /// the game the room is unlocked.
         /// </summary>
         public void UnlockRoom(string roomTemplateId)
         {
@@ -77,6 +78,14 @@ namespace Miraren.TravellersCafe.Core
                 }
             }
             room.isUnlocked = true;
+            foreach (string slotId in roomData.decorSlotTemplateIds)
+            {
+                DecorSlotData slotData = DecorSlotData.GetDecorSlotByTemplateId(slotId);
+                if (!slotData.isUpgradeable && GetDecorSlot(slotId).curDecorId == null)
+                {
+                    GetDecorSlot(slotId).UnlockDecor(slotData.decorTemplateIds[0]);
+                }
+            }
             ModelEventRoomUnlocked?.Invoke(EventDataPool.instance.GetModelEventRoomUnlockedData(roomTemplateId));
         }
 

@@ -81,6 +81,10 @@ namespace Miraren.TravellersCafe.Template
             {
                 CafeStartTemplates.AddSlot(sanctuary, slotId, slotId.Replace("SlotData", ""));
             }
+            // The fence, whose tap opens the fairies' roster (the fairy tutorial's hand points at it, and no tutorial builds
+            // it), is the sanctuary's fixture, as the cafe's dessert and beverage stands are the cafe's: not in the build list,
+            // built with the room (CoreGame.UnlockRoom).
+            DecorSlotData.GetDecorSlotByTemplateId(settings.sanctuaryFenceDecorSlotId).isUpgradeable = false;
             // The makers' guests queue, then use them as the other facilities (AIDispatchCoreGame's queues to the candy and choc makers).
             foreach (string use in new[] { "SanctuaryMaker1", "SanctuaryMaker2" })
             {

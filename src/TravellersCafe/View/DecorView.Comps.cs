@@ -51,7 +51,8 @@ namespace Miraren.TravellersCafe.View
 
         /// <summary>
         /// A blank prefab has no parts: the part that takes the decor's taps is made here, a tap raising the decor's click
-        /// where its slot has a click handler (the other decors' prefabs take no taps), and the decor's animator.
+        /// where its slot has a click handler (the other decors' prefabs take no taps) and a decor is built in it (the taps
+        /// are the built decor's: an empty slot takes none), and the decor's animator.
         /// </summary>
         public void AddParts()
         {
@@ -61,7 +62,13 @@ namespace Miraren.TravellersCafe.View
             selectableObj.transform.SetParent(transform, false);
             if (EventsData.ViewEventDecorClickedAIHandler.IsHaveHandler(instanceId))
             {
-                selectableObj.onClick.AddListener(() => GetComponentInParent<CoreGameView>().ViewEventDecorClicked?.Invoke(EventDataPool.instance.GetViewEventDecorClickedData(TemplateObject as Model.DecorSlot)));
+                selectableObj.onClick.AddListener(() =>
+                {
+                    if ((TemplateObject as Model.DecorSlot)?.curDecorId != null)
+                    {
+                        GetComponentInParent<CoreGameView>().ViewEventDecorClicked?.Invoke(EventDataPool.instance.GetViewEventDecorClickedData(TemplateObject as Model.DecorSlot));
+                    }
+                });
             }
         }
     }
