@@ -66,13 +66,14 @@ namespace Miraren.TravellersCafe.Model
         }
 
         /// <summary>
-        /// Builds the decor in the room's slot and tells the game.
+        /// Builds the decor in the room's slot and tells the game (unlocked, and the slot's decor updated for its view).
         /// </summary>
         public void UnlockDecor(string decorSlotId, string decorId)
         {
             DecorSlot decorSlot = game.GetDecorSlot(decorSlotId);
             decorSlot.UnlockDecor(decorId);
             game.ModelEventDecorUnlocked?.Invoke(EventDataPool.instance.GetModelEventDecorUnlockedData(decorSlot, decorId));
+            game.ModelEventDecorUpdated?.Invoke(EventDataPool.instance.GetModelEventDecorUpdatedData(decorSlot, this));
         }
 
         /// <summary>
