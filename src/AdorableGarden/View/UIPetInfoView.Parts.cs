@@ -1,3 +1,4 @@
+using UnityEngine.UI;
 using BlankPrefabParts = Miraren.TravellersCafe.View.BlankPrefabParts;
 
 namespace Miraren.AdorableGarden.View
@@ -6,11 +7,13 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: each is a blank child, the equip and unequip buttons running
-        /// their clicks.
+        /// their clicks, in the buttons panel that a pet not the player's own hides.
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(this);
+            foreach (Button button in new[] { equipYouButton, equipPartnerButton, unequipButton })
+                button.transform.SetParent(buttonsPanel.transform, false);
             equipYouButton.onClick.AddListener(OnEquipYouButtonClick);
             equipPartnerButton.onClick.AddListener(OnEquipPartnerButtonClick);
             unequipButton.onClick.AddListener(OnUnequipButtonClick);
