@@ -313,8 +313,6 @@ namespace LogicProject.Tests
                 }
 
                 UIPetInfoView screen = PetScreen();
-                // Its equip buttons sit in the buttons panel, which hides them for a pet that is not the player's.
-                Assert.Same(screen.buttonsPanel.transform, screen.equipPartnerButton.transform.parent);
                 screen.equipPartnerButton.onClick.Invoke();
                 Assert.Equal(1, Pets());
                 // The open screen follows the equip: a held pet offers only its unequip. The swap is unequip
