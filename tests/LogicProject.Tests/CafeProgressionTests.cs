@@ -764,7 +764,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_40_TheStarAlpacaBuriesTwoBombsBesideItsChestsTheFirstPickPaysAndALossGrantsNothing()
+        public void TC_40_TheStarAlpacaBuriesTwoBombsBesideItsChestsTheFirstPickPaysALossGrantsNothingAndAnAdGoesOnPastABomb()
         {
             CoreGameScene scene = StartCafeForSpecialGuests();
             List<BuffStarAlpaca.BuriedStar> stars = StartStarHunt(scene, out Unit alpaca);
@@ -790,6 +790,20 @@ namespace LogicProject.Tests
             Assert.Null(alpaca.unitState);
             RunSeconds(1f);
             Assert.False(scene.ai.aiSpecialUnits.IsAtMaxCapacityAuto());
+
+            // On a bomb the player taps to watch the ad and go on: the ad is watched, the hunt goes on with every star.
+            scene = StartCafeForSpecialGuests();
+            stars = StartStarHunt(scene, out alpaca);
+            PickStar(scene, stars.First(star => star.reward != null));
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaCollectItemOverlay>().closeButton.onClick.Invoke();
+            RunSeconds(0.5f);
+            PickStar(scene, stars.First(star => star.reward == null));
+            SpecialGuestStarAlpacaCollectBombOverlay bombOverlay = MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaCollectBombOverlay>();
+            bombOverlay.continueButton.onClick.Invoke();
+            RunSeconds(1f);
+            Assert.False(bombOverlay.IsOpen);
+            Assert.IsType<UnitStateStarAlpacaFindTreasures>(alpaca.unitState);
+            Assert.Equal(2 + 3, stars.Count);
 
             // The confirm dialog has no close, only its answers (a tap on the dimmed background leaves it open): declined,
             // the alpaca leaves the special guests' slot.

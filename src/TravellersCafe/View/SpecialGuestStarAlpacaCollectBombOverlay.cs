@@ -15,6 +15,7 @@ namespace Miraren.TravellersCafe.View
         public SpecialGuestStarAlpacaItemPreviews itemPreviews;
         public UIResource uiAdsCost;
         public UIButton quitButton;
+        public UIButton continueButton;
 
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
@@ -23,6 +24,7 @@ namespace Miraren.TravellersCafe.View
         {
             BlankPrefabParts.Add(this);
             quitButton.onClick.AddListener(OnQuitButtonClick);
+            continueButton.onClick.AddListener(OnContinueButtonClick);
         }
 
         public void Initialize(CoreGame game, CoreGameView gameView, List<LootData.Chest> foundRewards)
