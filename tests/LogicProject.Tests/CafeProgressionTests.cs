@@ -799,6 +799,7 @@ namespace LogicProject.Tests
             RunSeconds(0.5f);
             PickStar(scene, stars.First(star => star.reward == null));
             SpecialGuestStarAlpacaCollectBombOverlay bombOverlay = MetaManager.MetaView.GetComponentInChildren<SpecialGuestStarAlpacaCollectBombOverlay>();
+            Assert.False(bombOverlay.CloseButton.gameObject.activeSelf);
             bombOverlay.continueButton.onClick.Invoke();
             RunSeconds(1f);
             Assert.False(bombOverlay.IsOpen);

@@ -20,8 +20,17 @@ namespace Miraren.TravellersCafe.View
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
+        /// <summary>
+        /// A blank prefab makes its parts and hides its close button: the overlay ends by its choice (a close alone left
+        /// the game's pause lock taken), and while its close is hidden it refuses a close asked otherwise.
+        /// </summary>
         void Awake()
         {
+            if (quitButton == null)
+            {
+                JoinCloseButton();
+                CloseButton.gameObject.SetActive(false);
+            }
             BlankPrefabParts.Add(this);
             quitButton.onClick.AddListener(OnQuitButtonClick);
             continueButton.onClick.AddListener(OnContinueButtonClick);
@@ -43,6 +52,8 @@ namespace Miraren.TravellersCafe.View
             RejectedCallback = onNoThanksCb;
             Initialize(game, gameView, foundRewards);
         }
+
+        public override bool IsCanClose() => CloseButton.gameObject.activeSelf;
 
         public void OnUnload() => SpecialGuestStarAlpacaCollectBombOverlayController.OnUnload(Game, GameView, this);
         public void OnContinueButtonClick() => SpecialGuestStarAlpacaCollectBombOverlayController.OnContinueButtonClick(Game, GameView, this);
