@@ -90,9 +90,10 @@ namespace Miraren.Account
         /// <summary>
         /// The race calls answer from the player's race record (playerAuxData.raceAuxManager), whose
         /// leaderboard holds the player's group: race-start opens it for the sent event with the
-        /// player's entry and RACE_RIVALS rivals of random looks at no points, race-update-points adds
-        /// the sent journal's points to the player's score, and to each rival's a random share of up to
-        /// twice as many, and answers the entries it counted with the leaderboard, and
+        /// player's entry and RACE_RIVALS rivals of random looks at no points, each named from its player
+        /// id, race-update-points adds the sent journal's points to the player's score, and to each
+        /// rival's a random share of up to twice as many, and answers the entries it counted with the
+        /// leaderboard, and
         /// race-claim-expired closes it, mailing the player the race's result: it answers the player's
         /// mailbox with the result added, under the id after the highest the mailbox holds.
         /// </summary>
@@ -105,7 +106,8 @@ namespace Miraren.Account
                 List<dbLeaderboardEntry<Avatar>> entries = new List<dbLeaderboardEntry<Avatar>> { new dbLeaderboardEntry<Avatar> { pid = pid } };
                 for (int rival = 0; rival < RACE_RIVALS; rival++)
                 {
-                    entries.Add(new dbLeaderboardEntry<Avatar> { pid = Guid.NewGuid().ToString("N"), json = Avatar.CreateRandom(UnitUtil.UNIT_ID_AVATAR_YOU) });
+                    string rivalPid = Guid.NewGuid().ToString("N");
+                    entries.Add(new dbLeaderboardEntry<Avatar> { pid = rivalPid, name = "Player " + rivalPid.Substring(0, 5).ToUpperInvariant(), json = Avatar.CreateRandom(UnitUtil.UNIT_ID_AVATAR_YOU) });
                 }
                 auxData.raceAuxManager = new RaceAuxManager { liveEventId = eventId, leaderboardEntries = entries.ToArray() };
             }

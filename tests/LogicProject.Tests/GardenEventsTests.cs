@@ -300,9 +300,13 @@ namespace LogicProject.Tests
                     }
                     Assert.Empty(context.Game.liveEventManager.raceJournal);
                     Assert.Equal((points + 5).ToString(), raceView.selfLeaderboardCell.scoreText.text);
+                    // The rivals raced too: their scores rose with the sync.
+                    Assert.True(context.Game.auxRaceManager.leaderboardEntries.Where(entry => entry.pid != context.Game.GetPlayerId()).Sum(entry => entry.score) > 0);
 
-                    // The race screen shows the player's eleven rivals beside the player's own row.
-                    Assert.Equal(12, raceView.leaderboardScroller.GetComponentsInChildren<UIRaceLeaderboardCell>().Length);
+                    // The race screen shows the player's eleven rivals, each by its name, beside the player's own row.
+                    UIRaceLeaderboardCell[] rows = raceView.leaderboardScroller.GetComponentsInChildren<UIRaceLeaderboardCell>();
+                    Assert.Equal(12, rows.Length);
+                    Assert.Equal(11, rows.Count(row => !string.IsNullOrEmpty(row.nameText.text)));
 
                     // Five rivals finish ahead, each on its own score, as the race server answers: the player ends 6th.
                     dbLeaderboardEntry<Avatar>[] group = MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerAuxSubManager>().GetDbPlayerAux().playerAuxData.raceAuxManager.leaderboardEntries;

@@ -98,10 +98,16 @@ namespace LogicProject.Tests
                     costs.Add((double)button.uiCost.Count);
                     if (costs.Count < 6)
                     {
-                        button.button.onClick.Invoke();
+                        // The first pick ends only by its choice: a tap on the dimmed background leaves it open.
+                        if (costs.Count == 1)
+                            StartTests.TapDimmedBackground(button.button.onClick.Invoke);
+                        else
+                            button.button.onClick.Invoke();
                         EngineLoop.RunFrame(0.1f);
-                        // Each tier bought offers its decor, taken by its button.
-                        MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<DecorSlotSelectView>()?.lootChoiceViews[0].takeButton.onClick.Invoke();
+                        // Each tier bought offers its decor, with no close button, taken by its button.
+                        DecorSlotSelectView pick = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<DecorSlotSelectView>();
+                        Assert.False(pick?.CloseButton.gameObject.activeSelf ?? false);
+                        pick?.lootChoiceViews[0].takeButton.onClick.Invoke();
                     }
                     if (costs.Count == 2)
                     {
@@ -331,6 +337,21 @@ namespace LogicProject.Tests
                 Assert.Equal(gems + 40, (double)yard.Game.GetResourceCount(SpecType.Gem));
                 Assert.Null(yard.Game.GetPrestigeRewardCache());
                 Assert.Null(MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<YardPrestigeView>());
+
+                // The yard is renovated to level 1: its slots unbought, the stone house at its level-1 price (no
+                // tutorial price), and its prestige can't be paid again.
+                Assert.Equal(1, yard.Game.yardLvl);
+                Assert.All(YardHouseStartTemplates.DECOR_SLOT_IDS, slotId => Assert.Equal(-1, yard.Game.decorSlotsManager.GetDecorSlotById(slotId).curTier));
+                Assert.False(hudButton.anchorCanPrestige.hasChild);
+                double honey = (double)yard.Game.GetResourceCount(SpecType.Honey);
+                buttons.GetActiveObjects<DecorSlotUpgradeButton>().Single(button => button.DecorSlotId == "StoneHouseDecorSlotTemplate").button.onClick.Invoke();
+                Assert.Equal(honey - 40, (double)yard.Game.GetResourceCount(SpecType.Honey));
+                hudButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                YardPrestigeView againView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<YardPrestigeView>();
+                againView.prestigeButton.GetComponent<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+                EngineLoop.RunFrame(0.1f);
+                Assert.Equal(global::Miraren.UI.ButtonState.DISABLED, againView.prestigeButton.buttonState);
+                Assert.Equal(gems + 40, (double)yard.Game.GetResourceCount(SpecType.Gem));
             });
             Assert.DoesNotContain("Exception", output);
         }
