@@ -29,6 +29,7 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            DecorSlotId = decorSlotId;
             DecorSlotSelectViewExt.Initialize(game, gameView, this, decorSlotId, secondaryChoices);
         }
 
