@@ -87,7 +87,8 @@ namespace LogicProject.Tests
         {
             string output = StartTests.Run(() =>
             {
-                YardLogicContext yard = StartGarden().yardContext;
+                GardenGameManager manager = StartGarden();
+                YardLogicContext yard = manager.yardContext;
                 global::Miraren.UI.UIObjectPool buttons = yard.View.GetSubView<YardSubView>().decorUpgradeButtonPool;
                 yard.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(10));
                 List<double> costs = new List<double>();
@@ -117,6 +118,11 @@ namespace LogicProject.Tests
                 Assert.Equal(1, yard.Game.decorSlotsManager.GetDecorSlotById("StoneHouseDecorSlotTemplate").curTier);
                 Assert.Equal(new[] { 1, 0, -1, 0 }, YardHouseStartTemplates.DECOR_SLOT_IDS.Select(slotId => yard.Game.decorSlotsManager.GetDecorSlotById(slotId)?.choosenTier ?? -1));
                 Assert.Equal("FenceDecorSlotTemplateDecor0", yard.View.GetSubView<YardSubView>().YardView.GetDecorSlotView("FenceDecorSlotTemplate").DisplayDecorId);
+                // Back in the garden, its honey counter shows what the yard's spends left.
+                yard.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToGardenHudButton>().button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.True(manager.context.View.IsViewDisplayed);
+                Assert.Equal("0", manager.context.View.GetSubView<ResourcesSubView>().GetResourceView(SpecType.Honey).resourceInfo.GetComponentInChildren<TMPro.TMP_Text>().text);
             });
             Assert.DoesNotContain("Exception", output);
             Assert.Single(output.Split('\n'), line => line.Contains("ShowSystemText") && line.Contains("NotEnough"));
@@ -477,6 +483,19 @@ namespace LogicProject.Tests
                 string[] Units(HouseType houseType) => house.Game.houseManager.GetHouse(houseType).unitsManager.units.Values.Select(unit => unit.templateId).OrderBy(id => id).ToArray();
                 Assert.Equal(new[] { "AptPinkGuestUnitTemplate" }, Units(HouseType.Request));
                 Assert.Equal(new[] { "ChallengeSkyGuestUnitTemplate" }, Units(HouseType.Event));
+
+                // With our house open, a decor bought for the request lights our houses' category alert.
+                house.Game.houseManager.AddCompletedHouseId("AptBlueHouseTemplate");
+                house.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(1000), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                UIHouseCategoryButton[] categoryButtons = house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons;
+                categoryButtons[0].button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                UIHouseRequestDecorSelectView decorSelect = ((UIHouseRequestView)house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Request)).anchorDecorSelectView.GetChild<UIHouseRequestDecorSelectView>();
+                string decorId = HouseTemplate.GetById("AptPinkHouseTemplate").decorCount[2].key;
+                System.Array.Find(decorSelect.slotWidget.scroller.GetComponentsInChildren<UIHouseDecorCell>(), cell => cell.TemplateId == decorId).button.onClick.Invoke();
+                decorSelect.BuyWidget.buyButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.True(categoryButtons[1].anchorAlert.hasChild);
             });
             Assert.DoesNotContain("Exception", output);
         }
@@ -575,8 +594,10 @@ namespace LogicProject.Tests
                 house.Game.houseManager.ModifyDecorUsedCount(ids[1], 2, false);
                 house.Game.houseManager.ModifyDecorOwnedCount(ids[2], 1);
                 house.Game.houseManager.AddCompletedHouseId("AptPinkHouseTemplate");
-                house.View.ViewEventGameViewStateChangeRequested(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.House));
-                house.View.SetDisplayHouseType(HouseType.Ours(0));
+                manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons.Single(button => button.category == HouseCategory.Ours).button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
                 UIHouseOursView oursView = house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Ours) as UIHouseOursView;
                 string[] Listed() => oursView.scroller.GetActiveCells().OfType<UIHouseDecorCell>().Select(cell => cell.TemplateId).Where(ids.Contains).ToArray();
                 Assert.Equal(new[] { ids[2], ids[0] }, Listed().OrderBy(id => id));
@@ -588,6 +609,19 @@ namespace LogicProject.Tests
                 Assert.Equal(new[] { ids[0] }, Listed());
                 Assert.Equal(2, filterView.selectedScroller.GetCellCount(filterView.selectedScroller.enhancedGrid));
                 filterView.clearAllButton.onClick.Invoke();
+                Assert.Equal(new[] { ids[2], ids[0] }, Listed().OrderBy(id => id));
+                // The rug's last spare copy, placed by its cell's tap and the edit's done tap, takes it off the list.
+                oursView.scroller.GetActiveCells().OfType<UIHouseDecorCell>().Single(cell => cell.TemplateId == ids[0]).button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                oursView.EditWidget.transform.Find("DoneButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Equal(new[] { ids[2] }, Listed());
+                // Taken off the room again, by a tap on it and the edit's remove tap, it is listed again.
+                House ours = house.Game.houseManager.GetHouse(HouseType.Ours(0));
+                long rugId = ours.decorsInUse.Values.SelectMany(decors => decors).Last(decor => decor.templateId == ids[0]).instanceId;
+                house.View.GetSubView<HouseSubView>().GetHouseView(HouseType.Ours(0)).GetDecorSprite(rugId).EventPressed.Invoke();
+                oursView.EditWidget.removeButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
                 Assert.Equal(new[] { ids[2], ids[0] }, Listed().OrderBy(id => id));
             });
             Assert.DoesNotContain("Exception", output);

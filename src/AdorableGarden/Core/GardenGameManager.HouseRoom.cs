@@ -16,7 +16,8 @@ namespace Miraren.AdorableGarden.Core
         /// request screen and the switch, a change of the draw's items the challenge screen's draw
         /// widget; a change of the category shown
         /// reaches the sub view, which shows that category's house, the camera control and the
-        /// switch.
+        /// switch. Decor owned, used, removed, moved and seen reach our houses' screen; decor owned,
+        /// placed and seen, resources and player stats reach the switch, which the HUD also ticks.
         /// </summary>
         void CreateHouseRoom(HouseGameView houseView, HouseSubView houseSubView)
         {
@@ -51,6 +52,18 @@ namespace Miraren.AdorableGarden.Core
             houseView.Game.ModelEventHouseDecorSortingChanged += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseDecorSortingChanged(eventData);
             houseView.Game.ModelEventHouseOptionsChanged += eventData => (houseSubView.GetUIHouseView(HouseCategory.Request) as UIHouseRequestView)?.OnModelEventHouseOptionsChanged(eventData);
             houseView.Game.ModelEventHouseOptionsChanged += switchButton.OnModelEventHouseOptionsChanged;
+            UIHouseOursView OursView() => houseSubView.GetUIHouseView(HouseCategory.Ours) as UIHouseOursView;
+            houseView.Game.ModelEventHouseDecorOwnedCountChanged += eventData => OursView()?.OnModelEventHouseDecorOwnedCountChanged(eventData);
+            houseView.Game.ModelEventHouseDecorUsedCountChanged += eventData => OursView()?.OnModelEventHouseDecorUsedCountChanged(eventData);
+            houseView.Game.ModelEventHouseDecorInstanceRemoved += eventData => OursView()?.OnModelEventHouseDecorInstanceRemoved(eventData);
+            houseView.Game.ModelEventHouseDecorInstanceMoved += eventData => OursView()?.OnModelEventHouseDecorInstanceMoved(eventData);
+            houseView.Game.ModelEventHouseDecorSeenUpdated += eventData => OursView()?.OnModelEventHouseDecorSeenUpdated(eventData);
+            houseView.Game.ModelEventHouseDecorOwnedCountChanged += switchButton.OnModelEventHouseDecorOwnedCountChanged;
+            houseView.Game.ModelEventHouseDecorInstanceCreated += switchButton.OnModelEventHouseDecorInstanceCreated;
+            houseView.Game.ModelEventHouseDecorSeenUpdated += switchButton.OnModelEventHouseDecorSeenUpdated;
+            houseView.Game.ModelEventResourceUpdated += switchButton.OnModelEventResourceUpdated;
+            houseView.Game.ModelEventPlayerStatUpdated += switchButton.OnModelEventPlayerStatChanged;
+            hud.fourFPSUpdates.Add(switchButton.OnUpdateFourFPS);
             houseView.Game.ModelEventChallengeGachaItemsUpdated += eventData => (houseSubView.GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView)?.EventView?.OnModelEventChallengeGachaItemsUpdated(eventData);
             houseView.ViewEventHouseDisplayCategoryChanged += houseSubView.OnViewEventHouseDisplayCategoryChanged;
             houseView.ViewEventHouseDisplayCategoryChanged += cameraCtrl.OnViewEventHouseDisplayCategoryChanged;

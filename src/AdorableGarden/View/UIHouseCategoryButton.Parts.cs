@@ -8,7 +8,8 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: the button (its click picks the category), the label,
-        /// the selected and not-selected panels, the lock panel and the alert and new anchors.
+        /// the selected and not-selected panels, the lock panel and the alert and new anchors
+        /// (each placing a blank badge).
         /// </summary>
         void Awake()
         {
@@ -23,6 +24,8 @@ namespace Miraren.AdorableGarden.View
             lockPanel = lockPanel != null ? lockPanel : GardenView.Part<Transform>(transform, "LockPanel").gameObject;
             anchorAlert = anchorAlert != null ? anchorAlert : GardenView.Part<UIAnchor>(transform, "AnchorAlert");
             anchorNew = anchorNew != null ? anchorNew : GardenView.Part<UIAnchor>(transform, "AnchorNew");
+            anchorAlert.SetPrefab(anchorAlert.prefab ?? new SkyAssetPrefab(AssetLoadType.AssetBundle, "ui/prefabs", "AnchorAlert"));
+            anchorNew.SetPrefab(anchorNew.prefab ?? new SkyAssetPrefab(AssetLoadType.AssetBundle, "ui/prefabs", "AnchorNew"));
         }
     }
 }

@@ -29,8 +29,9 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: its widget, the decor, pet and unit panels, the owned
-        /// count, the move buttons (the layer front and back buttons running their clicks) and the
-        /// remove buttons (the remove button running its click).
+        /// count, the move buttons (the layer front and back buttons running their clicks), the
+        /// remove buttons (the remove button running its click) and the done button (its click
+        /// ends the edit).
         /// </summary>
         void Awake()
         {
@@ -46,6 +47,7 @@ namespace Miraren.AdorableGarden.View
                 removeButton.onClick.AddListener(OnRemoveButtonClick);
                 GardenView.Part<Button>(moveButtons.transform, "LayerFrontButton").onClick.AddListener(OnLayerFrontButtonClick);
                 GardenView.Part<Button>(moveButtons.transform, "LayerBackButton").onClick.AddListener(OnLayerBackButtonClick);
+                GardenView.Part<Button>(transform, "DoneButton").onClick.AddListener(OnDoneButtonClick);
             }
             removeAllButton = removeAllButton != null ? removeAllButton : GardenView.Part<Button>(transform, "RemoveAllButton");
         }

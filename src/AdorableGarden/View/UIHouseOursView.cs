@@ -39,6 +39,7 @@ namespace Miraren.AdorableGarden.View
 
         public void OnUnload() => UIHouseOursViewExt.OnUnload(game, gameView, this);
         public void OnUpdate(float deltaTime) => UIHouseOursViewExt.OnUpdate(game, gameView, this, deltaTime);
+        void Update() => OnUpdate(Time.deltaTime);
         public override void OnViewEventHouseDisplayCategoryChanged(EventsData.ViewEventHouseDisplayCategoryChangedData eventData) => UIHouseOursViewExt.OnViewEventHouseDisplayCategoryChanged(game, gameView, this, eventData);
         public override void OnViewDisplayChanged(bool isDisplay) => UIHouseOursViewExt.OnViewDisplayChanged(game, gameView, this, isDisplay);
         public void OnDisplayChanged(bool isDisplay) => UIHouseOursViewExt.OnDisplayChanged(game, gameView, this, isDisplay);
