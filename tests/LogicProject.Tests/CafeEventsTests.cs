@@ -1452,6 +1452,15 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.1f);
             }
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("HatchEgg"));
+            // The decors built from the list stand in their slots' views, and the fence, built with the sanctuary, in its own
+            // with its roster button.
+            foreach (string slotId in new[] { settings.sanctuaryHatchery1DecorSlotId, settings.sanctuaryPot1DecorSlotId, settings.sanctuaryMaker1DecorSlotId, settings.sanctuaryMaker2DecorSlotId })
+            {
+                Assert.Equal(scene.game.GetDecorSlot(slotId).curDecorId, scene.view.GetDecorSlotView(slotId).CurDecorId);
+            }
+            DecorView fence = scene.view.GetDecorSlotView(settings.sanctuaryFenceDecorSlotId);
+            Assert.Equal(scene.game.GetDecorSlot(settings.sanctuaryFenceDecorSlotId).curDecorId, fence.CurDecorId);
+            Assert.NotNull(fence.GetDecorViewComp<DecorViewCompSanctuaryFenceButton>());
             // The godmother summons the first fairy: the fence opens the roster, its cell the fairy's info, whose button
             // unlocks it; the fairy's dialog is tapped away.
             TapSpeechBubble(tutorialView, "GodmotherStaffUnitData");

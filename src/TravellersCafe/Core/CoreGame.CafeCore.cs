@@ -59,8 +59,8 @@ namespace Miraren.TravellersCafe.Core
 
         /// <summary>
         /// Charges the room's unlock costs and unlocks it, its slots empty for the player to build (the room's tutorial
-        /// has the first built) but its fixtures (the slots not in the build list: the sanctuary's fence) built, then tells
-        /// the game the room is unlocked.
+        /// has the first built) but its fixtures (the slots not in the build list: the sanctuary's fence) built, their slots'
+        /// decor updated for their views, then tells the game the room is unlocked.
         /// </summary>
         public void UnlockRoom(string roomTemplateId)
         {
@@ -84,6 +84,7 @@ namespace Miraren.TravellersCafe.Core
                 if (!slotData.isUpgradeable && GetDecorSlot(slotId).curDecorId == null)
                 {
                     GetDecorSlot(slotId).UnlockDecor(slotData.decorTemplateIds[0]);
+                    ModelEventDecorUpdated?.Invoke(EventDataPool.instance.GetModelEventDecorUpdatedData(GetDecorSlot(slotId), room));
                 }
             }
             ModelEventRoomUnlocked?.Invoke(EventDataPool.instance.GetModelEventRoomUnlockedData(roomTemplateId));
