@@ -296,7 +296,6 @@ namespace Miraren.TravellersCafe
         Variety,
         VipDecor,
         VipQuestPoint,
-        WATCH_PREMIUM_ADVERTISEMENT,
         WATERING_LEVEL_CAP,
         WaiterStaffUnitData_Mutiplier,
         WaiterStaffUnitData_VariableRestSecBonus,
@@ -331,6 +330,8 @@ namespace Miraren.TravellersCafe
         CONSUMABLE_SUPER_FORK = 851,
         PERK_HARVEST_SPICE_EXTRA_DIG = 4004,
         AD_PURCHASE = 100000,
+        // The ad cost's name in the shared sprite lookup (SpecTypeExt.GetSpriteAsset: the watch-ad icon).
+        WATCH_PREMIUM_ADVERTISEMENT = AD_PURCHASE,
         // Other names the cafe's code uses for the same resources.
         ACORNS = ACORN,
         Acorn = ACORN,

@@ -598,7 +598,9 @@ namespace LogicProject.Tests
                     EngineLoop.RunFrame(0.1f);
                 }
             }
-            MetaManager.MetaView.GetComponentsInChildren<HarvestSpiceMissedCandiesDialog>().First(dialog => dialog.isOpen).adsButton.onClick.Invoke();
+            HarvestSpiceMissedCandiesDialog missedDialog = MetaManager.MetaView.GetComponentsInChildren<HarvestSpiceMissedCandiesDialog>().First(dialog => dialog.isOpen);
+            Assert.Equal("Icon_Ads", SharedMiscTests.AssertShowsReward(missedDialog.adsCost.GetComponentInChildren<UIChestInfo>(), LootData.Chest.ChestWatchAd(default)).rndr.sprite.spriteName);
+            missedDialog.adsButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(3, map.numDigsLeft);
 
