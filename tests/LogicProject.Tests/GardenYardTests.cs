@@ -517,6 +517,10 @@ namespace LogicProject.Tests
                 decorSelect.BuyWidget.buyButton.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
                 Assert.True(categoryButtons[1].anchorAlert.hasChild);
+                // Back in the garden, its honey counter shows what the house's buy left.
+                house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToGardenHudButton>().button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Equal("990", manager.context.View.GetSubView<ResourcesSubView>().GetResourceView(SpecType.Honey).resourceInfo.GetComponentInChildren<TMPro.TMP_Text>().text);
             });
             Assert.DoesNotContain("Exception", output);
         }
@@ -570,6 +574,10 @@ namespace LogicProject.Tests
                     EngineLoop.RunFrame(0.1f);
                 }
                 Assert.Equal(orderPlusY, requestedOrders);
+                // The flip tap mirrors the rug in the model and in the room.
+                uiView.EditWidget.transform.Find("FlipButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.True(Placed("Rug01HouseDecorTemplate").scale.x < 0 && ((HouseDecorContainer)houseView.EditingObj).isFlipped);
                 uiView.EditWidget.removeButton.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
 
@@ -637,13 +645,21 @@ namespace LogicProject.Tests
                 oursView.EditWidget.transform.Find("DoneButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
                 Assert.Equal(new[] { ids[2] }, Listed());
+                // The catalog lamp, placed the same way, leaves the list too.
+                oursView.scroller.GetActiveCells().OfType<UIHouseDecorCell>().Single(cell => cell.TemplateId == ids[2]).button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                oursView.EditWidget.transform.Find("DoneButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Empty(Listed());
                 // Taken off the room again, by a tap on it and the edit's remove tap, it is listed again.
                 House ours = house.Game.houseManager.GetHouse(HouseType.Ours(0));
                 long rugId = ours.decorsInUse.Values.SelectMany(decors => decors).Last(decor => decor.templateId == ids[0]).instanceId;
-                house.View.GetSubView<HouseSubView>().GetHouseView(HouseType.Ours(0)).GetDecorSprite(rugId).EventPressed.Invoke();
+                HouseView roomView = house.View.GetSubView<HouseSubView>().GetHouseView(HouseType.Ours(0));
+                roomView.GetDecorSprite(rugId).EventPressed.Invoke();
                 oursView.EditWidget.removeButton.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
-                Assert.Equal(new[] { ids[2], ids[0] }, Listed().OrderBy(id => id));
+                Assert.Equal(new[] { ids[0] }, Listed());
+                Assert.Null(roomView.GetDecorSprite(rugId));
             });
             Assert.DoesNotContain("Exception", output);
         }

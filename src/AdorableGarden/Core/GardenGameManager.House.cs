@@ -152,7 +152,8 @@ namespace Miraren.AdorableGarden.Core
         /// shop (its guest's tap), which only the house's table lists, goes on to the house view. The
         /// house shows the garden's store, so the store's updates and purchases reach the house's views;
         /// the yard spends the garden's resources, so their updates reach the yard's views, and the
-        /// yard's own updates refresh the garden's counter of that resource (not the garden's handlers).
+        /// yard's and the house's own updates refresh the garden's counter of that resource (not the
+        /// garden's handlers).
         /// </summary>
         void ConnectYardAndHouseEvents()
         {
@@ -161,7 +162,9 @@ namespace Miraren.AdorableGarden.Core
             context.Game.ModelEventSkyStoreUpdated += eventData => houseContext.Game.ModelEventSkyStoreUpdated?.Invoke(eventData);
             context.Game.ModelEventSkyStorePurchased += eventData => houseContext.Game.ModelEventSkyStorePurchased?.Invoke(eventData);
             context.Game.ModelEventResourceUpdated += eventData => yardContext.Game.ModelEventResourceUpdated?.Invoke(eventData);
-            yardContext.Game.ModelEventResourceUpdated += eventData => context.View.GetSubView<ResourcesSubView>().GetResourceView(eventData.specType)?.Initialize(context.Game, context.View);
+            void RefreshGardenCounter(ModelEventResourceUpdatedData eventData) => context.View.GetSubView<ResourcesSubView>().GetResourceView(eventData.specType)?.Initialize(context.Game, context.View);
+            yardContext.Game.ModelEventResourceUpdated += RefreshGardenCounter;
+            houseContext.Game.ModelEventResourceUpdated += RefreshGardenCounter;
         }
 
         void ConnectYardOrHouseEvent<T>(object owner, FieldInfo field) where T : EventData

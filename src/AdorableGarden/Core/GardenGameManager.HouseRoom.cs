@@ -11,12 +11,12 @@ namespace Miraren.AdorableGarden.Core
         /// The parts of the house scene its prefab would hold: each category's parent of its house
         /// views, the anchor of its UI and the camera that shows them; the HUD with the category
         /// switch (request, our house and the challenge event) and the button back to the garden;
-        /// the resource counters that decor editing fades. A decor placed in a house, or its
-        /// layering changed, reaches the house view showing it; new request options reach the
+        /// the resource counters that decor editing fades. A decor placed in a house, removed, moved,
+        /// flipped or its layering changed reaches the house view showing it; new request options reach the
         /// request screen and the switch, a change of the draw's items the challenge screen's draw
         /// widget; a change of the category shown
         /// reaches the sub view, which shows that category's house, the camera control and the
-        /// switch. Decor owned, used, removed, moved and seen reach our houses' screen; decor owned,
+        /// switch. Decor owned, used, removed, moved, seen and flipped reach our houses' screen; decor owned,
         /// placed and seen, resources and player stats reach the switch, which the HUD also ticks.
         /// </summary>
         void CreateHouseRoom(HouseGameView houseView, HouseSubView houseSubView)
@@ -50,6 +50,9 @@ namespace Miraren.AdorableGarden.Core
             AddPart<ObjectPoolSubView>(houseView.transform, "ObjectPoolSubView");
             houseView.Game.ModelEventHouseDecorInstanceCreated += houseSubView.OnModelEventHouseDecorInstanceCreated;
             houseView.Game.ModelEventHouseDecorSortingChanged += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseDecorSortingChanged(eventData);
+            houseView.Game.ModelEventHouseDecorInstanceRemoved += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseDecorInstanceRemoved(eventData);
+            houseView.Game.ModelEventHouseDecorInstanceMoved += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseDecorInstanceMoved(eventData);
+            houseView.Game.ModelEventHouseDecorFlipped += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseDecorFlipped(eventData);
             houseView.Game.ModelEventHouseOptionsChanged += eventData => (houseSubView.GetUIHouseView(HouseCategory.Request) as UIHouseRequestView)?.OnModelEventHouseOptionsChanged(eventData);
             houseView.Game.ModelEventHouseOptionsChanged += switchButton.OnModelEventHouseOptionsChanged;
             UIHouseOursView OursView() => houseSubView.GetUIHouseView(HouseCategory.Ours) as UIHouseOursView;
@@ -58,6 +61,7 @@ namespace Miraren.AdorableGarden.Core
             houseView.Game.ModelEventHouseDecorInstanceRemoved += eventData => OursView()?.OnModelEventHouseDecorInstanceRemoved(eventData);
             houseView.Game.ModelEventHouseDecorInstanceMoved += eventData => OursView()?.OnModelEventHouseDecorInstanceMoved(eventData);
             houseView.Game.ModelEventHouseDecorSeenUpdated += eventData => OursView()?.OnModelEventHouseDecorSeenUpdated(eventData);
+            houseView.Game.ModelEventHouseDecorFlipped += eventData => OursView()?.OnModelEventHouseItemFlipped(eventData.houseType, eventData.instanceId);
             houseView.Game.ModelEventHouseDecorOwnedCountChanged += switchButton.OnModelEventHouseDecorOwnedCountChanged;
             houseView.Game.ModelEventHouseDecorInstanceCreated += switchButton.OnModelEventHouseDecorInstanceCreated;
             houseView.Game.ModelEventHouseDecorSeenUpdated += switchButton.OnModelEventHouseDecorSeenUpdated;

@@ -19,7 +19,8 @@ namespace Miraren.AdorableGarden.Template
     /// its rooms fall back to, and a rug), the daily decor shop's preview
     /// house, a challenge house of the train and sky tags (each with its guest), for each tag a
     /// long-released house of six decor with its decor lootbox (what a challenge's prize draw
-    /// rolls), and the monthly design challenges; each house shows its view prefab.
+    /// rolls), and the monthly design challenges; each house shows its view prefab, and each decor
+    /// but the wallpaper (which goes to its placement) has the sprite its placement in a room reads.
     /// </summary>
     public static class YardHouseStartTemplates
     {
@@ -64,7 +65,7 @@ namespace Miraren.AdorableGarden.Template
                 },
                 decorCount = new[] { StringIntPair.Create(AD_LAMP_ID, 1) },
             });
-            HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = AD_LAMP_ID, decorType = HouseDecorType.Topper, decorSubType = HouseDecorSubType.HouseDecorTypeLighting, unlockHeart = 5, cost = LootChest.ChestVoucher(new IdleNum(3)) });
+            HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = AD_LAMP_ID, decorType = HouseDecorType.Topper, decorSubType = HouseDecorSubType.HouseDecorTypeLighting, decorSprite = new SkyAssetSprite("housegame/decors/textures", AD_LAMP_ID), unlockHeart = 5, cost = LootChest.ChestVoucher(new IdleNum(3)) });
             foreach ((string apartment, int decorCount, string tint) in new[] { ("AptPink", 12, "White"), ("AptBlue", 2, "Black") })
             {
                 UnitTemplate.Register(new GuestUnitTemplate { templateId = apartment + "GuestUnitTemplate" });
@@ -72,7 +73,7 @@ namespace Miraren.AdorableGarden.Template
                 for (int i = 0; i < decorCount; i++)
                 {
                     string decorId = i < 2 ? new[] { "LittleTable", "ShortBookshelf" }[i] + tint + "FItemHDecorTemplate" : apartment + "Decor" + i;
-                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = decorId, decorType = HouseDecorType.Topper, cost = i < 2 ? new LootChest(SpecType.HOUSE_IDEA, new IdleNum(10)) : LootChest.ChestHoney(new IdleNum(10)) });
+                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = decorId, decorType = HouseDecorType.Topper, decorSprite = new SkyAssetSprite("housegame/decors/textures", decorId), cost = i < 2 ? new LootChest(SpecType.HOUSE_IDEA, new IdleNum(10)) : LootChest.ChestHoney(new IdleNum(10)) });
                     apartmentHouse.decorCount[i] = StringIntPair.Create(decorId, 1);
                     apartmentHouse.decorPlacementIds[decorId] = new[] { "Placement" + decorId };
                 }
@@ -92,7 +93,7 @@ namespace Miraren.AdorableGarden.Template
                 HouseTemplate tagHouse = new HouseTemplate { templateId = tag + "01HouseTemplate", approxGardenLvl = -1, releaseDate = 1, decorCount = new StringIntPair[6] };
                 for (int i = 0; i < tagHouse.decorCount.Length; i++)
                 {
-                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = tag + "01Decor" + i, decorTag = tag, decorType = HouseDecorType.Topper });
+                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = tag + "01Decor" + i, decorTag = tag, decorType = HouseDecorType.Topper, decorSprite = new SkyAssetSprite("housegame/decors/textures", tag + "01Decor" + i) });
                     tagHouse.decorCount[i] = StringIntPair.Create(tag + "01Decor" + i, 1);
                 }
                 HouseTemplate.Register(tagHouse);
@@ -145,8 +146,8 @@ namespace Miraren.AdorableGarden.Template
         }
 
         /// <summary>
-        /// A catalog group of the given size: its decor (toppers of the sub type priced 50 honey more
-        /// each) are registered with it.
+        /// A catalog group of the given size: its decor (toppers of the sub type, each with its sprite,
+        /// priced 50 honey more each) are registered with it.
         /// </summary>
         static CatalogGroup CatalogGroup(string groupId, CatalogGroupType type, int decorCount, HouseDecorSubType subType = HouseDecorSubType.Unknown)
         {
@@ -154,7 +155,7 @@ namespace Miraren.AdorableGarden.Template
             for (int i = 0; i < decorCount; i++)
             {
                 group.decorIds[i] = groupId + "Decor" + i;
-                HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = group.decorIds[i], decorType = HouseDecorType.Topper, decorSubType = subType, cost = LootChest.ChestHoney(new IdleNum(50 * (i + 1))) });
+                HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = group.decorIds[i], decorType = HouseDecorType.Topper, decorSubType = subType, decorSprite = new SkyAssetSprite("housegame/decors/textures", group.decorIds[i]), cost = LootChest.ChestHoney(new IdleNum(50 * (i + 1))) });
             }
             return group;
         }

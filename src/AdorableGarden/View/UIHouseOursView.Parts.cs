@@ -30,8 +30,8 @@ namespace Miraren.AdorableGarden.View
         /// <summary>
         /// A blank prefab has no parts: its widget, the decor, pet and unit panels, the owned
         /// count, the move buttons (the layer front and back buttons running their clicks), the
-        /// remove buttons (the remove button running its click) and the done button (its click
-        /// ends the edit).
+        /// remove buttons (the remove button running its click), the done button (its click
+        /// ends the edit) and the flip button (its click asks the decor's flip).
         /// </summary>
         void Awake()
         {
@@ -48,6 +48,7 @@ namespace Miraren.AdorableGarden.View
                 GardenView.Part<Button>(moveButtons.transform, "LayerFrontButton").onClick.AddListener(OnLayerFrontButtonClick);
                 GardenView.Part<Button>(moveButtons.transform, "LayerBackButton").onClick.AddListener(OnLayerBackButtonClick);
                 GardenView.Part<Button>(transform, "DoneButton").onClick.AddListener(OnDoneButtonClick);
+                GardenView.Part<Button>(transform, "FlipButton").onClick.AddListener(OnFlipButtonClick);
             }
             removeAllButton = removeAllButton != null ? removeAllButton : GardenView.Part<Button>(transform, "RemoveAllButton");
         }
