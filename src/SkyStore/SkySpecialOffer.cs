@@ -18,7 +18,7 @@ namespace Miraren.SkyStore
         Undefined,
         Majestic,
         LiveEvents,
-        house,
+        house = Decoration,
         RaceEventCandyPop = Lootbox
     }
 

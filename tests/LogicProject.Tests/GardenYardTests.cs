@@ -415,32 +415,73 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_54_ThirdFinishedAdUnlocksTheVoucherDecorGrantsHeartsAndResetsTheCount()
         {
-            string output = StartTests.Run(() =>
+            // A cohort where the daily decor shop is off.
+            global::Miraren.ClientConfig.config.abTestOverride = (int)global::Miraren.Util.Config.ConfigUtilExt.ABModes.October2026Control;
+            string output;
+            try
             {
-                StartTests.SetGardenTestDay();
-                new GameObject("MetaManager").AddComponent<MetaManager>();
-                GardenGameManager manager = new GameObject("GardenGameManager").AddComponent<GardenGameManager>();
-                EngineLoop.RunFrame(1f / 30f);
-                GardenLogicContext context = manager.context;
-                string lamp = YardHouseStartTemplates.AD_LAMP_ID;
-                double hearts = (double)context.Game.GetResourceCount(SpecType.Heart);
-
-                List<int> watched = new List<int>(), owned = new List<int>();
-                for (int ad = 0; ad < 3; ad++)
+                output = StartTests.Run(() =>
                 {
-                    context.View.ViewEventHouseDecorCatalogUnlockRequested?.Invoke(EventDataPool.instance.GetViewEventHouseDecorCatalogUnlockRequestedData(lamp));
-                    for (int frame = 0; frame < 10; frame++)
+                    GardenGameManager manager = StartTests.StartGardenAfterGuides();
+                    GardenGame game = manager.context.Game;
+                    OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
+                    Assert.False(DailyDecorShopController.IsDecorShopEnabled());
+                    game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
+                    for (int frame = 0; frame < 300; frame++)
                     {
-                        EngineLoop.RunFrame(0.5f);
+                        EngineLoop.RunFrame(1f / 30f);
                     }
-                    watched.Add(context.Game.houseManager.GetUnlockDecorWatchAdCount(lamp));
-                    owned.Add(context.Game.houseManager.GetHouseDecorOwnedCount(lamp));
-                }
-                Assert.Equal(new[] { 1, 2, 0 }, watched);
-                Assert.Equal(new[] { 0, 0, 1 }, owned);
-                Assert.Equal(hearts + 5, (double)context.Game.GetResourceCount(SpecType.Heart));
-                
-            });
+                    overlays.GetOpenedOverlay<StoreOfferPopupView>().RequestClose();
+
+                    // With a house complete, the store's house tab shows the decor catalog (the daily decor shop is off).
+                    manager.houseContext.Game.houseManager.AddCompletedHouseId("AptBlueHouseTemplate");
+                    manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<StoreHudButton>().button.onClick.Invoke();
+                    StoreView store = overlays.GetOpenedOverlay<StoreView>();
+                    store.tabWidget.tabWidget.GetTabToggle(StoreTabWidgetExt.OfferTypeToTabIndex(global::Miraren.SkyStore.SkySpecialOfferType.house)).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    StoreTabSubWidgetHouse page = (StoreTabSubWidgetHouse)store.tabWidget.GetTab(global::Miraren.SkyStore.SkySpecialOfferType.house);
+                    Assert.True(page.decorCatalogRoot.activeInHierarchy);
+                    string lamp = YardHouseStartTemplates.AD_LAMP_ID;
+                    string BuyLamp()
+                    {
+                        page.GetComponentsInChildren<StoreHouseDecorCell>().Single(cell => cell.TemplateId == lamp).GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+                        overlays.GetOpenedOverlay<StoreBuyConfirmDialog>().buyButton.onClick();
+                        string systemText = MetaManager.instance.view.GetSubView<SystemTextSubView>().text;
+                        for (int frame = 0; frame < 10; frame++)
+                        {
+                            EngineLoop.RunFrame(0.5f);
+                        }
+                        overlays.GetOpenedOverlay<StoreBuyConfirmDialog>()?.CloseButton.onClick.Invoke();
+                        return systemText;
+                    }
+
+                    // Without its 3 vouchers the lamp is refused; a voucher offer of the tab brings them, shown by its counter.
+                    Assert.Equal("Common/NotEnough", BuyLamp());
+                    Assert.Equal(0, game.houseManager.GetUnlockDecorWatchAdCount(lamp));
+                    page.voucherCellPool.GetActiveObjects<StoreItemCell>().Single(cell => cell.Offer.id == "DailyVouchersAds").purchaseButton.onClick.Invoke();
+                    overlays.GetOpenedOverlay<StoreBuyConfirmDialog>().buyButton.onClick();
+                    EngineLoop.RunFrame(0.5f);
+                    overlays.GetOpenedOverlay<UIChestOpeningView>().closeButton.onClick.Invoke();
+                    Assert.Equal("15", page.resourceView.GetComponentInChildren<UIResourceInfoCount>().text.text);
+
+                    double hearts = (double)game.GetResourceCount(SpecType.Heart);
+                    List<int> watched = new List<int>(), owned = new List<int>();
+                    for (int ad = 0; ad < 3; ad++)
+                    {
+                        BuyLamp();
+                        watched.Add(game.houseManager.GetUnlockDecorWatchAdCount(lamp));
+                        owned.Add(game.houseManager.GetHouseDecorOwnedCount(lamp));
+                    }
+                    Assert.Equal(new[] { 1, 2, 0 }, watched);
+                    Assert.Equal(new[] { 0, 0, 1 }, owned);
+                    Assert.Equal(hearts + 5, (double)game.GetResourceCount(SpecType.Heart));
+                    store.CloseButton.onClick.Invoke();
+                    Assert.False(store.IsOpen);
+                });
+            }
+            finally
+            {
+                global::Miraren.ClientConfig.config.abTestOverride = 0;
+            }
             Assert.DoesNotContain("Exception", output);
         }
 

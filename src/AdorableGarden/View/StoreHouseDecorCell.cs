@@ -34,6 +34,8 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            HouseTemplateId = houseTemplateId;
+            TemplateId = decorTemplateId;
             StoreHouseDecorCellExt.Initialize(game, gameView, this, houseTemplateId, decorTemplateId);
         }
 

@@ -8,7 +8,7 @@ namespace Miraren.AdorableGarden.View
     /// One decor-type tab of the store's house page: the scroller listing that type's decor of a
     /// house template. Clicks on its decor cells reach onDecorClick.
     /// </summary>
-    public class StoreHouseDecorSlotWidget : MonoBehaviour
+    public partial class StoreHouseDecorSlotWidget : MonoBehaviour
     {
         public StoreHouseDecorScroller scroller;
         public Action<string> onDecorClick;

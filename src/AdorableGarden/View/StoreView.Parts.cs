@@ -34,7 +34,7 @@ namespace Miraren.AdorableGarden.View
 
         /// <summary>
         /// A blank prefab has no parts: one page a tab, each with its offer list (the generated
-        /// offers of the Permanent tab in the offer grid), the tab bar (a toggle a tab, whose tap
+        /// offers of the Permanent tab in the offer grid; the house tab's page is its own), the tab bar (a toggle a tab, whose tap
         /// shows its page while it takes taps), and the house tab's lock and label.
         /// </summary>
         void Awake()
@@ -46,9 +46,12 @@ namespace Miraren.AdorableGarden.View
                 foreach (SkySpecialOfferType type in TabOfferTypes())
                 {
                     int tabIndex = tabWidget.tabWidgets.Count;
-                    StoreTabSubWidget page = GardenView.Part<StoreTabSubWidget>(tabWidget.transform, type + "Tab");
-                    page.scroller = type == SkySpecialOfferType.Permanent ? OfferScroller(page.transform) : ItemScroller(page.transform);
-                    page.scroller.enhancedGrid = GardenView.Part<EnhancedGrid>(page.scroller.transform, "EnhancedGrid");
+                    StoreTabSubWidget page = type == SkySpecialOfferType.house ? GardenView.Part<StoreTabSubWidgetHouse>(tabWidget.transform, type + "Tab") : GardenView.Part<StoreTabSubWidget>(tabWidget.transform, type + "Tab");
+                    if (!(page is StoreTabSubWidgetHouse))
+                    {
+                        page.scroller = type == SkySpecialOfferType.Permanent ? OfferScroller(page.transform) : ItemScroller(page.transform);
+                        page.scroller.enhancedGrid = GardenView.Part<EnhancedGrid>(page.scroller.transform, "EnhancedGrid");
+                    }
                     tabWidget.tabWidgets.Add(page);
                     UIToggle toggle = GardenView.Part<UIToggle>(tabWidget.tabBar.transform, type + "Toggle");
                     toggle.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>

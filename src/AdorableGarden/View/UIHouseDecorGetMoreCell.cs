@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// The last cell of a decor list: a tap asks for more decor of the list's type (the scroller
     /// opens the store or the get-more flow).
     /// </summary>
-    public class UIHouseDecorGetMoreCell : EnhancedGridCell
+    public partial class UIHouseDecorGetMoreCell : EnhancedGridCell
     {
         public Action<HouseDecorType> onClick;
         public HouseDecorType DecorType { get; set; }

@@ -134,4 +134,15 @@ namespace Miraren.AdorableGarden.View
             headerPrefab = headerPrefab != null ? headerPrefab : UIHouseDecorFilterView.CellPrefab<UIText>(transform, "HeaderPrefab").gameObject.AddComponent<EnhancedGridCell>();
         }
     }
+
+    public partial class UIHouseDecorGetMoreCell
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the button (its click asks for more decor).
+        /// </summary>
+        void Awake()
+        {
+            GardenView.Part<Button>(transform, "Button").onClick.AddListener(OnClick);
+        }
+    }
 }
