@@ -558,6 +558,19 @@ namespace LogicProject.Tests
                 decorSelect.BuyWidget.buyButton.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
                 Assert.True(categoryButtons[1].anchorAlert.hasChild);
+                // In our house, a pet's tap spawns its unit, whose view the room shows, and the edit's flip tap mirrors it.
+                house.Game.petManager.AddPet(Pet.CreateNew("Pet001PetUnitTemplate", 0, -1));
+                categoryButtons[1].button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                UIHouseOursView oursView = (UIHouseOursView)house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Ours);
+                oursView.scroller.GetActiveCells().OfType<UIHousePetCell>().Single().button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                UnitView petView = house.View.GetSubView<UnitsSubView>().UnitViews.Values.Single();
+                Assert.Equal(new[] { "Pet001PetUnitTemplate" }, Units(HouseType.Ours(0)));
+                Assert.Same(petView, house.View.GetSubView<HouseSubView>().GetHouseView(HouseType.Ours(0)).EditingObj);
+                oursView.EditWidget.transform.Find("FlipButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.True(petView.UnitSprite.IsFacingRight);
                 // Back in the garden, its honey counter shows what the house's buy left.
                 house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToGardenHudButton>().button.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
@@ -656,13 +669,14 @@ namespace LogicProject.Tests
             {
                 GardenGameManager manager = StartTests.StartGardenAfterGuides();
                 HouseLogicContext house = manager.houseContext;
-                // A rug with a spare copy, a lamp with none, and a lamp.
+                // A rug with a spare copy, a lamp with none, a lamp, and a pet.
                 string[] ids = { "Rug01HouseDecorTemplate", "CatalogLighting01Decor0", "CatalogLighting01Decor1" };
                 house.Game.houseManager.ModifyDecorOwnedCount(ids[0], 3);
                 house.Game.houseManager.ModifyDecorUsedCount(ids[0], 2, false);
                 house.Game.houseManager.ModifyDecorOwnedCount(ids[1], 2);
                 house.Game.houseManager.ModifyDecorUsedCount(ids[1], 2, false);
                 house.Game.houseManager.ModifyDecorOwnedCount(ids[2], 1);
+                house.Game.petManager.AddPet(Pet.CreateNew("Pet001PetUnitTemplate", 0, -1));
                 house.Game.houseManager.AddCompletedHouseId("AptPinkHouseTemplate");
                 manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
@@ -701,6 +715,15 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.1f);
                 Assert.Equal(new[] { ids[0] }, Listed());
                 Assert.Null(roomView.GetDecorSprite(rugId));
+                // A pet's cell tap places it, shown in the room; the edit's remove tap takes it off again.
+                oursView.scroller.GetActiveCells().OfType<UIHousePetCell>().Single().button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Equal(1, house.Game.houseManager.GetPetUsedCount("Pet001PetUnitTemplate", HouseCategory.Ours));
+                Assert.Contains(roomView.HouseObjects.Values, view => (view as UnitView)?.TemplateId == "Pet001PetUnitTemplate");
+                oursView.EditWidget.removeButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Equal(0, house.Game.houseManager.GetPetUsedCount("Pet001PetUnitTemplate", HouseCategory.Ours));
+                Assert.Empty(house.View.GetSubView<UnitsSubView>().UnitViews);
             });
             Assert.DoesNotContain("Exception", output);
         }

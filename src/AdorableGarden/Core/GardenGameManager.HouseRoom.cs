@@ -11,8 +11,10 @@ namespace Miraren.AdorableGarden.Core
         /// The parts of the house scene its prefab would hold: each category's parent of its house
         /// views, the anchor of its UI and the camera that shows them; the HUD with the category
         /// switch (request, our house and the challenge event) and the button back to the garden;
-        /// the resource counters that decor editing fades. A decor placed in a house, removed, moved,
-        /// flipped or its layering changed reaches the house view showing it; new request options reach the
+        /// the resource counters that decor editing fades; the units sub view with the pools of the
+        /// house's unit and guest views. A decor placed in a house, removed, moved,
+        /// flipped or its layering changed, and a unit flipped, reaches the house view showing it; a unit
+        /// entering or leaving a house reaches the sub view; new request options reach the
         /// request screen and the switch, a change of the draw's items the challenge screen's draw
         /// widget; a change of the category shown
         /// reaches the sub view, which shows that category's house, the camera control and the
@@ -48,11 +50,17 @@ namespace Miraren.AdorableGarden.Core
             resources.anim = resources.gameObject.AddComponent<Animator>();
             resources.gameObject.AddComponent<CanvasGroup>();
             AddPart<ObjectPoolSubView>(houseView.transform, "ObjectPoolSubView");
+            UnitsSubView unitsSubView = AddPart<UnitsSubView>(houseView.transform, "UnitsSubView");
+            unitsSubView.unitViewPool = AddPart<GameObjectPool>(unitsSubView.transform, "UnitViewPool");
+            unitsSubView.guestViewPool = AddPart<GameObjectPool>(unitsSubView.transform, "GuestViewPool");
             houseView.Game.ModelEventHouseDecorInstanceCreated += houseSubView.OnModelEventHouseDecorInstanceCreated;
+            houseView.Game.HouseModelEventUnitEntered += houseSubView.OnHouseModelEventUnitEntered;
+            houseView.Game.HouseModelEventUnitExited += houseSubView.OnHouseModelEventUnitExited;
             houseView.Game.ModelEventHouseDecorSortingChanged += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseDecorSortingChanged(eventData);
             houseView.Game.ModelEventHouseDecorInstanceRemoved += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseDecorInstanceRemoved(eventData);
             houseView.Game.ModelEventHouseDecorInstanceMoved += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseDecorInstanceMoved(eventData);
             houseView.Game.ModelEventHouseDecorFlipped += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseDecorFlipped(eventData);
+            houseView.Game.ModelEventHouseUnitFlipped += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseUnitFlipped(eventData);
             houseView.Game.ModelEventHouseOptionsChanged += eventData => (houseSubView.GetUIHouseView(HouseCategory.Request) as UIHouseRequestView)?.OnModelEventHouseOptionsChanged(eventData);
             houseView.Game.ModelEventHouseOptionsChanged += switchButton.OnModelEventHouseOptionsChanged;
             UIHouseOursView OursView() => houseSubView.GetUIHouseView(HouseCategory.Ours) as UIHouseOursView;

@@ -156,6 +156,18 @@ namespace Miraren.AdorableGarden.View
         }
     }
 
+    public partial class UIHousePetCell
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the button (its click hands the cell's pet to onClick).
+        /// </summary>
+        void Awake()
+        {
+            button = button != null ? button : GardenView.Part<Button>(transform, "Button").gameObject.AddComponent<UIButton>();
+            button.onClick.AddListener(() => onClick?.Invoke(TemplateId));
+        }
+    }
+
     public partial class UIHouseDecorFilterView
     {
         /// <summary>

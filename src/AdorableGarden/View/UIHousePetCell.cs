@@ -22,6 +22,7 @@ namespace Miraren.AdorableGarden.View
     public partial class UIHousePetCell : EnhancedGridCell
     {
         public UIPetInfo petInfo;
+        public UIButton button;
         public Action<string> onClick;
         public GameObject usedPanel;
         public HouseCategory HouseCategory { get; set; }
@@ -32,6 +33,8 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            HouseCategory = houseCategory;
+            TemplateId = templateId;
             UIHousePetCellExt.Initialize(game, gameView, this, houseCategory, templateId);
         }
 
