@@ -262,7 +262,8 @@ namespace LogicProject.Tests
                 manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
                 house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons[2].button.onClick.Invoke();
                 EngineLoop.RunFrame(0.5f);
-                UIChallengeEventView eventView = (house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView).EventView;
+                UIHouseChallengeView challengeView = house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView;
+                UIChallengeEventView eventView = challengeView.EventView;
                 eventView.GachaWidget.openButton.onClick.Invoke();
                 UIChallengeGachaOpeningView drawView = overlays.GetOpenedOverlay<UIChallengeGachaOpeningView>();
                 Assert.Equal(4, house.Game.GetChallengeGachaRolledResult().Length);
@@ -294,6 +295,19 @@ namespace LogicProject.Tests
                 Assert.Equal(4, Enumerable.Range(0, 6).Sum(i => house.Game.houseManager.GetHouseDecorOwnedCount("Train01Decor" + i)));
                 Assert.False(drawView.IsOpen);
                 Assert.Null(eventView.GachaWidget);
+
+                // The drawn decor are listed, tagged, in the design screen its enter tap opens, and in our houses' list.
+                string[] drawn = Enumerable.Range(0, 6).Select(i => "Train01Decor" + i).Where(id => house.Game.houseManager.GetHouseDecorOwnedCount(id) > 0).ToArray();
+                eventView.EnterWidget.enterButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.5f);
+                UIHouseDecorCell[] designCells = challengeView.DesignView.scroller.GetComponentsInChildren<UIHouseDecorCell>();
+                Assert.Equal(drawn, designCells.Select(cell => cell.TemplateId).Where(drawn.Contains).OrderBy(id => id));
+                Assert.All(designCells.Where(cell => drawn.Contains(cell.TemplateId)), cell => Assert.NotNull(cell.anchorAlert.GetComponentInChildren<UIHouseDecorTag>()));
+                house.Game.houseManager.AddCompletedHouseId("AptPinkHouseTemplate");
+                house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons.Single(button => button.category == HouseCategory.Ours).button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                UIHouseOursView oursView = house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Ours) as UIHouseOursView;
+                Assert.Contains(oursView.scroller.GetActiveCells().OfType<UIHouseDecorCell>(), cell => drawn.Contains(cell.TemplateId));
             });
             Assert.DoesNotContain("Exception", output);
         }
@@ -736,6 +750,8 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.5f);
                 Assert.True(challengeView.DesignView.gameObject.activeInHierarchy);
                 Assert.Same(challenge, challengeView.DesignView.ChallengeDef);
+                // Its decor list opens with the prize draw's cell, the draw not yet bought.
+                Assert.Single(challengeView.DesignView.scroller.GetComponentsInChildren<UIChallengeGachaCell>());
             });
             Assert.DoesNotContain("Exception", output);
             Assert.DoesNotContain("mismatch", output);

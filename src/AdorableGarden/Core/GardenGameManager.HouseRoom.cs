@@ -14,7 +14,7 @@ namespace Miraren.AdorableGarden.Core
         /// the resource counters that decor editing fades. A decor placed in a house, removed, moved,
         /// flipped or its layering changed reaches the house view showing it; new request options reach the
         /// request screen and the switch, a change of the draw's items the challenge screen's draw
-        /// widget; a change of the category shown
+        /// widget, a decor flipped the challenge screen (its design view's edit rect); a change of the category shown
         /// reaches the sub view, which shows that category's house, the camera control and the
         /// switch. Decor owned, used, removed, moved, seen and flipped reach our houses' screen; decor owned,
         /// placed and seen, resources and player stats reach the switch, which the HUD also ticks.
@@ -69,6 +69,7 @@ namespace Miraren.AdorableGarden.Core
             houseView.Game.ModelEventPlayerStatUpdated += switchButton.OnModelEventPlayerStatChanged;
             hud.fourFPSUpdates.Add(switchButton.OnUpdateFourFPS);
             houseView.Game.ModelEventChallengeGachaItemsUpdated += eventData => (houseSubView.GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView)?.EventView?.OnModelEventChallengeGachaItemsUpdated(eventData);
+            houseView.Game.ModelEventHouseDecorFlipped += eventData => (houseSubView.GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView)?.OnModelEventHouseItemFlipped(eventData.houseType, eventData.instanceId);
             houseView.ViewEventHouseDisplayCategoryChanged += houseSubView.OnViewEventHouseDisplayCategoryChanged;
             houseView.ViewEventHouseDisplayCategoryChanged += cameraCtrl.OnViewEventHouseDisplayCategoryChanged;
             houseView.ViewEventHouseDisplayCategoryChanged += switchButton.OnViewEventHouseDisplayCategoryChanged;

@@ -18,7 +18,7 @@ namespace Miraren.AdorableGarden.Template
     /// player's own house (one room open from the start, a second at story chapter 1; a wallpaper
     /// its rooms fall back to, and a rug), the daily decor shop's preview
     /// house, a challenge house of the train and sky tags (each with its guest), for each tag a
-    /// long-released house of six decor with its decor lootbox (what a challenge's prize draw
+    /// long-released house of six decor (priced in honey as the rug) with its decor lootbox (what a challenge's prize draw
     /// rolls), and the monthly design challenges; each house shows its view prefab, and each decor
     /// but the wallpaper (which goes to its placement) has the sprite its placement in a room reads.
     /// </summary>
@@ -93,7 +93,7 @@ namespace Miraren.AdorableGarden.Template
                 HouseTemplate tagHouse = new HouseTemplate { templateId = tag + "01HouseTemplate", approxGardenLvl = -1, releaseDate = 1, decorCount = new StringIntPair[6] };
                 for (int i = 0; i < tagHouse.decorCount.Length; i++)
                 {
-                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = tag + "01Decor" + i, decorTag = tag, decorType = HouseDecorType.Topper, decorSprite = new SkyAssetSprite("housegame/decors/textures", tag + "01Decor" + i) });
+                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = tag + "01Decor" + i, decorTag = tag, decorType = HouseDecorType.Topper, decorSprite = new SkyAssetSprite("housegame/decors/textures", tag + "01Decor" + i), cost = LootChest.ChestHoney(new IdleNum(50)) });
                     tagHouse.decorCount[i] = StringIntPair.Create(tag + "01Decor" + i, 1);
                 }
                 HouseTemplate.Register(tagHouse);

@@ -55,9 +55,10 @@ namespace Miraren.AdorableGarden.View
         public void PreInitialize(HouseCategory houseCategory) => UIChallengeDecorScrollerExt.PreInitialize(game, gameView, this, houseCategory);
         /// <summary>
         /// Lists the challenge house's decor: refills the data and the grid, or with isRefreshOnly
-        /// only refreshes the cells; isRefreshScrollPosition scrolls back to the top.
+        /// only refreshes the cells; isRefreshScrollPosition scrolls back to the top. isDelayLoad
+        /// (the design view's first fill) goes to the Ext's initialize, as our houses' list has it.
         /// </summary>
-        public void Initialize(HouseGame game, HouseGameView gameView, HouseChallengeDef challengeDef, HouseType houseType, bool isRefreshOnly = false, bool isRefreshScrollPosition = true)
+        public void Initialize(HouseGame game, HouseGameView gameView, HouseChallengeDef challengeDef, HouseType houseType, bool isDelayLoad = false, bool isRefreshOnly = false, bool isRefreshScrollPosition = true)
         {
             this.game = game;
             this.gameView = gameView;
@@ -72,17 +73,20 @@ namespace Miraren.AdorableGarden.View
                 Refresh();
                 return;
             }
+            OnInitialize(game, gameView, isDelayLoad);
             InitializeData();
-            OnInitialize(game, gameView, false);
+            enhancedGrid.InitializeGrid(this);
             OnPostInitialize();
         }
 
+        /// <summary>
+        /// Makes the filter view, which the data is listed through.
+        /// </summary>
         public void OnInitialize(HouseGame game, HouseGameView gameView, bool isDelayLoad)
         {
             this.game = game;
             this.gameView = gameView;
             UIChallengeDecorScrollerExt.OnInitialize(game, gameView, this, isDelayLoad);
-            enhancedGrid.InitializeGrid(this);
         }
 
         public void InitializeData() => UIChallengeDecorScrollerExt.InitializeData(game, gameView, this);

@@ -2,6 +2,7 @@ using echo17.EnhancedUI.EnhancedGrid;
 using Miraren.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Miraren.AdorableGarden.View
 {
@@ -45,6 +46,32 @@ namespace Miraren.AdorableGarden.View
             decorCellPrefab = decorCellPrefab != null ? decorCellPrefab : UIHouseDecorFilterView.CellPrefab<UIHouseDecorCell>(transform, "DecorCellPrefab");
             decorCellWithCostPrefab = decorCellWithCostPrefab != null ? decorCellWithCostPrefab : UIHouseDecorFilterView.CellPrefab<UIHouseDecorCell>(transform, "DecorCellWithCostPrefab");
             petCellPrefab = petCellPrefab != null ? petCellPrefab : UIHouseDecorFilterView.CellPrefab<UIHousePetCell>(transform, "PetCellPrefab");
+        }
+    }
+
+    public partial class UIChallengeGachaCell
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the draw's info and the owned panel with its count text.
+        /// </summary>
+        void Awake()
+        {
+            gachaInfo = gachaInfo != null ? gachaInfo : GardenView.Part<UIChallengeInfoGacha>(transform, "GachaInfo");
+            ownedPanel = ownedPanel != null ? ownedPanel : GardenView.Part<Transform>(transform, "OwnedPanel").gameObject;
+            ownedCountText = ownedCountText != null ? ownedCountText : GardenView.Part<TextMeshProUGUI>(ownedPanel.transform, "OwnedCountText");
+        }
+    }
+
+    public partial class UIHouseDecorTag
+    {
+        /// <summary>
+        /// A blank prefab has no parts: the tag's back image and its text, tinted as the front.
+        /// </summary>
+        void Awake()
+        {
+            tagText = tagText != null ? tagText : GardenView.Part<TextMeshProUGUI>(transform, "TagText");
+            backGraphics = backGraphics ?? new Graphic[] { GardenView.Part<Image>(transform, "Back") };
+            frontGraphics = frontGraphics ?? new Graphic[] { tagText };
         }
     }
 }
