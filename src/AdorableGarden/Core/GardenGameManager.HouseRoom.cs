@@ -16,7 +16,7 @@ namespace Miraren.AdorableGarden.Core
         /// flipped or its layering changed, and a unit flipped, reaches the house view showing it; a unit
         /// entering or leaving a house reaches the sub view; new request options reach the
         /// request screen and the switch, a change of the draw's items the challenge screen's draw
-        /// widget; a change of the category shown
+        /// widget, a decor flipped the challenge screen (its design view's edit rect); a change of the category shown
         /// reaches the sub view, which shows that category's house, the camera control and the
         /// switch. Decor owned, used, removed, moved, seen and flipped reach our houses' screen; decor owned,
         /// placed and seen, resources and player stats reach the switch, which the HUD also ticks.
@@ -77,6 +77,7 @@ namespace Miraren.AdorableGarden.Core
             houseView.Game.ModelEventPlayerStatUpdated += switchButton.OnModelEventPlayerStatChanged;
             hud.fourFPSUpdates.Add(switchButton.OnUpdateFourFPS);
             houseView.Game.ModelEventChallengeGachaItemsUpdated += eventData => (houseSubView.GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView)?.EventView?.OnModelEventChallengeGachaItemsUpdated(eventData);
+            houseView.Game.ModelEventHouseDecorFlipped += eventData => (houseSubView.GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView)?.OnModelEventHouseItemFlipped(eventData.houseType, eventData.instanceId);
             houseView.ViewEventHouseDisplayCategoryChanged += houseSubView.OnViewEventHouseDisplayCategoryChanged;
             houseView.ViewEventHouseDisplayCategoryChanged += cameraCtrl.OnViewEventHouseDisplayCategoryChanged;
             houseView.ViewEventHouseDisplayCategoryChanged += switchButton.OnViewEventHouseDisplayCategoryChanged;
