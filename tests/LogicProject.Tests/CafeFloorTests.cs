@@ -132,6 +132,21 @@ namespace LogicProject.Tests
                 System.Array.ForEach(scene.view.GetComponentsInChildren<UnitViewCompCafeOrderFood>(), order => order.orderFoodButton?.button.onClick.Invoke());
             }
             Assert.True(scene.game.IsGuestUnlocked("Beaver01GuestUnitData"));
+
+            // The screens in front (the intro cutscene, the omelette's ceremony) closed and its unlock chat tapped through, the
+            // new guest's info shows; its share button shares the game, and its close closes it.
+            while (!(UIOverlayController.instance.GetFrontOverlay() is null or GuestInfoView))
+            {
+                UIOverlayController.instance.GetFrontOverlay().CloseButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+            }
+            CafeEventsTests.TapBubblesUntil(scene.view.GetSubView<global::Miraren.TravellersCafe.View.Tutorial.TutorialSubView>(), () => UIOverlayController.instance.GetFrontOverlay() is GuestInfoView);
+            GuestInfoView info = (GuestInfoView)UIOverlayController.instance.GetFrontOverlay();
+            int shared = NativeShareSheet.Shared.Count;
+            info.shareButton.onClick.Invoke();
+            Assert.Equal(shared + 1, NativeShareSheet.Shared.Count);
+            info.CloseButton.onClick.Invoke();
+            Assert.False(info.IsOpen);
         }
 
         [Fact]

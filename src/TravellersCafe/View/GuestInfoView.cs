@@ -19,9 +19,13 @@ namespace Miraren.TravellersCafe.View
         public CoreGameView GameView { get; private set; }
 
         /// <summary>
-        /// A blank prefab has no parts: the info view's parts are made here.
+        /// A blank prefab has no parts: the info view's parts are made here, and the share button shares the guest.
         /// </summary>
-        void Awake() => BlankPrefabParts.Add(this);
+        void Awake()
+        {
+            BlankPrefabParts.Add(this);
+            shareButton.onClick.AddListener(OnShareButtonClick);
+        }
 
         public void Initialize(CoreGame game, CoreGameView gameView, string guestId)
         {
