@@ -347,7 +347,12 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(500, scene.game.battlePassManager.GetBattlePassPoints());
 
-            // The pass's purchase button opens its offer, whose buy button asks the store; it answers unpaid and the offer closes.
+            // Closed by its close and opened again, the pass's purchase button opens its offer, whose buy button asks the store;
+            // it answers unpaid and the offer closes.
+            overlay.CloseButton.onClick.Invoke();
+            scene.view.GetSubView<HeadsUpDisplaySubView>().battlePassButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            overlay = Assert.IsType<BattlePassOverlay>(UIOverlayController.instance.GetFrontOverlay());
             overlay.battlePassView.battlePassPurchaseButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             Assert.IsType<BattlePassPurchaseDialog>(UIOverlayController.instance.GetFrontOverlay()).purchaseButton.onClick.Invoke();

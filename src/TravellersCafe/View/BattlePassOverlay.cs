@@ -58,7 +58,10 @@ namespace Miraren.TravellersCafe.View
             }
         }
 
-        void OnDestroy()
+        /// <summary>
+        /// A closed screen is not shown again (each open makes a new one), so it stops following the game's events.
+        /// </summary>
+        public override void OnClose()
         {
             if (Game != null)
             {
