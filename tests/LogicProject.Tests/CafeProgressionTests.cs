@@ -474,7 +474,25 @@ namespace LogicProject.Tests
         {
             CoreGameScene scene = StartCafeWithMeta();
             StoryManager stories = scene.game.storyManager;
-            Assert.NotNull(scene.ai.GetSubController<StoryBeatAISubController>());
+            StoryBeatAISubController storyBeat = scene.ai.GetSubController<StoryBeatAISubController>();
+            Assert.NotNull(storyBeat);
+
+            // The first chapter shows at the campfire: its icon's tap opens the story's screen, titled by the story, whose
+            // start button closes it and tells the story.
+            scene.game.tutorialManager.SetTutorialComplete(CoreGameSettings.GetSettings().lastBasicTutorialId);
+            RunSeconds(1f);
+            Assert.Equal("CafeCampfireDecorSlotData", stories.targetDecorSlotId);
+            scene.view.GetDecorSlotView(stories.targetDecorSlotId).GetDecorViewComp<DecorViewCompStory>().iconInstance.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            StartNextStoryOverlay storyScreen = Assert.IsType<StartNextStoryOverlay>(UIOverlayController.instance.GetFrontOverlay());
+            Assert.Equal(StoryData.GetStoryById(stories.nextStoryId).title, storyScreen.storyTitleText.text);
+            storyScreen.startButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.False(storyScreen.IsOpen);
+            Assert.NotNull(storyBeat.storyCoroutine);
+            EngineLoop.Reset();
+            scene = StartCafeWithMeta();
+            stories = scene.game.storyManager;
             int chapter2Count = StoryData.GetStoriesByChapter(2).Length;
             scene.game.SetLastCompletedStoryChapter(2, chapter2Count - 1);
             stories.nextStoryId = null;
