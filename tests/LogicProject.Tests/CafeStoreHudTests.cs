@@ -625,6 +625,11 @@ namespace LogicProject.Tests
             }
             Assert.Equal(received + 30, acorns.lootGainReceiver.receivedQuantity);
             Assert.Equal(100, acorns.uiResource.count);
+
+            // The gem counter's tap opens the store.
+            hud.GetResourceViewBySpecType(SpecType.GEMS).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<StoreOverlay>(UIOverlayController.instance.GetFrontOverlay());
             EngineLoop.Reset();
         }
 

@@ -13,7 +13,7 @@ namespace Miraren.TravellersCafe.Core
         /// and right edges (its prefab's parts, blank), then the HUD initialized. A promote tap raises the promote view
         /// event, a staff tap goes to the staff button's click and a tap on the battle pass or store button (its own Button)
         /// to its click, as the prefab wires them; the decor set button (its tap opens the decor sets; it shows the set of the room
-        /// shown) beside them.
+        /// shown) beside them. A counter's tap opens the store at its resource.
         /// </summary>
         void InitializeHeadsUpDisplay()
         {
@@ -35,6 +35,7 @@ namespace Miraren.TravellersCafe.Core
                 UIResourceView counter = BlankPrefabParts.Add(AddChild<UIResourceView>(hud.transform, specType + "Counter"));
                 counter.uiResource.specType = specType;
                 counter.lootGainReceiver.specType = specType;
+                counter.gameObject.AddComponent<Button>().onClick.AddListener(() => counter.OnStoreOpenButtonClick());
                 hud.resourceViews.Add(counter);
             }
             foreach (RoomData.RoomDir roomDir in new[] { RoomData.RoomDir.L, RoomData.RoomDir.R })
