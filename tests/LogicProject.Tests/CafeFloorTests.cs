@@ -594,6 +594,17 @@ namespace LogicProject.Tests
             scene.game.GrantLoot(skin);
             Assert.Equal(0, scene.game.CountSkinShards("ChefGentlemanSkinData"));
             Assert.Null(chef.skinId);
+
+            // The chef's info lists each of its skins once; the gentleman's cell opens its info, whose equip button equips it.
+            scene.view.GetSubView<HeadsUpDisplaySubView>().staffManageButton.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<StaffManageView>(UIOverlayController.instance.GetFrontOverlay()).ScrollTo(chef.staffId).button.onClick.Invoke();
+            StaffInfoView info = Assert.IsType<StaffInfoView>(UIOverlayController.instance.GetFrontOverlay());
+            Assert.Equal(SkinData.GetSkinsByStaffId(chef.staffId).Count, info.skinScroller.SkinIds.Count);
+            Assert.Equal(info.skinScroller.SkinIds.Distinct().Count(), info.skinScroller.SkinIds.Count);
+            info.skinScroller.ScrollTo("ChefGentlemanSkinData").button.onClick.Invoke();
+            Assert.IsType<SkinInfoView>(UIOverlayController.instance.GetFrontOverlay()).equipButton.onClick.Invoke();
+            Assert.Equal("ChefGentlemanSkinData", chef.skinId);
         }
             [Fact]
         public void TC_05_LongSkippedGuestsWeighMoreAndLimitedTimeGuestsTriple()

@@ -3,6 +3,7 @@ using System;
 using EnhancedUI.EnhancedScroller;
 using Miraren.TravellersCafe.Core;
 using Miraren.TravellersCafe.Template;
+using Miraren.Util;
 using UnityEngine;
 
 namespace Miraren.TravellersCafe.View
@@ -25,7 +26,7 @@ namespace Miraren.TravellersCafe.View
             GameView = gameView;
             StaffId = staffId;
             SkinIds.Clear();
-            foreach (SkinData.Rarity rarity in Enum.GetValues(typeof(SkinData.Rarity)))
+            foreach (SkinData.Rarity rarity in EnumUtil.GetValues<SkinData.Rarity>())
             {
                 foreach (SkinData skinData in SkinData.GetSkinsByRarity(rarity))
                 {
