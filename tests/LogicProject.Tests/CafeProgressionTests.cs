@@ -156,6 +156,19 @@ namespace LogicProject.Tests
             }
             Assert.Equal(12, questPoints);
             Assert.Equal(quests.Count, scene.game.playerStatsManager.GetStats(PlayStats.NumQuestGenerated));
+
+            // The battle pass screen shows the quests: the claim quest, done, has its claim button, whose tap pays its 30 points.
+            int points = scene.game.battlePassManager.GetBattlePassPoints();
+            scene.view.GetSubView<HeadsUpDisplaySubView>().battlePassButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            QuestCellView claimCell = Assert.IsType<BattlePassOverlay>(UIOverlayController.instance.GetFrontOverlay()).questView.anchorQuestViews[0].GetChild<QuestCellView>();
+            Quest claimQuest = quests[0];
+            Assert.Same(claimQuest, claimCell.Quest);
+            Assert.True(claimCell.completedPanels[0].activeInHierarchy);
+            claimCell.completedPanels[0].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(claimQuest.isRewardClaimed);
+            Assert.Equal(points + 30, scene.game.battlePassManager.GetBattlePassPoints());
             EngineLoop.Reset();
         }
 

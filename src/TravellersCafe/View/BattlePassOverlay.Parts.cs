@@ -1,5 +1,6 @@
 using Miraren.UI;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Miraren.TravellersCafe.View
 {
@@ -17,11 +18,15 @@ namespace Miraren.TravellersCafe.View
     public partial class BattlePassQuestView
     {
         /// <summary>
-        /// A blank prefab has no parts: the countdown and an anchor for each of the three quests shown are made here.
+        /// A blank prefab has no parts: the countdown (in its own panel, which the controller shows only while no quest
+        /// is) and an anchor for each of the three quests shown are made here.
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(this);
+            GameObject timerPanel = new GameObject("TimerPanel", typeof(RectTransform));
+            timerPanel.transform.SetParent(transform, false);
+            timerText.transform.SetParent(timerPanel.transform, false);
             anchorQuestViews = new UIAnchor[3];
             for (int i = 0; i < anchorQuestViews.Length; i++)
             {
@@ -34,11 +39,16 @@ namespace Miraren.TravellersCafe.View
     public partial class QuestCellView
     {
         /// <summary>
-        /// A blank prefab has no parts: they are made here.
+        /// A blank prefab has no parts: they are made here, the panel shown while the quest is done and unclaimed being its
+        /// claim button, which claims the quest shown.
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(this);
+            GameObject claimButton = new GameObject("ClaimButton", typeof(RectTransform));
+            claimButton.transform.SetParent(transform, false);
+            claimButton.AddComponent<Button>().onClick.AddListener(() => OnClaimButtonClick(Quest));
+            completedPanels = new[] { claimButton };
         }
     }
 

@@ -20,6 +20,8 @@ namespace Miraren.TravellersCafe.View
         public UIProgressBar progressBar;
         public UIObjectPool uiRewardPool;
 
+        public Quest Quest { get; private set; }
+
         public CoreGame Game { get; private set; }
         public CoreGameView GameView { get; private set; }
 
@@ -27,6 +29,7 @@ namespace Miraren.TravellersCafe.View
         {
             Game = game;
             GameView = gameView;
+            Quest = quest;
             QuestCellViewController.OnInitialize(game, gameView, this, quest);
         }
 
