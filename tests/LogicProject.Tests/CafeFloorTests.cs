@@ -132,6 +132,21 @@ namespace LogicProject.Tests
                 System.Array.ForEach(scene.view.GetComponentsInChildren<UnitViewCompCafeOrderFood>(), order => order.orderFoodButton?.button.onClick.Invoke());
             }
             Assert.True(scene.game.IsGuestUnlocked("Beaver01GuestUnitData"));
+
+            // The screens in front (the intro cutscene, the omelette's ceremony) closed and its unlock chat tapped through, the
+            // new guest's info shows; its share button shares the game, and its close closes it.
+            while (!(UIOverlayController.instance.GetFrontOverlay() is null or GuestInfoView))
+            {
+                UIOverlayController.instance.GetFrontOverlay().CloseButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+            }
+            CafeEventsTests.TapBubblesUntil(scene.view.GetSubView<global::Miraren.TravellersCafe.View.Tutorial.TutorialSubView>(), () => UIOverlayController.instance.GetFrontOverlay() is GuestInfoView);
+            GuestInfoView info = (GuestInfoView)UIOverlayController.instance.GetFrontOverlay();
+            int shared = NativeShareSheet.Shared.Count;
+            info.shareButton.onClick.Invoke();
+            Assert.Equal(shared + 1, NativeShareSheet.Shared.Count);
+            info.CloseButton.onClick.Invoke();
+            Assert.False(info.IsOpen);
         }
 
         [Fact]
@@ -579,6 +594,17 @@ namespace LogicProject.Tests
             scene.game.GrantLoot(skin);
             Assert.Equal(0, scene.game.CountSkinShards("ChefGentlemanSkinData"));
             Assert.Null(chef.skinId);
+
+            // The chef's info lists each of its skins once; the gentleman's cell opens its info, whose equip button equips it.
+            scene.view.GetSubView<HeadsUpDisplaySubView>().staffManageButton.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<StaffManageView>(UIOverlayController.instance.GetFrontOverlay()).ScrollTo(chef.staffId).button.onClick.Invoke();
+            StaffInfoView info = Assert.IsType<StaffInfoView>(UIOverlayController.instance.GetFrontOverlay());
+            Assert.Equal(SkinData.GetSkinsByStaffId(chef.staffId).Count, info.skinScroller.SkinIds.Count);
+            Assert.Equal(info.skinScroller.SkinIds.Distinct().Count(), info.skinScroller.SkinIds.Count);
+            info.skinScroller.ScrollTo("ChefGentlemanSkinData").button.onClick.Invoke();
+            Assert.IsType<SkinInfoView>(UIOverlayController.instance.GetFrontOverlay()).equipButton.onClick.Invoke();
+            Assert.Equal("ChefGentlemanSkinData", chef.skinId);
         }
             [Fact]
         public void TC_05_LongSkippedGuestsWeighMoreAndLimitedTimeGuestsTriple()

@@ -156,6 +156,19 @@ namespace LogicProject.Tests
             }
             Assert.Equal(12, questPoints);
             Assert.Equal(quests.Count, scene.game.playerStatsManager.GetStats(PlayStats.NumQuestGenerated));
+
+            // The battle pass screen shows the quests: the claim quest, done, has its claim button, whose tap pays its 30 points.
+            int points = scene.game.battlePassManager.GetBattlePassPoints();
+            scene.view.GetSubView<HeadsUpDisplaySubView>().battlePassButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            QuestCellView claimCell = Assert.IsType<BattlePassOverlay>(UIOverlayController.instance.GetFrontOverlay()).questView.anchorQuestViews[0].GetChild<QuestCellView>();
+            Quest claimQuest = quests[0];
+            Assert.Same(claimQuest, claimCell.Quest);
+            Assert.True(claimCell.completedPanels[0].activeInHierarchy);
+            claimCell.completedPanels[0].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(claimQuest.isRewardClaimed);
+            Assert.Equal(points + 30, scene.game.battlePassManager.GetBattlePassPoints());
             EngineLoop.Reset();
         }
 
@@ -347,7 +360,12 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(500, scene.game.battlePassManager.GetBattlePassPoints());
 
-            // The pass's purchase button opens its offer, whose buy button asks the store; it answers unpaid and the offer closes.
+            // Closed by its close and opened again, the pass's purchase button opens its offer, whose buy button asks the store;
+            // it answers unpaid and the offer closes.
+            overlay.CloseButton.onClick.Invoke();
+            scene.view.GetSubView<HeadsUpDisplaySubView>().battlePassButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            overlay = Assert.IsType<BattlePassOverlay>(UIOverlayController.instance.GetFrontOverlay());
             overlay.battlePassView.battlePassPurchaseButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             Assert.IsType<BattlePassPurchaseDialog>(UIOverlayController.instance.GetFrontOverlay()).purchaseButton.onClick.Invoke();
@@ -469,7 +487,25 @@ namespace LogicProject.Tests
         {
             CoreGameScene scene = StartCafeWithMeta();
             StoryManager stories = scene.game.storyManager;
-            Assert.NotNull(scene.ai.GetSubController<StoryBeatAISubController>());
+            StoryBeatAISubController storyBeat = scene.ai.GetSubController<StoryBeatAISubController>();
+            Assert.NotNull(storyBeat);
+
+            // The first chapter shows at the campfire: its icon's tap opens the story's screen, titled by the story, whose
+            // start button closes it and tells the story.
+            scene.game.tutorialManager.SetTutorialComplete(CoreGameSettings.GetSettings().lastBasicTutorialId);
+            RunSeconds(1f);
+            Assert.Equal("CafeCampfireDecorSlotData", stories.targetDecorSlotId);
+            scene.view.GetDecorSlotView(stories.targetDecorSlotId).GetDecorViewComp<DecorViewCompStory>().iconInstance.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            StartNextStoryOverlay storyScreen = Assert.IsType<StartNextStoryOverlay>(UIOverlayController.instance.GetFrontOverlay());
+            Assert.Equal(StoryData.GetStoryById(stories.nextStoryId).title, storyScreen.storyTitleText.text);
+            storyScreen.startButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.False(storyScreen.IsOpen);
+            Assert.NotNull(storyBeat.storyCoroutine);
+            EngineLoop.Reset();
+            scene = StartCafeWithMeta();
+            stories = scene.game.storyManager;
             int chapter2Count = StoryData.GetStoriesByChapter(2).Length;
             scene.game.SetLastCompletedStoryChapter(2, chapter2Count - 1);
             stories.nextStoryId = null;
