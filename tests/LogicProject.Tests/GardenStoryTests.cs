@@ -68,9 +68,21 @@ namespace LogicProject.Tests
                 ((NeighborCell)Array.Find(selectView.scroller.enhancedGrid.GetActiveCells(), c => ((NeighborCell)c).Neighbor.cost?.specType == SpecType.Gem)).buttonCost.onClick();
                 Assert.Null(context.Game.avatarManager.invNeighbor);
                 NeighborCell cell = (NeighborCell)Array.Find(selectView.scroller.enhancedGrid.GetActiveCells(), c => ((NeighborCell)c).Neighbor.cost == null);
-                cell.buttonFree.onClick.Invoke();
+                // The free couple's info (a tap on the couple) invites it by its free button, and closes as it comes.
+                cell.transform.Find("InfoButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                NeighborInfoView infoView = Assert.IsType<NeighborInfoView>(global::MetaManager.instance.view.GetSubView<OverlaySubView>().GetFrontOverlay());
+                Assert.True(infoView.buttonFree.gameObject.activeSelf);
+                infoView.buttonFree.onClick.Invoke();
+                Assert.False(infoView.IsOpen);
 
                 Assert.Same(cell.Neighbor, context.Game.avatarManager.invNeighbor);
+                // The HUD button now shows the visiting couple: no invite buttons, the visit's time left; its close closes it.
+                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<NeighborHudButton>().button.onClick.Invoke();
+                infoView = Assert.IsType<NeighborInfoView>(global::MetaManager.instance.view.GetSubView<OverlaySubView>().GetFrontOverlay());
+                Assert.False(infoView.buttonsPanel.activeSelf);
+                Assert.True(infoView.timerPanel.activeSelf);
+                infoView.CloseButton.onClick.Invoke();
+                Assert.False(infoView.IsOpen);
                 Assert.Null(context.Game.avatarManager.neighborChoices);
                 Assert.True(context.Game.avatarManager.invNeighborUntil.GetSecLeft() > 0f);
                 Assert.True(context.Game.GetUnitIdByTemplateId("AvatarNeighborYouUnitTemplate") >= 0);

@@ -11,8 +11,8 @@ namespace Miraren.AdorableGarden.Model
         public Neighbor[] neighborChoices;
         public Neighbor invNeighbor;
         public Neighbor waitingNeighbor;
-        public IdleTimer invNeighborUntil;
-        public IdleTimer invNeighborWaitUntil;
+        public IdleTimer invNeighborUntil = IdleTimer.CreateEmpty();
+        public IdleTimer invNeighborWaitUntil = IdleTimer.CreateEmpty();
         public long neighborInvCD;
         public string bpGuestId;
         public IdleTimer invBPGuestUntil = IdleTimer.CreateEmpty();

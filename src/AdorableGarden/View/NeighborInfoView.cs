@@ -11,7 +11,7 @@ namespace Miraren.AdorableGarden.View
     /// A neighbour couple in the dressing room, with the invite buttons, or the visit's time left
     /// and the button to extend it.
     /// </summary>
-    public class NeighborInfoView : UIOverlay
+    public partial class NeighborInfoView : UIOverlay
     {
         public UIAnchor anchorDressingRoom;
         public GameObject buttonsPanel;

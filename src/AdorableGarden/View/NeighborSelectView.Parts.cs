@@ -20,11 +20,13 @@ namespace Miraren.AdorableGarden.View
     public partial class NeighborCell
     {
         /// <summary>
-        /// A blank prefab has no parts: each is a blank child, the free, cost and ad buttons running their clicks.
+        /// A blank prefab has no parts: each is a blank child, the free, cost and ad buttons running their clicks, and
+        /// the info button (over the couple) its own.
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(this).buttonFree.onClick.AddListener(OnFreeButtonClick);
+            (transform.Find("InfoButton") ?? GardenView.Part<UnityEngine.UI.Button>(transform, "InfoButton").transform).GetComponent<UnityEngine.UI.Button>().onClick.AddListener(OnInfoButtonClick);
             buttonCost.onClick = OnCostButtonClick;
             buttonAds.onClick = OnAdsButtonClick;
         }
