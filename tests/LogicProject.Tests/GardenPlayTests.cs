@@ -366,10 +366,19 @@ namespace LogicProject.Tests
                 hud.GetButton<AdBoostHudButton>().boostText.SetText("");
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
                 hud.GetButton<HeartLvlHudButton>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                overlays.Close(Assert.IsType<HeartLvlView>(overlays.GetFrontOverlay()));
+                // The screen's level-up button refuses a heart short (the player is told), and levels up with it.
+                HeartLvlView view = Assert.IsType<HeartLvlView>(overlays.GetFrontOverlay());
+                UnityEngine.UI.Button levelUp = view.transform.Find("LevelUpButton").GetComponent<UnityEngine.UI.Button>();
+                levelUp.onClick.Invoke();
+                Assert.True(MetaManager.instance.view.GetSubView<SystemTextSubView>().IsShowing());
+                Assert.Equal(0, game.playerStatsManager.GetPlayerStat(PlayerStat.HeartLvl, 0));
 
                 game.GrantLoot(LootChest.ChestHeart(new IdleNum(1)));
                 Assert.NotEmpty(hud.GetButton<HeartLvlHudButton>().anchorAlert.GetComponentsInChildren<Transform>(true).Skip(1));
+                levelUp.onClick.Invoke();
+                Assert.Equal(1, game.playerStatsManager.GetPlayerStat(PlayerStat.HeartLvl, 0));
+                view.CloseButton.onClick.Invoke();
+                Assert.False(view.IsOpen);
                 for (int frame = 0; frame < 30; frame++)
                     EngineLoop.RunFrame(1f / 30f);
 
