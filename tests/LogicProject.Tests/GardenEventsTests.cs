@@ -602,7 +602,8 @@ namespace LogicProject.Tests
                 pets.petXp = 20;
                 pets.petRewardsClaimed = 3;
                 pets.ModPetFood(100);
-                UIPetIncubatorView incubator = (UIPetIncubatorView)context.Game.OpenPetIncubatorView(context.View, false);
+                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<PetHudButton>().button.onClick.Invoke();
+                UIPetIncubatorView incubator = overlays.GetOpenedOverlay<UIPetIncubatorView>();
                 PetEventController controller = PetEventController.GetPetEventController(PetEventType.Generic);
                 int feed = controller.GetPetXpNeededToLvl(1) + controller.GetPetXpNeededToLvl(2) - 20 + 5;
                 List<int> levels = new List<int>();
@@ -622,6 +623,9 @@ namespace LogicProject.Tests
                 Assert.Equal(99 - feed, pets.resourceManager.Get(SpecType.PetFood).RoundToInt());
                 incubator.adoptButton.onClick.Invoke();
                 Assert.True(MetaManager.instance.view.GetSubView<SystemTextSubView>().IsShowing());
+                // A tap on the crates' info shows what the crates are.
+                incubator.cratesInfoPosition.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Assert.NotNull(MetaManager.instance.view.GetSubView<global::Miraren.UI.MetaUI.TooltipSubView>().CurTooltip);
 
                 // Once the event is over, its last chance reopens the incubator with its daily offers: the close button
                 // warns of them, and the warning's reject closes it.

@@ -8,8 +8,9 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: each is a blank child made here (a cell for each of the three
-        /// daily offers), the adopt, name edit and feed (hold) buttons and grandma's button running their
-        /// clicks, the level markers' pool copies a blank widget, and the next pet's info takes a color override.
+        /// daily offers), the adopt, name edit and feed (hold) buttons, grandma's button and the crates' info (where
+        /// its tooltip points) running their clicks, the level markers' pool copies a blank widget, and the next pet's
+        /// info takes a color override.
         /// </summary>
         void Awake()
         {
@@ -18,6 +19,7 @@ namespace Miraren.AdorableGarden.View
             BlankPrefabParts.Add(grandmaView).button.onClick.AddListener(() => grandmaView.onButtonClick?.Invoke());
             adoptButton.onClick.AddListener(OnAdoptButtonClick);
             nameEditButton.onClick.AddListener(OnNameEditButtonClick);
+            (cratesInfoPosition.GetComponent<UnityEngine.UI.Button>() ?? cratesInfoPosition.gameObject.AddComponent<UnityEngine.UI.Button>()).onClick.AddListener(OnCrateInfoButtonClick);
             feedButton.onPress = OnFeedButtonPress;
             feedButton.onPressTick = OnFeedButtonPressTick;
             feedButton.onRelease = OnFeedButtonRelease;
