@@ -680,6 +680,25 @@ namespace LogicProject.Tests
                 for (int frame = 0; frame < 30 && InvestorGardenAISubControllerExt.GetPerkSecLeft("WatchAdMvSpdSharedPerkTemplate", context) < 150f; frame++)
                     EngineLoop.RunFrame(0.001f);
                 Assert.Equal(180f, InvestorGardenAISubControllerExt.GetPerkSecLeft("WatchAdMvSpdSharedPerkTemplate", context));
+
+                // With a crop floor open the investor comes; a tap on him waiting with his reward opens its claim, whose ad
+                // button pays it.
+                game.UnlockFloorOnly("Carrot001CropTemplate");
+                Unit investorUnit = null;
+                for (int frame = 0; frame < 3000 && !(investorUnit?.unitState is UnitStateInvestorReward); frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                    investorUnit = game.GetUnit(investor.investorInstanceId) as Unit;
+                }
+                context.View.GetSubView<UnitsSubView>().GetUnitView(investorUnit.instanceId).UnitSprite.OnPointerClick(null);
+                InvestorRewardClaimView claim = MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<InvestorRewardClaimView>();
+                LootChest reward = investor.GetOrGenInvestorReward();
+                IdleNum before = game.GetResourceCount(reward.specType);
+                claim.adClaimButton.button.onClick.Invoke();
+                Assert.False(claim.IsOpen);
+                for (int frame = 0; frame < 10; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                Assert.Equal((double)(before + reward.dropCount), (double)game.GetResourceCount(reward.specType));
             });
             Assert.DoesNotContain("Exception", output);
         }

@@ -50,7 +50,7 @@ namespace Miraren.AdorableGarden.Template
             UnitTemplate.Register(new LegendaryStaffUnitTemplate { templateId = Miraren.Util.UnitUtil.UNIT_ID_BATTLEPASS_CELESTE, category = StaffCategory.Worker, viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/units/prefabs", "CelesteUnitView") { components = new[] { typeof(View.UnitViewCtrlBattlePassWait) } } });
             UnitTemplate.Register(new GuestUnitTemplate { templateId = "MamaBear001GuestUnitTemplate" });
             UnitTemplate.Register(new BearGuestUnitTemplate { templateId = "LittleBear001GuestUnitTemplate" });
-            UnitTemplate.Register(new InvestorUnitTemplate { templateId = "Investor001UnitTemplate" });
+            UnitTemplate.Register(new InvestorUnitTemplate { templateId = "Investor001UnitTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/units/prefabs", "InvestorUnitView") { components = new[] { typeof(View.UnitViewCtrlInvestorReward) } } });
             UnitTemplate.Register(new PetUnitTemplate { templateId = "Pet001PetUnitTemplate" });
             UnitTemplate.Register(new PetTrainerUnitTemplate { templateId = "PetTrainerTowerUnitTemplate" });
             UnitTemplate.Register(new BoostUnitTemplate { templateId = "MvSpdBoostUnitTemplate", viewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/units/prefabs", "MvSpdBoostUnitView") { components = new[] { typeof(View.UnitViewCtrlBoostMvSpd) } } });

@@ -7,7 +7,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// Offers the investor's reward by ad or for gems; closing sends the chosen ClaimState.
     /// </summary>
-    public class InvestorRewardClaimView : UIOverlay
+    public partial class InvestorRewardClaimView : UIOverlay
     {
         /// <summary>
         /// Sent as the claim state: none, by ad, by gems.
