@@ -366,10 +366,19 @@ namespace LogicProject.Tests
                 hud.GetButton<AdBoostHudButton>().boostText.SetText("");
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
                 hud.GetButton<HeartLvlHudButton>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                overlays.Close(Assert.IsType<HeartLvlView>(overlays.GetFrontOverlay()));
+                // The screen's level-up button refuses a heart short (the player is told), and levels up with it.
+                HeartLvlView view = Assert.IsType<HeartLvlView>(overlays.GetFrontOverlay());
+                UnityEngine.UI.Button levelUp = view.transform.Find("LevelUpButton").GetComponent<UnityEngine.UI.Button>();
+                levelUp.onClick.Invoke();
+                Assert.True(MetaManager.instance.view.GetSubView<SystemTextSubView>().IsShowing());
+                Assert.Equal(0, game.playerStatsManager.GetPlayerStat(PlayerStat.HeartLvl, 0));
 
                 game.GrantLoot(LootChest.ChestHeart(new IdleNum(1)));
                 Assert.NotEmpty(hud.GetButton<HeartLvlHudButton>().anchorAlert.GetComponentsInChildren<Transform>(true).Skip(1));
+                levelUp.onClick.Invoke();
+                Assert.Equal(1, game.playerStatsManager.GetPlayerStat(PlayerStat.HeartLvl, 0));
+                view.CloseButton.onClick.Invoke();
+                Assert.False(view.IsOpen);
                 for (int frame = 0; frame < 30; frame++)
                     EngineLoop.RunFrame(1f / 30f);
 
@@ -671,6 +680,25 @@ namespace LogicProject.Tests
                 for (int frame = 0; frame < 30 && InvestorGardenAISubControllerExt.GetPerkSecLeft("WatchAdMvSpdSharedPerkTemplate", context) < 150f; frame++)
                     EngineLoop.RunFrame(0.001f);
                 Assert.Equal(180f, InvestorGardenAISubControllerExt.GetPerkSecLeft("WatchAdMvSpdSharedPerkTemplate", context));
+
+                // With a crop floor open the investor comes; a tap on him waiting with his reward opens its claim, whose ad
+                // button pays it.
+                game.UnlockFloorOnly("Carrot001CropTemplate");
+                Unit investorUnit = null;
+                for (int frame = 0; frame < 3000 && !(investorUnit?.unitState is UnitStateInvestorReward); frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                    investorUnit = game.GetUnit(investor.investorInstanceId) as Unit;
+                }
+                context.View.GetSubView<UnitsSubView>().GetUnitView(investorUnit.instanceId).UnitSprite.OnPointerClick(null);
+                InvestorRewardClaimView claim = MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<InvestorRewardClaimView>();
+                LootChest reward = investor.GetOrGenInvestorReward();
+                IdleNum before = game.GetResourceCount(reward.specType);
+                claim.adClaimButton.button.onClick.Invoke();
+                Assert.False(claim.IsOpen);
+                for (int frame = 0; frame < 10; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                Assert.Equal((double)(before + reward.dropCount), (double)game.GetResourceCount(reward.specType));
             });
             Assert.DoesNotContain("Exception", output);
         }
