@@ -771,7 +771,7 @@ namespace LogicProject.Tests
             [Fact]
         public void AG_22_CreatorRandomisesBothAvatarsAndFinalizeSavesSwitchesAndMarksOnce()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
                 new GameObject("MetaManager").AddComponent<global::MetaManager>();
                 AvatarLogicContext context = new GameObject("AvatarGameManager").AddComponent<AvatarGameManager>().context;
@@ -785,13 +785,42 @@ namespace LogicProject.Tests
                 }
                 Assert.Equal(new[] { "AvatarYouUnitTemplate", "AvatarPartnerUnitTemplate" }, new[] { game.avatarManager.you.templateId, game.avatarManager.partner.templateId });
 
-                context.View.ViewEventAvatarFinalize(EventDataPool.instance.GetViewEventAvatarFinalizeData());
-                context.View.ViewEventAvatarFinalize(EventDataPool.instance.GetViewEventAvatarFinalizeData());
+                // The screen opens on you: a tapped face is yours and shown, random redraws you, and the partner's step
+                // (by its avatar's button) takes a hair; back returns to you, whose confirm goes on to the partner's.
+                AvatarGameSubView screen = context.View.GetSubView<AvatarGameSubView>();
+                UIAvatarOption face = screen.faceOptionPool.GetActiveObjects<UIAvatarOption>().Find(option => option.Def.defId != game.avatarManager.you.faceDefId);
+                face.button.onClick.Invoke();
+                Assert.Equal(face.Def.defId, game.avatarManager.you.faceDefId);
+                Assert.True(face.selectedPanel.activeSelf);
+                Assert.Equal(face.Def.defId, screen.anchorYou.GetChild<AvatarSprite>().face.Def.defId);
+                System.Func<string> youLook = () => game.avatarManager.you.faceDefId + game.avatarManager.you.skinColorDefId + game.avatarManager.you.hairDefId + game.avatarManager.you.hairColorDefId;
+                string tappedLook = youLook();
+                for (int tap = 0; tap < 20 && youLook() == tappedLook; tap++)
+                {
+                    screen.randomButton.onClick.Invoke();
+                }
+                Assert.NotEqual(tappedLook, youLook());
+                Assert.Equal(game.avatarManager.you.hairDefId, screen.anchorYou.GetChild<AvatarSprite>().hair.Def.defId);
+                screen.transform.Find("SelectPartnerButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Assert.True(screen.selectedPartner.activeSelf);
+                UIAvatarOption hair = screen.hairOptionPool.GetActiveObjects<UIAvatarOption>().Find(option => option.Def.defId != game.avatarManager.partner.hairDefId);
+                hair.button.onClick.Invoke();
+                Assert.Equal(hair.Def.defId, game.avatarManager.partner.hairDefId);
+                screen.backButton.onClick.Invoke();
+                Assert.Equal((int)AvatarGame.Mode.YOU, screen.CurAvatarIndex);
+                screen.transform.Find("SelectPartnerButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                screen.transform.Find("SelectYouButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Assert.True(screen.selectedYou.activeSelf);
+                screen.confirmButton.onClick.Invoke();
+                Assert.Equal((int)AvatarGame.Mode.PARTNER, screen.CurAvatarIndex);
+                screen.confirmButton.onClick.Invoke();
+                screen.confirmButton.onClick.Invoke();
                 AvatarManager saved = global::MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerDataSubManager>().GetDbPlayer().playerData.metaSave.avatarManager;
                 Assert.Same(game.avatarManager.partner, saved.partner);
                 Assert.Equal(SkyScene.DrDee, global::MetaManager.instance.skySceneManager.curSkyScene);
                 Assert.Single(game.guideManager.completedGuideIds, id => id == "AvatarSelectionEnd");
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

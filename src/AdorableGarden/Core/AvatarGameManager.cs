@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.Core
 {
     /// <summary>
     /// The avatar creator scene's root: creates the creator's model with both avatars randomised,
-    /// its view, and hands the view's picks (face, skin, hair, hair colour, finalize) to the
+    /// its view with the creator screen, and hands the view's picks (face, skin, hair, hair colour, finalize) to the
     /// avatar view-event handlers.
     /// </summary>
     public class AvatarGameManager : MonoBehaviour
@@ -29,6 +29,9 @@ namespace Miraren.AdorableGarden.Core
             gameView.ViewEventAvatarHairChange += eventData => AvatarViewEventAIHandler.GetAndExecute(context, eventData);
             gameView.ViewEventAvatarHairColorChange += eventData => AvatarViewEventAIHandler.GetAndExecute(context, eventData);
             gameView.ViewEventAvatarFinalize += eventData => AvatarViewEventAIHandler.GetAndExecute(context, eventData);
+            AvatarGameSubView avatarSubView = new GameObject("AvatarGameSubView").AddComponent<AvatarGameSubView>();
+            avatarSubView.transform.SetParent(gameView.transform, false);
+            avatarSubView.OnInitialize(game, gameView);
         }
     }
 }

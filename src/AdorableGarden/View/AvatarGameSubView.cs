@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.View
     /// The avatar creator screen: the two avatars, the option lists for face, skin, hair and hair
     /// colour, and the step buttons. CurAvatarIndex is the avatar being edited.
     /// </summary>
-    public class AvatarGameSubView : MonoBehaviour
+    public partial class AvatarGameSubView : MonoBehaviour
     {
         public UIAnchor anchorYou;
         public UIAnchor anchorPartner;

@@ -9,7 +9,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// One look offered in the avatar creator; picking it reports its def id.
     /// </summary>
-    public abstract class UIAvatarOption : MonoBehaviour
+    public abstract partial class UIAvatarOption : MonoBehaviour
     {
         public UIButton button;
         public GameObject selectedPanel;
