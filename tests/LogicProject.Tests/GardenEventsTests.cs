@@ -626,6 +626,13 @@ namespace LogicProject.Tests
                 // A tap on the crates' info shows what the crates are.
                 incubator.cratesInfoPosition.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 Assert.NotNull(MetaManager.instance.view.GetSubView<global::Miraren.UI.MetaUI.TooltipSubView>().CurTooltip);
+                // Fed to its first evolution, the pet's evolve ceremony opens on the new tier; its close button closes it.
+                pets.ModPetFood(controller.GetPetXpNeededToLvl(3));
+                context.View.ViewEventPetFeedRequested(EventDataPool.instance.GetViewEventPetFeedRequestedData(new IdleNum(controller.GetPetXpNeededToLvl(3))));
+                UIPetEvolveCeremony ceremony = overlays.GetOpenedOverlay<UIPetEvolveCeremony>();
+                Assert.Equal(PetEventGardenAISubControllerExt.GetPetEvolutionName(1), ceremony.tierNameNewText.text);
+                ceremony.closeButton.onClick.Invoke();
+                Assert.False(ceremony.IsOpen);
 
                 // Once the event is over, its last chance reopens the incubator with its daily offers: the close button
                 // warns of them, and the warning's reject closes it.

@@ -682,14 +682,22 @@ namespace LogicProject.Tests
                 Assert.Equal(180f, InvestorGardenAISubControllerExt.GetPerkSecLeft("WatchAdMvSpdSharedPerkTemplate", context));
 
                 // With a crop floor open the investor comes; a tap on him waiting with his reward opens its claim, whose ad
-                // button pays it.
+                // button pays it; a tap on him still walking in does nothing.
                 game.UnlockFloorOnly("Carrot001CropTemplate");
                 Unit investorUnit = null;
+                bool tappedEarly = false;
                 for (int frame = 0; frame < 3000 && !(investorUnit?.unitState is UnitStateInvestorReward); frame++)
                 {
                     EngineLoop.RunFrame(0.1f);
                     investorUnit = game.GetUnit(investor.investorInstanceId) as Unit;
+                    if (!tappedEarly && investorUnit != null && !(investorUnit.unitState is UnitStateInvestorReward))
+                    {
+                        context.View.GetSubView<UnitsSubView>().GetUnitView(investorUnit.instanceId).UnitSprite.OnPointerClick(null);
+                        Assert.Null(MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<InvestorRewardClaimView>());
+                        tappedEarly = true;
+                    }
                 }
+                Assert.True(tappedEarly);
                 context.View.GetSubView<UnitsSubView>().GetUnitView(investorUnit.instanceId).UnitSprite.OnPointerClick(null);
                 InvestorRewardClaimView claim = MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<InvestorRewardClaimView>();
                 LootChest reward = investor.GetOrGenInvestorReward();

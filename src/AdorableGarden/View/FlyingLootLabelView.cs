@@ -16,6 +16,17 @@ namespace Miraren.AdorableGarden.View
         BaseGame game;
         BaseGameView gameView;
 
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child.
+        /// </summary>
+        void Awake()
+        {
+            if (Label == null)
+            {
+                Miraren.TravellersCafe.View.BlankPrefabParts.Add(this);
+            }
+        }
+
         public void Initialize(BaseGame game, BaseGameView gameView, Vector3 worldPosition, LootChest loot)
         {
             this.game = game;

@@ -21,7 +21,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// PetBalloonRareFindDialogExt holds its logic.
     /// </summary>
-    public class PetBalloonRareFindDialog : UIOverlay
+    public partial class PetBalloonRareFindDialog : UIOverlay
     {
         public Action AdsBtnCallback { get; set; }
         public TMP_Text AdsBtnLabel;

@@ -23,7 +23,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIPetAdoptAndEquipDialogExt holds its logic.
     /// </summary>
-    public class UIPetAdoptAndEquipDialog : UIOverlay
+    public partial class UIPetAdoptAndEquipDialog : UIOverlay
     {
         public GameObject adoptPanel;
         public GameObject adoptedPanel;
@@ -47,7 +47,28 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            Subscribe(false);
+            Subscribe(true);
             UIPetAdoptAndEquipDialogExt.Initialize(game, gameView, this);
+        }
+
+        public override void OnClose()
+        {
+            Subscribe(false);
+        }
+
+        /// <summary>
+        /// Follows (or stops following) the adoption and equip the dialog waits for while it is open.
+        /// </summary>
+        void Subscribe(bool isOn)
+        {
+            game.ModelEventPetAdopted -= OnModelEventPetAdopted;
+            game.ModelEventEquippedPetChanged -= OnModelEventEquippedPetChanged;
+            if (isOn)
+            {
+                game.ModelEventPetAdopted += OnModelEventPetAdopted;
+                game.ModelEventEquippedPetChanged += OnModelEventEquippedPetChanged;
+            }
         }
 
         public void OnUnload() => UIPetAdoptAndEquipDialogExt.OnUnload(game, gameView, this);

@@ -22,7 +22,7 @@ namespace Miraren.AdorableGarden.View
     /// <summary>
     /// UIPetEvolveCeremonyExt holds its logic.
     /// </summary>
-    public class UIPetEvolveCeremony : UIOverlay
+    public partial class UIPetEvolveCeremony : UIOverlay
     {
         /// <summary>
         /// One evolution choice: its reward icon, cost, selection highlight and confirm button.
@@ -57,7 +57,28 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            Subscribe(false);
+            Subscribe(true);
             UIPetEvolveCeremonyExt.Initialize(game, gameView, this);
+        }
+
+        public override void OnClose()
+        {
+            Subscribe(false);
+        }
+
+        /// <summary>
+        /// Follows (or stops following) the choice taken and the options rerolled while the ceremony is open.
+        /// </summary>
+        void Subscribe(bool isOn)
+        {
+            game.ModelEventPetChoiceChanged -= OnModelEventPetChoiceChanged;
+            game.ModelEventPetLootChoiceRerolled -= OnModelEventPetLootChoiceRerolled;
+            if (isOn)
+            {
+                game.ModelEventPetChoiceChanged += OnModelEventPetChoiceChanged;
+                game.ModelEventPetLootChoiceRerolled += OnModelEventPetLootChoiceRerolled;
+            }
         }
 
         public void OnUnload() => UIPetEvolveCeremonyExt.OnUnload(game, gameView, this);

@@ -10,10 +10,12 @@ namespace Miraren.AdorableGarden.View
         /// A blank prefab has no parts: each is a blank child made here (a cell for each of the three
         /// daily offers), the adopt, name edit and feed (hold) buttons, grandma's button and the crates' info (where
         /// its tooltip points) running their clicks, the level markers' pool copies a blank widget, and the next pet's
-        /// info takes a color override.
+        /// info takes a color override; its canvas and the camera it is seen by (rewards fly from its widgets).
         /// </summary>
         void Awake()
         {
+            if (GetComponent<Canvas>() == null)
+                gameObject.AddComponent<Canvas>().worldCamera = GardenView.Part<Camera>(transform, "UICamera");
             offerCells = offerCells ?? new[] { GardenView.Part<StoreItemCell>(transform, "OfferCell1"), GardenView.Part<StoreItemCell>(transform, "OfferCell2"), GardenView.Part<StoreItemCell>(transform, "OfferCell3") };
             BlankPrefabParts.Add(BlankPrefabParts.Add(this).feedButton);
             BlankPrefabParts.Add(grandmaView).button.onClick.AddListener(() => grandmaView.onButtonClick?.Invoke());

@@ -11,6 +11,13 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UnitViewCtrlInvestorRewardHandler : UnitViewCtrlClickableHandler
     {
+        public override void OnInitialize(BaseGame game, BaseGameView gameView, UnitView unitView, UnitViewCtrl ctrl)
+        {
+            // He starts unclickable; the replay of his current state turns clicks on if it is his reward state.
+            unitView.SetIsCanClick(false);
+            base.OnInitialize(game, gameView, unitView, ctrl);
+        }
+
         public override IEnumerator OnUnitStateChanged(BaseGame game, BaseGameView gameView, UnitView unitView, UnitViewCtrl ctrl, UnitState oldState, UnitState newState)
         {
             UnitViewCtrlInvestorReward investorRewardCtrl = ctrl as UnitViewCtrlInvestorReward;
