@@ -391,6 +391,38 @@ namespace LogicProject.Tests
             Assert.Equal(4, generator.GetGenResetCost());
             generator.cdUntil = 0;
             Assert.Equal(0, generator.GetGenResetCost());
+
+            // A spawner bought in the event's store (the store approves it) waits in the queue; the queue button's tap
+            // puts it on the board.
+            string output = StartTests.Run(() =>
+            {
+                UIMergeEventView mergeView = OpenMergeScreen(out HouseGame house, out _, out _);
+                GameObject.Find("GardenGameManager").GetComponent<GardenGameManager>().context.Game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 1);
+                mergeView.StoreButton.button.onClick.Invoke();
+                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                UIMergeEventStoreView store = overlays.GetOpenedOverlay<UIMergeEventStoreView>();
+                StoreItemCell spawnerOffer = store.offerMultiItemPool.GetActiveObjects<StoreItemCell>().Single(c => c.Offer.id == "MergeSpawnerOffer2");
+                UnityEngine.Purchasing.StoreController.testApprovePurchase = id => id == spawnerOffer.Offer.cost.GetIAPProductId();
+                try
+                {
+                    spawnerOffer.purchaseButton.onClick.Invoke();
+                    overlays.GetOpenedOverlay<StoreBuyConfirmDialog>().buyButton.onClick();
+                    EngineLoop.RunFrame(0.1f);
+                }
+                finally
+                {
+                    UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
+                }
+                EngineLoop.RunFrame(0.1f);
+                overlays.GetOpenedOverlay<UIChestOpeningView>().closeButton.onClick.Invoke();
+                store.CloseButton.onClick.Invoke();
+                Assert.True(mergeView.queueButton.gameObject.activeSelf);
+                mergeView.queueButton.button.onClick.Invoke();
+                Assert.Empty(house.mergeEventManager.queuedItems);
+                Assert.Contains(house.mergeEventManager.board.GetAll(), item => item.templateId == "MBGenItemMagicGenCauldron_01Template");
+                Assert.False(mergeView.queueButton.gameObject.activeSelf);
+            });
+            Assert.DoesNotContain("Exception", output);
         }
 
         /// <summary>

@@ -145,11 +145,13 @@ namespace Miraren.AdorableGarden.View
     public partial class UIMergeItemQueueButton
     {
         /// <summary>
-        /// A blank prefab has no parts: its button, count's anchor and first item's info are blank children.
+        /// A blank prefab has no parts: its button (its click puts the first queued item on the board), count's
+        /// anchor and first item's info are blank children.
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(this);
+            button.onClick.AddListener(OnButtonClick);
         }
     }
 
