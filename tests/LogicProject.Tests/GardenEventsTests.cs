@@ -105,6 +105,40 @@ namespace LogicProject.Tests
                 Assert.Null(unit.unitState);
                 Assert.Equal(-1, action.status);
             });
+
+            // In the pride festival, the guest the investor's turn brings shows its HUD shortcut, whose tap asks to start its game.
+            string output = StartTests.Run(() =>
+            {
+                StartTests.SetClock(2027, 6, 2);
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                context.Game.SetPlayerStat(PlayerStat.Milestone, 4);
+                context.Game.SetPlayerStat(PlayerStat.CurrentSubChapStage, 2);
+                if (!context.Game.IsHaveFloorUnlocked())
+                    context.Game.UnlockFloorOnly("Carrot001CropTemplate");
+                for (int frame = 0; frame < 10; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                FestivalUnitHudButton shortcut = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<FestivalUnitHudButton>();
+                Assert.False(shortcut.gameObject.activeSelf);
+                context.Game.festivalManager.specialGuest.countSinceLastSummon = 11;
+                Unit guest = null;
+                for (int frame = 0; frame < 900 && !(guest?.unitState is UnitStateFestWaitForClick); frame++)
+                {
+                    context.Game.rng = new RandomUtil.Generator(60);
+                    EngineLoop.RunFrame(0.1f);
+                    guest = context.Game.GetUnit(context.Game.GetUnitIdByTemplateId("FestPrideUnitTemplate"));
+                }
+                Assert.True(shortcut.gameObject.activeSelf);
+                Assert.Null(MetaManager.instance.view.GetSubView<OverlaySubView>().GetComponentInChildren<global::Miraren.UI.UIOverlayDialog>());
+                shortcut.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                for (int frame = 0; frame < 30; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Assert.NotNull(MetaManager.instance.view.GetSubView<OverlaySubView>().GetComponentInChildren<global::Miraren.UI.UIOverlayDialog>());
+            });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

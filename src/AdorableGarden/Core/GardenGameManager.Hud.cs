@@ -11,7 +11,8 @@ namespace Miraren.AdorableGarden.Core
         /// <summary>
         /// The garden HUD's other buttons as its prefab would hold them (where the guides find them):
         /// quest, auto upgrade, watch-ad boost, heart level, perks, gear, neighbours, loot boxes, prestige, race,
-        /// battle pass, the decor-shop guest's shortcut (shown while the guest waits), the decor series' (shown while
+        /// battle pass, the decor-shop guest's shortcut (shown while the guest waits), the festival guest's (shown while
+        /// the guest is on a floor, as the floors' units enter and leave), the decor series' (shown while
         /// a step of the series is on sale) and the live event's button
         /// (rebuilt with each tick), each with its parts, its tap and its model events; the to-house button set up
         /// over the garden; the camera control the auto upgrade scrolls back. The HUD refreshes the
@@ -87,6 +88,16 @@ namespace Miraren.AdorableGarden.Core
             decorShopGuest.Initialize(game, view);
             game.ModelEventUnitEntered += decorShopGuest.OnModelEventUnitEntered;
             game.ModelEventUnitExited += decorShopGuest.OnModelEventUnitExited;
+            FestivalUnitHudButton festivalGuest = HudButton<FestivalUnitHudButton>(hud);
+            festivalGuest.gameObject.AddComponent<Button>().onClick.AddListener(festivalGuest.OnButtonClick);
+            festivalGuest.OnInitialize(game, view);
+            game.ModelEventUnit += eventData =>
+            {
+                if (eventData is EventsData.ModelEventUnitEnteredData entered)
+                    festivalGuest.OnModelEventUnitEntered(entered);
+                else if (eventData is EventsData.ModelEventUnitExitedData exited)
+                    festivalGuest.OnModelEventUnitExited(exited);
+            };
             DecorSeriesHudButtonAnchor decorSeries = HudButton<DecorSeriesHudButtonAnchor>(hud);
             BlankPrefabParts.Add(decorSeries.hudButton).gameObject.AddComponent<Button>().onClick.AddListener(decorSeries.hudButton.OnButtonClick);
             decorSeries.hudButton.OnInitialize(game, view);
@@ -100,7 +111,7 @@ namespace Miraren.AdorableGarden.Core
             ToHouseHudButton toHouse = BlankPrefabParts.Add(hud.GetButton<ToHouseHudButton>());
             toHouse.button.onClick.AddListener(toHouse.OnButtonClick);
             toHouse.Initialize(game, view);
-            hud.fourFPSUpdates.AddRange(new System.Action[] { adBoost.OnUpdateFourFPS, neighbor.OnUpdateFourFPS, race.OnUpdateFourFPS, battlePass.OnUpdateFourFPS, hud.GetButton<PetHudButton>().OnUpdateFourFPS, hud.GetButton<FestivalHudButtons>().OnUpdateFourFPS, decorShopGuest.CheckAndUpdateButtonDisplay, decorSeries.hudButton.OnUpdateFourFPS, () => lteButtons.OnInitialize(game, view) });
+            hud.fourFPSUpdates.AddRange(new System.Action[] { adBoost.OnUpdateFourFPS, neighbor.OnUpdateFourFPS, race.OnUpdateFourFPS, battlePass.OnUpdateFourFPS, hud.GetButton<PetHudButton>().OnUpdateFourFPS, hud.GetButton<FestivalHudButtons>().OnUpdateFourFPS, decorShopGuest.CheckAndUpdateButtonDisplay, festivalGuest.OnUpdateFourFPS, decorSeries.hudButton.OnUpdateFourFPS, () => lteButtons.OnInitialize(game, view) });
         }
 
         /// <summary>
