@@ -16,6 +16,7 @@ using System.Linq;
 using Miraren.TravellersCafe.EventsData;
 using Miraren.TravellersCafe.Buff;
 using Miraren.TravellersCafe.Model;
+using Miraren.TravellersCafe.View.LiveEvent.Gacha;
 using Miraren.TravellersCafe.View.LiveEvent.GachaPlanes;
 using Miraren.TravellersCafe.View.LiveEvent.Easter;
 using Miraren.TravellersCafe.View.LiveEvent.HarvestSpice;
@@ -116,6 +117,8 @@ namespace LogicProject.Tests
             game.GrantLoot(LootData.Chest.ChestEventTokenValentine(10000));
             LiveEventStaticStoreOverlay overlay = OpenEventOverlay<LiveEventStaticStoreOverlay>(cafe);
             Assert.True(overlay.isOpen);
+            overlay.tooltipButton.onClick.Invoke();
+            Assert.Equal(overlay.tooltipButton.transform, cafe.scene.view.GetSubView<TooltipSubView>().CurAnchor);
             overlay.Close();
 
             SkyLiveEventController valentine = SkyLiveEventController.GetControllerByEventType(season.eventType);
@@ -156,6 +159,13 @@ namespace LogicProject.Tests
             Assert.NotEmpty(decorShards);
             Assert.All(decorShards, reward => Assert.Equal("CafeTable1LegoDecorData", reward.dropType));
             Assert.Equal(0, game.liveEventManager.GetTokenCount(SpecType.LIVE_EVENT_TOKEN_PLANES));
+
+            // The collection button shows every reward the draws can give.
+            overlay.collectionButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.3f);
+            GachaRewardsOverlay rewards = Assert.IsType<GachaRewardsOverlay>(UIOverlayController.instance.GetFrontOverlay());
+            Assert.NotEmpty(rewards.scroller.Chests);
+            Assert.Equal(rewards.scroller.Chests.Count, rewards.GetComponentsInChildren<GachaRewardCellView>().Length);
         }
 
         [Fact]
@@ -371,6 +381,12 @@ namespace LogicProject.Tests
             using CafeAt cafe = new CafeAt(2026, 6, 5);
             CoreGame game = cafe.scene.game;
             Assert.Equal(SpecType.BP3, game.liveEventManager.liveEventSeasonData.eventTokenType);
+            // The HUD notice opens the pride store, whose tooltip is the pride store's own.
+            LiveEventPrideOverlay store = OpenEventOverlay<LiveEventPrideOverlay>(cafe);
+            store.tooltipButton.onClick.Invoke();
+            Assert.Equal("UITooltip_PrideStore", cafe.scene.view.GetSubView<TooltipSubView>().CurTooltip.name);
+            store.CloseButton.onClick.Invoke();
+            Assert.False(store.isOpen);
             Unit performer = AddSpecialGuest(cafe.scene, "PrideSpecialUnitData");
             TapGuestAndAnswer(cafe.scene, performer, true);
             EngineLoop.RunFrame(0.1f);

@@ -61,6 +61,8 @@ namespace Miraren.TravellersCafe.Template
             {
                 SkyAssetPrefab.componentsByAsset[dialog] = new[] { typeof(View.SpecialGuestWatchAdsOrAltCostDialog) };
             }
+            // The pride event's store screen is run by its own controller.
+            SkyAssetPrefab.componentsByAsset["LiveEventOverlay_Pride"] = new[] { typeof(View.LiveEventPrideOverlay) };
             // The events' special guests, each with the buff that runs its visit; each asks for its event's token, which only
             // its running event holds, so it comes in its season only (the event's controller lets it in then).
             (string guest, string buff, SpecType token)[] guestsAndBuffs = { ("SpookySpecialUnitData", "BuffSpooky", SpecType.TokenEventSpooky), ("PlaneFoxSpecialUnitData", "BuffPlanes", SpecType.COMMODITY_EVENT_TOKEN_6), ("WinterSpecialUnitData", "BuffWinter", SpecType.PROGRESS_EVENT_DECOY_WINTER_TOKEN), ("EarthSpecialUnitData", "BuffEarth", SpecType.LIVE_EVENT_TOKEN_EARTH), ("PrideSpecialUnitData", "BuffPride", SpecType.BP3), ("HarvestSpecialUnitData", "BuffHarvest", SpecType.LIVE_EVENT_TOKEN_HARVEST) };

@@ -18,10 +18,11 @@ namespace Miraren.TravellersCafe.View
         public UIChest uiCostMulti;
         public UIButton rollMultiButton;
         public UIAnchor anchorAlertMulti;
+        public UIButton collectionButton;
         public SkyAssetPrefab chestOpenBonusPrefab;
 
         /// <summary>
-        /// A blank prefab has no parts: they are made here, and the roll buttons roll.
+        /// A blank prefab has no parts: they are made here, the roll buttons roll and the collection button shows the rewards.
         /// </summary>
         protected override void Awake()
         {
@@ -38,6 +39,8 @@ namespace Miraren.TravellersCafe.View
             chestOpenBonusPrefab ??= new SkyAssetPrefab(AssetLoadType.Assetbundle, "ui/prefabs", "UIChestOpeningBonusRewardsView");
             rollSingleButton.onClick.AddListener(OnRollSingleButtonClick);
             rollMultiButton.onClick.AddListener(OnRollMultiButtonClick);
+            collectionButton ??= AddPart<Button>("CollectionButton").gameObject.AddComponent<UIButton>();
+            collectionButton.onClick.AddListener(OnCollectionButtonClick);
         }
 
         public override void OnInitialize(LiveEventSeasonData seasonData, bool isLastChance) => LiveEventGachaOverlayController.OnInitialize(Game, GameView, this, seasonData, isLastChance);

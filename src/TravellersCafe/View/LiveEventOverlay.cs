@@ -52,8 +52,8 @@ namespace Miraren.TravellersCafe.View
         /// Runs the callback when the overlay closes: at the next close only, or with isOneTime false at every close.
         /// </summary>
         /// <summary>
-        /// A blank prefab has no parts: the timers, the guest panel and three offer views are made here, as the
-        /// prefab's children.
+        /// A blank prefab has no parts: the timers, the guest panel, three offer views and the tooltip button (its tap
+        /// shows the event's tooltip) are made here, as the prefab's children.
         /// </summary>
         protected virtual void Awake()
         {
@@ -67,6 +67,8 @@ namespace Miraren.TravellersCafe.View
             guestTimerBg ??= AddPart<Image>("GuestTimerBg");
             guestTimerBorder ??= AddPart<Image>("GuestTimerBorder");
             offerViews ??= new[] { AddPart<SkySpecialOfferView>("Offer1"), AddPart<SkySpecialOfferView>("Offer2"), AddPart<SkySpecialOfferView>("Offer3") };
+            tooltipButton ??= AddPart<Button>("TooltipButton").gameObject.AddComponent<UIButton>();
+            tooltipButton.onClick.AddListener(OnTooltipButtonClick);
         }
 
         protected T AddPart<T>(string partName) where T : Component

@@ -15,6 +15,11 @@ namespace Miraren.TravellersCafe.View.LiveEvent.Gacha
         public CoreGameView GameView { get; private set; }
         public LiveEventSeasonData SeasonData { get; private set; }
 
+        /// <summary>
+        /// A blank prefab has no parts: the rewards' scroller is made here.
+        /// </summary>
+        void Awake() => BlankPrefabParts.Add(this);
+
         public void Initialize(CoreGame game, CoreGameView gameView, LiveEventSeasonData seasonData)
         {
             Game = game;

@@ -16,6 +16,11 @@ namespace Miraren.TravellersCafe.View.LiveEvent.Gacha
         public GachaRewardsOverlay Overlay { get; private set; }
         public List<LootData.Chest> Chests { get; set; }
 
+        /// <summary>
+        /// A blank prefab has no parts: the scroller, its line and the reward cells' pool are made here.
+        /// </summary>
+        void Awake() => AddBlankParts<DelayLineCellView, GachaRewardCellView>();
+
         public void Initialize(CoreGame game, CoreGameView gameView, GachaRewardsOverlay overlay, LiveEventSeasonData seasonData)
         {
             Game = game;
