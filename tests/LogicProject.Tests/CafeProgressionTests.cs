@@ -698,6 +698,8 @@ namespace LogicProject.Tests
 
             // Each question answered by switching its dish's toggle on and tapping select, then collected.
             SpecialGuestMoonRabbitRequestDialog dialog = MetaManager.MetaView.GetComponentInChildren<SpecialGuestMoonRabbitRequestDialog>();
+            // No close: the quiz ends by its quit.
+            Assert.False(dialog.CloseButton.gameObject.activeInHierarchy);
             foreach (UnitStateMoonRabbit.FoodRequest request in quiz.foodRequests)
             {
                 for (int i = 0; i < 20; i++)
@@ -736,6 +738,8 @@ namespace LogicProject.Tests
             Assert.All(game.bubbleStates, slot => Assert.InRange(slot.rewardTier, 1, 4));
             SpecialGuestBubbleMouseOverlay overlay = MetaManager.MetaView.GetComponentInChildren<SpecialGuestBubbleMouseOverlay>();
             Assert.True(overlay.isOpen);
+            // No close: the game ends after its last attempt.
+            Assert.False(overlay.CloseButton.gameObject.activeInHierarchy);
             Assert.Equal(game.bubbleStates.Count, overlay.barFillPool.GetActiveObjects<ObjectData>().Count);
             // The slider, started from the middle, moves 100 * speed a second (a step each frame it moves in).
             Assert.Equal(50f, overlay.barSlider.value);

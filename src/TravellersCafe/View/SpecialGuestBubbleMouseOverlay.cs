@@ -40,7 +40,8 @@ namespace Miraren.TravellersCafe.View
         /// <summary>
         /// Without its prefab the overlay makes its own parts: the reward and its bubble, the bar (a fill per
         /// slot with its colour, count and shine) with the slider, the stop button (its tap stops the slider), the
-        /// three attempt marks, and the loot sender and receiver; four tiers, each a colour and a bubble growth.
+        /// three attempt marks, and the loot sender and receiver; four tiers, each a colour and a bubble growth. Its close
+        /// button is hidden (the game ends after its last attempt; a close alone left the guest's locks taken for good).
         /// </summary>
         void Awake()
         {
@@ -48,6 +49,8 @@ namespace Miraren.TravellersCafe.View
             {
                 return;
             }
+            JoinCloseButton();
+            CloseButton.gameObject.SetActive(false);
             anchorReward = AddPart<UIAnchor>("AnchorReward");
             rewardBubble = AddPart<Transform>("RewardBubble");
             rewardCountText = AddPart<UITextInt>("RewardCount");

@@ -9,10 +9,13 @@ namespace Miraren.TravellersCafe.View
         /// <summary>
         /// A blank prefab has no parts: they are made here (the buttons' own with their image's sprite, the buttons'
         /// canvas group, an arrow and a reward view for each of the three questions, the pool's recipe toggle), and
-        /// the select, hint and quit buttons raise their clicks.
+        /// the select, hint and quit buttons raise their clicks; its close button is hidden: the quiz ends by its quit (a
+        /// close alone left the guest's locks taken for good).
         /// </summary>
         void Awake()
         {
+            JoinCloseButton();
+            CloseButton.gameObject.SetActive(false);
             BlankPrefabParts.Add(this);
             foreach (UIButton button in new[] { selectButton, showHintButton, quitButton })
             {
