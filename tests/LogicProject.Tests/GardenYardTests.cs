@@ -258,11 +258,14 @@ namespace LogicProject.Tests
                 MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerAuxSubManager>().GetDbPlayerAux().playerAuxData.challengeHouseManagers = entries;
                 OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
 
-                // The house's Event tab shows the draw widget; its open button rolls four train decor.
+                // The house's Event tab, unlocked in the second garden, shows the draw widget; its open button rolls
+                // four train decor.
+                house.Game.SetPlayerStat(PlayerStat.CurrentChapter, 1);
                 manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
                 house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons[2].button.onClick.Invoke();
                 EngineLoop.RunFrame(0.5f);
                 UIHouseChallengeView challengeView = house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView;
+                Assert.Equal(HouseCategory.Event, house.View.CurHouseCategory);
                 UIChallengeEventView eventView = challengeView.EventView;
                 eventView.GachaWidget.openButton.onClick.Invoke();
                 UIChallengeGachaOpeningView drawView = overlays.GetOpenedOverlay<UIChallengeGachaOpeningView>();
@@ -753,9 +756,11 @@ namespace LogicProject.Tests
                 ChallengeHouseManager[] entries = { new ChallengeHouseManager { challengeId = challengeEvent.id, isReady = true } };
                 entries[0].houses[challenge.GetChallengeHouseId()] = new ChallengeHouse { status = ChallengeHouseStatus.Completed, normalizedRating = 3.456f };
                 MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerAuxSubManager>().GetDbPlayerAux().playerAuxData.challengeHouseManagers = entries;
-                house.View.ViewEventGameViewStateChangeRequested(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.House));
-                EngineLoop.RunFrame(0.5f);
-                house.View.SetDisplayHouseType(HouseType.Event, true);
+                // A player in the second garden, where the challenge house unlocks, taps the house's Event tab.
+                house.Game.SetPlayerStat(PlayerStat.CurrentChapter, 1);
+                manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
+                house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons[2].button.onClick.Invoke();
+                Assert.Equal(HouseCategory.Challenge, house.View.CurHouseCategory);
                 UIHouseChallengeView challengeView = house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView;
                 EngineLoop.RunFrame(0.5f);
                 UIChallengeEnterWidget enterWidget = challengeView.EventView.EnterWidget;
@@ -773,8 +778,42 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.5f);
                 Assert.True(challengeView.DesignView.gameObject.activeInHierarchy);
                 Assert.Same(challenge, challengeView.DesignView.ChallengeDef);
-                // Its decor list opens with the prize draw's cell, the draw not yet bought.
-                Assert.Single(challengeView.DesignView.scroller.GetComponentsInChildren<UIChallengeGachaCell>());
+                // Its decor list opens with the prize draw's cell, the draw not yet bought; its open tap rolls the draw.
+                UIChallengeDesignView designView = challengeView.DesignView;
+                designView.scroller.GetComponentsInChildren<UIChallengeGachaCell>().Single().gachaInfo.openButton.onClick.Invoke();
+                house.Game.ModifyResourceCount(SpecType.Gem, new IdleNum(230));
+                MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChallengeGachaOpeningView>().buyButton.button.onClick.Invoke();
+                EngineLoop.RunFrame(0.5f);
+                // Three of the drawn decor, each placed by its cell's tap and the edit's done tap (the first flipped
+                // by the flip tap), show the submit panel.
+                House entry = house.Game.houseManager.GetHouse(HouseType.Event);
+                for (int placed = 0; placed < 3; placed++)
+                {
+                    Assert.False(designView.submitPanel.activeSelf);
+                    designView.scroller.GetComponentsInChildren<UIHouseDecorCell>().First(cell => cell.TemplateId.StartsWith("Train01Decor")).button.onClick.Invoke();
+                    EngineLoop.RunFrame(0.5f);
+                    if (placed == 0)
+                    {
+                        designView.EditWidget.transform.Find("FlipButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    }
+                    designView.EditWidget.transform.Find("DoneButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    EngineLoop.RunFrame(0.5f);
+                }
+                Assert.Equal(new[] { -1f, 1f, 1f }, entry.decorsInUse.Values.SelectMany(decors => decors).Select(decor => decor.scale.x));
+                Assert.True(designView.submitPanel.activeSelf);
+                // The submit tap and the confirm's accept send the house: it is submitted, its reward mailed, and the
+                // ceremony's claim tap closes it.
+                designView.submitPanel.transform.Find("SubmitButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<global::Miraren.UI.UIOverlayDialog>().dialog.acceptButton.onClick.Invoke();
+                for (int frame = 0; frame < 10; frame++)
+                {
+                    EngineLoop.RunFrame(0.5f);
+                }
+                Assert.Equal(ChallengeHouseStatus.SUBMITTED, ViewChallengeUtil.GetChallengeHouseStatus(house.Game, challenge.GetChallengeHouseId()));
+                Assert.Contains(house.Game.mailboxManager.mails, mail => (mail as MailChallengeHouseSubmitted)?.challengeHouseDefId == challenge.GetChallengeHouseId());
+                UIChallengeSubmitCeremony ceremony = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChallengeSubmitCeremony>();
+                ceremony.rewardPanel.transform.Find("ClaimButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Assert.False(ceremony.IsOpen);
             });
             Assert.DoesNotContain("Exception", output);
             Assert.DoesNotContain("mismatch", output);

@@ -35,7 +35,7 @@ namespace Miraren.AdorableGarden.Core
             context.Game.LinkHouse(houseGame);
             HouseGameView houseView = AddPart<HouseGameView>(transform, "HouseGameView");
             HouseSubView houseSubView = AddPart<HouseSubView>(houseView.transform, "HouseSubView");
-            foreach (HouseCategory category in new[] { HouseCategory.Request, HouseCategory.Ours, HouseCategory.Challenge, HouseCategory.Event })
+            foreach (HouseCategory category in new[] { HouseCategory.Request, HouseCategory.Ours, HouseCategory.Event })
             {
                 houseSubView.houseDataList.Add(new HouseSubView.HouseData { houseCategory = category, uiCanvas = AddPart<Canvas>(houseSubView.transform, category + "Canvas") });
             }

@@ -16,7 +16,8 @@ namespace Miraren.AdorableGarden.Core
         /// flipped or its layering changed, and a unit flipped, reaches the house view showing it; a unit
         /// entering or leaving a house reaches the sub view; new request options reach the
         /// request screen and the switch, a change of the draw's items the challenge screen's draw
-        /// widget, a decor flipped the challenge screen (its design view's edit rect); a change of the category shown
+        /// widget, a decor flipped the challenge screen (its design view's edit rect); decor owned, used,
+        /// removed, previewed and bought from the catalog, and resources, reach its design view; a change of the category shown
         /// reaches the sub view, which shows that category's house, the camera control and the
         /// switch. Decor owned, used, removed, moved, seen and flipped reach our houses' screen; decor owned,
         /// placed and seen, resources and player stats reach the switch, which the HUD also ticks.
@@ -78,6 +79,14 @@ namespace Miraren.AdorableGarden.Core
             hud.fourFPSUpdates.Add(switchButton.OnUpdateFourFPS);
             houseView.Game.ModelEventChallengeGachaItemsUpdated += eventData => (houseSubView.GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView)?.EventView?.OnModelEventChallengeGachaItemsUpdated(eventData);
             houseView.Game.ModelEventHouseDecorFlipped += eventData => (houseSubView.GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView)?.OnModelEventHouseItemFlipped(eventData.houseType, eventData.instanceId);
+            UIChallengeDesignView DesignView() => (houseSubView.GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView)?.DesignView;
+            houseView.Game.ModelEventHouseDecorOwnedCountChanged += eventData => DesignView()?.OnModelEventHouseDecorOwnedCountChanged(eventData);
+            houseView.Game.ModelEventHouseDecorUsedCountChanged += eventData => DesignView()?.OnModelEventHouseDecorUsedCountChanged(eventData);
+            houseView.Game.ModelEventHouseDecorInstanceRemoved += eventData => DesignView()?.OnModelEventHouseDecorInstanceRemoved(eventData);
+            houseView.Game.ModelEventHouseDecorPreviewCreated += eventData => DesignView()?.OnModelEventHouseDecorPreviewCreated(eventData);
+            houseView.Game.ModelEventHouseDecorPreviewRemoved += eventData => DesignView()?.OnModelEventHouseDecorPreviewRemoved(eventData);
+            houseView.Game.ModelEventHouseDecorCatalogUnlocked += eventData => DesignView()?.OnModelEventHouseDecorCatalogUnlocked(eventData);
+            houseView.Game.ModelEventResourceUpdated += eventData => DesignView()?.OnModelEventResourceUpdated(eventData);
             houseView.ViewEventHouseDisplayCategoryChanged += houseSubView.OnViewEventHouseDisplayCategoryChanged;
             houseView.ViewEventHouseDisplayCategoryChanged += cameraCtrl.OnViewEventHouseDisplayCategoryChanged;
             houseView.ViewEventHouseDisplayCategoryChanged += switchButton.OnViewEventHouseDisplayCategoryChanged;

@@ -8,7 +8,6 @@ namespace Miraren.AdorableGarden.Model
         None,
         Request,
         Ours,
-        Challenge,
         Event,
         Festival,
         Merge,
@@ -36,7 +35,8 @@ namespace Miraren.AdorableGarden.Model
         REQUEST = Request,
         NUB = Request,
         HouseAlt = Request,
-        ChallengeHouse = Challenge,
+        Challenge = Event,
+        ChallengeHouse = Event,
         DecorShopInteractHouse = DecorShop,
         HouseTheme = DecorShop,
     }

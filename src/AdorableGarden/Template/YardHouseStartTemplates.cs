@@ -100,6 +100,7 @@ namespace Miraren.AdorableGarden.Template
                 LootboxTemplate.Register(new DecorLootboxTemplate { templateId = tag + "DecorLootboxTemplate", tag = tag });
             }
             RegisterChallengeCalendar();
+            SkyAssetPrefab.componentsByAsset["UIChallengeSubmitConfirmDialog"] = new[] { typeof(View.UIChallengeInfo) };
             MergeStartTemplates.Register();
             foreach (HouseTemplate houseTemplate in HouseTemplate.GetAll())
             {

@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: the challenge info, the scroller's widget and the decor
-        /// scroller, the submit render and panel, and the anchors of the buy widget, edit rect,
+        /// scroller, the submit render and panel (its submit button's click submits), and the anchors of the buy widget, edit rect,
         /// edit widget and resource list.
         /// </summary>
         void Awake()
@@ -19,7 +19,11 @@ namespace Miraren.AdorableGarden.View
             scrollerWidget = scrollerWidget != null ? scrollerWidget : GardenView.Part<UIWidget>(transform, "ScrollerWidget");
             scroller = scroller != null ? scroller : GardenView.Part<UIChallengeDecorScroller>(scrollerWidget.transform, "UIChallengeDecorScroller");
             submitRender = submitRender != null ? submitRender : GardenView.Part<UIHouseRender>(transform, "SubmitRender");
-            submitPanel = submitPanel != null ? submitPanel : GardenView.Part<Transform>(transform, "SubmitPanel").gameObject;
+            if (submitPanel == null)
+            {
+                submitPanel = GardenView.Part<Transform>(transform, "SubmitPanel").gameObject;
+                GardenView.Part<Button>(submitPanel.transform, "SubmitButton").onClick.AddListener(OnSubmitButtonClick);
+            }
             anchorDecorBuyWidget = anchorDecorBuyWidget != null ? anchorDecorBuyWidget : GardenView.Part<UIAnchor>(transform, "AnchorDecorBuyWidget");
             anchorDecorEditRect = anchorDecorEditRect != null ? anchorDecorEditRect : GardenView.Part<UIAnchor>(transform, "AnchorDecorEditRect");
             anchorDecorEditWidget = anchorDecorEditWidget != null ? anchorDecorEditWidget : GardenView.Part<UIAnchor>(transform, "AnchorDecorEditWidget");

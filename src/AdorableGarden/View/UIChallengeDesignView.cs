@@ -47,6 +47,7 @@ namespace Miraren.AdorableGarden.View
 
         public void OnUnload() => UIChallengeDesignViewExt.OnUnload(game, gameView, this);
         public void OnUpdate(float deltaTime) => UIChallengeDesignViewExt.OnUpdate(game, gameView, this, deltaTime);
+        void Update() => OnUpdate(Time.deltaTime);
         public void OnUpdateFourFPS() => UIChallengeDesignViewExt.OnUpdateFourFPS(game, gameView, this);
         public void RefreshDecors() => UIChallengeDesignViewExt.RefreshDecors(game, gameView, this);
         public void OnDisplayChanged(bool isDisplay) => UIChallengeDesignViewExt.OnDisplayChanged(game, gameView, this, isDisplay);
