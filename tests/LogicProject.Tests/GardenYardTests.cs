@@ -246,6 +246,46 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_56_TheVoteTapOffersPairsOfOtherPlayersHousesAndFiveTappedVotesAreCountedAndThanked()
+        {
+            string output = RunGardenAt(new System.DateTimeOffset(2025, 5, 1, 12, 0, 0, System.TimeSpan.Zero), manager =>
+            {
+                HouseLogicContext house = manager.houseContext;
+                HouseChallengeEventDef challengeEvent = HouseChallengeEventDef.GetCurActive();
+                ChallengeHouseManager[] entries = { new ChallengeHouseManager { challengeId = challengeEvent.id, isReady = true } };
+                MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerAuxSubManager>().GetDbPlayerAux().playerAuxData.challengeHouseManagers = entries;
+                house.Game.SetPlayerStat(PlayerStat.CurrentChapter, 1);
+                manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
+                house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons[2].button.onClick.Invoke();
+                EngineLoop.RunFrame(0.5f);
+                // The Event tab's vote panel, tapped, opens the vote with a pair of other players' entries for each of
+                // the day's five votes.
+                UIChallengeVoteStartWidget voteStart = (house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView).EventView.VoteStartWidget;
+                voteStart.votePanel.transform.Find("VoteButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineLoop.RunFrame(0.5f);
+                UIChallengeVoteView voteView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChallengeVoteView>();
+                Assert.True(voteView.votingPanel.activeSelf);
+                Assert.Equal(10, voteView.VoteOptions.Length);
+                Assert.All(voteView.VoteOptions, option => Assert.Equal(3, option.house.decorsInUse.Values.Sum(decors => decors.Count)));
+                // Each pair is voted by a house's tap, its reveal skipped by the screen tap.
+                for (int pair = 0; pair < 5; pair++)
+                {
+                    Assert.Equal((pair + 1) + "/5", voteView.voteCountText.text);
+                    Assert.NotEqual(voteView.houseWidget1.VoteOption.pid, voteView.houseWidget2.VoteOption.pid);
+                    voteView.houseWidget1.button.onClick.Invoke();
+                    EngineLoop.RunFrame(0.5f);
+                    voteView.screenButton.onClick.Invoke();
+                    EngineLoop.RunFrame(0.5f);
+                }
+                // The votes are spent, the next vote waits for the next day, and the thanks is mailed.
+                Assert.Equal(0, house.Game.GetChallengeHouseNumVotesLeft());
+                Assert.True(house.Game.GetChallengeHouseNextVoteAt() > 0);
+                Assert.Single(house.Game.mailboxManager.mails.OfType<MailChallengeHouseVoted>(), mail => mail.eventId == challengeEvent.id);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void AG_57_TheDrawRollsFourTaggedDecorAllowsThreeAdRerollsAndOneBuy()
         {
             // May's challenge, in its first day: the train tag's.

@@ -33,6 +33,7 @@ namespace Miraren.AdorableGarden.View
         {
             this.game = game;
             this.gameView = gameView;
+            VoteOption = voteOption;
             UIChallengeVoteHouseWidgetExt.Initialize(game, gameView, this, voteOption, optionIndex);
         }
 

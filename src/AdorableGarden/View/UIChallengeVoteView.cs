@@ -43,7 +43,14 @@ namespace Miraren.AdorableGarden.View
             UIChallengeVoteViewExt.Initialize(game, gameView, this);
         }
 
-        public void SetVoteOptions(ChallengeHouseVoteOption[] voteOptions) => UIChallengeVoteViewExt.SetVoteOptions(game, gameView, this, voteOptions);
+        /// <summary>
+        /// Keeps the options offered, which the Ext lays out in pairs.
+        /// </summary>
+        public void SetVoteOptions(ChallengeHouseVoteOption[] voteOptions)
+        {
+            VoteOptions = voteOptions ?? VoteOptions;
+            UIChallengeVoteViewExt.SetVoteOptions(game, gameView, this, voteOptions);
+        }
         public void OnUnload() => UIChallengeVoteViewExt.OnUnload(game, gameView, this);
         public void OnScreenButtonPress() => UIChallengeVoteViewExt.OnScreenButtonPress(game, gameView, this);
         public void OnHouseButton1Click() => UIChallengeVoteViewExt.OnHouseButton1Click(game, gameView, this);

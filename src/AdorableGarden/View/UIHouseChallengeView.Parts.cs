@@ -54,14 +54,18 @@ namespace Miraren.AdorableGarden.View
     public partial class UIChallengeVoteStartWidget
     {
         /// <summary>
-        /// A blank prefab has no parts: the reward panel (its reward), the vote panel and the
-        /// timer panel (its text).
+        /// A blank prefab has no parts: the reward panel (its reward), the vote panel (its vote
+        /// button's click starts the vote) and the timer panel (its text).
         /// </summary>
         void Awake()
         {
             rewardPanel = rewardPanel != null ? rewardPanel : GardenView.Part<Transform>(transform, "RewardPanel").gameObject;
             uiReward = uiReward != null ? uiReward : GardenView.Part<UIChestInfo>(rewardPanel.transform, "UIReward");
-            votePanel = votePanel != null ? votePanel : GardenView.Part<Transform>(transform, "VotePanel").gameObject;
+            if (votePanel == null)
+            {
+                votePanel = GardenView.Part<Transform>(transform, "VotePanel").gameObject;
+                GardenView.Part<Button>(votePanel.transform, "VoteButton").onClick.AddListener(OnVoteButtonClick);
+            }
             timerPanel = timerPanel != null ? timerPanel : GardenView.Part<Transform>(transform, "TimerPanel").gameObject;
             timerText = timerText != null ? timerText : GardenView.Part<TextMeshProUGUI>(timerPanel.transform, "TimerText");
         }
