@@ -478,7 +478,11 @@ namespace LogicProject.Tests
             CoreGameScene scene = StartCafeAfterTutorials();
             Assert.Equal(1000, scene.game.CountPerkValue(SpecType.MAX_TRUCK_PROFIT).RoundToLong());
 
-            // The acorn shelf's offer of two tips (the truck's cap of 1000), tapped in the store the HUD opens, buys 2000 acorns for its gems.
+            // The acorn shelf's offer of two tips (the truck's cap of 1000), tapped in the store the HUD opens (closed by its close and
+            // opened again), buys 2000 acorns for its gems; the closed store no longer follows the purchase.
+            OpenStoreAtOffer(scene, SkySpecialOfferType.IAP, "AcornsForTips2");
+            StoreOverlay closedStore = MetaManager.MetaView.GetComponentInChildren<StoreOverlay>();
+            closedStore.CloseButton.onClick.Invoke();
             SkySpecialOfferView cell = OpenStoreAtOffer(scene, SkySpecialOfferType.IAP, "AcornsForTips2");
             Assert.Equal(LootData.Chest.ChestAcorn(1).specType, cell.Offer.buy[0].specType);
             Assert.Equal(2000L, cell.Offer.buy[0].dropCount.RoundToLong());
@@ -491,6 +495,7 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(acorns + 2000, scene.game.GetResourceCount(SpecType.ACORNS));
             Assert.Equal(gems - 10, scene.game.GetResourceCount(SpecType.GEMS));
+            Assert.False(closedStore.IsDirty);
             // Shown again after another tab, the IAP page shows its six shelves again.
             TapStoreTab(SkySpecialOfferType.Permanent, null);
             StoreOverlay store = MetaManager.MetaView.GetComponentInChildren<StoreOverlay>();

@@ -97,8 +97,12 @@ namespace Miraren.TravellersCafe.View
             }
         }
 
-        void OnDestroy()
+        /// <summary>
+        /// A closed screen is not shown again (each open makes a new one), so it stops following the game's events.
+        /// </summary>
+        public override void OnClose()
         {
+            StoreOverlayController.OnClose(Game, GameView, this);
             if (Game != null)
             {
                 Game.ModelEventGeneralStorePurchaseDone -= OnModelEventGeneralStorePurchaseDone;
@@ -106,8 +110,6 @@ namespace Miraren.TravellersCafe.View
                 StoreOverlayController.OnUnload(Game, GameView, this);
             }
         }
-
-        public override void OnClose() => StoreOverlayController.OnClose(Game, GameView, this);
 
         public void OnFocus() => StoreOverlayController.OnFocus(Game, GameView, this);
 
