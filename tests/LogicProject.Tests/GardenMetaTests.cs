@@ -507,11 +507,13 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_40_DecorShopWindowIsTheUtcDay()
+        public void AG_40_DecorShopWindowIsTheUtcDayAndACellTapStagesItsDecorInThePreviewRoom()
         {
-            StartTests.Run(() =>
+            List<string> previewed = new List<string>();
+            string output = StartTests.Run(() =>
             {
-                StartGarden();
+                GardenGameManager manager = StartTests.StartGardenAfterGuides();
+                GardenLogicContext context = manager.context;
                 System.TimeSpan original = global::Miraren.ServerTimeSubManager.serverOffset;
                 try
                 {
@@ -524,7 +526,35 @@ namespace LogicProject.Tests
                 {
                     global::Miraren.ServerTimeSubManager.serverOffset = original;
                 }
+
+                // The shop opened by its guest's HUD shortcut, a cell's tap stands its decor on the
+                // bottom centre of the preview room's drag bounds and asks the house for its preview.
+                ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.October2026DecorShop;
+                try
+                {
+                    DailyDecorShopGardenAISubController shop = context.Ai.GetAISubController<DailyDecorShopGardenAISubController>();
+                    context.Game.SetPlayerStat(PlayerStat.PlayerLevel, 1);
+                    shop.OnUpdateFourFPS(context, 0.25f);
+                    context.Game.UnlockFloorOnly("Carrot001CropTemplate");
+                    shop.OnUpdateFourFPS(context, 0.25f);
+                    for (int frame = 0; frame < 300 && !(context.Game.GetUnit(shop.liveGuestInstanceId).unitState is UnitStateDecorShopGuestWaitForClick); frame++)
+                        EngineLoop.RunFrame(0.1f);
+                    EngineLoop.RunFrame(0.25f);
+                    context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<DecorShopGuestHudButton>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    for (int frame = 0; frame < 30 && UIDailyDecorShopOverlayExt.GetOpenedOverlay() == null; frame++)
+                        EngineLoop.RunFrame(0.1f);
+                    UIDailyDecorShopStoreView store = UIDailyDecorShopOverlayExt.GetOpenedOverlay().storeView;
+                    manager.houseContext.Game.ModelEventHouseDecorPreviewCreated += eventData => previewed.Add(eventData.decorTemplateId);
+                    UIHouseDecorCell cell = store.slotWidget.scroller.GetComponentsInChildren<UIHouseDecorCell>()[0];
+                    cell.button.onClick.Invoke();
+                    Assert.Equal(new[] { cell.TemplateId }, previewed);
+                }
+                finally
+                {
+                    ClientConfig.config.abTestOverride = 0;
+                }
             });
+            Assert.DoesNotContain("not staged", output);
         }
 
         [Fact]

@@ -21,6 +21,8 @@ namespace Miraren.AdorableGarden.Core
         /// reaches the sub view, which shows that category's house, the camera control and the
         /// switch. Decor owned, used, removed, moved, seen and flipped reach our houses' screen; decor owned,
         /// placed and seen, resources and player stats reach the switch, which the HUD also ticks.
+        /// The decor shop's preview room, once made, gets the drag bounds its prefab holds (a blank
+        /// collider), on whose bottom centre the shop stages the decor it shows.
         /// </summary>
         void CreateHouseRoom(HouseGameView houseView, HouseSubView houseSubView)
         {
@@ -87,6 +89,14 @@ namespace Miraren.AdorableGarden.Core
             houseView.Game.ModelEventHouseDecorPreviewRemoved += eventData => DesignView()?.OnModelEventHouseDecorPreviewRemoved(eventData);
             houseView.Game.ModelEventHouseDecorCatalogUnlocked += eventData => DesignView()?.OnModelEventHouseDecorCatalogUnlocked(eventData);
             houseView.Game.ModelEventResourceUpdated += eventData => DesignView()?.OnModelEventResourceUpdated(eventData);
+            houseView.ViewEventHouseViewCreated += eventData =>
+            {
+                HouseView shopRoom = eventData.houseType == HouseType.DecorShop ? houseSubView.GetHouseView(eventData.houseType) : null;
+                if (shopRoom != null)
+                {
+                    shopRoom.DragBoundsColl = AddPart<BoxCollider2D>(shopRoom.transform, "DragBoundsColl");
+                }
+            };
             houseView.ViewEventHouseDisplayCategoryChanged += houseSubView.OnViewEventHouseDisplayCategoryChanged;
             houseView.ViewEventHouseDisplayCategoryChanged += cameraCtrl.OnViewEventHouseDisplayCategoryChanged;
             houseView.ViewEventHouseDisplayCategoryChanged += switchButton.OnViewEventHouseDisplayCategoryChanged;
