@@ -64,6 +64,8 @@ namespace Miraren.AdorableGarden.Core
             houseView.Game.ModelEventHouseDecorInstanceMoved += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseDecorInstanceMoved(eventData);
             houseView.Game.ModelEventHouseDecorFlipped += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseDecorFlipped(eventData);
             houseView.Game.ModelEventHouseUnitFlipped += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseUnitFlipped(eventData);
+            houseView.Game.ModelEventHouseDecorPreviewCreated += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseDecorPreviewCreated(eventData);
+            houseView.Game.ModelEventHouseDecorPreviewRemoved += eventData => houseSubView.GetHouseView(eventData.houseType)?.OnModelEventHouseDecorPreviewRemoved(eventData);
             houseView.Game.ModelEventHouseOptionsChanged += eventData => (houseSubView.GetUIHouseView(HouseCategory.Request) as UIHouseRequestView)?.OnModelEventHouseOptionsChanged(eventData);
             houseView.Game.ModelEventHouseOptionsChanged += switchButton.OnModelEventHouseOptionsChanged;
             UIHouseOursView OursView() => houseSubView.GetUIHouseView(HouseCategory.Ours) as UIHouseOursView;
