@@ -545,9 +545,16 @@ namespace LogicProject.Tests
                         EngineLoop.RunFrame(0.1f);
                     UIDailyDecorShopStoreView store = UIDailyDecorShopOverlayExt.GetOpenedOverlay().storeView;
                     manager.houseContext.Game.ModelEventHouseDecorPreviewCreated += eventData => previewed.Add(eventData.decorTemplateId);
-                    UIHouseDecorCell cell = store.slotWidget.scroller.GetComponentsInChildren<UIHouseDecorCell>()[0];
-                    cell.button.onClick.Invoke();
-                    Assert.Equal(new[] { cell.TemplateId }, previewed);
+                    UIHouseDecorCell[] cells = store.slotWidget.scroller.GetComponentsInChildren<UIHouseDecorCell>();
+                    cells[0].button.onClick.Invoke();
+                    Assert.Equal(new[] { cells[0].TemplateId }, previewed);
+
+                    // The buy widget's close shows the grid again, and another cell's tap opens its widget.
+                    store.buyWidget.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    Assert.False(store.buyWidget.widget.IsDisplayed);
+                    cells[1].button.onClick.Invoke();
+                    Assert.Equal(cells[1].TemplateId, store.buyWidget.DecorId);
+                    Assert.Equal(new[] { cells[0].TemplateId, cells[1].TemplateId }, previewed);
                 }
                 finally
                 {

@@ -34,8 +34,8 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: its widget (the buy widget itself), the decor and reward
-        /// info, the owned count and the buy and cost buttons (the buy button's click asks for the
-        /// decor) are made here.
+        /// info, the owned count, the buy and cost buttons (the buy button's click asks for the
+        /// decor) and the close button (its click asks to close) are made here.
         /// </summary>
         void Awake()
         {
@@ -44,6 +44,7 @@ namespace Miraren.AdorableGarden.View
                 widget = widget != null ? widget : gameObject.AddComponent<UIWidget>();
                 BlankPrefabParts.Add(this);
                 buyButton.onClick.AddListener(OnBuyButtonClick);
+                GardenView.Part<UnityEngine.UI.Button>(transform, "CloseButton").onClick.AddListener(OnCloseButtonClick);
             }
         }
     }
