@@ -70,7 +70,7 @@ namespace Miraren.UI
                 return;
             }
 
-            overlay.RequestClose();
+            overlay.OnCloseButtonClick();
         }
     }
 }

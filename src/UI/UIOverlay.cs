@@ -48,14 +48,18 @@ namespace Miraren.UI.MetaUI
                 Close();
         }
 
+        /// <summary>
+        /// An overlay whose own close isn't shown ends only by its answer: a close asked otherwise, a tap on the dimmed
+        /// background, is refused.
+        /// </summary>
         public virtual bool IsCanClose()
         {
-            return true;
+            return CloseButton == null || CloseButton.gameObject.activeSelf;
         }
 
         public void OnCloseButtonClick()
         {
-            Close();
+            RequestClose();
         }
 
         /// <summary>

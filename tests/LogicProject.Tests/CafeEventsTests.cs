@@ -294,7 +294,8 @@ namespace LogicProject.Tests
             using CafeAt cafe = new CafeAt(2026, 3, 20);
             CoreGame game = cafe.scene.game;
             Unit guest = AddSpecialGuest(cafe.scene, "EasterSpecialUnitData");
-            TapGuestAndAnswer(cafe.scene, guest, true, true);
+            // In the dim-tap-to-close cohort a tap on the dimmed background leaves the game, whose close is hidden, open.
+            StartTests.TapDimmedBackground(() => TapGuestAndAnswer(cafe.scene, guest, true, true));
             EasterGameOverlay overlay = MetaManager.MetaView.GetComponentInChildren<EasterGameOverlay>();
             Assert.True(overlay.isOpen);
 
@@ -329,6 +330,7 @@ namespace LogicProject.Tests
             BuffEaster buff = (BuffEaster)BuffLibrary.GetBuffById("BuffEaster");
             Assert.Equal(2, buff.RefreshAndGetVisitCharges(game));
             Assert.Equal(14400, buff.GetNextChargeAt(game) - global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds());
+            Assert.False(cafe.scene.ai.tutorialAI.IsHaveTutorialLockByType("BuffEaster.Game"));
         }
 
         [Fact]
@@ -444,16 +446,16 @@ namespace LogicProject.Tests
             Assert.Equal(2, buff.RefreshAndGetVisitCharges(cafe.scene.game));
             Assert.InRange(buff.GetCDUntil(cafe.scene.game) - global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds(), 480, 600);
 
-            // Each lantern tapped pays its tokens; a special one's overlay, its x4 for 60 gems shown, is declined (the player
-            // has no gems), and the cafe's locks are let go.
+            // Each lantern tapped pays its tokens; a special one's overlay, its x4 for 60 gems shown, stays open through a tap
+            // on the dimmed background (in the dim-tap-to-close cohort) and is declined (the player has no gems), and the
+            // cafe's locks are let go.
             CoreGame game = cafe.scene.game;
             game.ModifyResourceCount(SpecType.GEMS, -game.GetResourceCount(SpecType.GEMS));
             long tokens = game.liveEventManager.GetTokenCount(SpecType.LiveEventTokenLantern);
             int declined = 0;
             foreach (Item lantern in lanterns)
             {
-                cafe.scene.view.GetComponentsInChildren<ItemView>().First(view => view.item == lantern).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                EngineLoop.RunFrame(0.1f);
+                StartTests.TapDimmedBackground(() => cafe.scene.view.GetComponentsInChildren<ItemView>().First(view => view.item == lantern).GetComponent<UnityEngine.UI.Button>().onClick.Invoke());
                 if (UIOverlayController.instance.GetFrontOverlay() is global::Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern.LiveEventLanternCollectOverlay overlay)
                 {
                     Assert.Equal("Icon_Gem", SharedMiscTests.AssertShowsReward(overlay.uiCost.GetComponentInChildren<UIChestInfo>(), LootData.Chest.ChestGems(60)).rndr.sprite.spriteName);

@@ -95,10 +95,11 @@ namespace LogicProject.Tests
 
         /// <summary>
         /// Runs the player's tap that opens an overlay with the account in the dim-tap-to-close cohort (a server's A/B
-        /// answer), then, past the overlay's tap lock, taps the dimmed background behind it.
+        /// answer), then, past the overlay's tap lock, taps the dimmed background behind it (where one was opened so).
         /// </summary>
         internal static void TapDimmedBackground(Action open)
         {
+            int cohort = global::Miraren.ClientConfig.config.abTestOverride;
             global::Miraren.ClientConfig.config.abTestOverride = (int)global::Miraren.Util.Config.ConfigUtilExt.ABModes.DimTapToClose;
             try
             {
@@ -106,13 +107,13 @@ namespace LogicProject.Tests
             }
             finally
             {
-                global::Miraren.ClientConfig.config.abTestOverride = 0;
+                global::Miraren.ClientConfig.config.abTestOverride = cohort;
             }
             for (int i = 0; i < 10; i++)
             {
                 EngineLoop.RunFrame(0.1f);
             }
-            global::MetaManager.MetaView.GetSubView<global::Miraren.UI.OverlayTapToClose>().tapCatcher.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            global::MetaManager.MetaView.GetSubView<global::Miraren.UI.OverlayTapToClose>().tapCatcher?.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         }
 
         /// <summary>

@@ -25,7 +25,5 @@ namespace Miraren.AdorableGarden.View
                 }
             }
         }
-
-        public override bool IsCanClose() => CloseButton.gameObject.activeSelf;
     }
 }

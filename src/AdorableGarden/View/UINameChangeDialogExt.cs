@@ -81,7 +81,7 @@ namespace Miraren.AdorableGarden.View
 
         public static void OnModelEventNameChanged(BaseGame game, BaseGameView gameView, UINameChangeDialog dialog, ModelEventNameChangedData eventData)
         {
-            dialog.RequestClose();
+            dialog.Close();
         }
 
         private static string FixInputString(string input)

@@ -40,11 +40,6 @@ namespace Miraren.TravellersCafe.View
             rejectButton.onClick.AddListener(OnRejectButtonClick);
         }
 
-        /// <summary>
-        /// While its close is hidden a close asked otherwise, a tap on the dimmed background, is refused.
-        /// </summary>
-        public override bool IsCanClose() => CloseButton.gameObject.activeSelf;
-
         public void OnAcceptButtonClick()
         {
             Close();

@@ -53,8 +53,6 @@ namespace Miraren.TravellersCafe.View
             Initialize(game, gameView, foundRewards);
         }
 
-        public override bool IsCanClose() => CloseButton.gameObject.activeSelf;
-
         public void OnUnload() => SpecialGuestStarAlpacaCollectBombOverlayController.OnUnload(Game, GameView, this);
         public void OnContinueButtonClick() => SpecialGuestStarAlpacaCollectBombOverlayController.OnContinueButtonClick(Game, GameView, this);
         public void OnQuitButtonClick() => SpecialGuestStarAlpacaCollectBombOverlayController.OnQuitButtonClick(Game, GameView, this);

@@ -30,8 +30,6 @@ namespace Miraren.TravellersCafe.View
             rejectButton.onClick.AddListener(OnRejectButtonClick);
         }
 
-        public override bool IsCanClose() => CloseButton.gameObject.activeSelf;
-
         public void OnAcceptButtonClick() => onAccepted?.Invoke();
 
         public void OnRejectButtonClick() => onRejected?.Invoke();

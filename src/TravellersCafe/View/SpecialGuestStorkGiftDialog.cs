@@ -33,11 +33,6 @@ namespace Miraren.TravellersCafe.View
             SpecialGuestStorkGiftDialogController.Initialize(game, gameView, this, loots);
         }
 
-        /// <summary>
-        /// While its close is hidden (before a gift is picked) a close asked otherwise, a tap on the dimmed background, is refused.
-        /// </summary>
-        public override bool IsCanClose() => CloseButton.gameObject.activeSelf;
-
         public void ClaimAllStart() => SpecialGuestStorkGiftDialogController.ClaimAllStart(Game, GameView, this);
         public void ClaimAllDone() => SpecialGuestStorkGiftDialogController.ClaimAllDone(Game, this);
         public void OnGiftButtonClick(int buttonIndex) => SpecialGuestStorkGiftDialogController.OnGiftButtonClick(this, buttonIndex);

@@ -22,10 +22,13 @@ namespace Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern
 
         /// <summary>
         /// A blank prefab has no parts: they are made here (the accept button's own, and the named parts a letter's
-        /// overlay fills), the accept button accepts and the reject button declines.
+        /// overlay fills), the accept button accepts and the reject button declines; its close button is hidden: the
+        /// lantern pays by its answer (a close alone left the lantern unpaid and the cafe's locks taken).
         /// </summary>
         void Awake()
         {
+            JoinCloseButton();
+            CloseButton.gameObject.SetActive(false);
             BlankPrefabParts.Add(BlankPrefabParts.Add(this).acceptButton);
             gameObject.AddComponent<ObjectData>();
             acceptButton.onClick.AddListener(OnAcceptButtonClick);
