@@ -48,18 +48,19 @@ namespace Miraren.UI.MetaUI
                 Close();
         }
 
-        /// <summary>
-        /// An overlay whose own close isn't shown ends only by its answer: a close asked otherwise, a tap on the dimmed
-        /// background, is refused.
-        /// </summary>
         public virtual bool IsCanClose()
         {
-            return CloseButton == null || CloseButton.gameObject.activeSelf;
+            return true;
         }
 
+        /// <summary>
+        /// An overlay whose own close isn't shown ends only by its answer or its own code: a close asked otherwise,
+        /// a tap on the dimmed background, is refused.
+        /// </summary>
         public void OnCloseButtonClick()
         {
-            RequestClose();
+            if (CloseButton == null || CloseButton.gameObject.activeSelf)
+                RequestClose();
         }
 
         /// <summary>

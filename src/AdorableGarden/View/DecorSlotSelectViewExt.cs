@@ -61,7 +61,7 @@ namespace Miraren.AdorableGarden.View
         private static void OnChoiceSelected(YardGame game, YardGameView gameView, DecorSlotSelectView selectView, string decorSlotId, LootChoice secondaryChoice, int choiceIndex, int costIndex)
         {
             // The view is closed before the selection event is raised.
-            selectView.Close();
+            selectView.RequestClose();
             gameView.ViewEventDecorSlotChoiceSelected?.Invoke(EventDataPool.instance.GetViewEventDecorSlotChoiceSelectedData(decorSlotId, secondaryChoice, choiceIndex, costIndex));
         }
     }

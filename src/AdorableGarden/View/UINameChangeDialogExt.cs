@@ -81,7 +81,7 @@ namespace Miraren.AdorableGarden.View
 
         public static void OnModelEventNameChanged(BaseGame game, BaseGameView gameView, UINameChangeDialog dialog, ModelEventNameChangedData eventData)
         {
-            dialog.Close();
+            dialog.RequestClose();
         }
 
         private static string FixInputString(string input)
