@@ -434,14 +434,44 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_25_SkipAllAdsCountsDownToZero()
+        public void TC_25_SkipAllAdsCountsDownToZeroAndAnAdClaimSkipsTheAdWhileItRunsOrForATicket()
         {
             CoreGameScene scene = StartCafe();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            scene.game.tutorialManager.SetTutorialComplete(settings.lastBasicTutorialId);
             scene.game.UnlockStaff("PromoterStaffUnitData");
-            EngineLoop.RunFrame(0.1f);
+            DecorSlot truck = scene.game.GetDecorSlot(settings.cafeTruckDecorSlotId);
+            // The truck's tip jar tapped and claimed with an ad: the log of the claim, which is paid.
+            string ClaimTipsWithAd()
+            {
+                truck.SetDataStoreValue(CoreGameExtension.GetDataKeyTipsCache(SpecType.ACORN), 120L);
+                EngineLoop.RunFrame(1.1f);
+                scene.view.GetDecorSlotView(truck.templateId).GetDecorViewComp<DecorViewCompCafeTips>().tipsButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                CafeTipsClaimView claim = Assert.IsType<CafeTipsClaimView>(UIOverlayController.instance.GetFrontOverlay());
+                string log = StartTests.Log(() =>
+                {
+                    claim.claimWithAdsButton.onClick.Invoke();
+                    for (int i = 0; i < 20; i++)
+                    {
+                        EngineLoop.RunFrame(0.1f);
+                    }
+                });
+                Assert.Equal(0, scene.game.GetTotalTips(SpecType.ACORN));
+                return log;
+            }
+            const string adShown = "[SkyAdsSubManagerExt].ShowAd Attempt";
+
+            // With two skip tickets the claim spends one and shows no ad.
+            scene.game.ModifyResourceCount(SpecType.W_Aticket, 2 - scene.game.GetResourceCount(SpecType.W_Aticket));
+            Assert.DoesNotContain(adShown, ClaimTipsWithAd());
+            Assert.Equal(1, scene.game.GetResourceCount(SpecType.W_Aticket));
+
+            // While skip-all-ads seconds remain, no ad and no ticket spent.
             Assert.False(BuffSkipAdsBySec.IsSkipAllAds(scene.game));
             BuffSkipAdsBySec.AddSkipAllAdsSec(scene.game, 90);
             Assert.True(BuffSkipAdsBySec.IsSkipAllAds(scene.game));
+            Assert.DoesNotContain(adShown, ClaimTipsWithAd());
+            Assert.Equal(1, scene.game.GetResourceCount(SpecType.W_Aticket));
             Staff promoter = scene.game.staffManager.Get("PromoterStaffUnitData");
             for (int i = 0; i < 100; i++)
             {
@@ -449,6 +479,10 @@ namespace LogicProject.Tests
             }
             Assert.False(BuffSkipAdsBySec.IsSkipAllAds(scene.game));
             Assert.Equal(0f, promoter.GetDataValue("BuffPromoter.SkipAllAdsUnixSec", -1f));
+
+            // With neither, the ad plays.
+            scene.game.ModifyResourceCount(SpecType.W_Aticket, -1);
+            Assert.Contains(adShown, ClaimTipsWithAd());
         }
 
         [Fact]

@@ -39,9 +39,12 @@ namespace Miraren.TravellersCafe.AI
             return actions.Count;
         }
 
+        /// <summary>
+        /// The action at index, or null when index is out of range (-1 from GetAIActionIndexByType when none).
+        /// </summary>
         public AIAction GetAIActionByIndex(int index)
         {
-            return actions[index];
+            return index >= 0 && index < actions.Count ? actions[index] : null;
         }
 
         /// <summary>

@@ -7,11 +7,25 @@ namespace Miraren.TravellersCafe.AI
     public partial class CoreGameAI
     {
         /// <summary>
-        /// Shows a rewarded ad for the placement adViewContext (category says what it rewards) and answers
-        /// doneCallback with whether it was watched to the end; a watched ad first runs the buffs' ad hook.
+        /// Answers doneCallback with whether the ad for the placement adViewContext (category says what it rewards)
+        /// counts as watched, in the cost widgets' order: while skip-all-ads seconds remain, watched with no ad; else
+        /// with a skip ticket, one spent and watched; else a rewarded ad is shown. Each watched answer first runs the
+        /// buffs' ad hook.
         /// </summary>
         public void WatchAd(string adViewContext, SkyAdsCategory category, Action<bool> doneCallback)
         {
+            bool isSkipAllAds = Buff.BuffSkipAdsBySec.IsSkipAllAds(context.game);
+            if (isSkipAllAds || context.game.GetResourceCount(SpecType.W_Aticket) > 0)
+            {
+                SkyDebug.Log($"[CoreGameAI].WatchAd {adViewContext} ({category}) skipped by {(isSkipAllAds ? "skip-all-ads time" : "a ticket")}");
+                if (!isSkipAllAds)
+                {
+                    context.game.ConsumeCost(LootData.Chest.ChestAdSkipTix(1));
+                }
+                Buff.SpecialUnitsBuffManager.OnBuffWatchedAd(context);
+                doneCallback?.Invoke(true);
+                return;
+            }
             SkyAdsSubManager adsSubManager = MetaManager.instance?.GetSubManager<SkyAdsSubManager>();
             if (adsSubManager == null)
             {
