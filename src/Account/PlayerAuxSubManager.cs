@@ -177,7 +177,7 @@ namespace Miraren.Account
         /// counts the sent pids as the winners of the offered pairs, takes the votes from those left and
         /// mails the vote's thanks; challengehouse-claim lets each other player vote once between the
         /// player's entry and another (at random), completes the entry with its rating and mails the result;
-        /// challengehouse-refresh answers what it was sent.
+        /// challengehouse-refresh opens the player's entry for the active event when none is held.
         /// </summary>
         void AnswerChallenge(string api, Dictionary<string, object> results)
         {
@@ -246,10 +246,9 @@ namespace Miraren.Account
                 entry.normalizedRating = mine.normalizedRating;
                 results["mailboxManager"] = MailboxWith(new MailChallengeHouseResult { challengeHouseResult = new ChallengeHouseResult { eventId = claimed.challengeId, challengeHouseId = def.GetChallengeHouseId(), normalizedRating = entry.normalizedRating, house = entry } });
             }
-            else
+            else if (HouseChallengeEventDef.GetCurActive() is HouseChallengeEventDef active && auxData.challengeHouseManagers?.Any(held => held.challengeId == active.id) != true)
             {
-                // A refresh opens no entry for the player: the player's entries stay as they are.
-                return;
+                auxData.challengeHouseManagers = (auxData.challengeHouseManagers ?? new ChallengeHouseManager[0]).Append(new ChallengeHouseManager { challengeId = active.id }).ToArray();
             }
             results["challengeHouseManagers"] = FullSerializerUtil.Serialize(auxData.challengeHouseManagers);
         }

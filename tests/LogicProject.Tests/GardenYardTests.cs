@@ -248,15 +248,15 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_56_TheVoteTapOffersPairsOfOtherPlayersHousesAndFiveTappedVotesAreCountedAndThanked()
         {
-            string output = RunGardenAt(new System.DateTimeOffset(2025, 5, 1, 12, 0, 0, System.TimeSpan.Zero), manager =>
+            // The sixth day of May's challenge, the last but one of its vote.
+            string output = RunGardenAt(new System.DateTimeOffset(2025, 5, 6, 12, 0, 0, System.TimeSpan.Zero), manager =>
             {
                 HouseLogicContext house = manager.houseContext;
                 HouseChallengeEventDef challengeEvent = HouseChallengeEventDef.GetCurActive();
-                ChallengeHouseManager[] entries = { new ChallengeHouseManager { challengeId = challengeEvent.id, isReady = true } };
-                MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerAuxSubManager>().GetDbPlayerAux().playerAuxData.challengeHouseManagers = entries;
                 house.Game.SetPlayerStat(PlayerStat.CurrentChapter, 1);
                 manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
                 house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons[2].button.onClick.Invoke();
+                EngineLoop.RunFrame(0.5f);
                 EngineLoop.RunFrame(0.5f);
                 // The Event tab's vote panel, tapped, opens the vote with a pair of other players' entries for each of
                 // the day's five votes.
@@ -277,10 +277,21 @@ namespace LogicProject.Tests
                     voteView.screenButton.onClick.Invoke();
                     EngineLoop.RunFrame(0.5f);
                 }
-                // The votes are spent, the next vote waits for the next day, and the thanks is mailed.
+                // The votes are spent, the next vote waits for the next day, and the thanks is mailed to the garden,
+                // whose mail guide asks to collect it: 3 gems.
                 Assert.Equal(0, house.Game.GetChallengeHouseNumVotesLeft());
                 Assert.True(house.Game.GetChallengeHouseNextVoteAt() > 0);
-                Assert.Single(house.Game.mailboxManager.mails.OfType<MailChallengeHouseVoted>(), mail => mail.eventId == challengeEvent.id);
+                Assert.Single(manager.context.Game.mailboxManager.mails.OfType<MailChallengeHouseVoted>(), mail => mail.eventId == challengeEvent.id);
+                double gems = (double)manager.context.Game.GetResourceCount(SpecType.Gem);
+                EngineLoop.RunFrame(0.5f);
+                MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<CostConfirmDialog>().costButton.button.onClick.Invoke();
+                for (int frame = 0; frame < 10 && manager.context.Game.mailboxManager.mails.Count > 0; frame++)
+                {
+                    EngineLoop.RunFrame(0.5f);
+                    MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChestOpeningView>()?.closeButton.onClick.Invoke();
+                }
+                Assert.Empty(manager.context.Game.mailboxManager.mails);
+                Assert.Equal(gems + 3, (double)manager.context.Game.GetResourceCount(SpecType.Gem));
             });
             Assert.DoesNotContain("Exception", output);
         }
@@ -292,10 +303,6 @@ namespace LogicProject.Tests
             string output = RunGardenAt(new System.DateTimeOffset(2025, 5, 1, 12, 0, 0, System.TimeSpan.Zero), manager =>
             {
                 HouseLogicContext house = manager.houseContext;
-                HouseChallengeEventDef challengeEvent = HouseChallengeEventDef.GetCurActive();
-                // The player's entry in the event, as the game's server answers it.
-                ChallengeHouseManager[] entries = { new ChallengeHouseManager { challengeId = challengeEvent.id, isReady = true } };
-                MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerAuxSubManager>().GetDbPlayerAux().playerAuxData.challengeHouseManagers = entries;
                 OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
 
                 // The house's Event tab, unlocked in the second garden, shows the draw widget; its open button rolls
@@ -303,6 +310,7 @@ namespace LogicProject.Tests
                 house.Game.SetPlayerStat(PlayerStat.CurrentChapter, 1);
                 manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
                 house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons[2].button.onClick.Invoke();
+                EngineLoop.RunFrame(0.5f);
                 EngineLoop.RunFrame(0.5f);
                 UIHouseChallengeView challengeView = house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView;
                 Assert.Equal(HouseCategory.Event, house.View.CurHouseCategory);
@@ -793,21 +801,26 @@ namespace LogicProject.Tests
                 HouseLogicContext house = manager.houseContext;
                 HouseChallengeEventDef challengeEvent = HouseChallengeEventDef.GetCurActive();
                 HouseChallengeDef challenge = challengeEvent.GetHouseChallengeDefReadyForEntry();
-                ChallengeHouseManager[] entries = { new ChallengeHouseManager { challengeId = challengeEvent.id, isReady = true } };
-                entries[0].houses[challenge.GetChallengeHouseId()] = new ChallengeHouse { status = ChallengeHouseStatus.Completed, normalizedRating = 3.456f };
-                MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerAuxSubManager>().GetDbPlayerAux().playerAuxData.challengeHouseManagers = entries;
-                // A player in the second garden, where the challenge house unlocks, taps the house's Event tab.
+                // A new player in the second garden, where the challenge house unlocks, taps the house's Event tab: the
+                // player's entry in the month's challenge arrives from the server and the tab shows the challenge.
                 house.Game.SetPlayerStat(PlayerStat.CurrentChapter, 1);
                 manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
                 house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons[2].button.onClick.Invoke();
                 Assert.Equal(HouseCategory.Challenge, house.View.CurHouseCategory);
                 UIHouseChallengeView challengeView = house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView;
                 EngineLoop.RunFrame(0.5f);
+                EngineLoop.RunFrame(0.5f);
                 UIChallengeEnterWidget enterWidget = challengeView.EventView.EnterWidget;
+                Assert.True(enterWidget.enterButton.gameObject.activeSelf);
+                // A completed entry, as the server answers it, shows its rating to 2 places.
+                ChallengeHouseManager entries = house.Game.auxChallengeHouseManager;
+                Assert.Equal(challengeEvent.id, entries.challengeId);
+                entries.houses[challenge.GetChallengeHouseId()] = new ChallengeHouse { status = ChallengeHouseStatus.Completed, normalizedRating = 3.456f };
+                EngineLoop.RunFrame(0.5f);
                 Assert.Equal("<sprite name=\"Star\" tint=1>3.46", enterWidget.ratingText.text);
                 Assert.False(ChallengeHudButtonExt.IsShowChallengeHudBtn(house.Game));
 
-                entries[0].houses.Clear();
+                entries.houses.Clear();
                 EngineLoop.RunFrame(0.5f);
                 Assert.True(enterWidget.enterButton.gameObject.activeSelf);
                 StartTests.SetClock(System.DateTimeOffset.FromUnixTimeSeconds(challenge.submitEnd));
@@ -843,6 +856,7 @@ namespace LogicProject.Tests
                 Assert.True(designView.submitPanel.activeSelf);
                 // The submit tap and the confirm's accept send the house: it is submitted, its reward mailed, and the
                 // ceremony's claim tap closes it.
+                double gems = (double)manager.context.Game.GetResourceCount(SpecType.Gem);
                 designView.submitPanel.transform.Find("SubmitButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<global::Miraren.UI.UIOverlayDialog>().dialog.acceptButton.onClick.Invoke();
                 for (int frame = 0; frame < 10; frame++)
@@ -854,6 +868,15 @@ namespace LogicProject.Tests
                 UIChallengeSubmitCeremony ceremony = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChallengeSubmitCeremony>();
                 ceremony.rewardPanel.transform.Find("ClaimButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 Assert.False(ceremony.IsOpen);
+                // The garden's mail guide claims the reward mail from the garden's mailbox: 10 gems, shown in a chest
+                // the player closes.
+                for (int frame = 0; frame < 10 && manager.context.Game.mailboxManager.mails.Count > 0; frame++)
+                {
+                    EngineLoop.RunFrame(0.5f);
+                    MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChestOpeningView>()?.closeButton.onClick.Invoke();
+                }
+                Assert.Empty(manager.context.Game.mailboxManager.mails);
+                Assert.Equal(gems + 10, (double)manager.context.Game.GetResourceCount(SpecType.Gem));
             });
             Assert.DoesNotContain("Exception", output);
             Assert.DoesNotContain("mismatch", output);

@@ -18,19 +18,19 @@ namespace Miraren.AdorableGarden.Core
 
         /// <summary>
         /// Once the garden is built, the yard and the house beside it: each with its model (holding the
-        /// player's state the garden holds, BaseGame's "shared by every game scene"), its view, AI and
+        /// player's state the garden holds, BaseGame's "shared by every game scene", and the garden's one mailbox), its view, AI and
         /// context, linked to the garden both ways; their events reach their handlers; the yard prestige's
         /// scene changes run its scene.
         /// </summary>
         void CreateYardAndHouse()
         {
             YardHouseStartTemplates.Register();
-            YardGame yardGame = ShareBaseGame(new YardGame { gardenGame = context.Game });
+            YardGame yardGame = ShareBaseGame(new YardGame { gardenGame = context.Game, mailboxManager = context.Game.mailboxManager });
             yardGame.room.templateId = YardHouseStartTemplates.YARD_TEMPLATE_ID;
             yardGame.Initialize(null, null);
             yardContext = new YardLogicContext(yardGame, CreateYardRoom(yardGame), new YardGameAI { gardenAi = context.Ai, WatchAd = context.Ai.WatchAd });
             context.Ai.yardContext = yardContext;
-            HouseGame houseGame = ShareBaseGame(new HouseGame());
+            HouseGame houseGame = ShareBaseGame(new HouseGame { mailboxManager = context.Game.mailboxManager });
             houseGame.Initialize(null);
             context.Game.LinkHouse(houseGame);
             HouseGameView houseView = AddPart<HouseGameView>(transform, "HouseGameView");

@@ -15,8 +15,8 @@ namespace Miraren.AdorableGarden.Core
         /// house's unit and guest views. A decor placed in a house, removed, moved,
         /// flipped or its layering changed, and a unit flipped, reaches the house view showing it; a unit
         /// entering or leaving a house reaches the sub view; new request options reach the
-        /// request screen and the switch, a change of the draw's items the challenge screen's draw
-        /// widget, a decor flipped the challenge screen (its design view's edit rect); decor owned, used,
+        /// request screen and the switch, a change of the player's challenge entries the challenge screen,
+        /// a change of the draw's items the challenge screen's draw widget, a decor flipped the challenge screen (its design view's edit rect); decor owned, used,
         /// removed, previewed and bought from the catalog, and resources, reach its design view; a change of the category shown
         /// reaches the sub view, which shows that category's house, the camera control and the
         /// switch. Decor owned, used, removed, moved, seen and flipped reach our houses' screen; decor owned,
@@ -81,6 +81,7 @@ namespace Miraren.AdorableGarden.Core
             houseView.Game.ModelEventResourceUpdated += switchButton.OnModelEventResourceUpdated;
             houseView.Game.ModelEventPlayerStatUpdated += switchButton.OnModelEventPlayerStatChanged;
             hud.fourFPSUpdates.Add(switchButton.OnUpdateFourFPS);
+            houseView.Game.ModelEventAuxChallengeHouseUpdated += eventData => (houseSubView.GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView)?.OnModelEventAuxChallengeHouseUpdated(eventData);
             houseView.Game.ModelEventChallengeGachaItemsUpdated += eventData => (houseSubView.GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView)?.EventView?.OnModelEventChallengeGachaItemsUpdated(eventData);
             houseView.Game.ModelEventHouseDecorFlipped += eventData => (houseSubView.GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView)?.OnModelEventHouseItemFlipped(eventData.houseType, eventData.instanceId);
             UIChallengeDesignView DesignView() => (houseSubView.GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView)?.DesignView;

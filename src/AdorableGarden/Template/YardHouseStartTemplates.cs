@@ -110,8 +110,8 @@ namespace Miraren.AdorableGarden.Template
 
         /// <summary>
         /// The design challenges: one a month from 2024 to 2035, from the 1st for seven days, in the
-        /// challenge house under its tags in turn; entry the first five days (three decor of the tag
-        /// required; 10 gems for submitting, 20 and 50 for a four and five star rating), voting to the end.
+        /// challenge house under its tags in turn; entry and voting to the end (three decor of the tag
+        /// required; 10 gems for submitting, 20 and 50 for a four and five star rating).
         /// </summary>
         static void RegisterChallengeCalendar()
         {
@@ -133,7 +133,7 @@ namespace Miraren.AdorableGarden.Template
                                 houseTemplateId = CHALLENGE_HOUSE_ID,
                                 tagIndex = tagIndex,
                                 submitStart = start.ToUnixTimeSeconds(),
-                                submitEnd = start.AddDays(5).ToUnixTimeSeconds(),
+                                submitEnd = start.AddDays(7).ToUnixTimeSeconds(),
                                 voteEnd = start.AddDays(7).ToUnixTimeSeconds(),
                                 hDecorReq = new[] { new LootChest(SpecType.DecorTag, new IdleNum(3), CHALLENGE_TAGS[tagIndex].ToString()) },
                                 rewardSubmit = LootChest.ChestGems(new IdleNum(10)),
