@@ -332,9 +332,27 @@ namespace LogicProject.Tests
         {
             StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
+                // No network fills an ad (in a cohort without cross promotion): with tickets held the boost shows the
+                // ticket, and its tap spends one.
+                global::Miraren.ClientConfig.config.abTestOverride = (int)global::Miraren.Util.Config.ConfigUtilExt.ABModes.Monetize2Control;
+                IronSource.Agent.NoFill = true;
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
-                game.GrantLoot(LootChest.ChestSkipAdTix(new IdleNum(2)));
+                AdBoostHudButton adBoost = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<AdBoostHudButton>();
+                UnityEngine.UI.Button boostButton = adBoost.button.GetComponent<UnityEngine.UI.Button>();
+                List<global::Miraren.Ads.SkyAppLovinAd> ads = ((global::Miraren.Ads.SkyAdsApplovinSubWorker)MetaManager.instance.GetSubManager<global::Miraren.Ads.SkyAdsSubManager>().GetSubWorkerByType(typeof(global::Miraren.Ads.SkyAdsApplovinSubWorker))).skyAppLovinAds;
+                ads.ForEach(ad => ad.isNoFill = true);
+                for (int frame = 0; frame < 30; frame++)
+                    EngineLoop.RunFrame(0.5f);
+                Assert.False(MetaManager.instance.GetSubManager<global::Miraren.Ads.SkyAdsSubManager>().IsReady(true));
+                game.GrantLoot(LootChest.ChestSkipAdTix(new IdleNum(3)));
+                Assert.True(adBoost.adsInfo.ticketCostPanel.activeSelf);
+                Assert.Equal(ButtonState.Normal, adBoost.adsInfo.button.buttonState);
+                boostButton.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+                Assert.Equal(2.0, (double)game.metaResourceManager.Get(SpecType.AdSkipTix));
+                IronSource.Agent.NoFill = false;
+                ads.ForEach(ad => ad.isNoFill = false);
+                global::Miraren.ClientConfig.config.abTestOverride = 0;
                 List<AdViewState> states = new List<AdViewState>();
 
                 context.Ai.ShowAd("AdBoost", states.Add);
@@ -343,7 +361,7 @@ namespace LogicProject.Tests
                 context.Ai.ShowAd("AdBoost", states.Add);
                 Assert.Equal(1.0, (double)game.metaResourceManager.Get(SpecType.AdSkipTix));
                 Assert.Equal(new[] { AdViewState.Successful, AdViewState.Successful }, states);
-                Assert.Equal(2, game.playerStatsManager.GetPlayerStat(PlayerStat.TotalRewardedAdViews, 0));
+                Assert.Equal(3, game.playerStatsManager.GetPlayerStat(PlayerStat.TotalRewardedAdViews, 0));
             });
         }
 

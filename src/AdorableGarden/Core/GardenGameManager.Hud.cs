@@ -10,7 +10,7 @@ namespace Miraren.AdorableGarden.Core
     {
         /// <summary>
         /// The garden HUD's other buttons as its prefab would hold them (where the guides find them):
-        /// quest, auto upgrade, watch-ad boost, heart level, perks, gear, neighbours, loot boxes, prestige, race,
+        /// quest, auto upgrade, watch-ad boost (with its ad info's icon, button and ticket panel), heart level, perks, gear, neighbours, loot boxes, prestige, race,
         /// battle pass, the decor-shop guest's shortcut (shown while the guest waits), the festival guest's (shown while
         /// the guest is on a floor, as the floors' units enter and leave), the decor series' (shown while
         /// a step of the series is on sale) and the live event's button
@@ -39,6 +39,7 @@ namespace Miraren.AdorableGarden.Core
             AdBoostHudButton adBoost = HudButton<AdBoostHudButton>(hud);
             adBoost.button.onClick.AddListener(adBoost.OnButtonClick);
             adBoost.button.gameObject.AddComponent<SkyAssetSpriteRenderer>();
+            BlankPrefabParts.Add(adBoost.adsInfo);
             adBoost.OnInitialize(game, view);
             game.ModelEventHeartLvlUp += adBoost.OnModelEventHeartLvlUp;
             HeartLvlHudButton heartLvl = AddPart<HeartLvlHudButton>(hud.transform, nameof(HeartLvlHudButton));
