@@ -443,13 +443,39 @@ namespace LogicProject.Tests
         [Fact]
         public void TC_59_AnEventPopupNeedsANonNegativeWindowAndItsBoundsAreInclusive()
         {
-            // The built cafe's decors give more than the events' 200 stars.
-            CoreGameScene scene = StartCafeAfterTutorials();
             TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
-            SkyOfferController pet02 = SkyOfferController.GetControllerByOfferId(SkyOfferEventPopupSummerPet02Controller.OFFER_ID);
-            long seasonStart = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 500000;
+            string pet01Bought = "SkyOfferEventPopupController." + SkyOfferEventPopupSummerPet01Controller.OFFER_ID + ".PurchaseCount";
             try
             {
+                // The built cafe's decors give more than the events' 200 stars.
+                StartTests.SetClock(2026, 7, 2);
+                CoreGameScene scene = StartCafeAfterTutorials();
+                // In the shipped summer event the player buys (approved in the app store) each popup offer its HUD notice
+                // opens, the clock moving on, until the event's first pet offer is bought; each buy closes its popup.
+                HeadsUpDisplaySubView hud = scene.view.GetSubView<HeadsUpDisplaySubView>();
+                UnityEngine.Purchasing.StoreController.testApprovePurchase = id => true;
+                for (int hours = 0; hours < 60 && scene.game.liveEventManager.GetDataStoreValue(pet01Bought, 0) == 0; hours += 6)
+                {
+                    StartTests.SetClock(new DateTimeOffset(2026, 7, 2, 0, 0, 0, TimeSpan.Zero).AddHours(hours));
+                    for (int i = 0; i < 5; i++)
+                    {
+                        EngineLoop.RunFrame(0.3f);
+                    }
+                    if (hud.anchorOfferPopupNotify.hasChild)
+                    {
+                        hud.anchorOfferPopupNotify.GetChild<HudNotificationView>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                        EngineLoop.RunFrame(0.3f);
+                        SkyOfferPopupOverlay popup = Assert.IsType<SkyOfferPopupOverlay>(UIOverlayController.instance.GetFrontOverlay());
+                        popup.offerView.button.onClick.Invoke();
+                        EngineLoop.RunFrame(0.3f);
+                        Assert.False(popup.isOpen);
+                        UIOverlayController.instance.GetFrontOverlay()?.CloseButton.onClick.Invoke();
+                    }
+                }
+                Assert.Equal(1, scene.game.liveEventManager.GetDataStoreValue(pet01Bought, 0));
+
+                SkyOfferController pet02 = SkyOfferController.GetControllerByOfferId(SkyOfferEventPopupSummerPet02Controller.OFFER_ID);
+                long seasonStart = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 500000;
                 scene.game.liveEventManager.liveEventSeasonData = new LiveEventSeasonData(new LiveEventDefData { id = "TestSummer", eventType = LiveEventType.Summer, startAt = seasonStart, endAt = seasonStart + 1000000 });
                 Assert.False(At(seasonStart + 330000 - 1, () => pet02.IsCanGenerate(scene.game)));
                 Assert.True(At(seasonStart + 330000, () => pet02.IsCanGenerate(scene.game)));
@@ -461,6 +487,7 @@ namespace LogicProject.Tests
             }
             finally
             {
+                UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
                 global::Miraren.ServerTimeSubManager.serverOffset = offset;
                 EngineLoop.Reset();
             }

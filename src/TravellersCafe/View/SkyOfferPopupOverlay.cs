@@ -7,7 +7,7 @@ namespace Miraren.TravellersCafe.View
 {
     /// <summary>
     /// A popup offer: one offer set's offer, closed when the set ends (unless it is a last chance); the
-    /// offer view's selection asks for the purchase.
+    /// offer view's selection asks for the purchase, and the offer's purchase done closes it.
     /// </summary>
     public class SkyOfferPopupOverlay : UIOverlay
     {
@@ -31,7 +31,17 @@ namespace Miraren.TravellersCafe.View
             IsLastChance = isLastChance;
             offerView.onOfferSelected -= OnOfferPurchaseRequested;
             offerView.onOfferSelected += OnOfferPurchaseRequested;
+            game.ModelEventGeneralStorePurchaseDone -= OnModelEventGeneralStorePurchaseDone;
+            game.ModelEventGeneralStorePurchaseDone += OnModelEventGeneralStorePurchaseDone;
             OnInitialize(offerSet, isLastChance);
+        }
+
+        public override void OnClose()
+        {
+            if (Game != null)
+            {
+                Game.ModelEventGeneralStorePurchaseDone -= OnModelEventGeneralStorePurchaseDone;
+            }
         }
 
         void Update()
