@@ -258,9 +258,35 @@ namespace LogicProject.Tests
                 house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons[2].button.onClick.Invoke();
                 EngineLoop.RunFrame(0.5f);
                 EngineLoop.RunFrame(0.5f);
+                // The player enters first: the draw bought in the design screen the enter tap opens, three of its decor
+                // placed by their cells' and the edit's done taps, submitted, and the ceremony's reward claimed.
+                UIHouseChallengeView challengeView = house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView;
+                challengeView.EventView.EnterWidget.enterButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.5f);
+                UIChallengeDesignView designView = challengeView.DesignView;
+                designView.scroller.GetComponentsInChildren<UIChallengeGachaCell>().Single().gachaInfo.openButton.onClick.Invoke();
+                house.Game.ModifyResourceCount(SpecType.Gem, new IdleNum(230));
+                MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChallengeGachaOpeningView>().buyButton.button.onClick.Invoke();
+                EngineLoop.RunFrame(0.5f);
+                for (int placed = 0; placed < 3; placed++)
+                {
+                    designView.scroller.GetComponentsInChildren<UIHouseDecorCell>().First(cell => cell.TemplateId.StartsWith("Train01Decor")).button.onClick.Invoke();
+                    EngineLoop.RunFrame(0.5f);
+                    designView.EditWidget.transform.Find("DoneButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    EngineLoop.RunFrame(0.5f);
+                }
+                designView.submitPanel.transform.Find("SubmitButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<global::Miraren.UI.UIOverlayDialog>().dialog.acceptButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.5f);
+                MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChallengeSubmitCeremony>().rewardPanel.transform.Find("ClaimButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                for (int frame = 0; frame < 10 && manager.context.Game.mailboxManager.mails.Count > 0; frame++)
+                {
+                    EngineLoop.RunFrame(0.5f);
+                    MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChestOpeningView>()?.closeButton.onClick.Invoke();
+                }
                 // The Event tab's vote panel, tapped, opens the vote with a pair of other players' entries for each of
                 // the day's five votes.
-                UIChallengeVoteStartWidget voteStart = (house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView).EventView.VoteStartWidget;
+                UIChallengeVoteStartWidget voteStart = challengeView.EventView.VoteStartWidget;
                 voteStart.votePanel.transform.Find("VoteButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 EngineLoop.RunFrame(0.5f);
                 UIChallengeVoteView voteView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChallengeVoteView>();
@@ -292,6 +318,35 @@ namespace LogicProject.Tests
                 }
                 Assert.Empty(manager.context.Game.mailboxManager.mails);
                 Assert.Equal(gems + 3, (double)manager.context.Game.GetResourceCount(SpecType.Gem));
+
+                // Past the event's end the entry is claimed: its result mail is claimed by the garden's mail guide,
+                // whose result screen shows the rating the other players' votes gave; a tap skips its count-up, the
+                // next closes it, and the garden is paid 20 gems from 4 stars and 50 more at 5.
+                gems = (double)manager.context.Game.GetResourceCount(SpecType.Gem);
+                StartTests.SetClock(new System.DateTimeOffset(2025, 5, 8, 12, 0, 0, System.TimeSpan.Zero));
+                UIChallengeResultView resultView = null;
+                for (int frame = 0; frame < 10 && resultView == null; frame++)
+                {
+                    EngineLoop.RunFrame(0.5f);
+                    resultView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChallengeResultView>();
+                }
+                ChallengeHouse entry = house.Game.auxChallengeHouseManagers.Single(held => held.challengeId == challengeEvent.id).houses.Values.Single();
+                Assert.Equal(ChallengeHouseStatus.Completed, entry.status);
+                float rating = entry.normalizedRating;
+                resultView.screenButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.5f);
+                EngineLoop.RunFrame(0.5f);
+                Assert.Equal(ViewChallengeUtil.GetRatingText(rating), resultView.ratingText.text);
+                Assert.Equal(rating >= 4, resultView.rewardPanel.activeSelf);
+                resultView.screenButton.onClick.Invoke();
+                Assert.False(resultView.IsOpen);
+                for (int frame = 0; frame < 10 && manager.context.Game.mailboxManager.mails.Count > 0; frame++)
+                {
+                    EngineLoop.RunFrame(0.5f);
+                    MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChestOpeningView>()?.closeButton.onClick.Invoke();
+                }
+                Assert.Empty(manager.context.Game.mailboxManager.mails);
+                Assert.Equal(gems + (rating >= 4 ? 20 : 0) + (rating >= 5 ? 50 : 0), (double)manager.context.Game.GetResourceCount(SpecType.Gem));
             });
             Assert.DoesNotContain("Exception", output);
         }
