@@ -69,8 +69,7 @@ namespace Miraren
         PLAYERSTATS_AVATAR_PROGRESS,
         PLAYERSTATS_AVATAR_TURN,
         PROGRESSIVE_TUTORIALS_FINISHED,
-        PlayerLevel,
-        PlayerXp,
+        PlayerXp = 65,
         PoolIndex,
         QuestCompleted,
         SeasonBigLevelId,
@@ -104,6 +103,7 @@ namespace Miraren
         SubchapterNum = SubChapter,
         NetRevenue_IAP = LifetimeIAPRev,
         NetRevenue_RV = LifetimeRVRev,
+        Prestige = YardPrestigeCount,
         CHAPTER = MainChapter,
         Chapter = MainChapter,
         CompletedChapter = ChapterCleared,
@@ -113,18 +113,19 @@ namespace Miraren
         MAIN_CHAPTER = MainChapter,
         NUM_LOOTBOX_OPEN = LootboxOpen,
         PlayerLevelCount = PlayerLevel,
-        Prestige = YardPrestigeCount,
         SUBCHAPTER = SubChapter,
         StoryMainChapter = MainChapter,
         StorySubChapter = SubChapter,
+        // The garden's player level is its heart level.
+        PlayerLevel = HeartLvl,
         TotalActiveSecPlayed = ActivePlayTimeSecInMemory,
         TotalChapterComplete = ChapterCleared,
         XpLevel = PlayerLevel,
         level = PlayerLevel,
-        activeSecPlayed = ActivePlayTimeSecInMemory,
         // The seconds of active play the garden AI counts, under the names the timers read them by.
         ActiveSecPlayed = ActivePlayTimeSecInMemory,
         ActiveSecPlayedBoost = ActivePlayTimeSecInMemory,
+        activeSecPlayed = ActivePlayTimeSecInMemory,
         TotalSecPlayed = ActivePlayTimeSecInMemory
     }
 }

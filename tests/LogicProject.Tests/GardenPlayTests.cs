@@ -74,11 +74,14 @@ namespace LogicProject.Tests
                 Floor carrot = game.floorManager.GetFloor("Carrot001CropTemplate");
                 game.GrantLoot(LootChest.ChestGold(GardenGameExt.GetFloorUnlockCost(game.gardenTemplateId, carrot.floorId, game.gardenLvl)));
                 context.View.ViewEventFloorUnlockRequested(EventDataPool.instance.GetViewEventFloorUnlockRequestedData(carrot.floorId));
-                // No code sets the player level, the gardener choice's gate (AG-11); the test opens it.
-                game.SetPlayerStat(PlayerStat.PlayerLevel, 1);
+                // The gardener choice (AG-11) waits for the player level, the heart level: the hearts guide levels up and shows it.
+                game.GrantLoot(LootChest.ChestHeart(new IdleNum(HeartLvlTemplate.GetHeartLvlTemplate().GetHeartsToNextLvl(0))));
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
                 for (int frame = 0; frame < 300 && !(overlays.GetFrontOverlay() is GardenerLootChoiceSelectView); frame++)
+                {
                     EngineLoop.RunFrame(1f / 30f);
+                    (overlays.GetFrontOverlay() as HeartLvlView)?.CloseButton.onClick.Invoke();
+                }
                 Assert.IsType<GardenerLootChoiceSelectView>(overlays.GetFrontOverlay()).lootChoiceViews[0].freeButtonPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
 
@@ -554,14 +557,20 @@ namespace LogicProject.Tests
                 GardenGame game = context.Game;
                 Floor floor = game.floorManager.GetFloor("Carrot001CropTemplate");
                 game.GrantLoot(LootChest.ChestGold(GardenGameExt.GetFloorUnlockCost(game.gardenTemplateId, floor.floorId, game.gardenLvl)));
-                // No code sets the player level, the guide's gate; the test opens it.
-                game.SetPlayerStat(PlayerStat.PlayerLevel, 1);
                 GardenSubView gardenSubView = context.View.GetSubView<GardenSubView>();
                 SelectableObject floorTap = gardenSubView.GardenView.GetFloorView(floor.floorId).selectableObj;
                 floorTap.OnPointerDown();
                 floorTap.OnPointerUp();
                 gardenSubView.FloorUnlockHoverWidget.unlockButton.onClick.Invoke();
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                // The choice waits for the player level, the heart level: the hearts guide levels up and shows it.
+                for (int frame = 0; frame < 30; frame++)
+                    EngineLoop.RunFrame(1f / 30f);
+                Assert.Null(overlays.GetFrontOverlay());
+                game.GrantLoot(LootChest.ChestHeart(new IdleNum(HeartLvlTemplate.GetHeartLvlTemplate().GetHeartsToNextLvl(0))));
+                for (int frame = 0; frame < 30 && !(overlays.GetFrontOverlay() is HeartLvlView); frame++)
+                    EngineLoop.RunFrame(1f / 30f);
+                Assert.IsType<HeartLvlView>(overlays.GetFrontOverlay()).CloseButton.onClick.Invoke();
                 for (int frame = 0; frame < 300 && !(overlays.GetFrontOverlay() is GardenerLootChoiceSelectView); frame++)
                     EngineLoop.RunFrame(1f / 30f);
                 GardenerLootChoiceSelectView select = Assert.IsType<GardenerLootChoiceSelectView>(overlays.GetFrontOverlay());
