@@ -649,6 +649,66 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_46_OurHouseIntroFollowsTheFirstFinishedRequestToItsBedPlacedByTheEditsDone()
+        {
+            string output = StartTests.Run(() =>
+            {
+                GardenGameManager manager = StartTests.StartGardenAfterGuides();
+                manager.context.Game.guideManager.completedGuideIds.Remove(GuideAIOurHouseTutorialSubController.TUTORIAL_ID);
+                HouseLogicContext house = manager.houseContext;
+                HouseTemplate pink = HouseTemplate.GetById("AptPinkHouseTemplate");
+                house.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(100), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                house.Game.ModifyResourceCount(SpecType.HOUSE_IDEA, new IdleNum(20), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                // The player finishes the pink apartment's request: each decor bought from its cell, then the complete and claim taps.
+                UIHouseRequestView requestView = (UIHouseRequestView)house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Request);
+                System.Array.Find(requestView.anchorHouseSelectView.GetChild<UIHouseSelectView>().selectWidgets, widget => widget.HouseTemplateId == pink.templateId).selectButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                for (int frame = 0; frame < 30; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                UIHouseRequestDecorSelectView decorSelect = requestView.anchorDecorSelectView.GetChild<UIHouseRequestDecorSelectView>();
+                foreach (StringIntPair decor in pink.decorCount)
+                {
+                    System.Array.Find(decorSelect.slotWidget.scroller.GetComponentsInChildren<UIHouseDecorCell>(), cell => cell.TemplateId == decor.key).button.onClick.Invoke();
+                    decorSelect.BuyWidget.buyButton.onClick.Invoke();
+                    EngineLoop.RunFrame(0.1f);
+                }
+                decorSelect.completeButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<HouseCompleteCeremony>().transform.Find("ClaimButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+
+                // The Our House intro talks, points at our house's button and at the bed the request left spare; the edit's done ends it.
+                TutorialView tutorial = MetaManager.MetaView.GetSubView<TutorialSubView>().TutorialView;
+                List<string> tapped = new List<string>();
+                for (int frame = 0; frame < 100 && tutorial.SpeechDialog?.dialogText.text != "Guide/OurHouse/F_Drag"; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                    if (tutorial.SpeechDialog?.IsDisplayed == true)
+                        tutorial.SpeechDialog.MoveToNext();
+                    else if (tutorial.IsHandDisplayed())
+                    {
+                        UnityEngine.UI.Button target = tutorial.HandPointerTarget.GetComponent<UnityEngine.UI.Button>();
+                        tapped.Add(target.GetComponentInParent<UIHouseDecorCell>()?.TemplateId ?? target.name);
+                        target.onClick.Invoke();
+                    }
+                }
+                Assert.Equal("BedPinkFItemHDecorTemplate", tapped.Last());
+                tutorial.SpeechDialog.MoveToNext();
+                EngineLoop.RunFrame(0.1f);
+                ((UIHouseOursView)house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Ours)).EditWidget.transform.Find("DoneButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                for (int frame = 0; frame < 20; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                    if (tutorial.SpeechDialog?.IsDisplayed == true)
+                        tutorial.SpeechDialog.MoveToNext();
+                }
+                Assert.Contains(GuideAIOurHouseTutorialSubController.TUTORIAL_ID, manager.context.Game.guideManager.completedGuideIds);
+                Assert.Equal(1, house.Game.houseManager.GetHouseDecorUsedCount("BedPinkFItemHDecorTemplate"));
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void AG_50_AChallengeHouseSpawnsOnlyItsReadyTagsUnitAndOtherHousesSpawnAllTheirUnits()
         {
             // June's challenge: the sky tag's, the challenge house's second.

@@ -66,13 +66,13 @@ namespace Miraren.AdorableGarden.Template
                 decorCount = new[] { StringIntPair.Create(AD_LAMP_ID, 1) },
             });
             HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = AD_LAMP_ID, decorType = HouseDecorType.Topper, decorSubType = HouseDecorSubType.HouseDecorTypeLighting, decorSprite = new SkyAssetSprite("housegame/decors/textures", AD_LAMP_ID), unlockHeart = 5, cost = LootChest.ChestVoucher(new IdleNum(3)) });
-            foreach ((string apartment, int decorCount, string tint) in new[] { ("AptPink", 12, "White"), ("AptBlue", 2, "Black") })
+            foreach ((string apartment, int decorCount, string tint, string bed) in new[] { ("AptPink", 12, "White", "BedPink"), ("AptBlue", 3, "Black", "FutonBlack") })
             {
                 UnitTemplate.Register(new GuestUnitTemplate { templateId = apartment + "GuestUnitTemplate" });
                 HouseTemplate apartmentHouse = new HouseTemplate { templateId = apartment + "HouseTemplate", approxGardenLvl = 0, unitIds = new[] { apartment + "GuestUnitTemplate" }, reqDes = "House/Request/" + apartment, decorCount = new StringIntPair[decorCount] };
                 for (int i = 0; i < decorCount; i++)
                 {
-                    string decorId = i < 2 ? new[] { "LittleTable", "ShortBookshelf" }[i] + tint + "FItemHDecorTemplate" : apartment + "Decor" + i;
+                    string decorId = i < 3 ? new[] { "LittleTable" + tint, "ShortBookshelf" + tint, bed }[i] + "FItemHDecorTemplate" : apartment + "Decor" + i;
                     HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = decorId, decorType = HouseDecorType.Topper, decorSprite = new SkyAssetSprite("housegame/decors/textures", decorId), cost = i < 2 ? new LootChest(SpecType.HOUSE_IDEA, new IdleNum(10)) : LootChest.ChestHoney(new IdleNum(10)) });
                     apartmentHouse.decorCount[i] = StringIntPair.Create(decorId, 1);
                     apartmentHouse.decorPlacementIds[decorId] = new[] { "Placement" + decorId };

@@ -23,7 +23,11 @@ namespace Miraren.AdorableGarden.View
     {
         public UIWidget widget;
 
-        public void Unload() => widget?.Unload();
+        public void Unload()
+        {
+            widget?.Unload();
+            IsInitialized = false;
+        }
 
         public long InstanceId { get; set; }
         public UIHouseDecorInfo decorInfo;
