@@ -51,8 +51,9 @@ namespace Miraren.TravellersCafe
         CHEST_CUSTOM_EFFECT,
         CHEST_FAIRY,
         CHOCOLATE,
-        COIN,
-        COIN_MULTI,
+        // The acorns, as the accountant's pickups name them; the kinds after keep their numbers.
+        COIN = ACORN,
+        COIN_MULTI = CHOCOLATE + 2,
         COMMON,
         CONSUMABLE_EARTH_HAMMER,
         COUPLING_TIP,

@@ -840,6 +840,20 @@ namespace LogicProject.Tests
             Assert.Equal(SpecType.FLOUR, Assert.Single(scene.game.itemsManager.GetItemsByGroupId("SailorTips-" + SpecType.FLOUR)).reward.specType);
             // The salesman's first level tips 5 flour.
             Assert.Equal(5, Assert.Single(scene.game.itemsManager.GetItemsByGroupId("SalesmanTips-" + SpecType.FLOUR)).reward.dropCount.RoundToInt());
+            // The accountant, hired by its info's panel, picks up the acorns the guests pay (its pickups name them coins).
+            Assert.IsType<CutscenesOverlay>(UIOverlayController.instance.GetFrontOverlay()).skipButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            scene.view.GetSubView<HeadsUpDisplaySubView>().staffManageButton.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<StaffManageView>(UIOverlayController.instance.GetFrontOverlay()).ScrollTo(StaffUnitData.ACCOUNTANT_ID).button.onClick.Invoke();
+            Assert.IsType<StaffInfoView>(UIOverlayController.instance.GetFrontOverlay()).actionPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            CafeEventsTests.TapBubblesUntil(scene.view.GetSubView<global::Miraren.TravellersCafe.View.Tutorial.TutorialSubView>(), () => !scene.ai.tutorialAI.IsHaveTutorialLockByType("StaffUnlockChat"));
+            long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
+            for (int i = 0; i < 1200 && scene.game.GetResourceCount(SpecType.ACORNS) == acorns; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.True(scene.game.GetResourceCount(SpecType.ACORNS) > acorns);
         }
             [Fact]
         public void TC_26_TipsCountWholeMinutesAnAdClaimMultipliesAndTheFirstRabbitsFirstPayTipsThreeTimesMore()
