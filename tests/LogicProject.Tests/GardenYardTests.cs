@@ -43,6 +43,20 @@ namespace LogicProject.Tests
             });
         }
 
+        /// <summary>
+        /// The second garden's player taps to the house and its Event tab, whose view is returned a second later.
+        /// </summary>
+        static UIHouseChallengeView TapToEventTab(GardenGameManager manager)
+        {
+            HouseLogicContext house = manager.houseContext;
+            house.Game.SetPlayerStat(PlayerStat.CurrentChapter, 1);
+            manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
+            house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons[2].button.onClick.Invoke();
+            EngineLoop.RunFrame(0.5f);
+            EngineLoop.RunFrame(0.5f);
+            return house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView;
+        }
+
         [Fact]
         public void AG_47_AVisitorTemplateInTheYardIsNotSpawnedAgainAndCarriedHoneyIsAddedToTheBox()
         {
@@ -253,14 +267,9 @@ namespace LogicProject.Tests
             {
                 HouseLogicContext house = manager.houseContext;
                 HouseChallengeEventDef challengeEvent = HouseChallengeEventDef.GetCurActive();
-                house.Game.SetPlayerStat(PlayerStat.CurrentChapter, 1);
-                manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
-                house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons[2].button.onClick.Invoke();
-                EngineLoop.RunFrame(0.5f);
-                EngineLoop.RunFrame(0.5f);
                 // The player enters first: the draw bought in the design screen the enter tap opens, three of its decor
                 // placed by their cells' and the edit's done taps, submitted, and the ceremony's reward claimed.
-                UIHouseChallengeView challengeView = house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView;
+                UIHouseChallengeView challengeView = TapToEventTab(manager);
                 challengeView.EventView.EnterWidget.enterButton.onClick.Invoke();
                 EngineLoop.RunFrame(0.5f);
                 UIChallengeDesignView designView = challengeView.DesignView;
@@ -362,12 +371,7 @@ namespace LogicProject.Tests
 
                 // The house's Event tab, unlocked in the second garden, shows the draw widget; its open button rolls
                 // four train decor.
-                house.Game.SetPlayerStat(PlayerStat.CurrentChapter, 1);
-                manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
-                house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons[2].button.onClick.Invoke();
-                EngineLoop.RunFrame(0.5f);
-                EngineLoop.RunFrame(0.5f);
-                UIHouseChallengeView challengeView = house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView;
+                UIHouseChallengeView challengeView = TapToEventTab(manager);
                 Assert.Equal(HouseCategory.Event, house.View.CurHouseCategory);
                 UIChallengeEventView eventView = challengeView.EventView;
                 eventView.GachaWidget.openButton.onClick.Invoke();
@@ -918,13 +922,8 @@ namespace LogicProject.Tests
                 HouseChallengeDef challenge = challengeEvent.GetHouseChallengeDefReadyForEntry();
                 // A new player in the second garden, where the challenge house unlocks, taps the house's Event tab: the
                 // player's entry in the month's challenge arrives from the server and the tab shows the challenge.
-                house.Game.SetPlayerStat(PlayerStat.CurrentChapter, 1);
-                manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
-                house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons[2].button.onClick.Invoke();
+                UIHouseChallengeView challengeView = TapToEventTab(manager);
                 Assert.Equal(HouseCategory.Challenge, house.View.CurHouseCategory);
-                UIHouseChallengeView challengeView = house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView;
-                EngineLoop.RunFrame(0.5f);
-                EngineLoop.RunFrame(0.5f);
                 UIChallengeEnterWidget enterWidget = challengeView.EventView.EnterWidget;
                 Assert.True(enterWidget.enterButton.gameObject.activeSelf);
                 // A completed entry, as the server answers it, shows its rating to 2 places.
