@@ -30,6 +30,18 @@ namespace LogicProject.Tests
             return manager.context;
         }
 
+        /// <summary>
+        /// The player's taps that unlock a floor: the floor, then the hover widget's unlock button.
+        /// </summary>
+        static void TapToUnlockFloor(GardenLogicContext context, string floorId)
+        {
+            GardenSubView gardenSubView = context.View.GetSubView<GardenSubView>();
+            SelectableObject floorTap = gardenSubView.GardenView.GetFloorView(floorId).selectableObj;
+            floorTap.OnPointerDown();
+            floorTap.OnPointerUp();
+            gardenSubView.FloorUnlockHoverWidget.unlockButton.onClick.Invoke();
+        }
+
         [Fact]
         public void AG_01_CoreSendsAnInvestorToItsDispatcherAndADefaultDispatcherOnce()
         {
@@ -105,35 +117,44 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_03_LittleBearsComeWanderNapAndWithHoneyInStockHarvestAndCarryItToTheYard()
+        public void AG_03_LittleBearsWanderNapAndWithNoHoneyHeldHarvestMamaBearsRawHoneyIntoTheYardsBoxAndComeBack()
         {
             string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                GardenGameManager manager = StartTests.StartGardenAfterGuides();
+                GardenLogicContext context = manager.context;
+                YardLogicContext yard = manager.yardContext;
                 GardenGame game = context.Game;
                 AIDispatchCoreGarden core = context.Ai.aiDispatchCore;
                 List<Unit> bears = game.floorManager.GetFloor("LoungeFloorDef").unitsManager.units.Values.Where(unit => unit.templateId == "LittleBear001GuestUnitTemplate").ToList();
                 Assert.Equal(3, bears.Count);
                 Assert.Equal(180f, bears[0].ai.awakeSecLeft);
-                Floor carrot = game.floorManager.GetFloor("Carrot001CropTemplate");
-                game.GrantLoot(LootChest.ChestGold(GardenGameExt.GetFloorUnlockCost(game.gardenTemplateId, carrot.floorId, game.gardenLvl)));
-                context.View.ViewEventFloorUnlockRequested(EventDataPool.instance.GetViewEventFloorUnlockRequestedData(carrot.floorId));
+                // The carrot floor, unlocked by the player's taps, is a floor the bears harvest for.
+                TapToUnlockFloor(context, "Carrot001CropTemplate");
+                Assert.True(game.IsFloorUnlocked("Carrot001CropTemplate"));
 
+                // Played with no Honey held: the bears harvest Mama Bear's raw honey, carry it out into the yard, drop it in
+                // its honey box and come back to the lounge, and the garden and yard never hold more than the lounge's three.
+                Assert.Equal(0d, (double)game.GetResourceCount(SpecType.Honey));
                 HashSet<string> seen = new HashSet<string>();
-                for (int frame = 0; frame < 3000; frame++)
+                HashSet<long> wentToYard = new HashSet<long>();
+                bool isBack = false;
+                int mostBears = 0;
+                for (int frame = 0; frame < 6000 && !(isBack && seen.Count == 4); frame++)
                 {
-                    if (frame == 2000)
-                    {
-                        Assert.Equal(new[] { "AIDispatchHibernate", "AIDispatchWander" }, seen.OrderBy(name => name));
-                        game.GrantLoot(LootChest.ChestHoney(new IdleNum(1000)));
-                    }
                     EngineLoop.RunFrame(0.1f);
                     foreach (AIDispatch dispatch in new AIDispatch[] { core.aiDispatchWander, core.aiDispatchHarvestHoney, core.aiDispatchTransferToYard }.Concat(core.aiDispatchHibernates))
                         if (dispatch.unitIds.Any(id => game.GetUnit(id)?.templateId == "LittleBear001GuestUnitTemplate"))
                             seen.Add(dispatch.GetType().Name);
+                    wentToYard.UnionWith(yard.Game.unitsManager.units.Values.Where(unit => unit.templateId == "LittleBear001GuestUnitTemplate").Select(unit => unit.instanceId));
+                    isBack |= game.floorManager.GetFloor("LoungeFloorDef").unitsManager.units.Keys.Any(wentToYard.Contains);
+                    mostBears = System.Math.Max(mostBears, CoreGameExt.CountGuests(game) + CoreGameExt.CountGuests(yard.Game));
                 }
                 Assert.Equal(new[] { "AIDispatchHarvestHoney", "AIDispatchHibernate", "AIDispatchTransferToYard", "AIDispatchWander" }, seen.OrderBy(name => name));
-                Assert.Equal(3, CoreGameExt.CountGuests(game));
+                Assert.True(isBack);
+                Assert.True((double)yard.Game.GetItemBoxValue(YardHouseStartTemplates.HONEY_BOX_ID) > 0);
+                Assert.Equal(0d, (double)game.GetResourceCount(SpecType.Honey));
+                Assert.Equal(3, mostBears);
             });
             Assert.DoesNotContain("Exception", output);
         }
@@ -607,10 +628,7 @@ namespace LogicProject.Tests
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
                 GardenSubView gardenSubView = context.View.GetSubView<GardenSubView>();
-                SelectableObject floorTap = gardenSubView.GardenView.GetFloorView("Carrot001CropTemplate").selectableObj;
-                floorTap.OnPointerDown();
-                floorTap.OnPointerUp();
-                gardenSubView.FloorUnlockHoverWidget.unlockButton.onClick.Invoke();
+                TapToUnlockFloor(context, "Carrot001CropTemplate");
                 Assert.True(game.IsFloorUnlocked("Carrot001CropTemplate"));
                 // Played till Mama Bear's full box bounces a coin to the floor: the first reload ends that drop.
                 for (int frame = 0; frame < 600 && game.floorManager.GetFloor("LoungeFloorDef").itemsManager.items.Count == 0; frame++)
@@ -654,7 +672,7 @@ namespace LogicProject.Tests
                     Assert.Same(game.cachedQuests[0], game.questManager.quest);
                     Assert.Null(overlays.GetOpenedOverlay<GardenPrestigeView>());
                     // The first tap on the new garden's floor opens its widget (the old garden's, open or not, is gone).
-                    floorTap = gardenSubView.GardenView.GetFloorView("Carrot001CropTemplate").selectableObj;
+                    SelectableObject floorTap = gardenSubView.GardenView.GetFloorView("Carrot001CropTemplate").selectableObj;
                     floorTap.OnPointerDown();
                     floorTap.OnPointerUp();
                     Assert.True(gardenSubView.FloorUnlockHoverWidget.IsDisplayed && gardenSubView.FloorUnlockHoverWidget.FloorId == "Carrot001CropTemplate");

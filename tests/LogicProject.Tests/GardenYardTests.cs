@@ -58,7 +58,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_47_AVisitorTemplateInTheYardIsNotSpawnedAgainAndCarriedHoneyIsAddedToTheBox()
+        public void AG_47_AVisitorTemplateInTheYardIsNotSpawnedAgainCarriedHoneyIsAddedToTheBoxAndATapOnTheShownBoxClaimsIt()
         {
             string output = StartTests.Run(() =>
             {
@@ -92,6 +92,18 @@ namespace LogicProject.Tests
                     EngineLoop.RunFrame(0.1f);
                 }
                 Assert.Equal(13d, (double)yard.Game.GetItemBoxValue(YardHouseStartTemplates.HONEY_BOX_ID));
+
+                // With the yard shown (as its intro guide shows it), a tap on its honey box claims the 13 honey it holds.
+                manager.context.View.ViewEventGameViewStateChangeRequested(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.YardView));
+                Assert.True(yard.View.IsViewDisplayed);
+                double honey = (double)yard.Game.GetResourceCount(SpecType.Honey);
+                ItemBoxView boxView = yard.View.GetSubView<ItemsSubView>().GetItemBoxView(YardHouseStartTemplates.HONEY_BOX_ID);
+                Assert.True(boxView.UiItemBoxView.gameObject.activeSelf);
+                boxView.UiItemBoxView.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Equal(honey + 13, (double)manager.context.Game.GetResourceCount(SpecType.Honey));
+                Assert.Equal(0d, (double)yard.Game.GetItemBoxValue(YardHouseStartTemplates.HONEY_BOX_ID));
+                Assert.False(boxView.UiItemBoxView.gameObject.activeSelf);
             });
             Assert.DoesNotContain("Exception", output);
         }

@@ -63,7 +63,7 @@ namespace Miraren.AdorableGarden.AI
             }
 
             IdleNum minHoneyPerHarvest = BearAISubControllerExt.CalcMinHoneyPerHarvest(gardenContext);
-            IdleNum totalResourceCount = gardenContext.Game.GetResourceCount(SpecType.Honey);
+            IdleNum totalResourceCount = gardenContext.Game.GetResourceCount(SpecType.RawHoney);
             int numberOfNotifyingFamilies = unitIds.Count;
             // Keeps one minimum harvest of honey reserved for every guest already here. Example:
             // 100 honey, minimum 20 and 3 guests leaves 40, which is at least 20, so there is

@@ -175,13 +175,13 @@ namespace Miraren.AdorableGarden.AI
 		}
 
 		/// <summary>
-		/// Brings the lounge's little bears until as many as it holds are in the garden: at the start
-		/// on the lounge's sleep spots, later through the exit.
+		/// Brings the lounge's little bears until as many as it holds are in the garden or out in the
+		/// yard: at the start on the lounge's sleep spots, later through the exit.
 		/// </summary>
 		public static void EnsureBearSpawn(BearAISubController subController, GardenLogicContext context, bool isSpawnInLounge)
 		{
 			LoungeFloorDef loungeFloorDef = GardenTemplate.GetGardenTemplateById(context.Game.gardenTemplateId).loungeFloorDef;
-			for (int numBears = CoreGameExt.CountGuests(context.Game); numBears < loungeFloorDef.maxLittleBears; numBears++)
+			for (int numBears = CoreGameExt.CountGuests(context.Game) + CoreGameExt.CountGuests(context.Ai.yardContext.Game); numBears < loungeFloorDef.maxLittleBears; numBears++)
 			{
 				string spawnPlacementId = isSpawnInLounge ? LoungeFloorDef.GetHibernatePlacementId(numBears) : LoungeFloorDef.GetExitPlacementId();
 				context.Ai.CreateNewGuest("LoungeFloorDef", loungeFloorDef.littleBearId, spawnPlacementId, -1f, null);

@@ -11,8 +11,8 @@ namespace Miraren.AdorableGarden.AI
         public YardLogicContext yardContext { get; set; }
 
         /// <summary>
-        /// Hands a unit that has left its garden floor on to the yard: it enters the yard room at the yard's
-        /// entrance from the garden and the yard's core dispatcher takes it.
+        /// Hands a unit that has left its garden floor on to the yard: it joins the yard's units, enters the yard
+        /// room at the yard's entrance from the garden and the yard's core dispatcher takes it.
         /// </summary>
         public void TransferToYard(Unit unit)
         {
@@ -22,6 +22,7 @@ namespace Miraren.AdorableGarden.AI
                 return;
             }
             PlacementPt entrance = yardContext.View.GetSubView<YardSubView>().YardView.GetPlacementPoint("PlacementEntrance");
+            yardContext.Game.unitsManager.Add(unit);
             yardContext.Game.UnitEnterRoom(yardContext.Ai.updateFrames, unit, entrance.ToPlacementSettings());
             // Dispatch records from the garden do not carry over into the yard.
             unit.ai.completedDispatch.Clear();

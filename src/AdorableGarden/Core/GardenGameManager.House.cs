@@ -80,7 +80,7 @@ namespace Miraren.AdorableGarden.Core
         /// <summary>
         /// The yard room its prefab would hold: the camera, the yard view under the yard sub view, the avatar
         /// spawns, the entrances (from the garden and the four the visitors come and go by), each decor
-        /// slot's placement, the honey boxes visitors drop into, the wander area, and the yard's A* grid;
+        /// slot's placement, the honey boxes visitors drop into (with their views), the wander area, and the yard's A* grid;
         /// the yard sub view's slot upgrade buttons follow the yard's upgrade choices, its prestige
         /// button each slot upgrade and decor change, and the yard view each decor change.
         /// </summary>
@@ -129,6 +129,7 @@ namespace Miraren.AdorableGarden.Core
             }
             yardView.Initialize(yardGame, gameView, yardGame.yardTemplateId);
             yardView.PostInitialize();
+            AddYardItemBoxes(yardGame, gameView, yardView, yardTemplate);
             hud.GetButton<YardPrestigeHudButton>().OnInitialize(yardGame, gameView);
             yardGame.ModelEventDecorSlotUpgraded += hud.GetButton<YardPrestigeHudButton>().OnModelEventDecorSlotUpgraded;
             yardGame.ModelEventDecorUpdated += yardView.OnModelEventDecorUpdated;

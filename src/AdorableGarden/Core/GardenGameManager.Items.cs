@@ -1,3 +1,4 @@
+using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
 using Miraren.AdorableGarden.View;
 using Miraren.UI;
@@ -45,26 +46,55 @@ namespace Miraren.AdorableGarden.Core
                     reloadedBoxView.Initialize(context.Game, context.View, floorView, itemBoxDef, placementPt.ToPlacementSettings());
                     continue;
                 }
-                ItemBoxMultiView itemBoxView = AddPart<ItemBoxMultiView>(itemsSubView.transform, itemBoxDef.itemBoxId);
-                itemBoxView.viewTransform = GardenView.Part<Transform>(itemBoxView.transform, "View");
-                itemBoxView.origin = itemBoxView.viewTransform;
-                itemBoxView.itemPool = AddPart<UIObjectPool>(itemBoxView.viewTransform, "ItemPool");
-                itemBoxView.maxDimention = new Vector2Int(2, 5);
-                itemBoxView.rowDelta = new Vector2(0f, 0.2f);
-                itemBoxView.colDelta = new Vector2(0.3f, 0f);
-                itemBoxView.stackDelta = new Vector2(0f, 0.1f);
-                UIItemBoxMultiView uiItemBoxView = AddPart<UIItemBoxMultiView>(context.View.roomUiParent ?? context.View.transform, "UIItemBoxView");
-                uiItemBoxView.button = AddPart<UnityEngine.UI.Button>(uiItemBoxView.transform, "Button").gameObject.AddComponent<UIButton>();
-                uiItemBoxView.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(uiItemBoxView.OnButtonPress);
-                uiItemBoxView.onPress += itemBoxView.OnClicked;
-                itemBoxView.UiItemBoxView = uiItemBoxView;
-                itemBoxView.Initialize(context.Game, context.View, floorView, itemBoxDef, placementPt.ToPlacementSettings());
-                itemsSubView.ItemBoxViews.Add(itemBoxDef.itemBoxId, itemBoxView);
+                ItemBoxMultiView itemBoxView = AddItemBoxView(context.Game, context.View, itemsSubView, floorView, itemBoxDef, placementPt);
                 context.Game.ModelEventItemBoxUpdated += itemBoxView.OnModelEventItemBoxUpdated;
-                context.Game.ModelEventItemBoxUpdated += uiItemBoxView.OnModelEventItemBoxUpdated;
+                context.Game.ModelEventItemBoxUpdated += itemBoxView.UiItemBoxView.OnModelEventItemBoxUpdated;
                 context.Game.ModelEventItemBoxOverflow += itemBoxView.OnModelEventItemBoxOverflow;
                 context.Game.ModelEventItemBoxMultiDrop += itemBoxView.OnModelEventItemBoxMultiDrop;
             }
+        }
+
+        /// <summary>
+        /// The yard's item boxes (the honey box its visitors drop into) as the floors' coin boxes are made: each a grid
+        /// item box at its placement point in the yard view with its tap label, kept by the yard's items sub view (with
+        /// the pool its dropped items' curves come from), its views following the yard's box updates.
+        /// </summary>
+        void AddYardItemBoxes(YardGame yardGame, YardGameView gameView, YardView yardView, YardTemplate yardTemplate)
+        {
+            ItemsSubView itemsSubView = AddPart<ItemsSubView>(gameView.transform, "ItemsSubView");
+            itemsSubView.dropCurvePool = AddPart<UIObjectPool>(itemsSubView.transform, "DropCurvePool");
+            itemsSubView.dropMidPtHeight = 1f;
+            itemsSubView.dropSpeedMult = 10f;
+            foreach (ItemBoxDef itemBoxDef in yardTemplate.itemBoxDefs)
+            {
+                ItemBoxMultiView itemBoxView = AddItemBoxView(yardGame, gameView, itemsSubView, yardView, itemBoxDef, yardView.GetPlacementPoint(itemBoxDef.placementId));
+                yardGame.ModelEventItemBoxUpdated += itemBoxView.OnModelEventItemBoxUpdated;
+                yardGame.ModelEventItemBoxUpdated += itemBoxView.UiItemBoxView.OnModelEventItemBoxUpdated;
+            }
+        }
+
+        /// <summary>
+        /// A grid item box view at its placement point, with its items' pool and its tap label (a tap on the label
+        /// presses it), kept by the items sub view under its box id.
+        /// </summary>
+        ItemBoxMultiView AddItemBoxView(BaseGame game, BaseGameView gameView, ItemsSubView itemsSubView, BaseRoomView roomView, ItemBoxDef itemBoxDef, PlacementPt placementPt)
+        {
+            ItemBoxMultiView itemBoxView = AddPart<ItemBoxMultiView>(itemsSubView.transform, itemBoxDef.itemBoxId);
+            itemBoxView.viewTransform = GardenView.Part<Transform>(itemBoxView.transform, "View");
+            itemBoxView.origin = itemBoxView.viewTransform;
+            itemBoxView.itemPool = AddPart<UIObjectPool>(itemBoxView.viewTransform, "ItemPool");
+            itemBoxView.maxDimention = new Vector2Int(2, 5);
+            itemBoxView.rowDelta = new Vector2(0f, 0.2f);
+            itemBoxView.colDelta = new Vector2(0.3f, 0f);
+            itemBoxView.stackDelta = new Vector2(0f, 0.1f);
+            UIItemBoxMultiView uiItemBoxView = AddPart<UIItemBoxMultiView>(gameView.roomUiParent ?? gameView.transform, "UIItemBoxView");
+            uiItemBoxView.button = AddPart<UnityEngine.UI.Button>(uiItemBoxView.transform, "Button").gameObject.AddComponent<UIButton>();
+            uiItemBoxView.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(uiItemBoxView.OnButtonPress);
+            uiItemBoxView.onPress += itemBoxView.OnClicked;
+            itemBoxView.UiItemBoxView = uiItemBoxView;
+            itemBoxView.Initialize(game, gameView, roomView, itemBoxDef, placementPt.ToPlacementSettings());
+            itemsSubView.ItemBoxViews.Add(itemBoxDef.itemBoxId, itemBoxView);
+            return itemBoxView;
         }
     }
 }
