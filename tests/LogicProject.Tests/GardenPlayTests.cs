@@ -549,31 +549,69 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AG_11_FiveGardenerDrawsOfferTwoEpicAndThreeRareAndTheChosenGardenerSpawns()
+        public void AG_11_RequestDecorBoughtWithQuestHoneyReachHeartLevel1AndTheChoiceWithNoCloseOffersRERREAndEndsByAPick()
         {
             string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                GardenGameManager manager = StartTests.StartGardenAfterGuides();
+                GardenLogicContext context = manager.context;
                 GardenGame game = context.Game;
-                Floor floor = game.floorManager.GetFloor("Carrot001CropTemplate");
-                game.GrantLoot(LootChest.ChestGold(GardenGameExt.GetFloorUnlockCost(game.gardenTemplateId, floor.floorId, game.gardenLvl)));
                 GardenSubView gardenSubView = context.View.GetSubView<GardenSubView>();
-                SelectableObject floorTap = gardenSubView.GardenView.GetFloorView(floor.floorId).selectableObj;
-                floorTap.OnPointerDown();
-                floorTap.OnPointerUp();
-                gardenSubView.FloorUnlockHoverWidget.unlockButton.onClick.Invoke();
+                HeadsUpDisplaySubView hud = context.View.GetSubView<HeadsUpDisplaySubView>();
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
-                // The choice waits for the player level, the heart level: the hearts guide levels up and shows it.
-                for (int frame = 0; frame < 30; frame++)
-                    EngineLoop.RunFrame(1f / 30f);
+                // The player opens and levels the carrot floor, taps the full coin boxes and claims each quest done, till the
+                // quests' honey buys five of the pink apartment's decor priced in honey.
+                void TapFloor(string floorId)
+                {
+                    SelectableObject floorTap = gardenSubView.GardenView.GetFloorView(floorId).selectableObj;
+                    floorTap.OnPointerDown();
+                    floorTap.OnPointerUp();
+                    if (!game.IsFloorUnlocked(floorId))
+                    {
+                        gardenSubView.FloorUnlockHoverWidget.unlockButton.onClick.Invoke();
+                        return;
+                    }
+                    gardenSubView.FloorLevelUpWidget.levelUpButton.OnPointerDown();
+                    gardenSubView.FloorLevelUpWidget.levelUpButton.OnPointerUp();
+                    floorTap.OnPointerDown();
+                    floorTap.OnPointerUp();
+                }
+                for (int second = 0; second < 600 && (double)game.GetResourceCount(SpecType.Honey) < 50; second++)
+                {
+                    for (int frame = 0; frame < 4; frame++)
+                        EngineLoop.RunFrame(0.25f);
+                    foreach (ItemBoxMultiView box in context.View.GetSubView<ItemsSubView>().ItemBoxViews.Values.OfType<ItemBoxMultiView>().Where(box => box.UiItemBoxView.gameObject.activeInHierarchy).ToList())
+                        box.UiItemBoxView.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    TapFloor("Carrot001CropTemplate");
+                    if (game.questManager.quest is Quest quest && quest.curProgress >= quest.tgtProgress)
+                        hud.GetButton<QuestHudButton>().button.onClick.Invoke();
+                    overlays.GetOpenedOverlay<UIChestOpeningView>()?.closeButton.onClick.Invoke();
+                }
                 Assert.Null(overlays.GetFrontOverlay());
-                game.GrantLoot(LootChest.ChestHeart(new IdleNum(HeartLvlTemplate.GetHeartLvlTemplate().GetHeartsToNextLvl(0))));
+                Assert.Equal(0.0, (double)game.GetResourceCount(SpecType.Heart));
+
+                HouseLogicContext house = manager.houseContext;
+                HouseTemplate pink = HouseTemplate.GetById("AptPinkHouseTemplate");
+                GardenYardTests.BuyRequestDecor(manager, pink, pink.decorCount.Where(decor => HouseDecorTemplate.GetById(decor.key).cost.specType == SpecType.Honey).Take(5));
+                Assert.Equal(5, pink.decorCount.Sum(decor => house.Game.houseManager.GetHouse(HouseType.Request).CountHouseDecor(decor.key)));
+                house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToGardenHudButton>().button.onClick.Invoke();
+
+                // The five decor's hearts make heart level 1: the hearts guide levels up and shows it; once it is closed the
+                // carrot floor's choice opens, with no close: a tap on the dimmed background leaves it open.
                 for (int frame = 0; frame < 30 && !(overlays.GetFrontOverlay() is HeartLvlView); frame++)
                     EngineLoop.RunFrame(1f / 30f);
-                Assert.IsType<HeartLvlView>(overlays.GetFrontOverlay()).CloseButton.onClick.Invoke();
-                for (int frame = 0; frame < 300 && !(overlays.GetFrontOverlay() is GardenerLootChoiceSelectView); frame++)
-                    EngineLoop.RunFrame(1f / 30f);
+                Assert.Equal((1, 0.0), (game.playerStatsManager.GetPlayerStat<int>(PlayerStat.HeartLvl), (double)game.GetResourceCount(SpecType.Heart)));
+                StartTests.TapDimmedBackground(() =>
+                {
+                    Assert.IsType<HeartLvlView>(overlays.GetFrontOverlay()).CloseButton.onClick.Invoke();
+                    for (int frame = 0; frame < 300 && !(overlays.GetFrontOverlay() is GardenerLootChoiceSelectView); frame++)
+                        EngineLoop.RunFrame(1f / 30f);
+                });
                 GardenerLootChoiceSelectView select = Assert.IsType<GardenerLootChoiceSelectView>(overlays.GetFrontOverlay());
+                Assert.False(select.CloseButton.gameObject.activeInHierarchy);
+                Assert.True(select.IsOpen);
+                Floor floor = game.floorManager.GetFloor("Carrot001CropTemplate");
+                Assert.Equal(floor.floorId, select.FloorId);
 
                 List<string> offered = new List<string> { select.lootChoiceViews[1].LootChoice.rewards[0].dropType };
                 for (int i = 0; i < 4; i++)
@@ -587,6 +625,7 @@ namespace LogicProject.Tests
                 }
                 Assert.Equal(new[] { 2, 3 }, new[] { typeof(EpicStaffUnitTemplate), typeof(RareStaffUnitTemplate) }.Select(type => offered.Count(o => UnitTemplate.GetUnitById(o).GetType() == type)));
 
+                // The free pick ends the choice and the gardener comes; the guides go on: the tomato floor's unlock opens its choice.
                 string common = select.lootChoiceViews[0].LootChoice.rewards[0].dropType;
                 select.lootChoiceViews[0].freeButtonPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 for (int frame = 0; frame < 30 && select.IsOpen; frame++)
@@ -595,6 +634,10 @@ namespace LogicProject.Tests
                 Assert.Equal(common, floor.staffId);
                 Assert.True(game.CalcNumGardenersForFloor(floor.floorId) >= 1);
                 Assert.Equal(game.CalcNumGardenersForFloor(floor.floorId), floor.unitsManager.units.Values.Count(unit => unit.templateId == floor.staffId));
+                TapFloor("Tomato001CropTemplate");
+                for (int frame = 0; frame < 30 && !(overlays.GetFrontOverlay() is GardenerLootChoiceSelectView); frame++)
+                    EngineLoop.RunFrame(1f / 30f);
+                Assert.Equal("Tomato001CropTemplate", Assert.IsType<GardenerLootChoiceSelectView>(overlays.GetFrontOverlay()).FloorId);
             });
             Assert.DoesNotContain("Exception", output);
         }

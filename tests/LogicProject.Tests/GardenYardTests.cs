@@ -57,6 +57,28 @@ namespace LogicProject.Tests
             return house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView;
         }
 
+        /// <summary>
+        /// The player taps from the garden to the house, picks the request's card and buys each of the decor from its
+        /// cell; the request's decor view is returned.
+        /// </summary>
+        internal static UIHouseRequestDecorSelectView BuyRequestDecor(GardenGameManager manager, HouseTemplate request, IEnumerable<StringIntPair> decors)
+        {
+            manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            UIHouseRequestView requestView = (UIHouseRequestView)manager.houseContext.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Request);
+            System.Array.Find(requestView.anchorHouseSelectView.GetChild<UIHouseSelectView>().selectWidgets, widget => widget.HouseTemplateId == request.templateId).selectButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            for (int frame = 0; frame < 30; frame++)
+                EngineLoop.RunFrame(0.1f);
+            UIHouseRequestDecorSelectView decorSelect = requestView.anchorDecorSelectView.GetChild<UIHouseRequestDecorSelectView>();
+            foreach (StringIntPair decor in decors)
+            {
+                System.Array.Find(decorSelect.slotWidget.scroller.GetComponentsInChildren<UIHouseDecorCell>(), cell => cell.TemplateId == decor.key).button.onClick.Invoke();
+                decorSelect.BuyWidget.buyButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+            }
+            return decorSelect;
+        }
+
         [Fact]
         public void AG_47_AVisitorTemplateInTheYardIsNotSpawnedAgainAndCarriedHoneyIsAddedToTheBox()
         {
@@ -663,25 +685,14 @@ namespace LogicProject.Tests
                 HouseTemplate pink = HouseTemplate.GetById("AptPinkHouseTemplate");
                 house.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(100), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
                 house.Game.ModifyResourceCount(SpecType.HOUSE_IDEA, new IdleNum(20), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
-                manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
-                EngineLoop.RunFrame(0.1f);
                 // The player finishes the pink apartment's request: each decor bought from its cell, then the complete and claim taps.
-                UIHouseRequestView requestView = (UIHouseRequestView)house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Request);
-                System.Array.Find(requestView.anchorHouseSelectView.GetChild<UIHouseSelectView>().selectWidgets, widget => widget.HouseTemplateId == pink.templateId).selectButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                for (int frame = 0; frame < 30; frame++)
-                    EngineLoop.RunFrame(0.1f);
-                UIHouseRequestDecorSelectView decorSelect = requestView.anchorDecorSelectView.GetChild<UIHouseRequestDecorSelectView>();
-                foreach (StringIntPair decor in pink.decorCount)
-                {
-                    System.Array.Find(decorSelect.slotWidget.scroller.GetComponentsInChildren<UIHouseDecorCell>(), cell => cell.TemplateId == decor.key).button.onClick.Invoke();
-                    decorSelect.BuyWidget.buyButton.onClick.Invoke();
-                    EngineLoop.RunFrame(0.1f);
-                }
+                UIHouseRequestDecorSelectView decorSelect = BuyRequestDecor(manager, pink, pink.decorCount);
                 decorSelect.completeButton.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
                 MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<HouseCompleteCeremony>().transform.Find("ClaimButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
-                // The Our House intro talks, points at our house's button and at the bed the request left spare; the edit's done ends it.
+                // The request's hearts first raise the heart level, whose screen is closed; then the Our House intro talks,
+                // points at our house's button and at the bed the request left spare; the edit's done ends it.
                 TutorialView tutorial = MetaManager.MetaView.GetSubView<TutorialSubView>().TutorialView;
                 List<string> tapped = new List<string>();
                 for (int frame = 0; frame < 100 && tutorial.SpeechDialog?.dialogText.text != "Guide/OurHouse/F_Drag"; frame++)
@@ -695,6 +706,8 @@ namespace LogicProject.Tests
                         tapped.Add(target.GetComponentInParent<UIHouseDecorCell>()?.TemplateId ?? target.name);
                         target.onClick.Invoke();
                     }
+                    else
+                        (MetaManager.MetaView.GetSubView<OverlaySubView>().GetFrontOverlay() as HeartLvlView)?.CloseButton.onClick.Invoke();
                 }
                 Assert.Equal("BedPinkFItemHDecorTemplate", tapped.Last());
                 tutorial.SpeechDialog.MoveToNext();

@@ -7,10 +7,14 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: the two choice views (the free gardener and the paid one) and the reroll
-        /// button running its click.
+        /// button running its click; its close button is hidden: the choice ends by a pick (a close alone left the
+        /// choose-gardener guide waiting for the pick and no guide ran again), and while its close is hidden it
+        /// refuses a close asked otherwise (a tap on the dimmed background).
         /// </summary>
         void Awake()
         {
+            JoinCloseButton();
+            CloseButton.gameObject.SetActive(false);
             lootChoiceViews ??= new[] { GardenView.Part<LootChoiceView>(transform, "LootChoiceView0"), GardenView.Part<LootChoiceView>(transform, "LootChoiceView1") };
             rerollButton = rerollButton != null ? rerollButton : GardenView.Part<UICostButton>(transform, "RerollButton");
             rerollButton.button.onClick.AddListener(OnRerollButtonClick);
