@@ -995,5 +995,42 @@ namespace LogicProject.Tests
             Assert.DoesNotContain("Exception", output);
             Assert.DoesNotContain("mismatch", output);
         }
+
+        [Fact]
+        public void AG_55_TheChallengeTutorialIntroducesTheRewardsAndPointsAtTheEnterButton()
+        {
+            string output = RunGardenAt(new System.DateTimeOffset(2025, 5, 1, 12, 0, 0, System.TimeSpan.Zero), manager =>
+            {
+                // A new player in the second garden, who has not seen the challenge tutorial, follows its hands and
+                // reads its speech as the month's challenge arrives.
+                manager.context.Game.guideManager.completedGuideIds.Remove(GuideAIChallengeHouseTutorialSubController.TUTORIAL_ID);
+                manager.context.Game.guideManager.completedGuideIds.Remove(GuideAIChallengeHouseTutorialSubController.FULL_TUTORIAL_ID);
+                manager.houseContext.Game.SetPlayerStat(PlayerStat.CurrentChapter, 1);
+                TutorialView tutorial = MetaManager.MetaView.GetSubView<TutorialSubView>().TutorialView;
+                List<string> shown = new List<string>();
+                for (int frame = 0; frame < 200 && !manager.context.Game.guideManager.completedGuideIds.Contains(GuideAIChallengeHouseTutorialSubController.TUTORIAL_ID); frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                    if (tutorial.SpeechDialog?.IsDisplayed == true)
+                    {
+                        shown.Add(tutorial.SpeechDialog.dialogText.text);
+                        tutorial.SpeechDialog.MoveToNext();
+                    }
+                    else if (tutorial.IsHandDisplayed())
+                    {
+                        UnityEngine.UI.Button target = tutorial.HandPointerTarget.GetComponent<UnityEngine.UI.Button>();
+                        shown.Add(target.name);
+                        target.onClick.Invoke();
+                    }
+                }
+                // After the house and Event tab hands, the rewards are introduced, the hand taps the enter button and the
+                // design screen's requirements follow; the enter widget shows the four- and five-star rewards.
+                Assert.Equal(new[] { "Guide/ChallengeHouse/C1_Rewards", "Guide/ChallengeHouse/C_Rewards", "EnterButton", "Guide/ChallengeHouse/D_Requirements" }, shown.SkipWhile(line => line != "Guide/ChallengeHouse/C1_Rewards").Take(4));
+                HouseChallengeDef challenge = HouseChallengeEventDef.GetCurActive().GetHouseChallengeDefReadyForEntry();
+                UIChallengeInfoRewards rewards = ((UIHouseChallengeView)manager.houseContext.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event)).EventView.EnterWidget.challengeInfo.Find<UIChallengeInfoRewards>();
+                Assert.Equal(challenge.rewardFourStar.Length + challenge.rewardFiveStar.Length, rewards.starRewardPool.GetActiveObjects<UIChestInfo>().Count);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
     }
 }

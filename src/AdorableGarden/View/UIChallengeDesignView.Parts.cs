@@ -3,19 +3,25 @@ using Miraren.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using BlankPrefabParts = Miraren.TravellersCafe.View.BlankPrefabParts;
 
 namespace Miraren.AdorableGarden.View
 {
     public partial class UIChallengeDesignView
     {
         /// <summary>
-        /// A blank prefab has no parts: the challenge info, the scroller's widget and the decor
+        /// A blank prefab has no parts: the challenge info with its requirements (the required tags' pool and
+        /// text), the scroller's widget and the decor
         /// scroller, the submit render and panel (its submit button's click submits), and the anchors of the buy widget, edit rect,
         /// edit widget and resource list.
         /// </summary>
         void Awake()
         {
-            challengeInfo = challengeInfo != null ? challengeInfo : GardenView.Part<UIChallengeInfo>(transform, "ChallengeInfo");
+            if (challengeInfo == null)
+            {
+                challengeInfo = GardenView.Part<UIChallengeInfo>(transform, "ChallengeInfo");
+                BlankPrefabParts.Add(GardenView.Part<UIChallengeInfoRequirements>(challengeInfo.transform, "Requirements"));
+            }
             scrollerWidget = scrollerWidget != null ? scrollerWidget : GardenView.Part<UIWidget>(transform, "ScrollerWidget");
             scroller = scroller != null ? scroller : GardenView.Part<UIChallengeDecorScroller>(scrollerWidget.transform, "UIChallengeDecorScroller");
             submitRender = submitRender != null ? submitRender : GardenView.Part<UIHouseRender>(transform, "SubmitRender");

@@ -2,6 +2,7 @@ using Miraren.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using BlankPrefabParts = Miraren.TravellersCafe.View.BlankPrefabParts;
 
 namespace Miraren.AdorableGarden.View
 {
@@ -37,12 +38,18 @@ namespace Miraren.AdorableGarden.View
     public partial class UIChallengeEnterWidget
     {
         /// <summary>
-        /// A blank prefab has no parts: the challenge info, the enter panel with its button (its click
-        /// enters) and rating, and the vote panel.
+        /// A blank prefab has no parts: the challenge info with its rewards (the complete reward and the star
+        /// tiers' pool, which copies a blank reward with its chest and rating text, as the result view's rewards),
+        /// the enter panel with its button (its click enters) and rating, and the vote panel.
         /// </summary>
         void Awake()
         {
-            challengeInfo = challengeInfo != null ? challengeInfo : GardenView.Part<UIChallengeInfo>(transform, "ChallengeInfo");
+            if (challengeInfo == null)
+            {
+                challengeInfo = GardenView.Part<UIChallengeInfo>(transform, "ChallengeInfo");
+                UIChallengeInfoRewards rewards = BlankPrefabParts.Add(GardenView.Part<UIChallengeInfoRewards>(challengeInfo.transform, "Rewards"));
+                rewards.starRewardPool.prefab = UIHouseDecorFilterView.CellPrefab<UIText>(rewards.starRewardPool.transform, "CellPrefab").gameObject.AddComponent<UIChestInfo>().gameObject;
+            }
             enterPanel = enterPanel != null ? enterPanel : GardenView.Part<Transform>(transform, "EnterPanel").gameObject;
             enterButton = enterButton != null ? enterButton : GardenView.Part<Button>(enterPanel.transform, "EnterButton");
             enterButton.onClick.AddListener(OnEnterButtonClick);
