@@ -12,8 +12,9 @@ namespace Miraren.Account
     /// <summary>
     /// Calls the game server's generic APIs. With no server, a call answers at once, from what it
     /// was sent: the results hold the call's own arguments, a race call's answer comes from the
-    /// player's race record (AnswerRace) and a design challenge call's from the player's challenge
-    /// entries and the other players' entries it keeps (AnswerChallenge).
+    /// player's race record (AnswerRace), a design challenge call's from the player's challenge
+    /// entries and the other players' entries it keeps (AnswerChallenge), and name-change's from the
+    /// player's name record: it holds the sent name and one credit fewer.
     /// </summary>
     public class PlayerAuxSubManager : MetaSubManager
     {
@@ -43,6 +44,11 @@ namespace Miraren.Account
         /// here (what the server sent, less the mails claimed).
         /// </summary>
         public MailboxManager playerMailbox;
+
+        /// <summary>
+        /// The player's name record as the server holds it: the garden's, which its start hands here.
+        /// </summary>
+        public NameManager playerName;
 
         protected override void OnInit()
         {
@@ -95,6 +101,11 @@ namespace Miraren.Account
             else if (api.StartsWith("challengehouse-"))
             {
                 AnswerChallenge(api, results);
+            }
+            else if (api == "name-change")
+            {
+                playerName = new NameManager { name = (string)results["newName"], nameChangeCredits = playerName.nameChangeCredits - 1 };
+                results["nameManager"] = FullSerializerUtil.Serialize(playerName);
             }
             numOngoingApiCalls++;
             try

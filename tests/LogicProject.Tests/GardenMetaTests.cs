@@ -140,6 +140,43 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_32_TheNameGuideAsksANewPlayerWhoseConfirmedNameShowsInTheOutfitScreen()
+        {
+            string output = StartTests.Run(() =>
+            {
+                // A new player past the first avatar stage: the name guide talks, then opens the name dialog with
+                // no close.
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                context.Game.guideManager.completedGuideIds.Remove("GuideNameChange");
+                context.Game.SetPlayerStat(PlayerStat.PLAYERSTATS_AVATAR_TURN, 1);
+                OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
+                TutorialView tutorial = MetaManager.MetaView.GetSubView<TutorialSubView>().TutorialView;
+                for (int frame = 0; frame < 30 && overlays.GetOpenedOverlay<UINameChangeDialog>() == null; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                    if (tutorial.SpeechDialog?.IsDisplayed == true)
+                        tutorial.SpeechDialog.MoveToNext();
+                }
+                UINameChangeDialog dialog = overlays.GetOpenedOverlay<UINameChangeDialog>();
+                Assert.False(dialog.closeButton.gameObject.activeSelf);
+
+                // A valid name typed and confirmed: the dialog closes and the guide ends, the name is the player's
+                // with no credit left, and the gear button's outfit screen shows it.
+                dialog.inputField.text = "Rose Bud";
+                dialog.OnInputChanged(dialog.inputField.text);
+                dialog.confirmButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.False(dialog.IsOpen);
+                Assert.Contains("GuideNameChange", context.Game.guideManager.completedGuideIds);
+                Assert.Equal(("Rose Bud", 0), (context.Game.auxNameManager.name, context.Game.auxNameManager.nameChangeCredits));
+                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<GearHudButton>().button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Assert.Equal("Rose Bud", overlays.GetOpenedOverlay<OutfitCustomizeView>().nameChangeView.nameText.text);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void AG_32_TheAccountChooserListsNewestFirstAndConfirmsTheTappedOne()
         {
             StartTests.Run(() =>

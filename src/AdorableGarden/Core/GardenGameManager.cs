@@ -26,6 +26,7 @@ namespace Miraren.AdorableGarden.Core
             {
                 store.Game = game;
                 MetaManager.instance.GetSubManager<Miraren.Account.PlayerAuxSubManager>().playerMailbox = game.mailboxManager;
+                MetaManager.instance.GetSubManager<Miraren.Account.PlayerAuxSubManager>().playerName = game.auxNameManager;
             }
             game.idleStatsManager.Init();
             game.InitFloors(GardenTemplate.GetGardenTemplateById(GardenStartTemplates.GARDEN_TEMPLATE_ID));

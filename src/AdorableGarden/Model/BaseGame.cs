@@ -126,7 +126,10 @@ namespace Miraren.AdorableGarden.Model
         }
 
         public DailyStreakManager dailyStreakManager = new DailyStreakManager();
-        public NameManager auxNameManager = new NameManager();
+        /// <summary>
+        /// A new player has no name and one name change, which the name guide asks to spend.
+        /// </summary>
+        public NameManager auxNameManager = new NameManager { nameChangeCredits = 1 };
         public GuideManager guideManager = new GuideManager();
 
         /// <summary>
