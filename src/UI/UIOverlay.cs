@@ -59,7 +59,7 @@ namespace Miraren.UI.MetaUI
         /// </summary>
         public void OnCloseButtonClick()
         {
-            if (CloseButton == null || CloseButton.gameObject.activeSelf)
+            if (CloseButton == null || CloseButton.gameObject.activeInHierarchy)
                 RequestClose();
         }
 

@@ -1289,11 +1289,17 @@ namespace LogicProject.Tests
             TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
             TapSpeechBubble(tutorialView, "ErikaSpecialUnitData", "PromoterStaffUnitData", "ErikaSpecialUnitData", "ErikaSpecialUnitData", "PromoterStaffUnitData",
                 "ErikaSpecialUnitData", "PromoterStaffUnitData", "PromoterStaffUnitData", "PromoterStaffUnitData");
-            UIOverlayController.instance.GetFrontOverlay().CloseButton.onClick.Invoke();
-            EngineLoop.RunFrame(0.1f);
+            // With the account in the dim-tap-to-close cohort, the confirm's close opens the reward screen; while its reward
+            // can be claimed the screen shows no close button, and a tap on the dimmed background leaves it open.
+            UIOverlay confirm = UIOverlayController.instance.GetFrontOverlay();
+            StartTests.TapDimmedBackground(() =>
+            {
+                confirm.CloseButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+            });
             LoginRewardOverlay rewards = Assert.IsType<LoginRewardOverlay>(UIOverlayController.instance.GetFrontOverlay());
-            // While its reward can be claimed the screen shows no close button; the reward flies onto the first day.
             Assert.False(rewards.CloseButton.gameObject.activeInHierarchy);
+            // The reward flies onto the first day.
             for (int i = 0; i < 20; i++)
             {
                 EngineLoop.RunFrame(0.1f);
@@ -1309,21 +1315,40 @@ namespace LogicProject.Tests
             Assert.True(rewards.closeButtonPanel.activeSelf);
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("LoginReward"));
             Assert.Null(erika.unitState);
-            rewards.CloseButton.onClick.Invoke();
+            // Claimed, the screen shows its close, and the background tap closes it.
+            MetaManager.MetaView.GetSubView<OverlayTapToClose>().tapCatcher.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.Null(UIOverlayController.instance.GetFrontOverlay());
 
             // A day on, the next day's reward is due: the soft guide opens the reward screen, whose claim the player taps.
             System.TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
             try
             {
                 global::Miraren.ServerTimeSubManager.serverOffset += System.TimeSpan.FromDays(1);
-                // The take-orders guide, running, points at waiting guests: the player takes their orders until the nudge comes.
-                for (int i = 0; i < 300 && !(UIOverlayController.instance.GetFrontOverlay() is LoginRewardOverlay); i++)
+                // The take-orders guide, running, points at waiting guests: the player takes their orders until the nudge comes
+                // (the account in the cohort) and taps the background behind the reward screen, which stays open. A guest taken
+                // may stomp off over a dish not learned: the angry-guest tutorial's chef speaks over the locked input, and the
+                // player taps through it and closes the dish's view and the menu it leaves open.
+                StartTests.TapDimmedBackground(() =>
                 {
-                    Component guest = scene.game.unitsManager.units.Values.Select(unit => scene.view.GetUnitView(unit.GetInstanceId())?.GetSelectButton())
-                        .FirstOrDefault(button => button?.GetComponent<SelectiveInputTarget>() != null);
-                    guest?.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                    EngineLoop.RunFrame(0.1f);
-                }
+                    for (int i = 0; i < 300 && !(UIOverlayController.instance.GetFrontOverlay() is LoginRewardOverlay); i++)
+                    {
+                        if (tutorialView.fullSpeechBubble.isDisplayed)
+                        {
+                            TapThroughTheAngryGuest(scene);
+                        }
+                        else if (UIOverlayController.instance.GetFrontOverlay() != null)
+                        {
+                            UIOverlayController.instance.GetFrontOverlay().CloseButton.onClick.Invoke();
+                        }
+                        else
+                        {
+                            Component guest = scene.game.unitsManager.units.Values.Select(unit => scene.view.GetUnitView(unit.GetInstanceId())?.GetSelectButton())
+                                .FirstOrDefault(button => button?.GetComponent<SelectiveInputTarget>() != null);
+                            guest?.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                        }
+                        EngineLoop.RunFrame(0.1f);
+                    }
+                });
                 rewards = Assert.IsType<LoginRewardOverlay>(UIOverlayController.instance.GetFrontOverlay());
                 for (int i = 0; i < 20; i++)
                 {
@@ -1336,7 +1361,7 @@ namespace LogicProject.Tests
                 }
                 Assert.Equal(1, scene.game.GetLoginReward(rewards.LoginRewardId, false).claimedIndex);
                 Assert.True(rewards.closeButtonPanel.activeSelf);
-                rewards.CloseButton.onClick.Invoke();
+                MetaManager.MetaView.GetSubView<OverlayTapToClose>().tapCatcher.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
                 Assert.Null(UIOverlayController.instance.GetFrontOverlay());
                 // The nudge has ended: the units run again (a guest's wait for its order grows).
