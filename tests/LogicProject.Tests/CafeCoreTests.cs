@@ -155,6 +155,7 @@ namespace LogicProject.Tests
             scene.game.ModifyResourceCount(SpecType.ACORNS, -5);
             Assert.Equal(0, seen);
             Assert.Empty(scene.game.GetResourceTypeOwned());
+            StartTests.RemoveTemplates(typeof(DecorData), "TestDiscountDecor");
             EngineLoop.Reset();
         }
 
@@ -223,6 +224,7 @@ namespace LogicProject.Tests
 
             Assert.Contains("Buff BuffGreed has error", log.ToString());
             Assert.Equal(9f, dance.cdSecLeft, 3);
+            StartTests.RemoveTemplates(typeof(UnitData), "TestGreedGuestUnitData");
             EngineLoop.Reset();
         }
 

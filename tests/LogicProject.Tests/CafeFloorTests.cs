@@ -348,6 +348,7 @@ namespace LogicProject.Tests
             scene.view.OnViewEventSanctuaryRefillIngredientsRequested(EventDataPool.instance.GetViewEventSanctuaryRefillIngredientsRequestedData(truffleCost, chocMaker));
             Assert.Equal(1, scene.game.GetBarnItemCount("LollipopCandyItemData"));
             Assert.Equal(0, scene.game.GetResourceCount(SpecType.GEMS));
+            StartTests.RemoveTemplates(typeof(ItemData), "TestSeedGrowItemData", "TestCandyItemData");
         }
 
         [Fact]
@@ -673,6 +674,7 @@ namespace LogicProject.Tests
             }
             Assert.InRange(picksOfSkipped / 4000.0, 0.75, 0.81);
             Assert.InRange(picksOfLimited / 4000.0, 0.16, 0.21);
+            StartTests.RemoveTemplates(typeof(UnitData), "SailorRheaGuestUnitData");
         }
 
         [Fact]
@@ -784,6 +786,7 @@ namespace LogicProject.Tests
                 }
             }
             Assert.True(hits > 0 && misses > 1);
+            StartTests.RemoveTemplates(typeof(UnitData), "AcornFairyUnitData");
         }
             [Fact]
         public void TC_20_WaiterRests360SecondsWithBonusAndBakerOddsGrowAfterAMiss()
@@ -820,6 +823,7 @@ namespace LogicProject.Tests
             }
             Assert.InRange(hits[0] / 20000.0, 0.028, 0.037);
             Assert.InRange(hits[1] / 20000.0, 0.060, 0.071);
+            StartTests.RemoveTemplates(typeof(UnitData), "WaiterStaffUnitData", "BakerStaffUnitData");
         }
             [Fact]
         public void TC_20_TheSailorAndTheSalesmanDropFlourTipsWhenGuestsPayAtTheBoatAndAKiosk()
@@ -976,6 +980,7 @@ namespace LogicProject.Tests
             Assert.True(watched);
             Item reward = Assert.Single(scene.game.itemsManager.items.Values, item => item.groupId.StartsWith("SeerReward"));
             Assert.Equal((SpecType.ACORN, 300L), (reward.reward.specType, reward.reward.dropCount.RoundToLong()));
+            StartTests.RemoveTemplates(typeof(UnitData), "SeerStaffUnitData");
             EngineLoop.Reset();
         }
     }

@@ -294,6 +294,7 @@ namespace LogicProject.Tests
                 gearAi.LvlUpGear(target.gid, new List<long> { feeder.gid });
                 Assert.Null(game.gearManager.GetGear(feeder.gid));
                 Assert.Equal(new[] { 0, 80 }, new[] { target.lvl, (int)(double)target.xp });
+                StartTests.RemoveTemplates(typeof(GearTemplate), "gear_common");
             });
         }
     
@@ -312,6 +313,7 @@ namespace LogicProject.Tests
                 context.Ai.GetAISubController<GearGardenAISubController>().LvlUpGear(target.gid, new List<long> { feeder.gid });
                 Assert.Equal(3, target.lvl);
                 Assert.Equal(429.0 - 100 - 120 - 140, (double)target.xp, 6);
+                StartTests.RemoveTemplates(typeof(GearTemplate), "gear_common", "gear_rare");
             });
         }
 

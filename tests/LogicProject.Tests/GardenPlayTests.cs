@@ -468,6 +468,7 @@ namespace LogicProject.Tests
                 Assert.Equal(expected, (double)context.game.GetCropLvlUpCost("CropA").dropCount, 0);
 
                 context.View.ViewEventMamaBearRewardSelected(EventDataPool.instance.GetViewEventMamaBearRewardSelectedData(0, 0));
+                StartTests.RemoveTemplates(typeof(RoomTemplate), "PlayRoom");
             });
             Assert.Contains("[ViewEventMamaBearRewardSelectedAIHandler] ExecuteInternal: Selected 0", output);
         }

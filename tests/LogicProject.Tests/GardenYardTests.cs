@@ -201,6 +201,7 @@ namespace LogicProject.Tests
             Assert.Equal(0, houseManager.GetHouseDecorOwnedCount("GYRug"));
             Assert.Equal(0, houseManager.GetHouseDecorUsedCount("GYRug", false));
             Assert.Equal(1, houseManager.GetHouseDecorUsedCount("GYRug", true));
+            StartTests.RemoveTemplates(typeof(HouseDecorTemplate), "GYRug", "GYPaper");
         }
 
         [Fact]

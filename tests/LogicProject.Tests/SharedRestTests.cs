@@ -104,6 +104,7 @@ namespace LogicProject.Tests
             Chest[] costs = ConfigUtil.GetModifiedDecorCosts(game, costDecor);
             Assert.Equal(850, (long)costs[0].dropCount);
             Assert.Same(costDecor.costs[1], costs[1]);
+            StartTests.RemoveTemplates(typeof(DecorData), perkDecor.templateId, costDecor.templateId);
         }
 
         [Fact]
@@ -252,6 +253,7 @@ namespace LogicProject.Tests
             }
             Assert.Equal(new[] { 0.03, 0.07, 0.05 }, gears.GetGidsBySlot(GearSlot.weapon).Select(gid => Math.Round((double)GearUtil.GetGearScore(gears.GetGear(gid)), 4)));
             Assert.Equal(0.12, (double)GearUtil.GetGearScore(gears), 4);
+            StartTests.RemoveTemplates(typeof(GearTemplate), "SH34WeaponGearTemplate");
         }
 
         [Fact]
@@ -265,6 +267,7 @@ namespace LogicProject.Tests
 
                 game.EquipGear(0, game.CreateNewGear("SH34HaloGearTemplate").gid, GearSlot.halo);
                 Assert.Equal(1.5, (double)GearUtil.GetGearPerkValue(game, GardenSpecType.GEAR_GLOBAL_SPEED, "Worker"));
+                StartTests.RemoveTemplates(typeof(GearTemplate), "SH34HaloGearTemplate");
             });
         }
 
@@ -293,6 +296,7 @@ namespace LogicProject.Tests
             Assert.Equal("PromoterBaseSkinData", game.staffManager.Get(CoreGameSettings.GetSettings().staffPromoterTemplateId).skinId);
             // A waiter hired later wears its own.
             Assert.Equal("WaiterBaseSkinData", game.UnlockStaff("WaiterStaffUnitData").skinId);
+            StartTests.RemoveTemplates(typeof(SkinData), "ChefRare", "ChefBasic");
         }
 
         [Fact]

@@ -85,12 +85,35 @@ namespace LogicProject.Tests
 
         /// <summary>
         /// The cafe's scene root, made as the Player makes it in a new process: the buff library keeps one buff an id
-        /// with its state (the chef's cooking step) for the process, so an earlier test's buffs are dropped first.
+        /// with its state (the chef's cooking step) for the process, so an earlier test's buffs are dropped first; the
+        /// tutorial guides keep theirs too (the truck-tips guide shown once, the promote guide's timing), so they are made
+        /// anew, and the device's preferences (the rate-us count, the quests' last check) start empty.
         /// </summary>
         internal static global::Miraren.TravellersCafe.Core.CoreGameScene NewCafeScene()
         {
             ((System.Collections.IDictionary)typeof(global::Miraren.TravellersCafe.Buff.BuffLibrary).GetField("buffCollection", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+            global::Miraren.TravellersCafe.AI.TutorialAISubController.controllers = global::Miraren.TravellersCafe.AI.TutorialAISubController.controllers.ConvertAll(guide => (global::Miraren.TravellersCafe.AI.TutorialAISubController)Activator.CreateInstance(guide.GetType()));
+            UnityEngine.PlayerPrefs.DeleteAll();
             return new UnityEngine.GameObject("CoreGameScene").AddComponent<global::Miraren.TravellersCafe.Core.CoreGameScene>();
+        }
+
+        /// <summary>
+        /// Takes the templates a test added out of the table by id that their class (or its base) keeps for the process, so
+        /// that later tests' starts find the shipped templates only.
+        /// </summary>
+        internal static void RemoveTemplates(Type registry, params string[] templateIds)
+        {
+            for (Type type = registry; type != null; type = type.BaseType)
+            {
+                foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static))
+                {
+                    if (field.GetValue(null) is System.Collections.IDictionary byId)
+                    {
+                        Array.ForEach(templateIds, byId.Remove);
+                        return;
+                    }
+                }
+            }
         }
 
         /// <summary>
