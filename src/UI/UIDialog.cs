@@ -45,6 +45,7 @@ namespace Miraren.UI
         void Awake()
         {
             dialog = GetComponent<UIDialog>() ?? gameObject.AddComponent<UIDialog>();
+            BlankPrefabParts.Add(this);
             dialog.onDialogAccepted.AddListener(_ => Close());
             dialog.onDialogRejected.AddListener(_ => Close());
         }

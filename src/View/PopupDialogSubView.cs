@@ -11,8 +11,8 @@ namespace Miraren.View
     {
         /// <summary>
         /// Opens the dialog; a tap on OK runs onOk, on cancel (or close) runs onCancel, and either
-        /// closes it. The texts are what the dialog's prefab art shows. With isCloseOnDimTap false, a tap
-        /// on the dimmed background does not close it.
+        /// closes it. The title, message and warning show in the dialog's texts; its cancel button shows
+        /// only with isShowCancel. With isCloseOnDimTap false, a tap on the dimmed background does not close it.
         /// </summary>
         public UIOverlayDialog ShowPopupDialog(StringParamLoc title, StringParamLoc message, StringParamLoc okText,
             StringParamLoc warningText = null, bool isShowCancel = false, StringParamLoc cancelText = null,
@@ -23,6 +23,10 @@ namespace Miraren.View
             UIOverlayDialog overlay = overlaySubView.Create<UIOverlayDialog>(new SkyAssetPrefab(AssetLoadType.Bundled, "meta/popup/prefabs", "UIPopupDialog"));
             overlay.dialog.onDialogAccepted.AddListener(_ => onOk?.Invoke());
             overlay.dialog.onDialogRejected.AddListener(_ => onCancel?.Invoke());
+            overlay.titleText.SetText(title);
+            overlay.contentText.SetText(message);
+            overlay.footnoteText.SetText(warningText);
+            overlay.dialog.rejectButton.gameObject.SetActive(isShowCancel);
             overlaySubView.Open(overlay);
             OverlayTapCatcher tapCatcher = overlaySubView.GetComponent<OverlayTapToClose>()?.tapCatcher;
             if (!isCloseOnDimTap && tapCatcher != null)

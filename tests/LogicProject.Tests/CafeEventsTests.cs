@@ -607,37 +607,44 @@ namespace LogicProject.Tests
             Assert.Null(mapView.GetTreasureView(treasure.treasureUUID));
 
             // Out of digs with candies still hidden: the continue dialog's ad button gives three more digs.
-            for (int i = 0; i < 10 && map.numDigsLeft > 0; i++)
+            HarvestSpiceMissedCandiesDialog DigAllLeft()
             {
-                Vector2Int cell = map.grids.SelectMany(column => column).First(grid => grid.hp > 0 && !map.IsHasHiddenTreasureOnGrid(grid.pos.x, grid.pos.y)).pos;
-                mapView.GridViews[cell.y, cell.x].button.onClick.Invoke();
-                for (int frame = 0; frame < 10; frame++)
+                for (int i = 0; i < 10 && map.numDigsLeft > 0; i++)
+                {
+                    Vector2Int cell = map.grids.SelectMany(column => column).First(grid => grid.hp > 0 && !map.IsHasHiddenTreasureOnGrid(grid.pos.x, grid.pos.y)).pos;
+                    mapView.GridViews[cell.y, cell.x].button.onClick.Invoke();
+                    for (int frame = 0; frame < 10; frame++)
+                    {
+                        EngineLoop.RunFrame(0.1f);
+                    }
+                }
+                for (int frame = 0; frame < 50 && !MetaManager.MetaView.GetComponentsInChildren<HarvestSpiceMissedCandiesDialog>().Any(dialog => dialog.isOpen); frame++)
                 {
                     EngineLoop.RunFrame(0.1f);
                 }
+                return MetaManager.MetaView.GetComponentsInChildren<HarvestSpiceMissedCandiesDialog>().First(dialog => dialog.isOpen);
             }
-            HarvestSpiceMissedCandiesDialog missedDialog = MetaManager.MetaView.GetComponentsInChildren<HarvestSpiceMissedCandiesDialog>().First(dialog => dialog.isOpen);
+            HarvestSpiceMissedCandiesDialog missedDialog = DigAllLeft();
             Assert.Equal("Icon_Ads", SharedMiscTests.AssertShowsReward(missedDialog.adsCost.GetComponentInChildren<UIChestInfo>(), LootData.Chest.ChestWatchAd(default)).rndr.sprite.spriteName);
             missedDialog.adsButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(3, map.numDigsLeft);
 
-            // The three digs spent and the continue dialog cancelled, the board ends: taking the reward dialog's plain
+            // The three digs spent, its gems button asks in a dialog, whose OK pays 60 gems for ten more digs.
+            missedDialog = DigAllLeft();
+            cafe.scene.game.ModifyResourceCount(SpecType.GEMS, 60);
+            long gems = cafe.scene.game.GetResourceCount(SpecType.GEMS);
+            missedDialog.gemsButton.onClick.Invoke();
+            Assert.Equal(gems, cafe.scene.game.GetResourceCount(SpecType.GEMS));
+            Assert.IsType<global::Miraren.UI.UIOverlayDialog>(UIOverlayController.instance.GetFrontOverlay()).dialog.acceptButton.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.False(missedDialog.isOpen);
+            Assert.Equal(10, map.numDigsLeft);
+            Assert.Equal(gems - 60, cafe.scene.game.GetResourceCount(SpecType.GEMS));
+
+            // Those spent and the continue dialog cancelled, the board ends: taking the reward dialog's plain
             // reward grants the candies' tokens, and the guest leaves with its pause and tutorial locks.
-            for (int i = 0; i < 10 && map.numDigsLeft > 0; i++)
-            {
-                Vector2Int cell = map.grids.SelectMany(column => column).First(grid => grid.hp > 0 && !map.IsHasHiddenTreasureOnGrid(grid.pos.x, grid.pos.y)).pos;
-                mapView.GridViews[cell.y, cell.x].button.onClick.Invoke();
-                for (int frame = 0; frame < 10; frame++)
-                {
-                    EngineLoop.RunFrame(0.1f);
-                }
-            }
-            for (int frame = 0; frame < 50 && !MetaManager.MetaView.GetComponentsInChildren<HarvestSpiceMissedCandiesDialog>().Any(dialog => dialog.isOpen); frame++)
-            {
-                EngineLoop.RunFrame(0.1f);
-            }
-            MetaManager.MetaView.GetComponentsInChildren<HarvestSpiceMissedCandiesDialog>().First(dialog => dialog.isOpen).cancelButton.onClick.Invoke();
+            DigAllLeft().cancelButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             SpecialGuestWatchAdsOrAltCostDialog rewardDialog = MetaManager.MetaView.GetComponentsInChildren<SpecialGuestWatchAdsOrAltCostDialog>().First(dialog => dialog.isOpen);
             long tokens = cafe.scene.game.liveEventManager.GetTokenCount(SpecType.LIVE_EVENT_TOKEN_HARVEST);

@@ -351,12 +351,12 @@ namespace LogicProject.Tests
             Assert.Equal(-1, scene.game.battlePassManager.GetPremClaimed());
             Assert.True(cells.First(cell => cell.RewardTierIndex == 1).freeClaimButton.gameObject.activeInHierarchy);
 
-            // The unlock button of the tier in progress asks, and the answer buys the 80 points left with gems.
+            // The unlock button of the tier in progress asks in a dialog, and its OK buys the 80 points left with gems.
             scene.game.ModifyResourceCount(SpecType.GEMS, 20);
             BattlePassItemCellView inProgress = cells.First(cell => cell.RewardTierIndex == 4);
             Assert.True(inProgress.unlockTierButton.gameObject.activeInHierarchy);
             inProgress.unlockTierButton.onClick.Invoke();
-            PopupMessageManager.instance.Accept(PopupMessageManager.instance.openMessages.Last());
+            Assert.IsType<global::Miraren.UI.UIOverlayDialog>(UIOverlayController.instance.GetFrontOverlay()).dialog.acceptButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(500, scene.game.battlePassManager.GetBattlePassPoints());
 
@@ -605,6 +605,17 @@ namespace LogicProject.Tests
             EngineLoop.RunFrame(0.1f);
         }
 
+        /// <summary>
+        /// Brings the special guest, taps it and accepts its game in the confirm dialog.
+        /// </summary>
+        static Unit BringAndAcceptSpecialGuest(CoreGameScene scene, string guestId)
+        {
+            Unit guest = BringSpecialGuest(scene, guestId);
+            Tap(scene, guest);
+            MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().acceptButton.onClick.Invoke();
+            return guest;
+        }
+
         [Fact]
         public void TC_42_TheStorkHidesThreeGiftsAndClaimingAllWithNoneLeftGivesNothing()
         {
@@ -676,9 +687,7 @@ namespace LogicProject.Tests
         public void TC_41_EachMoonRabbitQuestionOffersThreeDishesOnlyTheAnswerMatchesAndAnsweringThemAllEndsTheQuiz()
         {
             CoreGameScene scene = StartCafeForSpecialGuests();
-            Unit rabbit = BringSpecialGuest(scene, "MoonRabbitSpecialUnitData");
-            Tap(scene, rabbit);
-            MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().acceptButton.onClick.Invoke();
+            Unit rabbit = BringAndAcceptSpecialGuest(scene, "MoonRabbitSpecialUnitData");
 
             UnitStateMoonRabbit quiz = Assert.IsType<UnitStateMoonRabbit>(rabbit.unitState);
             Assert.Equal(3, quiz.foodRequests.Length);
@@ -725,12 +734,43 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void TC_41_QuitAfterAWrongDishAsksInADialogWhoseNoKeepsTheQuizAndWhoseYesEndsItWithoutReward()
+        {
+            CoreGameScene scene = StartCafeForSpecialGuests();
+            Unit rabbit = BringAndAcceptSpecialGuest(scene, "MoonRabbitSpecialUnitData");
+            UnitStateMoonRabbit quiz = Assert.IsType<UnitStateMoonRabbit>(rabbit.unitState);
+            SpecialGuestMoonRabbitRequestDialog dialog = MetaManager.MetaView.GetComponentInChildren<SpecialGuestMoonRabbitRequestDialog>();
+            RunSeconds(2f);
+            dialog.selectTogglePool.GetActiveObjects<SpecialGuestMoonRabbitSelectToggle>().First(toggle => toggle.RecipeIndex != quiz.foodRequests[0].answerIndex).toggle.isOn = true;
+            dialog.selectButton.onClick.Invoke();
+            RunSeconds(1f);
+
+            // Quit after the wrong dish asks first, in a dialog showing its question: its No leaves the quiz as it was.
+            dialog.quitButton.onClick.Invoke();
+            global::Miraren.UI.UIOverlayDialog confirm = Assert.IsType<global::Miraren.UI.UIOverlayDialog>(UIOverlayController.instance.GetFrontOverlay());
+            Assert.Equal("Common/AreYouSure", confirm.contentText.text);
+            confirm.dialog.rejectButton.onClick.Invoke();
+            RunSeconds(1f);
+            Assert.False(confirm.isOpen);
+            Assert.True(dialog.isOpen);
+            Assert.Same(quiz, rabbit.unitState);
+
+            // Asked again, its Yes ends the quiz: the dialog closes and the rabbit leaves with nothing paid.
+            long acorns = scene.game.GetResourceCount(quiz.totalRewards.specType);
+            dialog.quitButton.onClick.Invoke();
+            Assert.IsType<global::Miraren.UI.UIOverlayDialog>(UIOverlayController.instance.GetFrontOverlay()).dialog.acceptButton.onClick.Invoke();
+            RunSeconds(1f);
+            Assert.False(dialog.isOpen);
+            Assert.False(scene.ai.tutorialAI.IsHaveTutorialLockByType("BuffMoonRabbit.Game"));
+            Assert.Equal(acorns, scene.game.GetResourceCount(quiz.totalRewards.specType));
+            EngineLoop.Reset();
+        }
+
+        [Fact]
         public void TC_39_TheBubbleMouseGameStartsAtOneOfFourSpeedsAndThreeStopTapsWinTheReward()
         {
             CoreGameScene scene = StartCafeForSpecialGuests();
-            Unit mouse = BringSpecialGuest(scene, "BubbleMouseSpecialUnitData");
-            Tap(scene, mouse);
-            MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().acceptButton.onClick.Invoke();
+            Unit mouse = BringAndAcceptSpecialGuest(scene, "BubbleMouseSpecialUnitData");
 
             UnitStateBubbleMouseGame game = Assert.IsType<UnitStateBubbleMouseGame>(mouse.unitState);
             Assert.Contains(System.Math.Round((double)game.speed, 2), new[] { 0.9, 1.0, 1.1, 1.2 });

@@ -302,15 +302,15 @@ namespace LogicProject.Tests
         {
             StartTests.Run(() =>
             {
-                PopupMessageManager.instance.openMessages.Clear();
                 ServeBundles(("sh15_bad", true, 0));
                 MetaManager first = Start<MetaManager>();
                 RunFrames(1);
-                PopupMessageData popup = Assert.Single(PopupMessageManager.instance.openMessages);
-                Assert.Equal("Error/AssetUpdateError", popup.message);
+                UIOverlayDialog popup = Assert.IsType<UIOverlayDialog>(UIOverlayController.instance.GetFrontOverlay());
+                Assert.Equal("Error/AssetUpdateError", popup.contentText.text);
+                Assert.False(popup.dialog.rejectButton.gameObject.activeSelf);
                 File.Delete(SkyAssetBundle.BackendURLFixed + "manifest.json");
 
-                PopupMessageManager.instance.Accept(popup);
+                popup.dialog.acceptButton.onClick.Invoke();
                 Assert.True(MetaManager.isRestarting);
                 RunFrames(1);
                 Assert.NotSame(first, MetaManager.instance);

@@ -57,6 +57,8 @@ namespace Miraren.UI.MetaUI
             };
             openMessages.Add(popup);
             SkyDebug.Log($"[PopupMessageManager].PopupMessage {(string)title}: {(string)message}");
+            MetaManager.MetaView.GetSubView<Miraren.View.PopupDialogSubView>().ShowPopupDialog(title, message, acceptText, subMessage, isShowReject, rejectText,
+                () => Accept(popup), () => Reject(popup), isCritical);
         }
 
         public void Accept(PopupMessageData popup)
