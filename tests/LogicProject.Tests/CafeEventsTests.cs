@@ -423,6 +423,43 @@ namespace LogicProject.Tests
             return dropped.Where(item => item.templateId.StartsWith(buriedPrefix)).ToArray();
         }
 
+        /// <summary>
+        /// Taps each buried letter or lantern, holding the gems of a special one's multiply: the first one whose overlay
+        /// shows that gem cost asks at its accept in a dialog before spending them, and the dialog's OK pays them for the
+        /// multiplied tokens; the other special ones are declined.
+        /// </summary>
+        static void TapBuriedMultiplyingOnceWithGems(CafeAt cafe, Item[] buried, int gemCost, int multiplier)
+        {
+            CoreGame game = cafe.scene.game;
+            game.ModifyResourceCount(SpecType.GEMS, gemCost - game.GetResourceCount(SpecType.GEMS));
+            SpecType token = game.liveEventManager.liveEventSeasonData.eventTokenType;
+            foreach (Item item in buried)
+            {
+                long tokens = game.liveEventManager.GetTokenCount(token);
+                StartTests.TapDimmedBackground(() => cafe.scene.view.GetComponentsInChildren<ItemView>().First(view => view.item == item).GetComponent<UnityEngine.UI.Button>().onClick.Invoke());
+                if (UIOverlayController.instance.GetFrontOverlay() is global::Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern.LiveEventLanternCollectOverlay overlay)
+                {
+                    if (overlay.Cost.specType == SpecType.GEMS && game.GetResourceCount(SpecType.GEMS) == gemCost)
+                    {
+                        Assert.Equal("Icon_Gem", SharedMiscTests.AssertShowsReward(overlay.uiCost.GetComponentInChildren<UIChestInfo>(), LootData.Chest.ChestGems(gemCost)).rndr.sprite.spriteName);
+                        overlay.acceptButton.onClick.Invoke();
+                        Assert.Equal(gemCost, game.GetResourceCount(SpecType.GEMS));
+                        Assert.IsType<global::Miraren.UI.UIOverlayDialog>(UIOverlayController.instance.GetFrontOverlay()).dialog.acceptButton.onClick.Invoke();
+                        EngineLoop.RunFrame(0.1f);
+                        Assert.Equal(0, game.GetResourceCount(SpecType.GEMS));
+                        Assert.Equal(tokens + multiplier * overlay.collectedCountText.Value, game.liveEventManager.GetTokenCount(token));
+                    }
+                    else
+                    {
+                        overlay.rejectButton.onClick.Invoke();
+                    }
+                    Assert.False(overlay.isOpen);
+                }
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Equal(0, game.GetResourceCount(SpecType.GEMS));
+        }
+
         [Fact]
         public void TC_52_AValentineGuestsTablePaymentBuriesLettersAndWithFourChargesLeftWaitsThreeToFiveMinutes()
         {
@@ -433,6 +470,9 @@ namespace LogicProject.Tests
             BuffValentines buff = (BuffValentines)BuffLibrary.GetBuffById("BuffValentines");
             Assert.Equal(4, buff.RefreshAndGetVisitCharges(cafe.scene.game));
             Assert.InRange(buff.GetCDUntil(cafe.scene.game) - global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds(), 180, 300);
+
+            // A special letter's x3 for 25 gems asks before the gems go.
+            TapBuriedMultiplyingOnceWithGems(cafe, letters, 25, 3);
         }
 
         [Fact]
@@ -447,26 +487,11 @@ namespace LogicProject.Tests
             Assert.InRange(buff.GetCDUntil(cafe.scene.game) - global::Miraren.ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds(), 480, 600);
 
             // Each lantern tapped pays its tokens; a special one's overlay, its x4 for 60 gems shown, stays open through a tap
-            // on the dimmed background (in the dim-tap-to-close cohort) and is declined (the player has no gems), and the
+            // on the dimmed background (in the dim-tap-to-close cohort) and asks before the player's 60 gems go, and the
             // cafe's locks are let go.
-            CoreGame game = cafe.scene.game;
-            game.ModifyResourceCount(SpecType.GEMS, -game.GetResourceCount(SpecType.GEMS));
-            long tokens = game.liveEventManager.GetTokenCount(SpecType.LiveEventTokenLantern);
-            int declined = 0;
-            foreach (Item lantern in lanterns)
-            {
-                StartTests.TapDimmedBackground(() => cafe.scene.view.GetComponentsInChildren<ItemView>().First(view => view.item == lantern).GetComponent<UnityEngine.UI.Button>().onClick.Invoke());
-                if (UIOverlayController.instance.GetFrontOverlay() is global::Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern.LiveEventLanternCollectOverlay overlay)
-                {
-                    Assert.Equal("Icon_Gem", SharedMiscTests.AssertShowsReward(overlay.uiCost.GetComponentInChildren<UIChestInfo>(), LootData.Chest.ChestGems(60)).rndr.sprite.spriteName);
-                    overlay.rejectButton.onClick.Invoke();
-                    declined++;
-                    Assert.False(overlay.isOpen);
-                }
-                EngineLoop.RunFrame(0.1f);
-            }
-            Assert.NotEqual(0, declined);
-            Assert.True(game.liveEventManager.GetTokenCount(SpecType.LiveEventTokenLantern) > tokens);
+            long tokens = cafe.scene.game.liveEventManager.GetTokenCount(SpecType.LiveEventTokenLantern);
+            TapBuriedMultiplyingOnceWithGems(cafe, lanterns, 60, 4);
+            Assert.True(cafe.scene.game.liveEventManager.GetTokenCount(SpecType.LiveEventTokenLantern) > tokens);
             Assert.False(cafe.scene.ai.tutorialAI.IsHaveTutorialLockByType("SkyLiveEventLanternGachaController.HandlePickedUpLantern"));
         }
 
