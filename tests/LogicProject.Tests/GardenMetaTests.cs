@@ -109,34 +109,38 @@ namespace LogicProject.Tests
         [Fact]
         public void AG_32_NameChangeSendsTheCleanedNameAndRefusesShortOnes()
         {
-            StartTests.Run(() =>
+            string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartGarden();
-                context.Game.auxNameManager.name = "Rose";
-                context.Game.auxNameManager.nameChangeCredits = 1;
+                // A new player's outfit screen (the gear button's) shows the name row with no name yet; its edit opens
+                // the dialog.
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 List<string> sent = new List<string>();
                 context.View.ViewEventNameChangeRequested += data => sent.Add(data.newName);
-                UINameChangeView nameRow = new GameObject("UINameChangeView").AddComponent<UINameChangeView>();
-                nameRow.Initialize(context.Game, context.View);
-                Assert.Equal("Rose", nameRow.nameText.text);
+                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<GearHudButton>().button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                OverlaySubView overlays = global::MetaManager.MetaView.GetSubView<OverlaySubView>();
+                UINameChangeView nameRow = overlays.GetOpenedOverlay<OutfitCustomizeView>().nameChangeView;
+                Assert.Equal(I2.Loc.ScriptLocalization.Settings.NameChangePlaceholder, nameRow.nameText.text);
                 nameRow.transform.Find("EditButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                UINameChangeDialog dialog = global::MetaManager.MetaView.GetSubView<OverlaySubView>().GetComponentInChildren<UINameChangeDialog>();
-                Assert.True(dialog.IsOpen);
-                Assert.Equal("Rose", dialog.inputField.text);
+                UINameChangeDialog dialog = overlays.GetOpenedOverlay<UINameChangeDialog>();
+                Assert.Equal(string.Empty, dialog.inputField.text);
 
+                // Typed text reaches the dialog: a short name shows the warning and is not sent, a spaced one is sent
+                // cleaned, and the row shows it once the dialog closes.
                 dialog.inputField.text = "a b";
-                dialog.OnInputChanged(dialog.inputField.text);
                 Assert.Equal(ButtonState.Disabled, dialog.confirmButton.buttonState);
                 Assert.True(dialog.warningText.gameObject.activeSelf);
                 dialog.confirmButton.onClick.Invoke();
 
                 dialog.inputField.text = "  Rose   Bud ";
-                dialog.OnInputChanged(dialog.inputField.text);
                 Assert.Equal(ButtonState.Normal, dialog.confirmButton.buttonState);
+                Assert.False(dialog.warningText.gameObject.activeSelf);
                 dialog.confirmButton.onClick.Invoke();
                 Assert.Equal(new[] { "Rose Bud" }, sent);
                 Assert.False(dialog.IsOpen);
+                Assert.Equal("Rose Bud", nameRow.nameText.text);
             });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]
@@ -163,7 +167,6 @@ namespace LogicProject.Tests
                 // A valid name typed and confirmed: the dialog closes and the guide ends, the name is the player's
                 // with no credit left, and the gear button's outfit screen shows it.
                 dialog.inputField.text = "Rose Bud";
-                dialog.OnInputChanged(dialog.inputField.text);
                 dialog.confirmButton.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
                 Assert.False(dialog.IsOpen);

@@ -47,6 +47,13 @@ namespace Miraren.AdorableGarden.View
                 game.ModelEventOutfitLvl += OnModelEventOutfitLvl;
                 game.ModelEventOutfitShardCountChanged += OnModelEventOutfitShardCountChanged;
             }
+            // The name row shows the name a rename gives.
+            if (game is GardenGame gardenGame)
+            {
+                gardenGame.ModelEventNameChanged -= nameChangeView.OnModelEventNameChanged;
+                if (isOn)
+                    gardenGame.ModelEventNameChanged += nameChangeView.OnModelEventNameChanged;
+            }
         }
 
         void Update()

@@ -22,11 +22,16 @@ namespace Miraren.AdorableGarden.View
         BaseGameView gameView;
 
         /// <summary>
-        /// Makes the parts its prefab would hold and does not (the confirm button running its click).
+        /// Makes the parts its prefab would hold and does not (the input field running its changes, the
+        /// confirm button its click).
         /// </summary>
         void Awake()
         {
-            inputField = inputField != null ? inputField : Part<TMP_InputField>("InputField");
+            if (inputField == null)
+            {
+                inputField = Part<TMP_InputField>("InputField");
+                inputField.onValueChanged.AddListener(OnInputChanged);
+            }
             creditsText = creditsText != null ? creditsText : Part<TextMeshProUGUI>("CreditsText");
             warningText = warningText != null ? warningText : Part<TextMeshProUGUI>("WarningText");
             if (confirmButton == null)
