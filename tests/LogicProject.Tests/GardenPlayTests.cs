@@ -309,26 +309,42 @@ namespace LogicProject.Tests
             Assert.DoesNotContain("Exception", output);
         }
 
+        /// <summary>
+        /// Starts the garden after the guides with the player owning Pet001 in chapter 2, where pets open.
+        /// </summary>
+        static GardenLogicContext StartWithAPet()
+        {
+            GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+            context.Game.petManager.AddPet(Pet.CreateNew("Pet001PetUnitTemplate", 0, -1));
+            context.Game.SetPlayerStat(PlayerStat.MainChapter, 2);
+            return context;
+        }
+
+        /// <summary>
+        /// Taps Pet001's cell in the outfit screen's pet page (first opened by the gear button and the page's tab) and
+        /// returns the pet's screen it opens.
+        /// </summary>
+        static UIPetInfoView OpenPetScreen(GardenLogicContext context)
+        {
+            OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+            if (overlays.GetOpenedOverlay<OutfitCustomizeView>() == null)
+            {
+                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<GearHudButton>().button.onClick.Invoke();
+                overlays.GetOpenedOverlay<OutfitCustomizeView>().outfitTabWidget.tabWidget.GetTabToggle((int)GearSlot.Pet - 1).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+            }
+            overlays.GetOpenedOverlay<OutfitCustomizeView>().outfitTabWidget.GetTab(GearSlot.Pet).scroller.GetOutfitCellByOutfitTemplateId("Pet001PetUnitTemplate").button.onClick.Invoke();
+            return overlays.GetOpenedOverlay<UIPetInfoView>();
+        }
+
         [Fact]
         public void AG_07_APetSwapThroughThePetScreenKeepsOnePetInTheGarden()
         {
             string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                GardenLogicContext context = StartWithAPet();
                 GardenGame game = context.Game;
-                game.petManager.AddPet(Pet.CreateNew("Pet001PetUnitTemplate", 0, -1));
-                // Pets open at chapter 2.
-                game.SetPlayerStat(PlayerStat.MainChapter, 2);
-                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
-                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<GearHudButton>().button.onClick.Invoke();
-                OutfitCustomizeView outfits = overlays.GetOpenedOverlay<OutfitCustomizeView>();
-                outfits.outfitTabWidget.tabWidget.GetTabToggle((int)GearSlot.Pet - 1).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                EngineLoop.RunFrame(0.1f);
-                UIPetInfoView PetScreen()
-                {
-                    outfits.outfitTabWidget.GetTab(GearSlot.Pet).scroller.GetOutfitCellByOutfitTemplateId("Pet001PetUnitTemplate").button.onClick.Invoke();
-                    return overlays.GetOpenedOverlay<UIPetInfoView>();
-                }
+                UIPetInfoView PetScreen() => OpenPetScreen(context);
                 int Pets()
                 {
                     for (int frame = 0; frame < 300; frame++)
@@ -347,6 +363,30 @@ namespace LogicProject.Tests
                 PetScreen().equipYouButton.onClick.Invoke();
                 Assert.Equal(("Pet001PetUnitTemplate", (string)null), (game.avatarManager.you.petId, game.avatarManager.partner.petId));
                 Assert.Equal(1, Pets());
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void AG_70_APetRenamedFromItsScreenTakesTheTypedName()
+        {
+            string output = StartTests.Run(() =>
+            {
+                // An owned pet's screen, from the outfit screen's pet page: its name edit opens the name dialog.
+                GardenLogicContext context = StartWithAPet();
+                UIPetInfoView screen = OpenPetScreen(context);
+                screen.nameEditButton.onClick.Invoke();
+                UIPetNameChangeDialog dialog = MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<UIPetNameChangeDialog>();
+
+                // Typed text reaches the dialog: a short name shows the warning, a spaced one is taken cleaned, closes
+                // the dialog and shows on the pet's screen.
+                dialog.inputField.text = "ab";
+                Assert.True(dialog.warningText.gameObject.activeSelf);
+                dialog.inputField.text = " Fluffy   Bun ";
+                Assert.Equal(ButtonState.Normal, dialog.confirmButton.buttonState);
+                dialog.confirmButton.onClick.Invoke();
+                Assert.False(dialog.IsOpen);
+                Assert.Equal(("Fluffy Bun", "Fluffy Bun"), (context.Game.petManager.GetPet("Pet001PetUnitTemplate").name, screen.nameText.text));
             });
             Assert.DoesNotContain("Exception", output);
         }

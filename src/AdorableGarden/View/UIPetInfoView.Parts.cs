@@ -7,7 +7,8 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: each is a blank child, the equip and unequip buttons running
-        /// their clicks, in the buttons panel that a pet not the player's own hides.
+        /// their clicks, in the buttons panel that a pet not the player's own hides, and the name edit button
+        /// its click.
         /// </summary>
         void Awake()
         {
@@ -17,6 +18,7 @@ namespace Miraren.AdorableGarden.View
             equipYouButton.onClick.AddListener(OnEquipYouButtonClick);
             equipPartnerButton.onClick.AddListener(OnEquipPartnerButtonClick);
             unequipButton.onClick.AddListener(OnUnequipButtonClick);
+            nameEditButton.onClick.AddListener(OnNameEditButtonClick);
         }
     }
 

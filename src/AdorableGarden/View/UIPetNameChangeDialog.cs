@@ -33,14 +33,30 @@ namespace Miraren.AdorableGarden.View
         GardenGame game;
         GardenGameView gameView;
 
+        /// <summary>
+        /// A blank prefab has no parts: each is a blank child, the input field running its changes and the
+        /// confirm button its click.
+        /// </summary>
+        void Awake()
+        {
+            Miraren.TravellersCafe.View.BlankPrefabParts.Add(this).inputField.onValueChanged.AddListener(OnInputChanged);
+            confirmButton.onClick.AddListener(OnConfirmButtonClick);
+        }
+
         public void Initialize(GardenGame game, GardenGameView gameView, Pet pet, Action<string> onNameChangeRequested)
         {
             this.game = game;
             this.gameView = gameView;
             Pet = pet;
             OnNameChangeRequested = onNameChangeRequested;
+            game.ModelEventPetNameChanged += OnModelEventPetNameChanged;
             UIPetNameChangeDialogExt.Initialize(game, gameView, this, pet);
         }
+
+        /// <summary>
+        /// Closed, the dialog no longer hears the pets' renames.
+        /// </summary>
+        public override void OnClose() => game.ModelEventPetNameChanged -= OnModelEventPetNameChanged;
 
         public void OnInputChanged(string input) => UIPetNameChangeDialogExt.OnInputChanged(game, gameView, this, input);
         public void OnConfirmButtonClick() => UIPetNameChangeDialogExt.OnConfirmButtonClick(game, gameView, this);
