@@ -770,6 +770,57 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_17_AfterAPrestigeTheNextGardenIsOneGardenHarderItsPerkCostingGetMul1TimesAsMuchAndTheFirstGardensPrestigeGuideDoesNotReturn()
+        {
+            string output = StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                GardenGame game = context.Game;
+                // The prestige guide records no completion, so it is the one first-garden guide a player past the others has not done.
+                game.guideManager.completedGuideIds.Remove(GuideAIGardenPrestigeTutorialSubController.TUTORIAL_ID);
+                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                HeadsUpDisplaySubView hud = context.View.GetSubView<HeadsUpDisplaySubView>();
+                TutorialView tutorial = MetaManager.MetaView.GetSubView<TutorialSubView>().TutorialView;
+                // The perks screen's cost of the carrot floor's perk, once the floor is unlocked.
+                double CarrotPerkCost()
+                {
+                    TapToUnlockFloor(context, "Carrot001CropTemplate");
+                    hud.GetButton<GardenPerksHudButton>().button.onClick.Invoke();
+                    UIGardenPerksView perks = overlays.GetOpenedOverlay<UIGardenPerksView>();
+                    string cost = ((UIGardenPerkCell)perks.scroller.enhancedGrid.GetActiveCells()[0]).buyButton.costText.text;
+                    perks.CloseButton.onClick.Invoke();
+                    return double.Parse(cost);
+                }
+                // The garden's quests done: the prestige guide's hand is on the quest button while it can prestige in the first garden only.
+                bool PrestigeGuideShows()
+                {
+                    game.questManager.questsCompleted = game.cachedQuests.Length;
+                    for (int frame = 0; frame < 20; frame++)
+                        EngineLoop.RunFrame(0.1f);
+                    return tutorial.HandPointerTarget?.gameObject == hud.GetButton<QuestHudButton>().button.gameObject;
+                }
+                Assert.Equal(1000.0, CarrotPerkCost());
+                Assert.True(PrestigeGuideShows());
+
+                hud.GetButton<GardenPrestigeHudButton>().button.onClick.Invoke();
+                GardenPrestigeView view = overlays.GetOpenedOverlay<GardenPrestigeView>();
+                ((GardenPrestigeCell)view.scroller.GetActiveCellByDataIndex(4)).prestigePanel.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+                for (int frame = 0; frame < 30 && overlays.GetOpenedOverlay<GardenPrestigeCeremonyView>() == null; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                overlays.GetOpenedOverlay<GardenPrestigeCeremonyView>().transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                for (int frame = 0; frame < 30 && game.GetPrestigeRewardCache() != null; frame++)
+                    EngineLoop.RunFrame(0.1f);
+
+                // One garden finished: the garden level is 1, the new garden's perk costs GetMul(1) times the first's, and its
+                // quests done bring no prestige guide.
+                Assert.Equal((1, 1), (game.gardenLvl, game.playerStatsManager.GetPlayerStat<int>(PlayerStat.GardenLevel)));
+                Assert.Equal(1000.0 * (double)DifficultyCostCurve.GetMul(1), CarrotPerkCost());
+                Assert.False(PrestigeGuideShows());
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void AG_18_ADismissedBoostBacksOffByHalfAnInvestorCooldownAndAClaimResetsTo180Seconds()
         {
             string output = StartTests.Run(() =>

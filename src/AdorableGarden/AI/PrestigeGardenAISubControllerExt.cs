@@ -208,7 +208,7 @@ namespace Miraren.AdorableGarden.AI
 
         // How many discrete prestiges the player has cleared so far: each completed chapter contributes its
         // full sub-chapter count, plus the sub-chapter index within the current chapter.
-        private static int ComputePrestigeCount(int mainChapter, int subChapter)
+        internal static int ComputePrestigeCount(int mainChapter, int subChapter)
         {
             // Example: chapters of 3 and 4 sub-chapters, at (2,1), give 3 + 4 + 1 = 8. A null
             // template adds nothing.

@@ -33,6 +33,7 @@ namespace Miraren.AdorableGarden.Core
         /// units and dropped items leave and its room unloads, with its floors' unlock and level-up
         /// widgets, its unlock screen and the prestige screen that led here; the sub-chapter's garden
         /// (the one played on when no data names the chapter) starts with fresh floors, no garden resources (gold, raw honey) and its own quests,
+        /// at the garden level of the gardens finished (the model's and the player stat's, which scale its costs),
         /// while the player's meta state (gems, honey, outfits, pets, stats, house and yard) stays; its
         /// room is built again, and the AI's dispatchers and the sub-controllers that seat the garden's
         /// units (gardeners, bears, avatars and pets) start again.
@@ -73,6 +74,8 @@ namespace Miraren.AdorableGarden.Core
 
             ChapterTemplate chapterTemplate = ChapterTemplate.GetChapterByIndex(game.playerStatsManager.GetPlayerStat<int>(PlayerStat.ChapterNum));
             string gardenTemplateId = chapterTemplate?.GetSubChapterByIndex(game.playerStatsManager.GetPlayerStat<int>(PlayerStat.SubchapterNum)) ?? game.gardenTemplateId;
+            game.gardenLvl = PrestigeGardenAISubControllerExt.ComputePrestigeCount(game.playerStatsManager.GetPlayerStat<int>(PlayerStat.ChapterNum), game.playerStatsManager.GetPlayerStat<int>(PlayerStat.SubchapterNum));
+            game.SetPlayerStat<int>(PlayerStat.GardenLevel, game.gardenLvl);
             game.floorManager = new FloorManager();
             game.InitFloors(GardenTemplate.GetGardenTemplateById(gardenTemplateId));
             foreach (SpecType specType in new List<SpecType>(game.gardenResourceManager.resources.Keys))
