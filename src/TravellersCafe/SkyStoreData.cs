@@ -39,6 +39,7 @@ namespace Miraren.TravellersCafe
         public IapProduct iapSkinPromoterHigh = new IapProduct("cafe.skin_promoter_high");
         public IapProduct iapSkinPromoterLow = new IapProduct("cafe.skin_promoter_low");
         public IapProduct iapSkinWaiter = new IapProduct("cafe.skin_waiter");
+        public IapProduct iapSkipAllAds = new IapProduct("cafe.skip_all_ads");
         public IapProduct iapStarter01 = new IapProduct("cafe.starter01");
         public IapProduct iapStarter02 = new IapProduct("cafe.starter02");
 

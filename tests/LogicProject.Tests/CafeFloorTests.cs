@@ -466,23 +466,67 @@ namespace LogicProject.Tests
             Assert.DoesNotContain(adShown, ClaimTipsWithAd());
             Assert.Equal(1, scene.game.GetResourceCount(SpecType.W_Aticket));
 
-            // While skip-all-ads seconds remain, no ad and no ticket spent.
+            // The ad-skip shelf's hour of skipping all ads, bought in the store (approved in the app store): its loot shown and
+            // the store closed, the HUD shows its badge, and while its seconds remain, no ad and no ticket spent.
             Assert.False(BuffSkipAdsBySec.IsSkipAllAds(scene.game));
-            BuffSkipAdsBySec.AddSkipAllAdsSec(scene.game, 90);
+            try
+            {
+                UnityEngine.Purchasing.StoreController.testApprovePurchase = id => id == "cafe.skip_all_ads";
+                CafeStoreHudTests.OpenStoreAtOffer(scene, SkySpecialOfferType.IAP, "SkipAllAds3600").button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+            }
+            finally
+            {
+                UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
+            }
             Assert.True(BuffSkipAdsBySec.IsSkipAllAds(scene.game));
+            CafeProgressionTests.TapScreenUntil(() => UIOverlayController.instance.GetFrontOverlay() is StoreOverlay);
+            Assert.IsType<StoreOverlay>(UIOverlayController.instance.GetFrontOverlay()).CloseButton.onClick.Invoke();
+            UIAnchor badge = scene.view.GetSubView<HeadsUpDisplaySubView>().anchorBuffNotify;
+            for (int i = 0; i < 10; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            // The intro cutscene, which has come meanwhile, skipped.
+            Assert.IsType<CutscenesOverlay>(UIOverlayController.instance.GetFrontOverlay()).skipButton.onClick.Invoke();
+            for (int i = 0; i < 10; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.True(badge.hasChild && badge.child.gameObject.activeSelf);
             Assert.DoesNotContain(adShown, ClaimTipsWithAd());
             Assert.Equal(1, scene.game.GetResourceCount(SpecType.W_Aticket));
             Staff promoter = scene.game.staffManager.Get("PromoterStaffUnitData");
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < 370; i++)
             {
-                EngineLoop.RunFrame(1f);
+                EngineLoop.RunFrame(10f);
             }
             Assert.False(BuffSkipAdsBySec.IsSkipAllAds(scene.game));
             Assert.Equal(0f, promoter.GetDataValue("BuffPromoter.SkipAllAdsUnixSec", -1f));
+            Assert.False(badge.hasChild);
 
             // With neither, the ad plays.
             scene.game.ModifyResourceCount(SpecType.W_Aticket, -1);
             Assert.Contains(adShown, ClaimTipsWithAd());
+        }
+
+        [Fact]
+        public void TC_25_TheLionMetInPlayDropsAnAdSkipTicketAsItPaysForAUse()
+        {
+            CoreGameScene scene = StartSanctuary();
+            // The lion orders the omelette, which the player learns from the menu; then plays on (orders taken, pickups tapped)
+            // until a ticket is picked up: the one the lion dropped as it paid for its first use of a facility.
+            TapDecor<CafeMenuView>(scene, CoreGameSettings.GetSettings().cafeMenuDecorSlotId).ScrollTo("OmeletteRecipeData").button.onClick.Invoke();
+            Assert.IsType<CafeMenuRecipeView>(UIOverlayController.instance.GetFrontOverlay()).learnButton.onClick.Invoke();
+            System.Collections.Generic.List<(string payer, string groupId, Item.ItemProperty prop, SpecType type)> drops = new System.Collections.Generic.List<(string, string, Item.ItemProperty, SpecType)>();
+            scene.game.ModelEventItemDropped += data => drops.Add(((data.originator as Unit)?.templateId, data.item.groupId, data.item.prop, data.item.reward.specType));
+            long tickets = scene.game.GetResourceCount(SpecType.W_Aticket);
+            CafeStoreHudTests.PlayOnUntil(scene, () => scene.game.GetResourceCount(SpecType.W_Aticket) > tickets);
+            Assert.Equal(tickets + 1, scene.game.GetResourceCount(SpecType.W_Aticket));
+            var ticket = Assert.Single(drops, drop => drop.type == SpecType.W_Aticket);
+            Assert.Equal("Lion01GuestUnitData", ticket.payer);
+            Assert.Contains(drops, drop => drop.payer == ticket.payer && drop.prop.HasFlag(Item.ItemProperty.USABLE) && drop.groupId.Split('-')[0] == ticket.groupId.Split('-')[0]);
+            EngineLoop.Reset();
         }
 
         [Fact]

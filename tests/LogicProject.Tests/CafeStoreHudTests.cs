@@ -93,8 +93,17 @@ namespace LogicProject.Tests
         /// </summary>
         internal static void EarnAcorns(CoreGameScene scene, long acorns)
         {
+            PlayOnUntil(scene, () => scene.game.GetResourceCount(SpecType.ACORNS) >= acorns && UIOverlayController.instance.GetFrontOverlay() == null);
+            Assert.True(scene.game.GetResourceCount(SpecType.ACORNS) >= acorns);
+        }
+
+        /// <summary>
+        /// Plays on as EarnAcorns does, for up to 300 s, until the condition holds.
+        /// </summary>
+        internal static void PlayOnUntil(CoreGameScene scene, Func<bool> condition)
+        {
             TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
-            for (int i = 0; i < 3000 && (scene.game.GetResourceCount(SpecType.ACORNS) < acorns || UIOverlayController.instance.GetFrontOverlay() != null); i++)
+            for (int i = 0; i < 3000 && !condition(); i++)
             {
                 if (tutorialView.fullSpeechBubble.isDisplayed && scene.game.GetAllUnits().Exists(u => u.unitState is UnitStateAngry) && !scene.game.tutorialManager.IsTutorialComplete(TutorialAIAngryGuestSubController.TUTORIAL_ID))
                 {
@@ -111,7 +120,6 @@ namespace LogicProject.Tests
                     scene.view.GetItemView(item.GetInstanceId())?.GetSelectButton().onClick.Invoke();
                 }
             }
-            Assert.True(scene.game.GetResourceCount(SpecType.ACORNS) >= acorns);
         }
 
         [Fact]
@@ -523,10 +531,10 @@ namespace LogicProject.Tests
             Assert.Equal(acorns + 2000, scene.game.GetResourceCount(SpecType.ACORNS));
             Assert.Equal(gems - 10, scene.game.GetResourceCount(SpecType.GEMS));
             Assert.False(closedStore.IsDirty);
-            // Shown again after another tab, the IAP page shows its six shelves again.
+            // Shown again after another tab, the IAP page shows its six shelves again (the ad-skip shelf's two offers).
             TapStoreTab(SkySpecialOfferType.Permanent, null);
             StoreOverlay store = MetaManager.MetaView.GetComponentInChildren<StoreOverlay>();
-            Assert.Equal(new[] { "SkipAdTix5", "GemsForAd2", "Gems100", "AcornsForTips2", "Flour500", "Spades5" },
+            Assert.Equal(new[] { "SkipAdTix5", "SkipAllAds3600", "GemsForAd2", "Gems100", "AcornsForTips2", "Flour500", "Spades5" },
                 Array.ConvertAll(TapStoreTab(SkySpecialOfferType.IAP, "AcornsForTips2").GetComponentInParent<StoreScroller>().GetComponentsInChildren<SkySpecialOfferView>(), view => view.Offer.id));
 
             // The free-gem shelf's offer, taken for an ad in its ads dialog, gives its 2 gems and charges nothing.

@@ -268,9 +268,10 @@ namespace Miraren.TravellersCafe.AI
                 throw new UnityException("Did not pay after using: " + decorSlot.templateId);
             }
 
-            // The use is paid for as CanServe, which the salesman's tips at the kiosks look for.
+            // The use is paid for as CanServe, which the salesman's tips at the kiosks look for, and as USABLE, an item use's
+            // pay, which the usage buffs look for (BuffExtraTipsUsageBase).
             string payTo = slotData.GetPlacementIdByType ( PlacementType.Pay );
-            aiUnit.AddAiAction(new AIActionPay(drops.ToArray(), payTo, payTo, -1f) { prop = Item.ItemProperty.CanServe });
+            aiUnit.AddAiAction(new AIActionPay(drops.ToArray(), payTo, payTo, -1f) { prop = Item.ItemProperty.CanServe | Item.ItemProperty.USABLE });
         }
     }
 }

@@ -20,6 +20,9 @@ namespace Miraren.TravellersCafe.Template
             }
             // The first rabbit tips more: now and then (always on its first visit) its dish's pay drops three times more.
             UnitData.GetUnitById("Rabbit01GuestUnitData").buffId = "BuffAcornTipsTier01";
+            // The lion drops an ad skip ticket as it pays for a facility's use (AIDispatchPassiveUse) now and then, and always the
+            // first time after it is first met; at most once a day.
+            UnitData.GetUnitById("Lion01GuestUnitData").buffId = "BuffSkipAdsTixUsageTier01";
             // The guest the first-guest tutorial brings in (and the first camper), apart from the guests above.
             UnitData.Add(new GuestUnitData("CampingRabbitGuestUnitData", 2f, 10));
             CafeRecipeData.Add(new CafeRecipeData("PancakeRecipeData", 15, 0));

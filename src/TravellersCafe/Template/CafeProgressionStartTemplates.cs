@@ -97,6 +97,8 @@ namespace Miraren.TravellersCafe.Template
             }
             ItemData.Add(new ItemData("AcornItemData"));
             ItemData.Add(new ItemData("FlourItemData"));
+            // The ad skip ticket a guest's use drops (BuffSkipAdsTixUsageBase).
+            ItemData.Add(new ItemData("SkipTixItemData"));
             for (int i = 1; i <= 4; i++)
             {
                 ItemData.Add(new ItemData("BuriedStar" + i + "ItemData"));
