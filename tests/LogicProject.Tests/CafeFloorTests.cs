@@ -112,6 +112,56 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void TC_03_AfterTheTutorialsAnOrderTappedCooksOnItsTableAndTheGuestPaysItsDishAtTheTable()
+        {
+            CoreGameScene scene = CafeEventsTests.TapThroughTheBasicTutorials();
+            // The promoter brings guests (the screens that show closed); one sits at a table and shows its order for a dish learned.
+            AIUnit guest = null;
+            UnitViewCompCafeOrderFood order = null;
+            for (int i = 0; i < 600 && order?.orderFoodButton == null; i++)
+            {
+                CafeStoreHudTests.PlayOn(scene, typeof(UIOverlay));
+                guest = scene.ai.unitInstanceToAiUnit.Values.FirstOrDefault(u => u.GetCurAction() is AIActionOrderFood o && scene.game.IsRecipeUnlocked(o.recipeId));
+                order = guest == null ? null : scene.view.GetUnitView(guest.unit.GetInstanceId()).GetUnitViewComp<UnitViewCompCafeOrderFood>();
+            }
+            string recipeId = ((AIActionOrderFood)guest.GetCurAction()).recipeId;
+            DecorSlot table = scene.game.decorSlotsManager.decorSlots.Values.Single(slot => slot.childUnitId == guest.unit.instanceId);
+            DecorViewCompCafeTableCooking cooking = scene.view.GetDecorSlotView(table.templateId).GetComponentInChildren<DecorViewCompCafeTableCooking>();
+            Assert.False(cooking.anchorFood.IsHaveChild);
+
+            // The player taps the order: the dish shows cooking on the table while the guest waits, and is gone once served.
+            order.orderFoodButton.button.onClick.Invoke();
+            int cookingFrames = 0;
+            for (int i = 0; i < 300 && guest.GetAIActionIndexByType<AIActionPay>() < 0; i++)
+            {
+                CafeStoreHudTests.PlayOn(scene, typeof(UIOverlay));
+                if (guest.unit.unitState is UnitStateCafeCooking)
+                {
+                    Assert.True(cooking.anchorFood.IsHaveChild);
+                    Assert.NotNull(cooking.cookingFill);
+                    cookingFrames++;
+                }
+            }
+            Assert.True(cookingFrames > 0);
+            Assert.False(cooking.anchorFood.IsHaveChild);
+
+            // It pays its dish's price at its table's pickup, which the player taps.
+            AIActionPay pay = (AIActionPay)guest.GetAIActionByIndex(guest.GetAIActionIndexByType<AIActionPay>());
+            Assert.Equal(CoreGameExtension.GetRecipeSellPrice(scene.game, recipeId).dropCount, pay.rewards[0].dropCount);
+            Item acorn = null;
+            for (int i = 0; i < 50 && acorn == null; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+                acorn = scene.game.itemsManager.GetItemsByGroupId(pay.groupId + "-" + SpecType.ACORN).FirstOrDefault();
+            }
+            long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
+            scene.view.GetItemView(acorn.GetInstanceId()).GetSelectButton().onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(scene.game.GetResourceCount(SpecType.ACORNS) > acorns);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
         public void TC_06_AGuestServedAfterItsOrderTapIsUnlockedAndDialogDataFoundByGuestId()
         {
             GuestDialogData shark = GuestDialogData.GetDataByGuestId("SharkGuestUnitData");

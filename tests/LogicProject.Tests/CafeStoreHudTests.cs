@@ -357,7 +357,7 @@ namespace LogicProject.Tests
         /// <summary>
         /// Runs a frame as a player plays on: a speech bubble that shows is tapped, and a screen of that kind closed.
         /// </summary>
-        static void PlayOn(CoreGameScene scene, Type closed)
+        internal static void PlayOn(CoreGameScene scene, Type closed)
         {
             TutorialSubView tutorialView = scene.view.GetSubView<TutorialSubView>();
             SpeechBubble bubble = tutorialView.fullSpeechBubble.isDisplayed ? tutorialView.fullSpeechBubble : tutorialView.smallSpeechBubble;
