@@ -607,15 +607,29 @@ namespace LogicProject.Tests
             System.TimeSpan original = global::Miraren.ServerTimeSubManager.serverOffset;
             string output = StartTests.Run(() =>
             {
-                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
-                BattlePassGardenAISubController battlePass = context.Ai.GetAISubController<BattlePassGardenAISubController>();
+                GardenGameManager garden = StartTests.StartGardenAfterGuides();
+                GardenLogicContext context = garden.context;
                 BattlePassDef season = BattlePassDef.GetById(GardenStartTemplates.BATTLE_PASS_ID);
+                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
                 try
                 {
-                    StartTests.SetClock(new System.DateTimeOffset(2025, 6, 1, 12, 0, 0, System.TimeSpan.Zero));
-                    context.Game.SetPlayerStat(PlayerStat.PlayerLevel, 3);
+                    // The quests' honey (the carrot and tomato floors levelled) buys the pink apartment's ten decor priced in
+                    // honey, whose 300 hearts make heart level 3, each level shown and closed (the gardener choices the first
+                    // opens end by their free picks); that opens the pass, whose season starts.
+                    GardenPlayTests.PlayQuestsForHoney(context, 100, "Carrot001CropTemplate", "Tomato001CropTemplate");
+                    HouseTemplate pink = HouseTemplate.GetById("AptPinkHouseTemplate");
+                    GardenYardTests.BuyRequestDecor(garden, pink, pink.decorCount.Where(decor => HouseDecorTemplate.GetById(decor.key).cost.specType == SpecType.Honey));
+                    garden.houseContext.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToGardenHudButton>().button.onClick.Invoke();
+                    for (int frame = 0; frame < 300 && (context.Game.playerStatsManager.GetPlayerStat<int>(PlayerStat.HeartLvl) < 3 || overlays.GetFrontOverlay() != null); frame++)
+                    {
+                        EngineLoop.RunFrame(1f / 30f);
+                        (overlays.GetFrontOverlay() as HeartLvlView)?.CloseButton.onClick.Invoke();
+                        (overlays.GetFrontOverlay() as GardenerLootChoiceSelectView)?.lootChoiceViews[0].freeButtonPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    }
+                    Assert.Equal(3, context.Game.playerStatsManager.GetPlayerStat<int>(PlayerStat.PlayerLevel));
+                    // The store, through which the elite pass is bought, waits on a stat no code writes (README).
                     context.Game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
-                    battlePass.OnUpdateFourFPS(context, 0.25f);
+                    EngineLoop.RunFrame(0.25f);
                     BattlePassManager manager = context.Game.battlePassManager;
                     Assert.Equal(GardenStartTemplates.BATTLE_PASS_ID, manager.battlePassId);
                     double points = 0;
@@ -627,7 +641,6 @@ namespace LogicProject.Tests
                         }
                     }
                     Assert.Equal(120 + 30, points);
-                    OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
                     BattlePassView OpenPass()
                     {
                         context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<BattlePassHudButton>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();

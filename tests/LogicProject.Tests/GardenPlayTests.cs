@@ -42,6 +42,49 @@ namespace LogicProject.Tests
             gardenSubView.FloorUnlockHoverWidget.unlockButton.onClick.Invoke();
         }
 
+        /// <summary>
+        /// The player's taps on a floor: a locked one's unlock; else the level-up widget's level-up button, and the floor
+        /// again.
+        /// </summary>
+        static void TapFloor(GardenLogicContext context, string floorId)
+        {
+            GardenSubView gardenSubView = context.View.GetSubView<GardenSubView>();
+            SelectableObject floorTap = gardenSubView.GardenView.GetFloorView(floorId).selectableObj;
+            floorTap.OnPointerDown();
+            floorTap.OnPointerUp();
+            if (!context.Game.IsFloorUnlocked(floorId))
+            {
+                gardenSubView.FloorUnlockHoverWidget.unlockButton.onClick.Invoke();
+                return;
+            }
+            gardenSubView.FloorLevelUpWidget.levelUpButton.OnPointerDown();
+            gardenSubView.FloorLevelUpWidget.levelUpButton.OnPointerUp();
+            floorTap.OnPointerDown();
+            floorTap.OnPointerUp();
+        }
+
+        /// <summary>
+        /// The player opens and levels the floors named, taps the full coin boxes and claims each quest done, till the
+        /// quests' honey comes to that much.
+        /// </summary>
+        internal static void PlayQuestsForHoney(GardenLogicContext context, double honey, params string[] floorIds)
+        {
+            GardenGame game = context.Game;
+            OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+            for (int second = 0; second < 600 && (double)game.GetResourceCount(SpecType.Honey) < honey; second++)
+            {
+                for (int frame = 0; frame < 4; frame++)
+                    EngineLoop.RunFrame(0.25f);
+                foreach (ItemBoxMultiView box in context.View.GetSubView<ItemsSubView>().ItemBoxViews.Values.OfType<ItemBoxMultiView>().Where(box => box.UiItemBoxView.gameObject.activeInHierarchy).ToList())
+                    box.UiItemBoxView.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                foreach (string floorId in floorIds)
+                    TapFloor(context, floorId);
+                if (game.questManager.quest is Quest quest && quest.curProgress >= quest.tgtProgress)
+                    context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<QuestHudButton>().button.onClick.Invoke();
+                overlays.GetOpenedOverlay<UIChestOpeningView>()?.closeButton.onClick.Invoke();
+            }
+        }
+
         [Fact]
         public void AG_01_CoreSendsAnInvestorToItsDispatcherAndADefaultDispatcherOnce()
         {
@@ -577,51 +620,23 @@ namespace LogicProject.Tests
                 GardenGameManager manager = StartTests.StartGardenAfterGuides();
                 GardenLogicContext context = manager.context;
                 GardenGame game = context.Game;
-                GardenSubView gardenSubView = context.View.GetSubView<GardenSubView>();
-                HeadsUpDisplaySubView hud = context.View.GetSubView<HeadsUpDisplaySubView>();
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
-                // The player opens and levels the carrot floor, taps the full coin boxes and claims each quest done, till the
-                // quests' honey buys five of the pink apartment's decor priced in honey.
-                void TapFloor(string floorId)
-                {
-                    SelectableObject floorTap = gardenSubView.GardenView.GetFloorView(floorId).selectableObj;
-                    floorTap.OnPointerDown();
-                    floorTap.OnPointerUp();
-                    if (!game.IsFloorUnlocked(floorId))
-                    {
-                        gardenSubView.FloorUnlockHoverWidget.unlockButton.onClick.Invoke();
-                        return;
-                    }
-                    gardenSubView.FloorLevelUpWidget.levelUpButton.OnPointerDown();
-                    gardenSubView.FloorLevelUpWidget.levelUpButton.OnPointerUp();
-                    floorTap.OnPointerDown();
-                    floorTap.OnPointerUp();
-                }
-                for (int second = 0; second < 600 && (double)game.GetResourceCount(SpecType.Honey) < 50; second++)
-                {
-                    for (int frame = 0; frame < 4; frame++)
-                        EngineLoop.RunFrame(0.25f);
-                    foreach (ItemBoxMultiView box in context.View.GetSubView<ItemsSubView>().ItemBoxViews.Values.OfType<ItemBoxMultiView>().Where(box => box.UiItemBoxView.gameObject.activeInHierarchy).ToList())
-                        box.UiItemBoxView.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                    TapFloor("Carrot001CropTemplate");
-                    if (game.questManager.quest is Quest quest && quest.curProgress >= quest.tgtProgress)
-                        hud.GetButton<QuestHudButton>().button.onClick.Invoke();
-                    overlays.GetOpenedOverlay<UIChestOpeningView>()?.closeButton.onClick.Invoke();
-                }
+                // The player's quests on the carrot floor bring the honey that buys two of the pink apartment's decor priced in honey.
+                PlayQuestsForHoney(context, 20, "Carrot001CropTemplate");
                 Assert.Null(overlays.GetFrontOverlay());
                 Assert.Equal(0.0, (double)game.GetResourceCount(SpecType.Heart));
 
                 HouseLogicContext house = manager.houseContext;
                 HouseTemplate pink = HouseTemplate.GetById("AptPinkHouseTemplate");
-                GardenYardTests.BuyRequestDecor(manager, pink, pink.decorCount.Where(decor => HouseDecorTemplate.GetById(decor.key).cost.specType == SpecType.Honey).Take(5));
-                Assert.Equal(5, pink.decorCount.Sum(decor => house.Game.houseManager.GetHouse(HouseType.Request).CountHouseDecor(decor.key)));
+                GardenYardTests.BuyRequestDecor(manager, pink, pink.decorCount.Where(decor => HouseDecorTemplate.GetById(decor.key).cost.specType == SpecType.Honey).Take(2));
+                Assert.Equal(2, pink.decorCount.Sum(decor => house.Game.houseManager.GetHouse(HouseType.Request).CountHouseDecor(decor.key)));
                 house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToGardenHudButton>().button.onClick.Invoke();
 
-                // The five decor's hearts make heart level 1: the hearts guide levels up and shows it; once it is closed the
+                // The two decor's hearts make heart level 1: the hearts guide levels up and shows it; once it is closed the
                 // carrot floor's choice opens, with no close: a tap on the dimmed background leaves it open.
                 for (int frame = 0; frame < 30 && !(overlays.GetFrontOverlay() is HeartLvlView); frame++)
                     EngineLoop.RunFrame(1f / 30f);
-                Assert.Equal((1, 0.0), (game.playerStatsManager.GetPlayerStat<int>(PlayerStat.HeartLvl), (double)game.GetResourceCount(SpecType.Heart)));
+                Assert.Equal((1, 10.0), (game.playerStatsManager.GetPlayerStat<int>(PlayerStat.HeartLvl), (double)game.GetResourceCount(SpecType.Heart)));
                 StartTests.TapDimmedBackground(() =>
                 {
                     Assert.IsType<HeartLvlView>(overlays.GetFrontOverlay()).CloseButton.onClick.Invoke();
@@ -655,7 +670,7 @@ namespace LogicProject.Tests
                 Assert.Equal(common, floor.staffId);
                 Assert.True(game.CalcNumGardenersForFloor(floor.floorId) >= 1);
                 Assert.Equal(game.CalcNumGardenersForFloor(floor.floorId), floor.unitsManager.units.Values.Count(unit => unit.templateId == floor.staffId));
-                TapFloor("Tomato001CropTemplate");
+                TapFloor(context, "Tomato001CropTemplate");
                 for (int frame = 0; frame < 30 && !(overlays.GetFrontOverlay() is GardenerLootChoiceSelectView); frame++)
                     EngineLoop.RunFrame(1f / 30f);
                 Assert.Equal("Tomato001CropTemplate", Assert.IsType<GardenerLootChoiceSelectView>(overlays.GetFrontOverlay()).FloorId);

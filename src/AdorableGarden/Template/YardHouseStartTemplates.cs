@@ -15,7 +15,7 @@ namespace Miraren.AdorableGarden.Template
     /// series' set; and a lamp that three ads unlock), the two apartments every first house request
     /// offers (each with the guest who asks for it and its decor to place: twelve and two, the first
     /// two of each the ones the house intro buys, named as it names them and priced in house ideas; each
-    /// paying 10 hearts as it is bought), the
+    /// paying 30 hearts as it is bought), the
     /// player's own house (one room open from the start, a second at story chapter 1; a wallpaper
     /// its rooms fall back to, and a rug), the daily decor shop's preview
     /// house, a challenge house of the train and sky tags (each with its guest), for each tag a
@@ -74,7 +74,7 @@ namespace Miraren.AdorableGarden.Template
                 for (int i = 0; i < decorCount; i++)
                 {
                     string decorId = i < 3 ? new[] { "LittleTable" + tint, "ShortBookshelf" + tint, bed }[i] + "FItemHDecorTemplate" : apartment + "Decor" + i;
-                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = decorId, decorType = HouseDecorType.Topper, decorSprite = new SkyAssetSprite("housegame/decors/textures", decorId), unlockHeart = 10, cost = i < 2 ? new LootChest(SpecType.HOUSE_IDEA, new IdleNum(10)) : LootChest.ChestHoney(new IdleNum(10)) });
+                    HouseDecorTemplate.Register(new HouseDecorTemplate { templateId = decorId, decorType = HouseDecorType.Topper, decorSprite = new SkyAssetSprite("housegame/decors/textures", decorId), unlockHeart = 30, cost = i < 2 ? new LootChest(SpecType.HOUSE_IDEA, new IdleNum(10)) : LootChest.ChestHoney(new IdleNum(10)) });
                     apartmentHouse.decorCount[i] = StringIntPair.Create(decorId, 1);
                     apartmentHouse.decorPlacementIds[decorId] = new[] { "Placement" + decorId };
                 }
