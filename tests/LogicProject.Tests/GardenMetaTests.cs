@@ -418,7 +418,7 @@ namespace LogicProject.Tests
                     for (int i = 0; i < 300; i++)
                         EngineLoop.RunFrame(1f / 30f);
                     OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
-                    overlays.GetOpenedOverlay<StoreOfferPopupView>().RequestClose();
+                    overlays.GetOpenedOverlay<StoreOfferPopupView>().CloseButton.onClick.Invoke();
                     EngineLoop.RunFrame(1f / 30f);
                     context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<StoreHudButton>().button.onClick.Invoke();
                     EngineLoop.RunFrame(1f / 30f);
