@@ -49,6 +49,16 @@ namespace Miraren.UI
             dialog.onDialogAccepted.AddListener(_ => Close());
             dialog.onDialogRejected.AddListener(_ => Close());
         }
+
+        /// <summary>
+        /// A close without an answer (its close button, a tap on the dimmed background) first runs what its opener counts
+        /// it as (AppendOnCloseOneTimeCallback); an answer closes it without that.
+        /// </summary>
+        public override bool IsCanClose()
+        {
+            RunOnCloseOneTimeCallbacks();
+            return true;
+        }
     }
 
 }

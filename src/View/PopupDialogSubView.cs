@@ -10,8 +10,9 @@ namespace Miraren.View
     public class PopupDialogSubView : MonoBehaviour
     {
         /// <summary>
-        /// Opens the dialog; a tap on OK runs onOk, on cancel (or close) runs onCancel, and either
-        /// closes it. The title, message and warning show in the dialog's texts; its cancel button shows
+        /// Opens the dialog; a tap on OK runs onOk, on cancel runs onCancel, and either closes it; a close
+        /// without an answer (its close button, a tap on the dimmed background) runs onCancel as it closes it.
+        /// The title, message and warning show in the dialog's texts; its cancel button shows
         /// only with isShowCancel. With isCloseOnDimTap false, a tap on the dimmed background does not close it.
         /// </summary>
         public UIOverlayDialog ShowPopupDialog(StringParamLoc title, StringParamLoc message, StringParamLoc okText,
@@ -23,6 +24,7 @@ namespace Miraren.View
             UIOverlayDialog overlay = overlaySubView.Create<UIOverlayDialog>(new SkyAssetPrefab(AssetLoadType.Bundled, "meta/popup/prefabs", "UIPopupDialog"));
             overlay.dialog.onDialogAccepted.AddListener(_ => onOk?.Invoke());
             overlay.dialog.onDialogRejected.AddListener(_ => onCancel?.Invoke());
+            overlay.AppendOnCloseOneTimeCallback(onCancel);
             overlay.titleText.SetText(title);
             overlay.contentText.SetText(message);
             overlay.footnoteText.SetText(warningText);

@@ -308,13 +308,24 @@ namespace LogicProject.Tests
                 UIOverlayDialog popup = Assert.IsType<UIOverlayDialog>(UIOverlayController.instance.GetFrontOverlay());
                 Assert.Equal("Error/AssetUpdateError", popup.contentText.text);
                 Assert.False(popup.dialog.rejectButton.gameObject.activeSelf);
-                File.Delete(SkyAssetBundle.BackendURLFixed + "manifest.json");
 
                 popup.dialog.acceptButton.onClick.Invoke();
                 Assert.True(MetaManager.isRestarting);
                 RunFrames(1);
                 Assert.NotSame(first, MetaManager.instance);
                 Assert.True(first == null);
+
+                // The reloaded game finds the same manifest: its dialog closed by its close, with no answer, reloads too
+                // and leaves no message waiting.
+                MetaManager second = MetaManager.instance;
+                RunFrames(1);
+                File.Delete(SkyAssetBundle.BackendURLFixed + "manifest.json");
+                popup = Assert.IsType<UIOverlayDialog>(UIOverlayController.instance.GetFrontOverlay());
+                popup.CloseButton.onClick.Invoke();
+                Assert.Empty(PopupMessageManager.instance.openMessages);
+                Assert.True(MetaManager.isRestarting);
+                RunFrames(1);
+                Assert.True(second == null);
             });
         }
 

@@ -33,7 +33,8 @@ namespace Miraren.UI.MetaUI
         public delegate void DialogCallback();
 
         /// <summary>
-        /// What closing the dialog without a button counts as: its own callback, or a reject.
+        /// What closing the dialog without a button counts as; either way, as its callers expect (the CCPA's quit, the
+        /// bundle check's reload, the rate-us wait's end), a reject: the rejected callback, then closedCallbackCancel.
         /// </summary>
         public enum RejectOnCloseType
         {
