@@ -886,6 +886,32 @@ namespace LogicProject.Tests
             Assert.IsType<UnitStateStarAlpacaFindTreasures>(alpaca.unitState);
             Assert.Equal(2 + 3, stars.Count);
 
+            // The HUD's pause button stops the hunt's clock in the pause dialog, which has no close (a tap on the dimmed
+            // background leaves it open); its quit asks again in a dialog whose OK resumes the hunt as it was (the first
+            // commit's accepted callback) and whose cancel is the real quit: the hunt ends with nothing granted.
+            UnitStateStarAlpacaFindTreasures hunt = Assert.IsType<UnitStateStarAlpacaFindTreasures>(alpaca.unitState);
+            global::Miraren.UI.UIOverlayDialog PauseAndQuit()
+            {
+                float secLeft = hunt.secLeft;
+                StartTests.TapDimmedBackground(() => scene.view.GetSubView<HeadsUpDisplaySubView>().promoteButton.GetComponentInChildren<SpecialGuestStarAlpacaButtonView>().button.onClick.Invoke());
+                Assert.IsType<SpecialGuestStarAlpacaPauseDialog>(UIOverlayController.instance.GetFrontOverlay()).rejectButton.onClick.Invoke();
+                Assert.Equal(secLeft, hunt.secLeft);
+                return Assert.IsType<global::Miraren.UI.UIOverlayDialog>(UIOverlayController.instance.GetFrontOverlay());
+            }
+            float secLeftBefore = hunt.secLeft;
+            PauseAndQuit().dialog.acceptButton.onClick.Invoke();
+            RunSeconds(1f);
+            Assert.Same(hunt, alpaca.unitState);
+            Assert.True(hunt.secLeft < secLeftBefore);
+            Assert.Equal(2 + 3, stars.Count);
+            grants = CountStarAlpacaGrants(scene);
+            PauseAndQuit().dialog.rejectButton.onClick.Invoke();
+            RunSeconds(1f);
+            Assert.Equal(0, grants());
+            Assert.Empty(stars);
+            Assert.Null(alpaca.unitState);
+            Assert.IsNotType<SpecialGuestStarAlpacaPauseDialog>(UIOverlayController.instance.GetFrontOverlay());
+
             // The confirm dialog has no close, only its answers (a tap on the dimmed background leaves it open): declined,
             // the alpaca leaves the special guests' slot.
             scene = StartCafeForSpecialGuests();
