@@ -424,14 +424,14 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
-        /// Taps each buried letter or lantern, holding the gems of a special one's multiply: the first one whose overlay
-        /// shows that gem cost asks at its accept in a dialog before spending them, and the dialog's OK pays them for the
+        /// Taps each buried letter or lantern, the gem shelf's 100 gems bought first: the first one whose overlay shows the
+        /// multiply's gem cost asks at its accept in a dialog before spending them, and the dialog's OK pays them for the
         /// multiplied tokens; the other special ones are declined.
         /// </summary>
         static void TapBuriedMultiplyingOnceWithGems(CafeAt cafe, Item[] buried, int gemCost, int multiplier)
         {
             CoreGame game = cafe.scene.game;
-            game.ModifyResourceCount(SpecType.GEMS, gemCost - game.GetResourceCount(SpecType.GEMS));
+            long gems = CafeStoreHudTests.BuyGems(cafe.scene);
             SpecType token = game.liveEventManager.liveEventSeasonData.eventTokenType;
             foreach (Item item in buried)
             {
@@ -439,14 +439,14 @@ namespace LogicProject.Tests
                 StartTests.TapDimmedBackground(() => cafe.scene.view.GetComponentsInChildren<ItemView>().First(view => view.item == item).GetComponent<UnityEngine.UI.Button>().onClick.Invoke());
                 if (UIOverlayController.instance.GetFrontOverlay() is global::Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern.LiveEventLanternCollectOverlay overlay)
                 {
-                    if (overlay.Cost.specType == SpecType.GEMS && game.GetResourceCount(SpecType.GEMS) == gemCost)
+                    if (overlay.Cost.specType == SpecType.GEMS && game.GetResourceCount(SpecType.GEMS) == gems)
                     {
                         Assert.Equal("Icon_Gem", SharedMiscTests.AssertShowsReward(overlay.uiCost.GetComponentInChildren<UIChestInfo>(), LootData.Chest.ChestGems(gemCost)).rndr.sprite.spriteName);
                         overlay.acceptButton.onClick.Invoke();
-                        Assert.Equal(gemCost, game.GetResourceCount(SpecType.GEMS));
+                        Assert.Equal(gems, game.GetResourceCount(SpecType.GEMS));
                         Assert.IsType<global::Miraren.UI.UIOverlayDialog>(UIOverlayController.instance.GetFrontOverlay()).dialog.acceptButton.onClick.Invoke();
                         EngineLoop.RunFrame(0.1f);
-                        Assert.Equal(0, game.GetResourceCount(SpecType.GEMS));
+                        Assert.Equal(gems - gemCost, game.GetResourceCount(SpecType.GEMS));
                         Assert.Equal(tokens + multiplier * overlay.collectedCountText.Value, game.liveEventManager.GetTokenCount(token));
                     }
                     else
@@ -457,7 +457,7 @@ namespace LogicProject.Tests
                 }
                 EngineLoop.RunFrame(0.1f);
             }
-            Assert.Equal(0, game.GetResourceCount(SpecType.GEMS));
+            Assert.Equal(gems - gemCost, game.GetResourceCount(SpecType.GEMS));
         }
 
         [Fact]
@@ -657,8 +657,7 @@ namespace LogicProject.Tests
 
             // The three digs spent, its gems button asks in a dialog, whose OK pays 60 gems for ten more digs.
             missedDialog = DigAllLeft();
-            cafe.scene.game.ModifyResourceCount(SpecType.GEMS, 60);
-            long gems = cafe.scene.game.GetResourceCount(SpecType.GEMS);
+            long gems = CafeStoreHudTests.BuyGems(cafe.scene);
             missedDialog.gemsButton.onClick.Invoke();
             Assert.Equal(gems, cafe.scene.game.GetResourceCount(SpecType.GEMS));
             Assert.IsType<global::Miraren.UI.UIOverlayDialog>(UIOverlayController.instance.GetFrontOverlay()).dialog.acceptButton.onClick.Invoke();

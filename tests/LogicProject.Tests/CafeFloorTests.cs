@@ -344,10 +344,10 @@ namespace LogicProject.Tests
             string chocMaker = CoreGameSettings.GetSettings().sanctuaryMaker2DecorSlotId;
             var truffleCost = ((CraftItemData)ItemData.GetItemById("TruffleChocItemData")).cost;
             long refillGems = SanctuaryAISubControllerExtension.GetMissingIngredientsAndRefillCost(scene.game, truffleCost, chocMaker).refillCost.dropCount.RoundToLong();
-            scene.game.ModifyResourceCount(SpecType.GEMS, refillGems);
+            long gems = CafeStoreHudTests.BuyGems(scene);
             scene.view.OnViewEventSanctuaryRefillIngredientsRequested(EventDataPool.instance.GetViewEventSanctuaryRefillIngredientsRequestedData(truffleCost, chocMaker));
             Assert.Equal(1, scene.game.GetBarnItemCount("LollipopCandyItemData"));
-            Assert.Equal(0, scene.game.GetResourceCount(SpecType.GEMS));
+            Assert.Equal(gems - refillGems, scene.game.GetResourceCount(SpecType.GEMS));
             StartTests.RemoveTemplates(typeof(ItemData), "TestSeedGrowItemData", "TestCandyItemData");
         }
 

@@ -352,7 +352,7 @@ namespace LogicProject.Tests
             Assert.True(cells.First(cell => cell.RewardTierIndex == 1).freeClaimButton.gameObject.activeInHierarchy);
 
             // The unlock button of the tier in progress asks in a dialog, and its OK buys the 80 points left with gems.
-            scene.game.ModifyResourceCount(SpecType.GEMS, 20);
+            CafeStoreHudTests.BuyGems(scene);
             BattlePassItemCellView inProgress = cells.First(cell => cell.RewardTierIndex == 4);
             Assert.True(inProgress.unlockTierButton.gameObject.activeInHierarchy);
             inProgress.unlockTierButton.onClick.Invoke();

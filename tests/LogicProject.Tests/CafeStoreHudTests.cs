@@ -506,14 +506,14 @@ namespace LogicProject.Tests
             Assert.Equal(1000, scene.game.CountPerkValue(SpecType.MAX_TRUCK_PROFIT).RoundToLong());
 
             // The acorn shelf's offer of two tips (the truck's cap of 1000), tapped in the store the HUD opens (closed by its close and
-            // opened again), buys 2000 acorns for its gems; the closed store no longer follows the purchase.
+            // opened again), buys 2000 acorns for its gems (the gem shelf's 100 bought first); the closed store no longer follows the purchase.
+            BuyGems(scene);
             OpenStoreAtOffer(scene, SkySpecialOfferType.IAP, "AcornsForTips2");
             StoreOverlay closedStore = MetaManager.MetaView.GetComponentInChildren<StoreOverlay>();
             closedStore.CloseButton.onClick.Invoke();
             SkySpecialOfferView cell = OpenStoreAtOffer(scene, SkySpecialOfferType.IAP, "AcornsForTips2");
             Assert.Equal(LootData.Chest.ChestAcorn(1).specType, cell.Offer.buy[0].specType);
             Assert.Equal(2000L, cell.Offer.buy[0].dropCount.RoundToLong());
-            scene.game.ModifyResourceCount(SpecType.GEMS, 10);
             long gems = scene.game.GetResourceCount(SpecType.GEMS);
             long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
             cell.button.onClick.Invoke();
@@ -562,13 +562,17 @@ namespace LogicProject.Tests
                 UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
             }
 
-            // With too few gems the acorn offer's tap opens the store at the gem shelves.
-            scene.game.ModifyResourceCount(SpecType.GEMS, -scene.game.GetResourceCount(SpecType.GEMS));
-            TapStoreTab(SkySpecialOfferType.Permanent, null);
-            TapStoreTab(SkySpecialOfferType.IAP, "AcornsForTips2").button.onClick.Invoke();
-            EngineLoop.RunFrame(0.1f);
-            Array.Find(MetaManager.MetaView.GetComponentsInChildren<StoreBuyConfirmDialog>(), dialog => dialog.isOpen)?.acceptButton.onClick.Invoke();
-            EngineLoop.RunFrame(0.1f);
+            // The gems spent on acorns tap by tap, with too few left the acorn offer's tap opens the store at the gem shelves.
+            for (long held = long.MaxValue; held > scene.game.GetResourceCount(SpecType.GEMS);)
+            {
+                held = scene.game.GetResourceCount(SpecType.GEMS);
+                TapStoreTab(SkySpecialOfferType.Permanent, null);
+                TapStoreTab(SkySpecialOfferType.IAP, "AcornsForTips2").button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                Array.Find(MetaManager.MetaView.GetComponentsInChildren<StoreBuyConfirmDialog>(), dialog => dialog.isOpen)?.acceptButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.InRange(scene.game.GetResourceCount(SpecType.GEMS), 0, 9);
             Assert.Equal((int)SkySpecialOfferType.IAP, Array.FindLast(MetaManager.MetaView.GetComponentsInChildren<StoreOverlay>(), overlay => overlay.isOpen).CurTabIndex);
 
             scene.view.OnViewEvent(EventDataPool.instance.GetViewEventGeneralStorePurchaseRequestedData("NoSuchOffer", true));
@@ -601,6 +605,26 @@ namespace LogicProject.Tests
             store.tabWidget.tabBar.tabToggles[(int)tab].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             return Array.Find(store.tabWidget.GetTabWidget((int)tab).GetComponentsInChildren<SkySpecialOfferView>(), view => view.Offer.id == offerId);
+        }
+
+        /// <summary>
+        /// Buys the gem shelf's 100 gems as a player does (the HUD's store, its IAP tab, the offer's tap, which the app store
+        /// approves) and closes the store; returns the gems then held.
+        /// </summary>
+        internal static long BuyGems(CoreGameScene scene)
+        {
+            UnityEngine.Purchasing.StoreController.testApprovePurchase = id => id == "cafe.gems100";
+            try
+            {
+                OpenStoreAtOffer(scene, SkySpecialOfferType.IAP, "Gems100").button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+            }
+            finally
+            {
+                UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
+            }
+            MetaManager.MetaView.GetComponentInChildren<StoreOverlay>().CloseButton.onClick.Invoke();
+            return scene.game.GetResourceCount(SpecType.GEMS);
         }
 
         [Fact]
