@@ -561,8 +561,8 @@ namespace Miraren.TravellersCafe.Buff
             };
             dialog.onRejected = () =>
             {
-                // Quitting from the pause dialog asks again; "No" resumes the hunt through the
-                // accepted callback.
+                // Quitting from the pause dialog asks again; the accepted callback resumes the
+                // hunt, the rejected one quits.
                 PopupMessageManager.instance.PopupMessage(ScriptLocalization.Word.Quit, 
                     ScriptLocalization.Common.AreYouSure,
                     ScriptLocalization.Word.Yes, 
