@@ -1202,6 +1202,7 @@ namespace LogicProject.Tests
             }
 
             // The chapter it starts shows its rewards, which a tap closes; then the player builds the lodge, as the tutorial showed.
+            long spades = scene.game.GetResourceCount(SpecType.SPADE);
             Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
             EngineLoop.RunFrame(0.1f);
             Input.touches = new Touch[0];
@@ -1219,6 +1220,9 @@ namespace LogicProject.Tests
             // The built lodge starts the treasure hunt's tutorial: the hand leads to the lodge and its first dig spot.
             System.Func<Component> lodge = () => scene.view.GetDecorSlotView("CampLodgeDecorSlotData").selectableObj;
             TapBubblesUntil(tutorialView, () => lodge().GetComponent<SelectiveInputTarget>() != null);
+            // Before its hand the tutorial has topped up the spades, fewer than three, by two, so the first dig can be paid.
+            Assert.True(spades < 3);
+            Assert.Equal(spades + 2, scene.game.GetResourceCount(SpecType.SPADE));
             TapTutorialTarget(lodge);
             TreasureHuntOverlay hunt = Assert.IsType<TreasureHuntOverlay>(UIOverlayController.instance.GetFrontOverlay());
             System.Func<Component> digSpot = () => hunt.mapView.digSpotViews.Select(spot => spot.button).FirstOrDefault(button => button.GetComponent<SelectiveInputTarget>() != null);
