@@ -54,9 +54,17 @@ namespace Miraren.UI.MetaUI
     {
         public SkyAssetPrefab prefab { get; private set; }
 
-        public bool hasChild => transform.childCount > 0;
+        /// <summary>
+        /// The child the anchor placed itself, while it holds it: the only one it removes; the other children its object
+        /// holds (a prefab's own parts, a pool's copies) stay.
+        /// </summary>
+        Transform placedChild;
 
-        public Transform child => hasChild ? transform.GetChild(0) : null;
+        Transform placed => placedChild != null && placedChild.parent == transform ? placedChild : null;
+
+        public bool hasChild => child != null;
+
+        public Transform child => placed != null ? placed : transform.childCount > 0 ? transform.GetChild(0) : null;
         public bool IsHaveChild => hasChild;
 
         /// <summary>
@@ -92,6 +100,7 @@ namespace Miraren.UI.MetaUI
             if (child != newChild)
                 RemoveChild();
             newChild.SetParent(transform, false);
+            placedChild = newChild;
         }
 
         /// <summary>
@@ -99,9 +108,9 @@ namespace Miraren.UI.MetaUI
         /// </summary>
         public void RemoveChild()
         {
-            if (hasChild)
+            if (placed != null)
             {
-                Transform removed = child;
+                Transform removed = placed;
                 removed.SetParent(null, false);
                 Destroy(removed.gameObject);
             }

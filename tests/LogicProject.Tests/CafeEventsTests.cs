@@ -1409,6 +1409,17 @@ namespace LogicProject.Tests
             // The godmother's bubbles (and the guide's small one on the egg's cost, where it shows) are tapped away until the
             // hand is on the upgrade button.
             HeadsUpDisplaySubView hud = scene.view.GetSubView<HeadsUpDisplaySubView>();
+            // The guide's small bubble is on the egg's cost, whose requirements' background (with the cost's rows, the sweets
+            // the egg asks for) its highlight and arrow point at.
+            TapBubblesUntil(tutorialView, () => tutorialView.smallSpeechBubble.isDisplayed);
+            GameObject costIcon = scene.view.GetDecorSlotView(settings.sanctuaryHatchery1DecorSlotId).GetDecorViewComp<DecorViewCompSanctuaryHatcheryEggCost>().iconInstance;
+            Transform reqs = costIcon.transform.Find("Reqs/BGContainer");
+            Assert.NotNull(reqs);
+            Assert.Equal((scene.game.GetDecorSlot(settings.sanctuaryHatchery1DecorSlotId).decorSlotState as DecorSlotStateEgg).req.Length,
+                costIcon.GetComponent<UIObjectPool>().GetActiveObjects<CraftItemCost>().Count);
+            System.Reflection.FieldInfo followed = typeof(RectTransformFollow).GetField("target", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Assert.Same(reqs, followed.GetValue(Assert.Single(tutorialView.highlightPool.GetActiveObjects<RectTransformFollow>())));
+            Assert.Same(reqs, followed.GetValue(Assert.Single(tutorialView.arrowPool.GetActiveObjects<TutorialArrow>()).transformFollow));
             TapBubblesUntil(tutorialView, () => hud.upgradeButton.button.GetComponent<SelectiveInputTarget>() != null);
             TapTutorialTarget(() => hud.upgradeButton.button);
             TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("SanctuaryPot1DecorSlotData")?.button);

@@ -26,6 +26,19 @@ namespace Miraren.TravellersCafe.View
         void Awake() => BlankPrefabParts.Add(this);
     }
 
+    /// <summary>
+    /// The hatchery's egg cost icon: the background of its requirements, where the first egg tutorial points.
+    /// </summary>
+    public class SanctuaryHatcheryEggCostIconParts : MonoBehaviour
+    {
+        void Awake()
+        {
+            Transform reqs = new GameObject("Reqs").transform;
+            reqs.SetParent(transform, false);
+            new GameObject("BGContainer").transform.SetParent(reqs, false);
+        }
+    }
+
     public partial class StartNextStoryButton
     {
         /// <summary>

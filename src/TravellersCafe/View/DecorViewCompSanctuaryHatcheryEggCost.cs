@@ -10,12 +10,13 @@ namespace Miraren.TravellersCafe.View
         public SkyAssetPrefab flippedIconPrefab;
 
         /// <summary>
-        /// A blank prefab has no parts: the icon is a blank one (its cost list and its can-hatch mark), flipped the same.
+        /// A blank prefab has no parts: the icon is a blank one (its cost list, its can-hatch mark and its requirements'
+        /// background), flipped the same.
         /// </summary>
         protected override void Awake()
         {
             base.Awake();
-            iconPrefab = iconPrefab ?? new SkyAssetPrefab(AssetLoadType.Addressable, "sanctuary/icons/prefabs", "Icon_SanctuaryHatcheryEggCost") { components = new[] { typeof(UI.MetaUI.UIAnchor), typeof(UI.UIObjectPool) } };
+            iconPrefab = iconPrefab ?? new SkyAssetPrefab(AssetLoadType.Addressable, "sanctuary/icons/prefabs", "Icon_SanctuaryHatcheryEggCost") { components = new[] { typeof(UI.MetaUI.UIAnchor), typeof(UI.UIObjectPool), typeof(SanctuaryHatcheryEggCostIconParts) } };
             flippedIconPrefab = flippedIconPrefab ?? iconPrefab;
         }
     }
