@@ -1233,6 +1233,7 @@ namespace LogicProject.Tests
             }
 
             // The chapter it starts shows its rewards, which a tap closes; then the player builds the lodge, as the tutorial showed.
+            long spades = scene.game.GetResourceCount(SpecType.SPADE);
             Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
             EngineLoop.RunFrame(0.1f);
             Input.touches = new Touch[0];
@@ -1250,6 +1251,9 @@ namespace LogicProject.Tests
             // The built lodge starts the treasure hunt's tutorial: the hand leads to the lodge and its first dig spot.
             System.Func<Component> lodge = () => scene.view.GetDecorSlotView("CampLodgeDecorSlotData").selectableObj;
             TapBubblesUntil(tutorialView, () => lodge().GetComponent<SelectiveInputTarget>() != null);
+            // Before its hand the tutorial has topped up the spades, fewer than three, by two, so the first dig can be paid.
+            Assert.True(spades < 3);
+            Assert.Equal(spades + 2, scene.game.GetResourceCount(SpecType.SPADE));
             TapTutorialTarget(lodge);
             TreasureHuntOverlay hunt = Assert.IsType<TreasureHuntOverlay>(UIOverlayController.instance.GetFrontOverlay());
             System.Func<Component> digSpot = () => hunt.mapView.digSpotViews.Select(spot => spot.button).FirstOrDefault(button => button.GetComponent<SelectiveInputTarget>() != null);
@@ -1436,6 +1440,17 @@ namespace LogicProject.Tests
             // The godmother's bubbles (and the guide's small one on the egg's cost, where it shows) are tapped away until the
             // hand is on the upgrade button.
             HeadsUpDisplaySubView hud = scene.view.GetSubView<HeadsUpDisplaySubView>();
+            // The guide's small bubble is on the egg's cost, whose requirements' background (with the cost's rows, the sweets
+            // the egg asks for) its highlight and arrow point at.
+            TapBubblesUntil(tutorialView, () => tutorialView.smallSpeechBubble.isDisplayed);
+            GameObject costIcon = scene.view.GetDecorSlotView(settings.sanctuaryHatchery1DecorSlotId).GetDecorViewComp<DecorViewCompSanctuaryHatcheryEggCost>().iconInstance;
+            Transform reqs = costIcon.transform.Find("Reqs/BGContainer");
+            Assert.NotNull(reqs);
+            Assert.Equal((scene.game.GetDecorSlot(settings.sanctuaryHatchery1DecorSlotId).decorSlotState as DecorSlotStateEgg).req.Length,
+                costIcon.GetComponent<UIObjectPool>().GetActiveObjects<CraftItemCost>().Count);
+            System.Reflection.FieldInfo followed = typeof(RectTransformFollow).GetField("target", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Assert.Same(reqs, followed.GetValue(Assert.Single(tutorialView.highlightPool.GetActiveObjects<RectTransformFollow>())));
+            Assert.Same(reqs, followed.GetValue(Assert.Single(tutorialView.arrowPool.GetActiveObjects<TutorialArrow>()).transformFollow));
             TapBubblesUntil(tutorialView, () => hud.upgradeButton.button.GetComponent<SelectiveInputTarget>() != null);
             TapTutorialTarget(() => hud.upgradeButton.button);
             TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("SanctuaryPot1DecorSlotData")?.button);
