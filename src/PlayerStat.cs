@@ -72,9 +72,7 @@ namespace Miraren
         PlayerXp = 65,
         PoolIndex,
         QuestCompleted,
-        SeasonBigLevelId,
-        SeasonId,
-        SeedCraftedCount,
+        SeedCraftedCount = 70,
         SpawnedHarvestSpdBoostCount,
         SpawnedInvestorBonusGoldCount,
         SpawnedMvSpdBoostCount,
@@ -100,6 +98,7 @@ namespace Miraren
         ChapterIndex = MainChapter,
         CurrentChapter = MainChapter,
         SUB_CHAP = SubChapter,
+        CurrentSubChapter = SubChapter,
         SubchapterNum = SubChapter,
         NetRevenue_IAP = LifetimeIAPRev,
         NetRevenue_RV = LifetimeRVRev,
@@ -107,13 +106,13 @@ namespace Miraren
         CHAPTER = MainChapter,
         Chapter = MainChapter,
         CompletedChapter = ChapterCleared,
-        CurrentSubChapter = SubChapter,
         CurrentSubchapterIndex = SubChapter,
         Level = PlayerLevel,
         MAIN_CHAPTER = MainChapter,
         NUM_LOOTBOX_OPEN = LootboxOpen,
         PlayerLevelCount = PlayerLevel,
         SUBCHAPTER = SubChapter,
+        activeSecPlayed = ActivePlayTimeSecInMemory,
         StoryMainChapter = MainChapter,
         StorySubChapter = SubChapter,
         // The garden's player level is its heart level.
@@ -122,10 +121,12 @@ namespace Miraren
         TotalChapterComplete = ChapterCleared,
         XpLevel = PlayerLevel,
         level = PlayerLevel,
+        // The sky store's season and big level are the garden's chapter and sub-chapter.
+        SeasonId = MainChapter,
+        SeasonBigLevelId = SubChapter,
         // The seconds of active play the garden AI counts, under the names the timers read them by.
         ActiveSecPlayed = ActivePlayTimeSecInMemory,
         ActiveSecPlayedBoost = ActivePlayTimeSecInMemory,
-        activeSecPlayed = ActivePlayTimeSecInMemory,
         TotalSecPlayed = ActivePlayTimeSecInMemory
     }
 }

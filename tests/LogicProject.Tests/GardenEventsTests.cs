@@ -989,6 +989,7 @@ namespace LogicProject.Tests
                 for (int frame = 0; frame < 30; frame++)
                 {
                     EngineLoop.RunFrame(0.1f);
+                    MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreOfferPopupView>()?.CloseButton.onClick.Invoke();
                     if (tutorial.SpeechDialog?.IsDisplayed == true)
                         tutorial.SpeechDialog.MoveToNext();
                 }

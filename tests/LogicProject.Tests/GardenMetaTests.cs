@@ -418,8 +418,10 @@ namespace LogicProject.Tests
                     MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerDataSubManager>().GetDbPlayer().createdAt = new System.DateTimeOffset(2024, 6, 1, 0, 0, 0, System.TimeSpan.Zero);
                     Assert.Throws<UnityException>(() => SkipItPassGardenAISubControllerExt.ClaimNext(context));
 
-                    // Once the store unlocks, the popup-offer guide shows an offer; the player closes it and opens the store.
-                    context.Game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
+                    // Once the store unlocks (the first garden's quests played and its prestige, by taps), the popup-offer guide
+                    // shows an offer; the player closes it and opens the store.
+                    GardenPlayTests.PlayQuestsForHoney(context, 120, "Carrot001CropTemplate", "Tomato001CropTemplate");
+                    GardenPlayTests.PrestigeByTaps(context);
                     for (int i = 0; i < 300; i++)
                         EngineLoop.RunFrame(1f / 30f);
                     OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
@@ -632,8 +634,9 @@ namespace LogicProject.Tests
                         (overlays.GetFrontOverlay() as GardenerLootChoiceSelectView)?.lootChoiceViews[0].freeButtonPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                     }
                     Assert.Equal(3, context.Game.playerStatsManager.GetPlayerStat<int>(PlayerStat.PlayerLevel));
-                    // The store, through which the elite pass is bought, waits on a stat no code writes (README).
-                    context.Game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
+                    // The store, through which the elite pass is bought, opens in the second garden: the quests done, the
+                    // player prestiges.
+                    GardenPlayTests.PrestigeByTaps(context);
                     EngineLoop.RunFrame(0.25f);
                     BattlePassManager manager = context.Game.battlePassManager;
                     Assert.Equal(GardenStartTemplates.BATTLE_PASS_ID, manager.battlePassId);
@@ -962,16 +965,20 @@ namespace LogicProject.Tests
                 ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.Retention1BigLvls;
                 try
                 {
-                    // In BigLvls the store and its HUD button stay shut after three quests; the player's claim of the fourth opens them.
-                    game.questManager.questsCompleted = 3;
+                    // In BigLvls the store and its HUD button stay shut after the first garden's three quests, played by taps
+                    // (S0 L0 Q3); its rule opens them at a fourth, which the shipped garden does not have.
+                    GardenPlayTests.PlayQuestsForHoney(context, 120, "Carrot001CropTemplate", "Tomato001CropTemplate");
                     EngineLoop.RunFrame(0.25f);
+                    Assert.Equal(3, game.questManager.questsCompleted);
                     Assert.False(store.isInit);
                     Assert.False(hud.GetButton<StoreHudButton>().button.gameObject.activeSelf);
-                    game.questManager.quest.curProgress = game.questManager.quest.tgtProgress;
-                    hud.GetButton<QuestHudButton>().button.onClick.Invoke();
+                    game.questManager.questsCompleted = 4;
+                    Assert.True(SkyStoreGardenAISubControllerExt.IsUnlocked(game));
+                    game.questManager.questsCompleted = 3;
+
+                    // The prestige to the second garden (S0 L1) opens them.
+                    GardenPlayTests.PrestigeByTaps(context);
                     EngineLoop.RunFrame(0.25f);
-                    EngineLoop.RunFrame(0.25f);
-                    Assert.Equal(4, game.questManager.questsCompleted);
                     Assert.True(store.isInit);
                     Assert.True(hud.GetButton<StoreHudButton>().button.gameObject.activeSelf);
 
@@ -1019,11 +1026,13 @@ namespace LogicProject.Tests
                 StoreHudButton hudButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<StoreHudButton>();
                 Assert.False(hudButton.button.gameObject.activeSelf);
 
-                // Once the store unlocks, the popup-offer guide shows the chosen offer; the player closes it.
-                game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
+                // Once the store unlocks (the first garden's quests played and its prestige, by taps), the popup-offer guide
+                // shows the chosen offer; the player closes it.
+                GardenPlayTests.PlayQuestsForHoney(context, 120, "Carrot001CropTemplate", "Tomato001CropTemplate");
+                GardenPlayTests.PrestigeByTaps(context);
                 for (int i = 0; i < 300; i++)
                     EngineLoop.RunFrame(1f / 30f);
-                MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreOfferPopupView>().RequestClose();
+                MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreOfferPopupView>().CloseButton.onClick.Invoke();
                 EngineLoop.RunFrame(1f / 30f);
                 Assert.Null(game.storeManager.nextPopupOfferId);
 

@@ -85,6 +85,23 @@ namespace LogicProject.Tests
             }
         }
 
+        /// <summary>
+        /// The player's prestige once the garden's quests are done: the HUD's prestige, the next garden's cell and the
+        /// ceremony's confirm; frames run till its rewards are granted in the next garden.
+        /// </summary>
+        internal static void PrestigeByTaps(GardenLogicContext context)
+        {
+            OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+            context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<GardenPrestigeHudButton>().button.onClick.Invoke();
+            GardenPrestigeView view = overlays.GetOpenedOverlay<GardenPrestigeView>();
+            ((GardenPrestigeCell)view.scroller.GetActiveCellByDataIndex(4)).prestigePanel.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+            for (int frame = 0; frame < 30 && overlays.GetOpenedOverlay<GardenPrestigeCeremonyView>() == null; frame++)
+                EngineLoop.RunFrame(0.1f);
+            overlays.GetOpenedOverlay<GardenPrestigeCeremonyView>().transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            for (int frame = 0; frame < 30 && context.Game.GetPrestigeRewardCache() != null; frame++)
+                EngineLoop.RunFrame(0.1f);
+        }
+
         [Fact]
         public void AG_01_CoreSendsAnInvestorToItsDispatcherAndADefaultDispatcherOnce()
         {
@@ -817,14 +834,7 @@ namespace LogicProject.Tests
                 Assert.Equal(1000.0, CarrotPerkCost());
                 Assert.True(PrestigeGuideShows());
 
-                hud.GetButton<GardenPrestigeHudButton>().button.onClick.Invoke();
-                GardenPrestigeView view = overlays.GetOpenedOverlay<GardenPrestigeView>();
-                ((GardenPrestigeCell)view.scroller.GetActiveCellByDataIndex(4)).prestigePanel.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
-                for (int frame = 0; frame < 30 && overlays.GetOpenedOverlay<GardenPrestigeCeremonyView>() == null; frame++)
-                    EngineLoop.RunFrame(0.1f);
-                overlays.GetOpenedOverlay<GardenPrestigeCeremonyView>().transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                for (int frame = 0; frame < 30 && game.GetPrestigeRewardCache() != null; frame++)
-                    EngineLoop.RunFrame(0.1f);
+                PrestigeByTaps(context);
 
                 // One garden finished: the garden level is 1, the new garden's perk costs GetMul(1) times the first's, and its
                 // quests done bring no prestige guide.

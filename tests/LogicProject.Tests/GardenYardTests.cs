@@ -44,7 +44,8 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
-        /// The second garden's player taps to the house and its Event tab, whose view is returned a second later.
+        /// The second garden's player taps to the house and its Event tab, whose view is returned a second later (the
+        /// store's popup offer, which that garden shows, closed).
         /// </summary>
         static UIHouseChallengeView TapToEventTab(GardenGameManager manager)
         {
@@ -54,6 +55,7 @@ namespace LogicProject.Tests
             house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons[2].button.onClick.Invoke();
             EngineLoop.RunFrame(0.5f);
             EngineLoop.RunFrame(0.5f);
+            MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreOfferPopupView>()?.CloseButton.onClick.Invoke();
             return house.View.GetSubView<HouseSubView>().GetUIHouseView(HouseCategory.Event) as UIHouseChallengeView;
         }
 
@@ -1037,6 +1039,7 @@ namespace LogicProject.Tests
                 for (int frame = 0; frame < 200 && !manager.context.Game.guideManager.completedGuideIds.Contains(GuideAIChallengeHouseTutorialSubController.TUTORIAL_ID); frame++)
                 {
                     EngineLoop.RunFrame(0.1f);
+                    MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreOfferPopupView>()?.CloseButton.onClick.Invoke();
                     if (tutorial.SpeechDialog?.IsDisplayed == true)
                     {
                         shown.Add(tutorial.SpeechDialog.dialogText.text);
