@@ -200,7 +200,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_07_KioskPaysItsAcornsAndBathPaysWholeFlourAndKeepsTheRest()
+        public void TC_07_KioskPaysItsAcornsBathPaysWholeFlourAndKeepsTheRestAndTheOuthouseShowsItsGuestInside()
         {
             CoreGameScene scene = StartCafe();
             // A guest the routing sends to a kiosk (free once the first tick has found its slot) uses it and pays its five acorns.
@@ -233,6 +233,23 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.1f);
             }
             Assert.NotEmpty(scene.game.itemsManager.GetItemsByGroupId("CampBathPay-" + SpecType.FLOUR));
+
+            // A guest the routing sends to the outhouse: while it is inside, the outhouse's view shows it in use, until it
+            // comes out to pay.
+            Animator outhouse = scene.view.GetDecorSlotView("CampOuthouseDecorSlotData").anim;
+            AIUnit outhouseGuest = scene.ai.GetAIUnit(scene.ai.CreateNewGuest("Rabbit01GuestUnitData", AIDispatchCoreGame.ID_QUEUE_TO_OUTHOUSE, campId, "CampOuthouseQueue0", true));
+            for (int i = 0; i < 600 && !(outhouseGuest.unit.unitState is UnitStateUsingOuthouse); i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(outhouse.GetBool("IsUsing"));
+            for (int i = 0; i < 600 && outhouseGuest.unit.unitState is UnitStateUsingOuthouse; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            EngineLoop.RunFrame(0.1f);
+            Assert.False(outhouse.GetBool("IsUsing"));
         }
 
         [Fact]

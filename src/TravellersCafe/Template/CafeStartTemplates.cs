@@ -73,7 +73,7 @@ namespace Miraren.TravellersCafe.Template
                 }
             }
             // The view comps the slots' decor prefabs carry (tips, alerts, the food cooking on a table, what grows, is made or
-            // hatched in the sanctuary, who camps in a tent, a story's start).
+            // hatched in the sanctuary, who camps in a tent, the outhouse in use, a story's start).
             Dictionary<string, System.Type[]> slotComps = new Dictionary<string, System.Type[]>
             {
                 { settings.cafeTruckDecorSlotId, new[] { typeof(View.DecorViewCompCafeTips), typeof(View.DecorViewCompStory) } },
@@ -84,6 +84,7 @@ namespace Miraren.TravellersCafe.Template
                 { settings.campLodgeDecorSlotId, new[] { typeof(View.DecorViewCompCampLodgeAlert) } },
                 { settings.sanctuaryBarnDecorSlotId, new[] { typeof(View.DecorViewCompSanctuaryBarnItemReceiver) } },
                 { settings.sanctuaryFenceDecorSlotId, new[] { typeof(View.DecorViewCompSanctuaryFenceButton) } },
+                { "CampOuthouseDecorSlotData", new[] { typeof(View.DecorViewCompCampOuthouse) } },
             };
             for (int i = 1; i <= 6; i++)
             {
