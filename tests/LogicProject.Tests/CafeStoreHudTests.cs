@@ -151,7 +151,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_58_NoPopupBeforeTheFourthTablesBuyCoinsPerkThenAStarterPackForTwelveHours()
+        public void TC_58_NoPopupBeforeTheFourthTablesBuyCoinsPerkThenTwelveHourStarterPacksThenThePromoterDJSkinWhoseBuyGivesTwoMoreAdAutoPromotes()
         {
             CoreGameScene scene = CafeEventsTests.TapThroughTheBasicTutorials();
             EarnAcorns(scene, 100);
@@ -165,7 +165,79 @@ namespace LogicProject.Tests
             Assert.Equal(SkyOfferPopupStarter01Controller.OFFER_ID, popup.id);
             Assert.Equal(TimeSpan.FromHours(12), popup.end - popup.start);
             Assert.Same(popup, overlay.OfferSet);
-            EngineLoop.Reset();
+
+            TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
+            try
+            {
+                // Each starter pack closed, and closed again as its last chance once its 12 h have run out, the promoter DJ
+                // skin's offer shows: its bonus line has the ad auto-promotes now (the config's 4) and with the skin (its 2 more).
+                for (int i = 0; i < 2; i++)
+                {
+                    overlay.CloseButton.onClick.Invoke();
+                    global::Miraren.ServerTimeSubManager.serverOffset += TimeSpan.FromHours(12);
+                    overlay = PlayUntilPopup(scene);
+                    Assert.True(overlay.IsLastChance);
+                    overlay.CloseButton.onClick.Invoke();
+                    overlay = PlayUntilPopup(scene);
+                }
+                Assert.Equal(SkyOfferPopupPromoterLowController.OFFER_ID, overlay.OfferSet.id);
+                SkySpecialOffer offer = overlay.OfferSet.offerRows[0].offers[0];
+                Assert.Equal(offer.desc.ToString(), overlay.offerView.descText.text);
+                Assert.Equal(new object[] { 4, 6 }, ((StringParamLoc)offer.desc.parameters[1]).parameters);
+
+                // Bought (approved in the app store), the promoter wears the skin, and six ads start its dance.
+                try
+                {
+                    UnityEngine.Purchasing.StoreController.testApprovePurchase = id => true;
+                    overlay.offerView.button.onClick.Invoke();
+                    EngineLoop.RunFrame(0.1f);
+                }
+                finally
+                {
+                    UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
+                }
+                Assert.False(overlay.isOpen);
+                Assert.Equal("PromoterDJSkinData", scene.game.staffManager.Get("PromoterStaffUnitData").skinId);
+                int ads = 0;
+                while (AutoPromoteWithAnAd(scene))
+                {
+                    ads++;
+                }
+                Assert.Equal(6, ads);
+            }
+            finally
+            {
+                global::Miraren.ServerTimeSubManager.serverOffset = offset;
+                EngineLoop.Reset();
+            }
+        }
+
+        /// <summary>
+        /// Plays on (the clock past the promoter's cooldown) until the promoter waits for a tap, taps it and, where its
+        /// auto-promote screen offers an ad, watches it and plays on (a second a frame) until the dance ends; false (the screen
+        /// closed) where it offers none.
+        /// </summary>
+        static bool AutoPromoteWithAnAd(CoreGameScene scene)
+        {
+            Unit promoter = scene.game.GetUnitByTemplateId("PromoterStaffUnitData");
+            global::Miraren.ServerTimeSubManager.serverOffset += TimeSpan.FromMinutes(1);
+            PlayOnUntil(scene, () => promoter.unitState is UnitStatePromoterWaitForClick && UIOverlayController.instance.GetFrontOverlay() == null);
+            scene.view.GetUnitView(promoter.GetInstanceId()).GetSelectButton().onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            StaffPromoterAutoPromoteView view = Assert.IsType<StaffPromoterAutoPromoteView>(UIOverlayController.instance.GetFrontOverlay());
+            if (!view.watchAdsButton.gameObject.activeSelf)
+            {
+                view.CloseButton.onClick.Invoke();
+                return false;
+            }
+            view.watchAdsButton.onClick.Invoke();
+            PlayOnUntil(scene, () => promoter.unitState is UnitStatePromoterDance);
+            for (int i = 0; i < 300 && promoter.unitState is UnitStatePromoterDance; i++)
+            {
+                PlayOn(scene, typeof(UIOverlay));
+                EngineLoop.RunFrame(1f);
+            }
+            return true;
         }
 
         [Fact]

@@ -154,8 +154,9 @@ namespace Miraren.TravellersCafe.Core
         }
 
         /// <summary>
-        /// The perks of that kind that all the built decors give together (stars, tips per minute ...); with a
-        /// dropType, only those for it. Totals are kept in partialPerkCache until what gives perks changes.
+        /// The perks of that kind that all the built decors and the skins owned (each's bonus at its level) give together
+        /// (stars, tips per minute ...); with a dropType, only those for it. Totals are kept in partialPerkCache until what
+        /// gives perks changes (a skin unlocked or upgraded clears it).
         /// </summary>
         public SkyNum CountPerkValue(SpecType specType, string dropType = null)
         {
@@ -166,6 +167,14 @@ namespace Miraren.TravellersCafe.Core
                 foreach (DecorSlot slot in decorSlotsManager.decorSlots.Values)
                 {
                     total += slot.CountPerkValue(specType, dropType);
+                }
+                foreach (Skin skin in skinsManager.GetSkins())
+                {
+                    LootData.Chest bonus = SkinData.GetSkinDataById(skin.skinId)?.GetBonus(skin.lvl);
+                    if (bonus != null && bonus.specType == specType && (dropType == null || bonus.dropType == dropType))
+                    {
+                        total += bonus.dropCount;
+                    }
                 }
                 partialPerkCache.Add(key, total);
             }

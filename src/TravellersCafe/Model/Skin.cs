@@ -34,6 +34,14 @@ namespace Miraren.TravellersCafe.Model
             return skin;
         }
 
+        /// <summary>
+        /// The skins owned.
+        /// </summary>
+        public List<Skin> GetSkins()
+        {
+            return new List<Skin>(skins.Values);
+        }
+
         public bool IsSkinUnlocked(string skinId)
         {
             return GetSkin(skinId) != null;

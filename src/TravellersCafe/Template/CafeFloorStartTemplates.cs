@@ -152,7 +152,10 @@ namespace Miraren.TravellersCafe.Template
             // The skin the chef is hired in (the promoter's is the tutorials').
             SkinData.Add(new SkinData("ChefBaseSkinData", "ChefStaffUnitData", SkinData.Rarity.Basic));
             SkinData.Add(new SkinData("ChefGentlemanSkinData", "ChefStaffUnitData", SkinData.Rarity.Legendary) { starsReq = 0 });
-            SkinData.Add(new SkinData("PromoterDJSkinData", settings.staffPromoterTemplateId, SkinData.Rarity.Legendary));
+            // The promoter's DJ skin (its offers'): two more ad auto-promotes, and the dance its auto-promote offer shows.
+            SkinData promoterDjSkin = new SkinData("PromoterDJSkinData", settings.staffPromoterTemplateId, SkinData.Rarity.Legendary) { customBonuses = { new LootData.Chest(SpecType.Perk_AdsAutoPromoteTimes_Additive, 2) } };
+            promoterDjSkin.customPrefabs["UnitViewAutoPromote"] = new SkyAssetPrefab(AssetLoadType.AssetBundle, "units/staff/prefabs", "UnitViewAutoPromoteDJ") { component = typeof(View.UISpriteSheetAnim) };
+            SkinData.Add(promoterDjSkin);
             // The legendary skins the permanent offers sell.
             SkinData.Add(new SkinData("AccountantFrenchSkinData", "AccountantStaffUnitData", SkinData.Rarity.Legendary));
             SkinData.Add(new SkinData("IcebreakerFlowerSkinData", settings.staffIcebreakerTemplateId, SkinData.Rarity.Legendary));
