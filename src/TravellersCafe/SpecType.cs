@@ -343,14 +343,14 @@ namespace Miraren.TravellersCafe
         RecipeID = RECIPE,
         IngredientFlour = FLOUR,
         Spade = SPADE,
-        // The spades, as the treasure hunt tutorial's top-up names them.
-        Picks = SPADE,
         GrowItem = GROW_ITEM,
         UNLOCK_ROOM = Room_Unlock,
         PERK_WINTER_DIGS = PERK_HARVEST_SPICE_EXTRA_DIG,
         W_Aticket = SKIP_AD_TICKET,
         T_Ad = AD_PURCHASE,
         CraftItem = CRAFT_ITEM,
+        // The spades, as the treasure hunt tutorial's top-up names them.
+        Picks = SPADE,
         WATCH_AD = AD_PURCHASE,
         FREE_OR_LIMITED_SKIP = AD_PURCHASE,
         CURRENCY_GEM = GEMS,
@@ -362,18 +362,19 @@ namespace Miraren.TravellersCafe
         Stars = STAR,
         STARS = STAR,
         PP_STARS = STAR,
+        CafeStar = STAR,
         COMMODITY_STARS = STAR,
         GameRating = STAR,
         StarPoint = STAR,
         StarsPerk = STAR,
-        CafeStar = STAR,
         // A decor or skin reward and their shards, as the event stores and the gacha name them.
         DecorId = UNLOCK_DECOR,
         SkinId = UNLOCK_SKIN,
+        // The pride event's token (declared here, where the runtime's name lookup prints every value as before).
+        LIVE_EVENT_TOKEN_PRIDE = BP3,
         DECOR_SHARD = UPGRADE_DECOR,
         UPGRADE_SKIN = Skin_Shard,
         // The event tokens by the names their event controllers use.
-        LIVE_EVENT_TOKEN_PRIDE = BP3,
         TokenEventSpooky = LIVE_EVENT_TOKEN_SPOOKY,
         EventToken600 = LIVE_EVENT_TOKEN_SUMMER,
         TokenEaster = LIVE_EVENT_TOKEN_EASTER,
