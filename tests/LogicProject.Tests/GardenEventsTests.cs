@@ -729,6 +729,8 @@ namespace LogicProject.Tests
                 game.UnlockFloorOnly("Carrot001CropTemplate");
                 for (int frame = 0; frame < 10 && game.petEventManager.eventId != "PetGeneric_2027_04"; frame++)
                     EngineLoop.RunFrame(0.1f);
+                // The player holds the gems of a gem pack bought in the store, which the chapter opens.
+                double gems = GardenMetaTests.BuyGems(context);
                 // Investors came without the trainer until his chance reached one.
                 game.petEventManager.specialGuestManager.countSinceLastSummon = 9;
                 long trainerId = -1;
@@ -749,7 +751,6 @@ namespace LogicProject.Tests
                     EngineLoop.RunFrame(1f / 30f);
                 PetTowerData tower = ((UnitStatePetTrainerTower)trainer.unitState).towerData;
                 UITowerGameView towerView = overlays.GetOpenedOverlay<UITowerGameView>();
-                game.GrantLoot(LootChest.ChestGems(20));
                 List<bool> adOffered = new List<bool>();
                 while (adOffered.Count < 2 && tower.CurrentLine < tower.LinesCount)
                 {
@@ -777,7 +778,7 @@ namespace LogicProject.Tests
                 }
                 Assert.Equal(new[] { true, false }, adOffered);
                 Assert.Equal(1, tower.AdsWatched);
-                Assert.Equal(5.0, (double)game.GetResourceCount(SpecType.Gem));
+                Assert.Equal(gems - 15, (double)game.GetResourceCount(SpecType.Gem));
 
                 // The rewards widget's claim, shown once loot has dropped, asks to exit; the exit dialog's exit ends the run
                 // and closes the tower.

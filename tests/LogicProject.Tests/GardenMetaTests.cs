@@ -717,10 +717,15 @@ namespace LogicProject.Tests
                     EngineLoop.RunFrame(0.25f);
                     Assert.Equal((0, honey + 10), (manager.freeClaimed, (double)context.Game.GetResourceCount(SpecType.Honey)));
 
-                    // With no gems, unlocking the next tier is refused.
+                    // The gems left unlock tier 2 as well; with too few left then, unlocking the next tier is refused.
                     int pointsBefore = manager.points;
-                    context.Game.ModifyResourceCount(SpecType.Gem, IdleNum.zero - context.Game.GetResourceCount(SpecType.Gem), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
                     Tier(1).uiUnlockCost.onClick();
+                    overlays.GetOpenedOverlay<CostConfirmDialog>().costButton.onClick();
+                    EngineLoop.RunFrame(0.25f);
+                    Assert.True(manager.points > pointsBefore);
+                    Assert.True(context.Game.GetResourceCount(SpecType.Gem) < season.tierUnlockCost.dropCount);
+                    pointsBefore = manager.points;
+                    Tier(2).uiUnlockCost.onClick();
                     overlays.GetOpenedOverlay<CostConfirmDialog>().costButton.onClick();
                     Assert.Equal(pointsBefore, manager.points);
 
@@ -945,12 +950,69 @@ namespace LogicProject.Tests
                 Assert.NotNull(overlays.GetOpenedOverlay<UIChestOpeningView>());
                 Assert.Equal(1.0, (double)game.GetResourceCount(SpecType.Key_SmallOutfitLootbox));
 
-                game.ModifyResourceCount(SpecType.Gem, new IdleNum(150) - game.GetResourceCount(SpecType.Gem), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                double gems = BuyGems(context);
                 UIChestOpeningView chestView = UIChestOpeningViewExt.PlayChestOpening(game, context.View, new[] { LootChest.ChestGems(30) });
                 chestView.SetBonusChests(0, new[] { LootChest.ChestGems(10), LootChest.ChestHoney(5) });
-                Assert.Equal(110.0, (double)chestView.itemPages_[0].StartCount);
+                Assert.Equal(gems - 40, (double)chestView.itemPages_[0].StartCount);
             });
             Assert.DoesNotContain("Exception", output);
+        }
+
+        /// <summary>
+        /// The player buys a gem pack from the store's Paygo tab, which the app store approves from outside, closes its
+        /// ceremony and the store; the gems held then are returned. The store is the one open (a shortfall opens it) or the
+        /// one its HUD button opens (a popup offer in front closed first), after the first garden's quests and its prestige
+        /// played by taps where it is still shut.
+        /// </summary>
+        internal static double BuyGems(GardenLogicContext context, string offerId = "PermanentGems_2")
+        {
+            OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
+            StoreView store = overlays.GetOpenedOverlay<StoreView>();
+            if (store == null)
+            {
+                UIButton hudButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<StoreHudButton>().button;
+                if (!hudButton.gameObject.activeSelf)
+                {
+                    GardenPlayTests.PlayQuestsForHoney(context, 120, "Carrot001CropTemplate", "Tomato001CropTemplate");
+                    GardenPlayTests.PrestigeByTaps(context);
+                    EngineLoop.RunFrame(0.25f);
+                }
+                overlays.GetOpenedOverlay<StoreOfferPopupView>()?.CloseButton.onClick.Invoke();
+                hudButton.onClick.Invoke();
+                store = overlays.GetOpenedOverlay<StoreView>();
+            }
+            store.tabWidget.tabWidget.GetTabToggle(StoreTabWidgetExt.OfferTypeToTabIndex(SkySpecialOfferType.Paygo)).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            EngineLoop.RunFrame(1f / 30f);
+            StoreItemCell cell = System.Array.Find(store.GetComponentsInChildren<StoreItemCell>(), c => c.Offer.id == offerId);
+            double gems = (double)context.Game.GetResourceCount(SpecType.Gem);
+            BuyIapCell(cell);
+            store.CloseButton.onClick.Invoke();
+            Assert.Equal(gems + (double)cell.Offer.buy[0].dropCount, (double)context.Game.GetResourceCount(SpecType.Gem));
+            return gems + (double)cell.Offer.buy[0].dropCount;
+        }
+
+        /// <summary>
+        /// The player's taps that buy an IAP cell of the open store, which the app store approves from outside: its
+        /// purchase and the confirm's buy; the ceremony of what the store's next update grants is closed.
+        /// </summary>
+        static void BuyIapCell(StoreItemCell cell)
+        {
+            OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
+            string productId = cell.Offer.cost.GetIAPProductId();
+            UnityEngine.Purchasing.StoreController.testApprovePurchase = id => id == productId;
+            try
+            {
+                cell.purchaseButton.onClick.Invoke();
+                overlays.GetOpenedOverlay<StoreBuyConfirmDialog>().buyButton.onClick();
+                EngineLoop.RunFrame(1f / 30f);
+            }
+            finally
+            {
+                UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
+            }
+            EngineLoop.RunFrame(1f / 30f);
+            overlays.GetOpenedOverlay<UIChestOpeningView>().closeButton.onClick.Invoke();
+            EngineLoop.RunFrame(1f / 30f);
         }
 
         [Fact]
@@ -1068,46 +1130,36 @@ namespace LogicProject.Tests
                 Assert.Same(store, overlays.GetFrontOverlay());
                 Assert.Equal(StoreTabWidgetExt.OfferTypeToTabIndex(SkySpecialOfferType.Permanent), store.tabWidget.tabWidget.CurTabIndex);
 
-                // With the gems, accepting buys it: its ceremony, closed, gives the honey.
-                game.ModifyResourceCount(SpecType.Gem, new IdleNum(50), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
-                double honey = (double)game.GetResourceCount(SpecType.Honey);
-                TapTab(SkySpecialOfferType.Paygo);
-                System.Array.Find(store.GetComponentsInChildren<StoreItemCell>(), cell => cell.Offer.id == "PermanentCashSmall").purchaseButton.onClick.Invoke();
-                overlays.GetOpenedOverlay<StoreBuyConfirmDialog>().buyButton.onClick();
-                EngineLoop.RunFrame(1f / 30f);
-                overlays.GetOpenedOverlay<UIChestOpeningView>().closeButton.onClick.Invoke();
-                EngineLoop.RunFrame(1f / 30f);
-                Assert.Equal(honey + 55, (double)game.GetResourceCount(SpecType.Honey));
-
-                // An IAP cell asks for confirmation; accepting it with the store's approval: the server stand-in confirms
-                // it, the store's next update grants it, and Adjust logs the purchase, the first one.
+                // The player gets gems by an IAP cell (the daily offer B, which sells gems for real money): it asks for
+                // confirmation; accepting it with the store's approval: the server stand-in confirms it, the store's next
+                // update grants it, and Adjust logs the purchase, the first one.
                 TapTab(SkySpecialOfferType.Permanent);
                 StoreItemCell iapCell = System.Array.Find(store.GetComponentsInChildren<StoreItemCell>(), cell => cell.Offer.id == SkyOfferDailyBGenerator.OFFER_ID);
                 SkySpecialOffer iap = iapCell.Offer;
-                string productId = iap.cost.GetIAPProductId();
-                UnityEngine.Purchasing.StoreController.localizedPrices[productId] = 4.99m;
-                UnityEngine.Purchasing.StoreController.testApprovePurchase = id => id == productId;
+                UnityEngine.Purchasing.StoreController.localizedPrices[iap.cost.GetIAPProductId()] = 4.99m;
                 AdjustSdk.Adjust.TrackedEvents.Clear();
-                try
-                {
-                    iapCell.purchaseButton.onClick.Invoke();
-                    overlays.GetOpenedOverlay<StoreBuyConfirmDialog>().buyButton.onClick();
-                    EngineLoop.RunFrame(1f / 30f);
-                }
-                finally
-                {
-                    UnityEngine.Purchasing.StoreController.testApprovePurchase = null;
-                }
-                EngineLoop.RunFrame(1f / 30f);
-                overlays.GetOpenedOverlay<UIChestOpeningView>().closeButton.onClick.Invoke();
-                EngineLoop.RunFrame(1f / 30f);
+                BuyIapCell(iapCell);
                 Assert.Equal(1, game.storeManager.GetPurchaseCount(iap.id));
                 Assert.Empty(game.storeManager.confirmedProductIds);
                 Assert.Contains(AdjustSdk.Adjust.TrackedEvents, e => e.EventToken == global::Miraren.Analytics.SkyAdjustEventTokens.GetToken(global::Miraren.Analytics.SkyAdjustEvent.FirstPurchase));
                 Assert.Contains(AdjustSdk.Adjust.TrackedEvents, e => e.EventToken == global::Miraren.Analytics.SkyAdjustEventTokens.GetToken(global::Miraren.Analytics.SkyAdjustEvent.NetRevPurchase));
                 Assert.Contains(AdjustSdk.Adjust.TrackedEvents, e => e.EventToken == global::Miraren.Analytics.SkyAdjustEventTokens.GetToken(global::Miraren.Analytics.SkyAdjustEvent.ResourceGained) && e.CallbackParameters["SpecType"] == "Gem");
 
-                // A(sold), B, C(sold), D shows as B, D, A, C.
+                // With the gems it gave, accepting the gem cell buys it: its ceremony, closed, gives the honey for its gems.
+                double gems = (double)game.GetResourceCount(SpecType.Gem);
+                double honey = (double)game.GetResourceCount(SpecType.Honey);
+                TapTab(SkySpecialOfferType.Paygo);
+                StoreItemCell cashCell = System.Array.Find(store.GetComponentsInChildren<StoreItemCell>(), cell => cell.Offer.id == "PermanentCashSmall");
+                cashCell.purchaseButton.onClick.Invoke();
+                overlays.GetOpenedOverlay<StoreBuyConfirmDialog>().buyButton.onClick();
+                EngineLoop.RunFrame(1f / 30f);
+                overlays.GetOpenedOverlay<UIChestOpeningView>().closeButton.onClick.Invoke();
+                EngineLoop.RunFrame(1f / 30f);
+                Assert.Equal(honey + 55, (double)game.GetResourceCount(SpecType.Honey));
+                Assert.Equal(gems - (double)cashCell.Offer.cost.dropCount, (double)game.GetResourceCount(SpecType.Gem));
+
+                // A(sold), B, C(sold), D shows as B, D, A, C on the Permanent tab.
+                TapTab(SkySpecialOfferType.Permanent);
                 string[] ids = { SkyOfferNoAdsGenerator.OFFER_ID, SkyOfferX2GoldGenerator.OFFER_ID, SkyOfferDailyBGenerator.OFFER_ID, SkyOfferDailyCGenerator.OFFER_ID };
                 SkySpecialOffer[] offers = System.Array.ConvertAll(ids, id => new SkySpecialOffer { id = id, maxPurchaseCount = 1, cost = LootChest.ChestGems(10), buy = new LootChest[0] });
                 offers[0].boughtCount = offers[2].boughtCount = 1;

@@ -144,8 +144,7 @@ namespace LogicProject.Tests
                 }, connectors.Select(connector => connector.dispatcherId));
 
                 Floor carrot = game.floorManager.GetFloor("Carrot001CropTemplate");
-                game.GrantLoot(LootChest.ChestGold(GardenGameExt.GetFloorUnlockCost(game.gardenTemplateId, carrot.floorId, game.gardenLvl)));
-                context.View.ViewEventFloorUnlockRequested(EventDataPool.instance.GetViewEventFloorUnlockRequestedData(carrot.floorId));
+                TapToUnlockFloor(context, carrot.floorId);
                 // The gardener choice (AG-11) waits for the player level, the heart level: the hearts guide levels up and shows it.
                 game.GrantLoot(LootChest.ChestHeart(new IdleNum(HeartLvlTemplate.GetHeartLvlTemplate().GetHeartsToNextLvl(0))));
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
@@ -263,6 +262,14 @@ namespace LogicProject.Tests
             {
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 GardenGame game = context.Game;
+                // Away from the second garden, whose store sells gems: the first garden's quests and its prestige played by
+                // taps, and the store's popup offer that garden shows closed.
+                PlayQuestsForHoney(context, 120, "Carrot001CropTemplate", "Tomato001CropTemplate");
+                PrestigeByTaps(context);
+                OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
+                for (int frame = 0; frame < 300 && overlays.GetOpenedOverlay<StoreOfferPopupView>() == null; frame++)
+                    EngineLoop.RunFrame(1f / 30f);
+                overlays.GetOpenedOverlay<StoreOfferPopupView>().CloseButton.onClick.Invoke();
                 if (!game.IsHaveFloorUnlocked())
                     game.UnlockFloorOnly("Carrot001CropTemplate");
                 AFKGardenAISubController afk = context.Ai.GetAISubController<AFKGardenAISubController>();
@@ -275,16 +282,19 @@ namespace LogicProject.Tests
                 Assert.Equal((double)expected, (double)afk.cachedAfkGold);
                 Assert.True((double)afk.cachedAfkGold > 0);
 
-                // The AFK guide offers the gold: x3 wants 20 gems the player lacks; with them it pays x3 and closes.
+                // The AFK guide offers the gold: x3 wants 20 gems the player lacks; with a gem pack bought in the store
+                // the shortfall opens, it pays x3 for them and closes.
                 EngineLoop.RunFrame(1f / 30f);
                 AfkRewardsClaimView claimView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<AfkRewardsClaimView>();
                 claimView.gemClaimButton.onClick();
                 Assert.True(claimView.IsOpen);
+                Assert.NotNull(overlays.GetOpenedOverlay<StoreView>());
                 IdleNum coins = game.GetResourceCount(SpecType.Coin);
-                game.ModifyResourceCount(SpecType.Gem, new IdleNum(20), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                double gems = GardenMetaTests.BuyGems(context);
                 claimView.gemClaimButton.onClick();
                 Assert.False(claimView.IsOpen);
                 Assert.Equal((double)(coins + expected * new IdleNum(3)), (double)game.GetResourceCount(SpecType.Coin));
+                Assert.Equal(gems - 20, (double)game.GetResourceCount(SpecType.Gem));
 
                 // Away as long again, x2 plays an ad, pays x2 and closes; once more, the close button pays x1, once.
                 foreach (int mul in new[] { 2, 1 })

@@ -63,8 +63,8 @@ namespace LogicProject.Tests
                 context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<NeighborHudButton>().button.onClick.Invoke();
                 NeighborSelectView selectView = (NeighborSelectView)global::MetaManager.instance.view.GetSubView<OverlaySubView>().GetFrontOverlay();
                 EngineLoop.RunFrame(1f / 30f);
-                // A paid couple is refused with no gems (the player is told); the free one is invited.
-                context.Game.ModifyResourceCount(SpecType.Gem, global::Miraren.Numeric.IdleNum.zero - context.Game.GetResourceCount(SpecType.Gem), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                // A paid couple is refused with no gems, as a new player holds (the player is told); the free one is invited.
+                Assert.Equal(0.0, (double)context.Game.GetResourceCount(SpecType.Gem));
                 ((NeighborCell)Array.Find(selectView.scroller.enhancedGrid.GetActiveCells(), c => ((NeighborCell)c).Neighbor.cost?.specType == SpecType.Gem)).buttonCost.onClick();
                 Assert.Null(context.Game.avatarManager.invNeighbor);
                 NeighborCell cell = (NeighborCell)Array.Find(selectView.scroller.enhancedGrid.GetActiveCells(), c => ((NeighborCell)c).Neighbor.cost == null);

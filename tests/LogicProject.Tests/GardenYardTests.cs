@@ -60,6 +60,23 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
+        /// The player taps the open prize draw's buy: refused for the 230 gems the player lacks, it opens the store, where
+        /// the pack of 255 gems is bought and the store closed; the buy tapped again goes through. The gems held before
+        /// the second tap are returned.
+        /// </summary>
+        static double BuyDrawWithGemsBought(GardenGameManager manager)
+        {
+            UIChallengeGachaOpeningView drawView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChallengeGachaOpeningView>();
+            drawView.buyButton.button.onClick.Invoke();
+            Assert.Equal(0, manager.houseContext.Game.GetChallengeGachaPurchaseCount());
+            Assert.NotNull(MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<StoreView>());
+            double gems = GardenMetaTests.BuyGems(manager.context, "PermanentGems_5");
+            drawView.buyButton.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.5f);
+            return gems;
+        }
+
+        /// <summary>
         /// The player taps from the garden to the house, picks the request's card and buys each of the decor from its
         /// cell; the request's decor view is returned.
         /// </summary>
@@ -311,9 +328,7 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.5f);
                 UIChallengeDesignView designView = challengeView.DesignView;
                 designView.scroller.GetComponentsInChildren<UIChallengeGachaCell>().Single().gachaInfo.openButton.onClick.Invoke();
-                house.Game.ModifyResourceCount(SpecType.Gem, new IdleNum(230));
-                MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChallengeGachaOpeningView>().buyButton.button.onClick.Invoke();
-                EngineLoop.RunFrame(0.5f);
+                BuyDrawWithGemsBought(manager);
                 for (int placed = 0; placed < 3; placed++)
                 {
                     designView.scroller.GetComponentsInChildren<UIHouseDecorCell>().First(cell => cell.TemplateId.StartsWith("Train01Decor")).button.onClick.Invoke();
@@ -430,15 +445,11 @@ namespace LogicProject.Tests
                 Assert.Equal(3, house.Game.storeManager.challengeHStoreData.reRollTimes);
                 Assert.Equal(global::Miraren.UI.ButtonState.Disabled, drawView.rerollButton.button.buttonState);
 
-                // With no gems the buy is refused (the player is told), then with enough it goes through: the
-                // decor are granted, the draw closes and the widget leaves the Event tab.
-                house.Game.ModifyResourceCount(SpecType.Gem, IdleNum.zero - house.Game.GetResourceCount(SpecType.Gem));
-                drawView.buyButton.button.onClick.Invoke();
-                Assert.Equal(0, house.Game.GetChallengeGachaPurchaseCount());
-                house.Game.ModifyResourceCount(SpecType.Gem, new IdleNum(230));
-                drawView.buyButton.button.onClick.Invoke();
-                EngineLoop.RunFrame(0.5f);
+                // Without the gems the buy is refused (the store opens), then with the gems bought there it goes through:
+                // the decor are granted, the draw closes and the widget leaves the Event tab.
+                double gems = BuyDrawWithGemsBought(manager);
                 Assert.Equal(1, house.Game.GetChallengeGachaPurchaseCount());
+                Assert.Equal(gems - 230, (double)house.Game.GetResourceCount(SpecType.Gem));
                 Assert.Equal(4, Enumerable.Range(0, 6).Sum(i => house.Game.houseManager.GetHouseDecorOwnedCount("Train01Decor" + i)));
                 Assert.False(drawView.IsOpen);
                 Assert.Null(eventView.GachaWidget);
@@ -531,7 +542,8 @@ namespace LogicProject.Tests
                 GardenGameManager manager = StartTests.StartGardenAfterGuides();
                 HouseLogicContext house = manager.houseContext;
                 HouseTemplate pink = HouseTemplate.GetById("AptPinkHouseTemplate"), blue = HouseTemplate.GetById("AptBlueHouseTemplate");
-                house.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(1000), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                // The decor priced in honey are bought with the quests' honey.
+                GardenPlayTests.PlayQuestsForHoney(manager.context, 100, "Carrot001CropTemplate", "Tomato001CropTemplate");
                 house.Game.ModifyResourceCount(SpecType.HOUSE_IDEA, new IdleNum(30), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
                 manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
@@ -698,7 +710,8 @@ namespace LogicProject.Tests
                 manager.context.Game.guideManager.completedGuideIds.Remove(GuideAIOurHouseTutorialSubController.TUTORIAL_ID);
                 HouseLogicContext house = manager.houseContext;
                 HouseTemplate pink = HouseTemplate.GetById("AptPinkHouseTemplate");
-                house.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(100), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
+                // The quests' honey buys the request's decor priced in honey.
+                GardenPlayTests.PlayQuestsForHoney(manager.context, 100, "Carrot001CropTemplate", "Tomato001CropTemplate");
                 house.Game.ModifyResourceCount(SpecType.HOUSE_IDEA, new IdleNum(20), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
                 // The player finishes the pink apartment's request: each decor bought from its cell, then the complete and claim taps.
                 UIHouseRequestDecorSelectView decorSelect = BuyRequestDecor(manager, pink, pink.decorCount);
@@ -706,8 +719,9 @@ namespace LogicProject.Tests
                 EngineLoop.RunFrame(0.1f);
                 MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<HouseCompleteCeremony>().transform.Find("ClaimButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
-                // The request's hearts first raise the heart level, whose screen is closed; then the Our House intro talks,
-                // points at our house's button and at the bed the request left spare; the edit's done ends it.
+                // The request's hearts first raise the heart level, whose screen is closed (and the gardener choice it brings
+                // the quests' floors ends by its free pick); then the Our House intro talks, points at our house's button and
+                // at the bed the request left spare; the edit's done ends it.
                 TutorialView tutorial = MetaManager.MetaView.GetSubView<TutorialSubView>().TutorialView;
                 List<string> tapped = new List<string>();
                 for (int frame = 0; frame < 100 && tutorial.SpeechDialog?.dialogText.text != "Guide/OurHouse/F_Drag"; frame++)
@@ -722,7 +736,10 @@ namespace LogicProject.Tests
                         target.onClick.Invoke();
                     }
                     else
+                    {
                         (MetaManager.MetaView.GetSubView<OverlaySubView>().GetFrontOverlay() as HeartLvlView)?.CloseButton.onClick.Invoke();
+                        (MetaManager.MetaView.GetSubView<OverlaySubView>().GetFrontOverlay() as GardenerLootChoiceSelectView)?.lootChoiceViews[0].freeButtonPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                    }
                 }
                 Assert.Equal("BedPinkFItemHDecorTemplate", tapped.Last());
                 tutorial.SpeechDialog.MoveToNext();
@@ -747,6 +764,9 @@ namespace LogicProject.Tests
             string output = RunGardenAt(new System.DateTimeOffset(2025, 6, 1, 12, 0, 0, System.TimeSpan.Zero), manager =>
             {
                 HouseLogicContext house = manager.houseContext;
+                // The player has played the garden's first quest, whose honey buys a decor below.
+                GardenPlayTests.PlayQuestsForHoney(manager.context, 10, "Carrot001CropTemplate", "Tomato001CropTemplate");
+                double honey = (double)manager.context.Game.GetResourceCount(SpecType.Honey);
                 manager.context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
                 Assert.True(house.View.IsViewDisplayed && !manager.context.View.IsViewDisplayed);
 
@@ -760,7 +780,6 @@ namespace LogicProject.Tests
 
                 // With our house open, a decor bought for the request lights our houses' category alert.
                 house.Game.houseManager.AddCompletedHouseId("AptBlueHouseTemplate");
-                house.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(1000), global::Miraren.Analytics.AnalyticsSource.LOOTBOX);
                 UIHouseCategoryButton[] categoryButtons = house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<HouseSwitchHudButton>().houseButtons;
                 categoryButtons[0].button.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
@@ -786,7 +805,7 @@ namespace LogicProject.Tests
                 // Back in the garden, its honey counter shows what the house's buy left.
                 house.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToGardenHudButton>().button.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
-                Assert.Equal("990", manager.context.View.GetSubView<ResourcesSubView>().GetResourceView(SpecType.Honey).resourceInfo.GetComponentInChildren<TMPro.TMP_Text>().text);
+                Assert.Equal((honey - 10).ToString(), manager.context.View.GetSubView<ResourcesSubView>().GetResourceView(SpecType.Honey).resourceInfo.GetComponentInChildren<TMPro.TMP_Text>().text);
             });
             Assert.DoesNotContain("Exception", output);
         }
@@ -976,9 +995,7 @@ namespace LogicProject.Tests
                 // Its decor list opens with the prize draw's cell, the draw not yet bought; its open tap rolls the draw.
                 UIChallengeDesignView designView = challengeView.DesignView;
                 designView.scroller.GetComponentsInChildren<UIChallengeGachaCell>().Single().gachaInfo.openButton.onClick.Invoke();
-                house.Game.ModifyResourceCount(SpecType.Gem, new IdleNum(230));
-                MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<UIChallengeGachaOpeningView>().buyButton.button.onClick.Invoke();
-                EngineLoop.RunFrame(0.5f);
+                BuyDrawWithGemsBought(manager);
                 // Three of the drawn decor, each placed by its cell's tap and the edit's done tap (the first flipped
                 // by the flip tap), show the submit panel.
                 House entry = house.Game.houseManager.GetHouse(HouseType.Event);
