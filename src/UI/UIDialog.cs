@@ -15,11 +15,14 @@ namespace Miraren.UI
         public UIButton rejectButton;
 
         /// <summary>
-        /// A blank prefab has no parts: they are made here, the accept button accepting and the reject button rejecting.
+        /// A blank prefab has no parts: they are made here, each button with its label, the accept button accepting and
+        /// the reject button rejecting.
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(this);
+            BlankPrefabParts.Add(acceptButton);
+            BlankPrefabParts.Add(rejectButton);
             acceptButton.onClick.AddListener(OnAcceptButtonClick);
             rejectButton.onClick.AddListener(OnRejectButtonClick);
         }
@@ -41,6 +44,7 @@ namespace Miraren.UI
     public partial class UIOverlayDialog : UIOverlay
     {
         public UIDialog dialog;
+        public TravellersCafe.View.UIResource uiCost;
 
         void Awake()
         {

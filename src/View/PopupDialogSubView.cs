@@ -12,12 +12,13 @@ namespace Miraren.View
         /// <summary>
         /// Opens the dialog; a tap on OK runs onOk, on cancel runs onCancel, and either closes it; a close
         /// without an answer (its close button, a tap on the dimmed background) runs onCancel as it closes it.
-        /// The title, message and warning show in the dialog's texts; its cancel button shows
-        /// only with isShowCancel. With isCloseOnDimTap false, a tap on the dimmed background does not close it.
+        /// The title, message and warning show in the dialog's texts, okText and cancelText on its buttons, and a cost
+        /// (what OK spends) in its cost display; its cancel button shows only with isShowCancel, its cost only when given.
+        /// With isCloseOnDimTap false, a tap on the dimmed background does not close it.
         /// </summary>
         public UIOverlayDialog ShowPopupDialog(StringParamLoc title, StringParamLoc message, StringParamLoc okText,
             StringParamLoc warningText = null, bool isShowCancel = false, StringParamLoc cancelText = null,
-            Action onOk = null, Action onCancel = null, bool isCritical = false, bool isCloseOnDimTap = true)
+            Action onOk = null, Action onCancel = null, bool isCritical = false, bool isCloseOnDimTap = true, LootData.Chest cost = null)
         {
             SkyDebug.Log("[PopupDialogSubView].ShowPopupDialog " + (string)title);
             OverlaySubView overlaySubView = MetaManager.MetaView.GetSubView<OverlaySubView>();
@@ -28,7 +29,11 @@ namespace Miraren.View
             overlay.titleText.SetText(title);
             overlay.contentText.SetText(message);
             overlay.footnoteText.SetText(warningText);
+            overlay.dialog.acceptButton.buttonText.SetText(okText);
+            overlay.dialog.rejectButton.buttonText.SetText(cancelText);
             overlay.dialog.rejectButton.gameObject.SetActive(isShowCancel);
+            overlay.uiCost.Initialize(null, null, cost);
+            overlay.uiCost.gameObject.SetActive(cost != null);
             overlaySubView.Open(overlay);
             OverlayTapCatcher tapCatcher = overlaySubView.GetComponent<OverlayTapToClose>()?.tapCatcher;
             if (!isCloseOnDimTap && tapCatcher != null)

@@ -351,12 +351,17 @@ namespace LogicProject.Tests
             Assert.Equal(-1, scene.game.battlePassManager.GetPremClaimed());
             Assert.True(cells.First(cell => cell.RewardTierIndex == 1).freeClaimButton.gameObject.activeInHierarchy);
 
-            // The unlock button of the tier in progress asks in a dialog, and its OK buys the 80 points left with gems.
+            // The unlock button of the tier in progress asks in a dialog showing its OK's label (the swapped Cancel) and its
+            // cost, 20 gems, and its OK buys the 80 points left with gems.
             CafeStoreHudTests.BuyGems(scene);
             BattlePassItemCellView inProgress = cells.First(cell => cell.RewardTierIndex == 4);
             Assert.True(inProgress.unlockTierButton.gameObject.activeInHierarchy);
             inProgress.unlockTierButton.onClick.Invoke();
-            Assert.IsType<global::Miraren.UI.UIOverlayDialog>(UIOverlayController.instance.GetFrontOverlay()).dialog.acceptButton.onClick.Invoke();
+            global::Miraren.UI.UIOverlayDialog unlock = Assert.IsType<global::Miraren.UI.UIOverlayDialog>(UIOverlayController.instance.GetFrontOverlay());
+            Assert.Equal(I2.Loc.ScriptLocalization.Word.Cancel, unlock.dialog.acceptButton.buttonText.text);
+            Assert.Equal("Icon_Gem", unlock.uiCost.info.Find<UIResourceInfoIcon>().rndr.sprite.spriteName);
+            Assert.Equal(20, unlock.uiCost.info.Find<UIResourceInfoCount>().countText.Value);
+            unlock.dialog.acceptButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             Assert.Equal(500, scene.game.battlePassManager.GetBattlePassPoints());
 
@@ -745,10 +750,12 @@ namespace LogicProject.Tests
             dialog.selectButton.onClick.Invoke();
             RunSeconds(1f);
 
-            // Quit after the wrong dish asks first, in a dialog showing its question: its No leaves the quiz as it was.
+            // Quit after the wrong dish asks first, in a dialog showing its question and its Yes and No: its No leaves the quiz as it was.
             dialog.quitButton.onClick.Invoke();
             global::Miraren.UI.UIOverlayDialog confirm = Assert.IsType<global::Miraren.UI.UIOverlayDialog>(UIOverlayController.instance.GetFrontOverlay());
             Assert.Equal("Common/AreYouSure", confirm.contentText.text);
+            Assert.Equal(I2.Loc.ScriptLocalization.Word.Yes, confirm.dialog.acceptButton.buttonText.text);
+            Assert.Equal(I2.Loc.ScriptLocalization.Word.No, confirm.dialog.rejectButton.buttonText.text);
             confirm.dialog.rejectButton.onClick.Invoke();
             RunSeconds(1f);
             Assert.False(confirm.isOpen);

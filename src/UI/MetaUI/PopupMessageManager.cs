@@ -59,7 +59,7 @@ namespace Miraren.UI.MetaUI
             openMessages.Add(popup);
             SkyDebug.Log($"[PopupMessageManager].PopupMessage {(string)title}: {(string)message}");
             MetaManager.MetaView.GetSubView<Miraren.View.PopupDialogSubView>().ShowPopupDialog(title, message, acceptText, subMessage, isShowReject, rejectText,
-                () => Accept(popup), () => Reject(popup), isCritical);
+                () => Accept(popup), () => Reject(popup), isCritical, cost: cost as LootData.Chest);
         }
 
         public void Accept(PopupMessageData popup)
