@@ -37,9 +37,7 @@ namespace Miraren
         CommonGardenCompleteCount,
         CommonWatchAdForBoostCount,
         CompleteGuideId,
-        CurrentMainChapStage,
-        CurrentSubChapStage,
-        FarmerLevel,
+        FarmerLevel = 34,
         FestivalLevelUnlock,
         FloorLevelUp,
         GardenIndex,
@@ -66,9 +64,7 @@ namespace Miraren
         NumGeneratedBattlePasses,
         OurHouseChapter,
         OurHouseSubChapter,
-        PLAYERSTATS_AVATAR_PROGRESS,
-        PLAYERSTATS_AVATAR_TURN,
-        PROGRESSIVE_TUTORIALS_FINISHED,
+        PROGRESSIVE_TUTORIALS_FINISHED = 63,
         PlayerXp = 65,
         PoolIndex,
         QuestCompleted,
@@ -99,16 +95,15 @@ namespace Miraren
         CurrentChapter = MainChapter,
         SUB_CHAP = SubChapter,
         CurrentSubChapter = SubChapter,
-        SubchapterNum = SubChapter,
+        CurrentSubChapStage = SubChapter,
         NetRevenue_IAP = LifetimeIAPRev,
         NetRevenue_RV = LifetimeRVRev,
-        Prestige = YardPrestigeCount,
         CHAPTER = MainChapter,
         Chapter = MainChapter,
         CompletedChapter = ChapterCleared,
         CurrentSubchapterIndex = SubChapter,
         Level = PlayerLevel,
-        MAIN_CHAPTER = MainChapter,
+        CurrentMainChapStage = MainChapter,
         NUM_LOOTBOX_OPEN = LootboxOpen,
         PlayerLevelCount = PlayerLevel,
         SUBCHAPTER = SubChapter,
@@ -118,15 +113,22 @@ namespace Miraren
         // The garden's player level is its heart level.
         PlayerLevel = HeartLvl,
         TotalActiveSecPlayed = ActivePlayTimeSecInMemory,
-        TotalChapterComplete = ChapterCleared,
         XpLevel = PlayerLevel,
         level = PlayerLevel,
+        Prestige = YardPrestigeCount,
         // The sky store's season and big level are the garden's chapter and sub-chapter.
         SeasonId = MainChapter,
         SeasonBigLevelId = SubChapter,
         // The seconds of active play the garden AI counts, under the names the timers read them by.
         ActiveSecPlayed = ActivePlayTimeSecInMemory,
         ActiveSecPlayedBoost = ActivePlayTimeSecInMemory,
-        TotalSecPlayed = ActivePlayTimeSecInMemory
+        TotalSecPlayed = ActivePlayTimeSecInMemory,
+        MAIN_CHAPTER = MainChapter,
+        SubchapterNum = SubChapter,
+        // The avatar's turn and progress, as the investor's CurrentMainChapStage and CurrentSubChapStage, are the garden's
+        // chapter and sub-chapter.
+        PLAYERSTATS_AVATAR_TURN = MainChapter,
+        PLAYERSTATS_AVATAR_PROGRESS = SubChapter,
+        TotalChapterComplete = ChapterCleared
     }
 }

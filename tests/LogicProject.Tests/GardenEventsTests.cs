@@ -112,7 +112,7 @@ namespace LogicProject.Tests
                 StartTests.SetClock(2027, 6, 2);
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 context.Game.SetPlayerStat(PlayerStat.Milestone, 4);
-                context.Game.SetPlayerStat(PlayerStat.CurrentSubChapStage, 2);
+                GardenPlayTests.PlayGardensThrough(context, 2);
                 if (!context.Game.IsHaveFloorUnlocked())
                     context.Game.UnlockFloorOnly("Carrot001CropTemplate");
                 for (int frame = 0; frame < 10; frame++)
@@ -268,8 +268,8 @@ namespace LogicProject.Tests
                 try
                 {
                     GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                    GardenPlayTests.PlayGardensThrough(context, 1);
                     context.Game.SetPlayerStat(PlayerStat.FarmerLevel, 1);
-                    context.Game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
                     for (int frame = 0; frame < 10; frame++)
                     {
                         EngineLoop.RunFrame(0.1f);
@@ -430,8 +430,8 @@ namespace LogicProject.Tests
             // puts it on the board.
             string output = StartTests.Run(() =>
             {
-                UIMergeEventView mergeView = OpenMergeScreen(out HouseGame house, out _, out _);
-                GameObject.Find("GardenGameManager").GetComponent<GardenGameManager>().context.Game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 1);
+                // The store is open to a player who has played the first garden through.
+                UIMergeEventView mergeView = OpenMergeScreen(out HouseGame house, out _, out _, 1);
                 mergeView.StoreButton.button.onClick.Invoke();
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
                 UIMergeEventStoreView store = overlays.GetOpenedOverlay<UIMergeEventStoreView>();
@@ -462,7 +462,7 @@ namespace LogicProject.Tests
         /// <summary>
         /// Starts the garden in the shipped Magic School event's March window.
         /// </summary>
-        static HouseLogicContext StartMergeEvent()
+        static HouseLogicContext StartMergeEvent(int gardensPlayed = 0)
         {
             StartTests.SetClock(2027, 3, 2);
             new GameObject("MetaManager").AddComponent<MetaManager>();
@@ -473,6 +473,7 @@ namespace LogicProject.Tests
             {
                 EngineLoop.RunFrame(0.1f);
             }
+            GardenPlayTests.PlayGardensThrough(manager.context, gardensPlayed);
             return manager.houseContext;
         }
 
@@ -912,9 +913,9 @@ namespace LogicProject.Tests
         /// Starts the garden with the Magic School event running, puts a Tome (tier 3) on the board as a
         /// bubble and as a plain item, and opens the merge event screen from the garden HUD's button.
         /// </summary>
-        static UIMergeEventView OpenMergeScreen(out HouseGame house, out MergeItem bubble, out MergeItem item)
+        static UIMergeEventView OpenMergeScreen(out HouseGame house, out MergeItem bubble, out MergeItem item, int gardensPlayed = 0)
         {
-            house = StartMergeEvent().Game;
+            house = StartMergeEvent(gardensPlayed).Game;
             GardenGameManager manager = GameObject.Find("GardenGameManager").GetComponent<GardenGameManager>();
             MergeBoard board = house.mergeEventManager.board;
             bubble = house.MergeBoardCreateItem("MBItemMagicTome_03Template", new MergeSpawnContextBoard(board.FindClosestVacantLoc(house, new Vector2Int(0, 0))), MergeItemStatus.Bubble, false);

@@ -148,16 +148,17 @@ namespace LogicProject.Tests
         {
             string output = StartTests.Run(() =>
             {
-                // A new player past the first avatar stage: the name guide talks, then opens the name dialog with
-                // no close.
+                // A new player past the first avatar stage, chapter 0 (its four gardens played through by taps), once the
+                // store's popup offer is closed: the name guide talks, then opens the name dialog with no close.
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
                 context.Game.guideManager.completedGuideIds.Remove("GuideNameChange");
-                context.Game.SetPlayerStat(PlayerStat.PLAYERSTATS_AVATAR_TURN, 1);
+                GardenPlayTests.PlayGardensThrough(context, 4);
                 OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
                 TutorialView tutorial = MetaManager.MetaView.GetSubView<TutorialSubView>().TutorialView;
-                for (int frame = 0; frame < 30 && overlays.GetOpenedOverlay<UINameChangeDialog>() == null; frame++)
+                for (int frame = 0; frame < 300 && overlays.GetOpenedOverlay<UINameChangeDialog>() == null; frame++)
                 {
                     EngineLoop.RunFrame(0.1f);
+                    overlays.GetOpenedOverlay<StoreOfferPopupView>()?.CloseButton.onClick.Invoke();
                     if (tutorial.SpeechDialog?.IsDisplayed == true)
                         tutorial.SpeechDialog.MoveToNext();
                 }
@@ -378,16 +379,25 @@ namespace LogicProject.Tests
                 Assert.Empty(context.Game.mailboxManager.mails);
                 Assert.Equal(gems + 30, (double)context.Game.GetResourceCount(SpecType.Gem));
 
-                // At the second mission of the first garden the rate-us guide asks once; its rate button closes it.
+                // In the BigLvls cohort the rate-us guide asks once the first garden is played through (past the first
+                // avatar progress), the store's popup offer closed; its rate button closes it.
                 context.Game.guideManager.completedGuideIds.Remove("GuideRateUs");
-                context.Game.SetPlayerStat(PlayerStat.PLAYERSTATS_AVATAR_PROGRESS, 2);
-                string floorId = GardenTemplate.GetGardenTemplateById(context.Game.gardenTemplateId).GetFloorDefByIndex(1).defId;
-                if (context.Game.floorManager.GetFloor(floorId) == null)
-                    context.Game.UnlockFloorOnly(floorId);
-                context.Game.floorManager.GetFloor(floorId).lvl = 25;
-                EngineLoop.RunFrame(1f / 30f);
-                overlays.GetOpenedOverlay<RateUsView>().rateButton.onClick.Invoke();
-                EngineLoop.RunFrame(1f / 30f);
+                ClientConfig.config.abTestOverride = (int)ConfigUtilExt.ABModes.Retention1BigLvls;
+                try
+                {
+                    GardenPlayTests.PlayGardensThrough(context, 1);
+                    for (int frame = 0; frame < 300 && overlays.GetOpenedOverlay<RateUsView>() == null; frame++)
+                    {
+                        EngineLoop.RunFrame(1f / 30f);
+                        overlays.GetOpenedOverlay<StoreOfferPopupView>()?.CloseButton.onClick.Invoke();
+                    }
+                    overlays.GetOpenedOverlay<RateUsView>().rateButton.onClick.Invoke();
+                    EngineLoop.RunFrame(1f / 30f);
+                }
+                finally
+                {
+                    ClientConfig.config.abTestOverride = 0;
+                }
                 Assert.Contains("GuideRateUs", context.Game.guideManager.completedGuideIds);
 
                 DeepLinkGardenGameAISubController deepLinks = context.Ai.GetAISubController<DeepLinkGardenGameAISubController>();
@@ -484,8 +494,8 @@ namespace LogicProject.Tests
                 try
                 {
                     GardenGame game = context.Game;
+                    GardenPlayTests.PlayGardensThrough(context, 1);
                     game.SetPlayerStat(PlayerStat.OurHouseChapter, 1);
-                    game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 1);
                     game.guideManager.completedGuideIds.Add("OurHouseTutorial");
                     DecorSeriesOfferData data = game.storeManager.decorSeriesOfferData;
                     EngineLoop.RunFrame(0.25f);
@@ -1143,8 +1153,9 @@ namespace LogicProject.Tests
                 context.Ai.GetAISubController<SkyStoreGardenAISubController>().ForceGenerateStore();
                 Assert.Null(context.Game.storeManager.skyStoreData.GetOfferById(SkyOfferNoAdsGenerator.OFFER_ID));
 
-                // The opened store's Permanent toggle shows the daily offers, and no NoAds.
-                context.Game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
+                // The opened store's Permanent toggle shows the daily offers, and no NoAds (the store opens in the second
+                // garden: the player plays the first through).
+                GardenPlayTests.PlayGardensThrough(context, 1);
                 EngineLoop.RunFrame(0.25f);
                 UIButton hudButton = context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<StoreHudButton>().button;
                 Assert.True(hudButton.gameObject.activeSelf);

@@ -86,7 +86,7 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
-        /// The player's prestige once the garden's quests are done: the HUD's prestige, the next garden's cell and the
+        /// The player's prestige once the garden's quests are done: the HUD's prestige, the current garden's cell and the
         /// ceremony's confirm; frames run till its rewards are granted in the next garden.
         /// </summary>
         internal static void PrestigeByTaps(GardenLogicContext context)
@@ -94,12 +94,25 @@ namespace LogicProject.Tests
             OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
             context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<GardenPrestigeHudButton>().button.onClick.Invoke();
             GardenPrestigeView view = overlays.GetOpenedOverlay<GardenPrestigeView>();
-            ((GardenPrestigeCell)view.scroller.GetActiveCellByDataIndex(4)).prestigePanel.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+            ((GardenPrestigeCell)view.scroller.GetActiveCellByDataIndex(4 - context.Game.GetCurrentSubChapter())).prestigePanel.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
             for (int frame = 0; frame < 30 && overlays.GetOpenedOverlay<GardenPrestigeCeremonyView>() == null; frame++)
                 EngineLoop.RunFrame(0.1f);
             overlays.GetOpenedOverlay<GardenPrestigeCeremonyView>().transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             for (int frame = 0; frame < 30 && context.Game.GetPrestigeRewardCache() != null; frame++)
                 EngineLoop.RunFrame(0.1f);
+        }
+
+        /// <summary>
+        /// The player plays that many gardens through: each garden's quests by taps (they bring 120 honey), then its
+        /// prestige by taps.
+        /// </summary>
+        internal static void PlayGardensThrough(GardenLogicContext context, int gardens)
+        {
+            for (int garden = 0; garden < gardens; garden++)
+            {
+                PlayQuestsForHoney(context, (double)context.Game.GetResourceCount(SpecType.Honey) + 120, "Carrot001CropTemplate", "Tomato001CropTemplate");
+                PrestigeByTaps(context);
+            }
         }
 
         [Fact]
@@ -851,9 +864,10 @@ namespace LogicProject.Tests
             string output = StartTests.Run(() =>
             {
                 GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                // The investor's visitors come from chapter 0's third garden on: the player plays two gardens through.
+                PlayGardensThrough(context, 2);
                 GardenGame game = context.Game;
                 InvestorGardenAISubController investor = context.Ai.GetAISubController<InvestorGardenAISubController>();
-                game.SetPlayerStat(PlayerStat.CurrentSubChapStage, 2);
                 string cdKey = InvestorGardenAISubControllerExt.PERSIST_VAR_MVSPD_BOOST_CD;
                 Unit SpawnBoost()
                 {

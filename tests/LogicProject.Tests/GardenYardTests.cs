@@ -587,7 +587,7 @@ namespace LogicProject.Tests
                     GardenGame game = manager.context.Game;
                     OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
                     Assert.False(DailyDecorShopController.IsDecorShopEnabled());
-                    game.SetPlayerStat(PlayerStat.SeasonBigLevelId, 2);
+                    GardenPlayTests.PlayGardensThrough(manager.context, 1);
                     for (int frame = 0; frame < 300; frame++)
                     {
                         EngineLoop.RunFrame(1f / 30f);
