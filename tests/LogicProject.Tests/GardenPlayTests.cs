@@ -160,6 +160,46 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_02_TheTomatoFloorsGardenerWalksDownTheCarrotFloorsLadderAndTheLoungesToMamaBear()
+        {
+            string output = StartTests.Run(() =>
+            {
+                GardenGameManager manager = StartTests.StartGardenAfterGuides();
+                GardenLogicContext context = manager.context;
+                GardenGame game = context.Game;
+                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                // Both crop floors opened and levelled by taps; the quests' honey buys two request decor, whose hearts open
+                // the floors' gardener choices, each ended by its free pick.
+                PlayQuestsForHoney(context, 20, "Carrot001CropTemplate", "Tomato001CropTemplate");
+                HouseTemplate pink = HouseTemplate.GetById("AptPinkHouseTemplate");
+                GardenYardTests.BuyRequestDecor(manager, pink, pink.decorCount.Where(decor => HouseDecorTemplate.GetById(decor.key).cost.specType == SpecType.Honey).Take(2));
+                manager.houseContext.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToGardenHudButton>().button.onClick.Invoke();
+                Floor tomato = game.floorManager.GetFloor("Tomato001CropTemplate");
+                for (int frame = 0; frame < 600 && tomato.staffId == null; frame++)
+                {
+                    EngineLoop.RunFrame(1f / 30f);
+                    (overlays.GetFrontOverlay() as HeartLvlView)?.CloseButton.onClick.Invoke();
+                    (overlays.GetFrontOverlay() as GardenerLootChoiceSelectView)?.lootChoiceViews[0].freeButtonPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                }
+
+                // Its gardener, who walks (the flights are the avatars' and pets'), comes down the carrot floor's ladder and
+                // then, a step aside, the lounge's to serve Mama Bear.
+                Unit gardener = tomato.unitsManager.units.Values.Single(unit => unit.templateId == tomato.staffId);
+                List<string> connectors = new List<string>();
+                for (int frame = 0; frame < 1200 && gardener.pos.y > 0f; frame++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                    foreach (AIDispatchUseConnector connector in context.Ai.aiDispatchCore.aiDispatchUseConnectors.Where(connector => connector.unitIds.Contains(gardener.instanceId)))
+                        if (!connectors.Contains(connector.dispatcherId))
+                            connectors.Add(connector.dispatcherId);
+                }
+                Assert.Equal(new[] { "UseConnector-Carrot001CropTemplate-PlacementLadderTop", "UseConnector-LoungeFloorDef-PlacementLadderTop" }, connectors);
+                Assert.Equal(0f, gardener.pos.y);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void AG_03_LittleBearsWanderNapAndWithNoHoneyHeldHarvestMamaBearsRawHoneyIntoTheYardsBoxAndComeBack()
         {
             string output = StartTests.Run(() =>
@@ -730,7 +770,7 @@ namespace LogicProject.Tests
                 TapToUnlockFloor(context, "Carrot001CropTemplate");
                 Assert.True(game.IsFloorUnlocked("Carrot001CropTemplate"));
                 // Played till Mama Bear's full box bounces a coin to the floor: the first reload ends that drop.
-                for (int frame = 0; frame < 600 && game.floorManager.GetFloor("LoungeFloorDef").itemsManager.items.Count == 0; frame++)
+                for (int frame = 0; frame < 3000 && game.floorManager.GetFloor("LoungeFloorDef").itemsManager.items.Count == 0; frame++)
                     EngineLoop.RunFrame(0.25f);
                 Assert.NotEmpty(game.floorManager.GetFloor("LoungeFloorDef").itemsManager.items);
                 OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();

@@ -32,7 +32,8 @@ namespace Miraren.AdorableGarden.Core
 
         /// <summary>
         /// Once GardenView.Initialize has built the floors from the template, each gets the
-        /// placement points its prefab would hold, that the AI looks up (ladder ends, fly point,
+        /// placement points its prefab would hold, that the AI looks up (ladder ends, each floor's ladder a step
+        /// aside from the one below it, whose head would else be its foot, fly point,
         /// staff spots; in the lounge Mama Bear's table, the sleep spots, the exit, the investor,
         /// the avatars and the battle-pass guest's seat after them, the honey line and the wander area).
         /// Each floor's ceiling is an obstacle, so the floors meet on the A* grid only through their
@@ -46,9 +47,9 @@ namespace Miraren.AdorableGarden.Core
             {
                 FloorDef floorDef = gardenTemplate.GetFloorByIndex(i);
                 FloorView floorView = i == 0 ? gardenView.LoungeFloorView : gardenView.CropFloorViews[i - 1];
-                PlacementPt ladderBot = AddPlacementPt<PlacementPt>(floorView, "PlacementLadderBot", new Vector2(4f, 0f));
-                PlacementPt ladderTop = AddPlacementPt<PlacementPt>(floorView, "PlacementLadderTop", new Vector2(4f, 3f));
-                AddPlacementPt<PlacementPt>(floorView, floorDef.GetLadderPlacementId(), new Vector2(4f, 0f));
+                PlacementPt ladderBot = AddPlacementPt<PlacementPt>(floorView, "PlacementLadderBot", new Vector2(4f + i % 2, 0f));
+                PlacementPt ladderTop = AddPlacementPt<PlacementPt>(floorView, "PlacementLadderTop", new Vector2(4f + i % 2, 3f));
+                AddPlacementPt<PlacementPt>(floorView, floorDef.GetLadderPlacementId(), new Vector2(4f + i % 2, 0f));
                 PlacementPt fly = AddPlacementPt<PlacementPt>(floorView, "PlacementFly", new Vector2(-4f, 0.5f));
                 GameObject ceiling = new GameObject("FloorCeiling");
                 ceiling.layer = LayerMask.NameToLayer("Obstacle");
