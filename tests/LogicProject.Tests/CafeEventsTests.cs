@@ -187,18 +187,15 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
-        /// A special guest the way the special-unit dispatcher brings one in (a unit in the cafe with its special
-        /// action running), already met, so its buff skips the intro.
+        /// The special guest the special-unit dispatcher brings on the event's day, past the basic tutorials and the login
+        /// reward's, once it waits at the cafe for a tap (the only special guest then in reach, already met, so its buff
+        /// skips the intro).
         /// </summary>
-        static Unit AddSpecialGuest(CoreGameScene scene, string templateId)
+        static Unit BringSpecialGuest(CoreGameScene scene, string templateId)
         {
-            Unit unit = scene.game.CreateUnit(templateId);
-            scene.game.GetRoomByTemplateId(global::Miraren.CoreGameSettings.GetSettings().cafeRoomId).UnitEnterRoom(unit);
-            AIUnit aiUnit = new AIUnit(unit);
-            scene.ai.unitInstanceToAiUnit.Add(unit.instanceId, aiUnit);
-            aiUnit.AddAiAction(new AIActionSpecialUnit());
-            scene.game.guestsManager.UnlockGuest(templateId);
-            return unit;
+            scene.game.SetTutorialComplete(global::Miraren.CoreGameSettings.GetSettings().lastBasicTutorialId);
+            scene.game.SetTutorialComplete("LoginReward");
+            return Assert.IsAssignableFrom<Unit>(CafeProgressionTests.BringSpecialGuest(scene, templateId));
         }
 
         /// <summary>
@@ -207,9 +204,7 @@ namespace LogicProject.Tests
         /// </summary>
         static void TapGuestAndAnswer(CoreGameScene scene, Unit unit, bool accept, bool tapBackgroundFirst = false)
         {
-            scene.ai.GetAIUnit(unit.instanceId).GetAIActionByIndex(0).status = AIActionStatus.Running;
-            unit.SetUnitState(new UnitStateSpecialWaitForClick { isClicked = true });
-            System.Action tap = () => SpecialUnitsBuffManager.OnBuffUpdate(scene.ai.context, 0.1f);
+            System.Action tap = () => CafeProgressionTests.Tap(scene, unit);
             (tapBackgroundFirst ? () => StartTests.TapDimmedBackground(tap) : tap)();
             SpecialGuestConfirmDialog dialog = MetaManager.MetaView.GetComponentsInChildren<SpecialGuestConfirmDialog>().First(d => d.isOpen);
             if (accept)
@@ -227,22 +222,30 @@ namespace LogicProject.Tests
         public void TC_48_ThePlaneFoxGamePaysTwelveTimesOnTheFirstVisitAndSixFromTheFifth()
         {
             using CafeAt cafe = new CafeAt(2026, 8, 5);
-            Unit fox = AddSpecialGuest(cafe.scene, "PlaneFoxSpecialUnitData");
+            // A morning in Los Angeles, whose day the visits are counted in.
+            cafe.SetTime(new System.DateTimeOffset(2026, 8, 5, 15, 0, 0, System.TimeSpan.Zero));
+            Unit fox = BringSpecialGuest(cafe.scene, "PlaneFoxSpecialUnitData");
             TapGuestAndAnswer(cafe.scene, fox, true);
             AssertRewardMultiplier(12, (UnitStatePlaneFoxGame)fox.unitState);
-            Assert.True(MetaManager.MetaView.GetComponentInChildren<SpecialGuestPlaneFoxOverlay>().isOpen);
-            Assert.False(MetaManager.MetaView.GetComponentInChildren<SpecialGuestPlaneFoxOverlay>().CloseButton.gameObject.activeInHierarchy);
-
-            // Three visits use the three charges; the fourth waits for a charge (14400 s).
-            for (int visit = 0; visit < 4; visit++)
+            SpecialGuestPlaneFoxOverlay overlay = MetaManager.MetaView.GetComponentInChildren<SpecialGuestPlaneFoxOverlay>();
+            Assert.True(overlay.isOpen);
+            Assert.False(overlay.CloseButton.gameObject.activeInHierarchy);
+            // The game runs its 60 s; its reward taken without the ad, the fox leaves.
+            for (int i = 0; i < 80 && !MetaManager.MetaView.GetComponentsInChildren<SpecialGuestWatchAdsDialog>().Any(d => d.isOpen); i++)
             {
-                if (visit == 3)
-                {
-                    cafe.SetTime(global::Miraren.ServerTimeSubManager.serverTimeUtc.AddSeconds(14400));
-                }
-                TapGuestAndAnswer(cafe.scene, fox, false);
+                EngineLoop.RunFrame(1f);
             }
-            TapGuestAndAnswer(cafe.scene, fox, true);
+            MetaManager.MetaView.GetComponentsInChildren<SpecialGuestWatchAdsDialog>().First(d => d.isOpen).rejectButton.onClick.Invoke();
+            CafeProgressionTests.TapScreenUntil(() => fox.unitState == null);
+
+            // That visit and two turned down use the three charges (the second and third come once the special guests'
+            // cooldown of up to 5 minutes is over); the fourth and the fifth wait for a charge (14400 s) each.
+            for (int visit = 1; visit < 5; visit++)
+            {
+                cafe.SetTime(global::Miraren.ServerTimeSubManager.serverTimeUtc.AddSeconds(visit < 3 ? 300 : 14400));
+                fox = BringSpecialGuest(cafe.scene, "PlaneFoxSpecialUnitData");
+                TapGuestAndAnswer(cafe.scene, fox, visit == 4);
+            }
             AssertRewardMultiplier(6, (UnitStatePlaneFoxGame)fox.unitState);
 
             // After 5 spawns with no bomb, a bomb's weight 2.6^5 / 100 wins against the plane's 1: 1.19 / 2.19, about 54%.
@@ -280,8 +283,9 @@ namespace LogicProject.Tests
             Assert.Equal(new[] { "SummerSpecialUnitData" }, summer.GetEligibileSpecialUnits(game));
             cafe.SetStars(199);
             Assert.Null(summer.GetEligibileSpecialUnits(game));
+            cafe.SetStars(200);
 
-            Unit guest = AddSpecialGuest(cafe.scene, "SummerSpecialUnitData");
+            Unit guest = BringSpecialGuest(cafe.scene, "SummerSpecialUnitData");
             TapGuestAndAnswer(cafe.scene, guest, false);
             BuffSummer buff = (BuffSummer)BuffLibrary.GetBuffById("BuffSummer");
             Assert.Equal(2, buff.RefreshAndGetVisitCharges(game));
@@ -293,7 +297,7 @@ namespace LogicProject.Tests
         {
             using CafeAt cafe = new CafeAt(2026, 3, 20);
             CoreGame game = cafe.scene.game;
-            Unit guest = AddSpecialGuest(cafe.scene, "EasterSpecialUnitData");
+            Unit guest = BringSpecialGuest(cafe.scene, "EasterSpecialUnitData");
             // In the dim-tap-to-close cohort a tap on the dimmed background leaves the game, whose close is hidden, open.
             StartTests.TapDimmedBackground(() => TapGuestAndAnswer(cafe.scene, guest, true, true));
             EasterGameOverlay overlay = MetaManager.MetaView.GetComponentInChildren<EasterGameOverlay>();
@@ -337,7 +341,7 @@ namespace LogicProject.Tests
         public void TC_47_TheSpookyGuestAnswersATapAndATurnedDownGameEndsItsVisitWithACharge()
         {
             using CafeAt cafe = new CafeAt(2026, 10, 15);
-            Unit ghost = AddSpecialGuest(cafe.scene, "SpookySpecialUnitData");
+            Unit ghost = BringSpecialGuest(cafe.scene, "SpookySpecialUnitData");
             TapGuestAndAnswer(cafe.scene, ghost, false);
             Assert.True(cafe.scene.ai.GetAIUnit(ghost.instanceId).IsActionsCompleted());
             Assert.Equal(2, ((BuffSpooky)BuffLibrary.GetBuffById("BuffSpooky")).RefreshAndGetVisitCharges(cafe.scene.game));
@@ -389,7 +393,7 @@ namespace LogicProject.Tests
             Assert.Equal("UITooltip_PrideStore", cafe.scene.view.GetSubView<TooltipSubView>().CurTooltip.name);
             store.CloseButton.onClick.Invoke();
             Assert.False(store.isOpen);
-            Unit performer = AddSpecialGuest(cafe.scene, "PrideSpecialUnitData");
+            Unit performer = BringSpecialGuest(cafe.scene, "PrideSpecialUnitData");
             TapGuestAndAnswer(cafe.scene, performer, true);
             EngineLoop.RunFrame(0.1f);
             Assert.IsType<UnitStatePridePerform>(performer.unitState);
@@ -518,7 +522,7 @@ namespace LogicProject.Tests
 
             // The Winter guest's board dug to its end by taps (the continue dialog declined): the reward dialog's
             // multiplier, paid with an ad on the first board, is its plain accept.
-            Unit guest = AddSpecialGuest(cafe.scene, "WinterSpecialUnitData");
+            Unit guest = BringSpecialGuest(cafe.scene, "WinterSpecialUnitData");
             TapGuestAndAnswer(cafe.scene, guest, true);
             HarvestSpiceMap map = ((UnitStateWinterGame)guest.unitState).map;
             SpecialGuestWatchAdsOrAltCostDialog rewardDialog = DigToTheRewardDialog(map, MetaManager.MetaView.GetComponentInChildren<HarvestSpiceGameOverlay>().mapView);
@@ -538,7 +542,7 @@ namespace LogicProject.Tests
             // A seed whose board has a single (3 hp) cookie.
             UnityEngine.Random.InitState(1);
             using CafeAt cafe = new CafeAt(2026, 4, 20);
-            Unit guest = AddSpecialGuest(cafe.scene, "EarthSpecialUnitData");
+            Unit guest = BringSpecialGuest(cafe.scene, "EarthSpecialUnitData");
             TapGuestAndAnswer(cafe.scene, guest, true);
             HarvestSpiceMap map = ((UnitStateEarthGame)guest.unitState).map;
             Assert.Equal(5, map.Width);
@@ -608,7 +612,7 @@ namespace LogicProject.Tests
             using CafeAt cafe = new CafeAt(2026, 9, 15);
             SkyLiveEventController harvest = SkyLiveEventController.GetControllerByEventType(cafe.scene.game.liveEventManager.liveEventSeasonData.eventType);
             Assert.Equal(new[] { "HarvestSpecialUnitData" }, harvest.GetEligibileSpecialUnits(cafe.scene.game));
-            Unit guest = AddSpecialGuest(cafe.scene, "HarvestSpecialUnitData");
+            Unit guest = BringSpecialGuest(cafe.scene, "HarvestSpecialUnitData");
             TapGuestAndAnswer(cafe.scene, guest, true);
             HarvestSpiceMap map = ((UnitStateHarvestSpiceGame)guest.unitState).map;
             HarvestSpiceMapView mapView = MetaManager.MetaView.GetComponentInChildren<HarvestSpiceGameOverlay>().mapView;

@@ -573,35 +573,52 @@ namespace LogicProject.Tests
 
         /// <summary>
         /// Lets the special guest guestId (the only one whose requirements are met, and met before) visit, and
-        /// returns it once it waits at the cafe for a tap; the staff, which do not visit, keep their requirements.
+        /// returns it once it waits at the cafe for a tap (the dispatcher's cooldown after an earlier visit run out);
+        /// the staff, which do not visit, keep their requirements, and the others get theirs back.
         /// </summary>
-        static Unit BringSpecialGuest(CoreGameScene scene, string guestId)
+        internal static Unit BringSpecialGuest(CoreGameScene scene, string guestId)
         {
+            Dictionary<SpecialUnitData, LootData.Chest[]> requirements = new Dictionary<SpecialUnitData, LootData.Chest[]>();
             foreach (UnitData data in UnitData.GetAllUnitDatas())
             {
                 if (data is SpecialUnitData special && !(data is StaffUnitData) && data.templateId != guestId)
                 {
+                    requirements[special] = special.unlockRequirements;
                     special.unlockRequirements = new[] { new LootData.Chest(SpecType.GEMS, int.MaxValue) };
                 }
             }
             scene.game.guestsManager.UnlockGuest(guestId);
             Unit guest = null;
-            string log = StartTests.Log(() =>
+            string log;
+            try
             {
-                for (int i = 0; i < 600 && !(guest?.unitState is UnitStateSpecialWaitForClick); i++)
+                log = StartTests.Log(() =>
                 {
-                    EngineLoop.RunFrame(0.1f);
-                    guest = scene.game.GetUnitByTemplateId(guestId);
+                    for (int i = 0; i < 2400 && !(guest?.unitState is UnitStateSpecialWaitForClick); i++)
+                    {
+                        EngineLoop.RunFrame(0.1f);
+                        guest = scene.game.GetUnitByTemplateId(guestId);
+                    }
+                });
+            }
+            finally
+            {
+                foreach (KeyValuePair<SpecialUnitData, LootData.Chest[]> requirement in requirements)
+                {
+                    requirement.Key.unlockRequirements = requirement.Value;
                 }
-            });
+            }
             // Meanwhile the plain guests come, each pick finding one.
             Assert.DoesNotContain("Exception", log);
             return guest?.unitState is UnitStateSpecialWaitForClick ? guest : null;
         }
 
-        static void Tap(CoreGameScene scene, Unit unit)
+        /// <summary>
+        /// Taps the unit's view, as a player taps a guest.
+        /// </summary>
+        internal static void Tap(CoreGameScene scene, Unit unit)
         {
-            scene.view.ViewEventUnitClicked(EventDataPool.instance.GetViewEventUnitClickedData(unit));
+            scene.view.GetUnitView(unit.GetInstanceId()).GetSelectButton().onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
         }
 
@@ -966,8 +983,7 @@ namespace LogicProject.Tests
         {
             CoreGameScene scene = StartCafeForSpecialGuests();
             Unit lion = BringSpecialGuest(scene, "WheatLionSpecialUnitData");
-            scene.view.ViewEventUnitClicked(EventDataPool.instance.GetViewEventUnitClickedData(lion));
-            EngineLoop.RunFrame(0.1f);
+            Tap(scene, lion);
             MetaManager.MetaView.GetComponentInChildren<SpecialGuestConfirmDialog>().acceptButton.onClick.Invoke();
             RunSeconds(3f);
 
