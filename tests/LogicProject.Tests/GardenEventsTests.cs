@@ -399,6 +399,31 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_62_QuestsPlayedByTapsWhileTheRaceRunsEarnARacePointForEachFloorStarOnce()
+        {
+            string output = StartTests.Run(() =>
+            {
+                StartTests.SetClock(2027, 1, 16);
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                context.Game.SetPlayerStat(PlayerStat.FarmerLevel, 1);
+                for (int frame = 0; frame < 10; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                Assert.Equal("RaceAlice_2027", context.Game.liveEventManager.eventId);
+
+                // The player levels the floors and claims the quests by taps while the race runs: each star a floor's
+                // level-up reaches is one race point, recorded once (its fly-up only shows it), counted by the server or
+                // waiting in the journal.
+                GardenPlayTests.PlayQuestsForHoney(context, 30, "Carrot001CropTemplate", "Tomato001CropTemplate");
+                Assert.True(context.Game.questManager.questsCompleted > 0);
+                int stars = context.Game.playerStatsManager.GetPlayerStat(PlayerStat.TimesGardenStarUp, 0);
+                Assert.True(stars > 0);
+                dbLeaderboardEntry<Avatar>[] group = MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerAuxSubManager>().GetDbPlayerAux().playerAuxData.raceAuxManager.leaderboardEntries;
+                Assert.Equal(stars, group.Single(entry => entry.pid == context.Game.GetPlayerId()).score + context.Game.liveEventManager.GetRacePtsDelta());
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void AG_65_BubbleCooldownScoresQuarterAtSixMergesAndFullFromEight()
         {
             string output = StartTests.Run(() =>
