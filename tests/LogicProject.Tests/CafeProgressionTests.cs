@@ -351,11 +351,11 @@ namespace LogicProject.Tests
             Assert.Equal(-1, scene.game.battlePassManager.GetPremClaimed());
             Assert.True(cells.First(cell => cell.RewardTierIndex == 1).freeClaimButton.gameObject.activeInHierarchy);
 
-            // The unlock button of the tier in progress asks in a dialog showing its OK's label (the swapped Cancel) and its
-            // cost, 20 gems, and its OK buys the 80 points left with gems.
+            // Only the tier in progress shows an unlock button, which asks in a dialog showing its OK's label (the swapped
+            // Cancel) and its cost, 20 gems, and its OK buys the 80 points left with gems.
             CafeStoreHudTests.BuyGems(scene);
             BattlePassItemCellView inProgress = cells.First(cell => cell.RewardTierIndex == 4);
-            Assert.True(inProgress.unlockTierButton.gameObject.activeInHierarchy);
+            Assert.Same(inProgress, Assert.Single(cells, cell => cell.unlockTierButton.gameObject.activeInHierarchy));
             inProgress.unlockTierButton.onClick.Invoke();
             global::Miraren.UI.UIOverlayDialog unlock = Assert.IsType<global::Miraren.UI.UIOverlayDialog>(UIOverlayController.instance.GetFrontOverlay());
             Assert.Equal(I2.Loc.ScriptLocalization.Word.Cancel, unlock.dialog.acceptButton.buttonText.text);

@@ -355,6 +355,17 @@ namespace LogicProject.Tests
                 Assert.IsType<CafeTipsClaimView>(UIOverlayController.instance.GetFrontOverlay()).claimButton.onClick.Invoke();
                 EngineLoop.RunFrame(0.1f);
                 Assert.Null(UIOverlayController.instance.GetFrontOverlay());
+                // In the next app run the guide runs again and, the tips just claimed being under half the truck's claimable
+                // hours, opens nothing.
+                int claimedAt = log.ToString().Length;
+                TutorialAISubController.controllers[truckTips] = new TutorialAISoftGuideClaimTruckTipsSubController();
+                for (int i = 0; i < 100 && log.ToString().IndexOf("Executing " + TutorialAISoftGuideClaimTruckTipsSubController.TUTORIAL_ID, claimedAt) < 0; i++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Assert.Contains("Executing " + TutorialAISoftGuideClaimTruckTipsSubController.TUTORIAL_ID, log.ToString().Substring(claimedAt));
+                EngineLoop.RunFrame(0.1f);
+                Assert.Null(UIOverlayController.instance.GetFrontOverlay());
 
                 // Guests come (the AI runs again); the take-orders guide's hand shows on a guest that has waited over 4 s,
                 // and its tap takes the order, until 6 are taken. A new guest's bubbles and screens are tapped away, and the

@@ -132,8 +132,9 @@ namespace Miraren.TravellersCafe.Template
             DecorSlotData windmill = CafeStartTemplates.AddSlot(RoomData.GetRoomByTemplateId(settings.bakeryRoomId), settings.bakeryWindmillDecorSlotId, "BakeryWindmillHayDecorData");
             // Where the windmill stands (its claimed flour flies from there).
             windmill.placements.Add(new PlacementData("BakeryWindmill", PlacementType.Normal, new UnityEngine.Vector2(4f, 9f)));
-            // The tips the truck (acorns) and the windmill (flour) gather a minute, and the most each holds (CoreGameAIExtension.UpdateTipsCache).
-            DecorData.GetDecorById("CafeTruckDecor").perks.AddRange(new[] { new LootData.Chest(SpecType.INCREASE_ACORNS_PER_SEC, 5), new LootData.Chest(SpecType.INCREASE_ACORNS_MAX_REDEEM, 1000) });
+            // The tips the truck (acorns) and the windmill (flour) gather a minute, and the most each holds (CoreGameAIExtension.UpdateTipsCache);
+            // the truck's 4 claimable hours (its tutorial's), half of which its soft guide waits for before it opens the claim.
+            DecorData.GetDecorById("CafeTruckDecor").perks.AddRange(new[] { new LootData.Chest(SpecType.INCREASE_ACORNS_PER_SEC, 5), new LootData.Chest(SpecType.INCREASE_ACORNS_MAX_REDEEM, 1000), new LootData.Chest(SpecType.PerkMaxTipsClaimableHours, 4) });
             DecorData.GetDecorById("BakeryWindmillHayDecorData").perks.AddRange(new[] { new LootData.Chest(SpecType.INCREASE_FLOUR_PER_SEC, 5), new LootData.Chest(SpecType.INCREASE_FLOUR_MAX_REDEEM, 1000) });
             // The windmill's 4 claimable hours (its tutorial's), half of which its soft guide waits for before it opens the claim.
             DecorData.GetDecorById("BakeryWindmillHayDecorData").perks.Add(new LootData.Chest(SpecType.PerkMaxTipsClaimableHoursBakeryWindmill, 4));

@@ -18,8 +18,8 @@ namespace Miraren.TravellersCafe.Template
                 slot.decorTemplateIds = slot.decorTemplateIds.Append(slotName + "FarmDecorData").ToArray();
                 DecorData.Add(new DecorData(slotName + "FarmDecorData", slot.templateId, true) { perks = { new LootData.Chest(SpecType.StarPoint, 1) } });
             }
-            // The farm truck's tips and cap and what a use of the farm makers pays, as their slots' own decors give (CafeFloorStartTemplates).
-            DecorData.GetDecorById("CafeTruckFarmDecorData").perks.AddRange(new[] { new LootData.Chest(SpecType.INCREASE_ACORNS_PER_SEC, 5), new LootData.Chest(SpecType.INCREASE_ACORNS_MAX_REDEEM, 1000) });
+            // The farm truck's tips, cap and claimable hours and what a use of the farm makers pays, as their slots' own decors give (CafeFloorStartTemplates).
+            DecorData.GetDecorById("CafeTruckFarmDecorData").perks.AddRange(new[] { new LootData.Chest(SpecType.INCREASE_ACORNS_PER_SEC, 5), new LootData.Chest(SpecType.INCREASE_ACORNS_MAX_REDEEM, 1000), new LootData.Chest(SpecType.PerkMaxTipsClaimableHours, 4) });
             DecorData.GetDecorById("SanctuaryMaker1FarmDecorData").perks.Add(new LootData.Chest(SpecType.AcornsFromUseOnsen, 5));
             DecorData.GetDecorById("SanctuaryMaker2FarmDecorData").perks.Add(new LootData.Chest(SpecType.AcornsFromUseOnsen, 5));
             // The oven, whose hay oven the player builds (free, as the tutorials' other builds) once the bakery's tutorial has

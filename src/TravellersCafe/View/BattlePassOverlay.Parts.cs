@@ -75,15 +75,16 @@ namespace Miraren.TravellersCafe.View
     public partial class BattlePassItemCellView
     {
         /// <summary>
-        /// A blank prefab has no parts: they are made here (each claim button inside its can-claim panel, as the prefab
-        /// holds it, so it shows only while its reward can be claimed), and the unlock and the two claim buttons ask for
-        /// their tier.
+        /// A blank prefab has no parts: they are made here (each claim button inside its can-claim panel and the unlock
+        /// button inside the in-progress panel, as the prefab holds them, so each shows only while its reward can be claimed
+        /// or its tier is in progress), and the unlock and the two claim buttons ask for their tier.
         /// </summary>
         void Awake()
         {
             BlankPrefabParts.Add(this);
             freeClaimButton.transform.SetParent(freeCanClaimPanel.transform, false);
             premClaimButton.transform.SetParent(premICanClaimPanel.transform, false);
+            unlockTierButton.transform.SetParent(inProgressPanel.transform, false);
             unlockTierButton.onClick.AddListener(OnUnlockTierButtonClick);
             freeClaimButton.onClick.AddListener(OnFreeClaimButtonClick);
             premClaimButton.onClick.AddListener(OnPremiumClaimButtonClick);
