@@ -24,7 +24,7 @@ namespace Miraren
         public string staffIcebreakerTemplateId = "IcebreakerStaffUnitData";
         public string[] staffTemplateIds = { "ChefStaffUnitData", "PromoterStaffUnitData", "WaiterStaffUnitData", "AccountantStaffUnitData", "MusicianStaffUnitData", "BakerStaffUnitData", "SalesmanStaffUnitData", "SailorStaffUnitData", "SeerStaffUnitData", "AttendantStaffUnitData", "IcebreakerStaffUnitData", "TreasureHunterStaffUnitData", "GardenerStaffUnitData", "GodmotherStaffUnitData", "ChocolatierStaffUnitData", "ConfectionerStaffUnitData" };
         public string[] initialGuestList = { "DownKittyGuestUnitData", "Rabbit01GuestUnitData", "Beaver01GuestUnitData", "Lion01GuestUnitData" };
-        public string lastBasicTutorialId = "FirstClaimTruck";
+        public string lastBasicTutorialId = "UseOliver";
         public int maxUnitLvl = 20;
         public int[] unitXpToNextLevel = { 5, 10, 20, 35, 50, 70, 90, 120, 150, 190, 230, 280, 330, 390, 450, 520, 600, 690, 780 };
         public int staffButtonUnlockStarLvl = 3;

@@ -1017,8 +1017,8 @@ namespace LogicProject.Tests
             Assert.IsType<UnitStatePromoterDance>(promoter.unit.unitState);
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("UseOliver"));
 
-            // The table guide's hand leads to the third table; then the player builds the farm truck, whose tutorial has its
-            // tips claimed and ends the basic tutorials.
+            // UseOliver ended the basic tutorials. The table guide's hand leads to the third table; then the player builds the
+            // farm truck, whose tutorial has its tips claimed.
             TapTutorialTarget(() => scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button);
             TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("CafeTable3DecorSlotData")?.button);
             TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorPurchaseView)?.buyButton);
@@ -1031,11 +1031,14 @@ namespace LogicProject.Tests
             purchaseView = Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay());
             purchaseView.SelectDecor("CafeTruckFarmDecorData");
             purchaseView.buyButton.onClick.Invoke();
+            long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
             TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData");
             TapTutorialTarget(() => scene.view.GetDecorSlotView("CafeTruckDecorSlotData").selectableObj);
             TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as CafeTipsClaimView)?.claimWithAdsButton);
             TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData");
             EngineLoop.RunFrame(0.1f);
+            // The claim paid the truck's backdated tips, more than the one acorn the tutorial gives.
+            Assert.True(scene.game.GetResourceCount(SpecType.ACORNS) > acorns + 1);
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("FirstClaimTruck"));
             Assert.False(TutorialSubViewController.IsInputLocked());
             return scene;
@@ -1064,7 +1067,7 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void TC_71_ANewPlayerTapsThroughTheChainToUseOliverAndTheTruckEndsTheBasicTutorials()
+        public void TC_71_ANewPlayerTapsThroughTheChainToUseOliverWhichEndsTheBasicTutorialsAndTheTruckTutorialPaysItsTips()
         {
             CoreGameScene scene = TapThroughTheBasicTutorials();
             Assert.True(MetaManager.instance.GetSubManager<global::Miraren.Account.PlayerDataSubManager>().GetDbPlayerData().playerDataManager.IsBasicTutorialDone());

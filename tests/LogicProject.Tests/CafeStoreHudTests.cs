@@ -346,7 +346,9 @@ namespace LogicProject.Tests
             TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
             try
             {
-                // The player closes the two build screens; the guide opens the truck's tips dialog, whose claim ends it.
+                // Two hours on, the truck the tutorial emptied holds half its claimable tips again. The player closes the two
+                // build screens; the guide opens the truck's tips dialog, whose claim ends it.
+                global::Miraren.ServerTimeSubManager.serverOffset += TimeSpan.FromHours(2);
                 while (UIOverlayController.instance.GetFrontOverlay() != null)
                 {
                     UIOverlayController.instance.GetFrontOverlay().CloseButton.onClick.Invoke();
