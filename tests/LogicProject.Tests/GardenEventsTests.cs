@@ -186,7 +186,8 @@ namespace LogicProject.Tests
                 CookieCrackerMap map = ((UnitStateFestCookieCracker)guest.unitState).map;
                 Assert.Equal(10, map.numDigsLeft);
 
-                // Each dig is a tap on a cell; when the digs run out the continue dialog offers more for an ad or gems.
+                // Each dig is a tap on a cell; when the digs run out the continue dialog offers more for an ad or gems, once the
+                // last dig's reveal has played (or, every treasure found, the claim opens).
                 CookieCrackerMissedTreasuresDialog Dig()
                 {
                     for (int tap = 0; tap < 100 && map.numDigsLeft > 0 && map.hiddenTreasures.Count > 0; tap++)
@@ -196,6 +197,10 @@ namespace LogicProject.Tests
                         {
                             EngineLoop.RunFrame(0.1f);
                         }
+                    }
+                    for (int frame = 0; frame < 100 && overlays.GetOpenedOverlay<CookieCrackerMissedTreasuresDialog>() == null && overlays.GetOpenedOverlay<CostConfirmDialog>() == null; frame++)
+                    {
+                        EngineLoop.RunFrame(0.1f);
                     }
                     return overlays.GetOpenedOverlay<CookieCrackerMissedTreasuresDialog>();
                 }

@@ -416,6 +416,31 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_31_InTheDefaultCohortTheRateUsGuideAsksOnceTheThirdGardensFirstCropFloorIsAtLevel25()
+        {
+            string output = StartTests.Run(() =>
+            {
+                // The first two gardens played through by taps, the third's carrot floor levelled by taps (its floors level
+                // to 49), the store's popup offer closed: the rate-us guide asks once the floor is at level 25.
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                context.Game.guideManager.completedGuideIds.Remove("GuideRateUs");
+                GardenPlayTests.PlayGardensThrough(context, 2);
+                OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
+                GardenPlayTests.PlayFloorsUntil(context, () =>
+                {
+                    overlays.GetOpenedOverlay<StoreOfferPopupView>()?.CloseButton.onClick.Invoke();
+                    return overlays.GetOpenedOverlay<RateUsView>() != null;
+                }, "Carrot001CropTemplate");
+                // It asks as the floor reaches 25 (the level-up tap of the second that shows it may have made it 26).
+                Assert.InRange(context.Game.floorManager.GetFloor("Carrot001CropTemplate").lvl, 25, 26);
+                overlays.GetOpenedOverlay<RateUsView>().rateButton.onClick.Invoke();
+                EngineLoop.RunFrame(1f / 30f);
+                Assert.Contains("GuideRateUs", context.Game.guideManager.completedGuideIds);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void AG_33_SkipItPassFirstClaimLeavesNineAndTheNextIsDueADayLater()
         {
             string output = StartTests.Run(() =>

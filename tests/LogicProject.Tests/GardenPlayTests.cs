@@ -69,9 +69,18 @@ namespace LogicProject.Tests
         /// </summary>
         internal static void PlayQuestsForHoney(GardenLogicContext context, double honey, params string[] floorIds)
         {
+            PlayFloorsUntil(context, () => (double)context.Game.GetResourceCount(SpecType.Honey) >= honey, floorIds);
+        }
+
+        /// <summary>
+        /// The player opens and levels the floors named, taps the full coin boxes and claims each quest done, second by
+        /// second for up to 600 s, till the condition holds.
+        /// </summary>
+        internal static void PlayFloorsUntil(GardenLogicContext context, System.Func<bool> done, params string[] floorIds)
+        {
             GardenGame game = context.Game;
             OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
-            for (int second = 0; second < 600 && (double)game.GetResourceCount(SpecType.Honey) < honey; second++)
+            for (int second = 0; second < 600 && !done(); second++)
             {
                 for (int frame = 0; frame < 4; frame++)
                     EngineLoop.RunFrame(0.25f);
@@ -103,14 +112,14 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
-        /// The player plays that many gardens through: each garden's quests by taps (they bring 120 honey), then its
+        /// The player plays that many gardens through: each garden's quests by taps, till all are claimed, then its
         /// prestige by taps.
         /// </summary>
         internal static void PlayGardensThrough(GardenLogicContext context, int gardens)
         {
             for (int garden = 0; garden < gardens; garden++)
             {
-                PlayQuestsForHoney(context, (double)context.Game.GetResourceCount(SpecType.Honey) + 120, "Carrot001CropTemplate", "Tomato001CropTemplate");
+                PlayFloorsUntil(context, () => context.Game.questManager.questsCompleted >= context.Game.cachedQuests.Length, "Carrot001CropTemplate", "Tomato001CropTemplate");
                 PrestigeByTaps(context);
             }
         }

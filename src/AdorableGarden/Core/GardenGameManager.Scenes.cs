@@ -34,9 +34,9 @@ namespace Miraren.AdorableGarden.Core
         /// widgets, its unlock screen and the prestige screen that led here; the sub-chapter's garden
         /// (the one played on when no data names the chapter) starts with fresh floors, no garden resources (gold, raw honey) and its own quests,
         /// at the garden level of the gardens finished (the model's and the player stat's, which scale its costs),
-        /// while the player's meta state (gems, honey, outfits, pets, stats, house and yard) stays; its
-        /// room is built again, and the AI's dispatchers and the sub-controllers that seat the garden's
-        /// units (gardeners, bears, avatars and pets) start again.
+        /// while the player's meta state (gems, honey, outfits, pets, stats, house and yard) stays; the quest button
+        /// sets its bars for the new garden's count of quests as a new HUD does; its room is built again, and the AI's
+        /// dispatchers and the sub-controllers that seat the garden's units (gardeners, bears, avatars and pets) start again.
         /// </summary>
         void ReloadGarden()
         {
@@ -88,6 +88,7 @@ namespace Miraren.AdorableGarden.Core
 
             context.Ai.aiDispatchCore = new AIDispatchCoreGarden();
             context.Ai.GetAISubController<QuestAISubController>().Initialize();
+            context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<QuestHudButton>().OnPostInitialize();
             context.Ai.GetAISubController<FloorAISubController>().isFirstUpdate = false;
             context.Ai.GetAISubController<BearAISubController>().isFirstUpdate = false;
             context.Ai.GetAISubController<PetGardenAISubController>().isFirstUpdate = false;

@@ -28,7 +28,7 @@ namespace Miraren.AdorableGarden.Template
                 for (int subChapter = 0; subChapter < SUB_CHAPTER_COUNT; subChapter++)
                 {
                     gardenIds[subChapter] = "Garden" + CHAPTER_GARDENS[chapterIndex] + "0" + (subChapter + 1) + "Template";
-                    GardenTemplate.Register(Garden(gardenIds[subChapter]));
+                    GardenTemplate.Register(Garden(gardenIds[subChapter], chapterIndex == 0 && subChapter < 2 ? GardenTemplate.GardenMaxLvlType.LVL_25 : GardenTemplate.GardenMaxLvlType.LVL_50));
                 }
                 ChapterTemplate.Register(new ChapterTemplate { templateId = "Chapter0" + chapterIndex + "Template", chapterIndex = chapterIndex, name = CHAPTER_NAMES[chapterIndex], subChapterGardenTemplateIds = gardenIds });
             }
@@ -107,13 +107,15 @@ namespace Miraren.AdorableGarden.Template
         }
 
         /// <summary>
-        /// The garden every sub-chapter plays, under its own id: a lounge with two crop floors above it.
+        /// The garden every sub-chapter plays, under its own id: a lounge with two crop floors above it, whose floors level
+        /// below the top level given (the first two gardens' 25, the later ones' 50).
         /// </summary>
-        static GardenTemplate Garden(string templateId)
+        static GardenTemplate Garden(string templateId, GardenTemplate.GardenMaxLvlType gardenMaxLvlType)
         {
             return new GardenTemplate
             {
                 templateId = templateId,
+                gardenMaxLvlType = gardenMaxLvlType,
                 roomPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/rooms/prefabs", "Garden001Room"),
                 planterPrefabs = new[] { new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/shared/prefabs", "Planter01"), new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/crops/shared/prefabs", "Planter02") },
                 loungeFloorDef = new LoungeFloorDef { floorPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, "gardengame/floors/prefabs", "LoungeFloor"), itemBoxDef = new ItemBoxDef { itemBoxId = "MamaBearItemBox", specType = Loot.SpecType.Coin, startCapacity = 30 }, littleBearId = "LittleBear001GuestUnitTemplate", maxLittleBears = 3 },
