@@ -157,6 +157,8 @@ namespace Miraren.MetaPopup
         {
             var rateUsDialogPrefab = MonoBehaviourSingleton<ABTestManager>.instance.GetData().rateUsDialogPrefab;
             var overlay = UIOverlayController.instance.CreateOrOpenOverlay<UIOverlayDialog>(rateUsDialogPrefab);
+            // The dialog has no close: it ends only by the answer waited for below.
+            overlay.CloseButton.gameObject.SetActive(false);
             // Reset before waiting so an answer from an earlier dialog does not end this one at
             // once.
             state = 0;

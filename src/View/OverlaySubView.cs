@@ -112,12 +112,14 @@ namespace Miraren.View
         }
 
         /// <summary>
-        /// Closes every open overlay, the front one first; animated is how the real panels leave, which blank ones ignore.
+        /// Closes every open overlay, the front one first, but the popup dialogs (PopupDialogSubView's UIPopupDialog), shown
+        /// over everything else until answered; animated is how the real panels leave, which blank ones ignore.
         /// </summary>
         public void CloseAllOverlays(bool animated = true)
         {
-            while (openedOverlays.Count > 0)
-                Close(openedOverlays[openedOverlays.Count - 1]);
+            UIOverlay front;
+            while ((front = openedOverlays.FindLast(overlay => overlay.name != "UIPopupDialog")) != null)
+                Close(front);
         }
 
         public IEnumerator WaitForAllOverlayClosed()

@@ -448,7 +448,9 @@ namespace LogicProject.Tests
                         Assert.Equal("Icon_Gem", SharedMiscTests.AssertShowsReward(overlay.uiCost.GetComponentInChildren<UIChestInfo>(), LootData.Chest.ChestGems(gemCost)).rndr.sprite.spriteName);
                         overlay.acceptButton.onClick.Invoke();
                         Assert.Equal(gems, game.GetResourceCount(SpecType.GEMS));
-                        Assert.IsType<global::Miraren.UI.UIOverlayDialog>(UIOverlayController.instance.GetFrontOverlay()).dialog.acceptButton.onClick.Invoke();
+                        UIButton ok = Assert.IsType<global::Miraren.UI.UIOverlayDialog>(UIOverlayController.instance.GetFrontOverlay()).dialog.acceptButton;
+                        Assert.Equal(ScriptLocalization.Word.Ok, ok.buttonText.text);
+                        ok.onClick.Invoke();
                         EngineLoop.RunFrame(0.1f);
                         Assert.Equal(gems - gemCost, game.GetResourceCount(SpecType.GEMS));
                         Assert.Equal(tokens + multiplier * overlay.collectedCountText.Value, game.liveEventManager.GetTokenCount(token));

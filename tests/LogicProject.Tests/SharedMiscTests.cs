@@ -15,6 +15,7 @@ using Miraren.SkyStore;
 using Miraren.UI;
 using Miraren.UI.MetaUI;
 using Miraren.TravellersCafe.View;
+using Miraren.TravellersCafe.View.Tutorial;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -302,9 +303,15 @@ namespace LogicProject.Tests
         {
             StartTests.Run(() =>
             {
+                // A new cafe player: the dialog stays through the intro, skipped, and the first guest's clear of the
+                // overlays, in front until answered.
                 ServeBundles(("sh15_bad", true, 0));
+                StartTests.SetGardenTestDay();
                 MetaManager first = Start<MetaManager>();
-                RunFrames(1);
+                TutorialSubView tutorialView = StartTests.NewCafeScene().view.GetSubView<TutorialSubView>();
+                CafeEventsTests.TapBubblesUntil(tutorialView, () => MetaManager.MetaView.GetComponentInChildren<CutscenesOverlay>() != null);
+                MetaManager.MetaView.GetComponentInChildren<CutscenesOverlay>().skipButton.onClick.Invoke();
+                CafeEventsTests.TapBubblesUntil(tutorialView, () => tutorialView.fullSpeechBubble.isDisplayed);
                 UIOverlayDialog popup = Assert.IsType<UIOverlayDialog>(UIOverlayController.instance.GetFrontOverlay());
                 Assert.Equal("Error/AssetUpdateError", popup.contentText.text);
                 Assert.False(popup.dialog.rejectButton.gameObject.activeSelf);
@@ -376,8 +383,15 @@ namespace LogicProject.Tests
                 MetaPopupRateUsBaseExt.OnPerformTargetAction(1);
                 Assert.True(rateUs.IsReady(player));
 
+                // The dialog shows no close, and a tap on its dimmed background (in that cohort) is refused: it ends only
+                // by its answer.
+                ClientConfig.config.abTestOverride = (int)global::Miraren.Util.Config.ConfigUtilExt.ABModes.DimTapToClose;
                 RunFrames(1);
+                ClientConfig.config.abTestOverride = 0;
                 UIOverlayDialog overlay = MetaManager.MetaView.GetSubView<UIOverlayDialog>();
+                Assert.False(overlay.CloseButton.gameObject.activeInHierarchy);
+                EngineLoop.RunFrame(1f);
+                MetaManager.MetaView.GetSubView<OverlayTapToClose>().tapCatcher.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 Assert.True(overlay.IsOpen);
                 overlay.dialog.rejectButton.onClick.Invoke();
                 RunFrames(1);

@@ -50,6 +50,8 @@ namespace Miraren.UI.MetaUI
             bool isQueued = false, bool isCloseOnAnswer = true, RejectOnCloseType rejectOnClose = RejectOnCloseType.UseCallback,
             bool isCritical = false, object icon = null, object data = null, UIDialogGeneric.Mode mode = UIDialogGeneric.Mode.Type_1)
         {
+            // Callers asking the plain OK give no accept text.
+            acceptText ??= I2.Loc.ScriptLocalization.Word.Ok;
             PopupMessageData popup = new PopupMessageData
             {
                 title = title, message = message, acceptText = acceptText, rejectText = isShowReject ? rejectText : null,
