@@ -54,10 +54,11 @@ namespace Miraren.UI.MetaUI
         }
 
         /// <summary>
-        /// An overlay whose own close isn't shown ends only by its answer or its own code: a close asked otherwise,
-        /// a tap on the dimmed background, is refused.
+        /// The overlay's close, the one its close button and a tap on the dimmed background call; an overlay whose close runs
+        /// a rule of its own (a last-chance offer, a bake that must finish) overrides it. An overlay whose own close isn't
+        /// shown ends only by its answer or its own code: a close asked otherwise, a tap on the dimmed background, is refused.
         /// </summary>
-        public void OnCloseButtonClick()
+        public virtual void OnCloseButtonClick()
         {
             if (CloseButton == null || CloseButton.gameObject.activeInHierarchy)
                 RequestClose();
@@ -70,8 +71,8 @@ namespace Miraren.UI.MetaUI
 
         /// <summary>
         /// The overlay's own closeButton or CloseButton part, which the overlay's parts join themselves, else one made here
-        /// calling OnCloseButtonClick by name, as a prefab's button names it (an overlay's own where it has one), for a blank
-        /// prefab; the OverlaySubView joins it as it opens the overlay.
+        /// calling OnCloseButtonClick (an overlay's own where it has one), for a blank prefab; the OverlaySubView joins it as
+        /// it opens the overlay.
         /// </summary>
         internal void JoinCloseButton()
         {
@@ -80,8 +81,7 @@ namespace Miraren.UI.MetaUI
             {
                 CloseButton = new GameObject("CloseButton", typeof(RectTransform)).AddComponent<Button>();
                 CloseButton.transform.SetParent(transform, false);
-                System.Reflection.MethodInfo onCloseButtonClick = GetType().GetMethod(nameof(OnCloseButtonClick), System.Type.EmptyTypes);
-                CloseButton.onClick.AddListener(() => onCloseButtonClick.Invoke(this, null));
+                CloseButton.onClick.AddListener(OnCloseButtonClick);
             }
         }
 

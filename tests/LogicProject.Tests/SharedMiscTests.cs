@@ -358,6 +358,29 @@ namespace LogicProject.Tests
                 new GameObject("Other").AddComponent<UIOverlay>().Open();
                 Assert.Null(MetaManager.MetaView.GetSubView<OverlayTapToClose>().tapCatcher);
                 ClientConfig.config.abTestOverride = 0;
+
+                // The tap reaches an overlay's own close: 1 s into an ad's bake (a player past the tutorials) the oven's screen
+                // stays open, as its close refuses while the dough bakes, and the dough's taps still bring the bread out.
+                EngineLoop.Reset();
+                var scene = StartCafe();
+                global::Miraren.TravellersCafe.AI.TutorialAISubController.controllers.ForEach(c => scene.game.tutorialManager.SetTutorialComplete(c.GetTutorialId()));
+                BakeryBakeBreadView oven = null;
+                StartTests.TapDimmedBackground(() =>
+                {
+                    scene.view.GetDecorSlotView(global::Miraren.TravellersCafe.Template.CoreGameSettings.GetSettings().bakeryOvenDecorSlotId).selectableObj.onClick.Invoke();
+                    oven = UIOverlayController.instance.GetOpenedOverlay<BakeryBakeBreadView>();
+                    oven.adsButton.onClick.Invoke();
+                });
+                Assert.True(oven.IsOpen && oven.isBaking);
+                for (int i = 0; i < 300 && !oven.collectBreadButton.gameObject.activeSelf; i++)
+                {
+                    if (oven.tapButton.gameObject.activeSelf)
+                    {
+                        oven.tapButton.onClick.Invoke();
+                    }
+                    RunFrames(1);
+                }
+                Assert.True(oven.collectBreadButton.gameObject.activeSelf);
             });
         }
 

@@ -127,6 +127,6 @@ namespace Miraren.AdorableGarden.View
 
         public void OnScreenButtonClick() => UIChestOpeningViewExt.OnScreenButtonClick(Game, GameView, this);
 
-        public new void OnCloseButtonClick() => UIChestOpeningViewExt.OnCloseButtonClick(Game, GameView, this);
+        public override void OnCloseButtonClick() => UIChestOpeningViewExt.OnCloseButtonClick(Game, GameView, this);
     }
 }

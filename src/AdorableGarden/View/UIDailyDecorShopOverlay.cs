@@ -37,7 +37,7 @@ namespace Miraren.AdorableGarden.View
 
         public override void OnOpen() => UIDailyDecorShopOverlayExt.OnOpen(game, gameView, this);
         public void OnUpdateFourFPS() => UIDailyDecorShopOverlayExt.OnUpdateFourFPS(game, gameView, this);
-        public new void OnCloseButtonClick() => UIDailyDecorShopOverlayExt.OnCloseButtonClick(game, gameView, this);
+        public override void OnCloseButtonClick() => UIDailyDecorShopOverlayExt.OnCloseButtonClick(game, gameView, this);
         public void OnUnload() => UIDailyDecorShopOverlayExt.OnUnload(game, gameView, this);
     }
 }

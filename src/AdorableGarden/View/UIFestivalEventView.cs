@@ -98,7 +98,7 @@ namespace Miraren.AdorableGarden.View
             UIFestivalEventViewExt.OnClose(game, gameView, this);
             OnUnload();
         }
-        public void OnCloseButtonClick() => UIFestivalEventViewExt.OnCloseButtonClick(game, gameView, this);
+        public override void OnCloseButtonClick() => UIFestivalEventViewExt.OnCloseButtonClick(game, gameView, this);
         public void OnModelEventResourceUpdated(ModelEventResourceUpdatedData eventData) => UIFestivalEventViewExt.OnModelEventResourceUpdated(game, gameView, this, eventData);
         public void OnModelEventFestivalChanged(ModelEventFestivalChangedData eventData) => UIFestivalEventViewExt.OnModelEventFestivalChanged(game, gameView, this, eventData);
         public void OnModelEventSkyStoreUpdated(ModelEventSkyStoreUpdatedData eventData) => UIFestivalEventViewExt.OnModelEventSkyStoreUpdated(game, gameView, this, eventData);

@@ -52,7 +52,7 @@ namespace Miraren.AdorableGarden.View
         GardenGame game;
         GardenGameView gameView;
 
-        public void OnCloseButtonClick() => UIPetEvolveCeremonyExt.OnCloseButtonClick(game, gameView, this);
+        public override void OnCloseButtonClick() => UIPetEvolveCeremonyExt.OnCloseButtonClick(game, gameView, this);
         public void Initialize(GardenGame game, GardenGameView gameView)
         {
             this.game = game;

@@ -153,7 +153,7 @@ namespace Miraren.AdorableGarden.View
             ListenToModelEvents(false);
             UIPetIncubatorViewExt.OnUnload(game, gameView, this);
         }
-        public void OnCloseButtonClick() => UIPetIncubatorViewExt.OnCloseButtonClick(game, gameView, this);
+        public override void OnCloseButtonClick() => UIPetIncubatorViewExt.OnCloseButtonClick(game, gameView, this);
         public void OnUpdateFourFPS() => UIPetIncubatorViewExt.OnUpdateFourFPS(game, gameView, this);
         public void OnAdoptButtonClick() => UIPetIncubatorViewExt.OnAdoptButtonClick(game, gameView, this);
         public void OnNameEditButtonClick() => UIPetIncubatorViewExt.OnNameEditButtonClick(game, gameView, this);

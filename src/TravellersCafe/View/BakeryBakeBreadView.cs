@@ -51,6 +51,6 @@ namespace Miraren.TravellersCafe.View
         public void OnTapButtonClick() => BakeryBakeBreadViewController.OnTapButtonClick(Context, this);
         public void OnStorageButtonClick() => BakeryBakeBreadViewController.OnStorageButtonClick(Context, this);
         public void OnCollectBreadButtonClick() => BakeryBakeBreadViewController.OnCollectBreadButtonClick(Context, this);
-        public void OnCloseButtonClick() => BakeryBakeBreadViewController.OnCloseButtonClick(Context, this);
+        public override void OnCloseButtonClick() => BakeryBakeBreadViewController.OnCloseButtonClick(Context, this);
     }
 }

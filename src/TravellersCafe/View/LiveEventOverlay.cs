@@ -137,7 +137,7 @@ namespace Miraren.TravellersCafe.View
         public virtual void OnModelEventLiveEventPurchased(ModelEventLiveEventPurchasedData eventData) => LiveEventOverlayController.OnModelEventLiveEventPurchased(Game, GameView, this, eventData);
         public virtual void OnModelEventLiveEventTokenUpdated(ModelEventLiveEventTokenUpdatedData eventData) => LiveEventOverlayController.OnModelEventLiveEventTokenUpdated(Game, GameView, this, eventData);
         public virtual void OnTooltipButtonClick() => LiveEventOverlayController.OnTooltipButtonClick(Game, GameView, this);
-        public virtual void OnCloseButtonClick() => LiveEventOverlayController.OnCloseButtonClick(Game, GameView, this);
+        public override void OnCloseButtonClick() => LiveEventOverlayController.OnCloseButtonClick(Game, GameView, this);
         public virtual void Refresh() => LiveEventOverlayController.Refresh(Game, GameView, this);
     }
 }
