@@ -26,7 +26,7 @@ namespace Miraren.TravellersCafe.Template
             Connect(camp, cafe, new Vector2(19f, 2f), new Vector2(1f, 2f));
             Connect(cafe, bakery, new Vector2(19f, 2f), new Vector2(1f, 2f));
             Connect(bakery, sanctuary, new Vector2(19f, 4f), new Vector2(1f, 4f));
-            // What the other rooms' unlocks ask for: 4 stars each, the basic tutorials' four farm builds (UseOliver's next goal).
+            // What the other rooms' unlocks ask for: 4 stars each, the tutorials' four farm builds (UseOliver's next goal).
             foreach (RoomData room in new[] { camp, bakery, sanctuary })
             {
                 room.unlockRequirement = LootData.Chest.ChestStars(4);
