@@ -896,6 +896,18 @@ namespace LogicProject.Tests
         }
 
         /// <summary>
+        /// Picks a decor in a slot's list as the player does: the list must show it, and its own cell there is tapped.
+        /// </summary>
+        internal static void TapDecorCell(DecorPurchaseView purchaseView, string decorId)
+        {
+            DecorPurchaseCellView cell = purchaseView.ScrollTo(decorId);
+            Assert.True(cell != null, decorId + " is not in its slot's list: " + string.Join(", ", purchaseView.DecorTemplateIds));
+            cell.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal(decorId, purchaseView.GetSelectedDecorId());
+        }
+
+        /// <summary>
         /// Taps the tutorial's full-figure speech bubble once for each message, once it shows the speaker's (waiting up to
         /// 15 s, a dish's cooking).
         /// </summary>
@@ -1019,20 +1031,18 @@ namespace LogicProject.Tests
             Assert.IsType<UnitStatePromoterDance>(promoter.unit.unitState);
             Assert.True(scene.game.tutorialManager.IsTutorialComplete("UseOliver"));
 
-            // UseOliver ended the basic tutorials. The table guide's hand leads to the third table; then the player builds the
-            // farm truck, whose tutorial has its tips claimed.
+            // UseOliver ended the basic tutorials. The table guide's hand leads to the third table; then the player opens the
+            // truck slot's list, taps the farm truck's own cell there (no tutorial picks it) and buys it, and its tutorial has
+            // its tips claimed.
             TapTutorialTarget(() => scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button);
             TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView)?.ScrollTo("CafeTable3DecorSlotData")?.button);
             TapTutorialTarget(() => (UIOverlayController.instance.GetFrontOverlay() as DecorPurchaseView)?.buyButton);
             Assert.Equal("CafeTable3FarmDecorData", scene.game.GetDecorSlot("CafeTable3DecorSlotData").curDecorId);
             EngineLoop.RunFrame(0.1f);
-            scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button.onClick.Invoke();
-            EngineLoop.RunFrame(0.1f);
-            Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay()).ScrollTo("CafeTruckDecorSlotData").button.onClick.Invoke();
-            EngineLoop.RunFrame(0.1f);
-            purchaseView = Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay());
-            purchaseView.SelectDecor("CafeTruckFarmDecorData");
+            purchaseView = CafeStoreHudTests.OpenDecorList(scene, "CafeTruckDecorSlotData");
+            TapDecorCell(purchaseView, "CafeTruckFarmDecorData");
             purchaseView.buyButton.onClick.Invoke();
+            Assert.True(scene.game.IsDecorUnlocked("CafeTruckFarmDecorData"));
             long acorns = scene.game.GetResourceCount(SpecType.ACORNS);
             TapSpeechBubble(tutorialView, "ChefStaffUnitData", "ChefStaffUnitData");
             TapTutorialTarget(() => scene.view.GetDecorSlotView("CafeTruckDecorSlotData").selectableObj);

@@ -69,17 +69,25 @@ namespace LogicProject.Tests
         /// </summary>
         internal static void BuildDecor(CoreGameScene scene, string decorId)
         {
-            scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button.onClick.Invoke();
-            EngineLoop.RunFrame(0.1f);
-            Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay()).ScrollTo(DecorData.GetDecorById(decorId).decorSlotId).button.onClick.Invoke();
-            EngineLoop.RunFrame(0.1f);
-            DecorPurchaseView purchaseView = Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay());
+            DecorPurchaseView purchaseView = OpenDecorList(scene, DecorData.GetDecorById(decorId).decorSlotId);
             purchaseView.SelectDecor(decorId);
             purchaseView.buyButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
             Assert.True(scene.game.IsDecorUnlocked(decorId));
             Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay()).CloseButton.onClick.Invoke();
             EngineLoop.RunFrame(0.1f);
+        }
+
+        /// <summary>
+        /// Opens a slot's decor list as the player does: the HUD's build button and the slot's cell in the build list.
+        /// </summary>
+        internal static DecorPurchaseView OpenDecorList(CoreGameScene scene, string decorSlotId)
+        {
+            scene.view.GetSubView<HeadsUpDisplaySubView>().upgradeButton.button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<DecorUpgradeView>(UIOverlayController.instance.GetFrontOverlay()).ScrollTo(decorSlotId).button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            return Assert.IsType<DecorPurchaseView>(UIOverlayController.instance.GetFrontOverlay());
         }
 
         static TutorialAISubController GetTutorial(string tutorialId)

@@ -4,7 +4,7 @@ namespace Miraren.TravellersCafe.Template
 {
     /// <summary>
     /// What the tutorials build: the second and third tables', the menu's, the truck's, the first hatchery's, the first pot's and the two makers' slots are
-    /// listed in the decor upgrade view, and their farm decors are the player's first (free) builds, a star each (three open the staff list the bread tutorial feeds from); the oven's and the windmill's (its hay windmill free, a star), the second tent's (with its starter) and the lodge's slots listed too, and the camp's gate; the menu and the guest of the recipe tutorial; the intro cutscene's lines; and the skin the
+    /// listed in the decor upgrade view, and their farm decors are the player's first (free) builds, a star each (three open the staff list the bread tutorial feeds from; the farm truck, which no tutorial picks, is sold in its slot's list); the oven's and the windmill's (its hay windmill free, a star), the second tent's (with its starter) and the lodge's slots listed too, and the camp's gate; the menu and the guest of the recipe tutorial; the intro cutscene's lines; and the skin the
     /// promoter starts in.
     /// </summary>
     public static class CafeTutorialStartTemplates
@@ -20,6 +20,8 @@ namespace Miraren.TravellersCafe.Template
             }
             // The farm truck's tips, cap and claimable hours and what a use of the farm makers pays, as their slots' own decors give (CafeFloorStartTemplates).
             DecorData.GetDecorById("CafeTruckFarmDecorData").perks.AddRange(new[] { new LootData.Chest(SpecType.INCREASE_ACORNS_PER_SEC, 5), new LootData.Chest(SpecType.INCREASE_ACORNS_MAX_REDEEM, 1000), new LootData.Chest(SpecType.PerkMaxTipsClaimableHours, 4) });
+            // The farm truck is sold in its slot's list, as no tutorial picks it: the player's own build, whose tutorial has its tips claimed.
+            DecorData.GetDecorById("CafeTruckFarmDecorData").isPurchaseList = true;
             DecorData.GetDecorById("SanctuaryMaker1FarmDecorData").perks.Add(new LootData.Chest(SpecType.AcornsFromUseOnsen, 5));
             DecorData.GetDecorById("SanctuaryMaker2FarmDecorData").perks.Add(new LootData.Chest(SpecType.AcornsFromUseOnsen, 5));
             // The oven, whose hay oven the player builds (free, as the tutorials' other builds) once the bakery's tutorial has
