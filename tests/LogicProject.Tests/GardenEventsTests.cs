@@ -297,7 +297,7 @@ namespace LogicProject.Tests
                     OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
                     UIRaceEventView raceView = overlays.GetOpenedOverlay<UIRaceEventView>();
                     string timer = raceView.timerText.text;
-                    StartTests.SetClock(new System.DateTimeOffset(2027, 1, 16, 0, 0, 5, System.TimeSpan.Zero));
+                    StartTests.SetClock(ServerTimeSubManager.serverTimeUtc.AddSeconds(5));
                     EngineLoop.RunFrame(0.1f);
                     Assert.True(raceView.timerPanel.activeSelf);
                     Assert.NotEqual(timer, raceView.timerText.text);
