@@ -551,7 +551,7 @@ namespace LogicProject.Tests
             CafeProgressionTests.TapScreenUntil(() => UIOverlayController.instance.GetFrontOverlay() is StoreOverlay);
             Assert.IsType<StoreOverlay>(UIOverlayController.instance.GetFrontOverlay()).CloseButton.onClick.Invoke();
             UIAnchor badge = scene.view.GetSubView<HeadsUpDisplaySubView>().anchorBuffNotify;
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < 100 && !(UIOverlayController.instance.GetFrontOverlay() is CutscenesOverlay); i++)
             {
                 EngineLoop.RunFrame(0.1f);
             }
