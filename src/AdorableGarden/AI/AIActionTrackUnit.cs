@@ -75,7 +75,7 @@ namespace Miraren.AdorableGarden.AI
 
             // Tracking ends only after the owner has stood still for over 0.25 s and the pet is on
             // walkable ground, so it never ends mid-flight.
-            if (ownerStoppedSec > 0.25f && IsOnWalkableNode(gContext, unit))
+            if (ownerStoppedSec > 0.25f && unit.moveState == null && IsOnWalkableNode(gContext, unit))
             {
                 isCompleted = true;
                 return;
