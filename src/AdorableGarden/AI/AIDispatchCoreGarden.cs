@@ -569,6 +569,8 @@ namespace Miraren.AdorableGarden.AI
                         }
                     }
                 }
+
+                allStaffInstanceIds.RemoveAll((long id) => !this.unitIds.Contains(id));
             }
 
             int m = 0;
@@ -608,8 +610,9 @@ namespace Miraren.AdorableGarden.AI
                         }
                     }
 
-                    m++;
                 }
+
+                m++;
             }
 
             // Remaining units get a freshly generated crop order. If no harvest dispatcher for
