@@ -62,7 +62,7 @@ namespace Miraren.AdorableGarden.AI
 				return true;
 			}
 
-			if (pathingUnits.Count >= 0)
+			if (pathingUnits.Count > 0)
 			{
 				return true;
 			}
