@@ -291,7 +291,7 @@ namespace Miraren.AdorableGarden.AI
 
             // Whole calendar days between the two day starts: 1 means yesterday, 2 or more means
             // at least one day was skipped.
-            long daysMissed = (todayStart - lastOpenDayStart) / SEC_PER_DAY;
+            long daysMissed = (todayStart - lastOpenDayStart + SEC_PER_DAY / 2) / SEC_PER_DAY;
             if (daysMissed == 1)
             {
                 manager.daysWithoutBreak++;  // One calendar day later — streak++.
