@@ -169,8 +169,8 @@ namespace Miraren.AdorableGarden.AI
 
         /// <summary>
         /// An active house challenge takes precedence over an active race. The challenge is only
-        /// checked once the aux manager is initialized and has no call in flight; until then only
-        /// the race counts. Returns null when neither is active.
+        /// checked once the aux manager is initialized and has no call in flight; until then a
+        /// stored id of an active house challenge is kept. Returns null when neither is active.
         /// </summary>
         private static string GetCurEndlessOfferEventId(GardenGame game)
         {
@@ -190,6 +190,14 @@ namespace Miraren.AdorableGarden.AI
                 if (eventDef != null && eventDef.IsActive())
                 {
                     curEventId = eventDef.id;
+                }
+            }
+            else
+            {
+                HouseChallengeEventDef storedDef = HouseChallengeEventDef.GetEventDef(game.storeManager.endlessOfferData.eventId);
+                if (storedDef != null && storedDef.IsActive())
+                {
+                    curEventId = storedDef.id;
                 }
             }
 
@@ -671,8 +679,7 @@ namespace Miraren.AdorableGarden.AI
                     var rng = game.rng.Range(0f, totalChance);
                     for (int j = 0; j < itemTemplate.featuredIds.Length; j++)
                     {
-                        rng -= featuredIdToChance[itemTemplate.featuredIds[j]];
-                        if (rng <= 0 || j == itemTemplate.featuredIds.Length - 1)
+                        if (rng <= featuredIdToChance[itemTemplate.featuredIds[j]] || j == itemTemplate.featuredIds.Length - 1)
                         {
                             Featured = itemTemplate.featuredIds[j];
                             break;
