@@ -889,7 +889,8 @@ namespace Miraren.AdorableGarden.AI
                         context.Ai.WatchAd("FestivalReward_CookieCracker", (result) =>
                         {
                             isWatchAdSuccess = (result == AdViewState.Success);
-                            dialogState = 1;
+                            if (isWatchAdSuccess)
+                                dialogState = 1;
                         });
                     }
                     else
