@@ -155,7 +155,7 @@ namespace Miraren.AdorableGarden.AI
 
 						if (i==0)
 						{
-							yield return tutorialView.ShowSpeechDialog(yardContext.Game, yardContext.View, new DialogSequence(
+							yield return tutorialView.ShowSpeechDialog(houseContext.Game, houseContext.View, new DialogSequence(
 															  new DialogMessage("AvatarPartnerUnitTemplate", UISpeechDialog.Position.Right, "Guide/HouseIntro/E_Charming")));
 
 							SkyAnalyticsSubManager.LogTutorialStep(GetGuideId(), nextTutorialStep++, "BoughtDecorDialog_"+i);
