@@ -164,12 +164,12 @@ namespace Miraren.AdorableGarden.AI
             // calls it first.
             tutorialView.StartInputLock();
 
-            // Requests the House view state, then polls every frame until the garden view reports
+            // Requests the Garden view state, then polls every frame until the garden view reports
             // it is displayed.
             if (!gardenContext.View.IsViewDisplayed)
             {
                 if(houseContext.View.ViewEventGameViewStateChangeRequested != null)
-                    houseContext.View.ViewEventGameViewStateChangeRequested.Invoke(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.House));
+                    houseContext.View.ViewEventGameViewStateChangeRequested.Invoke(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.Garden));
 
                 while(!gardenContext.View.IsViewDisplayed)
                     yield return null;
@@ -179,6 +179,11 @@ namespace Miraren.AdorableGarden.AI
             string tutorialUnitId = GetTutorialUnitId(houseContext.Game);
 
             var curMergeController = GetEventController(houseContext.Game);
+            if (curMergeController == null)
+            {
+                tutorialView.EndInputLock();
+                yield break;
+            }
 
             yield return tutorialView.ShowSpeechDialog(houseContext.Game, houseContext.View, new DialogSequence(new DialogMessage[]
             {
@@ -263,7 +268,10 @@ namespace Miraren.AdorableGarden.AI
                     as MergeGenItem;
 
                 if (genMergeItem == null)
+                {
+                    tutorialView.EndInputLock();
                     yield break;
+                }
 
                 MBGenItemTemplate mbGenItemTemplate = MBItemTemplate.GetById(genMergeItem.templateId) as MBGenItemTemplate;
                 MBItemTemplate fillerMatchItem = MBItemTemplate.GetById(mbGenItemTemplate.spawnFillerItemId);
