@@ -134,6 +134,11 @@ namespace Miraren.AdorableGarden.AI
             // Grab window View
             UIHouseOursView uiHouseView = houseSubView.GetUIHouseView(ourHouseType.category)
                 as UIHouseOursView;
+            while (uiHouseView == null && clutterAccessories.Length > 0)
+            {
+                yield return null;
+                uiHouseView = houseSubView.GetUIHouseView(ourHouseType.category) as UIHouseOursView;
+            }
 
             // The step numbers shift with the clutter count. With two or more accessories,
             // TapBox_0=5, RemovedBox_0=6, TapBox_1=7, RemovedBox_1=8 and DialogEnd3=9. With none,
