@@ -121,9 +121,9 @@ namespace Miraren.AdorableGarden.AI
             // buttons are used.
             tutorialView.StartInputLock();
             if (!gardenContext.View.IsViewDisplayed) {
-                // Requests the HOUSE view state when the garden is hidden, then waits until the
+                // Requests the garden view state when the garden is hidden, then waits until the
                 // garden view is displayed.
-                houseContext.View.ViewEventGameViewStateChangeRequested?.Invoke(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.HOUSE));
+                houseContext.View.ViewEventGameViewStateChangeRequested?.Invoke(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.Garden));
                 while (!gardenContext.View.IsViewDisplayed) {
                     yield return null;
                 }
@@ -152,6 +152,7 @@ namespace Miraren.AdorableGarden.AI
                     isSuccess => isClicked = isSuccess
                 );
                 if (!isClicked) {
+                    tutorialView.EndInputLock();
                     yield break;
                 }
             }
@@ -189,6 +190,7 @@ namespace Miraren.AdorableGarden.AI
                         isSuccess => isClicked = isSuccess
                     );
                     if (!isClicked) {
+                        tutorialView.EndInputLock();
                         yield break;
                     }
                 }
@@ -224,7 +226,7 @@ namespace Miraren.AdorableGarden.AI
             // incubator steps.
             tutorialView.StartInputLock();
             if (!gardenContext.View.IsViewDisplayed) {
-                houseContext.View.ViewEventGameViewStateChangeRequested?.Invoke(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.HOUSE));
+                houseContext.View.ViewEventGameViewStateChangeRequested?.Invoke(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.Garden));
                 while (!gardenContext.View.IsViewDisplayed) {
                     yield return null;
                 }
@@ -246,6 +248,7 @@ namespace Miraren.AdorableGarden.AI
                     isSuccess => isClicked = isSuccess
                 );
                 if (!isClicked) {
+                    tutorialView.EndInputLock();
                     yield break;
                 }
             }
