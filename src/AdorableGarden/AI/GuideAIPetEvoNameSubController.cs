@@ -124,15 +124,17 @@ namespace Miraren.AdorableGarden.AI
             SkyDebug.Log("[GuideAIPetEvoChoiceController].ExecuteGuideChooseColor");
             UIPetEvolveCeremony ceremonyUi = UIPetEvolveCeremonyExt.OpenCeremony(gContext.Game, gContext.View);
             bool isDone = false;
-            // The colour path waits only on OnOptionSelected. Closing the ceremony by any other
-            // route leaves this loop spinning.
+            // The colour path waits on OnOptionSelected. Closing the ceremony by any other
+            // route ends the wait without a choice.
             ceremonyUi.OnOptionSelected += (opt) =>
             {
                 PetEventGardenAISubControllerExt.HandleEvoReward_ChooseColor(gContext, opt);
                 isDone = true;
             };
-            while (!isDone)
+            while (!isDone && ceremonyUi.IsOpen)
                 yield return null;
+            if (!isDone)
+                yield break;
             // Adoption is offered only after the choice has been applied.
             yield return HandleAdoptAndEquipPet(gContext);
         }
@@ -148,7 +150,7 @@ namespace Miraren.AdorableGarden.AI
                 PetEventGardenAISubControllerExt.HandleEvoReward_ChooseOutfit(gContext, opt, slot);
                 isDone = true;
             };
-            // Only the hat slot has a skip. Clothes and outfit finish only through an option.
+            // Only the hat slot has a skip. Clothes and outfit finish through an option or when the ceremony closes.
             if (slot == PetOutfitSlot.hat)
             {
                 ceremonyUi.OnSkipHatSelected += () =>
@@ -157,8 +159,10 @@ namespace Miraren.AdorableGarden.AI
                     isDone = true;
                 };
             }
-            while (!isDone)
+            while (!isDone && ceremonyUi.IsOpen)
                 yield return null;
+            if (!isDone)
+                yield break;
             yield return HandleAdoptAndEquipPet(gContext);
         }
 
