@@ -404,6 +404,32 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_62_TheRaceGuideThatStartsInTheHouseBringsTheGardenBackToShowItsButton()
+        {
+            string output = StartTests.Run(() =>
+            {
+                StartTests.SetClock(2027, 1, 16);
+                GardenGameManager manager = StartTests.StartGardenAfterGuides();
+                GardenLogicContext context = manager.context;
+                // The player is in the house when the race starts; its guide talks in the garden, whose HUD has the
+                // race button, once the offers the start showed are closed.
+                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<ToHouseHudButton>().button.onClick.Invoke();
+                Assert.True(manager.houseContext.View.IsViewDisplayed);
+                context.Game.SetPlayerStat(PlayerStat.FarmerLevel, 1);
+                OverlaySubView overlays = MetaManager.MetaView.GetSubView<OverlaySubView>();
+                TutorialView tutorial = MetaManager.MetaView.GetSubView<TutorialSubView>().TutorialView;
+                for (int frame = 0; frame < 100 && tutorial.SpeechDialog?.IsDisplayed != true; frame++)
+                {
+                    overlays.GetFrontOverlay()?.RequestClose();
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Assert.True(context.View.IsViewDisplayed);
+                Assert.Equal(global::I2.Loc.ScriptLocalization.Guide_Race.A_NewRace, tutorial.SpeechDialog.dialogText.text);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void AG_62_QuestsPlayedByTapsWhileTheRaceRunsEarnARacePointForEachFloorStarOnce()
         {
             string output = StartTests.Run(() =>

@@ -75,7 +75,7 @@ namespace Miraren.AdorableGarden.AI {
             // The trigger required the view, but it may have changed before execution, so it is
             // checked again.
             if (!gardenContext.View.IsViewDisplayed) {
-                houseContext.View.ViewEventGameViewStateChangeRequested?.Invoke(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.HOUSE));
+                houseContext.View.ViewEventGameViewStateChangeRequested?.Invoke(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.Garden));
                 while (!gardenContext.View.IsViewDisplayed) {
                     yield return null;
                 }

@@ -71,10 +71,10 @@ namespace Miraren.AdorableGarden.AI {
             // Input stays locked from here. Both exits, the untapped-hand break and the end, must
             // call EndInputLock.
             tutorialView.StartInputLock();
-            // The race button is on the HUD, so request the HOUSE state and poll once per frame
+            // The race button is on the HUD, so request the GARDEN state and poll once per frame
             // until it is shown.
             if (!gardenContext.View.IsViewDisplayed) {
-                houseContext.View.ViewEventGameViewStateChangeRequested?.Invoke(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.HOUSE));
+                houseContext.View.ViewEventGameViewStateChangeRequested?.Invoke(EventDataPool.instance.GetViewEventGameViewStateChangeRequestedData(GameViewState.Garden));
                 while (!gardenContext.View.IsViewDisplayed) {
                     yield return null;
                 }
