@@ -93,13 +93,13 @@ namespace Miraren.AdorableGarden.AI
         }
 
         /// <summary>
-        /// Marks this guide completed, then records it as the current guide id. An override that
+        /// Marks this guide completed, then records the next guide id as the current guide id. An override that
         /// does not call this skips both steps.
         /// </summary>
         public virtual void OnDone(GardenLogicContext gardenContext, YardLogicContext yardContext, HouseLogicContext houseContext)
         {            
             gardenContext.Game.guideManager.SetGuideCompleted(GetGuideId());
-            gardenContext.Game.guideManager.SetCurGuideId(GetGuideId());
+            gardenContext.Game.guideManager.SetCurGuideId(GetNextGuideId());
         }
 
         /// <summary>
