@@ -780,6 +780,11 @@ namespace Miraren.AdorableGarden.AI
                         {
                             string placementId = houseTemplate.GetDecorPlacementId(decorPair.key, placedCount);
                             PlacementPt placementPoint = context.View.GetSubView<HouseSubView>().GetHouseView(house.houseType)?.GetPlacementPoint(placementId);
+                            if (placementPoint == null)
+                            {
+                                SkyDebug.LogWarning($"[HouseGameAIExt].AddDefaultBySlot: no placement point '{placementId}' on the HouseView for houseType {house.houseType} - skipping default decor {decorPair.key}.");
+                                continue;
+                            }
                             context.Game.CreateHouseDecorInstanceOnly(house.houseType, decorPair.key, false, true, placementPoint.GetPositionInRoomSpace(), placementPoint.GetScale(), false);
                         }
                     }
