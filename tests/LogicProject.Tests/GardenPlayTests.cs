@@ -990,6 +990,62 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_18_AnInvestorsClaimWhoseAdDoesNotPlayKeepsHisRewardForTheNextClaim()
+        {
+            string output = StartTests.Run(() =>
+            {
+                // No network fills an ad (in a cohort without cross promotion) when the investor comes.
+                global::Miraren.ClientConfig.config.abTestOverride = (int)global::Miraren.Util.Config.ConfigUtilExt.ABModes.Monetize2Control;
+                IronSource.Agent.NoFill = true;
+                List<global::Miraren.Ads.SkyAppLovinAd> ads = null;
+                try
+                {
+                    GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                    GardenGame game = context.Game;
+                    global::Miraren.Ads.SkyAdsSubManager adsSub = MetaManager.instance.GetSubManager<global::Miraren.Ads.SkyAdsSubManager>();
+                    ads = ((global::Miraren.Ads.SkyAdsApplovinSubWorker)adsSub.GetSubWorkerByType(typeof(global::Miraren.Ads.SkyAdsApplovinSubWorker))).skyAppLovinAds;
+                    ads.ForEach(ad => ad.isNoFill = true);
+                    InvestorGardenAISubController investor = context.Ai.GetAISubController<InvestorGardenAISubController>();
+                    game.SetPlayerStat(PlayerStat.CurrentSubChapStage, 2);
+                    game.UnlockFloorOnly("Carrot001CropTemplate");
+                    Unit investorUnit = null;
+                    for (int frame = 0; frame < 3000 && !(investorUnit?.unitState is UnitStateInvestorReward); frame++)
+                    {
+                        EngineLoop.RunFrame(0.1f);
+                        investorUnit = game.GetUnit(investor.investorInstanceId) as Unit;
+                    }
+                    Assert.False(adsSub.IsReady(true));
+                    LootChest reward = investor.GetOrGenInvestorReward();
+                    IdleNum before = game.GetResourceCount(reward.specType);
+                    void ClaimByAd()
+                    {
+                        context.View.GetSubView<UnitsSubView>().GetUnitView(investorUnit.instanceId).UnitSprite.OnPointerClick(null);
+                        MetaManager.instance.view.GetSubView<OverlaySubView>().GetOpenedOverlay<InvestorRewardClaimView>().adClaimButton.button.onClick.Invoke();
+                        for (int frame = 0; frame < 30 && (double)game.GetResourceCount(reward.specType) == (double)before; frame++)
+                            EngineLoop.RunFrame(0.1f);
+                    }
+
+                    // The ad fails: nothing is paid, and the investor waits on with his reward; once ads fill, his claim pays it.
+                    ClaimByAd();
+                    Assert.Equal((double)before, (double)game.GetResourceCount(reward.specType));
+                    IronSource.Agent.NoFill = false;
+                    ads.ForEach(ad => ad.isNoFill = false);
+                    for (int frame = 0; frame < 30 && !adsSub.IsReady(true); frame++)
+                        EngineLoop.RunFrame(0.5f);
+                    ClaimByAd();
+                    Assert.Equal((double)(before + reward.dropCount), (double)game.GetResourceCount(reward.specType));
+                }
+                finally
+                {
+                    IronSource.Agent.NoFill = false;
+                    ads?.ForEach(ad => ad.isNoFill = false);
+                    global::Miraren.ClientConfig.config.abTestOverride = 0;
+                }
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void AG_04_AGardenersHarvestTakesEveryMultiplierAndAPerfectTipPaysTenTimesTheHarvest()
         {
             string output = StartTests.Run(() =>

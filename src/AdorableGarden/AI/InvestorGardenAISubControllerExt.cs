@@ -437,8 +437,14 @@ namespace Miraren.AdorableGarden.AI
 
                 context.ai.WatchAd("Investor", (state) =>
                 {
-                    // The reward is multiplied by 1 on a successful ad and by 0 otherwise.
-                    OnContinue((state == AdViewState.Success ? 1 : 0));
+                    // A failed ad grants nothing and leaves the investor state as is.
+                    if(state != AdViewState.Success)
+                    {
+                        doneCallback("Ad view failed", null);
+                        return;
+                    }
+
+                    OnContinue(1);
                 });
             }
 
