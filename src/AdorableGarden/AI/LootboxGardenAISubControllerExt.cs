@@ -181,7 +181,7 @@ namespace Miraren.AdorableGarden.AI {
                 neutralSlotChance = -1;
             }
             // if Rarity Mythical, Lower Chance to Roll Neutral Gear Type;
-            if(requestedRarity == GearRarity.Mythic) {
+            if(requestedRarity == GearRarity.Mythic && neutralGearTemplates.Count > 0) {
                 neutralSlotChance = 0.125f;
             }
             float roll = gContext.Game.rng.Range(0f, 1f);
