@@ -262,14 +262,26 @@ namespace Miraren.AdorableGarden.AI {
                 for (; storySubChap < availableStories.Length; storySubChap++)
                 {
                     LootChest[] unlockReqs = availableStories[storySubChap].unlockReq;
+                    if (unlockReqs == null)
+                    {
+                        // no requirements means it's always available
+                        return true;
+                    }
+                    bool isAllMet = true;
                     foreach (var req in unlockReqs)
                     {
-                        if (req.specType == SpecType.ChapComopletionRate && CheckChapCompletionRate(game, req, gameMainChap, gameSubChap))
+                        if (req.specType == SpecType.ChapComopletionRate
+                                ? !CheckChapCompletionRate(game, req, gameMainChap, gameSubChap)
+                                : !game.IsHaveEnough(req))
                         {
-                            return true;
+                            isAllMet = false;
+                            break;
                         }
-                        
-                        return game.IsHaveEnough(req);
+                    }
+                    
+                    if (isAllMet)
+                    {
+                        return true;
                     }
                 }
             }
@@ -285,6 +297,9 @@ namespace Miraren.AdorableGarden.AI {
             GardenGame? gardenGame = game as GardenGame;
             // Stories can only start in a garden game; any other game type returns false.
             if (gardenGame == null) return false;
+
+            // no requirements means it's always available
+            if (storyDef.unlockReq == null) return true;
 
             foreach (LootChest req in storyDef.unlockReq)
             {
