@@ -286,7 +286,7 @@ namespace Miraren.AdorableGarden.EventsData
             for (int i = 0; i < itemsOfGroup.Count; i++)
             {
                 var currentItem = itemsOfGroup[i];
-                if (currentItem.chest == null)
+                if (currentItem.chest == null || item.chest == null)
                     continue;
                 if (currentItem.chest.specType == item.chest.specType)
                     dropCount += currentItem.chest.dropCount;
