@@ -417,7 +417,7 @@ namespace Miraren.AdorableGarden.Model {
                 }
             }
 
-            IdleNum starMul = GetCropStarMul(floor.lvl);
+            IdleNum starMul = GetCropStarMul(curLvl);
 
             IdleNum priceAdjustMul = IdleNum.one;
             if (ConfigUtilExt.GetIsEasierCoins()) {
