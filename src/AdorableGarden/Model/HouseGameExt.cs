@@ -19,12 +19,12 @@ namespace Miraren.AdorableGarden.Model
     {
         public static void Initialize(this HouseGame game, MetaSaveGame metaSaveGame)
         {
-            // Clearing each delegate before subscribing drops every earlier handler, including any
-            // other subscriber. Calling Initialize again therefore leaves exactly one handler per
+            // Removing this game's handler before subscribing leaves other subscribers in place.
+            // Calling Initialize again therefore leaves exactly one of this game's handlers per
             // event instead of stacking duplicates.
-            game.mergeEventManager.ModelEventMergeEnergy = null;
+            game.mergeEventManager.ModelEventMergeEnergy -= game.OnModelEventMergeEnergyChanged;
             game.mergeEventManager.ModelEventMergeEnergy += game.OnModelEventMergeEnergyChanged;
-            game.mergeEventManager.ModelEventMergeQueueUpdated = null;
+            game.mergeEventManager.ModelEventMergeQueueUpdated -= game.OnModelEventMergeQueueUpdated;
             game.mergeEventManager.ModelEventMergeQueueUpdated += game.OnModelEventMergeQueueUpdated;
         }
 
