@@ -100,7 +100,7 @@ namespace Miraren.AdorableGarden.Template {
                     // Hidden show rooms are show houses not yet completed. Fewer completions look
                     // up a higher multiplier.
                     int numHidden = GetShowHouseTemplateCount() - numShowRoooms;
-                    float costMul = MathUtil.GetInterpolationValue(HouseDecorTemplateExt.showRoomsCostMul, numHidden);
+                    float costMul = MathUtil.GetInterpolationValue(HouseDecorTemplateExt.showRoomsCostMul, numShowRoooms);
                     if (costMul == 1) {
                         return houseDecorTemplate.cost;
                     }
