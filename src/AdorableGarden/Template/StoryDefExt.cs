@@ -26,7 +26,7 @@ namespace Miraren.AdorableGarden.Template
             var match = reg.Match(templateId);
             if(!match.Success) return null;
             // Called only to fill storiesById. The array it returns is ignored.
-            GetStoriesByChapter(int.Parse(match.Value.Replace("Chap", "")));
+            GetStoriesByChapter(int.Parse(match.Value.Replace("Chap", "")) - 1);
             // Returns null unless the id was registered by a chapter built now or earlier.
             if (storiesById.ContainsKey(templateId)) return storiesById[templateId];
             return null;
