@@ -215,7 +215,7 @@ public static class AvatarGameSubViewExt
             optionView.Initialize(game, gameView, def);
 
             // The handler reads CurAvatarIndex when it fires, not when it is attached.
-            optionView.onSelected -= (defId) => OnFaceOptionSelected(game, gameView, avatarView, defId);
+            optionView.onSelected = null;
             optionView.onSelected += (defId) => OnFaceOptionSelected(game, gameView, avatarView, defId);
 
             // A null avatar leaves every option unselected.
@@ -230,7 +230,7 @@ public static class AvatarGameSubViewExt
             var optionView = avatarView.skinOptionPool.Get<UIAvatarOptionColor>();
             optionView.Initialize(game, gameView, def);
 
-            optionView.onSelected -= (defId) => OnSkinColorOptionSelected(game, gameView, avatarView, defId);
+            optionView.onSelected = null;
             optionView.onSelected += (defId) => OnSkinColorOptionSelected(game, gameView, avatarView, defId);
 
             bool selected = (avatar?.skinColorDefId == def.defId);
@@ -244,7 +244,7 @@ public static class AvatarGameSubViewExt
             var optionView = avatarView.hairOptionPool.Get<UIAvatarOptionPrefab>();
             optionView.Initialize(game, gameView, def);
 
-            optionView.onSelected -= (defId) => OnHairOptionSelected(game, gameView, avatarView, defId);
+            optionView.onSelected = null;
             optionView.onSelected += (defId) => OnHairOptionSelected(game, gameView, avatarView, defId);
 
             bool selected = (avatar?.hairDefId == def.defId);
@@ -258,7 +258,7 @@ public static class AvatarGameSubViewExt
             var optionView = avatarView.hairColorOptionPool.Get<UIAvatarOptionColor>();
             optionView.Initialize(game, gameView, def);
 
-            optionView.onSelected -= (defId) => OnHairColorOptionSelected(game, gameView, avatarView, defId);
+            optionView.onSelected = null;
             optionView.onSelected += (defId) => OnHairColorOptionSelected(game, gameView, avatarView, defId);
 
             bool selected = (avatar?.hairColorDefId == def.defId);
