@@ -206,7 +206,7 @@ namespace Miraren.AdorableGarden.View
             for (int i = 0; i < rewards.Length; i++)
             {
                 var reward = rewards[i];
-                if (lootGainSubView.IsSupportFlyUp(reward.specType))
+                if (cellView != null && lootGainSubView.IsSupportFlyUp(reward.specType))
                 {
                     // The reward index is also the index into the cell's active reward objects, so
                     // both must be in the same order.
