@@ -59,7 +59,7 @@ namespace Miraren.AdorableGarden.View {
     public static void OnPremiumClaimButtonClick(GardenGame game, GardenGameView gameView, BoostConfirmDialog dialog) {
       // Closes only when the gem check passes. Otherwise the dialog stays open and the status is
       // unchanged.
-      if (ViewStoreUtil.CheckIsHaveEnoughAndOpenStoreIfNeeded(game, gameView, LootChest.ChestGems(25), null)) {
+      if (ViewStoreUtil.CheckIsHaveEnoughAndOpenStoreIfNeeded(game, gameView, dialog.gemClaimButton.Cost, null)) {
         dialog.BoostStatus = BoostConfirmDialog.BoostState.PremiumClaim;
         dialog.RequestClose();
       }
