@@ -112,7 +112,7 @@ namespace Miraren.AdorableGarden.View
                             var eventHouseView = gameView.GetHouseView(HouseType.Event);
                             // If the event house view already shows this challenge's template,
                             // only the small alert appears; otherwise the large one does.
-                            if (eventHouseView?.TemplateId == challengeDef.houseTemplateId)
+                            if (challengeDef != null && eventHouseView?.TemplateId == challengeDef.houseTemplateId)
                             {
                                 showAlertSmall = true;
                             }
