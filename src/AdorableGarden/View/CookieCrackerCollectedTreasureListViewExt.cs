@@ -97,6 +97,7 @@ namespace Miraren.AdorableGarden.View
 
             collectedView.candyRndr.SetAndUpdateSprite(treasureView.candyRndr.sprite);
             collectedView.anim.SetTrigger("RevealInstant");
+            collectedView.valueText.SetText(treasure.value.ToString());
 
             // Unloaded once its sprite has been handed to the slot's renderer.
             tileSet.prefabAsset.UnloadCachedPrefab();
