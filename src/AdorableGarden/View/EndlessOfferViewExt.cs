@@ -82,6 +82,7 @@ namespace Miraren.AdorableGarden.View
       // This also stops the queue runner and any animation in progress, and pending animations are
       // dropped.
       offerView.StopAllCoroutines();
+      offerView.MainCoroutine = null;
       offerView.ItemAnimQueue?.Clear();
       // A stopped PlayMove may have left input blocked, so input is re-enabled here.
       offerView.canvasGroup.blocksRaycasts = true;
