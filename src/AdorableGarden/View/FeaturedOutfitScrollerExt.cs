@@ -48,7 +48,7 @@ namespace Miraren.AdorableGarden.View
             for ( int i = 0; i < numOutfits; ++i )
             {
                 string outfitId = scroller.OutfitIds[i];
-                string templateId = game.outfitManager.Get(outfitId).templateId;
+                string templateId = game.outfitManager.Get(outfitId)?.templateId;
 
                 if ( templateId == outfitTemplateId )
                 {
@@ -75,8 +75,7 @@ namespace Miraren.AdorableGarden.View
             foreach ( var enhancedGridCell in scroller.GetActiveCells() )
             {
                 OutfitCell outfitCell = enhancedGridCell as OutfitCell;
-                var outfitId = outfitCell.TemplateId;
-                var templateId2 = game.outfitManager.Get(outfitId).templateId;
+                var templateId2 = outfitCell.TemplateId;
             
                 if ( templateId2 == templateId )
                 {
