@@ -13,10 +13,10 @@ namespace Miraren.AdorableGarden.View
         {
             var eventData = (Miraren.AdorableGarden.EventsData.ModelEventLootBoxOpenedData)myEventData;
 
-            // A total of at most one key plays the single chest animation for the first key. More
-            // than one shows the results popup. For example, chests with dropCount 1 and 2 give 3,
-            // so the popup is shown.
-            if (GetKeyCount(eventData.keys) <= Numeric.IdleNum.one) {
+            // A total of at most one key, with at least one chest listed, plays the single chest
+            // animation for the first key. Otherwise the results popup is shown. For example, chests
+            // with dropCount 1 and 2 give 3, so the popup is shown.
+            if (eventData.keys != null && eventData.keys.Count > 0 && GetKeyCount(eventData.keys) <= Numeric.IdleNum.one) {
                 var chestOpeningView = UIChestOpeningViewExt.PlayChestOpening(game, gameView, eventData.rewards, null, eventData.keys[0], false, true);
                 // Hold the event queue until the chest animation ends.
                 while(chestOpeningView.IsPlaying) {
