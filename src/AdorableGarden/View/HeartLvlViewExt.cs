@@ -166,7 +166,9 @@ namespace Miraren.AdorableGarden.View
             // Half the bar's size. Spawn points lie on an ellipse around the bar's centre with
             // these half-extents.
             Vector2 startPosOffset = (heartLvlView.heartProgressBar.transform as RectTransform).rect.size / 2;
-            Vector3 toPos = hudCanvas.InverseTransformPoint(cell.iconRndr.transform.position);
+            Vector3 toPos = cell != null
+                ? hudCanvas.InverseTransformPoint(cell.iconRndr.transform.position)
+                : startPos;
             // Returns hearts left from a previous run before new ones are taken.
             heartLvlView.flyingHeartPool.ReleaseAll();
             for (int i = 0; i < numHeartsFly; ++i)
