@@ -14,6 +14,7 @@ namespace Miraren.AdorableGarden.View
             HouseCompleteConfirmDialog dialog,
             System.Action onConfirm)
         {
+            dialog.OnConfirm = onConfirm;
             Model.House requestHouse = game.houseManager.GetHouse(Model.HouseType.Request);
             if (requestHouse == null)
             {
