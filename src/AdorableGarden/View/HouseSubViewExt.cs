@@ -395,6 +395,17 @@ namespace Miraren.AdorableGarden.View
                 var oldHouseType = new HouseType(houseCategory, oldHouseIndex);
                 SetHouseViewDisplay(game, gameView, subView, oldHouseType, false);
 
+                // Rooms left displayed by an earlier transition that was stopped are hidden too.
+                int catIndex = (int)houseCategory;
+                if (subView.HouseViews != null && subView.HouseViews.Count > catIndex)
+                {
+                    for (int i = 0; i < subView.HouseViews[catIndex].Count; i++)
+                    {
+                        if (i != newHouseIndex)
+                            SetHouseViewDisplay(game, gameView, subView, new HouseType(houseCategory, i), false);
+                    }
+                }
+
                 var newHouseType = new HouseType(houseCategory, newHouseIndex);
                 SetHouseViewDisplay(game, gameView, subView, newHouseType, true);
             });
