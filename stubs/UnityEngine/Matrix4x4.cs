@@ -49,6 +49,12 @@ namespace UnityEngine
         {
             return m.m_column0 * v.x + m.m_column1 * v.y + m.m_column2 * v.z + m.m_column3 * v.w;
         }
+
+        /// <summary>A point, so the translation column applies.</summary>
+        public Vector3 MultiplyPoint3x4(Vector3 point)
+        {
+            return this * new Vector4(point.x, point.y, point.z, 1f);
+        }
     }
 
     public partial class Transform

@@ -286,7 +286,7 @@ namespace Miraren.AdorableGarden.View
                 var scale = scaleCurve.Evaluate(t);
                 // Converted into the parent's local space each frame, so the target is followed in
                 // screen terms whatever the parent's transform.
-                Vector2 localPos = item.transform.parent.worldToLocalMatrix * camera.ScreenToWorldPoint(screenPos);
+                Vector2 localPos = item.transform.parent.worldToLocalMatrix.MultiplyPoint3x4(camera.ScreenToWorldPoint(screenPos));
                 item.transform.localPosition = localPos;
                 item.transform.localScale = new Vector3(scale, scale, scale);
 
@@ -294,7 +294,7 @@ namespace Miraren.AdorableGarden.View
                 elapsedTime += Time.deltaTime;
             }
 
-            Vector2 finalLocalPos = item.transform.parent.worldToLocalMatrix * camera.ScreenToWorldPoint(toScreenPos);
+            Vector2 finalLocalPos = item.transform.parent.worldToLocalMatrix.MultiplyPoint3x4(camera.ScreenToWorldPoint(toScreenPos));
             item.transform.localPosition = finalLocalPos;
             // The last key is at 1.5, so scaling runs to 0.3 * 1.5 = 0.45 s, with t running past 1
             // after the move has ended.
