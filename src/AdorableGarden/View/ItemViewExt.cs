@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Miraren.AdorableGarden.EventsData;
 using Miraren.AdorableGarden.Model;
 using Miraren.AdorableGarden.Template;
@@ -13,6 +14,8 @@ namespace Miraren.AdorableGarden.View {
         /// </summary>
         private const float CRATE_Y_OFFSET = -0.15f;
 
+        private static readonly Dictionary<ItemView, UnityEngine.Vector3> crateOffsetPositions = new Dictionary<ItemView, UnityEngine.Vector3>();
+
         #endregion
 
         #region Initialize
@@ -23,11 +26,14 @@ namespace Miraren.AdorableGarden.View {
                 return;
             }
 
-            // The offset is added to the current position each time OnInitialize runs for a crate.
-            if (itemView.Item?.templateId == CrateItemTemplateKey.CrateItemTemplate.ToString()) {
+            // The offset is added to the current position unless the crate still sits where it last
+            // put it, so a re-initialize without a new placement does not sink it again.
+            if (itemView.Item?.templateId == CrateItemTemplateKey.CrateItemTemplate.ToString()
+                && !(crateOffsetPositions.TryGetValue(itemView, out UnityEngine.Vector3 offsetPos) && offsetPos.Equals(itemView.transform.position))) {
                 UnityEngine.Vector3 pos = itemView.transform.position;
                 pos.y += CRATE_Y_OFFSET;
                 itemView.transform.position = pos;
+                crateOffsetPositions[itemView] = pos;
             }
 
             // Spawn UI
@@ -57,6 +63,7 @@ namespace Miraren.AdorableGarden.View {
         /// fetches one again.
         /// </summary>
         public static void OnUnload(BaseGame game, BaseGameView gameView, ItemView itemView) {
+            crateOffsetPositions.Remove(itemView);
             if (itemView.UiView != null) {
                 itemView.UiView.Unload();
                 gameView.GetSubView<ObjectPoolSubView>().Release(itemView.UiView);
