@@ -67,9 +67,9 @@ namespace Miraren.AdorableGarden.View
             if (possibleDrops != null)
             {
                 // A header is added each time rarity differs from the previous drop, so drops must
-                // arrive grouped by rarity. Starting from Common means leading Common drops get no
+                // arrive grouped by rarity. Starting from no rarity means the first drop always gets a
                 // header.
-                GearRarity lastRarity = GearRarity.Common;
+                GearRarity? lastRarity = null;
                 for (int i = 0; i < possibleDrops.Length; i++)
                 {
                     string outfitId = possibleDrops[i].key;
