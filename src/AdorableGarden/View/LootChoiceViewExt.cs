@@ -57,16 +57,16 @@ namespace Miraren.AdorableGarden.View
                     if (cost.specType == SpecType.CurrencyWatchAd)
                     {
                         var uiCost = choiceView.costButtonPool.Get<UICostButton>();
+                        uiCost.button.onClick.RemoveAllListeners();
                         uiCost.Initialize(game, gameView, LootChest.ChestWatchAd(1));
-                        uiCost.button.onClick.RemoveListener(() => { OnCostButtonClick(game, gameView, choiceView, uiCost); });
                         uiCost.button.onClick.AddListener(() => { OnCostButtonClick(game, gameView, choiceView, uiCost); });
                         choiceView.CostButtons.Add(uiCost);
                     }
                     else
                     {
                         var uiCost = choiceView.costButtonPool.Get<UICostButton>();
+                        uiCost.button.onClick.RemoveAllListeners();
                         uiCost.Initialize(game, gameView, cost);
-                        uiCost.button.onClick.RemoveListener(() => { OnCostButtonClick(game, gameView, choiceView, uiCost); });
                         uiCost.button.onClick.AddListener(() => { OnCostButtonClick(game, gameView, choiceView, uiCost); });
                         choiceView.CostButtons.Add(uiCost);
                     }
