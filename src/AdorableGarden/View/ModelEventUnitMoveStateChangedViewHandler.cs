@@ -10,19 +10,29 @@ namespace Miraren.AdorableGarden.View
     {
         protected override IEnumerator PlayInternal(GardenGame gardenGame, GardenGameView gardenGameView, EventData eventData)
         {
-            // Only null event data is checked; the event must carry a unit whose view exists in
-            // UnitsSubView.
+            // Null event data, a missing unit, or a unit with no view in UnitsSubView is
+            // skipped.
             if (eventData == null)
             {
                 yield break;
             }
 
             var modelEventUnitMoveStateChangedData = eventData as ModelEventUnitMoveStateChangedData;
+            if (modelEventUnitMoveStateChangedData == null || modelEventUnitMoveStateChangedData.unit == null)
+            {
+                yield break;
+            }
             SkyDebug.Log("[ModelEventUnitMoveStateChangedViewHandler].PlayInternal From " + modelEventUnitMoveStateChangedData.moveStateOld + " to: " +
                          modelEventUnitMoveStateChangedData.moveStateNew);
             // Both old and new move states go to the view, which decides how to react to the
             // change.
-            gardenGameView.GetSubView<UnitsSubView>().GetUnitView(modelEventUnitMoveStateChangedData.unit.instanceId).OnMoveStateChanged(gardenGame,
+            var unitView = gardenGameView.GetSubView<UnitsSubView>().GetUnitView(modelEventUnitMoveStateChangedData.unit.instanceId);
+            if (unitView == null)
+            {
+                yield break;
+            }
+
+            unitView.OnMoveStateChanged(gardenGame,
                 gardenGameView,
                 modelEventUnitMoveStateChangedData.moveStateOld, modelEventUnitMoveStateChangedData.moveStateNew);
 
