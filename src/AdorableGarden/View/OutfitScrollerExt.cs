@@ -97,7 +97,7 @@ namespace Miraren.AdorableGarden.View
                 {
                     string outfitId = scroller.TemplateIds[i];
                     Outfit outfit = game.outfitManager.Get(outfitId);
-                    if (outfit.templateId == templateId)
+                    if (outfit?.templateId == templateId)
                     {
                         dataIndex = i;
                         break;
