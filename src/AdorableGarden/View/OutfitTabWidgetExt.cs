@@ -92,7 +92,7 @@ namespace Miraren.AdorableGarden.View
             GearSlot slot = TabIndexToGearSlot(tabIndex);
             if (slot == GearSlot.Pet)
             {
-                if (PetEventGardenAISubControllerExt.IsPetsUnlocked(game))
+                if (PetEventGardenAISubControllerExt.IsPetsUnlocked(game) == false)
                 {
                     PetEventGardenAISubControllerExt.ShowPetsLockedMessage(game);
                 }
