@@ -149,7 +149,7 @@ namespace Miraren.AdorableGarden.View
                 bool completed = game.questManager.quest.curProgress >= game.questManager.quest.tgtProgress;
                 // Several reward choices, or an unfinished quest, open the rewards view. A
                 // completed quest with a single reward is claimed directly.
-                if (quest.rewardChoice.GetRewardCount() > 1 ||
+                if (quest.rewardChoice?.GetRewardCount() > 1 ||
                     !completed)
                 {
                     // Show quest rewards view
