@@ -77,6 +77,7 @@ namespace Miraren.AdorableGarden.View
                 ret = viewList.resourceViewPool?.Get<ResourceView>();
                 if (ret != null)
                 {
+                    ret.specType = specType;
                     ret.Initialize(game, gameView);
                     if (ret.lootFlyUpReceiver != null)
                     {
