@@ -19,7 +19,7 @@ namespace Miraren.AdorableGarden.View {
                     info.anchor.Unload();
                 }
             } else {
-                info.anchor.Unload();
+                info.anchor?.Unload();
             }
 
             if (background != null) {
