@@ -23,7 +23,7 @@ namespace Miraren.AdorableGarden.View
 				SkyDebug.LogError("[StoreItemSetCellExt].Initialize Not enough item cells");
 			}
 
-			for (int i = 0; i < numOfferCells; i++)
+			for (int i = 0; i < Math.Min(numOfferCells, numOffers); i++)
 			{
 				// initialize the item cells
 				var offer = offerSet.offers[i];
