@@ -107,8 +107,16 @@ namespace Miraren.AdorableGarden.View
 							else
 							{
 								// single cells
+								if (offerSet.offers == null)
+								{
+									continue;
+								}
 								foreach (var offer in offerSet.offers)
 								{
+									if (offer == null || offer.buy == null)
+									{
+										continue;
+									}
 									// Any LootBox spec in the buy list selects the loot box cell.
 									// Otherwise the generic item cell is used.
 									EnhancedGridCell cellPrefab = null;
