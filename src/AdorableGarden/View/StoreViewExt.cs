@@ -107,6 +107,10 @@ namespace Miraren.AdorableGarden.View
                                         // Check free cost and alt cost store alert
                                         foreach (var offer in offerSet.offers)
                                         {
+                                            if (offer == null)
+                                            {
+                                                continue;
+                                            }
                                             // Check cost
                                             if (offer.cost?.specType == Miraren.AdorableGarden.Loot.SpecType.Free)
                                             {
