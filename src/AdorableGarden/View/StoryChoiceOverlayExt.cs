@@ -69,7 +69,7 @@ namespace Miraren.AdorableGarden.View
             overlay.question?.SetText("");
             overlay.iconAnchor?.Unload();
             
-            overlay.emotions.Play(DialogEmotions.None);
+            overlay.emotions?.Play(DialogEmotions.None);
             
             if (overlay.textTyper != null)
             {
