@@ -357,6 +357,11 @@ namespace Miraren.AdorableGarden.View
                 yield return null;
             }
 
+            if (handDragCoroutine != null)
+            {
+                view.StopCoroutine(handDragCoroutine);
+                handDragCoroutine = null;
+            }
             view.SetIsCanDrag(oldIsCanDrag);
             SetHandTarget(view, null);
             // True only when a finished drag was accepted. Interrupts and a null start target give
