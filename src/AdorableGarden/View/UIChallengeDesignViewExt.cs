@@ -29,7 +29,7 @@ namespace Miraren.AdorableGarden.View
             designView.HouseView = houseView;
 
             var curEvent = HouseChallengeEventDef.GetCurActive();
-            var challengeDef = curEvent.GetHouseChallengeDef(game.houseManager.challengeHouseDefId);
+            var challengeDef = curEvent?.GetHouseChallengeDef(game.houseManager.challengeHouseDefId);
             designView.ChallengeDef = challengeDef;
 
             var openHouseDefId = curEvent?.id;
