@@ -197,8 +197,10 @@ namespace Miraren.AdorableGarden.View
             {
                 if (uiView.DesignView != null)
                 {
+                    uiView.RequestEditEnd();
                     uiView.anchorChallengeDesignView.Unload();
                     uiView.DesignView = null;
+                    UpdateResourceViewDisplay(gameView, uiView);
                 }
             }
         }
@@ -483,6 +485,13 @@ namespace Miraren.AdorableGarden.View
 
             var challengeHTemplate = HouseTemplate.GetById(challengeDef.houseTemplateId) as ChallengeHTemplate;
             var reqTag = challengeDef.GetRequiredTag();
+            if (reqTag == null)
+            {
+                usingCount = 0;
+                requiredCount = 0;
+                return;
+            }
+
             requiredCount = (int)reqTag.dropCount;
             usingCount = 0;
             if (house != null)
