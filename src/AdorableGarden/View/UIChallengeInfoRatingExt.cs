@@ -152,8 +152,8 @@ namespace Miraren.AdorableGarden.View
         SetDisplayRating(info, curRating, true);
 
         // Fires when the frame crosses a whole star. For example, previous 1.6 and current 2.1
-        // give ceil 2 equal to floor 2, so star 2 is reported.
-        if (Mathf.CeilToInt(prevRating) == Mathf.FloorToInt(curRating))
+        // give floor 1 below floor 2, so star 2 is reported.
+        if (Mathf.FloorToInt(curRating) > Mathf.FloorToInt(prevRating))
         {
           // Completed single star anim
           info.onAnimStarCompleted?.Invoke(Mathf.FloorToInt(curRating));
@@ -169,7 +169,7 @@ namespace Miraren.AdorableGarden.View
       if (finishedRating < finalRating)
       {
         SetDisplayRating(info, finalRating, true);
-        if (Mathf.CeilToInt(finishedRating) == Mathf.FloorToInt(finalRating))
+        if (Mathf.FloorToInt(finalRating) > Mathf.FloorToInt(finishedRating))
         {
           // Completed single star anim
           info.onAnimStarCompleted?.Invoke(Mathf.FloorToInt(finalRating));
