@@ -44,6 +44,8 @@ namespace Miraren.AdorableGarden.View
     {
       if (info.starRewardPool == null) return;
       info.starRewardPool.ReleaseAll();
+      info.FourStarRewards?.Clear();
+      info.FiveStarRewards?.Clear();
 
       // 4 star
       if ((normalizedRating < 0) || (normalizedRating >= 4))
