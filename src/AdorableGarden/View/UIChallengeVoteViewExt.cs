@@ -29,6 +29,7 @@ namespace Miraren.AdorableGarden.View
                 return;
             }
 
+            voteView.VoteOptions = voteOptions;
             voteView.loadingPanel.SetActive(false);
             voteView.votingPanel.SetActive(true);
             voteView.CurVoteIndex = 0;
