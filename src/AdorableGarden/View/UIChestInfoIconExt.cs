@@ -119,7 +119,7 @@ namespace Miraren.AdorableGarden.View
                 if (iconInfo.anchorIcon.prefab != null)
                 {
                     // Unlike the other branches, the anchor is activated here only once a
-                    // UIHouseDecorInfo child is found.
+                    // child to show is found.
                     UIHouseDecorInfo uiHouseDecorInfo = iconInfo.anchorIcon.AddOrGetChild<UIHouseDecorInfo>();
                     if (uiHouseDecorInfo != null)
                     {
@@ -134,6 +134,7 @@ namespace Miraren.AdorableGarden.View
                     SkyAssetSpriteRenderer icon = iconInfo.anchorIcon.AddOrGetChild<SkyAssetSpriteRenderer>(); 
                     if (icon != null)
                     {
+                        iconInfo.anchorIcon.gameObject.SetActive(true);
                         HouseDecorTemplate template = HouseDecorTemplate.GetById(iconInfo.Chest.dropType);
                         
                         if (iconInfo.iconType == ChestIconType.Icon)
