@@ -61,6 +61,26 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void ABundleWithAChestThatHasNoPageIsTappedThroughAndTheOverlayCloses()
+        {
+            // The icebreaker bundle's tickets, gems and spades: spades have no page of their own, the others still get
+            // theirs, and the taps close the overlay.
+            CoreGameScene scene = StartCafe();
+            var chests = new List<LootData.Chest> { LootData.Chest.ChestAdSkipTix(5), LootData.Chest.ChestGems(200), LootData.Chest.ChestSpade(4) };
+            int done = 0;
+            scene.view.GetSubView<LootGainSubView>().PlayLootGain(scene.game, scene.view, chests, null, default, false, default, () => done++);
+            UIChestOpeningView overlay = MetaManager.MetaView.GetSubView<UIChestOpeningView>();
+            for (int frame = 0; frame < 200 && done == 0; frame++)
+            {
+                Input.touches = frame % 2 == 0 ? new[] { new Touch { phase = TouchPhase.Began } } : new Touch[0];
+                EngineLoop.RunFrame(0.1f);
+            }
+            Input.touches = new Touch[0];
+            Assert.False(overlay.isOpen);
+            Assert.Equal(1, done);
+        }
+
+        [Fact]
         public void NewestReceiverOfASpecTypeWins()
         {
             LootGainSubView lootGain = StartCafe().view.GetSubView<LootGainSubView>();

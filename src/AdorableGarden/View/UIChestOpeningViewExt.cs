@@ -237,7 +237,7 @@ namespace Miraren.AdorableGarden.View
                 }
             }
 
-            chestOpenView.itemPages_[chestIndex].SetLootStartCount(chestOpenView.originalCounts_[chestIndex]);
+            chestOpenView.itemPages_[chestIndex]?.SetLootStartCount(chestOpenView.originalCounts_[chestIndex]);
         }
         
         /// <summary>
@@ -278,7 +278,7 @@ namespace Miraren.AdorableGarden.View
             
             for (int i = 0; i < chestOpenView.chests_.Length; ++i)
             {
-                chestOpenView.itemPages_[i].SetLootStartCount(chestOpenView.originalCounts_[i]);
+                chestOpenView.itemPages_[i]?.SetLootStartCount(chestOpenView.originalCounts_[i]);
             }
         }
 
@@ -432,6 +432,7 @@ namespace Miraren.AdorableGarden.View
                     else
                     {
                         Debug.LogError($"[UIChestOpeningView] Chest type not supported: {chest.specType}", chestOpenView);
+                        chestOpenView.itemPages_.Add(null);
                     }
                 }
             }
@@ -487,7 +488,8 @@ namespace Miraren.AdorableGarden.View
             {
                 for (int i = 0; i < chestOpenView.cacheItemPages_.Count && itemPage == null; i++)
                 {
-                    if (GetSupportedSpecTypeIndex(chestOpenView.cacheItemPages_[i].SupportedSpecTypes, specType) >= 0)
+                    if (chestOpenView.cacheItemPages_[i] != null &&
+                        GetSupportedSpecTypeIndex(chestOpenView.cacheItemPages_[i].SupportedSpecTypes, specType) >= 0)
                     {
                         UIChestOpeningItemPage cacheItemPage = chestOpenView.cacheItemPages_[i];
                         chestOpenView.cacheItemPages_.RemoveAt(i);
@@ -607,7 +609,10 @@ namespace Miraren.AdorableGarden.View
                     chestOpenView.chestPage_?.anim.SetTrigger("ChestOpen");
                     chestOpenView.OnChestOpen();
                     // Pressing the screen speeds this wait up through OnPointerDown.
-                    yield return currentItemPage.WaitForAnimation();
+                    if (currentItemPage != null)
+                    {
+                        yield return currentItemPage.WaitForAnimation();
+                    }
 
                     if (chestOpenView.chests_.Length > 1)
                     {
@@ -755,6 +760,10 @@ namespace Miraren.AdorableGarden.View
             }
 
             UIChestOpeningItemPage itemPage = chestOpenView.itemPages_[chestIndex];
+            if (itemPage == null)
+            {
+                return null;
+            }
             itemPage.gameObject.SetActive(true);
             
             LootChest chest = chestOpenView.chests_[chestIndex];

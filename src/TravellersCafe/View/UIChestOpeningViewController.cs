@@ -121,7 +121,7 @@ namespace Miraren.TravellersCafe.View
 				}
 			}
 
-			chestOpenView.itemPages_[chestIndex].SetLootStartCount(chestOpenView.originalCounts_[chestIndex]);
+			chestOpenView.itemPages_[chestIndex]?.SetLootStartCount(chestOpenView.originalCounts_[chestIndex]);
 		}
 
 		/// <summary>
@@ -155,7 +155,7 @@ namespace Miraren.TravellersCafe.View
 
 			for (int n = 0; n < chestOpenView.chests_.Length; n++)
 			{
-				chestOpenView.itemPages_[n].SetLootStartCount(chestOpenView.originalCounts_[n]);
+				chestOpenView.itemPages_[n]?.SetLootStartCount(chestOpenView.originalCounts_[n]);
 			}
 		}
 
@@ -186,8 +186,8 @@ namespace Miraren.TravellersCafe.View
 			if (!showItemListOnly)
 			{
 				chestOpenView.itemPages_ = new System.Collections.Generic.List<UIChestOpeningItemPage>(chestOpenView.chests_.Length);
-				// A page that can't be made is skipped, so itemPages_ can end up shorter than
-				// chests_ and no longer match by index.
+				// A page that can't be made is held as null, so itemPages_ still matches chests_ by
+				// index.
 				foreach (var chest in chests)
 				{
 					var page = InstantiateItemPage(chestOpenView, chest.specType);
@@ -200,6 +200,7 @@ namespace Miraren.TravellersCafe.View
 					else
 					{
 						Debug.LogError("[UIChestOpeningView] Chest type not supported: " + chest.specType.ToString(), chestOpenView);
+						chestOpenView.itemPages_.Add(null);
 					}
 				}
 			}
@@ -249,7 +250,7 @@ namespace Miraren.TravellersCafe.View
 				// opening.
 				for (int i = 0; i < chestOpenView.cacheItemPages_.Count && result == null; ++i)
 				{
-					if (chestOpenView.cacheItemPages_[i].IsSpecTypeSupported(specType))
+					if (chestOpenView.cacheItemPages_[i] != null && chestOpenView.cacheItemPages_[i].IsSpecTypeSupported(specType))
 					{
 						UIChestOpeningItemPage page = chestOpenView.cacheItemPages_[i];
 						chestOpenView.cacheItemPages_.RemoveAt(i);
@@ -352,7 +353,8 @@ namespace Miraren.TravellersCafe.View
 						AudioTrigger.PlaySound("SFX_RewardGain_Quick");
 					else
 						AudioTrigger.PlaySound("SFX_RewardGain");
-					yield return page.WaitForAnimation();
+					if (page != null)
+						yield return page.WaitForAnimation();
 
 					if (chestOpenView.chests_.Length > 1)
 					{
@@ -436,7 +438,7 @@ namespace Miraren.TravellersCafe.View
 
 		private static void HideItemPage(UIChestOpeningView chestOpenView, int chestIndex)
 		{
-			// Missing pages are skipped quietly because itemPages_ can be shorter than chests_.
+			// Missing pages are skipped quietly.
 			if (chestOpenView.itemPages_ == null || chestIndex >= chestOpenView.itemPages_.Count)
 				return;
 
@@ -450,6 +452,8 @@ namespace Miraren.TravellersCafe.View
 				return null;
 
 			var page = chestOpenView.itemPages_[chestIndex];
+			if (page == null)
+				return null;
 			page.gameObject.SetActive(true);
 
 			var chest = chestOpenView.chests_[chestIndex];
