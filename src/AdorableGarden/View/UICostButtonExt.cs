@@ -183,12 +183,12 @@ namespace Miraren.AdorableGarden.View
         }
 
         /// <summary>
-        /// With no AltCost, only the colour and the alert can change. With one, a change in the
-        /// owned count can switch panels, so everything is rebuilt.
+        /// With no AltCost and no ad cost, only the colour and the alert can change. With either, a
+        /// change in the owned count can switch panels, so everything is rebuilt.
         /// </summary>
         public static void Refresh(BaseGame game, BaseGameView gameView, UICostButton costButton)
         {
-            if (costButton.AltCost == null)
+            if (costButton.AltCost == null && costButton.Cost?.specType != SpecType.AdTimer)
             {
                 UpdateTextColor(game, costButton);
                 UpdateAlert(game, gameView, costButton);
@@ -205,15 +205,21 @@ namespace Miraren.AdorableGarden.View
         }
 
         /// <summary>
-        /// Looks only at the AltCost property, not at the skip-ad ticket fallback that Initialize
+        /// Looks at the AltCost property and at the skip-ad ticket fallback that Initialize
         /// derives.
         /// </summary>
         public static TMPro.TMP_Text GetCostText(BaseGame game, BaseGameView gameView, UICostButton costButton)
         {
             var ownAltCostCount = IdleNum.zero;
-            if (costButton.AltCost != null)
+            var altCostRes = costButton.AltCost;
+            if (altCostRes == null && costButton.Cost != null && costButton.Cost.specType == SpecType.AdTimer)
             {
-                ownAltCostCount = game.GetPlayerOwnCount(costButton.AltCost);
+                altCostRes = LootChest.ChestSkipAdTix((int)costButton.Cost.dropCount);
+                altCostRes.dropLvl = costButton.Cost.dropLvl;
+            }
+            if (altCostRes != null)
+            {
+                ownAltCostCount = game.GetPlayerOwnCount(altCostRes);
             }
 
             if (ownAltCostCount > IdleNum.zero)
