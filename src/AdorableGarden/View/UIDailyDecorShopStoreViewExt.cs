@@ -389,6 +389,7 @@ namespace Miraren.AdorableGarden.View
 
             view.guestUnitInfo?.Unload();
             view.IsGuestPanelInitialized = false;
+            view.IsGridInitialized = false;
 
             // Reset preview/speech state so a re-open starts fresh.
             view.previewDecorId = null;
@@ -1436,7 +1437,7 @@ namespace Miraren.AdorableGarden.View
             Rect texRect = sprite.textureRect, rect = sprite.rect;
             // Pivot normalized to the sprite's rendered rect, with 0..1 on each axis meaning it
             // lies inside the art.
-            Vector2 pivot = new Vector2((sprite.pivot.x - (texRect.min.x - rect.min.x)) / texRect.size.x, (sprite.pivot.y - (rect.max.y - texRect.max.y)) / texRect.size.y);
+            Vector2 pivot = new Vector2((sprite.pivot.x - (texRect.min.x - rect.min.x)) / texRect.size.x, (sprite.pivot.y - (texRect.min.y - rect.min.y)) / texRect.size.y);
             // The sprite is unloaded on every path once its rects are read. The zero-art early
             // return above unloads it too.
             template.decorSprite.UnloadSprite(sprite);
