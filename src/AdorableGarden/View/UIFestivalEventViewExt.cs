@@ -71,7 +71,7 @@ namespace Miraren.AdorableGarden.View
                 bool hasPurchasableOffer = false;
                 // The first pass looks for any daily offer the player can pay for. The second
                 // looks for any offer with purchases left.
-                SkySpecialOfferSetBase[] festDailySets = game.storeManager.skyStoreData.festDailySets;
+                SkySpecialOfferSetBase[] festDailySets = game.storeManager.skyStoreData.festDailySets ?? Array.Empty<SkySpecialOfferSetBase>();
                 //Daily enough
                 foreach (SkySpecialOfferSetBase festDailySet in festDailySets)
                 {
