@@ -1042,6 +1042,37 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_55_TheChallengeEndingWhileADecorIsPlacedEndsItsEditAndFreesTheResourceBar()
+        {
+            string output = RunGardenAt(new System.DateTimeOffset(2025, 5, 1, 12, 0, 0, System.TimeSpan.Zero), manager =>
+            {
+                HouseLogicContext house = manager.houseContext;
+                HouseChallengeDef challenge = HouseChallengeEventDef.GetCurActive().GetHouseChallengeDefReadyForEntry();
+                // The player enters the design screen and taps a drawn decor's cell: its edit holds the resource bar.
+                UIHouseChallengeView challengeView = TapToEventTab(manager);
+                StartTests.SetClock(System.DateTimeOffset.FromUnixTimeSeconds(challenge.submitEnd - 3600));
+                challengeView.EventView.EnterWidget.enterButton.onClick.Invoke();
+                EngineLoop.RunFrame(0.5f);
+                UIChallengeDesignView designView = challengeView.DesignView;
+                designView.scroller.GetComponentsInChildren<UIChallengeGachaCell>().Single().gachaInfo.openButton.onClick.Invoke();
+                BuyDrawWithGemsBought(manager);
+                designView.scroller.GetComponentsInChildren<UIHouseDecorCell>().First(cell => cell.TemplateId.StartsWith("Train01Decor")).button.onClick.Invoke();
+                EngineLoop.RunFrame(0.5f);
+                CanvasGroup resourceBar = house.View.GetSubView<ResourcesSubView>().GetComponent<CanvasGroup>();
+                Assert.False(resourceBar.blocksRaycasts);
+                // The challenge ends before the done tap: the design screen closes, and the edit ends with it.
+                StartTests.SetClock(System.DateTimeOffset.FromUnixTimeSeconds(challenge.submitEnd + 3600));
+                for (int frame = 0; frame < 10 && challengeView.DesignView != null; frame++)
+                {
+                    EngineLoop.RunFrame(0.5f);
+                }
+                Assert.Null(challengeView.DesignView);
+                Assert.True(resourceBar.blocksRaycasts);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void AG_55_TheChallengeTutorialIntroducesTheRewardsAndPointsAtTheEnterButton()
         {
             string output = RunGardenAt(new System.DateTimeOffset(2025, 5, 1, 12, 0, 0, System.TimeSpan.Zero), manager =>

@@ -28,8 +28,10 @@ namespace Miraren.AdorableGarden.View {
 
       {
         if (uiView.DesignView != null) {
+          uiView.RequestEditEnd();
           uiView.anchorChallengeDesignView.Unload();
           uiView.DesignView = null;
+          UpdateResourceViewDisplay(gameView, uiView);
         }
       }
     }
