@@ -83,7 +83,7 @@ namespace Miraren.AdorableGarden.View
                             }
                         }
 
-                        if (decorType != HouseDecorType.NUB)
+                        if (scroller.DecorType != HouseDecorType.NUB)
                             return;
                     }
                 }
@@ -338,7 +338,7 @@ namespace Miraren.AdorableGarden.View
                     : scroller.DecorShopRowIds.IndexOf(decorTemplateId);
             }
 
-            if (scroller.HouseCategory != HouseCategory.Storage)
+            if (IsSectionedLayout(scroller))
             {
                 var bonusIndex = -1;
                 if (scroller.BonusDecorIds != null)
