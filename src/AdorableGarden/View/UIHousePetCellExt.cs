@@ -18,6 +18,9 @@ namespace Miraren.AdorableGarden.View
                 return;
             }
 
+            cell.HouseCategory = houseCategory;
+            cell.TemplateId = templateId;
+
             cell.petInfo?.Initialize(game, gameView, pet);
 
             UpdateIsUsed(game, gameView, cell);
