@@ -148,6 +148,11 @@ namespace Miraren.AdorableGarden.View
             string placementId = houseTemplate.GetDecorPlacementId(decorTemplateId, decorIndex);
    
             PlacementPt placementPt = houseView.GetPlacementPoint(placementId);
+            if (placementPt == null)
+            {
+                SkyDebug.Log($"[UIHouseRenderExt].CreateDecorByTemplateId Failed to find placement point {placementId} for {decorTemplateId}");
+                return null;
+            }
             Vector3 pos = placementPt.GetPositionInWorldSpace();
             
             // Scale comes from the placement point's local scale, so the default layout follows
