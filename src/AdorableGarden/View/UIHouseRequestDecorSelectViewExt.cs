@@ -108,7 +108,7 @@ namespace Miraren.AdorableGarden.View
             ModelEventHouseDecorInstanceCreatedData eventData)
         {
             // Creation events for other houses are ignored.
-            if (eventData.houseType != GetHouseType(decorSelectView)) {
+            if (eventData.houseType != HouseGameViewExt.GetCurHouseTypeByCategory(game, gameView, decorSelectView.HouseCategory)) {
                 return;
             }
 
@@ -154,7 +154,7 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         private static void OnDecorClick(HouseGame game, HouseGameView gameView, UIHouseRequestDecorSelectView decorSelectView, string decorId)
         {
-            HouseType houseType = GetHouseType(decorSelectView);
+            HouseType houseType = HouseGameViewExt.GetCurHouseTypeByCategory(game, gameView, decorSelectView.HouseCategory);
 
             House house = game.houseManager.GetHouse(houseType);
 
