@@ -128,6 +128,13 @@ namespace Miraren.AdorableGarden.View
             if(eventData.newCategory == Model.HouseCategory.House)
             {
                 selectView.anim.SetTrigger("Display");
+                foreach (UIHouseSelectWidget selectWidget in selectView.selectWidgets)
+                {
+                    if (selectWidget != null)
+                    {
+                        UIHouseSelectWidgetExt.OnOpen(selectWidget);
+                    }
+                }
             }
         }
 
