@@ -775,7 +775,7 @@ namespace Miraren.AdorableGarden.View
         public static Vector2 GetBoardLocalPosByCoordinates(UIMergeBoardView boardView, int x, int y)
         {
             // bottom left corner of board
-            Vector2 boardOriginPos = boardView.Bounds.min;
+            Vector2 boardOriginPos = boardView.Bounds.min - boardView.Bounds.center;
             // tile grid size
             Vector2 gridSize = boardView.GridSize;
 
