@@ -46,12 +46,14 @@ namespace Miraren.AdorableGarden.View
 				Create(locked.prefabBundleName, MergeItemAttachmentType.Lock, locked.prefabAssetName, MergeItemStatus.Locked)
 			};
 			
+			dictStatusesMap = null;
+			dictTypesMap = null;
 			InitDictionaries();
 		}
 		
 		/// <summary>
-		/// Each map is built only while it is null, so once filled it keeps the entries from the
-		/// first call.
+		/// Each map is built only while it is null. Initialize resets both first, so they hold the
+		/// entries from the latest call.
 		/// </summary>
 		private static void InitDictionaries()
 		{
