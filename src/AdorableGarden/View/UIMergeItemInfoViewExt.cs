@@ -244,7 +244,6 @@ namespace Miraren.AdorableGarden.View
                 {
                     if (prevLvlDropChances.ContainsKey(itemId))
                     {
-                        currChance = prevLvlDropChances[itemId];
                         if (prevLvlDropChances[itemId] < dropChances[itemId])
                         {
                             hasChancesUpIcon = true;
