@@ -173,13 +173,23 @@ namespace Miraren.AdorableGarden.View
                     }
                 }
 
-                // Item views are matched by template id. The first active view with that id gets
-                // the mark.
+                // Item views are matched by template id. The n-th occurrence of an id in the order
+                // marks the n-th active view with that id.
+                int occurrence = 0;
+                for (int j = 0; j < i; j++)
+                {
+                    if (orderItems[j] == itemTemplateId)
+                        occurrence++;
+                }
+
                 var pool = cellView.itemPool;
                 var itemInfos = pool.GetActiveObjects<UIMergeItemInfo>();
                 foreach (var itemInfo in itemInfos)
                 {
                     if (itemInfo.TemplateId != itemTemplateId)
+                        continue;
+
+                    if (occurrence-- > 0)
                         continue;
 
                     itemInfo.GetComponent<ObjectData>().GetData(Str_Completed).SetActive(isItemCompleted);
