@@ -64,6 +64,8 @@ namespace Miraren.AdorableGarden.View
                     perksInfo.primaryPerkText.SetText(sb.ToString());
                 }
 
+                perksInfo.primaryPerkText.gameObject.SetActive(true);
+
                 hasPerks = true;
             }
             else
