@@ -26,7 +26,7 @@ namespace Miraren.AdorableGarden.View
             dialog.rankText.SetText(StringUtil.ToString(rankFromZero + 1, null, false, 2.2f), true);
 
             // Negative ranks fall back to sprite 0.
-            int spriteIndex = Mathf.Clamp(rankFromZero, 0, dialog.rankBg.sprites.Length);
+            int spriteIndex = Mathf.Clamp(rankFromZero, 0, dialog.rankBg.sprites.Length - 1);
             dialog.rankBg.SetSpriteIndex(spriteIndex);
 
             RaceLiveEventController raceController = LiveEventController.GetLiveEventController(LiveEventDef.GetById(eventId).eventType) as RaceLiveEventController;
