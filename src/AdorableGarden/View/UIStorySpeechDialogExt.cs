@@ -43,6 +43,7 @@ public static class UIStorySpeechDialogExt
         {
             MetaManager.instance.view.StopCoroutine(dialog.DisplayCoroutine);
             dialog.DisplayCoroutine = null;
+            dialog.textTyper?.CharacterPrinted.RemoveListener(VocalisePlayer.OnCharacterPrinted);
         }
 
         // Null or empty messages only stop the current sequence. Nothing new is shown.
