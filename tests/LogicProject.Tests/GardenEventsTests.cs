@@ -811,6 +811,10 @@ namespace LogicProject.Tests
                 List<bool> adOffered = new List<bool>();
                 while (adOffered.Count < 2 && tower.CurrentLine < tower.LinesCount)
                 {
+                    // Until loot has dropped the rewards widget offers to give up; from the first loot on, to claim.
+                    bool hasLoot = towerView.RewardsWidget.LootList.Any(loot => loot.dropCount > 0);
+                    Assert.Equal(hasLoot, towerView.RewardsWidget.ClaimButton.activeSelf);
+                    Assert.NotEqual(hasLoot, towerView.RewardsWidget.GiveUpButton.activeSelf);
                     int line = tower.CurrentLine;
                     // A line is drawn as its first box is tapped; a fixed seed draws the same line each time.
                     game.rng = new RandomUtil.Generator(71);

@@ -75,6 +75,9 @@ namespace Miraren.AdorableGarden.View
 			// The chest is replaced with the summed count, e.g. 3 held plus 2 dropped gives 5. The
 			// view keeps the old count until the fly-up lands.
 			widget.LootList[lootId] = UITowerGameUtils.GetLootChest(loot.specType, loot.dropCount + widget.LootList[lootId].dropCount);
+			bool hasLoot = widget.LootList.Any(l => l.dropCount > 0);
+			widget.GiveUpButton.SetActive(!hasLoot);
+			widget.ClaimButton.SetActive(hasLoot);
 
 			LootFlyUpReceiver view = lootView.GetOrAddComponent<LootFlyUpReceiver>();
 			view.specType = loot.specType;
