@@ -17,7 +17,7 @@ namespace Miraren.AdorableGarden.View
         #region Static Variable(s)
         /// <summary>
         /// One handler instance per controller type, shared by every controller of that type, so
-        /// handlers keep no per-unit state; that state lives on the ctrl.
+        /// handlers keep per-unit state on the ctrl or keyed by the ctrl.
         /// </summary>
         private static Dictionary<Type, UnitViewCtrlHandler> typeToInstance = new();
         #endregion
@@ -171,6 +171,8 @@ namespace Miraren.AdorableGarden.View
     /// </summary>
     public class UnitViewCtrlIconHandler : UnitViewCtrlHandler
     {
+        private readonly Dictionary<UnitViewCtrlIcon, UnityAction> iconButtonListeners = new();
+
         #region Public Method(s)
         public override void OnUnload(BaseGame game, BaseGameView gameView, UnitView unitView, UnitViewCtrl ctrl)
         {
@@ -208,10 +210,11 @@ namespace Miraren.AdorableGarden.View
                 if (ctrl.isIconButton)
                 {
                     var button = ctrl.iconInstance.GetComponentInChildren<UIButton>();
-                    if (button != null)
+                    if (button != null && iconButtonListeners.TryGetValue(ctrl, out var listener))
                     {
-                        button.onClick.RemoveListener(() => OnButtonClick(game, gameView, ctrl));
+                        button.onClick.RemoveListener(listener);
                     }
+                    iconButtonListeners.Remove(ctrl);
                 }
 
                 ViewUIUtil.RemoveUI(ctrl.iconInstance);
@@ -243,8 +246,13 @@ namespace Miraren.AdorableGarden.View
                     var button = ctrl.iconInstance.GetComponentInChildren<UIButton>();
                     if (button != null)
                     {
-                        button.onClick.RemoveListener(() => OnButtonClick(game, gameView, ctrl));
-                        button.onClick.AddListener(() => OnButtonClick(game, gameView, ctrl));
+                        if (iconButtonListeners.TryGetValue(ctrl, out var oldListener))
+                        {
+                            button.onClick.RemoveListener(oldListener);
+                        }
+                        UnityAction listener = () => OnButtonClick(game, gameView, ctrl);
+                        iconButtonListeners[ctrl] = listener;
+                        button.onClick.AddListener(listener);
                     }
                 }
                 // Snaps the icon to the anchor's current position right after it is created.

@@ -123,10 +123,9 @@ namespace Miraren.TravellersCafe.View
           var iconButton = comp.iconInstance.GetComponent<UICafeObjectButton>();
           if (iconButton != null)
           {
-            // Add delegates for when the user clicks on the button.
-            iconButton.onClick -= comp.OnViewEventUnitClicked;
-            iconButton.onClick += comp.OnViewEventUnitClicked;
-            iconButton.onClick -= () => OnButtonClick(game, gameView, comp);
+            // Add delegates for when the user clicks on the button. Assigning replaces those of
+            // an earlier call, so a remade icon answers a tap once.
+            iconButton.onClick = comp.OnViewEventUnitClicked;
             iconButton.onClick += () => OnButtonClick(game, gameView, comp);
           }
         }
