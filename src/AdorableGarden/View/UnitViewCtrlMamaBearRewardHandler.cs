@@ -55,6 +55,7 @@ namespace Miraren.AdorableGarden.View
             OverlaySubView overlaySubView = MetaManager.instance.view.GetSubView<OverlaySubView>();
 
             MamaBearRewardSelectView selectView = overlaySubView.Create<MamaBearRewardSelectView>(selectViewPrefab);
+            mamaBearCtrl.SelectView = selectView;
             // The view receives the unit's instanceId, the icon anchor to place itself at, and the
             // choice held by the reward state.
             selectView.Initialize(game as CoreGame, gameView as CoreGameView, mamaBearCtrl.Unit.instanceId, mamaBearCtrl.locIcon, mamaBearReward.choice);
