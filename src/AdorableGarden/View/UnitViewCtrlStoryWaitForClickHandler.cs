@@ -55,7 +55,7 @@ namespace Miraren.AdorableGarden.View
 
         /// <summary>
         /// Runs four times a second so the requirement text, alert and vfx follow progress made
-        /// while the icon is shown. The text and alert steps do nothing without an icon.
+        /// while the icon is shown. The text, alert and vfx steps do nothing without an icon.
         /// </summary>
         public override void OnUpdateFourFPS(BaseGame game, BaseGameView gameView, UnitView unitView, UnitViewCtrl ctrl, float deltaTime)
         {
@@ -64,7 +64,10 @@ namespace Miraren.AdorableGarden.View
             UnitViewCtrlStoryWaitForClick storyCtrl = ctrl as UnitViewCtrlStoryWaitForClick;
             UpdateReqTexts(game, storyCtrl);
             CheckAndInstantiateAlert(game, storyCtrl);
-            CheckAndInstantiateVfx(game, storyCtrl);
+            if (storyCtrl.iconInstance != null)
+            {
+                CheckAndInstantiateVfx(game, storyCtrl);
+            }
         }
 
         private void RemoveVfx(UnitViewCtrlStoryWaitForClick ctrl)
