@@ -17,8 +17,13 @@ namespace Miraren.AdorableGarden.View {
 
       var challengeHTemplate = HouseTemplate.GetById(challengeDef.houseTemplateId) as ChallengeHTemplate;
       var reqTag = challengeDef.GetRequiredTag();
-      requiredCount = (int)reqTag.dropCount;
       usingCount = 0;
+      if (reqTag == null) {
+        requiredCount = 0;
+        return;
+      }
+
+      requiredCount = (int)reqTag.dropCount;
       if (house != null) {
         // ignore default challenge decors as they are "free" for users to rearrange
         HouseDecorTags requiredTag = HouseViewUtil.StringToHouseDecorTag(reqTag.dropType);
