@@ -313,6 +313,7 @@ namespace Miraren.Ads
             if (CurrentAdView == null)
             {
                 SkyDebug.LogError("[SkyAdsCrossPromoSubWorkerExt].CreateAndShowAdView Failed to create CrossPromoAdView");
+                onAdClosed?.Invoke();
                 return;
             }
 
