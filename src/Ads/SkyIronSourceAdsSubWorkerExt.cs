@@ -95,10 +95,10 @@ namespace Miraren.Ads
 
         public static void OnRewardedVideoOnAdShowFailedEvent(SkyAdsIronSourceSubWorker subWorker, int code, string msg, SkyAnalyticsAdImpression info)
         {
-            // State stays WAIT, so the 5-frame countdown does not start until close or reward
-            // changes the state.
+            // State becomes ERROR, so the 5-frame countdown starts; a late reward can still set
+            // success.
             watchAdTriggerFrames = TRIGGER_FRAME_ERROR;
-            watchAdState = WATCH_AD_STATE_WAIT;
+            watchAdState = WATCH_AD_STATE_ERROR;
 
             subWorker.onAdViewFailed?.Invoke(info);
         }

@@ -120,6 +120,22 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void SH_04_IronSourceShowFailureWithNoCloseStillReportsAnError()
+        {
+            SkyAdsIronSourceSubWorker worker = new SkyAdsIronSourceSubWorker();
+            AdViewState? result = null;
+            worker.OnPreShowAd();
+            worker.doneCallback = s => result = s;
+            // The video fails to show, and neither a close nor a reward follows.
+            worker.OnRewardedVideoOnAdShowFailedEvent(509, "No fill", new SkyAnalyticsAdImpression());
+            for (int i = 0; i < 30 && result == null; i++)
+            {
+                worker.OnUpdate();
+            }
+            Assert.Equal(AdViewState.ERROR, result);
+        }
+
+        [Fact]
         public void SH_05_LifetimeRevenueStats()
         {
             MetaManager meta = Start();
