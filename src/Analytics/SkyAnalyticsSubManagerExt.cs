@@ -100,7 +100,7 @@ namespace Miraren.Analytics
 
             PlayerDataSubManager subManager = MetaManager.instance.GetSubManager<PlayerDataSubManager>();
             if (!subManager.IsInit()) return;
-            PlayerStatsManager playerStatsManager = subManager.GetDbPlayer().playerData.metaSave.playerStatsManager;
+            PlayerStatsManager playerStatsManager = subManager.GetDbPlayer()?.playerData?.metaSave?.playerStatsManager;
             if (playerStatsManager == null)
                 return;
 
