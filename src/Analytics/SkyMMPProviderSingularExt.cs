@@ -97,9 +97,9 @@ namespace Miraren.Analytics
                 }
 
                 foreach (int starLevel in starLevelsToLog) {
-                    // Here the lower bound is inclusive: if oldStarLvl already equals a level,
-                    // that level is logged again on the next change upward.
-                    if (oldStarLvl <= starLevel && newStarLvl >= starLevel) {
+                    // Here the lower bound is exclusive: a level is logged only when it is
+                    // newly reached.
+                    if (oldStarLvl < starLevel && newStarLvl >= starLevel) {
                         SingularSDK.Event("sng_level_achieved", new object[] {
                             "sng_attr_level", starLevel.ToString()
                         });
@@ -109,7 +109,7 @@ namespace Miraren.Analytics
 
                 foreach (int starLevel in sngLevelsToLog) {
 
-                    if (oldStarLvl <= starLevel && newStarLvl >= starLevel) {
+                    if (oldStarLvl < starLevel && newStarLvl >= starLevel) {
                         SingularSDK.Event(string.Format("STAR_LEVEL_{0}", starLevel), new object[] {
                             "sng_attr_level", starLevel.ToString()
                         });
