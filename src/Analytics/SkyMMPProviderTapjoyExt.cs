@@ -38,7 +38,7 @@ namespace Miraren.Analytics
                 // STAR_30, STAR_50 and STAR_100 in one call.
                 if (oldStar < targetStar && newStar >= targetStar)
                 {
-                    submanager.LogEvent($"STAR_{targetStar}", 1);
+                    submanager?.LogEvent($"STAR_{targetStar}", 1);
                 }
             }
         }
