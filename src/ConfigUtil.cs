@@ -57,8 +57,8 @@ namespace Miraren
         /// </summary>
         public static AB_VERSION GetABVersion()
         {
-            // playerData may be null here, and the timestamp check dereferences it on non-iOS
-            // platforms.
+            // playerData may be null here, so the timestamp check on non-iOS platforms only runs
+            // when it exists.
             var playerData = MetaManager.instance?.GetSubManager<PlayerDataSubManager>()?.GetDbPlayerData();
             
             if (Application.platform == RuntimePlatform.IPhonePlayer)
@@ -66,7 +66,7 @@ namespace Miraren
                 return AB_VERSION.NONE;
             }
             
-            if (playerData.createdAt > DateTimeOffset.FromUnixTimeSeconds(1684445691))
+            if (playerData != null && playerData.createdAt > DateTimeOffset.FromUnixTimeSeconds(1684445691))
             {
                 return AB_VERSION.NONE;
             }
