@@ -686,10 +686,10 @@ namespace Miraren.Loot
 				nextLvlCount = nextLvlChest.dropCount - chest.dropCount;
 			}
 
-			// The gain is compared after rounding to an integer, so a Float or Percent gain below
-			// 0.5 (e.g. 0.3 bake quality, or 0.2 as 20%) shows no "(+…)" part, and a lower or
-			// equal next level also falls back to the plain current value.
-			if (nextLvlCount.RoundToInt() <= 0)
+			// The gain is compared after rounding to an integer (a Percent gain in percentage
+			// points), so a Float gain below 0.5 (e.g. 0.3 bake quality) shows no "(+…)" part,
+			// and a lower or equal next level also falls back to the plain current value.
+			if ((dropCountType == DropCountType.Percent ? nextLvlCount * 100 : nextLvlCount).RoundToInt() <= 0)
 			{
 				return chest.dropCount.GetCountText(dropCountType);
 			}
