@@ -333,7 +333,7 @@ namespace Miraren
             long serverTimestamp = ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds();
             // This is an absolute Unix time in seconds, not a duration.
             long diff = serverTimestamp + secTillMaxEnergy;
-            if (secTillMaxEnergy >= mergeEvent.endAt)
+            if (diff >= mergeEvent.endAt)
                 return null;  //if at that time, it is beyond event end, then is pointless to issue the notification
             
             string notificationTerm = GetLocalizedNotification(new string[] {"Notification/MergeEnergy"});
