@@ -140,10 +140,13 @@ namespace Miraren.TravellersCafe.AI
             return new AIActionSequence(actions);
         }
 
+        // Rooms on the current search path, so a loop of rooms is not walked again.
+        private static readonly HashSet<string> searchPathRooms = new HashSet<string>();
+
         /// <summary>
         /// Depth-first search that never steps straight back to the room it came from
-        /// (fromRoomTemplateId). Because only that room is excluded, a graph with a longer cycle
-        /// can recurse without end. The result lists toRoomTemplateId first and curRoomTemplateId
+        /// (fromRoomTemplateId) nor into a room already on the current search path.
+        /// The result lists toRoomTemplateId first and curRoomTemplateId
         /// last; null means no route was found.
         /// </summary>
         public static List<String> FindShortestRoomPathReverse(string fromRoomTemplateId, string curRoomTemplateId, string toRoomTemplateId)
@@ -173,7 +176,7 @@ namespace Miraren.TravellersCafe.AI
                 }
             }
             var candidateRooms = new List<List<string>>();
-            if (curRoom.sideRooms != null)
+            if (curRoom.sideRooms != null && searchPathRooms.Add(curRoomTemplateId))
             {
                 foreach (var room in curRoom.sideRooms)
                 {
@@ -185,6 +188,7 @@ namespace Miraren.TravellersCafe.AI
                             toRoomTemplateId));
                     }
                 }
+                searchPathRooms.Remove(curRoomTemplateId);
             }
             List<string> shortestRoute = null;
             foreach (var candidate in candidateRooms)
