@@ -214,6 +214,7 @@ namespace Miraren.TravellersCafe.AI
             if (curRoomView == null)
             {
                 SkyDebug.LogWarning("[AIDispatchCamp].OnUpdate10FPS curRoomView is null");
+                return;
             }
             var entrancePlacementPoint = gameView.GetRoomViewByPlacementId(entrancePlacementId)
                                             .GetPlacementPoint(entrancePlacementId);
