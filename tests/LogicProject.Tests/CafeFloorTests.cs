@@ -717,6 +717,41 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void TC_10_ALoneUnlockedFairyNapsOnceItHasBeenAwakeAWhile()
+        {
+            CoreGameScene scene = StartSanctuary();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            scene.game.ModifyFairyShardCount("YangFairyUnitData", settings.fairyShardsToNextLvlCommon[0]);
+            EngineLoop.RunFrame(0.1f);
+            FairyManageOverlay roster = TapDecor<FairyManageOverlay>(scene, settings.sanctuaryFenceDecorSlotId);
+            roster.scroller.ScrollTo("YangFairyUnitData").button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<FairyInfoView>(UIOverlayController.instance.GetFrontOverlay()).upgradeButton.onClick.Invoke();
+            AIUnit fairy = null;
+            for (int i = 0; i < 100 && !(fairy?.GetAIActionIndexByType<AIActionFairyAwake>() >= 0); i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+                fairy = scene.ai.GetAIUnit(scene.game.GetUnitByTemplateId("YangFairyUnitData")?.instanceId ?? -1);
+            }
+
+            // A minute on, the fairy that woke when it came has been awake long enough to nap after its flights.
+            System.TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
+            try
+            {
+                global::Miraren.ServerTimeSubManager.serverOffset += System.TimeSpan.FromMinutes(1);
+                for (int i = 0; i < 1200 && fairy.GetAIActionIndexByType<AIActionFairySleep>() < 0; i++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Assert.True(fairy.GetAIActionIndexByType<AIActionFairySleep>() >= 0);
+            }
+            finally
+            {
+                global::Miraren.ServerTimeSubManager.serverOffset = offset;
+            }
+        }
+
+        [Fact]
         public void TC_24_AutoPromoteCostsTheMultiplierTimesTwentyGems()
         {
             LootData.Chest cost = PromoteSubControllerExtension.GetIAPAutoPromoteCost();

@@ -195,6 +195,11 @@ namespace Miraren.TravellersCafe.AI
                             // action completes.
                             asleepToAwakeSinceMS.Add(id, ServerTimeSubManager.serverTimeUtc.ToUnixTimeMilliseconds());
                         }
+                        else if (isNew)
+                        {
+                            // New fairies start awake straight away.
+                            awakeSinceMS.Add(id, ServerTimeSubManager.serverTimeUtc.ToUnixTimeMilliseconds());
+                        }
                     }
                     else
                     {
