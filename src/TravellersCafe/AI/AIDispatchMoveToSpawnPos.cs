@@ -45,8 +45,10 @@ namespace Miraren.TravellersCafe.AI
             {
                 long unitId = unitIds[i];
                 Unit unit = game.GetUnitByInstanceId(unitId);
+                if (unit == null) { unitIds.RemoveAt(i); continue; }
                 Room fromRoom = game.GetRoomByUnit(unit);
                 AIUnit aiUnit = ai.GetAIUnit(unitId);
+                if (aiUnit == null) { unitIds.RemoveAt(i); continue; }
 
                 // Actions are generated once; completion on a later tick triggers the handoff.
                 if (!aiUnit.IsHaveActions())
