@@ -262,10 +262,10 @@ namespace Miraren.TravellersCafe.AI
             }
             decorSlot.SetDataStoreValue(KEY_FLOUR_REMAINING, flourToDrop);
 
-            // A use must yield some drop; with no room and under one stored flour this throws.
+            // A use normally yields some drop; with no room and under one stored flour the pay is empty.
             if (drops.Count <= 0)
             {
-                throw new UnityException("Did not pay after using: " + decorSlot.templateId);
+                Debug.LogWarning("Did not pay after using: " + decorSlot.templateId);
             }
 
             // The use is paid for as CanServe, which the salesman's tips at the kiosks look for, and as USABLE, an item use's
