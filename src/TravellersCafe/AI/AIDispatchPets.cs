@@ -194,6 +194,10 @@ namespace Miraren.TravellersCafe.AI
                             asleepSinceMS.Remove(instanceId);
                             asleepToAwakeSinceMS.Add(instanceId, ServerTimeSubManager.serverTimeUtc.ToUnixTimeMilliseconds());
                         }
+                        else if (isNew && ! awakeSinceMS.ContainsKey(instanceId))
+                        {
+                            awakeSinceMS.Add(instanceId, ServerTimeSubManager.serverTimeUtc.ToUnixTimeMilliseconds());
+                        }
                     }
                     // otherwise generate sleep
                     else
