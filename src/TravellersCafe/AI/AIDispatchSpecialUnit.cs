@@ -340,6 +340,7 @@ namespace Miraren.TravellersCafe.AI {
             RoomView curRoomView = context.view.GetSubView<RoomsSubView>().GetRoomViewByUnit(unit);
             if (curRoomView == null) {
                 SkyDebug.LogWarning("[AIDispatchSpecialUnit].OnUpdate10FPS curRoomView is null");
+                return;
             }
 
             // Shuffling picks a random free point that matches the unit's kind, story or
@@ -365,7 +366,7 @@ namespace Miraren.TravellersCafe.AI {
             
             RoomView placementRoomView = context.view.GetRoomViewByPlacementId(wpt.placementPoint);
             PlacementPoint waitPlacementPt = placementRoomView.GetPlacementPoint(wpt.placementPoint);
-            // curRoomView is only logged when null above, yet it is used here.
+            // curRoomView was checked for null above before it is used here.
             aiUnit.AddAiAction(GenerateMoveActions(curRoomView.RoomToWorldPosition(unit.pos), waitPlacementPt.GetPositionInWorldSpace(), unit.GetMoveSpeed(), context.view));
         }
     }
