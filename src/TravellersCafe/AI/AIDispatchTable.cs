@@ -179,6 +179,7 @@ namespace Miraren.TravellersCafe.AI {
             RoomView curRoomView = context.view.GetSubView<RoomsSubView>().GetRoomViewByUnit(unit);
             if (curRoomView == null) {
                 SkyDebug.LogWarning("[AIDispatchTAble].OnUpdate10FPS curRoomView is null");
+                return;
             }
             RoomView placementRoomView = context.view.GetRoomViewByPlacementId(seatPlacementId);
             PlacementPoint seatPlacementPt = placementRoomView.GetPlacementPoint(seatPlacementId);
