@@ -94,6 +94,7 @@ namespace Miraren.TravellersCafe.AI
 			int matchingIndex;
 			int greaterThanIndex;
 			GetIndex(aveHearts, myEntries, out matchingIndex, out greaterThanIndex);
+			if (greaterThanIndex < 0) greaterThanIndex = myEntries.Count;
 			
 			if (matchingIndex >= 0)
 			{
@@ -108,7 +109,7 @@ namespace Miraren.TravellersCafe.AI
 			}
 
 			var lastEV = GetExpectedValue(myEntries);
-			if (lastEV != aveHearts)
+			if (lastEV != aveHearts && greaterThanIndex < myEntries.Count && BreadData.GetBreadById(myEntries[0].breadId).numHearts < aveHearts)
 			{
 				// Nudges the low or high side by 5% per step until the expected value crosses the
 				// target, then makes one 2.5% step.
@@ -209,6 +210,7 @@ namespace Miraren.TravellersCafe.AI
 		/// </summary>
 		private void InitWeightsRecursive(SkyNum weightLeft, int curIndex, bool isAsc, List<BreadWeightEntry> myEntries)
 		{
+			if (curIndex < 0 || curIndex >= myEntries.Count) return;
 			if (curIndex == 0 || curIndex == myEntries.Count - 1)
 			{
 				myEntries[curIndex].weight = weightLeft;
