@@ -20,13 +20,13 @@ namespace Miraren.TravellersCafe.AI
         public static void SetIsCCPAOptOut(SettingsAISubController subController, GameLogicContext context, bool isOptOut)
         {
             var settingsMgr = GetSettingsManager();
-            if(settingsMgr.isCCPAOptOut == isOptOut) return; // same value
+            if(settingsMgr?.isCCPAOptOut == isOptOut) return; // same value
 
-            settingsMgr.isCCPAOptOut = isOptOut;
+            if(settingsMgr != null) settingsMgr.isCCPAOptOut = isOptOut; // player data may not be loaded yet
             // The setting is stored first, then analytics is notified, then ads, both with the new
             // value.
-            SkyAnalytics.OnCCPAOptOutChanged(settingsMgr.isCCPAOptOut);
-            MetaManager.instance.GetSubManager<SkyAdsSubManager>().OnCCPAOptOutChanged(settingsMgr.isCCPAOptOut);
+            SkyAnalytics.OnCCPAOptOutChanged(isOptOut);
+            MetaManager.instance.GetSubManager<SkyAdsSubManager>().OnCCPAOptOutChanged(isOptOut);
         }
 
         #endregion
@@ -36,8 +36,8 @@ namespace Miraren.TravellersCafe.AI
         private static SettingsManager GetSettingsManager()
         {
             var playerDataSubManager = MetaManager.instance.GetSubManager<PlayerDataSubManager>();
-            // Returns null if player data or its managers are not loaded yet; SetIsCCPAOptOut does
-            // not check for this.
+            // Returns null if player data or its managers are not loaded yet; SetIsCCPAOptOut then
+            // only notifies analytics and ads.
             return playerDataSubManager.GetDbPlayerData()?.playerDataManager?.settingsManager;
         }
         #endregion
