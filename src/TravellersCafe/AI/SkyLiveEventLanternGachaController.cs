@@ -684,6 +684,7 @@ namespace Miraren.TravellersCafe.AI
 				// from matching stale lanterns.
 				lanternItemIds.Clear();
 			}
+			availableLanterns?.Clear();
 
 			var lanternSubview = gameView.GetSubView<Miraren.TravellersCafe.View.LiveEvent.Gacha.Lantern.LiveEventLanternSubView>();
 			// The subview may be missing, so the null-conditional avoids a throw during season

@@ -644,6 +644,7 @@ namespace Miraren.TravellersCafe.AI {
 
 				lanternItemIds.Clear();
 			}
+			availableLanterns?.Clear();
 			
 			var lanternSubView = gameView.GetSubView<LiveEventLanternSubView>();
 			if (lanternSubView?.lanternPools != null) {
