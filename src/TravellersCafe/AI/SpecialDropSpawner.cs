@@ -59,6 +59,11 @@ namespace Miraren.TravellersCafe.AI
                     removeIndex++;
             }
 
+            // With no triangle near enough, the whole polygon is used and the distance check
+            // below decides.
+            if (triangles.Count == 0)
+                triangles.AddRange(Triangulate(spawnPolygon));
+
             // Area is recomputed after filtering so the weighted pick only spans the kept
             // triangles.
             double area = GetPolygonArea(triangles);
@@ -70,8 +75,8 @@ namespace Miraren.TravellersCafe.AI
             // furniture or lie outside the radius.
             for (int i = 0; i < maxTries; i++)
             {
-                // If no triangle was kept, area is 0 and the list is empty, so indexing the last
-                // triangle throws.
+                // If no triangle was kept, the list holds the whole polygon, so it is not empty
+                // here.
                 Triangle triangle = GetRandomTriangle(context.game.Random, (float)area, triangles);
                 roomPos = RandomWithinTriangle(context.game.Random, triangle);
 
