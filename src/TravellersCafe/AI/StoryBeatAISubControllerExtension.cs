@@ -130,13 +130,12 @@ namespace Miraren.TravellersCafe.AI
 
 		public static void StartStory(GameLogicContext context, StoryBeatAISubController controller, string storyId)
 		{
-			// Only one story may play; a second start stops the running coroutine, so the locks it
-			// took are not released by it.
+			// Only one story may play; a second start while one is running is ignored, so the
+			// running story keeps and releases its own locks.
 			if (controller.storyCoroutine != null)
 			{
 				SkyDebug.LogError("[StoryBeatAISubControllerExtension].StartStory a storyCoroutine already exists");
-				context.view.StopCoroutine(controller.storyCoroutine);
-				controller.storyCoroutine = null;
+				return;
 			}
 
 			controller.storyCoroutine = context.view.StartCoroutine(TellStory(context, controller, storyId));
