@@ -139,12 +139,12 @@ namespace Miraren.TravellersCafe.AI
                     }
 
                     // A spot that fails all 50 placement tries is dropped and its weight roll is
-                    // wasted. The map only throws once it already holds at least minDigSpots.
+                    // wasted. The map only throws when it holds fewer than minDigSpots.
                     if (localPlacementTries < maxTries)
                     {
                         map.digSpots.Add(digSpot);
                     }
-                    else if (map.digSpots.Count <= minDigSpots)
+                    else if (map.digSpots.Count < minDigSpots)
                     {
                         throw new UnityException(
                             "[TreasureHuntMapGenerator].GenerateNewMap Failed To Generate Min Num DigSpots on: " +
