@@ -82,10 +82,10 @@ namespace Miraren.TravellersCafe.AI {
 			// IsTrigger found an angry unit earlier, but its state may have changed since, so the
 			// state is checked before use.
 			var angryUnit = FindAngryUnit(context.game);
-			var unitState = angryUnit.unitState as UnitStateAngry;
-            // This exits without calling EndInputLock, so input stays locked after this early
-            // return.
+			var unitState = angryUnit?.unitState as UnitStateAngry;
+            // This releases the input lock before the early return.
             if (unitState == null) {
+                TutorialSubViewController.EndInputLock();
                 yield break;
             }
             // Uses the recipe the angry guest asked for, and falls back to the configured tutorial
