@@ -143,11 +143,18 @@ namespace Miraren.TravellersCafe.AI
 			DecorUpgradeView upgradeView = UIOverlayController.instance.GetFrontOverlay() as DecorUpgradeView;
 			yield return upgradeView.roomScroller.WaitForInitializeDone();
 			DecorUpgradeCellView cellView = null;
-			// Spins within one frame until ScrollTo yields a cell; it does not yield, so a slot id
-			// that never scrolls to a cell blocks the frame.
+			if (string.IsNullOrEmpty(decorSlotId))
+			{
+				yield break;
+			}
+			// Retries once per frame until ScrollTo yields a cell.
 			while (cellView == null)
 			{
 				cellView = upgradeView?.ScrollTo(decorSlotId);
+				if (cellView == null)
+				{
+					yield return null;
+				}
 			}
 
 			MonoBehaviour startButton()
