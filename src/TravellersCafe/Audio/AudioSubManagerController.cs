@@ -37,7 +37,7 @@ namespace Miraren.TravellersCafe.Audio {
 			// default so that only one listener is active.
 			if (audioListener != subManager.currentAudioListener) {
 				subManager.currentAudioListener = audioListener;
-				subManager.defaultAudioListener.enabled = false;
+				if (subManager.defaultAudioListener != null) subManager.defaultAudioListener.enabled = false;
 				MasterAudio.AudioListenerChanged(audioListener);
 			}
 		}
@@ -47,7 +47,7 @@ namespace Miraren.TravellersCafe.Audio {
 			// again.
 			if (audioListener == subManager.currentAudioListener) {
 				subManager.currentAudioListener = null;
-				subManager.defaultAudioListener.enabled = true;
+				if (subManager.defaultAudioListener != null) subManager.defaultAudioListener.enabled = true;
 				MasterAudio.AudioListenerChanged(subManager.defaultAudioListener);
 			}
 		}
