@@ -71,6 +71,11 @@ namespace Miraren.TravellersCafe.Buff
                 }
             }
 
+            if (campRoom == null)
+            {
+                return;
+            }
+
             System.Collections.Generic.IEnumerable<Unit> allUnits = campRoom.GetAllUnits();
             var campersAtFirstCheckPoint = new System.Collections.Generic.List<Unit>();
             var campersAtSecondCheckPoint = new System.Collections.Generic.List<Unit>();
