@@ -28,18 +28,6 @@ namespace Miraren.TravellersCafe.Buff
             desKeyToNames = InitAbilityDesKeyNames("_X1", nameof(chances), DynamicTooltip.ValueMode.Percentage);
         }
 
-        public override void OnBuffUpdate(GameLogicContext context, long unitInstanceId, float deltaTime)
-        {
-            base.OnBuffUpdate(context, unitInstanceId, deltaTime);
-
-            var game = context.game;
-            var unit = game.GetUnitByInstanceId(unitInstanceId);
-            var aiUnit = context.ai.GetAIUnit(unitInstanceId);
-            // Also runs the mover after the base update, which does the same whenever a wander
-            // point is set, so the mover is updated twice per tick.
-            OnBuffUpdateMover(CoreGameSettings.GetSettings().sanctuaryRoomId, context, deltaTime, unit, aiUnit, true);
-        }
-
         public override void OnBuffClaimMaker(GameLogicContext context, long unitInstanceId, global::LootData.Chest loot, string decorSlotId)
         {
             var game = context.game;
