@@ -123,9 +123,9 @@ namespace Miraren.TravellersCafe.Buff
                 return;
             }
 
-            // A null placementPointId passes this check. It then reaches lastTipAt.ContainsKey,
+            // A null placementPointId fails this check, so it never reaches lastTipAt.ContainsKey,
             // which throws on a null key.
-            if (placementPointId?.StartsWith("CafeTablePickup") == false)
+            if (placementPointId?.StartsWith("CafeTablePickup") != true)
             {
                 return;
             }
