@@ -770,7 +770,7 @@ namespace Miraren.TravellersCafe.Buff
 			LootData.Chest finalReward = LootData.Chest.ChestEventTokenHarvest(num);
 			bool isWatchAdSuccess = false;
 			// 0 means waiting, 1 means the ad finished, 2 means paid with gems and -1 means
-			// declined. Any positive state applies the multiplier, even if the ad failed.
+			// declined. The multiplier applies for gems, or for an ad only when it succeeded.
 			int dialogState = 0;
 			HarvestSpiceGameOverlayController.OpenCollectRewardsDialog(context.game, context.view, new SkyAssetPrefab(AssetLoadType.Resources, "liveevent/staticstore/harvestspice/prefabs", "HarvestSpiceCollectRewardsDialog"), finalReward, (float)gameState.map.finalTokenMul, gameState.map.finalTokenMulCost, delegate
 			{
@@ -803,7 +803,7 @@ namespace Miraren.TravellersCafe.Buff
 			{
 				context.game.ConsumeCost(gameState.map.finalTokenMulCost);
 			}
-			if (dialogState > 0)
+			if (dialogState == 2 || (dialogState == 1 && isWatchAdSuccess))
 			{
 				finalReward.dropCount *= (double)(float)gameState.map.finalTokenMul;
 			}
