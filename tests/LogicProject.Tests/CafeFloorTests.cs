@@ -685,6 +685,34 @@ namespace LogicProject.Tests
             Assert.Contains("Creating Buff: Miraren.TravellersCafe.Buff.BuffGardener", output);
             Assert.DoesNotContain("Exception", output);
         }
+
+        [Fact]
+        public void TC_21_AnAdClaimPaysTwiceTheShovelsAndKeepsTheProgressTowardTheNext()
+        {
+            CoreGameScene scene = StartCafe();
+            scene.game.UnlockRoom(CoreGameSettings.GetSettings().sanctuaryRoomId);
+            Staff icebreaker = scene.game.UnlockStaff("IcebreakerStaffUnitData");
+            EngineLoop.RunFrame(0.1f);
+            long madeFrom = ServerTimeSubManager.serverTimeUtc.AddMinutes(-400).ToUnixTimeSeconds();
+            icebreaker.SetDataValue("BuffIcebreaker.lastUsedUnix", madeFrom);
+            EngineLoop.RunFrame(0.1f);
+            Unit unit = scene.game.GetUnitByTemplateId("IcebreakerStaffUnitData");
+            Assert.Equal(2, Assert.IsType<UnitStateIcebreakerWaitToPay>(unit.unitState).spadeCount);
+            long spades = scene.game.GetResourceCount(SpecType.Spade);
+
+            // The player claims the two shovels with an ad: four are paid, and the clock moves on by the two made (180
+            // minutes each), so the 40 minutes toward the third are kept.
+            scene.view.GetUnitView(unit.GetInstanceId()).GetSelectButton().onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<CampTipsClaimView>(UIOverlayController.instance.GetFrontOverlay()).claimWithAdsButton.onClick.Invoke();
+            for (int i = 0; i < 100 && scene.game.GetResourceCount(SpecType.Spade) == spades; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Equal(spades + 4, scene.game.GetResourceCount(SpecType.Spade));
+            Assert.Equal(madeFrom + 360 * 60, icebreaker.GetDataValue("BuffIcebreaker.lastUsedUnix", 0L));
+            EngineLoop.Reset();
+        }
             [Fact]
         public void TC_11_UnlockableFairySetsTheFenceAlertAndTwoUnlockTapsTakeTheShardsOnce()
         {

@@ -143,9 +143,10 @@ namespace Miraren.TravellersCafe.Buff
             
             // The ad multiplier is applied after the maxShovels cap, so an ad claim can exceed
             // maxShovels.
-            if (isWatchedAd) curShovels = (curShovels * GetAdsShovelMul(context.game)).RoundToInt();
+            var rewardShovels = curShovels;
+            if (isWatchedAd) rewardShovels = (curShovels * GetAdsShovelMul(context.game)).RoundToInt();
         
-            context.game.ModifyResourceCount(SpecType.Spade, curShovels, unit);
+            context.game.ModifyResourceCount(SpecType.Spade, rewardShovels, unit);
             unit.SetUnitState(null);
             
             //Restart the SpadeProduction timer
