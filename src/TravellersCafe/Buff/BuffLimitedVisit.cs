@@ -63,9 +63,9 @@ namespace Miraren.TravellersCafe.Buff
 		public void RefreshTimesVisitedToday(CoreGame game) {
 			var curDayStartInLA = game.liveEventManager.GetDataStoreValue<long>(KEY_VISITS_TODAY_START, 0);
 			var startOfDayInLA = ServerTimeSubManager.startOfDayInLA.ToUnixTimeSeconds();
-			// Resets only when the stored day start is at least 86400 s before today's LA start. A
+			// Resets only when the stored day start is before today's LA start. A
 			// stored 0 always triggers a reset.
-			if(startOfDayInLA - curDayStartInLA < 86400) {
+			if(startOfDayInLA <= curDayStartInLA) {
 				return;
 			}
 			game.liveEventManager.SetDataStoreValue(KEY_VISITS_TODAY_COUNT, 0);
