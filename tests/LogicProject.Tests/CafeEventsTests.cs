@@ -263,6 +263,22 @@ namespace LogicProject.Tests
             Assert.InRange(bombs / (double)afterFive, 0.50, 0.58);
         }
 
+        [Fact]
+        public void TC_48_EveryPlaneOfAFoxGameComesInOrderWithinItsOneMinuteBar()
+        {
+            // Each of the game's four periods keeps its planes between its own start and end, so none comes before the one
+            // ahead of it or after the bar (57 to 59.5 seconds) has run out.
+            for (int seed = 1; seed < 100; seed += 2)
+            {
+                float previous = 0f;
+                foreach (PlaneSpawnData spawn in BuffPlanes.GeneratePlaneSpawns(new RandomUtil.Generator(seed), 12))
+                {
+                    Assert.InRange(spawn.spawnSec, previous, 60f);
+                    previous = spawn.spawnSec;
+                }
+            }
+        }
+
         /// <summary>
         /// Fast planes and zeppelins pay three times the game's multiplier, bombs take five times it.
         /// </summary>

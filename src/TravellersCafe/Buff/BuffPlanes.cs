@@ -425,7 +425,7 @@ namespace Miraren.TravellersCafe.Buff
             }
 
             // If the last spawn overruns the period end or leaves more than 3 seconds idle, every
-            // time is scaled by period length over elapsed time.
+            // offset from the period start is scaled by period length over elapsed time.
             var overflow = endAt - spawnSec[spawnSec.Count - 1];
             var trimFactor = 1f;
             if(overflow < 0 || overflow > 3)
@@ -436,7 +436,7 @@ namespace Miraren.TravellersCafe.Buff
 
             for(int i = 0; i < spawnSec.Count; ++i)
             {
-                spawnSec[i] = spawnSec[i] * trimFactor;
+                spawnSec[i] = startAt + (spawnSec[i] - startAt) * trimFactor;
             }
 
 
