@@ -286,8 +286,8 @@ namespace Miraren.TravellersCafe.Buff
                 return;
             }
 
-            // A null id passes this check, because null?.StartsWith yields null, not false.
-            if (placementPointId?.StartsWith("CafeTablePickup") == false)
+            // A null id is rejected by this check too, because null?.StartsWith yields null, not true.
+            if (placementPointId?.StartsWith("CafeTablePickup") != true)
             {
                 return;
             }
