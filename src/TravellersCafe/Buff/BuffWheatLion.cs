@@ -176,7 +176,7 @@ namespace Miraren.TravellersCafe.Buff
             {
                 return;
             }
-            if (placementPointId?.StartsWith("CafeTablePickup") == false)
+            if (placementPointId?.StartsWith("CafeTablePickup") != true)
             {
                 return;
             }
