@@ -555,6 +555,37 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AWinterRewardWhoseAdFindsNoFillIsGrantedUnmultiplied()
+        {
+            UnityEngine.Random.InitState(1);
+            using CafeAt cafe = new CafeAt(2026, 12, 5);
+            CoreGame game = cafe.scene.game;
+            cafe.SetStars(200);
+            Unit guest = BringSpecialGuest(cafe.scene, "WinterSpecialUnitData");
+            TapGuestAndAnswer(cafe.scene, guest, true);
+            HarvestSpiceMap map = ((UnitStateWinterGame)guest.unitState).map;
+            SpecialGuestWatchAdsOrAltCostDialog rewardDialog = DigToTheRewardDialog(map, MetaManager.MetaView.GetComponentInChildren<HarvestSpiceGameOverlay>().mapView);
+            var tokenType = game.liveEventManager.liveEventSeasonData.eventTokenType;
+            long tokens = game.liveEventManager.GetTokenCount(tokenType);
+            // No network has an ad to show: the multiplier's ad fails, and the found candies' tokens are granted as they are.
+            IronSource.Agent.NoFill = true;
+            global::Miraren.Ads.SkyAdsApplovinSubWorker appLovin = (global::Miraren.Ads.SkyAdsApplovinSubWorker)MetaManager.instance.GetSubManager<global::Miraren.Ads.SkyAdsSubManager>().GetSubWorkerByType(typeof(global::Miraren.Ads.SkyAdsApplovinSubWorker));
+            int appLovinWeight = appLovin.weight;
+            appLovin.weight = 0;
+            try
+            {
+                rewardDialog.acceptButton.onClick.Invoke();
+                CafeProgressionTests.TapScreenUntil(() => game.liveEventManager.GetTokenCount(tokenType) > tokens);
+            }
+            finally
+            {
+                IronSource.Agent.NoFill = false;
+                appLovin.weight = appLovinWeight;
+            }
+            Assert.Equal(tokens + map.foundTreasures.Sum(t => t.value), game.liveEventManager.GetTokenCount(tokenType));
+        }
+
+        [Fact]
         public void TC_56_AnEarthBoardCookieTakesTwoDigsOnTheFiveByElevenBoard()
         {
             // A seed whose board has a single (3 hp) cookie.

@@ -797,14 +797,13 @@ public class BuffWinter : BuffLimitedVisit
         }
         LootData.Chest finalReward = LootData.Chest.ChestEventTokenWinter(treasuresValue);
         // 0 means waiting, 1 means an ad was watched, 2 means paying with the alternate cost, and
-        // -1 means declined. The ad callback sets 1 even when the result is false, so a failed ad
-        // still applies the multiplier.
+        // -1 means declined. A failed or cancelled ad counts as declined, so no multiplier applies.
         int dialogState = 0;
         OpenCollectRewardsDialog(context.game, context.view, new SkyAssetPrefab(AssetLoadType.FromResourceFolder, "liveevent/staticstore/winter/prefabs", "WinterCollectRewardsDialog"), finalReward, (float)gameState.map.finalTokenMul, gameState.map.finalTokenMulCost, delegate
         {
             context.ai.WatchAd("SpecialGuest_Winter", SkyAdsCategory.FreeOrLimitedGuest, delegate(bool result)
             {
-                dialogState = 1;
+                dialogState = result ? 1 : -1;
             });
         }, delegate
         {
