@@ -841,7 +841,7 @@ namespace Miraren.TravellersCafe.Core {
           return loginRewards[i].templateId;
         }
 
-        if (loginReward.claimedIndex < loginRewards[i].items.Length) { //IF ALREADY COMPLETED NO NEED TO SHOW THE PAGE
+        if (loginReward.claimedIndex < loginRewards[i].items.Length - 1) { //IF ALREADY COMPLETED NO NEED TO SHOW THE PAGE
           return loginRewards[i].templateId;
         }
 
