@@ -37,7 +37,7 @@ namespace Miraren.TravellersCafe.EventsData
             {
                 var viewCompController = DecorViewCompController.GetDecorViewCompController(viewComp);
                 // The child unit can be null; its state is then passed on as null as well.
-                viewCompController.HandleUnitChildUpdated(coreGameView, coreGame, decorView, viewComp, data.childUnit, data.childUnit?.unitState);
+                viewCompController?.HandleUnitChildUpdated(coreGameView, coreGame, decorView, viewComp, data.childUnit, data.childUnit?.unitState);
             }
         }
     }
