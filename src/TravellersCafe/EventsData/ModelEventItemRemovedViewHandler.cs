@@ -28,7 +28,9 @@ namespace Miraren.TravellersCafe.EventsData
             
             var roomsSubView = coreGameView.GetSubView<RoomsSubView>();
             var roomView = roomsSubView?.GetRoomViewByTemplateId(itemRemovedData.room.templateId);
-            // roomView is not null-checked here, unlike in the other handlers.
+            // roomView is null-checked here, as in the other handlers.
+            if (roomView == null)
+                yield break;
             roomView.RemoveItemView(itemRemovedData.item);
         }
     }
