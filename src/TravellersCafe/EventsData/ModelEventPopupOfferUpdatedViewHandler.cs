@@ -45,10 +45,14 @@ namespace Miraren.TravellersCafe.EventsData
                 hudView.anchorOfferPopupNotify.SetPrefab(offerPopupController.GetNotificationViewPrefab());
                 HudNotificationView viewChildPopupOffer = hudView.anchorOfferPopupNotify.AddOrGetChild<HudNotificationView>();
                 viewChildPopupOffer.Initialize(coreGame, coreGameView, myEventData.newOfferSet.id, myEventData.newOfferSet.end.ToUnixTimeSeconds());
-                // Each lambda is a new delegate, so this removal matches nothing; every call to
-                // this handler adds one more click listener.
-                viewChildPopupOffer.onButtonClick -= () => OnNotifyViewButtonClick(coreGame, coreGameView, myEventData);
-                viewChildPopupOffer.onButtonClick += () => OnNotifyViewButtonClick(coreGame, coreGameView, myEventData);
+                // The click listener is one static method that reads the latest offer data, so
+                // removing it first keeps a single listener on the view.
+                s_notifyHandler = this;
+                s_notifyGame = coreGame;
+                s_notifyGameView = coreGameView;
+                s_notifyEventData = myEventData;
+                viewChildPopupOffer.onButtonClick -= OnNotifyViewClicked;
+                viewChildPopupOffer.onButtonClick += OnNotifyViewClicked;
             }
             else
             {
@@ -58,6 +62,16 @@ namespace Miraren.TravellersCafe.EventsData
             }
 
             yield break;
+        }
+
+        static ModelEventPopupOfferUpdatedViewHandler s_notifyHandler;
+        static CoreGame s_notifyGame;
+        static CoreGameView s_notifyGameView;
+        static ModelEventPopupOfferUpdatedData s_notifyEventData;
+
+        private static void OnNotifyViewClicked()
+        {
+            s_notifyHandler.OnNotifyViewButtonClick(s_notifyGame, s_notifyGameView, s_notifyEventData);
         }
 
         void OnNotifyViewButtonClick(CoreGame game, CoreGameView gameView, ModelEventPopupOfferUpdatedData eventData)
