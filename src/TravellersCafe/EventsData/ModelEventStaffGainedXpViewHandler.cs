@@ -81,12 +81,9 @@ namespace Miraren.TravellersCafe.EventsData
 
             LootGainSubView lootSubView = coreGameView.GetSubView<LootGainSubView>();
             LootData.Chest flyUpChest = GetFlyByChest(lootSubView, targetStaffData, myCastEventData.oldLvl, myCastEventData.newLvl);
-            if (flyUpChest != null)
+            //Check if overlay's actually opened
+            if (flyUpChest != null && UIOverlayController.instance.GetFrontOverlay() is StaffInfoView)
             {
-                //Check if overlay's actually opened
-                if (!(UIOverlayController.instance.GetFrontOverlay() is StaffInfoView))
-                    yield break;
-
                 StaffInfoView staffInfoView = UIOverlayController.instance.GetFrontOverlay() as StaffInfoView;
                 // The staff position is moved into the main camera's local space before it is used
                 // as the start position.
