@@ -48,7 +48,7 @@ namespace Miraren.TravellersCafe.EventsData
             for ( var i = 0; i < allItems.Count; i++)
             {
                 // Items with other reward types are still removed but add nothing to the total.
-                if (allItems[i].reward != null && allItems[i].reward.specType == item.reward.specType)
+                if (item.reward != null && allItems[i].reward != null && allItems[i].reward.specType == item.reward.specType)
                 {
                     // Example: three flour items dropping 5, 5 and 10 yield a single chest of 20.
                     totalCount += allItems[i].reward.dropCount;
