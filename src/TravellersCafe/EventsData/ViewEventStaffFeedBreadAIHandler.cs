@@ -118,11 +118,11 @@ namespace Miraren.TravellersCafe.EventsData
             // General formula
             int addHearts = context.game.GetBreadByIndex(breadIndex).GetTotalHearts();
             context.game.CalculateNewStaffLvl(staff.xp, staff.lvl, addHearts, out int extraHearts, out int newLvl);
-            int xpToGive = 0;
+            int xpToGive = -staff.xp;
             int xpRemaining = addHearts;
             // XP is given level by level. For example, going from level 2 to level 4 with a dialog
-            // only at level 4, xpToGive adds the level 2→3 and 3→4 costs, gives that XP when the
-            // dialog is reached, and gives whatever is left after the loop.
+            // only at level 4, xpToGive adds the rest of the level 2→3 cost and the 3→4 cost, gives
+            // that XP when the dialog is reached, and gives whatever is left after the loop.
             for (int i = staff.lvl + 1; i <= newLvl; ++i)
             {
                 // Sequential for each level
