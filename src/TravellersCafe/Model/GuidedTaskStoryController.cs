@@ -30,7 +30,7 @@ namespace Miraren.TravellersCafe.Model {
 
         public override StringParamLoc GetDescription(CoreGame game, GuidedTask guidedTask, bool isShortDesc = false) {
             StoryData story = StoryData.GetStoryById( ((GuidedTaskStory)guidedTask).storyId);
-            return (StringParamLoc)(string)new StringParamLoc(ScriptLocalization.GuidedTask.CompleteStory, new object[] { new StringParamLoc(story.title, DescSpecialColor) });
+            return (StringParamLoc)(string)new StringParamLoc(ScriptLocalization.GuidedTask.CompleteStory, new object[] { new StringParamLoc(story?.title, DescSpecialColor) });
         }
 
         public override void SetIcon(CoreGame game, CoreGameView gameView, GuidedTask guidedTask, UIAnchor anchor, SkyAssetPrefab iconPrefab = null) {
