@@ -1122,6 +1122,34 @@ namespace LogicProject.Tests
             Assert.Equal("Icon_Flour", SharedMiscTests.AssertShowsReward(oven.uiBakeCost.GetComponentInChildren<UIChestInfo>(), new LootData.Chest(SpecType.FLOUR, 20)).rndr.sprite.spriteName);
             EngineLoop.Reset();
         }
+        [Fact]
+        public void WhileTheBakedBreadsWaitToBeCollectedATapOnTheBakeButtonSpendsNoFlour()
+        {
+            CoreGameScene scene = StartCafe();
+            TutorialAISubController.controllers.ForEach(c => scene.game.tutorialManager.SetTutorialComplete(c.GetTutorialId()));
+            scene.game.ModifyResourceCount(SpecType.FLOUR, 100 - scene.game.GetResourceCount(SpecType.FLOUR));
+            EngineLoop.RunFrame(0.1f);
+            scene.view.GetDecorSlotView(CoreGameSettings.GetSettings().bakeryOvenDecorSlotId).selectableObj.onClick.Invoke();
+            BakeryBakeBreadView oven = Assert.IsType<BakeryBakeBreadView>(UIOverlayController.instance.GetFrontOverlay());
+            EngineLoop.RunFrame(0.1f);
+            oven.bakeButton.onClick.Invoke();
+            for (int i = 0; i < 300 && !oven.collectBreadButton.gameObject.activeSelf; i++)
+            {
+                if (oven.tapButton.gameObject.activeSelf)
+                {
+                    oven.tapButton.onClick.Invoke();
+                }
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.True(oven.collectBreadButton.gameObject.activeSelf);
+
+            long flour = scene.game.GetResourceCount(SpecType.FLOUR);
+            int breads = scene.game.CountBreads();
+            oven.bakeButton.GetComponent<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+            Assert.Equal(flour, scene.game.GetResourceCount(SpecType.FLOUR));
+            Assert.Equal(breads, scene.game.CountBreads());
+            EngineLoop.Reset();
+        }
             [Fact]
         public void TheFirstThreeBreadsAreFixedThenTheOvensBakeQualityRollsTheFourth()
         {

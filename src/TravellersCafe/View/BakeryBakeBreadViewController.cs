@@ -160,9 +160,11 @@ namespace Miraren.TravellersCafe.View
             yield return PlayDoughToBread(context, bakeBreadView);
             bakeBreadView.isBaking = false;
             bakeBreadView.collectBreadButton.gameObject.SetActive(value: true);
-            // The buttons are re-enabled here, so a new bake can be queued while the finished
-            // breads wait to be collected.
+            // The buttons are refreshed here but kept disabled until the finished breads are
+            // collected and the next cycle starts.
             InitializeBakeButtons(context, bakeBreadView);
+            bakeBreadView.adsButton.buttonState = ButtonState.Disabled;
+            bakeBreadView.bakeButton.buttonState = ButtonState.Disabled;
             yield return WaitForAnimTag(bakeBreadView.ovenAnim, 1, "IsCanStartBake");
             // Waits for the collect button's hide animation to empty every bread anchor before the
             // cycle restarts.
