@@ -29,6 +29,7 @@ namespace Miraren.TravellersCafe.View
                 var decorSet = DecorSetData.GetDecorSetDataById(curDecorSetId);
 
                 //init thumbnail
+                buttonView.anchorThumbnail.RemoveChild();
                 string decorSlotId = null;
                 // Only these three rooms map to a thumbnail slot. In other rooms decorSlotId stays
                 // null and no thumbnail is added.
