@@ -44,6 +44,7 @@ namespace Miraren.TravellersCafe.View {
                 // GetPlacementPoint returns null when no point matches.
                 var decorSlotId = DecorSlotData.GetDecorSlotByTemplateId(decorSetItem.decorSlotId).GetPlacementIdByType(PlacementType.Decor);
                 var placementPoint = GetPlacementPoint(decorSetView, decorSlotId);
+                if (placementPoint == null) continue;
                 var decorSetItemView = DecorData.GetDecorById(decorSetItem.decorId).decorSetPrefab.Instantiate<DecorSetItemView>();
                 decorSetItemView.transform.SetParent(placementPoint.transform, false);
                 decorSetView.DecorSetItems.Add(decorSetItemView);
