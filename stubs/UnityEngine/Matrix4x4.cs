@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Vector4 and Matrix4x4, the affine matrices of a transform and a component's search into a list.
+// Stand-in for the Unity engine (UnityEngine): Vector4 and Matrix4x4, the affine matrices of a transform and a component's or object's search into a list.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -75,6 +75,15 @@ namespace UnityEngine
     }
 
     public partial class Component
+    {
+        public void GetComponentsInChildren<T>(List<T> results)
+        {
+            results.Clear();
+            results.AddRange(GetComponentsInChildren<T>());
+        }
+    }
+
+    public sealed partial class GameObject
     {
         public void GetComponentsInChildren<T>(List<T> results)
         {

@@ -96,9 +96,9 @@ namespace Miraren.TravellersCafe.View
 				if (comp.DecorView.specialDropColl != null)
 				{
 					List<Collider2D> test = new List<Collider2D>();
-					// Collects the Collider2D components under specialDropColl's own object, not
-					// the child's, and registers them with it.
-					comp.DecorView.specialDropColl.GetComponentsInChildren<Collider2D>(test);
+					// Collects the Collider2D components under the child's object and registers
+					// them with specialDropColl.
+					comp.childInstance.GetComponentsInChildren<Collider2D>(test);
 					comp.DecorView.specialDropColl.AddColliders(test);
 				}
 
