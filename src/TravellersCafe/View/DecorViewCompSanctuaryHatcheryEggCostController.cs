@@ -64,6 +64,10 @@ namespace Miraren.TravellersCafe.View
 
                 UpdateEggCosts(game, gameView, decorView, comp);
             }
+            else
+            {
+                RemoveIcon(game, gameView, c);
+            }
 
             yield break;
         }
@@ -85,6 +89,7 @@ namespace Miraren.TravellersCafe.View
             if (state == null) return;
 
             var c = comp as DecorViewCompSanctuaryHatcheryEggCost;
+            if (c == null || c.iconInstance == null) return;
 
             // get ui pool
             var pool = c.iconInstance.GetComponent<UI.UIObjectPool>();
