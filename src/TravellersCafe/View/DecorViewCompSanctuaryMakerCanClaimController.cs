@@ -34,8 +34,8 @@ namespace Miraren.TravellersCafe.View
             var c = comp as DecorViewCompSanctuaryMakerCanClaim;
             if (c == null) yield break;
 
-            // The icon is removed only if the old state had nothing claimable; otherwise it is
-            // kept and refilled below.
+            // The icon is removed here if the old state had nothing claimable; otherwise it is
+            // kept and refilled below, or removed there if the new state has nothing claimable.
             if (oldState is DecorSlotStateCraft)
             {
                 var craftState = oldState as DecorSlotStateCraft;
@@ -77,6 +77,10 @@ namespace Miraren.TravellersCafe.View
                     {
                         view.itemInfoPool.Get<BarnItemInfo>()?.Initialize(game, gameView, itemId);
                     }
+                }
+                else
+                {
+                    RemoveIcon(game, gameView, c);
                 }
 
                 ListPool<string>.Release(itemIdList);
