@@ -37,6 +37,11 @@ namespace Miraren.TravellersCafe.View
                 // Set in both branches so the animation stops when nothing is crafting.
                 decorView.anim.SetBool("IsCrafting", isCrafting);
             }
+            else
+            {
+                RemoveIcon(game, gameView, c);
+                decorView.anim.SetBool("IsCrafting", false);
+            }
 
             yield break;
         }
