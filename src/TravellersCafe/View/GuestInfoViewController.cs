@@ -28,6 +28,7 @@ namespace Miraren.TravellersCafe.View
             infoView.shareButton?.gameObject.SetActive(isGuestUnlocked && ConfigUtil.GetIsShowShareButton());
 
             //buff desc
+            infoView.bonusTextPool.ReleaseAll();
             if (!string.IsNullOrEmpty(unitData.buffId))
             {
                 var dynamicTooltip = TravellersCafe.Buff.BuffManagerCore.GetDynamicTooltip(unitData.buffId);
