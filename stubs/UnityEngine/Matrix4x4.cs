@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Vector4 and Matrix4x4, the affine matrices of a transform and a component's search into a list.
+// Stand-in for the Unity engine (UnityEngine): Vector4 and Matrix4x4, the affine matrices of a transform and a component's or object's search into a list.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -49,6 +49,12 @@ namespace UnityEngine
         {
             return m.m_column0 * v.x + m.m_column1 * v.y + m.m_column2 * v.z + m.m_column3 * v.w;
         }
+
+        /// <summary>A point, so the translation column applies.</summary>
+        public Vector3 MultiplyPoint3x4(Vector3 point)
+        {
+            return this * new Vector4(point.x, point.y, point.z, 1f);
+        }
     }
 
     public partial class Transform
@@ -69,6 +75,15 @@ namespace UnityEngine
     }
 
     public partial class Component
+    {
+        public void GetComponentsInChildren<T>(List<T> results)
+        {
+            results.Clear();
+            results.AddRange(GetComponentsInChildren<T>());
+        }
+    }
+
+    public sealed partial class GameObject
     {
         public void GetComponentsInChildren<T>(List<T> results)
         {

@@ -263,6 +263,22 @@ namespace LogicProject.Tests
             Assert.InRange(bombs / (double)afterFive, 0.50, 0.58);
         }
 
+        [Fact]
+        public void TC_48_EveryPlaneOfAFoxGameComesInOrderWithinItsOneMinuteBar()
+        {
+            // Each of the game's four periods keeps its planes between its own start and end, so none comes before the one
+            // ahead of it or after the bar (57 to 59.5 seconds) has run out.
+            for (int seed = 1; seed < 100; seed += 2)
+            {
+                float previous = 0f;
+                foreach (PlaneSpawnData spawn in BuffPlanes.GeneratePlaneSpawns(new RandomUtil.Generator(seed), 12))
+                {
+                    Assert.InRange(spawn.spawnSec, previous, 60f);
+                    previous = spawn.spawnSec;
+                }
+            }
+        }
+
         /// <summary>
         /// Fast planes and zeppelins pay three times the game's multiplier, bombs take five times it.
         /// </summary>
@@ -536,6 +552,37 @@ namespace LogicProject.Tests
             Assert.Equal(tokens + new global::Miraren.Numeric.SkyNum(map.foundTreasures.Sum(t => t.value) * (double)(float)map.finalTokenMul).RoundToLong(), game.liveEventManager.GetTokenCount(season.eventTokenType));
             Assert.Null(guest.unitState);
             Assert.False(cafe.scene.ai.tutorialAI.IsHaveTutorialLockByType("BuffWinter.Game"));
+        }
+
+        [Fact]
+        public void AWinterRewardWhoseAdFindsNoFillIsGrantedUnmultiplied()
+        {
+            UnityEngine.Random.InitState(1);
+            using CafeAt cafe = new CafeAt(2026, 12, 5);
+            CoreGame game = cafe.scene.game;
+            cafe.SetStars(200);
+            Unit guest = BringSpecialGuest(cafe.scene, "WinterSpecialUnitData");
+            TapGuestAndAnswer(cafe.scene, guest, true);
+            HarvestSpiceMap map = ((UnitStateWinterGame)guest.unitState).map;
+            SpecialGuestWatchAdsOrAltCostDialog rewardDialog = DigToTheRewardDialog(map, MetaManager.MetaView.GetComponentInChildren<HarvestSpiceGameOverlay>().mapView);
+            var tokenType = game.liveEventManager.liveEventSeasonData.eventTokenType;
+            long tokens = game.liveEventManager.GetTokenCount(tokenType);
+            // No network has an ad to show: the multiplier's ad fails, and the found candies' tokens are granted as they are.
+            IronSource.Agent.NoFill = true;
+            global::Miraren.Ads.SkyAdsApplovinSubWorker appLovin = (global::Miraren.Ads.SkyAdsApplovinSubWorker)MetaManager.instance.GetSubManager<global::Miraren.Ads.SkyAdsSubManager>().GetSubWorkerByType(typeof(global::Miraren.Ads.SkyAdsApplovinSubWorker));
+            int appLovinWeight = appLovin.weight;
+            appLovin.weight = 0;
+            try
+            {
+                rewardDialog.acceptButton.onClick.Invoke();
+                CafeProgressionTests.TapScreenUntil(() => game.liveEventManager.GetTokenCount(tokenType) > tokens);
+            }
+            finally
+            {
+                IronSource.Agent.NoFill = false;
+                appLovin.weight = appLovinWeight;
+            }
+            Assert.Equal(tokens + map.foundTreasures.Sum(t => t.value), game.liveEventManager.GetTokenCount(tokenType));
         }
 
         [Fact]

@@ -685,6 +685,34 @@ namespace LogicProject.Tests
             Assert.Contains("Creating Buff: Miraren.TravellersCafe.Buff.BuffGardener", output);
             Assert.DoesNotContain("Exception", output);
         }
+
+        [Fact]
+        public void TC_21_AnAdClaimPaysTwiceTheShovelsAndKeepsTheProgressTowardTheNext()
+        {
+            CoreGameScene scene = StartCafe();
+            scene.game.UnlockRoom(CoreGameSettings.GetSettings().sanctuaryRoomId);
+            Staff icebreaker = scene.game.UnlockStaff("IcebreakerStaffUnitData");
+            EngineLoop.RunFrame(0.1f);
+            long madeFrom = ServerTimeSubManager.serverTimeUtc.AddMinutes(-400).ToUnixTimeSeconds();
+            icebreaker.SetDataValue("BuffIcebreaker.lastUsedUnix", madeFrom);
+            EngineLoop.RunFrame(0.1f);
+            Unit unit = scene.game.GetUnitByTemplateId("IcebreakerStaffUnitData");
+            Assert.Equal(2, Assert.IsType<UnitStateIcebreakerWaitToPay>(unit.unitState).spadeCount);
+            long spades = scene.game.GetResourceCount(SpecType.Spade);
+
+            // The player claims the two shovels with an ad: four are paid, and the clock moves on by the two made (180
+            // minutes each), so the 40 minutes toward the third are kept.
+            scene.view.GetUnitView(unit.GetInstanceId()).GetSelectButton().onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<CampTipsClaimView>(UIOverlayController.instance.GetFrontOverlay()).claimWithAdsButton.onClick.Invoke();
+            for (int i = 0; i < 100 && scene.game.GetResourceCount(SpecType.Spade) == spades; i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.Equal(spades + 4, scene.game.GetResourceCount(SpecType.Spade));
+            Assert.Equal(madeFrom + 360 * 60, icebreaker.GetDataValue("BuffIcebreaker.lastUsedUnix", 0L));
+            EngineLoop.Reset();
+        }
             [Fact]
         public void TC_11_UnlockableFairySetsTheFenceAlertAndTwoUnlockTapsTakeTheShardsOnce()
         {
@@ -714,6 +742,41 @@ namespace LogicProject.Tests
             }
             AIUnit fairy = scene.ai.GetAIUnit(scene.game.GetUnitByTemplateId("YangFairyUnitData").instanceId);
             Assert.True(fairy.GetAIActionIndexByType<AIActionWait>() >= 0);
+        }
+
+        [Fact]
+        public void TC_10_ALoneUnlockedFairyNapsOnceItHasBeenAwakeAWhile()
+        {
+            CoreGameScene scene = StartSanctuary();
+            CoreGameSettings settings = CoreGameSettings.GetSettings();
+            scene.game.ModifyFairyShardCount("YangFairyUnitData", settings.fairyShardsToNextLvlCommon[0]);
+            EngineLoop.RunFrame(0.1f);
+            FairyManageOverlay roster = TapDecor<FairyManageOverlay>(scene, settings.sanctuaryFenceDecorSlotId);
+            roster.scroller.ScrollTo("YangFairyUnitData").button.onClick.Invoke();
+            EngineLoop.RunFrame(0.1f);
+            Assert.IsType<FairyInfoView>(UIOverlayController.instance.GetFrontOverlay()).upgradeButton.onClick.Invoke();
+            AIUnit fairy = null;
+            for (int i = 0; i < 100 && !(fairy?.GetAIActionIndexByType<AIActionFairyAwake>() >= 0); i++)
+            {
+                EngineLoop.RunFrame(0.1f);
+                fairy = scene.ai.GetAIUnit(scene.game.GetUnitByTemplateId("YangFairyUnitData")?.instanceId ?? -1);
+            }
+
+            // A minute on, the fairy that woke when it came has been awake long enough to nap after its flights.
+            System.TimeSpan offset = global::Miraren.ServerTimeSubManager.serverOffset;
+            try
+            {
+                global::Miraren.ServerTimeSubManager.serverOffset += System.TimeSpan.FromMinutes(1);
+                for (int i = 0; i < 1200 && fairy.GetAIActionIndexByType<AIActionFairySleep>() < 0; i++)
+                {
+                    EngineLoop.RunFrame(0.1f);
+                }
+                Assert.True(fairy.GetAIActionIndexByType<AIActionFairySleep>() >= 0);
+            }
+            finally
+            {
+                global::Miraren.ServerTimeSubManager.serverOffset = offset;
+            }
         }
 
         [Fact]
@@ -1057,6 +1120,34 @@ namespace LogicProject.Tests
             Assert.Equal(3, scene.game.CountBreads());
             // The bake view's cost shows the flour's icon and the two bakes' 20 flour.
             Assert.Equal("Icon_Flour", SharedMiscTests.AssertShowsReward(oven.uiBakeCost.GetComponentInChildren<UIChestInfo>(), new LootData.Chest(SpecType.FLOUR, 20)).rndr.sprite.spriteName);
+            EngineLoop.Reset();
+        }
+        [Fact]
+        public void WhileTheBakedBreadsWaitToBeCollectedATapOnTheBakeButtonSpendsNoFlour()
+        {
+            CoreGameScene scene = StartCafe();
+            TutorialAISubController.controllers.ForEach(c => scene.game.tutorialManager.SetTutorialComplete(c.GetTutorialId()));
+            scene.game.ModifyResourceCount(SpecType.FLOUR, 100 - scene.game.GetResourceCount(SpecType.FLOUR));
+            EngineLoop.RunFrame(0.1f);
+            scene.view.GetDecorSlotView(CoreGameSettings.GetSettings().bakeryOvenDecorSlotId).selectableObj.onClick.Invoke();
+            BakeryBakeBreadView oven = Assert.IsType<BakeryBakeBreadView>(UIOverlayController.instance.GetFrontOverlay());
+            EngineLoop.RunFrame(0.1f);
+            oven.bakeButton.onClick.Invoke();
+            for (int i = 0; i < 300 && !oven.collectBreadButton.gameObject.activeSelf; i++)
+            {
+                if (oven.tapButton.gameObject.activeSelf)
+                {
+                    oven.tapButton.onClick.Invoke();
+                }
+                EngineLoop.RunFrame(0.1f);
+            }
+            Assert.True(oven.collectBreadButton.gameObject.activeSelf);
+
+            long flour = scene.game.GetResourceCount(SpecType.FLOUR);
+            int breads = scene.game.CountBreads();
+            oven.bakeButton.GetComponent<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+            Assert.Equal(flour, scene.game.GetResourceCount(SpecType.FLOUR));
+            Assert.Equal(breads, scene.game.CountBreads());
             EngineLoop.Reset();
         }
             [Fact]
