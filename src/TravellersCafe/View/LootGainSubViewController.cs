@@ -255,14 +255,14 @@ namespace Miraren.TravellersCafe.View
                     long? endQuantity = null;
                     // The count returned here is discarded, so endQuantity stays null in this
                     // branch.
-                    if (chest.specType.IsResource() && postResourceManager != null)
+                    if (chest != null && chest.specType.IsResource() && postResourceManager != null)
                     {
                         // Take endCount back from result screen
                         postResourceManager.GetResourceCount(chest.specType);
                     }
 
                     // Play audio only once
-                    if (!playAudio)
+                    if (!playAudio && chest != null)
                     {
                         // playAudio is decided from the first chest. Once it is true,
                         // flyupOptions.playAudio stays true for all the chests that follow.
@@ -353,7 +353,7 @@ namespace Miraren.TravellersCafe.View
 
             foreach (var chest in chests)
             {
-                if (IsSupportFlyUpLootGainByChest(subView, chest))
+                if (chest != null && IsSupportFlyUpLootGainByChest(subView, chest))
                 {
                     totalFlyUpCount++;
 
@@ -416,6 +416,7 @@ namespace Miraren.TravellersCafe.View
                     {
                         yield return null;
                     }
+                    doneCallback?.Invoke();
                     yield break;
                 }
 
@@ -499,6 +500,8 @@ namespace Miraren.TravellersCafe.View
                     }
                 }
             }
+
+            doneCallback?.Invoke();
         }
 
         /// <summary>
