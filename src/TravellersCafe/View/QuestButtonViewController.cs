@@ -47,7 +47,7 @@ namespace Miraren.TravellersCafe.View
 				// again only after a new generation.
 				var questGenAt = game.questManager.questGeneratedAt;
 				var lastQuestCheckAt = GetLastQuestCheckTime();
-				if (lastQuestCheckAt < questGenAt)
+				if (lastQuestCheckAt.ToUnixTimeSeconds() < questGenAt.ToUnixTimeSeconds())
 				{
 					showAlert = true;
 				}
