@@ -147,6 +147,11 @@ namespace Miraren.TravellersCafe.View
                         }
                     }
 
+                    if (shineIndex < 0)
+                    {
+                        shineIndex = unitState.bubbleStates.Count - 1;
+                    }
+
                     ObjectData barFill = overlay.barFillPool.GetActiveObject<ObjectData>(shineIndex);
                     barFill.GetData("Shine").SetActive(true);
                 }
