@@ -271,7 +271,7 @@ namespace Miraren.TravellersCafe.View
             {
                 chestInfo.gameObject.SetActive(false);
             }
-            else
+            else if (chestInfo != null)
             {
                 chestInfo.gameObject.SetActive(true);
             }
