@@ -341,24 +341,26 @@ namespace Miraren.TravellersCafe.View.Tutorial
                 case RoomData.RoomDir.East:
                     var posLeft = localPos ?? new Vector2(-310, -650);
                     tutorialView.SwipingHand.transform.localPosition = posLeft;
+                    tutorialView.SwipingHand.transform.localRotation = Quaternion.identity;
                     tutorialView.SwipingHand.transform.localScale = new Vector3(-1, 1, 1);
                     break;
                 case RoomData.RoomDir.West:
                     var posRight = localPos ?? new Vector2(310, -650);
                     tutorialView.SwipingHand.transform.localPosition = posRight;
+                    tutorialView.SwipingHand.transform.localRotation = Quaternion.identity;
                     tutorialView.SwipingHand.transform.localScale = new Vector3(1, 1, 1);
                     break;
                 case RoomData.RoomDir.North:
                     var posDown = localPos ?? new Vector2(310, -650);
                     tutorialView.SwipingHand.transform.localPosition = posDown;
-                    // Rotate adds to the current rotation; this call does not reset it first.
-                    tutorialView.SwipingHand.transform.Rotate(new Vector3(0, 0, -90));
+                    // The rotation is set outright so repeated calls do not add up.
+                    tutorialView.SwipingHand.transform.localRotation = Quaternion.Euler(0, 0, -90);
                     tutorialView.SwipingHand.transform.localScale = new Vector3(1, 1, 1);
                     break;
                 case RoomData.RoomDir.South:
                     var posUp = localPos ?? new Vector2(-310, -650);
                     tutorialView.SwipingHand.transform.localPosition = posUp;
-                    tutorialView.SwipingHand.transform.Rotate(new Vector3(0, 0, 90));
+                    tutorialView.SwipingHand.transform.localRotation = Quaternion.Euler(0, 0, 90);
                     tutorialView.SwipingHand.transform.localScale = new Vector3(-1, 1, 1);
                     break;
                 default:
