@@ -26,9 +26,8 @@ namespace Miraren.TravellersCafe.View
                 if (unitViewCompControllerType == null)
                 {
                     SkyDebug.LogError($"{unitViewCompControllerTypeName} must be defined in the logic project");
+                    return null;
                 }
-                // A missing type is logged, then CreateInstance is still called with null and
-                // throws.
                 var unitViewCompController = Activator.CreateInstance(unitViewCompControllerType) as UnitViewCompController;
                 unitViewCompTypeToController.Add(compType, unitViewCompController);
             }

@@ -21,8 +21,9 @@ namespace Miraren.TravellersCafe.View
 			UnitViewCompController controller = UnitViewCompController.GetUnitViewCompController(comp);
 			if (controller == null)
 			{
-				// Only logs; the call below throws on a null controller.
+				// Logs and skips the call below when there is no controller.
 				SkyDebug.LogError("[UnitViewCompManagerCore].OnInitialize failed to find controller for: " + comp.GetType()?.ToString());
+				return;
 			}
 			controller.OnInitialize(game, gameView, unitView, comp);
 		}
@@ -41,8 +42,9 @@ namespace Miraren.TravellersCafe.View
 			UnitViewCompController controller = UnitViewCompController.GetUnitViewCompController(comp);
 			if (controller == null)
 			{
-				// Only logs; the call below throws on a null controller.
+				// Logs and skips the call below when there is no controller.
 				SkyDebug.LogError("[UnitViewCompManagerCore].OnUnload failed to find controller for: " + comp.GetType()?.ToString());
+				return;
 			}
 			controller.OnUnload(game, gameView, unitView, comp);
 		}
@@ -55,8 +57,9 @@ namespace Miraren.TravellersCafe.View
 			UnitViewCompController controller = UnitViewCompController.GetUnitViewCompController(comp);
 			if (controller == null)
 			{
-				// Only logs; the call below throws on a null controller.
+				// Logs and skips the call below when there is no controller.
 				SkyDebug.LogError("[UnitViewCompManagerCore].OnUpdateFourFPS failed to find controller for: " + comp.GetType()?.ToString());
+				return;
 			}
 			controller.OnUpdateFourFPS(game, gameView, unitView, comp, deltaTime);
 		}
