@@ -6,6 +6,7 @@ using Miraren.UI.MetaUI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -370,6 +371,8 @@ namespace Miraren.TravellersCafe.View
         #endregion Instantiate & Remove
 
         #region UnitView locator Position
+        private static readonly ConditionalWeakTable<Transform, StrongBox<float>> s_locatorBaseX = new ConditionalWeakTable<Transform, StrongBox<float>>();
+
         /// <summary>
         /// Only the world Y of the locator is changed; X and Z are kept. A null unitView or locator
         /// makes this a no-op.
@@ -403,9 +406,10 @@ namespace Miraren.TravellersCafe.View
             float scaleX = AspectRatioScale.GetScale(AspectRatioScale.ScaleMode.AspectRatioFit, new Vector2(1536.75f, 2732.0f));
             // Abs keeps the authored distance from the unit and only chooses its side. For
             // example, a localPosition.x of -30 with a scale of 1 becomes +30 when facing right
-            // and -30 when facing left. The scale is applied again on every call, so repeated
-            // calls compound it whenever the scale is not 1.
-            float posX = (isFacingRight ? 1 : -1) * Mathf.Abs(locator.localPosition.x) * scaleX;
+            // and -30 when facing left. The authored distance is remembered on the first call, so
+            // repeated calls apply the scale to that distance only once.
+            float baseX = s_locatorBaseX.GetValue(locator, l => new StrongBox<float>(Mathf.Abs(l.localPosition.x))).Value;
+            float posX = (isFacingRight ? 1 : -1) * baseX * scaleX;
             locator.localPosition = new Vector3(posX, locator.localPosition.y, locator.localPosition.z);
         }
         #endregion UnitView locator Position
