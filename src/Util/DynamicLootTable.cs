@@ -60,6 +60,7 @@ namespace Miraren.Util
         private void InitWeights(SkyNum ev, List<DynamicLootTableEntry> myEntries)
         {
             GetIndex(ev, myEntries, out var matchingIndex, out var greaterThanIndex);
+            if (greaterThanIndex < 0) greaterThanIndex = myEntries.Count;
             if (matchingIndex >= 0)
             {
                 // When an entry's value equals ev exactly, that entry gets 34%. Each side then
@@ -71,18 +72,17 @@ namespace Miraren.Util
             else
             {
                 // With no exact match, the two neighbours of the split point start the halving
-                // series, each carrying 50%. If no value exceeds ev, greaterThanIndex stays -1 and
-                // this call indexes -2.
+                // series, each carrying 50%.
                 InitWeightsRecursive(Fix64Util.Percent(50), greaterThanIndex - 1, false, myEntries);
                 InitWeightsRecursive(Fix64Util.Percent(50), greaterThanIndex, true, myEntries);
             }
             // make sure EV is correct
             SkyNum curEv = GetExpectedValue(myEntries);
-            if (curEv != ev)
+            if (curEv != ev && greaterThanIndex < myEntries.Count && myEntries[0].value < ev)
             {
                 // This loop nudges weights by 5% per pass until the expected value crosses ev. It
-                // only stops once ev lies between the values reachable by shifting weight, so ev
-                // must fall within the range of the values.
+                // only stops once ev lies between the values reachable by shifting weight, so it
+                // runs only when ev is above the first value and below the last.
                 while (true)
                 {
                     SkyNum newEv = GetExpectedValue(myEntries);
@@ -178,8 +178,8 @@ namespace Miraren.Util
         /// </summary>
         private void InitWeightsRecursive(Fix64 weightLeft, int curIndex, bool isAsc, List<DynamicLootTableEntry> myEntries)
         {
-            // The end test assumes the walk starts in range. A starting index of -1 or Count would
-            // go out of bounds.
+            // A side with no entries gets no weight; Normalize spreads it over the rest.
+            if (curIndex < 0 || curIndex >= myEntries.Count) return;
             if (curIndex == 0 || curIndex == myEntries.Count - 1)
             {
                 myEntries[curIndex].weight = weightLeft;

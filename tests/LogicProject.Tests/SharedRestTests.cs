@@ -123,6 +123,10 @@ namespace LogicProject.Tests
             string[] rolls = Enumerable.Range(0, 10000).Select(i => table.Roll(rng).id).ToArray();
             Assert.All(new[] { "a", "b", "c", "d" }, id => Assert.InRange(rolls.Count(r => r == id), 2300, 2700));
             Assert.InRange(rolls.Average(r => r[0] - 'a' + 1), 2.45, 2.55);
+
+            // A target equal to the last value weights that end most.
+            DynamicLootTable top = new DynamicLootTable(4, new[] { "a", "b", "c", "d" }, new SkyNum[] { 1, 2, 3, 4 });
+            Assert.Equal("d", Enumerable.Range(0, 1000).Select(i => top.Roll(rng).id).GroupBy(r => r).OrderByDescending(g => g.Count()).First().Key);
         }
 
         [Fact]
