@@ -30,7 +30,7 @@ namespace Miraren.TravellersCafe.Buff
 
 		private int treasureUUID = 1;
 
-		public BuffHarvest() : base(14400, 3)
+		public BuffHarvest() : base(14400, MAX_CHARGES)
 		{
 		}
 
