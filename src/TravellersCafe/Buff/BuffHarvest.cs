@@ -131,8 +131,7 @@ namespace Miraren.TravellersCafe.Buff
 				// The super ring is the cells next to the origin that the basic pattern misses, so
 				// no neighbour is hit twice by one dig.
 				map.superBonusDigPos = new List<Vector2Int>(adjacentPosDumb.Length);
-				Vector2Int[] array = adjacentPosDumb;
-				foreach (Vector2Int item in array)
+				foreach (Vector2Int item in adjacentPosDumb)
 				{
 					if (!map.bonusDigPos.Contains(item))
 					{
@@ -150,8 +149,8 @@ namespace Miraren.TravellersCafe.Buff
 			Vector2Int[] bonusDigPos = GenerateBonusDigPos(random);
 			int numDigs = 10;
 			// Perk bonus digs add to the base 10; e.g. a perk value of 2 gives 12 starting digs.
-			int num = game.CountPerkValue((SpecType)4004, LiveEventType.Harvest.ToString()).RoundToInt();
-			HarvestSpiceMap harvestSpiceMap = new HarvestSpiceMap(width, height, numDigs + num, 999, bonusDigPos);
+			int perkBonusDigs = game.CountPerkValue((SpecType)4004, LiveEventType.Harvest.ToString()).RoundToInt();
+			HarvestSpiceMap harvestSpiceMap = new HarvestSpiceMap(width, height, numDigs + perkBonusDigs, 999, bonusDigPos);
 			GenerateHarvestSpiceCookies(harvestSpiceMap, random);
 			// The cookie pass does not add treasures, so this clear only drops anything the map
 			// constructor may have put there before the candies are generated.
@@ -178,9 +177,9 @@ namespace Miraren.TravellersCafe.Buff
 		{
 			// Picks one of four three-cell patterns and a random rotation out of 6. These offsets
 			// are hit for 1 hp around every dig.
-			int num = random.Range(0, 4);
+			int patternIndex = random.Range(0, 4);
 			Vector2Int[] array = null;
-			switch (num)
+			switch (patternIndex)
 			{
 			case 0:
 				array = new Vector2Int[3]
@@ -217,8 +216,7 @@ namespace Miraren.TravellersCafe.Buff
 			}
 			int numRotations = random.Range(0, 6);
 			List<Vector2Int> list = new List<Vector2Int>();
-			Vector2Int[] array2 = array;
-			foreach (Vector2Int vector2Int in array2)
+			foreach (Vector2Int vector2Int in array)
 			{
 				list.Add(HarvestSpiceUtil.RotateGrid(vector2Int.x, vector2Int.y, numRotations));
 			}
@@ -228,49 +226,48 @@ namespace Miraren.TravellersCafe.Buff
 		private void GenerateHarvestSpiceCookies(HarvestSpiceMap map, RandomUtil.Generator random)
 		{
 			Fix64 r = Fix64Util.Range(random, Fix64.Zero, Fix64.One);
-			int num = 0;
+			int numSingleCookies = 0;
 			// Cumulative bands: 20% none, 20% each for 3, 4 and 5, 10% for 6, 5% for 7 and 5% for
 			// 8 single three-hp cookies.
 			if (r <= Fix64Util.Percent(20))
 			{
-				num = 0;
+				numSingleCookies = 0;
 			}
 			else if (r <= Fix64Util.Percent(40))
 			{
-				num = 3;
+				numSingleCookies = 3;
 			}
 			else if (r <= Fix64Util.Percent(60))
 			{
-				num = 4;
+				numSingleCookies = 4;
 			}
 			else if (r <= Fix64Util.Percent(80))
 			{
-				num = 5;
+				numSingleCookies = 5;
 			}
 			else if (r <= Fix64Util.Percent(90))
 			{
-				num = 6;
+				numSingleCookies = 6;
 			}
 			else if (r <= Fix64Util.Percent(95))
 			{
-				num = 7;
+				numSingleCookies = 7;
 			}
 			else
 			{
-				num = 8;
+				numSingleCookies = 8;
 			}
 			List<HarvestSpiceGrid> list = new List<HarvestSpiceGrid>();
 			HarvestSpiceGrid[][] grids = map.grids;
-			foreach (HarvestSpiceGrid[] array in grids)
+			foreach (HarvestSpiceGrid[] row in grids)
 			{
-				HarvestSpiceGrid[] array2 = array;
-				foreach (HarvestSpiceGrid item in array2)
+				foreach (HarvestSpiceGrid item in row)
 				{
 					list.Add(item);
 				}
 			}
 			list = ArrayUtil.ShuffleList(list, random);
-			for (int num3 = 0; num3 < num; num3++)
+			for (int i = 0; i < numSingleCookies; i++)
 			{
 				HarvestSpiceGrid harvestSpiceGrid = list[0];
 				list.RemoveAt(0);
@@ -286,64 +283,64 @@ namespace Miraren.TravellersCafe.Buff
 			if (r <= Fix64Util.Percent(100))
 			{
 				HarvestSpiceCookieTileSet specialCookie = GetTileSetCollection().GetNextSpecialCookieBySize(random, 2);
-				int num4 = -1;
+				int startIndex = -1;
 				int rotation = -1;
 				// The rotation array holds only 0, so the special cookie is only tried unrotated.
-				int[] array3 = new int[1];
-				for (int num5 = 0; num5 < list.Count && num4 < 0; num5++)
+				int[] rotations = new int[1];
+				for (int i = 0; i < list.Count && startIndex < 0; i++)
 				{
-					HarvestSpiceGrid harvestSpiceGrid2 = list[num5];
-					array3 = ArrayUtil.Shuffle(array3, random);
-					bool flag = true;
-					int num6 = 0;
-					for (int k = 0; k < array3.Length; k++)
+					HarvestSpiceGrid startGrid = list[i];
+					rotations = ArrayUtil.Shuffle(rotations, random);
+					bool fits = true;
+					int offGridCount = 0;
+					for (int k = 0; k < rotations.Length; k++)
 					{
-						int num7 = array3[k];
-						flag = true;
-						num6 = 0;
+						int candidateRotation = rotations[k];
+						fits = true;
+						offGridCount = 0;
 						Vector2Int[] positions = specialCookie.positions;
 						foreach (Vector2Int vector2Int in positions)
 						{
-							Vector2Int offset = HarvestSpiceUtil.RotateGrid(vector2Int.x, vector2Int.y, num7);
-							Vector2Int vector2Int2 = HarvestSpiceUtil.TranslateGrid(offset.x, offset.y, harvestSpiceGrid2.pos.x, harvestSpiceGrid2.pos.y);
-							HarvestSpiceGrid grid = map.GetGrid(vector2Int2.x, vector2Int2.y);
+							Vector2Int offset = HarvestSpiceUtil.RotateGrid(vector2Int.x, vector2Int.y, candidateRotation);
+							Vector2Int cellPos = HarvestSpiceUtil.TranslateGrid(offset.x, offset.y, startGrid.pos.x, startGrid.pos.y);
+							HarvestSpiceGrid grid = map.GetGrid(cellPos.x, cellPos.y);
 							if (grid == null)
 							{
-								num6++;
+								offGridCount++;
 							}
 							else if (grid.tileSetId != null)
 							{
-								flag = false;
+								fits = false;
 								break;
 							}
 						}
 						// A placement is accepted only if no covered cell already has a cookie and
 						// at most one cell falls off the grid. The off-grid cells are skipped when
 						// the cookie is laid.
-						if (flag && num6 < 2)
+						if (fits && offGridCount < 2)
 						{
-							num4 = num5;
-							rotation = num7;
+							startIndex = i;
+							rotation = candidateRotation;
 							break;
 						}
 					}
 				}
-				if (num4 >= 0)
+				if (startIndex >= 0)
 				{
-					HarvestSpiceGrid harvestSpiceGrid3 = list[num4];
-					for (int num8 = 0; num8 < specialCookie.positions.Length; num8++)
+					HarvestSpiceGrid startGrid = list[startIndex];
+					for (int i = 0; i < specialCookie.positions.Length; i++)
 					{
-						Vector2Int vector2Int3 = specialCookie.positions[num8];
-						Vector2Int vector2Int4 = HarvestSpiceUtil.RotateGrid(vector2Int3.x, vector2Int3.y, rotation);
-						Vector2Int vector2Int5 = HarvestSpiceUtil.TranslateGrid(vector2Int4.x, vector2Int4.y, harvestSpiceGrid3.pos.x, harvestSpiceGrid3.pos.y);
-						HarvestSpiceGrid grid2 = map.GetGrid(vector2Int5.x, vector2Int5.y);
-						if (grid2 != null)
+						Vector2Int cookiePos = specialCookie.positions[i];
+						Vector2Int offset = HarvestSpiceUtil.RotateGrid(cookiePos.x, cookiePos.y, rotation);
+						Vector2Int cellPos = HarvestSpiceUtil.TranslateGrid(offset.x, offset.y, startGrid.pos.x, startGrid.pos.y);
+						HarvestSpiceGrid grid = map.GetGrid(cellPos.x, cellPos.y);
+						if (grid != null)
 						{
-							grid2.maxHp = 2;
-							grid2.hp = grid2.maxHp;
-							grid2.tileSetId = specialCookie.id;
-							grid2.tileSetIndex = num8;
-							list.Remove(grid2);
+							grid.maxHp = 2;
+							grid.hp = grid.maxHp;
+							grid.tileSetId = specialCookie.id;
+							grid.tileSetIndex = i;
+							list.Remove(grid);
 						}
 					}
 				}
@@ -351,38 +348,38 @@ namespace Miraren.TravellersCafe.Buff
 			// The remaining cells are split into two regular cookie kinds at a random 20% to 80%
 			// point of the shuffled list; e.g. 40 cells at 0.5 switch kind at index 20.
 			r = Fix64Util.Range(random, Fix64Util.Percent(20), Fix64Util.Percent(80));
-			int num9 = Fix64Util.RoundToInt(r * (Fix64)list.Count);
+			int switchIndex = Fix64Util.RoundToInt(r * (Fix64)list.Count);
 			HarvestSpiceCookieTileSet nextRegularCookie = GetTileSetCollection().GetNextRegularCookie(random);
-			for (int num10 = 0; num10 < list.Count; num10++)
+			for (int i = 0; i < list.Count; i++)
 			{
-				if (num10 == num9)
+				if (i == switchIndex)
 				{
 					nextRegularCookie = GetTileSetCollection().GetNextRegularCookie(random);
 				}
-				list[num10].maxHp = 2;
-				list[num10].hp = list[num10].maxHp;
-				list[num10].tileSetId = nextRegularCookie.id;
-				list[num10].tileSetIndex = 0;
+				list[i].maxHp = 2;
+				list[i].hp = list[i].maxHp;
+				list[i].tileSetId = nextRegularCookie.id;
+				list[i].tileSetIndex = 0;
 			}
 		}
 
 		private void GenerateHarvestSpiceCandies(HarvestSpiceMap map, RandomUtil.Generator random)
 		{
-			int num = random.Range(10, 13);
+			int totalSize = random.Range(10, 13);
 			List<int> list = new List<int>();
 			for (int i = 0; i < 10; i++)
 			{
 				list.Clear();
-				int num2 = num;
-				while (num2 > 0)
+				int sizeLeft = totalSize;
+				while (sizeLeft > 0)
 				{
-					// The part size is capped by num, the whole total, not by num2, the amount
+					// The part size is capped by totalSize, the whole total, not by sizeLeft, the amount
 					// still left. The last part can therefore overshoot, and the parts may sum to
-					// more than num; e.g. num 10 could split as 4, 4, 3.
-					int num3 = Mathf.Min(4, num);
-					int num4 = random.Range(2, num3 + 1);
-					list.Add(num4);
-					num2 -= num4;
+					// more than totalSize; e.g. totalSize 10 could split as 4, 4, 3.
+					int maxPartSize = Mathf.Min(4, totalSize);
+					int partSize = random.Range(2, maxPartSize + 1);
+					list.Add(partSize);
+					sizeLeft -= partSize;
 				}
 				// Keeps at most 10 tries to split the total into four or fewer parts. If every try
 				// gives more, the last split is used as it is.
@@ -393,69 +390,67 @@ namespace Miraren.TravellersCafe.Buff
 			}
 			list = ArrayUtil.ShuffleList(list, random);
 			int[] array = list.ToArray();
-			int[] array2 = new int[6] { 0, 1, 2, 3, 4, 5 };
+			int[] rotations = new int[6] { 0, 1, 2, 3, 4, 5 };
 			array = ArrayUtil.Shuffle(array, random);
-			List<HarvestSpiceGrid> list2 = new List<HarvestSpiceGrid>();
+			List<HarvestSpiceGrid> cells = new List<HarvestSpiceGrid>();
 			HarvestSpiceGrid[][] grids = map.grids;
-			foreach (HarvestSpiceGrid[] array3 in grids)
+			foreach (HarvestSpiceGrid[] row in grids)
 			{
-				HarvestSpiceGrid[] array4 = array3;
-				foreach (HarvestSpiceGrid item in array4)
+				foreach (HarvestSpiceGrid item in row)
 				{
-					list2.Add(item);
+					cells.Add(item);
 				}
 			}
-			int num5 = int.MaxValue;
+			int cellIndex = int.MaxValue;
 			for (int j = 0; j < array.Length; j++)
 			{
 				int tileSetSize = array[j];
-				bool flag = false;
+				bool placed = false;
 				// Gives each candy up to 20 start cells with all 6 rotations each. If none fits,
 				// the candy is dropped, so fewer candies than planned can be placed.
 				for (int k = 0; k < 20; k++)
 				{
-					if (flag)
+					if (placed)
 					{
 						break;
 					}
 					// Walks a shuffled copy of all cells and reshuffles once it runs out, so start
 					// cells do not repeat until every cell has been tried.
-					if (num5 >= list2.Count)
+					if (cellIndex >= cells.Count)
 					{
-						list2 = ArrayUtil.ShuffleList(list2, random);
-						num5 = 0;
+						cells = ArrayUtil.ShuffleList(cells, random);
+						cellIndex = 0;
 					}
 					// A candy of size s is asked for by index s - 1, so the sizes 2 to 4 here map
 					// to indices 1 to 3.
 					HarvestSpiceCandyTileSet nextCandyTileSetBySize = HarvestSpiceTileSetCollection.Instance.GetNextCandyTileSetBySize(random, tileSetSize - 1);
-					HarvestSpiceGrid harvestSpiceGrid = list2[num5++];
-					array2 = ArrayUtil.Shuffle(array2, random);
-					int[] array5 = array2;
-					foreach (int rotation in array5)
+					HarvestSpiceGrid harvestSpiceGrid = cells[cellIndex++];
+					rotations = ArrayUtil.Shuffle(rotations, random);
+					foreach (int rotation in rotations)
 					{
-						List<Vector2Int> list3 = new List<Vector2Int>();
+						List<Vector2Int> cellPositions = new List<Vector2Int>();
 						Vector2Int[] positions = nextCandyTileSetBySize.positions;
 						foreach (Vector2Int vector2Int in positions)
 						{
 							Vector2Int offset = HarvestSpiceUtil.RotateGrid(vector2Int.x, vector2Int.y, rotation);
-							Vector2Int item2 = HarvestSpiceUtil.TranslateGrid(offset.x, offset.y, harvestSpiceGrid.pos.x, harvestSpiceGrid.pos.y);
-							list3.Add(item2);
+							Vector2Int cellPos = HarvestSpiceUtil.TranslateGrid(offset.x, offset.y, harvestSpiceGrid.pos.x, harvestSpiceGrid.pos.y);
+							cellPositions.Add(cellPos);
 						}
-						flag = true;
-						foreach (Vector2Int item3 in list3)
+						placed = true;
+						foreach (Vector2Int cellPos in cellPositions)
 						{
 							// A candy must lie fully inside the grid and must not overlap a candy
 							// already placed. Cookies do not block it, since candies sit under the
 							// tiles.
-							if (item3.x < 0 || item3.x >= map.Width || item3.y < 0 || item3.y >= map.Height || map.IsHasHiddenTreasureOnGrid(item3.x, item3.y))
+							if (cellPos.x < 0 || cellPos.x >= map.Width || cellPos.y < 0 || cellPos.y >= map.Height || map.IsHasHiddenTreasureOnGrid(cellPos.x, cellPos.y))
 							{
-								flag = false;
+								placed = false;
 								break;
 							}
 						}
-						if (flag)
+						if (placed)
 						{
-							HarvestSpiceTreasure item = new HarvestSpiceTreasure(treasureUUID++, list3.ToArray(), rotation * 60, nextCandyTileSetBySize.value, nextCandyTileSetBySize.id);
+							HarvestSpiceTreasure item = new HarvestSpiceTreasure(treasureUUID++, cellPositions.ToArray(), rotation * 60, nextCandyTileSetBySize.value, nextCandyTileSetBySize.id);
 							map.hiddenTreasures.Add(item);
 							break;
 						}
@@ -465,34 +460,34 @@ namespace Miraren.TravellersCafe.Buff
 			// Taken after placement and before any dig, so it counts only the candies actually
 			// placed.
 			map.totalStartingTreasures = map.hiddenTreasures.Count;
-			int num6 = 1400;
+			int targetTotal = 1400;
 			Fix64 r = Fix64Util.Range(random, Fix64.Zero, Fix64.One);
 			if (r <= Fix64Util.Percent(35))
 			{
-				num6 = 1400;
+				targetTotal = 1400;
 			}
 			else if (r <= Fix64Util.Percent(65))
 			{
-				num6 = 1500;
+				targetTotal = 1500;
 			}
 			else if (r <= Fix64Util.Percent(90))
 			{
-				num6 = 1600;
+				targetTotal = 1600;
 			}
 			else
 			{
-				num6 = 1800;
+				targetTotal = 1800;
 			}
-			int num8 = 0;
-			List<Fix64> list4 = null;
+			int valueSum = 0;
+			List<Fix64> weights = null;
 			r = Fix64Util.Range(random, Fix64.Zero, Fix64.One);
 			if (r <= Fix64Util.Percent(33))
 			{
-				list4 = new List<Fix64>();
+				weights = new List<Fix64>();
 			}
 			else if (r <= Fix64Util.Percent(66))
 			{
-				list4 = new List<Fix64>
+				weights = new List<Fix64>
 				{
 					Fix64Util.Percent(75),
 					Fix64Util.Percent(125)
@@ -500,7 +495,7 @@ namespace Miraren.TravellersCafe.Buff
 			}
 			else
 			{
-				list4 = new List<Fix64>
+				weights = new List<Fix64>
 				{
 					Fix64Util.Percent(66),
 					Fix64Util.Percent(66),
@@ -510,27 +505,27 @@ namespace Miraren.TravellersCafe.Buff
 			// Pads the weight list with 1.0 so every treasure gets one weight. If fewer treasures
 			// were placed than the list holds, the extra weights after the shuffle are simply
 			// never read.
-			while (list4.Count < map.hiddenTreasures.Count)
+			while (weights.Count < map.hiddenTreasures.Count)
 			{
-				list4.Add(Fix64.One);
+				weights.Add(Fix64.One);
 			}
-			list4 = ArrayUtil.ShuffleList(list4, random);
-			for (int num9 = 0; num9 < map.hiddenTreasures.Count; num9++)
+			weights = ArrayUtil.ShuffleList(weights, random);
+			for (int i = 0; i < map.hiddenTreasures.Count; i++)
 			{
-				HarvestSpiceTreasure harvestSpiceTreasure = map.hiddenTreasures[num9];
+				HarvestSpiceTreasure harvestSpiceTreasure = map.hiddenTreasures[i];
 				// First pass applies the shuffled weights, and the second pass needs their sum in
-				// num8. With no treasures placed, num8 stays 0 and the second loop never runs, so
+				// valueSum. With no treasures placed, valueSum stays 0 and the second loop never runs, so
 				// there is no division by zero.
-				harvestSpiceTreasure.value = Fix64Util.RoundToInt((Fix64)harvestSpiceTreasure.value * list4[num9]);
-				num8 += harvestSpiceTreasure.value;
+				harvestSpiceTreasure.value = Fix64Util.RoundToInt((Fix64)harvestSpiceTreasure.value * weights[i]);
+				valueSum += harvestSpiceTreasure.value;
 			}
-			for (int num11 = 0; num11 < map.hiddenTreasures.Count; num11++)
+			for (int i = 0; i < map.hiddenTreasures.Count; i++)
 			{
-				HarvestSpiceTreasure harvestSpiceTreasure2 = map.hiddenTreasures[num11];
+				HarvestSpiceTreasure harvestSpiceTreasure = map.hiddenTreasures[i];
 				// Rescales every candy so the values sum to about the picked total; e.g.
 				// multiplied values 300, 200, 500 (sum 1000) with total 1500 become 450, 300, 750.
 				// Rounding can put the sum a few tokens off the total.
-				harvestSpiceTreasure2.value = Fix64Util.RoundToInt((Fix64)num6 * (Fix64)harvestSpiceTreasure2.value / (Fix64)num8);
+				harvestSpiceTreasure.value = Fix64Util.RoundToInt((Fix64)targetTotal * (Fix64)harvestSpiceTreasure.value / (Fix64)valueSum);
 			}
 		}
 
@@ -550,17 +545,17 @@ namespace Miraren.TravellersCafe.Buff
 				grid.hp = (short)Mathf.Max(0, grid.hp - 2);
 				list.Add(grid);
 			}
-			List<Vector2Int> list2 = new List<Vector2Int>();
-			list2.AddRange(map.bonusDigPos);
+			List<Vector2Int> bonusOffsets = new List<Vector2Int>();
+			bonusOffsets.AddRange(map.bonusDigPos);
 			// Each of the 3 super-fork charges covers one dig and adds the extra ring of
 			// neighbours left after the basic bonus offsets.
 			if (map.superForkUseCount > 0)
 			{
-				list2.AddRange(map.superBonusDigPos);
+				bonusOffsets.AddRange(map.superBonusDigPos);
 				map.superForkUseCount--;
 				isSuperDig = true;
 			}
-			foreach (Vector2Int item in list2)
+			foreach (Vector2Int item in bonusOffsets)
 			{
 				Vector2Int offset = HarvestSpiceUtil.TranslateGrid(item.x, item.y, digPos.x, digPos.y);
 				grid = map.GetGrid(offset.x, offset.y);
@@ -579,7 +574,7 @@ namespace Miraren.TravellersCafe.Buff
 			List<HarvestSpiceTreasure> list = new List<HarvestSpiceTreasure>();
 			foreach (HarvestSpiceTreasure hiddenTreasure in map.hiddenTreasures)
 			{
-				bool flag = true;
+				bool revealed = true;
 				Vector2Int[] pos = hiddenTreasure.pos;
 				foreach (Vector2Int vector2Int in pos)
 				{
@@ -588,11 +583,11 @@ namespace Miraren.TravellersCafe.Buff
 					// Off-grid cells do not block the reveal.
 					if (grid != null && grid.hp > 0)
 					{
-						flag = false;
+						revealed = false;
 						break;
 					}
 				}
-				if (flag)
+				if (revealed)
 				{
 					list.Add(hiddenTreasure);
 				}
@@ -602,12 +597,12 @@ namespace Miraren.TravellersCafe.Buff
 
 		private void RevealTreasure(HarvestSpiceMap map, int treasureUUID)
 		{
-			for (int num = 0; num < map.hiddenTreasures.Count; num++)
+			for (int i = 0; i < map.hiddenTreasures.Count; i++)
 			{
-				if (map.hiddenTreasures[num].treasureUUID == treasureUUID)
+				if (map.hiddenTreasures[i].treasureUUID == treasureUUID)
 				{
-					map.foundTreasures.Add(map.hiddenTreasures[num]);
-					map.hiddenTreasures.RemoveAt(num);
+					map.foundTreasures.Add(map.hiddenTreasures[i]);
+					map.hiddenTreasures.RemoveAt(i);
 					break;
 				}
 			}
@@ -666,11 +661,11 @@ namespace Miraren.TravellersCafe.Buff
 					RevealTreasure(gameState.map, item.treasureUUID);
 					revealCoroutines.Add(overlay.StartCoroutine(HarvestSpiceGameOverlayController.OnModelTreasureRevealed(context.game, context.view, overlay, gameState.map, item)));
 				}
-				foreach (Coroutine item2 in revealCoroutines)
+				foreach (Coroutine revealCoroutine in revealCoroutines)
 				{
 					// Waits for all reveal animations before deciding whether the game ends or the
 					// continue dialog opens.
-					yield return item2;
+					yield return revealCoroutine;
 				}
 				ListPool<Coroutine>.Release(revealCoroutines);
 			}
@@ -762,12 +757,12 @@ namespace Miraren.TravellersCafe.Buff
 		private IEnumerator HandleRewardGain(GameLogicContext context, HarvestSpiceGameOverlay overlay, Unit unit)
 		{
 			UnitStateHarvestSpiceGame gameState = unit.unitState as UnitStateHarvestSpiceGame;
-			int num = 0;
+			int totalTokens = 0;
 			foreach (HarvestSpiceTreasure foundTreasure in gameState.map.foundTreasures)
 			{
-				num += foundTreasure.value;
+				totalTokens += foundTreasure.value;
 			}
-			LootData.Chest finalReward = LootData.Chest.ChestEventTokenHarvest(num);
+			LootData.Chest finalReward = LootData.Chest.ChestEventTokenHarvest(totalTokens);
 			bool isWatchAdSuccess = false;
 			// 0 means waiting, 1 means the ad finished, 2 means paid with gems and -1 means
 			// declined. The multiplier applies for gems, or for an ad only when it succeeded.
