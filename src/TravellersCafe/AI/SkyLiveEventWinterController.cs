@@ -61,7 +61,7 @@ namespace Miraren.TravellersCafe.AI
 			{
 				// Prefixing the event id keeps offer ids, and so bought counts, separate for each
 				// season.
-				string text2 = eventId + "_" + text;
+				string offerId = eventId + "_" + text;
 				DecorData decorById = DecorData.GetDecorById(text);
 				LootData.Chest cost = null;
 				string desc = null;
@@ -130,7 +130,7 @@ namespace Miraren.TravellersCafe.AI
 				}
 				list.Add(new SkySpecialOffer
 				{
-					id = text2,
+					id = offerId,
 					name = (StringParamLoc)string.Empty,
 					desc = (StringParamLoc)desc,
 					cost = cost,
@@ -260,7 +260,7 @@ namespace Miraren.TravellersCafe.AI
 			{
 				return 0;
 			}
-			int num = 0;
+			int totalCost = 0;
 			foreach (SkySpecialOfferRow offerRow in liveEventSeasonData.eventStore.offerRows)
 			{
 				foreach (SkySpecialOffer offer in offerRow.offers)
@@ -269,12 +269,12 @@ namespace Miraren.TravellersCafe.AI
 					{
 						if (offer.cost.specType == GetEventTokenType())
 						{
-							num += offer.cost.dropCount.RoundToInt();
+							totalCost += offer.cost.dropCount.RoundToInt();
 						}
 					}
 				}
 			}
-			return num;
+			return totalCost;
 		}
 
 		/// <summary>
@@ -317,8 +317,8 @@ namespace Miraren.TravellersCafe.AI
 			}
 			// Visit charges map to weights through the points (0,0), (1,2), (2,4) and (3,20).
 			// Three charges make the visitor ten times likelier than one.
-			int num = (Miraren.TravellersCafe.Buff.BuffLibrary.GetBuffById("BuffWinter") as Miraren.TravellersCafe.Buff.BuffWinter).RefreshAndGetVisitCharges(game);
-			return MathUtil.GetInterpolationValue(new Vector2(0f, 0f), new Vector2(1f, 2f), new Vector2(2f, 4f), new Vector2(3f, 20f), num);
+			int visitCharges = (Miraren.TravellersCafe.Buff.BuffLibrary.GetBuffById("BuffWinter") as Miraren.TravellersCafe.Buff.BuffWinter).RefreshAndGetVisitCharges(game);
+			return MathUtil.GetInterpolationValue(new Vector2(0f, 0f), new Vector2(1f, 2f), new Vector2(2f, 4f), new Vector2(3f, 20f), visitCharges);
 		}
 
 		protected override SkyAssetPrefab GetNotificationViewPrefab()
