@@ -63,7 +63,7 @@ namespace Miraren.TravellersCafe.AI
 			PetUnitData petUnitData = UnitData.GetUnitById("PrideUnicornPetUnitData") as PetUnitData;
 			// The drop bonus is a fraction turned into a whole percent. For example, 0.25 * 100
 			// gives 25.
-			int num = (petUnitData.bonus.dropCount * (SkyNum)100.0).RoundToInt();
+			int bonusPercent = (petUnitData.bonus.dropCount * (SkyNum)100.0).RoundToInt();
 			string offerId = OFFER_ID;
 			StringParamLoc tag = (string)null;
 			DateTimeOffset endDate = DateTimeOffset.FromUnixTimeSeconds(outStartTiemSec);
@@ -72,7 +72,7 @@ namespace Miraren.TravellersCafe.AI
 			skySpecialOffer.id = OFFER_ID;
 			skySpecialOffer.name = new StringParamLoc("IAP/Offer/EventPet/Name", new StringParamLoc(I2.Loc.ScriptLocalization.Pet_PrideUnicorn.Name));
 			// The sign is flipped for display, so a bonus of 25 is shown as "-25%".
-			skySpecialOffer.desc = new StringParamLoc("Pet/EventDiscount/Des", $"{-num}%", "<sprite name=\"EventToken\">");
+			skySpecialOffer.desc = new StringParamLoc("Pet/EventDiscount/Des", $"{-bonusPercent}%", "<sprite name=\"EventToken\">");
 			skySpecialOffer.cost = Chest.ChestIAPProduct(data.iapLiveEventPopup10.idIos, data.iapLiveEventPopup10.idAndroid, data.iapLiveEventPopup10.idIosChina);
 			// The pet lasts 3 days (259200 s) past the season end. The order of the entries is the
 			// order the contents are listed in.

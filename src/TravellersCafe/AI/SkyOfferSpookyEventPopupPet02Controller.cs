@@ -59,7 +59,7 @@ namespace Miraren.TravellersCafe.AI
 			long val = (game.liveEventManager.liveEventSeasonData == null) ? 0 : game.liveEventManager.liveEventSeasonData.endAt;
 			PetUnitData petUnitData = UnitData.GetUnitById("SpookyZombiePetUnitData") as PetUnitData;
 			// The fractional bonus becomes a whole percent. For example, 0.3 * 100 gives 30.
-			int num = (petUnitData.bonus.dropCount * (SkyNum)100.0).RoundToInt();
+			int bonusPercent = (petUnitData.bonus.dropCount * (SkyNum)100.0).RoundToInt();
 			SkyStoreData data = SkyStoreData.GetData();
 			string offerId = OFFER_ID;
 			StringParamLoc tag = (string)null;
@@ -69,7 +69,7 @@ namespace Miraren.TravellersCafe.AI
 			skySpecialOffer.id = OFFER_ID;
 			skySpecialOffer.name = new StringParamLoc("IAP/Offer/EventPet/Name", new StringParamLoc(I2.Loc.ScriptLocalization.Pet_SpookyMummy.Name));
 			// The sign is flipped for display, so 30 is shown as "-30%".
-			skySpecialOffer.desc = new StringParamLoc("Pet/EventDiscount/Des", $"{-num}%", "<sprite name=\"EventToken\">");
+			skySpecialOffer.desc = new StringParamLoc("Pet/EventDiscount/Des", $"{-bonusPercent}%", "<sprite name=\"EventToken\">");
 			skySpecialOffer.cost = Chest.ChestIAPProduct(data.iapLiveEventPopup10.idIos, data.iapLiveEventPopup10.idAndroid, data.iapLiveEventPopup10.idIosChina);
 			// The pet expires 259200 s (3 days) after the season end.
 			skySpecialOffer.buy = new Chest[3] {
