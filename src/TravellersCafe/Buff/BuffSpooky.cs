@@ -24,7 +24,7 @@ namespace Miraren.TravellersCafe.Buff
 
 		private int totalGameSec = 60;
 
-		public BuffSpooky() : base(14400, 3)
+		public BuffSpooky() : base(14400, MAX_CHARGES)
 		{
 		}
 
@@ -66,7 +66,7 @@ namespace Miraren.TravellersCafe.Buff
 					// The dialog state holds the unit while the intro coroutine runs, so the
 					// clicked check above no longer matches.
 					unit.SetUnitState(new UnitStateDialog());
-					((MonoBehaviour)context.view).StartCoroutine(IntroDialog(context, GetIntroDialogSequence(), delegate
+					context.view.StartCoroutine(IntroDialog(context, GetIntroDialogSequence(), delegate
 					{
 						HandleSetStateConfirmationDialog(context, unit);
 					}));
@@ -104,12 +104,12 @@ namespace Miraren.TravellersCafe.Buff
 			};
 			// Visits today pick the plane count: 0 visits gives 12, 3 gives 8, and any count of 5
 			// or more stays at 6; negatives clamp to index 0.
-			int num = Mathf.Max(0, timesVisitedToday);
-			num = Mathf.Min(num, array.Length - 1);
+			int visitIndex = Mathf.Max(0, timesVisitedToday);
+			visitIndex = Mathf.Min(visitIndex, array.Length - 1);
 			UnitStateSpookyGame value = new UnitStateSpookyGame
 			{
 				totalGameSec = totalGameSec,
-				planeSpawnData = BuffPlanes.GeneratePlaneSpawns(context.game.Random, array[num])
+				planeSpawnData = BuffPlanes.GeneratePlaneSpawns(context.game.Random, array[visitIndex])
 			};
 			unit.SetUnitState(value);
 			OpenGameOverlay(context, unit);
@@ -157,7 +157,7 @@ namespace Miraren.TravellersCafe.Buff
 			// Removing a fresh anonymous delegate matches nothing, since each lambda is a new
 			// instance; only the += below takes effect, so a second call on the same overlay would
 			// add a second handler.
-			spookyGameOverlay.onGameDone -= (System.Action<int>)delegate(int tokenGained)
+			spookyGameOverlay.onGameDone -= delegate(int tokenGained)
 			{
 				OnGameDone(context, spookyGameOverlay, unit, tokenGained);
 			};
@@ -169,7 +169,7 @@ namespace Miraren.TravellersCafe.Buff
 
 		private void OnGameDone(GameLogicContext context, SpookyGameOverlay overlay, Unit unit, int tokenGained)
 		{
-			((MonoBehaviour)context.view).StartCoroutine(HandleRewardGain(context, overlay, unit, tokenGained));
+			context.view.StartCoroutine(HandleRewardGain(context, overlay, unit, tokenGained));
 		}
 
 		/// <summary>
