@@ -27,7 +27,7 @@ namespace Miraren.TravellersCafe.Buff
         /// <summary>
         /// Base arguments are 60 * 240 = 14400 seconds and 3, which matches MAX_CHARGES.
         /// </summary>
-        public BuffEaster() : base(60 * 240, 3)
+        public BuffEaster() : base(60 * 240, MAX_CHARGES)
         {
         }
 

@@ -31,7 +31,7 @@ public class BuffWinter : BuffLimitedVisit
     private int treasureUUID = 1;
 
     public BuffWinter()
-        : base(14400, 3)
+        : base(14400, MAX_CHARGES)
     {
     }
 
