@@ -177,9 +177,9 @@ namespace Miraren.TravellersCafe.Buff
 		void IncDropTimesToday(GameLogicContext context) {
 			var settings = CoreGameSettings.GetSettings();
 			var key = GetType().Name + "-DropTimes";
-			var key2 = GetType().Name + "-NextResetAt";
+			var resetAtKey = GetType().Name + "-NextResetAt";
 			var val = context.game.liveEventManager.GetDataStoreValue<int>(key, 0);
-			if(context.game.liveEventManager.GetDataStoreValue<long>(key2, 0) < ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds()) {
+			if(context.game.liveEventManager.GetDataStoreValue<long>(resetAtKey, 0) < ServerTimeSubManager.serverTimeUtc.ToUnixTimeSeconds()) {
 				// reset
 				var resetAt = ServerTimeSubManager.startOfDayInLA;
 				while(resetAt < ServerTimeSubManager.serverTimeUtc) {
@@ -187,7 +187,7 @@ namespace Miraren.TravellersCafe.Buff
 				}
 				// The first drop after a reset is stored as 1, not as stale value + 1.
 				context.game.liveEventManager.SetDataStoreValue(key, 1);
-				context.game.liveEventManager.SetDataStoreValue(key2, resetAt.ToUnixTimeSeconds());
+				context.game.liveEventManager.SetDataStoreValue(resetAtKey, resetAt.ToUnixTimeSeconds());
 			} else {
 				context.game.liveEventManager.SetDataStoreValue(key, val + 1);
 			}
