@@ -67,8 +67,8 @@ namespace Miraren.TravellersCafe.Model
 
         public int GetNumShards(string skinId)
         {
-            shards.TryGetValue(skinId, out int num);
-            return num;
+            shards.TryGetValue(skinId, out int numShards);
+            return numShards;
         }
 
         public void ModifyNumShards(string skinId, int delta)
