@@ -89,20 +89,20 @@ namespace Miraren.TravellersCafe.View
             // When at least one bake is affordable, the label uses that count; otherwise it shows
             // the maximum bake count, so the price is still visible. For example, a unit cost of
             // 10 flour and 3 bakes shows 30.
-            int num = context.game.CalcNumTimesToBake();
-            bool flag = num >= 1;
+            int numBakes = context.game.CalcNumTimesToBake();
+            bool canAffordBake = numBakes >= 1;
             LootData.Chest init = new LootData.Chest(chest);
-            if (flag)
+            if (canAffordBake)
             {
-                num = Mathf.Max(1, num);
+                numBakes = Mathf.Max(1, numBakes);
             }
             else
             {
-                num = (int)context.game.GetMaxBakeTimes();
+                numBakes = (int)context.game.GetMaxBakeTimes();
             }
-            init.dropCount = (double)num * init.dropCount;
+            init.dropCount = (double)numBakes * init.dropCount;
             bakeBreadView.uiBakeCost.Initialize(context.game, context.view, init);
-            bakeBreadView.bakeButton.buttonText.SetText(new StringParamLoc(ScriptLocalization.Bakery.BakeCount, num));
+            bakeBreadView.bakeButton.buttonText.SetText(new StringParamLoc(ScriptLocalization.Bakery.BakeCount, numBakes));
             // The affordability check uses the single-bake cost, not the multiplied one. The ad
             // button appears only when flour is short and ad bakes remain.
             if (context.game.IsHaveEnough(chest))
@@ -378,8 +378,8 @@ namespace Miraren.TravellersCafe.View
                 long curCount = count;
                 while (curCount > targetCount)
                 {
-                    int num = Mathf.CeilToInt(countPerSec * Time.deltaTime);
-                    curCount = MathUtil.Max(curCount - num, targetCount);
+                    int step = Mathf.CeilToInt(countPerSec * Time.deltaTime);
+                    curCount = MathUtil.Max(curCount - step, targetCount);
                     bakeBreadView.uiFlourCount.SetCount(curCount);
                     yield return null;
                 }
