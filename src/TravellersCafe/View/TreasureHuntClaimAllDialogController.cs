@@ -60,15 +60,15 @@ namespace Miraren.TravellersCafe.View
         {
             TreasureHuntSubController subController = context.ai.GetSubController<TreasureHuntSubController>();
             List<TreasureHuntDigResult> list = subController.ClaimAllRevealedLoot();
-            List<LootData.Chest> list2 = new List<LootData.Chest>(list.Count);
+            List<LootData.Chest> rewards = new List<LootData.Chest>(list.Count);
             foreach (TreasureHuntDigResult item in list)
             {
-                list2.Add(item.reward);
+                rewards.Add(item.reward);
             }
             bool isLootGainDone = false;
             // isActualAddLoot is false because ClaimAllRevealedLoot has already granted the
             // rewards; this only plays the visuals.
-            context.view.GetSubView<LootGainSubView>().PlayLootGain(context.game, context.view, list2, null, new LootGainSubView.LootGainOverlayOptions(null, showItemListOnly: true), tryFlyup: false, default(LootGainSubView.FlyupOptions), delegate
+            context.view.GetSubView<LootGainSubView>().PlayLootGain(context.game, context.view, rewards, null, new LootGainSubView.LootGainOverlayOptions(null, showItemListOnly: true), tryFlyup: false, default(LootGainSubView.FlyupOptions), delegate
             {
                 isLootGainDone = true;
             });
