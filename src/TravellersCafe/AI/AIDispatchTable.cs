@@ -59,21 +59,21 @@ namespace Miraren.TravellersCafe.AI {
             Room room = context.game.GetRoomByUnit(unit);
 
             AIUnit aiUnit = context.ai.GetAIUnit(instanceId);
-            int idx = aiUnit.GetAIActionIndexByType<AIActionOrderFood>();
-            if (idx < 0) {
+            int orderIndex = aiUnit.GetAIActionIndexByType<AIActionOrderFood>();
+            if (orderIndex < 0) {
                 return;
             }
-            AIActionOrderFood aiAction1 = aiUnit.GetAIActionByIndex(idx) as AIActionOrderFood;
-            CafeRecipeData recipeData = CafeRecipeData.GetRecipeById(aiAction1.recipeId);
+            AIActionOrderFood orderAction = aiUnit.GetAIActionByIndex(orderIndex) as AIActionOrderFood;
+            CafeRecipeData recipeData = CafeRecipeData.GetRecipeById(orderAction.recipeId);
             category = GetCategoryByCookSec(recipeData.cookSec);
             secRemaining = recipeData.cookSec;
 
-            int idx2 = aiUnit.GetAIActionIndexByType<AIActionCook>();
-            if (idx2 < 0) {
+            int cookIndex = aiUnit.GetAIActionIndexByType<AIActionCook>();
+            if (cookIndex < 0) {
                 return;
             }
-            AIActionCook aiAction2 = aiUnit.GetAIActionByIndex(idx2) as AIActionCook;
-            secRemaining = aiAction2.sec;
+            AIActionCook cookAction = aiUnit.GetAIActionByIndex(cookIndex) as AIActionCook;
+            secRemaining = cookAction.sec;
         }
 
         public override bool IsMaxCapacity(GameLogicContext context) {
