@@ -14,9 +14,9 @@ namespace Miraren.TravellersCafe.EventsData
     {
         protected override IEnumerator PlayInternal(CoreGameView coreGameView, CoreGame coreGame, EventData myEventData)
         {
-            var myEventData2 = myEventData as ModelEventBarnItemUpdatedData;
+            var barnItemData = myEventData as ModelEventBarnItemUpdatedData;
 
-            if (myEventData2 == null || myEventData2.newBarnTotalCount <= myEventData2.oldBarnTotalCount)
+            if (barnItemData == null || barnItemData.newBarnTotalCount <= barnItemData.oldBarnTotalCount)
             {
                 yield break;
             }
@@ -40,16 +40,16 @@ namespace Miraren.TravellersCafe.EventsData
             // The start point comes from the explicit world position if there is one, otherwise
             // from the average of the source objects' positions.
             Vector2 fromPos = new Vector3();
-            if (myEventData2.useFromWorldPos)
+            if (barnItemData.useFromWorldPos)
             {
                 useFromPos = true;
-                fromPos = myEventData2.fromWorldPos;
+                fromPos = barnItemData.fromWorldPos;
             }
-            else if (myEventData2.from != null)
+            else if (barnItemData.from != null)
             {
                 useFromPos = true;
                 int count = 0;
-                foreach (var ro in myEventData2.from)
+                foreach (var ro in barnItemData.from)
                 {
                     if (ro != null)
                     {
@@ -72,10 +72,10 @@ namespace Miraren.TravellersCafe.EventsData
             {
                 var isDone = false;
                 SanctuaryBarnItemSenderController.SendItem(coreGame, coreGameView, barnItemSender,
-                    myEventData2.barnItemId, myEventData2.oldBarnTotalCount, myEventData2.newBarnTotalCount,
+                    barnItemData.barnItemId, barnItemData.oldBarnTotalCount, barnItemData.newBarnTotalCount,
                     fromPos,
                     () => GetBarnItemReceiver(coreGame, coreGameView),
-                    myEventData2.createdStamp, () =>
+                    barnItemData.createdStamp, () =>
                     {
                         isDone = true;
                     });
