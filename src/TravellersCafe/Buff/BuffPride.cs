@@ -176,7 +176,7 @@ namespace Miraren.TravellersCafe.Buff
         /// </summary>
         private int[] GenerateRewardTimesArray(RandomUtil.Generator random)
         {
-            var tmpArr = new int[] { 3, 3, 3, 3, 8, 8 };
+            var tmpArr = new int[] { MID_DROP_COUNT, MID_DROP_COUNT, MID_DROP_COUNT, MID_DROP_COUNT, MAX_DROP_COUNT, MAX_DROP_COUNT };
             tmpArr = ArrayUtil.Shuffle(tmpArr, random);
 
             var tmpList = new List<int>();
