@@ -241,7 +241,7 @@ namespace Miraren.TravellersCafe.AI
                 {
                     // A missing key defaults to -1, which is the empty state, so slots that were
                     // never written do not count as claimable.
-                    if (candyMakerDecorSlot.GetDataStoreValue($"CRAFT_STATE_{i}", -1) == CRAFT_STATE_CRAFTED)
+                    if (candyMakerDecorSlot.GetDataStoreValue($"CRAFT_STATE_{i}", CRAFT_STATE_EMPTY) == CRAFT_STATE_CRAFTED)
                     {
                         return true; // found at least 1
                     }
@@ -253,7 +253,7 @@ namespace Miraren.TravellersCafe.AI
             {
                 for (int i = 0; i < MAX_CRAFT_SLOTS; i++)
                 {
-                    if (candyMakerDecorSlot.GetDataStoreValue($"CRAFT_STATE_{i}", -1) == CRAFT_STATE_CRAFTED)
+                    if (candyMakerDecorSlot.GetDataStoreValue($"CRAFT_STATE_{i}", CRAFT_STATE_EMPTY) == CRAFT_STATE_CRAFTED)
                     {
                         return true; // found at least 1
                     }
@@ -279,7 +279,7 @@ namespace Miraren.TravellersCafe.AI
             long totalTime = 0;
             for (int i=0; i<MAX_CRAFT_SLOTS; i++)
             {
-                int state = decorSlot.GetDataStoreValue($"CRAFT_STATE_{i}", -1); 
+                int state = decorSlot.GetDataStoreValue($"CRAFT_STATE_{i}", CRAFT_STATE_EMPTY); 
                 if (state == CRAFT_STATE_CRAFTING)
                 {
                     long endAt = decorSlot.GetDataStoreValue($"CRAFT_END_AT_{i}", -1L);
@@ -1002,7 +1002,7 @@ namespace Miraren.TravellersCafe.AI
         {
             toLoadInto.SetCraftItemId  ( decorSlot.GetDataStoreValue($"CRAFT_ITEM_ID_{index}", (string)null) );
             toLoadInto.SetCraftEndAt   ( decorSlot.GetDataStoreValue($"CRAFT_END_AT_{index}", -1L) );
-            toLoadInto.SetCraftState   ( decorSlot.GetDataStoreValue($"CRAFT_STATE_{index}", -1) );
+            toLoadInto.SetCraftState   ( decorSlot.GetDataStoreValue($"CRAFT_STATE_{index}", CRAFT_STATE_EMPTY) );
             toLoadInto.SetIsSlotUnlocked( decorSlot.GetDataStoreValue($"CRAFT_UNLOCKED_{index}", false));
             // Values just loaded match the store, so clearing the dirty flag keeps the next pass
             // from resaving them.
