@@ -621,11 +621,11 @@ public class BuffWinter : BuffLimitedVisit
         overlay.Open();
         // Removing an anonymous delegate does nothing, because each lambda is a new instance.
         // Opening the overlay again would add one more handler.
-        overlay.viewDigRequested -= (Action<Vector2Int>)delegate(Vector2Int digPos)
+        overlay.viewDigRequested -= delegate(Vector2Int digPos)
         {
             OnViewDigRequested(context, overlay, unit, digPos);
         };
-        overlay.viewDigRequested += (Action<Vector2Int>)delegate(Vector2Int digPos)
+        overlay.viewDigRequested += delegate(Vector2Int digPos)
         {
             OnViewDigRequested(context, overlay, unit, digPos);
         };
@@ -681,27 +681,27 @@ public class BuffWinter : BuffLimitedVisit
         // throws if it is triggered then.
         dialog.Initialize(context.game, context.view, gameState.map.foundTreasures, gameState.map.hiddenTreasures, (gameState.map.numAdsRemain <= 0) ? 0 : watchAdsDigsCount, useGemsDigCount, LootData.Chest.ChestGems(continueGemsCost));
         dialog.Open();
-        dialog.onWatchAdsButtonClick -= (Action)delegate
+        dialog.onWatchAdsButtonClick -= delegate
         {
             OnViewWatchAdsToContinueRequested(context, unit, overlay, dialog);
         };
-        dialog.onWatchAdsButtonClick += (Action)delegate
+        dialog.onWatchAdsButtonClick += delegate
         {
             OnViewWatchAdsToContinueRequested(context, unit, overlay, dialog);
         };
-        dialog.onUseGemsButtonClick -= (Action)delegate
+        dialog.onUseGemsButtonClick -= delegate
         {
             OnViewUseGemsToContinueRequested(context, unit, overlay, dialog);
         };
-        dialog.onUseGemsButtonClick += (Action)delegate
+        dialog.onUseGemsButtonClick += delegate
         {
             OnViewUseGemsToContinueRequested(context, unit, overlay, dialog);
         };
-        dialog.onCancel -= (Action)delegate
+        dialog.onCancel -= delegate
         {
             OnGameDone(context, overlay, unit);
         };
-        dialog.onCancel += (Action)delegate
+        dialog.onCancel += delegate
         {
             OnGameDone(context, overlay, unit);
         };
