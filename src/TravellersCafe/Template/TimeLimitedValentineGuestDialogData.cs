@@ -87,7 +87,7 @@ namespace Miraren.TravellersCafe.Template
       // The token text is found through the prefab's ObjectData under the key "UseTokenText". If
       // that entry or the component is missing from the prefab, this step fails before the wait
       // loop.
-      ObjectData component = ((Component) howToPlayOverlay).GetComponent<ObjectData>();
+      ObjectData component = howToPlayOverlay.GetComponent<ObjectData>();
       // The travel pack's display name is substituted into the HowToPlay3 string, so that string's
       // format must hold one placeholder for it.
       component.GetData<TMP_Text>("UseTokenText").SetText((string) new StringParamLoc(ScriptLocalization.LiveEvent_Valentine.HowToPlay3, new object[1]
