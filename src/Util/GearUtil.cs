@@ -140,10 +140,10 @@ namespace Miraren.Util
 			// Only avatar indices 2 and 3 are checked for neighbor bonuses.
 			for (int i = 2; i < 4; i++)
 			{
-				Avatar byIndex = gardenGame.avatarManager.GetByIndex(i);
-				if (byIndex != null && byIndex is NeighborAvatar)
+				Avatar avatar = gardenGame.avatarManager.GetByIndex(i);
+				if (avatar != null && avatar is NeighborAvatar)
 				{
-					NeighborAvatar neighborAvatar = byIndex as NeighborAvatar;
+					NeighborAvatar neighborAvatar = avatar as NeighborAvatar;
 					result += neighborAvatar.neighborProfitBonusAdditive;
 				}
 			}
@@ -153,16 +153,16 @@ namespace Miraren.Util
 		public static IdleNum GetBattlePassGuestGlobalProfitAdditiveMul(GardenGame gardenGame)
 		{
 			IdleNum result = IdleNum.zero;
-			BattlePassDef byId = BattlePassDef.GetById(gardenGame.battlePassManager.battlePassId);
+			BattlePassDef battlePass = BattlePassDef.GetById(gardenGame.battlePassManager.battlePassId);
 			// Gives no bonus unless the pass exists, is active and has premium level 2 or higher.
-			if (byId == null || !byId.IsActive() || gardenGame.battlePassManager.GetPremiumLvl(true) < 2)
+			if (battlePass == null || !battlePass.IsActive() || gardenGame.battlePassManager.GetPremiumLvl(true) < 2)
 			{
 				return result;
 			}
-			string availableLegendaryGardeners = gardenGame.GetAvailableLegendaryGardeners();
+			string legendaryGardenerId = gardenGame.GetAvailableLegendaryGardeners();
 			// Counts only if the current legendary gardener is the pass guest and the guest's time
 			// has not run out.
-			if (availableLegendaryGardeners != gardenGame.avatarManager.bpGuestId)
+			if (legendaryGardenerId != gardenGame.avatarManager.bpGuestId)
 			{
 				return result;
 			}
@@ -170,7 +170,7 @@ namespace Miraren.Util
 			{
 				return result;
 			}
-			if (!(UnitTemplate.GetUnitById(availableLegendaryGardeners) is StaffUnitTemplate staffUnitTemplate) || staffUnitTemplate.staffBonuses == null)
+			if (!(UnitTemplate.GetUnitById(legendaryGardenerId) is StaffUnitTemplate staffUnitTemplate) || staffUnitTemplate.staffBonuses == null)
 			{
 				return result;
 			}
@@ -205,8 +205,8 @@ namespace Miraren.Util
 			// Starts at one, a neutral multiplier, so an empty avatar index or gear without
 			// matching perks adds nothing in the sum above.
 			IdleNum result = IdleNum.one;
-			Avatar byIndex = gardenGame.avatarManager.GetByIndex(avatarIndex);
-			if (byIndex == null)
+			Avatar avatar = gardenGame.avatarManager.GetByIndex(avatarIndex);
+			if (avatar == null)
 			{
 				return result;
 			}
@@ -217,13 +217,13 @@ namespace Miraren.Util
 				Gear gear = null;
 				// Neighbor avatars resolve their own gear; other avatars look up gear by id in the
 				// player's gear manager.
-				gear = ((!(byIndex is NeighborAvatar)) ? gardenGame.gearManager.GetGear(byIndex.GetGearIdBySlot(slot)) : ((NeighborAvatar)byIndex).GetGearBySlot(gardenGame, slot));
+				gear = ((!(avatar is NeighborAvatar)) ? gardenGame.gearManager.GetGear(avatar.GetGearIdBySlot(slot)) : ((NeighborAvatar)avatar).GetGearBySlot(gardenGame, slot));
 				if (gear == null)
 				{
 					continue;
 				}
-				GearTemplate byId = GearTemplate.GetById(gear.templateId);
-				if (byId == null)
+				GearTemplate template = GearTemplate.GetById(gear.templateId);
+				if (template == null)
 				{
 					continue;
 				}
@@ -231,15 +231,15 @@ namespace Miraren.Util
 				// secondary effects.
 				if (specType == SpecType.global_charge)
 				{
-					LootChest primaryEfx = byId.GetPrimaryEfx(gear.lvl);
+					LootChest primaryEfx = template.GetPrimaryEfx(gear.lvl);
 					result += primaryEfx.dropCount;
 					continue;
 				}
-				if (byId.secondaryEfx == null)
+				if (template.secondaryEfx == null)
 				{
 					continue;
 				}
-				foreach (LootChest item in byId.secondaryEfx)
+				foreach (LootChest item in template.secondaryEfx)
 				{
 					if (item.specType == specType && item.prop1 == prop1)
 					{
@@ -261,12 +261,12 @@ namespace Miraren.Util
 			{
 				return IdleNum.zero;
 			}
-			GearTemplate byId = GearTemplate.GetById(gear.templateId);
-			if (byId == null)
+			GearTemplate template = GearTemplate.GetById(gear.templateId);
+			if (template == null)
 			{
 				return IdleNum.zero;
 			}
-			return byId.GetPrimaryEfxMul(gear.lvl);
+			return template.GetPrimaryEfxMul(gear.lvl);
 		}
 
 		private static IdleNum GetGearScoreBySlot(GearManager gearManager, GearSlot slot)
@@ -277,32 +277,32 @@ namespace Miraren.Util
 			{
 				return IdleNum.zero;
 			}
-			IdleNum idleNum = IdleNum.zero;
-			IdleNum idleNum2 = IdleNum.zero;
+			IdleNum topScoreA = IdleNum.zero;
+			IdleNum topScoreB = IdleNum.zero;
 			for (int i = 0; i < gidsBySlot.Count; i++)
 			{
 				Gear gear = gearManager.GetGear(gidsBySlot[i]);
 				if (gear != null)
 				{
-					GearTemplate byId = GearTemplate.GetById(gear.templateId);
-					IdleNum primaryEfxMul = byId.GetPrimaryEfxMul(gear.lvl);
+					GearTemplate template = GearTemplate.GetById(gear.templateId);
+					IdleNum primaryEfxMul = template.GetPrimaryEfxMul(gear.lvl);
 					// Keeps the two highest scores in the slot by overwriting whichever of the
 					// pair is smaller. Example: 3, 7, 5 gives (0,3), then (7,3), then (7,5), so
 					// the sum is 12.
-					if (primaryEfxMul > idleNum || primaryEfxMul > idleNum2)
+					if (primaryEfxMul > topScoreA || primaryEfxMul > topScoreB)
 					{
-						if (idleNum < idleNum2)
+						if (topScoreA < topScoreB)
 						{
-							idleNum = primaryEfxMul;
+							topScoreA = primaryEfxMul;
 						}
 						else
 						{
-							idleNum2 = primaryEfxMul;
+							topScoreB = primaryEfxMul;
 						}
 					}
 				}
 			}
-			return idleNum + idleNum2;
+			return topScoreA + topScoreB;
 		}
 
 		public static double GetGearRarityScore(GearManager gearManager)
@@ -317,30 +317,30 @@ namespace Miraren.Util
 			{
 				return 0.0;
 			}
-			double num = 0.0;
-			double num2 = 0.0;
+			double topRarityA = 0.0;
+			double topRarityB = 0.0;
 			for (int i = 0; i < gidsBySlot.Count; i++)
 			{
 				Gear gear = gearManager.GetGear(gidsBySlot[i]);
 				if (gear != null)
 				{
-					GearTemplate byId = GearTemplate.GetById(gear.templateId);
-					double rarityScore = byId.rarity.ToRarityScore();
+					GearTemplate template = GearTemplate.GetById(gear.templateId);
+					double rarityScore = template.rarity.ToRarityScore();
 					// Same two-best rule as the power score, applied to rarity scores.
-					if (rarityScore > num || rarityScore > num2)
+					if (rarityScore > topRarityA || rarityScore > topRarityB)
 					{
-						if (num < num2)
+						if (topRarityA < topRarityB)
 						{
-							num = rarityScore;
+							topRarityA = rarityScore;
 						}
 						else
 						{
-							num2 = rarityScore;
+							topRarityB = rarityScore;
 						}
 					}
 				}
 			}
-			return num + num2;
+			return topRarityA + topRarityB;
 		}
 	}
 }
