@@ -183,13 +183,13 @@ namespace Miraren.Ads {
                 return null;
             }
 
-            // Range(int, int) excludes its upper bound, so num runs from 0 to maxWeight. With
-            // weights 3 and 1, num 0 to 3 picks the first worker and num 4 picks the second.
-            int num = UnityEngine.Random.Range(0, maxWeight + 1); // Including maximum weight
+            // Range(int, int) excludes its upper bound, so roll runs from 0 to maxWeight. With
+            // weights 3 and 1, roll 0 to 3 picks the first worker and roll 4 picks the second.
+            int roll = UnityEngine.Random.Range(0, maxWeight + 1); // Including maximum weight
             for (int j = 0; j < filteredWorker.Count; ++j) {
                 if (filteredWorker[j].GetWeight() > 0) { // Only select adviews with weight bigger than zero
-                    num -= filteredWorker[j].GetWeight();
-                    if (num <= 0) {
+                    roll -= filteredWorker[j].GetWeight();
+                    if (roll <= 0) {
                         return filteredWorker[j];
                     }
                 }
