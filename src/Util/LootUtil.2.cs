@@ -67,7 +67,7 @@ namespace Miraren.Util
         {
             Dictionary<SpecType, LootData.Chest> chests = new Dictionary<SpecType, LootData.Chest>();
             Dictionary<SpecType, LootSpec> specs = new Dictionary<SpecType, LootSpec>();
-            List<LootSpec> specs2 = null;
+            List<LootSpec> cappedSpecs = null;
             for (int i = 0; i < numRolls; i++)
             {
                 LootSpec spec;
@@ -77,15 +77,15 @@ namespace Miraren.Util
                 }
                 else
                 {
-                    if (specs2 == null)
+                    if (cappedSpecs == null)
                     {
                         // The spec list is snapshotted once, when the cap is first hit. From then
                         // on no new type can be added, so later updates to specs do not need to be
                         // reflected here.
-                        specs2 = specs.Values.ToList();
+                        cappedSpecs = specs.Values.ToList();
                     }
 
-                    spec = RollFromLootSpecs(random, specs2);
+                    spec = RollFromLootSpecs(random, cappedSpecs);
                 }
                 SpecType type = spec.chest.specType;
                 if (!chests.ContainsKey(type))
