@@ -86,8 +86,8 @@ namespace Miraren.Util
                         var ts_perkSales = 10800d * perk.dropCount;
                         return global::TimeUtil.GetTimeSpanString(System.TimeSpan.FromSeconds((double)ts_perkSales), global::TimeUtil.TimeSpanFormat.MinimalUnitH);
                     case SpecType.PerkDecorTypeMod:
-                        var valInPercent2 = Mathf.RoundToInt((float)perk.dropCount * 100);
-                        return new StringParamLoc(ScriptLocalization.Common.AddPercent, valInPercent2);
+                        var decorTypeModPercent = Mathf.RoundToInt((float)perk.dropCount * 100);
+                        return new StringParamLoc(ScriptLocalization.Common.AddPercent, decorTypeModPercent);
                     default:
                         break;
                 }
