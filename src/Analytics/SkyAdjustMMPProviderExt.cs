@@ -221,9 +221,9 @@ namespace Miraren.Analytics
             {
                 // Split always returns at least one element. "rv_shop" gives "rv" and "shop", "rv"
                 // alone gives "rv" and "", and any parts after the second are ignored.
-                string[] first = impression.adViewContext.Split('_');
-                if (first.Length > 0) adViewContext = first[0];
-                if (first.Length > 1) optContext    = first[1];
+                string[] parts = impression.adViewContext.Split('_');
+                if (parts.Length > 0) adViewContext = parts[0];
+                if (parts.Length > 1) optContext    = parts[1];
             }
 
             AdjustAdRevenue adRevenue = new AdjustAdRevenue("applovin_max_sdk");
@@ -440,13 +440,13 @@ namespace Miraren.Analytics
             if (!string.IsNullOrEmpty(context))
             {
                 // context (which is in the form {string}1_{string}2) into its elements
-                string[] first = context.Split('_');
+                string[] parts = context.Split('_');
                 // With no underscore, the whole context becomes context1 and context2 stays empty.
-                if (first.Length > 0) adViewContext = first[0];
-                if (first.Length > 1)
+                if (parts.Length > 0) adViewContext = parts[0];
+                if (parts.Length > 1)
                 {
-                    optContext   = first[0];
-                    adViewContext = first[1];
+                    optContext   = parts[0];
+                    adViewContext = parts[1];
                 }
             } 
 
