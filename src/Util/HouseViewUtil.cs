@@ -119,8 +119,7 @@ namespace Miraren.Util
             var ht = HouseTemplate.GetById(house.houseTemplateId);
             string placementId = ht.GetDecorPlacementId(decorTemplateId, decorIndex);
 
-            var pplacePoint = houseView.GetPlacementPoint(placementId);
-            return pplacePoint;
+            return houseView.GetPlacementPoint(placementId);
         }
 
         /// <summary>
@@ -390,9 +389,9 @@ namespace Miraren.Util
                 var ht = HouseTemplate.GetById(game.houseManager.GetHouse(houseType).houseTemplateId);
                 string placementId = ht.GetDecorPlacementId(decorId, 0);
                 
-                var pplacePoint = houseView.GetPlacementPoint(placementId);
-                scale = pplacePoint.GetScale();
-                return pplacePoint.GetPositionInRoomSpace();
+                var placementPt = houseView.GetPlacementPoint(placementId);
+                scale = placementPt.GetScale();
+                return placementPt.GetPositionInRoomSpace();
             }
 
             // Get use drag bound for decor position
