@@ -282,12 +282,12 @@ namespace Miraren.Util
             if (decorContainer?.spriteRndr.sprite != null)
             {
                 var spr = decorContainer.spriteRndr.sprite;
-                var uvRect = decorContainer.spriteRndr.sprite.textureRect;
-                var huc = gameView.GetSubView<HouseSubView>();
+                var textureRect = decorContainer.spriteRndr.sprite.textureRect;
+                var houseSubView = gameView.GetSubView<HouseSubView>();
                 var houseType = decorContainer.HouseView.HouseType;
                 // Prefers the category-level scaler and falls back to the nearest one among the
                 // container's parents. With neither, the scale stays 1.
-                var asCtrl = huc.GetInternalHouseData(houseType.category).aspectRatioScale; // Top parent has a controller
+                var asCtrl = houseSubView.GetInternalHouseData(houseType.category).aspectRatioScale; // Top parent has a controller
                 if (asCtrl == null)
                 {
                     asCtrl = decorContainer.transform.GetComponentInParentRecursive<AspectRatioScaler>();
@@ -299,7 +299,7 @@ namespace Miraren.Util
                     scale = AspectRatioScale.GetScale(asCtrl.scaleMode, asCtrl.refScreenSize);
                 }
 
-                var size = uvRect.size;
+                var size = textureRect.size;
                 if (minPixelSize > 0)
                 {
                     float minSize = minPixelSize;
@@ -338,7 +338,7 @@ namespace Miraren.Util
         {
             if (sprite != null)
             {
-                var uvRect = sprite.textureRect;
+                var textureRect = sprite.textureRect;
 
                 float scale = 1f;
                 if (aspectRatioScaler != null)
@@ -346,7 +346,7 @@ namespace Miraren.Util
                     scale = AspectRatioScale.GetScale(aspectRatioScaler.scaleMode, aspectRatioScaler.refScreenSize);
                 }
 
-                var size = uvRect.size;
+                var size = textureRect.size;
                 if (minPixelSize > 0)
                 {
                     float minSize = minPixelSize;
