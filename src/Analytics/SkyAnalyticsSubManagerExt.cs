@@ -200,13 +200,13 @@ namespace Miraren.Analytics
                 if (dbPlayer.playerData == null)
                     return -1;
 
-                long createdtAtTimeUtcSec = dbPlayer.createdAt.ToUnixTimeSeconds();
-                if (createdtAtTimeUtcSec <= new DateTimeOffset(2000, 1, 1, 1, 1, 1, TimeSpan.Zero).ToUnixTimeSeconds())
+                long createdAtTimeUtcSec = dbPlayer.createdAt.ToUnixTimeSeconds();
+                if (createdAtTimeUtcSec <= new DateTimeOffset(2000, 1, 1, 1, 1, 1, TimeSpan.Zero).ToUnixTimeSeconds())
                     return -1;
 
                 // Whole seconds since creation by server clock, in fractional hours: 5400 s gives
                 // 1.5.
-                return (TimeUtil.GetServerTimeNow().ToUnixTimeSeconds() - createdtAtTimeUtcSec) / 3600.0;
+                return (TimeUtil.GetServerTimeNow().ToUnixTimeSeconds() - createdAtTimeUtcSec) / 3600.0;
             }
             catch (Exception)
             {
