@@ -320,7 +320,7 @@ namespace Miraren.Analytics
             double accountAgeHours = SkyAnalyticsSubManagerExt.GetAccountAgeHours();
             // An age of zero or below, or above 24 hours, is skipped. Since old must be under the
             // threshold, a threshold crossed while skipped is not sent later.
-            if (!(0 < accountAgeHours && accountAgeHours <= 24))
+            if (!(0 < accountAgeHours && accountAgeHours <= SkyAnalyticsSubManagerExt.FIRST_DAY_HOURS))
             {
                 SkyDebug.Log($"[SkyAdjustMMPProviderExt].LogAdRevThresholdCrossed {evt} skipped, accountAgeHours: {accountAgeHours}");
                 return;
