@@ -385,7 +385,7 @@ namespace Miraren.Util.Config
 				return -1d;
 			}
 			PlayerDataSubManager playerDataManager = MetaManager.instance.GetSubManager<PlayerDataSubManager>();
-			if (playerDataManager == null || !((MetaSubManager)playerDataManager).IsInit())
+			if (playerDataManager == null || !playerDataManager.IsInit())
 			{
 				return -1d;
 			}
