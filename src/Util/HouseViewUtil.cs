@@ -119,8 +119,7 @@ namespace Miraren.Util
             var ht = HouseTemplate.GetById(house.houseTemplateId);
             string placementId = ht.GetDecorPlacementId(decorTemplateId, decorIndex);
 
-            var pplacePoint = houseView.GetPlacementPoint(placementId);
-            return pplacePoint;
+            return houseView.GetPlacementPoint(placementId);
         }
 
         /// <summary>
@@ -283,12 +282,12 @@ namespace Miraren.Util
             if (decorContainer?.spriteRndr.sprite != null)
             {
                 var spr = decorContainer.spriteRndr.sprite;
-                var uvRect = decorContainer.spriteRndr.sprite.textureRect;
-                var huc = gameView.GetSubView<HouseSubView>();
+                var textureRect = decorContainer.spriteRndr.sprite.textureRect;
+                var houseSubView = gameView.GetSubView<HouseSubView>();
                 var houseType = decorContainer.HouseView.HouseType;
                 // Prefers the category-level scaler and falls back to the nearest one among the
                 // container's parents. With neither, the scale stays 1.
-                var asCtrl = huc.GetInternalHouseData(houseType.category).aspectRatioScale; // Top parent has a controller
+                var asCtrl = houseSubView.GetInternalHouseData(houseType.category).aspectRatioScale; // Top parent has a controller
                 if (asCtrl == null)
                 {
                     asCtrl = decorContainer.transform.GetComponentInParentRecursive<AspectRatioScaler>();
@@ -300,7 +299,7 @@ namespace Miraren.Util
                     scale = AspectRatioScale.GetScale(asCtrl.scaleMode, asCtrl.refScreenSize);
                 }
 
-                var size = uvRect.size;
+                var size = textureRect.size;
                 if (minPixelSize > 0)
                 {
                     float minSize = minPixelSize;
@@ -339,7 +338,7 @@ namespace Miraren.Util
         {
             if (sprite != null)
             {
-                var uvRect = sprite.textureRect;
+                var textureRect = sprite.textureRect;
 
                 float scale = 1f;
                 if (aspectRatioScaler != null)
@@ -347,7 +346,7 @@ namespace Miraren.Util
                     scale = AspectRatioScale.GetScale(aspectRatioScaler.scaleMode, aspectRatioScaler.refScreenSize);
                 }
 
-                var size = uvRect.size;
+                var size = textureRect.size;
                 if (minPixelSize > 0)
                 {
                     float minSize = minPixelSize;
@@ -390,9 +389,9 @@ namespace Miraren.Util
                 var ht = HouseTemplate.GetById(game.houseManager.GetHouse(houseType).houseTemplateId);
                 string placementId = ht.GetDecorPlacementId(decorId, 0);
                 
-                var pplacePoint = houseView.GetPlacementPoint(placementId);
-                scale = pplacePoint.GetScale();
-                return pplacePoint.GetPositionInRoomSpace();
+                var placementPt = houseView.GetPlacementPoint(placementId);
+                scale = placementPt.GetScale();
+                return placementPt.GetPositionInRoomSpace();
             }
 
             // Get use drag bound for decor position
