@@ -348,43 +348,43 @@ namespace Miraren.AdorableGarden.AI
             // Wander has weight 0.33 before any completed wander, 0.15 after one, and 0.01 after
             // two or more. For example, with honey open and one wander done, the sum is 0.48 and
             // honey is picked about 69% of the time.
-            List<float> list = new List<float>();
-            List<AIDispatch> list2 = new List<AIDispatch>();
+            List<float> weights = new List<float>();
+            List<AIDispatch> dispatches = new List<AIDispatch>();
 
             if (!this.aiDispatchHarvestHoney.IsMaxCapacity(context))
             {
-                list.Add(0.33f);
-                list2.Add(this.aiDispatchHarvestHoney);
+                weights.Add(0.33f);
+                dispatches.Add(this.aiDispatchHarvestHoney);
             }
 
-            int num = unit.ai.completedDispatch.Count((string id) => id == AIDISPATCH_WANDER_KEY);
+            int wanderCount = unit.ai.completedDispatch.Count((string id) => id == AIDISPATCH_WANDER_KEY);
 
-            if (num <= 0)
+            if (wanderCount <= 0)
             {
-                list.Add(0.33f);
-                list2.Add(this.aiDispatchWander);
+                weights.Add(0.33f);
+                dispatches.Add(this.aiDispatchWander);
             }
-            else if (num <= 1)
+            else if (wanderCount <= 1)
             {
-                list.Add(0.15f);
-                list2.Add(this.aiDispatchWander);
+                weights.Add(0.15f);
+                dispatches.Add(this.aiDispatchWander);
             }
             else
             {
-                list.Add(0.01f);
-                list2.Add(this.aiDispatchWander);
+                weights.Add(0.01f);
+                dispatches.Add(this.aiDispatchWander);
             }
 
-            float num2 = list.Sum();
+            float totalWeight = weights.Sum();
             // The roll is walked down through the weights, and the first weight that brings it to
             // zero or below is chosen. Wander is always a candidate.
-            float num3 = context.Game.rng.Range(0f, num2);
+            float roll = context.Game.rng.Range(0f, totalWeight);
 
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < weights.Count; i++)
             {
-                num3 -= list[i];
-                if (num3 <= 0f)
-                    return list2[i];
+                roll -= weights[i];
+                if (roll <= 0f)
+                    return dispatches[i];
             }
 
             return null;
@@ -461,11 +461,11 @@ namespace Miraren.AdorableGarden.AI
                 }
                 for (int j = 0; j < allStaffInstanceIds.Count; )
                 {
-                    Unit unit2 = context.game.GetUnit(allStaffInstanceIds[j]);
+                    Unit staff = context.game.GetUnit(allStaffInstanceIds[j]);
 
-                    if (unit2.unitState is UnitStateCarryCrop)
+                    if (staff.unitState is UnitStateCarryCrop)
                     {
-                        this.aiDispatchServeMamaBear.AcceptUnit(context, unit2);
+                        this.aiDispatchServeMamaBear.AcceptUnit(context, staff);
                         this.unitIds.Remove(allStaffInstanceIds[j]);
                         allStaffInstanceIds.RemoveAt(j);
                     }
@@ -508,14 +508,14 @@ namespace Miraren.AdorableGarden.AI
 
                         if (aidispatch != null)
                         {
-                            long num = allStaffInstanceIds[0];
-                            this.aiRequests[k].staffInstanceId = num;
-                            Unit unit3 = context.game.GetUnit(num);
+                            long staffInstanceId = allStaffInstanceIds[0];
+                            this.aiRequests[k].staffInstanceId = staffInstanceId;
+                            Unit staff = context.game.GetUnit(staffInstanceId);
                             // The request and the unit record each other, so AcceptUnit can later
                             // check the link is still live.
-                            unit3.ai.aiRequestId = this.aiRequests[k].requestInstanceId;
-                            aidispatch.AcceptUnit(context, unit3);
-                            this.unitIds.Remove(num);
+                            staff.ai.aiRequestId = this.aiRequests[k].requestInstanceId;
+                            aidispatch.AcceptUnit(context, staff);
+                            this.unitIds.Remove(staffInstanceId);
                             allStaffInstanceIds.RemoveAt(0);
                         }
                     }
@@ -523,48 +523,48 @@ namespace Miraren.AdorableGarden.AI
             }
 
             AvatarManager avatarManager = context.game.avatarManager;
-            int num2 = 0;
+            int neighborState = 0;
 
             // Neighbour state: 0 means no neighbour, 1 means an invited neighbour exists, and 2
             // means only a waiting neighbour exists. In state 1 neighbour avatars are left as they
             // are.
             if (avatarManager.invNeighbor == null && avatarManager.waitingNeighbor == null)
             {
-                num2 = 0;
+                neighborState = 0;
             }
             else if (avatarManager.invNeighbor != null)
             {
-                num2 = 1;
+                neighborState = 1;
             }
             else if (avatarManager.waitingNeighbor != null)
             {
-                num2 = 2;
+                neighborState = 2;
             }
 
-            if (num2 != 1)
+            if (neighborState != 1)
             {
-                foreach (long num3 in allStaffInstanceIds)
+                foreach (long staffInstanceId in allStaffInstanceIds)
                 {
-                    Unit unit4 = context.game.GetUnit(num3);
+                    Unit staff = context.game.GetUnit(staffInstanceId);
 
-                    if (unit4 != null)
+                    if (staff != null)
                     {
-                        UnitTemplate unitById = UnitTemplate.GetUnitById(unit4.templateId);
+                        UnitTemplate unitById = UnitTemplate.GetUnitById(staff.templateId);
 
                         // True only for the two neighbour avatar templates.
-                        if (!(unit4.templateId != "AvatarNeighborYouUnitTemplate") || !(unit4.templateId != "AvatarNeighborPartnerUnitTemplate"))
+                        if (!(staff.templateId != "AvatarNeighborYouUnitTemplate") || !(staff.templateId != "AvatarNeighborPartnerUnitTemplate"))
                         {
-                            if (num2 == 0)
+                            if (neighborState == 0)
                             {
-                                this.aiDispatchExitInstant.AcceptUnit(context, unit4);
-                                this.unitIds.Remove(num3);
-                                SkyDebug.LogWarning("[AIDispatchCoreGarden].OnUpdate10FPSPlayers Sending to Exit: " + unit4.templateId);
+                                this.aiDispatchExitInstant.AcceptUnit(context, staff);
+                                this.unitIds.Remove(staffInstanceId);
+                                SkyDebug.LogWarning("[AIDispatchCoreGarden].OnUpdate10FPSPlayers Sending to Exit: " + staff.templateId);
                             }
-                            else if (num2 == 2)
+                            else if (neighborState == 2)
                             {
-                                this.aiDispatchNeighborWait.AcceptUnit(context, unit4);
-                                this.unitIds.Remove(num3);
-                                SkyDebug.LogWarning("[AIDispatchCoreGarden].OnUpdate10FPSPlayers Sending to Wait: " + unit4.templateId);
+                                this.aiDispatchNeighborWait.AcceptUnit(context, staff);
+                                this.unitIds.Remove(staffInstanceId);
+                                SkyDebug.LogWarning("[AIDispatchCoreGarden].OnUpdate10FPSPlayers Sending to Wait: " + staff.templateId);
                             }
                         }
                     }
@@ -577,23 +577,23 @@ namespace Miraren.AdorableGarden.AI
 
             while (m < allStaffInstanceIds.Count)
             {
-                long num4 = allStaffInstanceIds[m];
-                Unit unit5 = context.game.GetUnit(num4);
+                long staffInstanceId = allStaffInstanceIds[m];
+                Unit staff = context.game.GetUnit(staffInstanceId);
 
-                if (unit5 != null)
+                if (staff != null)
                 {
-                    UnitTemplate unitById2 = UnitTemplate.GetUnitById(unit5.templateId);
+                    UnitTemplate staffTemplate = UnitTemplate.GetUnitById(staff.templateId);
 
-                    if (unitById2 is LegendaryStaffUnitTemplate)
+                    if (staffTemplate is LegendaryStaffUnitTemplate)
                     {
-                        BattlePassDef byId = BattlePassDef.GetById(gardenLogicContext.Game.battlePassManager.battlePassId);
+                        BattlePassDef battlePass = BattlePassDef.GetById(gardenLogicContext.Game.battlePassManager.battlePassId);
 
                         // A legendary guest leaves unless an active battle pass names this
                         // template as its elite guest.
-                        if (byId == null || !byId.IsActive() || !(byId.GetBattlePassEliteGuest() == unit5.templateId))
+                        if (battlePass == null || !battlePass.IsActive() || !(battlePass.GetBattlePassEliteGuest() == staff.templateId))
                         {
-                            this.aiDispatchExitInstant.AcceptUnit(context, unit5);
-                            this.unitIds.Remove(num4);
+                            this.aiDispatchExitInstant.AcceptUnit(context, staff);
+                            this.unitIds.Remove(staffInstanceId);
                             allStaffInstanceIds.RemoveAt(m);
                             continue;
                         }
@@ -603,8 +603,8 @@ namespace Miraren.AdorableGarden.AI
                         // below.
                         if (gardenLogicContext.Game.avatarManager.invBPGuestUntil.GetSecLeft() <= 0f)
                         {
-                            this.aiDispatchBattlePassGuest.AcceptUnit(context, unit5);
-                            this.unitIds.Remove(num4);
+                            this.aiDispatchBattlePassGuest.AcceptUnit(context, staff);
+                            this.unitIds.Remove(staffInstanceId);
                             allStaffInstanceIds.RemoveAt(m);
                             continue;
                         }
@@ -617,21 +617,21 @@ namespace Miraren.AdorableGarden.AI
 
             // Remaining units get a freshly generated crop order. If no harvest dispatcher for
             // that crop has room, the unit stays queued and is retried next tick.
-            foreach (long num5 in allStaffInstanceIds)
+            foreach (long staffInstanceId in allStaffInstanceIds)
             {
-                Unit unit6 = context.game.GetUnit(num5);
+                Unit staff = context.game.GetUnit(staffInstanceId);
 
-                if (unit6 != null)
+                if (staff != null)
                 {
                     string cropTemplateId;
-                    int num6;
-                    this.cropSelector.GenerateCropOrder(gardenLogicContext, out cropTemplateId, out num6);
-                    AIDispatchHarvestCrop firstAvailableAIDispatchHarvestCrop2 = this.GetFirstAvailableAIDispatchHarvestCrop(context, cropTemplateId);
+                    int count;
+                    this.cropSelector.GenerateCropOrder(gardenLogicContext, out cropTemplateId, out count);
+                    AIDispatchHarvestCrop harvestDispatch = this.GetFirstAvailableAIDispatchHarvestCrop(context, cropTemplateId);
 
-                    if (firstAvailableAIDispatchHarvestCrop2 != null)
+                    if (harvestDispatch != null)
                     {
-                        firstAvailableAIDispatchHarvestCrop2.AcceptUnit(context, unit6);
-                        this.unitIds.Remove(num5);
+                        harvestDispatch.AcceptUnit(context, staff);
+                        this.unitIds.Remove(staffInstanceId);
                     }
                 }
             }
@@ -730,17 +730,17 @@ namespace Miraren.AdorableGarden.AI
         /// </summary>
         public AIDispatchUseConnector GetNearestConnectorDispatch(Vector3 startPos, Vector3 endPos)
         {
-            float num = float.MaxValue;
+            float nearestSqrDistance = float.MaxValue;
             AIDispatchUseConnector result = null;
             foreach (AIDispatchUseConnector aidispatchUseConnector in this.aiDispatchUseConnectors)
             {
-                float sqrMagnitude = (aidispatchUseConnector.placementPtFrom.GetPositionInWorldSpace() - startPos).sqrMagnitude;
-                float sqrMagnitude2 = (aidispatchUseConnector.placementPtTo.GetPositionInWorldSpace() - endPos).sqrMagnitude;
-                float num2 = sqrMagnitude + sqrMagnitude2;
+                float startSqrDistance = (aidispatchUseConnector.placementPtFrom.GetPositionInWorldSpace() - startPos).sqrMagnitude;
+                float endSqrDistance = (aidispatchUseConnector.placementPtTo.GetPositionInWorldSpace() - endPos).sqrMagnitude;
+                float sqrDistance = startSqrDistance + endSqrDistance;
 
-                if (num2 < num)
+                if (sqrDistance < nearestSqrDistance)
                 {
-                    num = num2;
+                    nearestSqrDistance = sqrDistance;
                     result = aidispatchUseConnector;
                 }
             }
@@ -791,19 +791,19 @@ namespace Miraren.AdorableGarden.AI
         /// </summary>
         public void OnAIActionCompleted(Unit unit, AIAction action)
         {
-            int num = -1;
+            int requestIndex = -1;
             if (action is AIActionOrdering)
             {
                 AIActionOrdering aiactionOrdering = (AIActionOrdering)action;
-                num = this.GetAIRequestIndex<AIRequestTakeOrder>(unit.instanceId, aiactionOrdering.targetGuestInstanceId);
+                requestIndex = this.GetAIRequestIndex<AIRequestTakeOrder>(unit.instanceId, aiactionOrdering.targetGuestInstanceId);
             }
             else if (action is AIActionServeOrder)
             {
                 AIActionServeOrder aiactionServeOrder = (AIActionServeOrder)action;
-                num = this.GetAIRequestIndex<AIRequestCropOrder>(unit.instanceId, aiactionServeOrder.targetGuestInstanceId);
+                requestIndex = this.GetAIRequestIndex<AIRequestCropOrder>(unit.instanceId, aiactionServeOrder.targetGuestInstanceId);
             }
-            if (num >= 0)
-                this.aiRequests.RemoveAt(num);
+            if (requestIndex >= 0)
+                this.aiRequests.RemoveAt(requestIndex);
         }
     }
 }
