@@ -70,8 +70,8 @@ public abstract class SkyOfferMergeStarterGenerator : SkyOfferMergeGenerator
 	{
 		MBItemSeriesTemplate byId = MBItemSeriesTemplate.GetById(genSeriesId);
 		// The index is clamped to the last item. Index 3 with only 2 items picks item 1.
-		int num = Mathf.Min(index, byId.mbItemIds.Length - 1);
-		string text = byId.mbItemIds[num];
+		int itemIndex = Mathf.Min(index, byId.mbItemIds.Length - 1);
+		string text = byId.mbItemIds[itemIndex];
 		MBItemTemplate mBItemTemplate = MBItemTemplate.GetById(text);
 		// Throws a UnityException when the id is unknown or is not a generator template.
 		if (mBItemTemplate == null)

@@ -62,23 +62,23 @@ public abstract class SkyOfferMilestoneGenerator : SkyOfferGenerator
 	/// </summary>
 	private int CountActiveOfferOfThisType(GardenLogicContext context)
 	{
-		int num = 0;
+		int offerCount = 0;
 		{
 			foreach (SkySpecialOfferStatus activeOffer in context.Game.storeManager.activeOffers)
 			{
 				SkyOfferGenerator generatorByOfferId = SkyOfferGenerator.GetGeneratorByOfferId(activeOffer.offerId);
 				if (generatorByOfferId != null && (generatorByOfferId is SkyOfferMilestoneGenerator || generatorByOfferId is SkyOfferGardenGenerator))
 				{
-					num++;
+					offerCount++;
 				}
 			}
-			return num;
+			return offerCount;
 		}
 	}
 
 	private int CountActiveOfferOfThisTypeBySets(IEnumerable<SkySpecialOfferSetBase> curOfferSets)
 	{
-		int num = 0;
+		int offerCount = 0;
 		{
 			foreach (SkySpecialOfferSetBase curOfferSet in curOfferSets)
 			{
@@ -86,10 +86,10 @@ public abstract class SkyOfferMilestoneGenerator : SkyOfferGenerator
 				SkyOfferGenerator generatorByOfferId = SkyOfferGenerator.GetGeneratorByOfferId(curOfferSet.offers[0].id);
 				if (generatorByOfferId is SkyOfferMilestoneGenerator || generatorByOfferId is SkyOfferGardenGenerator)
 				{
-					num++;
+					offerCount++;
 				}
 			}
-			return num;
+			return offerCount;
 		}
 	}
 
