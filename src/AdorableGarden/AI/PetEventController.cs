@@ -832,11 +832,11 @@ namespace Miraren.AdorableGarden.AI
 
         public virtual void OnClickBearDropCurrency(GardenGame game, GardenGameView view)
         {
-	        var num = game.rng.Range(BEAR_MIN_DROP, BEAR_MAX_DROP + 1);
-	        var loot = LootChest.ChestPetFood(num);
+	        var foodAmount = game.rng.Range(BEAR_MIN_DROP, BEAR_MAX_DROP + 1);
+	        var loot = LootChest.ChestPetFood(foodAmount);
 	        game.GrantLoot(loot, AnalyticsSource.PetEvent);
 	        game.ModelEventPetEventBearDropCurrency?.Invoke(
-		        EventDataPool.instance.GetModelEventPetEventBearDropCurrencyData(num));
+		        EventDataPool.instance.GetModelEventPetEventBearDropCurrencyData(foodAmount));
         }
 
         public bool IsBearUnlocked(GardenGame game)
