@@ -900,7 +900,7 @@ namespace Miraren.AdorableGarden.AI
             // taken back out of the house.
             if (unit == null)
             {
-                return (long)(-1);
+                return -1;
             }
 
             // postCreateUnit runs before the dispatcher is set and before the dispatch core
