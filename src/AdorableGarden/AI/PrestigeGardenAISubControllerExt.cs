@@ -93,8 +93,8 @@ namespace Miraren.AdorableGarden.AI
                 new KeyValuePair<string, object>("skinsEpic", rarityCounts[GearRarity.EPIC]),
                 new KeyValuePair<string, object>("skinsLegendary", rarityCounts[GearRarity.LEGENDARY]),
                 new KeyValuePair<string, object>("decorsOwned", ComputeDecorsOwned(gContext.Game)),
-                new KeyValuePair<string, object>("netRevIAP", (double)playerStats.GetPlayerStat<double>(PlayerStat.NetRevenue_IAP, 0)),
-                new KeyValuePair<string, object>("netRevRV", (double)playerStats.GetPlayerStat<double>(PlayerStat.NetRevenue_RV, 0)));
+                new KeyValuePair<string, object>("netRevIAP", playerStats.GetPlayerStat<double>(PlayerStat.NetRevenue_IAP, 0)),
+                new KeyValuePair<string, object>("netRevRV", playerStats.GetPlayerStat<double>(PlayerStat.NetRevenue_RV, 0)));
 
             // This only reloads the scene. The ceremony starts later from OnUpdate, once loading
             // ends and the cache is non-null.
