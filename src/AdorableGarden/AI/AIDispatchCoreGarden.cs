@@ -111,20 +111,20 @@ namespace Miraren.AdorableGarden.AI
 
                 if (i < gardenTemplate.GetNumFloors() - 1)
                 {
-                    PlacementPt placementPt5 = gardenView.GetPlacementPoint(floorDef.defId, "PlacementLadderTop");
-                    PlacementPt placementPt6 = gardenView.GetPlacementPoint(floorDef.defId, "PlacementLadderBot");
+                    PlacementPt ladderTop = gardenView.GetPlacementPoint(floorDef.defId, "PlacementLadderTop");
+                    PlacementPt ladderBot = gardenView.GetPlacementPoint(floorDef.defId, "PlacementLadderBot");
                     // The ids must stay unique across the garden, because GetDispatchById returns
                     // the first dispatcher whose id matches.
-                    this.aiDispatchUseConnectors.Add(new AIDispatchUseConnector(string.Concat("UseConnector-", floorDef.defId, "-", placementPt6.placementId), placementPt6, placementPt5, i, i + 1, this));
-                    this.aiDispatchUseConnectors.Add(new AIDispatchUseConnector(string.Concat("UseConnector-", floorDef.defId, "-", placementPt5.placementId), placementPt5, placementPt6, i + 1, i, this));
+                    this.aiDispatchUseConnectors.Add(new AIDispatchUseConnector(string.Concat("UseConnector-", floorDef.defId, "-", ladderBot.placementId), ladderBot, ladderTop, i, i + 1, this));
+                    this.aiDispatchUseConnectors.Add(new AIDispatchUseConnector(string.Concat("UseConnector-", floorDef.defId, "-", ladderTop.placementId), ladderTop, ladderBot, i + 1, i, this));
                 }
 
                 if (i > 0)
                 {
-                    PlacementPt placementPt5 = gardenView.GetPlacementPoint(floorDef.defId, "PlacementFly");
-                    PlacementPt placementPt6 = gardenView.GetPlacementPoint("LoungeFloorDef", "PlacementFly");
-                    this.aiDispatchUseConnectors.Add(new AIDispatchUseConnector("UseConnector-FromLoungeFloorDef-To" + floorDef.defId, placementPt6, placementPt5, 0, i, this));
-                    this.aiDispatchUseConnectors.Add(new AIDispatchUseConnector("UseConnector-From" + floorDef.defId + "-ToLoungeFloorDef", placementPt5, placementPt6, i, 0, this));
+                    PlacementPt floorFly = gardenView.GetPlacementPoint(floorDef.defId, "PlacementFly");
+                    PlacementPt loungeFly = gardenView.GetPlacementPoint("LoungeFloorDef", "PlacementFly");
+                    this.aiDispatchUseConnectors.Add(new AIDispatchUseConnector("UseConnector-FromLoungeFloorDef-To" + floorDef.defId, loungeFly, floorFly, 0, i, this));
+                    this.aiDispatchUseConnectors.Add(new AIDispatchUseConnector("UseConnector-From" + floorDef.defId + "-ToLoungeFloorDef", floorFly, loungeFly, i, 0, this));
                 }
             }
 
@@ -158,8 +158,8 @@ namespace Miraren.AdorableGarden.AI
             this.allAIDispatch.AddRange(this.aiDispatchHarvestCrops);
             this.aiDispatchServeTipPiles = new List<AIDispatchServeTipPile>();
 
-            foreach (CropFloorDef cropFloorDef2 in gardenTemplate.cropFloorDefs)
-                this.aiDispatchServeTipPiles.Add(new AIDispatchServeTipPile(cropFloorDef2.defId, this));
+            foreach (CropFloorDef cropFloorDef in gardenTemplate.cropFloorDefs)
+                this.aiDispatchServeTipPiles.Add(new AIDispatchServeTipPile(cropFloorDef.defId, this));
 
             this.allAIDispatch.AddRange(this.aiDispatchServeTipPiles);
         }
