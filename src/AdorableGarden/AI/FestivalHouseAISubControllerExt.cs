@@ -50,16 +50,16 @@ namespace Miraren.AdorableGarden.AI {
 
       // Setup
       var curEventData = FestivalDef.GetActive();
-      string lastEventId = curEventData?.id;
-      if (context.Game.festivalManager.eventId == lastEventId) {
+      string curEventId = curEventData?.id;
+      if (context.Game.festivalManager.eventId == curEventId) {
         return false;
       } else if (FestivalDef.GetById(context.Game.festivalManager.eventId) != null && !isForced) {
         return false;
       }
       // Read before ResetToNewEvent so these describe the previous event.
       string[] lastEquippedSkins = context.Game.festivalManager.skinsManager.equippedSkins.Keys.ToArray();
-      string lastEventId2 = context.Game.festivalManager.eventId;
-      context.Game.festivalManager.ResetToNewEvent(lastEventId);
+      string oldEventId = context.Game.festivalManager.eventId;
+      context.Game.festivalManager.ResetToNewEvent(curEventId);
 
       // Create the Festival House
       if (curEventData != null) { 
@@ -78,7 +78,7 @@ namespace Miraren.AdorableGarden.AI {
               skin, null));
       }
       context.Game.ModelEventFestBearStateChanged?.Invoke(EventDataPool.instance.GetModelEventFestBearStateChangedData(false));
-      context.Game.ModelEventFestivalChanged?.Invoke(EventDataPool.instance.GetModelEventFestivalChangedData(lastEventId2, lastEventId));
+      context.Game.ModelEventFestivalChanged?.Invoke(EventDataPool.instance.GetModelEventFestivalChangedData(oldEventId, curEventId));
       return true;
     }
 
