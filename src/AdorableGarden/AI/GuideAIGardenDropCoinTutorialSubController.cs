@@ -53,8 +53,8 @@ namespace Miraren.AdorableGarden.AI
             GardenView gardenView = gardenContext.View.GetSubView<GardenSubView>().GardenView;
             PlacementTable table = gardenView.GetPlacementPoint("LoungeFloorDef", LoungeFloorDef.GetMamaBearTablePlacementId()) as PlacementTable;
             // Coins start from the first seat of the Mama Bear table.
-            PlacementPt pt2 = gardenView.GetPlacementPoint("LoungeFloorDef", table.GetAllTableIds()[0].seatPlacementId);
-            Vector2 fromWorldPos = pt2.GetPositionInWorldSpace();
+            PlacementPt seatPt = gardenView.GetPlacementPoint("LoungeFloorDef", table.GetAllTableIds()[0].seatPlacementId);
+            Vector2 fromWorldPos = seatPt.GetPositionInWorldSpace();
             yield return new WaitForSeconds(1.5f);
             // Passes absolute totals built from the box read above, not a delta.
             gardenContext.Game.UpdateItemBox("LoungeFloorDef", 
@@ -76,8 +76,8 @@ namespace Miraren.AdorableGarden.AI
                 .itemBoxManager.GetOrAddItemBox("MamaBearItemBox");
             GardenView gardenView = gardenContext.View.GetSubView<GardenSubView>().GardenView;
             PlacementTable table = gardenView.GetPlacementPoint("LoungeFloorDef", LoungeFloorDef.GetMamaBearTablePlacementId()) as PlacementTable;
-            PlacementPt pt2 = gardenView.GetPlacementPoint("LoungeFloorDef", table.GetAllTableIds()[0].seatPlacementId);
-            Vector2 fromWorldPos = pt2.GetPositionInWorldSpace();
+            PlacementPt seatPt = gardenView.GetPlacementPoint("LoungeFloorDef", table.GetAllTableIds()[0].seatPlacementId);
+            Vector2 fromWorldPos = seatPt.GetPositionInWorldSpace();
             // The delays of 3, 3.75, 5, 6 and 5 s put the drops at 3, 6.75, 11.75, 17.75 and 22.75
             // s after the first coin.
             yield return new WaitForSeconds(3f);
