@@ -166,15 +166,15 @@ public abstract class SkyOfferMilestoneGenerator : SkyOfferGenerator
 		{
 			return false;
 		}
-		int playerStat = context.Game.playerStatsManager.GetPlayerStat<int>(PlayerStat.MaxChapterReached, 0);
-		int playerStat2 = context.Game.playerStatsManager.GetPlayerStat<int>(PlayerStat.MaxContinentReached, 0);
+		int maxChapterReached = context.Game.playerStatsManager.GetPlayerStat<int>(PlayerStat.MaxChapterReached, 0);
+		int maxContinentReached = context.Game.playerStatsManager.GetPlayerStat<int>(PlayerStat.MaxContinentReached, 0);
 		// The player must reach mainChap and, within that chapter, at least subChap. Any later
 		// chapter passes regardless of subChap.
-		if (playerStat < mainChap)
+		if (maxChapterReached < mainChap)
 		{
 			return false;
 		}
-		if (playerStat == mainChap && playerStat2 < subChap)
+		if (maxChapterReached == mainChap && maxContinentReached < subChap)
 		{
 			return false;
 		}
