@@ -240,55 +240,55 @@ namespace Miraren.AdorableGarden.AI
                 {
                     // defaultAIDispatcher is a one-shot override and is cleared before handing
                     // over. The id must match a dispatcher in allAIDispatch.
-                    AIDispatch dispatchById = this.GetDispatchById(unit.ai.defaultAIDispatcher);
+                    AIDispatch defaultDispatch = this.GetDispatchById(unit.ai.defaultAIDispatcher);
                     unit.ai.defaultAIDispatcher = null;
-                    dispatchById.AcceptUnit(context, unit);
+                    defaultDispatch.AcceptUnit(context, unit);
                     this.unitIds.RemoveAt(i);
                 }
                 else
                 {
-                    UnitTemplate unitById = UnitTemplate.GetUnitById(unit.templateId);
+                    UnitTemplate unitTemplate = UnitTemplate.GetUnitById(unit.templateId);
 
                     // The first matching template type wins, so a derived template has to be
                     // tested before any base type it shares with another branch.
-                    if (unitById is InvestorUnitTemplate)
+                    if (unitTemplate is InvestorUnitTemplate)
                     {
                         this.aiDispatchInvestor.AcceptUnit(context, unit);
                         this.unitIds.RemoveAt(i);
                     }
-                    else if (unitById is PetUnitTemplate)
+                    else if (unitTemplate is PetUnitTemplate)
                     {
                         this.aiDispatchPets.AcceptUnit(context, unit);
                         this.unitIds.RemoveAt(i);
                     }
-                    else if (unitById is FestUnitTemplate || unitById is PetTrainerUnitTemplate)
+                    else if (unitTemplate is FestUnitTemplate || unitTemplate is PetTrainerUnitTemplate)
                     {
                         this.aiDispatchFestival.AcceptUnit(context, unit);
                         this.unitIds.RemoveAt(i);
                     }
-                    else if (unitById is BoostUnitTemplate)
+                    else if (unitTemplate is BoostUnitTemplate)
                     {
                         this.aiDispatchBoost.AcceptUnit(context, unit);
                         this.unitIds.RemoveAt(i);
                     }
-                    else if (unitById is DailyDecorShopGuestUnitTemplate)
+                    else if (unitTemplate is DailyDecorShopGuestUnitTemplate)
                     {
                         this.aiDispatchExitInstant.AcceptUnit(context, unit);
                         this.unitIds.RemoveAt(i);
                     }
-                    else if (unitById is GuestUnitTemplate)
+                    else if (unitTemplate is GuestUnitTemplate)
                     {
                         this.GetAIDispatchForLittleBears(context as GardenLogicContext, unit).AcceptUnit(context, unit);
                         this.unitIds.RemoveAt(i);
                     }
-                    else if (unitById is LegendaryStaffUnitTemplate)
+                    else if (unitTemplate is LegendaryStaffUnitTemplate)
                     {
                         // Legendary staff are kept queued and handled in OnUpdate10FPSPlayers
                         // together with avatars.
                         list.Add(this.unitIds[i]);
                         i++;
                     }
-                    else if (unitById is StaffUnitTemplate)
+                    else if (unitTemplate is StaffUnitTemplate)
                     {
                         this.GetGardenerDispatch(context as GardenLogicContext, this.unitIds[i]).AcceptUnit(context, unit);
                         this.unitIds.RemoveAt(i);
@@ -296,8 +296,8 @@ namespace Miraren.AdorableGarden.AI
                     else
                     {
                         // Any template type not listed above throws.
-                        if (!(unitById is AvatarUnitTemplate))
-                            throw new UnityException("[AIDispatchCoreGarden].OnUpdate10FPS unsupported unitType: " + unitById.templateId);
+                        if (!(unitTemplate is AvatarUnitTemplate))
+                            throw new UnityException("[AIDispatchCoreGarden].OnUpdate10FPS unsupported unitType: " + unitTemplate.templateId);
                         list.Add(this.unitIds[i]);
                         i++;
                     }
@@ -549,7 +549,7 @@ namespace Miraren.AdorableGarden.AI
 
                     if (staff != null)
                     {
-                        UnitTemplate unitById = UnitTemplate.GetUnitById(staff.templateId);
+                        UnitTemplate staffTemplate = UnitTemplate.GetUnitById(staff.templateId);
 
                         // True only for the two neighbour avatar templates.
                         if (!(staff.templateId != "AvatarNeighborYouUnitTemplate") || !(staff.templateId != "AvatarNeighborPartnerUnitTemplate"))
