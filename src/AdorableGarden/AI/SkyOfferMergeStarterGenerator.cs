@@ -68,21 +68,21 @@ public abstract class SkyOfferMergeStarterGenerator : SkyOfferMergeGenerator
 
 	public string GetMBGenItemForOffers(string genSeriesId, int index)
 	{
-		MBItemSeriesTemplate byId = MBItemSeriesTemplate.GetById(genSeriesId);
+		MBItemSeriesTemplate series = MBItemSeriesTemplate.GetById(genSeriesId);
 		// The index is clamped to the last item. Index 3 with only 2 items picks item 1.
-		int itemIndex = Mathf.Min(index, byId.mbItemIds.Length - 1);
-		string text = byId.mbItemIds[itemIndex];
-		MBItemTemplate mBItemTemplate = MBItemTemplate.GetById(text);
+		int itemIndex = Mathf.Min(index, series.mbItemIds.Length - 1);
+		string itemId = series.mbItemIds[itemIndex];
+		MBItemTemplate itemTemplate = MBItemTemplate.GetById(itemId);
 		// Throws a UnityException when the id is unknown or is not a generator template.
-		if (mBItemTemplate == null)
+		if (itemTemplate == null)
 		{
-			throw new UnityException("[Miraren.AdorableGarden.AI.SkyOfferMergeStarterGenerator].GetMBGenItemForOffers itemTemplate is null for: " + text);
+			throw new UnityException("[Miraren.AdorableGarden.AI.SkyOfferMergeStarterGenerator].GetMBGenItemForOffers itemTemplate is null for: " + itemId);
 		}
-		if (!(mBItemTemplate is MBGenItemTemplate))
+		if (!(itemTemplate is MBGenItemTemplate))
 		{
-			throw new UnityException("[Miraren.AdorableGarden.AI.SkyOfferMergeStarterGenerator].GetMBGenItemForOffers itemTemplate is not generator " + text);
+			throw new UnityException("[Miraren.AdorableGarden.AI.SkyOfferMergeStarterGenerator].GetMBGenItemForOffers itemTemplate is not generator " + itemId);
 		}
-		return mBItemTemplate.templateId;
+		return itemTemplate.templateId;
 	}
 
 	public override SkySpecialOfferSetBase GenerateOfferSet(GardenLogicContext context)
