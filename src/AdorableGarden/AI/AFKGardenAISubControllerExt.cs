@@ -42,8 +42,7 @@ namespace Miraren.AdorableGarden.AI
             var maxAfkSec = playerStatsManager.GetMaxAFKRewardsSec();
             var afkGoldSinceUnixSec = persistVars.GetVar<long>(AFK_SINCE_UNIX_KEY, -1L);
             var afkDeltaSec = ServerTimeSubManager.serverTimeNow.ToUnixTimeSeconds() - afkGoldSinceUnixSec;
-            var timeLeftSec = maxAfkSec - afkDeltaSec;
-            return timeLeftSec;
+            return maxAfkSec - afkDeltaSec;
         }
 
         static void CheckAndCacheAFKValue(AFKGardenAISubController subController, LogicContext context)
@@ -81,8 +80,7 @@ namespace Miraren.AdorableGarden.AI
         {
             var baseGpsXDelaySec = InvestorGardenAISubControllerExt.CalcBaseGoldReward(gContext);
             // For example, a base reward of 1000 gives 60 gold per minute.
-            var baseGpsXDelayMin = baseGpsXDelaySec * 0.06;
-            return baseGpsXDelayMin;
+            return baseGpsXDelaySec * 0.06;
         }
 
         public static void OnUpdateFourFPS(AFKGardenAISubController subController, LogicContext context, float deltaTime)
