@@ -1776,8 +1776,7 @@ namespace Miraren.AdorableGarden.AI
 
             // Use counts are tracked per series, not per item.
             int evolveUseTimes = game.mergeEventManager.GetEvoSeriesUseTimes(template.templateId);
-            int evolveGemCost = itemEvo.GetEvolveGemCost(evolveUseTimes);
-            return evolveGemCost;
+            return itemEvo.GetEvolveGemCost(evolveUseTimes);
         }
 
         public static void MergeBoardConsumeCostToEvolveItem(BaseGame game, int x, int y)
