@@ -102,11 +102,11 @@ public abstract class SkyOfferMergeGenerator : SkyOfferGenerator
 	{
 		// Base setup runs first. The unit panel is filled only when the popup has a UIUnitInfo.
 		base.InitializePopupView(game, gameView, popupView);
-		UIUnitInfo component = popupView.GetComponent<UIUnitInfo>();
-		if (component != null)
+		UIUnitInfo unitInfo = popupView.GetComponent<UIUnitInfo>();
+		if (unitInfo != null)
 		{
 			string popupViewUnitId = GetPopupViewUnitId();
-			component.Initialize(game, gameView, popupViewUnitId);
+			unitInfo.Initialize(game, gameView, popupViewUnitId);
 		}
 	}
 }
