@@ -62,23 +62,23 @@ public abstract class SkyOfferMilestoneGenerator : SkyOfferGenerator
 	/// </summary>
 	private int CountActiveOfferOfThisType(GardenLogicContext context)
 	{
-		int num = 0;
+		int offerCount = 0;
 		{
 			foreach (SkySpecialOfferStatus activeOffer in context.Game.storeManager.activeOffers)
 			{
 				SkyOfferGenerator generatorByOfferId = SkyOfferGenerator.GetGeneratorByOfferId(activeOffer.offerId);
 				if (generatorByOfferId != null && (generatorByOfferId is SkyOfferMilestoneGenerator || generatorByOfferId is SkyOfferGardenGenerator))
 				{
-					num++;
+					offerCount++;
 				}
 			}
-			return num;
+			return offerCount;
 		}
 	}
 
 	private int CountActiveOfferOfThisTypeBySets(IEnumerable<SkySpecialOfferSetBase> curOfferSets)
 	{
-		int num = 0;
+		int offerCount = 0;
 		{
 			foreach (SkySpecialOfferSetBase curOfferSet in curOfferSets)
 			{
@@ -86,10 +86,10 @@ public abstract class SkyOfferMilestoneGenerator : SkyOfferGenerator
 				SkyOfferGenerator generatorByOfferId = SkyOfferGenerator.GetGeneratorByOfferId(curOfferSet.offers[0].id);
 				if (generatorByOfferId is SkyOfferMilestoneGenerator || generatorByOfferId is SkyOfferGardenGenerator)
 				{
-					num++;
+					offerCount++;
 				}
 			}
-			return num;
+			return offerCount;
 		}
 	}
 
@@ -166,15 +166,15 @@ public abstract class SkyOfferMilestoneGenerator : SkyOfferGenerator
 		{
 			return false;
 		}
-		int playerStat = context.Game.playerStatsManager.GetPlayerStat<int>(PlayerStat.MaxChapterReached, 0);
-		int playerStat2 = context.Game.playerStatsManager.GetPlayerStat<int>(PlayerStat.MaxContinentReached, 0);
+		int maxChapterReached = context.Game.playerStatsManager.GetPlayerStat<int>(PlayerStat.MaxChapterReached, 0);
+		int maxContinentReached = context.Game.playerStatsManager.GetPlayerStat<int>(PlayerStat.MaxContinentReached, 0);
 		// The player must reach mainChap and, within that chapter, at least subChap. Any later
 		// chapter passes regardless of subChap.
-		if (playerStat < mainChap)
+		if (maxChapterReached < mainChap)
 		{
 			return false;
 		}
-		if (playerStat == mainChap && playerStat2 < subChap)
+		if (maxChapterReached == mainChap && maxContinentReached < subChap)
 		{
 			return false;
 		}
