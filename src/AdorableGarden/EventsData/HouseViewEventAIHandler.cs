@@ -193,11 +193,11 @@ public abstract class HouseViewEventAIHandler : EventHandler
 	/// </summary>
 	public static HouseViewEventAIHandler GetViewEventAIHandler(EventData eventData)
 	{
-		Type value = null;
+		Type handlerType = null;
 		Type type = eventData.GetType();
 		if (dataTypeToHandlerType.ContainsKey(type))
 		{
-			value = dataTypeToHandlerType[type];
+			handlerType = dataTypeToHandlerType[type];
 		}
 		else
 		{
@@ -205,12 +205,12 @@ public abstract class HouseViewEventAIHandler : EventHandler
 		}
 		// The first request builds the handler through its public parameterless constructor, and
 		// later requests reuse that instance.
-		if (!typeToHandler.ContainsKey(value))
+		if (!typeToHandler.ContainsKey(handlerType))
 		{
-			HouseViewEventAIHandler value2 = Activator.CreateInstance(value) as HouseViewEventAIHandler;
-			typeToHandler.Add(value, value2);
+			HouseViewEventAIHandler handler = Activator.CreateInstance(handlerType) as HouseViewEventAIHandler;
+			typeToHandler.Add(handlerType, handler);
 		}
-		return typeToHandler[value];
+		return typeToHandler[handlerType];
 	}
 
 	/// <summary>
