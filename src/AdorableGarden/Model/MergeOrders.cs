@@ -25,15 +25,15 @@ namespace Miraren.AdorableGarden.Model
         {
             get
             {
-                int flag = 0;
+                int status = 0;
                 for (int i = 0; i < foundItemUuids.Count; i++)
                 {
                     if (foundItemUuids[i] != 0)
                     {
-                        flag |= 1 << i;
+                        status |= 1 << i;
                     }
                 }
-                return flag;
+                return status;
             }
         }
 
