@@ -144,7 +144,7 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         private static bool UpdateStatus(GardenGame game, GardenGameView gameView, UIPetNameChangeDialog dialog)
         {
-            bool flag = false;
+            bool canSubmit = false;
 
             string newName = FixInputString(dialog.inputField.text);
 
@@ -152,7 +152,7 @@ namespace Miraren.AdorableGarden.View
 
             if (string.IsNullOrEmpty(newName) || newName == dialog.Pet.name || newNameCharLength < NAME_LENGTH_MIN || newNameCharLength > NAME_LENGTH_MAX)
             {
-                flag = false;
+                canSubmit = false;
 
                 if (!string.IsNullOrEmpty(newName) && (newNameCharLength < NAME_LENGTH_MIN || newNameCharLength > NAME_LENGTH_MAX))
                 {
@@ -167,12 +167,12 @@ namespace Miraren.AdorableGarden.View
             }
             else
             {
-                flag = true;
+                canSubmit = true;
 
                 dialog.warningText.gameObject.SetActive(false);
             }
 
-            if (flag)
+            if (canSubmit)
             {
                 dialog.confirmButton.buttonState = ButtonState.Normal;
 
