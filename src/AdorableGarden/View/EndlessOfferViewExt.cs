@@ -123,13 +123,13 @@ namespace Miraren.AdorableGarden.View
       {
         if (offerView.ItemAnimQueue == null)
         {
-          yield return (object)null;
+          yield return null;
         }
         else
         {
           if (offerView.ItemAnimQueue.Count == 0)
           {
-            yield return (object)null;
+            yield return null;
           }
           else
           {
