@@ -517,7 +517,7 @@ namespace Miraren.AdorableGarden.View
             // found no icon. A refresh with an icon already up skips this.
             if (newState is UnitStateWaitForCrop && waitForCropCtrl.iconInstance == null)
             {
-                var component = InstantiateIcon(game, gameView, waitForCropCtrl).GetComponent<GameObjectPool>();
+                var pool = InstantiateIcon(game, gameView, waitForCropCtrl).GetComponent<GameObjectPool>();
                 var waitForCropState = newState as UnitStateWaitForCrop;
                 foreach (var order in waitForCropState.orders)
                 {
@@ -525,7 +525,7 @@ namespace Miraren.AdorableGarden.View
                     // countLeft 3 and 0 produce one view.
                     if (order.countLeft > 0)
                     {
-                        component.Get<CropOrderView>().Initialize(order);
+                        pool.Get<CropOrderView>().Initialize(order);
                     }
                 }
             }
