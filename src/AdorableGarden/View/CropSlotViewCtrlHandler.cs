@@ -36,8 +36,8 @@ namespace Miraren.AdorableGarden.View {
                     return null;
                 }
 
-                CropSlotViewCtrlHandler component = Activator.CreateInstance(handlerType) as CropSlotViewCtrlHandler;
-                typeToInstance.Add(controlType, component);
+                CropSlotViewCtrlHandler handler = Activator.CreateInstance(handlerType) as CropSlotViewCtrlHandler;
+                typeToInstance.Add(controlType, handler);
             }
             return typeToInstance[controlType];
         }
