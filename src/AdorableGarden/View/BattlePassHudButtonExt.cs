@@ -148,15 +148,15 @@ namespace Miraren.AdorableGarden.View
                 
                 hudButton.alertAnim.SetTrigger(canClaim ? "Reset" : "Stop");
                 
-                ObjectData component = hudButton.GetComponent<ObjectData>();
+                ObjectData objectData = hudButton.GetComponent<ObjectData>();
                 // "CanClaim" and "NoClaim" are optional text objects on ObjectData, and either may
                 // be missing.
-                GameObject canClaimTexts = component.GetData("CanClaim");
+                GameObject canClaimTexts = objectData.GetData("CanClaim");
                 if (canClaimTexts != null)
                 {
                     canClaimTexts.SetActive(canClaim);
                 }
-                GameObject noClaimTexts = component.GetData("NoClaim");
+                GameObject noClaimTexts = objectData.GetData("NoClaim");
                 if (noClaimTexts != null)
                 {
                     noClaimTexts.SetActive(!canClaim);
