@@ -65,22 +65,22 @@ namespace Miraren.AdorableGarden.Template
                     // that. Example: 0.4 gives 40 and 20.
                     return new StringParamLoc(ScriptLocalization.Race_Perks.MvSpeed,
                                               perkDef.category.Localize(),
-                                              (int)MathUtil.RoundToInt(actual * 100f),
-                                              (int)MathUtil.RoundToInt(actual * 0.5f * 100f));
+                                              MathUtil.RoundToInt(actual * 100f),
+                                              MathUtil.RoundToInt(actual * 0.5f * 100f));
                 
                 case RacePerkType.ARTIFACT_INCREASE_CHANCE_INSTANT:
                     actual = perkInstantHarvestByLvl[perkDef.tier];
                     return new StringParamLoc(ScriptLocalization.Race_Perks.InstantHarvestChance,
                                               perkDef.category.Localize(),
-                                              (int)MathUtil.RoundToInt(actual * 100f),
-                                              (int)MathUtil.RoundToInt(actual * 0.5f * 100f));
+                                              MathUtil.RoundToInt(actual * 100f),
+                                              MathUtil.RoundToInt(actual * 0.5f * 100f));
                 
                 case RacePerkType.ARTIFACT_INCREASE_CHANCE_BIGTOP:
                     actual = perkPerfectTipByLvl[perkDef.tier];
                     return new StringParamLoc(ScriptLocalization.Race_Perks.PerfectTipChance,
                                               perkDef.category.Localize(),
-                                              (int)MathUtil.RoundToInt(actual * 100f),
-                                              (int)MathUtil.RoundToInt(actual * 0.5f * 100f));
+                                              MathUtil.RoundToInt(actual * 100f),
+                                              MathUtil.RoundToInt(actual * 0.5f * 100f));
                 
                 #region Skyagram
                 
