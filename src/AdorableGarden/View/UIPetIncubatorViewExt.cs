@@ -475,7 +475,7 @@ namespace Miraren.AdorableGarden.View
             
             // The stack view is keyed by the hash of the event id, so each event gets its own
             // stack id.
-            int viewId = (int)game.petEventManager.eventId.GetHashCode();
+            int viewId = game.petEventManager.eventId.GetHashCode();
             ItemStackViewExt.Initialize(petView.foodStackView, viewId, usedCount);
             
             UpdateFoodStack(game, gameView, petView);
