@@ -156,7 +156,7 @@ namespace Miraren.AdorableGarden.Model {
 				{
 					// Lounge move-speed perks stack by multiplication. Their dropCount is the
 					// factor, not a percentage.
-					speed *= (float) (double) (double) (loungeFloorDef.perkDefsMvSpd[i].perk.dropCount);
+					speed *= (float) (double) (loungeFloorDef.perkDefsMvSpd[i].perk.dropCount);
 				}
 			}
 
@@ -169,7 +169,7 @@ namespace Miraren.AdorableGarden.Model {
 			}
 			else if(unitTemplate is AvatarUnitTemplate)
 			{
-				basePercentSpeed = (float) (double) (double) (game.GetHeartLvlPerkValue(SpecType.AVATAR_MOVE_SPEED)) - 1;
+				basePercentSpeed = (float) (double) (game.GetHeartLvlPerkValue(SpecType.AVATAR_MOVE_SPEED)) - 1;
 			}
 
 			IdleNum percentSpeedBoost = IdleNum.zero;
@@ -1399,7 +1399,7 @@ namespace Miraren.AdorableGarden.Model {
 
                     if(isOutfitMultOn)
                     {
-                      double outfitBase = (double) (double) outfitTemplate.GetEfxMul(0, specType, dropType, dropLvl);
+                      double outfitBase = (double) outfitTemplate.GetEfxMul(0, specType, dropType, dropLvl);
                       double levelGain = ((double) outfitMul) - outfitBase;
                       // Each outfit contributes 1 + base + half its gain over level 0. Two outfits
                       // with base 0.1 and gain 0.2 give 1.2 * 1.2 = 1.44, which returns 0.44 where

@@ -65,7 +65,7 @@ namespace Miraren.AdorableGarden.Model
 
         public static float GetMoveSpeed(this HouseGame game, Unit unit)
         {
-            return (float) (double) (double) unit.movespeed.GetValue() * UnitUtil.GetUnitBaseMoveSpeed(unit);
+            return (float) (double) unit.movespeed.GetValue() * UnitUtil.GetUnitBaseMoveSpeed(unit);
         }
 
         public static bool IsReadyToHeartLvlUp(this HouseGame game)
