@@ -55,9 +55,8 @@ namespace Miraren.AdorableGarden.Template
                 )
             }), destroyWhenFinished : true);
           
-          var storyView1 = storyView;
           var game = context.game;
-          var view1 = context.view;
+          var gameView = context.view;
           // The path and prefab name must match the asset exactly as spelled here, or the letter
           // screen has nothing to load.
           string pathToPrefab = @"meta/story/01/prefabs";
@@ -76,7 +75,7 @@ namespace Miraren.AdorableGarden.Template
           stateMachine.Add(new StoryStateDef(new StoryDialogMessage("AvatarPartnerUnitTemplate", "Story/Name/Partner", DialogEmotions.stance_ok, StoryUtil.VOICE_PARTNER, UISpeechDialog.Position.right, new StringParamLoc("Story/01/LS/WhatMeans"))));
           // Hide is given a value of 0f.
           stateMachine.Add(new StoryStateDef("LetterOverlay_Hide", 0f, new StoryDialogMessage("AvatarYouUnitTemplate", "Story/Name/You", DialogEmotions.neutral, StoryUtil.VOICE_DEFAULT, UISpeechDialog.Position.left, new StringParamLoc("Story/01/LS/Playful"))));
-          yield return storyView1.PlayLetterScreen( game, view1, pathToPrefab, prefabName, baseImagePath, backCoverImagePath, stateMachine, null);
+          yield return storyView.PlayLetterScreen( game, gameView, pathToPrefab, prefabName, baseImagePath, backCoverImagePath, stateMachine, null);
         }
     }
 }
