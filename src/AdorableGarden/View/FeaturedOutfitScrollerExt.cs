@@ -75,9 +75,9 @@ namespace Miraren.AdorableGarden.View
             foreach ( var enhancedGridCell in scroller.GetActiveCells() )
             {
                 OutfitCell outfitCell = enhancedGridCell as OutfitCell;
-                var templateId2 = outfitCell.TemplateId;
+                var cellTemplateId = outfitCell.TemplateId;
             
-                if ( templateId2 == templateId )
+                if ( cellTemplateId == templateId )
                 {
                     return outfitCell;
                 }
