@@ -36,11 +36,11 @@ namespace Miraren.AdorableGarden.EventsData
 
                 context.RemoveHouseDecor(eventData.houseType, houseDecor.instanceId);
 
-                var houseItemTemp = HouseDecorTemplate.GetById(houseDecor.templateId);
+                var decorTemplate = HouseDecorTemplate.GetById(houseDecor.templateId);
                 // A removed wall or floor is replaced at once with the slot default, so those
                 // slots stay filled.
-                if(houseItemTemp != null && HouseViewUtil.IsWallOrFloor(houseItemTemp.decorType))
-                    context.AddDefaultBySlot(house, houseItemTemp.decorType);
+                if(decorTemplate != null && HouseViewUtil.IsWallOrFloor(decorTemplate.decorType))
+                    context.AddDefaultBySlot(house, decorTemplate.decorType);
             }
             // Iterates backwards so that removing the pet at index i, if it shrinks houseUnits,
             // does not skip the next pet.
