@@ -30,16 +30,16 @@ public class HouseViewEventHouseDecorUnlockRequestedAIHandler : HouseViewEventAI
 				global::Miraren.AdorableGarden.View.PlacementPt placementPt = global::Miraren.Util.HouseViewUtil.GetPlacementPt(context.Game, context.View, eventData.houseType, eventData.decorTemplateId, eventData.decorIndex);
 				UnityEngine.Camera houseCamera = global::Miraren.Util.HouseViewUtil.GetHouseCamera(context.View, eventData.houseType);
 				UnityEngine.Vector3 start = houseCamera?.WorldToScreenPoint(placementPt.transform.position) ?? UnityEngine.Vector3.zero;
-				global::Miraren.AdorableGarden.View.LootGainSubView subView2 = global::MetaManager.instance.view.GetSubView<global::Miraren.AdorableGarden.View.LootGainSubView>();
+				global::Miraren.AdorableGarden.View.LootGainSubView lootGainSubView = global::MetaManager.instance.view.GetSubView<global::Miraren.AdorableGarden.View.LootGainSubView>();
 				// Houses shown on the persistent UI keep the default overlay layering. All others
 				// pass overlayAbove false.
 				if (global::Miraren.AdorableGarden.Model.HouseTypeExt.IsHouseViewOnPersistentUI(eventData.houseType.category))
 				{
-					subView2.FlyUpLoot(context.Game, context.View, reward, start);
+					lootGainSubView.FlyUpLoot(context.Game, context.View, reward, start);
 				}
 				else
 				{
-					subView2.FlyUpLoot(context.Game, context.View, reward, start, null, null, overlayAbove: false);
+					lootGainSubView.FlyUpLoot(context.Game, context.View, reward, start, null, null, overlayAbove: false);
 				}
 				// The level-up sound is stopped before the reward sound starts, so the two do not
 				// overlap.
