@@ -12,7 +12,7 @@ public class HouseViewEventMergeOrderCompleteRequestedAIHandler : HouseViewEvent
 	{
 		ViewEventMergeOrderCompleteRequestedData viewEventMergeOrderCompleteRequestedData = (ViewEventMergeOrderCompleteRequestedData)myEventData;
 		SkyDebug.Log("[HouseViewEventMergeOrderCompleteRequestedAIHandler].ExecuteInternal");
-		Miraren.AdorableGarden.AI.MergeHouseAISubController aISubController = context.Ai.GetAISubController<Miraren.AdorableGarden.AI.MergeHouseAISubController>();
-		context.CompleteOrderAndGenerateOrders(aISubController, viewEventMergeOrderCompleteRequestedData.orderId);
+		Miraren.AdorableGarden.AI.MergeHouseAISubController mergeSubController = context.Ai.GetAISubController<Miraren.AdorableGarden.AI.MergeHouseAISubController>();
+		context.CompleteOrderAndGenerateOrders(mergeSubController, viewEventMergeOrderCompleteRequestedData.orderId);
 	}
 }
