@@ -1031,8 +1031,8 @@ namespace Miraren.AdorableGarden.Model {
                 Vector3 toRoomPos = toRoomPosList[i];
                 // Only the first item carries the reward. The others carry only the original
                 // reward, so the total granted is paid once.
-                LootChest reward_ = (i == 0) ? reward : null;
-                Item item = CreateItem(game, itemTemplateId, floorId, toRoomPos, reward_, originalReward);
+                LootChest itemReward = (i == 0) ? reward : null;
+                Item item = CreateItem(game, itemTemplateId, floorId, toRoomPos, itemReward, originalReward);
                 // Items that fail to create are skipped, so the result can be shorter than the
                 // position list the event still receives.
                 if (item == null) {
