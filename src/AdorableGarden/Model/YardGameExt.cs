@@ -248,15 +248,15 @@ namespace Miraren.AdorableGarden.Model
     {
       foreach ( string decorSlotId in YardTemplate.GetById( game.yardTemplateId ).decorSlotIds )
       {
-        DecorSlotTemplate template_ = DecorSlotTemplate.GetById( decorSlotId );
-        DecorSlot decorDecorSlot = game.decorSlotsManager.GetDecorSlotById( template_.templateId );
-        if ( decorDecorSlot == null )
+        DecorSlotTemplate decorSlotTemplate = DecorSlotTemplate.GetById( decorSlotId );
+        DecorSlot decorSlot = game.decorSlotsManager.GetDecorSlotById( decorSlotTemplate.templateId );
+        if ( decorSlot == null )
         {
           return false;
         }
         // Every slot must exist and sit at the top tier, which is tiers.Count - 1 (tier 3 of 4). A
         // yard with no slot ids returns true.
-        if ( decorDecorSlot.curTier < template_.tiers.Count - 1 )
+        if ( decorSlot.curTier < decorSlotTemplate.tiers.Count - 1 )
         {
           return false;
         }
@@ -268,14 +268,14 @@ namespace Miraren.AdorableGarden.Model
     {
       foreach ( string decorSlotId in YardTemplate.GetById( game.yardTemplateId ).decorSlotIds )
       {
-        DecorSlotTemplate template_ = DecorSlotTemplate.GetById( decorSlotId );
-        DecorSlot decorDecorSlot = game.decorSlotsManager.GetDecorSlotById( template_.templateId );
-        if ( decorDecorSlot == null )
+        DecorSlotTemplate decorSlotTemplate = DecorSlotTemplate.GetById( decorSlotId );
+        DecorSlot decorSlot = game.decorSlotsManager.GetDecorSlotById( decorSlotTemplate.templateId );
+        if ( decorSlot == null )
         {
           return false;
         }
         // A slot whose chosen tier lags behind its current tier still awaits a choice.
-        if ( decorDecorSlot.choosenTier < decorDecorSlot.curTier )
+        if ( decorSlot.choosenTier < decorSlot.curTier )
         {
           return false;
         }
