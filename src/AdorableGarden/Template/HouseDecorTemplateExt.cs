@@ -96,11 +96,11 @@ namespace Miraren.AdorableGarden.Template {
                 }
                 LootChest costToReturn = houseDecorTemplate.cost;
                 if (ConfigUtilExt.IsIncHouseDecorCostWhenLowShowRooms()) {
-                    int numShowRoooms = houseManager.completedHouseCount.Count;
+                    int numShowRooms = houseManager.completedHouseCount.Count;
                     // Hidden show rooms are show houses not yet completed. Fewer completions look
                     // up a higher multiplier.
-                    int numHidden = GetShowHouseTemplateCount() - numShowRoooms;
-                    float costMul = MathUtil.GetInterpolationValue(HouseDecorTemplateExt.showRoomsCostMul, numShowRoooms);
+                    int numHidden = GetShowHouseTemplateCount() - numShowRooms;
+                    float costMul = MathUtil.GetInterpolationValue(HouseDecorTemplateExt.showRoomsCostMul, numShowRooms);
                     if (costMul == 1) {
                         return houseDecorTemplate.cost;
                     }
