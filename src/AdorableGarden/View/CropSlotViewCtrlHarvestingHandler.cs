@@ -14,17 +14,17 @@ namespace Miraren.AdorableGarden.View {
         /// so only the set can run.
         /// </summary>
         public override IEnumerator OnCropSlotStateChanged(CoreGame game, CoreGameView gameView, CropSlotView unitView, CropSlotViewCtrl ctrl, CropSlotState oldState, CropSlotState newState) {
-            CropSlotViewCtrlHarvesting ctrlt = ctrl as CropSlotViewCtrlHarvesting;
-            if (ctrlt == null) {
+            CropSlotViewCtrlHarvesting harvestingCtrl = ctrl as CropSlotViewCtrlHarvesting;
+            if (harvestingCtrl == null) {
                 yield break;
             }
 
             if (oldState is CropSlotStateHarvesting) {
-                ctrlt.anim.SetBool("IsHarvesting", false);
+                harvestingCtrl.anim.SetBool("IsHarvesting", false);
             }
 
             if (newState is CropSlotStateHarvesting) {
-                ctrlt.anim.SetBool("IsHarvesting", true);
+                harvestingCtrl.anim.SetBool("IsHarvesting", true);
             }
 
             yield break;
