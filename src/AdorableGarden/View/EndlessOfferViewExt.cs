@@ -34,7 +34,7 @@ namespace Miraren.AdorableGarden.View
           if (itemView != null)
           {
             itemView.Unload();
-            UnityEngine.Object.Destroy((UnityEngine.Object) itemView.gameObject);
+            UnityEngine.Object.Destroy(itemView.gameObject);
           }
         }
         offerView.ItemViews.Clear();
@@ -156,12 +156,12 @@ namespace Miraren.AdorableGarden.View
 
     private static void InitializeItemView(Model.GardenGame game, GardenGameView gameView, EndlessOfferView offerView, SkyStore.SkyEndlessOffer offer, int placementIndex)
     {
-      EndlessOfferItemView itemview = offerView.ItemViews[placementIndex];
-      itemview.Initialize(game, gameView, offer);
+      EndlessOfferItemView itemView = offerView.ItemViews[placementIndex];
+      itemView.Initialize(game, gameView, offer);
       // Only the view in slot 0 can be claimed.
-      itemview.SetIsCanClaim(placementIndex == 0);
+      itemView.SetIsCanClaim(placementIndex == 0);
 
-      PlaceItemView(offerView, itemview, placementIndex);
+      PlaceItemView(offerView, itemView, placementIndex);
     }
 
     private static void PlaceItemView(EndlessOfferView offerView, EndlessOfferItemView itemView, int placementIndex)
