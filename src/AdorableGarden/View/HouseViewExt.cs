@@ -656,7 +656,7 @@ namespace Miraren.AdorableGarden.View
         /// <param name="instanceId"></param>
         private static HouseDecorContainer CreateDecorSprite(HouseGame game, HouseGameView gameView, HouseView houseView, long instanceId, bool isPlayVfx)
         {
-            var houseSubViewt = gameView.GetSubView<HouseSubView>();
+            var houseSubView = gameView.GetSubView<HouseSubView>();
             var house = game.houseManager.GetHouse(houseView.HouseType);
             HouseDecor house_decor = null;
             // Instance id 0 means the house's decor preview. It is stored under key 0 in
