@@ -86,13 +86,13 @@ namespace Miraren.AdorableGarden.View
 
         public static void OnPrestigeButtonClick(GardenGame game, GardenGameView gameView, QuestRewardsView rewardsView)
         {
-            var gardenPrestigeAs = new SkyAssetPrefab(
+            var gardenPrestigePrefab = new SkyAssetPrefab(
                 AssetLoadType.Resource,
                 "gardengame/ui/prestige/prefabs",
                 "GardenPrestigeView");
             var overlaySubView = MetaManager.instance.view.GetSubView<OverlaySubView>();
 
-            var gardenPrestigeView = overlaySubView.Create<GardenPrestigeView>(gardenPrestigeAs);
+            var gardenPrestigeView = overlaySubView.Create<GardenPrestigeView>(gardenPrestigePrefab);
             gardenPrestigeView.Initialize(game, gameView);
             overlaySubView.Open(gardenPrestigeView);
         }
