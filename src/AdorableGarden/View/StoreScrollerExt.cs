@@ -172,12 +172,12 @@ namespace Miraren.AdorableGarden.View
 		{
 			if (scroller.CellDatas != null)
 			{
-				foreach (var i in scroller.CellDatas)
+				foreach (var data in scroller.CellDatas)
 				{
-					var celldata = i as StoreScrollerBaseExt.CellData;
-					if (celldata?.cellAsset != null)
+					var cellData = data as StoreScrollerBaseExt.CellData;
+					if (cellData?.cellAsset != null)
 					{
-						celldata.cellAsset.UnloadCachedPrefab();
+						cellData.cellAsset.UnloadCachedPrefab();
 					}
 				}
 			}
