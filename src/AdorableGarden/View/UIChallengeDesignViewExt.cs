@@ -563,13 +563,13 @@ namespace Miraren.AdorableGarden.View
             var roomPosition = houseView.WorldToRoomPosition(decorContainer.transform.position);
             gameView.ViewEventHouseDecorInstanceCreateRequested?.Invoke(EventDataPool.instance.GetViewEventHouseDecorInstanceCreateRequestedData(houseType, decorId, (Vector2)roomPosition, Vector2.one));
 
-            var gemplate = HouseDecorTemplate.GetById(decorId);
+            var decorTemplate = HouseDecorTemplate.GetById(decorId);
             // After a wall decor is created, the first existing sprite of the same wall type is
             // hidden.
-            if (gemplate.decorType == HouseDecorType.LEFT_WALL ||
-                gemplate.decorType == HouseDecorType.WALL)
+            if (decorTemplate.decorType == HouseDecorType.LEFT_WALL ||
+                decorTemplate.decorType == HouseDecorType.WALL)
             {
-                var wallDecorContainer = houseView.GetFirstDecorSpriteByType(gemplate.decorType);
+                var wallDecorContainer = houseView.GetFirstDecorSpriteByType(decorTemplate.decorType);
                 if (wallDecorContainer != null)
                 {
                     wallDecorContainer.gameObject.SetActive(false);
