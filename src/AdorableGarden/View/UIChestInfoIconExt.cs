@@ -85,9 +85,9 @@ namespace Miraren.AdorableGarden.View
                     LootboxTemplate template = LootboxTemplate.GetLootboxTemplateById(iconInfo.Chest.dropType);
                     if (template is GuaranteedLootboxTemplate guaranteedLootboxTemplate)
                     {
-                        UIAnchor loootBoxTypeIcon = iconInfo.anchorIcon.AddOrGetChild<UIAnchor>();
-                        loootBoxTypeIcon.SetPrefab(guaranteedLootboxTemplate.largeIconPrefab);
-                        loootBoxTypeIcon.AddChild();
+                        UIAnchor lootBoxTypeIcon = iconInfo.anchorIcon.AddOrGetChild<UIAnchor>();
+                        lootBoxTypeIcon.SetPrefab(guaranteedLootboxTemplate.largeIconPrefab);
+                        lootBoxTypeIcon.AddChild();
                         return;
                     }
 
