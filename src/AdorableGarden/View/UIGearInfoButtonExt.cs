@@ -58,14 +58,14 @@ namespace Miraren.AdorableGarden.View
         {
             OverlaySubView overlaySubView = MetaManager.instance.view.GetSubView<OverlaySubView>();
             GearTemplate template = GearTemplate.GetById(gearTemplateId);
-            Equipment equipement = game.gearManager.GetEquipment(gid);
-            if (equipement == null || equipement is Gear)
+            Equipment equipment = game.gearManager.GetEquipment(gid);
+            if (equipment == null || equipment is Gear)
             {
                 SkyAssetPrefab infoViewPrefab = GearInfoViewPrefab ??= new SkyAssetPrefab(AssetLoadType.BundleInResource, "gardengame/gear/ui/prefabs", "GearInfoView");
                 var view = overlaySubView.Create<GearInfoView>(infoViewPrefab);
                 // Instance details are shown only when they are requested and the instance exists.
                 // Otherwise the popup is built from the template id.
-                if (showTemplateInfoOnly == false && equipement != null)
+                if (showTemplateInfoOnly == false && equipment != null)
                 {
                     view.Initialize(game, gameView, gid);
                 }
@@ -75,7 +75,7 @@ namespace Miraren.AdorableGarden.View
                 }
                 overlaySubView.Open(view);
             }
-            else if (equipement is Blueprint)
+            else if (equipment is Blueprint)
             {
                 SkyAssetPrefab infoViewPrefab = BlueprintCraftViewPrefab ??= new SkyAssetPrefab(AssetLoadType.BundleInResource, "gardengame/gear/ui/prefabs", "BlueprintCraftView");
                 var view = overlaySubView.Create<BlueprintCraftView>(infoViewPrefab);
