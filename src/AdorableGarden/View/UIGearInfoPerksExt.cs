@@ -38,11 +38,11 @@ namespace Miraren.AdorableGarden.View
                 perksInfo.secondaryPerkTextPool.gameObject.SetActive(true);
                 foreach (var secondaryEfx in template.secondaryEfx)
                 {
-                    var secondarText = perksInfo.secondaryPerkTextPool.Get<TMP_Text>();
+                    var secondaryText = perksInfo.secondaryPerkTextPool.Get<TMP_Text>();
                     desStr = GearUtil.GetGearPerkDescription(secondaryEfx);
                     // Each secondary perk gets a bullet with a 25px indent, so wrapped lines align
                     // after the bullet.
-                    secondarText.SetText($@"• <indent=25px>{desStr}</indent>");
+                    secondaryText.SetText($@"• <indent=25px>{desStr}</indent>");
                 }
             }
             else
