@@ -594,10 +594,10 @@ namespace Miraren.AdorableGarden.View
             if (itemView.ItemAttachments[(int)aType] == null)
             {
                 UIMergeItemAttachmentData attchData = UIMergeItemAttachmentUtil.GetByType(aType);
-                var spirte = attchData != null ? attchData.Prefab : null;
-                if (spirte != null)
+                var prefab = attchData != null ? attchData.Prefab : null;
+                if (prefab != null)
                 {
-                    GameObject attchObj = spirte.Instantiate();
+                    GameObject attchObj = prefab.Instantiate();
                     itemView.ItemAttachments[(int)aType] = attchObj;
                     // Passing false keeps the prefab's local layout under the new parent.
                     attchObj.transform.SetParent(parent, false);
