@@ -79,21 +79,21 @@ namespace Miraren.AdorableGarden.View
 			widget.GiveUpButton.SetActive(!hasLoot);
 			widget.ClaimButton.SetActive(hasLoot);
 
-			LootFlyUpReceiver view = lootView.GetOrAddComponent<LootFlyUpReceiver>();
-			view.specType = loot.specType;
+			LootFlyUpReceiver receiver = lootView.GetOrAddComponent<LootFlyUpReceiver>();
+			receiver.specType = loot.specType;
 
-			LootGainSubView lootView_ = MetaManager.instance.view.GetSubView<LootGainSubView>();
-			view.location = lootView.transform;
+			LootGainSubView lootGainSubView = MetaManager.instance.view.GetSubView<LootGainSubView>();
+			receiver.location = lootView.transform;
 			// Cleared so that repeated drops of one type don't stack callbacks on the reused
 			// receiver.
-			view.onLootReceived.RemoveAllListeners();
-			view.onLootReceived.AddListener(() =>
+			receiver.onLootReceived.RemoveAllListeners();
+			receiver.onLootReceived.AddListener(() =>
 			{
 				lootView.Initialize(game, gameView, widget.LootList[lootId], false);
 			});
 
 			Vector3 screenPos = widget.TowerView.Canvas.worldCamera.WorldToScreenPoint(sourcePosition);
-			lootView_.FlyUpLoot(game, gameView, loot, screenPos, view);
+			lootGainSubView.FlyUpLoot(game, gameView, loot, screenPos, receiver);
 		}
 
 		public static void OnExitButtonClick(
