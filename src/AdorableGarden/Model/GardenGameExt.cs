@@ -303,8 +303,7 @@ namespace Miraren.AdorableGarden.Model {
 
             // The base of 10800 seconds is three hours, scaled by the heart perk multiplier. A
             // bonus of 1.5 gives 16200, and the fraction is truncated.
-            long res = (long)((double)maxAfkRewards * (double) bonus);
-            return res;
+            return (long)((double)maxAfkRewards * (double) bonus);
         }
 
         public static float GetCropHarvestSec(GardenGame gardenGame, string cropTemplateId) {
@@ -426,8 +425,7 @@ namespace Miraren.AdorableGarden.Model {
 
             // Rounding runs once, on the full product, so the multipliers are not rounded one by
             // one.
-            IdleNum result = (baseGold * starMul * perkMul * priceAdjustMul).RoundBelow1K();
-            return result;
+            return (baseGold * starMul * perkMul * priceAdjustMul).RoundBelow1K();
         }
 
         /// <summary> Calls the appropriate function to check how much the player has of a specific loot chest </summary>
