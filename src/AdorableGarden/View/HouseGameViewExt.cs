@@ -71,8 +71,7 @@ namespace Miraren.AdorableGarden.View
         {
             HouseSubView subView = gameView.GetSubView<HouseSubView>();
 
-            HouseView houseView = subView.GetHouseView(houseType);
-            return houseView;
+            return subView.GetHouseView(houseType);
         }
 
         /// <summary>
