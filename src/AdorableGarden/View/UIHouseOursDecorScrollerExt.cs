@@ -406,8 +406,7 @@ namespace Miraren.AdorableGarden.View
                 scroller.enhancedGrid.JumpToMakeDataIndexFullyViewable(dataIndex, false);
             }
 
-            UIHouseDecorCell cell = scroller.GetActiveCellByDataIndex(dataIndex) as UIHouseDecorCell;
-            return cell;
+            return scroller.GetActiveCellByDataIndex(dataIndex) as UIHouseDecorCell;
         }
 
         /// <summary>

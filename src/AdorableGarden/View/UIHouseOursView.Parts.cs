@@ -207,8 +207,7 @@ namespace Miraren.AdorableGarden.View
             GameObject prefab = new GameObject(partName, typeof(RectTransform));
             prefab.transform.SetParent(parent, false);
             prefab.SetActive(false);
-            T cell = prefab.AddComponent<T>();
-            return cell;
+            return prefab.AddComponent<T>();
         }
     }
 }
