@@ -55,8 +55,7 @@ public abstract class YardModelEventViewHandler : EventsData.EventHandler
             typeToHandler.Add(yardModelEventViewHandlerType, yardModelEventViewHandlerInstance);
         }
 
-        var yardModelEventViewHandler = typeToHandler[yardModelEventViewHandlerType];
-        return yardModelEventViewHandler;
+        return typeToHandler[yardModelEventViewHandlerType];
     }
 
     public static IEnumerator GetAndPlay(YardGame yardGame, YardGameView yardGameView, EventData eventData)
