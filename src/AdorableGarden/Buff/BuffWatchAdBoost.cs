@@ -84,7 +84,7 @@ namespace Miraren.AdorableGarden.Buff
 		/// </summary>
 		public static float GetMaxTotalAdBoostSec(GardenGame game)
 		{
-			return 300f * (float)(double)game.GetHeartLvlPerkValue(SpecType.GameChosenReward002) * 12f;
+			return BASE_WATCH_AD_SEC * (float)(double)game.GetHeartLvlPerkValue(SpecType.GameChosenReward002) * 12f;
 		}
 	}
 }

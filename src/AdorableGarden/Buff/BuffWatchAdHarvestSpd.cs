@@ -32,7 +32,7 @@ namespace Miraren.AdorableGarden.Buff
 			Perk perk = context.Game.metaPerksManager.GetPerk(this.perkTemplateId);
 			if (perk == null)
 			{
-				return new IdleNum(1.75);
+				return new IdleNum(AD_HARVEST_SPD_MUL);
 			}
 			return new IdleNum((double)perk.GetVar<float>("HARVEST_SPD_MUL", 0f));
 		}

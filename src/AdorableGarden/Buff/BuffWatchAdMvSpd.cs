@@ -33,7 +33,7 @@ namespace Miraren.AdorableGarden.Buff
 			Perk perk = context.Game.metaPerksManager.GetPerk(this.perkTemplateId);
 			if (perk == null)
 			{
-				return new IdleNum(1.75);
+				return new IdleNum(MV_SPEED_AD_MUL);
 			}
 			return new IdleNum((double)perk.GetVar<float>("BOOST_MV_SPEED_MUL", 0f));
 		}
