@@ -37,8 +37,8 @@ public class HouseViewEventDecorShopOverlayOpenAIHandler : HouseViewEventAIHandl
 		houseContext.Game.CreateTempHouse();
 		global::Miraren.SkyAssetPrefab prefab = new global::Miraren.SkyAssetPrefab(global::Miraren.AssetLoadType.Bundle, "meta/dailydecorshop/prefabs", "UIDailyDecorShopOverlay");
 		global::Miraren.View.OverlaySubView subView = global::MetaManager.instance.view.GetSubView<global::Miraren.View.OverlaySubView>();
-		global::Miraren.AdorableGarden.View.UIDailyDecorShopOverlay uIDailyDecorShopOverlay = subView.Create<global::Miraren.AdorableGarden.View.UIDailyDecorShopOverlay>(prefab);
-		if (uIDailyDecorShopOverlay == null)
+		global::Miraren.AdorableGarden.View.UIDailyDecorShopOverlay shopOverlay = subView.Create<global::Miraren.AdorableGarden.View.UIDailyDecorShopOverlay>(prefab);
+		if (shopOverlay == null)
 		{
 			SkyDebug.LogError("[HouseViewEventDecorShopOverlayOpenAIHandler] failed to create UIDailyDecorShopOverlay");
 			houseContext.Game.ClearTempHouse();
@@ -46,24 +46,24 @@ public class HouseViewEventDecorShopOverlayOpenAIHandler : HouseViewEventAIHandl
 		}
 		// This is subscribed before Initialize, so destroying the overlay on a setup failure also
 		// runs the close handling.
-		uIDailyDecorShopOverlay.onDestroy += delegate
+		shopOverlay.onDestroy += delegate
 		{
 			Miraren.AdorableGarden.AI.DailyDecorShopController.OnOverlayClose(houseContext);
 		};
 		try
 		{
-			uIDailyDecorShopOverlay.Initialize(houseContext.Game, houseContext.View);
+			shopOverlay.Initialize(houseContext.Game, houseContext.View);
 		}
 		catch (Exception)
 		{
 			SkyDebug.LogError("[HouseViewEventDecorShopOverlayOpenAIHandler] overlay setup failed; tearing it down");
-			UnityEngine.Object.Destroy(uIDailyDecorShopOverlay.gameObject);
+			UnityEngine.Object.Destroy(shopOverlay.gameObject);
 			// The exception is rethrown, so the caller sees the failure and the open flag is not
 			// set on this path.
 			throw;
 		}
 		// The flag is set only after setup succeeded, just before the overlay is shown.
 		Miraren.AdorableGarden.AI.DailyDecorShopController.OnOverlayOpen(houseContext);
-		subView.Open(uIDailyDecorShopOverlay);
+		subView.Open(shopOverlay);
 	}
 }
