@@ -16,12 +16,12 @@ public class HouseViewEventFestivalEventViewOpenAIHandler : HouseViewEventAIHand
 		{
 			global::Miraren.SkyAssetPrefab eventViewPrefab = curFestivalController.GetEventViewPrefab();
 			global::Miraren.View.OverlaySubView subView = global::MetaManager.instance.view.GetSubView<global::Miraren.View.OverlaySubView>();
-			global::Miraren.AdorableGarden.View.UIFestivalEventView uIFestivalEventView = subView.Create<global::Miraren.AdorableGarden.View.UIFestivalEventView>(eventViewPrefab);
+			global::Miraren.AdorableGarden.View.UIFestivalEventView festivalEventView = subView.Create<global::Miraren.AdorableGarden.View.UIFestivalEventView>(eventViewPrefab);
 			// wasEventOpened is set after Initialize, so an Initialize that throws leaves it
 			// unset. isLastChance passes straight through.
-			uIFestivalEventView.Initialize(context.Game, context.View, context.Game.festivalManager.eventId, viewEventFestivalEventViewOpenData.isLastChance);
+			festivalEventView.Initialize(context.Game, context.View, context.Game.festivalManager.eventId, viewEventFestivalEventViewOpenData.isLastChance);
 			context.Game.festivalManager.wasEventOpened = true;
-			subView.Open(uIFestivalEventView);
+			subView.Open(festivalEventView);
 		}
 	}
 }
