@@ -19,11 +19,11 @@ public class HouseViewEventMergeEventViewOpenAIHandler : HouseViewEventAIHandler
 			global::Miraren.AdorableGarden.Template.MergeEventDef active = global::Miraren.AdorableGarden.Template.MergeEventDef.GetActive();
 			global::Miraren.SkyAssetPrefab eventViewPrefab = activeMergeEventController.GetEventViewPrefab();
 			global::Miraren.View.OverlaySubView subView = global::MetaManager.instance.view.GetSubView<global::Miraren.View.OverlaySubView>();
-			global::Miraren.AdorableGarden.View.UIMergeEventView uIMergeEventView = subView.Create<global::Miraren.AdorableGarden.View.UIMergeEventView>(eventViewPrefab);
+			global::Miraren.AdorableGarden.View.UIMergeEventView mergeEventView = subView.Create<global::Miraren.AdorableGarden.View.UIMergeEventView>(eventViewPrefab);
 			// Unlike the festival view, the opened flag is set before Initialize.
 			context.Game.mergeEventManager.wasEventOpened = true;
-			uIMergeEventView.Initialize(context.Game, context.View, active.id);
-			subView.Open(uIMergeEventView);
+			mergeEventView.Initialize(context.Game, context.View, active.id);
+			subView.Open(mergeEventView);
 		}
 	}
 }
