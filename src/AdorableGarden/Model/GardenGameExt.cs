@@ -972,8 +972,8 @@ namespace Miraren.AdorableGarden.Model {
             }
 
             // Items held by the game itself are searched first, then each floor's items.
-            foreach (KeyValuePair<string, Floor> keyValuePair in game.floorManager.floors) {
-                item = keyValuePair.Value.itemsManager.Get(itemInstanceId);
+            foreach (KeyValuePair<string, Floor> floorPair in game.floorManager.floors) {
+                item = floorPair.Value.itemsManager.Get(itemInstanceId);
                 if (item != null) {
                     return item;
                 }
@@ -985,10 +985,10 @@ namespace Miraren.AdorableGarden.Model {
             Floor floor = null;
             Item item = null;
 
-            foreach (KeyValuePair<string, Floor> keyValuePair in game.floorManager.floors) {
-                item = keyValuePair.Value.itemsManager.Get(itemInstanceId);
+            foreach (KeyValuePair<string, Floor> floorPair in game.floorManager.floors) {
+                item = floorPair.Value.itemsManager.Get(itemInstanceId);
                 if (item != null) {
-                    floor = keyValuePair.Value;
+                    floor = floorPair.Value;
                     break;
                 }
             }
@@ -1386,8 +1386,8 @@ namespace Miraren.AdorableGarden.Model {
 			bool isOutfitMultOn = specType == SpecType.OUTFIT_CUR_PERK_MULT &&  ConfigUtilExt.IsOctober2026_OutfitMult();
             IdleNum stats = IdleNum.zero;
             double outfitMultResult = 1;
-            foreach (KeyValuePair<string, Outfit> keyValuePair in game.outfitManager.outfits) {
-                Outfit outfit = keyValuePair.Value;
+            foreach (KeyValuePair<string, Outfit> outfitPair in game.outfitManager.outfits) {
+                Outfit outfit = outfitPair.Value;
                 OutfitTemplate outfitTemplate = OutfitTemplate.GetById(outfit.templateId);
                 // Outfits with a negative level are not owned and add nothing. An empty outfit set
                 // returns zero, or 1 - 1 = 0 in the multiplicative form.
