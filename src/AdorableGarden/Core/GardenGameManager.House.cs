@@ -114,7 +114,7 @@ namespace Miraren.AdorableGarden.Core
                 AddPart<PlacementPt>(yardView.transform, DecorSlotTemplate.GetById(yardTemplate.decorSlotIds[i]).placementId).transform.localPosition = new Vector3(-5f + i * 3f, 3f, 0f);
             }
             PlacementSet dropHoneySet = AddPart<PlacementSet>(yardView.transform, "PlacementSetDropHoney");
-            dropHoneySet.setPlacements = Array.ConvertAll(yardTemplate.itemBoxDefs, itemBoxDef => (PlacementPt)AddPart<PlacementPt>(dropHoneySet.transform, itemBoxDef.placementId));
+            dropHoneySet.setPlacements = Array.ConvertAll(yardTemplate.itemBoxDefs, itemBoxDef => AddPart<PlacementPt>(dropHoneySet.transform, itemBoxDef.placementId));
             GameObject wanderArea = AddPart<BoxCollider2D>(yardView.transform, "AIWanderArea").gameObject;
             wanderArea.layer = LayerMask.NameToLayer("AIWander");
             wanderArea.GetComponent<BoxCollider2D>().size = new Vector2(12f, 3f);
