@@ -162,7 +162,7 @@ namespace Miraren.AdorableGarden.Template
             // The button is passed as a lambda, so it is looked up when the hand needs it. The
             // hand sits 90 px off on x and -30 px on y, with no rotation.
             yield return tutorial.ShowTappingHand( context.game, context.view, 
-              () => ((HeadsUpDisplayButton)hudButton).button,
+              () => hudButton.button,
               new TutorialViewExt.Placement( localPos : new Vector2(90,-30),zRot : 0),
               messages : null, messagePosition : null, 
               onBegin: null);
