@@ -48,7 +48,7 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         public static void InitializeFlyConnectors(GardenGame game, GardenGameView gameView, CropFloorSubView cropFloorView)
         {
-            NodeLink2 cropFloorNodeLink = ((FloorSubView)cropFloorView).FloorView.GetPlacementPoint("PlacementFly").GetOrAddComponent<NodeLink2>();
+            NodeLink2 cropFloorNodeLink = cropFloorView.FloorView.GetPlacementPoint("PlacementFly").GetOrAddComponent<NodeLink2>();
 
             // connect the crop floor to living room
             NodeLink2 gardenNodeLink = gameView.GetSubView<GardenSubView>().GardenView.GetFloorView("LoungeFloorDef")
@@ -69,17 +69,17 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         public static void InitializeMask(GardenGame game, GardenGameView gameView, CropFloorSubView cropFloorView)
         {
-            GardenTemplate gardenTemplate = GardenTemplate.GetGardenTemplateById(((FloorSubView)cropFloorView).FloorView.GardenTemplateId);
-            int floorIndex = gardenTemplate.GetFloorIndex(((FloorSubView)cropFloorView).FloorId);
+            GardenTemplate gardenTemplate = GardenTemplate.GetGardenTemplateById(cropFloorView.FloorView.GardenTemplateId);
+            int floorIndex = gardenTemplate.GetFloorIndex(cropFloorView.FloorId);
             bool isTopFloor = floorIndex == gardenTemplate.GetNumFloors() - 1;
             if (!isTopFloor)
             {
-                ((FloorSubView)cropFloorView).FloorView.floorMask.gameObject.SetActive(true);
+                cropFloorView.FloorView.floorMask.gameObject.SetActive(true);
                 cropFloorView.topFloorMask.gameObject.SetActive(false);
             }
             else
             {
-                ((FloorSubView)cropFloorView).FloorView.floorMask.gameObject.SetActive(false);
+                cropFloorView.FloorView.floorMask.gameObject.SetActive(false);
                 cropFloorView.topFloorMask.gameObject.SetActive(true);
                 FloorViewExt.InitializeMask(cropFloorView.topFloorMask, floorIndex);
             }
@@ -92,9 +92,9 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         public static void OnFloorClick(GardenGame game, GardenGameView gameView, CropFloorSubView cropFloorView)
         {
-            if (!game.IsFloorUnlocked(((FloorSubView)cropFloorView).FloorId))
+            if (!game.IsFloorUnlocked(cropFloorView.FloorId))
             {
-                if (game.IsCanUnlockFloor(((FloorSubView)cropFloorView).FloorId, false))
+                if (game.IsCanUnlockFloor(cropFloorView.FloorId, false))
                 {
                     if (ConfigUtilExt.IsUpgradeManual())
                     {
@@ -131,7 +131,7 @@ namespace Miraren.AdorableGarden.View
 
         public static void OnModelEventFloorLvlUp(GardenGame game, GardenGameView gameView, CropFloorSubView cropFloorView, ModelEventFloorLvlUpData eventData)
         {
-            if (eventData.floorId == ((FloorSubView)cropFloorView).FloorId)
+            if (eventData.floorId == cropFloorView.FloorId)
             {
                 // A negative old level means this event unlocked the floor. The cost view is
                 // replaced by the level button, crops are created, and clicks are enabled. Later
@@ -147,8 +147,8 @@ namespace Miraren.AdorableGarden.View
                     UpdateLevelText(cropFloorView, eventData.newLvl);
                 }
 
-                GardenTemplate gardenTemplate = GardenTemplate.GetGardenTemplateById(((FloorSubView)cropFloorView).FloorView.GardenTemplateId);
-                CropFloorDef cropFloorDef = gardenTemplate.GetFloorDefById(((FloorSubView)cropFloorView).FloorId) as CropFloorDef;
+                GardenTemplate gardenTemplate = GardenTemplate.GetGardenTemplateById(cropFloorView.FloorView.GardenTemplateId);
+                CropFloorDef cropFloorDef = gardenTemplate.GetFloorDefById(cropFloorView.FloorId) as CropFloorDef;
                 LvlPropIdRule lvlPropIdRule = cropFloorDef.GetLvlPropIdRule(eventData.newLvl);
                 // A level with no prop rule still gets the floor-wide effect.
                 if (lvlPropIdRule == null)
@@ -161,7 +161,7 @@ namespace Miraren.AdorableGarden.View
 
                 if (propType == PropType.InitialProp)
                 {
-                    PropView[] props = ((FloorSubView)cropFloorView).FloorView.initialProps;
+                    PropView[] props = cropFloorView.FloorView.initialProps;
                     int index = lvlPropIdRule.index;
                     // A bad index from the template is logged and skipped rather than throwing.
                     if (index >= 0 && index < props.Length)
@@ -194,12 +194,12 @@ namespace Miraren.AdorableGarden.View
 
         private static void InitializeLockDisplay(GardenGame game, GardenGameView gameView, CropFloorSubView cropFloorView)
         {
-            Floor floor = game.floorManager.GetFloor(((FloorSubView)cropFloorView).FloorId);
+            Floor floor = game.floorManager.GetFloor(cropFloorView.FloorId);
             // A floor with no model record counts as locked, the same as a negative level.
             if (floor == null || floor.lvl < 0) //locked
             {
-                bool isUnlockableFloor = game.IsCanUnlockFloor(((FloorSubView)cropFloorView).FloorId, false);
-                IdleNum unlockCost = game.GetFloorUnlockCost(((FloorSubView)cropFloorView).FloorId);
+                bool isUnlockableFloor = game.IsCanUnlockFloor(cropFloorView.FloorId, false);
+                IdleNum unlockCost = game.GetFloorUnlockCost(cropFloorView.FloorId);
                 SpecType unlockCoinType = SpecType.Coin;
 
                 Anchor anchorFloorLocked = cropFloorView.anchorFloorLocked.AddOrGetChild<Anchor>();
@@ -219,9 +219,9 @@ namespace Miraren.AdorableGarden.View
                     if (isUnlockableFloor && cropFloorView.UnlockCostView == null)
                     {
                         SkyAssetPrefab prefab = new SkyAssetPrefab(AssetLoadType.Bundle, new string[] { "gardengame/ui/floor/prefabs", "UIFloorUnlockCostView" });
-                        UIResourceInfo view = ViewUIUtil.InstantiateUI<UIResourceInfo>(((BaseGameView)gameView).roomUiParent, cropFloorView.UnlockCostView, prefab,
-                            ((FloorSubView)cropFloorView).FloorView.GetPlacementPoint(CropFloorDef.GetCropPlacementId()).transform,
-                            ((BaseGameView)gameView).GetSubView<CameraSubView>().targetCamera);
+                        UIResourceInfo view = ViewUIUtil.InstantiateUI<UIResourceInfo>(gameView.roomUiParent, cropFloorView.UnlockCostView, prefab,
+                            cropFloorView.FloorView.GetPlacementPoint(CropFloorDef.GetCropPlacementId()).transform,
+                            gameView.GetSubView<CameraSubView>().targetCamera);
                         
                         cropFloorView.UnlockCostView = view;
                         
@@ -254,10 +254,10 @@ namespace Miraren.AdorableGarden.View
                 // refresh its level text and alert.
                 if (cropFloorView.LevelButton == null)
                 {
-                    UIFloorLevelButton view = ViewUIUtil.InstantiateUI<UIFloorLevelButton>(((BaseGameView)gameView).roomUiParent, cropFloorView.LevelButton, cropFloorView.levelViewPrefab, cropFloorView.locLevelView,
-                        ((BaseGameView)gameView).GetSubView<CameraSubView>().targetCamera);
+                    UIFloorLevelButton view = ViewUIUtil.InstantiateUI<UIFloorLevelButton>(gameView.roomUiParent, cropFloorView.LevelButton, cropFloorView.levelViewPrefab, cropFloorView.locLevelView,
+                        gameView.GetSubView<CameraSubView>().targetCamera);
 
-                    view.Initialize(game, gameView, ((FloorSubView)cropFloorView).FloorView);
+                    view.Initialize(game, gameView, cropFloorView.FloorView);
                     // Removing the handler before adding it keeps it registered once, even if this
                     // runs again on the same view.
                     view.onClick -= cropFloorView.OnFloorClick;
@@ -274,7 +274,7 @@ namespace Miraren.AdorableGarden.View
 
         private static void InitializeCrop(GardenGame game, GardenGameView gameView, CropFloorSubView cropFloorView)
         {
-            Floor floor = game.floorManager.GetFloor(((FloorSubView)cropFloorView).FloorId);
+            Floor floor = game.floorManager.GetFloor(cropFloorView.FloorId);
             // Locked floors get no crop set view. It is created once and then rebuilt from the
             // placement on each call.
             if (floor != null && floor.lvl >= 0) //hide crop if locked
@@ -286,17 +286,17 @@ namespace Miraren.AdorableGarden.View
                     cropFloorView.CropSetView.transform.SetParent(cropFloorView.transform, false);
                 }
                
-                PlacementCropSet cropSet = ((FloorSubView)cropFloorView).FloorView.GetPlacementPoint(CropFloorDef.GetCropPlacementId()) as PlacementCropSet;
-                cropFloorView.CropSetView.Initialize(game, gameView, ((FloorSubView)cropFloorView).FloorView, cropSet, ((FloorSubView)cropFloorView).FloorId);
+                PlacementCropSet cropSet = cropFloorView.FloorView.GetPlacementPoint(CropFloorDef.GetCropPlacementId()) as PlacementCropSet;
+                cropFloorView.CropSetView.Initialize(game, gameView, cropFloorView.FloorView, cropSet, cropFloorView.FloorId);
             }
         }
 
         private static void InitializeInteractable(GardenGame game, GardenGameView gameView, CropFloorSubView cropFloorView)
         {
             // Floors that are neither unlocked nor unlockable ignore clicks.
-            bool isUnlocked = game.IsFloorUnlocked(((FloorSubView)cropFloorView).FloorId);
-            bool isUnlockable = game.IsCanUnlockFloor(((FloorSubView)cropFloorView).FloorId, false);
-            ((FloorSubView)cropFloorView).FloorView.selectableObj.SetIsInteractable(isUnlocked || isUnlockable);
+            bool isUnlocked = game.IsFloorUnlocked(cropFloorView.FloorId);
+            bool isUnlockable = game.IsCanUnlockFloor(cropFloorView.FloorId, false);
+            cropFloorView.FloorView.selectableObj.SetIsInteractable(isUnlocked || isUnlockable);
         }
 
         private static void UpdateLevelText(CropFloorSubView cropFloorView, int floorLevel)
@@ -331,16 +331,16 @@ namespace Miraren.AdorableGarden.View
                 gardenSubView.FloorUnlockView = null;
             }
 
-            if (id != ((FloorSubView)cropFloorView).FloorId)
+            if (id != cropFloorView.FloorId)
             {
                 if (UnlockViewPrefab == null) UnlockViewPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, new string[] { "gardengame/ui/floor/prefabs", "FloorUnlockView" });
                 OverlaySubView overlaySubView = MetaManager.instance.view.GetSubView<OverlaySubView>();
                 gardenSubView.FloorUnlockView = overlaySubView.Create<FloorUnlockView>(UnlockViewPrefab);
-                gardenSubView.FloorUnlockView.Initialize(game, gameView, ((FloorSubView)cropFloorView).FloorId);
+                gardenSubView.FloorUnlockView.Initialize(game, gameView, cropFloorView.FloorId);
                 overlaySubView.Open(gardenSubView.FloorUnlockView);
 
                 GardenCameraControl cameraCtrl = gameView.GetSubView<CameraSubView>().cameraCtrl as GardenCameraControl;
-                cameraCtrl.MakeVisible(((FloorSubView)cropFloorView).FloorView.GetBounds());
+                cameraCtrl.MakeVisible(cropFloorView.FloorView.GetBounds());
             }
         }
 
@@ -365,23 +365,23 @@ namespace Miraren.AdorableGarden.View
                 gardenSubView.FloorLevelUpWidget = null;
             }
 
-            if (id != ((FloorSubView)cropFloorView).FloorId)
+            if (id != cropFloorView.FloorId)
             {
-                Transform parent = ((FloorSubView)cropFloorView).FloorView.GetPlacementPoint(CropFloorDef.GetCropPlacementId()).transform;
+                Transform parent = cropFloorView.FloorView.GetPlacementPoint(CropFloorDef.GetCropPlacementId()).transform;
                 if (gardenSubView.FloorUnlockHoverWidget == null)
                 {
                     if (UnlockHoverWidgetPrefab == null) UnlockHoverWidgetPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, new string[] { "gardengame/ui/floor/prefabs", "UIFloorUnlockWidget_Manual" });
-                    gardenSubView.FloorUnlockHoverWidget = ViewUIUtil.InstantiateUI<UIFloorUnlockWidget>(((BaseGameView)gameView).roomUiParent, gardenSubView.FloorUnlockHoverWidget, UnlockHoverWidgetPrefab,
-                        parent, ((BaseGameView)gameView).GetSubView<CameraSubView>().targetCamera);
+                    gardenSubView.FloorUnlockHoverWidget = ViewUIUtil.InstantiateUI<UIFloorUnlockWidget>(gameView.roomUiParent, gardenSubView.FloorUnlockHoverWidget, UnlockHoverWidgetPrefab,
+                        parent, gameView.GetSubView<CameraSubView>().targetCamera);
                 }
                 else
                 {
-                    ViewUIUtil.AttachUI(((BaseGameView)gameView).roomUiParent, gardenSubView.FloorUnlockHoverWidget.transform, parent, ((BaseGameView)gameView).GetSubView<CameraSubView>().targetCamera);
+                    ViewUIUtil.AttachUI(gameView.roomUiParent, gardenSubView.FloorUnlockHoverWidget.transform, parent, gameView.GetSubView<CameraSubView>().targetCamera);
                 }
-                gardenSubView.FloorUnlockHoverWidget.Initialize(game, gameView, ((FloorSubView)cropFloorView).FloorId);
+                gardenSubView.FloorUnlockHoverWidget.Initialize(game, gameView, cropFloorView.FloorId);
 
                 GardenCameraControl cameraCtrl = gameView.GetSubView<CameraSubView>().cameraCtrl as GardenCameraControl;
-                cameraCtrl.MakeVisible(((FloorSubView)cropFloorView).FloorView.GetBounds());
+                cameraCtrl.MakeVisible(cropFloorView.FloorView.GetBounds());
             }
 
             // After a toggle-close the widget is null, so nothing is displayed.
@@ -409,7 +409,7 @@ namespace Miraren.AdorableGarden.View
                 gardenSubView.FloorLevelUpWidget = null;
             }
 
-            if (id != ((FloorSubView)cropFloorView).FloorId)
+            if (id != cropFloorView.FloorId)
             {
                 Transform parent = default;
                 // The widget anchors to the level button's slot when the button exists. Otherwise
@@ -420,23 +420,23 @@ namespace Miraren.AdorableGarden.View
                 }
                 else
                 {
-                    parent = ((FloorSubView)cropFloorView).FloorView.GetPlacementPoint(CropFloorDef.GetCropPlacementId()).transform;
+                    parent = cropFloorView.FloorView.GetPlacementPoint(CropFloorDef.GetCropPlacementId()).transform;
                 }
                 
                 if (gardenSubView.FloorLevelUpWidget == null)
                 {
                     if (LevelUpWidgetPrefab == null) LevelUpWidgetPrefab = new SkyAssetPrefab(AssetLoadType.Bundle, new string[] { "gardengame/ui/floor/prefabs", "UIFloorLevelUpWidget" });
-                    gardenSubView.FloorLevelUpWidget = ViewUIUtil.InstantiateUI<UIFloorLevelUpWidget>(((BaseGameView)gameView).roomUiParent, gardenSubView.FloorLevelUpWidget, LevelUpWidgetPrefab,
-                        parent, ((BaseGameView)gameView).GetSubView<CameraSubView>().targetCamera);
+                    gardenSubView.FloorLevelUpWidget = ViewUIUtil.InstantiateUI<UIFloorLevelUpWidget>(gameView.roomUiParent, gardenSubView.FloorLevelUpWidget, LevelUpWidgetPrefab,
+                        parent, gameView.GetSubView<CameraSubView>().targetCamera);
                 }
                 else
                 {
-                    ViewUIUtil.AttachUI(((BaseGameView)gameView).roomUiParent, gardenSubView.FloorLevelUpWidget.transform, parent, ((BaseGameView)gameView).GetSubView<CameraSubView>().targetCamera);
+                    ViewUIUtil.AttachUI(gameView.roomUiParent, gardenSubView.FloorLevelUpWidget.transform, parent, gameView.GetSubView<CameraSubView>().targetCamera);
                 }
-                gardenSubView.FloorLevelUpWidget.Initialize(game, gameView, ((FloorSubView)cropFloorView).FloorId);
+                gardenSubView.FloorLevelUpWidget.Initialize(game, gameView, cropFloorView.FloorId);
 
                 GardenCameraControl cameraCtrl = gameView.GetSubView<CameraSubView>().cameraCtrl as GardenCameraControl;
-                cameraCtrl.MakeVisible(((FloorSubView)cropFloorView).FloorView.GetBounds());
+                cameraCtrl.MakeVisible(cropFloorView.FloorView.GetBounds());
             }
 
             if (gardenSubView.FloorLevelUpWidget != null)
@@ -459,8 +459,8 @@ namespace Miraren.AdorableGarden.View
                 GardenView gardenView = gardenSubView.GardenView;
                 ReferencePool<GameObjectPoolable>.Data referenceData;
 
-                GardenTemplate gardenTemplate = GardenTemplate.GetGardenTemplateById(((FloorSubView)cropFloorView).FloorView.GardenTemplateId);
-                int floorIndex = gardenTemplate.GetFloorIndex(((FloorSubView)cropFloorView).FloorId);
+                GardenTemplate gardenTemplate = GardenTemplate.GetGardenTemplateById(cropFloorView.FloorView.GardenTemplateId);
+                int floorIndex = gardenTemplate.GetFloorIndex(cropFloorView.FloorId);
                 bool isTopFloor = floorIndex == gardenTemplate.GetNumFloors() - 1;
 
                 // The top floor has its own effect pool. Both effects are parented under the
@@ -468,12 +468,12 @@ namespace Miraren.AdorableGarden.View
                 if (isTopFloor)
                 {
                     referenceData = gardenView.vfxFloorTopLevelUpPool.Get();
-                    referenceData.transform.SetParent(((FloorSubView)cropFloorView).FloorView.bgVfxParent, false);
+                    referenceData.transform.SetParent(cropFloorView.FloorView.bgVfxParent, false);
                 }
                 else
                 {
                     referenceData = gardenView.vfxFloorLevelUpPool.Get();
-                    referenceData.transform.SetParent(((FloorSubView)cropFloorView).FloorView.bgVfxParent, false);
+                    referenceData.transform.SetParent(cropFloorView.FloorView.bgVfxParent, false);
                 }
 
                 AudioUtil.PlaySound("SFX_ItemUnlocked");
