@@ -45,8 +45,8 @@ namespace Miraren.AdorableGarden.View
         itemView.gameObject.SetActive(false);
         PlaceItemView(offerView, itemView, placementIndex);
         // Clearing first leaves this closure as the only click handler.
-        itemView.onButtonClick = (Action<int>) null;
-        itemView.onButtonClick += (Action<int>) (offerIndex => OnItemViewButtonClick(game, gameView, offerView, offerIndex));
+        itemView.onButtonClick = null;
+        itemView.onButtonClick += offerIndex => OnItemViewButtonClick(game, gameView, offerView, offerIndex);
         offerView.ItemViews.Add(itemView);
       }
       int boughtIndex = game.storeManager.endlessOfferData.boughtIndex;
