@@ -32,7 +32,7 @@ namespace Miraren.AdorableGarden.View
 
 		public static void OnPostInitialize(GardenGame game, GardenGameView gameView, GardenView gardenView)
 		{
-			((GridGraph)PathfindingUtil.GetGraphByName(gameView.astarPathGraphName)).Scan();
+			PathfindingUtil.GetGraphByName(gameView.astarPathGraphName).Scan();
 			OnPostInitialize_AddDynamicObjectsPenalty(gameView);
 		}
 
