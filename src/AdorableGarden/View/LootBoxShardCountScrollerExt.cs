@@ -53,7 +53,7 @@ namespace Miraren.AdorableGarden.View
 
                 foreach (StringIntPair chance in shardCountTimes)
                 {
-                    int times = (int)chance.value;
+                    int times = chance.value;
                     totalTimes += times;
                 }
 
