@@ -53,7 +53,7 @@ namespace Miraren.AdorableGarden.View
 
                 // Wind x is roughly ±0.75 and y roughly ±0.2. Added to (0.2, 0.7), the vertical
                 // speed stays at least about 0.5 upward, while horizontal drift can go either way.
-                var distance = (Vector3)(SampleWind(position + view.WindMapShift) + MOVEMENT_VECTOR) * deltaTime;
+                var distance = (SampleWind(position + view.WindMapShift) + MOVEMENT_VECTOR) * deltaTime;
                 var nextPosition = position + distance;
                 // The test uses the sprite's current bounds, taken before the move returned here.
                 if (IsCompletelyOffScreen(view, view.VisibleSprite))
