@@ -36,7 +36,7 @@ namespace Miraren.AdorableGarden.View
                 } else {
                     var unitTemplate = UnitTemplate.GetUnitById(unitTemplateId);
                     if (unitTemplate != null) {
-                        return unitTemplate.spritePrefab.Instantiate() as GameObject;
+                        return unitTemplate.spritePrefab.Instantiate();
                     }
                 }
 

@@ -14,7 +14,7 @@ namespace Miraren.AdorableGarden.View
 
             var unitTemplate = UnitTemplate.GetUnitById(infoIcon.TemplateId);
             MetaManager.instance.view.GetSubView<RenderToUISubView>().Render(infoIcon.anchorIcon, () => {
-                var instance = unitTemplate.spritePrefab.Instantiate() as GameObject;
+                var instance = unitTemplate.spritePrefab.Instantiate();
 
                 if (unitTemplate is AvatarUnitTemplate avatarTemplate) {
                     var avatarSprite = instance.GetComponent<AvatarSprite>();
