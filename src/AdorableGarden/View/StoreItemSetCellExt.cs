@@ -43,7 +43,7 @@ namespace Miraren.AdorableGarden.View
 		{
 			foreach (var itemCell in setCell.offerCells)
 			{
-				((Miraren.UI.EnhancedGridCell) itemCell).Refresh();
+				itemCell.Refresh();
 			}
 		}
 
