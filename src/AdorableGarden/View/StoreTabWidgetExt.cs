@@ -166,7 +166,7 @@ namespace Miraren.AdorableGarden.View
 
 				// right now, this can only happen on initialize.
 				// if we want it to be specified separately, just replace this with a singleton
-				tabWidget.StartOfferId = (string)default;
+				tabWidget.StartOfferId = null;
 			}
 		}
 
