@@ -505,7 +505,7 @@ namespace Miraren.AdorableGarden.View
             if (view == null)
             {
                 gameView.ViewEventDecorShopPreviewRequested?.Invoke(
-                    EventDataPool.instance.GetViewEventDecorShopPreviewRequestedData(isCovering ? null : houseDecorTemplateId, placement, placementScale) as ViewEventDecorShopPreviewRequestedData);
+                    EventDataPool.instance.GetViewEventDecorShopPreviewRequestedData(isCovering ? null : houseDecorTemplateId, placement, placementScale));
                 return;
             }
 
@@ -525,7 +525,7 @@ namespace Miraren.AdorableGarden.View
             // Coverings send a null id, so the room stages no item for them; they are painted onto
             // a frame below instead.
             gameView.ViewEventDecorShopPreviewRequested?.Invoke(
-                EventDataPool.instance.GetViewEventDecorShopPreviewRequestedData(isCovering ? null : houseDecorTemplateId, pos, scale) as ViewEventDecorShopPreviewRequestedData);
+                EventDataPool.instance.GetViewEventDecorShopPreviewRequestedData(isCovering ? null : houseDecorTemplateId, pos, scale));
 
             // Both frames are cleared on every request so a previous covering never lingers under
             // a new item or under nothing.
@@ -563,7 +563,7 @@ namespace Miraren.AdorableGarden.View
                 {
                     houseDecorTemplateId = null;
                     gameView.ViewEventDecorShopPreviewRequested?.Invoke(
-                        EventDataPool.instance.GetViewEventDecorShopPreviewRequestedData(null, Vector2.zero, Vector2.one) as ViewEventDecorShopPreviewRequestedData);
+                        EventDataPool.instance.GetViewEventDecorShopPreviewRequestedData(null, Vector2.zero, Vector2.one));
                 }
             }
 
