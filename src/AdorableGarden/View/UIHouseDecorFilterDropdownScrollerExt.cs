@@ -35,7 +35,7 @@ namespace Miraren.AdorableGarden.View {
         (scroller.GetActiveCellByDataIndex(scroller.SelectedIndex) as UIHouseDecorFilterDropdownCell)?.SetIsSelected(false);
         oldIndex = scroller.SelectedIndex;
       }
-      HouseDecorFilterNode filterNode = (scroller.FilterParent as HouseDecorFilterNode).GetChild(cellView.DataIndex);
+      HouseDecorFilterNode filterNode = scroller.FilterParent.GetChild(cellView.DataIndex);
       // Only nodes with children get highlighted, but SelectedIndex records leaves as well.
       if (filterNode?.IsLeaf() == false) {
         cellView.SetIsSelected(true);
@@ -51,11 +51,11 @@ namespace Miraren.AdorableGarden.View {
 
     public static int GetCellCount(HouseGame game, HouseGameView gameView, UIHouseDecorFilterDropdownScroller scroller, EnhancedGrid grid) {
       // One cell per child. There are no cells when FilterParent is not a node.
-      return (scroller.FilterParent as HouseDecorFilterNode)?.GetChildCount() ?? 0;
+      return scroller.FilterParent?.GetChildCount() ?? 0;
     }
 
     public static void UpdateCell(HouseGame game, HouseGameView gameView, UIHouseDecorFilterDropdownScroller scroller, EnhancedGrid grid, IEnhancedGridCell cell, int dataIndex, int repeatIndex, CellLayout cellLayout, GroupLayout groupLayout) {
-      HouseDecorFilterNode filterParent = scroller.FilterParent as HouseDecorFilterNode;
+      HouseDecorFilterNode filterParent = scroller.FilterParent;
       UIHouseDecorFilterDropdownCell cellView = cell as UIHouseDecorFilterDropdownCell;
       cellView.Initialize(filterParent.GetChild(dataIndex));
       cellView.SetIsSelected(scroller.SelectedIndex == dataIndex);

@@ -57,7 +57,7 @@ namespace Miraren.AdorableGarden.View {
     }
 
     private static void OnScrollerFilterSelectionChanged(HouseGame game, HouseGameView gameView, UIHouseDecorFilterDropdownView dropdownView, UIHouseDecorFilterDropdownScroller scroller, int oldIndex, int newIndex) {
-      HouseDecorFilterNode filterNode = (scroller.FilterParent as HouseDecorFilterNode).GetChild(newIndex);
+      HouseDecorFilterNode filterNode = scroller.FilterParent.GetChild(newIndex);
       if (filterNode != null) {
         // Picking a leaf requests it as a filter. Picking an inner node opens the next dropdown
         // level.

@@ -92,7 +92,7 @@ namespace Miraren.AdorableGarden.View
         {
             // Closing first leaves only the root dropdown open.
             filterView.dropdownView.CloseAllDropdowns();
-            var treeModel = filterView.FilterModel as HouseDecorFilterTreeModel;
+            var treeModel = filterView.FilterModel;
             filterView.dropdownView.OpenDropdown(game, gameView, treeModel.Root);
         }
         private static void OnFilterChanged(HouseGame game, HouseGameView gameView, UIHouseDecorFilterView filterView)
