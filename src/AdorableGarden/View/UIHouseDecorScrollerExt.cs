@@ -576,7 +576,7 @@ namespace Miraren.AdorableGarden.View
                         }
 
                         var storeView =
-                            ViewStoreUtil.OpenStoreView(game, gameView, SkySpecialOfferType.house) as StoreView;
+                            ViewStoreUtil.OpenStoreView(game, gameView, SkySpecialOfferType.house);
                         var storeTab =
                             storeView.tabWidget.GetTab(SkySpecialOfferType.house) as StoreTabSubWidgetHouse;
                         // The store tab follows the scroller's decor type filter.
