@@ -519,7 +519,7 @@ namespace Miraren.AdorableGarden.View
 
             // The destination is computed once; the fly target does not follow later layout
             // changes.
-            var destBoardPos = (Vector2)GetBoardLocalPosByCoordinates(boardView, dest.x, dest.y);
+            var destBoardPos = GetBoardLocalPosByCoordinates(boardView, dest.x, dest.y);
             var destScreenPos = BoardToScreenPos(boardView, destBoardPos);
 
             // Other spawn contexts, such as initialization, place the view in its cell with no fly
@@ -528,7 +528,7 @@ namespace Miraren.AdorableGarden.View
             {
                 // add vfx fly from original position
                 var from = mergeSpawnContextBoardToBoard.fromBoardPos;
-                var fromBoardPos = (Vector2)GetBoardLocalPosByCoordinates(boardView, from.x, from.y);
+                var fromBoardPos = GetBoardLocalPosByCoordinates(boardView, from.x, from.y);
                 var fromScreenPos = BoardToScreenPos(boardView, fromBoardPos);
                 boardView.StartCoroutine(UIMergeBoardItemViewExt.FlyTo(itemView, fromScreenPos, () => destScreenPos, null));
             }
@@ -566,12 +566,12 @@ namespace Miraren.AdorableGarden.View
                 var from = eventData.spawnContext.fromBoardPos;
                 // The cast throws if the spawn context is not a MergeSpawnContextBoard.
                 var dest = ((MergeSpawnContextBoard)eventData.spawnContext).toBoardPos;
-                var destBoardPos = (Vector2)GetBoardLocalPosByCoordinates(boardView, dest.x, dest.y);
+                var destBoardPos = GetBoardLocalPosByCoordinates(boardView, dest.x, dest.y);
                 var destScreenPos = BoardToScreenPos(boardView, destBoardPos);
                 var itemView = CreateItemView(game, gameView, boardView, eventData.spawnedItem, dest.x, dest.y, new MergeSpawnContextBoardToBoard(from.x, from.y, dest.x, dest.y));
                 boardView.ItemViews[eventData.spawnedItem.uuid] = itemView;
 
-                var fromBoardPos = (Vector2)GetBoardLocalPosByCoordinates(boardView, from.x, from.y);
+                var fromBoardPos = GetBoardLocalPosByCoordinates(boardView, from.x, from.y);
                 var fromScreenPos = BoardToScreenPos(boardView, fromBoardPos);
 
                 boardView.StartCoroutine(UIMergeBoardItemViewExt.FlyTo(itemView, fromScreenPos, () => destScreenPos, null));
