@@ -561,7 +561,7 @@ namespace Miraren.AdorableGarden.View
             if (decorContainer == null) { return; }
 
             var roomPosition = houseView.WorldToRoomPosition(decorContainer.transform.position);
-            gameView.ViewEventHouseDecorInstanceCreateRequested?.Invoke(EventDataPool.instance.GetViewEventHouseDecorInstanceCreateRequestedData(houseType, decorId, (Vector2)roomPosition, Vector2.one));
+            gameView.ViewEventHouseDecorInstanceCreateRequested?.Invoke(EventDataPool.instance.GetViewEventHouseDecorInstanceCreateRequestedData(houseType, decorId, roomPosition, Vector2.one));
 
             var decorTemplate = HouseDecorTemplate.GetById(decorId);
             // After a wall decor is created, the first existing sprite of the same wall type is
