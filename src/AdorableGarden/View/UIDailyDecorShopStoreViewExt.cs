@@ -1456,7 +1456,7 @@ namespace Miraren.AdorableGarden.View
             // on the bottom centre of the drag bounds.
             Vector2 finalWorld = dbWorldBottom - shift;
 
-            pos = (Vector2)houseView.WorldToRoomPosition(finalWorld);
+            pos = houseView.WorldToRoomPosition(finalWorld);
             return true;
         }
 
