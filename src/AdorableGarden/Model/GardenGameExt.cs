@@ -156,7 +156,7 @@ namespace Miraren.AdorableGarden.Model {
 				{
 					// Lounge move-speed perks stack by multiplication. Their dropCount is the
 					// factor, not a percentage.
-					speed *= (float) (double) (double) (loungeFloorDef.perkDefsMvSpd[i].perk.dropCount);
+					speed *= (float) (double) (loungeFloorDef.perkDefsMvSpd[i].perk.dropCount);
 				}
 			}
 
@@ -169,7 +169,7 @@ namespace Miraren.AdorableGarden.Model {
 			}
 			else if(unitTemplate is AvatarUnitTemplate)
 			{
-				basePercentSpeed = (float) (double) (double) (game.GetHeartLvlPerkValue(SpecType.AVATAR_MOVE_SPEED)) - 1;
+				basePercentSpeed = (float) (double) (game.GetHeartLvlPerkValue(SpecType.AVATAR_MOVE_SPEED)) - 1;
 			}
 
 			IdleNum percentSpeedBoost = IdleNum.zero;
@@ -303,8 +303,7 @@ namespace Miraren.AdorableGarden.Model {
 
             // The base of 10800 seconds is three hours, scaled by the heart perk multiplier. A
             // bonus of 1.5 gives 16200, and the fraction is truncated.
-            long res = (long)((double)maxAfkRewards * (double) bonus);
-            return res;
+            return (long)((double)maxAfkRewards * (double) bonus);
         }
 
         public static float GetCropHarvestSec(GardenGame gardenGame, string cropTemplateId) {
@@ -426,8 +425,7 @@ namespace Miraren.AdorableGarden.Model {
 
             // Rounding runs once, on the full product, so the multipliers are not rounded one by
             // one.
-            IdleNum result = (baseGold * starMul * perkMul * priceAdjustMul).RoundBelow1K();
-            return result;
+            return (baseGold * starMul * perkMul * priceAdjustMul).RoundBelow1K();
         }
 
         /// <summary> Calls the appropriate function to check how much the player has of a specific loot chest </summary>
@@ -974,8 +972,8 @@ namespace Miraren.AdorableGarden.Model {
             }
 
             // Items held by the game itself are searched first, then each floor's items.
-            foreach (KeyValuePair<string, Floor> keyValuePair in game.floorManager.floors) {
-                item = keyValuePair.Value.itemsManager.Get(itemInstanceId);
+            foreach (KeyValuePair<string, Floor> floorPair in game.floorManager.floors) {
+                item = floorPair.Value.itemsManager.Get(itemInstanceId);
                 if (item != null) {
                     return item;
                 }
@@ -987,10 +985,10 @@ namespace Miraren.AdorableGarden.Model {
             Floor floor = null;
             Item item = null;
 
-            foreach (KeyValuePair<string, Floor> keyValuePair in game.floorManager.floors) {
-                item = keyValuePair.Value.itemsManager.Get(itemInstanceId);
+            foreach (KeyValuePair<string, Floor> floorPair in game.floorManager.floors) {
+                item = floorPair.Value.itemsManager.Get(itemInstanceId);
                 if (item != null) {
-                    floor = keyValuePair.Value;
+                    floor = floorPair.Value;
                     break;
                 }
             }
@@ -1031,8 +1029,8 @@ namespace Miraren.AdorableGarden.Model {
                 Vector3 toRoomPos = toRoomPosList[i];
                 // Only the first item carries the reward. The others carry only the original
                 // reward, so the total granted is paid once.
-                LootChest reward_ = (i == 0) ? reward : null;
-                Item item = CreateItem(game, itemTemplateId, floorId, toRoomPos, reward_, originalReward);
+                LootChest itemReward = (i == 0) ? reward : null;
+                Item item = CreateItem(game, itemTemplateId, floorId, toRoomPos, itemReward, originalReward);
                 // Items that fail to create are skipped, so the result can be shorter than the
                 // position list the event still receives.
                 if (item == null) {
@@ -1388,8 +1386,8 @@ namespace Miraren.AdorableGarden.Model {
 			bool isOutfitMultOn = specType == SpecType.OUTFIT_CUR_PERK_MULT &&  ConfigUtilExt.IsOctober2026_OutfitMult();
             IdleNum stats = IdleNum.zero;
             double outfitMultResult = 1;
-            foreach (KeyValuePair<string, Outfit> keyValuePair in game.outfitManager.outfits) {
-                Outfit outfit = keyValuePair.Value;
+            foreach (KeyValuePair<string, Outfit> outfitPair in game.outfitManager.outfits) {
+                Outfit outfit = outfitPair.Value;
                 OutfitTemplate outfitTemplate = OutfitTemplate.GetById(outfit.templateId);
                 // Outfits with a negative level are not owned and add nothing. An empty outfit set
                 // returns zero, or 1 - 1 = 0 in the multiplicative form.
@@ -1399,7 +1397,7 @@ namespace Miraren.AdorableGarden.Model {
 
                     if(isOutfitMultOn)
                     {
-                      double outfitBase = (double) (double) outfitTemplate.GetEfxMul(0, specType, dropType, dropLvl);
+                      double outfitBase = (double) outfitTemplate.GetEfxMul(0, specType, dropType, dropLvl);
                       double levelGain = ((double) outfitMul) - outfitBase;
                       // Each outfit contributes 1 + base + half its gain over level 0. Two outfits
                       // with base 0.1 and gain 0.2 give 1.2 * 1.2 = 1.44, which returns 0.44 where

@@ -34,7 +34,7 @@ namespace Miraren.AdorableGarden.View
           if (itemView != null)
           {
             itemView.Unload();
-            UnityEngine.Object.Destroy((UnityEngine.Object) itemView.gameObject);
+            UnityEngine.Object.Destroy(itemView.gameObject);
           }
         }
         offerView.ItemViews.Clear();
@@ -45,8 +45,8 @@ namespace Miraren.AdorableGarden.View
         itemView.gameObject.SetActive(false);
         PlaceItemView(offerView, itemView, placementIndex);
         // Clearing first leaves this closure as the only click handler.
-        itemView.onButtonClick = (Action<int>) null;
-        itemView.onButtonClick += (Action<int>) (offerIndex => OnItemViewButtonClick(game, gameView, offerView, offerIndex));
+        itemView.onButtonClick = null;
+        itemView.onButtonClick += offerIndex => OnItemViewButtonClick(game, gameView, offerView, offerIndex);
         offerView.ItemViews.Add(itemView);
       }
       int boughtIndex = game.storeManager.endlessOfferData.boughtIndex;
@@ -123,13 +123,13 @@ namespace Miraren.AdorableGarden.View
       {
         if (offerView.ItemAnimQueue == null)
         {
-          yield return (object)null;
+          yield return null;
         }
         else
         {
           if (offerView.ItemAnimQueue.Count == 0)
           {
-            yield return (object)null;
+            yield return null;
           }
           else
           {
@@ -156,12 +156,12 @@ namespace Miraren.AdorableGarden.View
 
     private static void InitializeItemView(Model.GardenGame game, GardenGameView gameView, EndlessOfferView offerView, SkyStore.SkyEndlessOffer offer, int placementIndex)
     {
-      EndlessOfferItemView itemview = offerView.ItemViews[placementIndex];
-      itemview.Initialize(game, gameView, offer);
+      EndlessOfferItemView itemView = offerView.ItemViews[placementIndex];
+      itemView.Initialize(game, gameView, offer);
       // Only the view in slot 0 can be claimed.
-      itemview.SetIsCanClaim(placementIndex == 0);
+      itemView.SetIsCanClaim(placementIndex == 0);
 
-      PlaceItemView(offerView, itemview, placementIndex);
+      PlaceItemView(offerView, itemView, placementIndex);
     }
 
     private static void PlaceItemView(EndlessOfferView offerView, EndlessOfferItemView itemView, int placementIndex)
