@@ -1,7 +1,7 @@
 namespace Miraren.Util
 {
     /// <summary>
-    /// The chef's moods the cafe stories show besides those in UnitUtil.2.
+    /// The chef's moods the cafe stories show besides those in UnitUtil.CafeUnits.cs.
     /// </summary>
     public static partial class UnitUtil
     {
