@@ -170,10 +170,10 @@ namespace Miraren.AdorableGarden.AI
 			GardenGame gardenGame = context.game as GardenGame;
 			GardenTemplate gardenTemplate = GardenTemplate.GetGardenTemplateById(gardenGame.gardenTemplateId);
 			FloorDef cropFloorDef = gardenTemplate.GetFloorByIndex(1);
-			Floor flooar = gardenGame.floorManager.GetFloor(cropFloorDef.defId);
+			Floor floor = gardenGame.floorManager.GetFloor(cropFloorDef.defId);
 			
 			GardenView gardenView = context.view.GetSubView<GardenSubView>().GardenView;
-			BaseRoomView targetFloorView = gardenView.GetFloorView(flooar.floorId);
+			BaseRoomView targetFloorView = gardenView.GetFloorView(floor.floorId);
 
 			UnityEngine.Vector3 pInit = targetFloorView.GetPlacementPoint("PlacementFly").ToPlacementSettings().roomPos + new UnityEngine.Vector3(-0.4f, 0.2f, 0f);
 			UnityEngine.Vector3 p2 = targetFloorView.GetPlacementPoint("PlacementLadder").ToPlacementSettings().roomPos + new UnityEngine.Vector3(0.9f, 0.2f, 0f);
