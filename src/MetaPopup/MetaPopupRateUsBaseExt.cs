@@ -145,9 +145,9 @@ namespace Miraren.MetaPopup
             yield return metaPopup.ExecuteNative((result) =>
                 {
                     SkyDebug.Log("[MetaPopupRateUsBase].ExecuteNative Result: " + result);
+                    var numTimesAsked = GetNumTimesAsked();
                     PlayerPrefs.SetString("TC_RATE_US_VER", MetaManager.instance.GetSubManager<BundleVersionSubManager>().GetBundleVersion());
                     PlayerPrefs.SetInt("TC_RATE_US_ACTIONS", 0);
-                    var numTimesAsked = GetNumTimesAsked();
                     PlayerPrefs.SetInt("TC_RATE_US_ASKED", numTimesAsked + 1);
                     doneCallback?.Invoke();
                 });
@@ -209,12 +209,12 @@ namespace Miraren.MetaPopup
 
         private static void OnShowedRateUsDialog(bool isRated)
         {
-            // The version is saved before the ask count is read so the count belongs to this
-            // version; otherwise a new version would restart from 0 and lose this ask.
+            // The ask count is read before the version is saved, so a new version restarts from 0
+            // and this ask is its first.
+            var numTimesAsked = GetNumTimesAsked();
             PlayerPrefs.SetString("TC_RATE_US_VER", MetaManager.instance.GetSubManager<BundleVersionSubManager>().GetBundleVersion());
             PlayerPrefs.SetInt("TC_RATE_US_ACTIONS", 0);
 
-            var numTimesAsked = GetNumTimesAsked();
             PlayerPrefs.SetInt("TC_RATE_US_ASKED", numTimesAsked + 1);
 
             if (isRated)

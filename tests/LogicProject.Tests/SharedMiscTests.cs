@@ -432,6 +432,31 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void RateUsAsksStartOverAfterAnAppUpdate()
+        {
+            StartTests.Run(() =>
+            {
+                PlayerPrefs.DeleteAll();
+                MetaPopupRateUsBase rateUs = Start<MetaPopupRateUsBase>();
+                RunFrames(1);
+                MetaManager.instance.GetSubManager<PlayerDataSubManager>().GetDbPlayerData().playerDataManager.isBasicTutorialDone = true;
+                PlayerPrefs.SetString("TC_RATE_US_VER", "previous-version");
+                PlayerPrefs.SetInt("TC_RATE_US_ASKED", 3);
+                MetaPopupRateUsBaseExt.OnPerformTargetAction(100);
+                UIOverlayDialog overlay = null;
+                for (int frame = 0; frame < 100 && (overlay == null || !overlay.IsOpen); frame++)
+                {
+                    RunFrames(1);
+                    overlay = MetaManager.MetaView.GetSubView<UIOverlayDialog>();
+                }
+                overlay.dialog.rejectButton.onClick.Invoke();
+                Assert.Equal(1, MetaPopupRateUsBaseExt.GetNumTimesAsked());
+                Assert.Equal(200, rateUs.GetTargetActions());
+                PlayerPrefs.DeleteAll();
+            });
+        }
+
+        [Fact]
         public void SH_43_SpeechDialogMessageSequence()
         {
             StartTests.Run(() =>
