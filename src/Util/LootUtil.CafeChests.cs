@@ -27,7 +27,7 @@ namespace Miraren.Util
 
         /// <summary>
         /// Uses only the first item's groupId and removes everything from its last '-' onward. A
-        /// groupId with no '-' gives LastIndexOf of -1, and Substring then throws.
+        /// groupId with no '-' is returned whole.
         /// </summary>
         public static string GetGroupId(IEnumerable<Item> items)
         {
@@ -38,7 +38,7 @@ namespace Miraren.Util
                 break;
             }
 
-            if (groupId != null)
+            if (groupId != null && groupId.Contains('-'))
             {
                 int lastIndex = groupId.LastIndexOf('-');
                 groupId = groupId.Substring(0, lastIndex);

@@ -170,6 +170,12 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void GroupIdWithoutADashIsTheGroupItself()
+        {
+            Assert.Equal("daily", LootUtil.GetGroupId(new[] { new Item { groupId = "daily" } }));
+        }
+
+        [Fact]
         public void SH_26_DecorInALockedRoomMissesTheRoomRequirement()
         {
             new GameObject("MetaManager").AddComponent<global::MetaManager>();
