@@ -535,6 +535,30 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_49_ThePrestigeButtonStaysDisabledWhileTheLastTiersDecorIsUnchosen()
+        {
+            string output = StartTests.Run(() =>
+            {
+                YardLogicContext yard = StartGarden().yardContext;
+                YardPrestigeHudButton hudButton = yard.View.GetSubView<HeadsUpDisplaySubView>().GetButton<YardPrestigeHudButton>();
+                global::Miraren.UI.UIObjectPool buttons = yard.View.GetSubView<YardSubView>().decorUpgradeButtonPool;
+                yard.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(1000));
+                for (int purchase = 0; purchase < 8; purchase++)
+                {
+                    buttons.GetActiveObject<DecorSlotUpgradeButton>(0).button.onClick.Invoke();
+                    EngineLoop.RunFrame(0.1f);
+                    if (purchase < 7)
+                        MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<DecorSlotSelectView>().lootChoiceViews[0].takeButton.onClick.Invoke();
+                }
+                Assert.True(yard.Game.IsYardFullyUpgraded());
+                Assert.False(hudButton.anchorCanPrestige.hasChild);
+                hudButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Assert.Equal(global::Miraren.UI.ButtonState.DISABLED, MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<YardPrestigeView>().prestigeButton.buttonState);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void AG_51_TappedThroughARequestOfTwelveDecorAllPlacedPays40And10AndOneOfTwoPlacedPays30And5()
         {
             string output = StartTests.Run(() =>

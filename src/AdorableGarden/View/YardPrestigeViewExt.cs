@@ -23,9 +23,9 @@ namespace Miraren.AdorableGarden.View
             prestigeView.titleText.SetText(new StringParamLoc(ScriptLocalization.Prestige.ChapterTitle, game.yardLvl + 1, yardTemplate.name), true);
             prestigeView.thumbnailRndr.SetAndUpdateSprite(yardTemplate.yardThumbnail);
 
-            // This view checks only full upgrade. When it fails, the button is disabled and the
-            // hint shown.
-            bool canPrestige = game.IsYardFullyUpgraded();
+            // As on the HUD button, the yard must be fully upgraded with every decor chosen. When
+            // it is not, the button is disabled and the hint shown.
+            bool canPrestige = game.IsYardFullyUpgraded() && game.IsYardAllDecorsChosen();
             prestigeView.prestigeButton.buttonState = canPrestige ? UI.ButtonState.DEFAULT : UI.ButtonState.DISABLED;
             prestigeView.hintText.gameObject.SetActive(!canPrestige);
 
