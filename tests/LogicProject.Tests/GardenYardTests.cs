@@ -559,6 +559,25 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_48_ADecorPickInitializedAgainRaisesOneSelection()
+        {
+            string output = StartTests.Run(() =>
+            {
+                YardLogicContext yard = StartGarden().yardContext;
+                yard.Game.ModifyResourceCount(SpecType.Honey, new IdleNum(1000));
+                yard.View.GetSubView<YardSubView>().decorUpgradeButtonPool.GetActiveObject<DecorSlotUpgradeButton>(0).button.onClick.Invoke();
+                EngineLoop.RunFrame(0.1f);
+                DecorSlotSelectView selectView = MetaManager.MetaView.GetSubView<OverlaySubView>().GetOpenedOverlay<DecorSlotSelectView>();
+                selectView.Initialize(yard.Game, yard.View, selectView.DecorSlotId, yard.Ai.GetAISubController<DecorSlotAISubController>().GetSecondaryChoices(selectView.DecorSlotId));
+                int selections = 0;
+                yard.View.ViewEventDecorSlotChoiceSelected += eventData => selections++;
+                selectView.lootChoiceViews[0].takeButton.onClick.Invoke();
+                Assert.Equal(1, selections);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void AG_51_TappedThroughARequestOfTwelveDecorAllPlacedPays40And10AndOneOfTwoPlacedPays30And5()
         {
             string output = StartTests.Run(() =>

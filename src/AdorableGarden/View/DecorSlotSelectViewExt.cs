@@ -26,13 +26,13 @@ namespace Miraren.AdorableGarden.View
             {
                 var choiceView = selectView.lootChoiceViews[i];
                 choiceView.Initialize(game, gameView, secondaryChoices[i], i);
-                choiceView.onPreviewRequested -= (decorId) => OnPreviewRequested(gameView, selectView, decorId);
+                choiceView.onPreviewRequested = null;
                 choiceView.onPreviewRequested += (decorId) => OnPreviewRequested(gameView, selectView, decorId);
 
                 // Copied into a loop-local so each handler captures its own choice; a closure over
                 // i would see the value after the loop ends.
                 var lootChoice = secondaryChoices[i];
-                choiceView.onSelected          -= (index, costIndex) => OnChoiceSelected(game, gameView, selectView, decorSlotId, lootChoice, index, costIndex);
+                choiceView.onSelected          = null;
                 choiceView.onSelected          += (index, costIndex) => OnChoiceSelected(game, gameView, selectView, decorSlotId, lootChoice, index, costIndex);
             }
 
