@@ -198,6 +198,34 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AGardenerChoiceClosedUnpickedOpensAgainAndItsPickBringsTheGardener()
+        {
+            string output = StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                Floor carrot = context.Game.floorManager.GetFloor("Carrot001CropTemplate");
+                TapToUnlockFloor(context, carrot.floorId);
+                context.Game.GrantLoot(LootChest.ChestHeart(new IdleNum(HeartLvlTemplate.GetHeartLvlTemplate().GetHeartsToNextLvl(0))));
+                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                for (int frame = 0; frame < 300 && !(overlays.GetFrontOverlay() is GardenerLootChoiceSelectView); frame++)
+                {
+                    EngineLoop.RunFrame(1f / 30f);
+                    (overlays.GetFrontOverlay() as HeartLvlView)?.CloseButton.onClick.Invoke();
+                }
+                // The choice closed unpicked ends the guide, which opens it again; a pick there brings the gardener.
+                GardenerLootChoiceSelectView closed = Assert.IsType<GardenerLootChoiceSelectView>(overlays.GetFrontOverlay());
+                closed.RequestClose();
+                for (int frame = 0; frame < 30 && !(overlays.GetFrontOverlay() is GardenerLootChoiceSelectView reopened && reopened != closed); frame++)
+                    EngineLoop.RunFrame(1f / 30f);
+                Assert.IsType<GardenerLootChoiceSelectView>(overlays.GetFrontOverlay()).lootChoiceViews[0].freeButtonPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                for (int frame = 0; frame < 30 && carrot.staffId == null; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                Assert.NotNull(carrot.staffId);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void AG_02_TheTomatoFloorsGardenerWalksDownTheCarrotFloorsLadderAndTheLoungesToMamaBear()
         {
             string output = StartTests.Run(() =>

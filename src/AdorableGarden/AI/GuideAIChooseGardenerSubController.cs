@@ -110,7 +110,7 @@ namespace Miraren.AdorableGarden.AI
             }
 
             // -1 means no selection yet. The loop below waits until onSelected reports an index of
-            // 0 or more.
+            // 0 or more, or the view closes unpicked, which ends the guide to trigger again.
             int choiceIndex = -1;
             int costIndex = -1;
             selectView.onSelected += (int choiceInd, int costInd) =>
@@ -119,8 +119,10 @@ namespace Miraren.AdorableGarden.AI
                 costIndex = costInd;
             };
 
-            while (choiceIndex < 0)
+            while (choiceIndex < 0 && selectView.IsOpen)
                 yield return null;
+            if (choiceIndex < 0)
+                yield break;
 
             var floorAI = gardenContext.Ai.GetAISubController<FloorAISubController>();
             var isDone = false;

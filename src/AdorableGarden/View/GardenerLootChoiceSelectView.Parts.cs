@@ -7,8 +7,8 @@ namespace Miraren.AdorableGarden.View
     {
         /// <summary>
         /// A blank prefab has no parts: the two choice views (the free gardener and the paid one) and the reroll
-        /// button running its click; its close button is hidden: the choice ends by a pick (a close alone left the
-        /// choose-gardener guide waiting for the pick and no guide ran again), and while its close is hidden it
+        /// button running its click; its close button is hidden: the choice ends by a pick (a close alone ends the
+        /// choose-gardener guide, which opens the choice again), and while its close is hidden it
         /// refuses a close asked otherwise (a tap on the dimmed background).
         /// </summary>
         void Awake()
