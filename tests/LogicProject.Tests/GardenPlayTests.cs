@@ -923,13 +923,13 @@ namespace LogicProject.Tests
                     perks.CloseButton.onClick.Invoke();
                     return double.Parse(cost);
                 }
-                // The garden's quests done: the prestige guide's hand is on the quest button while it can prestige in the first garden only.
+                // The garden's quests done: the prestige guide's hand is on the prestige button while it can prestige in the first garden only.
                 bool PrestigeGuideShows()
                 {
                     game.questManager.questsCompleted = game.cachedQuests.Length;
                     for (int frame = 0; frame < 20; frame++)
                         EngineLoop.RunFrame(0.1f);
-                    return tutorial.HandPointerTarget?.gameObject == hud.GetButton<QuestHudButton>().button.gameObject;
+                    return tutorial.HandPointerTarget?.gameObject == hud.GetButton<GardenPrestigeHudButton>().button.gameObject;
                 }
                 Assert.Equal(1000.0, CarrotPerkCost());
                 Assert.True(PrestigeGuideShows());

@@ -44,8 +44,8 @@ namespace Miraren.AdorableGarden.AI
 		public override IEnumerator ExecuteGuide(GardenLogicContext gardenContext, YardLogicContext yardContext,
 			HouseLogicContext houseContext)
 		{
-			// The hand targets the quest HUD button.
-			var button = gardenContext.View.GetSubView<HeadsUpDisplaySubView>().GetButton<QuestHudButton>();
+			// The hand targets the garden prestige HUD button.
+			var button = gardenContext.View.GetSubView<HeadsUpDisplaySubView>().GetButton<GardenPrestigeHudButton>();
 			var tutorialView = MetaManager.instance.view.GetSubView<TutorialSubView>().TutorialView;
 			// The hand is placed at an offset of (90, -30) from the button, with 0 as the second
 			// placement value.
