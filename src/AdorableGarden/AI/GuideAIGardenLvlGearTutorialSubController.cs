@@ -144,9 +144,10 @@ namespace Miraren.AdorableGarden.AI
                     isInterrupt: () => gardenContext.View.IsViewDisplayed == false || ViewUIUtil.IsHaveOverlayOpen(),
                     doneCallback: (isSuccess) => { isClicked = isSuccess; }
                     );
-                while (!isClicked)
+                if (!isClicked)
                 {
-                    yield return null;
+                    tutorialView.EndInputLock();
+                    yield break;
                 }
             }
             // Both paths meet here and wait for the customize overlay, however it was opened.
