@@ -198,6 +198,34 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AGardenerChoiceClosedUnpickedOpensAgainAndItsPickBringsTheGardener()
+        {
+            string output = StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartTests.StartGardenAfterGuides().context;
+                Floor carrot = context.Game.floorManager.GetFloor("Carrot001CropTemplate");
+                TapToUnlockFloor(context, carrot.floorId);
+                context.Game.GrantLoot(LootChest.ChestHeart(new IdleNum(HeartLvlTemplate.GetHeartLvlTemplate().GetHeartsToNextLvl(0))));
+                OverlaySubView overlays = MetaManager.instance.view.GetSubView<OverlaySubView>();
+                for (int frame = 0; frame < 300 && !(overlays.GetFrontOverlay() is GardenerLootChoiceSelectView); frame++)
+                {
+                    EngineLoop.RunFrame(1f / 30f);
+                    (overlays.GetFrontOverlay() as HeartLvlView)?.CloseButton.onClick.Invoke();
+                }
+                // The choice closed unpicked ends the guide, which opens it again; a pick there brings the gardener.
+                GardenerLootChoiceSelectView closed = Assert.IsType<GardenerLootChoiceSelectView>(overlays.GetFrontOverlay());
+                closed.RequestClose();
+                for (int frame = 0; frame < 30 && !(overlays.GetFrontOverlay() is GardenerLootChoiceSelectView reopened && reopened != closed); frame++)
+                    EngineLoop.RunFrame(1f / 30f);
+                Assert.IsType<GardenerLootChoiceSelectView>(overlays.GetFrontOverlay()).lootChoiceViews[0].freeButtonPanel.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                for (int frame = 0; frame < 30 && carrot.staffId == null; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                Assert.NotNull(carrot.staffId);
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void AG_02_TheTomatoFloorsGardenerWalksDownTheCarrotFloorsLadderAndTheLoungesToMamaBear()
         {
             string output = StartTests.Run(() =>
@@ -895,13 +923,13 @@ namespace LogicProject.Tests
                     perks.CloseButton.onClick.Invoke();
                     return double.Parse(cost);
                 }
-                // The garden's quests done: the prestige guide's hand is on the quest button while it can prestige in the first garden only.
+                // The garden's quests done: the prestige guide's hand is on the prestige button while it can prestige in the first garden only.
                 bool PrestigeGuideShows()
                 {
                     game.questManager.questsCompleted = game.cachedQuests.Length;
                     for (int frame = 0; frame < 20; frame++)
                         EngineLoop.RunFrame(0.1f);
-                    return tutorial.HandPointerTarget?.gameObject == hud.GetButton<QuestHudButton>().button.gameObject;
+                    return tutorial.HandPointerTarget?.gameObject == hud.GetButton<GardenPrestigeHudButton>().button.gameObject;
                 }
                 Assert.Equal(1000.0, CarrotPerkCost());
                 Assert.True(PrestigeGuideShows());
