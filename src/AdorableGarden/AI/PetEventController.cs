@@ -818,8 +818,6 @@ namespace Miraren.AdorableGarden.AI
 	        if (!isBearReadyToClaimState)
 		        return;
 	        OnClickBearDropCurrency(context.Game, context.View);
-	        // avoid double claim
-	        RefreshBearStatus(context);
 	        var charges = context.game.petEventManager.GetDataStoreValue(KEY_BEAR_CHARGES, BEAR_DAILY_DROP_TIMES);
 	        context.game.petEventManager.SetDataStoreValue(KEY_BEAR_CHARGES, Mathf.Max(0, charges-1));
 	        var nextClaimAt = ServerTimeSubManager.serverTimeNow.ToUnixTimeSeconds() + context.game.rng.Range(240, 900);
@@ -828,6 +826,8 @@ namespace Miraren.AdorableGarden.AI
 #endif
 	        
 	        context.game.petEventManager.SetDataStoreValue(KEY_BEAR_NEXT_CLAIM_AT, nextClaimAt);
+	        // avoid double claim
+	        RefreshBearStatus(context);
         }
 
         public virtual void OnClickBearDropCurrency(GardenGame game, GardenGameView view)
