@@ -482,7 +482,6 @@ namespace Miraren.AdorableGarden.AI
                 context.Game.ModelEventFestBearStateChanged?.Invoke(
                     EventDataPool.instance.GetModelEventFestBearStateChangedData(isBearReadyToClaimState)
                 );
-                RefreshBearStatus(context);
 
                 // Defaults to the full daily count when unset, and never goes below zero.
                 var charges = context.Game.festivalManager.GetDataStoreValue(KEY_BEAR_CHARGES, BEAR_DAILY_DROP_TIMES);
@@ -491,6 +490,7 @@ namespace Miraren.AdorableGarden.AI
                 // 4 to 15 mins, determined randomly
                 var nextClaimingAt = ServerTimeSubManager.serverTimeNow.ToUnixTimeSeconds() + context.Game.rng.Range(4 * 60, 15 * 60);
                 context.Game.festivalManager.SetDataStoreValue(KEY_BEAR_NEXT_CLAIM_AT, nextClaimingAt);
+                RefreshBearStatus(context);
             }
         }
 
