@@ -179,6 +179,8 @@ namespace LogicProject.Tests
                     EngineLoop.RunFrame(0.1f);
                     game = overlays.GetOpenedOverlay<CookieCrackerGameView>();
                 }
+                // A tap while the board's cells still appear digs nothing.
+                game.mapView.gridParent.GetComponentInChildren<CookieCrackerGridView>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 for (int frame = 0; frame < 30; frame++)
                 {
                     EngineLoop.RunFrame(0.1f);

@@ -51,14 +51,14 @@ namespace Miraren.AdorableGarden.View
         /// </summary>
         private static System.Collections.IEnumerator HandleInitialization(Model.BaseGame game, BaseGameView gameView, CookieCrackerMapView mapView, Model.CookieCrackerMap map)
         {
-            //Lock Input
-            mapView.IsInputLocked = true;
-            
             //Hiding countdown
             mapView.countdownPanel.SetActive(false);
 
             SetDigCount(game, mapView, map, false);
 
+            //Lock Input
+            mapView.IsInputLocked = true;
+            
             yield return HandleInitializeGrids(game, mapView, map);
             InitializeTreasures(game, gameView, mapView, map);
 
