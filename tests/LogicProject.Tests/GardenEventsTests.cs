@@ -264,6 +264,19 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AG_61_SchoolFortyPointTreasuresCoverAsManyCellsAsTheyList()
+        {
+            // A fresh collection deals both of its 40-point pieces in the first two draws.
+            CookieCrackerTileSetCollection collection = new CookieCrackerSchoolTileSetCollection();
+            RandomUtil.Generator rng = new RandomUtil.Generator(1);
+            for (int draw = 0; draw < 2; draw++)
+            {
+                CookieCrackerTreasureTileSet treasure = collection.GetNextCandyTileSetBySize(rng, 3);
+                Assert.Equal(treasure.positions.Length, treasure.positions.Distinct().Count());
+            }
+        }
+
+        [Fact]
         public void AG_62_RaceInTheCalendarStartsShowsItsHudButtonAndRanksTiesTogether()
         {
             string output = StartTests.Run(() =>

@@ -120,7 +120,7 @@ namespace Miraren.AdorableGarden.Template
     public class CookieCrackerSchoolTreasure6ATileSet : CookieCrackerTreasureTileSet
     {
         public CookieCrackerSchoolTreasure6ATileSet()
-            : base(40, new Vector2Int[] { new Vector2Int(1, 0), new Vector2Int(2, 0), new Vector2Int(0, 1), new Vector2Int(1, 1), new Vector2Int(1, 1), new Vector2Int(1, 2) }, new SkyAssetPrefab(AssetLoadType.AssetBundle, "festival/school/prefabs", "TreasureView_School_6A"))
+            : base(40, new Vector2Int[] { new Vector2Int(1, 0), new Vector2Int(2, 0), new Vector2Int(0, 1), new Vector2Int(1, 1), new Vector2Int(2, 1), new Vector2Int(1, 2) }, new SkyAssetPrefab(AssetLoadType.AssetBundle, "festival/school/prefabs", "TreasureView_School_6A"))
         {
         }
     }
