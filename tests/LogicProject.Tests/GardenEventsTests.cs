@@ -913,6 +913,25 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AnOutfitBoxOpenedFromTheHudDrawsItsShardCountsByTheirWeights()
+        {
+            string output = StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                context.Game.GrantLoot(LootChest.ChestLootboxKeyOutfitSmall(new IdleNum(1)));
+                // With one key, the loot-box HUD's tap opens the box.
+                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<LootBoxHudButton>().button.onClick.Invoke();
+                for (int frame = 0; frame < 10 && context.Game.lootboxManager.lootRollTypes == null; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                // The shard counts' table holds each count as often as its weight: 20 shards 3 times in 25.
+                string table = context.Game.lootboxManager.lootRollTypes;
+                Assert.Equal(25, table.Length);
+                Assert.Equal(3, table.Count(roll => roll == 'x'));
+            });
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void AG_63_AutoDefinedRaceThemeNamesItsBundleAndHudIcon()
         {
             SkyAssetPrefab icon = LiveEventController.GetLiveEventController(LiveEventType.PastelGoth).GetHudIconPrefab();

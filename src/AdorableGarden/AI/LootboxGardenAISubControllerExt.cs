@@ -344,14 +344,14 @@ namespace Miraren.AdorableGarden.AI {
                 var rollList = GetShardCountTimes(null);
                 List<char> lootboxRolls = new List<char>();
                 List<char> shardRolls = new List<char>();
-                // Only each pair's key is used here, not its count, so every letter appears once
-                // per table.
+                // Each pair's key appears as many times as its count, so the table follows the
+                // weights.
                 foreach(StringIntPair count in rollList) {
                     if(count.key == "s" || count.key == "m" || count.key == "b") {
-                        lootboxRolls.Add(count.key[0]);
+                        lootboxRolls.AddRange(Enumerable.Repeat(count.key[0], count.value));
                         continue;
                     }
-                    shardRolls.Add(count.key[0]);
+                    shardRolls.AddRange(Enumerable.Repeat(count.key[0], count.value));
                 }
                 // Shuffle the Lists
                 lootboxRolls = lootboxRolls.ShuffleList(gContext.Game.rng);
