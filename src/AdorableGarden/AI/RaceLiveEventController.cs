@@ -178,13 +178,13 @@ namespace Miraren.AdorableGarden.AI {
 		}
 
 		/// <summary>
-		/// Closed art reuses the open sprite's bundle and appends "_Close" to its spriteAssetName.
-		/// Null when the theme has no open sprite.
+		/// Closed art reuses the open sprite's load type and bundle and appends "_Close" to its
+		/// spriteAssetName. Null when the theme has no open sprite.
 		/// </summary>
 		protected virtual SkyAssetSprite GetStoreClosedItemSprite() {
 			var sprite = GetStoreOpenItemSprite();
 			if (sprite == null) return null;
-			return new SkyAssetSprite(AssetLoadType.ADDRESSABLE_ASSET, sprite.spriteBundleName, sprite.spriteAssetName, sprite.spriteAssetName + "_Close");
+			return new SkyAssetSprite(sprite.loadType, sprite.spriteBundleName, sprite.spriteAssetName, sprite.spriteAssetName + "_Close");
 		}
 
 		/// <summary>
