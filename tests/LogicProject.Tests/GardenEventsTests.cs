@@ -179,6 +179,8 @@ namespace LogicProject.Tests
                     EngineLoop.RunFrame(0.1f);
                     game = overlays.GetOpenedOverlay<CookieCrackerGameView>();
                 }
+                // A tap while the board's cells still appear digs nothing.
+                game.mapView.gridParent.GetComponentInChildren<CookieCrackerGridView>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 for (int frame = 0; frame < 30; frame++)
                 {
                     EngineLoop.RunFrame(0.1f);
@@ -259,6 +261,19 @@ namespace LogicProject.Tests
                     }
                 }
             });
+        }
+
+        [Fact]
+        public void AG_61_SchoolFortyPointTreasuresCoverAsManyCellsAsTheyList()
+        {
+            // A fresh collection deals both of its 40-point pieces in the first two draws.
+            CookieCrackerTileSetCollection collection = new CookieCrackerSchoolTileSetCollection();
+            RandomUtil.Generator rng = new RandomUtil.Generator(1);
+            for (int draw = 0; draw < 2; draw++)
+            {
+                CookieCrackerTreasureTileSet treasure = collection.GetNextCandyTileSetBySize(rng, 3);
+                Assert.Equal(treasure.positions.Length, treasure.positions.Distinct().Count());
+            }
         }
 
         [Fact]
@@ -895,6 +910,25 @@ namespace LogicProject.Tests
         public void AG_75_OverlayCountsAsOpenWithNoMetaManager()
         {
             StartTests.Run(() => Assert.True(ViewUIUtil.IsHaveOverlayOpen()));
+        }
+
+        [Fact]
+        public void AnOutfitBoxOpenedFromTheHudDrawsItsShardCountsByTheirWeights()
+        {
+            string output = StartTests.Run(() =>
+            {
+                GardenLogicContext context = StartGarden();
+                context.Game.GrantLoot(LootChest.ChestLootboxKeyOutfitSmall(new IdleNum(1)));
+                // With one key, the loot-box HUD's tap opens the box.
+                context.View.GetSubView<HeadsUpDisplaySubView>().GetButton<LootBoxHudButton>().button.onClick.Invoke();
+                for (int frame = 0; frame < 10 && context.Game.lootboxManager.lootRollTypes == null; frame++)
+                    EngineLoop.RunFrame(0.1f);
+                // The shard counts' table holds each count as often as its weight: 20 shards 3 times in 25.
+                string table = context.Game.lootboxManager.lootRollTypes;
+                Assert.Equal(25, table.Length);
+                Assert.Equal(3, table.Count(roll => roll == 'x'));
+            });
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]
