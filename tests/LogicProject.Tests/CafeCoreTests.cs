@@ -135,6 +135,30 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AUnitBackFromASequencesLastChildWhileTheNextIsFullIsHandedOnWhenItComesBackAgain()
+        {
+            CoreGameScene scene = StartCafe();
+            AIUnit aiUnit = AddGuest(scene, CoreGameSettings.GetSettings().cafeRoomId);
+            long id = aiUnit.unit.instanceId;
+            AIDispatchIdle first = new AIDispatchIdle("first");
+            AIDispatchIdle next = new AIDispatchIdle("next");
+            AIDispatchSequence sequence = new AIDispatchSequence("sequence", next, first, new AIDispatchIdle("last"));
+            sequence.AcceptUnit(scene.ai.context, aiUnit);
+            first.unitIds.Remove(id);
+            // The next dispatcher already holds the unit, so it refuses it on its first return.
+            next.unitIds.Add(id);
+            sequence.AcceptUnit(scene.ai.context, aiUnit);
+            next.unitIds.Remove(id);
+
+            sequence.AcceptUnit(scene.ai.context, aiUnit);
+
+            Assert.Contains(id, next.unitIds);
+            Assert.Empty(first.unitIds);
+            Assert.Empty(sequence.unitIds);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
         public void PerkTotalsByDropTypeFollowNewlyBuiltDecorsAndResourcesCount()
         {
             CoreGameScene scene = StartCafe();

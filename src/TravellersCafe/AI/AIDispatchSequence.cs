@@ -59,6 +59,8 @@ namespace Miraren.TravellersCafe.AI
 				if (! nextDispatcher.IsCanAccept(aiUnit))
 				{
 					SkyDebug.LogWarning("[AIDispatchAny].AcceptUnit a unit is ready for the next dispatcher but next is not ready");
+					// The unit stays in unitIds, so its next return is again handed on, not restarted.
+					return;
 				}
 				else
 				{
@@ -66,8 +68,6 @@ namespace Miraren.TravellersCafe.AI
 					nextDispatcher.AcceptUnit(context, aiUnit);
 				}
 
-				// The unit is dropped from unitIds even when the next dispatcher refuses it. That
-				// refusal only logs a warning.
 				unitIds.Remove(aiUnit.unit.instanceId);
 			}
 			else
