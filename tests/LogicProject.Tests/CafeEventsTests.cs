@@ -901,6 +901,21 @@ namespace LogicProject.Tests
             EngineLoop.Reset();
         }
 
+        [Fact]
+        public void ASoundPlayedWithAFadeStartsAndItsGroupFadesUp()
+        {
+            EngineLoop.Reset();
+            SfxController sfx = new SfxController();
+            sfx.Initialize();
+            MasterAudio.PlayedSounds.Clear();
+
+            sfx.PlaySound("SFX_Rain", 0.5f);
+
+            Assert.Equal("SFX_Rain", Assert.Single(MasterAudio.PlayedSounds).group);
+            Assert.Equal(1f, MasterAudio.GroupVolumes["SFX_Rain"]);
+            EngineLoop.Reset();
+        }
+
         /// <summary>
         /// Taps a board's cells (treasures' first) until its reward dialog opens, declining the continue dialog, and returns
         /// that dialog.

@@ -44,10 +44,14 @@ namespace Miraren.TravellersCafe.Audio
             // Calls made before the controller is initialized are silently dropped.
             if (ctrl.IsInitialized)
             {
-                // A positive fadeTime fades the group up to full volume instead of starting a new
-                // sound.
+                // A positive fadeTime starts the sound with the group silent and fades the group up
+                // to full volume.
                 if (fadeTime > 0)
+                {
+                    MasterAudio.FadeSoundGroupToVolume(soundGroupName, 0, 0);
+                    MasterAudio.PlaySound(soundGroupName);
                     MasterAudio.FadeSoundGroupToVolume(soundGroupName, 1, fadeTime);
+                }
                 else
                     MasterAudio.PlaySound(soundGroupName);
             }
