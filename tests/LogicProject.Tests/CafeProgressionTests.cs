@@ -911,8 +911,8 @@ namespace LogicProject.Tests
             Assert.Equal(2 + 3, stars.Count);
 
             // The HUD's pause button stops the hunt's clock in the pause dialog, which has no close (a tap on the dimmed
-            // background leaves it open); its quit asks again in a dialog whose OK resumes the hunt as it was (the first
-            // commit's accepted callback) and whose cancel is the real quit: the hunt ends with nothing granted.
+            // background leaves it open); its quit asks again in a dialog whose No resumes the hunt as it was and whose Yes
+            // is the real quit: the hunt ends with nothing granted.
             UnitStateStarAlpacaFindTreasures hunt = Assert.IsType<UnitStateStarAlpacaFindTreasures>(alpaca.unitState);
             global::Miraren.UI.UIOverlayDialog PauseAndQuit()
             {
@@ -923,13 +923,13 @@ namespace LogicProject.Tests
                 return Assert.IsType<global::Miraren.UI.UIOverlayDialog>(UIOverlayController.instance.GetFrontOverlay());
             }
             float secLeftBefore = hunt.secLeft;
-            PauseAndQuit().dialog.acceptButton.onClick.Invoke();
+            PauseAndQuit().dialog.rejectButton.onClick.Invoke();
             RunSeconds(1f);
             Assert.Same(hunt, alpaca.unitState);
             Assert.True(hunt.secLeft < secLeftBefore);
             Assert.Equal(2 + 3, stars.Count);
             grants = CountStarAlpacaGrants(scene);
-            PauseAndQuit().dialog.rejectButton.onClick.Invoke();
+            PauseAndQuit().dialog.acceptButton.onClick.Invoke();
             RunSeconds(1f);
             Assert.Equal(0, grants());
             Assert.Empty(stars);

@@ -561,8 +561,8 @@ namespace Miraren.TravellersCafe.Buff
             };
             dialog.onRejected = () =>
             {
-                // Quitting from the pause dialog asks again; the accepted callback resumes the
-                // hunt, the rejected one quits.
+                // Quitting from the pause dialog asks again; its Yes quits, its No resumes the
+                // hunt.
                 PopupMessageManager.instance.PopupMessage(ScriptLocalization.Word.Quit, 
                     ScriptLocalization.Common.AreYouSure,
                     ScriptLocalization.Word.Yes, 
@@ -571,14 +571,14 @@ namespace Miraren.TravellersCafe.Buff
                     true, ScriptLocalization.Word.No,
                     rejectedCallback: () =>
                     {
-                        // The rejected path is the real quit, which leads to HandleEndGameLoss
-                        // through the caller.
-                        rejectedCallback.Invoke();
+                        acceptedCallback.Invoke();
                         dialog.Close();
                     },
                     acceptedCallback: () =>
                     {
-                        acceptedCallback.Invoke();
+                        // Yes is the real quit, which leads to HandleEndGameLoss through the
+                        // caller.
+                        rejectedCallback.Invoke();
                         dialog.Close();
                     }); 
             };
