@@ -745,6 +745,24 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AFairysShardBarLosesTheLevelUpColourOnceItsShardsFallShort()
+        {
+            EngineLoop.Reset();
+            FairyUnitInfoLevel level = new GameObject("Level").AddComponent<FairyUnitInfoLevel>();
+            level.shardsBar = new GameObject("Bar").AddComponent<global::Miraren.UI.UIProgressBar>();
+            level.fillImage = new GameObject("Fill").AddComponent<UnityEngine.UI.Image>();
+            level.canLevelUpFillColor = Color.red;
+            level.shardsBar.UpdateMaxValue(0, 10, true);
+            level.SetShardCount(10, true);
+            Assert.Equal(Color.red, level.fillImage.color);
+
+            level.SetShardCount(4, true);
+
+            Assert.NotEqual(Color.red, level.fillImage.color);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
         public void TC_10_ALoneUnlockedFairyNapsOnceItHasBeenAwakeAWhile()
         {
             CoreGameScene scene = StartSanctuary();

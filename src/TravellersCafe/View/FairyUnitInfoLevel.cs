@@ -13,6 +13,7 @@ namespace Miraren.TravellersCafe.View
         public Animator canLevelUpAnim;
         public Color canLevelUpFillColor;
         public GameObject canLevelUpPanel;
+        public Color cannotLevelUpFillColor;
         public Image fillImage;
         public UITextInt lvlText;
         public GameObject maxPanel;

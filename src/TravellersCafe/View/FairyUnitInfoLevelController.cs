@@ -81,7 +81,7 @@ namespace Miraren.TravellersCafe.View
             }
             else
             {
-                if (infoLevel.fillImage != null) infoLevel.fillImage.color = infoLevel.canLevelUpFillColor;
+                if (infoLevel.fillImage != null) infoLevel.fillImage.color = infoLevel.cannotLevelUpFillColor;
                 if (infoLevel.canLevelUpPanel != null) infoLevel.canLevelUpPanel.SetActive(false);
                 if (infoLevel.canLevelUpAnim != null) infoLevel.canLevelUpAnim.enabled = false;
             }
