@@ -685,6 +685,25 @@ namespace LogicProject.Tests
             EngineLoop.Reset();
         }
 
+        [Fact]
+        public void AStoreRowInitializedAgainReportsOnlyItsCurrentSetWhenShown()
+        {
+            CoreGameScene scene = StartCafeAfterTutorials();
+            SkySpecialOfferRowView row = OpenStoreAtOffer(scene, SkySpecialOfferType.IAP, "Gems100").GetComponentInParent<SkySpecialOfferRowView>();
+            StoreScroller scroller = row.GetComponentInParent<StoreScroller>();
+            DelayLineCellView line = row.GetComponentInParent<DelayLineCellView>();
+            // The line's row is initialized again as a reused cell is.
+            scroller.InitializeCellView(line, row.gameObject, line.DataIndex);
+            List<string> seen = new List<string>();
+            scroller.onOfferSetVisible += seen.Add;
+
+            row.gameObject.SetActive(false);
+            row.gameObject.SetActive(true);
+
+            Assert.Equal(new[] { row.OfferSet.id }, seen);
+            EngineLoop.Reset();
+        }
+
         /// <summary>
         /// Taps the HUD's store button, then the tab's toggle, and finds the offer's cell on that page.
         /// </summary>

@@ -100,10 +100,8 @@ namespace Miraren.TravellersCafe.View
                 offerRowView.onOfferSelected -= scroller.onOfferSelected;
                 offerRowView.onOfferSelected += scroller.onOfferSelected;
 
-                // A new lambda never matches the one added before, so this removal has no effect
-                // and a reused cell gains another handler each time.
-                offerRowView.onVisibilityChange -= (bool isVisible) => OnCellVisibilityChanged(scroller, offer.Item1, isVisible);
-                offerRowView.onVisibilityChange += (bool isVisible) => OnCellVisibilityChanged(scroller, offer.Item1, isVisible);
+                // Assigned, not added, so a reused cell keeps only the handler for its current set.
+                offerRowView.onVisibilityChange = (bool isVisible) => OnCellVisibilityChanged(scroller, offer.Item1, isVisible);
 
                 offerRowView.Initialize(game, gameView, offer.Item1, offerRow, scroller.genericOfferViewPool);
             }
