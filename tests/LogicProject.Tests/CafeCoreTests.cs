@@ -159,6 +159,30 @@ namespace LogicProject.Tests
         }
 
         [Fact]
+        public void AUnitBackFromAnAnyChildWhileTheNextIsFullIsHandedOnWhenItComesBackAgain()
+        {
+            CoreGameScene scene = StartCafe();
+            AIUnit aiUnit = AddGuest(scene, CoreGameSettings.GetSettings().cafeRoomId);
+            long id = aiUnit.unit.instanceId;
+            AIDispatchIdle child = new AIDispatchIdle("child");
+            AIDispatchIdle next = new AIDispatchIdle("next");
+            AIDispatchAny any = new AIDispatchAny("any", next, child);
+            any.AcceptUnit(scene.ai.context, aiUnit);
+            child.unitIds.Remove(id);
+            // The next dispatcher already holds the unit, so it refuses it on its first return.
+            next.unitIds.Add(id);
+            any.AcceptUnit(scene.ai.context, aiUnit);
+            next.unitIds.Remove(id);
+
+            any.AcceptUnit(scene.ai.context, aiUnit);
+
+            Assert.Contains(id, next.unitIds);
+            Assert.Empty(child.unitIds);
+            Assert.Empty(any.unitIds);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
         public void PerkTotalsByDropTypeFollowNewlyBuiltDecorsAndResourcesCount()
         {
             CoreGameScene scene = StartCafe();

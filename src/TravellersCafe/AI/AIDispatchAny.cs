@@ -67,17 +67,16 @@ namespace Miraren.TravellersCafe.AI
 			}
 
 			// A unit returning from a child leaves here for nextDispatcher. If next refuses, the
-			// unit is dropped from unitIds and goes nowhere.
+			// unit stays in unitIds, so its next return is again handed on.
 			if (unitIds.Contains(aiUnit.unit.instanceId))
 			{
-				unitIds.Remove(aiUnit.unit.instanceId);
-				
 				if (!nextDispatcher.IsCanAccept(aiUnit))
 				{
 					SkyDebug.LogWarning("[AIDispatchAny].AcceptUnit a unit is ready for the next dispatcher but next is not ready");
 					return;
 				}
 
+				unitIds.Remove(aiUnit.unit.instanceId);
 				aiUnit.OnDispatcherDone(dispatcherId);
 				nextDispatcher.AcceptUnit(context, aiUnit);
 
