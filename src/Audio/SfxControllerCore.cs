@@ -33,7 +33,7 @@ public class SfxControllerCore : AudioControllerCore
 
     /// <summary>
     /// Null or empty names are logged and ignored. Before initialization, the call does nothing. A
-    /// positive fadeTime fades the group's volume to 1 instead of starting a new sound.
+    /// positive fadeTime starts the sound with the group silent and fades the group's volume to 1.
     /// </summary>
     public static void OnPlaySound(SfxController ctrl, string soundGroupName, float fadeTime)
     {
@@ -47,6 +47,8 @@ public class SfxControllerCore : AudioControllerCore
         {
 			if (fadeTime > 0)
 			{
+				MasterAudio.FadeSoundGroupToVolume(soundGroupName, 0, 0);
+				MasterAudio.PlaySound(soundGroupName);
 				MasterAudio.FadeSoundGroupToVolume(soundGroupName, 1, fadeTime);
 			}
 			else

@@ -159,8 +159,9 @@ namespace LogicProject.Tests
                 Assert.Equal(("SFX_Click", 1f, (float?)null), Assert.Single(MasterAudio.PlayedSounds));
                 sfx.PlaySound("SFX_Rain", 0.5f);
                 Assert.Equal(1f, MasterAudio.GroupVolumes["SFX_Rain"]);
+                Assert.Equal("SFX_Rain", MasterAudio.PlayedSounds[1].group);
                 sfx.PlaySound("");
-                Assert.Single(MasterAudio.PlayedSounds);
+                Assert.Equal(2, MasterAudio.PlayedSounds.Count);
                 AudioUtil.StopSound("SFX_Click");
                 Assert.DoesNotContain("SFX_Click", MasterAudio.PlayingGroups);
             });
