@@ -100,8 +100,9 @@ namespace Miraren.TravellersCafe.View
                 offerRowView.onOfferSelected -= scroller.onOfferSelected;
                 offerRowView.onOfferSelected += scroller.onOfferSelected;
 
-                // Assigned, not added, so a reused cell keeps only the handler for its current set.
-                offerRowView.onVisibilityChange = (bool isVisible) => OnCellVisibilityChanged(scroller, offer.Item1, isVisible);
+                // Cleared before the add, so a reused cell keeps only the handler for its current set.
+                offerRowView.onVisibilityChange = null;
+                offerRowView.onVisibilityChange += (bool isVisible) => OnCellVisibilityChanged(scroller, offer.Item1, isVisible);
 
                 offerRowView.Initialize(game, gameView, offer.Item1, offerRow, scroller.genericOfferViewPool);
             }
