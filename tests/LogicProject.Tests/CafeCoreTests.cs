@@ -135,50 +135,32 @@ namespace LogicProject.Tests
         }
 
         [Fact]
-        public void AUnitBackFromASequencesLastChildWhileTheNextIsFullIsHandedOnWhenItComesBackAgain()
+        public void AUnitBackFromASequenceOrAnAnyWhileTheNextIsFullIsHandedOnWhenItComesBackAgain()
         {
             CoreGameScene scene = StartCafe();
             AIUnit aiUnit = AddGuest(scene, CoreGameSettings.GetSettings().cafeRoomId);
             long id = aiUnit.unit.instanceId;
+            void HandsOnOnTheNextReturn(AIDispatch dispatcher, AIDispatchIdle child, AIDispatchIdle next)
+            {
+                dispatcher.AcceptUnit(scene.ai.context, aiUnit);
+                child.unitIds.Remove(id);
+                // The next dispatcher already holds the unit, so it refuses it on its first return.
+                next.unitIds.Add(id);
+                dispatcher.AcceptUnit(scene.ai.context, aiUnit);
+                next.unitIds.Remove(id);
+
+                dispatcher.AcceptUnit(scene.ai.context, aiUnit);
+
+                Assert.Contains(id, next.unitIds);
+                Assert.Empty(child.unitIds);
+                Assert.Empty(dispatcher.unitIds);
+            }
             AIDispatchIdle first = new AIDispatchIdle("first");
-            AIDispatchIdle next = new AIDispatchIdle("next");
-            AIDispatchSequence sequence = new AIDispatchSequence("sequence", next, first, new AIDispatchIdle("last"));
-            sequence.AcceptUnit(scene.ai.context, aiUnit);
-            first.unitIds.Remove(id);
-            // The next dispatcher already holds the unit, so it refuses it on its first return.
-            next.unitIds.Add(id);
-            sequence.AcceptUnit(scene.ai.context, aiUnit);
-            next.unitIds.Remove(id);
-
-            sequence.AcceptUnit(scene.ai.context, aiUnit);
-
-            Assert.Contains(id, next.unitIds);
-            Assert.Empty(first.unitIds);
-            Assert.Empty(sequence.unitIds);
-            EngineLoop.Reset();
-        }
-
-        [Fact]
-        public void AUnitBackFromAnAnyChildWhileTheNextIsFullIsHandedOnWhenItComesBackAgain()
-        {
-            CoreGameScene scene = StartCafe();
-            AIUnit aiUnit = AddGuest(scene, CoreGameSettings.GetSettings().cafeRoomId);
-            long id = aiUnit.unit.instanceId;
+            AIDispatchIdle afterSequence = new AIDispatchIdle("next");
+            HandsOnOnTheNextReturn(new AIDispatchSequence("sequence", afterSequence, first, new AIDispatchIdle("last")), first, afterSequence);
             AIDispatchIdle child = new AIDispatchIdle("child");
-            AIDispatchIdle next = new AIDispatchIdle("next");
-            AIDispatchAny any = new AIDispatchAny("any", next, child);
-            any.AcceptUnit(scene.ai.context, aiUnit);
-            child.unitIds.Remove(id);
-            // The next dispatcher already holds the unit, so it refuses it on its first return.
-            next.unitIds.Add(id);
-            any.AcceptUnit(scene.ai.context, aiUnit);
-            next.unitIds.Remove(id);
-
-            any.AcceptUnit(scene.ai.context, aiUnit);
-
-            Assert.Contains(id, next.unitIds);
-            Assert.Empty(child.unitIds);
-            Assert.Empty(any.unitIds);
+            AIDispatchIdle afterAny = new AIDispatchIdle("next");
+            HandsOnOnTheNextReturn(new AIDispatchAny("any", afterAny, child), child, afterAny);
             EngineLoop.Reset();
         }
 
