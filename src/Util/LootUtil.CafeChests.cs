@@ -86,6 +86,12 @@ namespace Miraren.Util
                     }
 
                     spec = RollFromLootSpecs(random, cappedSpecs);
+                    if (spec == null)
+                    {
+                        // No type is allowed (maxGroups of zero) or none seen has a chance, so
+                        // this roll drops nothing.
+                        continue;
+                    }
                 }
                 SpecType type = spec.chest.specType;
                 if (!chests.ContainsKey(type))
@@ -130,7 +136,7 @@ namespace Miraren.Util
                 }
             }
             // Returns null when every chance is zero or when rounding leaves a remainder. The
-            // caller then dereferences spec.
+            // caller then skips the roll.
             return null;
         }
         public static LootData.Chest GetFirstChestOfType(IEnumerable<LootData.Chest> chests, SpecType specType)

@@ -1136,6 +1136,8 @@ namespace LogicProject.Tests
             Assert.True(scene.game.GetNumWatchAdsToBake() > 0);
             Assert.Single(scene.ai.BakeBread(true));
             Assert.Equal(3, scene.game.CountBreads());
+            // A bake quality below the fewest hearts any bread has still bakes that bread.
+            Assert.Equal(BreadData.GetAllBreadSortedByHearts()[0].templateId, BreadDynamicLootTable.TestRoll(SkyNumUtil.Percent(50), new RandomUtil.Generator(1)));
             // The bake view's cost shows the flour's icon and the two bakes' 20 flour.
             Assert.Equal("Icon_Flour", SharedMiscTests.AssertShowsReward(oven.uiBakeCost.GetComponentInChildren<UIChestInfo>(), new LootData.Chest(SpecType.FLOUR, 20)).rndr.sprite.spriteName);
             EngineLoop.Reset();

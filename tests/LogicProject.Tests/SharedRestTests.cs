@@ -153,6 +153,7 @@ namespace LogicProject.Tests
             Chest capped = Assert.Single(LootUtil.RollMulti(rng, table, 5, 1));
             Assert.Equal(5 * (long)table.specs.Find(spec => spec.chest.specType == capped.specType).chest.dropCount, (long)capped.dropCount);
             Assert.Equal(10, (long)table.specs[0].chest.dropCount);
+            Assert.Empty(LootUtil.RollMulti(rng, table, 3, 0));
             var all = LootUtil.RollMulti(rng, table, 60);
             Assert.Equal(3, all.Select(chest => chest.specType).Distinct().Count());
             Assert.Equal(3, all.Count);

@@ -36,6 +36,8 @@ namespace Miraren.TravellersCafe.AI
 			// Caps the range at the most hearts any bread has, so quality above that still keeps
 			// the top bread.
 			maxEV = SkyNumUtil.Min(maxEV, breadList[breadList.Count - 1].numHearts);
+			// Quality below the fewest hearts any bread has still keeps that bread.
+			maxEV = SkyNumUtil.Max(maxEV, breadList[0].numHearts);
 
 			entries = new List<BreadWeightEntry>();
 			for (int index = 0; index < breadList.Count; index++)

@@ -18,14 +18,15 @@ namespace Miraren.TravellersCafe.View
 
         public override void OnInitialize(CoreGame game, CoreGameView gameView, UnitView unitView, UnitViewComp comp)
         {
-            base.OnInitialize(game, gameView, unitView, comp);
-            
             if (comp is UnitViewCompAngry)
             {
                 var bubble = (comp as UnitViewCompAngry).locBubble;
-                // Places the bubble locator at 0.8 of the unit's height.
+                // Places the bubble locator at 0.8 of the unit's height, before the base replays
+                // a current anger.
                 ViewUtil.SetUnitViewLocatorVerticalPos(unitView, bubble, 0.8f);
             }
+            
+            base.OnInitialize(game, gameView, unitView, comp);
         }
 
         public override IEnumerator OnUnitStateChanged(CoreGame game, CoreGameView gameView, UnitView unitView, UnitViewComp comp, UnitState oldState,

@@ -15,14 +15,14 @@ namespace Miraren.TravellersCafe.View
         public override void OnInitialize(Core.CoreGame game, CoreGameView gameView, UnitView unitView,
             UnitViewComp comp)
         {
-            base.OnInitialize(game, gameView, unitView, comp);
             if (comp is UnitViewCompCafeOrderFood)
             {
                 var bubbleLoc = (comp as UnitViewCompCafeOrderFood).locRequestBubble;
                 // Places the bubble locator at 0.8 of the unit's vertical extent, once at setup
-                // rather than on each order.
+                // rather than on each order, and before the base replays a current order.
                 ViewUtil.SetUnitViewLocatorVerticalPos(unitView, bubbleLoc, 0.8f);
             }
+            base.OnInitialize(game, gameView, unitView, comp);
         }
 
 
