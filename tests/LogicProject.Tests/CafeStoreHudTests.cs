@@ -355,8 +355,10 @@ namespace LogicProject.Tests
             try
             {
                 // Two hours on, the truck the tutorial emptied holds half its claimable tips again. The player closes the two
-                // build screens; the guide opens the truck's tips dialog, whose claim ends it.
-                global::Miraren.ServerTimeSubManager.serverOffset += TimeSpan.FromHours(2);
+                // build screens; the guide opens the truck's tips dialog, whose claim ends it. The clock lands on a whole
+                // minute since the truck last counted, so no minute's tips come between the claim and the next run's check.
+                DecorSlot truck = scene.game.GetDecorSlot(CoreGameSettings.GetSettings().cafeTruckDecorSlotId);
+                global::Miraren.ServerTimeSubManager.serverOffset += TimeSpan.FromHours(2) - TimeSpan.FromSeconds((global::Miraren.ServerTimeSubManager.serverTimeUtc - truck.lastActivateAt).TotalSeconds % 60);
                 while (UIOverlayController.instance.GetFrontOverlay() != null)
                 {
                     UIOverlayController.instance.GetFrontOverlay().CloseButton.onClick.Invoke();
